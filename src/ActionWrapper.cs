@@ -1,0 +1,7 @@
+/// <summary>
+/// Node that exposes an ActionHandler for a vehicle.
+/// </summary>
+sealed class ActionWrapper : VehicleNode3
+{
+    public ActionHandler handler;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Has no members of its own; everything comes from EyeNode.
+/// </summary>
+internal sealed class AuxiliaryContextRoot : EyeNode
+{
+}

@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using Svelto.ECS;
+using Svelto.IoC;
+using Svelto.ServiceLayer;
+
+/// <summary>
+/// Applies per-item carry speed limits to each player node from config that is loaded
+/// asynchronously.
+/// </summary>
+internal sealed class CarrySpeedEngine : SingleNodeEngine<PlayerNode6>, IInitialize
+{
+	protected IDictionary<int, LayoutMetrics> carryConfigs;
+
+	[Inject]
+	internal IServiceRequestFactory ServiceRequestFactory { private get; set; }
+
+	public void OnDependenciesInjected()
+	{
+		ConfigRequest request = ServiceRequestFactory.Create<ConfigRequest>();
+		request.SetAnswer(new ServiceAnswer<ConfigAnswer>(OnConfigLoaded)).Execute();
+	}
+
+	protected override void Add(PlayerNode6 node)
+	{
+		int itemKey = ItemKeys.ToItemKey(node.ItemDescriptorComponent.itemDescriptor);
+		// carryConfigs is set only when the config answer arrives, so a node added before then
+		// throws NullReferenceException.
+		LayoutMetrics config = carryConfigs[itemKey];
+		ApplyConfig(node, config);
+	}
+
+	protected override void Remove(PlayerNode6 node)
+	{
+	}
+
+	private void ApplyConfig(PlayerNode6 node, LayoutMetrics config)
+	{
+		// The LayoutMetrics getters map onto the speed fields by position: left, top, right,
+		// columns, spacing and bottom.
+		node.SpeedStats.horizontalMaxSpeed = config.GetLeft();
+		node.SpeedStats.verticalMaxSpeed = config.GetTop();
+		node.SpeedStats.speedBoost = config.GetRight();
+		node.SpeedStats.minRequiredItems = config.GetColumns();
+		node.SpeedStats.minRequiredItemsModifier = config.GetSpacing();
+		node.Visual.maxCarryMass = config.GetBottom();
+	}
+
+	private void OnConfigLoaded(ConfigAnswer answer)
+	{
+		carryConfigs = answer.GetCarryConfigs();
+	}
+}

@@ -1,0 +1,37 @@
+/// <summary>
+/// The values run contiguously from 0 to 29. Removing NOTUSED_RELOAD, UNUSED or UNUSED1 would shift
+/// every later value.
+/// </summary>
+public enum CharacterInputAxis
+{
+	HORIZONTAL = 0,
+	VERTICAL = 1,
+	JUMP = 2,
+	CROUCH = 3,
+	MOUSE_X = 4,
+	MOUSE_Y = 5,
+	FIRE_1 = 6,
+	FIRE_2 = 7,
+	ZOOM_IN_OUT = 8,
+	PULSE_AR = 9,
+	TOGGLE_LIGHT = 10,
+	TAUNT = 11,
+	NOTUSED_RELOAD = 12,
+	SELECT_CUBE = 13,
+	SHOW_SCORE = 14,
+	SHOW_MAP = 15,
+	MAP_PING_DANGER = 16,
+	MAP_PING_MOVE_HERE = 17,
+	MAP_PING_GOING_HERE = 18,
+	ACCEPT_SURRENDER = 19,
+	DECLINE_SURRENDER = 20,
+	UNUSED = 21,
+	UNUSED1 = 22,
+	SELECT_LOADOUT_SLOT_1 = 23,
+	SELECT_LOADOUT_SLOT_2 = 24,
+	SELECT_LOADOUT_SLOT_3 = 25,
+	SELECT_LOADOUT_SLOT_4 = 26,
+	SELECT_LOADOUT_SLOT_5 = 27,
+	STRAFE_LEFT = 28,
+	STRAFE_RIGHT = 29,
+}

@@ -1,0 +1,14 @@
+using System;
+
+internal sealed class CharacterInputHandler : EntityComponentBase, CharacterInputSource, ICharacterInputListener, Svelto.ES.Legacy.IComponent
+{
+	public event Action<CharacterInputState> CharacterInputListener;
+
+	/// <summary>
+	/// Throws if nothing subscribed to the event.
+	/// </summary>
+	public void HandleCharacterInput(CharacterInputState input)
+	{
+		CharacterInputListener(input);
+	}
+}

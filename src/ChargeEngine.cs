@@ -1,0 +1,317 @@
+using System;
+using System.Diagnostics;
+using Simulation;
+using Simulation.Hardware.Weapons;
+using Svelto.Context;
+using Svelto.ECS;
+using Svelto.IoC;
+using Svelto.Observer;
+using Svelto.ServiceLayer;
+
+internal sealed class ChargeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.Ticker.Legacy.ITickable, Svelto.IoC.IInitialize, Svelto.Context.IWaitForFrameworkDestruction, Svelto.ECS.IQueryableNodeEngine, Svelto.ECS.Internal.INodeEngine, Svelto.ECS.IEngine, Svelto.Ticker.Legacy.ITickableBase
+{
+    [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+    private IServiceRequestFactory serviceRequestFactory;
+    [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+    private HitRegistrar ammoService;
+    [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+    private RatingTracker targetService;
+    [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+    private TargetLockTracker playerService;
+    [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+    private IEngineNodeDB engineNodeDB;
+    private ZoomObserver zoomObserver;
+    private IHeatSource heatSource;
+    private float maxCharge;
+    private uint rating;
+    private ProfileData2 profile;
+    private bool fullChargeSoundPlayed = true;
+
+    public ChargeEngine(ZoomObserver zoomObserver)
+    {
+        this.zoomObserver = zoomObserver;
+        this.zoomObserver.AddAction(new ObserverAction<float>(this.OnZoomChanged));
+    }
+
+    [Svelto.IoC.Inject]
+    internal Svelto.ServiceLayer.IServiceRequestFactory ServiceRequestFactory
+    {
+        private get
+        {
+            return this.serviceRequestFactory;
+        }
+        set
+        {
+            this.serviceRequestFactory = value;
+        }
+    }
+
+    [Svelto.IoC.Inject]
+    internal HitRegistrar AmmoService
+    {
+        private get
+        {
+            return this.ammoService;
+        }
+        set
+        {
+            this.ammoService = value;
+        }
+    }
+
+    [Svelto.IoC.Inject]
+    internal RatingTracker TargetService
+    {
+        private get
+        {
+            return this.targetService;
+        }
+        set
+        {
+            this.targetService = value;
+        }
+    }
+
+    [Svelto.IoC.Inject]
+    internal TargetLockTracker PlayerService
+    {
+        private get
+        {
+            return this.playerService;
+        }
+        set
+        {
+            this.playerService = value;
+        }
+    }
+
+    private IEngineNodeDB GetNodesDB()
+    {
+        return this.engineNodeDB;
+    }
+
+    public IEngineNodeDB nodesDB
+    {
+        set
+        {
+            this.engineNodeDB = value;
+        }
+    }
+
+    public Type[] AcceptedNodes()
+    {
+        return new Type[]
+        {
+            typeof(EngineNode2),
+            typeof(SpawnNode2),
+            typeof(StunnableNode),
+            typeof(PlayerNode5)
+        };
+    }
+
+    public void Add(INode node)
+    {
+        if (node is EngineNode2)
+        {
+            this.heatSource = (node as EngineNode2).akcg;
+            // Starts the meter full; if maxCharge is not known yet this sets 0 and
+            // RefreshMaxCharge fills it later.
+            this.SetCharge(this.maxCharge);
+        }
+        else if (node is SpawnNode2)
+        {
+            SpawnNode2 spawnNode = node as SpawnNode2;
+            spawnNode.apps.activationConfirmed.subscribers += new Action<IActivatable, int>(this.OnActivationConfirmed);
+        }
+        else if (node is StunnableNode)
+        {
+            StunnableNode stunnableNode = node as StunnableNode;
+            // Only subscribes to stun events when this check passes; Remove unsubscribes
+            // unconditionally, which is harmless for a handler never added.
+            if (stunnableNode.anjm.__nda3e883583af3de2ccdbe8cd())
+            {
+                stunnableNode.anjk.machineStunned.subscribers += new Action<IMachineStunComponent, int>(this.OnMachineStunned);
+            }
+        }
+        else if (node is PlayerNode5)
+        {
+            PlayerNode5 playerNode = node as PlayerNode5;
+            playerNode.identity.__nde680128495b282dcdc986d0().subscribers += new Action<IHealthState, int>(this.OnHealthChanged);
+        }
+    }
+
+    public void Remove(INode node)
+    {
+        if (node is EngineNode2)
+        {
+            this.heatSource = null;
+        }
+        else if (node is SpawnNode2)
+        {
+            SpawnNode2 spawnNode = node as SpawnNode2;
+            spawnNode.apps.activationConfirmed.subscribers -= new Action<IActivatable, int>(this.OnActivationConfirmed);
+        }
+        else if (node is StunnableNode)
+        {
+            StunnableNode stunnableNode = node as StunnableNode;
+            stunnableNode.anjk.machineStunned.subscribers -= new Action<IMachineStunComponent, int>(this.OnMachineStunned);
+        }
+        else if (node is PlayerNode5)
+        {
+            PlayerNode5 playerNode = node as PlayerNode5;
+            playerNode.identity.__nde680128495b282dcdc986d0().subscribers -= new Action<IHealthState, int>(this.OnHealthChanged);
+        }
+    }
+
+    private void OnRatingChanged(int playerId, uint value, bool changed)
+    {
+        // Ratings arrive for every player; only the local player's value sets the cap.
+        if (this.PlayerService.IsLocalTarget(TargetType.Player, playerId))
+        {
+            this.rating = value;
+            this.RefreshMaxCharge();
+        }
+    }
+
+    void IInitialize.OnDependenciesInjected()
+    {
+        this.TargetService.AddRatingListener(new Action<int, uint, bool>(this.OnRatingChanged));
+        IUpdateRequest request = this.ServiceRequestFactory.Create<IUpdateRequest>();
+        Action<ProfileData2> action = delegate (ProfileData2 data)
+        {
+            this.profile = data;
+            this.RefreshMaxCharge();
+        };
+        request.SetAnswer(new ServiceAnswer<ProfileData2>(action, new Action<ServiceBehaviour>(ChargeEngine.OnProfileRequestFailed)));
+        request.Execute();
+        this.AmmoService.AddTargetRegistered(new Action<int>(this.OnTargetRegistered));
+    }
+
+    void IWaitForFrameworkDestruction.OnFrameworkDestroyed()
+    {
+        // Unsubscribes with new delegates; this works because delegate equality compares target
+        // and method.
+        this.TargetService.RemoveRatingListener(new Action<int, uint, bool>(this.OnRatingChanged));
+        this.zoomObserver.RemoveAction(new ObserverAction<float>(this.OnZoomChanged));
+        this.AmmoService.RemoveTargetRegistered(new Action<int>(this.OnTargetRegistered));
+    }
+
+    private void OnTargetRegistered(int playerId)
+    {
+        if (this.PlayerService.IsLocalTarget(TargetType.Player, playerId))
+        {
+            // Registration of the local player as a target resets the meter to full.
+            this.heatSource.__nac42871f0944ebcb37f10ec8(this.maxCharge);
+            this.SetCharge(this.heatSource.__n8020e7eb1f034b9d51da82a7());
+        }
+    }
+
+    private void OnMachineStunned(IMachineStunComponent stunComponent, int nodeId)
+    {
+        if (stunComponent.stunned)
+        {
+            // A stun empties the meter and stops refilling; refilling resumes on unstun or on a
+            // health change while not stunned.
+            this.heatSource.__nac42871f0944ebcb37f10ec8(0f);
+            this.heatSource.__n127ea56aced0a3f38189d838(false);
+            this.SetCharge(0f);
+        }
+        else
+        {
+            this.heatSource.__n127ea56aced0a3f38189d838(true);
+        }
+    }
+
+    public void Tick(float deltaTime)
+    {
+        // Ticks before the engine node or the profile arrive do nothing; heatSource is null until
+        // Add sees an EngineNode2.
+        if (this.heatSource != null && this.profile != null)
+        {
+            float num = this.heatSource.__n8020e7eb1f034b9d51da82a7();
+            if (this.heatSource.__nd85f5216be6d0814fceca727())
+            {
+                // Refill rate is a fraction of maxCharge per second, capped at maxCharge: with
+                // maxCharge 100, hoe 0.25 and deltaTime 0.1, charge rises by 2.5 per tick.
+                num = Math.Min(num + this.maxCharge * this.profile.hoe * deltaTime, this.maxCharge);
+            }
+            // Pushes the value when it changed, and also every tick while refilling is switched
+            // off, so the ratio stays current during a stun.
+            if (this.heatSource.__n8020e7eb1f034b9d51da82a7() != num || !this.heatSource.__nd85f5216be6d0814fceca727())
+            {
+                this.SetCharge(num);
+            }
+        }
+    }
+
+    private void RefreshMaxCharge()
+    {
+        if (this.rating > 0u && this.profile != null)
+        {
+            this.maxCharge = this.profile.hog(this.rating);
+            if (this.heatSource != null)
+            {
+                // A rating or profile change refills the meter to the new maximum rather than
+                // keeping the old level.
+                this.SetCharge(this.maxCharge);
+            }
+        }
+    }
+
+    private void SetCharge(float charge)
+    {
+        this.heatSource.__nac42871f0944ebcb37f10ec8(charge);
+        // The ratio divides by maxCharge, so with maxCharge still 0 it is not a finite fraction.
+        this.heatSource.__n0099e4d43bdcd50d3523d0c8(this.heatSource.__n8020e7eb1f034b9d51da82a7() / this.maxCharge);
+        // Dropping to 0.6 or below re-arms the full-charge sound; smaller dips do not, so hovering
+        // near full does not replay it.
+        if ((double)this.heatSource.__naf5d89e39b3a381fc3b8b6a6() <= 0.6)
+        {
+            this.fullChargeSoundPlayed = false;
+        }
+        // Exact equality with 1 relies on the refill clamp landing exactly on maxCharge.
+        if (this.heatSource.__naf5d89e39b3a381fc3b8b6a6() == 1f && !this.fullChargeSoundPlayed)
+        {
+            Fabric.EventManager.Instance.PostEvent(StringLookup.Lookup(1458818455), Fabric.EventAction.PlaySound);
+            this.fullChargeSoundPlayed = true;
+        }
+    }
+
+    private void OnZoomChanged(ref float delta)
+    {
+        IHeatSource source = this.heatSource;
+        // Zoom subtracts its delta directly, with no clamp and no ratio or sound update until the
+        // next SetCharge.
+        source.__nac42871f0944ebcb37f10ec8(source.__n8020e7eb1f034b9d51da82a7() - delta);
+    }
+
+    private void OnActivationConfirmed(IActivatable activatable, int nodeId)
+    {
+        SpawnNode2 spawnNode;
+        if (this.GetNodesDB().TryQueryNode<SpawnNode2>(nodeId, out spawnNode))
+        {
+            // Firing costs the activated item's amount; the result is clamped to 0..maxCharge so
+            // the meter cannot go negative.
+            float num = this.heatSource.__n8020e7eb1f034b9d51da82a7() - spawnNode.appt.__n885b9efb63e52314dec44af4();
+            this.SetCharge(UnityEngine.Mathf.Clamp(num, 0f, this.maxCharge));
+        }
+    }
+
+    private void OnHealthChanged(IHealthState healthState, int nodeId)
+    {
+        StunnableNode stunnableNode;
+        if (this.GetNodesDB().TryQueryNode<StunnableNode>(nodeId, out stunnableNode) && !stunnableNode.anjk.stunned)
+        {
+            this.heatSource.__n127ea56aced0a3f38189d838(true);
+        }
+    }
+
+    /// <summary>
+    /// A failed profile request leaves profile null, so Tick never refills.
+    /// </summary>
+    private static void OnProfileRequestFailed(ServiceBehaviour behaviour)
+    {
+        Logger.srx(StringLookup.Lookup(1458818553), StringLookup.Lookup(1458818513), null, null);
+        Utility.Console.LogWarning(StringLookup.Lookup(1458818553));
+    }
+}

@@ -1,0 +1,8 @@
+using Svelto.Observer;
+
+/// <summary>
+/// Observable carrying GridPosition values.
+/// </summary>
+internal sealed class ChatObservable : Observable<GridPosition>
+{
+}

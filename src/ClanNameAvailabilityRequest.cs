@@ -1,0 +1,21 @@
+#pragma warning disable 169
+#pragma warning disable 414
+#pragma warning disable 108
+#pragma warning disable 162
+/// <summary>
+/// Sends operation code 132 with no parameters. The last constructor argument is 0, where the other
+/// requests here pass 3.
+/// </summary>
+internal sealed class ClanNameAvailabilityRequest : QuitOnErrorCommand, cpx, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete {
+    public ClanNameAvailabilityRequest() : base(StringLookup.Lookup(1458814144), StringLookup.Lookup(1458813985), 0) {
+    }
+    [System.Runtime.CompilerServices.SpecialName]
+    protected override byte __n01428a46a2040f08439b85cd() {
+        return 132;
+    }
+    protected override ExitGames.Client.Photon.OperationRequest __nb0363bb9de3a2a4e82e2c4cd() {
+        return new ExitGames.Client.Photon.OperationRequest() {
+                Parameters = new System.Collections.Generic.Dictionary<byte, object>(), OperationCode = __n01428a46a2040f08439b85cd()
+ };
+    }
+}

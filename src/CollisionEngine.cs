@@ -1,0 +1,75 @@
+using Svelto.ECS;
+using Svelto.ECS.Internal;
+using Svelto.IoC;
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Tracks shield nodes by ID and, when one fires, spawns its projectile, raises its fire events and
+/// reports energy use.
+/// </summary>
+internal sealed class CollisionEngine : INodesEngine, INodeEngine, IEngine
+{
+    [Inject]
+    internal ProjectileSpawner2 CollisionSolver { get; private set; }
+
+    public Type[] AcceptedNodes()
+    {
+        return new Type[]
+        {
+            typeof(ShieldNode)
+        };
+    }
+
+    public void Add(INode node)
+    {
+        ShieldNode shield = node as ShieldNode;
+        // Subscribing with OnFired means Remove can unsubscribe with an equal delegate. Adding the
+        // same ID twice throws.
+        shield.vwz.__n626c1282ab8f32354fe4f8e5().subscribers += new Action<FireSource, int>(OnFired);
+        shields.Add(shield.ID, shield);
+    }
+
+    public void Remove(INode node)
+    {
+        ShieldNode shield = node as ShieldNode;
+        shield.vwz.__n626c1282ab8f32354fe4f8e5().subscribers -= new Action<FireSource, int>(OnFired);
+        shields.Remove(shield.ID);
+    }
+
+    public CollisionEngine(EnergyChannel channel)
+    {
+        this.energyChannel = channel;
+    }
+
+    private void OnFired(FireSource source, int nodeId)
+    {
+        ShieldNode shield;
+        // Fire events for IDs not currently tracked are ignored.
+        if (this.shields.TryGetValue(nodeId, out shield))
+        {
+            Vector3 vector = WeaponAimUtility.GetTransformPosition(shield.vwk);
+            Vector3 vector2 = source.__n8715da054c941f9157e69829();
+            this.CollisionSolver.SpawnProjectile(shield, ref vector, ref vector2);
+            shield.vwy.__ne8f355fc91423795a48cb449().Dispatch(ref nodeId);
+            shield.vwy.__nf2f9d3bfd4d540119ab2e351().Dispatch(ref nodeId);
+            shield.vwy.__n75d3175f3231a004eff9fa96().Dispatch(ref nodeId);
+            shield.vwy.__nbbf634cdc03ebeaae5173f18().Dispatch(ref nodeId);
+            if (shield.vwp.__nda3e883583af3de2ccdbe8cd())
+            {
+                float num = shield.vwv.__n885b9efb63e52314dec44af4();
+                if (shield.vwo.__n785079d568de05ad89d27343() == ItemCategory.Chaingun)
+                {
+                    // Chainguns report zero energy per shot.
+                    num = 0f;
+                }
+                this.energyChannel.Dispatch(ref num);
+            }
+        }
+    }
+
+    private Dictionary<int, ShieldNode> shields = new Dictionary<int, ShieldNode>();
+
+    private EnergyChannel energyChannel;
+}

@@ -1,0 +1,23 @@
+using Simulation;
+using Simulation.BR;
+using Simulation.Matchmaking;
+using Svelto.IoC;
+
+/// <summary>
+/// Locks the mode when the first stat exceeds the second; equal values still leave it enabled. The
+/// countdown state is not consulted.
+/// </summary>
+internal sealed class CpuLimitAvailabilityCheck
+{
+	[Inject]
+	internal BrawlService PerformanceStats { private get; set; }
+
+	public GameModeAvailabilityState GetGameModeAvailability(CountdownState state)
+	{
+		if (this.PerformanceStats.__nef4549a421a6912753db7c97() > this.PerformanceStats.__n6059c494cbd1e3b093e9cd2f())
+		{
+			return GameModeAvailabilityState.CPUTooHighLocked;
+		}
+		return GameModeAvailabilityState.Enabled;
+	}
+}

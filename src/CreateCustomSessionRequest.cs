@@ -1,0 +1,10 @@
+using Services.Web.Photon;
+using Svelto.ServiceLayer;
+
+/// <summary>
+/// Answer is a SessionCreationResponseCode.
+/// </summary>
+interface CreateCustomSessionRequest : IServiceRequest, IAnswerOnComplete<SessionCreationResponseCode>
+{
+    void Complete();
+}

@@ -1,0 +1,33 @@
+using Svelto.IoC;
+
+// ReSharper disable once CheckNamespace
+sealed class CubeBuildRule : AudioService
+{
+	CubeCatalog _cubeDatabase;
+
+	[Inject]
+	internal CubeCatalog CubeDatabase
+	{
+		private get { return _cubeDatabase;  }
+		set { _cubeDatabase = value;  }
+	}
+    
+	/// <summary>
+	/// This always returns false, so no cube type is ever excluded by this check.
+	/// </summary>
+	public bool IsNeverAllowed (CubeTypeID cubeTypeId, CubeCategory cubeCategory) {
+		return false;
+	}
+
+	/// <summary>
+	/// A cube is buildable only when its catalog entry is active, its category equals the one
+	/// requested, and its visibility is Allies or All. Any other visibility rejects it. The catalog
+	/// is looked up once per condition.
+	/// </summary>
+	public bool IsCubeBuildable (CubeTypeID cubeTypeId, CubeCategory cubeCategory) {
+		return CubeDatabase.__ne8ccdd3a64e548d4d92944d4(cubeTypeId).active 
+			&& CubeDatabase.__ne8ccdd3a64e548d4d92944d4(cubeTypeId).cubeData.category == cubeCategory
+			&& (CubeDatabase.__n3ea43a7dd4e2ada612454359(cubeTypeId) == BuildVisibility.Allies 
+					|| CubeDatabase.__n3ea43a7dd4e2ada612454359(cubeTypeId) == BuildVisibility.All);
+	}
+}

@@ -1,0 +1,26 @@
+using ExitGames.Client.Photon;
+using Services.Web.Photon;
+
+/// <summary>
+/// Turns a declined custom-game invitation event into a StringHolder and dispatches it.
+/// </summary>
+internal sealed class CustomGameDeclinedInvitationListener : EventRequestBase<StringHolder>, djw, IAnswerHandler<StringHolder>, IDataReceiver<StringHolder>, IEventSource
+{
+	public CustomGameDeclinedInvitationListener()
+	{
+	}
+
+	public override WebServicesEventCode __nca202b70feac7cb25a4210dc()
+	{
+		return WebServicesEventCode.CustomGameDeclinedInvitation;
+	}
+
+	protected override void HandleEvent(EventData a)
+	{
+		// This event reads parameter 190, not the 181 used by the config-changed listener.
+		Hashtable hashtable = (Hashtable)a.Parameters[190];
+		string value = (string)hashtable[StringLookup.Lookup(1458803344)];
+		StringHolder e = new StringHolder(value);
+		this.Dispatch(e);
+	}
+}

@@ -1,0 +1,9 @@
+using Svelto.ServiceLayer;
+
+/// <summary>
+/// Service request whose answer is a GameSessionSnapshot.
+/// </summary>
+interface CustomGameSessionRequest : IServiceRequest, IAnswerOnComplete<GameSessionSnapshot>
+{
+    void Complete();
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// No members beyond those of EyeNode.
+/// </summary>
+sealed class DefaultEngine : EyeNode
+{
+}

@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+
+internal static class DictionaryParameterExtensions
+{
+    /// <summary>
+    /// Enum keys are stored as bytes, so values above 255 throw an OverflowException.
+    /// </summary>
+    public static void AddParameter<T>(this Dictionary<byte, object> parameters, System.Enum key, T value)
+    {
+        parameters.Add(System.Convert.ToByte(key), value);
+    }
+
+    /// <summary>
+    /// Throws KeyNotFoundException for a missing key and InvalidCastException for a type mismatch.
+    /// </summary>
+    public static T GetParameter<T>(this Dictionary<byte, object> parameters, System.Enum key)
+    {
+        return (T) parameters[System.Convert.ToByte(key)];
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Class with no members.
+/// </summary>
+internal sealed class EmptyController
+{
+}

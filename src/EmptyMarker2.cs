@@ -1,0 +1,9 @@
+/// <summary>
+/// Has no members or behaviour.
+/// </summary>
+class EmptyMarker2
+{
+    public EmptyMarker2()
+    {
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Has no members and no behaviour.
+/// </summary>
+internal sealed class EmptyMarker3 {
+    public EmptyMarker3() {
+    }
+}

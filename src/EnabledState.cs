@@ -1,0 +1,7 @@
+/// <summary>
+/// Mutable flag that starts enabled.
+/// </summary>
+sealed class EnabledState
+{
+    public bool IsEnabled = true;
+}

@@ -1,0 +1,7 @@
+interface EngineComponent
+{
+    /// <summary>
+    /// Single settable float.
+    /// </summary>
+    float maxCarryMass { get; set; }
+}

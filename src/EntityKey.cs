@@ -1,0 +1,9 @@
+struct EntityKey
+{
+    public readonly int Id;
+
+    public EntityKey(int id)
+    {
+        this.Id = id;
+    }
+}

@@ -1,0 +1,19 @@
+using Svelto.ECS;
+
+/// <summary>
+/// Plain node grouping four component references for one entity.
+/// </summary>
+internal sealed class EntityNode7 : NodeWithID
+{
+    public WeaponConfig Identity;
+
+    public AnimatorData Attributes;
+
+    public IItemHolder Position;
+
+    public aze Link;
+
+    public EntityNode7()
+    {
+    }
+}

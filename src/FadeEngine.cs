@@ -1,0 +1,295 @@
+using System;
+using Svelto.DataStructures;
+using Svelto.Ticker.Legacy;
+using UnityEngine;
+
+/// <summary>
+/// Drives shader blend values for shields from events raised by ShieldEngine2: fade in, warning
+/// pulse and fade out.
+/// </summary>
+internal sealed class FadeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.ECS.IQueryableNodeEngine, ITickable
+{
+	private Svelto.ECS.IEngineNodeDB nodesDb;
+
+	private FadeRequest fadeRequest = new FadeRequest();
+
+	private FasterList<int> fadeOutIds = new FasterList<int>();
+
+	private FasterList<int> warningIds = new FasterList<int>();
+
+	private FasterList<int> fadeInIds = new FasterList<int>();
+
+	private FasterList<int> finishedFadeOutIds = new FasterList<int>();
+
+	private FasterList<int> finishedWarningIds = new FasterList<int>();
+
+	private FasterList<int> finishedFadeInIds = new FasterList<int>();
+
+	Svelto.ECS.IEngineNodeDB Svelto.ECS.IQueryableNodeEngine.nodesDB
+	{
+		set
+		{
+			this.nodesDb = value;
+		}
+	}
+
+	public FadeEngine()
+	{
+	}
+
+	Type[] Svelto.ECS.Internal.INodesEngine.AcceptedNodes()
+	{
+		return new Type[]
+		{
+			typeof(ShotNode)
+		};
+	}
+
+	public void Add(Svelto.ECS.INode obj)
+	{
+		if (obj is ShotNode)
+		{
+			ShotNode shotNode = obj as ShotNode;
+			// Subscribe and unsubscribe must stay paired in Add and Remove, or a removed node
+			// keeps calling into this engine.
+			shotNode.shotData.__n2d024161516a777f74d5279b().subscribers += this.OnFadeInRequested;
+			shotNode.shotData.__n7dee883288ae2088fa1c3f0a().subscribers += this.OnWarningRequested;
+			shotNode.shotData.__n57d00791780350d07c8a0c0d().subscribers += this.OnFadeOutRequested;
+		}
+	}
+
+	public void Remove(Svelto.ECS.INode obj)
+	{
+		if (obj is ShotNode)
+		{
+			ShotNode shotNode = obj as ShotNode;
+			shotNode.shotData.__n2d024161516a777f74d5279b().subscribers -= this.OnFadeInRequested;
+			shotNode.shotData.__n7dee883288ae2088fa1c3f0a().subscribers -= this.OnWarningRequested;
+			shotNode.shotData.__n57d00791780350d07c8a0c0d().subscribers -= this.OnFadeOutRequested;
+		}
+	}
+
+	public void Tick(float d)
+	{
+		this.UpdateFadeIn();
+		this.UpdateWarnings();
+		this.UpdateFadeOut();
+	}
+
+	/// <summary>
+	/// Ids are queued and handled in Tick; the view argument is unused.
+	/// </summary>
+	private void OnFadeOutRequested(FadeableView view, int id)
+	{
+		this.fadeOutIds.Add(id);
+	}
+
+	private void OnWarningRequested(FadeableView view, int id)
+	{
+		this.warningIds.Add(id);
+	}
+
+	private void OnFadeInRequested(FadeableView view, int id)
+	{
+		this.fadeInIds.Add(id);
+	}
+
+	private void UpdateFadeIn()
+	{
+		for (int i = 0; i < this.fadeInIds.Count; i++)
+		{
+			int id = this.fadeInIds[i];
+			ShotNode shotNode;
+			RobotDataNode robotNode;
+			// An id missing either node is skipped but stays queued, and is retried every tick.
+			if (this.nodesDb.TryQueryNode<ShotNode>(id, out shotNode) && this.nodesDb.TryQueryNode<RobotDataNode>(id, out robotNode))
+			{
+				FadeableView view = shotNode.shotData;
+				float elapsed = view.__n09680723b530a80cf3d57123();
+				float duration = view.__n5de6a45a7b5ba5e89009c600();
+				Renderer renderer = view.__n407a584ad3bfadda5189530f();
+				float blend = renderer.material.GetFloat("_BlendForwards");
+				if (blend < 1f)
+				{
+					// Elapsed is exactly 0 only on the first tick of a run, so the start event
+					// fires once.
+					if (elapsed == 0f)
+					{
+						robotNode.Robot.__n427a95aee8a1a8d60af38899().Dispatch(ref id);
+					}
+					// With duration 0.5 and elapsed 0.25 the blend is 0.5; a zero duration gives
+					// an infinite or NaN ratio.
+					blend = Mathf.Lerp(0f, 1f, elapsed / duration);
+					renderer.material.SetFloat("_BlendForwards", blend);
+					view.__n8eaba80053157070770efdd3(view.__n09680723b530a80cf3d57123() + Time.deltaTime);
+				}
+				else
+				{
+					this.UpdateBackwardsBlend(ref id, robotNode, view);
+				}
+			}
+		}
+		this.RemoveFinishedFadeIns();
+	}
+
+	/// <summary>
+	/// Second fade-in phase: the backwards blend drops from 1 to 0, then climbs back to 1, after
+	/// which all three timers are reset and the id is finished.
+	/// </summary>
+	private void UpdateBackwardsBlend(ref int gridPos, RobotDataNode engineData, FadeableView pickupComponent)
+	{
+		float elapsed = pickupComponent.__n24c93e9e89e15ffcc09e48be();
+		Renderer renderer = pickupComponent.__ndbbe6fcedb8150b71753ea54();
+		float blend = renderer.material.GetFloat("_BlendBackwards");
+		float duration = pickupComponent.__n4eb1bf2fc2bb89d39a678c2a();
+		if (blend > 0f && elapsed <= duration)
+		{
+			if (elapsed == 0f)
+			{
+				engineData.Robot.__n129b2827cff4c8bfab0efe90().Dispatch(ref gridPos);
+			}
+			blend = Mathf.Lerp(1f, 0f, elapsed / duration);
+			renderer.material.SetFloat("_BlendBackwards", blend);
+			pickupComponent.__n8961deeebba912d663b9e0e5(pickupComponent.__n24c93e9e89e15ffcc09e48be() + Time.deltaTime);
+		}
+		else
+		{
+			elapsed = pickupComponent.__n57919a3c02e5abafa2e66116();
+			float returnDuration = pickupComponent.__n218e0f1a75b31b8c2bf300b0();
+			// Runs once the drop phase ends, either because blend hit 0 or its time ran out.
+			if (blend < 1f && elapsed <= returnDuration)
+			{
+				blend = Mathf.Lerp(0f, 1f, elapsed / returnDuration);
+				pickupComponent.__ndbbe6fcedb8150b71753ea54().material.SetFloat("_BlendBackwards", blend);
+				pickupComponent.__n26afcc2891376b4e80debd19(pickupComponent.__n57919a3c02e5abafa2e66116() + Time.deltaTime);
+			}
+			else
+			{
+				pickupComponent.__n8eaba80053157070770efdd3(0f);
+				pickupComponent.__n8961deeebba912d663b9e0e5(0f);
+				pickupComponent.__n26afcc2891376b4e80debd19(0f);
+				// Removal is deferred to after the loop so the list being indexed is not changed.
+				this.finishedFadeInIds.Add(gridPos);
+			}
+		}
+	}
+
+	private void RemoveFinishedFadeIns()
+	{
+		for (int i = 0; i < this.finishedFadeInIds.Count; i++)
+		{
+			this.fadeInIds.Remove(this.finishedFadeInIds[i]);
+		}
+		this.finishedFadeInIds.FastClear();
+	}
+
+	private void UpdateWarnings()
+	{
+		for (int i = 0; i < this.warningIds.Count; i++)
+		{
+			int id = this.warningIds[i];
+			ShotNode shotNode;
+			RobotDataNode robotNode;
+			ConfigurableNode configNode;
+			if (this.nodesDb.TryQueryNode<ShotNode>(id, out shotNode) && this.nodesDb.TryQueryNode<RobotDataNode>(id, out robotNode) && this.nodesDb.TryQueryNode<ConfigurableNode>(id, out configNode))
+			{
+				FadeableView view = shotNode.shotData;
+				// This event is dispatched every tick while the warning runs, not only on its
+				// first tick.
+				robotNode.Robot.__nba19492f03185cc401e2f932().Dispatch(ref id);
+				float lifetime = configNode.adkData.__nd7c46b3431d150e00e650230();
+				float warningTime = view.__n084271b618e10aabb64cf3b9();
+				Svelto.ECS.Legacy.Dispatcher<FadePayload, FadeRequest> dispatcher = robotNode.Robot.__nc661f88bb8d838c4e668caf7();
+				Material material = view.__n407a584ad3bfadda5189530f().material;
+				float elapsed = view.__neee17bf2457469f694738012();
+				float blend = material.GetFloat("_BlendForwards");
+				if (blend < 1f)
+				{
+					if (elapsed == 0f)
+					{
+						robotNode.Robot.__nba19492f03185cc401e2f932().Dispatch(ref id);
+					}
+					// The warning pulse spans the time left after the warning, e.g. lifetime 10
+					// and warning time 7 give 3 seconds; equal values divide by zero.
+					blend = Mathf.Lerp(0f, 1f, elapsed / (lifetime - warningTime));
+					// The shared request object is reused for each dispatch, so listeners must not
+					// hold on to it.
+					this.fadeRequest.Assign(id, blend);
+					dispatcher.Dispatch(ref this.fadeRequest);
+					material.SetFloat("_BlendForwards", blend);
+					view.__n08b83967caf37cd06c69d709(view.__neee17bf2457469f694738012() + Time.deltaTime);
+				}
+				else
+				{
+					robotNode.Robot.__n22ce903ba82bd925ddcf5caa().Dispatch(ref id);
+					// Resets forward blend to 0 at the end of the warning, before any fade out
+					// runs.
+					material.SetFloat("_BlendForwards", 0f);
+					view.__n08b83967caf37cd06c69d709(0f);
+					this.finishedWarningIds.Add(id);
+				}
+			}
+		}
+		this.RemoveFinishedWarnings();
+	}
+
+	private void RemoveFinishedWarnings()
+	{
+		for (int i = 0; i < this.finishedWarningIds.Count; i++)
+		{
+			this.warningIds.Remove(this.finishedWarningIds[i]);
+		}
+		this.finishedWarningIds.FastClear();
+	}
+
+	private void UpdateFadeOut()
+	{
+		for (int i = 0; i < this.fadeOutIds.Count; i++)
+		{
+			int id = this.fadeOutIds[i];
+			RobotDataNode robotNode;
+			ShotNode shotNode;
+			if (this.nodesDb.TryQueryNode<RobotDataNode>(id, out robotNode) && this.nodesDb.TryQueryNode<ShotNode>(id, out shotNode))
+			{
+				FadeableView view = shotNode.shotData;
+				// These two events are dispatched every tick while the fade out runs.
+				robotNode.Robot.__n84d7dbdcd26c3b3c5cc84a30().Dispatch(ref id);
+				robotNode.Robot.__ne31bc8db5a0916f222896aff().Dispatch(ref id);
+				float elapsed = view.__n4ddeeade7becd237cb63e5ac();
+				float duration = view.__n9b97d0b70e97921998c9e06e();
+				Renderer renderer = view.__n407a584ad3bfadda5189530f();
+				float blend = renderer.material.GetFloat("_BlendForwards");
+				// Fade out ends only when the forward blend reaches 0, not when elapsed passes
+				// duration.
+				if (blend > 0f)
+				{
+					if (elapsed == 0f)
+					{
+						robotNode.Robot.__n84d7dbdcd26c3b3c5cc84a30().Dispatch(ref id);
+						robotNode.Robot.__ne31bc8db5a0916f222896aff().Dispatch(ref id);
+					}
+					// Lerp clamps its ratio, so past the duration the blend is 0 and the fade ends
+					// next tick.
+					blend = Mathf.Lerp(1f, 0f, elapsed / duration);
+					view.__n407a584ad3bfadda5189530f().material.SetFloat("_BlendForwards", blend);
+					view.__n45d76f199bd6f5b88438d02a(view.__n4ddeeade7becd237cb63e5ac() + Time.deltaTime);
+				}
+				else
+				{
+					view.__n45d76f199bd6f5b88438d02a(0f);
+					this.finishedFadeOutIds.Add(id);
+				}
+			}
+		}
+		this.RemoveFinishedFadeOuts();
+	}
+
+	private void RemoveFinishedFadeOuts()
+	{
+		for (int i = 0; i < this.finishedFadeOutIds.Count; i++)
+		{
+			this.fadeOutIds.Remove(this.finishedFadeOutIds[i]);
+		}
+		this.finishedFadeOutIds.FastClear();
+	}
+}

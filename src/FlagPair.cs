@@ -1,0 +1,5 @@
+struct FlagPair
+{
+    public bool IsActive;
+    public bool IsVisible;
+}

@@ -1,0 +1,12 @@
+using RCNetwork.Events;
+
+sealed class FreeRespawnPointHandler : SpawnPointsSource
+{
+	/// <summary>
+	/// Forwards the free respawn point only to the given player.
+	/// </summary>
+	protected override void OnFreeRespawnPoint(int playerId, PositionSyncData data)
+	{
+		networkEventManager.SendEventToPlayer(NetworkEvent.FreeRespawnPoint, playerId, data);
+	}
+}

@@ -1,0 +1,80 @@
+using System;
+using Robocraft.GUI;
+using Svelto.IoC;
+using UnityEngine;
+
+/// <summary>
+/// Builds list entry components and pooled entry objects, injecting dependencies into each.
+/// </summary>
+internal sealed class GenericListEntryFactory : ComponentBuilder
+{
+	[InjectAttribute]
+	internal IContainer Container
+	{
+		private get
+		{
+			return this.container;
+		}
+		set
+		{
+			this.container = value;
+		}
+	}
+
+	[InjectAttribute]
+	internal GameObjectPool GameObjectPool
+	{
+		private get
+		{
+			return this.gameObjectPool;
+		}
+		set
+		{
+			this.gameObjectPool = value;
+		}
+	}
+
+	ComponentBase2 ComponentBuilder.__n165aa7fe7646c02ca18f9d0f(Type key)
+	{
+		ComponentBase2 element = Activator.CreateInstance(key) as ComponentBase2;
+		this.Container.Inject<ComponentBase2>(element);
+		return element;
+	}
+
+	ComponentView ComponentBuilder.__n08e72fd80ce67b6a04d3d592(Type key, GameObject go)
+	{
+		// Adds the component only when missing, so reused objects are not given duplicates.
+		if (go.GetComponent(key) == null)
+		{
+			go.AddComponent(key);
+		}
+		ComponentView component = go.GetComponent(key) as ComponentView;
+		this.Container.Inject<ComponentView>(component);
+		return component;
+	}
+
+	GameObject ComponentBuilder.__n98eaae5024a131cf3d3556a3(string prefabName, GameObject template)
+	{
+		// The pool calls the factory only when no free object exists for this prefab name; the new
+		// object is injected on creation.
+		GameObject gameObject = this.GameObjectPool.Use(prefabName, () => this.GameObjectPool.AddGameObjectWithInjectionInto<IGenericListEntryView>(template, this.Container, true, true));
+		IGenericListEntryView genericListEntryView = gameObject.GetComponent(typeof(IGenericListEntryView)) as IGenericListEntryView;
+		(genericListEntryView as ComponentView).Setup();
+		gameObject.SetActive(true);
+		return gameObject;
+	}
+
+	GameObject ComponentBuilder.__n8687b85b44e5926bb05339bf(string prefabName, GameObject template)
+	{
+		// Same as the injected variant, but the created object is neither injected nor recycled.
+		GameObject gameObject = this.GameObjectPool.Use(prefabName, () => this.GameObjectPool.AddGameObjectWithoutRecycle(template, true, true));
+		IGenericListEntryView genericListEntryView = gameObject.GetComponent(typeof(IGenericListEntryView)) as IGenericListEntryView;
+		(genericListEntryView as ComponentView).Setup();
+		gameObject.SetActive(true);
+		return gameObject;
+	}
+
+	private IContainer container;
+
+	private GameObjectPool gameObjectPool;
+}

@@ -1,0 +1,8 @@
+interface HealthData2
+{
+    /// <summary>
+    /// Single float with a getter and setter.
+    /// </summary>
+    float GetValue();
+    void SetValue( float value );
+}

@@ -1,0 +1,6 @@
+using Svelto.ECS.Legacy;
+
+interface IActivatable
+{
+    Dispatcher<IActivatable, int> activationConfirmed { get; }
+}

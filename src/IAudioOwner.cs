@@ -1,0 +1,6 @@
+using UnityEngine;
+
+interface IAudioOwner
+{
+    GameObject audioGO { get; }
+}

@@ -1,0 +1,4 @@
+interface IBitSerializable
+{
+    void Serialize(UnityEngine.BitStream stream);
+}

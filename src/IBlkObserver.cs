@@ -1,0 +1,7 @@
+using System;
+
+interface IBlkObserver : CharacterInputSource, ICharacterInputListener, Svelto.ES.Legacy.IComponent
+{
+    void AddBlkListener(Action<CharacterInputState> listener);
+    void RemoveBlkListener(Action<CharacterInputState> listener);
+}

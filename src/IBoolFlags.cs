@@ -1,0 +1,7 @@
+interface IBoolFlags
+{
+    bool GetFirstFlag();
+    void SetFirstFlag(bool value);
+    bool GetSecondFlag();
+    void SetSecondFlag(bool value);
+}

@@ -1,0 +1,5 @@
+interface IBoolToggle
+{
+    bool GetToggle();
+    void SetToggle(bool value);
+}

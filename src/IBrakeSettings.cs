@@ -1,0 +1,7 @@
+internal interface IBrakeSettings
+{
+    /// <summary>
+    /// Read-only brake force as a float.
+    /// </summary>
+    float brakeForce { get; }
+}

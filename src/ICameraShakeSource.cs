@@ -1,0 +1,7 @@
+interface ICameraShakeSource
+{
+    CameraShake GetCameraShake();
+    float GetShakeIntensity();
+    float GetShakeDuration();
+    bool IsShaking();
+}

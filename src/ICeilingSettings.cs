@@ -1,0 +1,4 @@
+interface ICeilingSettings
+{
+    float ceilingHeightModifier { get; }
+}

@@ -1,0 +1,7 @@
+internal interface ICountProvider
+{
+    /// <summary>
+    /// Returns an int count; no range is stated here.
+    /// </summary>
+    int GetCount();
+}

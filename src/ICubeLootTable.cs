@@ -1,0 +1,5 @@
+interface ICubeLootTable
+{
+    Loot.CubeRarity GetCubeRarity(CubeTypeID cubeId);
+    bool HasLootChance();
+}

@@ -1,0 +1,4 @@
+interface IDataProvider
+{
+    EventDispatcher4 GetData();
+}

@@ -1,0 +1,7 @@
+interface IDistanceFactorHolder
+{
+    /// <summary>
+    /// Single settable float.
+    /// </summary>
+    float distanceFactor { get; set; }
+}

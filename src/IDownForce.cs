@@ -1,0 +1,4 @@
+interface IDownForce
+{
+    float downAngleForce { get; }
+}

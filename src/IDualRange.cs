@@ -1,0 +1,7 @@
+interface IDualRange
+{
+    float GetRangeMin();
+    void SetRangeMin(float value);
+    float GetRangeMax();
+    void SetRangeMax(float value);
+}

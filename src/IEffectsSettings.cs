@@ -1,0 +1,7 @@
+using UnityEngine;
+
+interface IEffectsSettings
+{
+    bool enableEffectsScripts { get; set; }
+    GameObject cameraStunSoundObject { get; }
+}

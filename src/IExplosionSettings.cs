@@ -1,0 +1,6 @@
+interface IExplosionSettings
+{
+    float damageRadius { get; set; }
+    float coneAngle { get; }
+    int additionalHits { get; }
+}

@@ -1,0 +1,5 @@
+interface IFloatAccessor
+{
+    float GetFloat();
+    void SetFloat(float value);
+}

@@ -1,0 +1,5 @@
+interface IFloatControl
+{
+    float GetControlValue();
+    void SetControlValue(float value);
+}

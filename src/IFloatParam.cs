@@ -1,0 +1,5 @@
+interface IFloatParam
+{
+    float GetParam();
+    void SetParam(float value);
+}

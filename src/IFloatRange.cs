@@ -1,0 +1,5 @@
+interface IFloatRange
+{
+    float GetRangeValue();
+    void SetRangeValue(float value);
+}

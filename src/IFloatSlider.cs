@@ -1,0 +1,5 @@
+interface IFloatSlider
+{
+    float GetSliderValue();
+    void SetSliderValue(float value);
+}

@@ -1,0 +1,5 @@
+interface IFloatSource
+{
+    float GetSourceValue();
+    void SetSourceValue(float value);
+}

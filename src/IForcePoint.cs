@@ -1,0 +1,7 @@
+using UnityEngine;
+
+interface IForcePoint
+{
+    Transform forcePointTransform { get; }
+    Vector3 forcePoint { get; set; }
+}

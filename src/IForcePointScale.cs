@@ -1,0 +1,4 @@
+interface IForcePointScale
+{
+    float forcePointScale { get; }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+interface IGameObjectReceiver
+{
+    void ReceiveGameObject(GameObject received);
+}

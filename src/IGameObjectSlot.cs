@@ -1,0 +1,7 @@
+using UnityEngine;
+
+interface IGameObjectSlot
+{
+    GameObject GetSlotObject();
+    void SetSlotObject(GameObject slotObject);
+}

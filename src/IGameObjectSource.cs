@@ -1,0 +1,6 @@
+using UnityEngine;
+
+interface IGameObjectSource
+{
+    GameObject GetGameObject();
+}

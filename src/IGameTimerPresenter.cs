@@ -1,0 +1,7 @@
+interface IGameTimerPresenter
+{
+    /// <summary>
+    /// Style is chosen by the ScreenLayer passed in.
+    /// </summary>
+    void SetStyle( ScreenLayer layer );
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+interface IGodRayHolder
+{
+    GameObject[] godRays { get; }
+}

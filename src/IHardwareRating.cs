@@ -1,0 +1,4 @@
+interface IHardwareRating
+{
+    uint cpuRating { get; }
+}

@@ -1,0 +1,5 @@
+interface IHeightControl
+{
+    float heightMaxChangeSpeed { get; }
+    float heightAcceleration { get; }
+}

@@ -1,0 +1,5 @@
+interface IIndexSetter : IPartyItemPresenter, IInvitablePresenter
+{
+    void SetPrimaryIndex(int index);
+    void SetSecondaryIndex(int index);
+}

@@ -1,0 +1,5 @@
+interface IIntCounters
+{
+    int GetFirstCount();
+    int GetSecondCount();
+}

@@ -1,0 +1,9 @@
+using Svelto.ECS.Legacy;
+
+interface IIntEvents
+{
+    Dispatcher<IIntEvents, int> GetFirstIntDispatcher();
+    Dispatcher<IIntEvents, int> GetSecondIntDispatcher();
+    Dispatcher<IIntEvents, int> GetThirdIntDispatcher();
+    Dispatcher<IIntEvents, int> GetFourthIntDispatcher();
+}

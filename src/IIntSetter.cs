@@ -1,0 +1,5 @@
+interface IIntSetter
+{
+    void SetIntValue(int value);
+    void SetIntValueAlt(int value);
+}

@@ -1,0 +1,4 @@
+interface IItemHolder
+{
+    ItemDescriptor itemDescriptor { get; }
+}

@@ -1,0 +1,7 @@
+interface ILabelProvider
+{
+    /// <summary>
+    /// Label is returned as a string.
+    /// </summary>
+    string GetLabel();
+}

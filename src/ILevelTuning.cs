@@ -1,0 +1,5 @@
+interface ILevelTuning
+{
+    float levelAcceleration { get; }
+    float levelMaxRate { get; }
+}

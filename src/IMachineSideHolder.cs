@@ -1,0 +1,4 @@
+interface IMachineSideHolder
+{
+    MachineSide machineSide { get; set; }
+}

@@ -1,0 +1,5 @@
+interface IModifierInfo
+{
+    bool isValid { get; }
+    bool affectsMaxSpeed { get; }
+}

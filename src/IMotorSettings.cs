@@ -1,0 +1,6 @@
+interface IMotorSettings
+{
+    bool motorized { get; }
+    float acceleration { get; }
+    float timeToMaxAcceleration { get; }
+}

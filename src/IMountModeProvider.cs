@@ -1,0 +1,9 @@
+using Simulation.Hardware.Weapons;
+
+interface IMountModeProvider
+{
+    /// <summary>
+    /// Returns a MountMode.
+    /// </summary>
+    MountMode GetMountMode();
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+interface IParticleHolder
+{
+    ParticleSystem segmentParticleSystem { get; }
+    ParticleSystem[] captureParticleSystem { get; }
+}

@@ -1,0 +1,6 @@
+using System;
+
+interface IPlayMakerRegistry
+{
+    void RegisterPlayMakerData(Action<Type, Action<PlayMaker.IPlayMakerDataRequest>> registration);
+}

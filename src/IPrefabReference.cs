@@ -1,0 +1,7 @@
+using UnityEngine;
+
+interface IPrefabReference
+{
+    GameObject GetPrefabObject();
+    string GetPrefabName();
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+interface IPreviousPosition
+{
+    Vector3 previousPos { get; set; }
+}

@@ -1,0 +1,6 @@
+using Svelto.ServiceLayer;
+
+interface IProfileRequest : IServiceRequest, IAnswerOnComplete<EntityKey>
+{
+    void Execute3();
+}

@@ -1,0 +1,7 @@
+using Svelto.ServiceLayer;
+using Svelto.Tasks;
+
+interface IProfileRequestUint : IServiceRequest<uint?>, IAnswerOnComplete<GameSetupData>, ITask, IServiceRequest, IAbstractTask
+{
+    void Execute();
+}

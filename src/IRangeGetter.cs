@@ -1,0 +1,7 @@
+interface IRangeGetter
+{
+    /// <summary>
+    /// Read-only; there is no setter.
+    /// </summary>
+    float GetRange();
+}

@@ -1,0 +1,4 @@
+interface IRangeSetting
+{
+    float maxRange { get; set; }
+}

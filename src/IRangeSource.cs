@@ -1,0 +1,5 @@
+interface IRangeSource
+{
+    float GetMinRange();
+    float GetMaxRange();
+}

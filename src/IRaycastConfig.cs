@@ -1,0 +1,4 @@
+interface IRaycastConfig
+{
+    int raycastLayer { get; }
+}

@@ -1,0 +1,4 @@
+interface IRecoilSource
+{
+    float recoilForce { get; }
+}

@@ -1,0 +1,4 @@
+interface IRigidBodyHolder
+{
+    MovementKeyframe RigidBodyState { get; set; }
+}

@@ -1,0 +1,7 @@
+interface ISaveable
+{
+    /// <summary>
+    /// Title is returned as a string.
+    /// </summary>
+    string GetTitle();
+}

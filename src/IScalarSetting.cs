@@ -1,0 +1,5 @@
+interface IScalarSetting
+{
+    float GetScalar();
+    void SetScalar(float value);
+}

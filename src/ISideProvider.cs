@@ -1,0 +1,5 @@
+interface ISideProvider
+{
+    WheelSide zSide { get; }
+    LateralSide xSide { get; }
+}

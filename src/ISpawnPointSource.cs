@@ -1,0 +1,9 @@
+using SpawnPoints;
+using UnityEngine;
+using Simulation;
+
+interface ISpawnPointSource
+{
+    SpawningPoint[] GetSpawningPoints();
+    SpawnPointsType GetSpawnPointsType();
+}

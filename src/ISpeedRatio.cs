@@ -1,0 +1,5 @@
+interface ISpeedRatio
+{
+    float maxSpeedRatio { get; set; }
+    float prevMaxSpeedRatio { get; set; }
+}

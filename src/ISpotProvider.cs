@@ -1,0 +1,9 @@
+using UnityEngine;
+
+interface ISpotProvider
+{
+    /// <summary>
+    /// Returns a Unity Camera.
+    /// </summary>
+    Camera GetCamera();
+}

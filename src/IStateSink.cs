@@ -1,0 +1,6 @@
+interface IStateSink
+{
+    void SetState(ScreenLayer layer);
+    void AddStateListener(IGameTimerPresenter listener);
+    void RemoveStateListener(IGameTimerPresenter listener);
+}

@@ -1,0 +1,5 @@
+interface IStringValue
+{
+    string GetStringValue();
+    void SetStringValue(string value);
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+interface ITeslaBladesHost
+{
+    GameObject teslaBladesParentGameObject { get; }
+}

@@ -1,0 +1,4 @@
+interface ITurnRateSettings
+{
+    float maxTurnRateMoving { get; }
+}

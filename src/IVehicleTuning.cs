@@ -1,0 +1,53 @@
+using UnityEngine;
+
+interface IVehicleTuning
+{
+    float GetTopSpeed();
+    void SetTopSpeed(float value);
+    float GetReverseSpeed();
+    void SetReverseSpeed(float value);
+    float GetTurnSpeed();
+    void SetTurnSpeed(float value);
+    float GetBrakeForce();
+    void SetBrakeForce(float value);
+    float GetSuspensionStiffness();
+    void SetSuspensionStiffness(float value);
+    float GetSuspensionDamping();
+    void SetSuspensionDamping(float value);
+    float GetSteerAssist();
+    void SetSteerAssist(float value);
+    float GetGripFactor();
+    void SetGripFactor(float value);
+    float GetAirDrag();
+    void SetAirDrag(float value);
+    float GetMass();
+    void SetMass(float value);
+    float GetEngineTorque();
+    void SetEngineTorque(float value);
+    float GetMaxRpm();
+    void SetMaxRpm(float value);
+    float GetIdleRpm();
+    void SetIdleRpm(float value);
+    float GetGearShiftDelay();
+    void SetGearShiftDelay(float value);
+    float GetBoostMultiplier();
+    void SetBoostMultiplier(float value);
+    float GetHandbrakeForce();
+    void SetHandbrakeForce(float value);
+    float GetAntiRollForce();
+    void SetAntiRollForce(float value);
+    float GetDownforce();
+    void SetDownforce(float value);
+    float GetCollisionDamping();
+    void SetCollisionDamping(float value);
+    float GetWheelRadius();
+    void SetWheelRadius(float value);
+    float GetWheelWidth();
+    void SetWheelWidth(float value);
+    float GetWheelMass();
+    void SetWheelMass(float value);
+    float GetWheelFriction();
+    void SetWheelFriction(float value);
+    Vector3 GetCentreOfMass();
+    void SetCentreOfMass(Vector3 value);
+}

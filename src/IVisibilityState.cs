@@ -1,0 +1,5 @@
+interface IVisibilityState
+{
+    bool isOffScreen { set; }
+    bool isInRange { set; }
+}

@@ -1,0 +1,7 @@
+interface IWheelSettings
+{
+    /// <summary>
+    /// Read-only to callers; no setter.
+    /// </summary>
+    float wheelScrollScale { get; }
+}

@@ -1,0 +1,7 @@
+interface IWheelSpeed
+{
+    /// <summary>
+    /// Single settable float.
+    /// </summary>
+    float wheelSpeed { get; set; }
+}

@@ -1,0 +1,5 @@
+enum InputEventKind
+{
+    ButtonClick = 0,
+    Command = 1,
+}

@@ -1,0 +1,11 @@
+using Svelto.Observer;
+
+/// <summary>
+/// An observable that carries an int value.
+/// </summary>
+internal sealed class IntegerObservable : Observable<int>
+{
+	public IntegerObservable()
+	{
+	}
+}

@@ -1,0 +1,84 @@
+internal sealed class ItemDispatchEngine : Svelto.ECS.Internal.INodesEngine, Svelto.Context.IWaitForFrameworkDestruction, Svelto.ECS.IQueryableNodeEngine, Svelto.ECS.Internal.INodeEngine, Svelto.ECS.IEngine {
+    private Svelto.ECS.IEngineNodeDB _nodesDB;
+    private readonly ItemCategoryObserver _categoryObserver;
+    private IHeatSource _heatSource;
+    public ItemDispatchEngine(ItemCategoryObserver categoryObserver) {
+        _categoryObserver = categoryObserver;
+        // The same handler is removed in OnFrameworkDestroyed; both must name the same method for
+        // the removal to match.
+        _categoryObserver.AddAction(new Svelto.Observer.ObserverAction<ItemCategory>(OnItemCategorySelected));
+    }
+    [Svelto.IoC.Inject]
+    internal Svelto.ServiceLayer.IServiceRequestFactory ServiceRequestFactory { private get; set; }
+    System.Type[] Svelto.ECS.Internal.INodesEngine.AcceptedNodes() {
+        return new System.Type[]{typeof(VehicleNode7), typeof(EngineNode2)};
+    }
+    /// <summary>
+    /// Only EngineNode2 supplies the heat source. VehicleNode7 is queried from the node DB when
+    /// needed.
+    /// </summary>
+    public void Add(Svelto.ECS.INode node) {
+        if (node is EngineNode2) {
+            EngineNode2 engineNode = node as EngineNode2;
+            _heatSource = engineNode.akcg;
+        }
+    }
+    public void Remove(Svelto.ECS.INode node) {
+        if (node is EngineNode2) {
+            _heatSource = null;
+        }
+    }
+    private Svelto.ECS.IEngineNodeDB GetNodesDB() {
+        return _nodesDB;
+    }
+    public Svelto.ECS.IEngineNodeDB nodesDB {
+        set {
+            _nodesDB = value;
+        }
+    }
+    void Svelto.Context.IWaitForFrameworkDestruction.OnFrameworkDestroyed() {
+        _categoryObserver.RemoveAction(new Svelto.Observer.ObserverAction<ItemCategory>(OnItemCategorySelected));
+    }
+    /// <summary>
+    /// Fires the first usable item of the chosen category. If it cannot fire, it reports either the
+    /// cooldown or the out-of-range state, then stops at that first matching node.
+    /// </summary>
+    private void OnItemCategorySelected(ref ItemCategory category) {
+        VehicleNode7 node;
+        int i;
+        ItemDescriptor descriptor;
+        SessionNode session;
+        bool inRange;
+        int itemKey;
+        Svelto.DataStructures.FasterReadOnlyListCast<Svelto.ECS.INode, VehicleNode7> nodes = GetNodesDB().QueryNodes<VehicleNode7>();
+        for (i = 0; i < nodes.Count; i++) {
+            node = nodes[i];
+            if (node.Health.itemDescriptor.itemCategory == category && node.Position.__nda3e883583af3de2ccdbe8cd()) {
+                descriptor = node.Health.itemDescriptor;
+                itemKey = ItemKeys.ToItemKey(descriptor.itemCategory, descriptor.itemSize);
+                if (GetNodesDB().TryQueryNode<SessionNode>(itemKey, out session)) {
+                    // A non-negative value must not exceed the heat source's limit. A negative
+                    // value is allowed only while the heat source's other value is below 1.
+                    inRange = node.Weapon.__n885b9efb63e52314dec44af4() >= 0f && node.Weapon.__n885b9efb63e52314dec44af4() <= _heatSource.__n8020e7eb1f034b9d51da82a7() || node.Weapon.__n885b9efb63e52314dec44af4() < 0f && _heatSource.__naf5d89e39b3a381fc3b8b6a6() < 1f;
+                    // A stored time of 0 means the item has never fired, so it is ready at once.
+                    if (session.sessionInfo.__nf9fbf711e5535c1e732552f7() == 0f || UnityEngine.Time.time >= session.sessionInfo.__nf9fbf711e5535c1e732552f7() + node.Hull.__n5da21cacb8401ed3c60a4051()) {
+                        if (!node.Owner.disabled && inRange && !node.Loadout.__n925466c3bc9260eef209bd6c()) {
+                            int nodeId = node.ID;
+                            node.Radar.__n281240d1c76733dbc0d9b105().Dispatch(ref nodeId);
+                            return;
+                        }
+                    }
+                    // Still within the cooldown window.
+                    if (UnityEngine.Time.time < session.sessionInfo.__nf9fbf711e5535c1e732552f7() + node.Hull.__n5da21cacb8401ed3c60a4051()) {
+                        node.Pilot.__n48b2e64364ed829612da62c4().Dispatch(ref category);
+                        return;
+                    }
+                    if (!inRange) {
+                        node.Pilot.__n9137b09a484c98de94d4790f().Dispatch(ref category);
+                        return;
+                    }
+                }
+            }
+        }
+    }
+}

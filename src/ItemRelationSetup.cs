@@ -1,0 +1,10 @@
+/// <summary>
+/// Maps ItemLoadRequest to the rg implementation for the service factory.
+/// </summary>
+internal sealed class ItemRelationSetup : ServiceRelations2
+{
+    public ItemRelationSetup()
+    {
+        this.AddRelation<ItemLoadRequest, rg>();
+    }
+}

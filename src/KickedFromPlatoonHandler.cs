@@ -1,0 +1,26 @@
+using ExitGames.Client.Photon;
+using SocialServiceLayer.Photon;
+using Svelto.Context;
+
+internal sealed class KickedFromPlatoonHandler : PhotonEventBase3, dqx, IEventCodeProvider, IEventSource
+{
+	public KickedFromPlatoonHandler()
+	{
+	}
+
+	public override SocialEventCode EventCode()
+	{
+		return SocialEventCode.KickedFromPlatoon;
+	}
+
+	/// <summary>
+	/// Replaces the roster with an empty one and publishes a clone of it, so subscribers cannot
+	/// change the cached instance.
+	/// </summary>
+	protected override void OnEvent(EventData eventData)
+	{
+		SessionCache.serviceCache = new RosterList();
+		this.qvh();
+		GlobalEventBus.Instance().Publish<ChatMessageEvent, RosterList>((RosterList)SessionCache.serviceCache.Clone());
+	}
+}

@@ -1,0 +1,67 @@
+using System;
+using Mothership;
+using Robocraft.GUI;
+using Svelto.IoC;
+using UnityEngine;
+
+internal sealed class ClanInvitesViewBinder {
+	[Inject]
+	internal GuiComponentFactory ComponentFactory { get; private set; }
+
+	[Inject]
+	internal GameObjectPool InviteesPool { private get; set; }
+
+	[Inject]
+	internal IContainer Container { private get; set; }
+
+	/// <summary>
+	/// Names the templates before preallocating, because the pool keys items by template name. It
+	/// preallocates 50 list items and 5 headers.
+	/// </summary>
+	public void Setup(ClanInvitesView view, BrawlInfo listData, BrawlInfo headerData) {
+		InviteesPoolContext context = new InviteesPoolContext();
+		context.view = view;
+		context.owner = this;
+		context.view.InviteesListItemTemplate.name = StringLookup.Lookup(1458706343);
+		InviteesPool.Preallocate(context.view.InviteesListItemTemplate.name, 50, new Func<GameObject>(context.CreateListItem));
+		context.view.InviteesListHeaderItemTemplate.name = StringLookup.Lookup(1458706309);
+		InviteesPool.Preallocate(context.view.InviteesListHeaderItemTemplate.name, 5, new Func<GameObject>(context.CreateHeaderItem));
+		BuildInviteesList(context.view, listData, headerData);
+		BuildDeclineAllButton(context.view);
+	}
+
+	private void BuildDeclineAllButton(ClanInvitesView view) {
+		PlayerViewEntry button = ComponentFactory.__n165aa7fe7646c02ca18f9d0f(GUIComponentType.Button, null, view.DeclineAllButtonTemplate, true);
+		button.acrl.__n4aace639a9bc22644ef2a39e(StringLookup.Lookup(1458705475));
+		button.acrl.__nf24975e1edfe49e58b394d16();
+		button.acrm.ReparentOnly(view.gameObject.transform);
+	}
+
+	private void BuildInviteesList(ClanInvitesView view, BrawlInfo listData, BrawlInfo headerData) {
+		PlayerViewEntry list = ComponentFactory.__ncedecbb53f7c6d23dea436e1(StringLookup.Lookup(1458705869), listData, view.InviteesListTemplate, true);
+		list.acrl.__n4aace639a9bc22644ef2a39e(StringLookup.Lookup(1458706354));
+		(list.acrm as GenericExpandeableListComponentView).SetListItemTemplate(view.InviteesListItemTemplate.name, view.InviteesListItemTemplate);
+		(list.acrm as GenericExpandeableListComponentView).SetListItemHeader(view.InviteesListHeaderItemTemplate, view.InviteesListHeaderItemTemplate.name);
+		(list.acrl as ExpandableListPresenter<ServerEndpoint>).SetHeaderData(headerData);
+		((IAnchorableUIElement)list.acrm).AnchorThisElementUnder(view.InviteesListContainerArea.GetComponent<UIWidget>());
+		// Called last, after the templates, header data and anchor are set.
+		list.acrl.__nf24975e1edfe49e58b394d16();
+	}
+
+	private sealed class InviteesPoolContext {
+		internal ClanInvitesView view;
+		internal ClanInvitesViewBinder owner;
+
+		internal GameObject CreateListItem() {
+			return owner.InviteesPool.AddGameObjectWithInjectionInto<IGenericListEntryView>(view.InviteesListItemTemplate, owner.Container, true, true);
+		}
+
+		/// <summary>
+		/// Headers are added without recycling, unlike list items, which are also injected from the
+		/// container.
+		/// </summary>
+		internal GameObject CreateHeaderItem() {
+			return owner.InviteesPool.AddGameObjectWithoutRecycle(view.InviteesListHeaderItemTemplate, true, true);
+		}
+	}
+}

@@ -1,0 +1,39 @@
+using System;
+using System.Collections;
+using Svelto.Command;
+using Svelto.IoC;
+using Svelto.ServiceLayer;
+
+internal sealed class CustomGameNavigationCommand : ICommand {
+	[Inject]
+	internal IServiceRequestFactory RequestFactory { private get; set; }
+
+	[Inject]
+	internal LoadingScreenController Session { get; private set; }
+
+	[Inject]
+	internal ScreenNavigator Navigation { private get; set; }
+
+	/// <summary>
+	/// Runs as a coroutine, so the navigation happens only after the server answers.
+	/// </summary>
+	public void Execute() {
+		TaskRunner.Instance.Run(new Func<IEnumerator>(RunSession));
+	}
+
+	public IEnumerator RunSession() {
+		CustomGameSessionRequest request = RequestFactory.Create<CustomGameSessionRequest>();
+		TaskService<GameSessionSnapshot> service = new TaskService<GameSessionSnapshot>(request);
+		yield return service;
+		// Any failure, or any answer other than SessionRetrieved, falls back to the play screen.
+		// Only a failure also reports an error.
+		if (!service.succeeded) {
+			ErrorReporter.pdf(service.behaviour);
+			Navigation.__n39762e8efbb6aa772052d05e(GuiScreens.PlayScreen);
+		} else if (service.result.sessionResponse == Services.Web.Photon.CustomGameSessionRetrieveResponse.SessionRetrieved) {
+			Navigation.__n39762e8efbb6aa772052d05e(GuiScreens.CustomGameScreen);
+		} else {
+			Navigation.__n39762e8efbb6aa772052d05e(GuiScreens.PlayScreen);
+		}
+	}
+}

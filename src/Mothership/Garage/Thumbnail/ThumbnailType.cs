@@ -1,0 +1,20 @@
+using System.Security.Cryptography;
+using CrazyMinnow.SALSA;
+using Fabric;
+using Mothership.Garage.Common;
+using Mothership.Powerups;
+using Robocraft.GUI;
+using Robocraft.GUI.PlayMaker;
+using UnityEngine;
+using Svelto.ServiceLayer;
+using Robocraft.GUI.Garage;
+namespace Mothership.Garage.Thumbnail
+{
+	public enum ThumbnailType
+	{
+		/// <summary>
+		/// An unset ThumbnailType reads as Garage.
+		/// </summary>
+		Garage, Shop, Other
+	}
+}

@@ -1,0 +1,45 @@
+using Mothership.GUI;
+using Svelto.ECS;
+using Svelto.Context;
+
+sealed class MothershipStartup : ViewBehaviourBase, IWaitForFrameworkInitialization
+{
+    BrawlInfo _brawlInfo;
+    PlayerLevelView _levelView;
+
+    /// <summary>
+    /// Must run before OnFrameworkInitialized, which uses _brawlInfo without a null check.
+    /// </summary>
+    public void InjectTaskFactory(BrawlInfo brawlInfo)
+    {
+        _brawlInfo = brawlInfo;
+    }
+
+    public void RegisterInitializationListener(IContextNotifer notifer)
+    {
+        notifer.AddFrameworkInitializationListener(this);
+    }
+
+    public void OnFrameworkInitialized()
+    {
+        // The brawl info loads asynchronously, so the level view is shown before that load has
+        // finished.
+        TaskRunner.Instance.Run(_brawlInfo.LoadBrawlInfo());
+        _levelView.Show();
+    }
+
+    public void InjectLevelView(PlayerLevelView levelView)
+    {
+        _levelView = levelView;
+    }
+
+    public void HideLevelView()
+    {
+        _levelView.Hide();
+    }
+    
+    public void ShowLevelView()
+    {
+        _levelView.Show();
+    }
+}

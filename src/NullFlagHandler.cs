@@ -1,0 +1,9 @@
+/// <summary>
+/// A flag handler that ignores every flag change.
+/// </summary>
+internal sealed class NullFlagHandler : FlagHandlerBase
+{
+    public void OnFlagChanged(bool enabled)
+    {
+    }
+}

@@ -1,0 +1,24 @@
+using Mothership.GUI.Social;
+using Robocraft.GUI;
+using Svelto.IoC;
+
+/// <summary>
+/// Creates a text label from the box view's number label template and places it beside that
+/// template.
+/// </summary>
+internal sealed class NumberLabelPresenter
+{
+	[Inject]
+	internal GuiComponentFactory GuiFactory { get; private set; }
+
+	public void ShowNumber(NotificationsBoxView notificationsBoxView, BrawlInfo tag, int index)
+	{
+		PlayerViewEntry guicomponent = this.GuiFactory.CreateComponent(GUIComponentType.TextLabel, tag, notificationsBoxView.numberLabelTemplate, true);
+		((TextLabelComponentController)guicomponent.Controller).SetDataIndex(index);
+		guicomponent.Controller.SetText(StringLookup.Lookup(1458716722));
+		guicomponent.Controller.Show();
+		// Reparents under the template's parent so the new label sits in the same layout as the
+		// template.
+		guicomponent.ComponentObject.ReparentOnly(notificationsBoxView.numberLabelTemplate.transform.parent);
+	}
+}

@@ -1,0 +1,8 @@
+internal sealed class ObservableIntObserver : Svelto.Observer.IntraNamespace.Observer<int>
+{
+    public ObservableIntObserver(IntObservable3 observable)
+        : base(observable)
+    {
+        return;
+    }
+}

@@ -1,0 +1,92 @@
+using UnityEngine;
+
+using Svelto.IoC;
+
+using Svelto.ES.Legacy;
+
+using UnityEngine.EventSystems;
+
+
+internal sealed class PaintColorSelectorScreen : IHudState, IComponent
+{
+    [Inject]
+    public ScreenNavigator Navigation
+    {
+        private get; set;
+    }
+
+    [Inject]
+    public PaintToolPresenter PaintTool
+    {
+        private get; set;
+    }
+
+    public GuiScreens GetGuiScreen()
+    {
+        return GuiScreens.PaintColorSelector;
+    }
+
+    public TopBarStyle GetTopBarStyle()
+    {
+        // The top bar and shortcut mode both switch on whether the powerup goo has been collected.
+        return Navigation.IsPowerupGooCollected() ? TopBarStyle.DEFAULT_COINS : TopBarStyle.DEFAULT_FRIENDS;
+    }
+
+    public ShortCutMode GetShortCutMode()
+    {
+        return Navigation.IsPowerupGooCollected() ? ShortCutMode.DEFORM : ShortCutMode.COMMUNICATION;
+    }
+
+    public bool IsFirstHudVisible()
+    {
+        return true;
+    }
+
+    public bool IsSecondHudVisible()
+    {
+        return false;
+    }
+
+    public void SetVisible(bool visible) {}
+
+    public ScreenLayer GetScreenLayer()
+    {
+        return ScreenLayer.None;
+    }
+
+    public bool IsThirdHudVisible()
+    {
+        return false;
+    }
+
+    /// <summary>
+    /// Querying the sync state also turns painting on, and IsOwner turns it off; both calls change
+    /// the paint tool.
+    /// </summary>
+    public ScreenResult GetSyncState()
+    {
+        PaintTool.SetPaintActive(true);
+        return ScreenResult.HANDLED;
+    }
+
+    public bool IsOwner()
+    {
+        PaintTool.SetPaintActive(false);
+        return true;
+    }
+
+    public bool IsSynced()
+    {
+        // Reports not synced until the paint tool has been injected.
+        if (PaintTool == null)
+        {
+            return false;
+        }
+        return PaintTool.IsPaintActive();
+    }
+
+    public void OpenBuildMode()
+    {
+        Navigation.XSwitchToScreen(GuiScreens.BuildMode);
+    }
+}

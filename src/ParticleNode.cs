@@ -1,0 +1,9 @@
+/// <summary>
+/// Holds two components for an engine node.
+/// </summary>
+internal sealed class ParticleNode : EngineNode
+{
+    public dhy PrimaryComponent;
+
+    public bki SecondaryComponent;
+}

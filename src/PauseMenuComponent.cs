@@ -1,0 +1,247 @@
+internal sealed class PauseMenuComponent : global::IHudState, global::GameContextRoot, global::Svelto.ES.Legacy.IComponent
+{
+	private global::System.Action closeListeners;
+
+	private global::PauseMenuWidgetSimulation pauseMenu;
+
+	public PauseMenuComponent()
+	{
+		// Starting with an empty delegate means closeListeners can be invoked without a null
+		// check.
+		this.closeListeners = delegate
+		{
+		};
+	}
+
+	[global::Svelto.IoC.InjectAttribute]
+	public global::FlagHandlerBase PauseState
+	{
+		private get;
+		set;
+	}
+
+	[global::Svelto.IoC.InjectAttribute]
+	public global::Svelto.Command.ICommandFactory CommandFactory
+	{
+		private get;
+		set;
+	}
+
+	[global::Svelto.IoC.InjectAttribute]
+	public global::ScreenNavigator2 InputController
+	{
+		private get;
+		set;
+	}
+
+	[global::Svelto.IoC.InjectAttribute]
+	public global::WeaponTargetMap GuiService
+	{
+		private get;
+		set;
+	}
+
+	[global::Svelto.IoC.InjectAttribute]
+	public global::TargetIdIndex AudioController
+	{
+		private get;
+		set;
+	}
+
+	[global::Svelto.IoC.InjectAttribute]
+	public global::TargetLockTracker TutorialService
+	{
+		private get;
+		set;
+	}
+
+	[global::Svelto.IoC.InjectAttribute]
+	public global::IPlayerSession TeleportController
+	{
+		private get;
+		set;
+	}
+
+	[global::Svelto.IoC.InjectAttribute]
+	public global::ISimpleEventSource ShortcutSettings
+	{
+		private get;
+		set;
+	}
+
+	[global::Svelto.IoC.InjectAttribute]
+	internal global::MatchService SessionState
+	{
+		private get;
+		set;
+	}
+
+	public void SetPauseMenu(global::PauseMenuWidgetSimulation view)
+	{
+		this.pauseMenu = view;
+	}
+
+	[global::System.Runtime.CompilerServices.SpecialName]
+	public global::GuiScreens GetGuiScreen() => global::GuiScreens.PauseMenu;
+
+	[global::System.Runtime.CompilerServices.SpecialName]
+	public global::TopBarStyle GetTopBarStyle() => global::TopBarStyle.OffScreen;
+
+	[global::System.Runtime.CompilerServices.SpecialName]
+	public global::ShortCutMode GetShortCutMode() => global::ShortCutMode.OnlyEsc;
+
+	[global::System.Runtime.CompilerServices.SpecialName]
+	public global::ScreenLayer __n799baa7fb222ddfea8fd623c() => global::ScreenLayer.Overlay;
+
+	[global::System.Runtime.CompilerServices.SpecialName]
+	public bool IsFirstHudVisible() => true;
+
+	[global::System.Runtime.CompilerServices.SpecialName]
+	public bool IsSecondHudVisible() => false;
+
+	[global::System.Runtime.CompilerServices.SpecialName]
+	public bool IsThirdHudVisible() => false;
+
+	public void __nbad04ee4cc11eb39240aca4b(bool enabled)
+	{
+	}
+
+	/// <summary>
+	/// Picks the client or server variant of the menu from the session state, notifies close
+	/// listeners, then sets the pause flag.
+	/// </summary>
+	public global::ScreenResult GetSyncState()
+	{
+		if (this.SessionState.__n081c13f7b762fd2e41be261a())
+		{
+			this.pauseMenu.Show(global::PauseMenuWidgetSimulation.exq.Client);
+		}
+		else
+		{
+			this.pauseMenu.Show(global::PauseMenuWidgetSimulation.exq.Server);
+		}
+		this.closeListeners();
+		this.PauseState.__nc7854b9a1bf456aeeac340e1(true);
+		return default(global::ScreenResult);
+	}
+
+	/// <summary>
+	/// Hides the menu and clears the pause flag. It always returns true.
+	/// </summary>
+	public bool IsOwner()
+	{
+		this.pauseMenu.Hide();
+		this.PauseState.__nc7854b9a1bf456aeeac340e1(false);
+		return true;
+	}
+
+	public bool IsSynced()
+	{
+		// The Unity null comparison also treats a destroyed widget as absent.
+		return !(this.pauseMenu == null) && this.pauseMenu.IsActive();
+	}
+
+	public void __n2dc93dc31602e0c32b72fecd(global::IGuiWidget guiWidget)
+	{
+		this.SetPauseMenu(guiWidget as global::PauseMenuWidgetSimulation);
+	}
+
+	/// <summary>
+	/// Any button type not listed here is ignored.
+	/// </summary>
+	public void OnButtonPressed(global::ButtonType arg1)
+	{
+		switch (arg1)
+		{
+		case global::ButtonType.Confirm:
+			this.OnConfirm();
+			break;
+		case global::ButtonType.Cancel:
+			this.OnCancel();
+			break;
+		case global::ButtonType.SkipTutorial:
+			this.OnSkipTutorial();
+			break;
+		case global::ButtonType.Teleport:
+			this.OnTeleport();
+			break;
+		}
+	}
+
+	/// <summary>
+	/// Retries with a compare-and-swap until no concurrent change happened in between, so a
+	/// listener added at the same time is never lost.
+	/// </summary>
+	public void AddCloseListener(global::System.Action listener)
+	{
+		global::System.Action action = this.closeListeners;
+		global::System.Action previous;
+		do
+		{
+			previous = action;
+			action = global::System.Threading.Interlocked.CompareExchange<global::System.Action>(ref this.closeListeners, (global::System.Action)global::System.Delegate.Combine(previous, listener), action);
+		}
+		while (action != previous);
+	}
+
+	/// <summary>
+	/// Same compare-and-swap loop as adding. Removing a listener that is not present leaves the
+	/// delegate unchanged.
+	/// </summary>
+	public void RemoveCloseListener(global::System.Action listener)
+	{
+		global::System.Action action = this.closeListeners;
+		global::System.Action previous;
+		do
+		{
+			previous = action;
+			action = global::System.Threading.Interlocked.CompareExchange<global::System.Action>(ref this.closeListeners, (global::System.Action)global::System.Delegate.Remove(previous, listener), action);
+		}
+		while (action != previous);
+	}
+
+	private void OnConfirm()
+	{
+		global::Fabric.EventManager.Instance.PostEvent(global::AudioFabricEvent.Name(global::AudioFabricGameEvents.UIButtonSelect));
+		this.CommandFactory.Build<global::ApplySettingCommand>().Inject(true).Execute();
+		this.InputController.__nbb86fdf75b05ccb7eb4c9847();
+		this.InputController.__neb99ce5c4da13b5e464c77bd(global::ShortCutMode.NoKeyboardInputAllowed);
+	}
+
+	private void OnSkipTutorial()
+	{
+		global::Fabric.EventManager.Instance.PostEvent(global::AudioFabricEvent.Name(global::AudioFabricGameEvents.UIButtonSelect));
+		this.CommandFactory.Build<global::StartupCommand2>().Execute();
+		this.InputController.__nbb86fdf75b05ccb7eb4c9847();
+		this.InputController.__neb99ce5c4da13b5e464c77bd(global::ShortCutMode.NoKeyboardInputAllowed);
+	}
+
+	private void OnCancel()
+	{
+		global::Fabric.EventManager.Instance.PostEvent(global::AudioFabricEvent.Name(global::AudioFabricGameEvents.UIButtonSelect));
+		this.InputController.__nbb86fdf75b05ccb7eb4c9847();
+	}
+
+	private void OnTeleport()
+	{
+		global::Fabric.EventManager.Instance.PostEvent(global::AudioFabricEvent.Name(global::AudioFabricGameEvents.UIButtonSelect));
+		this.TeleportController.__n66b0c87d1901b72921f15ed4();
+		if (this.TeleportController.__nc2136fa9dded418d7b38d3db())
+		{
+			global::ApplyCommand applyCommand = this.CommandFactory.Build<global::ApplyCommand>();
+			applyCommand.Execute();
+		}
+		this.InputController.__nbb86fdf75b05ccb7eb4c9847();
+		global::TaskRunner.Instance.Run(new global::System.Func<global::System.Collections.IEnumerator>(this.DelayedClose));
+	}
+
+	/// <summary>
+	/// Waits 2.5 seconds after the teleport press before making the final call on the teleport
+	/// controller.
+	/// </summary>
+	private global::System.Collections.IEnumerator DelayedClose()
+	{
+		yield return new global::Svelto.Tasks.Enumerators.WaitForSecondsEnumerator(2.5f);
+		this.TeleportController.__nbf5bced7a61f1958677bfdf9();
+	}
+}

@@ -1,0 +1,15 @@
+using Svelto.DataStructures;
+
+/// <summary>
+/// Plain holder for a pending request. Its lists start as null until assigned.
+/// </summary>
+internal sealed class PendingRequestData
+{
+    public FasterList<ItemData2> targets;
+    public uint requestId;
+    public FasterList<int> indices;
+
+    public PendingRequestData()
+    {
+    }
+}

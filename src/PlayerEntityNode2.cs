@@ -1,0 +1,28 @@
+using Svelto.ECS;
+
+/// <summary>
+/// Node holding the nineteen components the ECS injects for this player entity; the fields are
+/// matched by type, so changing them changes which entities match.
+/// </summary>
+sealed class PlayerEntityNode2 : NodeWithID
+{
+    public WeaponConfig Component01;
+    public PositionComponent Component02;
+    public MovementData2 Component03;
+    public ISideProvider Component04;
+    public AmmoData Component05;
+    public AerofoilComponent Component06;
+    public EffectsComponent Component07;
+    public EffectData Component08;
+    public ComponentData09 Component09;
+    public ComponentData10 Component10;
+    public IMotorSettings Component11;
+    public IMaxSpeedSettings Component12;
+    public ComponentData13 Component13;
+    public ComponentData14 Component14;
+    public ComponentData15 Component15;
+    public ComponentData16 Component16;
+    public AnimationData Component17;
+    public RecoilComponent Component18;
+    public ComponentData19 Component19;
+}

@@ -1,0 +1,144 @@
+using Svelto.ServiceLayer;
+using Svelto.Tasks;
+using System.Collections;
+
+/// <summary>
+/// Keeps the list of online clan members, other than the local user, that can be invited, and
+/// updates it from clan events.
+/// </summary>
+sealed class PlayerListPresenter : ItemListBase
+{
+    RosterList roster;
+
+    EventDispatcher4 eventDispatcher;
+
+    public PlayerListPresenter(ServiceContext context, IServiceRequestFactory serviceRequestFactory, EventDispatcher4 dispatcher) : base(context, serviceRequestFactory)
+    {
+        eventDispatcher = dispatcher;
+        RegisterListeners();
+    }
+
+    void RegisterListeners()
+    {
+        eventDispatcher.__n3c0055bd5203565188957e7c<ClanMemberListSortedEvent, ClanMemberEntry[], CubeQueryParams>((ClanMemberEntry[] members, CubeQueryParams query) =>
+        {
+            bool removed = false;
+            // A member is removed only when agfh holds a value and that value is false; null or
+            // true leaves the list unchanged.
+            if (query.agfh.HasValue)
+            {
+                if (!query.agfh.Value && RemoveMember(query.agfg))
+                    removed = true;
+            }
+            // Sorts and raises the change only when an entry was actually removed.
+            if (removed)
+            {
+                SortItems();
+                RaiseChanged();
+            }
+        }, null);
+
+        eventDispatcher.__n3c0055bd5203565188957e7c<ClanMembersLoadedEvent, ClanMemberEntry[], ClanMemberEntry>((ClanMemberEntry[] members, ClanMemberEntry member) =>
+        {
+            if (member.IsOnline())
+            {
+                // Members coming online are appended without SortItems, so the list may be
+                // unsorted until the next sort; roster must already be loaded by WaitForService
+                // here.
+                items.Add(new ShieldEntry(member.affr, !roster.ContainsMember(member.affr), member.GetRankInfo()));
+                RaiseChanged();
+            }
+        }, null);
+
+        eventDispatcher.__n3c0055bd5203565188957e7c<ClanMemberChangedEvent, ClanMemberEntry[], ClanMemberEntry>(OnMemberChanged, null);
+    }
+
+    void OnMemberChanged(ClanMemberEntry[] members, ClanMemberEntry member)
+    {
+        // Any change to a member removes its entry rather than updating it in place.
+        if (RemoveMember(member.affr))
+            RaiseChanged();
+    }
+
+    /// <summary>
+    /// Removes only the first entry whose label matches, and reports whether one was found.
+    /// </summary>
+    bool RemoveMember(string memberName)
+    {
+        for (int i = 0; i < items.Count; i++)
+        {
+            if (items[i].Label == memberName)
+            {
+                items.RemoveAt(i);
+                return true;
+            }
+        }
+        return false;
+    }
+
+    public override IEnumerator WaitForService()
+    {
+        var clanRequest = ((IServiceRequestFactory)itemSource).Create<ISaveRequest>();
+        var clanTask = new TaskService<ClanDataAnswer>(clanRequest);
+
+        var rosterRequest = ((IServiceRequestFactory)itemSource).Create<ClanDataRequest2>();
+        var rosterTask = new TaskService<RosterList>(rosterRequest);
+
+        var sessionRequest = requestFactory.Create<CustomGameSessionRequest>();
+        var sessionTask = new TaskService<GameSessionSnapshot>(sessionRequest);
+
+        // The three requests run in parallel; failures are checked afterwards in a fixed order,
+        // and only the first failing task's behaviour is yielded.
+        yield return new ParallelTaskCollection()
+        {
+            clanTask,
+            rosterTask,
+            sessionTask
+        };
+
+        if (!clanTask.succeeded)
+        {
+            yield return clanTask.behaviour;
+            yield break;
+        }
+
+        if (!rosterTask.succeeded)
+        {
+            yield return rosterTask.behaviour;
+            yield break;
+        }
+
+        if (!sessionTask.succeeded)
+        {
+            yield return sessionTask.behaviour;
+            yield break;
+        }
+
+        roster = rosterTask.result;
+        GameSessionSnapshot session = sessionTask.result;
+        ClanDataAnswer clanData = clanTask.result;
+
+        // Cleared only after all three requests succeed, so a failure keeps the previous list.
+        items.Clear();
+
+        if (clanData != null)
+        {
+            string userName = Authentication.User.Instance().Username;
+            for (int i = 0; i < clanData.aids.Length; i++)
+            {
+                ClanMemberEntry member = clanData.aids[i];
+                // Offline members and the local user are never listed.
+                if (member.IsOnline() && member.affr != userName)
+                {
+                    // The flag is true only when the member is neither in the roster nor tagged in
+                    // the current session.
+                    items.Add(new ShieldEntry(member.affr, !(roster.ContainsMember(member.affr) || HasTag(member.affr, session)), member.GetRankInfo()));
+                }
+            }
+            SortItems();
+        }
+
+        // Raised even when clanData is null, so listeners see the emptied list.
+        RaiseChanged();
+    }
+}

@@ -1,0 +1,366 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using Fabric;
+using Simulation.Hardware.Weapons;
+using Svelto.Context;
+using Svelto.ECS;
+using Svelto.ECS.Internal;
+using Svelto.IoC;
+using Svelto.Observer;
+using UnityEngine;
+using Utility;
+
+/// <summary>
+/// Pools weapon hit effects and hit sounds, showing them for local and remote hits.
+/// </summary>
+internal sealed class ProjectileEffectsEngine : INodesEngine, IWaitForFrameworkDestruction, INodeEngine, IEngine
+{
+    [Inject]
+    internal GameObjectPool EffectPool
+    {
+        get
+        {
+            return _effectPool;
+        }
+        private set
+        {
+            _effectPool = value;
+        }
+    }
+
+    [DebuggerBrowsable(DebuggerBrowsableState.Never)] private GameObjectPool _effectPool;
+    private readonly Func<GameObject> _createAudioSource;
+    private readonly Func<GameObject> _createEnemyHitEffect;
+    private readonly Func<GameObject> _createSelfHitEffect;
+    private readonly Func<GameObject> _createEnvironmentHitEffect;
+    private readonly Func<GameObject> _createProtoniumHitEffect;
+    private readonly Func<GameObject> _createShieldHitEffect;
+    private readonly Func<GameObject> _createEqualizerHitEffect;
+    private Dictionary<ItemDescriptor, VehicleNode4> _weaponsByItem = new Dictionary<ItemDescriptor, VehicleNode4>();
+    private GameObject _enemyHitPrefab;
+    private GameObject _selfHitPrefab;
+    private GameObject _environmentHitPrefab;
+    private GameObject _protoniumHitPrefab;
+    private GameObject _equalizerHitPrefab;
+    private GameObject _shieldHitPrefab;
+    private EventObserver _spawnObserver;
+
+    public ProjectileEffectsEngine()
+    {
+        _createAudioSource = CreateAudioSource;
+        _createEnvironmentHitEffect = CreateEnvironmentHitEffect;
+        _createEnemyHitEffect = CreateEnemyHitEffect;
+        // These factories read the current prefab fields when they run, so each Use call sets the
+        // field first to choose what a new instance copies.
+        _createSelfHitEffect = () => EffectPool.AddRecycleOnDisableForParticlesGO(_selfHitPrefab, true, true);
+        _createProtoniumHitEffect = CreateProtoniumHitEffect;
+        _createShieldHitEffect = CreateShieldHitEffect;
+        _createEqualizerHitEffect = () => EffectPool.AddRecycleOnDisableForParticlesGO(_equalizerHitPrefab, true, true);
+    }
+
+    public ProjectileEffectsEngine(EventObserver observer)
+        : this()
+    {
+        _spawnObserver = observer;
+        // Remote hits come from the observer; the action is removed again when the framework is
+        // destroyed.
+        _spawnObserver.AddAction(OnRemoteHit);
+    }
+
+    public Type[] AcceptedNodes()
+    {
+        return new Type[1] { typeof(VehicleNode4) };
+    }
+
+    public void Add(INode node)
+    {
+        VehicleNode4 vehicleNode = node as VehicleNode4;
+        // Later weapons with the same descriptor replace earlier ones, so hits use the newest
+        // node.
+        _weaponsByItem[vehicleNode.weapon.itemDescriptor] = vehicleNode;
+        PreallocateEffects(vehicleNode, vehicleNode.ownerNode.IsEnemy());
+        // Direct hit events are only subscribed for the local or spectated player; other players'
+        // hits arrive through OnRemoteHit.
+        if (vehicleNode.ownerNode.IsLocal() || vehicleNode.ownerNode.IsSpectated())
+        {
+            HitEvents hitEvents = vehicleNode.movement;
+            hitEvents.hitEnemy.subscribers += OnHitEnemy;
+            hitEvents.hitSelf.subscribers += OnHitSelf;
+            hitEvents.hitEnvironment.subscribers += OnHitEnvironment;
+            hitEvents.hitProtonium.subscribers += OnHitProtonium;
+            hitEvents.hitFusionShield.subscribers += OnHitFusionShield;
+            hitEvents.hitEqualizer.subscribers += OnHitEqualizer;
+        }
+    }
+
+    /// <summary>
+    /// The unsubscribe condition matches Add. The node stays in _weaponsByItem after removal.
+    /// </summary>
+    public void Remove(INode node)
+    {
+        VehicleNode4 vehicleNode = node as VehicleNode4;
+        if (vehicleNode.ownerNode.IsLocal() || vehicleNode.ownerNode.IsSpectated())
+        {
+            HitEvents hitEvents = vehicleNode.movement;
+            hitEvents.hitEnemy.subscribers -= OnHitEnemy;
+            hitEvents.hitSelf.subscribers -= OnHitSelf;
+            hitEvents.hitEnvironment.subscribers -= OnHitEnvironment;
+            hitEvents.hitProtonium.subscribers -= OnHitProtonium;
+            hitEvents.hitFusionShield.subscribers -= OnHitFusionShield;
+            hitEvents.hitEqualizer.subscribers -= OnHitEqualizer;
+        }
+    }
+
+    void IWaitForFrameworkDestruction.OnFrameworkDestroyed()
+    {
+        _spawnObserver.RemoveAction(OnRemoteHit);
+    }
+
+    private void OnRemoteHit(ref SpawnDescriptor hit)
+    {
+        ItemDescriptor itemDescriptor = hit.itemDescriptor;
+        // Hits from weapons this engine has never seen are dropped, since each handler indexes the
+        // dictionary.
+        if (_weaponsByItem.ContainsKey(itemDescriptor))
+        {
+            switch (hit.targetType)
+            {
+                case TargetType.Player:
+                    if (hit.hitOwnTeam)
+                    {
+                        // Handlers are called with a null sender because remote hits have no local
+                        // HitEvents source.
+                        OnHitSelf(null, hit);
+                    }
+                    else
+                    {
+                        OnHitEnemy(null, hit);
+                    }
+                    break;
+                case TargetType.Environment:
+                    OnHitEnvironment(null, hit);
+                    break;
+                case TargetType.FusionShield:
+                    OnHitFusionShield(null, hit);
+                    break;
+                case TargetType.TeamBase:
+                    OnHitProtonium(null, hit);
+                    break;
+                case TargetType.EqualizerCrystal:
+                    // Hitting your own crystal uses the friendly-hit effect rather than the
+                    // equalizer effect.
+                    if (hit.hitOwnCrystal)
+                    {
+                        OnHitSelf(null, hit);
+                    }
+                    else
+                    {
+                        OnHitEqualizer(null, hit);
+                    }
+                    break;
+            }
+        }
+    }
+
+    private void PreallocateEffects(VehicleNode4 vehicleNode, bool isEnemy)
+    {
+        // Protonium and equalizer effects exist only in Territory Control, so other modes skip
+        // that pool.
+        if (WorldSwitchController.GetGameMode() == GameModeType.TerritoryControl)
+        {
+            _protoniumHitPrefab = ((!isEnemy) ? vehicleNode.protoniumHit.GetPrefab() : vehicleNode.protoniumHit.GetEnemyPrefab());
+            EffectPool.Preallocate(_protoniumHitPrefab.name, 2, _createProtoniumHitEffect);
+            _equalizerHitPrefab = ((!isEnemy) ? vehicleNode.equalizerHit.GetPrefab() : vehicleNode.equalizerHit.GetEnemyPrefab());
+            EffectPool.Preallocate(_equalizerHitPrefab.name, 2, _createEqualizerHitEffect);
+        }
+        if (isEnemy)
+        {
+            _enemyHitPrefab = vehicleNode.playerHit.prefab_E;
+            _shieldHitPrefab = vehicleNode.fusionShieldHit.GetEnemyPrefab();
+        }
+        else
+        {
+            _enemyHitPrefab = vehicleNode.playerHit.GetPrefab();
+            _shieldHitPrefab = vehicleNode.fusionShieldHit.GetPrefab();
+        }
+        _environmentHitPrefab = vehicleNode.environmentHit.GetPrefab();
+        _selfHitPrefab = vehicleNode.selfHit.GetPrefab();
+        // Each pool is keyed by prefab name with two instances warmed up; the audio pool is keyed
+        // by the number 1.
+        EffectPool.Preallocate(_enemyHitPrefab.name, 2, _createEnemyHitEffect);
+        EffectPool.Preallocate(_shieldHitPrefab.name, 2, _createShieldHitEffect);
+        EffectPool.Preallocate(_environmentHitPrefab.name, 2, _createEnvironmentHitEffect);
+        EffectPool.Preallocate(_selfHitPrefab.name, 2, _createSelfHitEffect);
+        EffectPool.Preallocate(1, 1, _createAudioSource);
+    }
+
+    private void OnHitEnemy(HitEvents sender, SpawnDescriptor hit)
+    {
+        VehicleNode4 vehicleNode = _weaponsByItem[hit.itemDescriptor];
+        bool isEnemy = hit.isEnemy;
+        GameObject prefab = ((!isEnemy) ? vehicleNode.playerHit.GetPrefab() : vehicleNode.playerHit.prefab_E);
+        GameObject effect = UseEnemyHitEffect(prefab);
+        PlaceEffect(effect, hit.hitPoint, hit.hitRotation);
+        if (hit.playAudio)
+        {
+            if (hit.useDefaultAudio)
+            {
+                // Default audio wins over the hit-me and hit-other sounds when both could apply.
+                PlayHitAudio(vehicleNode.playerHit.GetAudioEvent(), hit.hitPoint);
+            }
+            else if (isEnemy && hit.hitLocalPlayer)
+            {
+                PlayHitAudio(vehicleNode.playerHit.audioEventHitMe, hit.hitPoint);
+            }
+            else
+            {
+                PlayHitAudio(vehicleNode.playerHit.audioEventEnemyHitOther, hit.hitPoint);
+            }
+        }
+    }
+
+    private void OnHitSelf(HitEvents sender, SpawnDescriptor hit)
+    {
+        VehicleNode4 vehicleNode = _weaponsByItem[hit.itemDescriptor];
+        GameObject prefab = vehicleNode.selfHit.GetPrefab();
+        GameObject effect = UseSelfHitEffect(prefab);
+        PlaceEffect(effect, hit.hitPoint, hit.hitRotation);
+        if (hit.playAudio)
+        {
+            string text = vehicleNode.selfHit.GetAudioEvent();
+            PlayHitAudio(text, hit.hitPoint);
+        }
+    }
+
+    private void OnHitEnvironment(HitEvents sender, SpawnDescriptor hit)
+    {
+        VehicleNode4 vehicleNode = _weaponsByItem[hit.itemDescriptor];
+        GameObject prefab = vehicleNode.environmentHit.GetPrefab();
+        GameObject effect = UseEnvironmentHitEffect(prefab);
+        PlaceEffect(effect, hit.hitPoint, hit.hitRotation);
+        if (hit.playAudio)
+        {
+            string text = vehicleNode.environmentHit.GetAudioEvent();
+            PlayHitAudio(text, hit.hitPoint);
+        }
+    }
+
+    private void OnHitProtonium(HitEvents sender, SpawnDescriptor hit)
+    {
+        VehicleNode4 vehicleNode = _weaponsByItem[hit.itemDescriptor];
+        bool isEnemy = hit.isEnemy;
+        GameObject prefab = ((!isEnemy) ? vehicleNode.protoniumHit.GetPrefab() : vehicleNode.protoniumHit.GetEnemyPrefab());
+        GameObject effect = UseProtoniumHitEffect(prefab);
+        PlaceEffect(effect, hit.hitPoint, hit.hitRotation);
+    }
+
+    private void OnHitEqualizer(HitEvents sender, SpawnDescriptor hit)
+    {
+        VehicleNode4 vehicleNode = _weaponsByItem[hit.itemDescriptor];
+        bool isEnemy = hit.isEnemy;
+        GameObject prefab = ((!isEnemy) ? vehicleNode.equalizerHit.GetPrefab() : vehicleNode.equalizerHit.GetEnemyPrefab());
+        GameObject effect = UseEqualizerHitEffect(prefab);
+        PlaceEffect(effect, hit.hitPoint, hit.hitRotation);
+    }
+
+    private void OnHitFusionShield(HitEvents sender, SpawnDescriptor hit)
+    {
+        VehicleNode4 vehicleNode = _weaponsByItem[hit.itemDescriptor];
+        bool isEnemy = hit.isEnemy;
+        GameObject prefab = ((!isEnemy) ? vehicleNode.fusionShieldHit.GetPrefab() : vehicleNode.fusionShieldHit.GetEnemyPrefab());
+        GameObject effect = UseShieldHitEffect(prefab);
+        PlaceEffect(effect, hit.hitPoint, hit.hitRotation);
+        if (hit.playAudio)
+        {
+            string text = vehicleNode.fusionShieldHit.GetAudioEvent();
+            PlayHitAudio(text, hit.hitPoint);
+        }
+    }
+
+    private void PlaceEffect(GameObject effect, Vector3 position, Quaternion rotation)
+    {
+        // A null effect from the pool is skipped instead of throwing.
+        if (effect != null)
+        {
+            effect.SetActive(true);
+            effect.transform.position = position;
+            effect.transform.rotation = rotation;
+        }
+    }
+
+    private void PlayHitAudio(string audioEvent, Vector3 position)
+    {
+        // An empty or null audio event plays nothing and takes no pooled source.
+        if (!string.IsNullOrEmpty(audioEvent))
+        {
+            GameObject gameObject = EffectPool.Use(1, _createAudioSource);
+            gameObject.SetActive(true);
+            gameObject.transform.position = position;
+            EventManager.Instance.PostEvent(audioEvent, EventAction.PlaySound, null, gameObject);
+        }
+    }
+
+    private GameObject UseEnemyHitEffect(GameObject prefab)
+    {
+        // Sets the prefab before Use so that, if the pool must create an instance, the factory
+        // builds it from this prefab.
+        _enemyHitPrefab = prefab;
+        return EffectPool.Use(_enemyHitPrefab.name, _createEnemyHitEffect);
+    }
+
+    private GameObject UseEnvironmentHitEffect(GameObject prefab)
+    {
+        _environmentHitPrefab = prefab;
+        return EffectPool.Use(_environmentHitPrefab.name, _createEnvironmentHitEffect);
+    }
+
+    private GameObject UseSelfHitEffect(GameObject prefab)
+    {
+        _selfHitPrefab = prefab;
+        return EffectPool.Use(_selfHitPrefab.name, _createSelfHitEffect);
+    }
+
+    private GameObject UseProtoniumHitEffect(GameObject prefab)
+    {
+        _protoniumHitPrefab = prefab;
+        return EffectPool.Use(_protoniumHitPrefab.name, _createProtoniumHitEffect);
+    }
+
+    private GameObject UseShieldHitEffect(GameObject prefab)
+    {
+        _shieldHitPrefab = prefab;
+        return EffectPool.Use(_shieldHitPrefab.name, _createShieldHitEffect);
+    }
+
+    private GameObject UseEqualizerHitEffect(GameObject prefab)
+    {
+        _equalizerHitPrefab = prefab;
+        return EffectPool.Use(_equalizerHitPrefab.name, _createEqualizerHitEffect);
+    }
+
+    private GameObject CreateAudioSource()
+    {
+        return EffectPool.AddRecycleOnDisableForAudio();
+    }
+
+    private GameObject CreateEnvironmentHitEffect()
+    {
+        return EffectPool.AddRecycleOnDisableForParticlesGO(_environmentHitPrefab, true, true);
+    }
+
+    private GameObject CreateEnemyHitEffect()
+    {
+        return EffectPool.AddRecycleOnDisableForParticlesGO(_enemyHitPrefab, true, true);
+    }
+
+    private GameObject CreateProtoniumHitEffect()
+    {
+        return EffectPool.AddRecycleOnDisableForParticlesGO(_protoniumHitPrefab, true, true);
+    }
+
+    private GameObject CreateShieldHitEffect()
+    {
+        return EffectPool.AddRecycleOnDisableForParticlesGO(_shieldHitPrefab, true, true);
+    }
+}

@@ -1,0 +1,109 @@
+using Svelto.IoC;
+using Svelto.Ticker.Legacy;
+using Svelto.ECS;
+using Svelto.DataStructures;
+using Simulation.Hardware.Weapons;
+using UnityEngine;
+
+/// <summary>
+/// Physics-tick engine that moves every queried projectile along a straight line from its start
+/// with constant velocity.
+/// </summary>
+internal sealed class ProjectileTickEngine : IPhysicallyTickable, ITickableBase, IQueryableNodeEngine, IEngine
+{
+	private IEngineNodeDB nodesDatabase;
+
+	[Inject]
+	internal RigidbodyRegistry TargetProvider { get; private set; }
+
+	public IEngineNodeDB nodesDB
+	{
+		set
+		{
+			nodesDatabase = value;
+		}
+	}
+
+	public void PhysicsTick(float deltaSec)
+	{
+		FasterReadOnlyListCast<INode, EngineNode> nodes = GetNodesDB().QueryNodes<EngineNode>();
+		for (int i = 0; i < nodes.Count; i++)
+		{
+			TickProjectile(nodes[i]);
+		}
+	}
+
+	private void TickProjectile(EngineNode node)
+	{
+		Transform t = node.identity.T;
+		ActivationStateComponent activation = node.target;
+		// Inactive objects and projectiles not flagged as active are left untouched this tick.
+		if (t.gameObject.activeInHierarchy && activation.__n61ad6174e520059ca572cdfa())
+		{
+			ProjectileMotion motion = node.color;
+			IDualRange timing = node.speed;
+			IRangeSetting range = node.cooldown;
+			CubeInfoSource source = node.shield;
+			// Distance from the start point, measured before this tick's move, is tested against
+			// max range below.
+			float distance = Vector3.Distance(motion.__n394dc93683aa5f23cc12c51d(), t.position);
+			// When this flag is set, the start point is shifted by the gap between the predicted
+			// target and the launch position.
+			if (activation.__n8f0a6658e24937949a3af88c())
+			{
+				// Predicts where the player target is now: its position plus velocity times the
+				// time since the stored start, e.g. velocity 10 over 0.5 s adds 5 units.
+				float sinceStart = Time.timeSinceLevelLoad - timing.GetRangeMax();
+				// Restarts the timer, so elapsed below counts from this re-aim.
+				timing.SetRangeMax(Time.timeSinceLevelLoad);
+				activation.__n653a162b26411ee3cc40ee72(false);
+				Vector3 targetPosition = TargetProvider.Get(TargetType.Player, source.__n6ffd71016920358cb3749874()).position;
+				targetPosition += TargetProvider.Get(TargetType.Player, source.__n6ffd71016920358cb3749874()).velocity * sinceStart;
+				Vector3 launchPosition = motion.__n25f7e862c9a1ff18eba48981();
+				Vector3 offset = targetPosition - launchPosition;
+				motion.__n5b44d5b788bb14939291395f(motion.__n394dc93683aa5f23cc12c51d() + offset);
+			}
+			// Expires on max range, on elapsed time above the stored limit, or when the lifetime
+			// flag reports true.
+			float elapsed = Time.timeSinceLevelLoad - timing.GetRangeMax();
+			if (distance > range.maxRange || elapsed > timing.GetRangeMin() || node.lifetime.__n9d0f903d42c3d25336da751d())
+			{
+				Expire(node);
+				return;
+			}
+			// Owner positions are set before the transform so both use the same elapsed time.
+			UpdateOwnerPositions(elapsed, node);
+			t.position = ComputePosition(elapsed, motion.__n394dc93683aa5f23cc12c51d(), motion.__n800aba5552dd48e9fa275166());
+		}
+	}
+
+	private void UpdateOwnerPositions(float elapsed, EngineNode node)
+	{
+		ProjectileMotion motion = node.color;
+		bcp owner = node.owner;
+		float time = elapsed;
+		owner.__n74611e969f09d4d7045a81d5(ComputePosition(time, motion.__n394dc93683aa5f23cc12c51d(), motion.__n800aba5552dd48e9fa275166()));
+		// Second position is one fixed step ahead, giving the next tick's expected position.
+		owner.__n6c0b716a145fe4e1b427d2d0(ComputePosition(time + Time.fixedDeltaTime, motion.__n394dc93683aa5f23cc12c51d(), motion.__n800aba5552dd48e9fa275166()));
+	}
+
+	private Vector3 ComputePosition(float time, Vector3 start, Vector3 velocity)
+	{
+		Vector3 displacement = velocity * time;
+		return start + displacement;
+	}
+
+	private void Expire(EngineNode node)
+	{
+		// Sends the node ID through the target's dispatcher before both flags are cleared.
+		int data = node.ID;
+		node.target.__n0d12126d079d262999b14c21().Dispatch(ref data);
+		node.target.__nbd567dfe3b3a7eed2172b721(false);
+		node.lifetime.__n4fb72dc6a33db6df643505ca(false);
+	}
+
+	private IEngineNodeDB GetNodesDB()
+	{
+		return nodesDatabase;
+	}
+}

@@ -1,0 +1,10 @@
+using Mothership.Data;
+using Mothership.Recycler;
+
+/// <summary>
+/// Carries one RecyclerActionType and has no logic.
+/// </summary>
+internal sealed class RecyclerActionData
+{
+    public RecyclerActionType RecyclerAction;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Observable carrying RemoteLocatorData updates.
+/// </summary>
+internal sealed class RemoteLocatorObservable : Svelto.Observer.Observable<RemoteLocatorData>
+{
+}

@@ -1,0 +1,33 @@
+using System.IO;
+using Svelto.ServiceLayer;
+using UnityEngine;
+
+/// <summary>
+/// Keeps the thumbnail in the texture cache and writes it as PNG under the data directory.
+/// </summary>
+internal sealed class SaveScreenshotRequest : SaveThumbnailRequest, IServiceRequest<ThumbnailData>, IServiceRequest
+{
+	private ThumbnailData data;
+
+	public SaveScreenshotRequest()
+	{
+	}
+
+	public void Inject(ThumbnailData thumbnail)
+	{
+		data = thumbnail;
+	}
+
+	public void Execute()
+	{
+		// WriteAllBytes fails if the directory is missing, so it is created first.
+		if (!Directory.Exists(UserFileNaming.GetDataDirectory()))
+		{
+			Directory.CreateDirectory(UserFileNaming.GetDataDirectory());
+		}
+		// Dictionary-style Add throws if the key is already cached, and then nothing is written.
+		ClientCache.textureCache.Add(data.abam, data.abal);
+		string path = UserFileNaming.GetDataPath(StringLookup.Lookup(1458746763) + data.abam);
+		File.WriteAllBytes(path, data.abal.EncodeToPNG());
+	}
+}

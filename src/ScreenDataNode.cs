@@ -1,0 +1,15 @@
+using Svelto.ECS;
+
+/// <summary>
+/// Entity node with NodeWithID; its fields are filled by the entity framework.
+/// </summary>
+internal sealed class ScreenDataNode : NodeWithID
+{
+	public cmv Header;
+
+	public bab Body;
+
+	public IPlayerMachineInfo Footer;
+
+	public dg Icon;
+}

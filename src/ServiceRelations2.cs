@@ -1,0 +1,163 @@
+using System.Collections.Generic;
+using Svelto.ServiceLayer;
+
+/// <summary>
+/// Shared map from request interfaces or base types to the concrete request classes the service
+/// layer builds for them.
+/// </summary>
+abstract class ServiceRelations2 : ServiceRequestFactory
+{
+    /// <summary>
+    /// Every derived factory gets these entries first, because a base constructor runs before the
+    /// derived constructor body.
+    /// </summary>
+    public ServiceRelations2()
+    {
+        AddRelation<CubeTypesRequest, CubeTypesRequest2>();
+        AddRelation<LevelThresholdsRequest, bmy>();
+        AddRelation<LoadPremiumRequest, fv>();
+        AddRelation<czm, ProgressRequest>();
+        AddRelation<LoadPagesRequest, FetchPlayerListTask>();
+        AddRelation<RefreshRequest, enk>();
+        AddRelation<eh, enr>();
+        AddRelation<SettingsRequest, AccountSettingsRequest>();
+        AddRelation<ConfigService, cza>();
+        // The three-argument form also names a third type alongside the request pair; the
+        // two-argument form names only the interface and the concrete class.
+        AddRelation<AuthenticatedRequest, AssetBytesRequest, AssetVersion>();
+        AddRelation<ValidateSessionRequest, SaveDataUploadRequest, DataChunk>();
+        AddRelation<BalanceRequest, FetchStatsTask>();
+        AddRelation<IPlayerStatsRequest2, bqu>();
+        // HealthSettingsRequest, CubeTypesRequest, IUpdateRequest and IStatsRequest are also bound
+        // in RelationsRequestFactory, so the same key is added twice there.
+        AddRelation<HealthSettingsRequest, AutoRegenHealthSettingsRequest>();
+        AddRelation<eee, cnq, EntryDictionaryHolder>();
+        AddRelation<IUpdateRequest, lq>();
+        AddRelation<cup, lg>();
+        AddRelation<ICompletable2, TauntsDownloadRequest>();
+        AddRelation<IProfileRequestUint, bzl, uint?>();
+        AddRelation<IPhotonRequest7, ClanCreationRequest, ConnectionId>();
+        AddRelation<RefreshRobotRequest, ajm, uint>();
+        AddRelation<DismantleRobotRequest, csc, uint>();
+        AddRelation<ITaskRequest, MachineSaveRequest, ItemData>();
+        AddRelation<RenameRobotRequest, SetPlayerNameRequest, NamedId>();
+        AddRelation<ActivateSlotRequest, AssignMachineModelRequest, uint>();
+        AddRelation<IPhotonOperation3, GameModeRequest>();
+        AddRelation<FloatRequestBase, FloatRequestWithBoolAnswer, float>();
+        AddRelation<IOperationRequest2, PlayerStateRequest, PlayerStateData>();
+        // IStatsRequest appears again in RelationsRequestFactory with a different concrete class.
+        AddRelation<IStatsRequest, WeaponStatsRequest>();
+        AddRelation<ConfigRequest, ItemCatalogRequest>();
+        AddRelation<CubeRaritiesRequest, LoadCubeRaritiesRequest>();
+        AddRelation<ServiceRequest, GetAccountFlagsRequest>();
+        AddRelation<IDataBlobRequest, DataBlobRequest, ItemSearchFilter>();
+        AddRelation<IIntRequest, ItemDataRequest, int>();
+        AddRelation<IJoinRequestPayload, PlayerDataRequest2, PlayerStatsSnapshot>();
+        AddRelation<IScreenshotRequest, UploadScreenshotRequest, ItemInfo2>();
+        AddRelation<zs, bmm>();
+        AddRelation<awe, GetStatsRequest>();
+        AddRelation<dgb, bzn, acd>();
+        AddRelation<IPhotonRequest3, ServerRequestTask>();
+        AddRelation<px, SessionIdsOperation>();
+        AddRelation<IPlayerStatsRequest, PlayerStatsRequest, int>();
+        AddRelation<cia, PlayerDataRequest, PlayerInfo>();
+        AddRelation<OperationRequestMarker, IntOperationRequest, int>();
+        AddRelation<efd, ScoreSubmitRequest, int>();
+        AddRelation<IOperationRequest4, CounterSyncRequest, int>();
+        AddRelation<ServiceRequestBase6, SlotFileLoadRequest, SlotRequest>();
+        AddRelation<ServiceRequestBase2, ClearCacheRequest>();
+        AddRelation<SlotUpdateService, hd, SlotReference>();
+        AddRelation<PhotonRequestBase3, TextureDownloadRequest, string>();
+        AddRelation<ServiceRequestBase5, LoadCachedTextureRequest, TextureRequestData>();
+        AddRelation<SaveThumbnailRequest, SaveScreenshotRequest, ThumbnailData>();
+        AddRelation<byp, GetLastTimestampTask, bool>();
+        AddRelation<amv, axg>();
+        AddRelation<ead, FileWriteRequest, byte[]>();
+        AddRelation<PlayerAliveRequest, ebj, bool>();
+        AddRelation<ServiceRequestBase10, chl>();
+        AddRelation<SetConfigRequest, AnswerableRequest, PlaceholderComponent>();
+        AddRelation<GetConfigRequest, ol>();
+        AddRelation<CubeUpdateRequest, UnlockedItemsRequest, Dictionary<uint, uint>>();
+        AddRelation<CubeSyncRequest, SyncDictionaryRequest, Dictionary<uint, uint>>();
+        AddRelation<IStatsRequest2, bqz>();
+        AddRelation<CostRequest, GetCachedIdTask>();
+        AddRelation<RewardRequest, GetSlotInfoRequest>();
+        AddRelation<ProfileRequest, RoomDataOperation, string>();
+        AddRelation<BattleIdsServiceRequest, GetPlayerIdsRequest>();
+        AddRelation<SettingsLoader, UpdateSettingsRequest, FlagPair>();
+        AddRelation<dwz, SocialOperationRequest>();
+        AddRelation<IRequest, PlayerProfileRequest, string>();
+        AddRelation<auw, LoadMapStartRequest>();
+        AddRelation<IServerRequest, ServerTimeRequest>();
+        AddRelation<env, PhotonStringRequest>();
+        AddRelation<djg, bnh>();
+        AddRelation<IPhotonRequest6, PreviousBattleIdsRequest>();
+        AddRelation<LeagueRequest, MatchStateRequest>();
+        AddRelation<IStatsRequest3, FetchRankingRequest>();
+        AddRelation<IPhotonRequest, LeaveRoomRequest>();
+        AddRelation<IInjectableRequest, CrateOpenRequest, int>();
+        AddRelation<dpq, dml>();
+        AddRelation<FetchCratesService, ItemListRequest>();
+        AddRelation<FlushCrateService, IdMapRequest, ResourceKey>();
+        AddRelation<InventoryRequest, LootCrateRequest>();
+        AddRelation<IPurchaseRequestOperation, ShopPurchaseOperation>();
+        AddRelation<ICubeCountRequest, CubeTypeCountsRequest>();
+        AddRelation<AvatarRequest, CustomOperationRequest2>();
+        AddRelation<cvm, dnf, FlagCountMessage>();
+        AddRelation<IUploadPayload, UploadImageRequest, byte[]>();
+        AddRelation<IDeckRequest, LoadDeckRequest, IdListHolder>();
+        AddRelation<IOperationRequest3, ControlSettingsRequest2, ControlProfile>();
+        AddRelation<ControlSettingsRequest3, ControlSettingsRequest>();
+        AddRelation<GetScoringConfigRequest, PracticeModeRequest>();
+        AddRelation<IdListRequest, IntListRequest>();
+        AddRelation<ConfirmRequest, GameFlagsRequest>();
+        AddRelation<ICommandRequest, ProfileUpdateRequest>();
+        AddRelation<IProfileRequest, RoomIdRequest>();
+        AddRelation<ayc, acb>();
+        AddRelation<aya, BinaryOperationRequest>();
+        AddRelation<IPhotonOperation, CustomOperationRequest>();
+        AddRelation<wt, di, EntityId>();
+        AddRelation<IPhotonRequest5, FlagStatusRequest>();
+        AddRelation<UnlockRequest, ms>();
+        AddRelation<WorldRequest, SessionRequest3>();
+        AddRelation<cuj, UintSetRequest>();
+        AddRelation<RequestBase, KnownIdsReplacer>();
+        AddRelation<BrawlParametersRequest, GetBrawlRequest>();
+        AddRelation<IRobotValidator, ValidateRobotRequest>();
+        AddRelation<dzn, dvf>();
+        AddRelation<cjz, TextureLoadRequest2>();
+        AddRelation<IBrawlLanguageRequest, BrawlLanguageStringsRequest>();
+        AddRelation<IRequestFinisher, SetFlagRequest, int>();
+        AddRelation<EloRequest, dmy, string[]>();
+        AddRelation<LoadLayoutRequest, ProfileFetchRequest>();
+        AddRelation<IOperationMarker, FlagRequest>();
+        AddRelation<ProfileRequest2, djo>();
+        AddRelation<ConnectRequest, PlayerItemRequest>();
+        AddRelation<CreateCustomSessionRequest, SessionCreationRequest>();
+        AddRelation<CustomGameSessionRequest, RetrieveCustomGameSessionRequest>();
+        AddRelation<AllowedMapsRequest, CustomGamesAllowedMapsRequest>();
+        // The third type argument can be a nested dependency type, not only a plain data type.
+        AddRelation<DispatchInviteRequest, DispatchCustomGameInviteRequest, Services.Web.Photon.DispatchCustomGameInviteDependancy>();
+        AddRelation<ICompletable, ItemSyncRequest, ToggleFlag>();
+        AddRelation<dke, dqr, Services.Web.AdjustCustomGameConfigRequestDependancy>();
+        AddRelation<KickRequest, PlayerDataRequest3, TextHolder>();
+        AddRelation<IRequestSource, RoomOperationRequest, LookupEntry>();
+        AddRelation<dit, dmu, GroupState>();
+        AddRelation<GameModeRequest2, PhotonOperationRequest>();
+        AddRelation<BattleRequest, PlatoonRequest>();
+        AddRelation<ddt, GameModeRequest3, GameModeType>();
+        AddRelation<RobotGrantRequest, ChatToggleRequest, int>();
+        AddRelation<SessionRequest2, ReadyStatusRequest, uint>();
+        AddRelation<RobotRequest2, ChatIdRequest, int>();
+        AddRelation<aii, IntOperationRequest2, int>();
+        AddRelation<dze, RoomDataRequest>();
+        AddRelation<RobotRequest, PromotionRequest>();
+        AddRelation<LoadStatsRequest, abx>();
+        AddRelation<LoginRequest3, FetchOperationTask>();
+        AddRelation<IRefreshable, PrebuiltRobotsRequest>();
+        AddRelation<ManifestService, FetchRoomListRequest>();
+        // Keep each request key consistent with how the service layer resolves it; adding a
+        // duplicate key here also affects every derived factory.
+        AddRelation<bow, dqn, EncryptionKeys>();
+    }
+}

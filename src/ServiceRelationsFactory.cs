@@ -1,0 +1,65 @@
+using Svelto.ServiceLayer;
+
+/// <summary>
+/// Maps each request interface to the class that serves it. Where a third type is given, it is the
+/// type of value injected into the request before it runs.
+/// </summary>
+internal sealed class ServiceRelationsFactory : ServiceRequestFactory, ServiceContext
+{
+	public ServiceRelationsFactory()
+	{
+		// Each interface should appear only once here, or a lookup cannot tell which handler to
+		// build.
+		AddRelation<FriendListRequest2, GetFriendsRequest>();
+		AddRelation<FriendLookupRequest, SendFriendInviteRequest, string>();
+		AddRelation<AcceptFriendInviteRequest, FriendListRequest, string>();
+		AddRelation<RejectFriendInviteRequest, bni, string>();
+		AddRelation<CancelFriendInviteRequest, RemoveFriendRequest, string>();
+		AddRelation<FriendsByNameRequest, GetFriendsRequest2, string>();
+		AddRelation<AcceptInviteRequest, PlatoonInfoRequest2>();
+		AddRelation<LobbyCreateRequest, ClearSessionRequest>();
+		AddRelation<ClanDataRequest2, PlatoonInfoRequest>();
+		AddRelation<ValidateInviteeRequest, bnj, string>();
+		AddRelation<InviteRequest, FetchUserDataRequest, string>();
+		AddRelation<JoinPartyRequest, FetchPlatoonRequest, string>();
+		AddRelation<RemoveMemberRequest, RequestProfileRequest, string>();
+		AddRelation<LeavePartyRequest, dvb>();
+		AddRelation<edl, SyncOperationRequest, NamedValue>();
+		AddRelation<CheckMembershipRequest, AuthenticateRequest>();
+		AddRelation<zt, bvc>();
+		AddRelation<GetPrivacyRequest, PlayerProfileRequest2>();
+		AddRelation<SetPrivacyRequest, SetPlayerDataRequest, System.Collections.Generic.Dictionary<string, object>>();
+		AddRelation<bva, csn, ClanData>();
+		AddRelation<IRequestPayload2, GetClanInfoRequest, ClanData2>();
+		// Clan lookups by name go to ClanLookupRequest, which receives the clan name as a string
+		// and may answer from the session cache.
+		AddRelation<AnotherClanInfoRequest, ClanLookupRequest, string>();
+		AddRelation<ISaveRequest, ClanListRequest2>();
+		AddRelation<btb, GetClanInfoRequest2, string>();
+		AddRelation<IOperationRequest, RoomListRequest, string>();
+		AddRelation<ClanDataRequest3, ClanListRequest3, string>();
+		AddRelation<cur, NameRequest, string>();
+		AddRelation<ChangeRoleRequest, mx, NamedRequest>();
+		AddRelation<ClanInvitesRequest, ebf>();
+		AddRelation<rf, SessionResetRequest>();
+		AddRelation<KickRequest2, FetchPlayerListRequest, string>();
+		AddRelation<ClanInfoRequest, FetchClanInfoRequest>();
+		AddRelation<IRoomAnswerHandler, ResetInventoryRequest>();
+		AddRelation<DisbandRequest, CacheEntryRequest, string>();
+		AddRelation<CreateClanRequest, mv, ClanInputModel>();
+		AddRelation<IPhotonOperation2, ProfileUpdateRequest2, NameTriple>();
+		AddRelation<ClanDataRequest, FetchProfileRequest, StringKey>();
+		AddRelation<ecr, dcl, string>();
+		AddRelation<epg, ServerSessionRequest, string>();
+		AddRelation<PreviousBattleRequest, enn, string>();
+		AddRelation<AuthenticateRequest2, cnc, string>();
+		AddRelation<IRequestTag, NameAvailabilityRequest, string>();
+		AddRelation<SeasonXpRequest, ebi, StringIntMap>();
+		AddRelation<bve, NameOperationRequest>();
+		AddRelation<ServiceRequestBase, TextureLoadRequest, LabeledValue>();
+		AddRelation<IPurchaseOperation, InventorySyncOperation>();
+		AddRelation<aas, dai, ImageCatalog>();
+		AddRelation<bzp, axu, TextureLookup>();
+		AddRelation<ImageLoadRequest, gg>();
+	}
+}

@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+struct SessionEntry
+{
+    public bool IsConnected;
+    public string SessionName;
+    public HashSet<string> Tags;
+}

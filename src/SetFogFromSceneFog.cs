@@ -1,0 +1,9 @@
+using Simulation;
+using UnityEngine;
+
+sealed class SetFogFromSceneFog : MonoBehaviour
+{
+    void Start () 
+    {
+	}
+}

@@ -1,0 +1,12 @@
+using Svelto.ECS;
+using UnityEngine;
+
+
+/// <summary>
+/// Entity node filled by field type.
+/// </summary>
+internal sealed class SocketNode : NodeWithID
+{
+    public PlayerRoster Movement;
+    public IItemHolder wingColliderController;
+}

@@ -1,0 +1,8 @@
+interface SoundFadeSettings
+{
+    /// <summary>
+    /// Both bounds are read-only to callers.
+    /// </summary>
+    float GetMin();
+    float GetMax();
+}

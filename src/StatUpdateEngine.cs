@@ -1,0 +1,48 @@
+using Svelto.Context;
+using Svelto.ECS;
+using Svelto.IoC;
+
+internal sealed class StatUpdateEngine : IInitialize, IQueryableNodeEngine, IWaitForFrameworkDestruction
+{
+    public StatUpdateEngine()
+    {
+    }
+
+    [Inject] internal DataObserver Observer { private get; set; }
+
+    IEngineNodeDB GetNodesDB()
+    {
+        return nodeDB;
+    }
+
+    public IEngineNodeDB nodesDB { set { nodeDB = value; } }
+
+    void IInitialize.OnDependenciesInjected()
+    {
+        Observer.AddAction(OnStateChanged);
+    }
+
+    void IWaitForFrameworkDestruction.OnFrameworkDestroyed()
+    {
+        Observer.RemoveAction(OnStateChanged);
+    }
+
+    /// <summary>
+    /// Applies each target's value from the synced state to its movement, looked up by that
+    /// target's stat index.
+    /// </summary>
+    void OnStateChanged(ref SerializedState state)
+    {
+        var nodes = GetNodesDB().QueryNodes<TargetNode>();
+        for (var i = 0; i < nodes.Count; i++)
+        {
+            var node = nodes[i];
+            var index = node.Stats.__n7ec343f546daa708b6632a3d();
+            var value = state.Coordinates[index];
+            // Zero or negative values are ignored, so the movement keeps its earlier value.
+            if (value > 0) node.Movement.__nd2ba5715d73999f286a53490(state.Coordinates[index]);
+        }
+    }
+
+    IEngineNodeDB nodeDB;
+}

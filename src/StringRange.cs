@@ -1,0 +1,6 @@
+struct StringRange
+{
+    internal string Text;
+    internal uint Start;
+    internal uint Length;
+}

@@ -1,0 +1,43 @@
+/// <summary>
+/// Request for a server list of strings, cached globally after the first successful response.
+/// </summary>
+internal sealed class StringTableRequest : ChatRequestBase<string[]>, IRequestMarker
+{
+    public StringTableRequest() : base(StringLookup.Lookup(1458747493),
+                                StringLookup.Lookup(1458748340),
+                                0)
+    {
+    }
+
+    public override void Execute()
+    {
+        // A cached list answers immediately with no server round trip; nothing here ever clears
+        // the cache.
+        if (GlobalState.cachedStringTable != null)
+        {
+            serviceAnswer().succeed(GlobalState.cachedStringTable);
+            return;
+        }
+
+        base.Execute();
+    }
+
+    protected override byte GetOperationCode()
+    {
+        return 13;
+    }
+
+    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest()
+    {
+        return new ExitGames.Client.Photon.OperationRequest();
+    }
+
+    protected override string[] ParseResponse(ExitGames.Client.Photon.OperationResponse operationResponse)
+    {
+        // The cache is filled as a side effect of parsing, so a later Execute goes through the
+        // early return.
+        GlobalState.cachedStringTable = (string[])operationResponse.Parameters[(byte)20];
+
+        return GlobalState.cachedStringTable;
+    }
+}

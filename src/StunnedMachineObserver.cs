@@ -1,0 +1,9 @@
+/// <summary>
+/// Observer bound to the given stunned observable.
+/// </summary>
+internal sealed class StunnedMachineObserver : Svelto.Observer.IntraNamespace.Observer<NetworkStunnedMachineData>
+{
+  public StunnedMachineObserver(StunnedObservable a) : base((Svelto.Observer.Observable<NetworkStunnedMachineData>) a)
+  {
+  }
+}

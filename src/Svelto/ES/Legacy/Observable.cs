@@ -1,0 +1,6 @@
+namespace Svelto.ES.Legacy
+{
+    public class Observable<T>
+    {
+    }
+}

@@ -1,0 +1,171 @@
+using System;
+using UnityEngine;
+using Svelto.ECS;
+using Svelto.ECS.Internal;
+using Svelto.Ticker.Legacy;
+
+/// <summary>
+/// Drives the full-screen blink, vignette and chromatic aberration fades while a teleport starts
+/// and ends.
+/// </summary>
+internal sealed class TeleportCameraEffectEngine : INodesEngine, ITickable, INodeEngine, IEngine, ITickableBase
+{
+	private bool effectActive;
+
+	private bool teleportActive;
+
+	private ExtraDataNode extraDataNode;
+
+	public TeleportCameraEffectEngine()
+	{
+	}
+
+	public Type[] AcceptedNodes()
+	{
+		return new Type[]
+		{
+			typeof(EntityNode6),
+			typeof(ExtraDataNode)
+		};
+	}
+
+	public void Add(INode node)
+	{
+		if (node is EntityNode6)
+		{
+			EntityNode6 entityNode = node as EntityNode6;
+			// Start and end share one handler, which reads the teleport state from the settings
+			// passed to it.
+			entityNode.viewData.teleportStarted.subscribers += OnTeleportStateChanged;
+			entityNode.viewData.teleportEnded.subscribers += OnTeleportStateChanged;
+		}
+		else
+		{
+			if (node is ExtraDataNode)
+			{
+				extraDataNode = (node as ExtraDataNode);
+			}
+		}
+	}
+
+	public void Remove(INode node)
+	{
+		if (node is EntityNode6)
+		{
+			EntityNode6 entityNode = node as EntityNode6;
+			entityNode.viewData.teleportStarted.subscribers -= OnTeleportStateChanged;
+			entityNode.viewData.teleportEnded.subscribers -= OnTeleportStateChanged;
+		}
+		else
+		{
+			if (node is ExtraDataNode)
+			{
+				extraDataNode = null;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Does nothing until a teleport has begun; effectActive stays set until the fade-out has
+	/// finished.
+	/// </summary>
+	public void Tick(float deltaTime)
+	{
+		if (effectActive)
+		{
+			// Assumes an ExtraDataNode has been added; if it was removed this read throws.
+			CameraEffectsData effects = extraDataNode.afie;
+			float blinkAmount = effects.blinkCameraEffectRenderer.material.GetFloat(StringLookup.Lookup(1458816982));
+			float vignetteIntensity = effects.__n8586a804ba3009920e791dd5().intensity;
+			float aberration = effects.__n8586a804ba3009920e791dd5().chromaticAberration;
+			if (teleportActive)
+			{
+				FadeIn(effects, blinkAmount, vignetteIntensity, aberration);
+			}
+			else
+			{
+				FadeOut(effects, blinkAmount, vignetteIntensity, aberration);
+			}
+		}
+	}
+
+	private void FadeOut(CameraEffectsData effects, float blinkAmount, float vignetteIntensity, float aberration)
+	{
+		if (blinkAmount > 0f)
+		{
+			// The timer grows by the frame time, so the value goes from 1 to 0 over the configured
+			// duration, e.g. 0.25 s elapsed of a 0.5 s duration gives 0.5.
+			float value = Mathf.Lerp(1f, 0f, effects.mainCameraEffectTimer / effects.__n9b97d0b70e97921998c9e06e());
+			effects.blinkCameraEffectRenderer.material.SetFloat(StringLookup.Lookup(1458816982), value);
+			effects.mainCameraEffectTimer += Time.deltaTime;
+		}
+
+		if (vignetteIntensity > effects.__n946abb2a05957eeb0a2a9758())
+		{
+			float value = Mathf.Lerp(effects.__n5bc6e18d35732dd6840d1910(), effects.__n946abb2a05957eeb0a2a9758(), effects.vignettingEffectTimer / effects.__n729d8addb54ada13e0d6d96c());
+			effects.__n8586a804ba3009920e791dd5().intensity = value;
+			effects.vignettingEffectTimer += Time.deltaTime;
+		}
+
+		if (aberration > effects.__n9f068b975ef19956ecf27a32())
+		{
+			float value = Mathf.Lerp(effects.__n77618d83a58777cfea08645e(), effects.__n9f068b975ef19956ecf27a32(), effects.aberrationEffectTimer / effects.__na99cab7e059989b9f11787ee());
+			effects.__n8586a804ba3009920e791dd5().chromaticAberration = value;
+			effects.aberrationEffectTimer += Time.deltaTime;
+		}
+
+		// Once all three values are back at their resting level the effect object is hidden and
+		// ticking stops.
+		if (blinkAmount <= 0f && vignetteIntensity <= effects.__n946abb2a05957eeb0a2a9758() && aberration <= effects.__n9f068b975ef19956ecf27a32())
+		{
+			effectActive = false;
+			effects.__nadf2a6044ac6d054970b330c().SetActive(false);
+		}
+	}
+
+	/// <summary>
+	/// Mirrors FadeOut, raising each value toward its peak; it never ends the effect by itself.
+	/// </summary>
+	private static void FadeIn(CameraEffectsData effects, float blinkAmount, float vignetteIntensity, float aberration)
+	{
+		if (blinkAmount < 1f)
+		{
+			float value = Mathf.Lerp(0f, 1f, effects.mainCameraEffectTimer / effects.__n5de6a45a7b5ba5e89009c600());
+			effects.blinkCameraEffectRenderer.material.SetFloat(StringLookup.Lookup(1458816982), value);
+			effects.mainCameraEffectTimer += Time.deltaTime;
+		}
+
+		if (vignetteIntensity < effects.__n5bc6e18d35732dd6840d1910())
+		{
+			float value = Mathf.Lerp(effects.__n946abb2a05957eeb0a2a9758(), effects.__n5bc6e18d35732dd6840d1910(), effects.vignettingEffectTimer / effects.__n2f5194b63ff3af9399f60fba());
+			effects.__n8586a804ba3009920e791dd5().intensity = value;
+			effects.vignettingEffectTimer += Time.deltaTime;
+		}
+
+		if (aberration < effects.__n77618d83a58777cfea08645e())
+		{
+			float value = Mathf.Lerp(effects.__n9f068b975ef19956ecf27a32(), effects.__n77618d83a58777cfea08645e(), effects.aberrationEffectTimer / effects.__nb93c0454c467767a601b34c0());
+			effects.__n8586a804ba3009920e791dd5().chromaticAberration = value;
+			effects.aberrationEffectTimer += Time.deltaTime;
+		}
+	}
+
+	private void OnTeleportStateChanged(ArenaSettings settings, int entityId)
+	{
+		CameraEffectsData effects = extraDataNode.afie;
+		teleportActive = settings.teleportActivated;
+		if (teleportActive)
+		{
+			effectActive = true;
+			// The effect object is only switched on here; switching off waits until FadeOut
+			// completes.
+			effects.__nadf2a6044ac6d054970b330c().SetActive(settings.teleportActivated);
+		}
+
+		// All timers restart, so a fade begins from zero even if the previous fade had not
+		// finished.
+		effects.mainCameraEffectTimer = 0f;
+		effects.aberrationEffectTimer = 0f;
+		effects.vignettingEffectTimer = 0f;
+	}
+}

@@ -1,0 +1,24 @@
+using RCNetwork.Events;
+using Simulation;
+using Simulation.Hardware.Weapons;
+
+/// <summary>
+/// Spawns test-mode players on enemy points with free respawn disabled.
+/// </summary>
+internal sealed class TestModeRespawnHandler : SpawnPointsSource
+{
+	public override SpawnPoints.SpawnPointsType SpawnTeam()
+	{
+		return SpawnPoints.SpawnPointsType.TestModeEnemy;
+	}
+
+	public override bool AllowsFreeRespawn()
+	{
+		return false;
+	}
+
+	protected override void RaiseFreeRespawnPoint(int playerId, PositionSyncData position)
+	{
+		ayfr.__nb313f7ac4af435ef0d4a99a0(NetworkEvent.FreeRespawnPoint, playerId, position);
+	}
+}

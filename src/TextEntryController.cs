@@ -1,0 +1,104 @@
+using Mothership;
+using Robocraft.GUI;
+
+/// <summary>
+/// Connects a text entry view to the component message system and bubbles its entry events up.
+/// </summary>
+sealed class TextEntryController : GuiComponentBase
+{
+    GenericTextEntryComponentView _ThisTextEntryView;
+
+    int _EntryIndex;
+
+    public override ComponentView GetView() { return _ThisTextEntryView; }
+
+    /// <summary>
+    /// Set loads the start text from the target's stored entry, or an empty string when it reports
+    /// zero; with no target, Set does nothing. Every message is then passed to the base.
+    /// </summary>
+    public override void HandleMessage(GenericComponentMessage message)
+    {
+        if (message.Message == MessageType.Set)
+        {
+            if (GetTarget() != null)
+            {
+                if (GetTarget().__n1701fb3e1ce2b6f38f822a92(0) != 0)
+                {
+                    string text = GetTarget().__nd15c72c1e635b32e890bd039<string>(_EntryIndex, 0);
+                    _ThisTextEntryView.SetTextEntryStartValue(text);
+                }
+                else
+                    _ThisTextEntryView.SetTextEntryStartValue(string.Empty);
+            }
+        }
+        else if (message.Message == MessageType.SetFocus)
+        {
+            _ThisTextEntryView.ChangeTextEntryFocus(true);
+        }
+        else if (message.Message == MessageType.SetUnfocus)
+        {
+            _ThisTextEntryView.ChangeTextEntryFocus(false);
+        }
+
+        base.HandleMessage(message);
+    }
+
+    /// <summary>
+    /// A view of another type leaves the field null, and later calls on it will throw.
+    /// </summary>
+    public override void SetView(ComponentView viewComp)
+    {
+        _ThisTextEntryView = viewComp as GenericTextEntryComponentView;
+    }
+
+    #region Event Handling
+
+    /// <summary>
+    /// Submitted and changed text carry the component name as the second argument, while focus
+    /// messages put it first.
+    /// </summary>
+    public void SubmitText(string result)
+    {
+        _ThisTextEntryView.BubbleMessageUp(new GenericComponentMessage(MessageType.TextEntrySubmitted, string.Empty, GetName(), new StringDataContainer(result)));
+    }
+
+    internal void NotifyFocus()
+    {
+        _ThisTextEntryView.BubbleMessageUp(new GenericComponentMessage(MessageType.OnFocus, GetName(), string.Empty));
+    }
+
+    internal void NotifyUnfocus()
+    {
+        _ThisTextEntryView.BubbleMessageUp(new GenericComponentMessage(MessageType.OnUnfocus, GetName(), string.Empty));
+    }
+
+    public void NotifyTextChanged(string result)
+    {
+        _ThisTextEntryView.BubbleMessageUp(new GenericComponentMessage(MessageType.TextEntryChanged, string.Empty, GetName(), new StringDataContainer(result)));
+    }
+
+    /// <summary>
+    /// Closing the clan screen drops focus so the entry stops taking key input.
+    /// </summary>
+    public void OnSocialMessage(SocialMessage message) 
+    {
+        if (message.messageDispatched == SocialMessageType.ClanScreenClosed)
+        {
+            _ThisTextEntryView.ChangeTextEntryFocus(false);
+        }
+    }
+
+    #endregion
+
+    #region Internal / IoC
+
+    /// <summary>
+    /// Picks which stored entry Set reads its start text from.
+    /// </summary>
+    internal void SetEntryIndex(int entryIndex)
+    {
+        _EntryIndex = entryIndex;
+    }
+
+    #endregion
+}

@@ -1,0 +1,4 @@
+internal sealed class TimestampHolder
+{
+	public ulong Timestamp;
+}

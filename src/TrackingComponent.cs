@@ -1,0 +1,5 @@
+interface TrackingComponent
+{
+    string loopAudioEvent { get; }
+    string loopAudioParameter { get; }
+}

@@ -1,0 +1,27 @@
+using ExitGames.Client.Photon;
+
+internal abstract class PhotonRequestBase : enm {
+	public PhotonRequestBase(string a, string b, int c) : base(a, b, c) {
+		// Registers a no-op alternative, so choosing it only dismisses the error.
+		ServerErrorState.SetAlternativeBehaviour(() => { }, StringLookup.Lookup(1458747609));
+	}
+
+	protected override short DefaultCode() {
+		return -1;
+	}
+
+	protected override byte SubCode() {
+		return 0;
+	}
+
+	/// <summary>
+	/// Executing only registers with the chat singleton. The actual send is handled there.
+	/// </summary>
+	public override void Execute() {
+		ChatSingleton.GetInstance().Subscribe(new ServiceRegistration(this));
+	}
+
+	protected override OperationRequest CreateRequest() {
+		return new OperationRequest { OperationCode = OperationCode() };
+	}
+}

@@ -1,0 +1,19 @@
+/// <summary>
+/// ECS node bundling one vehicle's components.
+/// </summary>
+internal sealed class VehicleNode : Svelto.ECS.NodeWithID
+{
+	public WeaponConfig Health;
+
+	public ModuleEquipEvent Shield;
+
+	public PlayerAudioData Movement;
+
+	public dyi Weapons;
+
+	public eld Sensors;
+
+	public IFloatParam Power;
+
+	public IActivatable Cargo;
+}

@@ -1,0 +1,78 @@
+using System;
+using Svelto.ECS;
+using Svelto.ECS.Internal;
+using UnityEngine;
+using Svelto.IoC;
+using System.Collections.Generic;
+
+internal sealed class ViewEngine : INodesEngine
+{
+    ProjectileSpawner2 positionSolver;
+    EnergyChannel energyChannel;
+
+    readonly Dictionary<int, ClanViewContext> nodes = new Dictionary<int, ClanViewContext>();
+
+    public ViewEngine(EnergyChannel channel)
+    {
+        energyChannel = channel;
+    }
+
+    [Inject]
+    internal ProjectileSpawner2 PositionSolver
+    {
+        get
+        {
+            return positionSolver;
+        }
+        private set
+        {
+            positionSolver = value;
+        }
+    }
+
+    Type[] INodesEngine.AcceptedNodes(){ return new[] { typeof(ClanViewContext) }; }
+
+    public void Add(INode node)
+    {
+        ClanViewContext canonNode = node as ClanViewContext;
+
+        // The fire event is kept subscribed only while the node is registered, so that Remove can
+        // undo it.
+        canonNode.fireTrigger.GetFireEvent().subscribers += ReactOnLOSRefresh;
+        nodes.Add(canonNode.ID, canonNode);
+    }
+
+    public void Remove(INode node)
+    {
+        ClanViewContext canonNode = node as ClanViewContext;
+
+        canonNode.fireTrigger.GetFireEvent().subscribers -= ReactOnLOSRefresh;
+        nodes.Remove(canonNode.ID);
+    }
+
+    void ReactOnLOSRefresh(FireSource source, int hardwareID)
+    {
+        ClanViewContext canonNode;
+        // Fire events for hardware IDs without a node are ignored.
+        if (nodes.TryGetValue(hardwareID, out canonNode))
+        {
+            Vector3 hardPointPosition = WeaponAimUtility.GetTransformPosition(canonNode.hardpoint);
+
+            Vector3 canonForward = canonNode.relativeTo.GetTransform()
+                .forward;
+
+            // Spawns first, then raises the four node events, and charges energy only for weapons
+            // that consume it.
+            PositionSolver.SpawnProjectile(canonNode, ref hardPointPosition, ref canonForward);
+            canonNode.nodeEventSubmissionSystem.GetEventA().Dispatch(ref hardwareID);
+            canonNode.nodeEventSubmissionSystem.GetEventB().Dispatch(ref hardwareID);
+            canonNode.nodeEventSubmissionSystem.GetEventC().Dispatch(ref hardwareID);
+            canonNode.nodeEventSubmissionSystem.GetEventD().Dispatch(ref hardwareID);
+            if (canonNode.weaponControllerConfig.ConsumesEnergy())
+            {
+                float energyCost = canonNode.weaponState.GetEnergyCost();
+                energyChannel.Dispatch(ref energyCost);
+            }
+        }
+    }
+}

@@ -1,0 +1,215 @@
+using System;
+using System.Collections.Generic;
+using Fabric;
+using Simulation.Hardware.Weapons;
+using Svelto.ECS;
+using Svelto.IoC;
+using UnityEngine;
+
+/// <summary>
+/// Plays particle and sound effects for weapon hits, keyed by item descriptor.
+/// </summary>
+internal sealed class WeaponHitEffectEngine : SingleNodeEngine<EntityNode9>
+{
+    public WeaponHitEffectEngine(EventObserver observer)
+    {
+        observer.AddAction(OnHitEffect);
+        _createParticleObject = CreateParticleObject;
+        _createAudioObject = CreateAudioObject;
+    }
+
+    /// <summary>
+    /// Only nodes passing either check are subscribed to hit events; every node is still registered
+    /// for descriptor lookup.
+    /// </summary>
+    protected override void Add(EntityNode9 node)
+    {
+        if (node.aqwv.__nda3e883583af3de2ccdbe8cd() || node.aqwv.__nce334cc92bf0cf30b76855f9())
+        {
+            var enginesRoot = node.aqwx;
+            enginesRoot.hitAlly.subscribers += OnHitAlly;
+            enginesRoot.hitEnemy.subscribers += OnHitOther;
+            enginesRoot.hitSelf.subscribers += OnHitSelf;
+            enginesRoot.hitEnvironment.subscribers += OnHitOther;
+            enginesRoot.hitProtonium.subscribers += OnHitOther;
+            enginesRoot.hitFusionShield.subscribers += OnHitOther;
+            enginesRoot.hitEqualizer.subscribers += OnHitOther;
+        }
+
+        // A later node with the same descriptor replaces the earlier one.
+        _nodes[node.aqww.itemDescriptor] = node;
+    }
+
+    /// <summary>
+    /// Leaves the node in the descriptor map, so lookups can still find it after removal.
+    /// </summary>
+    protected override void Remove(EntityNode9 node)
+    {
+        if (node.aqwv.__nda3e883583af3de2ccdbe8cd() || node.aqwv.__nce334cc92bf0cf30b76855f9())
+        {
+            var enginesRoot = node.aqwx;
+            enginesRoot.hitAlly.subscribers -= OnHitAlly;
+            enginesRoot.hitEnemy.subscribers -= OnHitOther;
+            enginesRoot.hitSelf.subscribers -= OnHitSelf;
+            enginesRoot.hitEnvironment.subscribers -= OnHitOther;
+            enginesRoot.hitProtonium.subscribers -= OnHitOther;
+            enginesRoot.hitFusionShield.subscribers -= OnHitOther;
+            enginesRoot.hitEqualizer.subscribers -= OnHitOther;
+        }
+    }
+
+    private void OnHitEffect(ref SpawnDescriptor a)
+    {
+        var itemDescriptor = a.zfs;
+
+        // Hits from weapons with no registered node are ignored here, unlike the event handlers,
+        // which would throw on an unknown descriptor.
+        if (!_nodes.ContainsKey(itemDescriptor))
+        {
+            return;
+        }
+
+        var weaponRenderInfo = _nodes[a.zfs];
+
+        switch (a.zfr)
+        {
+            case TargetType.Player:
+                // For player targets, differing zfw and zft select the ally variant; otherwise the
+                // normal effect plays.
+                if (a.zfw != a.zft)
+                {
+                    PlayAllyHitEffect(weaponRenderInfo, ref a);
+                }
+                else
+                {
+                    PlayHitEffect(weaponRenderInfo, ref a);
+                }
+                break;
+            default:
+                PlayHitEffect(weaponRenderInfo, ref a);
+                break;
+        }
+    }
+
+    private void OnHitAlly(HitEvents engines, SpawnDescriptor handle)
+    {
+        PlayAllyHitEffect(_nodes[handle.zfs], ref handle);
+    }
+
+    private void OnHitOther(HitEvents engines, SpawnDescriptor handle)
+    {
+        PlayHitEffect(_nodes[handle.zfs], ref handle);
+    }
+
+    private void PlayAllyHitEffect(EntityNode9 weaponRenderInfo_component, ref SpawnDescriptor a)
+    {
+        // zft chooses between the two ally prefabs.
+        GameObject original = !a.zft
+            ? weaponRenderInfo_component.aqwy.__n86257611c29426594da054a5()
+            : weaponRenderInfo_component.aqwy.prefab_E;
+        GameObject gameObject = UseAllyEffectObject(original);
+        PlaceEffect(gameObject, a.zfl, a.zfn);
+        // zfp takes priority over zfo when choosing the sound; the enemy-hit-other sound is the
+        // fallback.
+        if (a.zfp)
+        {
+            PlayAudio(weaponRenderInfo_component.aqwy.__n3f824807e73d509ce0c39dfa(), a.zfl);
+        }
+        else if (a.zfo)
+        {
+            PlayAudio(weaponRenderInfo_component.aqwy.audioEventHitMe, a.zfl);
+        }
+        else
+        {
+            PlayAudio(weaponRenderInfo_component.aqwy.audioEventEnemyHitOther, a.zfl);
+        }
+    }
+
+    private void PlayHitEffect(EntityNode9 weaponRenderInfo_component, ref SpawnDescriptor a)
+    {
+        var original = weaponRenderInfo_component.aqwz.__n86257611c29426594da054a5();
+        var gameObject = UseEffectObject(original);
+        PlaceEffect(gameObject, a.zfl, a.zfn);
+        PlayAudio(weaponRenderInfo_component.aqwz.__n3f824807e73d509ce0c39dfa(), a.zfl);
+    }
+
+    private void OnHitSelf(HitEvents engines, SpawnDescriptor handle)
+    {
+        PlaySelfHitEffect(_nodes[handle.zfs], ref handle);
+    }
+
+    private void PlaySelfHitEffect(EntityNode9 weaponRenderInfo_component, ref SpawnDescriptor a)
+    {
+        var original = weaponRenderInfo_component.aqxa.__n86257611c29426594da054a5();
+        var gameObject = UseEffectObject(original);
+        PlaceEffect(gameObject, a.zfl, a.zfn);
+        PlayAudio(weaponRenderInfo_component.aqxa.__n3f824807e73d509ce0c39dfa(), a.zfl);
+    }
+
+    private void PlaceEffect(GameObject prefab, Vector3 position, Vector3 vector)
+    {
+        // A missing pooled object simply shows no particle, but the sound still plays.
+        if (prefab != null)
+        {
+            prefab.transform.position = position;
+            prefab.transform.LookAt(prefab.transform.position + vector);
+            prefab.SetActive(true);
+        }
+    }
+
+    private void PlayAudio(string a, Vector3 b)
+    {
+        // Audio objects share pool slot 1, so they all come from one pool regardless of the event.
+        var gameObject = Pool.Use(1, _createAudioObject);
+        gameObject.SetActive(true);
+        gameObject.transform.position = b;
+        EventManager.Instance.PostEvent(a, EventAction.PlaySound, null, gameObject);
+    }
+
+    private GameObject UseAllyEffectObject(GameObject a)
+    {
+        // The factory reads _currentPrefab, so it must be set before Pool.Use in case a new object
+        // has to be created.
+        _currentPrefab = a;
+        return Pool.Use(_currentPrefab.name, _createParticleObject);
+    }
+
+    private GameObject UseEffectObject(GameObject a)
+    {
+        _currentPrefab = a;
+        return Pool.Use(_currentPrefab.name, _createParticleObject);
+    }
+
+    private GameObject CreateParticleObject()
+    {
+        return GameObjectPoolExtensions.AddRecycleOnDisableForParticlesGO(Pool, _currentPrefab, true, true);
+    }
+
+    private GameObject CreateAudioObject()
+    {
+        return GameObjectPoolExtensions.AddRecycleOnDisableForAudio(Pool);
+    }
+
+    [Inject]
+    internal GameObjectPool Pool
+    {
+        get
+        {
+            return _pool;
+        }
+        private set
+        {
+            _pool = value;
+        }
+    }
+
+    private GameObjectPool _pool;
+
+    private GameObject _currentPrefab;
+
+    private readonly Func<GameObject> _createAudioObject;
+
+    private readonly Func<GameObject> _createParticleObject;
+
+    private Dictionary<ItemDescriptor, EntityNode9> _nodes = new Dictionary<ItemDescriptor, EntityNode9>();
+}

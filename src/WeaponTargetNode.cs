@@ -1,0 +1,13 @@
+using Svelto.ECS;
+
+/// <summary>
+/// Node pairing the aqm and aqs components of one entity.
+/// </summary>
+internal sealed class WeaponTargetNode : NodeWithID
+
+{
+
+    public aqm locomotion;
+
+    public aqs aiming;
+}

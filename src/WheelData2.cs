@@ -1,0 +1,9 @@
+using Svelto.ECS.Legacy;
+
+interface WheelData2
+{
+    /// <summary>
+    /// Dispatcher carries only an int.
+    /// </summary>
+    Dispatcher<int> GetEvent();
+}

@@ -1,0 +1,60 @@
+using System.Diagnostics;
+using Svelto.Tasks;
+using UnityEngine;
+
+/// <summary>
+/// Switches music as the alive count changes: the main loop once, then the end game loop once, with
+/// no way back.
+/// </summary>
+internal class WorldMusicController : IChatHandler2
+{
+    [Svelto.IoC.Inject]
+    internal AudioVolumeSettings ProgressSource
+    {
+        private get
+        {
+            return _audioSettings;
+        }
+        set
+        {
+            _audioSettings = value;
+        }
+    }
+    
+    public void RegisterMusicManager(MusicManager musicManager)
+    {
+        _musicManager = musicManager;
+        // Music only starts when master volume is above zero; at zero it stays off until started
+        // some other way.
+        if(ProgressSource.LoadMasterVolume() > 0f)
+            _musicManager.StartMusic();
+    }
+
+	internal void switchToGameMusic(int aliveCount)
+	{
+		// Once the end game loop is on, further counts are ignored.
+		if (_engageCountdown)
+			return;
+
+		if (aliveCount >= 1 && !_engageMatch)
+		{
+			_engageMatch = true;
+			_musicManager.SwitchToMainLoop();
+		}
+
+		// With 16 taken as the full count, 15 or more alive triggers the end game loop, e.g. 16 -
+		// 15 = 1.
+		if (16 - aliveCount <= 1)
+		{
+			_engageCountdown = true;
+			_musicManager.SwitchToEndGameLoop();
+		}
+	}
+
+    [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+    private AudioVolumeSettings _audioSettings;
+
+	private bool _engageCountdown;
+	private bool _engageMatch;
+	private MusicManager _musicManager;
+}

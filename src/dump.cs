@@ -1,0 +1,511 @@
+internal sealed class SendFriendInviteRequest : RequestBase2<System.Collections.Generic.IList<Friend>>, FriendLookupRequest, Svelto.ServiceLayer.IServiceRequest<string>, Svelto.ServiceLayer.IAnswerOnComplete<System.Collections.Generic.IList<Friend>>, Svelto.ServiceLayer.IServiceRequest {
+    private string friendName;
+    public SendFriendInviteRequest() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458830923), 0) {
+    }
+    public void Inject(string name) {
+        this.friendName = name;
+    }
+    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest() {
+        ExitGames.Client.Photon.OperationRequest request;
+        request = new ExitGames.Client.Photon.OperationRequest();
+        request.OperationCode = this.GetOperationCode();
+        System.Collections.Generic.Dictionary<byte, object> parameters;
+        parameters = new System.Collections.Generic.Dictionary<byte, object>();
+        parameters[(byte)1] = this.friendName;
+        request.Parameters = parameters;
+        return request;
+    }
+    protected override System.Collections.Generic.IList<Friend> ParseOperationResponse(ExitGames.Client.Photon.OperationResponse response) {
+        string name;
+        name = (string)((System.Collections.Generic.Dictionary<byte, object>)response.Parameters)[(byte)1];
+        // With no cached friend list, the response is not merged; a full friend list request is
+        // sent with this request's answer, and null is returned.
+        if ((object)SessionCache.friends != null) {
+            int index;
+            index = -1;
+            for (int i = 0; i < SessionCache.friends.Count; i++) {
+                if (SessionCache.friends[i].Name == name) {
+                    Utility.Console.LogWarning(StringLookup.Lookup(1458766260));
+                    SessionCache.friends[i].InviteStatus = FriendInviteStatus.InviteSent;
+                    index = i;
+                    break;
+                }
+            }
+            // A name not yet cached is added with the default invite status, and its index is
+            // taken from the end of the list.
+            if (index == -1) {
+                SessionCache.friends.Add(new Friend(name, default(FriendInviteStatus)));
+                index = SessionCache.friends.Count - 1;
+            }
+            // The clan name is optional in the response and is only overwritten when key 31 is
+            // present.
+            if (((System.Collections.Generic.Dictionary<byte, object>)response.Parameters).ContainsKey((byte)31)) {
+                SessionCache.friends[index].ClanName = (string)((System.Collections.Generic.Dictionary<byte, object>)response.Parameters)[(byte)31];
+            }
+            ExitGames.Client.Photon.Hashtable flags;
+            // Key 9 and both flag entries are read without checks, so a response missing them
+            // throws.
+            flags = (ExitGames.Client.Photon.Hashtable)((System.Collections.Generic.Dictionary<byte, object>)response.Parameters)[(byte)9];
+            SessionCache.friends[index].SetFlagCount(new FlagCountMessage((bool)flags[StringLookup.Lookup(1458747091)], (int)flags[StringLookup.Lookup(1458746918)]));
+            // Returns a read-only view over the cached list, so later changes to the cache show
+            // through it.
+            return SessionCache.friends.AsReadOnly();
+        }
+        Utility.Console.LogWarning(StringLookup.Lookup(1458766312));
+        ((ServiceRequestBase7)new GetFriendsRequest()).SetAnswer(this.GetAnswer()).Execute();
+        return null;
+    }
+    protected override void HandleError(System.Exception exception) {
+        ServerErrorState.reasonID = null;
+        // The localized error text is looked up by the SocialReason name of the current error
+        // code, with the invited name put into its placeholder.
+        ServerErrorState.serverReason = StringTableBase<StringTable>.Instance.GetReplaceString(((SocialReason)ServerErrorState.errorCode).ToString(), StringLookup.Lookup(1458703191), this.friendName);
+        base.HandleError(exception);
+    }
+    protected override byte GetOperationCode() {
+        return (byte)0;
+    }
+}
+internal sealed class PopupPresenter {
+    private InfoDialogComponent popups;
+    private static bool disconnectedPending;
+    private static bool reconnectPending;
+    private static bool errorPending;
+    private static bool noticePending;
+    private static string pendingTitle;
+    private static string pendingMessage;
+    private bool popupShowing;
+    public PopupPresenter() {
+    }
+    [Svelto.IoC.InjectAttribute]
+    public InfoDialogComponent Popups {
+        private get {
+            return this.popups;
+        }
+        set {
+            this.popups = value;
+        }
+    }
+    private static bool IsDisconnectedPending() {
+        return PopupPresenter.disconnectedPending;
+    }
+    public static void SetDisconnectedPending(bool pending) {
+        PopupPresenter.disconnectedPending = pending;
+    }
+    private static bool IsReconnectPending() {
+        return PopupPresenter.reconnectPending;
+    }
+    public static void SetReconnectPending(bool pending) {
+        PopupPresenter.reconnectPending = pending;
+    }
+    private static bool IsErrorPending() {
+        return PopupPresenter.errorPending;
+    }
+    public static void SetErrorPending(bool pending) {
+        PopupPresenter.errorPending = pending;
+    }
+    private static bool IsNoticePending() {
+        return PopupPresenter.noticePending;
+    }
+    public static void SetNoticePending(bool pending) {
+        PopupPresenter.noticePending = pending;
+    }
+    private static string GetPendingTitle() {
+        return PopupPresenter.pendingTitle;
+    }
+    public static void SetPendingTitle(string title) {
+        PopupPresenter.pendingTitle = title;
+    }
+    private static string GetPendingMessage() {
+        return PopupPresenter.pendingMessage;
+    }
+    public static void SetPendingMessage(string message) {
+        PopupPresenter.pendingMessage = message;
+    }
+    public bool IsIdle() {
+        return !this.popupShowing;
+    }
+    /// <summary>
+    /// Shows at most one queued dialog per call, in the order disconnect/reconnect, error, custom
+    /// message, notice, and returns whether one was shown.
+    /// </summary>
+    public bool ShowNextPopup() {
+        // Disconnect and reconnect share one dialog. The reconnect flag is read before both flags
+        // are cleared so the message still reflects it.
+        if (PopupPresenter.IsDisconnectedPending() || PopupPresenter.IsReconnectPending()) {
+            this.popupShowing = true;
+            bool wasReconnect;
+            wasReconnect = PopupPresenter.IsReconnectPending();
+            bool cleared;
+            cleared = false;
+            PopupPresenter.SetReconnectPending(cleared);
+            PopupPresenter.SetDisconnectedPending(cleared);
+            string title;
+            title = StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458732390));
+            StringTable stringTable;
+            stringTable = StringTableBase<StringTable>.Instance;
+            string messageKey;
+            if (wasReconnect) {
+                messageKey = StringLookup.Lookup(1458732367);
+            } else {
+                messageKey = StringLookup.Lookup(1458732202);
+            }
+            DialogOptions dialog;
+            dialog = new DialogOptions(title, stringTable.GetString(messageKey), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458748550)), delegate () {
+                this.popupShowing = false;
+            });
+            this.Popups.Show(dialog);
+            return true;
+        }
+        if (PopupPresenter.IsErrorPending()) {
+            this.popupShowing = true;
+            PopupPresenter.SetErrorPending(false);
+            DialogOptions errorDialog;
+            errorDialog = new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458720221)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458720198)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458748550)), new System.Action(this.OnErrorPopupClosed));
+            this.Popups.Show(errorDialog);
+            return true;
+        }
+        // The custom message stays pending until its dialog closes, because only
+        // OnMessagePopupClosed clears it, while the other flags are cleared as soon as their
+        // dialog is shown.
+        if (!string.IsNullOrEmpty(PopupPresenter.GetPendingMessage())) {
+            this.popupShowing = true;
+            // Ampersands in the pending text become line breaks. A null title with a non-empty
+            // message would throw here.
+            PopupPresenter.SetPendingTitle(PopupPresenter.GetPendingTitle().Replace('&', '\n'));
+            PopupPresenter.SetPendingMessage(PopupPresenter.GetPendingMessage().Replace('&', '\n'));
+            DialogOptions messageDialog;
+            messageDialog = new DialogOptions(PopupPresenter.GetPendingTitle(), PopupPresenter.GetPendingMessage(), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458748550)), new System.Action(this.OnMessagePopupClosed));
+            this.Popups.Show(messageDialog);
+            return true;
+        }
+        if (PopupPresenter.IsNoticePending()) {
+            this.popupShowing = true;
+            PopupPresenter.SetNoticePending(false);
+            DialogOptions noticeDialog;
+            noticeDialog = new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458732182)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458732273)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458748550)), new System.Action(this.OnNoticePopupClosed));
+            this.Popups.Show(noticeDialog);
+            return true;
+        }
+        return false;
+    }
+    private void OnErrorPopupClosed() {
+        this.popupShowing = false;
+    }
+    private void OnMessagePopupClosed() {
+        PopupPresenter.SetPendingTitle(string.Empty);
+        PopupPresenter.SetPendingMessage(string.Empty);
+        this.popupShowing = false;
+    }
+    private void OnNoticePopupClosed() {
+        this.popupShowing = false;
+    }
+}
+internal sealed class ParentSwitchEngine : Svelto.ECS.SingleNodeEngine<EntityNode2>, Svelto.ECS.IQueryableNodeEngine, Svelto.ECS.IEngine {
+    private Svelto.ECS.IEngineNodeDB nodesDb;
+    private System.Collections.Generic.Dictionary<int, Svelto.DataStructures.FasterList<EntityNode2>> nodesByMachine = new System.Collections.Generic.Dictionary<int, Svelto.DataStructures.FasterList<EntityNode2>>();
+    public ParentSwitchEngine() {
+    }
+    private Svelto.ECS.IEngineNodeDB GetNodesDB() {
+        return this.nodesDb;
+    }
+    public Svelto.ECS.IEngineNodeDB nodesDB {
+        set {
+            this.nodesDb = value;
+        }
+    }
+    protected override void Add(EntityNode2 node) {
+        Svelto.DataStructures.FasterList<EntityNode2> nodes;
+        int machineId;
+        machineId = node.Body.GetMachineId();
+        // Nodes are grouped by machine id so the single-active check counts only parts on the same
+        // machine.
+        if (!this.nodesByMachine.TryGetValue(machineId, out nodes)) {
+            this.nodesByMachine[machineId] = nodes = new Svelto.DataStructures.FasterList<EntityNode2>();
+        }
+        nodes.Add(node);
+        // The parents are recounted on every add, because a new part can change whether a machine
+        // has exactly one active part.
+        this.UpdateParents(machineId);
+        ((Svelto.ECS.DispatchOnSet<bool>)node.Health.isPartDisabled).NotifyOnValueSet(new System.Action<int, bool>(this.OnPartDisabledChanged));
+    }
+    protected override void Remove(EntityNode2 node) {
+        int machineId;
+        machineId = node.Body.GetMachineId();
+        Svelto.DataStructures.FasterList<EntityNode2> nodes;
+        if (this.nodesByMachine.TryGetValue(node.Body.GetMachineId(), out nodes)) {
+            nodes.Remove(node);
+            // An empty group is dropped so the dictionary does not keep entries for machines that
+            // no longer have parts.
+            if (nodes.Count == 0) {
+                this.nodesByMachine.Remove(machineId);
+            }
+        }
+        ((Svelto.ECS.DispatchOnSet<bool>)node.Health.isPartDisabled).StopNotify(new System.Action<int, bool>(this.OnPartDisabledChanged));
+    }
+    private void OnPartDisabledChanged(int nodeId, bool disabled) {
+        EntityNode2 node;
+        if (this.GetNodesDB().TryQueryNode<EntityNode2>(nodeId, out node)) {
+            int machineId;
+            machineId = node.Body.GetMachineId();
+            // A disabled part that was showing its support parent is switched back before the
+            // recount, so it does not keep the single-active display.
+            if (node.Health.disabled && node.Audio.supportParent.activeSelf) {
+                node.Audio.supportParent.SetActive(false);
+                node.Targeting.regularParent.SetActive(true);
+            }
+            this.UpdateParents(machineId);
+        }
+    }
+    private void UpdateParents(int machineId) {
+        int activeCount;
+        activeCount = 0;
+        EntityNode2 firstActive;
+        firstActive = null;
+        int i;
+        Svelto.DataStructures.FasterList<EntityNode2> nodes;
+        if (this.nodesByMachine.TryGetValue(machineId, out nodes)) {
+            for (i = 0; i < nodes.Count; i++) {
+                EntityNode2 node;
+                node = nodes[i];
+                if (((UnityEngine.Component)node.Weapon.T).gameObject.activeInHierarchy) {
+                    if (activeCount == 0) {
+                        firstActive = node;
+                    }
+                    activeCount++;
+                }
+            }
+            bool singleActive;
+            singleActive = activeCount == 1;
+            // When exactly one part of a machine is active, only that part switches to its support
+            // parent; the others are left as they are.
+            if (singleActive && (object)firstActive != null) {
+                firstActive.Audio.supportParent.SetActive(true);
+                firstActive.Targeting.regularParent.SetActive(false);
+                return;
+            }
+            int j;
+            for (j = 0; j < nodes.Count; j++) {
+                EntityNode2 other;
+                other = nodes[j];
+                UnityEngine.GameObject supportParent;
+                supportParent = other.Audio.supportParent;
+                UnityEngine.GameObject regularParent;
+                regularParent = other.Targeting.regularParent;
+                // With zero or several active parts, every part goes back to its regular parent,
+                // and only parts whose state differs are toggled.
+                if (supportParent.activeSelf != singleActive) {
+                    supportParent.SetActive(singleActive);
+                    regularParent.SetActive(!singleActive);
+                }
+            }
+            return;
+        }
+    }
+}
+internal sealed class HealingAssistBonusComponent : Simulation.SinglePlayer.IHealingAssistBonusComponent {
+    private System.Collections.Generic.Dictionary<int, Simulation.IHealerData> healedHealthMap = new System.Collections.Generic.Dictionary<int, Simulation.IHealerData>();
+    public HealingAssistBonusComponent() {
+    }
+    System.Collections.Generic.Dictionary<int, Simulation.IHealerData> Simulation.SinglePlayer.IHealingAssistBonusComponent.healedHealthMap {
+        get {
+            return this.healedHealthMap;
+        }
+    }
+}
+internal sealed class BuffStackEngine : Svelto.ECS.Internal.INodesEngine, Svelto.ECS.IQueryableNodeEngine, Svelto.ECS.Internal.INodeEngine, Svelto.ECS.IEngine {
+    private Svelto.ECS.IEngineNodeDB nodesDb;
+    /// <summary>
+    /// Stack count and last hit time are shared by every node this engine handles, not kept per
+    /// node.
+    /// </summary>
+    private int stackCount;
+    private float lastHitTime;
+    public BuffStackEngine() {
+    }
+    private Svelto.ECS.IEngineNodeDB GetNodesDB() {
+        return this.nodesDb;
+    }
+    public Svelto.ECS.IEngineNodeDB nodesDB {
+        set {
+            this.nodesDb = value;
+        }
+    }
+    public System.Type[] AcceptedNodes() {
+        return new System.Type[] { typeof(BuffStackNode) };
+    }
+    public void Add(Svelto.ECS.INode node) {
+        BuffStackNode stackNode;
+        stackNode = node as BuffStackNode;
+        stackNode.buffStack.stackableHit.NotifyOnValueSet(new System.Action<int, bool>(this.OnStackableHit));
+    }
+    public void Remove(Svelto.ECS.INode node) {
+        BuffStackNode stackNode;
+        stackNode = node as BuffStackNode;
+        stackNode.buffStack.stackableHit.StopNotify(new System.Action<int, bool>(this.OnStackableHit));
+    }
+    private void OnStackableHit(int nodeId, bool hit) {
+        BuffStackNode node;
+        if (this.GetNodesDB().TryQueryNode<BuffStackNode>(nodeId, out node) && node.owner.IsLocal()) {
+            if (hit) {
+                float now;
+                now = UnityEngine.Time.timeSinceLevelLoad;
+                // A hit within buffStackExpireTime of the previous hit adds one stack, capped at
+                // buffMaxStacks; a later hit resets the count to zero rather than one.
+                if (now - this.lastHitTime <= node.buffStack.buffStackExpireTime) {
+                    this.stackCount = UnityEngine.Mathf.Min(node.buffStack.buffMaxStacks, this.stackCount + 1);
+                } else {
+                    // With expire time 2 and hits at 1.0, 2.5 and 5.0, the stack goes 1, 2, then
+                    // back to 0.
+                    this.stackCount = 0;
+                }
+                this.lastHitTime = now;
+            } else {
+                this.stackCount = 0;
+                this.lastHitTime = 0f;
+            }
+            // The index is written only for local owners; remote nodes are ignored entirely.
+            node.buffStack.currentStackIndex = this.stackCount;
+        }
+    }
+}
+internal sealed class EntityNode4 : Svelto.ECS.NodeWithID {
+    public WeaponConfig weaponConfig;
+    public PositionComponent Movement;
+    public MovementData2 movementData;
+    public IMachineSideHolder Equipment;
+    public GroundedState Stats;
+    public SkillsComponent Skills;
+    public BuffsComponent Buffs;
+    public ICentreOfMassDistance centreOfMassDistance;
+    public IMaxSpeedSettings maxSpeedSettings;
+    public MovementSettings movementSettings;
+    public MovementState movementState;
+    public ITurnRateSettings turnRateSettings;
+    public DamageData Animation;
+    public AmmoData ammoData;
+    public SlopeSettings slopeSettings;
+    public MovementLimits movementLimits;
+    public AiComponent Ai;
+    public AerofoilComponent Spawn;
+    public PhysicsComponent Physics;
+    public VisionComponent Vision;
+    public LifetimeComponent Lifetime;
+    public EntityNode4() {
+    }
+}
+internal sealed class ItemObservable2 : Svelto.Observer.Observable<InGameStatsData> {
+    public ItemObservable2() {
+    }
+}
+internal sealed class ItemTiltEngine : Svelto.ECS.SingleNodeEngine<EntityNode8>, Svelto.IoC.IInitialize {
+    private CrosshairContext crosshair;
+    private InventoryEvents inventory;
+    private System.Collections.Generic.Dictionary<int, Svelto.DataStructures.FasterList<EntityNode8>> itemsByKey = new System.Collections.Generic.Dictionary<int, Svelto.DataStructures.FasterList<EntityNode8>>();
+    private int currentItemKey;
+    private Svelto.Tasks.ITaskRoutine tiltTask;
+    public ItemTiltEngine() {
+        this.tiltTask = TaskRunner.Instance.AllocateNewTaskRoutine().SetEnumeratorProvider(new System.Func<System.Collections.IEnumerator>(this.UpdateTilt));
+    }
+    [Svelto.IoC.InjectAttribute]
+    private CrosshairContext Crosshair {
+        get {
+            return this.crosshair;
+        }
+        set {
+            this.crosshair = value;
+        }
+    }
+    [Svelto.IoC.InjectAttribute]
+    private InventoryEvents Inventory {
+        get {
+            return this.inventory;
+        }
+        set {
+            this.inventory = value;
+        }
+    }
+    public void OnDependenciesInjected() {
+        this.Inventory.SubscribeItemAdded(new System.Action<int, ItemDescriptor>(this.OnItemAdded));
+    }
+    private void OnItemAdded(int slot, ItemDescriptor descriptor) {
+        // Switching items re-targets the tilt task, which runs only when the new key already has
+        // at least one local node.
+        this.currentItemKey = ItemKeys.ToItemKey(descriptor);
+        Svelto.DataStructures.FasterList<EntityNode8> items;
+        items = null;
+        if (this.itemsByKey.TryGetValue(this.currentItemKey, out items) && items.Count != 0) {
+            this.tiltTask.Start((System.Action<Svelto.Tasks.PausableTaskException>)null, (System.Action)null);
+            return;
+        }
+        this.tiltTask.Stop();
+    }
+    protected override void Add(EntityNode8 node) {
+        // Only local nodes are tracked, so the crosshair follows the local player's own weapons.
+        if (!node.health.IsLocal()) {
+            return;
+        }
+        int itemKey;
+        itemKey = ItemKeys.ToItemKey(node.playerState.itemDescriptor);
+        Svelto.DataStructures.FasterList<EntityNode8> items;
+        items = null;
+        if (!this.itemsByKey.TryGetValue(itemKey, out items)) {
+            items = new Svelto.DataStructures.FasterList<EntityNode8>();
+            this.itemsByKey[itemKey] = items;
+        }
+        items.Add(node);
+        // Starts the task only on the first node for a key and only if that key is the current
+        // item, so later additions for the same key do not restart the running routine.
+        if (items.Count == 1 && this.currentItemKey == itemKey) {
+            this.tiltTask.Start((System.Action<Svelto.Tasks.PausableTaskException>)null, (System.Action)null);
+        }
+    }
+    protected override void Remove(EntityNode8 node) {
+        if (!node.health.IsLocal()) {
+            return;
+        }
+        int itemKey;
+        itemKey = ItemKeys.ToItemKey(node.playerState.itemDescriptor);
+        Svelto.DataStructures.FasterList<EntityNode8> items;
+        if (this.itemsByKey.TryGetValue(itemKey, out items)) {
+            items.UnorderedRemove(node);
+            // Stops the task when the last node of the current key is removed; the empty list
+            // stays in the dictionary, so UpdateTilt can still find it if the task is running.
+            if (items.Count == 0 && this.currentItemKey == itemKey) {
+                this.tiltTask.Stop();
+            }
+        }
+    }
+    /// <summary>
+    /// Runs every frame while the task is started and stops only through tiltTask.Stop; when the
+    /// current key has no list, the crosshair pitch is left unchanged.
+    /// </summary>
+    private System.Collections.IEnumerator UpdateTilt() {
+        while (true) {
+            Svelto.DataStructures.FasterList<EntityNode8> items;
+            items = null;
+            if (this.itemsByKey.TryGetValue(this.currentItemKey, out items)) {
+                UnityEngine.Vector3 forward;
+                forward = default(UnityEngine.Vector3);
+                for (int i = 0; i < items.Count; i++) {
+                    EntityNode8 node;
+                    node = items[i];
+                    forward = forward + node.position.GetTransform().forward;
+                }
+                // Averages the summed forward vectors of every registered node for the current
+                // key; the count is at least one when the loop body ran, but an empty list would
+                // divide by zero and yield NaN components.
+                forward = forward / (float)items.Count;
+                forward.Normalize();
+                float pitch;
+                // Asin of the normalized y component gives the pitch in radians within [-pi/2,
+                // pi/2]; for example a forward of (0, 0.5, 0.866) gives asin(0.5) = 0.5236 rad.
+                pitch = UnityEngine.Mathf.Asin(forward.y);
+                // 57.29578 converts radians to degrees, so 0.5236 rad becomes 30 degrees of
+                // crosshair pitch.
+                this.Crosshair.pitchAngle = 57.29578f * pitch;
+            }
+            yield return null;
+        }
+    }
+}
