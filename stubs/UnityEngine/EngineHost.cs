@@ -1,0 +1,170 @@
+// The engine's stand-in: EngineHost, the frame loop that the start drives, and the registry of live objects.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+	public static class EngineHost
+	{
+		internal static readonly List<GameObject> gameObjects = new List<GameObject>();
+		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+		internal static readonly Stopwatch clock = Stopwatch.StartNew();
+		internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
+		internal static readonly List<string> sceneOrder = new List<string>();
+		internal static float levelLoadTime;
+		internal static int fixedStep;
+		static readonly List<Object> _destroyAtEnd = new List<Object>();
+		static readonly List<KeyValuePair<Object, float>> _destroyLater = new List<KeyValuePair<Object, float>>();
+		static readonly List<KeyValuePair<string, AsyncOperation>> _loads = new List<KeyValuePair<string, AsyncOperation>>();
+		static double _lastFrame = -1;
+		static float _fixedAccumulator;
+
+		public static bool QuitRequested { get; set; }
+
+		public static void RegisterScene(string name, Action build)
+		{
+			if (!scenes.ContainsKey(name))
+				sceneOrder.Add(name);
+			scenes[name] = build;
+		}
+
+		public static void KeyDown(KeyCode key) { Input.Press(key, true); }
+		public static void KeyUp(KeyCode key) { Input.Press(key, false); }
+		public static void SetMousePosition(Vector3 position) { Input.mousePosition = position; }
+
+		public static void RunFrame()
+		{
+			double now = clock.Elapsed.TotalSeconds;
+			float real = _lastFrame < 0 ? Time.fixedDeltaTime : (float)Math.Min(now - _lastFrame, Time.maximumDeltaTime);
+			_lastFrame = now;
+			Time.frameCount++;
+			Time.unscaledDeltaTime = real;
+			Time.unscaledTime += real;
+			float delta = real * Time.timeScale;
+			Time.time += delta;
+			Input.BeginFrame();
+			LoadPendingScenes();
+
+			Starts();
+			_fixedAccumulator += delta;
+			while (_fixedAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f)
+			{
+				_fixedAccumulator -= Time.fixedDeltaTime;
+				fixedStep++;
+				Time.fixedTime += Time.fixedDeltaTime;
+				Time.deltaTime = Time.fixedDeltaTime;
+				Each("FixedUpdate");
+				Physics.Step(Time.fixedDeltaTime);
+				Resume(Coroutine.Phase.Fixed);
+			}
+			Time.deltaTime = delta;
+			Each("Update");
+			Resume(Coroutine.Phase.Update);
+			Each("LateUpdate");
+			Resume(Coroutine.Phase.EndOfFrame);
+
+			foreach (KeyValuePair<Object, float> later in _destroyLater.ToArray())
+				if (later.Value <= Time.time)
+				{
+					_destroyLater.Remove(later);
+					DestroyAtEndOfFrame(later.Key);
+				}
+			while (_destroyAtEnd.Count > 0)
+			{
+				Object[] batch = _destroyAtEnd.ToArray();
+				_destroyAtEnd.Clear();
+				foreach (Object o in batch)
+					if (!o.destroyed)
+						o.DestroyNow();
+			}
+			behaviours.RemoveAll(b => b.destroyed);
+		}
+
+		static bool Runs(MonoBehaviour b) { return !b.destroyed && b.awoken && b.enabled && b.gameObject.activeInHierarchy; }
+
+		static void Starts()
+		{
+			foreach (MonoBehaviour b in behaviours.ToArray())
+				if (!b.started && Runs(b))
+				{
+					b.started = true;
+					b.Call("Start");
+				}
+		}
+
+		static void Each(string message)
+		{
+			foreach (MonoBehaviour b in behaviours.ToArray())
+				if (b.started && Runs(b) && Component.FindMessage(b.GetType(), message) != null)
+					b.Call(message);
+		}
+
+		static void Resume(Coroutine.Phase phase)
+		{
+			foreach (MonoBehaviour b in behaviours.ToArray())
+				if (b.coroutines.Count > 0)
+					foreach (Coroutine c in b.coroutines.ToArray())
+						if (c.Ready(phase))
+							c.Step(phase);
+		}
+
+		internal static void Register(GameObject go) { gameObjects.Add(go); }
+		internal static void Unregister(GameObject go) { gameObjects.Remove(go); }
+		internal static void DestroyAtEndOfFrame(Object o) { if (!_destroyAtEnd.Contains(o)) _destroyAtEnd.Add(o); }
+		internal static void DestroyLater(Object o, float when) { _destroyLater.Add(new KeyValuePair<Object, float>(o, when)); }
+
+		internal static IEnumerable<Object> LiveObjects(Type type)
+		{
+			foreach (GameObject go in gameObjects.ToArray())
+			{
+				if (go.destroyed || !go.activeInHierarchy)
+					continue;
+				if (type.IsInstanceOfType(go))
+					yield return go;
+				foreach (Component c in go.components.ToArray())
+					if (type.IsInstanceOfType(c) && !c.destroyed)
+						yield return c;
+			}
+		}
+
+		internal static AsyncOperation QueueLoad(string name, LoadSceneMode mode)
+		{
+			if (!scenes.ContainsKey(name))
+				throw new ArgumentException("Scene '" + name + "' couldn't be loaded because it has not been registered with EngineHost.RegisterScene");
+			AsyncOperation op = new AsyncOperation { progressValue = 0.9f };
+			_loads.Add(new KeyValuePair<string, AsyncOperation>(mode == LoadSceneMode.Additive ? "+" + name : name, op));
+			return op;
+		}
+
+		static void LoadPendingScenes()
+		{
+			foreach (KeyValuePair<string, AsyncOperation> load in _loads.ToArray())
+			{
+				if (!load.Value.allowSceneActivation)
+					continue;
+				_loads.Remove(load);
+				bool additive = load.Key.StartsWith("+", StringComparison.Ordinal);
+				string name = additive ? load.Key.Substring(1) : load.Key;
+				Scene scene = new Scene(name, sceneOrder.IndexOf(name));
+				if (!additive)
+				{
+					foreach (GameObject go in gameObjects.ToArray())
+						if (go.transform.parent == null && !go.keptOnLoad && !go.destroyed)
+							go.DestroyNow();
+					SceneManager.active = scene;
+					levelLoadTime = Time.time;
+				}
+				SceneManager.loaded.Add(scene);
+				Scene previous = SceneManager.active;
+				SceneManager.active = scene;
+				scenes[name]();
+				if (additive)
+					SceneManager.active = previous;
+				load.Value.Finish();
+				SceneManager.RaiseLoaded(scene, additive ? LoadSceneMode.Additive : LoadSceneMode.Single);
+			}
+		}
+	}
+}
