@@ -490,7 +490,7 @@ sealed class TrackSimulationEngine : Svelto.Ticker.Legacy.ITickable, Svelto.Tick
 		trackScroll.auef += averageRpm * trackScroll.scrollScale * a.ajdq.wheelScrollScale * UnityEngine.Time.deltaTime / 60f;
 		UnityEngine.Renderer renderer = trackScroll.aueg;
 		UnityEngine.Vector2 offset = new UnityEngine.Vector2(0f, trackScroll.auef);
-		renderer.mainTextureOffset = offset;
+		renderer.material.mainTextureOffset = offset;
 	}
 	private void UpdateWheelSpin(djk a, Simulation.WheelSpinItem b)
 	{

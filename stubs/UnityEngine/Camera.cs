@@ -33,6 +33,7 @@ namespace UnityEngine
 		public int pixelHeight { get { return (int)pixelRect.height; } }
 		public float aspect { get { return pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight; } }
 		public RenderTexture targetTexture { get; set; }
+		public float[] layerCullDistances { get; set; } = new float[32];
 
 		public void Render() { }
 

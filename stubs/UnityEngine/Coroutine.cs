@@ -58,10 +58,12 @@ namespace UnityEngine
 		internal float progressValue;
 
 		public event Action<AsyncOperation> completed;
-		public bool isDone { get { return done; } }
-		public float progress { get { return done ? 1f : progressValue; } }
+		public bool isDone { get { return Poll(); } }
+		public float progress { get { return Poll() ? 1f : progressValue; } }
 		public bool allowSceneActivation { get; set; } = true;
 		public int priority { get; set; }
+
+		internal virtual bool Poll() { return done; }
 
 		internal void Finish()
 		{

@@ -18,6 +18,7 @@ namespace UnityEngine
 		static readonly List<Object> _destroyAtEnd = new List<Object>();
 		static readonly List<KeyValuePair<Object, float>> _destroyLater = new List<KeyValuePair<Object, float>>();
 		static readonly List<KeyValuePair<string, AsyncOperation>> _loads = new List<KeyValuePair<string, AsyncOperation>>();
+		internal static readonly List<Action> nextFrame = new List<Action>();
 		static double _lastFrame = -1;
 		static float _fixedAccumulator;
 
@@ -46,6 +47,10 @@ namespace UnityEngine
 			Time.time += delta;
 			Input.BeginFrame();
 			LoadPendingScenes();
+			Action[] queued = nextFrame.ToArray();
+			nextFrame.Clear();
+			foreach (Action action in queued)
+				action();
 
 			Starts();
 			_fixedAccumulator += delta;

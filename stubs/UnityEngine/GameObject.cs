@@ -10,6 +10,7 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> components = new List<Component>();
 		internal bool keptOnLoad;
+		internal bool isAsset;
 		internal Scene sceneOf;
 		bool _activeSelf = true;
 
@@ -25,6 +26,13 @@ namespace UnityEngine
 				AddComponent(type);
 		}
 
+		internal static GameObject Asset(string name)
+		{
+			GameObject asset = new GameObject(name) { isAsset = true };
+			EngineHost.Unregister(asset);
+			return asset;
+		}
+
 		public Transform transform { get { return (Transform)components[0]; } }
 		public GameObject gameObject { get { return this; } }
 		public int layer { get; set; }
@@ -37,7 +45,7 @@ namespace UnityEngine
 			get
 			{
 				Transform parent = transform.parent;
-				return _activeSelf && !destroyed && (parent == null || parent.gameObject.activeInHierarchy);
+				return _activeSelf && !destroyed && !isAsset && (parent == null || parent.gameObject.activeInHierarchy);
 			}
 		}
 

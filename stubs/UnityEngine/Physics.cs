@@ -1,12 +1,222 @@
-// The engine's stand-in: Physics, stepping the rigidbodies and answering queries against the colliders' world bounds.
+// The engine's stand-in: Physics, stepping the rigidbodies once a fixed step and answering queries against the colliders' world bounds.
+using System;
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public static class Physics
 	{
+		public const int DefaultRaycastLayers = -5;
+		public const int AllLayers = -1;
+		public const int IgnoreRaycastLayer = 4;
+
 		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+		public static bool queriesHitTriggers { get; set; } = true;
 
 		internal static void Step(float dt)
 		{
+			foreach (Object o in EngineHost.LiveObjects(typeof(Rigidbody)))
+				((Rigidbody)o).Integrate(dt);
+		}
+
+		static IEnumerable<Collider> Colliders(int layerMask, QueryTriggerInteraction triggers)
+		{
+			bool withTriggers = triggers == QueryTriggerInteraction.Collide || triggers == QueryTriggerInteraction.UseGlobal && queriesHitTriggers;
+			foreach (Object o in EngineHost.LiveObjects(typeof(Collider)))
+			{
+				Collider c = (Collider)o;
+				if (c.enabled && (layerMask & 1 << c.gameObject.layer) != 0 && (withTriggers || !c.isTrigger))
+					yield return c;
+			}
+		}
+
+		internal static bool Hit(Collider c, Ray ray, float maxDistance, out RaycastHit hit)
+		{
+			hit = new RaycastHit();
+			Bounds b = c.bounds;
+			Vector3 o = ray.origin, d = ray.direction, lo = b.min, hi = b.max;
+			float tmin = 0f, tmax = maxDistance;
+			int axis = -1;
+			float sign = 0f;
+			for (int i = 0; i < 3; i++)
+			{
+				if (Math.Abs(d[i]) < 1E-12f)
+				{
+					if (o[i] < lo[i] || o[i] > hi[i])
+						return false;
+					continue;
+				}
+				float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
+				float near = Math.Min(t1, t2), far = Math.Max(t1, t2);
+				if (near > tmin)
+				{
+					tmin = near;
+					axis = i;
+					sign = d[i] > 0f ? -1f : 1f;
+				}
+				tmax = Math.Min(tmax, far);
+				if (tmin > tmax)
+					return false;
+			}
+			if (axis < 0)
+				return false;
+			Vector3 normal = Vector3.zero;
+			normal[axis] = sign;
+			hit = new RaycastHit { point = ray.GetPoint(tmin), normal = normal, distance = tmin, collider = c };
+			return true;
+		}
+
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+		{
+			hitInfo = new RaycastHit();
+			bool found = false;
+			foreach (Collider c in Colliders(layerMask, queryTriggerInteraction))
+				if (Hit(c, ray, maxDistance, out RaycastHit hit) && (!found || hit.distance < hitInfo.distance))
+				{
+					hitInfo = hit;
+					found = true;
+				}
+			return found;
+		}
+		public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+		{
+			return Raycast(ray, out RaycastHit hit, maxDistance, layerMask, queryTriggerInteraction);
+		}
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+		{
+			return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
+		}
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+		{
+			return Raycast(new Ray(origin, direction), out RaycastHit hit, maxDistance, layerMask, queryTriggerInteraction);
+		}
+		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers)
+		{
+			return Raycast(start, end - start, out hitInfo, (end - start).magnitude, layerMask);
+		}
+		public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers)
+		{
+			return Linecast(start, end, out RaycastHit hit, layerMask);
+		}
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			List<RaycastHit> hits = new List<RaycastHit>();
+			foreach (Collider c in Colliders(layerMask, QueryTriggerInteraction.UseGlobal))
+				if (Hit(c, ray, maxDistance, out RaycastHit hit))
+					hits.Add(hit);
+			return hits.ToArray();
+		}
+		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			hitInfo = new RaycastHit();
+			bool found = false;
+			Ray ray = new Ray(origin, direction);
+			foreach (Collider c in Colliders(layerMask, QueryTriggerInteraction.UseGlobal))
+			{
+				Bounds grown = c.bounds;
+				grown.Expand(radius * 2f);
+				if (Hit(new BoundsCollider(grown, c), ray, maxDistance, out RaycastHit hit) && (!found || hit.distance < hitInfo.distance))
+				{
+					hit.collider = c;
+					hit.point -= hit.normal * radius;
+					hitInfo = hit;
+					found = true;
+				}
+			}
+			return found;
+		}
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+		{
+			List<Collider> found = new List<Collider>();
+			foreach (Collider c in Colliders(layerMask, queryTriggerInteraction))
+				if (c.bounds.SqrDistance(position) <= radius * radius)
+					found.Add(c);
+			return found.ToArray();
+		}
+		public static int OverlapSphereNonAlloc(Vector3 position, float radius, Collider[] results, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+		{
+			Collider[] found = OverlapSphere(position, radius, layerMask, queryTriggerInteraction);
+			int n = Math.Min(found.Length, results.Length);
+			Array.Copy(found, results, n);
+			return n;
+		}
+		public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+		{
+			return OverlapSphere(position, radius, layerMask, queryTriggerInteraction).Length > 0;
+		}
+
+		sealed class BoundsCollider : Collider
+		{
+			readonly Bounds _bounds;
+			public BoundsCollider(Bounds bounds, Collider of) { _bounds = bounds; }
+			internal override Bounds WorldBounds() { return _bounds; }
+		}
+	}
+
+	public struct RaycastHit
+	{
+		public Vector3 point { get; set; }
+		public Vector3 normal { get; set; }
+		public float distance { get; set; }
+		public Collider collider { get; internal set; }
+		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
+		public Transform transform { get { Rigidbody rb = rigidbody; return rb != null ? rb.transform : collider != null ? collider.transform : null; } }
+	}
+
+	public enum QueryTriggerInteraction
+	{
+		UseGlobal,
+		Ignore,
+		Collide
+	}
+
+	public struct LayerMask
+	{
+		static readonly string[] _names = new string[32];
+		int _mask;
+
+		static LayerMask()
+		{
+			_names[0] = "Default";
+			_names[1] = "TransparentFX";
+			_names[2] = "Ignore Raycast";
+			_names[4] = "Water";
+			_names[5] = "UI";
+		}
+
+		public int value { get { return _mask; } set { _mask = value; } }
+
+		public static implicit operator int(LayerMask mask) { return mask._mask; }
+		public static implicit operator LayerMask(int intVal) { return new LayerMask { _mask = intVal }; }
+
+		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? _names[layer] ?? string.Empty : string.Empty; }
+		public static int NameToLayer(string layerName)
+		{
+			lock (_names)
+			{
+				int free = -1;
+				for (int i = 0; i < 32; i++)
+				{
+					if (_names[i] == layerName)
+						return i;
+					if (free < 0 && i >= 8 && _names[i] == null)
+						free = i;
+				}
+				if (free >= 0)
+					_names[free] = layerName;
+				return free;
+			}
+		}
+		public static int GetMask(params string[] layerNames)
+		{
+			int mask = 0;
+			foreach (string name in layerNames)
+			{
+				int layer = NameToLayer(name);
+				if (layer >= 0)
+					mask |= 1 << layer;
+			}
+			return mask;
 		}
 	}
 }

@@ -47,8 +47,17 @@ namespace UnityEngine
 			_pixels = new Color[width * height];
 			return true;
 		}
-		public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
+		public bool LoadImage(byte[] data)
+		{
+			if (data == null || data.Length == 0)
+				return false;
+			if (data.Length >= 24 && data[0] == 0x89 && data[1] == (byte)'P' && data[2] == (byte)'N' && data[3] == (byte)'G')
+				Resize(data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19], data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23]);
+			return true;
+		}
 		public byte[] EncodeToPNG() { return new byte[0]; }
+		public byte[] EncodeToJPG() { return new byte[0]; }
+		public void LoadRawTextureData(byte[] data) { }
 	}
 
 	public enum TextureFormat
@@ -118,6 +127,8 @@ namespace UnityEngine
 		public void SetVector(int nameID, Vector4 value) { values[nameID] = value; }
 		public void SetTexture(string name, Texture value) { values[Shader.PropertyToID(name)] = value; }
 		public void SetTexture(int nameID, Texture value) { values[nameID] = value; }
+		public void SetMatrixArray(string name, Matrix4x4[] values) { this.values[Shader.PropertyToID(name)] = values.Clone(); }
+		public void SetMatrixArray(int nameID, Matrix4x4[] values) { this.values[nameID] = values.Clone(); }
 		public float GetFloat(string name) { return Get(Shader.PropertyToID(name), 0f); }
 		public float GetFloat(int nameID) { return Get(nameID, 0f); }
 		public int GetInt(string name) { return (int)GetFloat(name); }
@@ -153,7 +164,7 @@ namespace UnityEngine
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public Vector2 mainTextureOffset { get; set; }
-		public Vector2 mainTextureScale { get; set; } = Vector2.one;
+		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 		public string[] shaderKeywords { get { return new List<string>(_keywords).ToArray(); } set { _keywords.Clear(); _keywords.UnionWith(value); } }
 
 		public bool HasProperty(string name) { return _properties.values.ContainsKey(Shader.PropertyToID(name)); }
@@ -175,6 +186,8 @@ namespace UnityEngine
 		public Vector4 GetVector(string name) { return _properties.GetVector(name); }
 		public Texture GetTexture(string name) { return _properties.GetTexture(name); }
 		public Texture GetTexture(int nameID) { return _properties.GetTexture(nameID); }
+		public Vector2 GetTextureScale(string name) { return _properties.Get(Shader.PropertyToID(name + "_ST"), Vector2.one); }
+		public void SetTextureScale(string name, Vector2 value) { _properties.values[Shader.PropertyToID(name + "_ST")] = value; }
 		public void EnableKeyword(string keyword) { _keywords.Add(keyword); }
 		public void DisableKeyword(string keyword) { _keywords.Remove(keyword); }
 		public bool IsKeywordEnabled(string keyword) { return _keywords.Contains(keyword); }
@@ -231,6 +244,8 @@ namespace UnityEngine
 				if (_materials[i] != null)
 					_materials[i] = new Material(_materials[i]) { name = _materials[i].name + " (Instance)" };
 		}
+
+		public void UpdateGIMaterials() { }
 
 		public void SetPropertyBlock(MaterialPropertyBlock properties)
 		{
