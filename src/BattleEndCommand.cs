@@ -40,7 +40,7 @@ internal sealed class BattleEndCommand : Svelto.Command.Dispatcher.IDispatchable
         this.ResultPresenterProperty.SetResult(GameStateResult.Lost);
         this.MatchControllerProperty.SetEnabled(false);
         this.GameStateProperty.ResumeFiring();
-        this.CursorControllerProperty.SetShortCutMode(ShortCutMode.OnlyEsc);
+        this.CursorControllerProperty.SetShortCutPolicy(ShortCutMode.OnlyEsc);
         this.FlagsStoreProperty.IsEnabled = false;
         // Defeat runs only after the send completes.
         this.ConnectionProperty.Send(this._parameters.Value, delegate ()

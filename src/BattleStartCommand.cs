@@ -57,7 +57,7 @@ internal sealed class BattleStartCommand : IDispatchableCommand
         }
 
 
-        this.HudControl.__n2c9b6c375fdb09fb73751a33(GuiScreens.BattleStatsScreen);
+        this.HudControl.ShowScreen(GuiScreens.BattleStatsScreen);
     }
 
     #endregion

@@ -43,7 +43,7 @@ internal sealed class ConnectionLostCommand : IDispatchableCommand, ICommand
 		}
 		Logger.sry(StringLookup.Lookup(1458824684), StringLookup.Lookup(1458824648), null, null);
 		// Keyboard shortcuts are blocked while the dialog is up.
-		this.ShortCutController.__neb99ce5c4da13b5e464c77bd(ShortCutMode.NoKeyboardInputAllowed);
+		this.ShortCutController.SetShortCutPolicy(ShortCutMode.NoKeyboardInputAllowed);
 		ErrorReporter.pdg(this.mMessageBox, null, true);
 	}
 

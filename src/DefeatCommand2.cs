@@ -149,7 +149,7 @@ internal sealed class DefeatCommand2 : IDispatchableCommand, ICommand
 		{
 			yield return null;
 		}
-		this.ScreenNavigator.__n2c9b6c375fdb09fb73751a33(GuiScreens.BattleStatsScreen);
+		this.ScreenNavigator.ShowScreen(GuiScreens.BattleStatsScreen);
 		yield break;
 	}
 

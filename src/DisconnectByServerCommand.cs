@@ -165,7 +165,7 @@ internal sealed class DisconnectByServerCommand : IDispatchableCommandWithDepend
 			}
 		});
 		// Keyboard input is blocked while the dialog is up.
-		this.InputManager.__neb99ce5c4da13b5e464c77bd(ShortCutMode.NoKeyboardInputAllowed);
+		this.InputManager.SetShortCutPolicy(ShortCutMode.NoKeyboardInputAllowed);
 		ErrorReporter.pdg(data, null, true);
 	}
 

@@ -32,7 +32,7 @@ internal sealed class GameWonCommand : IDispatchableCommandWithDependency
         GameStateController.mre(GameStateResult.Won);
         CameraController.ndb(true);
         UiController.ResumeFiring();
-        ShortCutService.__neb99ce5c4da13b5e464c77bd(ShortCutMode.OnlyEsc);
+        ShortCutService.SetShortCutPolicy(ShortCutMode.OnlyEsc);
         // Input is turned off before the victory step is scheduled, so no player input reaches the
         // game once it is won.
         InputState.IsEnabled = false;

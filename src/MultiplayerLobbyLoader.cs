@@ -183,7 +183,7 @@ internal class MultiplayerLobbyLoader : IWaitForFrameworkInitialization, IWaitFo
 	{
 		Utility.Console.Log("Still waiting on required GameObject components...");
 		BuildLoadingScreen();
-		ShortCutServiceProperty.SetShortCutMode(ShortCutMode.OnlyEsc);
+		ShortCutServiceProperty.SetShortCutPolicy(ShortCutMode.OnlyEsc);
 		Battle.LobbyPlayerListView lobbyPlayerListView = loadingScreen.GetComponentInChildren<Battle.LobbyPlayerListView>();
 		Container.Inject(lobbyPlayerListView);
 		Utility.Console.Log("Gui Timer interface components loaded.");
@@ -221,7 +221,7 @@ internal class MultiplayerLobbyLoader : IWaitForFrameworkInitialization, IWaitFo
 		}
 		GuiScreenServiceProperty.EnterModeSix();
 		// All shortcuts are restored only after the loading screen is gone.
-		ShortCutServiceProperty.SetShortCutMode(ShortCutMode.AllShortCuts);
+		ShortCutServiceProperty.SetShortCutPolicy(ShortCutMode.AllShortCuts);
 		yield return ZoneLoaderProperty.CheckConnection();
 		this.OnLoadingFinished();
 	}

@@ -273,7 +273,7 @@ internal class MultiplayerStartup : IInitialize, ISimpleEventSource, Svelto.Cont
 	{
 		if (TargetRules.IsLocalTarget(Simulation.Hardware.Weapons.TargetType.Player, a.Id))
 		{
-			Shortcuts.SetShortCutMode(ShortCutMode.AllShortCuts);
+			Shortcuts.SetShortCutPolicy(ShortCutMode.AllShortCuts);
 		}
 	}
 

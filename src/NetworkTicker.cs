@@ -13,9 +13,9 @@ internal sealed class NetworkTicker : ITickable, ITickableBase
 	{
 		// The input check runs only when the navigator reports a nonzero value, so the button is
 		// ignored otherwise.
-		if (this.screenNavigator.__na5f0389159e52db965a19381() != 0 && PlayerInputService.GetInstance().IsButtonDownByName(StringLookup.Lookup(1458754174)))
+		if (this.screenNavigator.EffectiveShortCutPolicy() != 0 && PlayerInputService.GetInstance().IsButtonDownByName(StringLookup.Lookup(1458754174)))
 		{
-			this.screenNavigator.__n664917786eecb24305aac8af();
+			this.screenNavigator.OnEscapePressed();
 		}
 	}
 }

@@ -190,15 +190,15 @@ internal sealed class PauseMenuController : IHudState, GameContextRoot, IInitial
 		// cut.
 		this.GameStateSetter.mre(GameStateResult.Leave);
 		this.CommandFactory.Build<ApplySettingCommand>().Inject(true).Execute();
-		this.ScreenManager.__nbb86fdf75b05ccb7eb4c9847();
-		this.ScreenManager.__neb99ce5c4da13b5e464c77bd(ShortCutMode.NoKeyboardInputAllowed);
+		this.ScreenManager.HideCurrentScreen();
+		this.ScreenManager.SetShortCutPolicy(ShortCutMode.NoKeyboardInputAllowed);
 		this.MatchController.MarkReady();
 	}
 
 	private void OnCancel()
 	{
 		EventManager.Instance.PostEvent(AudioFabricEvent.Name(AudioFabricGameEvents.UIButtonSelect));
-		this.ScreenManager.__nbb86fdf75b05ccb7eb4c9847();
+		this.ScreenManager.HideCurrentScreen();
 	}
 
 	private void OnTeleport()
@@ -207,9 +207,9 @@ internal sealed class PauseMenuController : IHudState, GameContextRoot, IInitial
 		ApplyCommand applyCommand = this.CommandFactory.Build<ApplyCommand>();
 		applyCommand.Execute();
 		// The screen is closed only if the pause menu is still on top after the command runs.
-		if (this.ScreenManager.__n9a309a80ad8db20cc9950c6e() == this.GetGuiScreen())
+		if (this.ScreenManager.GetCurrentScreen() == this.GetGuiScreen())
 		{
-			this.ScreenManager.__nbb86fdf75b05ccb7eb4c9847();
+			this.ScreenManager.HideCurrentScreen();
 		}
 	}
 

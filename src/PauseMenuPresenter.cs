@@ -203,7 +203,7 @@ internal sealed class PauseMenuPresenter : IHudState, GameContextRoot, Svelto.Io
 	private void OnCancel()
 	{
 		Fabric.EventManager.Instance.PostEvent(AudioFabricEvent.Name(AudioFabricGameEvents.UIButtonSelect));
-		ScreenManager.__nbb86fdf75b05ccb7eb4c9847();
+		ScreenManager.HideCurrentScreen();
 	}
 
 	private void OnSelfDestruct()
@@ -222,7 +222,7 @@ internal sealed class PauseMenuPresenter : IHudState, GameContextRoot, Svelto.Io
 			_weaponObservable.Dispatch();
 			CommandFactory.Build<SelfDestructCommand>().Execute();
 		}
-		ScreenManager.__nbb86fdf75b05ccb7eb4c9847();
+		ScreenManager.HideCurrentScreen();
 		TaskRunner.Instance.Run(new Func<IEnumerator>(DelayedExit));
 	}
 
@@ -240,7 +240,7 @@ internal sealed class PauseMenuPresenter : IHudState, GameContextRoot, Svelto.Io
 		GameStateService.mre(Simulation.GameStateResult.Leave);
 		// The settings are applied before the screen closes and the disconnect message is sent.
 		CommandFactory.Build<ApplySettingCommand>().Inject(true).Execute();
-		ScreenManager.__nbb86fdf75b05ccb7eb4c9847();
+		ScreenManager.HideCurrentScreen();
 		// Sends the local target id as a single byte with the disconnecting event.
 		NetworkEvents.DispatchCommandOne(NetworkEvent.ClientDisconnecting, new ByteValueSerializer(PlayerState.GetLocalTargetId()));
 	}

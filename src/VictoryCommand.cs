@@ -71,6 +71,6 @@ internal sealed class VictoryCommand : Dispatcher.IDispatchableCommand
 			yield return null;
 		}
 		
-		ScreenNavigator.__n2c9b6c375fdb09fb73751a33(GuiScreens.BattleStatsScreen);
+		ScreenNavigator.ShowScreen(GuiScreens.BattleStatsScreen);
 	}
 }

@@ -175,6 +175,6 @@ internal sealed class WinGameCommand : IDispatchableCommand, ICommand
         {
             yield return null;
         }
-        this.ScreenNavigator.__n2c9b6c375fdb09fb73751a33(GuiScreens.BattleStatsScreen);
+        this.ScreenNavigator.ShowScreen(GuiScreens.BattleStatsScreen);
     }
 }
