@@ -602,7 +602,7 @@ internal sealed class FireWeaponCommand3 : Svelto.Command.Dispatcher.IDispatchab
             return;
         }
 
-        var index = this.WeaponQuery.GetIndex(Simulation.Hardware.Weapons.TargetType.Player, this.snapshot.ZoneCount);
+        var index = this.WeaponQuery.GetTargetId(Simulation.Hardware.Weapons.TargetType.Player, this.snapshot.ZoneCount);
         if (this.WeaponState.HasTarget(Simulation.Hardware.Weapons.TargetType.Player, index))
         {
             var isEnemy = !this.TargetLookup.IsSameGroupAsLocal(Simulation.Hardware.Weapons.TargetType.Player, index);

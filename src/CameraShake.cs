@@ -68,10 +68,10 @@ sealed class CameraShake : MonoBehaviour
 
                 float angle;
 
-                int index = playerMachinesContainer.GetMachineIndexByMachineId(TargetType.Player, machineId);
+                int index = playerMachinesContainer.GetOwnerId(TargetType.Player, machineId);
                 Rigidbody me = rigidbodyDataContainer.Get(TargetType.Player, index);
 
-                int damagingMachineIndex = playerMachinesContainer.GetMachineIndexByMachineId(TargetType.Player, damagingMachineId);
+                int damagingMachineIndex = playerMachinesContainer.GetOwnerId(TargetType.Player, damagingMachineId);
                 Rigidbody damagingBot = rigidbodyDataContainer.Get(TargetType.Player, damagingMachineIndex);
 
                 if(damagingBot != null && me != null)

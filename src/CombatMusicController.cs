@@ -408,7 +408,7 @@ internal sealed class CombatMusicController : IInitialize, IWaitForFrameworkDest
             this.SetLevel(targetId, shooterId, level);
             this.UpdateMusicState(targetId, category);
         }
-        data = new MotionData(shooterId, targetId, this.TargetProvider.stp(Simulation.Hardware.Weapons.TargetType.Player, targetId), level == 3, packedData);
+        data = new MotionData(shooterId, targetId, this.TargetProvider.GetTargetId(Simulation.Hardware.Weapons.TargetType.Player, targetId), level == 3, packedData);
         this.EventDispatcher.Dispatch<MotionData>(ref data);
         return;
     }

@@ -96,16 +96,16 @@ internal sealed class MachineSpawnCommand : Svelto.Command.Dispatcher.IDispatcha
 		// The primary root is switched on before its entity is built and stays active afterwards.
 		machine.Root.SetActive(true);
 		int score = SpawnTimingService.GetUserScore(userName);
-		int machineId = TargetRegistryService.str(playerId);
+		int machineId = TargetRegistryService.PrimaryMachineId(playerId);
 		GameObject machineObject = machine.Hits[0].usy.gameObject;
 		BuildMachineEntity(playerId, machineId, machine, machineObject, userId, score);
-		TargetingService.sto(TargetType.Player, playerId, machineId);
+		TargetingService.RegisterTarget(TargetType.Player, playerId, machineId);
 		PlaceMachine(playerId, userId, machine);
 		if (secondaryMachine != null)
 		{
 			// The secondary machine gets its own id, separate from the primary machine id, while
 			// sharing the same player id and score.
-			machineId = TargetRegistryService.sts(playerId);
+			machineId = TargetRegistryService.SecondaryMachineId(playerId);
 			GameObject secondaryObject = secondaryMachine.Hits[0].usy.gameObject;
 			BuildMachineEntity(playerId, machineId, secondaryMachine, secondaryObject, userId, score);
 			// The secondary root is active only while it is built, grounded and announced, and is
@@ -146,7 +146,7 @@ internal sealed class MachineSpawnCommand : Svelto.Command.Dispatcher.IDispatcha
 		GameObject root = machine.Root;
 		machine.ShotIndex = machineId;
 		Rigidbody rigidbody = machine.Hits[0].usy;
-		TargetingService.sti(TargetType.Player, playerId, machineId);
+		TargetingService.AddTargetId(TargetType.Player, playerId, machineId);
 		ArmorService.RegisterArg(TargetType.Player, machineId, machine.Wielder);
 		ArmorService.RegisterGe(TargetType.Player, machineId, machine.Stats);
 		VisualService.jjp(TargetType.Player, machineId, root);

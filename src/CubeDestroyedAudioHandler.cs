@@ -70,7 +70,7 @@ internal sealed class CubeDestroyedAudioHandler : IInitialize, IWaitForFramework
 
     private void PlayAtPlayer(int playerId)
     {
-        int machineId = HardwareIndex.GetMachineId(TargetType.Player, playerId);
+        int machineId = HardwareIndex.GetTargetId(TargetType.Player, playerId);
         Rigidbody body = HardwareBodies.Get(TargetType.Player, machineId);
         GameObject audioObject = GetAudioObject(body.worldCenterOfMass);
         EventManager.Instance.PostEvent(StringLookup.Lookup(1458816670), EventAction.PlaySound, audioObject);
@@ -94,7 +94,7 @@ internal sealed class CubeDestroyedAudioHandler : IInitialize, IWaitForFramework
 
     private void OnTargetRegistered(int playerId)
     {
-        int machineId = HardwareIndex.GetMachineId(TargetType.Player, playerId);
+        int machineId = HardwareIndex.GetTargetId(TargetType.Player, playerId);
         IVoxelGrid grid = HardwareCubes.Get(TargetType.Player, machineId);
         HashSet<CubeEntity> cubes = grid.GetHighlightedObjects();
         Rigidbody body = HardwareBodies.Get(TargetType.Player, machineId);

@@ -439,9 +439,9 @@ sealed internal class ModifierScheduler : Svelto.Ticker.Legacy.ITickable, Svelto
 	
 	public void RevertChargeModifiers(WeaponCubeData data, TargetType targetType)
 	{
-		if (TargetResolver.stk(TargetType.Player, data.Index))
+		if (TargetResolver.IsRegistered(TargetType.Player, data.Index))
 		{
-			int targetId = TargetResolver.stn(TargetType.Player, data.Index);
+			int targetId = TargetResolver.GetTargetId(TargetType.Player, data.Index);
 			if (Conditions.IsLocalTarget(TargetType.Player, targetId))
 			{
 				// A revert only happens for a local player target. A missing key logs a warning
@@ -462,9 +462,9 @@ sealed internal class ModifierScheduler : Svelto.Ticker.Legacy.ITickable, Svelto
 
 	public void RevertShotModifiers(WeaponShotData shot, TargetType targetType)
 	{
-		if (TargetResolver.stk(TargetType.Player, shot.akfi))
+		if (TargetResolver.IsRegistered(TargetType.Player, shot.akfi))
 		{
-			int targetId = TargetResolver.stn(TargetType.Player, shot.akfi);
+			int targetId = TargetResolver.GetTargetId(TargetType.Player, shot.akfi);
 			if (Conditions.IsLocalTarget(TargetType.Player, targetId))
 			{
 				if (_shotBatches.ContainsKey(shot.Cooldown))

@@ -88,7 +88,7 @@ internal sealed class EmpStunEngine : INodesEngine, IQueryableNodeEngine, IWaitF
         // Resolved lazily because the injected services are not set yet when the constructor runs.
         if (_localMachineId < 0)
         {
-            _localMachineId = TargetResolver.GetMachineId(TargetType.Player, PlayerTargetProvider.GetLocalTargetId());
+            _localMachineId = TargetResolver.GetTargetId(TargetType.Player, PlayerTargetProvider.GetLocalTargetId());
         }
         
         EmpMachineNode empNode;
@@ -108,7 +108,7 @@ internal sealed class EmpStunEngine : INodesEngine, IQueryableNodeEngine, IWaitF
                 System.Collections.Generic.List<int> targetList = PlayerTargetProvider.GetReadyTargets(TargetType.Player);
                 for (System.Collections.Generic.List<int>.Enumerator enumerator = targetList.GetEnumerator(); enumerator.MoveNext();)
                 {
-                    int i = TargetResolver.GetMachineId(TargetType.Player, enumerator.Current);
+                    int i = TargetResolver.GetTargetId(TargetType.Player, enumerator.Current);
                     TryStunMachine(empNode, id, i);
                 }
             }

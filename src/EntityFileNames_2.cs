@@ -632,7 +632,7 @@ internal sealed class CapturePointAchievementEngine : Svelto.ECS.IQueryableNodeE
             // yet.
             if (_localMachineId == -1)
             {
-                _localMachineId = TargetRegistry.GetEntityId(Simulation.Hardware.Weapons.TargetType.Player, TargetLockTracker.GetLocalTargetId());
+                _localMachineId = TargetRegistry.GetTargetId(Simulation.Hardware.Weapons.TargetType.Player, TargetLockTracker.GetLocalTargetId());
             }
             EntityNodeWithParts machine;
             if (GetNodesDB().TryQueryNode<EntityNodeWithParts>(_localMachineId, out machine))

@@ -74,12 +74,12 @@ internal sealed class FireWeaponCommand2 : IDispatchableCommandWithDependency, I
 	/// </summary>
 	public void Execute()
 	{
-		bool flag = this.Weapons.stk(TargetType.Player, this.shot.playerId);
+		bool flag = this.Weapons.IsRegistered(TargetType.Player, this.shot.playerId);
 		if (!flag)
 		{
 			return;
 		}
-		int num = this.Weapons.stn(TargetType.Player, this.shot.playerId);
+		int num = this.Weapons.GetTargetId(TargetType.Player, this.shot.playerId);
 		if (!this.TargetIndex.HasTarget(TargetType.Player, num))
 		{
 			return;

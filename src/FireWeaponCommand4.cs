@@ -37,8 +37,8 @@ internal sealed class FireWeaponCommand4 : Svelto.Command.Dispatcher.IDispatchab
     public void Execute() {
         // The snapshot's Rank is used to resolve the player target. The fire notification is sent
         // only if that target passes the stk check.
-        int targetId = TargetService.stp(Simulation.Hardware.Weapons.TargetType.Player, snapshot.Rank);
-        if (TargetService.stk(Simulation.Hardware.Weapons.TargetType.Player, targetId) == false) {
+        int targetId = TargetService.GetTargetId(Simulation.Hardware.Weapons.TargetType.Player, snapshot.Rank);
+        if (TargetService.IsRegistered(Simulation.Hardware.Weapons.TargetType.Player, targetId) == false) {
             return;
         }
         WeaponService.OnWeaponFired(snapshot.Level, snapshot.Rank, snapshot.Tier, snapshot.Offset, snapshot.Category);

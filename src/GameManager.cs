@@ -41,7 +41,7 @@ internal sealed class GameManager : IInitialize, IWaitForFrameworkDestruction
             if (healthRatio <= 0f)
                 continue;
 
-            var entityPlayerIndex = Registry.stp(TargetType.Player, playerIndex);
+            var entityPlayerIndex = Registry.GetTargetId(TargetType.Player, playerIndex);
             var cubeHealth = TargetMap.Get(TargetType.Player, entityPlayerIndex);
             var cubeHealthDict = cubeHealth.GetSelectedObjects();
             var alteredHealth = 0;

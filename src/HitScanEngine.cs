@@ -187,7 +187,7 @@ internal sealed class HitScanEngine : IInitialize, IQueryableNodeEngine, IPhysic
 		
 		if (isHitPlayerOrBaseOrCrystal && isValidSoundTargetType)
 		{
-			int layer = DamageRules.GetLayerForTarget(targetType, primaryHitData.TargetId);
+			int layer = DamageRules.GetOwnerId(targetType, primaryHitData.TargetId);
 			
 			bool isSourceMatchingTargetType = TeamRules.IsLocalTarget(targetType, layer);
 			bool isMaxRange = weaponSoundHandler.IsMaxRange();

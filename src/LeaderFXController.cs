@@ -145,7 +145,7 @@ internal sealed class LeaderFXController : IInitialize, IWaitForFrameworkDestruc
     private void OnPlayerRefreshed(LoadRequest request)
     {
         GameObject effectObject = GameObjectFactory.Build(StringLookup.Lookup(1458825159));
-        int machineId = TargetRegistry.GetMachineId(TargetType.Player, request.Id);
+        int machineId = TargetRegistry.GetTargetId(TargetType.Player, request.Id);
         Transform effectTransform = effectObject.transform;
         Rigidbody rigidbody = RigidbodyLookup.Get(TargetType.Player, machineId);
         effectTransform.parent = rigidbody.transform;

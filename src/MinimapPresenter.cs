@@ -51,7 +51,7 @@ internal class MinimapPresenter : Svelto.IoC.IInitialize, IGameTimerPresenter, S
 
     private void OnPlayerSpotted(int playerId)
     {
-        int index = PlayerIndexMap.stp(TargetType.Player, playerId);
+        int index = PlayerIndexMap.GetTargetId(TargetType.Player, playerId);
         // The local player and players with no entry yet are ignored. Only enemies are pinged
         // here, while teammates stay visible anyway.
         if (!PlayerStateService.IsLocalTarget(TargetType.Player, playerId) && this.playerEntries.ContainsKey(index))
@@ -67,7 +67,7 @@ internal class MinimapPresenter : Svelto.IoC.IInitialize, IGameTimerPresenter, S
 
     private void OnPlayerUnspotted(int playerId)
     {
-        int index = PlayerIndexMap.stp(TargetType.Player, playerId);
+        int index = PlayerIndexMap.GetTargetId(TargetType.Player, playerId);
         if (!PlayerStateService.IsLocalTarget(TargetType.Player, playerId) && this.playerEntries.ContainsKey(index))
         {
             MinimapPlayerEntry entry = this.playerEntries[index];
@@ -181,7 +181,7 @@ internal class MinimapPresenter : Svelto.IoC.IInitialize, IGameTimerPresenter, S
         }
         else
         {
-            int index = PlayerIndexMap.stp(TargetType.Player, playerId);
+            int index = PlayerIndexMap.GetTargetId(TargetType.Player, playerId);
             if (this.playerEntries.ContainsKey(index))
             {
                 MinimapPlayerEntry entry = this.playerEntries[index];
@@ -195,7 +195,7 @@ internal class MinimapPresenter : Svelto.IoC.IInitialize, IGameTimerPresenter, S
     {
         this.localPlayer = new MinimapPlayerEntry();
         this.localPlayer.playerId = playerId;
-        int index = PlayerIndexMap.stp(TargetType.Player, playerId);
+        int index = PlayerIndexMap.GetTargetId(TargetType.Player, playerId);
         this.localPlayer.body = PlayerBodyProvider.Get(TargetType.Player, index);
         this.view.RegisterMainPlayer();
         this.updateRoutine.Start(null, null);
@@ -204,7 +204,7 @@ internal class MinimapPresenter : Svelto.IoC.IInitialize, IGameTimerPresenter, S
 
     private void RefreshLocalPlayerBody()
     {
-        int index = PlayerIndexMap.stp(TargetType.Player, this.localPlayer.playerId);
+        int index = PlayerIndexMap.GetTargetId(TargetType.Player, this.localPlayer.playerId);
         this.localPlayer.body = PlayerBodyProvider.Get(TargetType.Player, index);
     }
 
@@ -237,7 +237,7 @@ internal class MinimapPresenter : Svelto.IoC.IInitialize, IGameTimerPresenter, S
 
     private void UnregisterRemotePlayer(int playerId)
     {
-        int index = PlayerIndexMap.stp(TargetType.Player, playerId);
+        int index = PlayerIndexMap.GetTargetId(TargetType.Player, playerId);
         // The indexer throws if the player was never registered as remote.
         MinimapPlayerEntry entry = this.playerEntries[index];
         this.SetPlayerEnabled(entry, false);
@@ -292,7 +292,7 @@ internal class MinimapPresenter : Svelto.IoC.IInitialize, IGameTimerPresenter, S
 
     private void UpdatePlayerVisibility(int playerId)
     {
-        int index = PlayerIndexMap.stp(TargetType.Player, playerId);
+        int index = PlayerIndexMap.GetTargetId(TargetType.Player, playerId);
         if (!this.playerEntries.ContainsKey(index))
             return;
 
@@ -348,7 +348,7 @@ internal class MinimapPresenter : Svelto.IoC.IInitialize, IGameTimerPresenter, S
 
     private void UpdateRemotePlayerSprite(int playerId)
     {
-        int index = PlayerIndexMap.stp(TargetType.Player, playerId);
+        int index = PlayerIndexMap.GetTargetId(TargetType.Player, playerId);
         if (!this.playerEntries.ContainsKey(index))
             return;
 
@@ -394,7 +394,7 @@ internal class MinimapPresenter : Svelto.IoC.IInitialize, IGameTimerPresenter, S
 
     public bool IsMarkerVisible(int player)
     {
-        int playerID = this.PlayerIndexMap.stp(TargetType.Player, player);
+        int playerID = this.PlayerIndexMap.GetTargetId(TargetType.Player, player);
         bool result = this.playerEntries.ContainsKey(playerID) && this.playerEntries[playerID].isEnabled;
         return result;
     }

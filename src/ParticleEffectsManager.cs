@@ -369,7 +369,7 @@ class ParticleEffectsManager : Svelto.Context.IWaitForFrameworkInitialization, S
 	/// </summary>
 	void destroyCubes(int robotGameIndex)
 	{
-		int scoreID = RegistryService.GetIndexOfScoreByGameId(TargetType.Player, robotGameIndex);
+		int scoreID = RegistryService.GetOwnerId(TargetType.Player, robotGameIndex);
 		Rigidbody cubesRigidbody = RigidbodyRegistry.Get(TargetType.Player, scoreID);
 		PlayBaseEffect(cubesRigidbody.worldCenterOfMass);
 

@@ -212,7 +212,7 @@ internal sealed class WeaponLockEngine : IInitialize, ITickable, INodesEngine, I
             if (hasHit && TargetTypeResolver.GetTargetType(hit.collider.gameObject.layer) == TargetType.Player && !targetDisabled)
             {
                 int machineId = GetMachineId(hit.collider.gameObject.transform);
-                int playerId = TargetIndexer.GetPlayerId(TargetType.Player, machineId);
+                int playerId = TargetIndexer.GetOwnerId(TargetType.Player, machineId);
                 // Comparing the group test with _targetsAllies selects allies for healing and
                 // enemies otherwise, with one check.
                 if (WeaponSlots.IsSameGroupAsLocal(TargetType.Player, playerId) == _targetsAllies)
@@ -309,7 +309,7 @@ internal sealed class WeaponLockEngine : IInitialize, ITickable, INodesEngine, I
         for (int i = 0; i < targets.Count; i++)
         {
             int playerId = targets[i];
-            int machineId = TargetIndexer.GetMachineId(TargetType.Player, playerId);
+            int machineId = TargetIndexer.GetTargetId(TargetType.Player, playerId);
             bool disabled = IsTargetDisabled(machineId);
             if (TargetAvailability.HasTarget(TargetType.Player, playerId) && !disabled)
             {
@@ -352,7 +352,7 @@ internal sealed class WeaponLockEngine : IInitialize, ITickable, INodesEngine, I
                     if (type == TargetType.Player)
                     {
                         int machineId = GetMachineId(hit.collider.gameObject.transform);
-                        int playerId = TargetIndexer.GetPlayerId(TargetType.Player, machineId);
+                        int playerId = TargetIndexer.GetOwnerId(TargetType.Player, machineId);
                         if (WeaponSlots.IsSameGroupAsLocal(TargetType.Player, playerId) == _targetsAllies)
                         {
                             StartLock(playerId, machineId, ref hit, ref ray);

@@ -72,7 +72,7 @@ internal sealed partial class PlayerHealAudioPlayer : IInitialize
             return;
         }
 
-        var statePlayerIndex = Registry.stp(TargetType.Player, b);
+        var statePlayerIndex = Registry.GetTargetId(TargetType.Player, b);
         var rigidbody = Rigidbodies.Get(TargetType.Player, statePlayerIndex);
         var gameObject = UseAudioGameObject();
         // Parented to the rigidbody at its centre of mass, so the sound follows the robot.

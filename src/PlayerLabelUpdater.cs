@@ -35,7 +35,7 @@ internal sealed class PlayerLabelUpdater : PlayerLabelBase
         }
 
         int ownerId = StatsLink.jjt(TargetType.Player, target);
-        int targetId = EntityIndex.stn(TargetType.Player, ownerId);
+        int targetId = EntityIndex.GetTargetId(TargetType.Player, ownerId);
         string userName = EntityNames.GetString(targetId);
         string displayName = NameLookup.GetUserName(userName);
 

@@ -411,7 +411,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
         if (IsBehind(rigidbody.worldCenterOfMass, node.Health))
             return false;
 
-        var targetEntity = this.TeamIndices.stn(targetType, targetId);
+        var targetEntity = this.TeamIndices.GetTargetId(targetType, targetId);
         if (this.IsOwnTeam(targetEntity, targetType, node.afik))
             return false;
 
@@ -495,7 +495,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
 
         var playerGO = TransformUtility.pes(rigidbody.transform);
         var playerID = this.TargetIds.jjt(targetType, playerGO);
-        var playerEntity = this.TeamIndices.stn(targetType, playerID);
+        var playerEntity = this.TeamIndices.GetTargetId(targetType, playerID);
         return playerEntity;
     }
 
@@ -569,7 +569,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
         var hitPosition = hit.HitPoint;
         var target = hit.TargetKind;
         var grid = this.Lookup.Get(target, hit.TargetId);
-        var hitEntity = this.TeamIndices.stn(target, hit.TargetId);
+        var hitEntity = this.TeamIndices.GetTargetId(target, hit.TargetId);
         var targetPlayer = this.Rigidbodies.Get(target, hit.TargetId);
 
 

@@ -55,7 +55,7 @@ internal sealed class RigidbodyFreezeEngine : IPhysicallyTickable, IEngine
     private IEnumerator ShotRoutine(PositionSyncData syncData, bool isFrozen)
     {
         int playerId = syncData.Code;
-        int machineId = SlotProvider.GetMachineId(TargetType.Player, playerId);
+        int machineId = SlotProvider.GetTargetId(TargetType.Player, playerId);
         EntityGroupWriter.MarkForRemoval(TargetType.Player, machineId);
         HashSet<CubeEntity> entityHandles = TargetingService.GetTargets(TargetType.Player, machineId);
         Rigidbody rigidbody = RigidbodyProvider.Get(TargetType.Player, machineId);

@@ -42,7 +42,7 @@ internal sealed class ShotEffectSpawner : IInitialize, IWaitForFrameworkDestruct
 
 	void OnMachineHit(int shooterID, int groupID, FasterList<CubeEntity> cubes, TargetType targetType)
 	{
-		int machineID = targetResolver.GetMachineId(TargetType.Player, groupID);
+		int machineID = targetResolver.GetTargetId(TargetType.Player, groupID);
 		// Only the first hit cube drives the sound, so an empty cube list throws here.
 		PlayAudioAt(machineID, cubes[0], _effectName, TargetType.Player);
 		SpawnEffects(machineID, cubes, TargetType.Player);

@@ -133,14 +133,14 @@ internal sealed class ShotResolver {
 		bool result = false;
 		destroyedCubes.FastClear();
 		damagedCubes.FastClear();
-		int teamId = TargetingService.GetEntityId(TargetType.Player, attackerId);
+		int teamId = TargetingService.GetTargetId(TargetType.Player, attackerId);
 		int currentTargetId = -1;
 		IVoxelGrid grid = null;
 		if (triggerEntitiesData.Count > 0) {
 			CubeSegment firstTrigger = triggerEntitiesData[0];
 			currentTargetId = firstTrigger.targetId;
 			if (TargetingService.IsRegistered(targetType, currentTargetId)) {
-				int spawnModelId = TargetingService.GetEntityId(targetType, currentTargetId);
+				int spawnModelId = TargetingService.GetTargetId(targetType, currentTargetId);
 				if (TargetValidator.HasTarget(targetType, spawnModelId)) {
 					grid = TargetRegistry.Get(targetType, currentTargetId);
 					CollectCube(grid, ref firstTrigger);
@@ -162,7 +162,7 @@ internal sealed class ShotResolver {
 				destroyedCubes.FastClear();
 				damagedCubes.FastClear();
 				if (TargetingService.IsRegistered(targetType, currentTargetId)) {
-					int spawnModelId = TargetingService.GetEntityId(targetType, currentTargetId);
+					int spawnModelId = TargetingService.GetTargetId(targetType, currentTargetId);
 					if (TargetValidator.HasTarget(targetType, spawnModelId)) {
 						grid = TargetRegistry.Get(targetType, currentTargetId);
 						CollectCube(grid, ref triggerData);
@@ -210,7 +210,7 @@ internal sealed class ShotResolver {
 			return false;
 		}
 		int count = grid.GetHighlightedObjects().Count;
-		int spawnModelId = TargetingService.GetEntityId(targetType, targetTestEntityId);
+		int spawnModelId = TargetingService.GetTargetId(targetType, targetTestEntityId);
 		Rigidbody rigidbody = TargetBodyProvider.Get(targetType, targetTestEntityId);
 		if (rigidbody == null) {
 			return false;
@@ -335,7 +335,7 @@ internal sealed class ShotResolver {
 			ShotAccumulator.RemoveTarget(receptorId);
 			return;
 		}
-		int id = TargetingService.GetMachineId(TargetType.Player, receptorId);
+		int id = TargetingService.GetTargetId(TargetType.Player, receptorId);
 		Rigidbody rigidbody = TargetBodyProvider.Get(TargetType.Player, id);
 		context.ResetContext();
 		context.targetId = receptorId;

@@ -99,7 +99,7 @@ internal sealed class SpawnAiMachineCommand : ICommand
 		// Components must be wired and the entity built before the machine is mapped to its player
 		// and activated.
 		WireMachine(machineId);
-		AiTargetingService.MapMachineToPlayer(TargetType.Player, _playerId, machineId);
+		AiTargetingService.RegisterTarget(TargetType.Player, _playerId, machineId);
 		AiStunService.Register(_playerId, _playerName);
 		AiInputService.SetString(_playerId, _playerName);
 		AiMovementService.AddEntry(_playerId, 0);
@@ -152,7 +152,7 @@ internal sealed class SpawnAiMachineCommand : ICommand
 		GameObject root = _machine.Root;
 		Rigidbody rigidbody = _machine.Hits[0].rigidbody;
 		GameObject rigidbodyObject = rigidbody.gameObject;
-		AiTargetingService.MapPlayerToMachine(TargetType.Player, _playerId, machineId);
+		AiTargetingService.AddTargetId(TargetType.Player, _playerId, machineId);
 		AIWeaponRaycast weaponRaycast = rigidbody.GetComponent<AIWeaponRaycast>();
 		AiHealthService.Register(machineId, weaponRaycast);
 		AiTeamService.RegisterGameObject(TargetType.Player, machineId, root);

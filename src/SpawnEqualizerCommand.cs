@@ -101,8 +101,8 @@ internal sealed class SpawnEqualizerCommand : IDispatchableCommandWithDependency
     {
         // The shot index serves as both target ID and key, so each registry gets the same number.
         int id = iev;
-        EntityIndex.sti(TargetType.EqualizerCrystal, id, iev);
-        EntityIndex.sto(TargetType.EqualizerCrystal, id, iev);
+        EntityIndex.AddTargetId(TargetType.EqualizerCrystal, id, iev);
+        EntityIndex.RegisterTarget(TargetType.EqualizerCrystal, id, iev);
         EntityTargets.RegisterArg(TargetType.EqualizerCrystal, iev, mapComponent.Wielder);
         EntityPositions.jjp(TargetType.EqualizerCrystal, iev, mapComponent.Root);
         EntityHealth.Register(TargetType.EqualizerCrystal, iev, mapComponent.Hits[0].usy);

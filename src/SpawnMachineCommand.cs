@@ -134,7 +134,7 @@ sealed class SpawnMachineCommand : ICommand
 	void AddMachineIdToRaycastKeeper(int aiMachineId)
 	{
 		GameObject machineRoot = this._robocraftRuntimeData.Root;
-		this.WeaponTargets.RegisterRaycastTarget(TargetType.Player, this._factionId, aiMachineId);
+		this.WeaponTargets.AddTargetId(TargetType.Player, this._factionId, aiMachineId);
 		AIWeaponRaycast component = this._robocraftRuntimeData.Hits[0].body.GetComponent<AIWeaponRaycast>();
 		this.WeaponRaycasts.Register(aiMachineId, component);
 		this.MachineVisuals.RegisterAiMachine(TargetType.Player, aiMachineId, machineRoot);

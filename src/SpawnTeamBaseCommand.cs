@@ -139,7 +139,7 @@ sealed class SpawnTeamBaseCommand : IDispatchableCommandWithDependency
         machine.ShotIndex = targetId;
 
         StateRepository.AddTargetId(TargetType.TeamBase, team, targetId);
-        StateRepository.AddTargetOwner(TargetType.TeamBase, team, targetId);
+        StateRepository.RegisterTarget(TargetType.TeamBase, team, targetId);
         ColorRepository.RegisterArg(TargetType.TeamBase, targetId, machine.Wielder);
         HealthStore.RegisterTargetObject(TargetType.TeamBase, targetId, machine.Root);
         // The first hit entry is taken as the base's physical body; an empty Hits list throws here

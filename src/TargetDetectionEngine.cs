@@ -133,7 +133,7 @@ internal sealed class TargetDetectionEngine : INodesEngine, IQueryableNodeEngine
 				{
 					target.__n95e85ab65f9e596ab53414d2().Add(collider);
 					target.__n3787ab05cbc0b6c98478d641(true);
-					target.__n0d4caed1d8ebd01af6497332(this.ZoneIndexer.stn(targetType, targetId));
+					target.__n0d4caed1d8ebd01af6497332(this.ZoneIndexer.GetTargetId(targetType, targetId));
 					target.__naabc9b6b3ab7f7add08d7b56(targetId);
 					target.__n9ce5b11a138705bdd77b14c4(targetType);
 					target.__nc9a0202a63568facd600c883(collider.transform);
@@ -144,7 +144,7 @@ internal sealed class TargetDetectionEngine : INodesEngine, IQueryableNodeEngine
 				if (target.__n036599e64a7f1a84a5e06d5f() && target.__n6ffd71016920358cb3749874() != targetId)
 				{
 					target.__n95e85ab65f9e596ab53414d2().Add(collider);
-					target.__n0d4caed1d8ebd01af6497332(this.ZoneIndexer.stn(targetType, targetId));
+					target.__n0d4caed1d8ebd01af6497332(this.ZoneIndexer.GetTargetId(targetType, targetId));
 					target.__naabc9b6b3ab7f7add08d7b56(targetId);
 					target.__n9ce5b11a138705bdd77b14c4(targetType);
 					target.__nc9a0202a63568facd600c883(collider.transform);
@@ -195,7 +195,7 @@ internal sealed class TargetDetectionEngine : INodesEngine, IQueryableNodeEngine
 	{
 		GameObject root = TransformUtility.pes(collider.transform);
 		targetId = this.TeamLookup.jjt(targetType, root);
-		int zoneId = this.ZoneIndexer.stn(targetType, targetId);
+		int zoneId = this.ZoneIndexer.GetTargetId(targetType, targetId);
 		// Team bases are valid only when their group is not the local one; onlyLocalTarget does
 		// not apply to them.
 		if (targetType == TargetType.TeamBase)

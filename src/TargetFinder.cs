@@ -88,7 +88,7 @@ internal static class TargetFinder {
                 if (current.TargetKind == targetType && current.TargetId == targetId) {
                     continue;
                 }
-                int registryId = context.indexA.stn(targetType, targetId);
+                int registryId = context.indexA.GetTargetId(targetType, targetId);
                 int group = context.indexB.GetTargetGroup(targetType, registryId);
                 // Skips targets whose group equals the context state index.
                 if (group == context.stateIndex) {

@@ -177,14 +177,14 @@ internal sealed class TargetMarkerSystem : IInitialize, ITickable
 	{
 		GameObject vehLookAt = this.Pool.Use(this.markerPrefab.name, this.allocateMarker);
 
-		int usID = this.TargetLookup.stp(Simulation.Hardware.Weapons.TargetType.Player, this.SceneIdSource.GetLocalTargetId());
+		int usID = this.TargetLookup.GetTargetId(Simulation.Hardware.Weapons.TargetType.Player, this.SceneIdSource.GetLocalTargetId());
 		Rigidbody usRb = this.RigidbodyLookup.Get(Simulation.Hardware.Weapons.TargetType.Player, usID);
 
 		// The marker is parented to the local player's body so it follows that vehicle.
 		vehLookAt.transform.parent = usRb.transform;
 		vehLookAt.transform.localPosition = usRb.centerOfMass;
 
-		int targetID = this.TargetLookup.stp(Simulation.Hardware.Weapons.TargetType.Player, vehicleId);
+		int targetID = this.TargetLookup.GetTargetId(Simulation.Hardware.Weapons.TargetType.Player, vehicleId);
 		this.targetRigidbodies[vehicleId] = this.RigidbodyLookup.Get(Simulation.Hardware.Weapons.TargetType.Player, targetID);
 
 		Vector3 rbCom = this.targetRigidbodies[vehicleId].worldCenterOfMass;

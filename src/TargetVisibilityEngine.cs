@@ -261,7 +261,7 @@ sealed class TargetVisibilityEngine : INodesEngine, IWaitForFrameworkDestruction
 
     void UpdateRemoteVisibility(int targetId, bool visible)
     {
-        int playerId = this.TargetResolver.GetNodeId(TargetType.Player, targetId);
+        int playerId = this.TargetResolver.GetOwnerId(TargetType.Player, targetId);
         int i;
         PlayerNode10 player;
         // Ids with no matching player node are ignored.

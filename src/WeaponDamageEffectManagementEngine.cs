@@ -62,7 +62,7 @@ sealed class WeaponDamageEffectManagementEngine : IInitialize, IWaitForFramework
     /// </summary>
     void HandleDamageChanged(int id, int owner, FasterList<CubeEntity> damagedMachines)
     {
-        int outpOwner = MachinePartLookup.stp(TargetType.Player, owner);
+        int outpOwner = MachinePartLookup.GetTargetId(TargetType.Player, owner);
         IVoxelGrid outpostExt = ViewLookup.Get(TargetType.Player, outpOwner);
         HandleDamageChanged(outpostExt, damagedMachines);
     }

@@ -116,7 +116,7 @@ internal sealed class WeaponFadeController : IInitialize, IWaitForFrameworkDestr
     /// </summary>
     private void OnEntityRemoved(ChannelInfo channel)
     {
-        int entityId = TargetResolver.GetEntityId(TargetType.Player, channel.Index);
+        int entityId = TargetResolver.GetTargetId(TargetType.Player, channel.Index);
         _originalMaterials.Remove(entityId);
         _clonedMaterials.Remove(entityId);
         _particleRenderers.Remove(entityId);
@@ -126,7 +126,7 @@ internal sealed class WeaponFadeController : IInitialize, IWaitForFrameworkDestr
 
     private void OnTargetRegistered(int targetId)
     {
-        int entityId = TargetResolver.GetEntityId(TargetType.Player, targetId);
+        int entityId = TargetResolver.GetTargetId(TargetType.Player, targetId);
         ResetEntity(entityId);
     }
 

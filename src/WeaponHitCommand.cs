@@ -25,7 +25,7 @@ internal sealed class WeaponHitCommand : IDispatchableCommandWithDependency, IDi
 	public void Execute()
 	{
 		// Second value passed is always twice the code.
-		WeaponTargeting.sto(Simulation.Hardware.Weapons.TargetType.Player, syncData.Code, syncData.Code * 2);
+		WeaponTargeting.RegisterTarget(Simulation.Hardware.Weapons.TargetType.Player, syncData.Code, syncData.Code * 2);
 		HitRegistry.StartRigidbodyFreeze(syncData);
 	}
 }

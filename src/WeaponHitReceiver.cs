@@ -26,7 +26,7 @@ internal sealed class WeaponHitReceiver {
                     part.rotation = received.bodyState.rotation;
                     part.angularVelocity = received.bodyState.angularVelocity;
                     snapshot.DefaultValue = received.mass;
-                    int poolId = TargetLookup.stp(Simulation.Hardware.Weapons.TargetType.Player, playerId);
+                    int poolId = TargetLookup.GetTargetId(Simulation.Hardware.Weapons.TargetType.Player, playerId);
                     RingBuffer<PhysicsSnapshot> buffer = Pool.GetSpawnBucket(poolId);
                     int capacity = buffer.GetCapacity();
                     // Index of the last written slot, wrapping around; e.g. write index 0 with

@@ -190,14 +190,14 @@ internal sealed class WeaponSetupCommand : IInjectableCommand<int>, Svelto.Comma
 		this.WeaponLabels.RemoveString(this.playerId);
 		// Weapon ids are read before the player's entry is cleared, since clearing removes the
 		// list this loop needs.
-		IList<int> weaponIds = this.TargetRegistry.stm(Simulation.Hardware.Weapons.TargetType.Player, this.playerId);
+		IList<int> weaponIds = this.TargetRegistry.GetWeaponIds(Simulation.Hardware.Weapons.TargetType.Player, this.playerId);
 		// Removing a weapon must not change this list while it is enumerated, or the foreach
 		// throws.
 		foreach (int weaponId in weaponIds)
 		{
 			this.RemoveWeapon(weaponId);
 		}
-		this.TargetRegistry.stj(Simulation.Hardware.Weapons.TargetType.Player, this.playerId);
+		this.TargetRegistry.UnregisterOwner(Simulation.Hardware.Weapons.TargetType.Player, this.playerId);
 	}
 
 	/// <summary>

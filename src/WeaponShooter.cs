@@ -31,9 +31,9 @@ internal sealed class WeaponShooter
 		{
 			return;
 		}
-		int shooterMachineId = TargetRegistry.GetMachineId(TargetType.Player, shooterId);
+		int shooterMachineId = TargetRegistry.GetTargetId(TargetType.Player, shooterId);
 		bool isLocalShooter = TargetStatus.IsLocalTarget(TargetType.Player, shooterMachineId);
-		int targetMachineId = TargetRegistry.GetMachineId(targetType, segment.machineId);
+		int targetMachineId = TargetRegistry.GetTargetId(targetType, segment.machineId);
 		bool isHidden = !Visibility.HasTarget(targetType, targetMachineId);
 		// The local shooter's own hits and hits on targets not in the visibility index produce no
 		// effect here.

@@ -445,7 +445,7 @@ internal sealed class WeaponZoomEngine : IInitialize, INodesEngine, IWaitForFram
 	private void OnItemAdded(int machineId, ItemDescriptor item)
 	{
 		// Translates the machine id into a player id before the local-player check.
-		int num = this.WeaponTrailServiceInjected.stn(TargetType.Player, machineId);
+		int num = this.WeaponTrailServiceInjected.GetTargetId(TargetType.Player, machineId);
 		if (this.TargetEvaluatorInjected.IsLocalTarget(TargetType.Player, num))
 		{
 			this.selectedItem = item;

@@ -185,14 +185,14 @@ internal class RemoteMachineSpawner
 	protected void ConfigureMachine(int playerId, int ownerId, WeaponSessionData machine, WeaponSessionData secondaryMachine, string playerName, int level)
 	{
 		machine.Root.name = machine.Root.name + StringLookup.Lookup(1458731033) + playerId.ToString();
-		int machineId = TargetRegistryService.str(playerId);
+		int machineId = TargetRegistryService.PrimaryMachineId(playerId);
 		// Builds the main entity before sto is called, so it is registered under the id from str;
 		// the secondary machine, when present, gets its own id from sts.
 		BuildMachineEntity(playerId, machineId, machine, ownerId);
-		TargetStateRegistry.sto(TargetType.Player, playerId, machineId);
+		TargetStateRegistry.RegisterTarget(TargetType.Player, playerId, machineId);
 		if (secondaryMachine != null)
 		{
-			machineId = TargetRegistryService.sts(playerId);
+			machineId = TargetRegistryService.SecondaryMachineId(playerId);
 			BuildMachineEntity(playerId, machineId, secondaryMachine, ownerId);
 		}
 		NetworkIdentityService.Register(playerId, playerName);
@@ -209,7 +209,7 @@ internal class RemoteMachineSpawner
 		// Overwritten with each new id, so the second call leaves the secondary machine's id on
 		// that object only.
 		machine.ShotIndex = machineId;
-		TargetStateRegistry.sti(TargetType.Player, playerId, machineId);
+		TargetStateRegistry.AddTargetId(TargetType.Player, playerId, machineId);
 		ModuleSettings.RegisterArg(TargetType.Player, machineId, machine.Wielder);
 		ModuleSettings.RegisterGe(TargetType.Player, machineId, machine.Stats);
 		ViewService.jjp(TargetType.Player, machineId, root);

@@ -245,7 +245,7 @@ internal class PlayerTargetTooltip : IInitialize, IWaitForFrameworkDestruction, 
 
     // If the unit no longer passes the selector check once the delay ends, the tooltip falls back
     // to the current local target.
-    if(!this.TargetSelector.stl(TargetType.Player, unitID))
+    if(!this.TargetSelector.IsRegistered(TargetType.Player, unitID))
     {
       unitID = this.TargetChecker.GetLocalTargetId();
     }
