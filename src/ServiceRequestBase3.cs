@@ -1,0 +1,8 @@
+using Svelto.ServiceLayer;
+
+/// <summary>
+/// Asks for the pair of team numbers.
+/// </summary>
+interface ServiceRequestBase3 : IServiceRequest, IAnswerOnComplete<int[]>
+{
+}
