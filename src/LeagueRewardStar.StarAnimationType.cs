@@ -1,0 +1,13 @@
+internal sealed partial class LeagueRewardStar
+{
+	/// <summary>
+	/// The animations of a league star.
+	/// </summary>
+	public enum StarAnimationType
+	{
+		Enter,
+		Awarded,
+		Lost,
+		Exit,
+	}
+}
