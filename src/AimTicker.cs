@@ -147,7 +147,7 @@ internal sealed class AimTicker : ITickable, IInitialize, ITickableBase
 
     void IInitialize.OnDependenciesInjected()
     {
-        ((TaskCollection)this.TaskRunner.__n0c9f0dcdd37eec571a0464fc()).Add(this.ResumeRoutine());
+        ((TaskCollection)this.TaskRunner.GetTasks()).Add(this.ResumeRoutine());
         this.Messages.SubscribeSpawned(new Action<RigidbodyStripper>(this.OnBodySpawned));
         this.Messages.SubscribeRaycast(new Action<WeaponRaycast>(this.OnRaycastSpawned));
     }

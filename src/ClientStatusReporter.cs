@@ -72,7 +72,7 @@ internal abstract class ClientStatusReporter : IWaitForFrameworkDestruction
         {
             //Write crash report here first incase something is stuck.
             Report(null);
-            TaskRunner.GetTaskCollection().Add(WaitForReportSend());
+            TaskRunner.GetTasks().Add(WaitForReportSend());
 
             OnInitialized();
 

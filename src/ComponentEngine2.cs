@@ -22,7 +22,7 @@ internal sealed class ComponentEngine2 : IEngine
 		this.componentsWaitingForFadeIn = new List<WorldComponent>();
 		this.componentsWaitingForFadeOut = new List<WorldComponent>();
 		this.phasesSwitching = worldSwitchNotifier;
-		worldSwitchNotifier.OnSwitchCompleted(new Action<WorldSwitchMode>(this.OnSwitchCompleted));
+		worldSwitchNotifier.AddModeChangedListener(new Action<WorldSwitchMode>(this.OnSwitchCompleted));
 	}
 
 	public Type[] AcceptedComponents()
@@ -66,7 +66,7 @@ internal sealed class ComponentEngine2 : IEngine
 		// Fade-out starts at once, while fade-in is queued to run only after the reset to
 		// pre-designer completes.
 		TaskRunner.Instance.Run(this.ExecuteFades(this.componentsWaitingForFadeOut, worldSwitchType));
-		((TaskCollection)this.phasesSwitching.WaitForCompleteResetToPreDesigner()).Add(this.ExecuteFades(this.componentsWaitingForFadeIn, worldSwitchType));
+		((TaskCollection)this.phasesSwitching.GetTasks()).Add(this.ExecuteFades(this.componentsWaitingForFadeIn, worldSwitchType));
 	}
 
 	private IEnumerator ExecuteFades(List<WorldComponent> components, WorldSwitchMode worldSwitchType)

@@ -68,12 +68,12 @@ internal sealed class CubeBonusRequestSender : Svelto.IoC.IInitialize, Svelto.Ti
 	}
 	public void OnDependenciesInjected()
 	{
-		this.WorldSwitchService.__n3ed1f195c66297a006fe7b0f(new System.Action<WorldSwitchMode>(this.OnWorldSwitching));
+		this.WorldSwitchService.AddModeChangedListener(new System.Action<WorldSwitchMode>(this.OnWorldSwitching));
 		this.LifecycleEvents.AddListener(new System.Action(this.FlushBonuses));
 	}
 	public void OnFrameworkDestroyed()
 	{
-		this.WorldSwitchService.__n609a7b1e07ab8b165b2a091e(new System.Action<WorldSwitchMode>(this.OnWorldSwitching));
+		this.WorldSwitchService.RemoveModeChangedListener(new System.Action<WorldSwitchMode>(this.OnWorldSwitching));
 		this.LifecycleEvents.RemoveListener(new System.Action(this.FlushBonuses));
 	}
 	public void OnBonusIdle()
@@ -132,7 +132,7 @@ internal sealed class CubeBonusRequestSender : Svelto.IoC.IInitialize, Svelto.Ti
 	{
 		// The flush is queued as a task on the world-switch service instead of run inline, so it
 		// executes within that service's switch sequence.
-		this.WorldSwitchService.__n0c9f0dcdd37eec571a0464fc().Add(this.FlushOnWorldSwitch());
+		this.WorldSwitchService.GetTasks().Add(this.FlushOnWorldSwitch());
 	}
 	private System.Collections.IEnumerator FlushOnWorldSwitch()
 	{

@@ -61,21 +61,21 @@ class DefendBaseBonusTicker : IInitialize,
     public void OnDependenciesInjected()
     {
         // Unregister must be called to undo these subscriptions.
-        WorldSwitchNotifier.subscribeOnNotification(onWorldSwitched);
+        WorldSwitchNotifier.AddModeChangedListener(onWorldSwitched);
 
         FlushRequested.AddListener(sendStats);
 	}
 
 	public void Unregister()
     {
-        WorldSwitchNotifier.unsubscribeOnNotification(onWorldSwitched);
+        WorldSwitchNotifier.RemoveModeChangedListener(onWorldSwitched);
 
         FlushRequested.RemoveListener(sendStats);
 	}
 
     void onWorldSwitched( WorldSwitchMode switchMode )
     {
-		((TaskCollection)WorldSwitchNotifier.GetTaskCollection()).Add(switchMode2Progression());
+		((TaskCollection)WorldSwitchNotifier.GetTasks()).Add(switchMode2Progression());
     }
 
 	public void Tick( float deltaSec )

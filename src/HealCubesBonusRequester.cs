@@ -60,20 +60,20 @@ internal sealed class HealCubesBonusRequester : ITickable, IInitialize, IWaitFor
 
 	public void OnDependenciesInjected()
 	{
-		this.WorldSwitches.__n3ed1f195c66297a006fe7b0f(new Action<WorldSwitchMode>(this.OnWorldSwitch));
+		this.WorldSwitches.AddModeChangedListener(new Action<WorldSwitchMode>(this.OnWorldSwitch));
 		this.FrameSignals.AddListener(new Action(this.SendPendingBonus));
 	}
 
 	public void OnFrameworkDestroyed()
 	{
-		this.WorldSwitches.__n609a7b1e07ab8b165b2a091e(new Action<WorldSwitchMode>(this.OnWorldSwitch));
+		this.WorldSwitches.RemoveModeChangedListener(new Action<WorldSwitchMode>(this.OnWorldSwitch));
 		this.FrameSignals.RemoveListener(new Action(this.SendPendingBonus));
 	}
 
 	private void OnWorldSwitch(WorldSwitchMode mode)
 	{
 		// The send is queued as a one-step task with the notifier instead of being run right away.
-		this.WorldSwitches.__n0c9f0dcdd37eec571a0464fc().Add(this.SendDelayed());
+		this.WorldSwitches.GetTasks().Add(this.SendDelayed());
 	}
 
 	public void RecordHealedCubes(int entityId, FasterList<CubeEntity> cubes)

@@ -73,7 +73,7 @@ internal sealed class LoadingFlowController : IInitialize, IWaitForFrameworkDest
             ResetSignalService.AddCubePlacedListener(OnCubeChanged);
             ResetSignalService.AddCubeRemovedListener(OnCubeChanged);
         }
-        WorldSwitchService.AddWorldSwitchListener(OnWorldSwitching);
+        WorldSwitchService.AddModeChangedListener(OnWorldSwitching);
         if (GuiScreenService != null)
         {
             GuiScreenService.AddScreenChangedListener(OnScreenChanged);
@@ -100,7 +100,7 @@ internal sealed class LoadingFlowController : IInitialize, IWaitForFrameworkDest
 
     public void OnFrameworkDestroyed()
     {
-        WorldSwitchService.RemoveWorldSwitchListener(OnWorldSwitching);
+        WorldSwitchService.RemoveModeChangedListener(OnWorldSwitching);
         if (GuiScreenService != null)
         {
             GuiScreenService.RemoveScreenChangedListener(OnScreenChanged);
@@ -146,7 +146,7 @@ internal sealed class LoadingFlowController : IInitialize, IWaitForFrameworkDest
     {
         // The world switch waits for the enumerators in this list, so the save finishes before the
         // garage is left.
-        WorldSwitchService.GetSwitchTasks().Add(SaveBeforeWorldSwitch());
+        WorldSwitchService.GetTasks().Add(SaveBeforeWorldSwitch());
     }
 
     private void OnScreenChanged()

@@ -69,7 +69,7 @@ internal sealed class MirrorModeController : ComponentBase3, Svelto.IoC.IInitial
     {
         // Registers for world switches; restoring remembered state waits for the first switch into
         // build mode.
-        WorldSwitchService.__n3ed1f195c66297a006fe7b0f(WorldSwitched);
+        WorldSwitchService.AddModeChangedListener(WorldSwitched);
 
         previousStateRestored = false;
     }

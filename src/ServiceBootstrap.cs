@@ -14,7 +14,7 @@ sealed class ServiceBootstrap : IInitialize
     {
         // Queues the routine with the notifier's task collection instead of dispatching during
         // injection.
-        TaskCollection.__n0c9f0dcdd37eec571a0464fc().Add(UnregisterClientRoutine());
+        TaskCollection.GetTasks().Add(UnregisterClientRoutine());
     }
 
     IEnumerator UnregisterClientRoutine()

@@ -49,7 +49,7 @@ internal sealed class ServiceRequestStarter : IInitialize
 		parallelTaskCollection.Add(friendListRequest as ITask);
 		parallelTaskCollection.Add(saveRequest);
 		parallelTaskCollection.Add(clanInvitesRequest);
-		this.Scheduler.GetTaskCollection().Add(parallelTaskCollection);
+		this.Scheduler.GetTasks().Add(parallelTaskCollection);
 	}
 
 	private WorldSwitchNotifier scheduler;

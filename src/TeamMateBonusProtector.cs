@@ -86,19 +86,19 @@ internal sealed class TeamMateBonusProtector : IInitialize, IWaitForFrameworkDes
 
 	private void OnWorldSwichMode(WorldSwitchMode mode)
 	{
-		((TaskCollection)this.WorldSwitchSource.__n0c9f0dcdd37eec571a0464fc()).Add(this.PublishOnWorldSwitch());
+		((TaskCollection)this.WorldSwitchSource.GetTasks()).Add(this.PublishOnWorldSwitch());
 	}
 
 	public void OnDependenciesInjected()
 	{
-		this.WorldSwitchSource.__n3ed1f195c66297a006fe7b0f(new Action<WorldSwitchMode>(this.OnWorldSwichMode));
+		this.WorldSwitchSource.AddModeChangedListener(new Action<WorldSwitchMode>(this.OnWorldSwichMode));
 		this.TeamChangeSource.AddHitConfirmed(new Action<TargetingContext>(this.OnHitConfirmed));
 		this.LifecycleSource.AddListener(new Action(this.PublishProtectedHitsForOtherPlayers));
 	}
 
 	public void OnFrameworkDestroyed()
 	{
-		this.WorldSwitchSource.__n609a7b1e07ab8b165b2a091e(new Action<WorldSwitchMode>(this.OnWorldSwichMode));
+		this.WorldSwitchSource.RemoveModeChangedListener(new Action<WorldSwitchMode>(this.OnWorldSwichMode));
 		this.TeamChangeSource.RemoveHitConfirmed(new Action<TargetingContext>(this.OnHitConfirmed));
 		this.LifecycleSource.RemoveListener(new Action(this.PublishProtectedHitsForOtherPlayers));
 	}

@@ -96,7 +96,7 @@ namespace Mothership
 			_activeGarageProp = garageProp;
 			_activeRobotShopProp = robotShopProp;
 			
-			worldSwitching.AddWorldSwitchedListener(OnWorldJustSwitched);
+			worldSwitching.AddModeChangedListener(OnWorldJustSwitched);
 			robotShopObserver.AddPacketReceivedHandler(OnPreviewCRFRobot);
 			garage.SetPropActivator(this);
 			cpuPower.AddCpuLoadChangedListener(OnCPULoadChanged);
@@ -115,7 +115,7 @@ namespace Mothership
 
 		public void OnFrameworkDestroyed()
 		{
-			worldSwitching.RemoveWorldSwitchedListener(OnWorldJustSwitched);
+			worldSwitching.RemoveModeChangedListener(OnWorldJustSwitched);
 			robotShopObserver.RemovePacketReceivedHandler(OnPreviewCRFRobot);
 			
 			garageObserver.RemoveAction(ToggleGarageProp);
@@ -285,7 +285,7 @@ namespace Mothership
 
 			// This is a one-shot handler. It removes itself after the first switch, so later
 			// switches do not re-activate scenery here.
-			worldSwitching.RemoveWorldSwitchedListener(OnWorldJustSwitched);
+			worldSwitching.RemoveModeChangedListener(OnWorldJustSwitched);
 		}
 		
 		private void OnPreviewCRFRobot(PackageRecord robot)
