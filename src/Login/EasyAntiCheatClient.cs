@@ -6,6 +6,8 @@ using UnityEngine;
 
 namespace Login
 {
+	using LoadResult = EasyAntiCheat.Client.LoadResult;
+
 	internal class EasyAntiCheatClient : MonoBehaviour
 	{
 		private WaitForSecondsEnumerator _wait10ms;
