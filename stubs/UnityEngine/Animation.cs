@@ -28,7 +28,9 @@ namespace UnityEngine
 		internal float startTime;
 		internal bool playing;
 
-		internal AnimationState(AnimationClip clip) { this.clip = clip; name = clip.name; }
+		readonly Animation _owner;
+
+		internal AnimationState(Animation owner, AnimationClip clip) { _owner = owner; this.clip = clip; name = clip.name; wrapMode = clip.wrapMode; }
 
 		public AnimationClip clip { get; private set; }
 		public string name { get; set; }
@@ -39,7 +41,14 @@ namespace UnityEngine
 		public float length { get { return clip.length; } }
 		public float time { get { return playing ? (Time.time - startTime) * speed : 0f; } set { startTime = Time.time - value / (speed == 0f ? 1f : speed); } }
 		public float normalizedTime { get { return length > 0f ? time / length : 1f; } set { time = value * length; } }
-		internal bool Running { get { return playing && (wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong || wrapMode == WrapMode.ClampForever || time < length); } }
+		internal bool Running
+		{
+			get
+			{
+				WrapMode mode = wrapMode == WrapMode.Default ? _owner.wrapMode : wrapMode;
+				return playing && (mode == WrapMode.Loop || mode == WrapMode.PingPong || mode == WrapMode.ClampForever || time < length);
+			}
+		}
 	}
 
 	public sealed class Animation : Behaviour, IEnumerable
@@ -59,7 +68,7 @@ namespace UnityEngine
 		public void AddClip(AnimationClip clip, string newName)
 		{
 			RemoveClip(newName);
-			_states.Add(new AnimationState(clip) { name = newName, wrapMode = clip.wrapMode == WrapMode.Default ? wrapMode : clip.wrapMode });
+			_states.Add(new AnimationState(this, clip) { name = newName });
 		}
 		public void RemoveClip(string clipName) { _states.RemoveAll(s => s.name == clipName); }
 
