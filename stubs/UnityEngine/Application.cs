@@ -9,7 +9,6 @@ namespace UnityEngine
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
 		public static event LogCallback logMessageReceived;
-		public static event LogCallback logMessageReceivedThreaded;
 
 		static string _persistentDataPath;
 
@@ -29,15 +28,9 @@ namespace UnityEngine
 			}
 		}
 		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
-		public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
-		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
-		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isFocused { get { return true; } }
 		public static bool runInBackground { get; set; }
 		public static int targetFrameRate { get; set; } = -1;
 		public static string unityVersion { get { return "5.6.0"; } }
-		public static string version { get { return "1.0"; } }
 		public static RuntimePlatform platform
 		{
 			get
@@ -63,7 +56,6 @@ namespace UnityEngine
 			TextWriter writer = type == LogType.Log || type == LogType.Warning ? Console.Out : Console.Error;
 			writer.WriteLine(type == LogType.Log ? message : type + ": " + message);
 			logMessageReceived?.Invoke(message, stackTrace, type);
-			logMessageReceivedThreaded?.Invoke(message, stackTrace, type);
 		}
 	}
 

@@ -9,8 +9,6 @@ namespace UnityEngine
 {
 	public class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-		public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
 	}
 
 	public class TextAsset : Object
@@ -107,7 +105,6 @@ namespace UnityEngine
 		public static void SetString(string key, string value) { Set(key, value); }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 
 		public static void Save()
 		{

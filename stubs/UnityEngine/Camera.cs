@@ -90,26 +90,9 @@ namespace UnityEngine
 
 	public sealed class Light : Behaviour
 	{
-		public LightType type { get; set; } = LightType.Point;
 		public Color color { get; set; } = Color.white;
 		public float intensity { get; set; } = 1f;
 		public float range { get; set; } = 10f;
-		public float spotAngle { get; set; } = 30f;
-		public LightShadows shadows { get; set; }
-	}
-
-	public enum LightType
-	{
-		Spot,
-		Directional,
-		Point
-	}
-
-	public enum LightShadows
-	{
-		None,
-		Hard,
-		Soft
 	}
 
 	public static class Screen
@@ -117,22 +100,14 @@ namespace UnityEngine
 		public static int width { get; internal set; } = 1280;
 		public static int height { get; internal set; } = 720;
 		public static bool fullScreen { get; set; }
-		public static float dpi { get { return 96f; } }
 		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
-		public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
-
-		public static void SetResolution(int width, int height, bool fullscreen)
-		{
-			Screen.width = width;
-			Screen.height = height;
-			fullScreen = fullscreen;
-		}
 	}
 
 	public struct Resolution
 	{
 		public int width { get; set; }
 		public int height { get; set; }
-		public int refreshRate { get; set; }
+		internal int refreshRate { get; set; }
+		public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
 	}
 }

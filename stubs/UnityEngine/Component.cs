@@ -160,8 +160,6 @@ namespace UnityEngine
 		internal bool started;
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
-		public bool useGUILayout { get; set; } = true;
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			if (routine == null)
@@ -176,17 +174,6 @@ namespace UnityEngine
 			c.Step(null);
 			return c;
 		}
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			MethodInfo m = FindMessage(GetType(), methodName);
-			IEnumerator routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-			Coroutine c = StartCoroutine(routine);
-			if (c != null)
-				c.methodName = methodName;
-			return c;
-		}
-
 		public void StopCoroutine(IEnumerator routine)
 		{
 			foreach (Coroutine c in coroutines.ToArray())
@@ -194,48 +181,10 @@ namespace UnityEngine
 					c.Stop();
 		}
 		public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
-		public void StopCoroutine(string methodName)
-		{
-			foreach (Coroutine c in coroutines.ToArray())
-				if (c.methodName == methodName)
-					c.Stop();
-		}
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine c in coroutines.ToArray())
 				c.Stop();
 		}
-
-		public void Invoke(string methodName, float time)
-		{
-			StartCoroutine(Later(methodName, time, -1f)).methodName = "Invoke:" + methodName;
-		}
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			StartCoroutine(Later(methodName, time, repeatRate)).methodName = "Invoke:" + methodName;
-		}
-		public void CancelInvoke() 
-		{
-			foreach (Coroutine c in coroutines.ToArray())
-				if (c.methodName != null && c.methodName.StartsWith("Invoke:", StringComparison.Ordinal))
-					c.Stop();
-		}
-		public void CancelInvoke(string methodName) { StopCoroutine("Invoke:" + methodName); }
-		public bool IsInvoking(string methodName) { return coroutines.Exists(c => c.methodName == "Invoke:" + methodName); }
-
-		IEnumerator Later(string methodName, float time, float repeatRate)
-		{
-			if (time > 0f)
-				yield return new WaitForSeconds(time);
-			do
-			{
-				CallWith(methodName, null);
-				if (repeatRate >= 0f)
-					yield return new WaitForSeconds(repeatRate);
-			}
-			while (repeatRate >= 0f);
-		}
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

@@ -15,13 +15,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		readonly float _until;
-		public WaitForSecondsRealtime(float time) { _until = Time.realtimeSinceStartup + time; }
-		public override bool keepWaiting { get { return Time.realtimeSinceStartup < _until; } }
-	}
-
 	public sealed class WaitForEndOfFrame : YieldInstruction
 	{
 	}
@@ -38,38 +31,17 @@ namespace UnityEngine
 		public virtual void Reset() { }
 	}
 
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> _predicate;
-		public WaitUntil(Func<bool> predicate) { _predicate = predicate; }
-		public override bool keepWaiting { get { return !_predicate(); } }
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> _predicate;
-		public WaitWhile(Func<bool> predicate) { _predicate = predicate; }
-		public override bool keepWaiting { get { return _predicate(); } }
-	}
-
 	public class AsyncOperation : YieldInstruction
 	{
 		internal bool done;
 		internal float progressValue;
 
-		public event Action<AsyncOperation> completed;
 		public bool isDone { get { return Poll(); } }
 		public float progress { get { return Poll() ? 1f : progressValue; } }
-		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 
 		internal virtual bool Poll() { return done; }
 
-		internal void Finish()
-		{
-			done = true;
-			completed?.Invoke(this);
-		}
+		internal void Finish() { done = true; }
 	}
 
 	public sealed class Coroutine : YieldInstruction
@@ -79,7 +51,6 @@ namespace UnityEngine
 		readonly MonoBehaviour _owner;
 		readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
 		internal readonly IEnumerator root;
-		internal string methodName;
 		object _waitFor;
 		int _yieldFrame;
 		int _yieldFixedStep;

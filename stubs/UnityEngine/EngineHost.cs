@@ -12,7 +12,6 @@ namespace UnityEngine
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		internal static readonly Stopwatch clock = Stopwatch.StartNew();
 		internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-		internal static readonly List<string> sceneOrder = new List<string>();
 		internal static float levelLoadTime;
 		internal static int fixedStep;
 		static readonly List<Object> _destroyAtEnd = new List<Object>();
@@ -26,8 +25,6 @@ namespace UnityEngine
 
 		public static void RegisterScene(string name, Action build)
 		{
-			if (!scenes.ContainsKey(name))
-				sceneOrder.Add(name);
 			scenes[name] = build;
 		}
 
@@ -134,41 +131,28 @@ namespace UnityEngine
 			}
 		}
 
-		internal static AsyncOperation QueueLoad(string name, LoadSceneMode mode)
+		internal static AsyncOperation QueueLoad(string name)
 		{
 			if (!scenes.ContainsKey(name))
 				throw new ArgumentException("Scene '" + name + "' couldn't be loaded because it has not been registered with EngineHost.RegisterScene");
 			AsyncOperation op = new AsyncOperation { progressValue = 0.9f };
-			_loads.Add(new KeyValuePair<string, AsyncOperation>(mode == LoadSceneMode.Additive ? "+" + name : name, op));
+			_loads.Add(new KeyValuePair<string, AsyncOperation>(name, op));
 			return op;
 		}
 
 		static void LoadPendingScenes()
 		{
-			foreach (KeyValuePair<string, AsyncOperation> load in _loads.ToArray())
+			KeyValuePair<string, AsyncOperation>[] loads = _loads.ToArray();
+			_loads.Clear();
+			foreach (KeyValuePair<string, AsyncOperation> load in loads)
 			{
-				if (!load.Value.allowSceneActivation)
-					continue;
-				_loads.Remove(load);
-				bool additive = load.Key.StartsWith("+", StringComparison.Ordinal);
-				string name = additive ? load.Key.Substring(1) : load.Key;
-				Scene scene = new Scene(name, sceneOrder.IndexOf(name));
-				if (!additive)
-				{
-					foreach (GameObject go in gameObjects.ToArray())
-						if (go.transform.parent == null && !go.keptOnLoad && !go.destroyed)
-							go.DestroyNow();
-					SceneManager.active = scene;
-					levelLoadTime = Time.time;
-				}
-				SceneManager.loaded.Add(scene);
-				Scene previous = SceneManager.active;
-				SceneManager.active = scene;
-				scenes[name]();
-				if (additive)
-					SceneManager.active = previous;
+				foreach (GameObject go in gameObjects.ToArray())
+					if (go.transform.parent == null && !go.keptOnLoad && !go.destroyed)
+						go.DestroyNow();
+				SceneManager.active = new Scene(load.Key);
+				levelLoadTime = Time.time;
+				scenes[load.Key]();
 				load.Value.Finish();
-				SceneManager.RaiseLoaded(scene, additive ? LoadSceneMode.Additive : LoadSceneMode.Single);
 			}
 		}
 	}

@@ -55,42 +55,13 @@ namespace UnityEngine
 		public void Encapsulate(Vector3 point) { SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point)); }
 		public void Encapsulate(Bounds bounds) { Encapsulate(bounds.min); Encapsulate(bounds.max); }
 		public void Expand(float amount) { _extents += new Vector3(amount, amount, amount) * 0.5f; }
-		public void Expand(Vector3 amount) { _extents += amount * 0.5f; }
 		public bool Contains(Vector3 point)
 		{
 			Vector3 lo = min, hi = max;
 			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
 		}
-		public bool Intersects(Bounds other)
-		{
-			Vector3 lo = min, hi = max, olo = other.min, ohi = other.max;
-			return lo.x <= ohi.x && hi.x >= olo.x && lo.y <= ohi.y && hi.y >= olo.y && lo.z <= ohi.z && hi.z >= olo.z;
-		}
 		public Vector3 ClosestPoint(Vector3 point) { return Vector3.Max(min, Vector3.Min(max, point)); }
 		public float SqrDistance(Vector3 point) { return (ClosestPoint(point) - point).sqrMagnitude; }
-		public bool IntersectRay(Ray ray) { return IntersectRay(ray, out float distance); }
-		public bool IntersectRay(Ray ray, out float distance)
-		{
-			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
-			Vector3 lo = min, hi = max, o = ray.origin, d = ray.direction;
-			distance = 0f;
-			for (int i = 0; i < 3; i++)
-			{
-				if (Math.Abs(d[i]) < 1E-12f)
-				{
-					if (o[i] < lo[i] || o[i] > hi[i])
-						return false;
-					continue;
-				}
-				float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
-				tmin = Math.Max(tmin, Math.Min(t1, t2));
-				tmax = Math.Min(tmax, Math.Max(t1, t2));
-			}
-			if (tmax < Math.Max(tmin, 0f))
-				return false;
-			distance = Math.Max(tmin, 0f);
-			return true;
-		}
 
 		public static bool operator ==(Bounds a, Bounds b) { return a._center == b._center && a._extents == b._extents; }
 		public static bool operator !=(Bounds a, Bounds b) { return !(a == b); }
@@ -110,32 +81,5 @@ namespace UnityEngine
 		public Vector3 direction { get { return _direction; } set { _direction = value.normalized; } }
 		public Vector3 GetPoint(float distance) { return _origin + _direction * distance; }
 		public override string ToString() { return "Origin: " + _origin + ", Dir: " + _direction; }
-	}
-
-	public struct Plane
-	{
-		Vector3 _normal;
-		float _distance;
-
-		public Plane(Vector3 inNormal, Vector3 inPoint) { _normal = inNormal.normalized; _distance = -Vector3.Dot(_normal, inPoint); }
-		public Plane(Vector3 inNormal, float d) { _normal = inNormal.normalized; _distance = d; }
-		public Plane(Vector3 a, Vector3 b, Vector3 c) : this(Vector3.Cross(b - a, c - a), a) { }
-
-		public Vector3 normal { get { return _normal; } set { _normal = value; } }
-		public float distance { get { return _distance; } set { _distance = value; } }
-		public float GetDistanceToPoint(Vector3 point) { return Vector3.Dot(_normal, point) + _distance; }
-		public bool GetSide(Vector3 point) { return GetDistanceToPoint(point) > 0f; }
-		public Vector3 ClosestPointOnPlane(Vector3 point) { return point - _normal * GetDistanceToPoint(point); }
-		public bool Raycast(Ray ray, out float enter)
-		{
-			float along = Vector3.Dot(ray.direction, _normal), toPlane = -Vector3.Dot(ray.origin, _normal) - _distance;
-			if (Mathf.Approximately(along, 0f))
-			{
-				enter = 0f;
-				return false;
-			}
-			enter = toPlane / along;
-			return enter > 0f;
-		}
 	}
 }

@@ -133,22 +133,10 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random _random = new System.Random();
+		static readonly System.Random _random = new System.Random();
 
-		public static int seed { set { _random = new System.Random(value); } }
-		public static float value { get { return (float)_random.NextDouble(); } }
 		public static float Range(float min, float max) { return min + (float)_random.NextDouble() * (max - min); }
 		public static int Range(int min, int max) { return max <= min ? min : _random.Next(min, max); }
-		public static void InitState(int seed) { Random.seed = seed; }
-		public static Vector3 insideUnitSphere { get { return onUnitSphere * (float)Math.Pow(value, 1.0 / 3.0); } }
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				float a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(value);
-				return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r);
-			}
-		}
 		public static Vector3 onUnitSphere
 		{
 			get
@@ -157,6 +145,5 @@ namespace UnityEngine
 				return new Vector3(r * Mathf.Cos(a), r * Mathf.Sin(a), z);
 			}
 		}
-		public static Quaternion rotation { get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); } }
 	}
 }

@@ -69,10 +69,6 @@ namespace UnityEngine
 				found.Add((T)o);
 			return found.ToArray();
 		}
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			return new List<Object>(EngineHost.LiveObjects(type)).ToArray();
-		}
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, false, null); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent, false, null); }
@@ -116,7 +112,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					bool engine = t.Assembly == typeof(Object).Assembly;
-					if (f.IsInitOnly || !engine && (f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))))
+					if (f.IsInitOnly || !engine && ((f.Attributes & FieldAttributes.NotSerialized) != 0 || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))))
 						continue;
 					f.SetValue(to, Remap(f.GetValue(from), map));
 				}

@@ -10,14 +10,13 @@ namespace UnityEngine
 		internal float duration = 5f;
 		internal bool loop = true;
 		public Color startColor { get; set; } = Color.white;
-		public float startSize { get; set; } = 1f;
 		public float startSpeed { get; set; } = 5f;
 		public float startLifetime { get; set; } = 5f;
 		public float startRotation { get; set; }
 		internal float simulationSpeed = 1f;
 		internal int maxParticles = 1000;
 		internal bool emissionEnabled = true;
-		internal MinMaxCurve rateOverTime = 10f;
+		internal float rateOverTime = 10f;
 		int _emitted;
 
 		public MainModule main { get { return new MainModule(this); } }
@@ -25,9 +24,8 @@ namespace UnityEngine
 		public bool isPlaying { get { return _playStart >= 0f && !_paused && (loop || time < duration + startLifetime); } }
 		public bool isPaused { get { return _paused; } }
 		public bool isStopped { get { return !isPlaying && !_paused; } }
-		public bool isEmitting { get { return isPlaying && emissionEnabled && (loop || time < duration); } }
 		public float time { get { return _playStart < 0f ? 0f : (Time.time - _playStart) * simulationSpeed; } set { _playStart = Time.time - value / simulationSpeed; } }
-		public int particleCount { get { return isPlaying ? Math.Min(maxParticles, _emitted + (int)(rateOverTime.constant * Math.Min(time, startLifetime))) : _emitted; } }
+		public int particleCount { get { return isPlaying ? Math.Min(maxParticles, _emitted + (int)(rateOverTime * Math.Min(time, startLifetime))) : _emitted; } }
 
 		public void Play() { Play(true); }
 		public void Play(bool withChildren)
@@ -62,7 +60,6 @@ namespace UnityEngine
 		{
 			public Vector3 position { get; set; }
 			public Vector3 velocity { get; set; }
-			public float remainingLifetime { get; set; }
 			public Color32 startColor { get; set; }
 		}
 
@@ -73,11 +70,8 @@ namespace UnityEngine
 			public float duration { get { return _system.duration; } set { _system.duration = value; } }
 			public bool loop { get { return _system.loop; } set { _system.loop = value; } }
 			public MinMaxGradient startColor { get { return _system.startColor; } set { _system.startColor = value.color; } }
-			public MinMaxCurve startSize { get { return _system.startSize; } set { _system.startSize = value.constant; } }
 			public MinMaxCurve startSpeed { get { return _system.startSpeed; } set { _system.startSpeed = value.constant; } }
 			public MinMaxCurve startLifetime { get { return _system.startLifetime; } set { _system.startLifetime = value.constant; } }
-			public float simulationSpeed { get { return _system.simulationSpeed; } set { _system.simulationSpeed = value; } }
-			public int maxParticles { get { return _system.maxParticles; } set { _system.maxParticles = value; } }
 		}
 
 		public struct EmissionModule
@@ -85,7 +79,6 @@ namespace UnityEngine
 			readonly ParticleSystem _system;
 			internal EmissionModule(ParticleSystem system) { _system = system; }
 			public bool enabled { get { return _system.emissionEnabled; } set { _system.emissionEnabled = value; } }
-			public MinMaxCurve rateOverTime { get { return _system.rateOverTime; } set { _system.rateOverTime = value; } }
 		}
 
 		public struct MinMaxCurve
@@ -105,19 +98,11 @@ namespace UnityEngine
 
 	public sealed class ParticleSystemRenderer : Renderer
 	{
-		public float lengthScale { get; set; } = 2f;
-		public float velocityScale { get; set; }
-		public float maxParticleSize { get; set; } = 0.5f;
 	}
 
 	public sealed class TrailRenderer : Renderer
 	{
 		public float time { get; set; } = 5f;
-		public float startWidth { get; set; } = 1f;
-		public float endWidth { get; set; } = 1f;
-		public float widthMultiplier { get; set; } = 1f;
-		public bool emitting { get; set; } = true;
-		public bool autodestruct { get; set; }
 		public void Clear() { }
 	}
 
@@ -127,9 +112,6 @@ namespace UnityEngine
 		public float nearClipPlane { get; set; } = 0.1f;
 		public float farClipPlane { get; set; } = 100f;
 		public float fieldOfView { get; set; } = 60f;
-		public float aspectRatio { get; set; } = 1f;
 		public bool orthographic { get; set; }
-		public float orthographicSize { get; set; } = 10f;
-		public int ignoreLayers { get; set; }
 	}
 }

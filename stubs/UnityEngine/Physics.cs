@@ -6,12 +6,10 @@ namespace UnityEngine
 {
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = -5;
-		public const int AllLayers = -1;
-		public const int IgnoreRaycastLayer = 4;
+		const int DefaultRaycastLayers = -5;
+		const int AllLayers = -1;
 
 		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
-		public static bool queriesHitTriggers { get; set; } = true;
 
 		internal static void Step(float dt)
 		{
@@ -21,7 +19,7 @@ namespace UnityEngine
 
 		static IEnumerable<Collider> Colliders(int layerMask, QueryTriggerInteraction triggers)
 		{
-			bool withTriggers = triggers == QueryTriggerInteraction.Collide || triggers == QueryTriggerInteraction.UseGlobal && queriesHitTriggers;
+			bool withTriggers = triggers != QueryTriggerInteraction.Ignore;
 			foreach (Object o in EngineHost.LiveObjects(typeof(Collider)))
 			{
 				Collider c = (Collider)o;
@@ -98,7 +96,7 @@ namespace UnityEngine
 		{
 			return Linecast(start, end, out RaycastHit hit, layerMask);
 		}
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		internal static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
 			List<RaycastHit> hits = new List<RaycastHit>();
 			foreach (Collider c in Colliders(layerMask, QueryTriggerInteraction.UseGlobal))
@@ -189,7 +187,6 @@ namespace UnityEngine
 		public static implicit operator int(LayerMask mask) { return mask._mask; }
 		public static implicit operator LayerMask(int intVal) { return new LayerMask { _mask = intVal }; }
 
-		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? _names[layer] ?? string.Empty : string.Empty; }
 		public static int NameToLayer(string layerName)
 		{
 			lock (_names)
@@ -206,17 +203,6 @@ namespace UnityEngine
 					_names[free] = layerName;
 				return free;
 			}
-		}
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach (string name in layerNames)
-			{
-				int layer = NameToLayer(name);
-				if (layer >= 0)
-					mask |= 1 << layer;
-			}
-			return mask;
 		}
 	}
 }

@@ -202,7 +202,7 @@ namespace UnityEngine
 		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
 	}
 
-	public struct Matrix4x4 : IEquatable<Matrix4x4>
+	public struct Matrix4x4
 	{
 		public float m00, m10, m20, m30;
 		public float m01, m11, m21, m31;
@@ -252,23 +252,6 @@ namespace UnityEngine
 		public static Matrix4x4 identity { get { return new Matrix4x4 { m00 = 1f, m11 = 1f, m22 = 1f, m33 = 1f }; } }
 		public static Matrix4x4 zero { get { return new Matrix4x4(); } }
 
-		public Vector4 GetColumn(int index) { return new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]); }
-		public Vector4 GetRow(int index) { return new Vector4(this[index, 0], this[index, 1], this[index, 2], this[index, 3]); }
-		public void SetColumn(int index, Vector4 column) { this[0, index] = column.x; this[1, index] = column.y; this[2, index] = column.z; this[3, index] = column.w; }
-		public void SetRow(int index, Vector4 row) { this[index, 0] = row.x; this[index, 1] = row.y; this[index, 2] = row.z; this[index, 3] = row.w; }
-
-		public Matrix4x4 transpose
-		{
-			get
-			{
-				Matrix4x4 t = new Matrix4x4();
-				for (int r = 0; r < 4; r++)
-					for (int c = 0; c < 4; c++)
-						t[r, c] = this[c, r];
-				return t;
-			}
-		}
-
 		public Matrix4x4 inverse { get { return Inverse(this); } }
 
 		public static Matrix4x4 Inverse(Matrix4x4 m)
@@ -306,24 +289,6 @@ namespace UnityEngine
 			Vector3 r = q * new Vector3(s.x, 0f, 0f), u = q * new Vector3(0f, s.y, 0f), f = q * new Vector3(0f, 0f, s.z);
 			return new Matrix4x4(new Vector4(r.x, r.y, r.z, 0f), new Vector4(u.x, u.y, u.z, 0f), new Vector4(f.x, f.y, f.z, 0f), new Vector4(pos.x, pos.y, pos.z, 1f));
 		}
-		public static Matrix4x4 Translate(Vector3 vector) { return TRS(vector, Quaternion.identity, Vector3.one); }
-		public static Matrix4x4 Rotate(Quaternion q) { return TRS(Vector3.zero, q, Vector3.one); }
-		public static Matrix4x4 Scale(Vector3 vector) { return TRS(Vector3.zero, Quaternion.identity, vector); }
-
-		public Vector3 MultiplyPoint(Vector3 p)
-		{
-			Vector3 v = MultiplyPoint3x4(p);
-			float w = m30 * p.x + m31 * p.y + m32 * p.z + m33;
-			return w == 0f || w == 1f ? v : v / w;
-		}
-		public Vector3 MultiplyPoint3x4(Vector3 p)
-		{
-			return new Vector3(m00 * p.x + m01 * p.y + m02 * p.z + m03, m10 * p.x + m11 * p.y + m12 * p.z + m13, m20 * p.x + m21 * p.y + m22 * p.z + m23);
-		}
-		public Vector3 MultiplyVector(Vector3 v)
-		{
-			return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z, m10 * v.x + m11 * v.y + m12 * v.z, m20 * v.x + m21 * v.y + m22 * v.z);
-		}
 
 		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
 		{
@@ -333,22 +298,5 @@ namespace UnityEngine
 					r[i, j] = a[i, 0] * b[0, j] + a[i, 1] * b[1, j] + a[i, 2] * b[2, j] + a[i, 3] * b[3, j];
 			return r;
 		}
-		public static Vector4 operator *(Matrix4x4 m, Vector4 v)
-		{
-			return new Vector4(m.m00 * v.x + m.m01 * v.y + m.m02 * v.z + m.m03 * v.w, m.m10 * v.x + m.m11 * v.y + m.m12 * v.z + m.m13 * v.w,
-				m.m20 * v.x + m.m21 * v.y + m.m22 * v.z + m.m23 * v.w, m.m30 * v.x + m.m31 * v.y + m.m32 * v.z + m.m33 * v.w);
-		}
-		public static bool operator ==(Matrix4x4 a, Matrix4x4 b) { return a.Equals(b); }
-		public static bool operator !=(Matrix4x4 a, Matrix4x4 b) { return !a.Equals(b); }
-
-		public bool Equals(Matrix4x4 other)
-		{
-			for (int i = 0; i < 16; i++)
-				if (this[i] != other[i])
-					return false;
-			return true;
-		}
-		public override bool Equals(object other) { return other is Matrix4x4 m && Equals(m); }
-		public override int GetHashCode() { return GetColumn(0).GetHashCode() ^ GetColumn(1).GetHashCode() << 2 ^ GetColumn(2).GetHashCode() >> 2 ^ GetColumn(3).GetHashCode() >> 1; }
 	}
 }

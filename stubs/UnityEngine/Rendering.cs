@@ -107,48 +107,23 @@ namespace UnityEngine
 		public static bool IsKeywordEnabled(string keyword) { return _keywords.Contains(keyword); }
 		public static void SetGlobalTexture(string name, Texture value) { globals[PropertyToID(name)] = value; }
 		public static void SetGlobalTexture(int nameID, Texture value) { globals[nameID] = value; }
-		public static void SetGlobalFloat(string name, float value) { globals[PropertyToID(name)] = value; }
-		public static void SetGlobalColor(string name, Color value) { globals[PropertyToID(name)] = value; }
-		public static void SetGlobalVector(string name, Vector4 value) { globals[PropertyToID(name)] = value; }
 	}
 
-	public class PropertyValues
+	public sealed class MaterialPropertyBlock
 	{
 		internal readonly Dictionary<int, object> values = new Dictionary<int, object>();
 
-		internal T Get<T>(int id, T fallback) { return values.TryGetValue(id, out object v) && v is T t ? t : fallback; }
-
 		public void SetFloat(string name, float value) { values[Shader.PropertyToID(name)] = value; }
 		public void SetFloat(int nameID, float value) { values[nameID] = value; }
-		public void SetInt(string name, int value) { values[Shader.PropertyToID(name)] = (float)value; }
 		public void SetColor(string name, Color value) { values[Shader.PropertyToID(name)] = value; }
 		public void SetColor(int nameID, Color value) { values[nameID] = value; }
-		public void SetVector(string name, Vector4 value) { values[Shader.PropertyToID(name)] = value; }
-		public void SetVector(int nameID, Vector4 value) { values[nameID] = value; }
-		public void SetTexture(string name, Texture value) { values[Shader.PropertyToID(name)] = value; }
-		public void SetTexture(int nameID, Texture value) { values[nameID] = value; }
-		public void SetMatrixArray(string name, Matrix4x4[] values) { this.values[Shader.PropertyToID(name)] = values.Clone(); }
 		public void SetMatrixArray(int nameID, Matrix4x4[] values) { this.values[nameID] = values.Clone(); }
-		public float GetFloat(string name) { return Get(Shader.PropertyToID(name), 0f); }
-		public float GetFloat(int nameID) { return Get(nameID, 0f); }
-		public int GetInt(string name) { return (int)GetFloat(name); }
-		public Color GetColor(string name) { return Get(Shader.PropertyToID(name), Color.clear); }
-		public Color GetColor(int nameID) { return Get(nameID, Color.clear); }
-		public Vector4 GetVector(string name) { return Get(Shader.PropertyToID(name), Vector4.zero); }
-		public Vector4 GetVector(int nameID) { return Get(nameID, Vector4.zero); }
-		public Texture GetTexture(string name) { return Get<Texture>(Shader.PropertyToID(name), null); }
-		public Texture GetTexture(int nameID) { return Get<Texture>(nameID, null); }
-	}
-
-	public sealed class MaterialPropertyBlock : PropertyValues
-	{
-		public bool isEmpty { get { return values.Count == 0; } }
 		public void Clear() { values.Clear(); }
 	}
 
 	public class Material : Object
 	{
-		readonly PropertyValues _properties = new PropertyValues();
+		readonly Dictionary<int, object> _properties = new Dictionary<int, object>();
 		readonly HashSet<string> _keywords = new HashSet<string>();
 
 		public Material(Shader shader) { this.shader = shader; }
@@ -159,6 +134,8 @@ namespace UnityEngine
 			CopyPropertiesFromMaterial(source);
 		}
 
+		T Get<T>(int id, T fallback) { return _properties.TryGetValue(id, out object v) && v is T t ? t : fallback; }
+
 		public Shader shader { get; set; }
 		public int renderQueue { get; set; } = 2000;
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
@@ -167,34 +144,34 @@ namespace UnityEngine
 		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 		public string[] shaderKeywords { get { return new List<string>(_keywords).ToArray(); } set { _keywords.Clear(); _keywords.UnionWith(value); } }
 
-		public bool HasProperty(string name) { return _properties.values.ContainsKey(Shader.PropertyToID(name)); }
-		public bool HasProperty(int nameID) { return _properties.values.ContainsKey(nameID); }
-		public void SetFloat(string name, float value) { _properties.SetFloat(name, value); }
-		public void SetFloat(int nameID, float value) { _properties.SetFloat(nameID, value); }
-		public void SetInt(string name, int value) { _properties.SetInt(name, value); }
-		public void SetColor(string name, Color value) { _properties.SetColor(name, value); }
-		public void SetColor(int nameID, Color value) { _properties.SetColor(nameID, value); }
-		public void SetVector(string name, Vector4 value) { _properties.SetVector(name, value); }
-		public void SetVector(int nameID, Vector4 value) { _properties.SetVector(nameID, value); }
-		public void SetTexture(string name, Texture value) { _properties.SetTexture(name, value); }
-		public void SetTexture(int nameID, Texture value) { _properties.SetTexture(nameID, value); }
-		public float GetFloat(string name) { return _properties.GetFloat(name); }
-		public float GetFloat(int nameID) { return _properties.GetFloat(nameID); }
-		public int GetInt(string name) { return _properties.GetInt(name); }
-		public Color GetColor(string name) { return _properties.GetColor(name); }
-		public Color GetColor(int nameID) { return _properties.GetColor(nameID); }
-		public Vector4 GetVector(string name) { return _properties.GetVector(name); }
-		public Texture GetTexture(string name) { return _properties.GetTexture(name); }
-		public Texture GetTexture(int nameID) { return _properties.GetTexture(nameID); }
-		public Vector2 GetTextureScale(string name) { return _properties.Get(Shader.PropertyToID(name + "_ST"), Vector2.one); }
-		public void SetTextureScale(string name, Vector2 value) { _properties.values[Shader.PropertyToID(name + "_ST")] = value; }
+		public bool HasProperty(string name) { return _properties.ContainsKey(Shader.PropertyToID(name)); }
+		public bool HasProperty(int nameID) { return _properties.ContainsKey(nameID); }
+		public void SetFloat(string name, float value) { _properties[Shader.PropertyToID(name)] = value; }
+		public void SetFloat(int nameID, float value) { _properties[nameID] = value; }
+		public void SetInt(string name, int value) { _properties[Shader.PropertyToID(name)] = (float)value; }
+		public void SetColor(string name, Color value) { _properties[Shader.PropertyToID(name)] = value; }
+		public void SetColor(int nameID, Color value) { _properties[nameID] = value; }
+		public void SetVector(string name, Vector4 value) { _properties[Shader.PropertyToID(name)] = value; }
+		public void SetVector(int nameID, Vector4 value) { _properties[nameID] = value; }
+		public void SetTexture(string name, Texture value) { _properties[Shader.PropertyToID(name)] = value; }
+		public void SetTexture(int nameID, Texture value) { _properties[nameID] = value; }
+		public float GetFloat(string name) { return Get(Shader.PropertyToID(name), 0f); }
+		public float GetFloat(int nameID) { return Get(nameID, 0f); }
+		public int GetInt(string name) { return (int)GetFloat(name); }
+		public Color GetColor(string name) { return Get(Shader.PropertyToID(name), Color.clear); }
+		public Color GetColor(int nameID) { return Get(nameID, Color.clear); }
+		public Vector4 GetVector(string name) { return Get(Shader.PropertyToID(name), Vector4.zero); }
+		public Texture GetTexture(string name) { return Get<Texture>(Shader.PropertyToID(name), null); }
+		public Texture GetTexture(int nameID) { return Get<Texture>(nameID, null); }
+		public Vector2 GetTextureScale(string name) { return Get(Shader.PropertyToID(name + "_ST"), Vector2.one); }
+		public void SetTextureScale(string name, Vector2 value) { _properties[Shader.PropertyToID(name + "_ST")] = value; }
 		public void EnableKeyword(string keyword) { _keywords.Add(keyword); }
 		public void DisableKeyword(string keyword) { _keywords.Remove(keyword); }
 		public bool IsKeywordEnabled(string keyword) { return _keywords.Contains(keyword); }
 		public void CopyPropertiesFromMaterial(Material mat)
 		{
-			foreach (KeyValuePair<int, object> pair in mat._properties.values)
-				_properties.values[pair.Key] = pair.Value;
+			foreach (KeyValuePair<int, object> pair in mat._properties)
+				_properties[pair.Key] = pair.Value;
 			_keywords.UnionWith(mat._keywords);
 			renderQueue = mat.renderQueue;
 		}
@@ -269,42 +246,7 @@ namespace UnityEngine
 
 	public class SkinnedMeshRenderer : Renderer
 	{
-		public Mesh sharedMesh { get; set; }
 		public Transform[] bones { get; set; } = new Transform[0];
-		public Transform rootBone { get; set; }
-	}
-
-	public sealed class Mesh : Object
-	{
-		public Vector3[] vertices { get; set; } = new Vector3[0];
-		public Vector3[] normals { get; set; } = new Vector3[0];
-		public Vector2[] uv { get; set; } = new Vector2[0];
-		public Color[] colors { get; set; } = new Color[0];
-		public int[] triangles { get; set; } = new int[0];
-		public int vertexCount { get { return vertices.Length; } }
-		public Bounds bounds { get; set; }
-
-		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; }
-		public void RecalculateNormals() { normals = new Vector3[vertices.Length]; }
-		public void RecalculateBounds()
-		{
-			if (vertices.Length == 0)
-			{
-				bounds = new Bounds();
-				return;
-			}
-			Bounds b = new Bounds(vertices[0], Vector3.zero);
-			foreach (Vector3 v in vertices)
-				b.Encapsulate(v);
-			bounds = b;
-		}
-		public void MarkDynamic() { }
-	}
-
-	public sealed class MeshFilter : Component
-	{
-		public Mesh sharedMesh { get; set; }
-		public Mesh mesh { get { return sharedMesh ?? (sharedMesh = new Mesh()); } set { sharedMesh = value; } }
 	}
 
 	public sealed class Font : Object

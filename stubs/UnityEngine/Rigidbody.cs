@@ -7,38 +7,27 @@ namespace UnityEngine
 	{
 		Vector3 _force;
 		Vector3 _torque;
-		Vector3? _centerOfMass;
+		const float maxAngularVelocity = 7f;
 
 		public float mass { get; set; } = 1f;
 		public float drag { get; set; }
 		public float angularDrag { get; set; } = 0.05f;
 		public Vector3 velocity { get; set; }
 		public Vector3 angularVelocity { get; set; }
-		public float maxAngularVelocity { get; set; } = 7f;
 		public bool useGravity { get; set; } = true;
 		public bool isKinematic { get; set; }
 		public bool detectCollisions { get; set; } = true;
-		public bool freezeRotation { get { return (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation; } set { constraints = value ? constraints | RigidbodyConstraints.FreezeRotation : constraints & ~RigidbodyConstraints.FreezeRotation; } }
 		public RigidbodyConstraints constraints { get; set; }
 		public RigidbodyInterpolation interpolation { get; set; }
 		public CollisionDetectionMode collisionDetectionMode { get; set; }
-		public float sleepThreshold { get; set; } = 0.005f;
-		public int solverIterations { get; set; } = 6;
 		public Vector3 inertiaTensor { get; set; } = Vector3.one;
 		public Quaternion inertiaTensorRotation { get; set; } = Quaternion.identity;
-		public Vector3 centerOfMass { get { return _centerOfMass ?? Vector3.zero; } set { _centerOfMass = value; } }
+		public Vector3 centerOfMass { get; set; }
 		public Vector3 worldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
-		public void ResetCenterOfMass() { _centerOfMass = null; }
-		public void ResetInertiaTensor() { inertiaTensor = Vector3.one * mass; }
-		public void SetDensity(float density) { }
-		public void Sleep() { velocity = Vector3.zero; angularVelocity = Vector3.zero; }
-		public void WakeUp() { }
-		public bool IsSleeping() { return velocity.sqrMagnitude < sleepThreshold && angularVelocity.sqrMagnitude < sleepThreshold; }
 		public void MovePosition(Vector3 position) { transform.position = position; }
-		public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
 
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce(Vector3 force, ForceMode mode)
@@ -51,8 +40,6 @@ namespace UnityEngine
 				case ForceMode.VelocityChange: velocity += force; break;
 			}
 		}
-		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
-		public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) { AddForce(transform.TransformDirection(force), mode); }
 		public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
 		public void AddTorque(Vector3 torque, ForceMode mode)
 		{
@@ -73,15 +60,6 @@ namespace UnityEngine
 			AddForce(force, mode);
 			AddTorque(Vector3.Cross(position - worldCenterOfMass, force), mode);
 		}
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
-		{
-			Vector3 away = worldCenterOfMass - explosionPosition;
-			float d = away.magnitude;
-			if (d < explosionRadius)
-				AddForce(away.normalized * explosionForce * (1f - d / explosionRadius), ForceMode.Impulse);
-		}
-		public Vector3 GetPointVelocity(Vector3 worldPoint) { return velocity + Vector3.Cross(angularVelocity, worldPoint - worldCenterOfMass); }
-		public Vector3 GetRelativePointVelocity(Vector3 relativePoint) { return GetPointVelocity(transform.TransformPoint(relativePoint)); }
 
 		internal void Integrate(float dt)
 		{
@@ -208,20 +186,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class MeshCollider : Collider
-	{
-		public Mesh sharedMesh { get; set; }
-		public bool convex { get; set; }
-		internal override Bounds WorldBounds()
-		{
-			return sharedMesh == null ? Box(Vector3.zero, Vector3.zero) : Box(sharedMesh.bounds.center, sharedMesh.bounds.size);
-		}
-	}
-
 	public class PhysicMaterial : Object
 	{
-		public float dynamicFriction { get; set; } = 0.6f;
-		public float staticFriction { get; set; } = 0.6f;
-		public float bounciness { get; set; }
 	}
 }

@@ -8,40 +8,21 @@ namespace UnityEngine
 {
 	public static class QualitySettings
 	{
-		static int _level = 3;
-
 		public static string[] names { get; } = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
 		public static int vSyncCount { get; set; } = 1;
 		public static int maxQueuedFrames { get; set; } = 2;
-		public static int GetQualityLevel() { return _level; }
-		public static void SetQualityLevel(int index) { _level = Mathf.Clamp(index, 0, names.Length - 1); }
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { SetQualityLevel(index); }
+		public static int GetQualityLevel() { return 3; }
 	}
 
 	public static class RenderSettings
 	{
 		public static float ambientIntensity { get; set; } = 1f;
-		public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
-		public static bool fog { get; set; }
-		public static Color fogColor { get; set; } = Color.gray;
-		public static float fogDensity { get; set; } = 0.01f;
-		public static FogMode fogMode { get; set; } = FogMode.ExponentialSquared;
-		public static float fogStartDistance { get; set; }
-		public static float fogEndDistance { get; set; } = 300f;
-	}
-
-	public enum FogMode
-	{
-		Linear = 1,
-		Exponential = 2,
-		ExponentialSquared = 3
 	}
 
 	public static class SystemInfo
 	{
 		public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024)); } }
 		public static string processorType { get { return System.Runtime.InteropServices.RuntimeInformation.ProcessArchitecture.ToString(); } }
-		public static int processorCount { get { return Environment.ProcessorCount; } }
 		public static string operatingSystem { get { return System.Runtime.InteropServices.RuntimeInformation.OSDescription; } }
 		public static string graphicsDeviceName { get { return "Null Device"; } }
 		public static int graphicsDeviceID { get { return 0; } }
@@ -118,7 +99,6 @@ namespace UnityEngine
 				return _reply.IsCompletedSuccessfully && _reply.Result.Status == System.Net.NetworkInformation.IPStatus.Success ? (int)_reply.Result.RoundtripTime : -1;
 			}
 		}
-		public void DestroyPing() { }
 	}
 }
 

@@ -86,7 +86,6 @@ namespace UnityEngine
 
 		public void LoadImageIntoTexture(Texture2D texture) { texture.LoadImage(bytes); }
 		public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
-		public static string UnEscapeURL(string s) { return WebUtility.UrlDecode(s); }
 		public void Dispose() { }
 	}
 }

@@ -7,8 +7,7 @@ namespace UnityEngine
 		public float radius { get; set; } = 0.5f;
 		public float suspensionDistance { get; set; } = 0.3f;
 		public JointSpring suspensionSpring { get; set; } = new JointSpring { spring = 35000f, damper = 4500f, targetPosition = 0.5f };
-		public WheelFrictionCurve forwardFriction { get; set; } = new WheelFrictionCurve { extremumSlip = 0.4f, extremumValue = 1f, asymptoteSlip = 0.8f, asymptoteValue = 0.5f, stiffness = 1f };
-		public WheelFrictionCurve sidewaysFriction { get; set; } = new WheelFrictionCurve { extremumSlip = 0.2f, extremumValue = 1f, asymptoteSlip = 0.5f, asymptoteValue = 0.75f, stiffness = 1f };
+		public WheelFrictionCurve sidewaysFriction { get; set; } = new WheelFrictionCurve { stiffness = 1f };
 		public float mass { get; set; } = 20f;
 		public float wheelDampingRate { get; set; } = 0.25f;
 		public float forceAppPointDistance { get; set; }
@@ -40,15 +39,6 @@ namespace UnityEngine
 			hit = new WheelHit { point = best.point, normal = best.normal, collider = best.collider, force = suspensionSpring.spring * (reach - best.distance) };
 			return true;
 		}
-
-		public void GetWorldPose(out Vector3 pos, out Quaternion quat)
-		{
-			float travel = suspensionDistance;
-			if (GetGroundHit(out WheelHit hit))
-				travel = Vector3.Distance(transform.TransformPoint(center), hit.point) - radius;
-			pos = transform.TransformPoint(center) - transform.up * travel;
-			quat = transform.rotation * Quaternion.Euler(0f, steerAngle, 0f);
-		}
 	}
 
 	public struct WheelHit
@@ -65,10 +55,6 @@ namespace UnityEngine
 
 	public struct WheelFrictionCurve
 	{
-		public float extremumSlip { get; set; }
-		public float extremumValue { get; set; }
-		public float asymptoteSlip { get; set; }
-		public float asymptoteValue { get; set; }
 		public float stiffness { get; set; }
 	}
 
@@ -81,24 +67,18 @@ namespace UnityEngine
 
 	public class Joint : Component
 	{
-		public Rigidbody connectedBody { get; set; }
-		public float breakForce { get; set; } = float.PositiveInfinity;
-		public float breakTorque { get; set; } = float.PositiveInfinity;
 	}
 
 	public struct ContactPoint
 	{
 		public Vector3 point { get; internal set; }
 		public Vector3 normal { get; internal set; }
-		public Collider thisCollider { get; internal set; }
-		public Collider otherCollider { get; internal set; }
 	}
 
 	public class Collision
 	{
 		public Collider collider { get; internal set; }
 		public ContactPoint[] contacts { get; internal set; } = new ContactPoint[0];
-		public Vector3 relativeVelocity { get; internal set; }
 		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }

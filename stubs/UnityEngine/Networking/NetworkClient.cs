@@ -23,7 +23,6 @@ namespace UnityEngine.Networking
 
 		public bool Configure(ConnectionConfig config, int maxConnections) { return true; }
 		public void RegisterHandler(short msgType, NetworkMessageDelegate handler) { _handlers[msgType] = handler; }
-		public void UnregisterHandler(short msgType) { _handlers.Remove(msgType); }
 
 		public void Connect(string serverIp, int serverPort)
 		{
