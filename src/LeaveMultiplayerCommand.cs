@@ -4,7 +4,7 @@ using Svelto.Command;
 /// Leaves the multiplayer lobby by showing a leaving message, applying settings, marking the
 /// session ready and tearing down the loading screen.
 /// </summary>
-internal sealed class LeaveMultiplayerCommand : Dispatcher.IDispatchableCommand, ICommand
+internal sealed class LeaveMultiplayerCommand : Svelto.Command.Dispatcher.IDispatchableCommand, ICommand
 {
     [Svelto.IoC.Inject]
     internal ICommandFactory CommandFactory { private get; set; }

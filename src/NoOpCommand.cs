@@ -5,7 +5,7 @@ using Svelto.IoC;
 /// Receives its dependencies through injection but does nothing when executed; Inject returns the
 /// same instance.
 /// </summary>
-internal sealed class NoOpCommand : Dispatcher.IDispatchableCommandWithDependency
+internal sealed class NoOpCommand : Svelto.Command.Dispatcher.IDispatchableCommandWithDependency
 {
 	[Inject]
 	public TargetLockTracker InputProvider { private get; set; }
@@ -19,7 +19,7 @@ internal sealed class NoOpCommand : Dispatcher.IDispatchableCommandWithDependenc
 	[Inject]
 	public PoolRegistry InputState { private get; set; }
 	
-	public Dispatcher.IDispatchableCommand Inject(object d)
+	public Svelto.Command.Dispatcher.IDispatchableCommand Inject(object d)
 	{
 		return this;
 	}

@@ -9,9 +9,9 @@ using Svelto.WeakEvents;
 /// </summary>
 internal abstract class PhotonEventListenerBase
 {
-	private readonly Dictionary<WeakReference<EventDispatcher4>, WeakAction<Exception>> _errorListeners = new Dictionary<WeakReference<EventDispatcher4>, WeakAction<Exception>>();
+	private readonly Dictionary<Svelto.DataStructures.WeakReference<EventDispatcher4>, WeakAction<Exception>> _errorListeners = new Dictionary<Svelto.DataStructures.WeakReference<EventDispatcher4>, WeakAction<Exception>>();
 
-	private readonly FasterList<KeyValuePair<WeakReference<EventDispatcher4>, WeakAction<Exception>>> _errorListenersSnapshot = new FasterList<KeyValuePair<WeakReference<EventDispatcher4>, WeakAction<Exception>>>();
+	private readonly FasterList<KeyValuePair<Svelto.DataStructures.WeakReference<EventDispatcher4>, WeakAction<Exception>>> _errorListenersSnapshot = new FasterList<KeyValuePair<Svelto.DataStructures.WeakReference<EventDispatcher4>, WeakAction<Exception>>>();
 
 	public abstract int GetListenerCount();
 
@@ -27,7 +27,7 @@ internal abstract class PhotonEventListenerBase
 	/// </summary>
 	protected void RemoveListener(EventDispatcher4 a)
 	{
-		foreach (WeakReference<EventDispatcher4> key in _errorListeners.Keys)
+		foreach (Svelto.DataStructures.WeakReference<EventDispatcher4> key in _errorListeners.Keys)
 		{
 			if (key != null && key.IsValid && key.Target == a)
 			{
@@ -70,10 +70,10 @@ internal abstract class PhotonEventListenerBase
 		// loop.
 		_errorListenersSnapshot.FastClear();
 		_errorListenersSnapshot.AddRange(_errorListeners);
-		FasterListEnumerator<KeyValuePair<WeakReference<EventDispatcher4>, WeakAction<Exception>>> enumerator = _errorListenersSnapshot.GetEnumerator();
+		FasterListEnumerator<KeyValuePair<Svelto.DataStructures.WeakReference<EventDispatcher4>, WeakAction<Exception>>> enumerator = _errorListenersSnapshot.GetEnumerator();
 		while (enumerator.MoveNext())
 		{
-			WeakReference<EventDispatcher4> key = enumerator.Current.Key;
+			Svelto.DataStructures.WeakReference<EventDispatcher4> key = enumerator.Current.Key;
 			if (key == null || !key.IsValid)
 			{
 				Utility.Console.LogWarning(StringLookup.Lookup(1458730001));
@@ -102,7 +102,7 @@ internal abstract class PhotonEventListenerBase
 	{
 		if (b != null)
 		{
-			_errorListeners.Add(new WeakReference<EventDispatcher4>(a), new WeakAction<Exception>(b));
+			_errorListeners.Add(new Svelto.DataStructures.WeakReference<EventDispatcher4>(a), new WeakAction<Exception>(b));
 		}
 	}
 }

@@ -5,7 +5,7 @@ using RCNetwork.Events;
 /// <summary>
 /// Sends a RequestEqualizerModel event carrying an empty message.
 /// </summary>
-internal sealed class RequestEqualizerModelCommand : IDispatchableCommand, ICommand
+internal sealed class RequestEqualizerModelCommand : IDispatchableCommand, Svelto.Command.ICommand
 {
 	[Inject]
 	public INetworkCommandDispatcher MessageSender

@@ -9,7 +9,7 @@ using UnityEngine;
 /// Marks the game won, reports the player alive, plays the victory effects and opens the battle
 /// stats screen once the animation ends.
 /// </summary>
-internal sealed class VictoryCommand : Dispatcher.IDispatchableCommand
+internal sealed class VictoryCommand : Svelto.Command.Dispatcher.IDispatchableCommand
 {
 	[Inject]
 	public ICommandFactory CommandFactory { private get; set; }

@@ -6,8 +6,8 @@ using System.Collections.Generic;
 
 abstract class WeakActionRegistry<T0> : PhotonEventListenerBase where T0 : WeakActionBase
 {
-    readonly Dictionary<WeakReference<EventDispatcher4>, T0> _actions         = new Dictionary<WeakReference<EventDispatcher4>, T0>();
-    protected readonly FasterList<KeyValuePair<WeakReference<EventDispatcher4>, T0>> entryList = new FasterList<KeyValuePair<WeakReference<EventDispatcher4>, T0>>();
+    readonly Dictionary<Svelto.DataStructures.WeakReference<EventDispatcher4>, T0> _actions         = new Dictionary<Svelto.DataStructures.WeakReference<EventDispatcher4>, T0>();
+    protected readonly FasterList<KeyValuePair<Svelto.DataStructures.WeakReference<EventDispatcher4>, T0>> entryList = new FasterList<KeyValuePair<Svelto.DataStructures.WeakReference<EventDispatcher4>, T0>>();
 
     /// <summary>
     /// Adding the same engine twice throws, because each subscription creates a new weak key but
@@ -15,7 +15,7 @@ abstract class WeakActionRegistry<T0> : PhotonEventListenerBase where T0 : WeakA
     /// </summary>
     public void Subscribe(EventDispatcher4 _engine, T0 condition, Action<Exception> onException)
     {
-        _actions.Add(new WeakReference<EventDispatcher4>(_engine), condition);
+        _actions.Add(new Svelto.DataStructures.WeakReference<EventDispatcher4>(_engine), condition);
         AddListener(_engine, onException);
     }
 

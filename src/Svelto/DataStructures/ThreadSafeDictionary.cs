@@ -1,0 +1,86 @@
+using System.Collections.Generic;
+using System.Threading;
+
+namespace Svelto.DataStructures
+{
+    /// <summary>
+    /// A dictionary that several threads may read and write: readers share a lock, a writer holds
+    /// it alone.
+    /// </summary>
+    public class ThreadSafeDictionary<TKey, TValue>
+    {
+        public ThreadSafeDictionary()
+        {
+            _dictionary = new Dictionary<TKey, TValue>();
+        }
+
+        public ThreadSafeDictionary(int capacity)
+        {
+            _dictionary = new Dictionary<TKey, TValue>(capacity);
+        }
+
+        public int Count
+        {
+            get
+            {
+                _lock.EnterReadLock();
+                try { return _dictionary.Count; }
+                finally { _lock.ExitReadLock(); }
+            }
+        }
+
+        public TValue this[TKey key]
+        {
+            get
+            {
+                _lock.EnterReadLock();
+                try { return _dictionary[key]; }
+                finally { _lock.ExitReadLock(); }
+            }
+            set
+            {
+                _lock.EnterWriteLock();
+                try { _dictionary[key] = value; }
+                finally { _lock.ExitWriteLock(); }
+            }
+        }
+
+        public void Add(TKey key, TValue value)
+        {
+            _lock.EnterWriteLock();
+            try { _dictionary.Add(key, value); }
+            finally { _lock.ExitWriteLock(); }
+        }
+
+        public bool Remove(TKey key)
+        {
+            _lock.EnterWriteLock();
+            try { return _dictionary.Remove(key); }
+            finally { _lock.ExitWriteLock(); }
+        }
+
+        public bool ContainsKey(TKey key)
+        {
+            _lock.EnterReadLock();
+            try { return _dictionary.ContainsKey(key); }
+            finally { _lock.ExitReadLock(); }
+        }
+
+        public bool TryGetValue(TKey key, out TValue value)
+        {
+            _lock.EnterReadLock();
+            try { return _dictionary.TryGetValue(key, out value); }
+            finally { _lock.ExitReadLock(); }
+        }
+
+        public void Clear()
+        {
+            _lock.EnterWriteLock();
+            try { _dictionary.Clear(); }
+            finally { _lock.ExitWriteLock(); }
+        }
+
+        readonly Dictionary<TKey, TValue> _dictionary;
+        readonly ReaderWriterLockSlim _lock = new ReaderWriterLockSlim(LockRecursionPolicy.SupportsRecursion);
+    }
+}

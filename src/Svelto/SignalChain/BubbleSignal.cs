@@ -1,0 +1,49 @@
+using UnityEngine;
+
+namespace Svelto.SignalChain
+{
+    /// <summary>
+    /// Sends a message up from a transform to the nearest component of type T found on it or on
+    /// one of its parents, which listens to it. Nothing happens when there is none.
+    /// </summary>
+    public class BubbleSignal<T> where T : class
+    {
+        public BubbleSignal(Transform from)
+        {
+            _from = from;
+        }
+
+        /// <summary>
+        /// Both forms reach the nearest T alone; a T that is an IChainRoot broadcasts down again what
+        /// it wants.
+        /// </summary>
+        public void Dispatch<M>(M message)
+        {
+            Deliver(message);
+        }
+
+        public void TargetedDispatch<M>(M message)
+        {
+            Deliver(message);
+        }
+
+        void Deliver(object message)
+        {
+            for (Transform current = _from; current != null; current = current.parent)
+            {
+                T target = current.GetComponent<T>();
+
+                if (target != null)
+                {
+                    IChainListener listener = target as IChainListener;
+                    if (listener != null)
+                        listener.Listen(message);
+
+                    return;
+                }
+            }
+        }
+
+        readonly Transform _from;
+    }
+}

@@ -1,0 +1,18 @@
+namespace Svelto.SignalChain
+{
+    /// <summary>
+    /// A component that takes the messages a signal chain sends it.
+    /// </summary>
+    public interface IChainListener
+    {
+        void Listen(object message);
+    }
+
+    /// <summary>
+    /// The listener at the top of a chain: bubbled messages stop at it, and it decides what to
+    /// broadcast down again.
+    /// </summary>
+    public interface IChainRoot : IChainListener
+    {
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+
+namespace Svelto.Tasks
+{
+    /// <summary>
+    /// What a task routine hands to its failure callback when its enumerator throws.
+    /// </summary>
+    public class PausableTaskException : Exception
+    {
+        public PausableTaskException(Exception exception) : base(exception.Message, exception)
+        {
+        }
+
+        public PausableTaskException(string message, Exception exception) : base(message, exception)
+        {
+        }
+    }
+}
