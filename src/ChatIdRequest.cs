@@ -23,7 +23,7 @@ internal sealed class ChatIdRequest : QuitOnErrorCommand, RobotRequest2
 		return 9;
 	}
 
-	protected override OperationRequest BuildRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		return new OperationRequest
 		{
@@ -38,7 +38,7 @@ internal sealed class ChatIdRequest : QuitOnErrorCommand, RobotRequest2
 		};
 	}
 
-	protected override void HandleResponse(OperationResponse response)
+	public override void HandleResponse(OperationResponse response)
 	{
 	}
 

@@ -23,7 +23,7 @@ internal sealed class ChatToggleRequest : QuitOnErrorCommand, RobotGrantRequest
 		return 55;
 	}
 
-	protected override OperationRequest BuildRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		return new OperationRequest
 		{
@@ -38,7 +38,7 @@ internal sealed class ChatToggleRequest : QuitOnErrorCommand, RobotGrantRequest
 		};
 	}
 
-	protected override void HandleResponse(OperationResponse response)
+	public override void HandleResponse(OperationResponse response)
 	{
 	}
 

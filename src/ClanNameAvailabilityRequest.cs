@@ -10,12 +10,12 @@ internal sealed class ClanNameAvailabilityRequest : QuitOnErrorCommand, cpx, Sve
     public ClanNameAvailabilityRequest() : base(StringLookup.Lookup(1458814144), StringLookup.Lookup(1458813985), 0) {
     }
     [System.Runtime.CompilerServices.SpecialName]
-    protected override byte __n01428a46a2040f08439b85cd() {
+    protected override byte GetOperationCode() {
         return 132;
     }
-    protected override ExitGames.Client.Photon.OperationRequest __nb0363bb9de3a2a4e82e2c4cd() {
+    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest() {
         return new ExitGames.Client.Photon.OperationRequest() {
-                Parameters = new System.Collections.Generic.Dictionary<byte, object>(), OperationCode = __n01428a46a2040f08439b85cd()
+                Parameters = new System.Collections.Generic.Dictionary<byte, object>(), OperationCode = GetOperationCode()
  };
     }
 }

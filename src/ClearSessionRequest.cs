@@ -17,7 +17,7 @@ internal sealed class ClearSessionRequest : ServiceCommandBase, LobbyCreateReque
 	{
 	}
 
-	protected override byte OperationCode()
+	protected override byte GetOperationCode()
 	{
 		return 12;
 	}
@@ -35,22 +35,22 @@ internal sealed class ClearSessionRequest : ServiceCommandBase, LobbyCreateReque
 		this.done = value;
 	}
 
-	public override void OnResponse(OperationResponse response)
+	public override void HandleResponse(OperationResponse response)
 	{
 		// The local session is cleared before base handling runs, so any completion callback
 		// already sees it empty.
 		SessionCache.currentSession = null;
 		this.SetDone(true);
-		base.OnResponse(response);
+		base.HandleResponse(response);
 	}
 
-	protected override void OnError(Exception exception)
+	protected override void FailWith(Exception exception)
 	{
-		base.OnError(exception);
+		base.FailWith(exception);
 		this.SetDone(true);
 	}
 
-	protected override OperationRequest BuildRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		return new OperationRequest();
 	}

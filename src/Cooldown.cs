@@ -353,7 +353,7 @@ internal sealed class SyncOperationRequest : ServiceCommandBase, edl, IServiceRe
 
 	private NamedValue _namedValue;
 
-	protected override byte OperationCode()
+	protected override byte GetOperationCode()
 	{
 		return 17;
 	}
@@ -367,16 +367,16 @@ internal sealed class SyncOperationRequest : ServiceCommandBase, edl, IServiceRe
 	/// Applies the change to the cached member state and only then publishes. The published roster
 	/// is a clone, so listeners cannot change the cache through it.
 	/// </summary>
-	protected override void OnResponse(OperationResponse response)
+	public override void HandleResponse(OperationResponse response)
 	{
 		SessionCache.serviceCache.SetMemberState(_namedValue.Name, _namedValue.Value);
 		GlobalEventBus.Instance().Publish<ChatMessageEvent, RosterList>((RosterList)SessionCache.serviceCache.Clone());
 	}
 
-	protected override OperationRequest BuildRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		OperationRequest request = new OperationRequest();
-		request.OperationCode = OperationCode();
+		request.OperationCode = GetOperationCode();
 		request.Parameters = new Dictionary<byte, object>();
 		request.Parameters[3] = _namedValue.Value;
 		return request;
@@ -769,12 +769,12 @@ internal abstract class ServerActionCommand : enm
 		}), StringLookup.Lookup(1458747609));
 	}
 
-	protected override short GetPriority()
+	protected override short Priority()
 	{
 		return 1;
 	}
 
-	protected override byte GetCategoryId()
+	protected override byte RetryCount()
 	{
 		return 0;
 	}

@@ -34,7 +34,7 @@ internal sealed class CrateOpenRequest : QuitOnErrorCommand, IInjectableRequest,
         return operationRequest;
     }
 
-    protected override void OnResponse(OperationResponse response)
+    public override void HandleResponse(OperationResponse response)
     {
         Utility.Console.Log(StringLookup.Lookup(1458805486));
     }

@@ -34,8 +34,8 @@ sealed class CustomOperationRequest : QuitOnErrorCommand, IPhotonOperation, ISer
         return result;
     }
 
-    protected override void OnError(Exception e)
+    protected override void FailWith(Exception e)
     {
-        base.OnError(e);
+        base.FailWith(e);
     }
 }

@@ -17,7 +17,7 @@ internal sealed class LoginRequest2 : ServerActionCommand, ChatServiceRequest, S
 		value = parameters.Value;
 	}
 
-	protected override ExitGames.Client.Photon.OperationRequest BuildRequest ()
+	protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest ()
 	{
 		ExitGames.Client.Photon.OperationRequest request = new ExitGames.Client.Photon.OperationRequest();
 		request.OperationCode = GetOperationCode();

@@ -12,17 +12,17 @@ internal sealed class DisconnectRequest : QuitOnErrorCommand, cgl, Svelto.Servic
 	{
 	}
 	
-	protected override byte OperationCode()
+	protected override byte GetOperationCode()
 	{
 		return 131;
 	}
 	
-	protected override OperationRequest BuildOperationRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		return new OperationRequest
 		{
 			Parameters = new global::System.Collections.Generic.Dictionary<byte, object>(),
-			OperationCode = this.OperationCode()
+			OperationCode = this.GetOperationCode()
 		};
 	}
 }

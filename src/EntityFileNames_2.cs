@@ -385,12 +385,9 @@ internal sealed class PlayerStateRequest : QuitOnErrorCommand, IOperationRequest
     {
     }
 
-    protected override byte OperationCode
+    protected override byte GetOperationCode()
     {
-        get
-        {
-            return 45;
-        }
+    	return 45;
     }
 
     public void Inject(PlayerStateData state)
@@ -407,7 +404,7 @@ internal sealed class PlayerStateRequest : QuitOnErrorCommand, IOperationRequest
         request.Parameters[54] = _state.Identifier.ToString();
         request.Parameters[55] = Convert.ToInt32(_state.State);
         request.Parameters[45] = Convert.ToInt32(_state.Mode);
-        request.OperationCode = OperationCode;
+        request.OperationCode = GetOperationCode();
         return request;
     }
 }

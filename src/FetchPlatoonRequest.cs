@@ -23,7 +23,7 @@ sealed class FetchPlatoonRequest : ServiceCommandBase, JoinPartyRequest, IServic
         _inviterName = inviterName;
     }
 
-    protected override OperationRequest BuildRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
         OperationRequest request = new OperationRequest();
         request.OperationCode = GetOperationCode();
@@ -33,7 +33,7 @@ sealed class FetchPlatoonRequest : ServiceCommandBase, JoinPartyRequest, IServic
         return request;
     }
 
-    protected override void HandleResponse(OperationResponse response)
+    public override void HandleResponse(OperationResponse response)
     {
         Dictionary<byte, object> parameters = response.Parameters;
         string platoonId = DictionaryParameterExtensions.GetParameter<string>(parameters, SocialParameterCode.PlatoonId);

@@ -35,7 +35,7 @@ internal sealed class ProfileUpdateRequest2 : ServiceCommandBase, IPhotonOperati
   /// Parameter keys 31, 44 and 1 must match what the receiver expects. The values are whatever
   /// Inject last stored, and null if Inject was never called.
   /// </summary>
-  protected override OperationRequest BuildOperationRequest()
+  protected override OperationRequest CreateOperationRequest()
   {
     return new OperationRequest()
     {

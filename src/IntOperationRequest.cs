@@ -24,7 +24,7 @@ internal sealed class IntOperationRequest : QuitOnErrorCommand, OperationRequest
         this.value = dependency;
     }
 
-    protected override OperationRequest BuildOperationRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
         OperationRequest operationRequest = new OperationRequest();
         operationRequest.Parameters = new Dictionary<byte, object>();

@@ -20,12 +20,9 @@ internal sealed class IntOperationRequest2 : QuitOnErrorCommand, IPhotonRequest8
         localPlayerID = parameter;
     }
 
-    protected override byte OperationCode
+    protected override byte GetOperationCode()
     {
-        get
-        {
-            return 69;
-        }
+    	return 69;
     }
 
     protected override OperationRequest CreateOperationRequest()
@@ -34,14 +31,14 @@ internal sealed class IntOperationRequest2 : QuitOnErrorCommand, IPhotonRequest8
         returnValue.Parameters = new Dictionary<byte, object>();
         // Sends the local player id under key 43; if Inject was never called, it sends -1.
         returnValue.Parameters[43] = localPlayerID;
-        returnValue.OperationCode = OperationCode;
+        returnValue.OperationCode = GetOperationCode();
         return returnValue;
     }
 
     /// <summary>
     /// The response is ignored.
     /// </summary>
-    protected override void HandleResponse(OperationResponse response)
+    public override void HandleResponse(OperationResponse response)
     {
     }
 }

@@ -14,7 +14,7 @@ internal sealed class InventorySyncOperation : ServiceCommandBase, IPurchaseOper
 		return 6;
 	}
 
-	protected override OperationRequest CreateRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		return new OperationRequest
 		{

@@ -17,7 +17,7 @@ internal sealed class LeaveRoomRequest : QuitOnErrorCommand, IPhotonRequest, ISe
         return 109;
     }
 
-    protected override OperationRequest CreateRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
         return new OperationRequest
         {
@@ -29,7 +29,7 @@ internal sealed class LeaveRoomRequest : QuitOnErrorCommand, IPhotonRequest, ISe
     /// <summary>
     /// Nothing is read from the reply; completion alone matters.
     /// </summary>
-    protected override void HandleResponse(OperationResponse response)
+    public override void HandleResponse(OperationResponse response)
     {
     }
 }

@@ -335,7 +335,7 @@ internal sealed class PlatoonInfoRequest2 : ServiceCommandBase, AcceptInviteRequ
 		return 11;
 	}
 
-	protected override void ParseResponse(OperationResponse response)
+	public override void HandleResponse(OperationResponse response)
 	{
 		Dictionary<byte, object> parameters = response.Parameters;
 		string playerId = DictionaryParameterExtensions.zex<string>(parameters, SocialParameterCode.PlatoonId);
@@ -353,7 +353,7 @@ internal sealed class PlatoonInfoRequest2 : ServiceCommandBase, AcceptInviteRequ
 		GlobalEventBus.Instance().Publish<ChatMessageEvent, RosterList>((RosterList)SessionCache.serviceCache.Clone());
 	}
 
-	protected override OperationRequest BuildRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		OperationRequest operationRequest = new OperationRequest();
 		return operationRequest;

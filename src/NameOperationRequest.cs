@@ -18,7 +18,7 @@ internal sealed class NameOperationRequest : ServiceCommandBase, INameRequest, I
         return 52;
     }
 
-    protected override OperationRequest BuildOperationRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
         return new OperationRequest
                    {

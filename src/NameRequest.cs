@@ -26,18 +26,18 @@ internal sealed class NameRequest : ServiceCommandBase, cur, IServiceRequest<str
         this.done = value;
     }
 
-    protected override byte OperationCode()
+    protected override byte GetOperationCode()
     {
         return 37;
     }
 
-    protected override OperationRequest GetOperationRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
         Dictionary<byte, object> parameters = new Dictionary<byte, object>();
         parameters.Add(31, this.name);
         return new OperationRequest
         {
-            OperationCode = this.OperationCode(),
+            OperationCode = this.GetOperationCode(),
             Parameters = parameters
         };
     }
@@ -47,7 +47,7 @@ internal sealed class NameRequest : ServiceCommandBase, cur, IServiceRequest<str
         this.name = name;
     }
 
-    protected override void HandleResponse(OperationResponse response)
+    public override void HandleResponse(OperationResponse response)
     {
         // The cached entry for this name is dropped whatever the response is.
         if (SessionCache.lookupByKey.ContainsKey(this.name))

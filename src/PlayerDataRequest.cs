@@ -9,7 +9,7 @@ internal sealed class PlayerDataRequest : QuitOnErrorCommand, IPlayerDataRequest
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override byte OperationCode() {
+    protected override byte GetOperationCode() {
         return 94;
     }
 
@@ -21,9 +21,9 @@ internal sealed class PlayerDataRequest : QuitOnErrorCommand, IPlayerDataRequest
         this.playerInfo.Name = a.Name;
     }
 
-    protected override ExitGames.Client.Photon.OperationRequest BuildOperationRequest() {
+    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest() {
         ExitGames.Client.Photon.OperationRequest a = new ExitGames.Client.Photon.OperationRequest();
-        a.OperationCode = this.OperationCode();
+        a.OperationCode = this.GetOperationCode();
         a.Parameters = new System.Collections.Generic.Dictionary<byte, object>();
         a.Parameters[94] = this.playerInfo.Id;
         a.Parameters[9] = this.playerInfo.Name;

@@ -11,12 +11,9 @@ internal sealed class PlayerDataRequest2 : QuitOnErrorCommand, IJoinRequestPaylo
 	{
 	}
 
-	protected override byte OperationCode
+	protected override byte GetOperationCode()
 	{
-		get
-		{
-			return 97;
-		}
+		return 97;
 	}
 
 	public void Inject(PlayerStatsSnapshot value)
@@ -58,7 +55,7 @@ internal sealed class PlayerDataRequest2 : QuitOnErrorCommand, IJoinRequestPaylo
 					this.snapshot.streak
 				}
 			},
-			OperationCode = this.OperationCode
+			OperationCode = this.GetOperationCode()
 		};
 	}
 

@@ -41,7 +41,7 @@ internal sealed class PlayerProfileRequest3 : PhotonRequestBase, IInjectableRequ
     /// <summary>
     /// Inject must have been called first; a null roster throws here.
     /// </summary>
-    protected override OperationRequest CreateRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
         Dictionary<byte, object> dictionaries;
         OperationRequest operationRequest;

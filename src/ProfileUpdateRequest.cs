@@ -15,11 +15,11 @@ internal sealed class ProfileUpdateRequest : QuitOnErrorCommand, ICommandRequest
     /// <summary>
     /// Parameter keys 140 to 142 are matched by the receiver.
     /// </summary>
-    protected override OperationRequest BuildOperationRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
         return new OperationRequest
         {
-            OperationCode = this.OperationCode(),
+            OperationCode = this.GetOperationCode(),
             Parameters = new Dictionary<byte, object>
             {
                 {
@@ -47,7 +47,7 @@ internal sealed class ProfileUpdateRequest : QuitOnErrorCommand, ICommandRequest
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override byte OperationCode()
+    protected override byte GetOperationCode()
     {
         return 121;
     }

@@ -262,7 +262,7 @@ sealed class ServerOperationRequest : QuitOnErrorCommand, dkc, Svelto.ServiceLay
 	{
 		return (byte)30;
 	}
-	protected override ExitGames.Client.Photon.OperationRequest BuildOperationRequest()
+	protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest()
 	{
 		return new ExitGames.Client.Photon.OperationRequest
 		{

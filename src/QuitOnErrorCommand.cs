@@ -13,7 +13,7 @@ internal abstract class QuitOnErrorCommand : enm
         behaviour.SetAlternativeBehaviour(new Action(QuitOnErrorCommand.QuitApplication), StringLookup.Lookup(1458736218));
     }
 
-    protected override short __nfd00e7c32a04fdf823de4141()
+    protected override short Priority()
     {
         return 9;
     }
@@ -23,7 +23,7 @@ internal abstract class QuitOnErrorCommand : enm
         SharedServices.GetInstance().AddHandler(new ServiceRegistration(this));
     }
 
-    public override void HandleOperationResponse(OperationResponse response)
+    public override void HandleResponse(OperationResponse response)
     {
         // Return code 125 aborts with a maintenance exception and 12 with an anti-cheat exception;
         // any other code goes to the base handling.
@@ -35,10 +35,10 @@ internal abstract class QuitOnErrorCommand : enm
         {
             throw new EACException(response.DebugMessage);
         }
-        base.HandleOperationResponse(response);
+        base.HandleResponse(response);
     }
 
-    protected override byte __neb4517646805e10393c6d423()
+    protected override byte RetryCount()
     {
         return 0;
     }

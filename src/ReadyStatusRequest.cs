@@ -49,7 +49,7 @@ sealed class ReadyStatusRequest : QuitOnErrorCommand, SessionRequest2, IServiceR
         };
     }
 
-    protected override void ParseOperationResponse(OperationResponse response)
+    public override void HandleResponse(OperationResponse response)
     {
     }
 

@@ -12,7 +12,7 @@ internal sealed class RequestProfileRequest : ServiceCommandBase, RemoveMemberRe
     /// <summary>
     /// Operation code 14; the member name travels as parameter 1.
     /// </summary>
-    protected override byte OperationCode()
+    protected override byte GetOperationCode()
     {
         return 14;
     }
@@ -27,7 +27,7 @@ internal sealed class RequestProfileRequest : ServiceCommandBase, RemoveMemberRe
     /// members it is reset outright rather than trimmed. A clone is published so listeners cannot
     /// mutate the cache.
     /// </summary>
-    protected override void HandleResponse(ExitGames.Client.Photon.OperationResponse operationResponse)
+    public override void HandleResponse(ExitGames.Client.Photon.OperationResponse operationResponse)
     {
         if (SessionCache.serviceCache.IsNew() && SessionCache.serviceCache.ContainsMember(this._memberName))
         {
@@ -43,10 +43,10 @@ internal sealed class RequestProfileRequest : ServiceCommandBase, RemoveMemberRe
         }
     }
 
-    protected override ExitGames.Client.Photon.OperationRequest CreateRequest()
+    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest()
     {
         ExitGames.Client.Photon.OperationRequest operationRequest = new ExitGames.Client.Photon.OperationRequest();
-        operationRequest.OperationCode = this.OperationCode();
+        operationRequest.OperationCode = this.GetOperationCode();
         operationRequest.Parameters = new System.Collections.Generic.Dictionary<byte, object>();
         operationRequest.Parameters[1] = this._memberName;
         return operationRequest;

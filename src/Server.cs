@@ -80,7 +80,7 @@ internal sealed class CounterSyncRequest : QuitOnErrorCommand, IOperationRequest
 		this.serverPlayerSessionID = param1;
 	}
 
-	protected override ExitGames.Client.Photon.OperationRequest BuildOperationRequest()
+	protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest()
 	{
 		var result = new ExitGames.Client.Photon.OperationRequest();
 		result.Parameters = new System.Collections.Generic.Dictionary<byte, object>();

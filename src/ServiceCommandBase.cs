@@ -6,7 +6,7 @@ internal abstract class ServiceCommandBase : global::enm
 {
 	public ServiceCommandBase(string title, string message, int code) : base(title, message, code)
 	{
-		this.annm.SetAlternativeBehaviour(delegate
+		this.ServerErrorState.SetAlternativeBehaviour(delegate
 		{
 		}, global::StringLookup.Lookup(1458747609));
 	}

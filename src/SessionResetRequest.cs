@@ -13,19 +13,19 @@ internal sealed class SessionResetRequest : ServiceCommandBase, rf, Svelto.Servi
     {
         return (byte)40;
     }
-    protected override OperationRequest CreateRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
         OperationRequest request = new OperationRequest();
         request.OperationCode = this.GetOperationCode();
         return request;
     }
-    public override void ProcessResponse(OperationResponse response)
+    public override void HandleResponse(OperationResponse response)
     {
         // The cache is cleared before the base handling so that completion callbacks already see
         // empty clan data. A fresh dictionary replaces the old one instead of clearing it, so
         // holders of the old instance keep their contents.
         SessionCache.currentClan = null;
         SessionCache.itemsByKey = new System.Collections.Generic.Dictionary<string, ClanMemberEntry>();
-        base.ProcessResponse(response);
+        base.HandleResponse(response);
     }
 }

@@ -11,12 +11,12 @@ internal sealed class SetFlagCountRequest : QuitOnErrorCommand, cvm, IServiceReq
     /// <summary>
     /// Operation code this request is sent under.
     /// </summary>
-    protected override byte __n01428a46a2040f08439b85cd()
+    protected override byte GetOperationCode()
     {
         return 111;
     }
 
-    protected override ExitGames.Client.Photon.OperationRequest __nb0363bb9de3a2a4e82e2c4cd()
+    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest()
     {
         // Keys 129 and 130 are the parameter codes the receiving side reads the amount and the
         // enabled flag from.
@@ -43,12 +43,12 @@ internal sealed class SetFlagCountRequest : QuitOnErrorCommand, cvm, IServiceReq
         _message = a;
     }
 
-    protected override void __n130fcb907c8a44080db1de33(ExitGames.Client.Photon.OperationResponse a)
+    public override void HandleResponse(ExitGames.Client.Photon.OperationResponse a)
     {
         // The message is only stored globally after a response arrives, so the global value never
         // reflects an unanswered request.
         GlobalState.aork = _message;
-        base.__n130fcb907c8a44080db1de33(a);
+        base.HandleResponse(a);
     }
 
     private FlagCountMessage _message;

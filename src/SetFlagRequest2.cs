@@ -18,7 +18,7 @@ internal sealed class SetFlagRequest2 : PhotonRequestBase, IFlagRequest, IServic
 		_flag = flag;
 	}
 
-	protected override OperationRequest CreateRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		Dictionary<byte, object> dictionary = new Dictionary<byte, object>();
 		// Key 20 must match the key the server reads for this flag.

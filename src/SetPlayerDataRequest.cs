@@ -30,7 +30,7 @@ internal sealed class SetPlayerDataRequest : ServiceCommandBase, SetPrivacyReque
 		base.Execute();
 	}
 
-	protected override OperationRequest BuildOperationRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		OperationRequest request = new OperationRequest();
 		Dictionary<byte, object> dictionary = new Dictionary<byte, object>();

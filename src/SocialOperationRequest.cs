@@ -15,24 +15,21 @@ internal sealed class SocialOperationRequest : QuitOnErrorCommand, ISocialReques
 	/// <summary>
 	/// Operation code sent to the server; must match what the server expects.
 	/// </summary>
-	protected override byte OperationCode
+	protected override byte GetOperationCode()
 	{
-		get
-		{
-			return 71;
-		}
+		return 71;
 	}
 
-	protected override OperationRequest CreateRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		return new OperationRequest
 		{
 			Parameters = new Dictionary<byte, object>(),
-			OperationCode = OperationCode
+			OperationCode = GetOperationCode()
 		};
 	}
 
-	protected override void OnResponse(OperationResponse response)
+	public override void HandleResponse(OperationResponse response)
 	{
 		Utility.Console.Log(StringLookup.Lookup(1458812982));
 	}

@@ -28,7 +28,7 @@ internal sealed class SocialSessionRequest : ServerActionCommand, IPhotonRequest
         /// The parameter keys are byte codes that the service reads by position, so the keys must
         /// match the server's.
         /// </summary>
-        protected override OperationRequest CreateRequest()
+        protected override OperationRequest CreateOperationRequest()
         {
             Dictionary<byte, object> parameters = new Dictionary<byte, object>();
             parameters[3] = entry.key;

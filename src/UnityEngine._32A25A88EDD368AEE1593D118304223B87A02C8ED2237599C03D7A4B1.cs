@@ -6,11 +6,11 @@ internal abstract class PhotonRequestBase : enm {
 		ServerErrorState.SetAlternativeBehaviour(() => { }, StringLookup.Lookup(1458747609));
 	}
 
-	protected override short DefaultCode() {
+	protected override short Priority() {
 		return -1;
 	}
 
-	protected override byte SubCode() {
+	protected override byte RetryCount() {
 		return 0;
 	}
 
@@ -21,7 +21,7 @@ internal abstract class PhotonRequestBase : enm {
 		ChatSingleton.GetInstance().Subscribe(new ServiceRegistration(this));
 	}
 
-	protected override OperationRequest CreateRequest() {
-		return new OperationRequest { OperationCode = OperationCode() };
+	protected override OperationRequest CreateOperationRequest() {
+		return new OperationRequest { OperationCode = GetOperationCode() };
 	}
 }

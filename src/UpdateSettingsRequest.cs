@@ -27,7 +27,7 @@ sealed class UpdateSettingsRequest : QuitOnErrorCommand, SettingsLoader, IServic
         _settings = settings;
     }
 
-    protected override OperationRequest BuildRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
         OperationRequest request = new OperationRequest();
         request.OperationCode = GetOperationCode();
@@ -44,7 +44,7 @@ sealed class UpdateSettingsRequest : QuitOnErrorCommand, SettingsLoader, IServic
         return request;
     }
 
-    protected override void HandleResponse(OperationResponse response)
+    public override void HandleResponse(OperationResponse response)
     {
         // Throws if no active state is present yet; otherwise the sent flags replace it, with no
         // check of the response.

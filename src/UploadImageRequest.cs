@@ -32,7 +32,7 @@ sealed class UploadImageRequest : QuitOnErrorCommand, IUploadPayload, IServiceRe
         return new OperationRequest() { Parameters = parameters };
 	}
 
-	protected override void HandleResponse(OperationResponse operationResponse)
+	public override void HandleResponse(OperationResponse operationResponse)
 	{
 		base.HandleResponse(operationResponse);
 	}

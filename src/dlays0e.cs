@@ -123,7 +123,7 @@ internal sealed class ScoreSubmitRequest : QuitOnErrorCommand, IOperationRequest
         score = id;
     }
 
-    protected override ExitGames.Client.Photon.OperationRequest BuildOperationRequest() {
+    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest() {
         ExitGames.Client.Photon.OperationRequest request = new ExitGames.Client.Photon.OperationRequest();
         request.Parameters = new System.Collections.Generic.Dictionary<System.Byte, System.Object>();
         // The score is sent under parameter key 94 of operation 100, and the server must read the

@@ -252,7 +252,7 @@ internal sealed class BinaryOperationRequest : global::QuitOnErrorCommand, globa
         return 124;
     }
 
-    protected override ExitGames.Client.Photon.OperationRequest BuildOperationRequest()
+    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest()
     {
         return new ExitGames.Client.Photon.OperationRequest() { Parameters = new System.Collections.Generic.Dictionary<byte, object>(), OperationCode = this.GetOperationCode() };
     }
@@ -818,7 +818,7 @@ internal sealed class SaveDataUploadRequest : global::QuitOnErrorCommand, global
 
     private System.Action<bool> onCompleted;
 
-    protected override ExitGames.Client.Photon.OperationRequest BuildOperationRequest()
+    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest()
     {
         ExitGames.Client.Photon.OperationRequest request = new ExitGames.Client.Photon.OperationRequest();
 
@@ -842,7 +842,7 @@ internal sealed class SaveDataUploadRequest : global::QuitOnErrorCommand, global
     /// The cached entity data is updated only after the server answers. The callback runs before
     /// isDone turns true.
     /// </summary>
-    protected override void HandleResponse(ExitGames.Client.Photon.OperationResponse response)
+    public override void HandleResponse(ExitGames.Client.Photon.OperationResponse response)
     {
         global::GlobalState.EntityById[this.entityId].sps = this.data;
 

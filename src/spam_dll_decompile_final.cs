@@ -316,14 +316,14 @@ internal sealed class SessionRequest : ServerActionCommand, IRequestPayload, ISe
 	public SessionRequest() : base(StringLookup.Lookup(1458747915), StringLookup.Lookup(1458748001), 0)
 	{
 	}
-	protected override byte GetOpCode()
+	protected override byte GetOperationCode()
 	{
 		return 5;
 	}
 	/// <summary>
 	/// Inject must run before this, or the request carries a null key and default region.
 	/// </summary>
-	protected override OperationRequest BuildRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		Dictionary<byte, object> dictionary = new Dictionary<byte, object>();
 		dictionary[3] = _key;
