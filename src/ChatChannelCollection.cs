@@ -140,12 +140,12 @@ internal sealed class ChatChannelCollection : IInitialize, IEnumerable<ChatChann
 
 	internal void FetchChannels(Action onCompleteCallback)
 	{
-		((IServiceRequestFactory)ServiceFactory).Create<adi>().SetAnswer(new ServiceAnswer<IEnumerable<PlatoonInfo>>(loadedChannels => AddOrUpdateChannels(loadedChannels, onCompleteCallback), OnRequestFailed)).Execute();
+		((IServiceRequestFactory)ServiceFactory).Create<IListEntriesRequest>().SetAnswer(new ServiceAnswer<IEnumerable<PlatoonInfo>>(loadedChannels => AddOrUpdateChannels(loadedChannels, onCompleteCallback), OnRequestFailed)).Execute();
 	}
 
 	internal void FetchPublicChannels(Action onCompleteCallback)
 	{
-		((IServiceRequestFactory)ServiceFactory).Create<pc>().SetAnswer(new ServiceAnswer<IEnumerable<PlatoonInfo>>(loadedChannels => AddOrUpdateChannels(loadedChannels, onCompleteCallback), OnRequestFailed)).Execute();
+		((IServiceRequestFactory)ServiceFactory).Create<IMiscRequest>().SetAnswer(new ServiceAnswer<IEnumerable<PlatoonInfo>>(loadedChannels => AddOrUpdateChannels(loadedChannels, onCompleteCallback), OnRequestFailed)).Execute();
 	}
 
 	/// <summary>
@@ -192,7 +192,7 @@ internal sealed class ChatChannelCollection : IInitialize, IEnumerable<ChatChann
 				return;
 			}
 		}
-		bxu request = ((IServiceRequestFactory)ServiceFactory).Create<bxu>();
+		IJoinGameRequest request = ((IServiceRequestFactory)ServiceFactory).Create<IJoinGameRequest>();
 		request.Inject(new ResourceEntry2(channelName, channelType, password));
 		request.SetAnswer(new ServiceAnswer<PlatoonInfo>(platoonInfo => OnChannelJoined(platoonInfo, onCompleteCallback), OnJoinFailed));
 		request.Execute();

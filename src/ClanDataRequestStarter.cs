@@ -10,6 +10,6 @@ internal sealed class ClanDataRequestStarter : NetworkSessionInfo, IInitialize
 
     void IInitialize.OnDependenciesInjected()
     {
-        ((IServiceRequestFactory)RequestFactory).Create<fc>().SetAnswer(new ServiceAnswer<SessionInfo>(ApplyServerData)).Execute();
+        ((IServiceRequestFactory)RequestFactory).Create<ILoadSessionInfoRequest>().SetAnswer(new ServiceAnswer<SessionInfo>(ApplyServerData)).Execute();
     }
 }

@@ -6,7 +6,7 @@
 /// Sends operation code 132 with no parameters. The last constructor argument is 0, where the other
 /// requests here pass 3.
 /// </summary>
-internal sealed class ClanNameAvailabilityRequest : QuitOnErrorCommand, cpx, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete {
+internal sealed class ClanNameAvailabilityRequest : QuitOnErrorCommand, PlayerLevelRequest, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete {
     public ClanNameAvailabilityRequest() : base(StringLookup.Lookup(1458814144), StringLookup.Lookup(1458813985), 0) {
     }
     [System.Runtime.CompilerServices.SpecialName]

@@ -345,7 +345,7 @@ internal sealed class CloakStatsEngine : WeaponStatsLoader, Svelto.ECS.Internal.
 		node.Data.__n317d8125599ce9f0ba590647(stats.toVisibleDuration);
 	}
 }
-internal sealed class SyncOperationRequest : ServiceCommandBase, edl, IServiceRequest<NamedValue>, IAnswerOnComplete
+internal sealed class SyncOperationRequest : ServiceCommandBase, SetPlayerStatusRequest, IServiceRequest<NamedValue>, IAnswerOnComplete
 {
 	public SyncOperationRequest() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458767186), 0)
 	{

@@ -412,7 +412,7 @@ internal sealed class CustomGameScreenPresenter : IHudState, Svelto.IoC.IInitial
 	public System.Collections.IEnumerator JoinSessionCoroutine()
 	{
 		LoadingScreen.Show(StringLookup.Lookup(1458709325), false);
-		ddt joinPrepRequest = ServiceRequests.Create<ddt>();
+		MaxPlayerCountRequest joinPrepRequest = ServiceRequests.Create<MaxPlayerCountRequest>();
 		// The join always starts by preparing the Normal mode; the session's real mode is
 		// dispatched later, once it is known.
 		joinPrepRequest.Inject(GameModeType.Normal);
@@ -468,7 +468,7 @@ internal sealed class CustomGameScreenPresenter : IHudState, Svelto.IoC.IInitial
 		}
 		// The player is marked ready whatever the session result was.
 		LoadingScreen.Show(StringLookup.Lookup(1458709325), false);
-		dit readyRequest = ServiceRequests.Create<dit>();
+		SetGroupStateRequest readyRequest = ServiceRequests.Create<SetGroupStateRequest>();
 		readyRequest.Inject(GroupState.Ready);
 		TaskService readyTask = new TaskService(readyRequest);
 		yield return new TaskWaitSequence(readyTask, delegate

@@ -5,7 +5,7 @@ internal sealed class EntityRelations : ServiceRelations2
 {
 	public EntityRelations()
 	{
-		base.AddRelation<HealthSettingsRequest, mq>();
+		base.AddRelation<HealthSettingsRequest, AutoRegenHealthSettingsRequest>();
 		base.AddRelation<LoadLayoutRequest, FlaggedOperationRequest>();
 		base.AddRelation<CubeTypesRequest, CubeTypeLoadRequest>();
 		base.AddRelation<IUpdateRequest, FetchHfRequest>();

@@ -6,7 +6,7 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Cached request that returns the integer value for the injected game mode.
 /// </summary>
-internal sealed class GameModeRequest3 : CachedOperation<int>, ddt, IServiceRequest<GameModeType>, IAnswerOnComplete<int>, IServiceRequest
+internal sealed class GameModeRequest3 : CachedOperation<int>, MaxPlayerCountRequest, IServiceRequest<GameModeType>, IAnswerOnComplete<int>, IServiceRequest
 {
 	private GameModeType gameMode;
 

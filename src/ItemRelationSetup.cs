@@ -5,6 +5,6 @@ internal sealed class ItemRelationSetup : ServiceRelations2
 {
     public ItemRelationSetup()
     {
-        this.AddRelation<ItemLoadRequest, rg>();
+        this.AddRelation<ItemLoadRequest, InventorySyncRequest>();
     }
 }

@@ -5,7 +5,7 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Sends one log entry to the server under operation 6.
 /// </summary>
-internal sealed class LoginRequest : ServerActionCommand, dkg, IServiceRequest<LogEntry>, IServiceRequest
+internal sealed class LoginRequest : ServerActionCommand, ILoginRequest, IServiceRequest<LogEntry>, IServiceRequest
 {
     private LogEntry entry;
 

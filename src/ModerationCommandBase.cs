@@ -137,7 +137,7 @@ internal abstract class ModerationCommandBase : global::Svelto.IoC.IInitialize, 
 
 	public global::System.Collections.IEnumerator CheckConnection()
 	{
-		global::cro connectionRequest = this.RequestFactory.Create<global::cro>();
+		global::IBoolResultRequest connectionRequest = this.RequestFactory.Create<global::IBoolResultRequest>();
 		global::TaskService<bool> connectionTask = new global::TaskService<bool>(connectionRequest);
 		yield return new global::TaskWaitSequence(connectionTask, () => this.Coroutines.Show(global::StringLookup.Lookup(1458735318), false), () => this.Coroutines.Hide(global::StringLookup.Lookup(1458735318))).GetEnumerator();
 	}
@@ -401,7 +401,7 @@ internal abstract class ModerationCommandBase : global::Svelto.IoC.IInitialize, 
 			aifu = minutes, 
 			aifv = indefinitely
 		};
-		this.RequestFactory.Create<global::cdl, global::RoomInfoData>(token).SetAnswer(new global::Svelto.ServiceLayer.ServiceAnswer(delegate
+		this.RequestFactory.Create<global::IRoomEntryRequest, global::RoomInfoData>(token).SetAnswer(new global::Svelto.ServiceLayer.ServiceAnswer(delegate
 		{
 			this.OnPunishmentSucceeded(username, punishment);
 		}, new global::System.Action<global::Svelto.ServiceLayer.ServiceBehaviour>(this.OnPunishmentFailed))).Execute();
@@ -492,6 +492,6 @@ internal abstract class ModerationCommandBase : global::Svelto.IoC.IInitialize, 
 
 	private void AcknowledgePunishment(global::LogEntry punishment)
 	{
-		this.RequestFactory.Create<global::dkg, global::LogEntry>(punishment).Execute();
+		this.RequestFactory.Create<global::ILoginRequest, global::LogEntry>(punishment).Execute();
 	}
 }

@@ -45,7 +45,7 @@ internal sealed class CubeCountRegistry : AppConfig, IWaitForFrameworkInitializa
 	void IWaitForFrameworkInitialization.OnFrameworkInitialized() {
 		// The first load goes through OnCountsLoaded, which seeds reservations from the loaded
 		// counts themselves.
-		IServiceRequest request = ServiceRequestFactory.Create<eh>().SetAnswer(new ServiceAnswer<Dictionary<uint, uint>>(OnCountsLoaded, _onServiceError));
+		IServiceRequest request = ServiceRequestFactory.Create<GetCriticalAssetsRequest>().SetAnswer(new ServiceAnswer<Dictionary<uint, uint>>(OnCountsLoaded, _onServiceError));
 		request.Execute();
 	}
 
@@ -78,7 +78,7 @@ internal sealed class CubeCountRegistry : AppConfig, IWaitForFrameworkInitializa
 		context.callback = onComplete;
 		context.owner = this;
 		ShowLoadingScreen();
-		IServiceRequest request = ServiceRequestFactory.Create<eh>().SetAnswer(new ServiceAnswer<Dictionary<uint, uint>>(context.HandleCountsLoaded, _onServiceError));
+		IServiceRequest request = ServiceRequestFactory.Create<GetCriticalAssetsRequest>().SetAnswer(new ServiceAnswer<Dictionary<uint, uint>>(context.HandleCountsLoaded, _onServiceError));
 		request.Execute();
 	}
 

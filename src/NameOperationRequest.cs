@@ -5,7 +5,7 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Social server request sending one string under parameter key 1, with operation code 52.
 /// </summary>
-internal sealed class NameOperationRequest : ServiceCommandBase, INameRequest, IServiceRequest<string>, IAnswerOnComplete, IServiceRequest
+internal sealed class NameOperationRequest : ServiceCommandBase, ILoadClanSeasonRewardRequest, IServiceRequest<string>, IAnswerOnComplete, IServiceRequest
 {
     private string value;
 

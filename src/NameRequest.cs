@@ -7,7 +7,7 @@ using Svelto.Tasks;
 /// Sends a name as parameter 31 with operation code 37, then clears that name from the session
 /// cache.
 /// </summary>
-internal sealed class NameRequest : ServiceCommandBase, cur, IServiceRequest<string>, IAnswerOnComplete, ITask, IServiceRequest, IAbstractTask
+internal sealed class NameRequest : ServiceCommandBase, LoadClanRequest, IServiceRequest<string>, IAnswerOnComplete, ITask, IServiceRequest, IAbstractTask
 {
     public NameRequest() : base(StringLookup.Lookup(1458829829), StringLookup.Lookup(1458829912), 0)
     {

@@ -2,7 +2,7 @@
 /// Requests player data (operation 94) with the player's id and name, plus the trimmed text of a
 /// bundled resource.
 /// </summary>
-internal sealed class PlayerDataRequest : QuitOnErrorCommand, IPlayerDataRequest, Svelto.ServiceLayer.IServiceRequest<PlayerInfo> {
+internal sealed class PlayerDataRequest : QuitOnErrorCommand, DevAddReportToItem, Svelto.ServiceLayer.IServiceRequest<PlayerInfo> {
     PlayerInfo playerInfo;
 
     public PlayerDataRequest() : base(StringLookup.Lookup(1458756945), StringLookup.Lookup(1458804637), 0) {

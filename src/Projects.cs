@@ -253,7 +253,7 @@ sealed class ClientUnregisterHandler : ToggleInput, ICharacterInputListener, Sve
 		}
 	}
 }
-sealed class ServerOperationRequest : QuitOnErrorCommand, dkc, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete
+sealed class ServerOperationRequest : QuitOnErrorCommand, EmailCheckRequest, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete
 {
 	public ServerOperationRequest() : base(StringLookup.Lookup(1458814276), StringLookup.Lookup(1458814127), 0)
 	{
@@ -851,7 +851,7 @@ sealed class PurchaseCommand : Svelto.Command.IInjectableCommand<int>, Svelto.Co
 			this.ShowTooManySlots(slotLimit);
 			yield break;
 		}
-		aii purchaseRequest = this.RequestFactory.Create<aii, int>(slotId);
+		IPhotonRequest8 purchaseRequest = this.RequestFactory.Create<IPhotonRequest8, int>(slotId);
 		TaskService purchaseTask = new TaskService((Svelto.ServiceLayer.IAnswerOnComplete)purchaseRequest);
 		yield return purchaseTask;
 		if (!purchaseTask.succeeded)

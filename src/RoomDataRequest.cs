@@ -4,7 +4,7 @@ using ExitGames.Client.Photon;
 /// <summary>
 /// Requests room data from the game server.
 /// </summary>
-sealed class RoomDataRequest : CachedOperation<HashtableValueReader>, ICachedRequest
+sealed class RoomDataRequest : CachedOperation<HashtableValueReader>, ICachedRequest, GarageSlotLimitRequest
 {
 	bool _hasCompleted;
 

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using Svelto.ServiceLayer;
 
-internal sealed class RoomEntryRequest : ServerActionCommand, cdl, IServiceRequest<RoomInfoData>, IAnswerOnComplete, IServiceRequest
+internal sealed class RoomEntryRequest : ServerActionCommand, IRoomEntryRequest, IServiceRequest<RoomInfoData>, IAnswerOnComplete, IServiceRequest
 {
 	private LogEntry entry;
 

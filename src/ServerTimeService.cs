@@ -93,7 +93,7 @@ internal sealed class ServerTimeService : ITimestampListener, IWaitForFrameworkI
     public void AddTimestampCompletedListener(Action<long> callback)
     {
         this.LoadingOverlay.Show(StringLookup.Lookup(1458723651), false);
-        IServiceRequest serviceRequest = this.ServiceRequestFactory.Create<byp, bool>(false).SetAnswer(new ServiceAnswer<long>(delegate (long time)
+        IServiceRequest serviceRequest = this.ServiceRequestFactory.Create<FallbackImageDefinitionsRequest, bool>(false).SetAnswer(new ServiceAnswer<long>(delegate (long time)
         {
             // The overlay is hidden before the callback runs, so a callback that throws still
             // leaves the overlay hidden.
@@ -110,7 +110,7 @@ internal sealed class ServerTimeService : ITimestampListener, IWaitForFrameworkI
     public void RemoveTimestampCompletedListener(Action<long> callback = null)
     {
         this.LoadingOverlay.Show(StringLookup.Lookup(1458723651), false);
-        IServiceRequest serviceRequest = this.ServiceRequestFactory.Create<byp, bool>(true).SetAnswer(new ServiceAnswer<long>(delegate (long time)
+        IServiceRequest serviceRequest = this.ServiceRequestFactory.Create<FallbackImageDefinitionsRequest, bool>(true).SetAnswer(new ServiceAnswer<long>(delegate (long time)
         {
             this.LoadingOverlay.Hide(StringLookup.Lookup(1458723651));
             if (this.timeListeners != null)

@@ -12,7 +12,7 @@ internal sealed class ServiceRelations : ServiceRequestFactory, ServiceRelationR
 	{
 		base.AddRelation<PlayerListRequest, FetchDictionaryRequest>();
 		base.AddRelation<ServiceRequestBase3, TeamPairRequest>();
-		base.AddRelation<IGameModeRequest4, GameModeRequest4>();
+		base.AddRelation<ILoadSessionInfoRequest, GameModeRequest4>();
 		base.AddRelation<IPhotonOperation4, MatchRequest, MatchRequestData>();
 		base.AddRelation<ServiceRequestBase4, ServiceResetRequest>();
 		base.AddRelation<ClanStatsRequest, SetItemDefinitionsCommand, ReadOnlyDictionary<string, PlayerRecord>>();

@@ -16,10 +16,10 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<CubeTypesRequest, CubeTypesRequest2>();
         AddRelation<LevelThresholdsRequest, bmy>();
         AddRelation<LoadPremiumRequest, fv>();
-        AddRelation<czm, ProgressRequest>();
+        AddRelation<GetCombatGainsRequest, ProgressRequest>();
         AddRelation<LoadPagesRequest, FetchPlayerListTask>();
-        AddRelation<RefreshRequest, enk>();
-        AddRelation<eh, enr>();
+        AddRelation<RefreshRequest, PenaltyBanRemainingRequest>();
+        AddRelation<GetCriticalAssetsRequest, ModerationRestrictionsRequest>();
         AddRelation<SettingsRequest, AccountSettingsRequest>();
         AddRelation<ConfigService, cza>();
         // The three-argument form also names a third type alongside the request pair; the
@@ -27,12 +27,12 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<AuthenticatedRequest, AssetBytesRequest, AssetVersion>();
         AddRelation<ValidateSessionRequest, SaveDataUploadRequest, DataChunk>();
         AddRelation<BalanceRequest, FetchStatsTask>();
-        AddRelation<IPlayerStatsRequest2, bqu>();
+        AddRelation<IPlayerStatsRequest2, LoadPlayerStatsRequest>();
         // HealthSettingsRequest, CubeTypesRequest, IUpdateRequest and IStatsRequest are also bound
         // in RelationsRequestFactory, so the same key is added twice there.
         AddRelation<HealthSettingsRequest, AutoRegenHealthSettingsRequest>();
         AddRelation<eee, cnq, EntryDictionaryHolder>();
-        AddRelation<IUpdateRequest, lq>();
+        AddRelation<IUpdateRequest, FetchHfRequest>();
         AddRelation<cup, lg>();
         AddRelation<ICompletable2, TauntsDownloadRequest>();
         AddRelation<IProfileRequestUint, bzl, uint?>();
@@ -54,15 +54,15 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<IIntRequest, ItemDataRequest, int>();
         AddRelation<IJoinRequestPayload, PlayerDataRequest2, PlayerStatsSnapshot>();
         AddRelation<IScreenshotRequest, UploadScreenshotRequest, ItemInfo2>();
-        AddRelation<zs, bmm>();
-        AddRelation<awe, GetStatsRequest>();
+        AddRelation<LoadEarningsRequest, bmm>();
+        AddRelation<CollectEarningsRequest, GetStatsRequest>();
         AddRelation<dgb, bzn, acd>();
         AddRelation<IPhotonRequest3, ServerRequestTask>();
-        AddRelation<px, SessionIdsOperation>();
+        AddRelation<ISessionIdsRequest, SessionIdsOperation>();
         AddRelation<IPlayerStatsRequest, PlayerStatsRequest, int>();
-        AddRelation<cia, PlayerDataRequest, PlayerInfo>();
+        AddRelation<DevAddReportToItem, PlayerDataRequest, PlayerInfo>();
         AddRelation<OperationRequestMarker, IntOperationRequest, int>();
-        AddRelation<efd, ScoreSubmitRequest, int>();
+        AddRelation<UnfeaturedItemState, ScoreSubmitRequest, int>();
         AddRelation<IOperationRequest4, CounterSyncRequest, int>();
         AddRelation<ServiceRequestBase6, SlotFileLoadRequest, SlotRequest>();
         AddRelation<ServiceRequestBase2, ClearCacheRequest>();
@@ -70,22 +70,22 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<PhotonRequestBase3, TextureDownloadRequest, string>();
         AddRelation<ServiceRequestBase5, LoadCachedTextureRequest, TextureRequestData>();
         AddRelation<SaveThumbnailRequest, SaveScreenshotRequest, ThumbnailData>();
-        AddRelation<byp, GetLastTimestampTask, bool>();
+        AddRelation<FallbackImageDefinitionsRequest, GetLastTimestampTask, bool>();
         AddRelation<amv, axg>();
         AddRelation<ead, FileWriteRequest, byte[]>();
         AddRelation<PlayerAliveRequest, ebj, bool>();
-        AddRelation<ServiceRequestBase10, chl>();
+        AddRelation<ServiceRequestBase10, ClientCacheFlagsRequest>();
         AddRelation<SetConfigRequest, AnswerableRequest, PlaceholderComponent>();
         AddRelation<GetConfigRequest, ol>();
         AddRelation<CubeUpdateRequest, UnlockedItemsRequest, Dictionary<uint, uint>>();
         AddRelation<CubeSyncRequest, SyncDictionaryRequest, Dictionary<uint, uint>>();
-        AddRelation<IStatsRequest2, bqz>();
+        AddRelation<IStatsRequest2, LoadCrateCountsRequest>();
         AddRelation<CostRequest, GetCachedIdTask>();
         AddRelation<RewardRequest, GetSlotInfoRequest>();
         AddRelation<ProfileRequest, RoomDataOperation, string>();
         AddRelation<BattleIdsServiceRequest, GetPlayerIdsRequest>();
         AddRelation<SettingsLoader, UpdateSettingsRequest, FlagPair>();
-        AddRelation<dwz, SocialOperationRequest>();
+        AddRelation<ISocialRequest, SocialOperationRequest>();
         AddRelation<IRequest, PlayerProfileRequest, string>();
         AddRelation<auw, LoadMapStartRequest>();
         AddRelation<IServerRequest, ServerTimeRequest>();
@@ -103,7 +103,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<IPurchaseRequestOperation, ShopPurchaseOperation>();
         AddRelation<ICubeCountRequest, CubeTypeCountsRequest>();
         AddRelation<AvatarRequest, CustomOperationRequest2>();
-        AddRelation<cvm, dnf, FlagCountMessage>();
+        AddRelation<cvm, SetFlagCountRequest, FlagCountMessage>();
         AddRelation<IUploadPayload, UploadImageRequest, byte[]>();
         AddRelation<IDeckRequest, LoadDeckRequest, IdListHolder>();
         AddRelation<IOperationRequest3, ControlSettingsRequest2, ControlProfile>();
@@ -142,15 +142,15 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<dke, dqr, Services.Web.AdjustCustomGameConfigRequestDependancy>();
         AddRelation<KickRequest, PlayerDataRequest3, TextHolder>();
         AddRelation<IRequestSource, RoomOperationRequest, LookupEntry>();
-        AddRelation<dit, dmu, GroupState>();
+        AddRelation<SetGroupStateRequest, dmu, GroupState>();
         AddRelation<GameModeRequest2, PhotonOperationRequest>();
         AddRelation<BattleRequest, PlatoonRequest>();
-        AddRelation<ddt, GameModeRequest3, GameModeType>();
+        AddRelation<MaxPlayerCountRequest, GameModeRequest3, GameModeType>();
         AddRelation<RobotGrantRequest, ChatToggleRequest, int>();
         AddRelation<SessionRequest2, ReadyStatusRequest, uint>();
         AddRelation<RobotRequest2, ChatIdRequest, int>();
-        AddRelation<aii, IntOperationRequest2, int>();
-        AddRelation<dze, RoomDataRequest>();
+        AddRelation<IPhotonRequest8, IntOperationRequest2, int>();
+        AddRelation<GarageSlotLimitRequest, RoomDataRequest>();
         AddRelation<RobotRequest, PromotionRequest>();
         AddRelation<LoadStatsRequest, abx>();
         AddRelation<LoginRequest3, FetchOperationTask>();
@@ -158,6 +158,6 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<ManifestService, FetchRoomListRequest>();
         // Keep each request key consistent with how the service layer resolves it; adding a
         // duplicate key here also affects every derived factory.
-        AddRelation<bow, dqn, EncryptionKeys>();
+        AddRelation<ISyncMachineRequest, dqn, EncryptionKeys>();
     }
 }

@@ -24,7 +24,7 @@ internal sealed class ServiceRelationsFactory : ServiceRequestFactory, ServiceCo
 		AddRelation<JoinPartyRequest, FetchPlatoonRequest, string>();
 		AddRelation<RemoveMemberRequest, RequestProfileRequest, string>();
 		AddRelation<LeavePartyRequest, dvb>();
-		AddRelation<edl, SyncOperationRequest, NamedValue>();
+		AddRelation<SetPlayerStatusRequest, SyncOperationRequest, NamedValue>();
 		AddRelation<CheckMembershipRequest, AuthenticateRequest>();
 		AddRelation<zt, bvc>();
 		AddRelation<GetPrivacyRequest, PlayerProfileRequest2>();
@@ -35,10 +35,10 @@ internal sealed class ServiceRelationsFactory : ServiceRequestFactory, ServiceCo
 		// and may answer from the session cache.
 		AddRelation<AnotherClanInfoRequest, ClanLookupRequest, string>();
 		AddRelation<ISaveRequest, ClanListRequest2>();
-		AddRelation<btb, GetClanInfoRequest2, string>();
+		AddRelation<IClanInfoRequest, GetClanInfoRequest2, string>();
 		AddRelation<IOperationRequest, RoomListRequest, string>();
 		AddRelation<ClanDataRequest3, ClanListRequest3, string>();
-		AddRelation<cur, NameRequest, string>();
+		AddRelation<LoadClanRequest, NameRequest, string>();
 		AddRelation<ChangeRoleRequest, mx, NamedRequest>();
 		AddRelation<ClanInvitesRequest, ebf>();
 		AddRelation<rf, SessionResetRequest>();
@@ -49,13 +49,13 @@ internal sealed class ServiceRelationsFactory : ServiceRequestFactory, ServiceCo
 		AddRelation<CreateClanRequest, mv, ClanInputModel>();
 		AddRelation<IPhotonOperation2, ProfileUpdateRequest2, NameTriple>();
 		AddRelation<ClanDataRequest, FetchProfileRequest, StringKey>();
-		AddRelation<ecr, dcl, string>();
-		AddRelation<epg, ServerSessionRequest, string>();
-		AddRelation<PreviousBattleRequest, enn, string>();
+		AddRelation<ICollectSeasonRewardRequest, dcl, string>();
+		AddRelation<IGetPlayerScoreRequest, ServerSessionRequest, string>();
+		AddRelation<PreviousBattleRequest, NewPreviousBattleRequest, string>();
 		AddRelation<AuthenticateRequest2, cnc, string>();
 		AddRelation<IRequestTag, NameAvailabilityRequest, string>();
 		AddRelation<SeasonXpRequest, ebi, StringIntMap>();
-		AddRelation<bve, NameOperationRequest>();
+		AddRelation<ILoadClanSeasonRewardRequest, NameOperationRequest>();
 		AddRelation<ServiceRequestBase, TextureLoadRequest, LabeledValue>();
 		AddRelation<IPurchaseOperation, InventorySyncOperation>();
 		AddRelation<aas, dai, ImageCatalog>();

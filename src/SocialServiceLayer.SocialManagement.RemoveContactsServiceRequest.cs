@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using Svelto.ServiceLayer;
 
-internal sealed class ListEntriesRequest : ChatRequestBase<IEnumerable<PlatoonInfo>>, adi, IServiceRequest, IAnswerOnComplete<IEnumerable<PlatoonInfo>> {
+internal sealed class ListEntriesRequest : ChatRequestBase<IEnumerable<PlatoonInfo>>, IListEntriesRequest, IServiceRequest, IAnswerOnComplete<IEnumerable<PlatoonInfo>> {
 	public ListEntriesRequest() : base(StringLookup.Lookup(1458748292), StringLookup.Lookup(1458748371), 0) {
 	}
 

@@ -110,7 +110,7 @@ internal sealed class LegacyAccountCheck : Svelto.IoC.IInitialize
         ErrorReporter.Report(error);
     }
 }
-internal sealed class ScoreSubmitRequest : QuitOnErrorCommand, IOperationRequest6, IServiceRequest<int>, IAnswerOnComplete, IServiceRequest
+internal sealed class ScoreSubmitRequest : QuitOnErrorCommand, UnfeaturedItemState, IServiceRequest<int>, IAnswerOnComplete, IServiceRequest
 {
     private int score;
     public ScoreSubmitRequest() : base(StringLookup.Lookup(1458756945), StringLookup.Lookup(1458804637), 0) {

@@ -1152,7 +1152,7 @@ internal struct ProfileData
     public string label;
 }
 
-internal sealed class BoolResultRequest : global::ChatRequestBase<System.Boolean>, global::cro, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<bool>
+internal sealed class BoolResultRequest : global::ChatRequestBase<System.Boolean>, global::IBoolResultRequest, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<bool>
 {
     public BoolResultRequest() : base(global::StringLookup.Lookup(1458746903), global::StringLookup.Lookup(1458747593), 0)
     {

@@ -16,7 +16,7 @@ namespace Login
 			AddRelation<BalanceRequest, FetchStatsTask>();
 			AddRelation<EmailCheckRequest, ServerOperationRequest>();
 			AddRelation<EmailCaptureRequest, DisconnectRequest>();
-			AddRelation<PlayerLevelRequest, PlayerLevelService>();
+			AddRelation<PlayerLevelRequest, ClanNameAvailabilityRequest>();
 		}
 	}
 }

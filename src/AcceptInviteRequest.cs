@@ -1,0 +1,8 @@
+using Svelto.ServiceLayer;
+
+/// <summary>
+/// Accepts the pending party invite.
+/// </summary>
+internal interface AcceptInviteRequest : IServiceRequest, IAnswerOnComplete
+{
+}

@@ -1,0 +1,8 @@
+using Svelto.ServiceLayer;
+
+/// <summary>
+/// Answers with the map's start value.
+/// </summary>
+internal interface auw : IServiceRequest, IAnswerOnComplete<string>
+{
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+using Svelto.ServiceLayer;
+
+/// <summary>
+/// Answers with the set of cube types changed since the last save.
+/// </summary>
+internal interface cuj : IServiceRequest, IAnswerOnComplete<HashSet<uint>>
+{
+}

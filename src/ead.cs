@@ -1,0 +1,8 @@
+using Svelto.ServiceLayer;
+
+/// <summary>
+/// Writes the injected bytes and answers with them.
+/// </summary>
+internal interface ead : IServiceRequest<byte[]>, IAnswerOnComplete<byte[]>, IServiceRequest
+{
+}

@@ -1,0 +1,8 @@
+using Svelto.ServiceLayer;
+
+/// <summary>
+/// Answers with the control settings of the current slot.
+/// </summary>
+internal interface qt : IServiceRequest, IAnswerOnComplete<ControlSettingsHolder>
+{
+}

@@ -1,0 +1,8 @@
+using Svelto.ServiceLayer;
+
+/// <summary>
+/// Resets the player's session on the server.
+/// </summary>
+internal interface rf : IServiceRequest, IAnswerOnComplete
+{
+}
