@@ -8,7 +8,7 @@ internal class EngineNode : NodeWithID
     public PositionComponent identity;
     public IItemHolder position;
     public IItemSlots rotation;
-    public ekl health;
+    public IItemHolder health;
     public ProjectileMotion color;
     public ShotStats ammo;
     public CubeInfoSource shield;
@@ -16,6 +16,6 @@ internal class EngineNode : NodeWithID
     public IRangeSetting cooldown;
     public ActivationStateComponent target;
     public ate lifetime;
-    public bcp owner;
+    public ProjectileMotion owner;
     public HitEvents tag;
 }

@@ -21,7 +21,7 @@ internal sealed class EntityNodeSet : NodeWithID
 
 	public IAimController Slot06;
 
-	public czd Slot07;
+	public IWeaponSlot Slot07;
 
 	public CameraDataNode Slot08;
 

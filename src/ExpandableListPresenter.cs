@@ -568,7 +568,7 @@ internal sealed class AudioNode : Svelto.ECS.NodeWithID
     public MovementData2 movementComponent;
     public TransformData audioEventComponent;
     public IAudioOwner audioOwnerComponent;
-    public bru audioStateComponent;
+    public IAudioPlayback audioStateComponent;
     public ISpeedRatio speedRatioComponent;
     public AudioNode()
     {

@@ -45,10 +45,10 @@ internal sealed class GameCompositionRoot : CompositionRoot
 	public override void RegisterTickedEngines()
 	{
 		ServerVersionWatchdog watchdog = GetContainer().Inject(new ServerVersionWatchdog());
-		tickEngines.Add(watchdog);
+		ticker.Add(watchdog);
 	}
 
-	public override void BindNetworkServices()
+	public override void BindAdditionalServices()
 	{
 		GetContainer().Bind<INetworkCommandDispatcher>().AsSingle<NetworkEventRelay>();
 		GetContainer().Bind<INetworkEventDispatcher>().AsSingle<NetworkEventDispatcher>();
@@ -58,53 +58,53 @@ internal sealed class GameCompositionRoot : CompositionRoot
 
 	public override void RegisterSecondaryEngines()
 	{
-		// The observer shares machineMap with the stun engine it is passed to.
-		StunnedMachineObserver stunnedObserver = new StunnedMachineObserver(machineMap);
+		// The observer shares stunnedObservable with the stun engine it is passed to.
+		StunnedMachineObserver stunnedObserver = new StunnedMachineObserver(stunnedObservable);
 		EmpStunEngine stunEngine = GetContainer().Inject(new EmpStunEngine(true, stunnedObserver));
-		secondaryEnginesRoot.AddEngine(stunEngine);
+		enginesRoot.AddEngine(stunEngine);
 		// Registered for framework destruction so the stun engine can clean up with the context.
 		contextNotifier.AddFrameworkDestructionListener(stunEngine);
 	}
 
-	public override void RegisterEngines()
+	public override void RegisterLegacyEngines()
 	{
-		hudStates.Register(new IHudState[]
+		screenNavigator.RegisterScreens(new IHudState[]
 		{
 			GetContainer().Build<GameContextRoot>() as IHudState,
 			GetContainer().Build<MatchService>() as IHudState
 		});
 
 		// Each engine is injected before being added to the root; some are also added to
-		// tickEngines to be updated every frame.
+		// ticker to be updated every frame.
 		LifeCycleEngine lifeCycleEngine = GetContainer().Inject(new LifeCycleEngine());
 		GetEnginesRoot().AddEngine(lifeCycleEngine);
 
 		ExpiringObjectEngine expiringObjectEngine = GetContainer().Inject(new ExpiringObjectEngine());
 		GetEnginesRoot().AddEngine(expiringObjectEngine);
-		tickEngines.Add(expiringObjectEngine);
+		ticker.Add(expiringObjectEngine);
 
 		MapPingEngine mapPingEngine = GetContainer().Inject(new MapPingEngine());
 		GetEnginesRoot().AddEngine(mapPingEngine);
-		tickEngines.Add(mapPingEngine);
+		ticker.Add(mapPingEngine);
 
 		PlanetEngine planetEngine = GetContainer().Inject(new PlanetEngine());
 		GetEnginesRoot().AddEngine(planetEngine);
 
 		AiEngine aiEngine = GetContainer().Inject(new AiEngine());
 		GetEnginesRoot().AddEngine(aiEngine);
-		tickEngines.Add(aiEngine);
+		ticker.Add(aiEngine);
 
 		MinimapPingEngine minimapPingEngine = GetContainer().Inject(new MinimapPingEngine());
 		GetEnginesRoot().AddEngine(minimapPingEngine);
-		tickEngines.Add(minimapPingEngine);
+		ticker.Add(minimapPingEngine);
 
 		PingSelectionEngine pingSelectionEngine = GetContainer().Inject(new PingSelectionEngine());
 		GetEnginesRoot().AddEngine(pingSelectionEngine);
-		tickEngines.Add(pingSelectionEngine);
+		ticker.Add(pingSelectionEngine);
 
 		PingController pingController = GetContainer().Inject(new PingController());
 		GetEnginesRoot().AddEngine(pingController);
-		tickEngines.Add(pingController);
+		ticker.Add(pingController);
 
 		ComponentBase componentBase = GetContainer().Build<ComponentBase>();
 		GetEnginesRoot().AddComponent(componentBase);

@@ -68,7 +68,7 @@ abstract class GameContextBase : CompositionRoot
     /// UI services are bound after the network dispatcher and input feed, which BindUiServices may
     /// rely on.
     /// </summary>
-    public sealed override void __n22ccf15cbfe50567fb337e45()
+    public sealed override void BindAdditionalServices()
     {
         GetContainer().Bind<INetworkCommandDispatcher>().AsSingle<NetworkCommandDispatcher>();
         GetContainer().Bind<InputFeed>().AsSingle<AmountHolder>();
@@ -82,13 +82,13 @@ abstract class GameContextBase : CompositionRoot
     /// </summary>
     public sealed override void RegisterTickedEngines()
     {
-        adex.Add(GetContainer().Build<CubeBonusRequestSender>());
-        adex.Add(GetContainer().Build<LobbyCountdownTicker>());
-        adex.Add(GetContainer().Build<DefendBaseBonusTicker>());
-        adex.Add(GetContainer().Build<TeamMateBonusProtector>());
-        adex.Add(GetContainer().Build<HealCubesBonusRequester>());
-        adex.Add(GetContainer().Build<PingMonitor>());
-        adex.Add(GetContainer().Build<AimTicker>());
+        ticker.Add(GetContainer().Build<CubeBonusRequestSender>());
+        ticker.Add(GetContainer().Build<LobbyCountdownTicker>());
+        ticker.Add(GetContainer().Build<DefendBaseBonusTicker>());
+        ticker.Add(GetContainer().Build<TeamMateBonusProtector>());
+        ticker.Add(GetContainer().Build<HealCubesBonusRequester>());
+        ticker.Add(GetContainer().Build<PingMonitor>());
+        ticker.Add(GetContainer().Build<AimTicker>());
         RegisterExtraNodes();
     }
 
@@ -96,28 +96,28 @@ abstract class GameContextBase : CompositionRoot
     {
         // The stun observer is shared into the stun engine, which is also a destruction listener
         // so it can clean up at teardown.
-        StunnedMachineObserver stunnedMachineObserver = new StunnedMachineObserver(adev);
+        StunnedMachineObserver stunnedMachineObserver = new StunnedMachineObserver(stunnedObservable);
         EmpStunEngine empStunEngine = GetContainer().Inject(new EmpStunEngine(false, stunnedMachineObserver));
-        adew.AddEngine(empStunEngine);
-        ades.AddFrameworkDestructionListener(empStunEngine);
+        enginesRoot.AddEngine(empStunEngine);
+        contextNotifier.AddFrameworkDestructionListener(empStunEngine);
 
         StatUpdateEngine statUpdateEngine = GetContainer().Inject(new StatUpdateEngine());
-        adew.AddEngine(statUpdateEngine);
+        enginesRoot.AddEngine(statUpdateEngine);
 
         // Achievement engines and the heal tracker are set up only outside ranked play.
         if (!WorldSwitchController.IsRanked())
         {
-            adew.AddEngine(GetContainer().Inject(new TeslaRamAchievementEngine()));
-            adew.AddEngine(GetContainer().Inject(new ModuleAchievementEngine()));
-            adew.AddEngine(GetContainer().Inject(new mt()));
-            adew.AddEngine(GetContainer().Inject(new AchievementEngine()));
+            enginesRoot.AddEngine(GetContainer().Inject(new TeslaRamAchievementEngine()));
+            enginesRoot.AddEngine(GetContainer().Inject(new ModuleAchievementEngine()));
+            enginesRoot.AddEngine(GetContainer().Inject(new mt()));
+            enginesRoot.AddEngine(GetContainer().Inject(new AchievementEngine()));
             // The heal tracker is injected but added to no engine list, so it is not stored or
             // registered here.
             GetContainer().Inject(new HealAchievementTracker());
         }
     }
 
-    public sealed override void __na566befa74492d5cff5590ce()
+    public sealed override void RegisterLegacyEngines()
     {
         // This engine and the arena build state are added before InitializeEngines, so subclass
         // engines can find them.
@@ -129,7 +129,7 @@ abstract class GameContextBase : CompositionRoot
 
         // Receives the context root and the arena build state together as HUD states, in that
         // order.
-        adeu.__n6051fa0138544d56c73729c1(new IHudState[] { GetContainer().Build<GameContextRoot>() as IHudState, _ArenaBuildState });
+        screenNavigator.RegisterScreens(new IHudState[] { GetContainer().Build<GameContextRoot>() as IHudState, _ArenaBuildState });
 
         InitializeEngines();
 
@@ -143,12 +143,12 @@ abstract class GameContextBase : CompositionRoot
         // Both of these listeners receive initialization and destruction, so they can set up and
         // release with the framework.
         _TeamBaseAudioNotifier = GetContainer().Inject(new TeamBaseAudioNotifier());
-        ades.AddFrameworkInitializationListener(_TeamBaseAudioNotifier);
-        ades.AddFrameworkDestructionListener(_TeamBaseAudioNotifier);
+        contextNotifier.AddFrameworkInitializationListener(_TeamBaseAudioNotifier);
+        contextNotifier.AddFrameworkDestructionListener(_TeamBaseAudioNotifier);
 
         _RemoteDataLoader = GetContainer().Inject(new RemoteDataLoader());
-        ades.AddFrameworkInitializationListener(_RemoteDataLoader);
-        ades.AddFrameworkDestructionListener(_RemoteDataLoader);
+        contextNotifier.AddFrameworkInitializationListener(_RemoteDataLoader);
+        contextNotifier.AddFrameworkDestructionListener(_RemoteDataLoader);
     }
 
     /// <summary>
@@ -160,7 +160,7 @@ abstract class GameContextBase : CompositionRoot
         InitializeViews();
 
         // The social GUI root is the first child of the built object, not the object itself.
-        GameObject socialGuiRoot = adet.Build(StringLookup.Lookup(1458702074)).transform.GetChild(0).gameObject;
+        GameObject socialGuiRoot = gameObjectFactory.Build(StringLookup.Lookup(1458702074)).transform.GetChild(0).gameObject;
         SocialGuiBinder socialGuiBinder = GetContainer().Inject(new SocialGuiBinder());
         socialGuiBinder.InitializeSocialGui(socialGuiRoot);
 
@@ -179,8 +179,8 @@ abstract class GameContextBase : CompositionRoot
         // before it is registered as a listener.
         _NetworkBootstrapper = new NetworkBootstrapper(this);
         _NetworkBootstrapper = GetContainer().Inject(_NetworkBootstrapper);
-        ades.AddFrameworkDestructionListener(_NetworkBootstrapper);
-        ades.AddFrameworkInitializationListener(_NetworkBootstrapper);
+        contextNotifier.AddFrameworkDestructionListener(_NetworkBootstrapper);
+        contextNotifier.AddFrameworkInitializationListener(_NetworkBootstrapper);
     }
 
     protected override void ComposeRoot()

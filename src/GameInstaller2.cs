@@ -56,7 +56,7 @@ internal sealed class GameInstaller2 : GameContextBase
 	{
 		// Built after the service bindings, since Build resolves EngineGroup's dependencies from
 		// them.
-		base.adex.Add(base.GetContainer().Build<EngineGroup>());
+		base.ticker.Add(base.GetContainer().Build<EngineGroup>());
 	}
 
 	protected override void InitializeEngines()
@@ -67,29 +67,29 @@ internal sealed class GameInstaller2 : GameContextBase
 		base.GetEnginesRoot().AddEngine(engine);
 		ExpiringObjectEngine expiringObjectEngine = base.GetContainer().Inject<ExpiringObjectEngine>(new ExpiringObjectEngine());
 		base.GetEnginesRoot().AddEngine(expiringObjectEngine);
-		// Engines also added to adex get that collection's handling; LifeCycleEngine and
+		// Engines also added to ticker get that collection's handling; LifeCycleEngine and
 		// PlanetEngine are only registered with the engines root.
-		base.adex.Add(expiringObjectEngine);
+		base.ticker.Add(expiringObjectEngine);
 		MapPingEngine mapPingEngine = base.GetContainer().Inject<MapPingEngine>(new MapPingEngine());
 		base.GetEnginesRoot().AddEngine(mapPingEngine);
-		base.adex.Add(mapPingEngine);
+		base.ticker.Add(mapPingEngine);
 		PlanetEngine engine2 = base.GetContainer().Inject<PlanetEngine>(new PlanetEngine());
 		base.GetEnginesRoot().AddEngine(engine2);
 		AiEngine aiEngine = base.GetContainer().Inject<AiEngine>(new AiEngine());
 		base.GetEnginesRoot().AddEngine(aiEngine);
-		base.adex.Add(aiEngine);
+		base.ticker.Add(aiEngine);
 		MinimapPingEngine minimapPingEngine = base.GetContainer().Inject<MinimapPingEngine>(new MinimapPingEngine());
 		base.GetEnginesRoot().AddEngine(minimapPingEngine);
-		base.adex.Add(minimapPingEngine);
+		base.ticker.Add(minimapPingEngine);
 		PingSelectionEngine pingSelectionEngine = base.GetContainer().Inject<PingSelectionEngine>(new PingSelectionEngine());
 		base.GetEnginesRoot().AddEngine(pingSelectionEngine);
-		base.adex.Add(pingSelectionEngine);
+		base.ticker.Add(pingSelectionEngine);
 		PingController pingController = base.GetContainer().Inject<PingController>(new PingController());
 		base.GetEnginesRoot().AddEngine(pingController);
-		base.adex.Add(pingController);
+		base.ticker.Add(pingController);
 		SurrenderVotePresenter surrenderVotePresenter = base.GetContainer().Build<SurrenderVotePresenter>();
 		base.GetEnginesRoot().AddComponent(surrenderVotePresenter);
-		base.adex.Add(surrenderVotePresenter);
+		base.ticker.Add(surrenderVotePresenter);
 		// The injected FixedCodeRequest is not kept or registered anywhere in this method.
 		base.GetContainer().Inject<FixedCodeRequest>(new FixedCodeRequest());
 		CharacterInputComponent characterInputComponent = base.GetContainer().Build<CharacterInputComponent>();
@@ -100,8 +100,8 @@ internal sealed class GameInstaller2 : GameContextBase
 
 	protected override void InitializeViews()
 	{
-		this.adet.Build(StringLookup.Lookup(1458701942));
-		this.adet.Build(StringLookup.Lookup(1458701864));
+		this.gameObjectFactory.Build(StringLookup.Lookup(1458701942));
+		this.gameObjectFactory.Build(StringLookup.Lookup(1458701864));
 	}
 
 	protected override void InitializeListeners()

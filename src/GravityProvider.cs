@@ -1,4 +1,4 @@
-internal sealed class GravityProvider : erj
+internal sealed class GravityProvider : IGravitySource
 {
     public GravityProvider()
     {

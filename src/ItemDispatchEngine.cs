@@ -62,7 +62,7 @@ internal sealed class ItemDispatchEngine : Svelto.ECS.Internal.INodesEngine, Sve
                     inRange = node.Weapon.__n885b9efb63e52314dec44af4() >= 0f && node.Weapon.__n885b9efb63e52314dec44af4() <= _heatSource.__n8020e7eb1f034b9d51da82a7() || node.Weapon.__n885b9efb63e52314dec44af4() < 0f && _heatSource.__naf5d89e39b3a381fc3b8b6a6() < 1f;
                     // A stored time of 0 means the item has never fired, so it is ready at once.
                     if (session.sessionInfo.__nf9fbf711e5535c1e732552f7() == 0f || UnityEngine.Time.time >= session.sessionInfo.__nf9fbf711e5535c1e732552f7() + node.Hull.__n5da21cacb8401ed3c60a4051()) {
-                        if (!node.Owner.disabled && inRange && !node.Loadout.__n925466c3bc9260eef209bd6c()) {
+                        if (!node.Owner.disabled && inRange && !node.Loadout.IsBlocked()) {
                             int nodeId = node.ID;
                             node.Radar.__n281240d1c76733dbc0d9b105().Dispatch(ref nodeId);
                             return;

@@ -26,7 +26,7 @@ internal sealed class NodeBundle : NodeWithID
 
 	public IVehicleReset Slot10;
 
-	public coy Slot11;
+	public IAudioTrackHolder Slot11;
 
 	public IRigidBodyHolder Slot12;
 

@@ -16,7 +16,7 @@ internal sealed class PlayerEntityNode : NodeWithID
 	public IRangeSetting                                                RangeSetting;
 	public ActivationStateComponent                                     ActivationState;
 	public IStatsBlock                                                  Stats;
-	public ekl                                                          AuxiliaryComponent;
+	public IItemHolder                                                          AuxiliaryComponent;
 	public IExplosionSettings                                           ExplosionSettings;
 	public WeaponRuntimeData                                            WeaponData;
 }

@@ -13,7 +13,7 @@ sealed class PlayerNode12 : NodeWithID
     public IMotorSettings    motorSettings;
     public AmmoData          ammoData;
     public AerofoilComponent aerofoilComponent;
-    public bfy               Shield;
+    public IWheelSpeed               Shield;
     public ddd               auxiliaryComponent;
     public EngineComponent2  engineComponent;
     public WheelSlipData     wheelSlipData;

@@ -66,7 +66,7 @@ internal sealed class ProjectileTickEngine : IPhysicallyTickable, ITickableBase,
 			// Expires on max range, on elapsed time above the stored limit, or when the lifetime
 			// flag reports true.
 			float elapsed = Time.timeSinceLevelLoad - timing.GetRangeMax();
-			if (distance > range.maxRange || elapsed > timing.GetRangeMin() || node.lifetime.__n9d0f903d42c3d25336da751d())
+			if (distance > range.maxRange || elapsed > timing.GetRangeMin() || node.lifetime.IsExpired())
 			{
 				Expire(node);
 				return;
@@ -80,11 +80,11 @@ internal sealed class ProjectileTickEngine : IPhysicallyTickable, ITickableBase,
 	private void UpdateOwnerPositions(float elapsed, EngineNode node)
 	{
 		ProjectileMotion motion = node.color;
-		bcp owner = node.owner;
+		ProjectileMotion owner = node.owner;
 		float time = elapsed;
-		owner.__n74611e969f09d4d7045a81d5(ComputePosition(time, motion.__n394dc93683aa5f23cc12c51d(), motion.__n800aba5552dd48e9fa275166()));
+		owner.SetStartPosition(ComputePosition(time, motion.__n394dc93683aa5f23cc12c51d(), motion.__n800aba5552dd48e9fa275166()));
 		// Second position is one fixed step ahead, giving the next tick's expected position.
-		owner.__n6c0b716a145fe4e1b427d2d0(ComputePosition(time + Time.fixedDeltaTime, motion.__n394dc93683aa5f23cc12c51d(), motion.__n800aba5552dd48e9fa275166()));
+		owner.SetEndPosition(ComputePosition(time + Time.fixedDeltaTime, motion.__n394dc93683aa5f23cc12c51d(), motion.__n800aba5552dd48e9fa275166()));
 	}
 
 	private Vector3 ComputePosition(float time, Vector3 start, Vector3 velocity)
@@ -99,7 +99,7 @@ internal sealed class ProjectileTickEngine : IPhysicallyTickable, ITickableBase,
 		int data = node.ID;
 		node.target.__n0d12126d079d262999b14c21().Dispatch(ref data);
 		node.target.__nbd567dfe3b3a7eed2172b721(false);
-		node.lifetime.__n4fb72dc6a33db6df643505ca(false);
+		node.lifetime.SetExpired(false);
 	}
 
 	private IEngineNodeDB GetNodesDB()

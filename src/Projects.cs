@@ -325,9 +325,9 @@ sealed class MatchNode : Svelto.ECS.NodeWithID
 	public IRangeSetting lobby;
 	public ActivationStateComponent playerLink;
 	public IExplosionSettings spawnPoints;
-	public ekl economy;
+	public IItemHolder economy;
 	public HitEvents eventLog;
-	public erj matchmaker;
+	public IGravitySource matchmaker;
 	public DamageProfile rewards;
 	public die dieRoll;
 }

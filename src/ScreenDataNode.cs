@@ -5,9 +5,9 @@ using Svelto.ECS;
 /// </summary>
 internal sealed class ScreenDataNode : NodeWithID
 {
-	public cmv Header;
+	public IRigidbodyPositions Header;
 
-	public bab Body;
+	public IMachineMapHolder Body;
 
 	public IPlayerMachineInfo Footer;
 

@@ -9,7 +9,7 @@ internal sealed class TankNode : NodeWithID
 
 	public WeaponConfig rotation;
 
-	public egl health;
+	public IRadarState health;
 
 	public WeaponInfo weapon;
 

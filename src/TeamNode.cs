@@ -5,7 +5,7 @@ using Svelto.ECS;
 /// </summary>
 sealed class TeamNode : NodeWithID
 {
-    public egl Link;
+    public IRadarState Link;
     public WeaponConfig Transform;
-    public eap Body;
+    public IActivationVfxSource Body;
 }

@@ -1,7 +1,7 @@
 using Svelto.ECS;
 
 /// <summary>
-/// Node pairing the aqm and aqs components of one entity.
+/// Node pairing the aqm and TrackingComponent components of one entity.
 /// </summary>
 internal sealed class WeaponTargetNode : NodeWithID
 
@@ -9,5 +9,5 @@ internal sealed class WeaponTargetNode : NodeWithID
 
     public aqm locomotion;
 
-    public aqs aiming;
+    public TrackingComponent aiming;
 }

@@ -181,8 +181,8 @@ internal sealed class WeaponZoomEngine : IInitialize, INodesEngine, IWaitForFram
 					// selected item.
 					if (itemDescriptor.Equals(this.selectedItem))
 					{
-						this.canZoom = weaponNode.Link.__n6d11f9391d3e4bee8362d4e0();
-						this.zoomFieldOfView = weaponNode.Link.__n6970c74571b71a025ad2bc98();
+						this.canZoom = weaponNode.Link.CanZoom();
+						this.zoomFieldOfView = weaponNode.Link.GetZoomFieldOfView();
 					}
 				}
 			}
@@ -381,7 +381,7 @@ internal sealed class WeaponZoomEngine : IInitialize, INodesEngine, IWaitForFram
 		Dictionary<int, EntityNode7>.Enumerator enumerator = this.nodesById.GetEnumerator();
 		while (enumerator.MoveNext())
 		{
-			enumerator.Current.Value.Link.__n221a97aaa3b3770c354b2acd(this.IsZoomed());
+			enumerator.Current.Value.Link.SetZoomed(this.IsZoomed());
 		}
 	}
 
@@ -452,8 +452,8 @@ internal sealed class WeaponZoomEngine : IInitialize, INodesEngine, IWaitForFram
 			if (this.nodesByItem.ContainsKey(item))
 			{
 				float num2 = this.zoomFieldOfView;
-				this.canZoom = this.nodesByItem[item].Link.__n6d11f9391d3e4bee8362d4e0();
-				this.zoomFieldOfView = this.nodesByItem[item].Link.__n6970c74571b71a025ad2bc98();
+				this.canZoom = this.nodesByItem[item].Link.CanZoom();
+				this.zoomFieldOfView = this.nodesByItem[item].Link.GetZoomFieldOfView();
 				// Switches to the new weapon's field of view only while zoom is held and the value
 				// actually differs.
 				if (this.zoomState == ZoomState.Hold && num2 != this.zoomFieldOfView && this.canZoom)

@@ -72,7 +72,7 @@ sealed class WeaponsModule : CompositionRoot
 		BindGameModeServices();
 	}
 
-	public override void BindNetworkServices()
+	public override void BindAdditionalServices()
 	{
 		GetContainer().Bind<INetworkCommandDispatcher>().AsSingle<NetworkEventRelay>();
 		GetContainer().Bind<INetworkEventDispatcher>().AsSingle<NetworkEventDispatcher>();
@@ -89,12 +89,12 @@ sealed class WeaponsModule : CompositionRoot
 	/// </summary>
 	public override void RegisterTickedEngines()
 	{
-		_tickables.Add(GetContainer().Build<LobbyCountdownTicker>());
-		_tickables.Add(GetContainer().Build<DefendBaseBonusTicker>());
-		_tickables.Add(GetContainer().Build<TeamMateBonusProtector>());
-		_tickables.Add(GetContainer().Build<HealCubesBonusRequester>());
-		_tickables.Add(GetContainer().Build<PingMonitor>());
-		_tickables.Add(GetContainer().Build<AimTicker>());
+		ticker.Add(GetContainer().Build<LobbyCountdownTicker>());
+		ticker.Add(GetContainer().Build<DefendBaseBonusTicker>());
+		ticker.Add(GetContainer().Build<TeamMateBonusProtector>());
+		ticker.Add(GetContainer().Build<HealCubesBonusRequester>());
+		ticker.Add(GetContainer().Build<PingMonitor>());
+		ticker.Add(GetContainer().Build<AimTicker>());
 	}
 
 	/// <summary>
@@ -106,51 +106,51 @@ sealed class WeaponsModule : CompositionRoot
 		// _respawnObservable is assigned in BindGameModeServices, so the bind step must have run
 		// before this call.
 		var respawnEngine = GetContainer().Inject<RespawnEngine>(new RespawnEngine(new SimpleObserver(_respawnObservable)));
-		_secondaryEnginesRoot.AddEngine(respawnEngine);
+		enginesRoot.AddEngine(respawnEngine);
 
 		var autoRegenEngine = GetContainer().Inject<AutoRegenEngine>(new AutoRegenEngine());
-		_secondaryEnginesRoot.AddEngine(autoRegenEngine);
-		_tickables.Add(autoRegenEngine);
+		enginesRoot.AddEngine(autoRegenEngine);
+		ticker.Add(autoRegenEngine);
 
 		var assistBonusEngine = GetContainer().Inject<AssistBonusEngine>(new AssistBonusEngine());
-		_secondaryEnginesRoot.AddEngine(assistBonusEngine);
+		enginesRoot.AddEngine(assistBonusEngine);
 
 		var destroyedCubesBonusEngine = GetContainer().Inject<AiDestroyedCubesBonusEngine>(new AiDestroyedCubesBonusEngine());
-		_secondaryEnginesRoot.AddEngine(destroyedCubesBonusEngine);
-		_tickables.Add(destroyedCubesBonusEngine);
+		enginesRoot.AddEngine(destroyedCubesBonusEngine);
+		ticker.Add(destroyedCubesBonusEngine);
 
 		var protectTeamMateBonusEngine = GetContainer().Inject<ProtectTeamMateBonusEngine>(new ProtectTeamMateBonusEngine());
-		_secondaryEnginesRoot.AddEngine(protectTeamMateBonusEngine);
-		_tickables.Add(protectTeamMateBonusEngine);
+		enginesRoot.AddEngine(protectTeamMateBonusEngine);
+		ticker.Add(protectTeamMateBonusEngine);
 
 		var healCubesBonusEngine = GetContainer().Inject<HealCubesBonusEngine>(new HealCubesBonusEngine());
-		_secondaryEnginesRoot.AddEngine(healCubesBonusEngine);
-		_tickables.Add(healCubesBonusEngine);
+		enginesRoot.AddEngine(healCubesBonusEngine);
+		ticker.Add(healCubesBonusEngine);
 
 		var healingAssistEngine = GetContainer().Inject<HealingAssistEngine>(new HealingAssistEngine());
-		_secondaryEnginesRoot.AddEngine(healingAssistEngine);
+		enginesRoot.AddEngine(healingAssistEngine);
 
 		var machineStateEngine = GetContainer().Inject<MachineStateEngine>(new MachineStateEngine());
-		_secondaryEnginesRoot.AddEngine(machineStateEngine);
-		_tickables.Add(machineStateEngine);
+		enginesRoot.AddEngine(machineStateEngine);
+		ticker.Add(machineStateEngine);
 
 		var thrusterStateEngine = GetContainer().Inject<ThrusterStateEngine>(new ThrusterStateEngine());
-		_secondaryEnginesRoot.AddEngine(thrusterStateEngine);
-		_tickables.Add(thrusterStateEngine);
+		enginesRoot.AddEngine(thrusterStateEngine);
+		ticker.Add(thrusterStateEngine);
 
 		var hardwareStateEngine = GetContainer().Inject<HardwareStateEngine>(new HardwareStateEngine());
-		_secondaryEnginesRoot.AddEngine(hardwareStateEngine);
-		_tickables.Add(hardwareStateEngine);
+		enginesRoot.AddEngine(hardwareStateEngine);
+		ticker.Add(hardwareStateEngine);
 
 		var weaponStateEngine = GetContainer().Inject<WeaponStateEngine>(new WeaponStateEngine());
-		_secondaryEnginesRoot.AddEngine(weaponStateEngine);
+		enginesRoot.AddEngine(weaponStateEngine);
 
 		var arenaStateEngine = GetContainer().Inject<ArenaStateEngine>(new ArenaStateEngine());
-		_secondaryEnginesRoot.AddEngine(arenaStateEngine);
-		_tickables.Add(arenaStateEngine);
+		enginesRoot.AddEngine(arenaStateEngine);
+		ticker.Add(arenaStateEngine);
 
 		var weaponCategoryEngine = GetContainer().Inject<AIWeaponCategoryEngine>(new AIWeaponCategoryEngine());
-		_secondaryEnginesRoot.AddEngine(weaponCategoryEngine);
+		enginesRoot.AddEngine(weaponCategoryEngine);
 
 		// These observables are bound with BindSelf, so other consumers resolve the same instances
 		// the season engine observes.
@@ -161,43 +161,43 @@ sealed class WeaponsModule : CompositionRoot
 		var serverEventObserver = new ServerEventObserver(dataObservable);
 		var speedTierObserver = new SpeedTierObserver(intObservable);
 		var botSeasonEngine = GetContainer().Inject<BotSeasonEngine>(new BotSeasonEngine(matchStatsObserver, serverEventObserver, speedTierObserver));
-		_secondaryEnginesRoot.AddEngine(botSeasonEngine);
+		enginesRoot.AddEngine(botSeasonEngine);
 		// The same ArenaSyncEngine object is registered in both the main and the secondary engines
 		// root.
-		_secondaryEnginesRoot.AddEngine(_arenaSyncEngine);
+		enginesRoot.AddEngine(_arenaSyncEngine);
 
 		// The spawn engine publishes through shopObservable and the shop spawn engine listens
 		// through the adapter wrapping it; both must share this one instance.
 		var shopObservable = new ShopObservable2();
 		var shopObserver = new ObservableAdapter(shopObservable);
 		var playerSpawnEngine = GetContainer().Inject<PlayerSpawnEngine>(new PlayerSpawnEngine(shopObservable));
-		_secondaryEnginesRoot.AddEngine(playerSpawnEngine);
-		_tickables.Add(playerSpawnEngine);
+		enginesRoot.AddEngine(playerSpawnEngine);
+		ticker.Add(playerSpawnEngine);
 
 		var shopSpawnEngine = GetContainer().Inject<ShopSpawnEngine>(new ShopSpawnEngine(shopObserver));
-		_secondaryEnginesRoot.AddEngine(shopSpawnEngine);
-		_tickables.Add(shopSpawnEngine);
+		enginesRoot.AddEngine(shopSpawnEngine);
+		ticker.Add(shopSpawnEngine);
 
 		var visibilityEngine = GetContainer().Inject<AIVisibilityEngine>(new AIVisibilityEngine());
-		_secondaryEnginesRoot.AddEngine(visibilityEngine);
-		_tickables.Add(visibilityEngine);
+		enginesRoot.AddEngine(visibilityEngine);
+		ticker.Add(visibilityEngine);
 
 		var aiStunEngine = GetContainer().Inject<AIStunEngine>(new AIStunEngine());
-		_secondaryEnginesRoot.AddEngine(aiStunEngine);
+		enginesRoot.AddEngine(aiStunEngine);
 
-		var stunnedMachineObserver = new StunnedMachineObserver(_machineStunnedObservable);
+		var stunnedMachineObserver = new StunnedMachineObserver(stunnedObservable);
 		// Added as a destruction listener so it can detach from the stun observable when the
 		// framework is torn down.
 		var empStunEngine = GetContainer().Inject<EmpStunEngine>(new EmpStunEngine(true, stunnedMachineObserver));
-		_secondaryEnginesRoot.AddEngine(empStunEngine);
-		_contextNotifier.AddFrameworkDestructionListener(empStunEngine);
+		enginesRoot.AddEngine(empStunEngine);
+		contextNotifier.AddFrameworkDestructionListener(empStunEngine);
 	}
 
 	/// <summary>
 	/// Build-state and world-switch components are added as components, not engines, so the engines
 	/// root can hand them to engines that consume them.
 	/// </summary>
-	public override void RegisterMainEngines()
+	public override void RegisterLegacyEngines()
 	{
 		_arenaSyncEngine = GetContainer().Inject<ArenaSyncEngine>(new ArenaSyncEngine());
 		GetEnginesRoot().AddEngine(_arenaSyncEngine);
@@ -206,37 +206,37 @@ sealed class WeaponsModule : CompositionRoot
 		GetEnginesRoot().AddComponent(_arenaBuildState);
 		// The HUD state list holds the GameContextRoot singleton and the same build-state object
 		// that was just added to the root.
-		_hudStates.Register(new IHudState[] { GetContainer().Build<GameContextRoot>() as IHudState, _arenaBuildState });
+		screenNavigator.RegisterScreens(new IHudState[] { GetContainer().Build<GameContextRoot>() as IHudState, _arenaBuildState });
 
 		var lifeCycleEngine = GetContainer().Inject<LifeCycleEngine>(new LifeCycleEngine());
 		GetEnginesRoot().AddEngine(lifeCycleEngine);
 
 		var expiringObjectEngine = GetContainer().Inject<ExpiringObjectEngine>(new ExpiringObjectEngine());
 		GetEnginesRoot().AddEngine(expiringObjectEngine);
-		_tickables.Add(expiringObjectEngine);
+		ticker.Add(expiringObjectEngine);
 
 		var mapPingEngine = GetContainer().Inject<MapPingEngine>(new MapPingEngine());
 		GetEnginesRoot().AddEngine(mapPingEngine);
-		_tickables.Add(mapPingEngine);
+		ticker.Add(mapPingEngine);
 
 		var planetEngine = GetContainer().Inject<PlanetEngine>(new PlanetEngine());
 		GetEnginesRoot().AddEngine(planetEngine);
 
 		var aiEngine = GetContainer().Inject<AiEngine>(new AiEngine());
 		GetEnginesRoot().AddEngine(aiEngine);
-		_tickables.Add(aiEngine);
+		ticker.Add(aiEngine);
 
 		var minimapPingEngine = GetContainer().Inject<MinimapPingEngine>(new MinimapPingEngine());
 		GetEnginesRoot().AddEngine(minimapPingEngine);
-		_tickables.Add(minimapPingEngine);
+		ticker.Add(minimapPingEngine);
 
 		var pingSelectionEngine = GetContainer().Inject<PingSelectionEngine>(new PingSelectionEngine());
 		GetEnginesRoot().AddEngine(pingSelectionEngine);
-		_tickables.Add(pingSelectionEngine);
+		ticker.Add(pingSelectionEngine);
 
 		var pingController = GetContainer().Inject<PingController>(new PingController());
 		GetEnginesRoot().AddEngine(pingController);
-		_tickables.Add(pingController);
+		ticker.Add(pingController);
 
 		// Only injected and not kept or added to a root; anything it does must be set up during
 		// injection.
@@ -256,19 +256,19 @@ sealed class WeaponsModule : CompositionRoot
 		_remoteDataLoader = GetContainer().Inject<RemoteDataLoader>(new RemoteDataLoader());
 		// Registered for both initialization and destruction so it can start loading once
 		// dependencies are ready and stop on teardown.
-		_contextNotifier.AddFrameworkInitializationListener(_remoteDataLoader);
-		_contextNotifier.AddFrameworkDestructionListener(_remoteDataLoader);
+		contextNotifier.AddFrameworkInitializationListener(_remoteDataLoader);
+		contextNotifier.AddFrameworkDestructionListener(_remoteDataLoader);
 
 		BuildWorldSwitch();
 	}
 
 	public override void OnInitializationComplete()
 	{
-		_gameObjectFactory.Build(StringLookup.Lookup(1458701942));
-		_gameObjectFactory.Build(StringLookup.Lookup(1458701864));
+		gameObjectFactory.Build(StringLookup.Lookup(1458701942));
+		gameObjectFactory.Build(StringLookup.Lookup(1458701864));
 		// Uses the first child of the built object as the social interface root; the prefab must
 		// have at least one child.
-		GameObject socialGui = _gameObjectFactory.Build(StringLookup.Lookup(1458702074)).transform.GetChild(0).gameObject;
+		GameObject socialGui = gameObjectFactory.Build(StringLookup.Lookup(1458702074)).transform.GetChild(0).gameObject;
 		var socialGuiBinder = GetContainer().Inject<SocialGuiBinder>(new SocialGuiBinder());
 		socialGuiBinder.InitializeSocialGui(socialGui);
 	}

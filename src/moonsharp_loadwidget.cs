@@ -733,7 +733,7 @@ internal sealed class ClientEntityNode : global::Svelto.ECS.NodeWithID
 
     public global::chp State;
 
-    public global::elb Health;
+    public global::IPositionRotation Health;
 
     public global::WeaponConfig Ammo;
 

@@ -77,10 +77,10 @@ internal sealed class CompositionRoot2 : GameContextBase
 		HealthBarPresenter healthBarPresenter = new HealthBarPresenter(_hudObserver);
 		GetContainer().Bind<HealthBarPresenter>().AsInstance(healthBarPresenter);
 		// Registered for framework destruction so its teardown runs when the context is destroyed.
-		ades.AddFrameworkDestructionListener(healthBarPresenter);
+		contextNotifier.AddFrameworkDestructionListener(healthBarPresenter);
 		TargetIndicatorGroup targetIndicatorGroup = new TargetIndicatorGroup(_localObserver, _cubeChangeObserver, _hudObserver);
 		GetContainer().Bind<TargetIndicatorGroup>().AsInstance(targetIndicatorGroup);
-		ades.AddFrameworkDestructionListener(targetIndicatorGroup);
+		contextNotifier.AddFrameworkDestructionListener(targetIndicatorGroup);
 		ChatHandler chatHandler = new ChatHandler(_localObserver, _cubeChangeObserver);
 		GetContainer().Bind<IChatHandler2>().AsInstance(chatHandler);
 	}
@@ -90,11 +90,11 @@ internal sealed class CompositionRoot2 : GameContextBase
 	}
 	protected override void RegisterExtraNodes()
 	{
-		adex.Add(GetContainer().Build<EngineGroup>());
+		ticker.Add(GetContainer().Build<EngineGroup>());
 	}
 	/// <summary>
 	/// Engines are injected before they are added, so their dependencies are set when the engines
-	/// root first calls them. Those also added to adex take part in its lifecycle.
+	/// root first calls them. Those also added to ticker take part in its lifecycle.
 	/// </summary>
 	protected override void InitializeEngines()
 	{
@@ -102,48 +102,48 @@ internal sealed class CompositionRoot2 : GameContextBase
 		GetEnginesRoot().AddEngine(lifeCycleEngine);
 		ExpiringObjectEngine expiringObjectEngine = GetContainer().Inject<ExpiringObjectEngine>(new ExpiringObjectEngine());
 		GetEnginesRoot().AddEngine(expiringObjectEngine);
-		adex.Add(expiringObjectEngine);
+		ticker.Add(expiringObjectEngine);
 		MapPingEngine mapPingEngine = GetContainer().Inject<MapPingEngine>(new MapPingEngine());
 		GetEnginesRoot().AddEngine(mapPingEngine);
-		adex.Add(mapPingEngine);
+		ticker.Add(mapPingEngine);
 		PlanetEngine planetEngine = GetContainer().Inject<PlanetEngine>(new PlanetEngine());
 		GetEnginesRoot().AddEngine(planetEngine);
 		AiEngine aiEngine = GetContainer().Inject<AiEngine>(new AiEngine());
 		GetEnginesRoot().AddEngine(aiEngine);
-		adex.Add(aiEngine);
+		ticker.Add(aiEngine);
 		MinimapPingEngine minimapPingEngine = GetContainer().Inject<MinimapPingEngine>(new MinimapPingEngine());
 		GetEnginesRoot().AddEngine(minimapPingEngine);
-		adex.Add(minimapPingEngine);
+		ticker.Add(minimapPingEngine);
 		PingSelectionEngine pingSelectionEngine = GetContainer().Inject<PingSelectionEngine>(new PingSelectionEngine());
 		GetEnginesRoot().AddEngine(pingSelectionEngine);
-		adex.Add(pingSelectionEngine);
+		ticker.Add(pingSelectionEngine);
 		PingController pingController = GetContainer().Inject<PingController>(new PingController());
 		GetEnginesRoot().AddEngine(pingController);
-		adex.Add(pingController);
+		ticker.Add(pingController);
 		SurrenderVotePresenter surrenderVotePresenter = GetContainer().Build<SurrenderVotePresenter>();
 		GetEnginesRoot().AddComponent(surrenderVotePresenter);
-		adex.Add(surrenderVotePresenter);
+		ticker.Add(surrenderVotePresenter);
 		FusionShieldEngine fusionShieldEngine = GetContainer().Build<FusionShieldEngine>();
 		GetEnginesRoot().AddEngine(fusionShieldEngine);
-		adex.Add(fusionShieldEngine);
+		ticker.Add(fusionShieldEngine);
 		GetEnginesRoot().AddEngine(GetContainer().Inject<ScoreEngine>(new ScoreEngine()));
 		WeaponTargetEngine weaponTargetEngine = GetContainer().Inject<WeaponTargetEngine>(new WeaponTargetEngine());
-		adew.AddEngine(weaponTargetEngine);
+		enginesRoot.AddEngine(weaponTargetEngine);
 		ShieldContactEngine shieldContactEngine = GetContainer().Inject<ShieldContactEngine>(new ShieldContactEngine());
-		adew.AddEngine(shieldContactEngine);
-		adew.AddEngine(GetContainer().Inject<CrystalTeamEngine>(new CrystalTeamEngine(_localObserver)));
-		adew.AddEngine(GetContainer().Inject<EqualizerCrystalEngine>(new EqualizerCrystalEngine(_localObserver)));
-		adew.AddEngine(GetContainer().Inject<CapturePointAudioEngine>(new CapturePointAudioEngine(_cubeChangeObserver)));
-		adew.AddEngine(GetContainer().Inject<SyncEngine>(new SyncEngine(_cubeChangeObserver, _hudObserver)));
-		adew.AddEngine(GetContainer().Inject<TargetSelectionEngine>(new TargetSelectionEngine(_cubeChangeObserver)));
+		enginesRoot.AddEngine(shieldContactEngine);
+		enginesRoot.AddEngine(GetContainer().Inject<CrystalTeamEngine>(new CrystalTeamEngine(_localObserver)));
+		enginesRoot.AddEngine(GetContainer().Inject<EqualizerCrystalEngine>(new EqualizerCrystalEngine(_localObserver)));
+		enginesRoot.AddEngine(GetContainer().Inject<CapturePointAudioEngine>(new CapturePointAudioEngine(_cubeChangeObserver)));
+		enginesRoot.AddEngine(GetContainer().Inject<SyncEngine>(new SyncEngine(_cubeChangeObserver, _hudObserver)));
+		enginesRoot.AddEngine(GetContainer().Inject<TargetSelectionEngine>(new TargetSelectionEngine(_cubeChangeObserver)));
 		// The capture-point achievement engine is left out of ranked matches.
 		if (!WorldSwitchController.IsRanked())
 		{
-			adew.AddEngine(GetContainer().Inject<CapturePointAchievementEngine>(new CapturePointAchievementEngine(_cubeChangeObserver)));
+			enginesRoot.AddEngine(GetContainer().Inject<CapturePointAchievementEngine>(new CapturePointAchievementEngine(_cubeChangeObserver)));
 		}
 		// The relay gets no engine slot. It is only injected and registered for teardown.
 		AudioFabricEventRelay audioFabricEventRelay = GetContainer().Inject<AudioFabricEventRelay>(new AudioFabricEventRelay(_localObserver));
-		ades.AddFrameworkDestructionListener(audioFabricEventRelay);
+		contextNotifier.AddFrameworkDestructionListener(audioFabricEventRelay);
 		GetContainer().Inject<AudioEventHandler>(new AudioEventHandler());
 		CharacterInputComponent characterInputComponent = GetContainer().Build<CharacterInputComponent>();
 		GetEnginesRoot().AddComponent(characterInputComponent);
@@ -155,8 +155,8 @@ internal sealed class CompositionRoot2 : GameContextBase
 	}
 	protected override void InitializeViews()
 	{
-		adet.Build(StringLookup.Lookup(1458702040));
-		adet.Build(StringLookup.Lookup(1458702018));
+		gameObjectFactory.Build(StringLookup.Lookup(1458702040));
+		gameObjectFactory.Build(StringLookup.Lookup(1458702018));
 	}
 	/// <summary>
 	/// Built only for the side effects of construction and injection. The instances are not kept

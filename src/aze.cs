@@ -1,0 +1,9 @@
+/// <summary>
+/// Zoom of a weapon: whether it can zoom, the field of view when zoomed, and the zoom state.
+/// </summary>
+internal interface aze
+{
+    bool CanZoom();
+    float GetZoomFieldOfView();
+    void SetZoomed(bool zoomed);
+}

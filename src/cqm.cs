@@ -1,0 +1,6 @@
+/// <summary>
+/// Navigation component of a wheel node; its engines read nothing from it.
+/// </summary>
+internal interface cqm
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// First component of a particle node; its engines read nothing from it.
+/// </summary>
+internal interface dhy
+{
+}

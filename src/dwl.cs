@@ -1,0 +1,7 @@
+/// <summary>
+/// Whether an item is kept from firing.
+/// </summary>
+internal interface dwl
+{
+    bool IsBlocked();
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Flag component of a lobby player node, served by ThreeFlagsComponent.
+/// </summary>
+internal interface etm
+{
+}
