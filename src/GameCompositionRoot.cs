@@ -68,7 +68,7 @@ internal sealed class GameCompositionRoot : CompositionRoot
 
 	public override void RegisterLegacyEngines()
 	{
-		screenNavigator.RegisterScreens(new IHudState[]
+		GetContainer().Build<GuiScreenService>().RegisterScreens(new IHudState[]
 		{
 			GetContainer().Build<GameContextRoot>() as IHudState,
 			GetContainer().Build<MatchService>() as IHudState

@@ -129,7 +129,7 @@ abstract class GameContextBase : CompositionRoot
 
         // Receives the context root and the arena build state together as HUD states, in that
         // order.
-        screenNavigator.RegisterScreens(new IHudState[] { GetContainer().Build<GameContextRoot>() as IHudState, _ArenaBuildState });
+        GetContainer().Build<GuiScreenService>().RegisterScreens(new IHudState[] { GetContainer().Build<GameContextRoot>() as IHudState, _ArenaBuildState });
 
         InitializeEngines();
 

@@ -206,7 +206,7 @@ sealed class WeaponsModule : CompositionRoot
 		GetEnginesRoot().AddComponent(_arenaBuildState);
 		// The HUD state list holds the GameContextRoot singleton and the same build-state object
 		// that was just added to the root.
-		screenNavigator.RegisterScreens(new IHudState[] { GetContainer().Build<GameContextRoot>() as IHudState, _arenaBuildState });
+		GetContainer().Build<GuiScreenService>().RegisterScreens(new IHudState[] { GetContainer().Build<GameContextRoot>() as IHudState, _arenaBuildState });
 
 		var lifeCycleEngine = GetContainer().Inject<LifeCycleEngine>(new LifeCycleEngine());
 		GetEnginesRoot().AddEngine(lifeCycleEngine);
