@@ -20,11 +20,11 @@ internal sealed class CachedDataRequest : ejb, IServiceRequest, IAnswerOnComplet
 	{
         // Fails before answering if the data was not loaded; SetAnswer must be called before
         // Execute.
-        if (!CubeDataStore.aqfv.isInitialized)
+        if (!CubeDataStore.FlagCounts.isInitialized)
         {
             throw new Exception(StringLookup.Lookup(1458760804));
         }
 
-		serviceAnswer.succeed(CubeDataStore.aqfv);
+		serviceAnswer.succeed(CubeDataStore.FlagCounts);
 	}
 }

@@ -11,7 +11,7 @@ internal sealed class FetchDictionaryRequest : PlayerListRequest, IServiceReques
 	{
 		if (this.answer != null && this.answer.succeed != null)
 		{
-			this.answer.succeed.Invoke(CubeDataStore.aqfr);
+			this.answer.succeed.Invoke(CubeDataStore.Players);
 		}
 	}
 

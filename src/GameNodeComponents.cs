@@ -22,7 +22,7 @@ internal sealed class GameNodeComponents : NodeWithID
 
 	public RecoilComponent Input;
 
-	public CameraComponent Camera;
+	public IReceiver Camera;
 
 	public AiComponent Ai;
 

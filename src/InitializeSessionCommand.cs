@@ -21,7 +21,7 @@ internal sealed class InitializeSessionCommand : ICommand
     public IEnumerator CreateSessionEnumerator()
     {
         ConnectRequest connectRequest = RequestFactory.Create<ConnectRequest>();
-        connectRequest.__n8030955b610e81817b017aa5();
+        connectRequest.ClearCache();
         TaskService<LoginResult> loginTask = new TaskService<LoginResult>(connectRequest);
         LoadingIndicator.Show(StringLookup.Lookup(1458718303), false);
 

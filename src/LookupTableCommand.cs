@@ -14,7 +14,7 @@ internal sealed class LookupTableCommand : DataServiceBase, IServiceRequest<Read
 
     public void Execute()
     {
-        CubeDataStore.aqfv = this.flagCounts;
+        CubeDataStore.FlagCounts = this.flagCounts;
     }
 
     private ReadOnlyDictionary<string, FlagCountMessage> flagCounts;

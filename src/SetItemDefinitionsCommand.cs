@@ -15,7 +15,7 @@ internal sealed class SetItemDefinitionsCommand : ClanStatsRequest, IServiceRequ
 
 	public void Execute()
 	{
-		CubeDataStore.definitions = this.definitions;
+		CubeDataStore.Players = this.definitions;
 	}
 
 	private ReadOnlyDictionary<string, PlayerRecord> definitions;

@@ -5,9 +5,9 @@ internal sealed class TeamPairRequest : ServiceRequestBase3, IServiceRequest, IA
 {
 	public void Execute()
 	{
-		int selectedId = CubeDataStore.SelectedId.Value;
+		int selectedId = CubeDataStore.LocalTeam.Value;
 		int otherId = -1;
-		HashSet<int>.Enumerator enumerator = CubeDataStore.AvailableIds.GetEnumerator();
+		HashSet<int>.Enumerator enumerator = CubeDataStore.Teams.GetEnumerator();
 		// Loops until the first id that differs from the selected one; with no such id the second
 		// entry stays -1.
 		while (enumerator.MoveNext() && otherId < 0)

@@ -74,7 +74,7 @@ internal sealed class TeleportCameraEffectEngine : INodesEngine, ITickable, INod
 		if (effectActive)
 		{
 			// Assumes an ExtraDataNode has been added; if it was removed this read throws.
-			CameraEffectsData effects = extraDataNode.afie;
+			CameraEffectsData effects = extraDataNode.CameraEffects;
 			float blinkAmount = effects.blinkCameraEffectRenderer.material.GetFloat(StringLookup.Lookup(1458816982));
 			float vignetteIntensity = effects.__n8586a804ba3009920e791dd5().intensity;
 			float aberration = effects.__n8586a804ba3009920e791dd5().chromaticAberration;
@@ -152,7 +152,7 @@ internal sealed class TeleportCameraEffectEngine : INodesEngine, ITickable, INod
 
 	private void OnTeleportStateChanged(ArenaSettings settings, int entityId)
 	{
-		CameraEffectsData effects = extraDataNode.afie;
+		CameraEffectsData effects = extraDataNode.CameraEffects;
 		teleportActive = settings.teleportActivated;
 		if (teleportActive)
 		{

@@ -57,7 +57,7 @@ sealed class CompositeNode : NodeWithID
     public MountTransforms mountTransforms;
     public AbilityComponent ability;
     public CapsuleInfo team;
-    public CameraComponent camera;
+    public IReceiver camera;
     public IRecoilSource recoilSource;
     public ICameraShakeSource cameraShakeSource;
     public IIntEvents intEvents;

@@ -12,5 +12,5 @@ internal sealed class WeaponSpinNode2 : NodeWithID
 
 	public PositionComponent Spin;
 
-	public CameraComponent Camera;
+	public IReceiver Camera;
 }

@@ -16,7 +16,7 @@ namespace Mothership
 		/// </summary>
 		void OnClick()
 		{
-			commandFactory.Build<CentreRobotCommand>().Execute();
+			commandFactory.Build<CubeRotateCommand>().Execute();
 		}
 	}
 }

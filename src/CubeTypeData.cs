@@ -1,0 +1,25 @@
+using UnityEngine;
+
+/// <summary>
+/// What the cube database holds for one type of cube: its persistent data, the string key of its
+/// name, the name of its sprite and its prefab.
+/// </summary>
+public class CubeTypeData
+{
+	public PersistentCubeData cubeData;
+	public string nameStrKey;
+	public string spriteName;
+	public GameObject prefab;
+
+	/// <summary>
+	/// A copy that shares the name, sprite and prefab of the source but has its own, empty cube
+	/// data, which the caller fills from the source.
+	/// </summary>
+	public CubeTypeData(CubeTypeData source)
+	{
+		cubeData = new PersistentCubeData();
+		nameStrKey = source.nameStrKey;
+		spriteName = source.spriteName;
+		prefab = source.prefab;
+	}
+}
