@@ -927,6 +927,7 @@ internal sealed partial class CreateClanPresenter : ClanSectionPresenter
 
     public override void SetView(Mothership.ClanSectionViewBase sectionView)
     {
+        base.SetView(sectionView);
         this.view = (sectionView as Mothership.CreateClanView);
         this.ViewRouter.ShowErrorLabel(this.view);
     }

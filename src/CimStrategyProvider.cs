@@ -10,7 +10,7 @@ internal sealed class CimStrategyProvider : ChatEventBus, IFactory
 		this.m_observer = observer;
 	}
 
-	public EventDispatcher4 CreateStrategy()
+	public EventDispatcher4 GetRecord()
 	{
 		return new ChatEventListener(this.m_observer);
 	}

@@ -90,7 +90,7 @@ internal sealed class ClanSearchSection : ClanSectionPresenter, Svelto.Context.I
 		}
 	}
 
-	public override void __n9b94ea7844b0b05ecadadec9(Mothership.SocialMessage socialMessage)
+	public override void HandleSocialMessage(Mothership.SocialMessage socialMessage)
 	{
 		Mothership.SocialMessageType messageDispatched = socialMessage.messageDispatched;
 		if (messageDispatched == Mothership.SocialMessageType.ActivateSearchClansTab)
@@ -107,8 +107,9 @@ internal sealed class ClanSearchSection : ClanSectionPresenter, Svelto.Context.I
 		_clanList = new ClanListController(DataSource, ErrorService, ConfigService);
 	}
 
-	public override void __n5eeca9216e4a51c0646c3811(Mothership.ClanSectionViewBase clanSection)
+	public override void SetView(Mothership.ClanSectionViewBase clanSection)
 	{
+		base.SetView(clanSection);
 		Mothership.SearchClansView searchClansView = clanSection as Mothership.SearchClansView;
 		ViewBinder.hgb(searchClansView, _clanList);
 		LoadingIndicator.Show(StringLookup.Lookup(1458702417), false);

@@ -22,7 +22,7 @@ sealed class DependencyBindings : BindingsBase, IBindingContext, IBindingsContra
         AddGRP<InviteAcceptedEvent, PlatoonMemberStatusHandler>();
         AddGRP<InviteReceivedEvent, InviteReceivedHandler>();
         AddGRP<ChatMessageEvent, UnusedSocialEventListener>();
-        AddGRP<ClanEvent, ClanEventHandler>();
+        AddGRP<ClanEvent, FriendCountEventHandler>();
         AddGRP<InvitesLoadedSignal, ClanInviteEventListener>();
         AddGRP<ClanMembersLoadedEvent, ClanMembersLoadedHandler>();
         AddGRP<ClanMemberChangedEvent, ClanMemberLeftEventHandler>();

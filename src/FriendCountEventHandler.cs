@@ -1,7 +1,7 @@
 using ExitGames.Client.Photon;
 using SocialServiceLayer.Photon;
 
-internal sealed class FriendCountEventHandler : SocialEventCommand<int>
+internal sealed class FriendCountEventHandler : SocialEventCommand<int>, ClanEvent
 {
     public override SocialEventCode EventCode()
     {

@@ -8,8 +8,8 @@ internal sealed class GameBindings : BindingsBase, ChatEventSource, IBindingsCon
     public GameBindings()
     {
         this.Bind<ISanctionEventHandler, SanctionEventReceiver>();
-        this.Bind<IPlayerJoinedRoomEventHandler, PlayerJoinedRoomEventHandler>();
-        this.Bind<IPlayerLeftRoomEventHandler, PlayerLeftRoomEventHandler>();
+        this.Bind<ChannelMemberJoinedEvent, PlayerJoinedRoomEventHandler>();
+        this.Bind<ChannelMemberLeftEvent, PlayerLeftRoomEventHandler>();
         this.Bind<IChatHandler, PlayerStateUpdateHandler>();
     }
 }

@@ -10,7 +10,7 @@ internal sealed class MatchRulesFactory : ClanMessageSource, IFactory
 		this.eventObserver = observer;
 	}
 
-	public EventDispatcher4 CreateMatchRules()
+	public EventDispatcher4 GetRecord()
 	{
 		return new WebServicesEventHandler(this.eventObserver);
 	}

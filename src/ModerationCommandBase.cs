@@ -132,7 +132,7 @@ internal abstract class ModerationCommandBase : global::Svelto.IoC.IInitialize, 
 		this.punishmentSubscription = this.ChatEvents.__na1d1fe3943a90a49972f5909();
 		this.punishmentSubscription.__n3c0055bd5203565188957e7c<global::btu, global::LogEntry>(new global::System.Action<global::LogEntry>(this.OnPunishmentReceived), null);
 		this.nameSubscription = this.MessageObservers.__na1d1fe3943a90a49972f5909();
-		this.nameSubscription.__n3c0055bd5203565188957e7c<global::eav, global::NameTriple>(new global::System.Action<global::NameTriple>(this.OnNameNotification), null);
+		this.nameSubscription.__n3c0055bd5203565188957e7c<global::ClanRenamedEvent, global::NameTriple>(new global::System.Action<global::NameTriple>(this.OnNameNotification), null);
 	}
 
 	public global::System.Collections.IEnumerator CheckConnection()

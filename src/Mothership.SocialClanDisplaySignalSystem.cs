@@ -1,7 +1,7 @@
 using ExitGames.Client.Photon;
 using SocialServiceLayer.Photon;
 
-internal sealed class ClanRenamedEventHandler : SocialEventCommand<NameTriple>, eav, IDataReceiver<NameTriple>, IEventSource {
+internal sealed class ClanRenamedEventHandler : SocialEventCommand<NameTriple>, ClanRenamedEvent, IDataReceiver<NameTriple>, IEventSource {
 	public override SocialEventCode EventCode() {
 		return SocialEventCode.ClanRenamed;
 	}

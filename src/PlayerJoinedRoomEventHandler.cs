@@ -1,7 +1,7 @@
 using ChatServiceLayer.Photon;
 using ExitGames.Client.Photon;
 
-internal sealed class PlayerJoinedRoomEventHandler : ChatEventHandlerBase<SlotInfo>
+internal sealed class PlayerJoinedRoomEventHandler : ChatEventHandlerBase<SlotInfo>, ChannelMemberJoinedEvent
 {
 	public override ChatEventCode EventCode()
 	{

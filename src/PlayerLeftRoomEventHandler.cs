@@ -4,7 +4,7 @@ using ExitGames.Client.Photon;
 /// <summary>
 /// Handles the player left room event received from the chat server.
 /// </summary>
-sealed class PlayerLeftRoomEventHandler : ChatEventHandlerBase<StringPair2>, IChatEventHandler, IDataReceiver<StringPair2>, IEventSource
+sealed class PlayerLeftRoomEventHandler : ChatEventHandlerBase<StringPair2>, ChannelMemberLeftEvent, IDataReceiver<StringPair2>, IEventSource
 {
 	public PlayerLeftRoomEventHandler()
 	{

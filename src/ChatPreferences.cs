@@ -1,0 +1,8 @@
+using Svelto.ServiceLayer;
+
+/// <summary>
+/// The factory of the chat's service requests.
+/// </summary>
+internal interface ChatPreferences : IServiceRequestFactory
+{
+}

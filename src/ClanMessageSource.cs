@@ -1,0 +1,10 @@
+/// <summary>
+/// Makes dispatchers of the web services' events; each dispatcher hears the events for as long as
+/// it is kept.
+/// </summary>
+internal interface ClanMessageSource : IFactory
+{
+	EventDispatcher4 Create() => GetRecord();
+	EventDispatcher4 CreateDispatcher() => GetRecord();
+	EventDispatcher4 __na1d1fe3943a90a49972f5909() => GetRecord();
+}

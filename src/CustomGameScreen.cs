@@ -1,0 +1,55 @@
+using Robocraft.GUI;
+using Svelto.SignalChain;
+using UnityEngine;
+
+/// <summary>
+/// The custom game screen: the scrolling grid of game options, built from the tick box and slider
+/// templates, and the chat decoration. Its presenter's messages go down to every part of it.
+/// </summary>
+internal sealed class CustomGameScreen : MonoBehaviour, IChainRoot
+{
+	public UIGrid OptionsListGrid;
+	public UIScrollView ScrollView;
+	public GameObject TemplateOptionsTickBox;
+	public GameObject TemplateOptionsSlider;
+	public GameObject chatDecoration;
+
+	public void Show()
+	{
+		gameObject.SetActive(true);
+	}
+
+	public void Hide()
+	{
+		gameObject.SetActive(false);
+	}
+
+	public bool IsActive()
+	{
+		return gameObject.activeInHierarchy;
+	}
+
+	public void DeepBroadcast(StatusInfo.ResultCode code, object data)
+	{
+		new SignalChain(transform).DeepBroadcast(new StatusInfo(code, data));
+	}
+
+	public void DeepBroadcastGenericMessage(MessageType type, string target, IGenericComponentDataContainer data)
+	{
+		new SignalChain(transform).DeepBroadcast(new GenericComponentMessage(type, target, string.Empty, data));
+	}
+
+	/// <summary>
+	/// Options were shown or hidden, so the grid lays out the visible ones again.
+	/// </summary>
+	public void MenuOptionsVisibilityChanged()
+	{
+		OptionsListGrid.Reposition();
+		ScrollView.ResetPosition();
+	}
+
+	public void SetChatDecorationVisible(bool visible)
+	{
+		chatDecoration.SetActive(visible);
+	}
+}
