@@ -6,7 +6,7 @@ using Svelto.ServiceLayer;
 /// Disconnect request with operation code 131 and no parameters; the trailing 0 is passed to the
 /// base as is.
 /// </summary>
-internal sealed class DisconnectRequest : QuitOnErrorCommand, cgl, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete
+internal sealed class DisconnectRequest : QuitOnErrorCommand, EmailCaptureRequest, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete
 {
 	public DisconnectRequest() : base(StringLookup.Lookup(1458814093), StringLookup.Lookup(1458814189), 0)
 	{

@@ -47,9 +47,9 @@ internal sealed class GenericTickBoxPresenter : GuiComponentBase
     public void BubbleTickState(bool state)
     {
         if (state)
-            this._tickBoxView.BubbleMessageUp(new GenericComponentMessage(MessageType.TickBoxSet, this.GetName(), string.Empty));
+            this._tickBoxView.BubbleMessageUp(new GenericComponentMessage(MessageType.TickBoxSet, string.Empty, this.GetName()));
         else
-            this._tickBoxView.BubbleMessageUp(new GenericComponentMessage(MessageType.TickBoxCleared, this.GetName(), string.Empty));
+            this._tickBoxView.BubbleMessageUp(new GenericComponentMessage(MessageType.TickBoxCleared, string.Empty, this.GetName()));
     }
 
     public override void SetView(ComponentView view)

@@ -440,6 +440,28 @@ internal sealed class GuiScreenManager : ScreenNavigator2, GuiScreenService
 	{
 	}
 
+	void GuiScreenService.SetShortCutMode(ShortCutMode mode) { this.SetShortCutPolicy(mode); }
+
+	ShortCutMode GuiScreenService.GetShortCutMode() { return this.EffectiveShortCutPolicy(); }
+
+	void GuiScreenService.ApplyCurrentShortCutMode() { this.ApplyCurrentShortCut(); }
+
+	void GuiScreenService.SetShortCutsDisabled(bool disabled) { this.SetInputBlocked(disabled); }
+
+	bool GuiScreenService.AreShortCutsDisabled() { return this.IsInputBlocked(); }
+
+	void GuiScreenService.AddScreenChanged(Action listener) { this.AddOnHiddenListener(listener); }
+
+	void GuiScreenService.RemoveScreenChanged(Action listener) { this.RemoveOnHiddenListener(listener); }
+
+	bool GuiScreenService.IsMainScreenCurrent() { return this.IsInGameplay(); }
+
+	bool GuiScreenService.IsBuildModeActive() { return this.IsInBuildMode(); }
+
+	void GuiScreenService.AddScreenLock(IClanScreenController screenLock) { this.AddInputBlocker(screenLock); }
+
+	void GuiScreenService.RemoveScreenLock(IClanScreenController screenLock) { this.RemoveInputBlocker(screenLock); }
+
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	private HudVisibilityService inputControl;
 

@@ -145,6 +145,11 @@ internal sealed class GuiScreenManager2 : ScreenNavigator, IInitialize, GuiScree
 		return false;
 	}
 
+	bool GuiScreenService.IsCursorLocked()
+	{
+		return CameraModeService.GetMode() == Mode.Lock;
+	}
+
 	public bool IsTopBarVisible()
 	{
 		// Lock camera mode always shows the top bar, whatever screen is current.

@@ -3,7 +3,7 @@
 /// </summary>
 internal sealed class NullFlagHandler : FlagHandlerBase
 {
-    public void OnFlagChanged(bool enabled)
+    public void SetPaused(bool enabled)
     {
     }
 }

@@ -253,7 +253,7 @@ sealed class ClientUnregisterHandler : ToggleInput, ICharacterInputListener, Sve
 		}
 	}
 }
-sealed class ServerOperationRequest : QuitOnErrorCommand, dkc, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete
+sealed class ServerOperationRequest : QuitOnErrorCommand, EmailCheckRequest, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete
 {
 	public ServerOperationRequest() : base(StringLookup.Lookup(1458814276), StringLookup.Lookup(1458814127), 0)
 	{

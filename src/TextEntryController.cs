@@ -64,12 +64,12 @@ sealed class TextEntryController : GuiComponentBase
 
     internal void NotifyFocus()
     {
-        _ThisTextEntryView.BubbleMessageUp(new GenericComponentMessage(MessageType.OnFocus, GetName(), string.Empty));
+        _ThisTextEntryView.BubbleMessageUp(new GenericComponentMessage(MessageType.OnFocus, string.Empty, GetName()));
     }
 
     internal void NotifyUnfocus()
     {
-        _ThisTextEntryView.BubbleMessageUp(new GenericComponentMessage(MessageType.OnUnfocus, GetName(), string.Empty));
+        _ThisTextEntryView.BubbleMessageUp(new GenericComponentMessage(MessageType.OnUnfocus, string.Empty, GetName()));
     }
 
     public void NotifyTextChanged(string result)

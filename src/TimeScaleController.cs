@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 internal sealed class TimeScaleController : FlagHandlerBase
 {
-    public void SetTimeScale(bool paused)
+    public void SetPaused(bool paused)
     {
         if (!WorldSwitchController.IsMultiplayerTarget())
         {

@@ -1,0 +1,48 @@
+namespace Robocraft.GUI
+{
+    /// <summary>
+    /// Hands the input's changes, submits and focus to its TextEntryController.
+    /// </summary>
+    internal sealed class GenericTextEntryComponentView : GenericComponentViewBase
+    {
+        public UIInput textEntry;
+
+        private void Awake()
+        {
+            EventDelegate.Add(textEntry.onChange, new EventDelegate.Callback(OnTextChanged));
+            EventDelegate.Add(textEntry.onSubmit, new EventDelegate.Callback(OnTextSubmitted));
+        }
+
+        public void SetTextEntryStartValue(string text)
+        {
+            textEntry.value = text;
+        }
+
+        public void ChangeTextEntryFocus(bool focused)
+        {
+            textEntry.isSelected = focused;
+        }
+
+        private void OnTextChanged()
+        {
+            (component as TextEntryController).NotifyTextChanged(textEntry.value);
+        }
+
+        private void OnTextSubmitted()
+        {
+            (component as TextEntryController).SubmitText(textEntry.value);
+        }
+
+        private void OnSelect(bool selected)
+        {
+            if (selected)
+            {
+                (component as TextEntryController).NotifyFocus();
+            }
+            else
+            {
+                (component as TextEntryController).NotifyUnfocus();
+            }
+        }
+    }
+}
