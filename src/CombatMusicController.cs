@@ -409,7 +409,7 @@ internal sealed class CombatMusicController : IInitialize, IWaitForFrameworkDest
             this.UpdateMusicState(targetId, category);
         }
         data = new MotionData(shooterId, targetId, this.TargetProvider.stp(Simulation.Hardware.Weapons.TargetType.Player, targetId), level == 3, packedData);
-        this.EventDispatcher.Dispatch<MotionData>(ref data);
+        this.EventDispatcher.Dispatch(ref data);
         return;
     }
 }

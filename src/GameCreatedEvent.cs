@@ -1,0 +1,6 @@
+/// <summary>
+/// The event of the custom game being created.
+/// </summary>
+internal interface GameCreatedEvent : IDataReceiver<LobbyEntry>
+{
+}

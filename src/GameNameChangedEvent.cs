@@ -1,0 +1,6 @@
+/// <summary>
+/// The event of the custom game's name changing.
+/// </summary>
+internal interface GameNameChangedEvent : IDataReceiver<string>
+{
+}
