@@ -104,12 +104,12 @@ internal sealed class ClanListRequest2 : RequestBase2<ClanDataAnswer>, ISaveRequ
 		return new ClanDataAnswer(clanInfo, members, progress);
 	}
 
-	override protected void HandleFailure(global::System.Exception exception)
+	override protected void FailWith(global::System.Exception exception)
 	{
 		// Marks the request done on failure too, so anything waiting on isDone does not wait
 		// forever.
 		SetDone(true);
-		base.HandleFailure(exception);
+		base.FailWith(exception);
 	}
 
 	override public void Execute()

@@ -15,7 +15,7 @@ sealed class ClanListRequest3 : RequestBase2<ClanDataAnswer>, ClanDataRequest3, 
     {
     }
 
-    protected override ClanDataAnswer ParseOperationResponse(OperationResponse response)
+    protected override ClanDataAnswer ParseResponse(OperationResponse response)
     {
         // Each member arrives as a Hashtable under key 36. A missing key or a different type
         // throws here.

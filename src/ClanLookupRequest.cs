@@ -57,7 +57,7 @@ internal sealed class ClanLookupRequest : RequestBase2<ClanDataAnswer>, AnotherC
 		base.Execute();
 	}
 
-	protected override OperationRequest BuildRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		Dictionary<byte, object> dictionary;
 		Dictionary<byte, object> obj = new Dictionary<byte, object>();
@@ -71,10 +71,10 @@ internal sealed class ClanLookupRequest : RequestBase2<ClanDataAnswer>, AnotherC
 		};
 	}
 
-	protected override void OnFailed(Exception a)
+	protected override void FailWith(Exception a)
 	{
 		// A failed request still counts as done, so anything polling isDone stops waiting.
-		base.OnFailed(a);
+		base.FailWith(a);
 		SetDone(true);
 	}
 

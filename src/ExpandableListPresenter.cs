@@ -707,7 +707,7 @@ internal sealed class FetchPlayerListRequest : RequestBase2<ClanMemberEntry[]>, 
     {
         return 41;
     }
-    protected override ExitGames.Client.Photon.OperationRequest CreateRequest()
+    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest()
     {
         return new ExitGames.Client.Photon.OperationRequest
         {

@@ -20,15 +20,15 @@ internal sealed class FetchClanInfoRequest : RequestBase2<SocialServiceLayer.Cla
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override byte OperationCode() {
+    protected override byte GetOperationCode() {
         return 43;
     }
 
-    protected override ExitGames.Client.Photon.OperationRequest BuildOperationRequest() {
+    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest() {
         return new ExitGames.Client.Photon.OperationRequest();
     }
 
-    protected override SocialServiceLayer.ClanInfo ParseClanInfo(ExitGames.Client.Photon.OperationResponse a) {
+    protected override SocialServiceLayer.ClanInfo ParseResponse(ExitGames.Client.Photon.OperationResponse a) {
         // Marked done before parsing, so a response without clan data still finishes the request.
         this.SetDone(true);
         // A missing key 31 means no clan. Null is returned and the cache stays empty.
@@ -58,9 +58,9 @@ internal sealed class FetchClanInfoRequest : RequestBase2<SocialServiceLayer.Cla
         }
     }
 
-    protected override void OnRequestFailed(System.Exception a) {
+    protected override void FailWith(System.Exception a) {
         // Marked done on failure too, so anyone polling isDone never waits forever.
         this.SetDone(true);
-        base.OnRequestFailed(a);
+        base.FailWith(a);
     }
 }

@@ -16,7 +16,7 @@ internal sealed class FetchUserDataRequest : RequestBase2<JoinResultCode>, Invit
     /// Operation code 59. The user name is sent as parameter 65, and the result is read from
     /// parameter 66.
     /// </summary>
-    protected override byte OperationCode()
+    protected override byte GetOperationCode()
     {
         return 59;
     }
@@ -24,7 +24,7 @@ internal sealed class FetchUserDataRequest : RequestBase2<JoinResultCode>, Invit
     /// <summary>
     /// A missing key 66 throws from the dictionary indexer before the request is marked done.
     /// </summary>
-    protected override JoinResultCode HandleResponse(ExitGames.Client.Photon.OperationResponse operationResponse)
+    protected override JoinResultCode ParseResponse(ExitGames.Client.Photon.OperationResponse operationResponse)
     {
         System.Collections.Generic.Dictionary<byte, object> parameters = operationResponse.Parameters;
         JoinResultCode result = (JoinResultCode)parameters[66];
@@ -36,13 +36,13 @@ internal sealed class FetchUserDataRequest : RequestBase2<JoinResultCode>, Invit
     /// Marked done before the base handler runs, so anything waiting on isDone stops even on
     /// failure.
     /// </summary>
-    protected override void HandleFailure(Exception e)
+    protected override void FailWith(Exception e)
     {
         this.SetDone(true);
-        base.HandleFailure(e);
+        base.FailWith(e);
     }
 
-    protected override ExitGames.Client.Photon.OperationRequest CreateRequest()
+    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest()
     {
         ExitGames.Client.Photon.OperationRequest operationRequest = new ExitGames.Client.Photon.OperationRequest();
         operationRequest.OperationCode = this.OperationCode();

@@ -11,7 +11,7 @@ internal sealed class GetClanInfoRequest : RequestBase2<SocialServiceLayer.ClanI
     private ClanData2 searchData;
 
 
-    protected override OperationRequest BuildRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
         // The parameter byte keys form the wire contract with the server. They must match the
         // server side, and changing them silently breaks the search.

@@ -20,7 +20,7 @@ internal sealed class GetClanInfoRequest2 : RequestBase2<ClanDataAnswer>, IClanI
         return 34;
     }
 
-    protected override OperationRequest BuildOperationRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
         Dictionary<byte, object> param = new Dictionary<byte, object>();
         param.Add((byte)31, this.clanName);

@@ -19,7 +19,7 @@ internal sealed class GetFriendsRequest : RequestBase2<FriendListHolder>, Friend
 	}
 
 	[SpecialName]
-	protected override byte OperationCode()
+	protected override byte GetOperationCode()
 	{
 		return 4;
 	}
@@ -70,11 +70,11 @@ internal sealed class GetFriendsRequest : RequestBase2<FriendListHolder>, Friend
 		base.Execute();
 	}
 
-	protected override OperationRequest CreateRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		OperationRequest result = new OperationRequest();
 		result.Parameters = new Dictionary<byte, object>();
-		result.OperationCode = OperationCode();
+		result.OperationCode = GetOperationCode();
 		return result;
 	}
 
@@ -106,10 +106,10 @@ internal sealed class GetFriendsRequest : RequestBase2<FriendListHolder>, Friend
 	/// <summary>
 	/// Marks done even on failure, so waiters stop polling.
 	/// </summary>
-	protected override void HandleError(System.Exception exception)
+	protected override void FailWith(System.Exception exception)
 	{
 		SetDone(true);
-		base.HandleError(exception);
+		base.FailWith(exception);
 	}
 
 	private void SetDone(bool value)

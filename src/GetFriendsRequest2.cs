@@ -15,7 +15,7 @@ internal sealed class GetFriendsRequest2 : RequestBase2<IList<Friend>>, FriendsB
 	{
 	}
 
-	protected override byte __n01428a46a2040f08439b85cd()
+	protected override byte GetOperationCode()
 	{
 		return 3;
 	}
@@ -25,7 +25,7 @@ internal sealed class GetFriendsRequest2 : RequestBase2<IList<Friend>>, FriendsB
 		this.friendName = name;
 	}
 
-	protected override OperationRequest __nb0363bb9de3a2a4e82e2c4cd()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		OperationRequest operationRequest = new OperationRequest();
 		operationRequest.OperationCode = this.__n01428a46a2040f08439b85cd();
@@ -35,7 +35,7 @@ internal sealed class GetFriendsRequest2 : RequestBase2<IList<Friend>>, FriendsB
 		return operationRequest;
 	}
 
-	protected override IList<Friend> __nbadc92f5556a7ed8aa135a8c(OperationResponse a)
+	protected override IList<Friend> ParseResponse(OperationResponse a)
 	{
 		// On reply, the local cached friend with that name is removed whether or not the server
 		// changed anything.

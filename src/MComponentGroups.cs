@@ -304,7 +304,7 @@ internal sealed class AuthenticateRequest : RequestBase2<InviteRequestResponse>,
 		return null;
 	}
 
-	protected override OperationRequest BuildRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		OperationRequest operationRequest = new OperationRequest();
 		operationRequest.OperationCode = GetOperationCode();
@@ -315,7 +315,7 @@ internal sealed class AuthenticateRequest : RequestBase2<InviteRequestResponse>,
 	/// On error the cached session is dropped and the caller still receives a success with null, so
 	/// callers must treat null as "no session".
 	/// </summary>
-	protected override void HandleError(Exception exception)
+	protected override void FailWith(Exception exception)
 	{
 		Utility.Console.LogError(StringLookup.Lookup(1458831118) + exception);
 		SessionCache.currentSession = null;

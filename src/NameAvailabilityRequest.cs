@@ -19,7 +19,7 @@ internal sealed class NameAvailabilityRequest : RequestBase2<bool>, IRequestTag,
 		return 55;
 	}
 
-	protected override OperationRequest CreateRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		Dictionary<byte, object> parameters;
 		Dictionary<byte, object> values = new Dictionary<byte, object>();

@@ -11,15 +11,15 @@ internal sealed class NewPreviousBattleRequest : RequestBase2<SocialServiceLayer
     public NewPreviousBattleRequest() : base(StringLookup.Lookup(1458830452), StringLookup.Lookup(1458831290), 0) {
     }
     [System.Runtime.CompilerServices.SpecialName]
-    protected override byte __n01428a46a2040f08439b85cd() {
+    protected override byte GetOperationCode() {
         return 53;
     }
-    protected override ExitGames.Client.Photon.OperationRequest __nb0363bb9de3a2a4e82e2c4cd() {
+    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest() {
         System.Collections.Generic.Dictionary<byte, object> dictionary = new System.Collections.Generic.Dictionary<byte, object>();
         dictionary.Add(1, requestArgument);
         System.Collections.Generic.Dictionary<byte, object> dictionary2 = dictionary;
         return new ExitGames.Client.Photon.OperationRequest() {
-                OperationCode = __n01428a46a2040f08439b85cd(), Parameters = dictionary2
+                OperationCode = GetOperationCode(), Parameters = dictionary2
  };
     }
     /// <summary>
@@ -28,7 +28,7 @@ internal sealed class NewPreviousBattleRequest : RequestBase2<SocialServiceLayer
     public void Inject(string argument) {
         requestArgument = argument;
     }
-    protected override SocialServiceLayer.Photon.GetNewPreviousBattleRequestData __nbadc92f5556a7ed8aa135a8c(ExitGames.Client.Photon.OperationResponse response) {
+    protected override SocialServiceLayer.Photon.GetNewPreviousBattleRequestData ParseResponse(ExitGames.Client.Photon.OperationResponse response) {
         // Each key must be in the reply with the exact boxed type; a missing key or a different
         // type throws.
         int num = (int)response.Parameters[56];

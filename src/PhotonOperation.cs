@@ -19,6 +19,7 @@ abstract class PhotonOperation<T0> : ServiceRequestBase7, IAnswerOnComplete<T0>
 	public IServiceRequest SetAnswer(IServiceAnswer<T0> answer)
 	{
 		this.annl = answer;
+		this.answer = answer;
 		return this;
 	}
 

@@ -88,7 +88,7 @@ internal sealed class PlatoonInfoRequest : RequestBase2<RosterList>, ClanDataReq
         return new OperationRequest { OperationCode = GetOperationCode() };
     }
 
-    protected override void OnError(Exception exceptionType)
+    protected override void FailWith(Exception exceptionType)
     {
         SetDone(true);
         Utility.Console.LogError(StringLookup.Lookup(1458831339) + exceptionType);

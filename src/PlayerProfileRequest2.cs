@@ -9,7 +9,7 @@ internal sealed class PlayerProfileRequest2 : RequestBase2<Dictionary<string, ob
 	{
 	}
 
-	protected override byte GetOpCode()
+	protected override byte GetOperationCode()
 	{
 		return 24;
 	}
@@ -34,7 +34,7 @@ internal sealed class PlayerProfileRequest2 : RequestBase2<Dictionary<string, ob
 	{
 		return new OperationRequest
 		{
-			OperationCode = GetOpCode()
+			OperationCode = GetOperationCode()
 		};
 	}
 

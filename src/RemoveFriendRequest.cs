@@ -15,7 +15,7 @@ internal sealed class RemoveFriendRequest : RequestBase2<System.Collections.Gene
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override byte PhotonOperationCode() => 5;
+    protected override byte GetOperationCode() => 5;
 
     public void Inject(string a)
     {
@@ -26,11 +26,11 @@ internal sealed class RemoveFriendRequest : RequestBase2<System.Collections.Gene
     /// The name goes under parameter key 1. It must be set through Inject before the request is
     /// sent.
     /// </summary>
-    protected override ExitGames.Client.Photon.OperationRequest BuildOperationRequest()
+    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest()
     {
         return new ExitGames.Client.Photon.OperationRequest
         {
-            OperationCode = PhotonOperationCode(),
+            OperationCode = GetOperationCode(),
             Parameters = new System.Collections.Generic.Dictionary<byte, object>
             {
                 {
@@ -41,7 +41,7 @@ internal sealed class RemoveFriendRequest : RequestBase2<System.Collections.Gene
         };
     }
 
-    protected override System.Collections.Generic.IList<Friend> ParseFriendsResponse(ExitGames.Client.Photon.OperationResponse a)
+    protected override System.Collections.Generic.IList<Friend> ParseResponse(ExitGames.Client.Photon.OperationResponse a)
     {
         // Matches by name only, and only the first match is removed. If there is no match the
         // cache is left unchanged.

@@ -16,7 +16,7 @@ internal sealed class RoomListRequest : RequestBase2<ClanMemberEntry[]>, IOperat
 		return 35;
 	}
 
-	protected override OperationRequest BuildRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		return new OperationRequest
 		{
@@ -36,7 +36,7 @@ internal sealed class RoomListRequest : RequestBase2<ClanMemberEntry[]>, IOperat
 		this.roomId = gmi;
 	}
 
-	protected override ClanMemberEntry[] ParseRooms(OperationResponse response)
+	protected override ClanMemberEntry[] ParseResponse(OperationResponse response)
 	{
 		// A full room reports zero flags, and parameter 14 is read only when the room is not full.
 		string text = (string)response[1];

@@ -29,9 +29,9 @@ sealed class ServerSessionRequest : RequestBase2<StringIndexMap>, IGetPlayerScor
 
     private String username;
 
-    protected override void OnTaskCompleted()
+    protected override void OnCleanup()
     {
-        base.OnTaskCompleted();
+        base.OnCleanup();
         // Also set on failure and in ParseResponse, so isDone becomes true whether the request
         // succeeds or fails.
         doneAnswer = true;
@@ -42,7 +42,7 @@ sealed class ServerSessionRequest : RequestBase2<StringIndexMap>, IGetPlayerScor
         return 57;
     }
 
-    protected override OperationRequest BuildRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
         var parameters = new Dictionary<byte, Object>();
 
@@ -98,9 +98,9 @@ sealed class ServerSessionRequest : RequestBase2<StringIndexMap>, IGetPlayerScor
         base.Execute();
     }
 
-    protected override void OnTaskFailed(Exception e)
+    protected override void FailWith(Exception e)
     {
         doneAnswer = true;
-        base.OnTaskFailed(e);
+        base.FailWith(e);
     }
 }

@@ -15,7 +15,7 @@ internal sealed class SendFriendInviteRequest : RequestBase2<System.Collections.
         request.Parameters = parameters;
         return request;
     }
-    protected override System.Collections.Generic.IList<Friend> ParseOperationResponse(ExitGames.Client.Photon.OperationResponse response) {
+    protected override System.Collections.Generic.IList<Friend> ParseResponse(ExitGames.Client.Photon.OperationResponse response) {
         string name;
         name = (string)((System.Collections.Generic.Dictionary<byte, object>)response.Parameters)[(byte)1];
         // With no cached friend list, the response is not merged; a full friend list request is
@@ -55,12 +55,12 @@ internal sealed class SendFriendInviteRequest : RequestBase2<System.Collections.
         ((ServiceRequestBase7)new GetFriendsRequest()).SetAnswer(this.GetAnswer()).Execute();
         return null;
     }
-    protected override void HandleError(System.Exception exception) {
+    protected override void FailWith(System.Exception exception) {
         ServerErrorState.reasonID = null;
         // The localized error text is looked up by the SocialReason name of the current error
         // code, with the invited name put into its placeholder.
         ServerErrorState.serverReason = StringTableBase<StringTable>.Instance.GetReplaceString(((SocialReason)ServerErrorState.errorCode).ToString(), StringLookup.Lookup(1458703191), this.friendName);
-        base.HandleError(exception);
+        base.FailWith(exception);
     }
     protected override byte GetOperationCode() {
         return (byte)0;

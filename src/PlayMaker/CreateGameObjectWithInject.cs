@@ -33,7 +33,7 @@ namespace PlayMaker
 
 			// Finish is deferred to OnSpawned, so the state stays active until the mediator
 			// reports the spawn done.
-			GetMediator ().Execute (OnSpawned, p);
+			GetMediator ().Dispatch (OnSpawned, p);
 			// This logs right after Execute, so the output may still hold its old value if the
 			// spawn completes later.
 			Utility.Console.Log ("CreateGameObjectWithInject::OnBegin::outputGameObject: " + outputGameObject.Value);

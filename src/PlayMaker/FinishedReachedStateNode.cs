@@ -17,7 +17,7 @@ namespace PlayMaker
 		{
 			// The flush runs first; the final command is only sent once its return arrives.
 			var requestFlushCrate = new FlushLastCrateAndInventoryRequest (FinishCommandOnRequestReturned);
-			GetDataRequestHandler ().HandleRequest (requestFlushCrate);
+			GetDataRequestHandler ().Dispatch (requestFlushCrate);
 		}
 
 		// Invoked when the host receives the flush request return.
@@ -26,7 +26,7 @@ namespace PlayMaker
 			var p = new FinishedReachedStateNodeInputParameters ();
 
 			// The parameters carry no values, so the command must not ask them for input.
-			GetMediator ().Execute (OnFinalCommandExecutionFinished, p);
+			GetMediator ().Dispatch (OnFinalCommandExecutionFinished, p);
 		}
 
 		public void OnFinalCommandExecutionFinished ()

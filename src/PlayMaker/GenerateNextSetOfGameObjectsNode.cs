@@ -25,7 +25,7 @@ namespace PlayMaker
 			var v = new GenerateNextSetOfGameObjectsCommandParameters (newObjectLayersMask);
 			// The node stays active until the mediator calls back, so the old objects are disposed
 			// and the new set built before the FSM moves on.
-			GetMediator ().Execute (OnCommandExecutionFinished, v);
+			GetMediator ().Dispatch (OnCommandExecutionFinished, v);
 		}
 
 		public void OnCommandExecutionFinished ()

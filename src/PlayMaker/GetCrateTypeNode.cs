@@ -20,7 +20,7 @@ namespace PlayMaker
 			//Let's request the value from the command.
 			var getCrateTypeRequest = new GetCrateTypeRequest (OnRequestResultReturned);
 			// Finish waits for the returned value, so the enum is set before the state completes.
-			GetDataRequestHandler ().HandleRequest (getCrateTypeRequest);
+			GetDataRequestHandler ().Dispatch (getCrateTypeRequest);
 		}
 
 		//Invoked when the host receives the get crate type request return.

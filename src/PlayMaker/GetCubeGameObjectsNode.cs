@@ -31,7 +31,7 @@ namespace PlayMaker
 			//Let's request the values from the mediator.
 			var args = new GetCubeGameObjectsRequestInputParameters ();
 			IPlayMakerDataRequest request = new GetCubeGameObjectsRequest (args, OnRequestResultReturned);
-			GetDataRequestHandler ().HandleRequest (request);
+			GetDataRequestHandler ().Dispatch (request);
 		}
 
 		//Invoked when the host receives the get cube game objects request return.

@@ -21,7 +21,7 @@ namespace PlayMaker
 			// set the input index to get the item from specified index
 			var v = new GetCubeIsPremiumRequestInputParameters (inputIndex.Value);
 			var getCubeIsPremiumRequest = new GetCubeIsPremiumRequest (v, OnRequestResultReturned);
-			GetDataRequestHandler ().HandleRequest (getCubeIsPremiumRequest);
+			GetDataRequestHandler ().Dispatch (getCubeIsPremiumRequest);
 		}
 
 		//Invoked when the host receives the get cube is premium request return.

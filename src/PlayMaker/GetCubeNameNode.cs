@@ -21,7 +21,7 @@ namespace PlayMaker
 			// set the input index to get the item from specified index
 			var v = new GetCubeNameRequestInputParameters (inputIndex.Value);
 			IPlayMakerDataRequest request = new GetCubeNameRequest (v, OnRequestResultReturned);
-			GetDataRequestHandler ().HandleRequest (request);
+			GetDataRequestHandler ().Dispatch (request);
 		}
 
 		//Invoked when the host receives the get cube name request return.

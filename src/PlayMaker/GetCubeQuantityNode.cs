@@ -21,7 +21,7 @@ namespace PlayMaker
 			// set the input index to get the item from specified index
 			var v = new GetCubeQuantityRequestInputParameters (inputIndex.Value);
 			var getCubeQuantityRequest = new GetCubeQuantityRequest (v, OnRequestResultReturned);
-			GetDataRequestHandler ().HandleRequest (getCubeQuantityRequest);
+			GetDataRequestHandler ().Dispatch (getCubeQuantityRequest);
 		}
 
 		//Invoked when the host receives the get cube quantity request return.

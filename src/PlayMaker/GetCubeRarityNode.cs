@@ -21,7 +21,7 @@ namespace PlayMaker
 			// set the input index to get the item from specified index
 			var v = new GetCubeRarityRequestInputParameters (inputIndex.Value);
 			var getCubeRarityRequest = new GetCubeRarityRequest (v, OnRequestResultReturned);
-			GetDataRequestHandler ().HandleRequest (getCubeRarityRequest);
+			GetDataRequestHandler ().Dispatch (getCubeRarityRequest);
 		}
 
 		//Invoked when the host receives the get cube rarity request return.

@@ -19,7 +19,7 @@ namespace PlayMaker
 		{
 			//Let's request the value from the command.
 			var getIsPremiumRequest = new GetPlayerIsPremiumRequest (OnRequestResultReturned);
-			GetDataRequestHandler ().HandleRequest (getIsPremiumRequest);
+			GetDataRequestHandler ().Dispatch (getIsPremiumRequest);
 		}
 
 		//Invoked when the host receives the get player is premium request return.

@@ -21,7 +21,7 @@ namespace PlayMaker
 		{
 			//Let's request the value from the command.
 			IPlayMakerDataRequest request = new HasMoreCratesLeftRequest (OnRequestResultReturned);
-			GetDataRequestHandler ().HandleRequest (request);
+			GetDataRequestHandler ().Dispatch (request);
 		}
 		
 		//Invoked when the host receives the has more crates left request return.

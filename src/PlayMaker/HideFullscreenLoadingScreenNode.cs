@@ -18,7 +18,7 @@ namespace PlayMaker
 			var p = new HideFullscreenLoadingScreenNodeCommandParameters ();
 			
 			// The finished event is sent only once the command calls back.
-			GetMediator ().Execute (OnCommandExecutionFinished, p);
+			GetMediator ().Dispatch (OnCommandExecutionFinished, p);
 		}
 
 		public void OnCommandExecutionFinished ()

@@ -12,7 +12,7 @@ namespace PlayMaker
 			var p = new HideTutorialDialogCommandParameters ();
 			
 			// The node finishes only when the mediator reports the dialog command done.
-			GetMediator ().Execute (OnCommandExecutionFinished, p);
+			GetMediator ().Dispatch (OnCommandExecutionFinished, p);
 		}
 
 		public void OnCommandExecutionFinished ()
