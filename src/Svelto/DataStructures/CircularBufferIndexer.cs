@@ -14,11 +14,6 @@ namespace Svelto.DataStructures
             _order = new Queue<TKey>(capacity);
         }
 
-        public int Count
-        {
-            get { return _values.Count; }
-        }
-
         public TVal this[TKey key]
         {
             get { return _values[key]; }
@@ -43,11 +38,6 @@ namespace Svelto.DataStructures
         public bool ContainsKey(TKey key)
         {
             return _values.ContainsKey(key);
-        }
-
-        public bool TryGetValue(TKey key, out TVal value)
-        {
-            return _values.TryGetValue(key, out value);
         }
 
         readonly int _capacity;

@@ -219,18 +219,6 @@ namespace Svelto.DataStructures
             Array.Sort(_buffer, 0, _count, comparer);
         }
 
-        public void Sort(Comparison<T> comparison)
-        {
-            Array.Sort(_buffer, 0, _count, Comparer<T>.Create(comparison));
-        }
-
-        public void Resize(int newSize)
-        {
-            Array.Resize(ref _buffer, Math.Max(newSize, MIN_SIZE));
-            if (_count > newSize)
-                _count = newSize;
-        }
-
         public FasterReadOnlyList<T> AsReadOnly()
         {
             return new FasterReadOnlyList<T>(this);

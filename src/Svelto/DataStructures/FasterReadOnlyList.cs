@@ -24,21 +24,6 @@ namespace Svelto.DataStructures
             get { return _list[index]; }
         }
 
-        public bool Contains(T item)
-        {
-            return _list.Contains(item);
-        }
-
-        public int IndexOf(T item)
-        {
-            return _list.IndexOf(item);
-        }
-
-        public T[] ToArray()
-        {
-            return _list.ToArray();
-        }
-
         public FasterListEnumerator<T> GetEnumerator()
         {
             return _list.GetEnumerator();

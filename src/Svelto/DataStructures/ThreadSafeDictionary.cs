@@ -9,24 +9,9 @@ namespace Svelto.DataStructures
     /// </summary>
     public class ThreadSafeDictionary<TKey, TValue>
     {
-        public ThreadSafeDictionary()
-        {
-            _dictionary = new Dictionary<TKey, TValue>();
-        }
-
         public ThreadSafeDictionary(int capacity)
         {
             _dictionary = new Dictionary<TKey, TValue>(capacity);
-        }
-
-        public int Count
-        {
-            get
-            {
-                _lock.EnterReadLock();
-                try { return _dictionary.Count; }
-                finally { _lock.ExitReadLock(); }
-            }
         }
 
         public TValue this[TKey key]
@@ -43,13 +28,6 @@ namespace Svelto.DataStructures
                 try { _dictionary[key] = value; }
                 finally { _lock.ExitWriteLock(); }
             }
-        }
-
-        public void Add(TKey key, TValue value)
-        {
-            _lock.EnterWriteLock();
-            try { _dictionary.Add(key, value); }
-            finally { _lock.ExitWriteLock(); }
         }
 
         public bool Remove(TKey key)
@@ -71,13 +49,6 @@ namespace Svelto.DataStructures
             _lock.EnterReadLock();
             try { return _dictionary.TryGetValue(key, out value); }
             finally { _lock.ExitReadLock(); }
-        }
-
-        public void Clear()
-        {
-            _lock.EnterWriteLock();
-            try { _dictionary.Clear(); }
-            finally { _lock.ExitWriteLock(); }
         }
 
         readonly Dictionary<TKey, TValue> _dictionary;

@@ -11,15 +11,6 @@ namespace Svelto.IoC
         [Inject]
         public IContainer container { private get; set; }
 
-        public CommandFactory()
-        {
-        }
-
-        public CommandFactory(IContainer container)
-        {
-            this.container = container;
-        }
-
         public TCommand Build<TCommand>() where TCommand : ICommand
         {
             TCommand command = (TCommand)Activator.CreateInstance(typeof(TCommand), true);

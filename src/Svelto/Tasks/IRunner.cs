@@ -7,9 +7,6 @@ namespace Svelto.Tasks
     /// </summary>
     public interface IRunner
     {
-        bool paused { get; set; }
-        int numberOfRunningTasks { get; }
-
         void StartCoroutine(IEnumerator task);
         void StopAllCoroutines();
     }

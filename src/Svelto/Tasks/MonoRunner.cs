@@ -20,13 +20,6 @@ namespace Svelto.Tasks
             _behaviour = holder.AddComponent<RunnerBehaviour>();
         }
 
-        public bool paused { get; set; }
-
-        public int numberOfRunningTasks
-        {
-            get { return _tasks.Count + _started.Count; }
-        }
-
         public void StartCoroutine(IEnumerator task)
         {
             if (Step(task))
@@ -63,9 +56,6 @@ namespace Svelto.Tasks
         {
             _tasks.AddRange(_started);
             _started.Clear();
-
-            if (paused)
-                return;
 
             for (int i = 0; i < _tasks.Count; i++)
             {

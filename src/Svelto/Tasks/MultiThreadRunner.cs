@@ -26,13 +26,6 @@ namespace Svelto.Tasks
             Thread.MemoryBarrier();
         }
 
-        public bool paused { get; set; }
-
-        public int numberOfRunningTasks
-        {
-            get { lock (_lock) return _tasks.Count + _started.Count; }
-        }
-
         public void StartCoroutine(IEnumerator task)
         {
             lock (_lock)
@@ -71,7 +64,7 @@ namespace Svelto.Tasks
                     _tasks.AddRange(_started);
                     _started.Clear();
 
-                    while (_tasks.Count == 0 || paused)
+                    while (_tasks.Count == 0)
                     {
                         Monitor.Wait(_lock, 100);
                         _tasks.AddRange(_started);

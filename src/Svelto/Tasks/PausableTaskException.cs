@@ -10,9 +10,5 @@ namespace Svelto.Tasks
         public PausableTaskException(Exception exception) : base(exception.Message, exception)
         {
         }
-
-        public PausableTaskException(string message, Exception exception) : base(message, exception)
-        {
-        }
     }
 }

@@ -29,13 +29,6 @@ namespace Svelto.Tasks
                 Add(enumerator);
         }
 
-        public bool isRunning { get; private set; }
-
-        public int Count
-        {
-            get { return tasks.Count; }
-        }
-
         public object Current { get; protected set; }
 
         public TaskCollection Add(IEnumerator enumerator)
@@ -58,12 +51,9 @@ namespace Svelto.Tasks
 
         public bool MoveNext()
         {
-            isRunning = true;
-
             if (StepTasks())
                 return true;
 
-            isRunning = false;
             Current = null;
 
             if (onComplete != null)
@@ -105,10 +95,6 @@ namespace Svelto.Tasks
         {
         }
 
-        public SerialTaskCollection(IEnumerator[] enumerators) : base(enumerators)
-        {
-        }
-
         /// <summary>
         /// What the running task yields is handed on as this collection's Current, so the runner
         /// above treats it as the task's own yield.
@@ -139,10 +125,6 @@ namespace Svelto.Tasks
     public class ParallelTaskCollection : TaskCollection
     {
         public ParallelTaskCollection()
-        {
-        }
-
-        public ParallelTaskCollection(int initialSize) : base(initialSize)
         {
         }
 
