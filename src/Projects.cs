@@ -253,7 +253,7 @@ sealed class ClientUnregisterHandler : ToggleInput, ICharacterInputListener, Sve
 		}
 	}
 }
-sealed class ServerOperationRequest : QuitOnErrorCommand, dkc, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete
+sealed class ServerOperationRequest : QuitOnErrorCommand, EmailCheckRequest, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete
 {
 	public ServerOperationRequest() : base(StringLookup.Lookup(1458814276), StringLookup.Lookup(1458814127), 0)
 	{
@@ -262,7 +262,7 @@ sealed class ServerOperationRequest : QuitOnErrorCommand, dkc, Svelto.ServiceLay
 	{
 		return (byte)30;
 	}
-	protected override ExitGames.Client.Photon.OperationRequest BuildOperationRequest()
+	protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest()
 	{
 		return new ExitGames.Client.Photon.OperationRequest
 		{
@@ -325,9 +325,9 @@ sealed class MatchNode : Svelto.ECS.NodeWithID
 	public IRangeSetting lobby;
 	public ActivationStateComponent playerLink;
 	public IExplosionSettings spawnPoints;
-	public ekl economy;
+	public IItemHolder economy;
 	public HitEvents eventLog;
-	public erj matchmaker;
+	public IGravitySource matchmaker;
 	public DamageProfile rewards;
 	public die dieRoll;
 }
@@ -490,7 +490,7 @@ sealed class TrackSimulationEngine : Svelto.Ticker.Legacy.ITickable, Svelto.Tick
 		trackScroll.auef += averageRpm * trackScroll.scrollScale * a.ajdq.wheelScrollScale * UnityEngine.Time.deltaTime / 60f;
 		UnityEngine.Renderer renderer = trackScroll.aueg;
 		UnityEngine.Vector2 offset = new UnityEngine.Vector2(0f, trackScroll.auef);
-		renderer.mainTextureOffset = offset;
+		renderer.material.mainTextureOffset = offset;
 	}
 	private void UpdateWheelSpin(djk a, Simulation.WheelSpinItem b)
 	{
@@ -851,7 +851,7 @@ sealed class PurchaseCommand : Svelto.Command.IInjectableCommand<int>, Svelto.Co
 			this.ShowTooManySlots(slotLimit);
 			yield break;
 		}
-		aii purchaseRequest = this.RequestFactory.Create<aii, int>(slotId);
+		IPhotonRequest8 purchaseRequest = this.RequestFactory.Create<IPhotonRequest8, int>(slotId);
 		TaskService purchaseTask = new TaskService((Svelto.ServiceLayer.IAnswerOnComplete)purchaseRequest);
 		yield return purchaseTask;
 		if (!purchaseTask.succeeded)
