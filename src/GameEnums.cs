@@ -7,6 +7,8 @@ public enum FriendInviteStatus : byte
 	InvitePending,
 	Accepted,
 	None,
+	// The friend list presenter names an invite the player sent this way.
+	InviteReceived = InviteSent,
 }
 
 public enum GameModeAvailabilityState

@@ -34,6 +34,9 @@ internal sealed class VehicleMotionState : AudioComponent3, DriveState, IVehicle
 	private float turnRate;
 	[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
 	private float acceleration;
+	private float accelerationProgress;
+	private float timeToMaxAcceleration;
+	private float averageSidewaysForce;
 	[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
 	private float mass;
 	[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -186,6 +189,30 @@ internal sealed class VehicleMotionState : AudioComponent3, DriveState, IVehicle
 	public void SetAcceleration(float value)
 	{
 		this.acceleration = value;
+	}
+	public float GetAccelerationProgress()
+	{
+		return this.accelerationProgress;
+	}
+	public void SetAccelerationProgress(float value)
+	{
+		this.accelerationProgress = value;
+	}
+	public float GetTimeToMaxAcceleration()
+	{
+		return this.timeToMaxAcceleration;
+	}
+	public void SetTimeToMaxAcceleration(float value)
+	{
+		this.timeToMaxAcceleration = value;
+	}
+	public float GetAverageSidewaysForce()
+	{
+		return this.averageSidewaysForce;
+	}
+	public void SetAverageSidewaysForce(float value)
+	{
+		this.averageSidewaysForce = value;
 	}
 	public float GetMass()
 	{

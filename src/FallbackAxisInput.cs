@@ -1,0 +1,11 @@
+using Svelto.ES.Legacy;
+
+/// <summary>
+/// Character input listener and Svelto component whose shortcut runs a build mode action.
+/// </summary>
+internal interface FallbackAxisInput : ICharacterInputListener, IComponent
+{
+    void OnInMatchDebugOutput();
+
+    void __n25cbd03b60b7fa441be39764() { OnInMatchDebugOutput(); }
+}
