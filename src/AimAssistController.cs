@@ -9,7 +9,7 @@ using UnityEngine;
 /// Smooths the aimed physics parts between network snapshots: extrapolates from the latest three,
 /// avoids walk geometry, and blends the result into the rigidbodies and aim point.
 /// </summary>
-internal sealed class AimAssistController : TrainBossMegaBlasterExecutor
+internal sealed class AimAssistController : EntityRecord
 {
 	public AimAssistController(int weaponId, RingBuffer<PhysicsSnapshot> snapshotBuffer, List<RigidbodyStripper> segmentTransforms, WeaponRaycast weaponRaycast, InputFeed inputFeed, ICommandFactory factory, FasterList<CubeEntity> cubes)
 	{

@@ -1,0 +1,10 @@
+/// <summary>
+/// What the entity map keeps for a remote player's machine: the updater that moves it along,
+/// which a late message can move on by the time it missed.
+/// </summary>
+internal interface EntityRecord
+{
+	void AdvanceTime(float deltaTime);
+
+	void __n71a19f0bec8e35003ebccd8f(float deltaTime) { AdvanceTime(deltaTime); }
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+namespace Mothership
+{
+	/// <summary>
+	/// The ghost of the cube about to be placed in build mode: which cube type it is, where on the
+	/// grid it would go and which of the cube's rotations it shows.
+	/// </summary>
+	internal sealed class GhostCube : MonoBehaviour
+	{
+		public CubeTypeID currentCube;
+
+		public Int3 finalGridPos;
+
+		public int rotation;
+
+		public int GetFinalCubeRotation()
+		{
+			return rotation;
+		}
+	}
+}
