@@ -132,12 +132,12 @@ internal abstract class ModerationCommandBase : global::Svelto.IoC.IInitialize, 
 		this.punishmentSubscription = this.ChatEvents.__na1d1fe3943a90a49972f5909();
 		this.punishmentSubscription.__n3c0055bd5203565188957e7c<global::btu, global::LogEntry>(new global::System.Action<global::LogEntry>(this.OnPunishmentReceived), null);
 		this.nameSubscription = this.MessageObservers.__na1d1fe3943a90a49972f5909();
-		this.nameSubscription.__n3c0055bd5203565188957e7c<global::eav, global::NameTriple>(new global::System.Action<global::NameTriple>(this.OnNameNotification), null);
+		this.nameSubscription.__n3c0055bd5203565188957e7c<global::ClanRenamedEvent, global::NameTriple>(new global::System.Action<global::NameTriple>(this.OnNameNotification), null);
 	}
 
 	public global::System.Collections.IEnumerator CheckConnection()
 	{
-		global::cro connectionRequest = this.RequestFactory.Create<global::cro>();
+		global::IBoolResultRequest connectionRequest = this.RequestFactory.Create<global::IBoolResultRequest>();
 		global::TaskService<bool> connectionTask = new global::TaskService<bool>(connectionRequest);
 		yield return new global::TaskWaitSequence(connectionTask, () => this.Coroutines.Show(global::StringLookup.Lookup(1458735318), false), () => this.Coroutines.Hide(global::StringLookup.Lookup(1458735318))).GetEnumerator();
 	}
@@ -401,7 +401,7 @@ internal abstract class ModerationCommandBase : global::Svelto.IoC.IInitialize, 
 			aifu = minutes, 
 			aifv = indefinitely
 		};
-		this.RequestFactory.Create<global::cdl, global::RoomInfoData>(token).SetAnswer(new global::Svelto.ServiceLayer.ServiceAnswer(delegate
+		this.RequestFactory.Create<global::IRoomEntryRequest, global::RoomInfoData>(token).SetAnswer(new global::Svelto.ServiceLayer.ServiceAnswer(delegate
 		{
 			this.OnPunishmentSucceeded(username, punishment);
 		}, new global::System.Action<global::Svelto.ServiceLayer.ServiceBehaviour>(this.OnPunishmentFailed))).Execute();
@@ -492,6 +492,6 @@ internal abstract class ModerationCommandBase : global::Svelto.IoC.IInitialize, 
 
 	private void AcknowledgePunishment(global::LogEntry punishment)
 	{
-		this.RequestFactory.Create<global::dkg, global::LogEntry>(punishment).Execute();
+		this.RequestFactory.Create<global::ILoginRequest, global::LogEntry>(punishment).Execute();
 	}
 }
