@@ -677,7 +677,7 @@ internal sealed class DispatchRequestCommand : Svelto.Command.Dispatcher.IDispat
     }
 }
 
-internal sealed class PlatoonLeaderChangedHandler : SocialEventCommand<string>
+internal sealed class PlatoonLeaderChangedHandler : SocialEventCommand<string>, PlatoonLeaderChangedEvent
 {
     public PlatoonLeaderChangedHandler()
     {

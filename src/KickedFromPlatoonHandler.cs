@@ -2,13 +2,13 @@ using ExitGames.Client.Photon;
 using SocialServiceLayer.Photon;
 using Svelto.Context;
 
-internal sealed class KickedFromPlatoonHandler : PhotonEventBase3, dqx, IEventCodeProvider, IEventSource
+internal sealed class KickedFromPlatoonHandler : PhotonEventBase3, KickedFromPlatoonEvent, IEventCodeProvider, IEventSource
 {
 	public KickedFromPlatoonHandler()
 	{
 	}
 
-	public override SocialEventCode EventCode()
+	public override SocialEventCode GetEventCode()
 	{
 		return SocialEventCode.KickedFromPlatoon;
 	}
@@ -17,10 +17,10 @@ internal sealed class KickedFromPlatoonHandler : PhotonEventBase3, dqx, IEventCo
 	/// Replaces the roster with an empty one and publishes a clone of it, so subscribers cannot
 	/// change the cached instance.
 	/// </summary>
-	protected override void OnEvent(EventData eventData)
+	protected override void HandleEvent(EventData eventData)
 	{
 		SessionCache.serviceCache = new RosterList();
-		this.qvh();
+		this.InvokeAll();
 		GlobalEventBus.Instance().Publish<ChatMessageEvent, RosterList>((RosterList)SessionCache.serviceCache.Clone());
 	}
 }

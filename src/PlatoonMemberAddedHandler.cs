@@ -13,12 +13,12 @@ internal sealed class PlatoonMemberAddedHandler : PhotonEventBase3, IPlatoonEven
     /// Adds the member to the session cache, notifies listeners, then publishes a clone so
     /// subscribers cannot alter the cache.
     /// </summary>
-    protected override void OnEventReceived(EventData eventData)
+    protected override void HandleEvent(EventData eventData)
     {
         Dictionary<byte, object> parameters = eventData.Parameters;
         PlayerQueueEntry member = DictionaryParameterExtensions.GetParameter<PlayerQueueEntry>(parameters, SocialParameterCode.PlatoonMember);
         SessionCache.serviceCache.AddMember(member);
-        NotifyListeners();
+        InvokeAll();
         GlobalEventBus.Instance().Publish<ChatMessageEvent, RosterList>((RosterList)SessionCache.serviceCache.Clone());
     }
 }

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using SocialServiceLayer.Photon;
 
-internal sealed class RemovedFromClanHandler : PhotonEventBase3, ISocialEventHandler, IEventCodeProvider, IEventSource
+internal sealed class RemovedFromClanHandler : PhotonEventBase3, RemovedFromClanEvent, IEventCodeProvider, IEventSource
 {
 	/// <summary>
 	/// Clears the cached clan and its member map before listeners are told, so they read the
@@ -11,7 +11,7 @@ internal sealed class RemovedFromClanHandler : PhotonEventBase3, ISocialEventHan
 	{
 		SessionCache.currentClan = null;
 		SessionCache.itemsByKey = new Dictionary<string, ClanMemberEntry>();
-		NotifyListeners();
+		InvokeAll();
 	}
 
 	public override SocialEventCode GetEventCode()

@@ -48,7 +48,7 @@ internal sealed class PlatoonDisbandedHandler : PhotonEventBase3, IPlatoonListen
         return SocialEventCode.PlatoonDisbanded;
     }
 
-    protected override void OnEventReceived(EventData eventData)
+    protected override void HandleEvent(EventData eventData)
     {
         string ownerName = (string)eventData.Parameters[16];
         // Acts only when the cached roster is new and owned by the sender named in the event;
@@ -56,7 +56,7 @@ internal sealed class PlatoonDisbandedHandler : PhotonEventBase3, IPlatoonListen
         if (SessionCache.serviceCache.IsNew() && SessionCache.serviceCache.OwnerName() == ownerName)
         {
             SessionCache.serviceCache = new RosterList();
-            NotifyListeners();
+            InvokeAll();
             // Subscribers get a clone, so they never hold the cached roster itself.
             GlobalEventBus.Instance().Publish<ChatMessageEvent, RosterList>((RosterList)SessionCache.serviceCache.Clone());
         }

@@ -1,0 +1,11 @@
+/// <summary>
+/// The server's answer to a request to join a party.
+/// </summary>
+public enum JoinResultCode
+{
+	Success,
+	Rejected,
+	Unavailable,
+	PartyFull,
+	PlayerNotFound
+}

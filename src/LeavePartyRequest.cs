@@ -1,0 +1,8 @@
+using Svelto.ServiceLayer;
+
+/// <summary>
+/// Leaves the player's party.
+/// </summary>
+interface LeavePartyRequest : IServiceRequest, IAnswerOnComplete
+{
+}

@@ -1,0 +1,8 @@
+using Svelto.ServiceLayer;
+
+/// <summary>
+/// Loads the player's counters.
+/// </summary>
+interface LoadStatsRequest : IServiceRequest, IAnswerOnComplete<CounterSet>
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The party was disbanded.
+/// </summary>
+interface PlatoonDisbandedEvent : IEventCodeProvider, IEventSource
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A member left the party, by name.
+/// </summary>
+interface PlatoonMemberLeftEvent : IDataReceiver<string>, IEventSource
+{
+}

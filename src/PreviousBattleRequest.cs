@@ -1,0 +1,8 @@
+using Svelto.ServiceLayer;
+
+/// <summary>
+/// Loads the player's previous battle.
+/// </summary>
+interface PreviousBattleRequest : IServiceRequest<string>, IAnswerOnComplete<SocialServiceLayer.Photon.GetNewPreviousBattleRequestData>
+{
+}

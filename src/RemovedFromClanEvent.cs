@@ -1,0 +1,6 @@
+/// <summary>
+/// The player was removed from their clan.
+/// </summary>
+interface RemovedFromClanEvent : IEventCodeProvider, IEventSource
+{
+}

@@ -1,0 +1,8 @@
+using Svelto.ServiceLayer;
+
+/// <summary>
+/// Loads the review status of the player's robot submission.
+/// </summary>
+interface ReviewStatusRequest : IServiceRequest, IAnswerOnComplete<ReviewStatusData>
+{
+}
