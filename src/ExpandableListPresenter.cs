@@ -568,7 +568,7 @@ internal sealed class AudioNode : Svelto.ECS.NodeWithID
     public MovementData2 movementComponent;
     public TransformData audioEventComponent;
     public IAudioOwner audioOwnerComponent;
-    public bru audioStateComponent;
+    public IAudioPlayback audioStateComponent;
     public ISpeedRatio speedRatioComponent;
     public AudioNode()
     {
@@ -677,7 +677,7 @@ internal sealed class DispatchRequestCommand : Svelto.Command.Dispatcher.IDispat
     }
 }
 
-internal sealed class PlatoonLeaderChangedHandler : SocialEventCommand<string>
+internal sealed class PlatoonLeaderChangedHandler : SocialEventCommand<string>, PlatoonLeaderChangedEvent
 {
     public PlatoonLeaderChangedHandler()
     {
@@ -707,7 +707,7 @@ internal sealed class FetchPlayerListRequest : RequestBase2<ClanMemberEntry[]>, 
     {
         return 41;
     }
-    protected override ExitGames.Client.Photon.OperationRequest CreateRequest()
+    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest()
     {
         return new ExitGames.Client.Photon.OperationRequest
         {

@@ -304,7 +304,7 @@ internal sealed class AuthenticateRequest : RequestBase2<InviteRequestResponse>,
 		return null;
 	}
 
-	protected override OperationRequest BuildRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		OperationRequest operationRequest = new OperationRequest();
 		operationRequest.OperationCode = GetOperationCode();
@@ -315,7 +315,7 @@ internal sealed class AuthenticateRequest : RequestBase2<InviteRequestResponse>,
 	/// On error the cached session is dropped and the caller still receives a success with null, so
 	/// callers must treat null as "no session".
 	/// </summary>
-	protected override void HandleError(Exception exception)
+	protected override void FailWith(Exception exception)
 	{
 		Utility.Console.LogError(StringLookup.Lookup(1458831118) + exception);
 		SessionCache.currentSession = null;
@@ -335,7 +335,7 @@ internal sealed class PlatoonInfoRequest2 : ServiceCommandBase, AcceptInviteRequ
 		return 11;
 	}
 
-	protected override void ParseResponse(OperationResponse response)
+	public override void HandleResponse(OperationResponse response)
 	{
 		Dictionary<byte, object> parameters = response.Parameters;
 		string playerId = DictionaryParameterExtensions.zex<string>(parameters, SocialParameterCode.PlatoonId);
@@ -353,7 +353,7 @@ internal sealed class PlatoonInfoRequest2 : ServiceCommandBase, AcceptInviteRequ
 		GlobalEventBus.Instance().Publish<ChatMessageEvent, RosterList>((RosterList)SessionCache.serviceCache.Clone());
 	}
 
-	protected override OperationRequest BuildRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		OperationRequest operationRequest = new OperationRequest();
 		return operationRequest;

@@ -2,14 +2,14 @@
 /// Requests player data (operation 94) with the player's id and name, plus the trimmed text of a
 /// bundled resource.
 /// </summary>
-internal sealed class PlayerDataRequest : QuitOnErrorCommand, IPlayerDataRequest, Svelto.ServiceLayer.IServiceRequest<PlayerInfo> {
+internal sealed class PlayerDataRequest : QuitOnErrorCommand, DevAddReportToItem, Svelto.ServiceLayer.IServiceRequest<PlayerInfo> {
     PlayerInfo playerInfo;
 
     public PlayerDataRequest() : base(StringLookup.Lookup(1458756945), StringLookup.Lookup(1458804637), 0) {
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override byte OperationCode() {
+    protected override byte GetOperationCode() {
         return 94;
     }
 
@@ -21,9 +21,9 @@ internal sealed class PlayerDataRequest : QuitOnErrorCommand, IPlayerDataRequest
         this.playerInfo.Name = a.Name;
     }
 
-    protected override ExitGames.Client.Photon.OperationRequest BuildOperationRequest() {
+    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest() {
         ExitGames.Client.Photon.OperationRequest a = new ExitGames.Client.Photon.OperationRequest();
-        a.OperationCode = this.OperationCode();
+        a.OperationCode = this.GetOperationCode();
         a.Parameters = new System.Collections.Generic.Dictionary<byte, object>();
         a.Parameters[94] = this.playerInfo.Id;
         a.Parameters[9] = this.playerInfo.Name;
