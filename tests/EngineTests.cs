@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-[Collection("engine")]
+[Collection("EngineHost")]
 public class EngineTests
 {
     [Fact]

@@ -42,6 +42,7 @@ namespace UnityEngine
 			Time.unscaledTime += real;
 			float delta = real * Time.timeScale;
 			Time.time += delta;
+			Time.deltaTime = delta;
 			Input.BeginFrame();
 			LoadPendingScenes();
 			Action[] queued = nextFrame.ToArray();
