@@ -4,6 +4,8 @@ using UnityEngine;
 
 namespace PlayMaker
 {
+    using TooltipAttribute = UnityEngine.TooltipAttribute;
+
     /// <summary>
     /// Serializable lets Unity store these fields on a component and show the tooltips in the
     /// inspector. The struct is internal.

@@ -1,0 +1,39 @@
+// Stand-in for BehaviorDesigner.Runtime: the behaviour manager, behaviour trees and shared variables; no tree data exists here, so a tree has no task to run.
+using UnityEngine;
+
+namespace BehaviorDesigner.Runtime
+{
+    public enum UpdateIntervalType
+    {
+        EveryFrame,
+        SpecifiedSeconds,
+        Manual
+    }
+
+    public class BehaviorManager : MonoBehaviour
+    {
+        public static BehaviorManager instance;
+
+        public UpdateIntervalType UpdateInterval = UpdateIntervalType.EveryFrame;
+
+        void Awake()
+        {
+            instance = this;
+        }
+
+        void OnDestroy()
+        {
+            if (instance == this)
+                instance = null;
+        }
+    }
+
+    public class BehaviorTree : MonoBehaviour
+    {
+    }
+
+    public abstract class SharedVariable<T>
+    {
+        public T Value;
+    }
+}
