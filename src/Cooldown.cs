@@ -96,16 +96,16 @@ internal sealed class MachineSpawnCommand : Svelto.Command.Dispatcher.IDispatcha
 		// The primary root is switched on before its entity is built and stays active afterwards.
 		machine.Root.SetActive(true);
 		int score = SpawnTimingService.GetUserScore(userName);
-		int machineId = TargetRegistryService.str(playerId);
+		int machineId = TargetRegistryService.PrimaryMachineId(playerId);
 		GameObject machineObject = machine.Hits[0].usy.gameObject;
 		BuildMachineEntity(playerId, machineId, machine, machineObject, userId, score);
-		TargetingService.sto(TargetType.Player, playerId, machineId);
+		TargetingService.RegisterTarget(TargetType.Player, playerId, machineId);
 		PlaceMachine(playerId, userId, machine);
 		if (secondaryMachine != null)
 		{
 			// The secondary machine gets its own id, separate from the primary machine id, while
 			// sharing the same player id and score.
-			machineId = TargetRegistryService.sts(playerId);
+			machineId = TargetRegistryService.SecondaryMachineId(playerId);
 			GameObject secondaryObject = secondaryMachine.Hits[0].usy.gameObject;
 			BuildMachineEntity(playerId, machineId, secondaryMachine, secondaryObject, userId, score);
 			// The secondary root is active only while it is built, grounded and announced, and is
@@ -146,7 +146,7 @@ internal sealed class MachineSpawnCommand : Svelto.Command.Dispatcher.IDispatcha
 		GameObject root = machine.Root;
 		machine.ShotIndex = machineId;
 		Rigidbody rigidbody = machine.Hits[0].usy;
-		TargetingService.sti(TargetType.Player, playerId, machineId);
+		TargetingService.AddTargetId(TargetType.Player, playerId, machineId);
 		ArmorService.RegisterArg(TargetType.Player, machineId, machine.Wielder);
 		ArmorService.RegisterGe(TargetType.Player, machineId, machine.Stats);
 		VisualService.jjp(TargetType.Player, machineId, root);
@@ -345,7 +345,7 @@ internal sealed class CloakStatsEngine : WeaponStatsLoader, Svelto.ECS.Internal.
 		node.Data.__n317d8125599ce9f0ba590647(stats.toVisibleDuration);
 	}
 }
-internal sealed class SyncOperationRequest : ServiceCommandBase, edl, IServiceRequest<NamedValue>, IAnswerOnComplete
+internal sealed class SyncOperationRequest : ServiceCommandBase, SetPlayerStatusRequest, IServiceRequest<NamedValue>, IAnswerOnComplete
 {
 	public SyncOperationRequest() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458767186), 0)
 	{
@@ -353,7 +353,7 @@ internal sealed class SyncOperationRequest : ServiceCommandBase, edl, IServiceRe
 
 	private NamedValue _namedValue;
 
-	protected override byte OperationCode()
+	protected override byte GetOperationCode()
 	{
 		return 17;
 	}
@@ -367,16 +367,16 @@ internal sealed class SyncOperationRequest : ServiceCommandBase, edl, IServiceRe
 	/// Applies the change to the cached member state and only then publishes. The published roster
 	/// is a clone, so listeners cannot change the cache through it.
 	/// </summary>
-	protected override void OnResponse(OperationResponse response)
+	public override void HandleResponse(OperationResponse response)
 	{
 		SessionCache.serviceCache.SetMemberState(_namedValue.Name, _namedValue.Value);
 		GlobalEventBus.Instance().Publish<ChatMessageEvent, RosterList>((RosterList)SessionCache.serviceCache.Clone());
 	}
 
-	protected override OperationRequest BuildRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		OperationRequest request = new OperationRequest();
-		request.OperationCode = OperationCode();
+		request.OperationCode = GetOperationCode();
 		request.Parameters = new Dictionary<byte, object>();
 		request.Parameters[3] = _namedValue.Value;
 		return request;
@@ -769,12 +769,12 @@ internal abstract class ServerActionCommand : enm
 		}), StringLookup.Lookup(1458747609));
 	}
 
-	protected override short GetPriority()
+	protected override short Priority()
 	{
 		return 1;
 	}
 
-	protected override byte GetCategoryId()
+	protected override byte RetryCount()
 	{
 		return 0;
 	}
