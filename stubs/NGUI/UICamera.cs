@@ -16,6 +16,8 @@ public class UICamera : MonoBehaviour
     // The touch of the event being sent; the mouse's left button (-1) for a click.
     public static MouseOrTouch currentTouch;
     public static int currentTouchID = -1;
+    // Where the event's ray met the object.
+    public static RaycastHit lastHit;
     public static Camera currentCamera;
     public static GameObject hoveredObject;
     // Receives the events that hit nothing.
@@ -65,6 +67,7 @@ public class UICamera : MonoBehaviour
             return;
         currentTouch = new MouseOrTouch { pos = Input.mousePosition, current = go };
         currentTouchID = -1;
+        lastHit = new RaycastHit { point = go.transform.position };
         currentCamera = mainCamera;
         if (funcName == "OnClick" || funcName == "OnPress")
             hoveredObject = go;

@@ -15,6 +15,10 @@ public class UIInput : MonoBehaviour
 
     public static UIInput current;
 
+    public UILabel label;
+    public Color activeTextColor = Color.white;
+    public Color defaultColor = Color.white;
+    public Color caretColor = Color.white;
     public InputType inputType = InputType.Standard;
     public OnValidate onValidate;
     public List<EventDelegate> onChange = new List<EventDelegate>();
@@ -32,6 +36,7 @@ public class UIInput : MonoBehaviour
             if (text == value)
                 return;
             text = value;
+            UpdateLabel();
             Raise(onChange);
         }
     }
@@ -46,6 +51,37 @@ public class UIInput : MonoBehaviour
             else if (isSelected)
                 UICamera.selectedObject = null;
         }
+    }
+
+    // Shows the text on the field's label.
+    public void UpdateLabel()
+    {
+        if (label != null)
+            label.text = text;
+    }
+
+    // A key typed into the field: Return submits, Backspace erases, a character goes through onValidate and is added.
+    public virtual bool ProcessEvent(Event ev)
+    {
+        if (ev.keyCode == KeyCode.Return || ev.keyCode == KeyCode.KeypadEnter)
+        {
+            Submit();
+            return true;
+        }
+        if (ev.keyCode == KeyCode.Backspace)
+        {
+            if (text.Length > 0)
+                value = text.Substring(0, text.Length - 1);
+            return true;
+        }
+        char c = ev.character;
+        if (c == '\0')
+            return false;
+        if (onValidate != null)
+            c = onValidate(text, text.Length, c);
+        if (c != '\0')
+            value = text + c;
+        return true;
     }
 
     public void Submit()

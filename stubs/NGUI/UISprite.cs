@@ -2,4 +2,5 @@
 public class UISprite : UIWidget
 {
     public string spriteName;
+    public float fillAmount = 1f;
 }
