@@ -15,6 +15,14 @@ namespace Svelto.DataStructures
             _dictionary = dictionary;
         }
 
+        /// <summary>
+        /// False for a default view, made without a dictionary.
+        /// </summary>
+        public bool isInitialized
+        {
+            get { return _dictionary != null; }
+        }
+
         public int Count
         {
             get { return _dictionary.Count; }
