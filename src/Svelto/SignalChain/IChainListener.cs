@@ -10,9 +10,12 @@ namespace Svelto.SignalChain
 
     /// <summary>
     /// The listener at the top of a chain: bubbled messages stop at it, and it decides what to
-    /// broadcast down again.
+    /// broadcast down again. A root with no Listen of its own lets them stop there.
     /// </summary>
     public interface IChainRoot : IChainListener
     {
+        void IChainListener.Listen(object message)
+        {
+        }
     }
 }
