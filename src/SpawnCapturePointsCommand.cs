@@ -153,7 +153,7 @@ internal sealed class SpawnCapturePointsCommand : IDispatchableCommandWithDepend
 		this.SpawnPointService.AddMarker(this.capturePointData.positions[index], index);
 		PlayerCubeSlotData slotData = new PlayerCubeSlotData();
 		slotData.SetSlot(CapturePointEventType.Spawned, index, -1, -1);
-		this.EventDispatcher.Dispatch<PlayerCubeSlotData>(ref slotData);
+		this.EventDispatcher.Dispatch(ref slotData);
 	}
 
 	/// <summary>
