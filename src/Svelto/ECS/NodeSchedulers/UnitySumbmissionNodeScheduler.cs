@@ -4,16 +4,15 @@ using UnityEngine;
 namespace Svelto.ECS.NodeSchedulers
 {
     /// <summary>
-    /// Submits the nodes once a frame, at the end of it: a hidden object, kept across scene loads,
-    /// calls the submission from its late update.
+    /// Submits the nodes once a frame, at the end of it: an object of the scene calls the
+    /// submission from its late update, and goes with the scene, as the context that made the root
+    /// does.
     /// </summary>
     public class UnitySumbmissionNodeScheduler : NodeSubmissionScheduler
     {
         public UnitySumbmissionNodeScheduler()
         {
-            GameObject holder = new GameObject("NodeSubmissionScheduler");
-            UnityEngine.Object.DontDestroyOnLoad(holder);
-            _scheduler = holder.AddComponent<Scheduler>();
+            _scheduler = new GameObject("NodeSubmissionScheduler").AddComponent<Scheduler>();
         }
 
         public override void Schedule(Action submitNodes)
