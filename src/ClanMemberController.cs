@@ -84,16 +84,16 @@ internal sealed class ClanMemberController : ObservableDataSource, IDisposable
     }
     private void OnAvatarLoaded( ref AvatarLoadedEvent avatarLoaded )
     {
-        if (avatarLoaded.aqeq == ClanAction.Player)
+        if (avatarLoaded.avatarType == ClanAction.Player)
         {
             // The index must follow array order, so it stays in step with the sorted members
             // reported to RaiseItemChanged.
             int index = 0;
             foreach (ClanMemberSortingData data in this.members)
             {
-                if (data.Member.affr == avatarLoaded.aqer)
+                if (data.Member.affr == avatarLoaded.avatarName)
                 {
-                    data.SetAvatarTexture( avatarLoaded.aqes );
+                    data.SetAvatarTexture( avatarLoaded.texture );
                     this.RaiseItemChanged( index, 0 );
                     break;
                 }

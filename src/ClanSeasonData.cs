@@ -36,9 +36,9 @@ internal sealed class ClanSeasonData : ObservableDataSource, IDisposable
     /// </summary>
     private void OnAvatarLoaded(ref AvatarLoadedEvent a)
     {
-        if (!(this.clanName == a.aqer) || a.aqeq != ClanAction.Clan)
+        if (!(this.clanName == a.avatarName) || a.avatarType != ClanAction.Clan)
             return;
-        this.clanAvatar = a.aqes;
+        this.clanAvatar = a.texture;
         this.RaiseItemChanged(2, 0);
     }
 

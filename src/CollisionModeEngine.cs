@@ -51,7 +51,7 @@ internal sealed class CollisionModeEngine : SingleNodeEngine<ReferenceNode>, IPh
     {
         // Only nodes passing this check are tracked, and a later passing node replaces the earlier
         // one.
-        if (referenceNode.modelRef.__nda3e883583af3de2ccdbe8cd())
+        if (referenceNode.modelRef.IsLocalPlayer())
         {
             this.node = referenceNode;
         }

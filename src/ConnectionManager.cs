@@ -64,7 +64,7 @@ internal sealed class ConnectionManager
         var team = a == 0 ? 1 : 0;
         _effect.gameObject.SetActive(true);
         var teamBaseIndex = Registry.GetTargetId(Simulation.Hardware.Weapons.TargetType.TeamBase, team);
-        var teamTransform = TeamService.jjs(Simulation.Hardware.Weapons.TargetType.TeamBase, teamBaseIndex).transform;
+        var teamTransform = TeamService.GetGameObject(Simulation.Hardware.Weapons.TargetType.TeamBase, teamBaseIndex).transform;
         var fusionShieldController = teamTransform.GetComponentInChildren<FusionShieldController>();
         // The base's shield is switched off and the effect placed at its position; a base without
         // a shield child would throw here.

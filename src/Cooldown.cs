@@ -149,7 +149,7 @@ internal sealed class MachineSpawnCommand : Svelto.Command.Dispatcher.IDispatcha
 		TargetingService.AddTargetId(TargetType.Player, playerId, machineId);
 		ArmorService.RegisterArg(TargetType.Player, machineId, machine.Wielder);
 		ArmorService.RegisterGe(TargetType.Player, machineId, machine.Stats);
-		VisualService.jjp(TargetType.Player, machineId, root);
+		VisualService.RegisterGameObject(TargetType.Player, machineId, root);
 		HealthService.Add(TargetType.Player, machineId, machine.Rig);
 		BoostService.Register(TargetType.Player, machineId, rigidbody);
 		// The last argument is half the magnitude of the buffer's aadi vector. For example, (2, 2,

@@ -94,9 +94,9 @@ internal sealed class LocalAvatarPresenter : Svelto.IoC.IInitialize, Svelto.Cont
 	{
 		// The name, the type and the gate must all match, so events for other players or clans are
 		// ignored.
-		if (avatarEvent.AvatarName == AvatarUtilities.GetCurrentUsername() && avatarEvent.AvatarType == ClanAction.Player && acceptsAvatarUpdates)
+		if (avatarEvent.avatarName == AvatarUtilities.GetCurrentUsername() && avatarEvent.avatarType == ClanAction.Player && acceptsAvatarUpdates)
 		{
-			((UIWidget) avatarView.Texture).mainTexture = (UnityEngine.Texture) avatarEvent.Texture;
+			((UIWidget) avatarView.Texture).mainTexture = (UnityEngine.Texture) avatarEvent.texture;
 		}
 	}
 

@@ -580,9 +580,9 @@ internal sealed class PartyMemberIconController : PartyIconBase, IInitialize, IW
 	{
 		// Only loads for this member's name that carry the party-icon notification type are
 		// applied. Other avatar loads are ignored.
-		if (this.memberName == avatarEvent.aqer && avatarEvent.aqeq == bao.BsNotificationType.SetPartyIcon)
+		if (this.memberName == avatarEvent.avatarName && avatarEvent.avatarType == ClanAction.On)
 		{
-			this.icon.AssignAvatarTexture(avatarEvent.aqes);
+			this.icon.AssignAvatarTexture(avatarEvent.texture);
 		}
 	}
 

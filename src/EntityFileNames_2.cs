@@ -270,7 +270,7 @@ internal sealed class HeatEngine : Svelto.ECS.Internal.INodesEngine, Svelto.Tick
             PlayerNode5 player = node as PlayerNode5;
             // Only the local player subscribes. Remove unsubscribes every player, and removing a
             // handler that was never added is a no-op for delegates.
-            if (player.presentation.IsLocal())
+            if (player.presentation.IsLocalPlayer())
             {
                 player.identity.GetDrainObservable().subscribers += OnDrainChanged;
             }

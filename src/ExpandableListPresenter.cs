@@ -543,7 +543,7 @@ internal sealed class VehicleAudioEngine : SingleNodeEngine<AudioNode>, Svelto.T
 
 internal sealed class ForwardCommand : Svelto.Command.IInjectableCommand<LabelHolder>
 {
-    [Inject] internal edi CommandBus
+    [Inject] internal IFsmRegistry CommandBus
     {
         private get;
         set;

@@ -30,7 +30,7 @@ internal sealed class GroundCheckEngine : SingleNodeEngine<PlayerProfileNode2>, 
 	protected override void Add(PlayerProfileNode2 node)
 	{
 		// Only the node that passes this check is tracked. Other players are ignored.
-		if (node.Info.__nda3e883583af3de2ccdbe8cd())
+		if (node.Info.IsLocalPlayer())
 		{
 			localPlayerId = node.ID;
 			weaponSession = PlayerNodes.GetMachine(node.ID);

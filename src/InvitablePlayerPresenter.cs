@@ -38,9 +38,9 @@ internal sealed class InvitablePlayerPresenter : IIndexSetter, IPartyItemPresent
 		// current label, so a row reused for another player ignores stale loads.
 		this.AvatarObserver.AddAction(delegate(ref AvatarLoadedEvent avatarEvent)
 		{
-			if (avatarEvent.aqer == this.itemView.playerName.text && avatarEvent.aqeq == ClanAction.Player)
+			if (avatarEvent.avatarName == this.itemView.playerName.text && avatarEvent.avatarType == ClanAction.Player)
 			{
-				this.itemView.playerAvatar.mainTexture = avatarEvent.aqes;
+				this.itemView.playerAvatar.mainTexture = avatarEvent.texture;
 			}
 		});
 	}

@@ -185,15 +185,15 @@ internal sealed partial class LeagueRewardsComponent : IHudState, Svelto.ES.Lega
 	{
 		if (this.rewards.ThirdId > this.rewards.FirstId)
 		{
-			this.RewardsScreen.PlayExitAnimation(LeagueRewardsScreen.euz.Promotion, new Action(this.OnExitFinished));
+			this.RewardsScreen.PlayExitAnimation(LeagueRewardsScreen.ScreenAnimationType.Good, new Action(this.OnExitFinished));
 		}
 		else if (this.rewards.ThirdId < this.rewards.FirstId)
 		{
-			this.RewardsScreen.PlayExitAnimation(LeagueRewardsScreen.euz.Demotion, new Action(this.OnExitFinished));
+			this.RewardsScreen.PlayExitAnimation(LeagueRewardsScreen.ScreenAnimationType.Bad, new Action(this.OnExitFinished));
 		}
 		else
 		{
-			this.RewardsScreen.PlayExitAnimation(LeagueRewardsScreen.euz.SameLeague, new Action(this.OnExitFinished));
+			this.RewardsScreen.PlayExitAnimation(LeagueRewardsScreen.ScreenAnimationType.Normal, new Action(this.OnExitFinished));
 		}
 		return false;
 	}
@@ -336,7 +336,7 @@ internal sealed partial class LeagueRewardsComponent : IHudState, Svelto.ES.Lega
 		switch (a.kind)
 		{
 		case LeagueRewardsComponent.eec.LeagueReveal:
-			this.RewardsScreen.PlayEntryAnimation((LeagueRewardsScreen.euz)a.index, new Action(this.OnStepFinished));
+			this.RewardsScreen.PlayEntryAnimation((LeagueRewardsScreen.ScreenAnimationType)a.index, new Action(this.OnStepFinished));
 			break;
 		case LeagueRewardsComponent.eec.PreviousLeagueIn:
 			this.RewardsScreen.PlayAnimationPreviousLeagueIn(a.index, new Action(this.OnStepFinished));

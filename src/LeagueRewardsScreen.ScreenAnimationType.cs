@@ -1,12 +1,13 @@
 internal sealed partial class LeagueRewardsScreen
 {
 	/// <summary>
-	/// How the league rewards screen comes in: for a normal, a good or a bad result.
+	/// How the league rewards screen comes in: for a good (promotion), a bad (demotion) or a normal
+	/// result; LeagueRewardsComponent casts its reveal index 0, 1, 2 to these in this order.
 	/// </summary>
 	public enum ScreenAnimationType
 	{
-		Normal,
 		Good,
 		Bad,
+		Normal,
 	}
 }

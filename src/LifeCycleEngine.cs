@@ -29,7 +29,7 @@ internal sealed class LifeCycleEngine : Svelto.ES.Legacy.IEngine, Svelto.IoC.IIn
     private bool isPingPending;
     private MinimapComponent minimap;
     private PingButtonPanel pingButtonPanel;
-    private awp pingPrefabs;
+    private IPingFactory pingPrefabs;
     private PingOverlayComponent pingOverlay;
     private Simulation.PingType pendingPingType = Simulation.PingType.UNKNOWN;
     /// <summary>
@@ -123,7 +123,7 @@ internal sealed class LifeCycleEngine : Svelto.ES.Legacy.IEngine, Svelto.IoC.IIn
     /// a network command, so a received ping is not sent out again.
     /// </summary>
     void Svelto.IoC.IInitialize.OnDependenciesInjected() {
-        MapBoundsSource.adoj(new System.Action<UnityEngine.Transform, UnityEngine.Transform>(SetMapBounds));
+        MapBoundsSource.AddMapBoundsListener(new System.Action<UnityEngine.Transform, UnityEngine.Transform>(SetMapBounds));
         PingRelay.AddPingListener(new System.Action<UnityEngine.Vector3, Simulation.PingType, int>(delegate (UnityEngine.Vector3 position, Simulation.PingType pingType, int playerId) {
             // This needs pingPrefabs to be registered through Add before any ping arrives; until
             // then it is null.
@@ -144,7 +144,7 @@ internal sealed class LifeCycleEngine : Svelto.ES.Legacy.IEngine, Svelto.IoC.IIn
             typeof(MinimapComponent),
             typeof(EntityComponentBase),
             typeof(PingButtonPanel),
-            typeof(awp),
+            typeof(IPingFactory),
             typeof(PingOverlayComponent)
         };
     }
@@ -155,8 +155,8 @@ internal sealed class LifeCycleEngine : Svelto.ES.Legacy.IEngine, Svelto.IoC.IIn
             minimap = (component as MinimapComponent);
         } else if (component is PingButtonPanel) {
             pingButtonPanel = (component as PingButtonPanel);
-        } else if (component is awp) {
-            pingPrefabs = (component as awp);
+        } else if (component is IPingFactory) {
+            pingPrefabs = (component as IPingFactory);
         } else if (component is PingOverlayComponent) {
             pingOverlay = (component as PingOverlayComponent);
         }
@@ -168,7 +168,7 @@ internal sealed class LifeCycleEngine : Svelto.ES.Legacy.IEngine, Svelto.IoC.IIn
             minimap = null;
         } else if (component is PingButtonPanel) {
             pingButtonPanel = null;
-        } else if (component is awp) {
+        } else if (component is IPingFactory) {
             pingPrefabs = null;
         } else if (component is PingOverlayComponent) {
             pingOverlay = null;

@@ -34,7 +34,7 @@ internal sealed class ListItemButtonHandler : ExpandableListPresenter<ServerEndp
             }
             else
             {
-                (this.GetView() as GenericComponentViewBase).BubbleMessageUp(new GenericComponentMessage(MessageType.ButtonWithinListClicked, string.Empty, this.GetName(), new GenericComponentData(payload.aays, payload.Description, payload.Category, payload.View)));
+                (this.GetView() as GenericComponentViewBase).BubbleMessageUp(new GenericComponentMessage(MessageType.ButtonWithinListClicked, string.Empty, this.GetName(), new GenericComponentData(payload.Title, payload.Description, payload.Category, payload.View)));
             }
         }
     }

@@ -57,17 +57,17 @@ internal sealed class LobbyPlayerListPresenter : ConfigurationService, IInitiali
 	/// </summary>
 	private void OnAvatarLoaded(ref AvatarLoadedEvent avatarEvent)
 	{
-		if (avatarEvent.aqeq == ClanAction.Primary)
+		if (avatarEvent.avatarType == ClanAction.Primary)
 		{
-			if (this.primaryImageCallbacks.ContainsKey(avatarEvent.aqer))
+			if (this.primaryImageCallbacks.ContainsKey(avatarEvent.avatarName))
 			{
-				this.primaryImageCallbacks[avatarEvent.aqer](avatarEvent.aqes);
+				this.primaryImageCallbacks[avatarEvent.avatarName](avatarEvent.texture);
 			}
 			return;
 		}
-		if (this.secondaryImageCallbacks.ContainsKey(avatarEvent.aqer))
+		if (this.secondaryImageCallbacks.ContainsKey(avatarEvent.avatarName))
 		{
-			this.secondaryImageCallbacks[avatarEvent.aqer](avatarEvent.aqes);
+			this.secondaryImageCallbacks[avatarEvent.avatarName](avatarEvent.texture);
 		}
 	}
 

@@ -78,16 +78,16 @@ internal sealed class LobbyPlayerListPresenter2 : IInitialize, IWaitForFramework
 	private void OnAvatarLoaded(ref AvatarLoadedEvent avatarEvent)
 	{
 		// Any group other than AllyTeamMember is looked up among the enemy callbacks.
-		if (avatarEvent.Group == ClanAction.AllyTeamMember)
+		if (avatarEvent.avatarType == ClanAction.AllyTeamMember)
 		{
-			if (this.allyCallbacks.ContainsKey(avatarEvent.Name))
+			if (this.allyCallbacks.ContainsKey(avatarEvent.avatarName))
 			{
-				this.allyCallbacks[avatarEvent.Name](avatarEvent.Texture);
+				this.allyCallbacks[avatarEvent.avatarName](avatarEvent.texture);
 			}
 		}
-		else if (this.enemyCallbacks.ContainsKey(avatarEvent.Name))
+		else if (this.enemyCallbacks.ContainsKey(avatarEvent.avatarName))
 		{
-			this.enemyCallbacks[avatarEvent.Name](avatarEvent.Texture);
+			this.enemyCallbacks[avatarEvent.avatarName](avatarEvent.texture);
 		}
 	}
 

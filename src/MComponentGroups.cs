@@ -902,7 +902,7 @@ internal sealed class PlayerMovementEngine : IPhysicallyTickable, IQueryableNode
 			ComponentNode3 componentNode = nodes[i];
 			componentNode.Layout.__n89dbbe7f9b6361c6063c0f3e(false);
 			componentNode.Layout.__n97a984c65eaa3629ad99d352(0f);
-			if (componentNode.Header.__nda3e883583af3de2ccdbe8cd() || componentNode.Header.__nce334cc92bf0cf30b76855f9())
+			if (componentNode.Header.IsLocalPlayer() || componentNode.Header.IsAiBot())
 			{
 				agm limitNode = null;
 				GetNodesDB().TryQueryNode(componentNode.ID, out limitNode);
@@ -912,7 +912,7 @@ internal sealed class PlayerMovementEngine : IPhysicallyTickable, IQueryableNode
 				NodeBundle bundle = null;
 				GetNodesDB().TryQueryNode(componentNode.ID, out bundle);
 				bool hasSlot = bundle != null && bundle.Slot06.__n2e836f9c6ad0ca8a7693bc43() > 0;
-				bool canDriveSideways = TimeSource.IsCameraControl() && componentNode.Header.__nda3e883583af3de2ccdbe8cd() && TimeSource.AllowsSidewaysDriving();
+				bool canDriveSideways = TimeSource.IsCameraControl() && componentNode.Header.IsLocalPlayer() && TimeSource.AllowsSidewaysDriving();
 				// Limited nodes always allow sideways steering. Otherwise it needs both the slot
 				// value and camera-driven sideways driving.
 				bool allowSideways = isLimited || (hasSlot && canDriveSideways);
@@ -953,11 +953,11 @@ internal sealed class PlayerMovementEngine : IPhysicallyTickable, IQueryableNode
 		// Only nodes whose Header passes this first check are steered. With camera control the
 		// turn is worked out relative to the camera. Without it, strafe is folded into the
 		// horizontal axis so a single turn value is left.
-		if (TimeSource.IsCameraControl() && node.Header.__nda3e883583af3de2ccdbe8cd())
+		if (TimeSource.IsCameraControl() && node.Header.IsLocalPlayer())
 		{
 			result = ApplyCameraSteering(node, result, allowSideways, maxAngle);
 		}
-		else if (node.Header.__nda3e883583af3de2ccdbe8cd())
+		else if (node.Header.IsLocalPlayer())
 		{
 			result.y = CombineAxes(result.y, result.z);
 		}

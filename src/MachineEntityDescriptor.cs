@@ -1,13 +1,14 @@
 using Svelto.ECS;
 
 /// <summary>
-/// Lists every node type built for a machine entity from the given implementors.
+/// Lists every node type built for an AI bot's machine entity from the given implementors: the
+/// full machine node set and the AI agent's node.
 /// </summary>
-internal sealed class MachineEntityDescriptor : EntityDescriptor
+internal sealed class AIMachineEntityDescriptor : EntityDescriptor
 {
     private static readonly INodeBuilder[] NodesToBuild;
 
-    static MachineEntityDescriptor()
+    static AIMachineEntityDescriptor()
     {
         // Built once in the static constructor and shared by every instance, so all machines get
         // the same node set.
@@ -34,11 +35,12 @@ internal sealed class MachineEntityDescriptor : EntityDescriptor
             new NodeBuilder<ItemNode21>(),
             new NodeBuilder<PitEntityNode>(),
             new NodeBuilder<TargetNode>(),
-            new NodeBuilder<PlayerNode16>()
+            new NodeBuilder<PlayerNode16>(),
+            new NodeBuilder<Simulation.SinglePlayer.AIAgentDataComponentsNode>()
         };
     }
 
-    public MachineEntityDescriptor(object[] implementors) : base(NodesToBuild, implementors)
+    public AIMachineEntityDescriptor(object[] implementors) : base(NodesToBuild, implementors)
     {
     }
 }

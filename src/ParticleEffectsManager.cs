@@ -374,7 +374,7 @@ class ParticleEffectsManager : Svelto.Context.IWaitForFrameworkInitialization, S
 		PlayBaseEffect(cubesRigidbody.worldCenterOfMass);
 
 		HashSet<CubeEntity> codedCubes;
-		Transform node = TeamService.GetNodeParent(TargetType.Player, scoreID).transform;
+		Transform node = TeamService.GetGameObject(TargetType.Player, scoreID).transform;
 		Transform debris = TransformUtility.FindChild(node).transform;
 
 		IVoxelGrid cubeGrid = CubeGrids.Get(TargetType.Player, scoreID);

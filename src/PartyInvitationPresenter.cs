@@ -37,9 +37,9 @@ internal sealed class PartyInvitationPresenter : IInitialize, IUseCommandDispatc
     /// </summary>
     private void GetPropData(ref AvatarLoadedEvent arg)
     {
-        if (ClanAction.Party == arg.type && propWatchKey == arg.watchKey)
+        if (ClanAction.Party == arg.avatarType && propWatchKey == arg.avatarName)
         {
-            partyInvitationDialogView.SetInviterAvatar(arg.avatar); // アバター設定
+            partyInvitationDialogView.SetInviterAvatar(arg.texture); // アバター設定
         }
     }
 

@@ -19,7 +19,7 @@ internal sealed class PlacementValidationRule : csa
 	{
 		CubeTypeID currentCube = ghostCube.currentCube;
 		Vector3 finalGridPos = ghostCube.finalGridPos.ToVector3();
-		if (Validator.__n31c57494ba0bf0b3de44f858(finalGridPos, ghostCube.GetFinalCubeRotation(), currentCube))
+		if (Validator.IsExpectedPlacement(finalGridPos, ghostCube.GetFinalCubeRotation(), currentCube))
 		{
 			return true;
 		}
@@ -34,13 +34,13 @@ internal sealed class PlacementValidationRule : csa
 	{
 		CubeTypeID currentCube = ghostCube.currentCube;
 		Vector3 finalGridPos = ghostCube.finalGridPos.ToVector3();
-		if (Validator.__n31c57494ba0bf0b3de44f858(finalGridPos, ghostCube.GetFinalCubeRotation(), currentCube))
+		if (Validator.IsExpectedPlacement(finalGridPos, ghostCube.GetFinalCubeRotation(), currentCube))
 		{
 			// Only a position that passes validation reaches the base placement.
 			return base.TryExecutePlacement(ghostCube);
 		}
-		InvalidPlacementType invalidPlacementType = Validator.__n5d4cd67870a5e55152e6c44f(finalGridPos, ghostCube.GetFinalCubeRotation(), currentCube);
-		aenj.Dispatch(ref invalidPlacementType);
+		InvalidPlacementType invalidPlacementType = Validator.GetPlacementError(finalGridPos, ghostCube.GetFinalCubeRotation(), currentCube);
+		invalidPlacementObservable.Dispatch(ref invalidPlacementType);
 		return false;
 	}
 }

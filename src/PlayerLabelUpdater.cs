@@ -24,7 +24,7 @@ internal sealed class PlayerLabelUpdater : PlayerLabelBase
     /// </summary>
     public IEnumerator UpdateLabelRoutine(GameObject target, UILabel targetNameLabel)
     {
-        while (!StatsLink.jjr(TargetType.Player, target))
+        while (!StatsLink.IsRegistered(TargetType.Player, target))
         {
             yield return null;
         }
@@ -34,7 +34,7 @@ internal sealed class PlayerLabelUpdater : PlayerLabelBase
             yield return null;
         }
 
-        int ownerId = StatsLink.jjt(TargetType.Player, target);
+        int ownerId = StatsLink.GetTargetId(TargetType.Player, target);
         int targetId = EntityIndex.GetTargetId(TargetType.Player, ownerId);
         string userName = EntityNames.GetString(targetId);
         string displayName = NameLookup.GetUserName(userName);

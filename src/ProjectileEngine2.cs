@@ -377,7 +377,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
         for (var i = 0; i < collidersInRange.Length; i++)
         {
             var go = TransformUtility.pes(collidersInRange[i].transform);
-            var targetId = this.TargetIds.jjt(type, go);
+            var targetId = this.TargetIds.GetTargetId(type, go);
 
             var rigidbody = this.Rigidbodies.Get(type, targetId);
 
@@ -494,7 +494,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
             return -1;
 
         var playerGO = TransformUtility.pes(rigidbody.transform);
-        var playerID = this.TargetIds.jjt(targetType, playerGO);
+        var playerID = this.TargetIds.GetTargetId(targetType, playerGO);
         var playerEntity = this.TeamIndices.GetTargetId(targetType, playerID);
         return playerEntity;
     }

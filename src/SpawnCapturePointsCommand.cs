@@ -149,7 +149,7 @@ internal sealed class SpawnCapturePointsCommand : IDispatchableCommandWithDepend
 		// they wake.
 		gameObject.SetActive(true);
 		this.TargetService.AddTarget(Simulation.Hardware.Weapons.TargetType.CapturePoint, index, linkedId);
-		this.CapturePointRegistry.RegisterTarget(Simulation.Hardware.Weapons.TargetType.CapturePoint, index, gameObject);
+		this.CapturePointRegistry.RegisterGameObject(Simulation.Hardware.Weapons.TargetType.CapturePoint, index, gameObject);
 		this.SpawnPointService.AddMarker(this.capturePointData.positions[index], index);
 		PlayerCubeSlotData slotData = new PlayerCubeSlotData();
 		slotData.SetSlot(CapturePointEventType.Spawned, index, -1, -1);

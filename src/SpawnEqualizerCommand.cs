@@ -104,7 +104,7 @@ internal sealed class SpawnEqualizerCommand : IDispatchableCommandWithDependency
         EntityIndex.AddTargetId(TargetType.EqualizerCrystal, id, iev);
         EntityIndex.RegisterTarget(TargetType.EqualizerCrystal, id, iev);
         EntityTargets.RegisterArg(TargetType.EqualizerCrystal, iev, mapComponent.Wielder);
-        EntityPositions.jjp(TargetType.EqualizerCrystal, iev, mapComponent.Root);
+        EntityPositions.RegisterGameObject(TargetType.EqualizerCrystal, iev, mapComponent.Root);
         EntityHealth.Register(TargetType.EqualizerCrystal, iev, mapComponent.Hits[0].usy);
         EntityLinks.Add(TargetType.EqualizerCrystal, iev, mapComponent.Rig);
         EntityOwners.AddTarget(TargetType.EqualizerCrystal, id);

@@ -137,7 +137,7 @@ sealed class SpawnMachineCommand : ICommand
 		this.WeaponTargets.AddTargetId(TargetType.Player, this._factionId, aiMachineId);
 		AIWeaponRaycast component = this._robocraftRuntimeData.Hits[0].body.GetComponent<AIWeaponRaycast>();
 		this.WeaponRaycasts.Register(aiMachineId, component);
-		this.MachineVisuals.RegisterAiMachine(TargetType.Player, aiMachineId, machineRoot);
+		this.MachineVisuals.RegisterGameObject(TargetType.Player, aiMachineId, machineRoot);
 		this.MachineViews.Register(TargetType.Player, aiMachineId, this._robocraftRuntimeData.Hits[0].body);
 		this.MachinePhysics.RegisterArg(TargetType.Player, aiMachineId, this._robocraftRuntimeData.Wielder);
 		this.MachinePhysics.RegisterGe(TargetType.Player, aiMachineId, this._robocraftRuntimeData.Stats);

@@ -141,7 +141,7 @@ sealed class SpawnTeamBaseCommand : IDispatchableCommandWithDependency
         StateRepository.AddTargetId(TargetType.TeamBase, team, targetId);
         StateRepository.RegisterTarget(TargetType.TeamBase, team, targetId);
         ColorRepository.RegisterArg(TargetType.TeamBase, targetId, machine.Wielder);
-        HealthStore.RegisterTargetObject(TargetType.TeamBase, targetId, machine.Root);
+        HealthStore.RegisterGameObject(TargetType.TeamBase, targetId, machine.Root);
         // The first hit entry is taken as the base's physical body; an empty Hits list throws here
         // and again in PlaceBase.
         VisualStore.Register(TargetType.TeamBase, targetId, machine.Hits[0].Body);

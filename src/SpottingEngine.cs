@@ -216,7 +216,7 @@ internal sealed class SpottingEngine : INodesEngine, ITickable, IQueryableNodeEn
 	private static bool CanLocalPlayerSpot(ComponentNode6 localPlayer, AvatarNode avatar)
 	{
 		// The local player never spots its own avatar.
-		if (localPlayer.Status.IsLocal() && avatar.Identity.IsLocal())
+		if (localPlayer.Status.IsLocalPlayer() && avatar.Identity.IsLocal())
 		{
 			return false;
 		}
@@ -227,7 +227,7 @@ internal sealed class SpottingEngine : INodesEngine, ITickable, IQueryableNodeEn
 		Vector3 origin = localPlayer.Motion.GetCamera().transform.position;
 		Vector3 target = GetCenter(avatar);
 		// Range is measured from the camera, not the vehicle.
-		if (Vector3.Distance(origin, target) > localPlayer.Spotter.spotRange)
+		if (Vector3.Distance(origin, target) > localPlayer.Actor.spotRange)
 		{
 			return false;
 		}
@@ -236,7 +236,7 @@ internal sealed class SpottingEngine : INodesEngine, ITickable, IQueryableNodeEn
 		{
 			return false;
 		}
-		if (IsOccluded(origin, localPlayer.Spotter.innerSpotRange, avatar))
+		if (IsOccluded(origin, localPlayer.Actor.innerSpotRange, avatar))
 		{
 			return false;
 		}

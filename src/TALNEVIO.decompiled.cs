@@ -760,7 +760,7 @@ internal sealed class VehicleInputEngine : INodesEngine, ITickable, IQueryableNo
 			UnitNode unit = fasterReadOnlyListCast[i];
 			// Units that are stunned, flagged by their body, or have no rigidbody are skipped.
 			// Their flags keep whatever values they last had.
-			if (unit.StunState.stunned || unit.Body.__nda3e883583af3de2ccdbe8cd() || unit.abdo.rb == null)
+			if (unit.StunState.stunned || unit.Body.IsLocalPlayer() || unit.abdo.rb == null)
 			{
 				continue;
 			}

@@ -83,7 +83,7 @@ internal static class TargetFinder {
             targetType = TargetTypeResolver.GetTargetType(colliderTransform.gameObject.layer);
             if (TargetTypeResolver.IsDirectTarget(targetType)) {
                 UnityEngine.GameObject root = TransformUtility.pes(colliderTransform);
-                targetId = context.idLookup.jjt(targetType, root);
+                targetId = context.idLookup.GetTargetId(targetType, root);
                 // Skips the target that is already being hit.
                 if (current.TargetKind == targetType && current.TargetId == targetId) {
                     continue;

@@ -258,7 +258,7 @@ sealed class TargetIndicatorGroup : IInitialize, IWaitForFrameworkDestruction
         case CapturePointEventType.RegisterWithSpawnPoint:
             // The world position is looked up by the raw row, but the item is registered under the
             // display index.
-            Vector3 spawnPosition = TargetViewLocator.jjs(TargetType.CapturePoint, data.row).transform.position;
+            Vector3 spawnPosition = TargetViewLocator.GetGameObject(TargetType.CapturePoint, data.row).transform.position;
 
             for (int i = 0; i < views.Count; i++) {
                 TargetIndicatorView view = views[i];
@@ -300,7 +300,7 @@ sealed class TargetIndicatorGroup : IInitialize, IWaitForFrameworkDestruction
                 : 1;
         }
 
-        Transform target = TargetViewLocator.jjs(data.aimn, data.slot).transform;
+        Transform target = TargetViewLocator.GetGameObject(data.aimn, data.slot).transform;
         // The offset is rotated into the target's frame before it is added. For example, a local
         // offset (0,1,0) on an unrotated target at (5,0,0) gives (5,1,0).
         Vector3 worldPosition = target.position + target.rotation*data.aimm.usp.aadj;

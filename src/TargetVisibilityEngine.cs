@@ -159,7 +159,7 @@ sealed class TargetVisibilityEngine : INodesEngine, IWaitForFrameworkDestruction
             player.Health.SetIsLocalTarget(this.SlotProvider.IsLocalTarget(TargetType.Player, targetId));
             player.Health.SetTargetId(targetId);
             player.Position.SetVisible(true);
-            if (player.Health.IsLocal())
+            if (player.Health.IsLocalPlayer())
             {
                 player.Inventory.GetHealthObserver().subscribers += this.OnHealthChanged;
                 this.localPlayerId = player.ID;
@@ -186,7 +186,7 @@ sealed class TargetVisibilityEngine : INodesEngine, IWaitForFrameworkDestruction
         if (node is PlayerNode10)
         {
             PlayerNode10 player = node as PlayerNode10;
-            if (player.Health.IsLocal())
+            if (player.Health.IsLocalPlayer())
             {
                 // Unsubscribes with the same method group used in Add, so the handler is fully
                 // detached.

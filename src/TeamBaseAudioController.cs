@@ -73,7 +73,7 @@ internal sealed class TeamBaseAudioController : IInitialize, IWaitForFrameworkDe
 	private void ShieldStateChangeCallback(int shieldId, bool isShieldOn)
 	{
 		int teamShieldIndex = targetRegistryService.GetOwnerId(TargetType.TeamBase, shieldId);
-		GameObject baseTransform = aiTeamService.GetBaseTransform(TargetType.TeamBase, teamShieldIndex);
+		GameObject baseTransform = aiTeamService.GetGameObject(TargetType.TeamBase, teamShieldIndex);
 		// The shield sound plays for every change, for either team.
 		EventManager.Instance.PostEvent(isShieldOn ? shieldOnEvent : shieldOffEvent, EventAction.PlaySound, null, baseTransform);
 		// Local team hears both on and down lines; enemy shields only announce going down.

@@ -23,7 +23,7 @@ internal sealed class TeleportEngine2 : INodesEngine, IQueryableNodeEngine, IWai
 	internal EntityBuildStrategy PlayerMovement { private get; set; }
 	
 	[Inject]
-	internal AIBotEntityBuilderBase TeleportIndicator { private get; set; }
+	internal EntityBuildStrategy TeleportIndicator { private get; set; }
 	
 	[Inject]
 	internal SwayController GroundHeightProvider { private get; set; }
@@ -185,7 +185,6 @@ internal sealed class TeleportEngine2 : INodesEngine, IQueryableNodeEngine, IWai
 				if (enterWallBuildDown)
 				{
 					PlayerMovement.sux();
-					TeleportIndicator.wnv();
 					enterWallBuildDown = false;
 				}
 				

@@ -409,7 +409,7 @@ internal sealed class VehiclePhysicsEngine : INodesEngine, IQueryableNodeEngine,
         {
             // And binds tighter than or: automated cars always count as keyboard, local players
             // only when camera control is off.
-            bool isKeyboard = car.Slot01.IsAutomated() || car.Slot01.IsLocalPlayer() && Context.IsCameraControl() == false;
+            bool isKeyboard = car.Slot01.IsAiBot() || car.Slot01.IsLocalPlayer() && Context.IsCameraControl() == false;
 
             FasterList<VehicleNode8> leadWheels;
             if (_leadWheelNodes.TryGetValue(car.ID, out leadWheels) && leadWheels.Count > 0)

@@ -121,7 +121,7 @@ internal sealed class VehicleSpeedEngine : Svelto.ECS.SingleNodeEngine<PlayerNod
                     continue;
 
                 this.InitializeAxisSpeeds(parts, node);
-                if (node.localData.__nda3e883583af3de2ccdbe8cd() == true)
+                if (node.localData.IsLocalPlayer() == true)
                 {
                     bool hasLimitingParts = this.HasSpeedLimitingParts(parts, false);
                     this.ComputeAxisSpeeds(node, parts, hasLimitingParts, false);
@@ -143,7 +143,7 @@ internal sealed class VehicleSpeedEngine : Svelto.ECS.SingleNodeEngine<PlayerNod
 
                     this.SetMaxSpeed(parts, maxSpeed, false);
                 }
-                else if (node.localData.__nce334cc92bf0cf30b76855f9() == true)
+                else if (node.localData.IsAiBot() == true)
                 {
                     this.ComputeDirectionalMaxSpeed(node);
                 }

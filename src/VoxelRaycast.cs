@@ -14,7 +14,7 @@ internal sealed class VoxelRaycast
 		}
 		Vector3 normalized = direction.normalized;
 		GameObject go = TransformUtility.pes(rigidbody.transform);
-		targetId = teamService.jjt(TargetType.Player, go);
+		targetId = teamService.GetTargetId(TargetType.Player, go);
 		Quaternion quaternion = Quaternion.Inverse(rigidbody.rotation);
 		// Nudging the hit point 0.02 units further along the ray puts the start inside the struck
 		// body rather than on its surface, then it is moved into the rigidbody's local frame so it

@@ -206,7 +206,7 @@ internal sealed class WeaponSetupCommand : IInjectableCommand<int>, Svelto.Comma
 	private void RemoveWeapon(int weaponId)
 	{
 		this.CooldownTimers.Unregister(weaponId);
-		this.EffectPlayers.jjq(Simulation.Hardware.Weapons.TargetType.Player, weaponId);
+		this.EffectPlayers.RemoveTarget(Simulation.Hardware.Weapons.TargetType.Player, weaponId);
 		this.TriggerBindings.Unregister(Simulation.Hardware.Weapons.TargetType.Player, weaponId);
 		this.ProjectileCounters.UnregisterArg(Simulation.Hardware.Weapons.TargetType.Player, weaponId);
 		this.ProjectileCounters.UnregisterGe(Simulation.Hardware.Weapons.TargetType.Player, weaponId);

@@ -228,10 +228,10 @@ internal sealed class WeaponTargetingEngine : Svelto.IoC.IInitialize, Svelto.Con
     /// Leaves the order unchanged if the machine is not registered as a player target.
     /// </summary>
     private void OrderTargetsBySide(WeaponTargetingEngine.TargetGroup group, int machineId) {
-        if (!TargetRegistry.jjr(Simulation.Hardware.Weapons.TargetType.Player, machineId)) {
+        if (!TargetRegistry.IsRegistered(Simulation.Hardware.Weapons.TargetType.Player, machineId)) {
             return;
         }
-        UnityEngine.GameObject machine = TargetRegistry.jjs(Simulation.Hardware.Weapons.TargetType.Player, machineId);
+        UnityEngine.GameObject machine = TargetRegistry.GetGameObject(Simulation.Hardware.Weapons.TargetType.Player, machineId);
         int count = group.Targets.Count;
         UnityEngine.Vector3 sum = UnityEngine.Vector3.zero;
         for (int i = 0; i < count; i++) {

@@ -195,7 +195,7 @@ internal sealed class WeaponZoomEngine : IInitialize, INodesEngine, IWaitForFram
 		else if (node is PlayerNode10)
 		{
 			PlayerNode10 playerNode = node as PlayerNode10;
-			if (playerNode.Health.__nda3e883583af3de2ccdbe8cd())
+			if (playerNode.Health.IsLocalPlayer())
 			{
 				playerNode.Position.__n611cba4feaad0aadd134abf3().subscribers += this.OnCloakActivated;
 				playerNode.Position.__nc562909668ff01b559744291().subscribers += this.OnCloakDeactivated;
@@ -223,7 +223,7 @@ internal sealed class WeaponZoomEngine : IInitialize, INodesEngine, IWaitForFram
 		else if (node is PlayerNode10)
 		{
 			PlayerNode10 playerNode = node as PlayerNode10;
-			if (playerNode.Health.__nda3e883583af3de2ccdbe8cd())
+			if (playerNode.Health.IsLocalPlayer())
 			{
 				playerNode.Position.__n611cba4feaad0aadd134abf3().subscribers -= this.OnCloakActivated;
 				playerNode.Position.__nc562909668ff01b559744291().subscribers -= this.OnCloakDeactivated;

@@ -212,7 +212,7 @@ internal class RemoteMachineSpawner
 		TargetStateRegistry.AddTargetId(TargetType.Player, playerId, machineId);
 		ModuleSettings.RegisterArg(TargetType.Player, machineId, machine.Wielder);
 		ModuleSettings.RegisterGe(TargetType.Player, machineId, machine.Stats);
-		ViewService.jjp(TargetType.Player, machineId, root);
+		ViewService.RegisterGameObject(TargetType.Player, machineId, root);
 		PhysicsService.Register(TargetType.Player, machineId, body);
 		ModelService.Add(TargetType.Player, machineId, machine.Rig);
 		StatsService.Register(machineId, machine.Raycaster);

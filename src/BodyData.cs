@@ -1,0 +1,14 @@
+/// <summary>
+/// Who a machine belongs to: its player and target ids, whether it is the local player's or an
+/// AI bot's, and which game mode's entity it is.
+/// </summary>
+internal interface BodyData
+{
+	int GetPlayerId();
+	bool IsLocalPlayer();
+	void SetIsLocalTarget(bool isLocal);
+	void SetTargetId(int targetId);
+	bool IsAiBot();
+	bool ArqueEntity();
+	bool BattleRoyaleEntity();
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// How the server answered a change of a custom game's settings: applied, or refused and why.
+/// </summary>
+internal enum brs
+{
+	AdjustSuccess,
+	AdjustFailDueToMapHasNotYetBeenApproved,
+	AdjustFailDueToMapHasNotBeenSet,
+	AdjustFailDueToModeHasNotBeenSet,
+	AdjustFailDueToPvEDifficultHasNotBeenSet,
+	AdjustFailDueToPvEMonsterSetHasNotBeenSet,
+}
