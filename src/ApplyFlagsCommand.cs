@@ -75,7 +75,7 @@ internal sealed class ApplyFlagsCommand : Svelto.Command.ICommand {
     public void Execute() {
         Physics.SetPowerEnabled(enabled);
         Animation.anil(enabled);
-        Camera.admj(enabled);
+        Camera.SetEnabled(enabled);
         Weapons.SetEnabled(enabled);
         MassView.OnSuspendedChanged(enabled);
     }

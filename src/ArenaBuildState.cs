@@ -5,6 +5,6 @@ internal sealed class ArenaBuildState : ArenaBuildStateBase
 	/// </summary>
 	protected override void OnBuild()
 	{
-		awqx.Build(StringLookup.Lookup(1458825182));
+		Builder.Build(StringLookup.Lookup(1458825182));
 	}
 }

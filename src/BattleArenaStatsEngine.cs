@@ -6,7 +6,7 @@ internal sealed class BattleArenaStatsEngine : ArenaBuildStateBase {
 	private System.Collections.Generic.Dictionary<int, uint> objectiveTotals = new System.Collections.Generic.Dictionary<int, uint>();
 	public BattleArenaStatsEngine() {
 	}
-	protected override void BuildGraph() {
+	protected override void OnBuild() {
 		Builder.Build(StringLookup.Lookup(1458815895));
 	}
 	public override void UpdateStat(int prize, InGameStatId stat, uint updatedValueInServiceLayerBar, uint updatedValueInUIBar, bool showPopup = false) {

@@ -22,7 +22,7 @@ sealed class ConditionalCommand : IDispatchableCommandWithDependency
 
     public void Execute()
     {
-        if (_Request.ankl())
+        if (_Request.IsThreatening())
             Owner.agew();
         else
             Owner.agex();

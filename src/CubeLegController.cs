@@ -30,6 +30,8 @@ internal sealed class CubeLegController : LegControllerBase, IAlignmentRectifier
     private bool ignoreCamera = true;
     private CameraAlignmentTracker alignmentTracker;
     private bool isTurningOrStrafing = false;
+    private int controllerIndex;
+    private bool isJumping;
 
     /// <summary>
     /// This overload steers relative to the camera only when the tracker reports camera control;

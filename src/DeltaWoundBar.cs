@@ -571,7 +571,7 @@ internal sealed class PartyMemberIconController : PartyIconBase, IInitialize, IW
 
 	void IInitialize.OnDependenciesInjected()
 	{
-		this.presetAvatarMap = this.AvatarCatalog.stc();
+		this.presetAvatarMap = this.AvatarCatalog.GetPresetAvatarMap();
 		this.GuiScreenService.__n4f9711ae67c2daff5d2dc7dd(new Action(this.RefreshVisibility));
 		this.PartyStateObserver.AddAction(new ObserverAction<AvatarLoadedEvent>(this.OnAvatarLoaded));
 	}
@@ -741,7 +741,7 @@ internal abstract class PhotonEventRouter<TEventCode> : EventListenerHub where T
 	protected PhotonEventRouter(IBindingsContract bindings)
 	{
 		PhotonEventListenerBase listener = null;
-		Dictionary<Type, IEventSource>.Enumerator enumerator = bindings.__nf0e2f5d0c2303fc2b90cb244().GetEnumerator();
+		Dictionary<Type, IEventSource>.Enumerator enumerator = bindings.GetHandlers().GetEnumerator();
 		while (enumerator.MoveNext())
 		{
 			KeyValuePair<Type, IEventSource> keyValuePair = enumerator.Current;

@@ -6,33 +6,33 @@ sealed class DependencyBindings : BindingsBase, IBindingContext, IBindingsContra
     /// </summary>
     public DependencyBindings()
     {
-        AddGRP<FriendListRefreshedEvent, AllFriendsOfflineEvent>();
-        AddGRP<FriendAddedEvent2, FriendInviteAcceptedHandler>();
-        AddGRP<FriendInviteEvent, FriendInviteReceivedHandler>();
-        AddGRP<FriendListUpdatedEvent, FriendInviteEventHandler>();
-        AddGRP<FriendStatusEvent, FriendRemovedHandler>();
-        AddGRP<FriendAddedEvent, FriendStatusEventHandler>();
-        AddGRP<FriendRequestEvent, FriendInviteDeclinedHandler>();
-        AddGRP<KickedFromPlatoonEvent, KickedFromPlatoonHandler>();
-        AddGRP<IPlatoonListener, PlatoonDisbandedHandler>();
-        AddGRP<RequestDeclinedEvent, PlatoonInviteCancelledEvent>();
-        AddGRP<PlatoonLeaderChangedEvent, PlatoonLeaderChangedHandler>();
-        AddGRP<IPlatoonEventListener, PlatoonMemberAddedHandler>();
-        AddGRP<InviteDeclinedEvent, PlatoonMemberLeftHandler>();
-        AddGRP<InviteAcceptedEvent, PlatoonMemberStatusHandler>();
-        AddGRP<InviteReceivedEvent, InviteReceivedHandler>();
-        AddGRP<ChatMessageEvent, UnusedSocialEventListener>();
-        AddGRP<ClanEvent, FriendCountEventHandler>();
-        AddGRP<InvitesLoadedSignal, ClanInviteEventListener>();
-        AddGRP<ClanMembersLoadedEvent, ClanMembersLoadedHandler>();
-        AddGRP<ClanMemberChangedEvent, ClanMemberLeftEventHandler>();
-        AddGRP<RemovedFromClanEvent, RemovedFromClanHandler>();
-        AddGRP<IEventSubscriber, ClanMemberLeftHandler>();
-        AddGRP<ClanMemberListSortedEvent, ClanMemberDataChangedHandler>();
-        AddGRP<ClanInfoEvent, ClanDataChangedHandler>();
-        AddGRP<ClanRenamedEvent, ClanRenamedEventHandler>();
-        AddGRP<IEventHandler3, ClanXPChangedEventHandler>();
-        AddGRP<ConnectionStateEvent, FriendClanChangedHandler>();
-        AddGRP<BattleEndedEvent, AvatarUpdatedEventHandler>();
+        Bind<FriendListRefreshedEvent, AllFriendsOfflineEvent>();
+        Bind<FriendAddedEvent2, FriendInviteAcceptedHandler>();
+        Bind<FriendInviteEvent, FriendInviteReceivedHandler>();
+        Bind<FriendListUpdatedEvent, FriendInviteEventHandler>();
+        Bind<FriendStatusEvent, FriendRemovedHandler>();
+        Bind<FriendAddedEvent, FriendStatusEventHandler>();
+        Bind<FriendRequestEvent, FriendInviteDeclinedHandler>();
+        Bind<KickedFromPlatoonEvent, KickedFromPlatoonHandler>();
+        Bind<IPlatoonListener, PlatoonDisbandedHandler>();
+        Bind<RequestDeclinedEvent, PlatoonInviteCancelledEvent>();
+        Bind<PlatoonLeaderChangedEvent, PlatoonLeaderChangedHandler>();
+        Bind<IPlatoonEventListener, PlatoonMemberAddedHandler>();
+        Bind<InviteDeclinedEvent, PlatoonMemberLeftHandler>();
+        Bind<InviteAcceptedEvent, PlatoonMemberStatusHandler>();
+        Bind<InviteReceivedEvent, InviteReceivedHandler>();
+        Bind<ChatMessageEvent, UnusedSocialEventListener>();
+        Bind<ClanEvent, FriendCountEventHandler>();
+        Bind<InvitesLoadedSignal, ClanInviteEventListener>();
+        Bind<ClanMembersLoadedEvent, ClanMembersLoadedHandler>();
+        Bind<ClanMemberChangedEvent, ClanMemberLeftEventHandler>();
+        Bind<RemovedFromClanEvent, RemovedFromClanHandler>();
+        Bind<IEventSubscriber, ClanMemberLeftHandler>();
+        Bind<ClanMemberListSortedEvent, ClanMemberDataChangedHandler>();
+        Bind<ClanInfoEvent, ClanDataChangedHandler>();
+        Bind<ClanRenamedEvent, ClanRenamedEventHandler>();
+        Bind<IEventHandler3, ClanXPChangedEventHandler>();
+        Bind<ConnectionStateEvent, FriendClanChangedHandler>();
+        Bind<BattleEndedEvent, AvatarUpdatedEventHandler>();
     }
 }

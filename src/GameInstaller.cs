@@ -21,7 +21,7 @@ internal sealed class GameInstaller : GameContextBase
 
     /// <summary>
     /// Every engine is injected before it is added to the root. Only some of them also go into
-    /// tickableEngines; lifeCycleEngine and planetEngine do not tick.
+    /// ticker; lifeCycleEngine and planetEngine do not tick.
     /// </summary>
     protected override void InitializeEngines()
     {
@@ -29,24 +29,24 @@ internal sealed class GameInstaller : GameContextBase
         GetEnginesRoot().AddEngine(lifeCycleEngine);
         var expiringObjectEngine = GetContainer().Inject(new ExpiringObjectEngine());
         GetEnginesRoot().AddEngine(expiringObjectEngine);
-        tickableEngines.Add(expiringObjectEngine);
+        ticker.Add(expiringObjectEngine);
         var mapPingEngine = GetContainer().Inject(new MapPingEngine());
         GetEnginesRoot().AddEngine(mapPingEngine);
-        tickableEngines.Add(mapPingEngine);
+        ticker.Add(mapPingEngine);
         var planetEngine = GetContainer().Inject(new PlanetEngine());
         GetEnginesRoot().AddEngine(planetEngine);
         var aiEngine = GetContainer().Inject(new AiEngine());
         GetEnginesRoot().AddEngine(aiEngine);
-        tickableEngines.Add(aiEngine);
+        ticker.Add(aiEngine);
         var minimapPingEngine = GetContainer().Inject(new MinimapPingEngine());
         GetEnginesRoot().AddEngine(minimapPingEngine);
-        tickableEngines.Add(minimapPingEngine);
+        ticker.Add(minimapPingEngine);
         var pingSelectionEngine = GetContainer().Inject(new PingSelectionEngine());
         GetEnginesRoot().AddEngine(pingSelectionEngine);
-        tickableEngines.Add(pingSelectionEngine);
+        ticker.Add(pingSelectionEngine);
         var pingController = GetContainer().Inject(new PingController());
         GetEnginesRoot().AddEngine(pingController);
-        tickableEngines.Add(pingController);
+        ticker.Add(pingController);
         // The input and overlay components are built by the container so that their dependencies
         // are filled before they are added.
         CharacterInputComponent characterInput = GetContainer().Build<CharacterInputComponent>();
@@ -56,7 +56,7 @@ internal sealed class GameInstaller : GameContextBase
     }
 
     protected override void InitializeViews()
-    { viewBuilder.Build(StringLookup.Lookup(1458701864)); viewBuilder.Build(StringLookup.Lookup(1458701850)); viewBuilder.Build(StringLookup.Lookup(1458701826)); }
+    { gameObjectFactory.Build(StringLookup.Lookup(1458701864)); gameObjectFactory.Build(StringLookup.Lookup(1458701850)); gameObjectFactory.Build(StringLookup.Lookup(1458701826)); }
 
     /// <summary>
     /// Building these two here creates them eagerly at startup, not on first use.

@@ -106,7 +106,7 @@ internal sealed class InvitablePlayerPresenter : IIndexSetter, IPartyItemPresent
 			this.Notifier.LoadTexture(ClanAction.Player, this.itemView.playerName.text);
 			return;
 		}
-		this.itemView.playerAvatar.mainTexture = this.TextureProvider.std(this.avatarInfo.Amount);
+		this.itemView.playerAvatar.mainTexture = this.TextureProvider.GetAvatarTexture(this.avatarInfo.Amount);
 	}
 
 	private void GetPlayerInfo(out string playerName, out bool canInvite)

@@ -114,11 +114,11 @@ internal sealed class PauseMenuComponent : global::IHudState, global::GameContex
 	{
 		if (this.SessionState.__n081c13f7b762fd2e41be261a())
 		{
-			this.pauseMenu.Show(global::PauseMenuWidgetSimulation.exq.Client);
+			this.pauseMenu.Show(global::PauseMenuWidgetSimulation.PauseMenuScreen.Client);
 		}
 		else
 		{
-			this.pauseMenu.Show(global::PauseMenuWidgetSimulation.exq.Server);
+			this.pauseMenu.Show(global::PauseMenuWidgetSimulation.PauseMenuScreen.Server);
 		}
 		this.closeListeners();
 		this.PauseState.__nc7854b9a1bf456aeeac340e1(true);

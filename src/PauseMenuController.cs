@@ -107,11 +107,11 @@ internal sealed class PauseMenuController : IHudState, GameContextRoot, IInitial
 		// player target.
 		if (this.TeamSelector.HasTarget(TargetType.Player, this.TeamRegistry.GetLocalTargetId()))
 		{
-			this._menuWidget.Show(PauseMenuWidgetSimulation.exq.Alive);
+			this._menuWidget.Show(PauseMenuWidgetSimulation.PauseMenuScreen.Alive);
 		}
 		else
 		{
-			this._menuWidget.Show(PauseMenuWidgetSimulation.exq.Dead);
+			this._menuWidget.Show(PauseMenuWidgetSimulation.PauseMenuScreen.Dead);
 		}
 		// Close listeners fire on every show; the initial empty delegate keeps this call from
 		// being null.

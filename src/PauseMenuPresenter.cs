@@ -120,11 +120,11 @@ internal sealed class PauseMenuPresenter : IHudState, GameContextRoot, Svelto.Io
 		// a target.
 		if (TargetingService.HasTarget(Simulation.Hardware.Weapons.TargetType.Player, PlayerState.GetLocalTargetId()))
 		{
-			_widget.Show(PauseMenuWidgetSimulation.exq._7);
+			_widget.Show(PauseMenuWidgetSimulation.PauseMenuScreen._7);
 		}
 		else
 		{
-			_widget.Show(PauseMenuWidgetSimulation.exq._3);
+			_widget.Show(PauseMenuWidgetSimulation.PauseMenuScreen._3);
 		}
 		// Close listeners are raised every time the menu is shown, after the widget is displayed.
 		_closeListeners();

@@ -80,7 +80,7 @@ internal sealed class ProtectTeamMateBonusEngine : DelayedEventEngine, IInitiali
 			AIAgentDataComponentsNode aIAgentDataComponentsNode = node as AIAgentDataComponentsNode;
 			// Each bot id may be added only once, because Dictionary.Add throws on a duplicate.
 			// The table starts with a scale of -1, meaning not yet scheduled.
-			pendingTables.Add(aIAgentDataComponentsNode.aiBotIdData.playerId, new LookupTable(aIAgentDataComponentsNode.protectTeamMateBonusComponent.cachedcubes, -1f));
+			Tables.Add(aIAgentDataComponentsNode.aiBotIdData.playerId, new LookupTable(aIAgentDataComponentsNode.protectTeamMateBonusComponent.cachedcubes, -1f));
 			bonusComponents.Add(aIAgentDataComponentsNode.aiBotIdData.playerId, aIAgentDataComponentsNode.protectTeamMateBonusComponent);
 		}
 		else if (node is PlayerTargetNode)
@@ -112,7 +112,7 @@ internal sealed class ProtectTeamMateBonusEngine : DelayedEventEngine, IInitiali
 		if (!results.isObstructed)
 		{
 			// The target must be a registered bot; any other id throws KeyNotFoundException here.
-			LookupTable table = pendingTables[results.targetId];
+			LookupTable table = Tables[results.targetId];
 			Dictionary<int, Dictionary<uint, uint>> dictionary = table.GetTable();
 			IProtectTeamMateBonusComponent protectTeamMateBonusComponent = bonusComponents[results.targetId];
 			// Only hits from someone other than the recorded attacker count, and only within 10 s

@@ -2,9 +2,9 @@ internal sealed class ServiceBindings : BindingsBase, IBindingsMarker, IBindings
 {
 	public ServiceBindings()
 	{
-		this.aheg<ProfileService, SpawnRobotEventHandler, ProfileData>();
-		this.aheg<IPhotonEventHandler, SpawnRobotErrorEventHandler, string>();
-		this.aheg<IExperienceListener, ExperienceUpdateHandler, int>();
-		this.aheg<MatchService2, NoRobotFoundHandler, string>();
+		this.Bind<ProfileService, SpawnRobotEventHandler, ProfileData>();
+		this.Bind<IPhotonEventHandler, SpawnRobotErrorEventHandler, string>();
+		this.Bind<IExperienceListener, ExperienceUpdateHandler, int>();
+		this.Bind<MatchService2, NoRobotFoundHandler, string>();
 	}
 }

@@ -33,8 +33,8 @@ internal sealed class SetStatCommand : IDispatchableCommandWithDependency, IDisp
     /// </summary>
     public void Execute()
     {
-        this.Stats.__n58e0ddfa346b0117c6cb21a8(this.statRecord.GetSlot(), this.statRecord.GetStatId(), this.statRecord.GetCurrent(), this.statRecord.GetBonus(), false);
-        this.Stats.__n58e0ddfa346b0117c6cb21a8(this.statRecord.GetSlot(), InGameStatId.Score, this.statRecord.GetMaximum(), this.statRecord.GetBonus(), false);
+        this.Stats.UpdateStat(this.statRecord.GetSlot(), this.statRecord.GetStatId(), this.statRecord.GetCurrent(), this.statRecord.GetBonus(), false);
+        this.Stats.UpdateStat(this.statRecord.GetSlot(), InGameStatId.Score, this.statRecord.GetMaximum(), this.statRecord.GetBonus(), false);
     }
 
     private ArenaBuildStateBase stats;

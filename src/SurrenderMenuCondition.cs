@@ -28,15 +28,15 @@ internal sealed class SurrenderMenuCondition : PauseMenuPresenterBase
     /// </summary>
     public override ScreenResult GetSyncState()
     {
-        if (avdx.aigo() && avdw.abhl(TargetType.Player, avdv.adai()))
+        if (surrenderSettings.IsSurrenderEnabled() && cooldownTracker.IsOnCooldown(TargetType.Player, playerInfo.GetLocalPlayerId()))
         {
             if (WorldSwitchController.IsOnline())
             {
-                pauseMenuWidget.Show(global::PauseMenuWidgetSimulation.exq.SurrenterCooldownRanked);
+                pauseMenuWidget.Show(global::PauseMenuWidgetSimulation.PauseMenuScreen.SurrenterCooldownRanked);
             }
             else
             {
-                pauseMenuWidget.Show(global::PauseMenuWidgetSimulation.exq.SurrenterCooldown);
+                pauseMenuWidget.Show(global::PauseMenuWidgetSimulation.PauseMenuScreen.SurrenderCooldown);
             }
             return ScreenResult.Failed;
         }

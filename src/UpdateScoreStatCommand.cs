@@ -27,6 +27,6 @@ internal sealed class UpdateScoreStatCommand : IDispatchableCommandWithDependenc
 
 	public void Execute()
 	{
-		StatUpdater.__n58e0ddfa346b0117c6cb21a8(slotCount.GetSlotIndex(), InGameStatId.Score, slotCount.GetCount(), 0u, true);
+		StatUpdater.UpdateStat(slotCount.GetSlotIndex(), InGameStatId.Score, slotCount.GetCount(), 0u, true);
 	}
 }

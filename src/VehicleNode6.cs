@@ -12,7 +12,7 @@ internal sealed class VehicleNode6 : NodeWithID
 
     public Simulation.IMachineStunComponent stunComponent;
 
-    public Aerofoil.IAerofoilGFXComponent aerofoilGfxComponent;
+    public Simulation.Hardware.Movement.Aerofoil.IAerofoilGFXComponent aerofoilGfxComponent;
 
     public AmmoData ammoComponent;
 }

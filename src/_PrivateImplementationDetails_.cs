@@ -321,9 +321,9 @@ internal sealed class ItemSnapshot : MessageBase
 }
 internal sealed class InitialisationEngine : ArenaBuildStateBase
 {
-	protected override void Initialise()
+	protected override void OnBuild()
 	{
-		aamg();
+		base.OnBuild();
 	}
 }
 internal sealed class ScreenEdgeIndicatorEngine : SingleNodeEngine<MachineNode7>, ITickable, IQueryableNodeEngine, ITickableBase, IEngine

@@ -52,7 +52,7 @@ internal sealed class AiDestroyedCubesBonusEngine : DelayedEventEngine, IInitial
       var node = a as AIAgentDataComponentsNode;
       // The bot's cached destroyed-cube table is wrapped with a scale of -1, and a negative scale
       // marks the entry as not yet scheduled.
-      abap.Add(node.aiBotIdData.playerId, new LookupTable(node.destroyedCubesBonusComponent.cachedDestroyedCubes, -1f));
+      Tables.Add(node.aiBotIdData.playerId, new LookupTable(node.destroyedCubesBonusComponent.cachedDestroyedCubes, -1f));
     }
   }
 
@@ -64,7 +64,7 @@ internal sealed class AiDestroyedCubesBonusEngine : DelayedEventEngine, IInitial
 
       LookupTable nn;
 
-      if(abap.TryGetValue(node.aiBotIdData.playerId, out nn))
+      if(Tables.TryGetValue(node.aiBotIdData.playerId, out nn))
       {
         // Cancels any pending delayed send before the entry is dropped, so a delay that finishes
         // later cannot touch a bot that was removed.
@@ -73,7 +73,7 @@ internal sealed class AiDestroyedCubesBonusEngine : DelayedEventEngine, IInitial
 
       // Removing a key that is not present does nothing, so this step also copes with a bot that
       // was never added.
-      abap.Remove(node.aiBotIdData.playerId);
+      Tables.Remove(node.aiBotIdData.playerId);
     }
   }
 
@@ -106,7 +106,7 @@ internal sealed class AiDestroyedCubesBonusEngine : DelayedEventEngine, IInitial
     {
       // The indexer throws when targetId was never added, so every hit that is not obstructed must
       // belong to a registered bot.
-      var nn = abap[context.targetId];
+      var nn = Tables[context.targetId];
       var cachedDestroyedCubes = nn.GetTable();
 
       CountCubeTypes(context.sourceId, context.hitCandidates, cachedDestroyedCubes);

@@ -446,7 +446,7 @@ internal sealed class HealCubesBonusEngine : DelayedEventEngine, IInitialize, IW
 		if (node is AIAgentDataComponentsNode)
 		{
 			AIAgentDataComponentsNode aiAgentNode = node as AIAgentDataComponentsNode;
-			abap.Add(aiAgentNode.aiBotIdData.playerId, new LookupTable(aiAgentNode.healedCubesBonusComponent.cachedDestroyedCubes, -1f));
+			Tables.Add(aiAgentNode.aiBotIdData.playerId, new LookupTable(aiAgentNode.healedCubesBonusComponent.cachedDestroyedCubes, -1f));
 			return;
 		}
 		if (node is PlayerTargetNode)
@@ -465,11 +465,11 @@ internal sealed class HealCubesBonusEngine : DelayedEventEngine, IInitialize, IW
 		{
 			AIAgentDataComponentsNode aiAgentNode = node as AIAgentDataComponentsNode;
 			LookupTable table;
-			if (abap.TryGetValue(aiAgentNode.aiBotIdData.playerId, out table))
+			if (Tables.TryGetValue(aiAgentNode.aiBotIdData.playerId, out table))
 			{
 				Cancel(table);
 			}
-			abap.Remove(aiAgentNode.aiBotIdData.playerId);
+			Tables.Remove(aiAgentNode.aiBotIdData.playerId);
 		}
 	}
 	/// <summary>
@@ -495,7 +495,7 @@ internal sealed class HealCubesBonusEngine : DelayedEventEngine, IInitialize, IW
 	{
 		if (targetId != _localPlayerId && targetId != shooterId)
 		{
-			LookupTable table = abap[targetId];
+			LookupTable table = Tables[targetId];
 			Dictionary<int, Dictionary<uint, uint>> counts = table.GetTable();
 			CountCubeTypes(shooterId, cubes, counts);
 			// A negative scale marks a table with no pending send, since Add creates every table

@@ -1,0 +1,111 @@
+using System.Collections.Generic;
+using Svelto.Factories;
+using Svelto.IoC;
+
+/// <summary>
+/// The battle's stats screen: it builds its interface once its dependencies are injected, and
+/// keeps every player's in-game stats as the match reports them. Subclasses build their own
+/// interface in OnBuild and may fold stats together in UpdateStat.
+/// </summary>
+internal class ArenaBuildStateBase : IHudState, IInitialize
+{
+	readonly Dictionary<int, PlayerStatsRecord> _statsByPlayer = new Dictionary<int, PlayerStatsRecord>();
+	bool _isOwner;
+	bool _built;
+
+	[Inject]
+	internal IGameObjectFactory Builder { get; set; }
+
+	void IInitialize.OnDependenciesInjected()
+	{
+		OnBuild();
+		_built = true;
+	}
+
+	protected virtual void OnBuild()
+	{
+	}
+
+	/// <summary>
+	/// Keeps the service layer's value of the stat for the player; the interface's value and the
+	/// popup flag are for subclasses that show them.
+	/// </summary>
+	public virtual void UpdateStat(int playerId, InGameStatId stat, uint serviceLayerValue, uint interfaceValue, bool showPopup = false)
+	{
+		PlayerStatsRecord record;
+		if (!_statsByPlayer.TryGetValue(playerId, out record))
+		{
+			record = new PlayerStatsRecord();
+			_statsByPlayer.Add(playerId, record);
+		}
+		record.StatValues[stat] = serviceLayerValue;
+	}
+
+	/// <summary>
+	/// The stats of the player with that name, or null when none are kept for it.
+	/// </summary>
+	public PlayerStatsRecord GetPlayerStats(string playerName)
+	{
+		foreach (PlayerStatsRecord record in _statsByPlayer.Values)
+		{
+			if (record.PlayerName == playerName)
+				return record;
+		}
+		return null;
+	}
+
+	public GuiScreens GetGuiScreen()
+	{
+		return GuiScreens.BattleStatsScreen;
+	}
+
+	public TopBarStyle GetTopBarStyle()
+	{
+		return TopBarStyle.Default;
+	}
+
+	public ShortCutMode GetShortCutMode()
+	{
+		return ShortCutMode.AllShortCuts;
+	}
+
+	public bool IsFirstHudVisible()
+	{
+		return true;
+	}
+
+	public bool IsSecondHudVisible()
+	{
+		return false;
+	}
+
+	public bool IsThirdHudVisible()
+	{
+		return false;
+	}
+
+	public ScreenLayer GetScreenLayer()
+	{
+		return ScreenLayer.Overlay;
+	}
+
+	public ScreenResult GetSyncState()
+	{
+		return ScreenResult.Done;
+	}
+
+	public bool IsOwner()
+	{
+		return _isOwner;
+	}
+
+	public void SetOwner(bool isOwner)
+	{
+		_isOwner = isOwner;
+	}
+
+	public bool IsSynced()
+	{
+		return _built;
+	}
+}

@@ -1,0 +1,8 @@
+using Svelto.ServiceLayer;
+
+/// <summary>
+/// Creates a clan from the injected name, tag, type and emblem.
+/// </summary>
+internal interface bva : IServiceRequest<ClanData>, IAnswerOnComplete, IServiceRequest
+{
+}
