@@ -8,59 +8,59 @@ internal sealed class AntiCheatPeer : ChatService2 {
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override string ServerAddress() {
+    protected override string GetMasterServerAddress() {
         return StringLookup.Lookup(1458749938);
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override string ApplicationName() {
+    protected override string GetApplicationName() {
         return StringLookup.Lookup(1458828101);
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override string FailureMessage() {
+    protected override string GetLobbyName() {
         return StringLookup.Lookup(1458827941);
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override string ApplicationVersion() {
+    protected override string GetApplicationVersion() {
         return StringLookup.Lookup(1458747653);
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override int MaxRetries() {
+    protected override int GetMaxQueueLength() {
         // 50 retries at a 1 second interval allow about 50 seconds of attempts. Each attempt has a
         // 3000 ms timeout.
         return 50;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override int TimeoutMs() {
+    protected override int GetTimeoutMilliseconds() {
         return 3000;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override int ChannelCount() {
+    protected override int GetChannelCount() {
         return 1;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override float RetryInterval() {
+    protected override float GetSendInterval() {
         return 1f;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override byte Channel() {
+    protected override byte GetCompressionLevel() {
         return 0;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override byte ChannelId() {
+    protected override byte GetPriority() {
         return 50;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override int MaxPendingBytes() {
+    protected override int GetDisconnectTimeoutMilliseconds() {
         return 10000;
     }
 
@@ -82,7 +82,7 @@ internal sealed class AntiCheatPeer : ChatService2 {
             x.Parameters = g;
             // A failed send throws instead of retrying, so the handshake stops at this step.
             if (!this.SendRequest(b, false)) {
-                throw new System.Exception(StringLookup.Lookup(1458747690) + this.FailureMessage());
+                throw new System.Exception(StringLookup.Lookup(1458747690) + this.GetLobbyName());
             }
         }
         // This runs only after the server accepts the challenge response, so base authentication
@@ -114,7 +114,7 @@ internal sealed class AntiCheatPeer : ChatService2 {
         ExitGames.Client.Photon.OperationRequest a = new ExitGames.Client.Photon.OperationRequest();
         a.OperationCode = 18;
         if (!this.SendRequest(a, false)) {
-            throw new System.Exception(StringLookup.Lookup(1458747690) + this.FailureMessage());
+            throw new System.Exception(StringLookup.Lookup(1458747690) + this.GetLobbyName());
         }
     }
 

@@ -10,7 +10,7 @@ internal sealed class CanSendPrivateMessageRequest : ChatRequestBase<ChatPermiss
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override byte PhotonOperationCode() => 14;
+    protected override byte GetOperationCode() => 14;
 
     /// <summary>
     /// userName must have been set through Inject, or a null name is sent.
@@ -21,12 +21,12 @@ internal sealed class CanSendPrivateMessageRequest : ChatRequestBase<ChatPermiss
         DictionaryParameterExtensions.SetParameter<string>(p, ChatServiceLayer.Photon.ChatParameterCode.UserName, userName);
         return new ExitGames.Client.Photon.OperationRequest
         {
-            OperationCode = PhotonOperationCode(),
+            OperationCode = GetOperationCode(),
             Parameters = p
         };
     }
 
-    protected override ChatPermission ParsePermissionResponse(ExitGames.Client.Photon.OperationResponse a)
+    protected override ChatPermission ParseResponse(ExitGames.Client.Photon.OperationResponse a)
     {
         ChatPermissionStatus x = DictionaryParameterExtensions.GetParameter<ChatPermissionStatus>(a.Parameters, ChatServiceLayer.Photon.ChatParameterCode.CanSendPrivateMessage);
         string a2 = string.Empty;

@@ -16,57 +16,57 @@ internal sealed class ChatServiceImpl : ChatService2
 
     }
 
-    protected override string __nca74adf8e7ce090070af5f70()
+    protected override string GetMasterServerAddress()
     {
         return StringLookup.Lookup(1458749729);
     }
 
-    protected override string __n1fbada5fc34d04c26161e32d()
+    protected override string GetApplicationName()
     {
         return StringLookup.Lookup(1458761259);
     }
 
-    protected override string __ndc6aebef0e0ec839a1218828()
+    protected override string GetLobbyName()
     {
         return StringLookup.Lookup(1458761234);
     }
 
-    protected override string __nab47f51a32adae7f8466d4d4()
+    protected override string GetApplicationVersion()
     {
         return StringLookup.Lookup(1458747653);
     }
 
-    protected override int __nb407ac423f0ea8760b81f9da()
+    protected override int GetMaxQueueLength()
     {
         return 100;
     }
 
-    protected override int __nb92742de40dcf5058bc8ef6e()
+    protected override int GetTimeoutMilliseconds()
     {
         return 3000;
     }
 
-    protected override int __n73aa13d1e7107ec3693d4d91()
+    protected override int GetChannelCount()
     {
         return 1;
     }
 
-    protected override float __n5954a775c56aada2add3add3()
+    protected override float GetSendInterval()
     {
         return 0f;
     }
 
-    protected override byte __ndf56a1f1797da18a8326e70e()
+    protected override byte GetCompressionLevel()
     {
         return 0;
     }
 
-    protected override byte __n53ebcfce673dd79a05667f9e()
+    protected override byte GetPriority()
     {
         return 50;
     }
 
-    protected override int __n85cd38505162b0d760faf808()
+    protected override int GetDisconnectTimeoutMilliseconds()
     {
         return 10000;
     }
@@ -78,7 +78,7 @@ internal sealed class ChatServiceImpl : ChatService2
 
     #region Private
 
-    protected override void __na35101f4a728bbbdc51fc929()
+    protected override void JoinDefaultRoom()
     {
         Utility.Console.Log(StringLookup.Lookup(1458761220));
         JoinOrCreate();
@@ -97,7 +97,7 @@ internal sealed class ChatServiceImpl : ChatService2
         }
         else
         {
-            roomName = __n824b51d82907f909a4535af6();
+            roomName = GetRoomName();
         }
         this.OpJoinOrCreateRoom(roomName, new RoomOptions(), null, null);
     }

@@ -5,9 +5,10 @@ using UnityEngine;
 /// <summary>
 /// The clan screen: two tabs over the main panel that holds the sections, or a single tab with its
 /// own header when one section is brought on top. Clan messages go down to the sections, and up
-/// to the screens above. Below a screen height it takes its minimised layout.
+/// to the screens above. Below a screen height it takes its minimised layout. Other panels anchor
+/// under it.
 /// </summary>
-internal sealed class ClanScreen : MonoBehaviour, IChainRoot
+internal sealed class ClanScreen : MonoBehaviour, IChainRoot, IAnchorUISource
 {
 	public GameObject ClanMainContainer;
 	public GameObject mainPanel;
@@ -21,6 +22,15 @@ internal sealed class ClanScreen : MonoBehaviour, IChainRoot
 	public GameObject maximizedLayout;
 	public GameObject minimizedLayout;
 	public int screenSizeSwitchHeight;
+	/// <summary>
+	/// The panel that other panels are anchored under while the clan screen is open.
+	/// </summary>
+	public UIRect anchorSource;
+
+	public UIRect GetAnchorSource()
+	{
+		return anchorSource;
+	}
 
 	public bool IsActive()
 	{

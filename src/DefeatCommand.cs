@@ -1,4 +1,3 @@
-using ChatServer;
 using Fabric;
 using Simulation;
 using Simulation.Hardware.Weapons;

@@ -17,47 +17,47 @@ internal sealed class EacAuthPeer : ChatService2
 	{
 	}
 
-	protected override string PrimaryServerAddress()
+	protected override string GetMasterServerAddress()
 	{
 		return "RoboDevLobby";
 	}
 
-	protected override string __n1fbada5fc34d04c26161e32d()
+	protected override string GetApplicationName()
 	{
 		return "RoboDevAuthentication";
 	}
 
-	protected override string FallbackServerAddress()
+	protected override string GetLobbyName()
 	{
 		return "RoboDevChat";
 	}
 
-	protected override string __nab47f51a32adae7f8466d4d4()
+	protected override string GetApplicationVersion()
 	{
 		return "203.0.113.10:4530";
 	}
 
-	protected override int MaxOperationRetries()
+	protected override int GetMaxQueueLength()
 	{
 		return 50;
 	}
 
-	protected override int ConnectTimeoutMilliseconds()
+	protected override int GetTimeoutMilliseconds()
 	{
 		return 3000;
 	}
 
-	protected override int MaxReconnectAttempts()
+	protected override int GetChannelCount()
 	{
 		return 3;
 	}
 
-	protected override float __n5954a775c56aada2add3add3()
+	protected override float GetSendInterval()
 	{
 		return 1f;
 	}
 
-	protected override byte DefaultChannelId()
+	protected override byte GetCompressionLevel()
 	{
 		return byte.MinValue;
 	}
@@ -72,12 +72,12 @@ internal sealed class EacAuthPeer : ChatService2
 		return 3;
 	}
 
-	protected override byte MaxChannelCount()
+	protected override byte GetPriority()
 	{
 		return 50;
 	}
 
-	protected override int PingIntervalMilliseconds()
+	protected override int GetDisconnectTimeoutMilliseconds()
 	{
 		return 10000;
 	}
@@ -122,32 +122,32 @@ internal sealed class EacAuthPeer : ChatService2
 				}
 			};
 			// If the send fails, an exception is thrown out of the response callback.
-			if (!hpl(operationRequest, false))
+			if (!SendRequest(operationRequest, false))
 			{
-				throw new Exception("Error sending RequestChallenge Operation " + FallbackServerAddress());
+				throw new Exception("Error sending RequestChallenge Operation " + GetLobbyName());
 			}
 		}
 		// A successful 161 starts the token request again through the base class, so the challenge
 		// cycle repeats.
 		if (operationResponse.OperationCode == 161 && operationResponse.ReturnCode == 0)
 		{
-			base.SendEacTokenRequest();
+			base.SendAuthRequest();
 		}
 		// Return codes 10, 12 and 11 are reported as errors and are not passed to the base
 		// handler.
 		if (operationResponse.ReturnCode == 10)
 		{
-			hpw(new Exception("Whoops"));
+			HandleError(new Exception("Whoops"));
 			return;
 		}
 		if (operationResponse.ReturnCode == 12)
 		{
-			hpw(new EACException(operationResponse.DebugMessage));
+			HandleError(new EACException(operationResponse.DebugMessage));
 			return;
 		}
 		if (operationResponse.ReturnCode == 11)
 		{
-			hpw(new UserSuspendedException(StringTableBase<StringTable>.Instance.GetString("#SL_SUSPENDED_ACCOUNT")));
+			HandleError(new UserSuspendedException(StringTableBase<StringTable>.Instance.GetString("#SL_SUSPENDED_ACCOUNT")));
 			return;
 		}
 		// This is reached only when the return code is not 10, 11 or 12, so a handled 160 or 161
@@ -159,21 +159,21 @@ internal sealed class EacAuthPeer : ChatService2
 	/// Adds the current session id to the base connection info. The id may be empty before event 2
 	/// arrives.
 	/// </summary>
-	protected override string BuildConnectionInfo()
+	protected override string BuildAuthData()
 	{
-		return base.BuildConnectionInfo() + " SessionId: " + User.Instance().SessionId;
+		return base.BuildAuthData() + " SessionId: " + User.Instance().SessionId;
 	}
 
 	/// <summary>
 	/// Opens the handshake by sending operation 160 with no parameters.
 	/// </summary>
-	protected override void SendEacTokenRequest()
+	protected override void SendAuthRequest()
 	{
 		OperationRequest operationRequest = new OperationRequest();
 		operationRequest.OperationCode = 160;
-		if (!hpl(operationRequest, false))
+		if (!SendRequest(operationRequest, false))
 		{
-			throw new Exception("Error sending RequestChallenge Operation " + FallbackServerAddress());
+			throw new Exception("Error sending RequestChallenge Operation " + GetLobbyName());
 		}
 	}
 

@@ -14,7 +14,7 @@ internal sealed class FriendListRequest3 : ChatRequestBase<SessionEntry>, Friend
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    protected override byte OperationCode()
+    protected override byte GetOperationCode()
     {
         return 10;
     }
@@ -28,7 +28,7 @@ internal sealed class FriendListRequest3 : ChatRequestBase<SessionEntry>, Friend
     {
         return new OperationRequest
         {
-            OperationCode = this.OperationCode(),
+            OperationCode = this.GetOperationCode(),
             Parameters = new Dictionary<byte, object>
             {
                 {

@@ -23,11 +23,11 @@ internal sealed class GetNamesRequest : ChatRequestBase<HashSet<string>>, Friend
     {
         if (GlobalState.BlockedNames != null)
         {
-            if (aiby() != null && aiby().succeed != null)
+            if (serviceAnswer() != null && serviceAnswer().succeed != null)
             {
                 // Passes a copy so the caller cannot change the cache. This copy uses the default,
                 // case-sensitive comparer.
-                aiby().succeed(new HashSet<string>(GlobalState.BlockedNames));
+                serviceAnswer().succeed(new HashSet<string>(GlobalState.BlockedNames));
             }
         }
         else
@@ -41,7 +41,7 @@ internal sealed class GetNamesRequest : ChatRequestBase<HashSet<string>>, Friend
         return new OperationRequest() { OperationCode = GetOperationCode() };
     }
 
-    protected override HashSet<string> ParseOperationResponse(OperationResponse response)
+    protected override HashSet<string> ParseResponse(OperationResponse response)
     {
         // The cast throws if parameter 15 is missing or is not a string array.
         string[] names = (string[])response.Parameters[15];

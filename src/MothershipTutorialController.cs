@@ -22,6 +22,7 @@ internal sealed class MothershipTutorialController : GuiScreenComponentBase, IHu
     [Inject] internal CubeTypeRegistry           CubeHighlighter      { private get; set; }
     [Inject] internal MirrorModeController       ScreenManager        { private get; set; }
     [Inject] internal CenterOfMassToggle         TutorialNavigator    { private get; set; }
+    [Inject] internal Svelto.Command.ICommandFactory CommandBuilder { private get; set; }
 
     MothershipTutorialScreen          TutorialBaySceneStuff;
     BuildModeShortcutHintsObserveable _buildModeShortcutHintsObserveable;

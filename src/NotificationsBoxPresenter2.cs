@@ -1,6 +1,4 @@
 using Axion;
-using Chat.GUI;
-using ChatServer;
 using Fabric;
 using Mothership.GUI.Social;
 using Robocraft.GUI;

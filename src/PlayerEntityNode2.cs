@@ -15,14 +15,14 @@ sealed class PlayerEntityNode2 : NodeWithID
     public EffectsComponent Component07;
     public EffectData Component08;
     public ComponentData09 Component09;
-    public ComponentData10 Component10;
+    public IWheelSpeed Component10;
     public IMotorSettings Component11;
     public IMaxSpeedSettings Component12;
-    public ComponentData13 Component13;
-    public ComponentData14 Component14;
-    public ComponentData15 Component15;
+    public IWheelData Component13;
+    public IWheelSettings2 Component14;
+    public ICubeInputProvider Component15;
     public ComponentData16 Component16;
     public AnimationData Component17;
     public RecoilComponent Component18;
-    public ComponentData19 Component19;
+    public IBrakeSettings Component19;
 }

@@ -8,7 +8,7 @@ internal sealed class PlayerJoinedRoomEventHandler : ChatEventHandlerBase<SlotIn
 		return ChatEventCode.PlayerJoinedRoom;
 	}
 
-	protected override void ReadEventData(EventData eventData)
+	protected override void HandleEvent(EventData eventData)
 	{
 		// Parameter keys are fixed by the chat server protocol; changing them breaks reading.
 		string nickname = (string)eventData.Parameters[3];

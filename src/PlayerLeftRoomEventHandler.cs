@@ -17,7 +17,7 @@ sealed class PlayerLeftRoomEventHandler : ChatEventHandlerBase<StringPair2>, Cha
 		return ChatEventCode.PlayerLeftRoom;
 	}
 
-	protected override void ParseEvent( EventData eventData )
+	protected override void HandleEvent( EventData eventData )
 	{
 		// Parameter 3 holds the player id and 22 the channel; a missing key throws and a
 		// non-string value fails the cast.

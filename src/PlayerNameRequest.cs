@@ -23,7 +23,7 @@ internal sealed class PlayerNameRequest : ChatRequestBase<SessionEntry>, FriendI
 		groupName = injectable;
 	}
 
-	protected override OperationRequest CreateOperationRequest()
+	protected override OperationRequest BuildOperationRequest()
 	{
 		var req = new OperationRequest
 		{
@@ -40,7 +40,7 @@ internal sealed class PlayerNameRequest : ChatRequestBase<SessionEntry>, FriendI
 		return req;
 	}
 
-	protected override SessionEntry BuildNameResult(OperationResponse res)
+	protected override SessionEntry ParseResponse(OperationResponse res)
 	{
 		// The name is added to the shared set before the copy below, so the returned tags include
 		// it.

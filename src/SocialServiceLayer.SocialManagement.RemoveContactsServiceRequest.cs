@@ -6,14 +6,14 @@ internal sealed class ListEntriesRequest : ChatRequestBase<IEnumerable<PlatoonIn
 	public ListEntriesRequest() : base(StringLookup.Lookup(1458748292), StringLookup.Lookup(1458748371), 0) {
 	}
 
-	protected override byte OperationCode() {
+	protected override byte GetOperationCode() {
 		return 11;
 	}
 
 	/// <summary>
 	/// Sends no parameters. The operation code is presumably applied by the base class.
 	/// </summary>
-	protected override OperationRequest CreateRequest() {
+	protected override OperationRequest BuildOperationRequest() {
 		return new OperationRequest();
 	}
 

@@ -27,7 +27,7 @@ internal sealed class StringTableRequest : ChatRequestBase<string[]>, IRequestMa
         return 13;
     }
 
-    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest()
+    protected override ExitGames.Client.Photon.OperationRequest BuildOperationRequest()
     {
         return new ExitGames.Client.Photon.OperationRequest();
     }

@@ -1168,7 +1168,7 @@ internal sealed class BoolResultRequest : global::ChatRequestBase<System.Boolean
         return new ExitGames.Client.Photon.OperationRequest() { Parameters = new System.Collections.Generic.Dictionary<byte, object>(), OperationCode = this.GetOperationCode() };
     }
 
-    protected override bool HandleResponse(ExitGames.Client.Photon.OperationResponse response)
+    protected override bool ParseResponse(ExitGames.Client.Photon.OperationResponse response)
     {
         // The cast throws if key 28 is missing from the response or does not hold a bool.
         return (bool)((response.Parameters)[(byte)28]);

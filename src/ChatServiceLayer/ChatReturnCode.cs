@@ -1,7 +1,5 @@
 using Svelto.ServiceLayer;
-using Services.Chat;
 using Simulation.TimedActions;
-using Simulation.Connectivity;
 
 namespace ChatServiceLayer
 {

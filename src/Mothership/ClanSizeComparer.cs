@@ -28,13 +28,13 @@ namespace Mothership
         /// <returns>A number indicating which object is larger.</returns>
         public int Compare(object x, object y)
         {
-			// A null or non-ClanSummary argument makes the cast give null, so reading population
+			// A null or non-ClanInfo2 argument makes the cast give null, so reading population
 			// throws.
-			ClanSummary cmbX = x as ClanSummary;
-			ClanSummary cmbY = y as ClanSummary;
+			ClanInfo2 cmbX = x as ClanInfo2;
+			ClanInfo2 cmbY = y as ClanInfo2;
 
-			int xPop = cmbX.population;
-			int yPop = cmbY.population;
+			int xPop = cmbX.Score;
+			int yPop = cmbY.Score;
 
 			// Forward sorts by ascending population (3 before 5), reverse by descending; equal
 			// populations return 0.

@@ -5,7 +5,6 @@ using System.Linq;
 using Authentication;
 using ServiceLayer.Requests;
 using Services;
-using Services.Configuration;
 using Services.Web.Analytics;
 using Services.Web.Photon;
 using Svelto.ServiceLayer;

@@ -11,7 +11,7 @@ namespace Mothership
         {
             Int3 targetCubeGridPos = _destinationCubeGridPos;
             Int3 targetOldCubeGridPos = _destinationAdjacentGridPos;
-            GameObject cube = machineBuilder.BuildCubePreview(targetCubeGridPos, targetOldCubeGridPos, _ghostCube.cubeUp, _ghostCube.currentCube, _ghostCube.rotation, _ghostCube.cubeCaster, _destinationCubeRotation);
+            GameObject cube = machineBuilder.SpawnCubeWithDisplacement(targetCubeGridPos, targetOldCubeGridPos, _ghostCube.cubeUp, _ghostCube.currentCube, _ghostCube.rotation, _ghostCube.cubeCaster, _destinationCubeRotation);
             
             // A null preview means nothing was built, so nothing is registered or launched.
             if (cube != null)

@@ -7,7 +7,6 @@ using Svelto.IoC;
 using Svelto.Context;
 using Svelto.SignalChain;
 using Svelto.Factories;
-using Cube;
 
 namespace Mothership.Forge {
 	/// <summary>

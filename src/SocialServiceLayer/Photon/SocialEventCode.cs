@@ -30,5 +30,6 @@ namespace SocialServiceLayer.Photon
         ClanMemberXPChanged = 25,
         ClanRenamed = 26,
         RemovedFromClan = 27,
+        ClanMemberJoined = 28,
     }
 }

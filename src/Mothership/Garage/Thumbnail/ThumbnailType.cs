@@ -1,7 +1,6 @@
 using System.Security.Cryptography;
 using CrazyMinnow.SALSA;
 using Fabric;
-using Mothership.Garage.Common;
 using Mothership.Powerups;
 using Robocraft.GUI;
 using Robocraft.GUI.PlayMaker;

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// The transforms of a wheel: the suspension that rises and falls, the node that steers and the
+/// wheel that turns.
+/// </summary>
+internal interface ComponentData09
+{
+    Transform suspensionTransform { get; }
+    Transform steeringNodeTransform { get; }
+    Transform wheelToRotateTransform { get; }
+}

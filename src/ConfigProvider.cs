@@ -1,0 +1,40 @@
+using System;
+
+/// <summary>
+/// Tells its listeners that the battle's countdown has finished and the game is on, when the
+/// command that ends the countdown applies it. Bound once in the battle's container.
+/// </summary>
+internal sealed class ConfigProvider
+{
+	private event Action listeners;
+
+	public void jic(Action listener)
+	{
+		listeners += listener;
+	}
+
+	public void jid(Action listener)
+	{
+		listeners -= listener;
+	}
+
+	/// <summary>
+	/// Tells every listener, in the order that they were added.
+	/// </summary>
+	public void Apply()
+	{
+		if (listeners != null)
+		{
+			listeners();
+		}
+	}
+
+	public void Reload() { Apply(); }
+
+	public void AddReadyListener(Action listener) { jic(listener); }
+	public void RemoveReadyListener(Action listener) { jid(listener); }
+	public void RegisterListener(Action listener) { jic(listener); }
+	public void UnregisterListener(Action listener) { jid(listener); }
+	public void Subscribe(Action listener) { jic(listener); }
+	public void Unsubscribe(Action listener) { jid(listener); }
+}

@@ -1,0 +1,151 @@
+using UnityEngine;
+
+/// <summary>
+/// One cube of a machine: its type's persistent data, its node in the graph of the machine's
+/// connected cubes, its cell and orientation in the machine's grid, its health and the damage, heals
+/// and effects queued on it, its paint, its mass and bounds, and the object that shows it. Health
+/// and the queued amounts are whole points; a cube with no health left is destroyed.
+/// </summary>
+internal sealed class CubeEntity
+{
+	private static int _nextInstanceId;
+
+	private readonly PersistentCubeData _data;
+	private readonly CubeGroup _group;
+	private CubeInstance _view;
+
+	public Byte3 gridPosition;
+	public int orientation;
+	public readonly int instanceId;
+
+	public int currentHealth;
+	public int MaxHealth;
+	/// <summary>
+	/// The factor that the last health buff multiplied the cube's health by.
+	/// </summary>
+	public float llk = 1f;
+
+	public int damageCounter;
+	public int pendingDamage;
+	public int leftOverDmg;
+	public int damageTaken;
+	public int queuedHeal;
+	public int lastHealAmount;
+	public int respawnProgress;
+	public int Emitting;
+	/// <summary>
+	/// How many times the cube's colour has been made invalid and not made valid again.
+	/// </summary>
+	public int llz;
+	public bool isPossiblyFloating;
+
+	public ColorSchemeData ColorScheme;
+	public byte PaletteIndex;
+	public ColorSchemeData lmd;
+	public byte lme;
+	public Color paintColor;
+	public int lmf;
+
+	public float mass;
+	public float massScale = 1f;
+	public Vector3 centerOffset;
+	public float width;
+	public float length;
+	public ShipBoundsData[] boundsData = new ShipBoundsData[0];
+
+	public CubeEntity(CubeGroup group, PersistentCubeData data, Byte3 gridPosition, int orientation)
+	{
+		_group = group;
+		_data = data;
+		this.gridPosition = gridPosition;
+		this.orientation = orientation;
+		instanceId = ++_nextInstanceId;
+	}
+
+	public CubeEntity(CubeInstance view, CubeGroup group, PersistentCubeData data, Byte3 gridPosition, int orientation)
+		: this(group, data, gridPosition, orientation)
+	{
+		_view = view;
+	}
+
+	public PersistentCubeData GetCubeData()
+	{
+		return _data;
+	}
+
+	public PersistentCubeData lmk() { return _data; }
+	public PersistentCubeData GetCubeType() { return _data; }
+	public PersistentCubeData GetData() { return _data; }
+	public PersistentCubeData GetStats() { return _data; }
+	public PersistentCubeData GetStructureInfo() { return _data; }
+	public PersistentCubeData cubeData() { return _data; }
+	public PersistentCubeData GetConfig() { return _data; }
+	public PersistentCubeData GetCubeInfo() { return _data; }
+
+	public CubeGroup GetGroup()
+	{
+		return _group;
+	}
+
+	public CubeGroup lmm() { return _group; }
+	public CubeGroup group() { return _group; }
+	public CubeGroup GetNode() { return _group; }
+	public CubeGroup GetConnectionInfo() { return _group; }
+	public CubeGroup GetNeighbours() { return _group; }
+
+	public CubeInstance GetView()
+	{
+		return _view;
+	}
+
+	public void lmo(CubeInstance view)
+	{
+		_view = view;
+	}
+
+	public ref Byte3 llr { get { return ref gridPosition; } }
+	public ref Byte3 GridPosition { get { return ref gridPosition; } }
+	public ref Byte3 gridLocation { get { return ref gridPosition; } }
+	public ref Byte3 GridLocation { get { return ref gridPosition; } }
+	public ref Byte3 cubeId { get { return ref gridPosition; } }
+	public int Index { get { return instanceId; } }
+
+	public int llv { get { return orientation; } set { orientation = value; } }
+	public int OrientationIndex { get { return orientation; } set { orientation = value; } }
+
+	public int lll { get { return currentHealth; } set { currentHealth = value; } }
+	public int Health { get { return currentHealth; } set { currentHealth = value; } }
+	public int currentValue { get { return currentHealth; } set { currentHealth = value; } }
+
+	public int GetMaxHealth()
+	{
+		return MaxHealth;
+	}
+
+	public int lmj() { return MaxHealth; }
+	public int GetInitialValue() { return MaxHealth; }
+
+	public int lln { get { return queuedHeal; } set { queuedHeal = value; } }
+	public int llo { get { return pendingDamage; } set { pendingDamage = value; } }
+
+	public ColorSchemeData lmb { get { return ColorScheme; } set { ColorScheme = value; } }
+	public byte lmc { get { return PaletteIndex; } set { PaletteIndex = value; } }
+	public byte paletteIndex { get { return PaletteIndex; } set { PaletteIndex = value; } }
+	public Color llx { get { return paintColor; } set { paintColor = value; } }
+	public Color color { get { return paintColor; } set { paintColor = value; } }
+
+	public float llg { get { return mass; } set { mass = value; } }
+	public float llh { get { return massScale; } set { massScale = value; } }
+
+	public bool IsDestroyed()
+	{
+		return currentHealth <= 0;
+	}
+
+	public bool IsDead() { return IsDestroyed(); }
+
+	public bool IsIntact()
+	{
+		return !IsDestroyed();
+	}
+}

@@ -1,0 +1,12 @@
+namespace Simulation.Hardware.Weapons
+{
+    /// <summary>
+    /// The spin of a spinning weapon's barrels, shared by the weapons of one group.
+    /// </summary>
+    internal interface IWeaponSpinStateComponent
+    {
+        SpinState GetSpinState();
+
+        SpinState __nffcc48628edd607ef262386b() => GetSpinState();
+    }
+}
