@@ -110,7 +110,7 @@ internal sealed class LegacyAccountCheck : Svelto.IoC.IInitialize
         ErrorReporter.Report(error);
     }
 }
-internal sealed class ScoreSubmitRequest : QuitOnErrorCommand, IOperationRequest6, IServiceRequest<int>, IAnswerOnComplete, IServiceRequest
+internal sealed class ScoreSubmitRequest : QuitOnErrorCommand, UnfeaturedItemState, IServiceRequest<int>, IAnswerOnComplete, IServiceRequest
 {
     private int score;
     public ScoreSubmitRequest() : base(StringLookup.Lookup(1458756945), StringLookup.Lookup(1458804637), 0) {
@@ -123,7 +123,7 @@ internal sealed class ScoreSubmitRequest : QuitOnErrorCommand, IOperationRequest
         score = id;
     }
 
-    protected override ExitGames.Client.Photon.OperationRequest BuildOperationRequest() {
+    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest() {
         ExitGames.Client.Photon.OperationRequest request = new ExitGames.Client.Photon.OperationRequest();
         request.Parameters = new System.Collections.Generic.Dictionary<System.Byte, System.Object>();
         // The score is sent under parameter key 94 of operation 100, and the server must read the
