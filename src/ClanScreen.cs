@@ -1,4 +1,5 @@
 using Mothership;
+using Svelto.IoC;
 using Svelto.SignalChain;
 using UnityEngine;
 
@@ -8,8 +9,22 @@ using UnityEngine;
 /// to the screens above. Below a screen height it takes its minimised layout. Other panels anchor
 /// under it.
 /// </summary>
-internal sealed class ClanScreen : MonoBehaviour, IChainRoot, IAnchorUISource
+internal sealed class ClanScreen : MonoBehaviour, IChainRoot, IChainListener, IAnchorUISource
 {
+	[Inject]
+	internal ClanScreenPresenter presenter { private get; set; }
+
+	/// <summary>
+	/// The messages that its parts send up go to its presenter.
+	/// </summary>
+	public void Listen(object message)
+	{
+		if (message is SocialMessage)
+		{
+			presenter.HandleSocialMessage((SocialMessage)message);
+		}
+	}
+
 	public GameObject ClanMainContainer;
 	public GameObject mainPanel;
 	public GameObject tabs;

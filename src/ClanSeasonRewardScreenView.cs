@@ -1,4 +1,5 @@
 using Robocraft.GUI;
+using Svelto.IoC;
 using Svelto.SignalChain;
 using UnityEngine;
 
@@ -7,8 +8,22 @@ using UnityEngine;
 /// won and the experience of the player, of the clan on average and in total, and the confirm
 /// button. It plays an animation as it opens and as it closes.
 /// </summary>
-internal sealed class ClanSeasonRewardScreenView : MonoBehaviour, IChainRoot
+internal sealed class ClanSeasonRewardScreenView : MonoBehaviour, IChainRoot, IChainListener
 {
+	[Inject]
+	internal ClanSeasonRewardPresenter presenter { private get; set; }
+
+	/// <summary>
+	/// The messages that its parts send up go to its presenter.
+	/// </summary>
+	public void Listen(object message)
+	{
+		if (message is GenericComponentMessage)
+		{
+			presenter.OnViewMessage((GenericComponentMessage)message);
+		}
+	}
+
 	public readonly string VIEW_NAME = Mothership.ClanSeasonRewardScreenComponentNames.ROOT_VIEW_NAME;
 
 	public GameObject confirmButton;

@@ -1,4 +1,5 @@
 using Robocraft.GUI;
+using Svelto.IoC;
 using Svelto.SignalChain;
 using UnityEngine;
 
@@ -6,8 +7,22 @@ using UnityEngine;
 /// The custom game screen: the scrolling grid of game options, built from the tick box and slider
 /// templates, and the chat decoration. Its presenter's messages go down to every part of it.
 /// </summary>
-internal sealed class CustomGameScreen : MonoBehaviour, IChainRoot
+internal sealed class CustomGameScreen : MonoBehaviour, IChainRoot, IChainListener
 {
+	[Inject]
+	internal CustomGameScreenPresenter presenter { private get; set; }
+
+	/// <summary>
+	/// The messages that its parts send up go to its presenter.
+	/// </summary>
+	public void Listen(object message)
+	{
+		if (message is GenericComponentMessage)
+		{
+			presenter.HandleComponentMessage((GenericComponentMessage)message);
+		}
+	}
+
 	public UIGrid OptionsListGrid;
 	public UIScrollView ScrollView;
 	public GameObject TemplateOptionsTickBox;

@@ -71,7 +71,7 @@ sealed class RosterList : ICloneable
 			PlayerQueueEntry participant2 = this.Entries()[i];
 			if (participant2.Name == participant.Name)
 			{
-				Console.LogWarning("Already has such a participant");
+				Utility.Console.LogWarning("Already has such a participant");
 				return;
 			}
 		}
