@@ -440,6 +440,8 @@ internal sealed class GuiScreenManager : ScreenNavigator2, GuiScreenService
 	{
 	}
 
+	void GuiScreenService.HideScreen(GuiScreens screen) { this.CloseScreen(screen); }
+
 	void GuiScreenService.SetShortCutMode(ShortCutMode mode) { this.SetShortCutPolicy(mode); }
 
 	ShortCutMode GuiScreenService.GetShortCutMode() { return this.EffectiveShortCutPolicy(); }

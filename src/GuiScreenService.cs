@@ -16,6 +16,8 @@ internal interface GuiScreenService
 
 	IHudState GetScreen(GuiScreens screen);
 
+	void HideScreen(GuiScreens screen);
+
 	void SetShortCutMode(ShortCutMode mode);
 
 	ShortCutMode GetShortCutMode();
@@ -48,6 +50,12 @@ internal interface GuiScreenService
 	void PushScreen(GuiScreens screen) { ShowScreen(screen); }
 
 	void NavigateToScreen(GuiScreens screen) { ShowScreen(screen); }
+
+	void Push(GuiScreens screen) { ShowScreen(screen); }
+
+	void Pop(GuiScreens screen) { HideScreen(screen); }
+
+	void __n69a1dda628da99d38af8633e(GuiScreens screen) { HideScreen(screen); }
 
 	void __n3e813ba93c2f5ffb8619e069(bool hideTopBar) { HideCurrentScreen(hideTopBar); }
 

@@ -103,6 +103,12 @@ internal sealed class LoadingScreenController
         }
     }
 
+    public void ShowScreen(string name, bool ignoreFade) { Show(name, ignoreFade); }
+
+    public void HideScreen(string name) { Hide(name); }
+
+    public void SetInputBlocked(bool blocked) { InputBlocker.SetInputBlocked(blocked); }
+
     public void Hide(string name)
     {
         // Moves the screen back to the origin, undoing any position given to Show.

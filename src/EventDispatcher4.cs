@@ -1,0 +1,62 @@
+using System;
+
+/// <summary>
+/// A hub through which a presenter listens to the events of a service's connection: each
+/// Subscribe reaches the router's listener of that event type, and the loaded and unloaded
+/// listeners hear the connection start and stop. Callers reach the same operations under
+/// several names.
+/// </summary>
+internal interface EventDispatcher4 : IDisposable
+{
+	bool IsReady();
+
+	void AddLoaded(Action listener);
+
+	void RemoveLoaded(Action listener);
+
+	void AddUnloaded(Action listener);
+
+	void RemoveUnloaded(Action listener);
+
+	void Subscribe<TListener>(Action onEvent, Action<Exception> onError = null) where TListener : IEventCodeProvider;
+
+	void Subscribe<TListener, TData>(Action<TData> onEvent, Action<Exception> onError = null) where TListener : IDataReceiver<TData>;
+
+	void Subscribe<TListener, TData1, TData2>(Action<TData1, TData2> onEvent, Action<Exception> onError = null) where TListener : IClanEventHandlerTyped<TData1, TData2>;
+
+	void RaiseLoaded();
+
+	void RaiseUnloaded();
+
+	void __n3c0055bd5203565188957e7c<TListener>(Action onEvent, Action<Exception> onError = null) where TListener : IEventCodeProvider { Subscribe<TListener>(onEvent, onError); }
+
+	void __n3c0055bd5203565188957e7c<TListener, TData>(Action<TData> onEvent, Action<Exception> onError = null) where TListener : IDataReceiver<TData> { Subscribe<TListener, TData>(onEvent, onError); }
+
+	void __n3c0055bd5203565188957e7c<TListener, TData1, TData2>(Action<TData1, TData2> onEvent, Action<Exception> onError = null) where TListener : IClanEventHandlerTyped<TData1, TData2> { Subscribe<TListener, TData1, TData2>(onEvent, onError); }
+
+	void Listen<TListener>(Action onEvent, Action<Exception> onError = null) where TListener : IEventCodeProvider { Subscribe<TListener>(onEvent, onError); }
+
+	void Listen<TListener, TData>(Action<TData> onEvent, Action<Exception> onError = null) where TListener : IDataReceiver<TData> { Subscribe<TListener, TData>(onEvent, onError); }
+
+	void Register<TListener, TData>(Action<TData> onEvent, Action<Exception> onError = null) where TListener : IDataReceiver<TData> { Subscribe<TListener, TData>(onEvent, onError); }
+
+	void AddListener<TListener, TData>(Action<TData> onEvent, Action<Exception> onError = null) where TListener : IDataReceiver<TData> { Subscribe<TListener, TData>(onEvent, onError); }
+
+	void AddOnLocalProfileUpdated<TListener, TData1, TData2>(Action<TData1, TData2> onEvent, Action<Exception> onError = null) where TListener : IClanEventHandlerTyped<TData1, TData2> { Subscribe<TListener, TData1, TData2>(onEvent, onError); }
+
+	void __n0ac201025f88c9edc1e6ad3f(Action listener) { AddLoaded(listener); }
+
+	void RegisterConnectedListener(Action listener) { AddLoaded(listener); }
+
+	void SubscribeToReconnect(Action listener) { AddLoaded(listener); }
+
+	void __n9745ad6276f0c0ff12c13780(Action listener) { AddUnloaded(listener); }
+
+	void RegisterDisconnectedListener(Action listener) { AddUnloaded(listener); }
+
+	void SetOnClosed(Action listener) { AddUnloaded(listener); }
+
+	void StartListening() { RaiseLoaded(); }
+
+	void StopListening() { RaiseUnloaded(); }
+}
