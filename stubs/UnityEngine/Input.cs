@@ -16,6 +16,7 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key) { return _held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return _down.Contains(key); }
+		public static bool GetKeyUp(KeyCode key) { return _up.Contains(key); }
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return _up.Contains(KeyCode.Mouse0 + button); }
