@@ -159,7 +159,7 @@ sealed class SlotThumbnailManager : IInitialize, IWaitForFrameworkDestruction
 			{
 				var dataRequest = new PlayerStateData(slotID, index, cpCount);
 				var uploadFunction = RequestFactory.Create<IOperationRequest2, PlayerStateData>(dataRequest);
-				uploadFunction.SetAnswer(new ServiceAnswer(delegate { }));
+				uploadFunction.SetAnswer(new ServiceAnswer((System.Action<ServiceBehaviour>)delegate { }));
 				uploadFunction.Execute();
 			},
 			delegate { }
