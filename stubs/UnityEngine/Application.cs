@@ -31,6 +31,7 @@ namespace UnityEngine
 		public static bool runInBackground { get; set; }
 		public static int targetFrameRate { get; set; } = -1;
 		public static string unityVersion { get { return "5.6.0"; } }
+		public static string version { get { return "1.0"; } }
 		public static RuntimePlatform platform
 		{
 			get

@@ -8,10 +8,13 @@ namespace UnityEngine
 {
 	public static class QualitySettings
 	{
+		static int _level = 3;
+
 		public static string[] names { get; } = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
 		public static int vSyncCount { get; set; } = 1;
 		public static int maxQueuedFrames { get; set; } = 2;
-		public static int GetQualityLevel() { return 3; }
+		public static int GetQualityLevel() { return _level; }
+		public static void SetQualityLevel(int index) { _level = Mathf.Clamp(index, 0, names.Length - 1); }
 	}
 
 	public static class RenderSettings

@@ -79,6 +79,7 @@ namespace UnityEngine
 	{
 		public Collider collider { get; internal set; }
 		public ContactPoint[] contacts { get; internal set; } = new ContactPoint[0];
+		public Vector3 relativeVelocity { get; internal set; }
 		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }

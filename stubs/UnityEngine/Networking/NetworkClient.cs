@@ -99,6 +99,21 @@ namespace UnityEngine.Networking
 
 	public class ConnectionConfig
 	{
+		readonly List<QosType> _channels = new List<QosType>();
+
+		public byte AddChannel(QosType value)
+		{
+			_channels.Add(value);
+			return (byte)(_channels.Count - 1);
+		}
+	}
+
+	public enum QosType
+	{
+		Unreliable = 0,
+		UnreliableSequenced = 2,
+		Reliable = 3,
+		ReliableSequenced = 5
 	}
 
 	public enum NetworkError
