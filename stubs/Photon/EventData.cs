@@ -7,16 +7,5 @@ namespace ExitGames.Client.Photon
     {
         public byte Code;
         public Dictionary<byte, object> Parameters;
-
-        public object this[byte key]
-        {
-            get
-            {
-                object value;
-                Parameters.TryGetValue(key, out value);
-                return value;
-            }
-            set { Parameters[key] = value; }
-        }
     }
 }

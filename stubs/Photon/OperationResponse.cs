@@ -18,7 +18,6 @@ namespace ExitGames.Client.Photon
                 Parameters.TryGetValue(parameterCode, out value);
                 return value;
             }
-            set { Parameters[parameterCode] = value; }
         }
     }
 }

@@ -11,7 +11,6 @@ namespace ExitGames.Client.Photon
 
         public PhotonPeer(ConnectionProtocol protocolType)
         {
-            UsedProtocol = protocolType;
         }
 
         public PhotonPeer(IPhotonPeerListener listener, ConnectionProtocol protocolType) : this(protocolType)
@@ -21,11 +20,7 @@ namespace ExitGames.Client.Photon
 
         public IPhotonPeerListener Listener { get; set; }
 
-        public ConnectionProtocol UsedProtocol { get; private set; }
-
         public PeerStateValue PeerState { get; private set; }
-
-        public string ServerAddress { get; private set; }
 
         public static bool RegisterType(Type customType, byte code, SerializeMethod serializeMethod, DeserializeMethod constructor)
         {
@@ -37,9 +32,8 @@ namespace ExitGames.Client.Photon
         {
             if (PeerState != PeerStateValue.Disconnected)
                 return false;
-            ServerAddress = serverAddress;
             PeerState = PeerStateValue.Connecting;
-            PhotonServerConnection opened = new PhotonServerConnection(this, serverAddress, applicationName, UsedProtocol);
+            PhotonServerConnection opened = new PhotonServerConnection(this, serverAddress, applicationName);
             if (!PhotonServer.Current.OnConnect(opened))
             {
                 Enqueue(() =>

@@ -36,19 +36,16 @@ namespace ExitGames.Client.Photon
     {
         readonly PhotonPeer peer;
 
-        internal PhotonServerConnection(PhotonPeer peer, string serverAddress, string applicationName, ConnectionProtocol protocol)
+        internal PhotonServerConnection(PhotonPeer peer, string serverAddress, string applicationName)
         {
             this.peer = peer;
             ServerAddress = serverAddress;
             ApplicationName = applicationName;
-            Protocol = protocol;
         }
 
         public string ServerAddress { get; private set; }
 
         public string ApplicationName { get; private set; }
-
-        public ConnectionProtocol Protocol { get; private set; }
 
         // What the server keeps for this connection (the signed-in user, the room...).
         public object State { get; set; }

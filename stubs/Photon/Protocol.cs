@@ -10,7 +10,7 @@ namespace ExitGames.Client.Photon
 
     public delegate object DeserializeMethod(byte[] serializedCustomObject);
 
-    public static class Protocol
+    internal static class Protocol
     {
         const byte NullCode = 0, BoolCode = 1, ByteCode = 2, ShortCode = 3, IntCode = 4, LongCode = 5, FloatCode = 6,
             DoubleCode = 7, StringCode = 8, ObjectCode = 9, ArrayCode = 10, DictionaryCode = 11, HashtableCode = 12, CustomCode = 13;
@@ -42,7 +42,7 @@ namespace ExitGames.Client.Photon
             }
         }
 
-        public static byte[] Serialize(object value)
+        internal static byte[] Serialize(object value)
         {
             MemoryStream stream = new MemoryStream();
             using (BinaryWriter writer = new BinaryWriter(stream))
@@ -50,7 +50,7 @@ namespace ExitGames.Client.Photon
             return stream.ToArray();
         }
 
-        public static object Deserialize(byte[] data)
+        internal static object Deserialize(byte[] data)
         {
             using (BinaryReader reader = new BinaryReader(new MemoryStream(data)))
                 return ReadObject(reader);

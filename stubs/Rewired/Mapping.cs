@@ -33,15 +33,11 @@ namespace Rewired
 
     public class ControllerStatusChangedEventArgs
     {
-        public int controllerId;
-        public ControllerType controllerType;
-        public string name;
     }
 
     public struct ControllerPollingInfo
     {
         public bool success;
-        public int playerId;
         public int controllerId;
         public ControllerType controllerType;
         public ControllerElementType elementType;
