@@ -645,7 +645,7 @@ internal abstract class CompositionRoot : ICompositionRoot, IUnityContextHierarc
     this.enginesRoot.AddEngine((Svelto.ECS.IEngine) shieldImpactEngine);
     TransformSyncEngine transformSyncEngine = this.GetContainer().Inject<TransformSyncEngine>(new TransformSyncEngine(energyChannel));
     this.enginesRoot.AddEngine((Svelto.ECS.IEngine) transformSyncEngine);
-    RocketLaunchEngine rocketLaunchEngine = this.GetContainer().Inject<RocketLaunchEngine>(new RocketLaunchEngine(energyChannel, new rp(eventDispatcher)));
+    RocketLaunchEngine rocketLaunchEngine = this.GetContainer().Inject<RocketLaunchEngine>(new RocketLaunchEngine(energyChannel, new MotionDataObserver(eventDispatcher)));
     this.enginesRoot.AddEngine((Svelto.ECS.IEngine) rocketLaunchEngine);
     this.ticker.Add((ITickable) rocketLaunchEngine);
     ViewEngine viewEngine = this.GetContainer().Inject<ViewEngine>(new ViewEngine(energyChannel));

@@ -1,0 +1,7 @@
+/// <summary>
+/// Event of a custom game whose configuration changed; its handler receives the option and its
+/// value.
+/// </summary>
+internal interface afa : IDataReceiver<TextPair>, IEventSource
+{
+}

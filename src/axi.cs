@@ -1,0 +1,16 @@
+/// <summary>
+/// Pairs each web services event interface with its handler: the developer message, the custom
+/// game's refresh, configuration, kick and declined invitation, and maintenance.
+/// </summary>
+internal sealed class axi : BindingsBase, IPhotonEventDispatcher
+{
+	public axi()
+	{
+		Bind<IEventHandler5, DevMessageEventListener>();
+		Bind<GameNameChangedEvent, CustomGameRefreshHandler>();
+		Bind<afa, CustomGameConfigChangedListener>();
+		Bind<IEventHandler2, KickedFromSessionEvent>();
+		Bind<djw, CustomGameDeclinedInvitationListener>();
+		Bind<MaintenanceModeEventHandler, MaintenanceModeEventHandler>();
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Descriptor of hover blades.
+/// </summary>
+internal sealed class bgz : ConditionalMovementDescriptor
+{
+	public bgz(ItemCategory category, ItemSize size) : base(category, size)
+	{
+	}
+}

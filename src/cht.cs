@@ -1,0 +1,9 @@
+/// <summary>
+/// Descriptor of propellers.
+/// </summary>
+internal sealed class cht : RotorItemBase
+{
+	public cht(ItemCategory category, ItemSize size) : base(category, size)
+	{
+	}
+}
