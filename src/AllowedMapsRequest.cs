@@ -1,3 +1,4 @@
+using Services.Web;
 using Svelto.ServiceLayer;
 
 /// <summary>

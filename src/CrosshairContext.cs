@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Simulation.Hardware.Weapons;
 using Svelto.IoC;
 using UnityEngine;
 

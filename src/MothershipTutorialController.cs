@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Mothership;
+using Mothership.GUI.Inventory;
 using PlayMaker;
 using PlayMaker.Tutorial;
 using Svelto.Context;

@@ -88,6 +88,8 @@ internal sealed class SimulationTutorialComponent : GuiScreenComponentBase, ICom
         }
     }
 
+    [Inject] internal Svelto.Command.ICommandFactory CommandBuilder { private get; set; }
+
     public SimulationTutorialComponent(GuiScreenContext context)
         : base(context)
     {
