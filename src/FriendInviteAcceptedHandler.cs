@@ -1,6 +1,5 @@
 using ExitGames.Client.Photon;
 using SocialServiceLayer.Photon;
-using SocialServiceLayer.Data;
 
 internal sealed class FriendInviteAcceptedHandler : SocialEventCommand<FriendListEntry>, FriendAddedEvent2, IDataReceiver<FriendListEntry>, IEventSource
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using Simulation.Hardware.Movement;
 using Simulation.Hardware.Weapons;
-using EquipmentSystem;
 using Svelto.ECS;
 using Svelto.IoC;
 using Svelto.Context;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Facility.Svelto_ECSExtensions;
 using Svelto.Command;
 using Svelto.Context;
 using Svelto.DataStructures;

@@ -6,7 +6,6 @@ using Simulation;
 using Simulation.Hardware.Weapons;
 using RCNetwork;
 using RCNetwork.Events;
-using RCNetwork.GameData;
 using RCNetwork.MatchMaking;
 
 

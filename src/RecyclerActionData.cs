@@ -1,4 +1,3 @@
-using Mothership.Data;
 using Mothership.Recycler;
 
 /// <summary>

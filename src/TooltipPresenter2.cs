@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
-using DataComponents;
 using Fabric;
 using NewH;
 using Simulation.Hardware.Weapons;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
-using DataComponents;
 using Fabric;
 using Simulation;
 using Simulation.Hardware.Weapons;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using DataProcess;
 using Fabric;
 using Svelto.ServiceLayer;
 using Svelto.Tasks;

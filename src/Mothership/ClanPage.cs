@@ -6,7 +6,6 @@ using RCNetwork.Events;
 using RCNetwork;
 using Localisation;
 using Services.Web;
-using Robocraft.Groups;
 using Services;
 using MPStateMachine;
 using Svelto.ServiceLayer;

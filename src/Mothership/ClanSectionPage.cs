@@ -2,7 +2,6 @@ using RCNetwork.Events;
 using RCNetwork;
 using Services.Web;
 using Robocraft.GUI;
-using Robocraft.Groups;
 using Services;
 using Simulation.Hardware;
 using Robocraft.GUI.Social;

@@ -1,5 +1,3 @@
-using RCNetwork.Event;
-
 namespace RCNetwork.Events
 {
 	/// <summary>

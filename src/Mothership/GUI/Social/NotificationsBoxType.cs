@@ -7,8 +7,6 @@ using Localisation;
 using Robocraft.GUI.MPStateMachine;
 using Simulation.InputHandling;
 using Services.Web.Security;
-using GameStateMonitors.UniversalTooltip.Behaviours;
-using GameStateMonitors.UniversalTooltip.States;
 using Robocraft.Services.PopoverSingleton;
 namespace Mothership.GUI.Social
 {

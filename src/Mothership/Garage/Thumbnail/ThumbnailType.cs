@@ -7,7 +7,6 @@ using Robocraft.GUI;
 using Robocraft.GUI.PlayMaker;
 using UnityEngine;
 using Svelto.ServiceLayer;
-using Robocraft.GUI.Garage;
 namespace Mothership.Garage.Thumbnail
 {
 	public enum ThumbnailType

@@ -1,14 +1,12 @@
 using Simulation;
 using Simulation.Hardware.Movement;
 using Simulation.Hardware.Movement.Aerofoil;
-using Simulation.Hardware.Movement.Engines;
 using Simulation.Hardware.Movement.Hovers;
 using Simulation.Hardware.Movement.InsectLegs;
 using Simulation.Hardware.Movement.MechLegs;
 using Simulation.Hardware.Movement.Rotors;
 using Simulation.Hardware.Movement.Shared;
 using Simulation.Hardware.Weapons;
-using Simulation.Hardware.Weapons.Emp;
 using Simulation.Hardware.Weapons.Missile;
 using Simulation.Hardware.Weapons.Projectile;
 using Simulation.Hardware.Weapons.Shared;

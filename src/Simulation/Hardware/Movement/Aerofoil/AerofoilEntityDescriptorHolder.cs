@@ -5,7 +5,6 @@ using Simulation.Hardware.Movement.InsectLegs;
 using Simulation.Hardware.Movement.MechLegs;
 using Simulation.Hardware.Movement.Rotors;
 using Simulation.Hardware.Weapons;
-using Simulation.Hardware.Weapons.Emp;
 using Simulation.Hardware.Weapons.Missile;
 using Simulation.Hardware.Weapons.Projectile;
 using Simulation.Hardware.Weapons.Shared;

@@ -1,7 +1,6 @@
 using Simulation;
 using Simulation.Hardware.Movement.Rotors;
 using Simulation.Hardware.Weapons;
-using Simulation.Hardware.Weapons.Emp;
 using Simulation.Hardware.Weapons.Missile;
 using Simulation.Hardware.Weapons.Projectile;
 using Simulation.Hardware.Weapons.Shared;
