@@ -7,20 +7,20 @@ internal sealed class AllowAllInputMask : IInputMaskService
     {
     }
 
-    public bool __n567497602687285cf4aea6a0(InputMask.UserInputCategory a, int b)
+    public bool IsAllowed(InputMask.UserInputCategory a, int b)
     {
         return true;
     }
 
-    public void __n26b2cba6c700a73ab28a728a(bool a)
+    public void SetAllMasked(bool a)
     {
     }
 
-    public void __n9cb023d2ac9fae31838ef8c9(InputMask.UserInputCategory a, int b)
+    public void Mask(InputMask.UserInputCategory a, int b)
     {
     }
 
-    public void __nda9853379b451fd8b5f43730(InputMask.UserInputCategory a, int b)
+    public void Unmask(InputMask.UserInputCategory a, int b)
     {
     }
 }

@@ -2,12 +2,12 @@ internal sealed class AmountHolder : InputFeed
 {
 	private float amount;
 
-	public float GetAmount()
+	public float GetTime()
 	{
 		return amount;
 	}
 
-	public void SetAmount(float value)
+	public void SetTime(float value)
 	{
 		amount = value;
 	}

@@ -211,9 +211,9 @@ internal sealed class FriendNotificationHandler : Svelto.IoC.IInitialize, Svelto
 
     private void OnInviteAccepted(string playerName, InviteResult result)
     {
-        // Both conditions must hold: a successful result and a Ready player. Any other combination
-        // is silent.
-        if (result.ResultCode == InviteResultCode.Success && result.Status == PlayerQueueEntry.PlayerStatus.Ready)
+        // Both conditions must hold: the player was invited and is now Ready. Any other
+        // combination is silent.
+        if (result.ResultCode == PlayerQueueEntry.PlayerStatus.Invited && result.Status == PlayerQueueEntry.PlayerStatus.Ready)
         {
             this.ShowMessage(StringTableBase<StringTable>.Instance.GetReplaceString(StringLookup.Lookup(1458828390), StringLookup.Lookup(1458703191), playerName));
         }

@@ -4,7 +4,7 @@ using LobbyServiceLayer.Photon;
 /// <summary>
 /// Reports a battle-found lobby event by notifying every listener; the event content is not read.
 /// </summary>
-internal sealed class BattleFoundEventHandler : LobbyEventBase, IEventCodeProvider, IEventSource
+internal sealed class BattleFoundEventHandler : LobbyEventBase, IBattleFoundHandler, IEventCodeProvider, IEventSource
 {
 	public BattleFoundEventHandler() { }
 

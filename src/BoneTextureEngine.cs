@@ -65,7 +65,7 @@ internal sealed class BoneTextureEngine : SingleNodeEngine<ItemNode>, IQueryable
     {
         if (this._bufferSupported)
         {
-            Renderer vfxRenderer = viewNode.Info.__ndfb82b4fee7a797da172d75a();
+            Renderer vfxRenderer = viewNode.Info.GetVfxRenderer();
             vfxRenderer.GetPropertyBlock(this._vfxPropertyBlock);
             // Each item gets the next base slot in steps of 64, and the shader receives that base
             // through the property block.
@@ -117,7 +117,7 @@ internal sealed class BoneTextureEngine : SingleNodeEngine<ItemNode>, IQueryable
 
     private void TryToSynchronizeUVsWithViewNode(ItemNode viewNode)
     {
-        Renderer vfxRenderer = viewNode.Info.__ndfb82b4fee7a797da172d75a();
+        Renderer vfxRenderer = viewNode.Info.GetVfxRenderer();
         bool isValid = vfxRenderer != null && vfxRenderer.gameObject.activeInHierarchy;
         if (isValid)
         {

@@ -119,6 +119,6 @@ sealed class BuildScreenController
     {
         MatchOptions options = new MatchOptions(StringLookup.Lookup(1458756879), false);
         CommandFactory.Build<ApplyActionCommand>().Inject(options).Execute();
-        BuildModeController.adoc(IHudController.ReadinessState.Build);
+        BuildModeController.ChangeToolMode(IHudController.ReadinessState.Build);
     }
 }

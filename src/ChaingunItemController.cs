@@ -215,7 +215,7 @@ internal sealed class ChaingunItemController : INodesEngine, IQueryableNodeEngin
                 {
                     cost *= UnityEngine.Time.deltaTime;
                 }
-                if (heatSource.GetValue() < cost)
+                if (heatSource.GetCharge() < cost)
                 {
                     return false;
                 }

@@ -136,7 +136,7 @@ internal sealed class ChargeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.Ti
         else if (node is PlayerNode5)
         {
             PlayerNode5 playerNode = node as PlayerNode5;
-            playerNode.identity.__nde680128495b282dcdc986d0().subscribers += new Action<IHealthState, int>(this.OnHealthChanged);
+            playerNode.identity.GetHealthObserver().subscribers += new Action<IHealthState, int>(this.OnHealthChanged);
         }
     }
 
@@ -159,7 +159,7 @@ internal sealed class ChargeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.Ti
         else if (node is PlayerNode5)
         {
             PlayerNode5 playerNode = node as PlayerNode5;
-            playerNode.identity.__nde680128495b282dcdc986d0().subscribers -= new Action<IHealthState, int>(this.OnHealthChanged);
+            playerNode.identity.GetHealthObserver().subscribers -= new Action<IHealthState, int>(this.OnHealthChanged);
         }
     }
 
@@ -201,8 +201,8 @@ internal sealed class ChargeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.Ti
         if (this.PlayerService.IsLocalTarget(TargetType.Player, playerId))
         {
             // Registration of the local player as a target resets the meter to full.
-            this.heatSource.__nac42871f0944ebcb37f10ec8(this.maxCharge);
-            this.SetCharge(this.heatSource.__n8020e7eb1f034b9d51da82a7());
+            this.heatSource.SetCharge(this.maxCharge);
+            this.SetCharge(this.heatSource.GetCharge());
         }
     }
 
@@ -212,13 +212,13 @@ internal sealed class ChargeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.Ti
         {
             // A stun empties the meter and stops refilling; refilling resumes on unstun or on a
             // health change while not stunned.
-            this.heatSource.__nac42871f0944ebcb37f10ec8(0f);
-            this.heatSource.__n127ea56aced0a3f38189d838(false);
+            this.heatSource.SetCharge(0f);
+            this.heatSource.SetRecharging(false);
             this.SetCharge(0f);
         }
         else
         {
-            this.heatSource.__n127ea56aced0a3f38189d838(true);
+            this.heatSource.SetRecharging(true);
         }
     }
 
@@ -228,8 +228,8 @@ internal sealed class ChargeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.Ti
         // Add sees an EngineNode2.
         if (this.heatSource != null && this.profile != null)
         {
-            float num = this.heatSource.__n8020e7eb1f034b9d51da82a7();
-            if (this.heatSource.__nd85f5216be6d0814fceca727())
+            float num = this.heatSource.GetCharge();
+            if (this.heatSource.IsRecharging())
             {
                 // Refill rate is a fraction of maxCharge per second, capped at maxCharge: with
                 // maxCharge 100, hoe 0.25 and deltaTime 0.1, charge rises by 2.5 per tick.
@@ -237,7 +237,7 @@ internal sealed class ChargeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.Ti
             }
             // Pushes the value when it changed, and also every tick while refilling is switched
             // off, so the ratio stays current during a stun.
-            if (this.heatSource.__n8020e7eb1f034b9d51da82a7() != num || !this.heatSource.__nd85f5216be6d0814fceca727())
+            if (this.heatSource.GetCharge() != num || !this.heatSource.IsRecharging())
             {
                 this.SetCharge(num);
             }
@@ -260,17 +260,17 @@ internal sealed class ChargeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.Ti
 
     private void SetCharge(float charge)
     {
-        this.heatSource.__nac42871f0944ebcb37f10ec8(charge);
+        this.heatSource.SetCharge(charge);
         // The ratio divides by maxCharge, so with maxCharge still 0 it is not a finite fraction.
-        this.heatSource.__n0099e4d43bdcd50d3523d0c8(this.heatSource.__n8020e7eb1f034b9d51da82a7() / this.maxCharge);
+        this.heatSource.SetChargeRatio(this.heatSource.GetCharge() / this.maxCharge);
         // Dropping to 0.6 or below re-arms the full-charge sound; smaller dips do not, so hovering
         // near full does not replay it.
-        if ((double)this.heatSource.__naf5d89e39b3a381fc3b8b6a6() <= 0.6)
+        if ((double)this.heatSource.GetChargeRatio() <= 0.6)
         {
             this.fullChargeSoundPlayed = false;
         }
         // Exact equality with 1 relies on the refill clamp landing exactly on maxCharge.
-        if (this.heatSource.__naf5d89e39b3a381fc3b8b6a6() == 1f && !this.fullChargeSoundPlayed)
+        if (this.heatSource.GetChargeRatio() == 1f && !this.fullChargeSoundPlayed)
         {
             Fabric.EventManager.Instance.PostEvent(StringLookup.Lookup(1458818455), Fabric.EventAction.PlaySound);
             this.fullChargeSoundPlayed = true;
@@ -282,7 +282,7 @@ internal sealed class ChargeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.Ti
         IHeatSource source = this.heatSource;
         // Zoom subtracts its delta directly, with no clamp and no ratio or sound update until the
         // next SetCharge.
-        source.__nac42871f0944ebcb37f10ec8(source.__n8020e7eb1f034b9d51da82a7() - delta);
+        source.SetCharge(source.GetCharge() - delta);
     }
 
     private void OnActivationConfirmed(IActivatable activatable, int nodeId)
@@ -292,7 +292,7 @@ internal sealed class ChargeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.Ti
         {
             // Firing costs the activated item's amount; the result is clamped to 0..maxCharge so
             // the meter cannot go negative.
-            float num = this.heatSource.__n8020e7eb1f034b9d51da82a7() - spawnNode.appt.__n885b9efb63e52314dec44af4();
+            float num = this.heatSource.GetCharge() - spawnNode.appt.__n885b9efb63e52314dec44af4();
             this.SetCharge(UnityEngine.Mathf.Clamp(num, 0f, this.maxCharge));
         }
     }
@@ -302,7 +302,7 @@ internal sealed class ChargeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.Ti
         StunnableNode stunnableNode;
         if (this.GetNodesDB().TryQueryNode<StunnableNode>(nodeId, out stunnableNode) && !stunnableNode.anjk.stunned)
         {
-            this.heatSource.__n127ea56aced0a3f38189d838(true);
+            this.heatSource.SetRecharging(true);
         }
     }
 

@@ -656,12 +656,12 @@ internal sealed class ShieldContactEngine : Svelto.ECS.Internal.INodesEngine, Sv
 	}
 
 	void Svelto.IoC.IInitialize.OnDependenciesInjected () {
-		this._damageFunctions.nfc(PreventCollisionWhenEnhancedQuarantine);
+		this._damageFunctions.OnShieldStateChanged(PreventCollisionWhenEnhancedQuarantine);
 		this._tickProvider.jic(_StartTicking);
 	}
 
 	void Svelto.Context.IWaitForFrameworkDestruction.OnFrameworkDestroyed () {
-		this._damageFunctions.nfd(PreventCollisionWhenEnhancedQuarantine);
+		this._damageFunctions.UnsubscribeOnShieldStateChanged(PreventCollisionWhenEnhancedQuarantine);
 		this._tickProvider.jid(_StartTicking);
 	}
 

@@ -3,7 +3,7 @@ using ExitGames.Client.Photon;
 using LobbyServiceLayer;
 using LobbyServiceLayer.Photon;
 
-internal sealed class ConnectionTestEventHandler : LobbyEventCodeBase<Host, NetworkConfig>, cxs, IClanEventHandlerTyped<Host, NetworkConfig>, IEventSource
+internal sealed class ConnectionTestEventHandler : LobbyEventCodeBase<Host, NetworkConfig>, IConnectionTestHandler, IClanEventHandlerTyped<Host, NetworkConfig>, IEventSource
 {
 	public ConnectionTestEventHandler()
 	{

@@ -55,14 +55,14 @@ internal sealed class CubeGunCountPresenter : IInitialize, IWaitForFrameworkDest
 		this.Inventory.__nc7425c87a46a57ba7be438d9(new Action(this.OnInventoryLoaded));
 		this.Selection.__n9cad3b434324a1c8cd9bce9f(new Action<CubeTypeID>(this.OnSelectedCubeChanged));
 		this.Inventory.__n5e88cd9a99da43b271b947f3(new Action<CubeTypeID, uint>(this.OnCubeCountChanged));
-		this.ReadyStatus.adnr(new Action<IHudController.ReadinessState>(this.OnReadinessChanged));
+		this.ReadyStatus.AddReadinessStateListener(new Action<IHudController.ReadinessState>(this.OnReadinessChanged));
 	}
 
 	void IWaitForFrameworkDestruction.OnFrameworkDestroyed()
 	{
 		this.Selection.__nf932466c6d314aa6bb8e437c(new Action<CubeTypeID>(this.OnSelectedCubeChanged));
 		this.Inventory.__n9df2bc15b3bb3968fd89b731(new Action<CubeTypeID, uint>(this.OnCubeCountChanged));
-		this.ReadyStatus.adns(new Action<IHudController.ReadinessState>(this.OnReadinessChanged));
+		this.ReadyStatus.RemoveReadinessStateListener(new Action<IHudController.ReadinessState>(this.OnReadinessChanged));
 	}
 
 	private void OnReadinessChanged(IHudController.ReadinessState state)

@@ -174,7 +174,7 @@ internal sealed class DragAndDropController
 		}
 		case CommandHandle.DROP:
 		{
-			var _component = _eventArgs.Payload as IDropTargetComponent;
+			var _component = _eventArgs.Payload as IDropTarget;
 			if(_component.CanReceiveObject(this.m_DragAndDropObject))
 			{
 				_component.ReceiveDrop(this.m_DragAndDropObject);

@@ -28,7 +28,7 @@ internal class EventComponentBase : IInitialize, IWaitForFrameworkDestruction, I
     /// Retries the compare-exchange until no concurrent change happened between read and write, so
     /// no handler is lost.
     /// </summary>
-    public void __n390fba798e5a1d2a5f48fbc4(Action<int> handler)
+    public void AddLevelListener(Action<int> handler)
     {
         Action<int> previous;
         Action<int> current = _onRefreshed;
@@ -40,7 +40,7 @@ internal class EventComponentBase : IInitialize, IWaitForFrameworkDestruction, I
         while (current != previous);
     }
 
-    public void __na2fb206b03509a51c4e45728(Action<int> handler)
+    public void RemoveLevelListener(Action<int> handler)
     {
         Action<int> previous;
         Action<int> current = _onRefreshed;
@@ -52,7 +52,7 @@ internal class EventComponentBase : IInitialize, IWaitForFrameworkDestruction, I
         while (current != previous);
     }
 
-    public void __n8a400fdfd3f07799aac3f4be(Action<int, string> handler)
+    public void AddMessageListener(Action<int, string> handler)
     {
         Action<int, string> previous;
         Action<int, string> current = _onItemSelected;
@@ -64,7 +64,7 @@ internal class EventComponentBase : IInitialize, IWaitForFrameworkDestruction, I
         while (current != previous);
     }
 
-    public void __ncb4284cf9769fd245f22bca9(Action<int, string> handler)
+    public void RemoveMessageListener(Action<int, string> handler)
     {
         Action<int, string> previous;
         Action<int, string> current = _onItemSelected;
@@ -76,7 +76,7 @@ internal class EventComponentBase : IInitialize, IWaitForFrameworkDestruction, I
         while (current != previous);
     }
 
-    public void __n6aca20381b50865dde317a7a(Action<int, int> handler)
+    public void AddStatListener(Action<int, int> handler)
     {
         Action<int, int> previous;
         Action<int, int> current = _onSlotChanged;
@@ -88,7 +88,7 @@ internal class EventComponentBase : IInitialize, IWaitForFrameworkDestruction, I
         while (current != previous);
     }
 
-    public void __n3635f363ec8654b05cdbbb8a(Action<int, int> handler)
+    public void RemoveStatListener(Action<int, int> handler)
     {
         Action<int, int> previous;
         Action<int, int> current = _onSlotChanged;
@@ -116,7 +116,7 @@ internal class EventComponentBase : IInitialize, IWaitForFrameworkDestruction, I
         _onItemSelected(channel.Index, channel.Title);
     }
 
-    public void __n04e3d35a5e2156dfa821e8aa(int first, int second)
+    public void HandleStatChanged(int first, int second)
     {
         _onSlotChanged(first, second);
     }

@@ -543,7 +543,7 @@ internal sealed class VehicleAudioEngine : SingleNodeEngine<AudioNode>, Svelto.T
 
 internal sealed class ForwardCommand : Svelto.Command.IInjectableCommand<LabelHolder>
 {
-    [Inject] internal edi CommandBus
+    [Inject] internal IFsmRegistry CommandBus
     {
         private get;
         set;
@@ -554,7 +554,7 @@ internal sealed class ForwardCommand : Svelto.Command.IInjectableCommand<LabelHo
     }
     void Svelto.Command.ICommand.Execute()
     {
-        CommandBus.__n47b64140849b75ac1bc29b33(InputEventKind.Command, labelHolder.label);
+        CommandBus.BroadcastEvent(InputEventKind.Command, labelHolder.label);
     }
     public Svelto.Command.ICommand Inject(LabelHolder value)
     {
@@ -673,7 +673,7 @@ internal sealed class DispatchRequestCommand : Svelto.Command.Dispatcher.IDispat
     }
     public void Execute()
     {
-        Dispatcher.__n04e3d35a5e2156dfa821e8aa(payload.GetSecondValue(), payload.GetFirstValue());
+        Dispatcher.HandleStatChanged(payload.GetSecondValue(), payload.GetFirstValue());
     }
 }
 

@@ -1,7 +1,7 @@
 /// <summary>
 /// Keeps PlayMaker FSMs so input events and bool variables can be pushed to all of them at once.
 /// </summary>
-internal sealed class FsmRegistry : edi, Svelto.Context.IWaitForFrameworkDestruction {
+internal sealed class FsmRegistry : IFsmRegistry, Svelto.Context.IWaitForFrameworkDestruction {
     private Svelto.DataStructures.FasterList<FsmRegistry.FsmEntry> entries = new Svelto.DataStructures.FasterList<FsmRegistry.FsmEntry>();
     public FsmRegistry() {
     }

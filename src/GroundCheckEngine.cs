@@ -52,7 +52,7 @@ internal sealed class GroundCheckEngine : SingleNodeEngine<PlayerProfileNode2>, 
 			// Without machine data the player is reported as grounded.
 			if (weaponSession == null)
 			{
-				playerNode.Data.__n67b20e53aa5fda96ddacb566(true);
+				playerNode.Data.SetToggle(true);
 				return;
 			}
 			Vector3 position = weaponSession.Buffer.aadi;
@@ -65,7 +65,7 @@ internal sealed class GroundCheckEngine : SingleNodeEngine<PlayerProfileNode2>, 
 				// still count as grounded.
 				flag = Physics.Raycast(rigidbody.worldCenterOfMass, -rigidbody.transform.up, num, PhysicsLayers.HoverMask);
 			}
-			playerNode.Data.__n67b20e53aa5fda96ddacb566(flag);
+			playerNode.Data.SetToggle(flag);
 		}
 	}
 

@@ -38,8 +38,8 @@ internal abstract class GuiComponentBase : ComponentBase2
         if (this.target != null && this.target is IUiEventSource)
         {
             IUiEventSource source = (IUiEventSource)this.target;
-            source.__n7999a77cea32419f8b64b4dc(new Action<int, int>(this.OnProgressChanged));
-            source.__n559d425e6e2810c03c263767(new Action(this.OnCompleted));
+            source.RemoveItemChangedHandler(new Action<int, int>(this.OnProgressChanged));
+            source.RemoveChangedHandler(new Action(this.OnCompleted));
         }
 
         this.target = target;
@@ -47,8 +47,8 @@ internal abstract class GuiComponentBase : ComponentBase2
         if (this.target != null && this.target is IUiEventSource)
         {
             IUiEventSource source2 = (IUiEventSource)this.target;
-            source2.__n777bf9108a808e6d2b6b0f5e(new Action<int, int>(this.OnProgressChanged));
-            source2.__n5d52da604d0a0b1a8cf47a42(new Action(this.OnCompleted));
+            source2.AddItemChangedHandler(new Action<int, int>(this.OnProgressChanged));
+            source2.AddChangedHandler(new Action(this.OnCompleted));
         }
     }
 

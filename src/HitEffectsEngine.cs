@@ -163,7 +163,7 @@ internal sealed class HitEffectsEngine : Svelto.ECS.Internal.INodesEngine, Svelt
         {
             // Each prefab field is set right before its Preallocate so the factory instantiates
             // the right prefab.
-            _protoniumHitPrefab = isEnemy ? node.Inventory.prefab_E : node.Inventory.prefab;
+            _protoniumHitPrefab = isEnemy ? node.Inventory.GetEnemyPrefab() : node.Inventory.GetPrefab();
             EffectPool.Preallocate(_protoniumHitPrefab.name, 1, _protoniumHitFactory);
 
             _equalizerHitPrefab = isEnemy ? node.Stats.prefab_E : node.Stats.prefab;
@@ -173,12 +173,12 @@ internal sealed class HitEffectsEngine : Svelto.ECS.Internal.INodesEngine, Svelt
         if (isEnemy)
         {
             _enemyHitPrefab = node.Collider.prefab_E;
-            _fusionShieldHitPrefab = node.Timer.prefab_E;
+            _fusionShieldHitPrefab = node.Timer.GetEnemyPrefab();
         }
         else
         {
             _enemyHitPrefab = node.Collider.prefab;
-            _fusionShieldHitPrefab = node.Timer.prefab;
+            _fusionShieldHitPrefab = node.Timer.GetPrefab();
         }
 
         _environmentHitPrefab = node.Owner.prefab;
@@ -231,7 +231,7 @@ internal sealed class HitEffectsEngine : Svelto.ECS.Internal.INodesEngine, Svelt
     private void OnHitProtonium(HitEvents sender, SpawnDescriptor hit)
     {
         ModuleNode node = _weaponsByItem[hit.itemDescriptor];
-        GameObject prefab = hit.isEnemy ? node.Inventory.prefab_E : node.Inventory.prefab;
+        GameObject prefab = hit.isEnemy ? node.Inventory.GetEnemyPrefab() : node.Inventory.GetPrefab();
         PlaceEffect(UseProtoniumHitEffect(prefab), hit.hitPoint, hit.normal);
         // Protonium hits reuse the environment audio event.
         PlayAudio(node.Owner.audioEvent, hit.hitPoint);
@@ -240,9 +240,9 @@ internal sealed class HitEffectsEngine : Svelto.ECS.Internal.INodesEngine, Svelt
     private void OnHitFusionShield(HitEvents sender, SpawnDescriptor hit)
     {
         ModuleNode node = _weaponsByItem[hit.itemDescriptor];
-        GameObject prefab = hit.isEnemy ? node.Timer.prefab_E : node.Timer.prefab;
+        GameObject prefab = hit.isEnemy ? node.Timer.GetEnemyPrefab() : node.Timer.GetPrefab();
         PlaceEffect(UseFusionShieldHitEffect(prefab), hit.hitPoint, hit.normal);
-        PlayAudio(node.Timer.audioEvent, hit.hitPoint);
+        PlayAudio(node.Timer.GetAudioEvent(), hit.hitPoint);
     }
 
     private void OnHitEqualizer(HitEvents sender, SpawnDescriptor hit)

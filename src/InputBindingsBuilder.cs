@@ -262,15 +262,15 @@ internal sealed class InputBindingsBuilder
 		return new ActionElementBinding(action.id, actionName, pole, fasterList, controllerMap, action.type, false);
 	}
 
-	public static ControllerType ToControllerType(InputAssignmentButton.eus type)
+	public static ControllerType ToControllerType(InputAssignmentButton.AssignmentSlot type)
 	{
 		switch (type)
 		{
-		case InputAssignmentButton.eus.Keyboard:
+		case InputAssignmentButton.AssignmentSlot.Keyboard:
 			return ControllerType.Keyboard;
-		case InputAssignmentButton.eus.Mouse:
+		case InputAssignmentButton.AssignmentSlot.Mouse:
 			return ControllerType.Mouse;
-		case InputAssignmentButton.eus.Joystick:
+		case InputAssignmentButton.AssignmentSlot.Joystick:
 			return ControllerType.Joystick;
 		// Any unknown value falls back to keyboard.
 		default:

@@ -68,7 +68,7 @@ internal sealed class InvitablePlayerPresenter : IIndexSetter, IPartyItemPresent
 		this.itemView.inviteButton.SetActive(false);
 	}
 
-	public void __n9891f90c7095010dabae9c40(bool visible)
+	public void SetActive(bool visible)
 	{
 		this.itemView.gameObject.SetActive(visible);
 	}

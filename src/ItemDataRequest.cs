@@ -40,8 +40,8 @@ internal sealed class ItemDataRequest : ServiceRequestBase9<ItemDataResult>, IIn
     private void AnswerFromCache(Svelto.ServiceLayer.IServiceAnswer<ItemDataResult> answer) {
         if (answer != null && answer.succeed != null) {
             ItemDataResult result = new ItemDataResult();
-            result.nfg = GlobalState.SendBuffers[itemId];
-            result.nfh = GlobalState.ReceiveBuffers[itemId];
+            result.robotData = GlobalState.SendBuffers[itemId];
+            result.colourData = GlobalState.ReceiveBuffers[itemId];
             answer.succeed(result);
         }
     }
@@ -52,8 +52,8 @@ internal sealed class ItemDataRequest : ServiceRequestBase9<ItemDataResult>, IIn
         byte[] sendBuffer = (byte[])data[StringLookup.Lookup(1458809109)];
         byte[] receiveBuffer = (byte[])data[StringLookup.Lookup(1458809090)];
         result = new ItemDataResult();
-        result.nfg = sendBuffer;
-        result.nfh = receiveBuffer;
+        result.robotData = sendBuffer;
+        result.colourData = receiveBuffer;
         // Caches the buffers under the id returned by the server, not the requested one; the
         // dictionaries must already exist or this throws.
         GlobalState.SendBuffers[id] = sendBuffer;

@@ -59,7 +59,7 @@ internal sealed class ItemDispatchEngine : Svelto.ECS.Internal.INodesEngine, Sve
                 if (GetNodesDB().TryQueryNode<SessionNode>(itemKey, out session)) {
                     // A non-negative value must not exceed the heat source's limit. A negative
                     // value is allowed only while the heat source's other value is below 1.
-                    inRange = node.Weapon.__n885b9efb63e52314dec44af4() >= 0f && node.Weapon.__n885b9efb63e52314dec44af4() <= _heatSource.__n8020e7eb1f034b9d51da82a7() || node.Weapon.__n885b9efb63e52314dec44af4() < 0f && _heatSource.__naf5d89e39b3a381fc3b8b6a6() < 1f;
+                    inRange = node.Weapon.__n885b9efb63e52314dec44af4() >= 0f && node.Weapon.__n885b9efb63e52314dec44af4() <= _heatSource.GetCharge() || node.Weapon.__n885b9efb63e52314dec44af4() < 0f && _heatSource.GetChargeRatio() < 1f;
                     // A stored time of 0 means the item has never fired, so it is ready at once.
                     if (session.sessionInfo.__nf9fbf711e5535c1e732552f7() == 0f || UnityEngine.Time.time >= session.sessionInfo.__nf9fbf711e5535c1e732552f7() + node.Hull.__n5da21cacb8401ed3c60a4051()) {
                         if (!node.Owner.disabled && inRange && !node.Loadout.IsBlocked()) {

@@ -23,12 +23,12 @@ internal sealed class ListItemsPresenter : IPartyItemPresenter, IInvitablePresen
         // Refresh.
         if (this.dataSource != a) {
             if (this.dataSource != null && this.dataSource is IUiEventSource) {
-                ((IUiEventSource)this.dataSource).RemoveChangedListener(this.Refresh);
+                ((IUiEventSource)this.dataSource).RemoveChangedHandler(this.Refresh);
             }
 
             this.dataSource = a;
             if (this.dataSource is IUiEventSource) {
-                ((IUiEventSource)this.dataSource).AddChangedListener(this.Refresh);
+                ((IUiEventSource)this.dataSource).AddChangedHandler(this.Refresh);
             }
         }
     }

@@ -130,7 +130,7 @@ internal abstract class ModerationCommandBase : global::Svelto.IoC.IInitialize, 
 		}, 2, 2);
 		// Both subscriptions are kept so they can be disposed when the framework is destroyed.
 		this.punishmentSubscription = this.ChatEvents.__na1d1fe3943a90a49972f5909();
-		this.punishmentSubscription.__n3c0055bd5203565188957e7c<global::btu, global::LogEntry>(new global::System.Action<global::LogEntry>(this.OnPunishmentReceived), null);
+		this.punishmentSubscription.__n3c0055bd5203565188957e7c<global::ISanctionEventHandler, global::LogEntry>(new global::System.Action<global::LogEntry>(this.OnPunishmentReceived), null);
 		this.nameSubscription = this.MessageObservers.__na1d1fe3943a90a49972f5909();
 		this.nameSubscription.__n3c0055bd5203565188957e7c<global::ClanRenamedEvent, global::NameTriple>(new global::System.Action<global::NameTriple>(this.OnNameNotification), null);
 	}

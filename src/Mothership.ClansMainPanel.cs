@@ -4,7 +4,7 @@ using Svelto.IoC;
 /// Each tick pumps the dispatcher. The handler must be built in BuildStartup before InjectStartup
 /// uses it.
 /// </summary>
-internal sealed class DispatcherBehaviour : cns {
+internal sealed class DispatcherBehaviour : cns, IDispatcherService {
 	private FreeRespawnPointHandler _handler;
 
 	[Inject]

@@ -113,7 +113,7 @@ internal sealed class PaintFillAnimator
     internal void StartFill(Byte3 startPosition, byte paletteIndex, ColorSchemeData colorScheme)
     {
         SetRunning(true);
-        StateWriter.adnx(0);
+        StateWriter.LockToolMode(0);
         stepTimer = 0;
         targetPaletteIndex = paletteIndex;
         targetColorScheme = colorScheme;
@@ -203,7 +203,7 @@ internal sealed class PaintFillAnimator
         progressView.ClearProgressBar();
 
         SetFinishing(false);
-        StateWriter.adny(0);
+        StateWriter.UnlockToolMode(0);
     }
 
     void AdvanceWave(FasterList<CubeEntity> wave)
@@ -230,7 +230,7 @@ internal sealed class PaintFillAnimator
             progressView.ClearProgressBar();
             onCompleted();
             SetRunning(false);
-            StateWriter.adny(0);
+            StateWriter.UnlockToolMode(0);
         }
     }
 

@@ -177,7 +177,7 @@ sealed class PaintToolPresenter : IInitialize, IWaitForFrameworkInitialization, 
     {
         // D-pad input is used only in paint mode, with an enabled painter, no fill animation
         // running and a non-zero axis value.
-        if (getDisplayCubePainter() && ToolMode.GetState() == IHudController.ReadinessState.Paint &&
+        if (getDisplayCubePainter() && ToolMode.GetReadinessState() == IHudController.ReadinessState.Paint &&
             getDisplayCubePainter().isActiveAndEnabled && !InputBlocker.IsRunning() &&
             newInputs[EditingInputAxis.ROTATE_CUBE] != 0f)
         {

@@ -104,7 +104,7 @@ internal sealed class PartyGUIMediator : IWaitForFrameworkDestruction, IWaitForF
     {
         // The sound and analytics event fire only when the first result field is zero and the
         // second is not; any other combination is ignored silently.
-        if (result.ajpz == 0 && result.ajqa != 0)
+        if (result.ResultCode == 0 && result.Status != 0)
         {
             Fabric.EventManager.Instance.PostEvent(AudioFabricEvent.Name(AudioFabricGameEvents.GUI_Party_Request_Accepted));
             AnalyticsEvents.SendEvent(DeltaDNAEventName.friendAddedToParty);

@@ -225,8 +225,8 @@ internal sealed class PauseMenuComponent : global::IHudState, global::GameContex
 	private void OnTeleport()
 	{
 		global::Fabric.EventManager.Instance.PostEvent(global::AudioFabricEvent.Name(global::AudioFabricGameEvents.UIButtonSelect));
-		this.TeleportController.__n66b0c87d1901b72921f15ed4();
-		if (this.TeleportController.__nc2136fa9dded418d7b38d3db())
+		this.TeleportController.RaiseRegenTick();
+		if (this.TeleportController.hasTimeoutOccurred())
 		{
 			global::ApplyCommand applyCommand = this.CommandFactory.Build<global::ApplyCommand>();
 			applyCommand.Execute();
@@ -242,6 +242,6 @@ internal sealed class PauseMenuComponent : global::IHudState, global::GameContex
 	private global::System.Collections.IEnumerator DelayedClose()
 	{
 		yield return new global::Svelto.Tasks.Enumerators.WaitForSecondsEnumerator(2.5f);
-		this.TeleportController.__nbf5bced7a61f1958677bfdf9();
+		this.TeleportController.RaiseRespawnTick();
 	}
 }

@@ -214,10 +214,10 @@ internal sealed class PauseMenuPresenter : IHudState, GameContextRoot, Svelto.Io
 	private void OnSelfDestructConfirmed()
 	{
 		Fabric.EventManager.Instance.PostEvent(AudioFabricEvent.Name(AudioFabricGameEvents.UIButtonSelect));
-		GameSession.__n66b0c87d1901b72921f15ed4();
+		GameSession.RaiseRegenTick();
 		// The self-destruct command is built only when the session check passes; the screen closes
 		// and the delayed exit is scheduled either way.
-		if (GameSession.__nc2136fa9dded418d7b38d3db())
+		if (GameSession.hasTimeoutOccurred())
 		{
 			_weaponObservable.Dispatch();
 			CommandFactory.Build<SelfDestructCommand>().Execute();
@@ -231,7 +231,7 @@ internal sealed class PauseMenuPresenter : IHudState, GameContextRoot, Svelto.Io
 		// Waits 2.5 seconds so the self-destruct can play out before the session call that
 		// follows.
 		yield return new Svelto.Tasks.Enumerators.WaitForSecondsEnumerator(2.5f);
-		GameSession.__nbf5bced7a61f1958677bfdf9();
+		GameSession.RaiseRespawnTick();
 	}
 
 	private void OnLeaveConfirmed()

@@ -275,23 +275,23 @@ internal sealed class PauseMenuPresenter2 : IHudState, GameContextRoot, Svelto.E
 	private void OnTeleportClicked()
 	{
 		Fabric.EventManager.Instance.PostEvent(AudioFabricEvent.Name(AudioFabricGameEvents.UIButtonSelect));
-		this.PlayerSession.RequestTeleport();
+		this.PlayerSession.RaiseRegenTick();
 		// The apply command runs only when the session allows a teleport after the request; the
 		// screen closes either way.
-		if (this.PlayerSession.CanTeleport())
+		if (this.PlayerSession.hasTimeoutOccurred())
 		{
 			ApplyCommand command = this.CommandFactory.Build<ApplyCommand>();
 			command.Execute();
 		}
 		this.GuiInput.ToggleCurrentScreen();
-		// FinishTeleport runs 2.5 seconds later on the task runner, not on this call stack.
+		// RaiseRespawnTick runs 2.5 seconds later on the task runner, not on this call stack.
 		TaskRunner.Instance.Run(new Func<IEnumerator>(this.DelayedHide));
 	}
 
 	private IEnumerator DelayedHide()
 	{
 		yield return new WaitForSecondsEnumerator(2.5f);
-		this.PlayerSession.FinishTeleport();
+		this.PlayerSession.RaiseRespawnTick();
 	}
 
 	private static void NoOp()

@@ -149,7 +149,7 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 		private IEnumerator ConnectRoutine()
 		{
 				LoadingScreen.ShowPopup();
-				ILobbyStateRequest request = ((IServiceRequestFactory)PhotonRequests).Create<ILobbyStateRequest>();
+				IBoolResultRequest request = ((IServiceRequestFactory)PhotonRequests).Create<IBoolResultRequest>();
 				TaskService<bool> task = new TaskService<bool>(request);
 				yield return new TaskWaitSequence(task, () => LoadingScreen.ShowPopup(), () => LoadingScreen.HidePopup()).GetEnumerator();
 				if (task.succeeded)
@@ -249,10 +249,10 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 				{
 						_queueListener = EventBusFactory.CreateListener();
 						_queueListener.Subscribe<IEventHandler, BattleJoinError>(OnJoinError, null);
-						_queueListener.Subscribe<IJoinFailedEvent, BattleJoinError>(OnJoinRejected, null);
+						_queueListener.Subscribe<ILobbyEventHandler, BattleJoinError>(OnJoinRejected, null);
 						_queueListener.Subscribe<IEventHandler4, BattleJoinError>(OnJoinDenied, null);
-						_queueListener.Subscribe<IHostChangedEvent, Host, NetworkConfig>(OnHostChanged, null);
-						_queueListener.Subscribe<IMatchFoundEvent>(OnMatchFound, null);
+						_queueListener.Subscribe<IConnectionTestHandler, Host, NetworkConfig>(OnHostChanged, null);
+						_queueListener.Subscribe<IBattleFoundHandler>(OnMatchFound, null);
 						_queueListener.Subscribe<IEventListener>(OnMatchLost, null);
 				}
 				BrawlParametersRequest brawlRequest = RequestFactory.Create<BrawlParametersRequest>();
@@ -289,7 +289,7 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 				LobbyUi.SetQueueTime(queueTime);
 				// Subscribed only after the queue request succeeds, so a battle start can only be
 				// handled for a queue that was actually joined.
-				_queueListener.Subscribe<IBattleStartEvent, SessionEvent>(OnBattleStarting, OnBattleStartFailed);
+				_queueListener.Subscribe<IRoomListHandler, SessionEvent>(OnBattleStarting, OnBattleStartFailed);
 				_queueListener.SetOnClosed(OnQueueClosed);
 				if (Ready != null)
 				{

@@ -22,8 +22,8 @@ internal sealed class PlatoonMemberStatusHandler : SocialEventHandlerBase<string
 			PlayerQueueEntry.PlayerStatus oldStatus = SessionCache.serviceCache.FindMember(memberName).Status;
 			SessionCache.serviceCache.SetMemberState(memberName, newStatus);
 			InviteResult result = default(InviteResult);
-			result.ajpz = oldStatus;
-			result.ajqa = newStatus;
+			result.ResultCode = oldStatus;
+			result.Status = newStatus;
 			Dispatch(memberName, result);
 			// Publishes a clone so listeners cannot change the cached roster.
 			GlobalEventBus.Instance().Publish<ChatMessageEvent, RosterList>((RosterList)SessionCache.serviceCache.Clone());

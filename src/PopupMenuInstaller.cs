@@ -33,7 +33,7 @@ internal sealed class PopupMenuInstaller : IGameObjectReceiver
 	}
 
 	[Inject]
-	internal IPartyPopupMenuController PartyController
+	internal PartyPopupMenu PartyController
 	{
 		private get { return this.m_PartyPopupMenuController; }
 		set { this.m_PartyPopupMenuController = value; }
@@ -75,5 +75,5 @@ internal sealed class PopupMenuInstaller : IGameObjectReceiver
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)] IContainer m_Container;
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)] GroupInvitePresenter m_ClanPopupMenuController;
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)] FriendPopupController m_FriendPopupMenuController;
-	[DebuggerBrowsable(DebuggerBrowsableState.Never)] IPartyPopupMenuController m_PartyPopupMenuController;
+	[DebuggerBrowsable(DebuggerBrowsableState.Never)] PartyPopupMenu m_PartyPopupMenuController;
 }

@@ -53,7 +53,7 @@ internal sealed class PrebuiltRobotsRequest : CachedOperation<PrebuiltRobotsDepe
 		return prebuiltRobotsDependency;
 	}
 
-	void IRefreshable.__n8030955b610e81817b017aa5()
+	void IRefreshable.ClearCache()
 	{
 		// A refresh drops the cached reply, so the next execution asks the server again.
 		ClearCachedResponse();

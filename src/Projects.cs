@@ -331,7 +331,7 @@ sealed class MatchNode : Svelto.ECS.NodeWithID
 	public DamageProfile rewards;
 	public die dieRoll;
 }
-sealed class SanctionEventReceiver : ChatEventHandlerBase<LogEntry>, btu, IDataReceiver<LogEntry>, IEventSource
+sealed class SanctionEventReceiver : ChatEventHandlerBase<LogEntry>, ISanctionEventHandler, IDataReceiver<LogEntry>, IEventSource
 {
 	public override ChatServiceLayer.Photon.ChatEventCode EventCode()
 	{

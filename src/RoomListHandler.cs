@@ -5,7 +5,7 @@ using LobbyServiceLayer.Photon;
 using SocialServiceLayer;
 using Svelto.DataStructures;
 
-internal sealed class RoomListHandler : LobbyEventHandlerBase<SessionEvent>, ILobbyEventHandler, IDataReceiver<SessionEvent>, IEventSource
+internal sealed class RoomListHandler : LobbyEventHandlerBase<SessionEvent>, IRoomListHandler, IDataReceiver<SessionEvent>, IEventSource
 {
 	public override LobbyEventCode GetEventCode()
 	{

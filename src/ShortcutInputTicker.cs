@@ -72,7 +72,7 @@ sealed class ShortcutInputTicker : ITickable, ITickableBase
 					_screenNavigator.ClosePauseScreen(true);
 				}
 			}
-			else if (PlayerInputService.GetInstance().IsButtonDownByName(StringLookup.Lookup(1458754174)) && shortCutMode != ShortCutMode.AllExceptEsc && _inputService.IsInputAllowed(InputMask.UserInputCategory.GUIShortcutInputAxis, 0))
+			else if (PlayerInputService.GetInstance().IsButtonDownByName(StringLookup.Lookup(1458754174)) && shortCutMode != ShortCutMode.AllExceptEsc && _inputService.IsAllowed(InputMask.UserInputCategory.GUIShortcutInputAxis, 0))
 			{
 				// Escape is ignored in AllExceptEsc mode and when the input mask blocks shortcut
 				// index 0.
@@ -88,21 +88,21 @@ sealed class ShortcutInputTicker : ITickable, ITickableBase
 				{
 					// Each shortcut has its own mask index (1 to 5), so a screen can be blocked on
 					// its own without disabling the others.
-					if (_inputService.IsInputAllowed(InputMask.UserInputCategory.GUIShortcutInputAxis, 1))
+					if (_inputService.IsAllowed(InputMask.UserInputCategory.GUIShortcutInputAxis, 1))
 					{
 						_screenNavigator.ShowScreen(GuiScreens.InventoryScreen);
 					}
 				}
 				else if (PlayerInputService.GetInstance().IsButtonDownByName(StringLookup.Lookup(1458759127))) // Check for Recycler screen shortcut
 				{
-					if (_inputService.IsInputAllowed(InputMask.UserInputCategory.GUIShortcutInputAxis, 2))
+					if (_inputService.IsAllowed(InputMask.UserInputCategory.GUIShortcutInputAxis, 2))
 					{
 						_screenNavigator.ShowScreen(GuiScreens.RecyclerScreen);
 					}
 				}
 				else if (PlayerInputService.GetInstance().IsButtonDownByName(StringLookup.Lookup(1458758971))) // Check for Forge screen shortcut
 				{
-					if (_inputService.IsInputAllowed(InputMask.UserInputCategory.GUIShortcutInputAxis, 3))
+					if (_inputService.IsAllowed(InputMask.UserInputCategory.GUIShortcutInputAxis, 3))
 					{
 						_screenNavigator.ShowScreen(GuiScreens.ForgeScreen);
 					}
@@ -116,7 +116,7 @@ sealed class ShortcutInputTicker : ITickable, ITickableBase
 				// Check for custom game shortcut
 				if (PlayerInputService.GetInstance().IsButtonDownByName(StringLookup.Lookup(1458758943)))
 				{
-					if (_inputService.IsInputAllowed(InputMask.UserInputCategory.GUIShortcutInputAxis, 4))
+					if (_inputService.IsAllowed(InputMask.UserInputCategory.GUIShortcutInputAxis, 4))
 					{
 						// Custom games open through a command rather than the navigator, so it
 						// goes through the injected factory.
@@ -126,7 +126,7 @@ sealed class ShortcutInputTicker : ITickable, ITickableBase
 				// Check for Garage menu shortcut
 				else if (PlayerInputService.GetInstance().IsButtonDownByName(StringLookup.Lookup(1458758954)))
 				{
-					if (_inputService.IsInputAllowed(InputMask.UserInputCategory.GUIShortcutInputAxis, 5))
+					if (_inputService.IsAllowed(InputMask.UserInputCategory.GUIShortcutInputAxis, 5))
 					{
 						_screenNavigator.ShowScreen(GuiScreens.Garage);
 					}
@@ -136,7 +136,7 @@ sealed class ShortcutInputTicker : ITickable, ITickableBase
 				{
 					// This shares mask index 5 with the Garage shortcut, so masking one also masks
 					// the other.
-					if (_inputService.IsInputAllowed(InputMask.UserInputCategory.GUIShortcutInputAxis, 5))
+					if (_inputService.IsAllowed(InputMask.UserInputCategory.GUIShortcutInputAxis, 5))
 					{
 						_screenNavigator.ShowScreen(GuiScreens.RobotShop);
 					}

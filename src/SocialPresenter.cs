@@ -113,7 +113,7 @@ internal sealed class SocialPresenter : IInitialize, IWaitForFrameworkDestructio
 		// second field.
 		eventDispatcher.__n3c0055bd5203565188957e7c<InviteAcceptedEvent, string, InviteResult>(delegate(string userWhoJoinedPlatoon, InviteResult inviteResult)
 		{
-			if (userWhoJoinedPlatoon.Equals(Authentication.User.Instance().Username, StringComparison.InvariantCultureIgnoreCase) && inviteResult.ajqa == PlayerQueueEntry.PlayerStatus.Ready && (int)inviteResult.ajpz == 0)
+			if (userWhoJoinedPlatoon.Equals(Authentication.User.Instance().Username, StringComparison.InvariantCultureIgnoreCase) && inviteResult.Status == PlayerQueueEntry.PlayerStatus.Ready && (int)inviteResult.ResultCode == 0)
 			{
 				signalChain.DeepBroadcast(new SocialReceivedPartyInviteMessage(false));
 			}

@@ -50,7 +50,7 @@ internal sealed class TauntsDownloadRequest : CachedOperation<TauntsDeserialised
     /// <summary>
     /// Clears the cached response so the next run fetches from the server again.
     /// </summary>
-    void ICompletable2.__n8030955b610e81817b017aa5()
+    void ICompletable2.ClearCache()
     {
         this.ClearCachedResponse();
         return;

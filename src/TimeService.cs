@@ -3,9 +3,12 @@
 /// </summary>
 internal sealed class TimeService : InputFeed
 {
-    public float CurrentTime
+    public float GetTime()
     {
-        get { return UnityEngine.Time.time; }
-        set { }
+        return UnityEngine.Time.time;
+    }
+
+    public void SetTime(float value)
+    {
     }
 }

@@ -1,16 +1,16 @@
 /// <summary>
 /// Plain on/off flag; starts off because a bool field defaults to false.
 /// </summary>
-internal sealed class ToggleState2 : IToggleable
+internal sealed class ToggleState2 : IBoolToggle
 {
     private bool _isOn;
 
-    bool IToggleable.__n5cd5f8fd9853054846e489bc()
+    bool IBoolToggle.GetToggle()
     {
         return _isOn;
     }
 
-    void IToggleable.__n67b20e53aa5fda96ddacb566(bool value)
+    void IBoolToggle.SetToggle(bool value)
     {
         _isOn = value;
     }

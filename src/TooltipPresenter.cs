@@ -62,7 +62,7 @@ sealed class TooltipPresenter : IInvitablePresenter
     /// <summary>
     /// Reacts only to false and hides; true does nothing here, so showing goes through SetVisible.
     /// </summary>
-    public void __n9891f90c7095010dabae9c40(bool tip)
+    public void SetActive(bool tip)
     {
         if (!tip)
         {

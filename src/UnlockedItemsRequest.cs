@@ -54,7 +54,7 @@ internal sealed class UnlockedItemsRequest : ServiceRequestBase9<PlayerSlotMappi
         ItemPayload payload = new ItemPayload();
         // Convert.ToUInt32 throws OverflowException for a negative timestamp or one above
         // uint.MaxValue.
-        payload.ixt = Convert.ToUInt32(timestamp);
+        payload.timestamp = Convert.ToUInt32(timestamp);
         GlobalState.LastTimestamp = timestamp;
         if (GlobalState.IdRemap == null)
         {

@@ -188,7 +188,7 @@ internal sealed class WeaponCooldownEngine : IInitialize, IWaitForFrameworkDestr
 		else if (obj is ItemNode21)
 		{
 			ItemNode21 itemNode = obj as ItemNode21;
-			itemNode.wok.GetProgressDispatcher().subscribers += new Action<IProgressTracker, int>(this.OnProgressChanged);
+			itemNode.progressTracker.GetProgressDispatcher().subscribers += new Action<IProgressTracker, int>(this.OnProgressChanged);
 		}
 	}
 
@@ -222,7 +222,7 @@ internal sealed class WeaponCooldownEngine : IInitialize, IWaitForFrameworkDestr
 		else if (obj is ItemNode21)
 		{
 			ItemNode21 itemNode = obj as ItemNode21;
-			itemNode.wok.GetProgressDispatcher().subscribers -= new Action<IProgressTracker, int>(this.OnProgressChanged);
+			itemNode.progressTracker.GetProgressDispatcher().subscribers -= new Action<IProgressTracker, int>(this.OnProgressChanged);
 		}
 	}
 
@@ -387,16 +387,16 @@ internal sealed class WeaponCooldownEngine : IInitialize, IWaitForFrameworkDestr
 				// Chaingun cost is a per-second rate, so it is scaled to this frame.
 				cost *= Time.deltaTime;
 			}
-			if (this._heatSource.__n8020e7eb1f034b9d51da82a7() - cost < 0f)
+			if (this._heatSource.GetCharge() - cost < 0f)
 			{
 				if (tracker.IsActive())
 				{
 					this.ItemInventoryAccess.PlayNotEnoughPowerForItem(tracker.GetSelectedItem());
 				}
-				this._heatSource.__n66400d33f13ea82d3d3ba55c();
+				this._heatSource.NotifyNotEnoughCharge();
 				// The sound plays only when the deficit exceeds 10% of the cost and at most once
 				// until power is sufficient again; e.g. cost 20 needs power below 18.
-				if (Time.timeSinceLevelLoad >= this._nextNotEnoughPowerTime && this._heatSource.__n8020e7eb1f034b9d51da82a7() - cost < -(cost / 100f) * 10f)
+				if (Time.timeSinceLevelLoad >= this._nextNotEnoughPowerTime && this._heatSource.GetCharge() - cost < -(cost / 100f) * 10f)
 				{
 					if (this._canPlayNotEnoughPowerSound)
 					{

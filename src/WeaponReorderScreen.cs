@@ -134,7 +134,7 @@ internal sealed class WeaponReorderScreen : IHudState, Svelto.Ticker.Legacy.ITic
 
     public void Tick(float deltaSec)
     {
-        if (InputService.IsInputAllowed(InputMask.UserInputCategory.BuildModeInputAxis, 3) && PlayerInputService.GetInstance().IsButtonDownByName(StringLookup.Lookup(1458758718)))
+        if (InputService.IsAllowed(InputMask.UserInputCategory.BuildModeInputAxis, 3) && PlayerInputService.GetInstance().IsButtonDownByName(StringLookup.Lookup(1458758718)))
         {
             // Toggles only from build mode with build shortcuts, or to close when already open.
             if (ScreenNavigator.GetCurrentScreen() == GuiScreens.BuildMode && ScreenNavigator.GetShortCutMode() == ShortCutMode.BuildShortCuts || IsActive())

@@ -129,7 +129,7 @@ internal class WeaponSpreadController : Svelto.IoC.IInitialize, Svelto.Context.I
         }
     }
     private float GetProfileModifier(int playerId, ClanSettings config) {
-        if ((GetNodeDb().TryQueryNode<PlayerProfileNode2>(playerId, out PlayerProfileNode2 profile)) && (!profile.Data.__n5cd5f8fd9853054846e489bc())) {
+        if ((GetNodeDb().TryQueryNode<PlayerProfileNode2>(playerId, out PlayerProfileNode2 profile)) && (!profile.Data.GetToggle())) {
             return config.__n1ee7522a580ab88b579577ee();
         }
         return 0f;

@@ -209,14 +209,14 @@ internal sealed class WorldSwitchInputComponent : ComponentBase4, Svelto.ES.Lega
 		{
 			// The second argument picks which mask entry is checked. A masked key is swallowed,
 			// and later keys in the chain are not tried in its place.
-			if (Input.__n567497602687285cf4aea6a0(InputMask.UserInputCategory.WorldSwitchingInputAxis, 0))
+			if (Input.IsAllowed(InputMask.UserInputCategory.WorldSwitchingInputAxis, 0))
 			{
 				neutralAxisHandlers();
 			}
 		}
 		else if (PlayerInputService.GetInstance().IsButtonDownByName(StringLookup.Lookup(1458759012)))
 		{
-			if (Input.__n567497602687285cf4aea6a0(InputMask.UserInputCategory.WorldSwitchingInputAxis, 1))
+			if (Input.IsAllowed(InputMask.UserInputCategory.WorldSwitchingInputAxis, 1))
 			{
 				positiveAxisHandlers();
 			}
@@ -225,40 +225,40 @@ internal sealed class WorldSwitchInputComponent : ComponentBase4, Svelto.ES.Lega
 		{
 			// Four keys check the same mask entry, 4, so one mask setting blocks all of them
 			// together.
-			if (Input.__n567497602687285cf4aea6a0(InputMask.UserInputCategory.WorldSwitchingInputAxis, 4))
+			if (Input.IsAllowed(InputMask.UserInputCategory.WorldSwitchingInputAxis, 4))
 			{
 				fourAxisHandlers();
 			}
 		}
 		else if (PlayerInputService.GetInstance().IsButtonDownByName(StringLookup.Lookup(1458758802)))
 		{
-			if (Input.__n567497602687285cf4aea6a0(InputMask.UserInputCategory.WorldSwitchingInputAxis, 4))
+			if (Input.IsAllowed(InputMask.UserInputCategory.WorldSwitchingInputAxis, 4))
 			{
 				secondAxisHandlers();
 			}
 		}
 		else if (PlayerInputService.GetInstance().IsButtonDownByName(StringLookup.Lookup(1458758843)))
 		{
-			if (Input.__n567497602687285cf4aea6a0(InputMask.UserInputCategory.WorldSwitchingInputAxis, 4))
+			if (Input.IsAllowed(InputMask.UserInputCategory.WorldSwitchingInputAxis, 4))
 			{
 				twoAxisHandlers();
 			}
 		}
 		else if (PlayerInputService.GetInstance().IsButtonDownByName(StringLookup.Lookup(1458759029)))
 		{
-			if (Input.__n567497602687285cf4aea6a0(InputMask.UserInputCategory.WorldSwitchingInputAxis, 2))
+			if (Input.IsAllowed(InputMask.UserInputCategory.WorldSwitchingInputAxis, 2))
 			{
 				threeAxisHandlers();
 			}
 		}
 		else if (PlayerInputService.GetInstance().IsButtonDownByName(StringLookup.Lookup(1458758954)))
 		{
-			if (Input.__n567497602687285cf4aea6a0(InputMask.UserInputCategory.WorldSwitchingInputAxis, 3))
+			if (Input.IsAllowed(InputMask.UserInputCategory.WorldSwitchingInputAxis, 3))
 			{
 				fallbackAxisHandlers();
 			}
 		}
-		else if (PlayerInputService.GetInstance().IsButtonDownByName(StringLookup.Lookup(1458758789)) && Input.__n567497602687285cf4aea6a0(InputMask.UserInputCategory.WorldSwitchingInputAxis, 4))
+		else if (PlayerInputService.GetInstance().IsButtonDownByName(StringLookup.Lookup(1458758789)) && Input.IsAllowed(InputMask.UserInputCategory.WorldSwitchingInputAxis, 4))
 		{
 			primaryAxisHandlers();
 		}

@@ -304,7 +304,7 @@ internal sealed class CubeFaceData
 
 internal sealed class PlayerProfileNode2 : NodeWithID
 {
-  public IToggleable Data;
+  public IBoolToggle Data;
   public BodyData Info;
 }
 

@@ -1,0 +1,6 @@
+/// <summary>
+/// The lobby event of a battle being found.
+/// </summary>
+internal interface IBattleFoundHandler : IEventCodeProvider, IEventSource
+{
+}

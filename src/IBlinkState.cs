@@ -1,0 +1,5 @@
+interface IBlinkState
+{
+    bool GetIsBlinking();
+    void SetIsBlinking(bool value);
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A listener of a server event that carries a T; subscribers receive the T.
+/// </summary>
+internal interface IDataReceiver<T>
+{
+}

@@ -1,0 +1,5 @@
+interface IDelayState
+{
+    float GetDelay();
+    void SetDelay(float value);
+}

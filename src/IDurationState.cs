@@ -1,0 +1,5 @@
+interface IDurationState
+{
+    float GetDuration();
+    void SetDuration(float value);
+}

@@ -1,0 +1,5 @@
+interface IEnabledState
+{
+    bool GetIsEnabled();
+    void SetIsEnabled(bool value);
+}

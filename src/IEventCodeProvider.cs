@@ -1,0 +1,6 @@
+/// <summary>
+/// A listener of a server event that carries no data.
+/// </summary>
+internal interface IEventCodeProvider
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The lobby event of a found battle being cancelled.
+/// </summary>
+internal interface IEventListener : IEventCodeProvider, IEventSource
+{
+}

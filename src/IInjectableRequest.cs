@@ -1,0 +1,8 @@
+using Svelto.ServiceLayer;
+
+/// <summary>
+/// Opens the crate that an id names.
+/// </summary>
+internal interface IInjectableRequest : IServiceRequest<int>, IAnswerOnComplete
+{
+}

@@ -1,0 +1,5 @@
+interface ILevelState
+{
+    int GetLevel();
+    void SetLevel(int value);
+}

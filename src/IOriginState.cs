@@ -1,0 +1,7 @@
+using UnityEngine;
+
+interface IOriginState
+{
+    Vector3 GetOrigin();
+    void SetOrigin(Vector3 value);
+}

@@ -1,0 +1,8 @@
+using Svelto.ServiceLayer;
+
+/// <summary>
+/// Leaves the current room.
+/// </summary>
+internal interface IPhotonRequest : IServiceRequest, IAnswerOnComplete
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The service of the local player's data in a game.
+/// </summary>
+internal interface IPlayerDataService
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A presenter of a view.
+/// </summary>
+interface IPresenter
+{
+}

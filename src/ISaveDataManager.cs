@@ -1,0 +1,10 @@
+/// <summary>
+/// Saves and loads the player's input maps, and puts back the default ones.
+/// </summary>
+internal interface ISaveDataManager
+{
+    void Save();
+    void Load();
+    bool HasSaveFile();
+    void ResetToDefaultMaps();
+}

@@ -1,0 +1,5 @@
+interface ISpeedState
+{
+    float GetSpeed();
+    void SetSpeed(float value);
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A unit that belongs to a team.
+/// </summary>
+internal interface ITeamMember
+{
+}

@@ -1,0 +1,5 @@
+interface IThresholdState
+{
+    float GetThreshold();
+    void SetThreshold(float value);
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// The renderer of an item's effect.
+/// </summary>
+interface IVfxRenderer
+{
+    Renderer GetVfxRenderer();
+}

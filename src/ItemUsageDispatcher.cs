@@ -1,0 +1,8 @@
+using Svelto.Observer;
+
+/// <summary>
+/// Dispatches the item whose cooldown finished.
+/// </summary>
+internal sealed class ItemUsageDispatcher : Observable<ItemDescriptor>
+{
+}

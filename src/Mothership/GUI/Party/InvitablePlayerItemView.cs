@@ -1,0 +1,37 @@
+using Svelto.SignalChain;
+using UnityEngine;
+
+namespace Mothership.GUI.Party
+{
+	/// <summary>
+	/// A row of the list of players that can be invited to the party: the player's name and
+	/// avatar, and the invite button. Messages of its components go to its presenter; an invite
+	/// goes up the chain.
+	/// </summary>
+	internal sealed class InvitablePlayerItemView : MonoBehaviour, IChainListener
+	{
+		public UILabel playerName;
+		public UITexture playerAvatar;
+		public GameObject inviteButton;
+
+		private InvitablePlayerPresenter presenter;
+
+		public void SetPresenter(InvitablePlayerPresenter presenter)
+		{
+			this.presenter = presenter;
+		}
+
+		public void Listen(object message)
+		{
+			if (this.presenter != null)
+			{
+				this.presenter.OnComponentMessage(message);
+			}
+		}
+
+		public void Bubble(object message)
+		{
+			new SignalChain(transform).Send(message);
+		}
+	}
+}

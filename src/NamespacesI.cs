@@ -1,0 +1,2 @@
+// Namespaces of the project that files import, but from which they use nothing.
+namespace Simulation.InputHandling { }
