@@ -6,7 +6,7 @@ namespace Mothership
 {
 	internal sealed class BuyItemButton : MonoBehaviour, IChainListener
 	{
-		[Inject] internal ItemPurchaseController buyItemsController { set; get; }
+		[Inject] internal EditingInputHandler buyItemsController { set; get; }
 
 		public GuiScreens buttonLocation = GuiScreens.Undefined;
 
@@ -25,11 +25,11 @@ namespace Mothership
 				{
 					case ButtonType.PurchaseCrate:
 						// The looked-up string is the only thing that tells the two dialogs apart.
-						buyItemsController.ShowBuyItemDialog(StringTable2.Lookup(1458704923));
+						buyItemsController.ShowPurchasePrompt(StringTable2.Lookup(1458704923));
 						break;
 
 					case ButtonType.PurchasePremium:
-						buyItemsController.ShowBuyItemDialog(StringTable2.Lookup(1458704897));
+						buyItemsController.ShowPurchasePrompt(StringTable2.Lookup(1458704897));
 						break;
 				}
 			}

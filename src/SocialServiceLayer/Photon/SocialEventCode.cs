@@ -15,6 +15,7 @@ namespace SocialServiceLayer.Photon
         AllFriendsOffline = 6,
         AvatarUpdated = 7,
         FriendClanChanged = 8,
+        PlatoonInviteReceived = 9,
         PlatoonMemberAdded = 10,
         PlatoonMemberLeft = 11,
         PlatoonMemberStatusChanged = 12,
