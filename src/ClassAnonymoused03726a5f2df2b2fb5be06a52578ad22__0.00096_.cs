@@ -1,4 +1,4 @@
-internal sealed class CubeTypeCountsRequest : ServiceRequestBase9<Svelto.DataStructures.ReadOnlyDictionary<CubeTypeID, uint>>, ICubeCountRequest, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<Svelto.DataStructures.ReadOnlyDictionary<CubeTypeID, uint>> {
+internal sealed class CubeTypeCountsRequest : RequestBase2<Svelto.DataStructures.ReadOnlyDictionary<CubeTypeID, uint>>, ICubeCountRequest, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<Svelto.DataStructures.ReadOnlyDictionary<CubeTypeID, uint>> {
 	public CubeTypeCountsRequest () : base (StringLookup.Lookup (1458746903), StringLookup.Lookup (1458810331), 3){
 	}
 
@@ -6,7 +6,7 @@ internal sealed class CubeTypeCountsRequest : ServiceRequestBase9<Svelto.DataStr
 		return 108;
 	}
 
-	protected override ExitGames.Client.Photon.OperationRequest BuildRequest (){
+	protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest (){
 		ExitGames.Client.Photon.OperationRequest returnedObject = new ExitGames.Client.Photon.OperationRequest ();
 		returnedObject.OperationCode = GetOperationCode ();
 		return returnedObject;
@@ -528,7 +528,7 @@ internal sealed class GarageSlotController {
 		_mothershipViewFunctions.Show (StringLookup.Lookup (1458717364), false);
 	}
 }
-internal sealed class PlayerStatsRequest : ServiceRequestBase9<IntBounds>, IPlayerStatsRequest, Svelto.ServiceLayer.IServiceRequest<int>, Svelto.ServiceLayer.IAnswerOnComplete<IntBounds> {
+internal sealed class PlayerStatsRequest : RequestBase2<IntBounds>, IPlayerStatsRequest, Svelto.ServiceLayer.IServiceRequest<int>, Svelto.ServiceLayer.IAnswerOnComplete<IntBounds> {
 	int _gridIndex;
 
 	public PlayerStatsRequest () : base (StringLookup.Lookup (1458756945), StringLookup.Lookup (1458804637), 0){
@@ -546,7 +546,7 @@ internal sealed class PlayerStatsRequest : ServiceRequestBase9<IntBounds>, IPlay
 		return 91;
 	}
 
-	protected override ExitGames.Client.Photon.OperationRequest BuildRequest (){
+	protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest (){
 		ExitGames.Client.Photon.OperationRequest returnedObject = new ExitGames.Client.Photon.OperationRequest ();
 		returnedObject.OperationCode = GetOperationCode ();
 		returnedObject.Parameters = new System.Collections.Generic.Dictionary<byte, object> ();

@@ -7,7 +7,7 @@ using Svelto.ServiceLayer;
 /// Sends the player's control settings to the server and, on response, stores them on the matching
 /// global entity.
 /// </summary>
-internal sealed class ControlSettingsRequest2 : ServiceRequestBase9<ControlSettings>, IOperationRequest3, IServiceRequest<ControlProfile>
+internal sealed class ControlSettingsRequest2 : RequestBase2<ControlSettings>, IOperationRequest3, IServiceRequest<ControlProfile>
 {
     ControlProfile profile;
 
@@ -27,7 +27,7 @@ internal sealed class ControlSettingsRequest2 : ServiceRequestBase9<ControlSetti
         return 115;
     }
 
-    protected override OperationRequest BuildRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
         var request = new OperationRequest();
         request.Parameters = new Dictionary<byte, object>();

@@ -813,13 +813,13 @@ internal sealed class AltimeterSpawner : ProtocolOperationBase
 		hud.SetAltimeterManager(this, config);
 	}
 }
-internal sealed class GetAccountFlagsRequest : ServiceRequestBase9<ClanFlags>, ServiceRequest, IServiceRequest, IAnswerOnComplete<ClanFlags>
+internal sealed class GetAccountFlagsRequest : RequestBase2<ClanFlags>, ServiceRequest, IServiceRequest, IAnswerOnComplete<ClanFlags>
 {
 	public GetAccountFlagsRequest() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458768962), 3)
 	{
 	}
 
-	protected override byte OperationCode()
+	protected override byte GetOperationCode()
 	{
 		return 14;
 	}
@@ -842,11 +842,11 @@ internal sealed class GetAccountFlagsRequest : ServiceRequestBase9<ClanFlags>, S
 		}
 	}
 
-	protected override OperationRequest BuildRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		OperationRequest request = new OperationRequest();
 		request.Parameters = new Dictionary<byte, object>();
-		request.OperationCode = OperationCode();
+		request.OperationCode = GetOperationCode();
 		return request;
 	}
 

@@ -1,4 +1,4 @@
-internal sealed class CubeTypesRequest2 : ServiceRequestBase9<global::Svelto.DataStructures.ReadOnlyDictionary<global::CubeTypeID, ItemDefinition2>>, CubeTypesRequest, global::Svelto.ServiceLayer.IServiceRequest, global::Svelto.ServiceLayer.IAnswerOnComplete<global::Svelto.DataStructures.ReadOnlyDictionary<global::CubeTypeID, ItemDefinition2>>, global::Svelto.Tasks.ITask, global::Svelto.Tasks.IAbstractTask
+internal sealed class CubeTypesRequest2 : RequestBase2<global::Svelto.DataStructures.ReadOnlyDictionary<global::CubeTypeID, ItemDefinition2>>, CubeTypesRequest, global::Svelto.ServiceLayer.IServiceRequest, global::Svelto.ServiceLayer.IAnswerOnComplete<global::Svelto.DataStructures.ReadOnlyDictionary<global::CubeTypeID, ItemDefinition2>>, global::Svelto.Tasks.ITask, global::Svelto.Tasks.IAbstractTask
 {
   private bool _isDone;
   private float _progress;
@@ -37,7 +37,7 @@ internal sealed class CubeTypesRequest2 : ServiceRequestBase9<global::Svelto.Dat
     return 2;
   }
 
-  protected override global::ExitGames.Client.Photon.OperationRequest BuildOperationRequest()
+  protected override global::ExitGames.Client.Photon.OperationRequest CreateOperationRequest()
   {
     return new global::ExitGames.Client.Photon.OperationRequest { OperationCode = this.GetOperationCode(), Parameters = new global::System.Collections.Generic.Dictionary<byte, object>() };
   }

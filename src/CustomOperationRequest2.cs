@@ -6,18 +6,15 @@ using Svelto.ServiceLayer;
 /// Fetches the flag count once and keeps it in GlobalState; later runs answer from that cache
 /// without a network call.
 /// </summary>
-internal sealed class CustomOperationRequest2 : ServiceRequestBase9<FlagCountMessage>, AvatarRequest, IServiceRequest, IAnswerOnComplete<FlagCountMessage>, Svelto.Tasks.ITask, Svelto.Tasks.IAbstractTask
+internal sealed class CustomOperationRequest2 : RequestBase2<FlagCountMessage>, AvatarRequest, IServiceRequest, IAnswerOnComplete<FlagCountMessage>, Svelto.Tasks.ITask, Svelto.Tasks.IAbstractTask
 {
     public CustomOperationRequest2() : base(StringLookup.Lookup(1458746903U), StringLookup.Lookup(1458807054U), 0)
     {
     }
 
-    protected override byte OperationCode
+    protected override byte GetOperationCode()
     {
-        get
-        {
-            return 110;
-        }
+        return 110;
     }
 
     public bool isDone
@@ -26,7 +23,7 @@ internal sealed class CustomOperationRequest2 : ServiceRequestBase9<FlagCountMes
         private set;
     }
 
-    protected override FlagCountMessage HandleResponse(OperationResponse response)
+    protected override FlagCountMessage ParseResponse(OperationResponse response)
     {
         this.isDone = true;
         // Parameter 130 is read as a bool; when it is true the count is forced to 0 and parameter
@@ -51,11 +48,11 @@ internal sealed class CustomOperationRequest2 : ServiceRequestBase9<FlagCountMes
         return new OperationRequest();
     }
 
-    protected override void HandleError(Exception exception)
+    protected override void FailWith(Exception exception)
     {
         // Marks the request done on error too, so anything polling isDone does not wait forever.
         this.isDone = true;
-        base.HandleError(exception);
+        base.FailWith(exception);
     }
 
     public sealed override void Execute()

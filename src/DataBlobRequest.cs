@@ -6,7 +6,7 @@ using Svelto.ServiceLayer;
 
 #endregion
 
-sealed class DataBlobRequest : ServiceRequestBase9<ListResult>, IDataBlobRequest, IServiceRequest<ItemSearchFilter>, IAnswerOnComplete<ListResult>, IServiceRequest
+sealed class DataBlobRequest : RequestBase2<ListResult>, IDataBlobRequest, IServiceRequest<ItemSearchFilter>, IAnswerOnComplete<ListResult>, IServiceRequest
 {
     public DataBlobRequest() : base(StringLookup.Lookup(1458724175), StringLookup.Lookup(1458809314), 0)
     {
@@ -23,7 +23,7 @@ sealed class DataBlobRequest : ServiceRequestBase9<ListResult>, IDataBlobRequest
         return 86;
     }
 
-    protected override OperationRequest BuildOperationRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
         OperationRequest request = new OperationRequest();
         request.Parameters = new Dictionary<byte, object>();
@@ -34,7 +34,7 @@ sealed class DataBlobRequest : ServiceRequestBase9<ListResult>, IDataBlobRequest
         return request;
     }
 
-    protected override ListResult ReadResponse(OperationResponse response)
+    protected override ListResult ParseResponse(OperationResponse response)
     {
         // The `as` casts yield null for missing or non-byte entries. Note the argument order:
         // parameter 76 is passed first, then 93.

@@ -1,7 +1,7 @@
 /// <summary>
 /// Asks the server about a game mode and answers with the boolean in response parameter 111.
 /// </summary>
-internal sealed class GameModeRequest : ServiceRequestBase9<bool>, IPhotonOperation3, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<bool> {
+internal sealed class GameModeRequest : RequestBase2<bool>, IPhotonOperation3, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<bool> {
 	GameModeKey gameModeKey;
 	public GameModeRequest() : base(StringLookup.Lookup(1458814276), StringLookup.Lookup(1458814127), (byte) 0) {}
 	[System.Runtime.CompilerServices.SpecialName]
@@ -15,7 +15,7 @@ internal sealed class GameModeRequest : ServiceRequestBase9<bool>, IPhotonOperat
 		gameModeKey = key;
 	}
 
-	protected override ExitGames.Client.Photon.OperationRequest BuildOperationRequest ()
+	protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest ()
 	{
 		ExitGames.Client.Photon.OperationRequest request = new ExitGames.Client.Photon.OperationRequest();
 		request.Parameters = new System.Collections.Generic.Dictionary<byte, object>();
@@ -46,7 +46,7 @@ internal sealed class GameModeRequest : ServiceRequestBase9<bool>, IPhotonOperat
 		}
 	}
 
-	protected override bool ParseResult (ExitGames.Client.Photon.OperationResponse response)
+	protected override bool ParseResponse (ExitGames.Client.Photon.OperationResponse response)
 	{
 		// Throws KeyNotFoundException if the response lacks key 111.
 		bool result = System.Convert.ToBoolean(((System.Collections.Generic.Dictionary<byte, object>) response.Parameters)[(byte) 111]);

@@ -5,7 +5,7 @@ using Services.Web.Photon;
 /// <summary>
 /// Photon request that sends the invitee name and team flag to the custom-game invite operation.
 /// </summary>
-sealed class DispatchCustomGameInviteRequest : ServiceRequestBase9<DispatchCustomGameInviteResponse>, DispatchInviteRequest
+sealed class DispatchCustomGameInviteRequest : RequestBase2<DispatchCustomGameInviteResponse>, DispatchInviteRequest
 {
     bool _isTeamA;
     string _invitee;
@@ -25,7 +25,7 @@ sealed class DispatchCustomGameInviteRequest : ServiceRequestBase9<DispatchCusto
         _invitee = dependency.Invitee;
     }
 
-    protected override OperationRequest BuildOperationRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
         OperationRequest request = new OperationRequest();
         request.OperationCode = GetOperationCode();

@@ -9,7 +9,7 @@ using ExitGames.Client.Photon;
 /// Loads per-slot page info from the server once and then serves it from the shared static cache
 /// until ResetCache clears it.
 /// </summary>
-internal sealed class FetchPlayerListTask : ServiceRequestBase9<ReadOnlyDictionary<uint, PageInfo>>, LoadPagesRequest, ITask
+internal sealed class FetchPlayerListTask : RequestBase2<ReadOnlyDictionary<uint, PageInfo>>, LoadPagesRequest, ITask
 {
 	public FetchPlayerListTask() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458808462), 3) { }
 
@@ -30,14 +30,14 @@ internal sealed class FetchPlayerListTask : ServiceRequestBase9<ReadOnlyDictiona
 		return this;
 	}
 
-	protected override byte OperationCode() { return 6; }
+	protected override byte GetOperationCode() { return 6; }
 
-	protected override OperationRequest CreateRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		return new OperationRequest
 		{
 			Parameters = new Dictionary<byte, object>(),
-			OperationCode = OperationCode()
+			OperationCode = GetOperationCode()
 		};
 	}
 

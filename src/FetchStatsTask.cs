@@ -8,7 +8,7 @@ using Svelto.Tasks;
 /// Stats are cached in GlobalState.ChatService; once set, later runs answer from the cache with no
 /// server call.
 /// </summary>
-internal sealed class FetchStatsTask : ServiceRequestBase9<TimingData>, BalanceRequest, ITask, IServiceRequest, IAnswerOnComplete<TimingData>, IAbstractTask
+internal sealed class FetchStatsTask : RequestBase2<TimingData>, BalanceRequest, ITask, IServiceRequest, IAnswerOnComplete<TimingData>, IAbstractTask
 {
 	private bool done;
 
@@ -56,7 +56,7 @@ internal sealed class FetchStatsTask : ServiceRequestBase9<TimingData>, BalanceR
 		return 34;
 	}
 
-	protected override OperationRequest CreateRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		return new OperationRequest
 		{

@@ -1,7 +1,7 @@
 using ExitGames.Client.Photon;
 using Svelto.ServiceLayer;
 
-internal sealed class FlagRequest : ServiceRequestBase9<bool>, IOperationMarker, IServiceRequest, IAnswerOnComplete<bool>
+internal sealed class FlagRequest : RequestBase2<bool>, IOperationMarker, IServiceRequest, IAnswerOnComplete<bool>
 {
 	public FlagRequest()
 	: base("PGW.AuthenticateClientRequest", "PGW.AuthenticateClient", 0)
@@ -13,12 +13,12 @@ internal sealed class FlagRequest : ServiceRequestBase9<bool>, IOperationMarker,
 		return 54;
 	}
 
-	protected override OperationRequest CreateRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		return new OperationRequest();
 	}
 
-	protected override bool ReadResponse(OperationResponse operationResponse)
+	protected override bool ParseResponse(OperationResponse operationResponse)
 	{
 		// Parameter 135 must hold a boxed bool, or the cast throws.
 		return (bool)operationResponse.Parameters[135];

@@ -4,7 +4,7 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Request with operation code 105 and no parameters.
 /// </summary>
-internal sealed class GetAccountStatusRequest : ServiceRequestBase9<ProfileSettings>, IOperationRequest5, IServiceRequest, IAnswerOnComplete<ProfileSettings>
+internal sealed class GetAccountStatusRequest : RequestBase2<ProfileSettings>, IOperationRequest5, IServiceRequest, IAnswerOnComplete<ProfileSettings>
 {
 	public GetAccountStatusRequest()
 		: base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458813957), 0)
@@ -16,7 +16,7 @@ internal sealed class GetAccountStatusRequest : ServiceRequestBase9<ProfileSetti
 		return 105;
 	}
 
-	protected override OperationRequest BuildOpRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		return new OperationRequest
 		{
@@ -27,7 +27,7 @@ internal sealed class GetAccountStatusRequest : ServiceRequestBase9<ProfileSetti
 	/// <summary>
 	/// Keys 113 to 119 must all be present; a missing key or a non-bool value throws.
 	/// </summary>
-	protected override ProfileSettings ProcessResponse(OperationResponse response)
+	protected override ProfileSettings ParseResponse(OperationResponse response)
 	{
 		return new ProfileSettings
 		{

@@ -4,11 +4,11 @@ using System.Collections.Generic;
 /// <summary>
 /// Fetches an id once and keeps it in shared static state; later runs answer from that value.
 /// </summary>
-internal sealed class GetCachedIdTask : ServiceRequestBase9<uint>, CostRequest
+internal sealed class GetCachedIdTask : RequestBase2<uint>, CostRequest
 {
 	public GetCachedIdTask() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458810257), 0) { }
 
-	protected override byte OperationCode() { return 60; }
+	protected override byte GetOperationCode() { return 60; }
 
 	public override void Execute()
     {
@@ -25,14 +25,14 @@ internal sealed class GetCachedIdTask : ServiceRequestBase9<uint>, CostRequest
         }
 	}
 
-	protected override OperationRequest CreateRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		return new OperationRequest
 		{
 			Parameters = new Dictionary<byte, object>()
 			{
 			},
-			OperationCode = OperationCode()
+			OperationCode = GetOperationCode()
 		};
 	}
 

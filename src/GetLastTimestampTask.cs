@@ -7,11 +7,11 @@ using Svelto.Tasks;
 /// <summary>
 /// Fetches a timestamp and caches it in shared state; a value of zero counts as not fetched yet.
 /// </summary>
-internal sealed class GetLastTimestampTask : ServiceRequestBase9<long>, FallbackImageDefinitionsRequest, ITask, Svelto.ServiceLayer.IServiceRequest<bool>
+internal sealed class GetLastTimestampTask : RequestBase2<long>, FallbackImageDefinitionsRequest, ITask, Svelto.ServiceLayer.IServiceRequest<bool>
 {
 	public GetLastTimestampTask() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458811649), 0) { }
 
-	protected override byte OperationCode() { return 66; }
+	protected override byte GetOperationCode() { return 66; }
 
 	public bool isDone { get { return this.m_IsDone; } private set { this.m_IsDone = value; } }
 
@@ -49,20 +49,20 @@ internal sealed class GetLastTimestampTask : ServiceRequestBase9<long>, Fallback
 	/// <summary>
 	/// Completion is still reported on failure, so waiting tasks are not left pending.
 	/// </summary>
-	protected override void OnException(Exception exception)
+	protected override void FailWith(Exception exception)
 	{
         this.SendCompletedEvent();
-        base.OnException(exception);
+        base.FailWith(exception);
 	}
 
-	protected override OperationRequest CreateRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		return new OperationRequest
 		{
 			Parameters = new Dictionary<byte, object>()
 			{
 			},
-			OperationCode = OperationCode()
+			OperationCode = GetOperationCode()
 		};
 	}
 

@@ -7,7 +7,7 @@ using Svelto.DataStructures;
 /// <summary>
 /// Requests slot details and registers the parsed settings globally.
 /// </summary>
-internal sealed class GetSlotInfoRequest : ServiceRequestBase9<SlotRecord>, RewardRequest, IServiceRequest, IAnswerOnComplete<SlotRecord>
+internal sealed class GetSlotInfoRequest : RequestBase2<SlotRecord>, RewardRequest, IServiceRequest, IAnswerOnComplete<SlotRecord>
 {
 	public GetSlotInfoRequest() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458805506), 0)
 	{
@@ -21,7 +21,7 @@ internal sealed class GetSlotInfoRequest : ServiceRequestBase9<SlotRecord>, Rewa
 	/// <summary>
 	/// The request sends no parameters, only the operation code.
 	/// </summary>
-	protected override OperationRequest BuildOperationRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		OperationRequest request = new OperationRequest();
 		request.Parameters = new Dictionary<byte, object>();
@@ -29,7 +29,7 @@ internal sealed class GetSlotInfoRequest : ServiceRequestBase9<SlotRecord>, Rewa
 		return request;
 	}
 
-	protected override SlotRecord ParseSlotInfo(OperationResponse response)
+	protected override SlotRecord ParseResponse(OperationResponse response)
 	{
 		Dictionary<byte, object> parameters = response.Parameters;
 		// Key 45 is read as a signed int and then cast, so negative values wrap to large uint ids.

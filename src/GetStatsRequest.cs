@@ -4,7 +4,7 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Requests a min and max integer range from the server.
 /// </summary>
-internal sealed class GetStatsRequest : ServiceRequestBase9<IntBounds>, CollectEarningsRequest, IServiceRequest, IAnswerOnComplete<IntBounds>
+internal sealed class GetStatsRequest : RequestBase2<IntBounds>, CollectEarningsRequest, IServiceRequest, IAnswerOnComplete<IntBounds>
 {
 	public GetStatsRequest() : base(StringLookup.Lookup(1458724175), StringLookup.Lookup(1458806054), 0)
 	{
@@ -23,7 +23,7 @@ internal sealed class GetStatsRequest : ServiceRequestBase9<IntBounds>, CollectE
 		};
 	}
 
-	protected override IntBounds ReadResponse(OperationResponse operationResponse)
+	protected override IntBounds ParseResponse(OperationResponse operationResponse)
 	{
 		// Throws if parameter 96 is missing or not a Hashtable, or if either key is absent.
 		Hashtable hashtable = operationResponse.Parameters[96] as Hashtable;

@@ -8,7 +8,7 @@ using UnityEngine;
 /// Keeps one server response per concrete request type, shared by all instances, so later
 /// executions answer from memory without a server call.
 /// </summary>
-internal abstract class CachedOperation<T> : ServiceRequestBase9<T>
+internal abstract class CachedOperation<T> : RequestBase2<T>
 
 {
 
@@ -67,7 +67,7 @@ internal abstract class CachedOperation<T> : ServiceRequestBase9<T>
 /// <summary>
 /// Request usable as a task; isDone turns true on success, on failure or through Finish.
 /// </summary>
-internal abstract class CompletableOperation<T> : ServiceRequestBase9<T>, ITask, IAbstractTask
+internal abstract class CompletableOperation<T> : RequestBase2<T>, ITask, IAbstractTask
 
 {
     public CompletableOperation(string name, string remote, int intention) :
@@ -77,18 +77,18 @@ internal abstract class CompletableOperation<T> : ServiceRequestBase9<T>, ITask,
 
     public bool isDone { get; private set; }
 
-    protected override void OnCompleted()
+    protected override void OnCleanup()
 
     {
-        base.OnCompleted();
+        base.OnCleanup();
 
         isDone = true;
     }
 
-    protected override void OnFailed(Exception exception)
+    protected override void FailWith(Exception exception)
 
     {
-        base.OnFailed(exception);
+        base.FailWith(exception);
 
         isDone = true;
     }

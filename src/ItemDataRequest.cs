@@ -2,13 +2,13 @@
 /// Fetches the send and receive buffers for one item id, answering from the global cache when both
 /// are present.
 /// </summary>
-internal sealed class ItemDataRequest : ServiceRequestBase9<ItemDataResult>, IIntRequest, Svelto.ServiceLayer.IServiceRequest<int>, Svelto.ServiceLayer.IAnswerOnComplete<ItemDataResult>, Svelto.ServiceLayer.IServiceRequest {
+internal sealed class ItemDataRequest : RequestBase2<ItemDataResult>, IIntRequest, Svelto.ServiceLayer.IServiceRequest<int>, Svelto.ServiceLayer.IAnswerOnComplete<ItemDataResult>, Svelto.ServiceLayer.IServiceRequest {
     private int itemId;
     private bool forceRefresh;
     public ItemDataRequest() : base(StringLookup.Lookup(1458724175), StringLookup.Lookup(1458809287), 0) {
     }
     [System.Runtime.CompilerServices.SpecialName]
-    protected override byte OperationCode() {
+    protected override byte GetOperationCode() {
         return 87;
     }
     /// <summary>
@@ -21,11 +21,11 @@ internal sealed class ItemDataRequest : ServiceRequestBase9<ItemDataResult>, IIn
         itemId = id;
         forceRefresh = false;
     }
-    protected override ExitGames.Client.Photon.OperationRequest BuildOperationRequest() {
+    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest() {
         ExitGames.Client.Photon.OperationRequest request = new ExitGames.Client.Photon.OperationRequest();
         request.Parameters = new System.Collections.Generic.Dictionary<byte, object>();
         request.Parameters[94] = itemId;
-        request.OperationCode = OperationCode();
+        request.OperationCode = GetOperationCode();
         return request;
     }
     public override void Execute() {

@@ -1,6 +1,6 @@
 using SocialServiceLayer.Photon;
 
-internal sealed class ItemListRequest : ServiceRequestBase9<System.Collections.Generic.List<CrateDefinition>>, FetchCratesService, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<System.Collections.Generic.List<CrateDefinition>>, Svelto.Tasks.ITask, Svelto.Tasks.IAbstractTask
+internal sealed class ItemListRequest : RequestBase2<System.Collections.Generic.List<CrateDefinition>>, FetchCratesService, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<System.Collections.Generic.List<CrateDefinition>>, Svelto.Tasks.ITask, Svelto.Tasks.IAbstractTask
 {
     bool done;  
     public bool isDone
@@ -53,7 +53,7 @@ internal sealed class ItemListRequest : ServiceRequestBase9<System.Collections.G
         this.aiby().succeed.Invoke(crates);
     }
 
-    protected override ExitGames.Client.Photon.OperationRequest BuildRequest()
+    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest()
     {
         ExitGames.Client.Photon.OperationRequest request = new ExitGames.Client.Photon.OperationRequest();
         request.OperationCode = GetOperationCode();

@@ -7,7 +7,7 @@ using Svelto.DataStructures;
 /// Loads the cube rarity table once, caches it in GlobalState.aorc, and serves later requests from
 /// that cache.
 /// </summary>
-internal sealed class LoadCubeRaritiesRequest : ServiceRequestBase9<ReadOnlyDictionary<uint, CubeRarityData>>, CubeRaritiesRequest, Svelto.Tasks.ITask
+internal sealed class LoadCubeRaritiesRequest : RequestBase2<ReadOnlyDictionary<uint, CubeRarityData>>, CubeRaritiesRequest, Svelto.Tasks.ITask
 {
     public LoadCubeRaritiesRequest() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458808994), 3)
     {
@@ -76,7 +76,7 @@ internal sealed class LoadCubeRaritiesRequest : ServiceRequestBase9<ReadOnlyDict
         return this;
     }
 
-    protected override OperationRequest CreateRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
         return new OperationRequest
         {
@@ -88,7 +88,7 @@ internal sealed class LoadCubeRaritiesRequest : ServiceRequestBase9<ReadOnlyDict
 
     }
 
-    protected override ReadOnlyDictionary<uint, CubeRarityData> HandleResponse(OperationResponse response)
+    protected override ReadOnlyDictionary<uint, CubeRarityData> ParseResponse(OperationResponse response)
     {
         var d = new Dictionary<uint, CubeRarityData>();
 

@@ -5,7 +5,7 @@ using ExitGames.Client.Photon;
 /// Sends the ids held by the injected holder to the server and, once answered, mirrors them into
 /// the global pending list.
 /// </summary>
-internal sealed class LoadDeckRequest : ServiceRequestBase9<IdListHolder>, IDeckRequest
+internal sealed class LoadDeckRequest : RequestBase2<IdListHolder>, IDeckRequest
 {
     private IdListHolder answerHolder;
 
@@ -23,7 +23,7 @@ internal sealed class LoadDeckRequest : ServiceRequestBase9<IdListHolder>, IDeck
         this.answerHolder = answer;
     }
 
-    protected override OperationRequest CreateRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
         OperationRequest request1 = new OperationRequest();
         request1.Parameters = new Dictionary<byte, object>();
@@ -34,7 +34,7 @@ internal sealed class LoadDeckRequest : ServiceRequestBase9<IdListHolder>, IDeck
         return request1;
     }
 
-    protected override IdListHolder HandleResponse(OperationResponse response)
+    protected override IdListHolder ParseResponse(OperationResponse response)
     {
         // The global list is cleared first so it ends up holding exactly the sent ids, with no
         // duplicates from an earlier answer.

@@ -4,20 +4,20 @@ using Loot;
 /// <summary>
 /// Asks the server which crate categories apply. Opcode 80 is sent with no parameters.
 /// </summary>
-internal sealed class LootCrateRequest : ServiceRequestBase9<CrateFilter>, InventoryRequest, Svelto.ServiceLayer.IAnswerOnComplete<CrateFilter>, Svelto.ServiceLayer.IServiceRequest
+internal sealed class LootCrateRequest : RequestBase2<CrateFilter>, InventoryRequest, Svelto.ServiceLayer.IAnswerOnComplete<CrateFilter>, Svelto.ServiceLayer.IServiceRequest
 {
     public LootCrateRequest() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458807712), 0)
     {
     }
 
-    protected override byte OperationCode()
+    protected override byte GetOperationCode()
     {
         return 80;
     }
 
-    protected override OperationRequest BuildRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
-        byte operationCode = this.OperationCode();
+        byte operationCode = this.GetOperationCode();
 
         return new OperationRequest
         {

@@ -159,7 +159,7 @@ internal sealed class TallyCounts
 
 	public int thirdCount;
 }
-internal sealed class PlayerDataRequest3 : ServiceRequestBase9<KickResult>, KickRequest, IServiceRequest<TextHolder>, IAnswerOnComplete<KickResult>, IServiceRequest
+internal sealed class PlayerDataRequest3 : RequestBase2<KickResult>, KickRequest, IServiceRequest<TextHolder>, IAnswerOnComplete<KickResult>, IServiceRequest
 {
 	private TextHolder textHolder;
 
@@ -179,7 +179,7 @@ internal sealed class PlayerDataRequest3 : ServiceRequestBase9<KickResult>, Kick
 		textHolder = holder;
 	}
 
-	protected override OperationRequest BuildRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		OperationRequest operationRequest = new OperationRequest();
 		operationRequest.OperationCode = GetOperationCode();

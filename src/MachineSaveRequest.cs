@@ -7,7 +7,7 @@ using Svelto.Tasks;
 /// <summary>
 /// Saves the current machine and reports completion both as a SlotItem answer and as a task.
 /// </summary>
-internal sealed class MachineSaveRequest : ServiceRequestBase9<SlotItem>, ITaskRequest, ITask, IServiceRequest<ItemData>, IAnswerOnComplete<SlotItem>, IServiceRequest, IAbstractTask
+internal sealed class MachineSaveRequest : RequestBase2<SlotItem>, ITaskRequest, ITask, IServiceRequest<ItemData>, IAnswerOnComplete<SlotItem>, IServiceRequest, IAbstractTask
 {
     private bool _isDone;
     private float _progress;
@@ -62,7 +62,7 @@ internal sealed class MachineSaveRequest : ServiceRequestBase9<SlotItem>, ITaskR
         return this;
     }
 
-    protected override OperationRequest CreateRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
         // The machine id is kept so the response can update the same entity. It comes from the
         // first entry of GlobalState.ItemIds.
@@ -93,10 +93,10 @@ internal sealed class MachineSaveRequest : ServiceRequestBase9<SlotItem>, ITaskR
         return new SlotItem(slotId, (uint)_machineId);
     }
 
-    protected override void HandleException(Exception exception)
+    protected override void FailWith(Exception exception)
     {
         Finish(false);
-        base.HandleException(exception);
+        base.FailWith(exception);
     }
 
     /// <summary>

@@ -5,7 +5,7 @@
 /// <summary>
 /// Reads the moderation limits as a map and keeps a copy in GlobalState.IdRemap.
 /// </summary>
-internal sealed class ModerationRestrictionsRequest : ServiceRequestBase9<System.Collections.Generic.Dictionary<uint, uint>>, GetCriticalAssetsRequest, Svelto.Tasks.ITask, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<System.Collections.Generic.Dictionary<uint, uint>>, Svelto.Tasks.IAbstractTask {
+internal sealed class ModerationRestrictionsRequest : RequestBase2<System.Collections.Generic.Dictionary<uint, uint>>, GetCriticalAssetsRequest, Svelto.Tasks.ITask, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<System.Collections.Generic.Dictionary<uint, uint>>, Svelto.Tasks.IAbstractTask {
     [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
     private bool isDoneFlag;
     [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -15,15 +15,15 @@ internal sealed class ModerationRestrictionsRequest : ServiceRequestBase9<System
     public ModerationRestrictionsRequest() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458805391), 3) {
     }
     [System.Runtime.CompilerServices.SpecialName]
-    protected override byte __n01428a46a2040f08439b85cd() {
+    protected override byte GetOperationCode() {
         return 16;
     }
-    protected override ExitGames.Client.Photon.OperationRequest __nb0363bb9de3a2a4e82e2c4cd() {
+    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest() {
         return new ExitGames.Client.Photon.OperationRequest() {
-                Parameters = new System.Collections.Generic.Dictionary<byte, object>(), OperationCode = __n01428a46a2040f08439b85cd()
+                Parameters = new System.Collections.Generic.Dictionary<byte, object>(), OperationCode = GetOperationCode()
  };
     }
-    protected override System.Collections.Generic.Dictionary<uint, uint> __nbadc92f5556a7ed8aa135a8c(ExitGames.Client.Photon.OperationResponse response) {
+    protected override System.Collections.Generic.Dictionary<uint, uint> ParseResponse(ExitGames.Client.Photon.OperationResponse response) {
         System.Collections.Generic.Dictionary<uint, uint> dictionary = new System.Collections.Generic.Dictionary<uint, uint>();
         // The server sends signed ints. Casting a negative int to uint wraps it, so -1 becomes
         // 4294967295.

@@ -6,7 +6,7 @@
 /// Fetches the remaining ban time, but answers from the cached values in GlobalState.Network while
 /// a result is still in force.
 /// </summary>
-internal sealed class PenaltyBanRemainingRequest : ServiceRequestBase9<CooldownState>, RefreshRequest, Svelto.Tasks.ITask, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<CooldownState>, Svelto.Tasks.IAbstractTask {
+internal sealed class PenaltyBanRemainingRequest : RequestBase2<CooldownState>, RefreshRequest, Svelto.Tasks.ITask, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<CooldownState>, Svelto.Tasks.IAbstractTask {
     [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
     private bool isDoneFlag;
     [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -31,7 +31,7 @@ internal sealed class PenaltyBanRemainingRequest : ServiceRequestBase9<CooldownS
         progress = value;
     }
     [System.Runtime.CompilerServices.SpecialName]
-    protected override byte __n01428a46a2040f08439b85cd() {
+    protected override byte GetOperationCode() {
         return 15;
     }
     public Svelto.Tasks.IAbstractTask OnComplete(System.Action<bool> action) {
@@ -76,14 +76,14 @@ internal sealed class PenaltyBanRemainingRequest : ServiceRequestBase9<CooldownS
     }
 
 
-    protected override ExitGames.Client.Photon.OperationRequest __nb0363bb9de3a2a4e82e2c4cd() {
+    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest() {
         return new ExitGames.Client.Photon.OperationRequest() {
-                Parameters = new System.Collections.Generic.Dictionary<byte, object>(), OperationCode = __n01428a46a2040f08439b85cd()
+                Parameters = new System.Collections.Generic.Dictionary<byte, object>(), OperationCode = GetOperationCode()
  };
     }
 
 
-    protected override CooldownState __nbadc92f5556a7ed8aa135a8c(ExitGames.Client.Photon.OperationResponse response) {
+    protected override CooldownState ParseResponse(ExitGames.Client.Photon.OperationResponse response) {
         // Days, hours, minutes and seconds arrive as separate values; TimeSpan adds them up, so an
         // hour value over 23 carries into days.
         int days = (int)response.Parameters[8];

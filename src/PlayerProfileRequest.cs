@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Sends a code as parameter 122 and reads the promotion result from the reply.
 /// </summary>
-internal sealed class PlayerProfileRequest : ServiceRequestBase9<CodeValidationResult>, IRequest, IServiceRequest<string>, IAnswerOnComplete<CodeValidationResult>, IServiceRequest
+internal sealed class PlayerProfileRequest : RequestBase2<CodeValidationResult>, IRequest, IServiceRequest<string>, IAnswerOnComplete<CodeValidationResult>, IServiceRequest
 {
 	private string requestParameter;
 
@@ -13,17 +13,17 @@ internal sealed class PlayerProfileRequest : ServiceRequestBase9<CodeValidationR
 	{
 	}
 
-	protected override byte OperationCode()
+	protected override byte GetOperationCode()
 	{
 		return 107;
 	}
 
-	protected override OperationRequest BuildOperationRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		OperationRequest result = new OperationRequest();
 		result.Parameters = new Dictionary<byte, object>();
 		result.Parameters[122] = this.requestParameter;
-		result.OperationCode = this.OperationCode();
+		result.OperationCode = this.GetOperationCode();
 		return result;
 	}
 

@@ -4,20 +4,20 @@ using System.Collections.Generic;
 /// <summary>
 /// Fetches the current promotion. Opcode 67 is sent with an empty parameter table.
 /// </summary>
-internal sealed class PromotionRequest : ServiceRequestBase9<PromotionResponse>, RobotRequest, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<PromotionResponse>
+internal sealed class PromotionRequest : RequestBase2<PromotionResponse>, RobotRequest, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<PromotionResponse>
 {
     public PromotionRequest() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458802891), 0)
     {
     }
 
-    protected override byte OperationCode()
+    protected override byte GetOperationCode()
     {
         return 67;
     }
 
-    protected override OperationRequest BuildRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
-        byte operationCode = this.OperationCode();
+        byte operationCode = this.GetOperationCode();
 
         return new OperationRequest
         {

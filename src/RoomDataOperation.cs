@@ -7,7 +7,7 @@ using RoboCraft.MiniJSON;
 /// Requests profile data from the game server under operation code 52 and reports completion
 /// through isDone and GetProgress.
 /// </summary>
-internal sealed class RoomDataOperation : ServiceRequestBase9<SteamProfile>, ProfileRequest
+internal sealed class RoomDataOperation : RequestBase2<SteamProfile>, ProfileRequest
 {
 	protected override byte GetOperationCode()
 	{
@@ -60,7 +60,7 @@ internal sealed class RoomDataOperation : ServiceRequestBase9<SteamProfile>, Pro
 	}
 
 
-	protected override SteamProfile ParseOperationResponse(OperationResponse response)
+	protected override SteamProfile ParseResponse(OperationResponse response)
 	{
 		// Keys 63, 121 and 128 must all be present; a missing key throws here, before done is set.
 		string[] mapRings = (string[])response.Parameters[63];
@@ -76,11 +76,11 @@ internal sealed class RoomDataOperation : ServiceRequestBase9<SteamProfile>, Pro
 	/// <summary>
 	/// Marks the request finished on failure too, so callers polling isDone never wait forever.
 	/// </summary>
-	protected override void OnError(Exception exception)
+	protected override void FailWith(Exception exception)
 	{
 		this.SetDone(true);
 		this.SetProgress(1f);
-		base.OnError(exception);
+		base.FailWith(exception);
 	}
 
 

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using Svelto.ServiceLayer;
 
-sealed class RoomOperationRequest : ServiceRequestBase9<RoomResponse>, IRequestSource, IServiceRequest<LookupEntry>,
+sealed class RoomOperationRequest : RequestBase2<RoomResponse>, IRequestSource, IServiceRequest<LookupEntry>,
   IAnswerOnComplete<RoomResponse>, IServiceRequest
 {
   public RoomOperationRequest() : base(StringLookup.Lookup(1458716397), StringLookup.Lookup(1458805303), 0)
@@ -12,7 +12,7 @@ sealed class RoomOperationRequest : ServiceRequestBase9<RoomResponse>, IRequestS
   /// <summary>
   /// Must match the operation code the server handles for this request.
   /// </summary>
-  protected override byte OperationCode()
+  protected override byte GetOperationCode()
   {
     return 151;
   }
@@ -22,10 +22,10 @@ sealed class RoomOperationRequest : ServiceRequestBase9<RoomResponse>, IRequestS
     _dependency = dependency;
   }
 
-  protected override OperationRequest BuildRequest()
+  protected override OperationRequest CreateOperationRequest()
   {
     var request = new OperationRequest();
-    request.OperationCode = OperationCode();
+    request.OperationCode = GetOperationCode();
 
     // Parameter codes 185 to 187 and response code 168 must match the server's keys; Inject must
     // run first or BuildRequest reads a null entry.
@@ -38,7 +38,7 @@ sealed class RoomOperationRequest : ServiceRequestBase9<RoomResponse>, IRequestS
     return request;
   }
 
-  protected override RoomResponse ReadResponse(OperationResponse response)
+  protected override RoomResponse ParseResponse(OperationResponse response)
   {
     // The cast throws if the server sends a different type under that key.
     var result = (RoomResponse)response[168];

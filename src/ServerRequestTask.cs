@@ -2,7 +2,7 @@ using System;
 using ExitGames.Client.Photon;
 using Svelto.Tasks;
 
-internal sealed class ServerRequestTask : ServiceRequestBase9<CurveData>, IPhotonRequest3, ITask
+internal sealed class ServerRequestTask : RequestBase2<CurveData>, IPhotonRequest3, ITask
 {
     bool  _isDone;
     float _progress;
@@ -11,7 +11,7 @@ internal sealed class ServerRequestTask : ServiceRequestBase9<CurveData>, IPhoto
     {
     }
 
-    protected override byte OperationCode()
+    protected override byte GetOperationCode()
     {
         return 92;
     }
@@ -35,9 +35,9 @@ internal sealed class ServerRequestTask : ServiceRequestBase9<CurveData>, IPhoto
         }
     }
 
-    protected override OperationRequest CreateRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
-        return new OperationRequest { OperationCode = OperationCode() };
+        return new OperationRequest { OperationCode = GetOperationCode() };
     }
 
     protected override CurveData ParseResponse(OperationResponse response)

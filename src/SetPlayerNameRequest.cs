@@ -3,7 +3,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Sends the rename request and, once it succeeds, updates the cached name locally.
 /// </summary>
-class SetPlayerNameRequest : ServiceRequestBase9<string>,
+class SetPlayerNameRequest : RequestBase2<string>,
     RenameRobotRequest,
     Svelto.ServiceLayer.IServiceRequest<NamedId>,
     Svelto.ServiceLayer.IAnswerOnComplete<string>
@@ -24,7 +24,7 @@ class SetPlayerNameRequest : ServiceRequestBase9<string>,
 		_controllerProxy = Invocation;
     }
 
-	protected override ExitGames.Client.Photon.OperationRequest BuildOperationRequest()
+	protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest()
     {
 		ExitGames.Client.Photon.OperationRequest Request = new ExitGames.Client.Photon.OperationRequest();
 		Request.Parameters = new Dictionary<byte, object>();
@@ -38,7 +38,7 @@ class SetPlayerNameRequest : ServiceRequestBase9<string>,
 		return Request;
     }
 
-    protected override string ProcessResponse ( ExitGames.Client.Photon.OperationResponse response )
+    protected override string ParseResponse ( ExitGames.Client.Photon.OperationResponse response )
     {
 		// Indexing throws if the ID is not in the global map; the name only changes after the
 		// server answers.

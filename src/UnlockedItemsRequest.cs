@@ -5,7 +5,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using ExitGames.Client.Photon;
 using Svelto.ServiceLayer;
 
-internal sealed class UnlockedItemsRequest : ServiceRequestBase9<PlayerSlotMapping>, CubeUpdateRequest, IServiceRequest<Dictionary<uint, uint>>, IAnswerOnComplete<PlayerSlotMapping>, IServiceRequest
+internal sealed class UnlockedItemsRequest : RequestBase2<PlayerSlotMapping>, CubeUpdateRequest, IServiceRequest<Dictionary<uint, uint>>, IAnswerOnComplete<PlayerSlotMapping>, IServiceRequest
 {
     private Dictionary<uint, uint> items;
 
@@ -25,7 +25,7 @@ internal sealed class UnlockedItemsRequest : ServiceRequestBase9<PlayerSlotMappi
         items = new Dictionary<uint, uint>(value);
     }
 
-    protected override OperationRequest BuildOperationRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
         OperationRequest request = new OperationRequest();
         request.Parameters = new Dictionary<byte, object>();
@@ -46,7 +46,7 @@ internal sealed class UnlockedItemsRequest : ServiceRequestBase9<PlayerSlotMappi
         return request;
     }
 
-    protected override PlayerSlotMapping ParseOperationResponse(OperationResponse response)
+    protected override PlayerSlotMapping ParseResponse(OperationResponse response)
     {
         // Parameter 73 maps hex-string ids to ints. Parameter 74 holds the timestamp.
         Dictionary<string, int> ids = response.Parameters[73] as Dictionary<string, int>;

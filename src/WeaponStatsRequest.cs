@@ -9,7 +9,7 @@ using Svelto.Tasks;
 /// Fetches the weapon stats table from the master server once and serves later requests from
 /// GlobalState.weaponStats until ClearCache drops it.
 /// </summary>
-internal sealed class WeaponStatsRequest : ServiceRequestBase9<IDictionary<int, WeaponStatsData>>, IStatsRequest, IServiceRequest,
+internal sealed class WeaponStatsRequest : RequestBase2<IDictionary<int, WeaponStatsData>>, IStatsRequest, IServiceRequest,
     IAnswerOnComplete<IDictionary<int, WeaponStatsData>>, ITask, IAbstractTask
 {
     public bool isDone
@@ -57,7 +57,7 @@ internal sealed class WeaponStatsRequest : ServiceRequestBase9<IDictionary<int, 
         return 47;
     }
     
-    protected override OperationRequest CreateRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
         // The request carries no parameters; the server returns the whole table every time.
         return new OperationRequest

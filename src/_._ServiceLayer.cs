@@ -20,7 +20,7 @@ internal sealed class LoadPlayerStatsRequest : CompletableOperation<PlayerStats>
             base.Execute();
         }
     }
-    protected override ExitGames.Client.Photon.OperationRequest CreateRequest() {
+    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest() {
         return new ExitGames.Client.Photon.OperationRequest(){Parameters = new System.Collections.Generic.Dictionary<byte, object>(), OperationCode = GetOperationCode()};
     }
     protected override PlayerStats ParseResponse(ExitGames.Client.Photon.OperationResponse response) {
@@ -150,7 +150,7 @@ internal sealed class SteamProfile {
 /// <summary>
 /// Crate counts request that answers from GlobalState.Lobby once it is set.
 /// </summary>
-internal sealed class LoadCrateCountsRequest : ServiceRequestBase9<IntArrayHolder>, IStatsRequest2, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<IntArrayHolder> {
+internal sealed class LoadCrateCountsRequest : RequestBase2<IntArrayHolder>, IStatsRequest2, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<IntArrayHolder> {
     public LoadCrateCountsRequest() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458810907), 0) {
     }
     protected override byte GetOperationCode() {
@@ -165,7 +165,7 @@ internal sealed class LoadCrateCountsRequest : ServiceRequestBase9<IntArrayHolde
             GetAnswer().succeed.Invoke(GlobalState.Lobby);
         }
     }
-    protected override ExitGames.Client.Photon.OperationRequest CreateRequest() {
+    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest() {
         return new ExitGames.Client.Photon.OperationRequest(){Parameters = new System.Collections.Generic.Dictionary<byte, object>(), OperationCode = GetOperationCode()};
     }
     protected override IntArrayHolder ParseResponse(ExitGames.Client.Photon.OperationResponse response) {
