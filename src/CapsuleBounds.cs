@@ -21,7 +21,7 @@ internal sealed class CapsuleBounds : BoundsBase
         float diameter = default(float);
         // Position is measured from this root so the offset stays correct when the whole hierarchy
         // moves.
-        Transform root = TransformUtility.pev(colliderTransform);
+        Transform root = TransformUtility.RetrieveObjectParentTransform(colliderTransform);
         Vector3 center = default(Vector3);
         Vector3 scale = colliderTransform.lossyScale;
         diameter = (2f * capsule.radius);

@@ -12,12 +12,12 @@ internal sealed class ColliderBoundsData : BoundsBase
 
 	/// <summary>
 	/// Stores the absolute size of the rotated bounds and the collider's offset from the transform
-	/// returned by TransformUtility.pev.
+	/// returned by TransformUtility.RetrieveObjectParentTransform.
 	/// </summary>
 	public ColliderBoundsData(Collider collider)
 	{
 		Transform component = collider.GetComponent<Transform>();
-		Transform transform = TransformUtility.pev(component);
+		Transform transform = TransformUtility.RetrieveObjectParentTransform(component);
 		Vector3 rotatedSize = Vector3.zero;
 		rotatedSize = component.rotation * collider.bounds.size;
 		for (int i = 0; i < 3; i++)

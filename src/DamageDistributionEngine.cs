@@ -121,7 +121,7 @@ sealed class DamageDistributionEngine : IInitialize, INodesEngine
         TargetType targetType = firstTarget.TargetKind;
         // The four stat factors are multiplied and rounded up, so any fractional product gives at
         // least one point.
-        int totalDamage   = Mathf.CeilToInt(stats.__n602828f631f3881d90117271() * stats.__n8e4febe2d92bfa31fcb7e736() * stats.__nf43bfa3bd14062c802d6f5e1() * stats.__n2725815e8b3c0ce9a50d0743());
+        int totalDamage   = Mathf.CeilToInt(stats.BaseDamage() * stats.DamageMultiplier() * stats.DamageBoost() * stats.DamageModifier());
         // Example: 100 total gives 33 for waves one and two and 34 for wave three, so integer
         // remainders are not lost.
         int damagePerWave = totalDamage / 3;
@@ -157,7 +157,7 @@ sealed class DamageDistributionEngine : IInitialize, INodesEngine
                 damage  = wave < 3 ? damagePerWave : totalDamage - damagePerWave * 2;
                 damage += carriedDamage;
             }
-            int dealt = TargetLookup.Propagate(cube, damage, stats.__nf8ce2339187b624841e6e33f(), ref _remainingDamage);
+            int dealt = TargetLookup.Propagate(cube, damage, stats.DamageSpread(), ref _remainingDamage);
             // Damage a cube could not absorb carries into the next wave. Example: 33 sent, 20
             // dealt, so 13 is added next wave.
             carriedDamage  = damage - dealt;

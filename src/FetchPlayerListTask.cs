@@ -49,9 +49,9 @@ internal sealed class FetchPlayerListTask : RequestBase2<ReadOnlyDictionary<uint
     {
         if(GlobalState.NodeLookup != null)
         {
-            if(onSuccess() != null && onSuccess().succeed != null)
+            if(GetAnswer() != null && GetAnswer().succeed != null)
             {
-                this.onSuccess().succeed.Invoke(new ReadOnlyDictionary<uint, PageInfo>(GlobalState.NodeLookup));
+                this.GetAnswer().succeed.Invoke(new ReadOnlyDictionary<uint, PageInfo>(GlobalState.NodeLookup));
             }
             this.isDone = true;
             this.SetProgress(1f);

@@ -25,7 +25,7 @@ internal sealed class GetCubeTypesRequest : CachedOperation<ReadOnlyDictionary<C
 	public GetCubeTypesRequest()
 		: base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458806931), 3)
 	{
-		ServiceBehaviour serviceBehaviour = ServerErrorState;
+		ServiceBehaviour serviceBehaviour = serviceBehaviour;
 		serviceBehaviour.SetAlternativeBehaviour(NoOp, StringLookup.Lookup(1458747609));
 	}
 

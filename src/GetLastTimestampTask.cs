@@ -40,9 +40,9 @@ internal sealed class GetLastTimestampTask : RequestBase2<long>, FallbackImageDe
         }
         // On the cached path, completion listeners run before the success handler gets the value.
         this.SendCompletedEvent();
-        if(onSuccess() != null && onSuccess().succeed != null)
+        if(GetAnswer() != null && GetAnswer().succeed != null)
         {
-            onSuccess().succeed.Invoke(GlobalState.LastTimestamp);
+            GetAnswer().succeed.Invoke(GlobalState.LastTimestamp);
         }
     }
 

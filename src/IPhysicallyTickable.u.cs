@@ -409,8 +409,8 @@ internal sealed class ProjectileEngine : Svelto.IoC.IInitialize, Svelto.Ticker.L
             CubeEntity cube = cubes[i];
             // Total shot damage is split evenly over the cubes in range and rounded up, e.g. 100
             // over 3 cubes gives 34 each.
-            int num = UnityEngine.Mathf.CeilToInt((float)stats.__n602828f631f3881d90117271() * stats.__n8e4febe2d92bfa31fcb7e736() * stats.__nf43bfa3bd14062c802d6f5e1() * stats.__n2725815e8b3c0ce9a50d0743() / (float)cubes.Count);
-            this.HitBuffers.Propagate(cube, num, stats.__nf8ce2339187b624841e6e33f(), ref this.damageByCube);
+            int num = UnityEngine.Mathf.CeilToInt((float)stats.BaseDamage() * stats.DamageMultiplier() * stats.DamageBoost() * stats.DamageModifier() / (float)cubes.Count);
+            this.HitBuffers.Propagate(cube, num, stats.DamageSpread(), ref this.damageByCube);
         }
         if (this.damageByCube.Count > 0)
         {

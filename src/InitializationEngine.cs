@@ -17,7 +17,7 @@ internal abstract class CachedOperation<T> : RequestBase2<T>
         base(name, remote, intention)
     {
         // On a server error the application quits instead of using the normal error handling.
-        ServerErrorState.SetAlternativeBehaviour(Application.Quit, StringLookup.Lookup(1458736218));
+        serviceBehaviour.SetAlternativeBehaviour(Application.Quit, StringLookup.Lookup(1458736218));
     }
 
     private static Dictionary<Type, OperationResponse> cachedResponses = new Dictionary<Type, OperationResponse>();

@@ -47,9 +47,9 @@ internal sealed class PreviousBattleIdsRequest : RequestBase2<uint[]>, IPhotonRe
         if (GlobalState.SelectedSlot.HasValue && GlobalState.SelectedCharacter.HasValue)
         {
             m_done = true;
-            if (GetBehaviour() != null && GetBehaviour().succeed != null)
+            if (GetAnswer() != null && GetAnswer().succeed != null)
             {
-                GetBehaviour().succeed(new uint[2] { GlobalState.SelectedSlot.Value, GlobalState.SelectedCharacter.Value });
+                GetAnswer().succeed(new uint[2] { GlobalState.SelectedSlot.Value, GlobalState.SelectedCharacter.Value });
             }
 
             return;

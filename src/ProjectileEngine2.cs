@@ -376,7 +376,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
         var type = TargetType.Player;
         for (var i = 0; i < collidersInRange.Length; i++)
         {
-            var go = TransformUtility.pes(collidersInRange[i].transform);
+            var go = TransformUtility.GetRoot(collidersInRange[i].transform);
             var targetId = this.TargetIds.jjt(type, go);
 
             var rigidbody = this.Rigidbodies.Get(type, targetId);
@@ -493,7 +493,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
         if (rigidbody == null)
             return -1;
 
-        var playerGO = TransformUtility.pes(rigidbody.transform);
+        var playerGO = TransformUtility.GetRoot(rigidbody.transform);
         var playerID = this.TargetIds.jjt(targetType, playerGO);
         var playerEntity = this.TeamIndices.GetTargetId(targetType, playerID);
         return playerEntity;
@@ -504,8 +504,8 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
         // Returns the shared buffer; the caller must use it before the next damage computation
         // overwrites it.
         this.hitSegments.Clear();
-        var playersInRangeDirty = this.Zones.CalculateCosts(cube, stats.__n602828f631f3881d90117271(), stats.__n2725815e8b3c0ce9a50d0743(),
-            stats.__n8e4febe2d92bfa31fcb7e736(), stats.__nf43bfa3bd14062c802d6f5e1(), stats.__nf8ce2339187b624841e6e33f());
+        var playersInRangeDirty = this.Zones.CalculateCosts(cube, stats.BaseDamage(), stats.DamageModifier(),
+            stats.DamageMultiplier(), stats.DamageBoost(), stats.DamageSpread());
         this.Zones.BuildResultList(hit.TargetId, playersInRangeDirty, ref this.hitSegments);
         return this.hitSegments;
     }
@@ -697,9 +697,9 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
         this.cubeDamage.Clear();
         // Total damage scales with the current buff stacks: level 10, 2 stacks at 5 per stack
         // gives a last factor of 20.
-        var damage = (hitScan.__nf43bfa3bd14062c802d6f5e1() *
-                      hitScan.__n602828f631f3881d90117271() *
-                      hitScan.__n8e4febe2d92bfa31fcb7e736() *
+        var damage = (hitScan.DamageBoost() *
+                      hitScan.BaseDamage() *
+                      hitScan.DamageMultiplier() *
                       (col.GetLevel() + colType.currentStackIndex * colType.buffDamagePerStack));
 
         for (var i = 0; i < cubes.Count; i++)
@@ -708,7 +708,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
             // Split evenly and rounded up, so each cube receives at least its share: 100 over 3
             // cubes gives 34 each, 102 in total.
             var individualDamage = Mathf.CeilToInt(damage / cubes.Count);
-            this.Zones.Propagate(player, individualDamage, hitScan.__nf8ce2339187b624841e6e33f(),
+            this.Zones.Propagate(player, individualDamage, hitScan.DamageSpread(),
                 ref this.cubeDamage);
         }
 

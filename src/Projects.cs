@@ -581,7 +581,7 @@ sealed class OperationResultRequest : CachedOperation<ProfileData2>, IUpdateRequ
 		System.Action alternativeBehaviour = delegate
 		{
 		};
-		ServerErrorState.SetAlternativeBehaviour(alternativeBehaviour, StringLookup.Lookup(1458747609));
+		serviceBehaviour.SetAlternativeBehaviour(alternativeBehaviour, StringLookup.Lookup(1458747609));
 	}
 	public bool isDone
 	{

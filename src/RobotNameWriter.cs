@@ -7,7 +7,7 @@ internal sealed class RobotNameWriter : MonoBehaviour
     {
         var label = GetComponentInChildren<UILabel>();
         // The name is looked up from the robot's common root object, not from this child.
-        var robotGO = TransformUtility.FindCommonRootGO(transform);
+        var robotGO = TransformUtility.GetRoot(transform);
         StartCoroutine(presenter.GetRobotName(robotGO, label));
     }
 

@@ -281,7 +281,7 @@ internal sealed class ShotEngine : SingleNodeEngine<ClientEntityNode>, IInitiali
         ShotStats stats = a.Stats;
         // Cost map keyed by cube is turned into segments; _segments is reused across shots to
         // avoid allocation and must be cleared first.
-        Dictionary<CubeEntity, int> costs = Cache.CalculateCosts(cube, stats.GetDamage(), stats.GetCubeCount(), stats.GetRadius(), stats.GetFalloff(), stats.GetMultiplier());
+        Dictionary<CubeEntity, int> costs = Cache.CalculateCosts(cube, stats.BaseDamage(), stats.DamageModifier(), stats.DamageMultiplier(), stats.DamageBoost(), stats.DamageSpread());
         _segments.Clear();
         Cache.BuildResultList(machineId, costs, ref _segments);
         if (_segments.Count > 0)

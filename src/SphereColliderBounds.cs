@@ -21,7 +21,7 @@ internal sealed class SphereColliderBounds : BoundsBase
 		// throw.
 		global::UnityEngine.SphereCollider sphere = collider as global::UnityEngine.SphereCollider;
 		transform = ((global::UnityEngine.Component)collider).GetComponent<global::UnityEngine.Transform>();
-		global::UnityEngine.Transform root = TransformUtility.pev(transform);
+		global::UnityEngine.Transform root = TransformUtility.RetrieveObjectParentTransform(transform);
 		float diameter;
 		global::UnityEngine.Vector3 scale = transform.lossyScale;
 		diameter = 2f * sphere.radius;

@@ -9,4 +9,9 @@ internal static class StringLookup
 	{
 		return "#" + number.ToString(System.Globalization.CultureInfo.InvariantCulture);
 	}
+
+	internal static string Lookup(uint number)
+	{
+		return Lookup((int)number);
+	}
 }

@@ -193,7 +193,7 @@ internal sealed class TargetDetectionEngine : INodesEngine, IQueryableNodeEngine
 
 	private bool IsValidTarget(Collider collider, TargetType targetType, out int targetId, bool onlyLocalTarget)
 	{
-		GameObject root = TransformUtility.pes(collider.transform);
+		GameObject root = TransformUtility.GetRoot(collider.transform);
 		targetId = this.TeamLookup.jjt(targetType, root);
 		int zoneId = this.ZoneIndexer.GetTargetId(targetType, targetId);
 		// Team bases are valid only when their group is not the local one; onlyLocalTarget does

@@ -82,7 +82,7 @@ internal static class TargetFinder {
             UnityEngine.Transform colliderTransform = collider.transform;
             targetType = TargetTypeResolver.GetTargetType(colliderTransform.gameObject.layer);
             if (TargetTypeResolver.IsDirectTarget(targetType)) {
-                UnityEngine.GameObject root = TransformUtility.pes(colliderTransform);
+                UnityEngine.GameObject root = TransformUtility.GetRoot(colliderTransform);
                 targetId = context.idLookup.jjt(targetType, root);
                 // Skips the target that is already being hit.
                 if (current.TargetKind == targetType && current.TargetId == targetId) {

@@ -64,7 +64,7 @@ internal sealed class TargetSelectionEngine : IInitialize, IWaitForFrameworkDest
             for (int i = 0; i < items.Count; i++)
             {
                 EquipmentNode item = items[i];
-                bool inRange = TransformUtility.IsInRange(playerNode.primaryPart.rb.worldCenterOfMass, item.itemInfo.GetGameObject().transform.position, item.itemStats.GetRange());
+                bool inRange = TransformUtility.IsWithinRadius(playerNode.primaryPart.rb.worldCenterOfMass, item.itemInfo.GetGameObject().transform.position, item.itemStats.GetRange());
                 if (item.itemOwner.GetState() != CapturePointState.None && inRange && nodesDB.QueryNode<PlayerNode10>(_localPlayerId).Position.GetValue())
                 {
                     Broadcaster.UpdateView(true, item.itemOwner.GetState(), item.ID);

@@ -13,7 +13,7 @@ internal sealed class VoxelRaycast
 			return false;
 		}
 		Vector3 normalized = direction.normalized;
-		GameObject go = TransformUtility.pes(rigidbody.transform);
+		GameObject go = TransformUtility.GetRoot(rigidbody.transform);
 		targetId = teamService.jjt(TargetType.Player, go);
 		Quaternion quaternion = Quaternion.Inverse(rigidbody.rotation);
 		// Nudging the hit point 0.02 units further along the ray puts the start inside the struck

@@ -156,7 +156,7 @@ internal sealed class WeaponFireEngine : Svelto.ECS.SingleNodeEngine<WeaponNode5
         hitCubes.Clear();
         // The hit radius is four stats multiplied together and rounded up, for example 1.5 × 1 × 2
         // × 1 = 3 → 3, and 3 × 1.1 × 1 × 1 = 3.3 → 4.
-        TargetingService.txv(tracking.TargetId, hitCube, UnityEngine.Mathf.CeilToInt(stats.__n602828f631f3881d90117271() * stats.__n2725815e8b3c0ce9a50d0743() * stats.__nf43bfa3bd14062c802d6f5e1() * stats.__n8e4febe2d92bfa31fcb7e736()), ref hitCubes);
+        TargetingService.txv(tracking.TargetId, hitCube, UnityEngine.Mathf.CeilToInt(stats.BaseDamage() * stats.DamageModifier() * stats.DamageBoost() * stats.DamageMultiplier()), ref hitCubes);
         if (hitCubes.Count > 0) {
             TargetingService.AppendTargetReport(tracking.TargetId, hitCubes, result);
         }

@@ -150,7 +150,7 @@ sealed class WeaponHitEngine : SingleNodeEngine<ShipNode2>, IQueryableNodeEngine
     void CollectHits(Dictionary<int, FasterList<CubeEntity>> buckets, ShipNode2 node)
     {
         foreach (KeyValuePair<int, FasterList<CubeEntity>> bucket in buckets)
-            ComputeDamage(bucket.Value, bucket.Key, node.ShotStats);
+            ComputeDamage(bucket.Value, bucket.Key, node.shotStats);
     }
 
     void ComputeDamage(FasterList<CubeEntity> cubes, int targetId, ShotStats stats)

@@ -77,9 +77,9 @@ internal sealed class WeaponStatsRequest : RequestBase2<IDictionary<int, WeaponS
         {
             // Without a registered success handler the cached path still completes and fires
             // OnComplete.
-            if (base.request != null && base.request.succeed != null)
+            if (base.GetAnswer() != null && base.GetAnswer().succeed != null)
             {
-                base.request.succeed(new ReadOnlyDictionary<int, WeaponStatsData>(GlobalState.weaponStats));
+                base.GetAnswer().succeed(new ReadOnlyDictionary<int, WeaponStatsData>(GlobalState.weaponStats));
             }
             // Done runs on the cached path as well, so isDone and progress match a fresh fetch.
             Done();

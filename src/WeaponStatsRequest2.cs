@@ -14,7 +14,7 @@ sealed class WeaponStatsRequest2 : CachedOperation<IDictionary<int, WeaponStatsD
 	{
 		// Registers an alternative behaviour that does nothing, labelled for the abort case of
 		// this request.
-		ServerErrorState.SetAlternativeBehaviour(() => {}, "BackendGetWeaponStatsRequest Abort");
+		serviceBehaviour.SetAlternativeBehaviour(() => {}, "BackendGetWeaponStatsRequest Abort");
 	}
 
 	protected override byte GetOperationCode()

@@ -13,7 +13,7 @@ internal sealed class WheelColliderBounds : BoundsBase
     {
         WheelCollider wheelCollider = collider as WheelCollider;
         Transform component = wheelCollider.GetComponent<Transform>();
-        Vector3 rootPosition = TransformUtility.GetRoot(component).position;
+        Vector3 rootPosition = TransformUtility.RetrieveObjectParentTransform(component).position;
         Vector3 lossyScale = component.lossyScale;
         Vector3 size = Vector3.zero;
         // Width is a sliver; e.g. radius 0.5 at scale 1 gives 0.0075 by 0.95 by 0.95.

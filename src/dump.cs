@@ -56,10 +56,10 @@ internal sealed class SendFriendInviteRequest : RequestBase2<System.Collections.
         return null;
     }
     protected override void FailWith(System.Exception exception) {
-        ServerErrorState.reasonID = null;
+        serviceBehaviour.reasonID = null;
         // The localized error text is looked up by the SocialReason name of the current error
         // code, with the invited name put into its placeholder.
-        ServerErrorState.serverReason = StringTableBase<StringTable>.Instance.GetReplaceString(((SocialReason)ServerErrorState.errorCode).ToString(), StringLookup.Lookup(1458703191), this.friendName);
+        serviceBehaviour.serverReason = StringTableBase<StringTable>.Instance.GetReplaceString(((SocialReason)serviceBehaviour.errorCode).ToString(), StringLookup.Lookup(1458703191), this.friendName);
         base.FailWith(exception);
     }
     protected override byte GetOperationCode() {
