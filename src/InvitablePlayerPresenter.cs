@@ -38,9 +38,9 @@ internal sealed class InvitablePlayerPresenter : IIndexSetter, IPartyItemPresent
 		// current label, so a row reused for another player ignores stale loads.
 		this.AvatarObserver.AddAction(delegate(ref AvatarLoadedEvent avatarEvent)
 		{
-			if (avatarEvent.aqer == this.itemView.playerName.text && avatarEvent.aqeq == ClanAction.Player)
+			if (avatarEvent.avatarName == this.itemView.playerName.text && avatarEvent.avatarType == ClanAction.Player)
 			{
-				this.itemView.playerAvatar.mainTexture = avatarEvent.aqes;
+				this.itemView.playerAvatar.mainTexture = avatarEvent.texture;
 			}
 		});
 	}
@@ -106,7 +106,7 @@ internal sealed class InvitablePlayerPresenter : IIndexSetter, IPartyItemPresent
 			this.Notifier.LoadTexture(ClanAction.Player, this.itemView.playerName.text);
 			return;
 		}
-		this.itemView.playerAvatar.mainTexture = this.TextureProvider.std(this.avatarInfo.Amount);
+		this.itemView.playerAvatar.mainTexture = this.TextureProvider.GetAvatarTexture(this.avatarInfo.Amount);
 	}
 
 	private void GetPlayerInfo(out string playerName, out bool canInvite)
