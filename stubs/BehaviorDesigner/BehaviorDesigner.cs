@@ -1,4 +1,5 @@
 // Stand-in for BehaviorDesigner.Runtime: the behaviour manager, behaviour trees and shared variables; no tree data exists here, so a tree has no task to run.
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace BehaviorDesigner.Runtime
@@ -30,6 +31,13 @@ namespace BehaviorDesigner.Runtime
 
     public class BehaviorTree : MonoBehaviour
     {
+        readonly Dictionary<string, object> variables = new Dictionary<string, object>();
+
+        // Sets the tree's variable of that name, which its tasks read.
+        public void SetVariableValue(string name, object value)
+        {
+            variables[name] = value;
+        }
     }
 
     public abstract class SharedVariable<T>

@@ -25,6 +25,11 @@ namespace Fabric
             return PostEvent(eventName, eventAction, null, null);
         }
 
+        public bool PostEvent(string eventName, GameObject parentGameObject)
+        {
+            return PostEvent(eventName, EventAction.PlaySound, null, parentGameObject);
+        }
+
         public bool PostEvent(string eventName, EventAction eventAction, GameObject parentGameObject)
         {
             return PostEvent(eventName, eventAction, null, parentGameObject);

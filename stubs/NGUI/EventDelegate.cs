@@ -31,6 +31,11 @@ public class EventDelegate
         return added;
     }
 
+    public static void Add(List<EventDelegate> list, EventDelegate ev)
+    {
+        list.Add(ev);
+    }
+
     // Runs every delegate of the list; a delegate may change the list while it runs.
     public static void Execute(List<EventDelegate> list)
     {

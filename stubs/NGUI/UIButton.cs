@@ -13,6 +13,7 @@ public class UIButtonColor : MonoBehaviour
     }
 
     public State state = State.Normal;
+    public Color disabledColor = Color.grey;
 
     public virtual void SetState(State state, bool immediate)
     {
