@@ -40,8 +40,9 @@ public class UIButton : UIButtonColor
     // UICamera.Notify(gameObject, "OnClick", null) reaches here.
     void OnClick()
     {
-        if (current != null || !isEnabled)
+        if (!isEnabled)
             return;
+        UIButton previous = current;
         current = this;
         try
         {
@@ -49,7 +50,7 @@ public class UIButton : UIButtonColor
         }
         finally
         {
-            current = null;
+            current = previous;
         }
     }
 }
