@@ -13,6 +13,7 @@ public class UIButtonColor : MonoBehaviour
     }
 
     public State state = State.Normal;
+    public Color disabledColor = Color.grey;
 
     public virtual void SetState(State state, bool immediate)
     {
@@ -39,8 +40,9 @@ public class UIButton : UIButtonColor
     // UICamera.Notify(gameObject, "OnClick", null) reaches here.
     void OnClick()
     {
-        if (current != null || !isEnabled)
+        if (!isEnabled)
             return;
+        UIButton previous = current;
         current = this;
         try
         {
@@ -48,7 +50,7 @@ public class UIButton : UIButtonColor
         }
         finally
         {
-            current = null;
+            current = previous;
         }
     }
 }
