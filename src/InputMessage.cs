@@ -1,17 +1,17 @@
 internal sealed class InputMessage : MessageBase {
     public int PlayerId;
-    public etk Input;
+    public PlayerInputData Input;
     public InputMessage(byte[] data) : base(data) {
     }
     /// <summary>
     /// PlayerId has to be between 0 and 255, because Serialize writes it as one byte and higher
     /// bits are lost.
     /// </summary>
-    public InputMessage(int playerId, etk input) {
+    public InputMessage(int playerId, PlayerInputData input) {
         PlayerId = playerId;
         Input = input;
     }
-    public InputMessage(etk input) {
+    public InputMessage(PlayerInputData input) {
         Input = input;
     }
     /// <summary>
@@ -72,7 +72,7 @@ internal sealed class InputMessage : MessageBase {
     /// A fresh input is created, so any flag not set in the data stays at its default.
     /// </summary>
     private void UnpackInput(short flags) {
-        Input = new etk();
+        Input = new PlayerInputData();
         if ((flags & 1) != 0) {
             Input.asbx = true;
         }

@@ -98,16 +98,16 @@ internal sealed class NetworkClientBootstrap : IWaitForFrameworkInitialization, 
 		EventDispatcher eventDispatcher = new EventDispatcher();
 		NetworkClient networkClient = new NetworkClient();
 		NetworkConnectionHandler connectionHandler = new NetworkConnectionHandler(eventDispatcher);
-		aum aum = new aum(networkClient, connectionHandler);
+		NetworkBridge aum = new NetworkBridge(networkClient, connectionHandler);
 		// The session object is not stored here; the cast yields null if the dispatcher is not a
 		// NetworkCommandDispatcher.
 		new NetworkSession(networkClient, this.NetworkEventDispatcher as NetworkCommandDispatcher);
 		this.connection = new ClientConnection(networkClient);
-		aum.rzs(config.MaxDelay);
-		eventDispatcher.Add<NetworkEvent>(NetworkEvent.OnConnectedToServer, this.CommandFactory.Build<ebl>());
+		aum.setMaximumFallbackTime(config.MaxDelay);
+		eventDispatcher.Add<NetworkEvent>(NetworkEvent.OnConnectedToServer, this.CommandFactory.Build<DispatchedCommand2>());
 		// A failed connection and a disconnection run the same command type.
-		eventDispatcher.Add<NetworkEvent>(NetworkEvent.OnFailedToConnectToServer, this.CommandFactory.Build<cnm>());
-		eventDispatcher.Add<NetworkEvent>(NetworkEvent.OnDisconnectedFromServer, this.CommandFactory.Build<cnm>());
+		eventDispatcher.Add<NetworkEvent>(NetworkEvent.OnFailedToConnectToServer, this.CommandFactory.Build<ConnectionLostCommand>());
+		eventDispatcher.Add<NetworkEvent>(NetworkEvent.OnDisconnectedFromServer, this.CommandFactory.Build<ConnectionLostCommand>());
 	}
 
 	private void RegisterTestConnectionCommand()
