@@ -1073,7 +1073,7 @@ internal sealed class SaveSeasonXpRequest : RequestCommandBase<SaveSeasonXPReque
     {
     }
 
-    protected override byte OperationCode()
+    protected override byte GetOperationCode()
     {
         return 17;
     }
@@ -1134,11 +1134,11 @@ internal sealed class SaveSeasonXpRequest : RequestCommandBase<SaveSeasonXPReque
     /// Inject must be called first. The relation is serialized into parameter 13, and a missing
     /// relation throws here.
     /// </summary>
-    protected override ExitGames.Client.Photon.OperationRequest BuildRequest()
+    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest()
     {
         return new ExitGames.Client.Photon.OperationRequest
         {
-            OperationCode = this.OperationCode(),
+            OperationCode = this.GetOperationCode(),
             Parameters = new System.Collections.Generic.Dictionary<byte, object>
             {
                 {

@@ -5,7 +5,7 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Answers at once from the shared cube data instead of the network.
 /// </summary>
-internal sealed class CachedDataRequest : ejb, IServiceRequest, IAnswerOnComplete<ReadOnlyDictionary<string, FlagCountMessage>>
+internal sealed class CachedDataRequest : ICachedDataRequest, IServiceRequest, IAnswerOnComplete<ReadOnlyDictionary<string, FlagCountMessage>>
 {
 	IServiceAnswer<ReadOnlyDictionary<string, FlagCountMessage>> serviceAnswer;
 

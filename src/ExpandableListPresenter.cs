@@ -81,10 +81,10 @@ internal class ExpandableListPresenter<T0> : PagedListPresenter<T0>
         // chosen per row from the current collapse state.
         listView.ForceRefreshContents();
         listView.Clear();
-        int count = CountRowsOnPage(pageIndex, __nd8bfb1736a9f4aceb793c7d0());
+        int count = CountRowsOnPage(pageIndex, GetPageSize());
         for (n = 0; n < count; n++)
         {
-            if (IsHeaderRow(n, pageIndex, __nd8bfb1736a9f4aceb793c7d0()))
+            if (IsHeaderRow(n, pageIndex, GetPageSize()))
             {
                 ((GenericExpandeableListComponentView) listView).AddNewHeaderItemAtBottom();
             }
@@ -310,7 +310,7 @@ internal class ExpandableListPresenter<T0> : PagedListPresenter<T0>
     /// </summary>
     internal void ToggleHeader(int row)
     {
-        ExpandeableListHeaderData header = GetHeaderAt(row, pageIndex, __nd8bfb1736a9f4aceb793c7d0());
+        ExpandeableListHeaderData header = GetHeaderAt(row, pageIndex, GetPageSize());
         header.expandedStatus = !header.expandedStatus;
         if (!header.expandedStatus)
         {
@@ -336,7 +336,7 @@ internal class ExpandableListPresenter<T0> : PagedListPresenter<T0>
                 {
                     message.Consume();
                     int index = listView.GetIndexOfGameObjectInList(data.ampr);
-                    if (IsHeaderRow(index, pageIndex, __nd8bfb1736a9f4aceb793c7d0()))
+                    if (IsHeaderRow(index, pageIndex, GetPageSize()))
                     {
                         ToggleHeader(index);
                     }
@@ -357,16 +357,16 @@ internal class ExpandableListPresenter<T0> : PagedListPresenter<T0>
     /// </summary>
     protected override void RefreshItem(int row)
     {
-        if (IsHeaderRow(row, pageIndex, __nd8bfb1736a9f4aceb793c7d0()))
+        if (IsHeaderRow(row, pageIndex, GetPageSize()))
         {
-            ExpandeableListHeaderData header = GetHeaderAt(row, pageIndex, __nd8bfb1736a9f4aceb793c7d0());
+            ExpandeableListHeaderData header = GetHeaderAt(row, pageIndex, GetPageSize());
             ListHeaderInfo info = new ListHeaderInfo(header.headerText, header.colorIndex, header.expandedStatus);
             listView.SetListData<ListHeaderInfo>(row, info);
         }
         else
         {
             bool isHeader;
-            int dataIndex = GetDataIndex(row, pageIndex, __nd8bfb1736a9f4aceb793c7d0(), out isHeader);
+            int dataIndex = GetDataIndex(row, pageIndex, GetPageSize(), out isHeader);
             T0 item = GetTarget().__nd15c72c1e635b32e890bd039<T0>(dataIndex, 0);
             rowByDataIndex[dataIndex] = row;
             listView.SetListData<T0>(row, item);
@@ -793,13 +793,6 @@ internal sealed class PlatoonInviteItemFactory : IListSelectionHandler
         entry.acrl.__nf24975e1edfe49e58b394d16();
         entry.acrm.ReparentOnly(invitablePlayerItemView.inviteButton.transform.parent);
         return invitablePlayerItemPresenter;
-    }
-}
-
-internal sealed class ChsObserver : Svelto.Observer.IntraNamespace.Observer<chs>
-{
-    public ChsObserver(auc observable) : base((Svelto.Observer.Observable<chs>) observable)
-    {
     }
 }
 

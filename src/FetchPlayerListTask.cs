@@ -49,9 +49,9 @@ internal sealed class FetchPlayerListTask : ServiceRequestBase9<ReadOnlyDictiona
     {
         if(GlobalState.NodeLookup != null)
         {
-            if(onSuccess() != null && onSuccess().succeed != null)
+            if(aiby() != null && aiby().succeed != null)
             {
-                this.onSuccess().succeed.Invoke(new ReadOnlyDictionary<uint, PageInfo>(GlobalState.NodeLookup));
+                this.aiby().succeed.Invoke(new ReadOnlyDictionary<uint, PageInfo>(GlobalState.NodeLookup));
             }
             this.isDone = true;
             this.SetProgress(1f);

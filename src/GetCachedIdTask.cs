@@ -21,7 +21,7 @@ internal sealed class GetCachedIdTask : ServiceRequestBase9<uint>, CostRequest
         {
             // This path does not check for a registered success handler, unlike the server path
             // through the base class.
-            onSuccess().succeed.Invoke(GlobalState.PendingUserId.Value);
+            aiby().succeed.Invoke(GlobalState.PendingUserId.Value);
         }
 	}
 

@@ -40,9 +40,9 @@ internal sealed class GetLastTimestampTask : ServiceRequestBase9<long>, Fallback
         }
         // On the cached path, completion listeners run before the success handler gets the value.
         this.SendCompletedEvent();
-        if(onSuccess() != null && onSuccess().succeed != null)
+        if(aiby() != null && aiby().succeed != null)
         {
-            onSuccess().succeed.Invoke(GlobalState.LastTimestamp);
+            aiby().succeed.Invoke(GlobalState.LastTimestamp);
         }
     }
 

@@ -7,5 +7,5 @@ internal interface ImageLoadRequest : IServiceRequest, ITask, IAbstractTask
     /// <summary>
     /// Names and urls come as two lists; nothing here enforces equal lengths.
     /// </summary>
-    void Execute11(List<string> names, List<string> urls);
+    void Inject(List<string> names, List<string> urls);
 }

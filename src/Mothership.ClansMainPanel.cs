@@ -15,7 +15,7 @@ internal sealed class DispatcherBehaviour : cns {
 	}
 
 	protected override void BuildStartup() {
-		_handler = awzn.Build<FreeRespawnPointHandler>();
+		_handler = CommandFactory.Build<FreeRespawnPointHandler>();
 	}
 
 	protected override void InjectStartup(StringMessage message) {

@@ -18,11 +18,11 @@ sealed class MouseInputHandler : ComponentBase4, Svelto.ES.Legacy.IComponent
     /// </summary>
     public void SubscribeEvents(ICharacterInputListener listener)
     {
-        if (listener is cvi)
-            UI_MouseClick_Signal += (listener as cvi).__n39692654b0b11bd89a050015;
+        if (listener is IEventComponent)
+            UI_MouseClick_Signal += (listener as IEventComponent).HandleEvent;
 
         if (listener is esq)
-            UI_Scroll_Signal += (listener as esq).__nfc0a06cc6655ac292296621b;
+            UI_Scroll_Signal += (listener as esq).HandleScroll;
     }
 
     /// <summary>
@@ -30,11 +30,11 @@ sealed class MouseInputHandler : ComponentBase4, Svelto.ES.Legacy.IComponent
     /// </summary>
     public void UnsubscribeEvents(ICharacterInputListener listener)
     {
-        if (listener is cvi)
-            UI_MouseClick_Signal -= (listener as cvi).__n39692654b0b11bd89a050015;
+        if (listener is IEventComponent)
+            UI_MouseClick_Signal -= (listener as IEventComponent).HandleEvent;
 
         if (listener is esq)
-            UI_Scroll_Signal -= (listener as esq).__nfc0a06cc6655ac292296621b;
+            UI_Scroll_Signal -= (listener as esq).HandleScroll;
     }
 
     public void PollInput()

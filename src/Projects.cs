@@ -522,7 +522,7 @@ sealed class TrackSimulationEngine : Svelto.Ticker.Legacy.ITickable, Svelto.Tick
 }
 sealed class ApplicationContextProvider
 {
-	public ajj GetContext()
+	public IChatConnection GetContext()
 	{
 		return SharedState.GetInstance().GetStoreAsJson();
 	}

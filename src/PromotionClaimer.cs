@@ -82,7 +82,7 @@ internal sealed class PromotionClaimer
 			string promotionStringId = this.GetPromotionErrorString(promotionResp.GetResultCode());
 			// The dialog title is always the generic invalid-code text; only the body varies with
 			// the result code.
-			ajc.pdg(new DialogOptions(StringTableBase<StringTable>.Instance.GetString("PROMOTION_INVALID_PROMOTE_ERROR"), promotionStringId), null, false);
+			ErrorReporter.pdg(new DialogOptions(StringTableBase<StringTable>.Instance.GetString("PROMOTION_INVALID_PROMOTE_ERROR"), promotionStringId), null, false);
 			if (onFailure != null)
 			{
 				onFailure();
@@ -146,7 +146,7 @@ internal sealed class PromotionClaimer
 		this.isRequestPending = false;
 		// Service failures show the server-supplied title and body rather than a string-table
 		// entry.
-		ajc.pdg(new DialogOptions(failure.errorTitle, failure.errorBody), null, true);
+		ErrorReporter.pdg(new DialogOptions(failure.errorTitle, failure.errorBody), null, true);
 		if (onFailure != null)
 		{
 			onFailure();

@@ -1,15 +1,15 @@
-internal abstract class RequestCommandBase<T0> : dgd<T0> where T0 : Svelto.Command.ICommand
+internal abstract class RequestCommandBase<T0> : dgd<T0>
 {
     public RequestCommandBase(string name, string message, int id) : base(name, message, id)
     {
     }
 
-    protected override short __nfd00e7c32a04fdf823de4141()
+    protected override short Priority()
     {
         return 9;
     }
 
-    protected override byte __neb4517646805e10393c6d423()
+    protected override byte RetryCount()
     {
         return 0;
     }

@@ -30,7 +30,7 @@ internal sealed class SpeedTierResetSwitch : OneShotWorldSwitch, Svelto.IoC.IIni
     /// Any tier value resets it; the value itself is not used.
     /// </summary>
     private void OnSpeedTierChanged(ref int value) {
-        ampw = false;
+        pending = true;
     }
     public void OnFrameworkDestroyed() {
         // Removal matches the delegate by its target and method, so a new delegate still removes

@@ -19,6 +19,6 @@ internal sealed class TestModeRespawnHandler : SpawnPointsSource
 
 	protected override void RaiseFreeRespawnPoint(int playerId, PositionSyncData position)
 	{
-		ayfr.__nb313f7ac4af435ef0d4a99a0(NetworkEvent.FreeRespawnPoint, playerId, position);
+		networkEventManager.SendEventToPlayer(NetworkEvent.FreeRespawnPoint, playerId, position);
 	}
 }

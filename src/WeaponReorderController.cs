@@ -29,7 +29,7 @@ internal sealed class WeaponReorderController : IWaitForFrameworkDestruction, II
 	internal Svelto.ServiceLayer.IServiceRequestFactory ServiceFactory { private get; set; }
 	
 	[Inject]
-	internal pd WeaponView { private get; set; }
+	internal WeaponReorderScreen WeaponView { private get; set; }
 	
 	[Inject]
 	internal CubeTypeEvents ButtonEvents { private get; set; }

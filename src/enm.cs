@@ -76,8 +76,24 @@ internal abstract class enm : IServiceRequest, IAnswerOnComplete
 
         retries = 0;
 
+        Succeed();
+    }
+
+    /// <summary>
+    /// Reports a success to the answer; a typed request passes its parsed result instead.
+    /// </summary>
+    protected virtual void Succeed()
+    {
         if (answer != null && answer.succeed != null)
             answer.succeed();
+    }
+
+    /// <summary>
+    /// The answer that failures go to.
+    /// </summary>
+    protected virtual IServiceFailedAnswer FailureAnswer()
+    {
+        return answer;
     }
 
     public OperationRequest BuildRequest()
@@ -112,8 +128,8 @@ internal abstract class enm : IServiceRequest, IAnswerOnComplete
     {
         ServerErrorState.serverReason = StringLookup.Lookup(1458805215);
         ServerErrorState.reasonID = timedOut
-            ? ServiceReasonCode.STR_REASON_CODE_CONNECTION_TIMEOUT
-            : ServiceReasonCode.STR_REASON_CODE_CONNECTION_LOST;
+            ? ServiceReasonCode.STR_REASON_CODE_TIME_OUT
+            : ServiceReasonCode.STR_REASON_CODE_CLIENT_HAS_BEEN_DISCONNECTED;
 
         FailWith(exception ?? new Exception(StringLookup.Lookup(1458805041)));
     }
@@ -123,8 +139,9 @@ internal abstract class enm : IServiceRequest, IAnswerOnComplete
         retries = 0;
 
         // With no failure callback set, the failure is only logged.
-        if (answer != null && answer.failed != null)
-            ServerErrorState.Failed(exception, answer, true);
+        IServiceFailedAnswer failure = FailureAnswer();
+        if (failure != null && failure.failed != null)
+            ServerErrorState.Failed(exception, failure, true);
         else
             Utility.Console.LogError(string.Format(StringLookup.Lookup(1458805009), GetType()));
     }

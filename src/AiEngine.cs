@@ -1,0 +1,70 @@
+using BehaviorDesigner.Runtime;
+using Simulation.SinglePlayer;
+using Svelto.DataStructures;
+using Svelto.ECS;
+using Svelto.ECS.Internal;
+using Svelto.Ticker.Legacy;
+
+/// <summary>
+/// Runs the AI bots: keeps each bot's friends and foes, by team, as bots come and go, and ticks
+/// every bot's behaviour tree once a frame, since the behaviour manager is set to update only when
+/// told to. A disabled tree (a stunned bot) is skipped.
+/// </summary>
+internal sealed class AiEngine : INodesEngine, ITickable
+{
+    private readonly FasterList<AIAgentDataComponentsNode> _agents = new FasterList<AIAgentDataComponentsNode>();
+
+    public System.Type[] AcceptedNodes()
+    {
+        return new[] { typeof(AIAgentDataComponentsNode) };
+    }
+
+    public void Add(INode node)
+    {
+        AIAgentDataComponentsNode agent = node as AIAgentDataComponentsNode;
+        for (int i = 0; i < _agents.Count; i++)
+        {
+            AIAgentDataComponentsNode other = _agents[i];
+            if (other.aiBotIdData.teamId == agent.aiBotIdData.teamId)
+            {
+                other.agentBehaviorTreeComponent.aiFriends.Add(agent);
+                agent.agentBehaviorTreeComponent.aiFriends.Add(other);
+            }
+            else
+            {
+                other.agentBehaviorTreeComponent.aiFoes.Add(agent);
+                agent.agentBehaviorTreeComponent.aiFoes.Add(other);
+            }
+        }
+        _agents.Add(agent);
+    }
+
+    public void Remove(INode node)
+    {
+        AIAgentDataComponentsNode agent = node as AIAgentDataComponentsNode;
+        _agents.UnorderedRemove(agent);
+        for (int i = 0; i < _agents.Count; i++)
+        {
+            IEnemyBehaviorTreeComponent other = _agents[i].agentBehaviorTreeComponent;
+            other.aiFriends.UnorderedRemove(agent);
+            other.aiFoes.UnorderedRemove(agent);
+            other.visibleTargets.UnorderedRemove(agent);
+        }
+    }
+
+    public void Tick(float deltaSec)
+    {
+        if (BehaviorManager.instance == null)
+        {
+            return;
+        }
+        for (int i = 0; i < _agents.Count; i++)
+        {
+            BehaviorTree tree = _agents[i].agentBehaviorTreeComponent.aiAgentBehaviorTree;
+            if (tree != null && tree.enabled)
+            {
+                BehaviorManager.instance.Tick(tree);
+            }
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+using ExitGames.Client.Photon;
+using Svelto.ServiceLayer;
+
+/// <summary>
+/// Sends the injected tutorial stage; the login sequence sends stage 0 before switching to the
+/// tutorial robot.
+/// </summary>
+internal sealed class acb : ServiceRequestBase9<bool>, ayc, Svelto.Tasks.ITask
+{
+    int stage;
+    bool done;
+
+    public acb() : base(StringLookup.Lookup(1458746903), Services.Web.Photon.WebServicesOperationCode.UpdateTutorialStage.ToString(), 3)
+    {
+    }
+
+    public bool isDone
+    {
+        get { return done; }
+    }
+
+    public void Inject(ItemIndex2 tutorialStage)
+    {
+        stage = tutorialStage.Value;
+    }
+
+    protected override byte GetOperationCode()
+    {
+        return (byte)Services.Web.Photon.WebServicesOperationCode.UpdateTutorialStage;
+    }
+
+    protected override OperationRequest CreateRequest()
+    {
+        return new OperationRequest
+        {
+            Parameters = new Dictionary<byte, object> { { 120, stage } },
+            OperationCode = GetOperationCode()
+        };
+    }
+
+    protected override bool ParseResponse(OperationResponse response)
+    {
+        done = true;
+        return response.ReturnCode == 0;
+    }
+
+    protected override void HandleException(Exception exception)
+    {
+        done = true;
+        base.HandleException(exception);
+    }
+}

@@ -1,0 +1,8 @@
+using Svelto.ServiceLayer;
+
+/// <summary>
+/// Changes one setting of the custom game; answers whether it was applied or why not.
+/// </summary>
+interface dke : IServiceRequest<Services.Web.AdjustCustomGameConfigRequestDependancy>, IAnswerOnComplete<brs>
+{
+}

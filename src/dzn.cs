@@ -1,0 +1,8 @@
+using Svelto.ServiceLayer;
+
+/// <summary>
+/// Loads the premium multiplier of the recycler and of premium bonuses.
+/// </summary>
+interface dzn : IServiceRequest, IAnswerOnComplete<float>
+{
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// A character input listener that takes the mouse wheel: MouseInputHandler passes each frame's
+/// scroll amount.
+/// </summary>
+internal interface esq : ICharacterInputListener
+{
+    void HandleScroll(float delta);
+}
