@@ -2,13 +2,13 @@
 /// Fetches the send and receive buffers for one item id, answering from the global cache when both
 /// are present.
 /// </summary>
-internal sealed class ItemDataRequest : ServiceRequestBase9<ItemDataResult>, IIntRequest, Svelto.ServiceLayer.IServiceRequest<int>, Svelto.ServiceLayer.IAnswerOnComplete<ItemDataResult>, Svelto.ServiceLayer.IServiceRequest {
+internal sealed class ItemDataRequest : RequestBase2<ItemDataResult>, IIntRequest, Svelto.ServiceLayer.IServiceRequest<int>, Svelto.ServiceLayer.IAnswerOnComplete<ItemDataResult>, Svelto.ServiceLayer.IServiceRequest {
     private int itemId;
     private bool forceRefresh;
     public ItemDataRequest() : base(StringLookup.Lookup(1458724175), StringLookup.Lookup(1458809287), 0) {
     }
     [System.Runtime.CompilerServices.SpecialName]
-    protected override byte OperationCode() {
+    protected override byte GetOperationCode() {
         return 87;
     }
     /// <summary>
@@ -21,11 +21,11 @@ internal sealed class ItemDataRequest : ServiceRequestBase9<ItemDataResult>, IIn
         itemId = id;
         forceRefresh = false;
     }
-    protected override ExitGames.Client.Photon.OperationRequest BuildOperationRequest() {
+    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest() {
         ExitGames.Client.Photon.OperationRequest request = new ExitGames.Client.Photon.OperationRequest();
         request.Parameters = new System.Collections.Generic.Dictionary<byte, object>();
         request.Parameters[94] = itemId;
-        request.OperationCode = OperationCode();
+        request.OperationCode = GetOperationCode();
         return request;
     }
     public override void Execute() {
@@ -40,8 +40,8 @@ internal sealed class ItemDataRequest : ServiceRequestBase9<ItemDataResult>, IIn
     private void AnswerFromCache(Svelto.ServiceLayer.IServiceAnswer<ItemDataResult> answer) {
         if (answer != null && answer.succeed != null) {
             ItemDataResult result = new ItemDataResult();
-            result.nfg = GlobalState.SendBuffers[itemId];
-            result.nfh = GlobalState.ReceiveBuffers[itemId];
+            result.robotData = GlobalState.SendBuffers[itemId];
+            result.colourData = GlobalState.ReceiveBuffers[itemId];
             answer.succeed(result);
         }
     }
@@ -52,8 +52,8 @@ internal sealed class ItemDataRequest : ServiceRequestBase9<ItemDataResult>, IIn
         byte[] sendBuffer = (byte[])data[StringLookup.Lookup(1458809109)];
         byte[] receiveBuffer = (byte[])data[StringLookup.Lookup(1458809090)];
         result = new ItemDataResult();
-        result.nfg = sendBuffer;
-        result.nfh = receiveBuffer;
+        result.robotData = sendBuffer;
+        result.colourData = receiveBuffer;
         // Caches the buffers under the id returned by the server, not the requested one; the
         // dictionaries must already exist or this throws.
         GlobalState.SendBuffers[id] = sendBuffer;

@@ -6,7 +6,7 @@ using ExitGames.Client.Photon;
 /// Returns two IDs, served from GlobalState once both are cached so only the first call goes to the
 /// server.
 /// </summary>
-internal sealed class PreviousBattleIdsRequest : ServiceRequestBase9<uint[]>, IPhotonRequest6
+internal sealed class PreviousBattleIdsRequest : RequestBase2<uint[]>, IPhotonRequest6
 {
     private uint m_inStreak;
     private uint m_inResults;
@@ -47,9 +47,9 @@ internal sealed class PreviousBattleIdsRequest : ServiceRequestBase9<uint[]>, IP
         if (GlobalState.SelectedSlot.HasValue && GlobalState.SelectedCharacter.HasValue)
         {
             m_done = true;
-            if (GetBehaviour() != null && GetBehaviour().succeed != null)
+            if (GetAnswer() != null && GetAnswer().succeed != null)
             {
-                GetBehaviour().succeed(new uint[2] { GlobalState.SelectedSlot.Value, GlobalState.SelectedCharacter.Value });
+                GetAnswer().succeed(new uint[2] { GlobalState.SelectedSlot.Value, GlobalState.SelectedCharacter.Value });
             }
 
             return;

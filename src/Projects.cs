@@ -331,7 +331,7 @@ sealed class MatchNode : Svelto.ECS.NodeWithID
 	public DamageProfile rewards;
 	public die dieRoll;
 }
-sealed class SanctionEventReceiver : ChatEventHandlerBase<LogEntry>, btu, IDataReceiver<LogEntry>, IEventSource
+sealed class SanctionEventReceiver : ChatEventHandlerBase<LogEntry>, ISanctionEventHandler, IDataReceiver<LogEntry>, IEventSource
 {
 	public override ChatServiceLayer.Photon.ChatEventCode EventCode()
 	{
@@ -581,7 +581,7 @@ sealed class OperationResultRequest : CachedOperation<ProfileData2>, IUpdateRequ
 		System.Action alternativeBehaviour = delegate
 		{
 		};
-		ServerErrorState.SetAlternativeBehaviour(alternativeBehaviour, StringLookup.Lookup(1458747609));
+		serviceBehaviour.SetAlternativeBehaviour(alternativeBehaviour, StringLookup.Lookup(1458747609));
 	}
 	public bool isDone
 	{
