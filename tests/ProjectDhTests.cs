@@ -1,4 +1,8 @@
 using System.Collections.Generic;
+using Rewired;
+using Simulation.Hardware.Weapons;
+using Svelto.IoC;
+using UnityEngine;
 using Xunit;
 
 public class ProjectDhTests
@@ -46,5 +50,58 @@ public class ProjectDhTests
         clock.Tick(1.5f);
         Assert.Equal(91.5f, clock.ixj());
         Assert.Equal(new[] { 91.5f }, heard);
+    }
+
+    [Fact]
+    public void TheServersShieldStatesSwitchATeamBasesShieldOnceTheBaseIsThere()
+    {
+        IDamageIndicatorEvents shieldEvents = new IDamageIndicatorEvents();
+        TargetRegistryService registry = new TargetRegistryService();
+        AiTeamService teams = new AiTeamService();
+        FusionShieldEngine engine = new FusionShieldEngine { ShieldEvents = shieldEvents, Registry = registry, TeamService = teams };
+        ((IInitialize)engine).OnDependenciesInjected();
+
+        shieldEvents.Raise(new[] { true, false });
+
+        GameObject teamBase = new GameObject("team base");
+        GameObject shield = new GameObject("shield");
+        shield.transform.SetParent(teamBase.transform);
+        shield.AddComponent<FusionShieldController>();
+        registry.RegisterTarget(TargetType.TeamBase, 1, 11);
+        teams.RegisterGameObject(TargetType.TeamBase, 11, teamBase);
+        Assert.True(shield.activeSelf);
+
+        engine.Tick(0.02f);
+        Assert.False(shield.activeSelf);
+
+        shieldEvents.Raise(new[] { false, true });
+        Assert.True(shield.activeSelf);
+    }
+
+    [Fact]
+    public void AnOlderSavedKeyboardLayoutGetsBackTheDefaultBindingsThatItLost()
+    {
+        foreach (uint savedKeyboards in new[] { 1u, 2u })
+        {
+            KeyboardMap defaults = new KeyboardMap();
+            defaults.ReplaceOrCreateElementMap(new ElementAssignment { actionId = 7, elementType = ControllerElementType.Button, keyboardKey = KeyCode.Space });
+            Player player = new Player(1, "keyboard player", defaults);
+            ControllerMap map = player.controllers.maps.GetFirstMapInCategory(ControllerType.Keyboard, 0, 0);
+            DefaultMapCheck check = new DefaultMapCheck(new SaveDataManager(), 2u, savedKeyboards);
+
+            check.AddDefault(player, 0, ControllerType.Keyboard);
+            map.DeleteElementMap(map.GetElementMapsWithAction(7)[0].id);
+            check.SetDefaultIsEnabled(0, ControllerType.Keyboard);
+
+            ActionElementMap[] bound = map.GetElementMapsWithAction(7);
+            if (savedKeyboards == 2u)
+            {
+                Assert.Empty(bound);
+            }
+            else
+            {
+                Assert.Equal(KeyCode.Space, Assert.Single(bound).keyCode);
+            }
+        }
     }
 }
