@@ -1,3 +1,5 @@
+using LobbyServiceLayer;
+
 /// <summary>
 /// The lobby event that starts a connection test with a host.
 /// </summary>

@@ -1,5 +1,5 @@
-using Svelto.ServiceLayer;
 using System.Collections.Generic;
+using Svelto.ServiceLayer;
 
 /// <summary>
 /// Loads the chat channels that the player is in.

@@ -1,5 +1,5 @@
-using Svelto.ServiceLayer;
 using System.Collections.Generic;
+using Svelto.ServiceLayer;
 
 /// <summary>
 /// Loads the public chat channels.

@@ -28,7 +28,7 @@ internal sealed class InitialiseGameStatsCommand : IDispatchableCommandWithDepen
             List<InGameStatValue> stats = groups[i].Items();
             for (int j = 0; j < stats.Count; j++)
             {
-                this.Stats.__n58e0ddfa346b0117c6cb21a8(groups[i].GroupId(), stats[j].GetStatId(), stats[j].GetValue(), 0u, false);
+                this.Stats.UpdateStat(groups[i].GroupId(), stats[j].GetStatId(), stats[j].GetValue(), 0u);
             }
         }
     }

@@ -86,6 +86,19 @@ public struct Int3 : IEquatable<Int3>
         return new Int3(a.x * scale, a.y * scale, a.z * scale);
     }
 
+    /// <summary>
+    /// A cell of the cube grid, whose coordinates are bytes; a coordinate outside 0 to 255 wraps.
+    /// </summary>
+    public static explicit operator Byte3(Int3 a)
+    {
+        return new Byte3((byte)a.x, (byte)a.y, (byte)a.z);
+    }
+
+    public static explicit operator Int3(Byte3 a)
+    {
+        return new Int3(a.x, a.y, a.z);
+    }
+
     public static bool operator ==(Int3 a, Int3 b)
     {
         return a.x == b.x && a.y == b.y && a.z == b.z;

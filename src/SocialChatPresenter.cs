@@ -216,7 +216,7 @@ internal abstract class SocialChatPresenter : IWaitForFrameworkDestruction, ICha
         {
             foreach (ResourceEntry message in MessageHistory.GetInstance().Snapshot())
             {
-                OnMessageAdded(message, this);
+                OnMessageReceived(message, this);
             }
         }
     }
@@ -469,7 +469,7 @@ internal abstract class SocialChatPresenter : IWaitForFrameworkDestruction, ICha
         MessageHistory.GetInstance().ClearListener(this);
     }
 
-    public void OnMessageAdded(ResourceEntry message, object registrant)
+    public void OnMessageReceived(ResourceEntry message, object registrant)
     {
         if (!IsActive())
         {
@@ -909,7 +909,7 @@ internal abstract class SocialChatPresenter : IWaitForFrameworkDestruction, ICha
             }
         }
 
-        // Active is set before the history replay below. OnMessageAdded returns early until this
+        // Active is set before the history replay below. OnMessageReceived returns early until this
         // flag is true, so messages recorded earlier are shown only by that replay.
         SetActive(true);
 
