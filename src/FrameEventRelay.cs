@@ -11,7 +11,7 @@ internal sealed class FrameEventRelay : NetworkSessionInfo, IInitialize
 		// later. Every finished session passes its data on.
 		this.EventHub.AddFinished(delegate(SessionEvent sessionEvent)
 		{
-			this.ApplyServerData(sessionEvent.stv);
+			this.ApplyServerData(sessionEvent.BattleParameters);
 		});
 	}
 }

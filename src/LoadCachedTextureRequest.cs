@@ -32,10 +32,10 @@ internal sealed class LoadCachedTextureRequest : ServiceRequestBase5, IServiceRe
     if (!Directory.Exists(UserFileNaming.GetDataDirectory()))
       Directory.CreateDirectory(UserFileNaming.GetDataDirectory());
     // An in-memory hit answers at once without reading the disk.
-    if (ClientCache.textureCache.ContainsKey(this.requestData.jeg))
+    if (ClientCache.textureCache.ContainsKey(this.requestData.path))
     {
       if (this.answer != null && this.answer.succeed != null)
-        this.answer.succeed(ClientCache.textureCache[this.requestData.jeg]);
+        this.answer.succeed(ClientCache.textureCache[this.requestData.path]);
     }
     else
       this.LoadFromDisk();
@@ -47,13 +47,13 @@ internal sealed class LoadCachedTextureRequest : ServiceRequestBase5, IServiceRe
   /// </summary>
   private void LoadFromDisk()
   {
-    string path = UserFileNaming.GetDataPath(StringLookup.Lookup(1458746763) + this.requestData.jeg);
+    string path = UserFileNaming.GetDataPath(StringLookup.Lookup(1458746763) + this.requestData.path);
     if (File.Exists(path))
     {
       byte[] data = File.ReadAllBytes(path);
       Texture2D type = TransformUtility.pfe();
       bool flag = type.LoadImage(data);
-      ClientCache.textureCache.Add(this.requestData.jeg, type);
+      ClientCache.textureCache.Add(this.requestData.path, type);
       // A failed decode calls neither succeed nor failed, so the caller gets no answer.
       if (!flag || this.answer == null || this.answer.succeed == null)
         return;

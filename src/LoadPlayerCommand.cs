@@ -203,8 +203,8 @@ internal sealed class LoadPlayerCommand : IInjectableCommand<RoomSettings>, ICom
 				PlayerRecord localPlayer = new PlayerRecord(Authentication.User.Instance().Username, playerId, setupData.machineInfo.asvq(), 0u, SettingsProvider.IsPremium(), null, 0, 1, new FlagCountMessage(false, 0), null, false, 0.0, 0.0, null, null);
 				localPlayer.SetPayload(payload);
 				localPlayer.SetSimulation(new WeaponOrderSimulation(setupData.qualityProfile.Serialise()));
-				PlayerRecord testPlayer = new PlayerRecord(validationResult.ajxc, validationResult.ajxc, validationResult.ajxb.asvq(), 1u, false, StringLookup.Lookup(1458757511), 0, 1, new FlagCountMessage(false, 0), null, true, 0.0, 0.0, null, null);
-				testPlayer.SetPayload(validationResult.ajxd);
+				PlayerRecord testPlayer = new PlayerRecord(validationResult.sessionToken, validationResult.sessionToken, validationResult.machineModel.asvq(), 1u, false, StringLookup.Lookup(1458757511), 0, 1, new FlagCountMessage(false, 0), null, true, 0.0, 0.0, null, null);
+				testPlayer.SetPayload(validationResult.serverToken);
 				Inventory.Reset();
 				LoadPlayerCommand.players.Clear();
 				// Keyed by name, so if both players share a name the second replaces the first.

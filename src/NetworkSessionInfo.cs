@@ -84,9 +84,9 @@ internal abstract class NetworkSessionInfo
 		{
 			throw new Exception(StringLookup.Lookup(1458742847));
 		}
-		Utility.Console.Log(StringLookup.Lookup(1458742814)+data.playerCount);
+		Utility.Console.Log(StringLookup.Lookup(1458742814)+data.port);
 		this.SetHost(data.host);
-		this.port=data.playerCount;
+		this.port=data.port;
 		this.SetTitle(data.title);
 		this.SetTimestamp(data.timestamp);
 		this.SetNetwork(data.network);

@@ -453,7 +453,7 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 				// starts is not shown as an unexpected queue closure.
 				_cancelRequested = true;
 				_isQueued = false;
-				ICommand connectCommand = CommandFactory.Build<ConnectToServerCommand>().WithConnection(sessionEvent.BattleParameters.Host, sessionEvent.BattleParameters.Port, sessionEvent.BattleParameters.NetworkConfig);
+				ICommand connectCommand = CommandFactory.Build<ConnectToServerCommand>().WithConnection(sessionEvent.BattleParameters.host, sessionEvent.BattleParameters.port, sessionEvent.BattleParameters.network);
 				connectCommand.Execute();
 				PartyController.PublishCatalog(sessionEvent.Catalog);
 				TaskRunner.Instance.Run(BattleRoutine(sessionEvent));
@@ -490,7 +490,7 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 				_inBattle = true;
 				// The group state is sent again after the match is active, before loading starts.
 				yield return StatusRoutine(GroupState.InBattle);
-				MatchOptions matchOptions = new MatchOptions(sessionEvent.BattleParameters.Map, sessionEvent.BattleParameters.GameMode.IsRanked, sessionEvent.BattleParameters.GameMode.IsBrawl, sessionEvent.BattleParameters.GameMode.IsCustomGame, sessionEvent.BattleParameters.GameMode.type);
+				MatchOptions matchOptions = new MatchOptions(sessionEvent.BattleParameters.title, sessionEvent.BattleParameters.gameMode.IsRanked, sessionEvent.BattleParameters.gameMode.IsBrawl, sessionEvent.BattleParameters.gameMode.IsCustomGame, sessionEvent.BattleParameters.gameMode.type);
 				yield return StartupLoader.LoadAll(ProgressIndicator);
 				ProgressIndicator.Hide(StringLookup.Lookup(1458719088));
 				CommandFactory.Build<SessionResetCommand>().Inject(matchOptions).Execute();

@@ -10,22 +10,22 @@ using ExitGames.Client.Photon;
 /// </summary>
 sealed class SessionInfo
 {
-    public readonly string room;
-    public readonly int playerCount;
-    public readonly string gameVersion;
+    public readonly string host;
+    public readonly int port;
+    public readonly string title;
     public readonly GameModeKey gameMode;
-    public readonly System.DateTime gameDate;
-    public readonly NetworkConfig networkConfig;
-    public readonly SessionSlotInfo slotInfo;
+    public readonly System.DateTime timestamp;
+    public readonly NetworkConfig network;
+    public readonly SessionSlotInfo options;
 
-    public SessionInfo(string room, int playerCount, string gameVersion, GameModeKey gameMode, System.DateTime gameDate, NetworkConfig networkConfig, SessionSlotInfo slotInfo)
+    public SessionInfo(string host, int port, string title, GameModeKey gameMode, System.DateTime timestamp, NetworkConfig network, SessionSlotInfo options)
     {
-        this.room = room;
-        this.playerCount = playerCount;
-        this.gameVersion = gameVersion;
+        this.host = host;
+        this.port = port;
+        this.title = title;
         this.gameMode = gameMode;
-        this.gameDate = gameDate;
-        this.networkConfig = networkConfig;
-        this.slotInfo = slotInfo;
+        this.timestamp = timestamp;
+        this.network = network;
+        this.options = options;
     }
 }

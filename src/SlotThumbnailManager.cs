@@ -108,7 +108,7 @@ sealed class SlotThumbnailManager : IInitialize, IWaitForFrameworkDestruction
 		Slots.TryGetSlotId(slotID, out currentpoints);
 
 		var dataGetter = new SlotRequest();
-		dataGetter.inputSlotID = slotID;
+		dataGetter.uniqueSlotIdentifier = slotID;
 
 		var carDataRequest = new TaskService<uint>(RequestFactory.Create<ServiceRequestBase6, SlotRequest>(dataGetter));
 		yield return new Svelto.Tasks.TaskWrapper(carDataRequest);

@@ -132,7 +132,7 @@ internal sealed class SlotRegistry : IInitialize, IWaitForFrameworkDestruction
 		}
 		SlotRequest request = new SlotRequest
 		{
-			jkp = slot
+			uniqueSlotIdentifier = slot
 		};
 		ServiceRequestBase6 serviceRequest = RequestFactory.Create<ServiceRequestBase6, SlotRequest>(request);
 		serviceRequest.SetAnswer(new ServiceAnswer<uint>(delegate(uint receivedId)
@@ -184,7 +184,7 @@ internal sealed class SlotRegistry : IInitialize, IWaitForFrameworkDestruction
 		}
 		UniqueSlotIdentifier uniqueSlotIdentifier = slotsByItem[itemId];
 		SlotRequest request = new SlotRequest();
-		request.jkp = new UniqueSlotIdentifier(uniqueSlotIdentifier);
+		request.uniqueSlotIdentifier = new UniqueSlotIdentifier(uniqueSlotIdentifier);
 		ServiceRequestBase6 serviceRequest = RequestFactory.Create<ServiceRequestBase6, SlotRequest>(request);
 		// The value is captured before the request runs, so a later OnItemReceived for the same
 		// slot does not change what this answer is compared against.
@@ -195,12 +195,12 @@ internal sealed class SlotRegistry : IInitialize, IWaitForFrameworkDestruction
 			// more does not. The event carries the stored value.
 			if (createdId == 0 || createdId < oldValue)
 			{
-				onSlotOutdated(request.jkp, itemId, oldValue);
+				onSlotOutdated(request.uniqueSlotIdentifier, itemId, oldValue);
 			}
 		}, delegate
 		{
 			// On failure the event carries 1 in place of the stored value.
-			onSlotOutdated(request.jkp, itemId, 1u);
+			onSlotOutdated(request.uniqueSlotIdentifier, itemId, 1u);
 		}));
 		serviceRequest.Execute();
 		pendingItems[itemId] = false;

@@ -131,7 +131,7 @@ sealed class WheelColliderManager: IPhysicallyTickable
 		{
 			var wheelData = _collidersList[i];
 
-			if (wheelData.cachedWheel != null)
+			if (wheelData.wheelCollider != null)
 			{
 				RemoveWheelJoint(wheelData);
 			}
@@ -141,7 +141,7 @@ sealed class WheelColliderManager: IPhysicallyTickable
 		{
 			var wheelData = _collidersList[i];
 
-			if (wheelData.cachedWheel == null)
+			if (wheelData.wheelCollider == null)
 			{
 				_wheelCollidersToBeCreated.Add(wheelData);
 			}
@@ -160,7 +160,7 @@ sealed class WheelColliderManager: IPhysicallyTickable
 		for (var i = 0; i < _wheelCollidersToBeCreated.Count; i++)
 		{
 			var colliderData = _wheelCollidersToBeCreated[i];
-			if (colliderData.cachedWheel == null)
+			if (colliderData.wheelCollider == null)
 			{
 				CreateWheelJoint(colliderData);
 			}
@@ -218,7 +218,7 @@ sealed class WheelColliderManager: IPhysicallyTickable
 			targetPosition = wheelColliderData.targetPosition,
 		};
 		wheelCollider.suspensionSpring = springData;
-		wheelColliderData.cachedWheel = wheelCollider;
+		wheelColliderData.wheelCollider = wheelCollider;
 
 		for (var i = 0; i < wheelColliderData.wheelColliderListener.Count; i++)
 			wheelColliderData.wheelColliderListener[i].WheelColliderActivated();
@@ -283,14 +283,14 @@ sealed class WheelColliderManager: IPhysicallyTickable
 
 	void RemoveWheelJoint(WheelColliderData wheelColliderData)
 	{
-		var wheel = wheelColliderData.cachedWheel.gameObject;
+		var wheel = wheelColliderData.wheelCollider.gameObject;
 
-		// A collider on an inactive object is left in place and cachedWheel stays set, so it is
+		// A collider on an inactive object is left in place and wheelCollider stays set, so it is
 		// not queued for creation again.
 		if (wheel.activeInHierarchy)
 		{
-			UnityEngine.Object.Destroy(wheelColliderData.cachedWheel);
-			wheelColliderData.cachedWheel = null;
+			UnityEngine.Object.Destroy(wheelColliderData.wheelCollider);
+			wheelColliderData.wheelCollider = null;
 		}
 	}
 

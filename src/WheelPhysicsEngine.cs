@@ -87,7 +87,7 @@ internal sealed class WheelPhysicsEngine : IPhysicallyTickable, IQueryableNodeEn
         FasterList<WheelColliderData> wheels = node.Buffs.wheelColliders;
         for (int i = 0; i < wheels.Count; i++)
         {
-            WheelCollider wheelCollider = wheels[i].auep;
+            WheelCollider wheelCollider = wheels[i].wheelCollider;
             if (wheelCollider != null)
             {
                 WheelFrictionCurve wheelFrictionCurve = wheelCollider.sidewaysFriction;
@@ -120,7 +120,7 @@ internal sealed class WheelPhysicsEngine : IPhysicallyTickable, IQueryableNodeEn
         int groundedWheelCount = 0;
         for (int i = 0; i < wheels.Count; i++)
         {
-            WheelCollider wheelCollider = wheels[i].auep;
+            WheelCollider wheelCollider = wheels[i].wheelCollider;
             if (wheelCollider != null && wheelCollider.isGrounded)
             {
                 isGrounded = true;
@@ -142,7 +142,7 @@ internal sealed class WheelPhysicsEngine : IPhysicallyTickable, IQueryableNodeEn
 
         for (int i = 0; i < wheels.Count; i++)
         {
-            WheelCollider wheelCollider = wheels[i].auep;
+            WheelCollider wheelCollider = wheels[i].wheelCollider;
             if (wheelCollider != null)
             {
                 if (wheelCollider.GetGroundHit(out wheelHit))
@@ -235,7 +235,7 @@ internal sealed class WheelPhysicsEngine : IPhysicallyTickable, IQueryableNodeEn
                     FasterList<WheelColliderData> wheels = node.Buffs.wheelColliders;
                     for (int i = 0; i < wheels.Count; i++)
                     {
-                        var wheelCollider = wheels[i].auep;
+                        var wheelCollider = wheels[i].wheelCollider;
                         if (wheelCollider != null)
                         {
                             wheelCollider.brakeTorque = 0;

@@ -1,0 +1,6 @@
+// Namespaces of the project that files import, but from which they use nothing.
+namespace Simulation.Hardware.Weapons.Shared.Emission { }
+namespace Simulation.SubSystems.Pathing { }
+namespace Simulation.Systems.Audio { }
+namespace Simulation.Turrets { }
+namespace Simulation.Visuals { }

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Simulation.Sight
+{
+	/// <summary>
+	/// Marks a structure of the map (a team base, a capture point, the equalizer) as one that spots
+	/// enemies; the spawn commands hand it to the structure's entity.
+	/// </summary>
+	internal sealed class SpotterStructureImplementor : MonoBehaviour
+	{
+	}
+}
