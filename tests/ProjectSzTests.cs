@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using Simulation;
 using Simulation.Hardware.Weapons;
+using UnityEngine;
 using Xunit;
 
 public class ProjectSzTests
@@ -39,5 +41,68 @@ public class ProjectSzTests
         Assert.Empty(registry.GetWeaponIds(TargetType.Player, 3));
         Assert.Throws<KeyNotFoundException>(() => registry.GetOwnerId(TargetType.Player, primary));
         Assert.True(registry.IsRegistered(TargetType.TeamBase, 1));
+    }
+
+    [Fact]
+    public void RemoteErrorLogsNameTheSignedInPlayer()
+    {
+        var signedIn = new Dictionary<string, string>();
+        var signedOut = new Dictionary<string, string>();
+
+        Authentication.User.Initialize("pilot", null, "token", false, null);
+        LoggerUtilities.LogErrorRemotely("failed", string.Empty, signedIn);
+        Authentication.User.ClearAuthenticationStatus();
+        LoggerUtilities.LogErrorRemotely("failed", string.Empty, signedOut);
+
+        Assert.Equal("pilot", signedIn["username"]);
+        Assert.Equal("Not Logged in", signedOut["username"]);
+    }
+
+    private sealed class WheelListener : IWheelColliderTarget
+    {
+        public int activations;
+
+        public void WheelColliderActivated()
+        {
+            activations++;
+        }
+
+        public void SetWheelColliderInfo(WheelColliderData data)
+        {
+        }
+    }
+
+    [Fact]
+    public void AVehiclesWheelsGetTheirCollidersOnTheTickAfterTheyAreQueued()
+    {
+        Rigidbody body = new GameObject("vehicle").AddComponent<Rigidbody>();
+        body.mass = 100f;
+        WheelColliderData driven = Wheel(body, "driven", false);
+        WheelColliderData support = Wheel(body, "support", true);
+        var listener = new WheelListener();
+        driven.wheelColliderListener.Add(listener);
+        var manager = new WheelColliderManager(body);
+
+        manager.AddWheels(new[] { driven, support });
+        manager.PhysicsTick(0.02f);
+
+        Assert.Null(driven.wheelCollider);
+        Assert.Null(support.wheelCollider);
+
+        manager.PhysicsTick(0.02f);
+
+        Assert.Same(driven.wheelObj.GetComponent<WheelCollider>(), driven.wheelCollider);
+        Assert.Equal(0.4f, driven.wheelCollider.radius);
+        Assert.Equal(0.4f, driven.wheelCollider.forceAppPointDistance);
+        Assert.Equal(900f, driven.wheelCollider.suspensionSpring.spring);
+        Assert.NotNull(support.wheelCollider);
+        Assert.Equal(1, listener.activations);
+    }
+
+    private static WheelColliderData Wheel(Rigidbody body, string name, bool support)
+    {
+        Transform wheel = new GameObject(name).transform;
+        wheel.parent = body.transform;
+        return new WheelColliderData { wheelObj = wheel, wheelTransform = wheel, support = support, radius = 0.4f, spring = 900f, mass = 10f };
     }
 }
