@@ -38,7 +38,7 @@ sealed class EmpStunEffectsEngine : INodesEngine, IQueryableNodeEngine, IWaitFor
 		_stunnedMachineObserver = stunnedMachineObserver;
 		// The handler is removed later by building an equal delegate, so OnNetworkMachineStunned
 		// has to stay the target in both places.
-		_stunnedMachineObserver.AddAction( new ObserverAction<NetworkStunnedMachineData>( OnNetworkMachineStunned ) );
+		_stunnedMachineObserver.AddAction( new ObserverAction<MachineStunnedData>( OnNetworkMachineStunned ) );
 		int qualityLevel = QualitySettings.GetQualityLevel();
 		// The quality name is read once at construction, so a quality change during play does not
 		// alter the camera stun effect check.
@@ -49,7 +49,7 @@ sealed class EmpStunEffectsEngine : INodesEngine, IQueryableNodeEngine, IWaitFor
 	{
 		// A fresh delegate to the same method compares equal, which lets this removal match the
 		// one added in the constructor.
-		_stunnedMachineObserver.RemoveAction( new ObserverAction<NetworkStunnedMachineData>( OnNetworkMachineStunned ) );
+		_stunnedMachineObserver.RemoveAction( new ObserverAction<MachineStunnedData>( OnNetworkMachineStunned ) );
 	}
 
 	#region node methods
@@ -309,7 +309,7 @@ sealed class EmpStunEffectsEngine : INodesEngine, IQueryableNodeEngine, IWaitFor
 	/// Spawns the stun or recovery effect of a machine reported over the network
 	/// </summary>
 	/// <param name="data">the stunned machine data</param>
-	void OnNetworkMachineStunned( ref NetworkStunnedMachineData data )
+	void OnNetworkMachineStunned( ref MachineStunnedData data )
 	{
 		EntityNodeWithParts machineNode;
 		if( GetNodesDB().TryQueryNode( data.machineId, out machineNode ) )

@@ -152,7 +152,7 @@ internal sealed class EmpStunEngine : INodesEngine, IQueryableNodeEngine, IWaitF
         }
     }
     
-    void OnNetworkMachineStunned(ref NetworkStunnedMachineData data)
+    void OnNetworkMachineStunned(ref MachineStunnedData data)
     {
         StunnableNode stunnedMachineNode;
         if (GetNodesDB().TryQueryNode<StunnableNode>(data.machineId, out stunnedMachineNode))

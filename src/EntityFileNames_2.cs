@@ -708,7 +708,7 @@ internal sealed class ModuleAchievementEngine : Svelto.ECS.Internal.INodesEngine
                     {
                         _activationCounts.Add(category, 0);
                     }
-                    weapon.PhysicsBody.GetActivatedObservable().subscribers += OnModuleActivated;
+                    weapon.PhysicsBody.GetActivationEvent().subscribers += OnModuleActivated;
                 }
             }
         }
@@ -734,7 +734,7 @@ internal sealed class ModuleAchievementEngine : Svelto.ECS.Internal.INodesEngine
             if (_weapons.Contains(weapon))
             {
                 _weapons.Remove(weapon);
-                weapon.PhysicsBody.GetActivatedObservable().subscribers -= OnModuleActivated;
+                weapon.PhysicsBody.GetActivationEvent().subscribers -= OnModuleActivated;
             }
         }
         else if (node is OwnerNode)

@@ -64,7 +64,7 @@ internal sealed class ItemDispatchEngine : Svelto.ECS.Internal.INodesEngine, Sve
                     if (session.sessionInfo.__nf9fbf711e5535c1e732552f7() == 0f || UnityEngine.Time.time >= session.sessionInfo.__nf9fbf711e5535c1e732552f7() + node.Hull.__n5da21cacb8401ed3c60a4051()) {
                         if (!node.Owner.disabled && inRange && !node.Loadout.IsBlocked()) {
                             int nodeId = node.ID;
-                            node.Radar.__n281240d1c76733dbc0d9b105().Dispatch(ref nodeId);
+                            node.Radar.GetActivationEvent().Dispatch(ref nodeId);
                             return;
                         }
                     }

@@ -58,7 +58,7 @@ sealed class RadarEngine : SingleNodeEngine<TankNode>, IQueryableNodeEngine, ITi
         if (node.rotation.__nda3e883583af3de2ccdbe8cd())
         {
             radarData = new ByteValueSerializer(node.rotation.__n9a473ef1c16fc9cb82abf491());
-            node.position.__n281240d1c76733dbc0d9b105().subscribers += ActivateRadar;
+            node.position.GetActivationEvent().subscribers += ActivateRadar;
         }
     }
 
@@ -66,7 +66,7 @@ sealed class RadarEngine : SingleNodeEngine<TankNode>, IQueryableNodeEngine, ITi
     {
         if (node.rotation.__nda3e883583af3de2ccdbe8cd())
         {
-            node.position.__n281240d1c76733dbc0d9b105().subscribers -= ActivateRadar;
+            node.position.GetActivationEvent().subscribers -= ActivateRadar;
         }
     }
 

@@ -175,7 +175,7 @@ sealed class TargetVisibilityEngine : INodesEngine, IWaitForFrameworkDestruction
                 // player can toggle cloak that way.
                 if (entity.PlayerId.IsLocal())
                 {
-                    entity.ep.GetEquipObserver().subscribers += this.OnModuleEquipped;
+                    entity.ep.GetActivationEvent().subscribers += this.OnModuleEquipped;
                 }
             }
         }
@@ -201,7 +201,7 @@ sealed class TargetVisibilityEngine : INodesEngine, IWaitForFrameworkDestruction
                 PlayerEntityNode3 entity = node as PlayerEntityNode3;
                 if (entity.PlayerId.IsLocal())
                 {
-                    entity.ep.GetEquipObserver().subscribers -= this.OnModuleEquipped;
+                    entity.ep.GetActivationEvent().subscribers -= this.OnModuleEquipped;
                 }
             }
         }

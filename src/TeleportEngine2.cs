@@ -52,7 +52,7 @@ internal sealed class TeleportEngine2 : INodesEngine, IQueryableNodeEngine, IWai
 		{
 			var node = obj as CubeNode;
 			
-			node.ageb.__n281240d1c76733dbc0d9b105().subscribers += executeTeleportAction;
+			node.ageb.GetActivationEvent().subscribers += executeTeleportAction;
 		}
     }
 
@@ -62,7 +62,7 @@ internal sealed class TeleportEngine2 : INodesEngine, IQueryableNodeEngine, IWai
 		{
 			var node = obj as CubeNode;
 			
-			node.ageb.__n281240d1c76733dbc0d9b105().subscribers -= executeTeleportAction;
+			node.ageb.GetActivationEvent().subscribers -= executeTeleportAction;
 		}
     }
 	

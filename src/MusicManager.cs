@@ -1,0 +1,56 @@
+using Fabric;
+using UnityEngine;
+
+/// <summary>
+/// Plays the music of a world: the intro when it starts, then one of its loops. Switching to a
+/// loop stops the music that played before. The audio events are set on the scene's object.
+/// </summary>
+internal sealed class MusicManager : MonoBehaviour
+{
+	public string introEvent;
+
+	public string mainLoopEvent;
+
+	public string secondaryLoopEvent;
+
+	public string endGameLoopEvent;
+
+	private string playing;
+
+	public void StartMusic()
+	{
+		Play(introEvent);
+	}
+
+	public void SwitchToMainLoop()
+	{
+		Play(mainLoopEvent);
+	}
+
+	public void SwitchToSecondaryLoop()
+	{
+		Play(secondaryLoopEvent);
+	}
+
+	public void SwitchToEndGameLoop()
+	{
+		Play(endGameLoopEvent);
+	}
+
+	private void Play(string audioEvent)
+	{
+		if (audioEvent == playing)
+		{
+			return;
+		}
+		if (!string.IsNullOrEmpty(playing))
+		{
+			EventManager.Instance.PostEvent(playing, EventAction.StopSound, gameObject);
+		}
+		playing = audioEvent;
+		if (!string.IsNullOrEmpty(audioEvent))
+		{
+			EventManager.Instance.PostEvent(audioEvent, EventAction.PlaySound, gameObject);
+		}
+	}
+}

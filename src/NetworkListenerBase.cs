@@ -1,0 +1,21 @@
+/// <summary>
+/// Hears the state of the connection to the game server.
+/// </summary>
+internal interface NetworkListenerBase
+{
+	void OnConnecting();
+
+	void OnConnected();
+
+	void OnConnectFailed(string error);
+
+	void OnDisconnected();
+
+	/// <summary>
+	/// The server dropped the connection: to the listener, a disconnection.
+	/// </summary>
+	void OnConnectionLost()
+	{
+		OnDisconnected();
+	}
+}

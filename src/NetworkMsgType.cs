@@ -1,0 +1,8 @@
+/// <summary>
+/// The game's own message types on the connection to the game server, numbered after the
+/// engine's (UnityEngine.Networking.MsgType).
+/// </summary>
+internal static class NetworkMsgType
+{
+	public const short RobotMotion = 48;
+}
