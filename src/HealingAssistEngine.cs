@@ -76,9 +76,9 @@ internal sealed class HealingAssistEngine : INodesEngine, IInitialize, IWaitForF
             agents.Remove(agentNode.aiBotIdData.playerId);
         }
 
-        // Only LocalPlayerTargetNode clears the player reference, and removed agents stay as keys
+        // Only PlayerTargetNode clears the player reference, and removed agents stay as keys
         // in other agents' maps.
-        if (node is LocalPlayerTargetNode) {
+        if (node is PlayerTargetNode) {
             playerTargetNode = null;
         }
     }

@@ -8,7 +8,7 @@ internal sealed class RobotNameWriter : MonoBehaviour
         var label = GetComponentInChildren<UILabel>();
         // The name is looked up from the robot's common root object, not from this child.
         var robotGO = TransformUtility.FindCommonRootGO(transform);
-        StartCoroutine(presenter.GetRobotName(robotGO, label));
+        StartCoroutine(presenter.UpdateLabelRoutine(robotGO, label));
     }
 
     [Inject]

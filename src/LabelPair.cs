@@ -1,0 +1,7 @@
+/// <summary>
+/// What opens the clan tab: the name of the clan to show.
+/// </summary>
+internal sealed class LabelPair
+{
+	public string aflo;
+}
