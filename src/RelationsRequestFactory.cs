@@ -11,6 +11,6 @@ sealed class RelationsRequestFactory : ServiceRelations2
         AddRelation<CubeTypesRequest, GetCubeTypesRequest>();
         AddRelation<IStatsRequest, WeaponStatsRequest2>();
         AddRelation<IUpdateRequest, OperationResultRequest>();
-        AddRelation<HealthSettingsRequest, nk>();
+        AddRelation<HealthSettingsRequest, AutoRegenHealthSettingsRequest>();
     }
 }

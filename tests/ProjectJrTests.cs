@@ -60,3 +60,47 @@ public class ProjectJrTests
         Assert.Null(RoboCraft.MiniJSON.Json.Deserialize("not json"));
     }
 }
+
+[Collection("EngineHost")]
+public class ProjectJrEngineTests
+{
+    [Fact]
+    public void ADecalWhoseTimeIsUpGoesBackHiddenToItsPoolAndIsHandedOutBeforeANewOne()
+    {
+        var pool = new CrackDecalPool2();
+        int made = 0;
+        Func<Simulation.CrackDecalProjectorAutoRecycleBehaviour> make = () =>
+        {
+            made++;
+            var decal = new UnityEngine.GameObject("crack").AddComponent<Simulation.CrackDecalProjectorAutoRecycleBehaviour>();
+            decal.Pool = pool;
+            return decal;
+        };
+        var first = pool.Use("crack", make);
+        first.SetBaseDuration(0f);
+
+        UnityEngine.EngineHost.RunFrame();
+
+        Assert.False(first.gameObject.activeSelf);
+        Assert.Same(first, pool.Use("crack", make));
+        Assert.NotSame(first, pool.Use("other crack", make));
+        Assert.Equal(2, made);
+        UnityEngine.Object.Destroy(first.gameObject);
+    }
+
+    [Fact]
+    public void QuittingTellsTheQuitNotifiersSubscribersUntilTheyUnsubscribe()
+    {
+        var notifier = new QuitNotifier();
+        int calls = 0;
+        Action onQuit = () => calls++;
+        notifier.Subscribe(onQuit);
+
+        UnityEngine.Application.Quit();
+        notifier.Unsubscribe(onQuit);
+        UnityEngine.Application.Quit();
+        UnityEngine.EngineHost.QuitRequested = false;
+
+        Assert.Equal(1, calls);
+    }
+}

@@ -1,0 +1,83 @@
+using UnityEngine;
+
+namespace Simulation.Hardware
+{
+	/// <summary>
+	/// Who a machine belongs to: its player and machine ids, its team, and whether the local
+	/// player or an AI bot drives it. The spawn commands set it before the entity is built.
+	/// </summary>
+	internal sealed class MachineOwnerMonoBehaviour : MonoBehaviour, BodyData, TeamComponent
+	{
+		private bool ownedByMe;
+
+		private bool ownedByAi;
+
+		private int playerId;
+
+		private int machineId;
+
+		private int targetId;
+
+		private bool isLocalTarget;
+
+		public TeamId ownerTeam { get; set; }
+
+		public void SetOwnedByMe(bool value)
+		{
+			ownedByMe = value;
+		}
+
+		public void SetOwnedByAi(bool value)
+		{
+			ownedByAi = value;
+		}
+
+		public void SetOwner(int player, int machine)
+		{
+			playerId = player;
+			machineId = machine;
+		}
+
+		public int GetPlayerId()
+		{
+			return playerId;
+		}
+
+		public bool IsLocalPlayer()
+		{
+			return ownedByMe;
+		}
+
+		public void SetIsLocalTarget(bool isLocal)
+		{
+			isLocalTarget = isLocal;
+		}
+
+		public void SetTargetId(int id)
+		{
+			targetId = id;
+		}
+
+		public bool IsAiBot()
+		{
+			return ownedByAi;
+		}
+
+		/// <summary>
+		/// The machines whose movement this client simulates with the input of their driver: those
+		/// of AI bots, which drive with machine-relative axes whatever the camera does.
+		/// </summary>
+		public bool ArqueEntity()
+		{
+			return ownedByAi;
+		}
+
+		/// <summary>
+		/// The local player's own machine, the other one whose movement this client simulates.
+		/// </summary>
+		public bool BattleRoyaleEntity()
+		{
+			return ownedByMe;
+		}
+	}
+}
