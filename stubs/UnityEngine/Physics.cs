@@ -96,7 +96,7 @@ namespace UnityEngine
 		{
 			return Linecast(start, end, out RaycastHit hit, layerMask);
 		}
-		internal static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
 			List<RaycastHit> hits = new List<RaycastHit>();
 			foreach (Collider c in Colliders(layerMask, QueryTriggerInteraction.UseGlobal))
