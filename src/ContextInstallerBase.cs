@@ -2,13 +2,13 @@ using Svelto.IoC;
 
 /// <summary>
 /// Base of the installers of a context: each binds the context's services into the container
-/// that aglm gives, builds the context's root from them and creates its composition root.
+/// that GetContainer gives, builds the context's root from them and creates its composition root.
 /// </summary>
 internal abstract class ContextInstallerBase
 {
     private readonly IContainer container = new Container();
 
-    protected IContainer aglm()
+    protected IContainer GetContainer()
     {
         return container;
     }

@@ -7,7 +7,7 @@ using UnityEngine;
 /// <summary>
 /// Builds projectile GameObjects without pooling.
 /// </summary>
-internal sealed class CubeFactory3 : AgnosticGameObjectFactory, CubeFactory
+internal sealed class CubeFactory3 : CubeFactoryBase, CubeFactory
 {
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	private GameObjectPool pool;
@@ -31,12 +31,12 @@ internal sealed class CubeFactory3 : AgnosticGameObjectFactory, CubeFactory
 	}
 
 	[SpecialName]
-	protected override bool IsPooled()
+	protected override bool UsesPooling()
 	{
 		return false;
 	}
 
-	public GameObject CreateProjectile(CubeTypeID cubeType, Vector3 position, Quaternion rotation, TargetType targetType)
+	public new GameObject CreateCube(CubeTypeID cubeType, Vector3 position, Quaternion rotation, TargetType targetType)
 	{
 		// Position and rotation are set after the object is activated.
 		GameObject gameObject = SpawnProjectile(cubeType);
@@ -59,6 +59,6 @@ internal sealed class CubeFactory3 : AgnosticGameObjectFactory, CubeFactory
 
 	private GameObject CreateProjectile()
 	{
-		return CreateProjectile(pendingCubeType);
+		return Build(pendingCubeType, false);
 	}
 }

@@ -36,6 +36,6 @@ internal sealed class PlayerJoinedRoomEventHandler : ChatEventHandlerBase<SlotIn
 			rawPng = null;
 		}
 		SlotInfo value = new SlotInfo(nickname, userId, communityRole, new FlagCountMessage(flag, squadId), new ImageData(rawPng, ImageFormats.Png));
-		this.vgj(value);
+		this.Dispatch(value);
 	}
 }

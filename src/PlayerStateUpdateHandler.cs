@@ -11,6 +11,6 @@ internal sealed class PlayerStateUpdateHandler : ChatEventHandlerBase<MenuEntryD
         string userName = (string)((System.Collections.Generic.Dictionary<byte, object>)eventData.Parameters)[3];
         string stateValue = (string)((System.Collections.Generic.Dictionary<byte, object>)eventData.Parameters)[22];
         ItemSource itemSource = (ItemSource)((System.Collections.Generic.Dictionary<byte, object>)eventData.Parameters)[23];
-        vgj(new MenuEntryData(userName, stateValue, itemSource));
+        Dispatch(new MenuEntryData(userName, stateValue, itemSource));
     }
 }

@@ -352,7 +352,7 @@ sealed class SanctionEventReceiver : ChatEventHandlerBase<LogEntry>, ISanctionEv
 			duration = (int)parameters[(byte)11];
 		}
 		LogEntry entry = new LogEntry(source, message, time, duration);
-		this.vgj(entry);
+		this.Dispatch(entry);
 	}
 }
 sealed class TrackSimulationEngine : Svelto.Ticker.Legacy.ITickable, Svelto.Ticker.Legacy.IPhysicallyTickable, Svelto.ECS.IQueryableNodeEngine, Svelto.Ticker.Legacy.ITickableBase, Svelto.ECS.IEngine

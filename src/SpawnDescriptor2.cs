@@ -1,7 +1,7 @@
 using Svelto.ECS;
 
 /// <summary>
-/// Descriptor building removal, player, weapon and nm nodes from the implementors.
+/// Descriptor building removal, player, weapon and spawn nodes from the implementors.
 /// </summary>
 internal sealed class SpawnDescriptor2 : EntityDescriptor
 {
@@ -14,6 +14,6 @@ internal sealed class SpawnDescriptor2 : EntityDescriptor
 		new NodeBuilder<EntityRemovalNode>(),
 		new NodeBuilder<PlayerEntityNode>(),
 		new NodeBuilder<WeaponNode3>(),
-		new NodeBuilder<nm>()
+		new NodeBuilder<SpawnNode>()
 	};
 }

@@ -15,7 +15,7 @@ internal sealed class SpawnRobotErrorEventHandler : PhotonEventBase2<string>, IP
     protected override void HandleEvent(EventData eventData)
     {
         string empty = string.Empty;
-        this.vgj(empty);
+        this.Dispatch(empty);
         return;
     }
 

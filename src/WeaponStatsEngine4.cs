@@ -19,7 +19,7 @@ internal sealed class WeaponStatsEngine4 : WeaponStatsLoader, INodesEngine, INod
 	{
 		cwb node = nodes as cwb;
 		// Throws when the item has no entry in weaponStats.
-		WeaponStatsData stats = weaponStats[ItemKeys.ToItemKey(node.afop.itemDescriptor)];
+		WeaponStatsData stats = weaponStats[ItemKeys.ToItemKey(node.itemHolder.itemDescriptor)];
 		this.ApplyStats(node, stats);
 	}
 
@@ -29,8 +29,8 @@ internal sealed class WeaponStatsEngine4 : WeaponStatsLoader, INodesEngine, INod
 
 	private void ApplyStats(cwb node, WeaponStatsData stats)
 	{
-		node.afom.__n8f858a66622988eb39414740(stats.countdownTime);
-		node.afon.__nec62ec2deeebd1221f1b7a6c(stats.stunTime);
-		node.afoo.__n24f398f56f2448477a69963e(stats.stunRadius);
+		node.countdown.SetParam(stats.countdownTime);
+		node.stunTime.SetPlayerHitTime(stats.stunTime);
+		node.stunRadius.SetWarningRadius(stats.stunRadius);
 	}
 }

@@ -1,7 +1,8 @@
 /// <summary>
-/// Radius around a locator inside which players are warned.
+/// Radius around a locator inside which players are warned and stunned; the EMP stats set it.
 /// </summary>
 internal interface dyi
 {
     float GetWarningRadius();
+    void SetWarningRadius(float radius);
 }

@@ -1,7 +1,8 @@
 /// <summary>
-/// Time for which a player hit by a locator stays marked.
+/// Time for which a player hit by a locator stays marked (stunned); the EMP stats set it.
 /// </summary>
 internal interface eld
 {
     float GetPlayerHitTime();
+    void SetPlayerHitTime(float stunTime);
 }
