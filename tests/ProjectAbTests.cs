@@ -1,0 +1,156 @@
+using System;
+using System.Collections.Generic;
+using ExitGames.Client.Photon;
+using Simulation.Hardware.Weapons;
+using Svelto.ServiceLayer;
+using UnityEngine;
+using Xunit;
+
+public class ProjectAbTests
+{
+    [Fact]
+    public void AChangeOfSpeedTierMakesTheUsedWorldSwitchPendingAgain()
+    {
+        IntObservable5 speedTiers = new IntObservable5();
+        SpeedTierResetSwitch resetSwitch = new SpeedTierResetSwitch();
+        resetSwitch.SpeedTierObservable = speedTiers;
+        resetSwitch.OnDependenciesInjected();
+
+        resetSwitch.Execute(WorldSwitchMode.SimulationMP);
+        Assert.False(resetSwitch.IsPending());
+
+        speedTiers.Dispatch(3);
+        Assert.True(resetSwitch.IsPending());
+    }
+
+    [Fact]
+    public void ATargetRegisteredAgainNoLongerAnswersForItsOldObject()
+    {
+        AiTeamService targets = new AiTeamService();
+        GameObject first = new GameObject("first");
+        GameObject second = new GameObject("second");
+
+        targets.RegisterGameObject(TargetType.Player, 4, first);
+        targets.RegisterGameObject(TargetType.Player, 4, second);
+
+        Assert.Same(second, targets.GetGameObject(TargetType.Player, 4));
+        Assert.Equal(4, targets.GetTargetId(TargetType.Player, second));
+        Assert.Throws<KeyNotFoundException>(() => targets.GetTargetId(TargetType.Player, first));
+        Assert.False(targets.IsRegistered(TargetType.TeamBase, 4));
+
+        targets.RemoveTarget(TargetType.Player, 4);
+        Assert.False(targets.IsRegistered(TargetType.Player, 4));
+    }
+
+    [Fact]
+    public void AFailedSendIsSentAgainUntilItsRetriesRunOutAndThenFails()
+    {
+        ProbeCommand command = new ProbeCommand();
+        ServiceBehaviour failure = null;
+        command.SetAnswer(new ServiceAnswer(() => { }, behaviour => failure = behaviour));
+
+        command.OnSendFailed(new Exception("lost"));
+        command.OnSendFailed(new Exception("lost"));
+        Assert.Equal(2, command.executions);
+        Assert.Null(failure);
+
+        command.OnSendFailed(new Exception("lost"));
+        Assert.Equal(2, command.executions);
+        Assert.NotNull(failure);
+        Assert.Equal(ServiceReasonCode.STR_REASON_CODE_IMPOSSIBLE_TO_SEND_MESSAGE, failure.reasonID);
+    }
+
+    [Fact]
+    public void ATypedCommandPassesItsParsedResultOnSuccessAndTheCodeOnAServerError()
+    {
+        ProbeQuery query = new ProbeQuery();
+        int result = 0;
+        ServiceBehaviour failure = null;
+        query.SetAnswer(new ServiceAnswer<int>(value => result = value, behaviour => failure = behaviour));
+
+        query.Receive(new OperationResponse { ReturnCode = 31, Parameters = new Dictionary<byte, object>() });
+        Assert.Equal(31, failure.errorCode);
+        Assert.Equal(0, result);
+
+        query.Receive(new OperationResponse { ReturnCode = 0, Parameters = new Dictionary<byte, object> { { 5, 42 } } });
+        Assert.Equal(42, result);
+        Assert.Equal(2, query.finished);
+    }
+
+    sealed class ProbeCommand : enm
+    {
+        public int executions;
+
+        public ProbeCommand() : base("probe", "probe", 0)
+        {
+        }
+
+        protected override short Priority()
+        {
+            return 0;
+        }
+
+        protected override byte RetryCount()
+        {
+            return 2;
+        }
+
+        protected override byte GetOperationCode()
+        {
+            return 7;
+        }
+
+        protected override OperationRequest CreateOperationRequest()
+        {
+            return new OperationRequest();
+        }
+
+        public override void Execute()
+        {
+            executions++;
+        }
+    }
+
+    sealed class ProbeQuery : dgd<int>
+    {
+        public int finished;
+
+        public ProbeQuery() : base("probe", "probe", 0)
+        {
+        }
+
+        protected override short Priority()
+        {
+            return 0;
+        }
+
+        protected override byte RetryCount()
+        {
+            return 0;
+        }
+
+        protected override byte GetOperationCode()
+        {
+            return 8;
+        }
+
+        protected override OperationRequest CreateOperationRequest()
+        {
+            return new OperationRequest();
+        }
+
+        protected override int ParseResponse(OperationResponse response)
+        {
+            return (int)response.Parameters[5];
+        }
+
+        protected override void OnRequestFinished()
+        {
+            finished++;
+        }
+
+        public override void Execute()
+        {
+        }
+    }
+}
