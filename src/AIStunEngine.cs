@@ -27,7 +27,7 @@ sealed class AIStunEngine : INodesEngine, IQueryableNodeEngine
         {
             StunnableNode agentNode = node as StunnableNode;
 
-            agentNode.machineStunComponent.machineStunned.subscribers += OnAgentStunned;
+            agentNode.stunComponent.machineStunned.subscribers += OnAgentStunned;
         }
     }
 
@@ -37,7 +37,7 @@ sealed class AIStunEngine : INodesEngine, IQueryableNodeEngine
         {
             StunnableNode agentNode = node as StunnableNode;
 
-            agentNode.machineStunComponent.machineStunned.subscribers -= OnAgentStunned;
+            agentNode.stunComponent.machineStunned.subscribers -= OnAgentStunned;
         }
     }
 

@@ -128,9 +128,9 @@ internal sealed class ChargeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.Ti
             StunnableNode stunnableNode = node as StunnableNode;
             // Only subscribes to stun events when this check passes; Remove unsubscribes
             // unconditionally, which is harmless for a handler never added.
-            if (stunnableNode.anjm.__nda3e883583af3de2ccdbe8cd())
+            if (stunnableNode.ownerComponent.__nda3e883583af3de2ccdbe8cd())
             {
-                stunnableNode.anjk.machineStunned.subscribers += new Action<IMachineStunComponent, int>(this.OnMachineStunned);
+                stunnableNode.stunComponent.machineStunned.subscribers += new Action<IMachineStunComponent, int>(this.OnMachineStunned);
             }
         }
         else if (node is PlayerNode5)
@@ -154,7 +154,7 @@ internal sealed class ChargeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.Ti
         else if (node is StunnableNode)
         {
             StunnableNode stunnableNode = node as StunnableNode;
-            stunnableNode.anjk.machineStunned.subscribers -= new Action<IMachineStunComponent, int>(this.OnMachineStunned);
+            stunnableNode.stunComponent.machineStunned.subscribers -= new Action<IMachineStunComponent, int>(this.OnMachineStunned);
         }
         else if (node is PlayerNode5)
         {
@@ -300,7 +300,7 @@ internal sealed class ChargeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.Ti
     private void OnHealthChanged(IHealthState healthState, int nodeId)
     {
         StunnableNode stunnableNode;
-        if (this.GetNodesDB().TryQueryNode<StunnableNode>(nodeId, out stunnableNode) && !stunnableNode.anjk.stunned)
+        if (this.GetNodesDB().TryQueryNode<StunnableNode>(nodeId, out stunnableNode) && !stunnableNode.stunComponent.stunned)
         {
             this.heatSource.SetRecharging(true);
         }

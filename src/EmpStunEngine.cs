@@ -122,7 +122,7 @@ internal sealed class EmpStunEngine : INodesEngine, IQueryableNodeEngine, IWaitF
         {
             // The offset is measured from the rigidbody centre of mass, so the reach depends on
             // where the body's mass sits, not on its pivot.
-            UnityEngine.Vector3 distanceFromEmpApproximate = machineNode.rigidBody.rb.worldCenterOfMass - emp.empLocatorTransforms.empLocatorTransform.position;
+            UnityEngine.Vector3 distanceFromEmpApproximate = machineNode.rigidbodyComponent.rb.worldCenterOfMass - emp.empLocatorTransforms.empLocatorTransform.position;
             // Height is dropped, so the range test is a horizontal circle: a machine straight
             // above or below the EMP is always in range.
             UnityEngine.Vector3 parallelToGround = UnityEngine.Vector3.ProjectOnPlane(distanceFromEmpApproximate, UnityEngine.Vector3.up);
@@ -131,17 +131,17 @@ internal sealed class EmpStunEngine : INodesEngine, IQueryableNodeEngine, IWaitF
             float sqrRange = emp.range.range;
             if (UnityEngine.Vector3.SqrMagnitude(parallelToGround) <= sqrRange * sqrRange) 
             { 
-                machineNode.stunnableMachine.stunned = true;
-                machineNode.stunnableMachine.stunningEmpLocator = empLocatorId;
-                machineNode.stunnableMachine.stunTimer = emp.empEffects.stunDuration;
+                machineNode.stunComponent.stunned = true;
+                machineNode.stunComponent.stunningEmpLocator = empLocatorId;
+                machineNode.stunComponent.stunTimer = emp.empEffects.stunDuration;
     
-                machineNode.stunnableMachine.machineStunned.Dispatch(ref stunnedMachineId);
+                machineNode.stunComponent.machineStunned.Dispatch(ref stunnedMachineId);
     
                 // Only the owner of a machine broadcasts and notifies, so a stun is announced once
                 // rather than by every client.
-                if (!machineNode.networkMachine.IsRemote())
+                if (!machineNode.ownerComponent.IsRemote())
                 {
-                    _syncState.SetState(stunnedMachineId, true, machineNode.networkMachine.GetOwnerId());
+                    _syncState.SetState(stunnedMachineId, true, machineNode.ownerComponent.GetOwnerId());
                     // _syncState and _machineStunnedData are reused across calls, so they must be
                     // fully set just before each dispatch.
                     NetworkSender.DispatchCommandOne(NetworkEvent.BroadcastSpawnEmpMachineEffect, _syncState);
@@ -159,8 +159,8 @@ internal sealed class EmpStunEngine : INodesEngine, IQueryableNodeEngine, IWaitF
         {
             // Network updates set only the stunned flag. The timer and locator keep their local
             // values.
-            stunnedMachineNode.stunnableMachine.stunned = data.isStunned;
-            stunnedMachineNode.stunnableMachine.remoteMachineStunned.Dispatch(ref data.machineId);
+            stunnedMachineNode.stunComponent.stunned = data.isStunned;
+            stunnedMachineNode.stunComponent.remoteMachineStunned.Dispatch(ref data.machineId);
         }
     }
 }

@@ -352,7 +352,7 @@ internal sealed class HeatEngine : Svelto.ECS.Internal.INodesEngine, Svelto.Tick
         StunnableNode stunnable;
         // Recharging is left unchanged while the node is stunned, or when it has no StunnableNode
         // at all.
-        if (GetNodesDB().TryQueryNode<StunnableNode>(nodeId, out stunnable) && !stunnable.stun.stunned)
+        if (GetNodesDB().TryQueryNode<StunnableNode>(nodeId, out stunnable) && !stunnable.stunComponent.stunned)
         {
             _heatSource.SetRecharging(recharging);
         }

@@ -14,12 +14,12 @@ sealed class FabricSoundEngine2 : SingleNodeEngine<SoundNode>, IQueryableNodeEng
 	#region removal/addition
 	protected override void Add(SoundNode node)
 	{
-		node.onActiveChange.GetStatusChange().subscribers += OnStatusChange;
+		node.eventSource.objectDisabled.subscribers += OnStatusChange;
 	}
 	
 	protected override void Remove(SoundNode node)
 	{
-		node.onActiveChange.GetStatusChange().subscribers -= OnStatusChange;
+		node.eventSource.objectDisabled.subscribers -= OnStatusChange;
 	}
 	#endregion removal/addition
 	
@@ -37,9 +37,9 @@ sealed class FabricSoundEngine2 : SingleNodeEngine<SoundNode>, IQueryableNodeEng
 		{
 			SoundNode node = nodes[i];
 
-			if (node.soundTimer.GetTimer() < 0f)
+			if (node.soundTimer.GetForce() < 0f)
 			{
-				node.soundTimer.SetTimer(0.25f);
+				node.soundTimer.SetForce(0.25f);
 
 				// Six slots for levels 1 to 6; a level outside that range throws.
 				bool[] activeLevels = new bool[6];
@@ -60,53 +60,53 @@ sealed class FabricSoundEngine2 : SingleNodeEngine<SoundNode>, IQueryableNodeEng
 				}
 
 				bool higherLevelActive = false;
-				SoundEventNames nitrousTargetEvents = node.nitrousTargetAudioEvents;
-				SoundStateData  audio               = node.nitrousAudio;
-				GameObject audioObject  = node.audioEmitterObjectNode.audioGO;
+				SoundEventNames nitrousTargetEvents = node.eventNames;
+				SoundStateData  audio               = node.stateData;
+				GameObject audioObject  = node.audioOwner.audioGO;
 
 				// Goes from the highest level down, so once an active level is found the lower
 				// ones are told a higher level is playing.
-				for (int l = node.nitrousTargetAudioEvents.GetLevelEvents().Length - 1; l >= 0; l--)
+				for (int l = node.eventNames.loopSoundEvent.Length - 1; l >= 0; l--)
 				{
 					if (!higherLevelActive)
 					{
-						if (audio.GetLevelEventStatus()[l])
+						if (audio.GetEnabledFlags()[l])
 						{
-							Fabric.EventManager.Instance.SetParameter(nitrousTargetEvents.GetLevelEvents()[l], StringLookup.Lookup(1458818976), 0f, audioObject);
-							Fabric.EventManager.Instance.SetParameter(nitrousTargetEvents.GetRollEndEvents()[l], StringLookup.Lookup(1458818976), 0f, audioObject);
-							Fabric.EventManager.Instance.SetParameter(nitrousTargetEvents.GetRollInEvents()[l], StringLookup.Lookup(1458818976), 0f, audioObject);
-							audio.GetLevelEventStatus()[l] = false;
+							Fabric.EventManager.Instance.SetParameter(nitrousTargetEvents.loopSoundEvent[l], StringLookup.Lookup(1458818976), 0f, audioObject);
+							Fabric.EventManager.Instance.SetParameter(nitrousTargetEvents.soundEvent[l], StringLookup.Lookup(1458818976), 0f, audioObject);
+							Fabric.EventManager.Instance.SetParameter(nitrousTargetEvents.stopSoundEvent[l], StringLookup.Lookup(1458818976), 0f, audioObject);
+							audio.GetEnabledFlags()[l] = false;
 						}
 					}
-					else if (!audio.GetLevelEventStatus()[l])
+					else if (!audio.GetEnabledFlags()[l])
 					{
-						Fabric.EventManager.Instance.SetParameter(nitrousTargetEvents.GetLevelEvents()[l], StringLookup.Lookup(1458818976), 1f, audioObject);
-						Fabric.EventManager.Instance.SetParameter(nitrousTargetEvents.GetRollEndEvents()[l], StringLookup.Lookup(1458818976), 1f, audioObject);
-						Fabric.EventManager.Instance.SetParameter(nitrousTargetEvents.GetRollInEvents()[l], StringLookup.Lookup(1458818976), 1f, audioObject);
-						audio.GetLevelEventStatus()[l] = true;
+						Fabric.EventManager.Instance.SetParameter(nitrousTargetEvents.loopSoundEvent[l], StringLookup.Lookup(1458818976), 1f, audioObject);
+						Fabric.EventManager.Instance.SetParameter(nitrousTargetEvents.soundEvent[l], StringLookup.Lookup(1458818976), 1f, audioObject);
+						Fabric.EventManager.Instance.SetParameter(nitrousTargetEvents.stopSoundEvent[l], StringLookup.Lookup(1458818976), 1f, audioObject);
+						audio.GetEnabledFlags()[l] = true;
 					}
 
 					// A level starting plays its loop and roll end and stops roll in; a level
 					// stopping does the reverse and stores the time so the fade can work from it.
 					if (activeLevels[l])
 					{
-						if (!audio.GetIsPlaying()[l])
+						if (!audio.GetActiveFlags()[l])
 						{
-							audio.GetChangeTimes()[l] = Time.time;
-							audio.GetIsPlaying()[l] = true;
-							Fabric.EventManager.Instance.PostEvent(nitrousTargetEvents.GetLevelEvents()[l], EventAction.PlaySound, null, audioObject);
-							Fabric.EventManager.Instance.PostEvent(nitrousTargetEvents.GetRollEndEvents()[l], EventAction.PlaySound, null, audioObject);
-							Fabric.EventManager.Instance.PostEvent(nitrousTargetEvents.GetRollInEvents()[l], EventAction.StopSound, null, audioObject);
+							audio.GetSamples()[l] = Time.time;
+							audio.GetActiveFlags()[l] = true;
+							Fabric.EventManager.Instance.PostEvent(nitrousTargetEvents.loopSoundEvent[l], EventAction.PlaySound, null, audioObject);
+							Fabric.EventManager.Instance.PostEvent(nitrousTargetEvents.soundEvent[l], EventAction.PlaySound, null, audioObject);
+							Fabric.EventManager.Instance.PostEvent(nitrousTargetEvents.stopSoundEvent[l], EventAction.StopSound, null, audioObject);
 						}
 						higherLevelActive = true;
 					}
-					else if (audio.GetIsPlaying()[l])
+					else if (audio.GetActiveFlags()[l])
 					{
-						audio.GetChangeTimes()[l] = Time.time;
-						audio.GetIsPlaying()[l] = false;
-						Fabric.EventManager.Instance.PostEvent(nitrousTargetEvents.GetLevelEvents()[l], EventAction.StopSound, null, audioObject);
-						Fabric.EventManager.Instance.PostEvent(nitrousTargetEvents.GetRollEndEvents()[l], EventAction.StopSound, null, audioObject);
-						Fabric.EventManager.Instance.PostEvent(nitrousTargetEvents.GetRollInEvents()[l], EventAction.PlaySound, null, audioObject);
+						audio.GetSamples()[l] = Time.time;
+						audio.GetActiveFlags()[l] = false;
+						Fabric.EventManager.Instance.PostEvent(nitrousTargetEvents.loopSoundEvent[l], EventAction.StopSound, null, audioObject);
+						Fabric.EventManager.Instance.PostEvent(nitrousTargetEvents.soundEvent[l], EventAction.StopSound, null, audioObject);
+						Fabric.EventManager.Instance.PostEvent(nitrousTargetEvents.stopSoundEvent[l], EventAction.PlaySound, null, audioObject);
 					}
 				}
 
@@ -115,7 +115,7 @@ sealed class FabricSoundEngine2 : SingleNodeEngine<SoundNode>, IQueryableNodeEng
 			else
 			{
 				SoundTimer timer = node.soundTimer;
-				timer.SetTimer(timer.GetTimer() - Time.deltaTime);
+				timer.SetForce(timer.GetForce() - Time.deltaTime);
 			}
 		}
 	}
@@ -126,24 +126,24 @@ sealed class FabricSoundEngine2 : SingleNodeEngine<SoundNode>, IQueryableNodeEng
 	/// </summary>
 	public void UpdateFadeParameters(SoundNode node)
 	{
-		for (int i = 0; i < node.nitrousTargetAudioEvents.GetLevelEvents().Length; i++)
+		for (int i = 0; i < node.eventNames.loopSoundEvent.Length; i++)
 		{
-			SoundStateData    audio = node.nitrousAudio;
+			SoundStateData    audio = node.stateData;
 			SoundFadeSettings fade  = node.fadeSettings;
 			float value = 0f;
 
-			if (audio.GetIsPlaying()[i])
-				value = Mathf.Clamp01((Time.time - audio.GetChangeTimes()[i]) / fade.GetFadeInDuration());
+			if (audio.GetActiveFlags()[i])
+				value = Mathf.Clamp01((Time.time - audio.GetSamples()[i]) / fade.GetMin());
 			else
-				value = Mathf.Clamp01((fade.GetFadeOutDuration() - (Time.time - audio.GetChangeTimes()[i])) / fade.GetFadeOutDuration());
+				value = Mathf.Clamp01((fade.GetMax() - (Time.time - audio.GetSamples()[i])) / fade.GetMax());
 
 			value = Mathf.Clamp01(value);
 
 			// The parameter is sent only when the value has changed.
-			if (value != audio.GetFadeValues()[i])
+			if (value != audio.GetValues()[i])
 			{
-				Fabric.EventManager.Instance.SetParameter(node.nitrousTargetAudioEvents.GetRollEndEvents()[i], StringLookup.Lookup(1458818972), value, node.audioEmitterObjectNode.audioGO);
-				audio.GetFadeValues()[i] = value;
+				Fabric.EventManager.Instance.SetParameter(node.eventNames.soundEvent[i], StringLookup.Lookup(1458818972), value, node.audioOwner.audioGO);
+				audio.GetValues()[i] = value;
 			}
 		}
 	}
@@ -162,17 +162,17 @@ sealed class FabricSoundEngine2 : SingleNodeEngine<SoundNode>, IQueryableNodeEng
 			
 			for (int i=0; i<6; i++)
 			{
-				SoundEventNames            nitrousTargetEvents	= node.nitrousTargetAudioEvents;
-				SoundStateData              audio               = node.nitrousAudio;
-				GameObject audioObject  = node.audioEmitterObjectNode.audioGO;
+				SoundEventNames            nitrousTargetEvents	= node.eventNames;
+				SoundStateData              audio               = node.stateData;
+				GameObject audioObject  = node.audioOwner.audioGO;
 				
-				if(audio.GetIsPlaying()[i])
+				if(audio.GetActiveFlags()[i])
 				{
-					audio.GetIsPlaying()[i] = false;
-					Fabric.EventManager.Instance.PostEvent(nitrousTargetEvents.GetLevelEvents()[i], EventAction.StopSound, null, audioObject);
-					Fabric.EventManager.Instance.PostEvent(nitrousTargetEvents.GetRollEndEvents()[i], EventAction.StopSound, null, audioObject);
+					audio.GetActiveFlags()[i] = false;
+					Fabric.EventManager.Instance.PostEvent(nitrousTargetEvents.loopSoundEvent[i], EventAction.StopSound, null, audioObject);
+					Fabric.EventManager.Instance.PostEvent(nitrousTargetEvents.soundEvent[i], EventAction.StopSound, null, audioObject);
 				}
-				Fabric.EventManager.Instance.PostEvent(nitrousTargetEvents.GetRollInEvents()[i], EventAction.StopSound, null, audioObject);
+				Fabric.EventManager.Instance.PostEvent(nitrousTargetEvents.stopSoundEvent[i], EventAction.StopSound, null, audioObject);
 			}		
 		}
 	}

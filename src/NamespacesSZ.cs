@@ -1,4 +1,5 @@
 // Namespaces of the project that files import, but from which they use nothing.
+namespace Simulation.Hardware.Movement.Shared { }
 namespace Simulation.Hardware.Weapons.Shared.Emission { }
 namespace Simulation.SubSystems.Pathing { }
 namespace Simulation.Systems.Audio { }

@@ -229,7 +229,7 @@ internal sealed class RailGraphicsEngine : INodesEngine, IInitialize, ITickable,
 		state.lockTracker = Teams;
 		state.targetRegistry = RailStates;
 		state.weaponTargets = Profile;
-		state.layerName = group.secondaryView.IsAi () ? HitSweep.AiLayerName : HitSweep.PlayerLayerName;
+		state.layerName = group.secondaryView.IsAI () ? HitSweep.AiLayerName : HitSweep.PlayerLayerName;
 		state.team = group.secondaryView.GetTeam ();
 		state.checkOnly = false;
 

@@ -89,7 +89,7 @@ internal sealed class TeslaRamAchievementEngine : INodesEngine, IInitialize, IWa
 			WeaponConfig weaponConfig = playerNode.MovementData;
 			// Only the local player's Tesla ram weapons are tracked; the last one added sets the
 			// shooter id that damage is matched against.
-			if (weaponConfig.IsMe() && playerNode.WeaponData.itemDescriptor.itemCategory == ItemCategory.TeslaRam)
+			if (weaponConfig.IsLocalPlayer() && playerNode.WeaponData.itemDescriptor.itemCategory == ItemCategory.TeslaRam)
 			{
 				this.teslaRamOwnerId = weaponConfig.GetPlayerId();
 				this.teslaRamNodes.Add(playerNode);

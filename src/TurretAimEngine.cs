@@ -73,7 +73,7 @@ internal sealed class TurretAimEngine : ITickable, INodesEngine, IQueryableNodeE
             {
                 // Off-screen turrets are not updated unless they belong to the local player, and
                 // stunned machines never turn.
-                if ((!activeTurret.screenState.offScreen || activeTurret.Slot11.IsLocalPlayer()) && controlData.stunState.stunned == false)
+                if ((!activeTurret.screenState.offScreen || activeTurret.Slot11.IsLocalPlayer()) && controlData.stunComponent.stunned == false)
                 {
                     WeaponRaycast weaponRaycast = activeTurret.Slot07.GetRaycast();
                     weaponRaycast.SetMaxRange((float)activeTurret.info.maxRange);

@@ -200,7 +200,7 @@ internal sealed class WeaponCooldownEngine : IInitialize, IWaitForFrameworkDestr
 			node.apcc.isPartEnabled.StopNotify(new Action<int, bool>(this.OnPartEnabledChanged));
 			node.apcd.timingsLoaded.subscribers -= new Action<IWeaponTiming, ItemDescriptor>(this.OnTimingsLoaded);
 			ItemDescriptor itemDescriptor = node.apce.itemDescriptor;
-			int playerId = node.Controller.__n6ffd71016920358cb3749874();
+			int playerId = node.Controller.GetPlayerId();
 			this._nodesById.Remove(node.ID);
 			ItemTracker tracker = null;
 			if (this._trackersByPlayer.TryGetValue(playerId, out tracker))
@@ -249,10 +249,10 @@ internal sealed class WeaponCooldownEngine : IInitialize, IWaitForFrameworkDestr
 	private ItemTracker GetOrCreateTracker(WeaponConfig weaponConfig)
 	{
 		ItemTracker tracker = null;
-		if (!this._trackersByPlayer.TryGetValue(weaponConfig.__n6ffd71016920358cb3749874(), out tracker))
+		if (!this._trackersByPlayer.TryGetValue(weaponConfig.GetPlayerId(), out tracker))
 		{
 			ItemTracker newTracker = new ItemTracker(weaponConfig.__nda3e883583af3de2ccdbe8cd());
-			this._trackersByPlayer[weaponConfig.__n6ffd71016920358cb3749874()] = newTracker;
+			this._trackersByPlayer[weaponConfig.GetPlayerId()] = newTracker;
 			tracker = newTracker;
 		}
 		return tracker;
@@ -262,7 +262,7 @@ internal sealed class WeaponCooldownEngine : IInitialize, IWaitForFrameworkDestr
 	{
 		VisualNode node = this._nodesById[nodeId];
 		ItemDescriptor itemDescriptor = node.apce.itemDescriptor;
-		int playerId = node.Controller.__n6ffd71016920358cb3749874();
+		int playerId = node.Controller.GetPlayerId();
 		ItemTracker tracker = this._trackersByPlayer[playerId];
 		int count = tracker.countByItem[itemDescriptor];
 		// Clamped at zero so a repeated disable cannot make the count negative.
@@ -293,7 +293,7 @@ internal sealed class WeaponCooldownEngine : IInitialize, IWaitForFrameworkDestr
 	{
 		VisualNode node;
 		ItemTracker tracker;
-		if (this._nodesById.TryGetValue(nodeId, out node) && this._trackersByPlayer.TryGetValue(node.Controller.__n6ffd71016920358cb3749874(), out tracker))
+		if (this._nodesById.TryGetValue(nodeId, out node) && this._trackersByPlayer.TryGetValue(node.Controller.GetPlayerId(), out tracker))
 		{
 			ItemDescriptor itemDescriptor = node.apce.itemDescriptor;
 			CooldownState2 state;
@@ -314,7 +314,7 @@ internal sealed class WeaponCooldownEngine : IInitialize, IWaitForFrameworkDestr
 				state.kkx = value;
 				// kky gates this to one update per cooldown; TryStartCooldown resets it to 0.
 				state.kky++;
-				this.RefreshCooldownDurations(tracker, node.Controller.__n6ffd71016920358cb3749874());
+				this.RefreshCooldownDurations(tracker, node.Controller.GetPlayerId());
 			}
 		}
 	}
@@ -442,14 +442,14 @@ internal sealed class WeaponCooldownEngine : IInitialize, IWaitForFrameworkDestr
 		{
 			SpinState spinState = chaingunNode.jfp.__nffcc48628edd607ef262386b();
 			// While the spin state field is 0, durations are left unchanged.
-			if (spinState.adnb == 0)
+			if (spinState.enabledCount == 0)
 			{
 				return;
 			}
 			IWeaponSpinStatsComponent spinStats = chaingunNode.jfq;
 			// Spin-up interpolates from spinInitialCooldown toward 1; e.g. 3 at half spin gives a
 			// factor of 2.
-			speedFactor = Mathf.Lerp(spinStats.spinInitialCooldown, 1f, spinState.admx);
+			speedFactor = Mathf.Lerp(spinStats.spinInitialCooldown, 1f, spinState.spinProgress);
 		}
 		VisualNode node;
 		if (tracker.GetSelectedItem() != null && this._nodesByItem.TryGetValue(tracker.GetSelectedItem(), out node))

@@ -92,7 +92,7 @@ internal sealed class WeaponReorderController : IWaitForFrameworkDestruction, II
 		{
 			int key = ItemKeys.ToItemKey(itemDescriptor);
 			
-			if (!availableActivableSlots.Contains(itemDescriptor))
+			if (!availableActivableSlots.Contains(key))
 			{
 				// The first activable cube goes into slot 0; once one is attached, later ones are
 				// selected in the view instead.

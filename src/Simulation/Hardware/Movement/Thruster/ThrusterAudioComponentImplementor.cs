@@ -128,7 +128,7 @@ namespace Simulation.Hardware.Movement.Thruster
 			return _playStopTimePerLevel;
 		}
 
-		float[] SoundStateData.GetLastRamp()
+		float[] SoundStateData.GetValues()
 		{
 			return _lastRamp;
 		}
