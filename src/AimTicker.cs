@@ -182,6 +182,6 @@ internal sealed class AimTicker : ITickable, IInitialize, ITickableBase
         }
         // Time.time stamps the snapshot so the receiver can order them.
         PhysicsSnapshot2 snapshot = new PhysicsSnapshot2(this.body, this.body.centerOfMass, this.weaponRaycast.aimPoint, Time.time);
-        this.GetWeaponSink().__nce8e9e41e3a512af4baf4653(snapshot);
+        this.GetWeaponSink().SendRobotState(snapshot);
     }
 }

@@ -112,30 +112,30 @@ internal static class CubeFaceExtensions
 
 	/// <summary>
 	/// Uses world-axis components of the direction with no rotation, and the x checks come before y
-	/// and z.
+	/// and z. The attack faces are six flags in the order up, down, left, right, back, front.
 	/// </summary>
 	public static bool HasAttackFace(this PersistentCubeData cube, Vector3 direction)
 	{
 		if (direction.x >= CubeFaceExtensions.faceThreshold)
 		{
-			return cube.atks.gsy;
+			return cube.atks.inviteNotifications;
 		}
 		if (direction.x <= -CubeFaceExtensions.faceThreshold)
 		{
-			return cube.atks.gsx;
+			return cube.atks.clanNotifications;
 		}
 		if (direction.y >= CubeFaceExtensions.faceThreshold)
 		{
-			return cube.atks.gsv;
+			return cube.atks.chatNotifications;
 		}
 		if (direction.y <= -CubeFaceExtensions.faceThreshold)
 		{
-			return cube.atks.gsw;
+			return cube.atks.friendNotifications;
 		}
 		if (direction.z >= CubeFaceExtensions.faceThreshold)
 		{
-			return cube.atks.gta;
+			return cube.atks.soundNotifications;
 		}
-		return direction.z <= -CubeFaceExtensions.faceThreshold && cube.atks.gsz;
+		return direction.z <= -CubeFaceExtensions.faceThreshold && cube.atks.matchNotifications;
 	}
 }

@@ -176,16 +176,16 @@ internal sealed class CubeTypeRegistry2 : CubeCatalog
         data.greyOutInTutorial  = cloneListValue.IsPlaceable();
         data.protoniumCube      = cloneListValue.IsCompound();
         data.displayStats       = cloneListValue.Properties();
-        data.atkt               = cloneListValue.Descriptor();
+        data.itemDescriptor     = cloneListValue.Descriptor();
 
         // if an item was specified (could be none)
-        if (data.atkt != null &&
-            !m_mapAttackTypeToID.ContainsKey(ItemKeys.ToItemKey(data.atkt)))
+        if (data.itemDescriptor != null &&
+            !m_mapAttackTypeToID.ContainsKey(ItemKeys.ToItemKey(data.itemDescriptor)))
         {   // map item to cube type
-            m_mapAttackTypeToID.Add(ItemKeys.ToItemKey(data.atkt), key);
+            m_mapAttackTypeToID.Add(ItemKeys.ToItemKey(data.itemDescriptor), key);
         }
 
-        data.atku               = cloneListValue.ItemType();
+        data.itemType           = cloneListValue.ItemType();
     }
 // end of IndentifyCubeType
 
@@ -259,7 +259,7 @@ internal sealed class CubeTypeRegistry2 : CubeCatalog
 
     public ItemDescriptor GetAttackItem(CubeTypeID cubeType)
     {
-        return m_cubeDataDictionary[cubeType].cubeData.atkt;
+        return m_cubeDataDictionary[cubeType].cubeData.itemDescriptor;
     }
 
     public CubeTypeID FindCubeTypeByName(GameObject cubeSubObject)
@@ -292,7 +292,7 @@ internal sealed class CubeTypeRegistry2 : CubeCatalog
         m_mapAttackTypeToID.TryGetValue (instanceID, out cubeTypeID);
 
         CubeTypeData cubeTypeData = FindCubeData (cubeTypeID);
-        return cubeTypeData.cubeData.atkt;
+        return cubeTypeData.cubeData.itemDescriptor;
     }
     #endregion
 }

@@ -272,7 +272,7 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 		{
 			CubeEntity cube = cubes[i];
 			
-			if (cube.lmk().atku == ItemType.Cosmetic) {
+			if (cube.lmk().itemType == ItemType.Cosmetic) {
 				GameObject cubeObject = grid.__n8eabd929140b47c04aeed4d5(cube.llr);
 					
 				Component cosmetic = null;

@@ -58,7 +58,7 @@ internal sealed class HudMassViewPresenter : IInitialize, IWaitForFrameworkDestr
 	private void OnBlockAdded(Byte3 tag, GridCellView cell)
 	{
 		// Cosmetic blocks are skipped on both add and remove, so they never shift the total.
-		if (cell.GetTarget().lmk().atku != ItemType.Cosmetic)
+		if (cell.GetTarget().lmk().itemType != ItemType.Cosmetic)
 		{
 			this.mMechMass += HudMassViewPresenter.GetMass(cell.GetTarget());
 		}
@@ -67,7 +67,7 @@ internal sealed class HudMassViewPresenter : IInitialize, IWaitForFrameworkDestr
 
 	private void OnBlockRemove(Byte3 tag, GridCellView cell)
 	{
-		if (cell.GetTarget().lmk().atku != ItemType.Cosmetic)
+		if (cell.GetTarget().lmk().itemType != ItemType.Cosmetic)
 		{
 			this.mMechMass -= HudMassViewPresenter.GetMass(cell.GetTarget());
 		}

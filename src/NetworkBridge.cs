@@ -32,13 +32,13 @@ internal sealed class NetworkBridge
 		maximumFallbackTime = seconds;
 	}
 
-	private void OnConnect(NetworkMessage message)
+	private void OnConnect(UnityEngine.Networking.NetworkMessage message)
 	{
 		connected = true;
 		listener.OnConnected();
 	}
 
-	private void OnDisconnect(NetworkMessage message)
+	private void OnDisconnect(UnityEngine.Networking.NetworkMessage message)
 	{
 		if (connected)
 		{
@@ -51,7 +51,7 @@ internal sealed class NetworkBridge
 		}
 	}
 
-	private void OnError(NetworkMessage message)
+	private void OnError(UnityEngine.Networking.NetworkMessage message)
 	{
 		listener.OnConnectFailed(((NetworkError)message.ReadMessage<UnityEngine.Networking.NetworkSystem.ErrorMessage>().errorCode).ToString());
 	}

@@ -20,12 +20,12 @@ sealed class NetworkMessageRouter
         client.RegisterHandler(MsgType.Error, OnConnectionError);
     }
 
-    void OnDisconnected(NetworkMessage netMsg)
+    void OnDisconnected(UnityEngine.Networking.NetworkMessage netMsg)
     {
         _connectionsSystem.OnConnectionLost();
     }
 
-    void OnConnectionError(NetworkMessage netMsg)
+    void OnConnectionError(UnityEngine.Networking.NetworkMessage netMsg)
     {
         // Reads the error payload and logs it as a NetworkError name.
         var message = netMsg.ReadMessage<ErrorMessage>();

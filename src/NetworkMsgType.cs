@@ -5,4 +5,9 @@
 internal static class NetworkMsgType
 {
 	public const short RobotMotion = 48;
+
+	/// <summary>
+	/// A game message, or a chunk of one, that carries a network event.
+	/// </summary>
+	public const short GameMessage = 49;
 }

@@ -107,7 +107,7 @@ internal sealed class SessionServiceImpl : IHudState, GameContextRoot, Svelto.ES
 
         // Mode 2 or 0 is cast straight to the widget's enum, so those values must stay matched to
         // it.
-        PauseMenuWidgetMothership.exo a = (PauseMenuWidgetMothership.exo)num;
+        PauseMenuWidgetMothership.MenuContext a = (PauseMenuWidgetMothership.MenuContext)num;
         _widget.Show(a);
         FlagHandler.__nc7854b9a1bf456aeeac340e1(true);
         _onShown();

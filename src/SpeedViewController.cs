@@ -124,9 +124,9 @@ sealed class SpeedViewController : IInitialize, IWaitForFrameworkDestruction
 
         // combinedStats must be loaded by BuildRoutine before any add or remove, or TryGetValue
         // throws on null.
-        if (cube.lmk().atku == ItemType.Movement)
+        if (cube.lmk().itemType == ItemType.Movement)
         {
-            ItemDescriptor itemDescriptor = cube.lmk().atkt;
+            ItemDescriptor itemDescriptor = cube.lmk().itemDescriptor;
 
             LayoutMetrics statsSet;
             if (combinedStats.TryGetValue(ItemKeys.ToItemKey(itemDescriptor), out statsSet))
@@ -150,9 +150,9 @@ sealed class SpeedViewController : IInitialize, IWaitForFrameworkDestruction
     {
         CubeEntity cube = cell.GetTarget();
 
-        if (cube.lmk().atku == ItemType.Movement)
+        if (cube.lmk().itemType == ItemType.Movement)
         {
-            ItemDescriptor itemDescriptor = cube.lmk().atkt;
+            ItemDescriptor itemDescriptor = cube.lmk().itemDescriptor;
 
             LayoutMetrics statsSet;
             if (combinedStats.TryGetValue(ItemKeys.ToItemKey(itemDescriptor), out statsSet))
@@ -203,7 +203,7 @@ sealed class SpeedViewController : IInitialize, IWaitForFrameworkDestruction
             GridCellView cell = activeMovementList[i];
             CubeEntity cube = cell.GetTarget();
 
-            ItemDescriptor descriptor = cube.lmk().atkt;
+            ItemDescriptor descriptor = cube.lmk().itemDescriptor;
 
             LayoutMetrics statSet;
             if (combinedStats.TryGetValue(ItemKeys.ToItemKey(descriptor), out statSet))

@@ -85,7 +85,7 @@ internal sealed class WeaponReorderController : IWaitForFrameworkDestruction, II
 	{
 		PersistentCubeData cubeData = preferencesItemUpdateNotifier.lmk();
 		
-		ItemDescriptor itemDescriptor = cubeData.atkt;
+		ItemDescriptor itemDescriptor = cubeData.itemDescriptor;
 		
 		// Only activable items take part in slot ordering.
 		if (itemDescriptor != null && itemDescriptor.isActivable)
@@ -114,7 +114,7 @@ internal sealed class WeaponReorderController : IWaitForFrameworkDestruction, II
 	{
 		PersistentCubeData cubeData = preferencesItemUpdateNotifier.lmk();
 		
-		ItemDescriptor itemDescriptor = cubeData.atkt;
+		ItemDescriptor itemDescriptor = cubeData.itemDescriptor;
 		
 		if (itemDescriptor != null && itemDescriptor.isActivable)
 		{

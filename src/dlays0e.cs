@@ -182,7 +182,7 @@ internal sealed class ItemSpriteCatalog : Svelto.Context.IWaitForFrameworkInitia
         foreach (CubeTypeID cubeTypeId in CubeDatabase.GetCubeTypeIds())
         {
             CubeTypeData typeData = CubeDatabase.GetCubeTypeData((CubeTypeID)cubeTypeId.ID);
-            ItemDescriptor descriptor = typeData.cubeData.atkt;
+            ItemDescriptor descriptor = typeData.cubeData.itemDescriptor;
             if (descriptor == null)
             {
                 continue;

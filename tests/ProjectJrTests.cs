@@ -103,4 +103,40 @@ public class ProjectJrEngineTests
 
         Assert.Equal(1, calls);
     }
+    [Fact]
+    public void TheBridgeTellsTheConnectionHandlerWhenTheClientReachesTheGameServer()
+    {
+        var dispatcher = new Svelto.Command.Dispatcher.EventDispatcher();
+        var heard = new System.Collections.Generic.List<RCNetwork.Events.NetworkEvent>();
+        dispatcher.Add(RCNetwork.Events.NetworkEvent.OnConnectedToServer, new HeardCommand(heard, RCNetwork.Events.NetworkEvent.OnConnectedToServer));
+        dispatcher.Add(RCNetwork.Events.NetworkEvent.OnFailedToConnectToServer, new HeardCommand(heard, RCNetwork.Events.NetworkEvent.OnFailedToConnectToServer));
+        var client = new UnityEngine.Networking.NetworkClient();
+        var handler = new NetworkConnectionHandler(dispatcher);
+        handler.SetServerEndpoint("localhost", 9000);
+        new NetworkBridge(client, handler);
+
+        client.Connect("localhost", 9000);
+        Assert.Empty(heard);
+        UnityEngine.EngineHost.RunFrame();
+        client.Shutdown();
+
+        Assert.Equal(new[] { RCNetwork.Events.NetworkEvent.OnConnectedToServer }, heard);
+    }
+
+    private sealed class HeardCommand : Svelto.Command.Dispatcher.IDispatchableCommand
+    {
+        private readonly System.Collections.Generic.List<RCNetwork.Events.NetworkEvent> heard;
+        private readonly RCNetwork.Events.NetworkEvent networkEvent;
+
+        public HeardCommand(System.Collections.Generic.List<RCNetwork.Events.NetworkEvent> heard, RCNetwork.Events.NetworkEvent networkEvent)
+        {
+            this.heard = heard;
+            this.networkEvent = networkEvent;
+        }
+
+        public void Execute()
+        {
+            heard.Add(networkEvent);
+        }
+    }
 }

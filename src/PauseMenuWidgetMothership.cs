@@ -1,0 +1,48 @@
+using UnityEngine;
+
+/// <summary>
+/// The pause menu outside a battle. It shows the layout of the context it is opened in, and a
+/// dialog that confirms quitting.
+/// </summary>
+internal sealed class PauseMenuWidgetMothership : MonoBehaviour
+{
+	/// <summary>
+	/// The contexts, each the index of its layout in layouts.
+	/// </summary>
+	internal enum MenuContext
+	{
+		InWarehouse = 0,
+		Mothership = 2
+	}
+
+	public GameObject[] layouts;
+
+	public GameObject confirmQuitDialog;
+
+	public void Show(MenuContext context)
+	{
+		for (int i = 0; i < layouts.Length; i++)
+		{
+			if (layouts[i] != null)
+			{
+				layouts[i].SetActive(i == (int)context);
+			}
+		}
+		gameObject.SetActive(true);
+	}
+
+	public void Hide()
+	{
+		gameObject.SetActive(false);
+	}
+
+	public bool IsActive()
+	{
+		return gameObject.activeSelf;
+	}
+
+	public void ShowConfirmQuitDialog(bool show)
+	{
+		confirmQuitDialog.SetActive(show);
+	}
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Descriptor of the rotating movement parts, propellers and rotor blades, which a machine's
+/// entity wires as rotors.
+/// </summary>
+internal abstract class RotorItemBase : MovementItemDescriptor
+{
+	protected RotorItemBase(ItemCategory category, ItemSize size) : base(category, size)
+	{
+	}
+}
