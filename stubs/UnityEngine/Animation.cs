@@ -1,4 +1,4 @@
-// The engine's stand-in: Animation, Animator and the particle and trail renderers keep the values set on them and play in time, drawing nothing.
+// The engine's stand-in: Animation and Animator keep the values set on them and play in time, drawing nothing; a curve, which only an asset could fill, evaluates to zero as an empty curve does; AudioSource plays nothing.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,6 +13,12 @@ namespace UnityEngine
 		Default = 0,
 		ClampForever = 8,
 		Clamp = 1
+	}
+
+	[Serializable]
+	public sealed class AnimationCurve
+	{
+		public float Evaluate(float time) { return 0f; }
 	}
 
 	public sealed class AnimationClip : Object
@@ -98,5 +104,10 @@ namespace UnityEngine
 		public void SetTrigger(int id) { _parameters[id] = true; }
 		public void Play(string stateName) { }
 		public void Play(int stateNameHash) { }
+	}
+
+	public sealed class AudioSource : Behaviour
+	{
+		public bool isPlaying { get { return false; } }
 	}
 }

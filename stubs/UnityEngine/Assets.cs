@@ -50,6 +50,8 @@ namespace UnityEngine
 				asset = new Material(Shader.Find("Standard"));
 			else
 				asset = (Object)Activator.CreateInstance(type, true);
+			if (asset is ScriptableObject)
+				Object.InitSerializedFields(asset, 0);
 			asset.name = name;
 			return asset;
 		}

@@ -102,6 +102,7 @@ namespace UnityEngine
 					if (needed != null && GetComponent(needed) == null)
 						AddComponent(needed);
 			Component c = (Component)Activator.CreateInstance(componentType, true);
+			InitSerializedFields(c, 0);
 			c.gameObject = this;
 			components.Add(c);
 			if (c is MonoBehaviour mb)

@@ -112,9 +112,37 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					bool engine = t.Assembly == typeof(Object).Assembly;
-					if (f.IsInitOnly || !engine && ((f.Attributes & FieldAttributes.NotSerialized) != 0 || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))))
+					if (f.IsInitOnly || !engine && !Serialized(f))
 						continue;
 					f.SetValue(to, Remap(f.GetValue(from), map));
+				}
+		}
+
+		static bool Serialized(FieldInfo f)
+		{
+			return !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
+		}
+
+		internal static void InitSerializedFields(object target, int depth)
+		{
+			for (Type t = target.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || !Serialized(f) || f.GetValue(target) != null)
+						continue;
+					Type type = f.FieldType;
+					if (type == typeof(string))
+						f.SetValue(target, string.Empty);
+					else if (type.IsArray && type.GetArrayRank() == 1)
+						f.SetValue(target, Array.CreateInstance(type.GetElementType(), 0));
+					else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+						f.SetValue(target, Activator.CreateInstance(type));
+					else if (depth < 7 && type.IsClass && !type.IsAbstract && type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
+					{
+						object value = Activator.CreateInstance(type);
+						InitSerializedFields(value, depth + 1);
+						f.SetValue(target, value);
+					}
 				}
 		}
 

@@ -54,6 +54,13 @@ namespace UnityEngine
 		public void Emit(int count) { _emitted = Math.Min(maxParticles, _emitted + count); }
 		public void Simulate(float t) { time = t; }
 		public bool IsAlive() { return isPlaying || _emitted > 0; }
+		public bool IsAlive(bool withChildren)
+		{
+			foreach (ParticleSystem system in withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this })
+				if (system.IsAlive())
+					return true;
+			return false;
+		}
 		public int GetParticles(Particle[] particles) { return 0; }
 
 		public struct Particle
