@@ -5,5 +5,5 @@ interface AssetCatalog
     /// <summary>
     /// Checks one cube type at a given position and rotation.
     /// </summary>
-    bool CanPlace( Vector3 position, Quaternion rotation, CubeTypeID cubeType );
+    bool IsValidPlacement( Vector3 position, Quaternion rotation, CubeTypeID cubeType );
 }

@@ -3,8 +3,8 @@ using UnityEngine;
 internal interface BoundsBase
 {
     /// <summary>
-    /// Start and end points are read-only Vector3 values.
+    /// Size and centre are read-only Vector3 values.
     /// </summary>
-    Vector3 GetStart();
-    Vector3 GetEnd();
+    Vector3 GetSize();
+    Vector3 GetCenter();
 }

@@ -5,13 +5,13 @@ using Svelto.ServiceLayer;
 interface BrawlInfo
 {
     /// <summary>
-    /// Maps one int id to another.
+    /// Number of entries in the given list.
     /// </summary>
-    int ResolveId( int id );
+    int GetCount( int id );
     /// <summary>
     /// Generic, so the caller chooses T.
     /// </summary>
-    T GetOrCreate<T>( int id, int index );
+    T GetData<T>( int id, int index );
     /// <summary>
     /// Two forms: one with completion and error callbacks, one as an enumerator to step.
     /// </summary>

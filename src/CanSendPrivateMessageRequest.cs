@@ -18,7 +18,7 @@ internal sealed class CanSendPrivateMessageRequest : ChatRequestBase<ChatPermiss
     protected override ExitGames.Client.Photon.OperationRequest BuildOperationRequest()
     {
         System.Collections.Generic.Dictionary<byte, object> p = new System.Collections.Generic.Dictionary<byte, object>();
-        DictionaryParameterExtensions.SetParameter<string>(p, ChatServiceLayer.Photon.ChatParameterCode.UserName, userName);
+        DictionaryParameterExtensions.AddParameter<string>(p, ChatServiceLayer.Photon.ChatParameterCode.UserName, userName);
         return new ExitGames.Client.Photon.OperationRequest
         {
             OperationCode = GetOperationCode(),

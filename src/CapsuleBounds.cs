@@ -59,7 +59,7 @@ internal sealed class CapsuleBounds : BoundsBase
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    public Vector3 GetExtents()
+    public Vector3 GetSize()
     {
         return this.extents;
     }
@@ -70,7 +70,7 @@ internal sealed class CapsuleBounds : BoundsBase
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    public Vector3 GetOffset()
+    public Vector3 GetCenter()
     {
         return this.offset;
     }

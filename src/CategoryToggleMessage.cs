@@ -22,7 +22,7 @@ internal sealed class CategoryToggleMessage : MessageBase {
     /// Layout: 1 byte for the bool, 1 byte for each index, then 4 bytes for the category, 7 bytes
     /// in all. Deserialize must read in the same order.
     /// </summary>
-    public override byte[] __necc444916beb4003f4c486d6() {
+    public override byte[] Serialize() {
         using (System.IO.MemoryStream memoryStream = new System.IO.MemoryStream()) {
             using (System.IO.BinaryWriter binaryWriter = new System.IO.BinaryWriter(memoryStream)) {
                 binaryWriter.Write(isEnabled);

@@ -11,7 +11,7 @@ internal sealed class CharacterInputComponent : EntityComponentBase, CharacterIn
 	/// Compare-and-swap loop: repeats until no other thread changed the list between read and
 	/// write, so concurrent adds are not lost.
 	/// </summary>
-	public void AddCharacterListener(Action<CharacterInputState> listener)
+	public void AddInputListener(Action<CharacterInputState> listener)
 	{
 		Action<CharacterInputState> action = this.characterListeners;
 		Action<CharacterInputState> action2;
@@ -23,7 +23,7 @@ internal sealed class CharacterInputComponent : EntityComponentBase, CharacterIn
 		while (action != action2);
 	}
 
-	public void RemoveCharacterListener(Action<CharacterInputState> listener)
+	public void RemoveInputListener(Action<CharacterInputState> listener)
 	{
 		Action<CharacterInputState> action = this.characterListeners;
 		Action<CharacterInputState> action2;

@@ -4,6 +4,16 @@ internal sealed class CharacterInputHandler : EntityComponentBase, CharacterInpu
 {
 	public event Action<CharacterInputState> CharacterInputListener;
 
+	public void AddInputListener(Action<CharacterInputState> listener)
+	{
+		CharacterInputListener += listener;
+	}
+
+	public void RemoveInputListener(Action<CharacterInputState> listener)
+	{
+		CharacterInputListener -= listener;
+	}
+
 	/// <summary>
 	/// Throws if nothing subscribed to the event.
 	/// </summary>

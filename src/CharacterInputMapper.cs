@@ -72,7 +72,7 @@ internal sealed class CharacterInputMapper : ComponentBase4, IComponent
   /// <summary>
   /// Only non-zero values are set after the reset, so axes missing from the active table stay zero.
   /// </summary>
-  public void ApplyCharacterInput()
+  public void PollKeys()
   {
     this.inputState.Reset();
     Dictionary<string, int>.Enumerator enumerator = this.activeAxes.GetEnumerator();
@@ -120,7 +120,7 @@ internal sealed class CharacterInputMapper : ComponentBase4, IComponent
   /// <summary>
   /// Each source type wires a different callback. An object matching none of the types is ignored.
   /// </summary>
-  public void RegisterSource(ICharacterInputListener a)
+  public void RegisterListener(ICharacterInputListener a)
   {
     if (a is CharacterInputSource)
       this.AddCharacterInputListener(new Action<CharacterInputState>(((CharacterInputSource) a).HandleCharacterInput));
@@ -136,7 +136,7 @@ internal sealed class CharacterInputMapper : ComponentBase4, IComponent
   /// Removal builds new delegates for the same method and target. Delegate equality matches them,
   /// so the earlier subscription is removed.
   /// </summary>
-  public void UnregisterSource(ICharacterInputListener a)
+  public void UnregisterListener(ICharacterInputListener a)
   {
     if (a is CharacterInputSource)
       this.RemoveCharacterInputListener(new Action<CharacterInputState>(((CharacterInputSource) a).HandleCharacterInput));

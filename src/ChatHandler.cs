@@ -62,7 +62,7 @@ internal sealed class ChatHandler : IInitialize, IWaitForFrameworkDestruction, I
     /// Must be called before any time or score update arrives, because those handlers use
     /// _musicManager without a null check.
     /// </summary>
-    public void InitializeMusic(MusicManager value)
+    public void SetMusicManager(MusicManager value)
     {
         _musicManager = value;
         if ((MatchTimerService.LoadMasterVolume() > 0f))

@@ -36,7 +36,7 @@ internal abstract class ChatRequestBase<T> : IServiceRequest, IAnswerOnComplete<
 
 	public virtual void Execute()
 	{
-		SharedState.GetInstance().Register(new ServiceRegistration(this));
+		SharedState.GetInstance().Register(new ServiceRegistration(GetOperationRequest, OnResponse, (timedOut, exception) => OnFailure(exception)));
 	}
 
 	/// <summary>

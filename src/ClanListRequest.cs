@@ -3,7 +3,7 @@ using SocialServiceLayer;
 using Svelto.DataStructures;
 using Svelto.ServiceLayer;
 
-internal sealed class ClanListRequest : ServiceRequestBase, IClanListRequest, IServiceRequest, IAnswerOnComplete<ReadOnlyDictionary<string, ClanInfo>>
+internal sealed class ClanListRequest : IClanListRequest, IServiceRequest, IAnswerOnComplete<ReadOnlyDictionary<string, ClanInfo>>
 {
 	private IServiceAnswer<ReadOnlyDictionary<string, ClanInfo>> _answer;
 

@@ -43,13 +43,13 @@ internal sealed class ClanMemberList : BrawlInfo
     /// Refreshes synchronously and returns null, so there is nothing to wait on. The callbacks are
     /// never invoked.
     /// </summary>
-    public IEnumerator RefreshMembers()
+    public IEnumerator Initialize()
     {
-        this.RefreshMembers((Action) null, (Action<ServiceBehaviour>) null);
+        this.Initialize((Action) null, (Action<ServiceBehaviour>) null);
         return (IEnumerator) null;
     }
 
-    public void RefreshMembers(Action a, Action<ServiceBehaviour> b)
+    public void Initialize(Action a, Action<ServiceBehaviour> b)
     {
         // The list is cleared before copying, so channels that were removed do not linger in the
         // snapshot.

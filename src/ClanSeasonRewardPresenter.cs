@@ -154,7 +154,7 @@ internal sealed class ClanSeasonRewardPresenter : IHudState, IWaitForFrameworkDe
 		return TopBarStyle.OffScreen;
 	}
 
-	public void SetBackgroundEnabled(bool enabled)
+	public void SetOwner(bool enabled)
 	{
 	}
 

@@ -604,7 +604,7 @@ internal sealed class UploadSaveDataRequest : ServiceRequestBase8, ITask2, Svelt
 	protected override ExitGames.Client.Photon.OperationRequest BuildRequest (){
 		ExitGames.Client.Photon.OperationRequest returnedObject = new ExitGames.Client.Photon.OperationRequest ();
 		returnedObject.Parameters = new System.Collections.Generic.Dictionary<byte, object> ();
-		returnedObject.Parameters [(byte)11] = _serialized2BytesArray.__necc444916beb4003f4c486d6 ();
+		returnedObject.Parameters [(byte)11] = _serialized2BytesArray.Serialize ();
 		returnedObject.OperationCode = GetOperationCode ();
 		return returnedObject;
 	}

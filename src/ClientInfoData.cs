@@ -67,7 +67,7 @@ internal sealed class ClientInfoData : MessageBase
         return this.externalAddress;
     }
 
-    public override byte [] __necc444916beb4003f4c486d6()
+    public override byte [] Serialize()
     {
         byte[] result;
         using (MemoryStream memoryStream = new MemoryStream() )

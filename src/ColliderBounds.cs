@@ -34,7 +34,7 @@ internal sealed class ColliderBounds : BoundsBase
         SetOffset(colliderTransform.position - trRoot.position + colliderTransform.rotation * boxCollider.center);
     }
 
-    public Vector3 GetExtents()
+    public Vector3 GetSize()
     {
         return _extents;
     }
@@ -44,7 +44,7 @@ internal sealed class ColliderBounds : BoundsBase
         _extents = value;
     }
 
-    public Vector3 GetOffset()
+    public Vector3 GetCenter()
     {
         return _offset;
     }

@@ -30,7 +30,7 @@ internal sealed class ColliderBoundsData : BoundsBase
 	}
 
 	[SpecialName]
-	public Vector3 Size()
+	public Vector3 GetSize()
 	{
 		return this.size;
 	}
@@ -41,7 +41,7 @@ internal sealed class ColliderBoundsData : BoundsBase
 	}
 
 	[SpecialName]
-	public Vector3 Offset()
+	public Vector3 GetCenter()
 	{
 		return this.offset;
 	}

@@ -23,7 +23,7 @@ internal sealed class CollisionModeEngine : SingleNodeEngine<ReferenceNode>, IPh
 
     private void UpdateCollisionMode(float time)
     {
-        Rigidbody rb = this.node.acri.rb;
+        Rigidbody rb = this.node.movement.rb;
         if (rb != null)
         {
             float magnitude = rb.velocity.magnitude;

@@ -16,7 +16,7 @@ internal sealed class CompactRecord : MessageBase
     /// <summary>
     /// Writes one byte for the index, followed by the two compressed values.
     /// </summary>
-    public override byte[] __necc444916beb4003f4c486d6()
+    public override byte[] Serialize()
     {
         byte[] returnStream;
         using (MemoryStream memoryStream = new MemoryStream())

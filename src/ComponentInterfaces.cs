@@ -149,14 +149,14 @@ internal interface IEffectHandle
 
 internal interface ComponentBase4 : Svelto.ES.Legacy.IComponent
 {
-	void Refresh();
-	void SubscribeTo(ICharacterInputListener listener);
-	void UnsubscribeFrom(ICharacterInputListener listener);
+	void PollKeys();
+	void RegisterListener(ICharacterInputListener listener);
+	void UnregisterListener(ICharacterInputListener listener);
 }
 
 internal interface IClanScreenController
 {
-	void Refresh();
+	void Close();
 }
 
 internal interface InventoryComponent2

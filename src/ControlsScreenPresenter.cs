@@ -77,7 +77,7 @@ internal sealed class ControlsScreenPresenter : IHudState, ITickable, IWaitForFr
 		return false;
 	}
 
-	public void SetInteractable(bool interactable)
+	public void SetOwner(bool interactable)
 	{
 	}
 

@@ -18,7 +18,7 @@ internal sealed class CountData : MessageBase
         this.count = count;
     }
 
-    public override byte[] __necc444916beb4003f4c486d6()
+    public override byte[] Serialize()
     {
         using (MemoryStream memoryStream = new MemoryStream())
         {

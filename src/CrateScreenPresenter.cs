@@ -107,11 +107,11 @@ internal sealed class CrateScreenPresenter : IHudState, INodeCommandSource, IPla
         return false;
     }
     
-    public void __nbad04ee4cc11eb39240aca4b(bool isSimLocked)
+    public void SetOwner(bool isSimLocked)
     {
     }
     
-    public ScreenLayer __n799baa7fb222ddfea8fd623c()
+    public ScreenLayer GetScreenLayer()
     {
         return default(ScreenLayer);
     }
@@ -154,7 +154,7 @@ internal sealed class CrateScreenPresenter : IHudState, INodeCommandSource, IPla
     //
     // INodeCommandSource implementation
     //
-    void INodeCommandSource.__n4f4bcdfa2473424b005bb8a0(Action<Action<CommandParametersBase>, Type> register)
+    void INodeCommandSource.RegisterHandler(Action<Action<CommandParametersBase>, Type> register)
     {
         register(new Action<CommandParametersBase>(this.GenerateNextCubes), typeof(PlayMaker.GenerateNextSetOfGameObjectsCommandParameters));
         register(new Action<CommandParametersBase>(this.AdvanceToNextCrate), typeof(PlayMaker.AdvanceToNextCrateNodeCommandParameters));

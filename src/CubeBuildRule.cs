@@ -15,7 +15,7 @@ sealed class CubeBuildRule : AudioService
 	/// <summary>
 	/// This always returns false, so no cube type is ever excluded by this check.
 	/// </summary>
-	public bool IsNeverAllowed (CubeTypeID cubeTypeId, CubeCategory cubeCategory) {
+	public bool IsBlocked (CubeTypeID cubeTypeId, CubeCategory cubeCategory) {
 		return false;
 	}
 
@@ -24,7 +24,7 @@ sealed class CubeBuildRule : AudioService
 	/// requested, and its visibility is Allies or All. Any other visibility rejects it. The catalog
 	/// is looked up once per condition.
 	/// </summary>
-	public bool IsCubeBuildable (CubeTypeID cubeTypeId, CubeCategory cubeCategory) {
+	public bool IsAllowed (CubeTypeID cubeTypeId, CubeCategory cubeCategory) {
 		return CubeDatabase.__ne8ccdd3a64e548d4d92944d4(cubeTypeId).active 
 			&& CubeDatabase.__ne8ccdd3a64e548d4d92944d4(cubeTypeId).cubeData.category == cubeCategory
 			&& (CubeDatabase.__n3ea43a7dd4e2ada612454359(cubeTypeId) == BuildVisibility.Allies 

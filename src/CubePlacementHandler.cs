@@ -20,9 +20,9 @@ internal sealed class CubePlacementHandler : CubePlacementRule
 		}
 	}
 
-	public override bool __nfb17eb62db7aa4add5d14e9c(Vector3 position, Quaternion rotation, CubeTypeID cubeType)
+	public override bool IsValidPlacement(Vector3 position, Quaternion rotation, CubeTypeID cubeType)
 	{
-		return base.__nfb17eb62db7aa4add5d14e9c(position, rotation, cubeType);
+		return base.IsValidPlacement(position, rotation, cubeType);
 	}
 
 	private dfq rules;

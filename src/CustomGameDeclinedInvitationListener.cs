@@ -10,7 +10,7 @@ internal sealed class CustomGameDeclinedInvitationListener : EventRequestBase<St
 	{
 	}
 
-	public override WebServicesEventCode __nca202b70feac7cb25a4210dc()
+	public override WebServicesEventCode GetEventCode()
 	{
 		return WebServicesEventCode.CustomGameDeclinedInvitation;
 	}

@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 internal sealed class CustomGameRefreshHandler : EventRequestBase<string>, GameNameChangedEvent, IAnswerHandler<string>, IDataReceiver<string>, IEventSource
 {
   [SpecialName]
-  public override WebServicesEventCode __nca202b70feac7cb25a4210dc()
+  public override WebServicesEventCode GetEventCode()
   {
     return WebServicesEventCode.CustomGameRefreshNeeded;
   }

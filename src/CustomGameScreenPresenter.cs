@@ -68,7 +68,7 @@ internal sealed class CustomGameScreenPresenter : IHudState, Svelto.IoC.IInitial
 		return ShortCutMode.OnlyGUINoSwitching;
 	}
 
-	public ScreenLayer __n799baa7fb222ddfea8fd623c()
+	public ScreenLayer GetScreenLayer()
 	{
 		return default(ScreenLayer);
 	}
@@ -186,7 +186,7 @@ internal sealed class CustomGameScreenPresenter : IHudState, Svelto.IoC.IInitial
 		screen.MenuOptionsVisibilityChanged();
 	}
 
-	public void __nbad04ee4cc11eb39240aca4b(bool value)
+	public void SetOwner(bool value)
 	{
 	}
 

@@ -25,6 +25,13 @@ internal sealed class ServiceRegistration
 		fail = request.OnConnectionFailed;
 	}
 
+	public ServiceRegistration(Func<OperationRequest> build, Action<OperationResponse> respond, Action<bool, Exception> fail)
+	{
+		this.build = build;
+		this.respond = respond;
+		this.fail = fail;
+	}
+
 	public OperationRequest GetOperationRequest()
 	{
 		return build();

@@ -1,6 +1,6 @@
 using SocialServiceLayer.Photon;
 
-internal abstract class SocialEventCommand<T0> : WeakEventDispatcher<T0> where T0 : Svelto.Command.ICommand
+internal abstract class SocialEventCommand<T0> : WeakEventDispatcher<T0>
 {
     protected SocialEventCommand()
     {

@@ -54,7 +54,7 @@ internal sealed class SphereColliderBounds : BoundsBase
 		size = value;
 	}
 
-	public global::UnityEngine.Vector3 GetOffset()
+	public global::UnityEngine.Vector3 GetCenter()
 	{
 		return offset;
 	}

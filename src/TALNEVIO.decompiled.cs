@@ -519,7 +519,7 @@ internal sealed class UndoStack
 		if (actions.Count != 0)
 		{
 			IClanScreenController action = actions[actions.Count - 1];
-			action.__n664917786eecb24305aac8af();
+			action.Close();
 			return true;
 		}
 		return false;

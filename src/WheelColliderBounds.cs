@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Builds a thin box around a wheel: Min holds the extent and Max the centre relative to the root.
+/// Builds a thin box around a wheel: GetSize holds the extent and GetCenter the centre relative to the root.
 /// </summary>
 internal sealed class WheelColliderBounds : BoundsBase
 {
@@ -32,7 +32,7 @@ internal sealed class WheelColliderBounds : BoundsBase
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    public Vector3 Min()
+    public Vector3 GetSize()
     {
         return this._min;
     }
@@ -43,7 +43,7 @@ internal sealed class WheelColliderBounds : BoundsBase
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    public Vector3 Max()
+    public Vector3 GetCenter()
     {
         return this._max;
     }
