@@ -85,14 +85,14 @@ internal sealed class WeaponReorderController : IWaitForFrameworkDestruction, II
 	{
 		PersistentCubeData cubeData = preferencesItemUpdateNotifier.lmk();
 		
-		ItemDescriptor itemDescriptor = cubeData.atkt;
+		ItemDescriptor itemDescriptor = cubeData.itemDescriptor;
 		
 		// Only activable items take part in slot ordering.
 		if (itemDescriptor != null && itemDescriptor.isActivable)
 		{
 			int key = ItemKeys.ToItemKey(itemDescriptor);
 			
-			if (!availableActivableSlots.Contains(itemDescriptor))
+			if (!availableActivableSlots.Contains(key))
 			{
 				// The first activable cube goes into slot 0; once one is attached, later ones are
 				// selected in the view instead.
@@ -114,7 +114,7 @@ internal sealed class WeaponReorderController : IWaitForFrameworkDestruction, II
 	{
 		PersistentCubeData cubeData = preferencesItemUpdateNotifier.lmk();
 		
-		ItemDescriptor itemDescriptor = cubeData.atkt;
+		ItemDescriptor itemDescriptor = cubeData.itemDescriptor;
 		
 		if (itemDescriptor != null && itemDescriptor.isActivable)
 		{
