@@ -4,21 +4,20 @@ using UnityEngine;
 internal interface CubeCatalog
 {
     /// <summary>
-    /// Lookups mix CubeTypeID and uint ids; GetCubeId and GetCubeIdFromType both map type to id,
-    /// and IsCubeIdValid checks ids.
+    /// Lookups mix CubeTypeID and uint ids.
     /// </summary>
     List<CubeTypeID> GetCubeTypeIds();
-    void LoadCubeData(Dictionary<uint, CubeTypeData> cubeData);
+    void Initialize(Dictionary<uint, CubeTypeData> cubeData);
     CubeTypeData GetCubeTypeData(CubeTypeID cubeType);
-    CubeTypeID GetCubeTypeFromObject(GameObject cubeObject);
-    bool IsCubeAvailable(CubeTypeID cubeType);
+    CubeTypeID FindCubeTypeByName(GameObject cubeObject);
+    bool ContainsCubeType(CubeTypeID cubeType);
     ItemDescriptor GetItemDescriptor(int index);
-    bool IsCubeEnabled(CubeTypeID cubeType);
+    bool GetGreyOutInTutorial(CubeTypeID cubeType);
     BuildVisibility GetBuildVisibility(CubeTypeID cubeType);
-    int GetCubeRank(uint cubeId);
-    float GetCubeWeight(uint cubeId);
-    uint GetCubeId(CubeTypeID cubeType);
-    ItemDescriptor GetItemDescriptorForCube(CubeTypeID cubeType);
-    bool IsCubeIdValid(uint cubeId);
-    uint GetCubeIdFromType(CubeTypeID cubeType);
+    int GetCubeHealth(uint cubeId);
+    float GetHealthBoost(uint cubeId);
+    uint GetCloneOfCube(CubeTypeID cubeType);
+    ItemDescriptor GetAttackItem(CubeTypeID cubeType);
+    bool GetCubeIndestructibleFlag(uint cubeId);
+    uint GetCpuRating(CubeTypeID cubeType);
 }

@@ -203,7 +203,7 @@ internal sealed class CubeTypeRegistry2 : CubeCatalog
     }
 // end of ContainsCubeType
 
-    public CubeTypeData FindCubeData(CubeTypeID cubeType)
+    public CubeTypeData GetCubeTypeData(CubeTypeID cubeType)
     {
         // Returns null for unknown types, unlike the getters below, whose indexers throw
         // KeyNotFoundException.
@@ -214,13 +214,13 @@ internal sealed class CubeTypeRegistry2 : CubeCatalog
 
         return m_cubeDataDictionary[cubeType];
     }
-// end of FindCubeData
+// end of GetCubeTypeData
 
     public void Warmup()
     {
     }
 
-    public BuildVisibility GetBuildModeVisibility(CubeTypeID cubeType)
+    public BuildVisibility GetBuildVisibility(CubeTypeID cubeType)
     {
         return m_cubeDataDictionary[cubeType].cubeData.buildModeVisibility;
     }
@@ -230,7 +230,7 @@ internal sealed class CubeTypeRegistry2 : CubeCatalog
         return m_cubeDataDictionary[cubeType].cubeData.greyOutInTutorial;
     }
 
-    int CubeCatalog.GetCubeHealth(uint cubeType)
+    public int GetCubeHealth(uint cubeType)
     {
         CubeTypeID cubeTypeID = new CubeTypeID(cubeType);
         return m_cubeDataDictionary[cubeTypeID].cubeData.health;
@@ -284,14 +284,14 @@ internal sealed class CubeTypeRegistry2 : CubeCatalog
     }
 // end of FindCubeTypeByName
 
-    public ItemDescriptor GetAttackItemByHash (int instanceID)
+    public ItemDescriptor GetItemDescriptor (int instanceID)
     {
         CubeTypeID cubeTypeID;
-        // On a miss, TryGetValue leaves the default CubeTypeID; FindCubeData then returns null if
+        // On a miss, TryGetValue leaves the default CubeTypeID; GetCubeTypeData then returns null if
         // that ID is unknown and the next line throws.
         m_mapAttackTypeToID.TryGetValue (instanceID, out cubeTypeID);
 
-        CubeTypeData cubeTypeData = FindCubeData (cubeTypeID);
+        CubeTypeData cubeTypeData = GetCubeTypeData (cubeTypeID);
         return cubeTypeData.cubeData.itemDescriptor;
     }
     #endregion
