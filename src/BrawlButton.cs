@@ -1,0 +1,25 @@
+using Svelto.SignalChain;
+using UnityEngine;
+
+/// <summary>
+/// The play screen's brawl button: the brawl's name and image, what it shows while locked (with
+/// the message for a level lock or a megabot lock) and once unlocked, and the bonus hints.
+/// </summary>
+internal sealed class BrawlButton : MonoBehaviour
+{
+	public GameObject titleLabel;
+	public GameObject brawlImage;
+	public Texture2D fallbackBrawlImage;
+	public GameObject lockedGameObject;
+	public GameObject unlockedGameObject;
+	public GameObject lockMessage;
+	public GameObject lockMessageMegabot;
+	public GameObject[] bonusAdviceLabels;
+
+	public SignalChain signalChain { get; private set; }
+
+	private void Awake()
+	{
+		signalChain = new SignalChain(transform);
+	}
+}
