@@ -33,7 +33,7 @@ internal sealed class AvatarVisibility : IInitialize
 
     void IInitialize.OnDependenciesInjected()
     {
-        Events.idu(OnObjectsRegistered);
+        Events.AddObjectsRegisteredListener(OnObjectsRegistered);
     }
 
     public void HideAvatars()

@@ -20,6 +20,10 @@ internal abstract class ClientStatusReporter : IWaitForFrameworkDestruction
     protected List<string> actsUponCrashReportChains;
     protected string SessionTypeName;
     protected bool finalReport;
+    /// <summary>
+    /// Set by the lobby reporter: false while a new roster is being reported.
+    /// </summary>
+    protected bool isActive;
     bool crashing;
     string crashReport = string.Empty;
     bool writeReport = true;
