@@ -8,7 +8,7 @@ using Svelto.ServiceLayer;
 /// Loads the CPU settings: base and bonus capacity and the cosmetic limits, read by CounterSet
 /// from the table under parameter 75.
 /// </summary>
-internal sealed class abx : ServiceRequestBase9<CounterSet>, LoadStatsRequest, Svelto.Tasks.ITask
+internal sealed class abx : RequestBase2<CounterSet>, LoadStatsRequest, Svelto.Tasks.ITask
 {
     bool done;
 
@@ -26,7 +26,7 @@ internal sealed class abx : ServiceRequestBase9<CounterSet>, LoadStatsRequest, S
         return (byte)WebServicesOperationCode.LoadCpuSettings;
     }
 
-    protected override OperationRequest CreateRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
         return new OperationRequest
         {
@@ -41,9 +41,9 @@ internal sealed class abx : ServiceRequestBase9<CounterSet>, LoadStatsRequest, S
         return new CounterSet((Hashtable)response.Parameters[75]);
     }
 
-    protected override void HandleException(Exception exception)
+    protected override void FailWith(Exception exception)
     {
         done = true;
-        base.HandleException(exception);
+        base.FailWith(exception);
     }
 }

@@ -7,7 +7,7 @@ using Svelto.ServiceLayer;
 /// Sends the injected tutorial stage; the login sequence sends stage 0 before switching to the
 /// tutorial robot.
 /// </summary>
-internal sealed class acb : ServiceRequestBase9<bool>, ayc, Svelto.Tasks.ITask
+internal sealed class acb : RequestBase2<bool>, ayc, Svelto.Tasks.ITask
 {
     int stage;
     bool done;
@@ -31,7 +31,7 @@ internal sealed class acb : ServiceRequestBase9<bool>, ayc, Svelto.Tasks.ITask
         return (byte)Services.Web.Photon.WebServicesOperationCode.UpdateTutorialStage;
     }
 
-    protected override OperationRequest CreateRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
         return new OperationRequest
         {
@@ -46,9 +46,9 @@ internal sealed class acb : ServiceRequestBase9<bool>, ayc, Svelto.Tasks.ITask
         return response.ReturnCode == 0;
     }
 
-    protected override void HandleException(Exception exception)
+    protected override void FailWith(Exception exception)
     {
         done = true;
-        base.HandleException(exception);
+        base.FailWith(exception);
     }
 }

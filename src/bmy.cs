@@ -6,7 +6,7 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Loads the experience at which each player level starts, keyed by level.
 /// </summary>
-internal sealed class bmy : ServiceRequestBase9<IDictionary<uint, uint>>, LevelThresholdsRequest, Svelto.Tasks.ITask
+internal sealed class bmy : RequestBase2<IDictionary<uint, uint>>, LevelThresholdsRequest, Svelto.Tasks.ITask
 {
     bool done;
 
@@ -24,7 +24,7 @@ internal sealed class bmy : ServiceRequestBase9<IDictionary<uint, uint>>, LevelT
         return (byte)Services.Web.Photon.WebServicesOperationCode.GetPlayerLevelData;
     }
 
-    protected override OperationRequest CreateRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
         return new OperationRequest
         {
@@ -49,9 +49,9 @@ internal sealed class bmy : ServiceRequestBase9<IDictionary<uint, uint>>, LevelT
         return thresholds;
     }
 
-    protected override void HandleException(Exception exception)
+    protected override void FailWith(Exception exception)
     {
         done = true;
-        base.HandleException(exception);
+        base.FailWith(exception);
     }
 }

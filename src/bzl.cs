@@ -8,7 +8,7 @@ using Svelto.ServiceLayer;
 /// the keys that MachineSaveRequest and ControlSettingsRequest2 send: slot id, cells, weapon order
 /// and control settings.
 /// </summary>
-internal sealed class bzl : ServiceRequestBase9<GameSetupData>, IProfileRequestUint
+internal sealed class bzl : RequestBase2<GameSetupData>, IProfileRequestUint
 {
     uint? slotId;
     bool done;
@@ -32,7 +32,7 @@ internal sealed class bzl : ServiceRequestBase9<GameSetupData>, IProfileRequestU
         return (byte)Services.Web.Photon.WebServicesOperationCode.LoadMachineRequest;
     }
 
-    protected override OperationRequest CreateRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
         OperationRequest request = new OperationRequest
         {
@@ -57,9 +57,9 @@ internal sealed class bzl : ServiceRequestBase9<GameSetupData>, IProfileRequestU
         return data;
     }
 
-    protected override void HandleException(Exception exception)
+    protected override void FailWith(Exception exception)
     {
         done = true;
-        base.HandleException(exception);
+        base.FailWith(exception);
     }
 }

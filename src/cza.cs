@@ -7,7 +7,7 @@ using Svelto.ServiceLayer;
 /// Loads the default paint palette once and keeps it in GlobalState.Profile; later runs answer
 /// with a copy of it, so a caller that edits its table leaves the cache as it was.
 /// </summary>
-internal sealed class cza : ServiceRequestBase9<ColorTable>, ConfigService
+internal sealed class cza : RequestBase2<ColorTable>, ConfigService
 {
     bool done;
 
@@ -39,7 +39,7 @@ internal sealed class cza : ServiceRequestBase9<ColorTable>, ConfigService
         }
     }
 
-    protected override OperationRequest CreateRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
         return new OperationRequest
         {
@@ -58,9 +58,9 @@ internal sealed class cza : ServiceRequestBase9<ColorTable>, ConfigService
         return new ColorTable(GlobalState.Profile);
     }
 
-    protected override void HandleException(Exception exception)
+    protected override void FailWith(Exception exception)
     {
         done = true;
-        base.HandleException(exception);
+        base.FailWith(exception);
     }
 }

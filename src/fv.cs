@@ -6,7 +6,7 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Loads the premium offer: bonus amount, multiplier and duration, in that order.
 /// </summary>
-internal sealed class fv : ServiceRequestBase9<TallyCounts>, LoadPremiumRequest, Svelto.Tasks.ITask
+internal sealed class fv : RequestBase2<TallyCounts>, LoadPremiumRequest, Svelto.Tasks.ITask
 {
     bool done;
 
@@ -24,7 +24,7 @@ internal sealed class fv : ServiceRequestBase9<TallyCounts>, LoadPremiumRequest,
         return (byte)Services.Web.Photon.WebServicesOperationCode.GetPremiumTimespan;
     }
 
-    protected override OperationRequest CreateRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
         return new OperationRequest
         {
@@ -43,9 +43,9 @@ internal sealed class fv : ServiceRequestBase9<TallyCounts>, LoadPremiumRequest,
         return new TallyCounts { firstCount = values[0], secondCount = values[1], thirdCount = values[2] };
     }
 
-    protected override void HandleException(Exception exception)
+    protected override void FailWith(Exception exception)
     {
         done = true;
-        base.HandleException(exception);
+        base.FailWith(exception);
     }
 }

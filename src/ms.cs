@@ -6,7 +6,7 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Applies the rewards of the finished tutorial; answers whether the server took it.
 /// </summary>
-internal sealed class ms : ServiceRequestBase9<bool>, UnlockRequest, Svelto.Tasks.ITask
+internal sealed class ms : RequestBase2<bool>, UnlockRequest, Svelto.Tasks.ITask
 {
     bool done;
 
@@ -24,7 +24,7 @@ internal sealed class ms : ServiceRequestBase9<bool>, UnlockRequest, Svelto.Task
         return (byte)Services.Web.Photon.WebServicesOperationCode.ApplyTutorialRewards;
     }
 
-    protected override OperationRequest CreateRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
         return new OperationRequest
         {
@@ -39,9 +39,9 @@ internal sealed class ms : ServiceRequestBase9<bool>, UnlockRequest, Svelto.Task
         return response.ReturnCode == 0;
     }
 
-    protected override void HandleException(Exception exception)
+    protected override void FailWith(Exception exception)
     {
         done = true;
-        base.HandleException(exception);
+        base.FailWith(exception);
     }
 }
