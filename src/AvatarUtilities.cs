@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Utility = Utility.Platform.Utility;
 
 
 internal static class AvatarUtilities

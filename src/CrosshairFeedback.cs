@@ -1,6 +1,5 @@
 using UnityEngine;
 using Simulation.Hardware.Weapons;
-using Utility = Utility.Platform.Utility;
 using System.Collections.Generic;
 
 internal partial class CrosshairFeedback

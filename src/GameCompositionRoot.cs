@@ -10,7 +10,7 @@ internal sealed class GameCompositionRoot : CompositionRoot
 		GetContainer().Bind<IFrameworkLifecycle>().AsSingle<DelayedTargetHandler>();
 		GetContainer().Bind<IServiceRequestFactory>().AsSingle<ShipCombatInstaller>();
 		GetContainer().Bind<IInventoryProvider>().AsSingle<ScoreEventRelay>();
-		GetContainer().Bind<PlayerLabelBase>().AsSingle<PlayerLabelBinder>();
+		GetContainer().Bind<PlayerLabelBase>().AsSingle<PlayerLabelUpdater>();
 		// The event source is given directly as an instance, wrapping a bootstrapper that receives
 		// the container.
 		GetContainer().Bind<ISimpleEventSource>().AsInstance(new StartupCheck(new NetworkCommandBootstrapper(GetContainer(), true)));

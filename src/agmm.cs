@@ -4,7 +4,6 @@ using System.Text;
 using Svelto.Factories;
 using System.Collections.Generic;
 using Svelto.IoC;
-using Utility = Utility.Platform.Utility;
 
 internal sealed class EmptyComponent : EyeNode
 {
