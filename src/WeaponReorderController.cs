@@ -29,7 +29,7 @@ internal sealed class WeaponReorderController : IWaitForFrameworkDestruction, II
 	internal Svelto.ServiceLayer.IServiceRequestFactory ServiceFactory { private get; set; }
 	
 	[Inject]
-	internal pd WeaponView { private get; set; }
+	internal WeaponReorderScreen WeaponView { private get; set; }
 	
 	[Inject]
 	internal CubeTypeEvents ButtonEvents { private get; set; }
@@ -92,7 +92,7 @@ internal sealed class WeaponReorderController : IWaitForFrameworkDestruction, II
 		{
 			int key = ItemKeys.ToItemKey(itemDescriptor);
 			
-			if (!availableActivableSlots.Contains(itemDescriptor))
+			if (!availableActivableSlots.Contains(key))
 			{
 				// The first activable cube goes into slot 0; once one is attached, later ones are
 				// selected in the view instead.
