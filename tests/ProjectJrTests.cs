@@ -5,6 +5,23 @@ using Xunit;
 public class ProjectJrTests
 {
     [Fact]
+    public void ACubeTypesFacesDecideWhereItAttacksFromAndWhereCubesAttachToIt()
+    {
+        var cube = new PersistentCubeData();
+        // Attack faces in the order up, down, left, right, back, front: this cube attacks upwards.
+        cube.atks = new NotificationSettings(true, false, false, false, false, false);
+        cube.selectableFaces = new CubeFaces(false, true, false, false, false, false);
+        cube.InitAttachablePoints();
+
+        Assert.True(cube.HasAttackFace(UnityEngine.Vector3.up));
+        Assert.False(cube.HasAttackFace(UnityEngine.Vector3.down));
+        Assert.True(cube.HasConnectionPoint(UnityEngine.Quaternion.identity, UnityEngine.Vector3.down, UnityEngine.Vector3.zero));
+        Assert.False(cube.HasConnectionPoint(UnityEngine.Quaternion.identity, UnityEngine.Vector3.up, UnityEngine.Vector3.zero));
+        // Turned upside down, the face that pointed down points up.
+        Assert.True(cube.HasConnectionPoint(UnityEngine.Quaternion.Euler(180f, 0f, 0f), UnityEngine.Vector3.up, UnityEngine.Vector3.zero));
+    }
+
+    [Fact]
     public void ACrateScreenRequestHandsTheHandlersResultToTheNode()
     {
         // A node asks for the name of the second cube; the handler reads the index, assigns the
