@@ -208,6 +208,7 @@ internal interface WeaponConfig
 	bool IsLocal();
 	bool IsRemote();
 	bool IsLocalPlayer();
+	bool IsInControl();
 	bool IsPlayer();
 	bool IsAI();
 	bool __nda3e883583af3de2ccdbe8cd();
