@@ -5,3 +5,5 @@ namespace Simulation.SubSystems.Pathing { }
 namespace Simulation.Systems.Audio { }
 namespace Simulation.Turrets { }
 namespace Simulation.Visuals { }
+namespace ServiceLayer.Requests { }
+namespace ServiceLayer.Utils { }

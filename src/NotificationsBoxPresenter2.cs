@@ -2,7 +2,6 @@ using Axion;
 using Fabric;
 using Mothership.GUI.Social;
 using Robocraft.GUI;
-using Robocraft.GUI.Social;
 using Svelto.Context;
 using Svelto.DataStructures;
 using Svelto.IoC;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Simulation.Hardware;
 using Robocraft.GUI;
-using Robocraft.GUI.Social;
 using RCNetwork.Events;
 using RCNetwork;
 using Localisation;

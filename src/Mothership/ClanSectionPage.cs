@@ -4,7 +4,6 @@ using Services.Web;
 using Robocraft.GUI;
 using Services;
 using Simulation.Hardware;
-using Robocraft.GUI.Social;
 
 namespace Mothership
 {
