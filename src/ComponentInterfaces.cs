@@ -154,11 +154,6 @@ internal interface ComponentBase4 : Svelto.ES.Legacy.IComponent
 	void UnsubscribeFrom(ICharacterInputListener listener);
 }
 
-internal interface IClanScreenController
-{
-	void Refresh();
-}
-
 internal interface InventoryComponent2
 {
 	bool effectActive { get; set; }

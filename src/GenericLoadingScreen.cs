@@ -4,7 +4,7 @@ using UnityEngine;
 /// The loading screen: its message, an optional progress slider, an optional further message
 /// and the opacity of its background.
 /// </summary>
-internal sealed class GenericLoadingScreen : MonoBehaviour
+public sealed class GenericLoadingScreen : MonoBehaviour
 {
 	public UILabel label;
 

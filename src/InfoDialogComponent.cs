@@ -87,7 +87,7 @@ sealed class InfoDialogComponent : IHudState, IComponent
 		return false;
 	}
 
-	public void HandleClose(bool toClose)
+	public void SetOwner(bool toClose)
 	{
 	}
 

@@ -61,6 +61,7 @@ internal sealed class PlayerQueueEntry : global::System.IComparable
 		Invited,
 		Ready,
 		InQueue,
-		InBattle
+		InBattle,
+		Inactive
 	}
 }

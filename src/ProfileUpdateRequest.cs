@@ -24,7 +24,7 @@ internal sealed class ProfileUpdateRequest : QuitOnErrorCommand, ICommandRequest
             {
                 {
                     141,
-                    this._permissions.Visibility
+                    this._permissions.IsProtected
                 },
                 {
                     140,
@@ -32,7 +32,7 @@ internal sealed class ProfileUpdateRequest : QuitOnErrorCommand, ICommandRequest
                 },
                 {
                     142,
-                    this._permissions.Access
+                    this._permissions.IsRestricted
                 }
             }
         };

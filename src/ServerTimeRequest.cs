@@ -17,7 +17,7 @@ internal sealed class ServerTimeRequest : CompletableOperation<DateTime>, IServe
         return 63;
     }
 
-    protected override OperationRequest CreateRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
         return new OperationRequest { OperationCode = GetOperationCode(), Parameters = new Dictionary<byte, object>() };
     }

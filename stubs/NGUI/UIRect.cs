@@ -24,6 +24,12 @@ public abstract class UIRect : MonoBehaviour
         {
             this.relative = relative;
         }
+
+        public void Set(float relative, float absolute)
+        {
+            this.relative = relative;
+            this.absolute = Mathf.FloorToInt(absolute + 0.5f);
+        }
     }
 
     public AnchorPoint leftAnchor = new AnchorPoint(0f);

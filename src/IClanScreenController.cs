@@ -1,0 +1,4 @@
+internal interface IClanScreenController
+{
+	void Refresh();
+}
