@@ -149,9 +149,9 @@ internal interface IEffectHandle
 
 internal interface ComponentBase4 : Svelto.ES.Legacy.IComponent
 {
-	void Refresh();
-	void SubscribeTo(ICharacterInputListener listener);
-	void UnsubscribeFrom(ICharacterInputListener listener);
+	void PollKeys();
+	void RegisterListener(ICharacterInputListener listener);
+	void UnregisterListener(ICharacterInputListener listener);
 }
 
 internal interface InventoryComponent2
@@ -193,6 +193,21 @@ internal interface WeaponConfig
 	bool IsAvailable();
 	bool IsEmpty();
 	bool IsLocked();
+
+	// Whose weapon it is: its machine and player, their team, and whether they are played here,
+	// by a player or by the AI.
+	int GetMachineId();
+	int GetOwnerId();
+	int GetPlayerId();
+	int GetTeam();
+	bool IsLocal();
+	bool IsRemote();
+	bool IsLocalPlayer();
+	bool IsInControl();
+	bool IsPlayer();
+	bool IsAI();
+	bool __nda3e883583af3de2ccdbe8cd();
+	bool __nce334cc92bf0cf30b76855f9();
 }
 
 internal interface IForceState
