@@ -518,14 +518,6 @@ internal sealed class ResetLevelCommand : Svelto.Command.Dispatcher.IDispatchabl
     }
 }
 
-internal class ShipCombatInstaller : ServiceRelations2
-{
-    public ShipCombatInstaller()
-    {
-        AddRelation<ItemLoadRequest, InventorySyncRequest>();
-    }
-}
-
 internal sealed class SpawnEnemyCommand : Svelto.Command.Dispatcher.IDispatchableCommandWithDependency, Svelto.Command.Dispatcher.IDispatchableCommand, Svelto.Command.ICommand
 {
     private PlayerStateSerializable _state;

@@ -31,14 +31,6 @@ internal sealed class EntityNode9 : NodeWithID
 
 	public IPrefabReference fadeTween;
 }
-internal sealed class TallyCounts
-{
-	public int firstCount;
-
-	public int secondCount;
-
-	public int thirdCount;
-}
 internal sealed class PlayerDataRequest3 : RequestBase2<KickResult>, KickRequest, IServiceRequest<TextHolder>, IAnswerOnComplete<KickResult>, IServiceRequest
 {
 	private TextHolder textHolder;

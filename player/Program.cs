@@ -1,0 +1,270 @@
+// The start: a console program that does the engine's part and no more. It builds the first scene,
+// the login screen, with the real components of src/ and the fields that the scene would fill,
+// registers the scenes that the code loads by name, runs the frame loop and feeds the user's input
+// to the engine from standard input, one action a line:
+//   type OBJECT TEXT | click OBJECT | key KEYCODE | wait FRAMES | screen
+// OBJECT is an active object's name or path (Root/Child). `screen` prints the active objects and the
+// text of their visible labels: the stand-in's plain rendering. The game's server addresses point at
+// GAME_SERVER_HOST, or `--server HOST`; this machine (localhost) when neither is given.
+using System;
+using System.Collections.Concurrent;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+
+internal static class Program
+{
+	static readonly Assembly Game = typeof(GenericLoadingScreen).Assembly;
+
+	static int Main(string[] args)
+	{
+		string server = Environment.GetEnvironmentVariable("GAME_SERVER_HOST");
+		int at = Array.IndexOf(args, "--server");
+		if (at >= 0 && at + 1 < args.Length)
+			server = args[at + 1];
+		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", string.IsNullOrEmpty(server) ? "localhost" : server);
+
+		RegisterScenes();
+		BuildLoginScene();
+
+		BlockingCollection<string> input = new BlockingCollection<string>();
+		new Thread(() =>
+		{
+			string line;
+			while ((line = Console.ReadLine()) != null)
+				input.Add(line);
+			input.CompleteAdding();
+		}) { IsBackground = true }.Start();
+
+		int wait = 0;
+		while (!EngineHost.QuitRequested)
+		{
+			EngineHost.RunFrame();
+			Thread.Sleep(15);
+			if (wait > 0)
+			{
+				wait--;
+				continue;
+			}
+			string action;
+			if (input.TryTake(out action))
+				wait = Act(action.Trim());
+			else if (input.IsCompleted)
+				break;
+		}
+		return 0;
+	}
+
+	/// <summary>
+	/// Runs one action of the user; answers the number of frames to run before the next one.
+	/// </summary>
+	static int Act(string action)
+	{
+		string[] words = action.Split(new[] { ' ' }, 3);
+		try
+		{
+			switch (words[0])
+			{
+				case "":
+					return 0;
+				case "wait":
+					return int.Parse(words[1]);
+				case "screen":
+					foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>())
+						if (root.parent == null)
+							Print(root, 0);
+					return 0;
+				case "key":
+					KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
+					EngineHost.KeyDown(key);
+					EngineHost.RunFrame();
+					EngineHost.KeyUp(key);
+					return 0;
+				case "click":
+					UICamera.Notify(Find(words[1]), "OnClick", null);
+					return 0;
+				case "type":
+					Find(words[1]).GetComponent<UIInput>().value = words.Length > 2 ? words[2] : string.Empty;
+					return 0;
+			}
+			Console.WriteLine("> unknown action: " + action);
+		}
+		catch (Exception e)
+		{
+			Console.WriteLine("> " + action + ": " + e.Message);
+		}
+		return 0;
+	}
+
+	static GameObject Find(string name)
+	{
+		GameObject found = GameObject.Find(name);
+		if (found == null)
+			throw new ArgumentException("no active object " + name);
+		return found;
+	}
+
+	static void Print(Transform t, int depth)
+	{
+		if (!t.gameObject.activeInHierarchy)
+			return;
+		string line = new string(' ', depth * 2) + t.name;
+		foreach (UILabel label in t.GetComponents<UILabel>())
+			if (label.enabled && label.isVisible && label.text.Length > 0)
+				line += ": \"" + label.text + "\"";
+		Console.WriteLine(line);
+		foreach (Transform child in t)
+			Print(child, depth + 1);
+	}
+
+	/// <summary>
+	/// The scenes that the code loads by name. The hub's and the battles' root objects are set up by
+	/// their contexts, which wake from the objects that the code builds there.
+	/// </summary>
+	static void RegisterScenes()
+	{
+		Type sceneLoader = Game.GetType("SceneLoader");
+		if (sceneLoader != null)
+			EngineHost.RegisterScene((string)sceneLoader.GetField("SceneName").GetValue(null), () => new GameObject("Mothership"));
+	}
+
+	/// <summary>
+	/// The login screen: the root object carrying Login.Login, and the widgets and dialogs that its
+	/// fields point to. As in the engine's scene data, fields are filled by name and the objects wake
+	/// once the whole scene stands.
+	/// </summary>
+	static void BuildLoginScene()
+	{
+		GameObject root = new GameObject("UIRoot");
+		root.SetActive(false);
+		root.AddComponent<UIRoot>();
+		GameObject loginObject = Add("Login", root);
+		Type loginType = Game.GetType("Login.Login");
+		Component login = loginType == null ? null : loginObject.AddComponent(loginType);
+		if (login == null)
+			Console.WriteLine("> Login.Login (src/Login/Login.cs) is not in the build yet: the login screen stands without it.");
+
+		GameObject panel = Add("Panel", loginObject, typeof(UIPanel));
+		UIInput username = Add("Username", panel, typeof(UIInput)).GetComponent<UIInput>();
+		username.label = Add("Text", username.gameObject, typeof(UILabel)).GetComponent<UILabel>();
+		UIInput password = Add("Password", panel, typeof(UIInput)).GetComponent<UIInput>();
+		password.inputType = UIInput.InputType.Password;
+		UIToggle rememberMe = Add("RememberMe", panel, typeof(UIToggle)).GetComponent<UIToggle>();
+		UIButton loginWithSteam = Button("LoginWithSteam", panel, login, "OnSwapToSteamLoginClicked");
+		Button("LoginButton", panel, login, "OnClickLoginButton");
+		Button("RegisterButton", panel, login, "OnClickRegisterButton");
+		Button("RecoverPasswordButton", panel, login, "OnClickRecoverPassword");
+		On(username.onSubmit, login, "OnSubmitUsername");
+		On(password.onSubmit, login, "OnSubmitPassword");
+		On(rememberMe.onChange, login, "OnValueChangeRememberMe");
+
+		GameObject loading = Add("LoadingScreen", loginObject, typeof(GenericLoadingScreen));
+		loading.SetActive(false);
+		GameObject additional = Add("AdditionalMessage", loading);
+		Fill(loading.GetComponent<GenericLoadingScreen>(),
+			"label", Add("Message", loading, typeof(UILabel)).GetComponent<UILabel>(),
+			"slider", Add("Progress", loading, typeof(UISlider)).GetComponent<UISlider>(),
+			"additionalMessageContainer", additional,
+			"additionalMessageLabel", Add("Text", additional, typeof(UILabel)).GetComponent<UILabel>(),
+			"background", Add("Background", loading, typeof(UIWidget)).GetComponent<UIWidget>());
+
+		GameObject errorDialog = Add("ErrorDialog", loginObject, typeof(GenericErrorDialogue));
+		GameObject window = Add("Window", errorDialog);
+		window.SetActive(false);
+		GameObject ok = Add("OkButton", window, typeof(DialogueButton), typeof(BoxCollider));
+		GameObject cancel = Add("CancelButton", window, typeof(DialogueButton), typeof(BoxCollider));
+		Fill(errorDialog.GetComponent<GenericErrorDialogue>(),
+			"title", Add("Title", window, typeof(UILabel)).GetComponent<UILabel>(),
+			"bodyText", Add("Body", window, typeof(UILabel)).GetComponent<UILabel>(),
+			"okButton", ok.GetComponent<DialogueButton>(),
+			"okButtonText", Add("Label", ok, typeof(UILabel)).GetComponent<UILabel>(),
+			"okButtonHighlight", Add("Highlight", ok, typeof(UIWidget)).GetComponent<UIWidget>(),
+			"cancelButton", cancel.GetComponent<DialogueButton>(),
+			"cancelButtonText", Add("Label", cancel, typeof(UILabel)).GetComponent<UILabel>(),
+			"graphicHolder", window);
+
+		// Its capture dialog isn't built: the dialog's e-mail pattern uses subroutine calls, (?1),
+		// which .NET's Regex rejects, so the dialog throws when it is made.
+		GameObject emailCapture = Add("EmailCapture", loginObject, typeof(Login.EmailCapture));
+		Fill(emailCapture.GetComponent<Login.EmailCapture>(),
+			"ValidateEmailDialog", Dialog<Login.EmailReminderDialog>("EmailReminderDialog", emailCapture),
+			"Reward3Dialog", Dialog<Login.EmailRewardDialog>("EmailRewardDialog", emailCapture));
+
+		GameObject steamLogo = Add("SteamLogo", loginObject, typeof(UISprite));
+		GameObject steamLogin = Add("SteamLogin", loginObject, typeof(Login.SteamLogin));
+		steamLogin.SetActive(false);
+		if (login != null)
+			Fill(login,
+				"username", username,
+				"password", password,
+				"rememberMe", rememberMe,
+				"errorDialog", errorDialog.GetComponent<GenericErrorDialogue>(),
+				"loadingScreen", loading.GetComponent<GenericLoadingScreen>(),
+				"Panel", panel.GetComponent<UIPanel>(),
+				"steamLogo", steamLogo,
+				"SteamLogin", steamLogin.GetComponent<Login.SteamLogin>(),
+				"LoginWithSteam", loginWithSteam,
+				"EmailCapture", emailCapture.GetComponent<Login.EmailCapture>(),
+				"startTutorialController", Add("TutorialStart", loginObject, typeof(TutorialStartController)).GetComponent<TutorialStartController>(),
+				"PanelDark", Add("PanelDark", panel, typeof(UISprite)).GetComponent<UISprite>(),
+				"accountUnverifiedDialog", Dialog<Login.AccountUnverifiedDialog>("AccountUnverifiedDialog", loginObject),
+				"antiCheat", Add("AntiCheat", loginObject, typeof(Login.EasyAntiCheatClient)).GetComponent<Login.EasyAntiCheatClient>(),
+				"version", Add("Version", loginObject, typeof(UILabel)).GetComponent<UILabel>(),
+				"collapsibleUITable", Add("Table", panel, typeof(UITable)).GetComponent<UITable>());
+
+		GameObject pauseMenu = Add("PauseMenu", root, typeof(SetupSplashScreenPauseMenu));
+		GameObject menu = Add("Menu", pauseMenu);
+		menu.SetActive(false);
+		pauseMenu.GetComponent<SetupSplashScreenPauseMenu>().pauseMenuObject = menu;
+
+		root.SetActive(true);
+	}
+
+	/// <summary>
+	/// A child object with the components given, added while the scene is still asleep.
+	/// </summary>
+	static GameObject Add(string name, GameObject parent, params Type[] components)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		foreach (Type type in components)
+			go.AddComponent(type);
+		return go;
+	}
+
+	static UIButton Button(string name, GameObject parent, Component target, string method)
+	{
+		UIButton button = Add(name, parent, typeof(UIButton), typeof(BoxCollider)).GetComponent<UIButton>();
+		On(button.onClick, target, method);
+		return button;
+	}
+
+	/// <summary>
+	/// A dialog on a hidden object of its own, with the panel that it shows.
+	/// </summary>
+	static T Dialog<T>(string name, GameObject parent) where T : Component
+	{
+		GameObject go = Add(name, parent, typeof(T), typeof(UIPanel));
+		go.SetActive(false);
+		T dialog = go.GetComponent<T>();
+		FieldInfo panel = typeof(T).GetField("Panel") ?? typeof(T).GetField("panel");
+		if (panel != null)
+			panel.SetValue(dialog, go.GetComponent<UIPanel>());
+		return dialog;
+	}
+
+	/// <summary>
+	/// Wires a widget's event to a public method of the scene's component, as the scene does.
+	/// </summary>
+	static void On(System.Collections.Generic.List<EventDelegate> list, Component target, string method)
+	{
+		if (target != null)
+			list.Add(new EventDelegate((EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), target, method)));
+	}
+
+	static void Fill(Component component, params object[] fields)
+	{
+		for (int i = 0; i < fields.Length; i += 2)
+			component.GetType().GetField((string)fields[i]).SetValue(component, fields[i + 1]);
+	}
+}

@@ -1,0 +1,7 @@
+internal class ShipCombatInstaller : ServiceRelations2
+{
+    public ShipCombatInstaller()
+    {
+        AddRelation<ItemLoadRequest, InventorySyncRequest>();
+    }
+}

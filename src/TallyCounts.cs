@@ -1,0 +1,8 @@
+internal sealed class TallyCounts
+{
+	public int firstCount;
+
+	public int secondCount;
+
+	public int thirdCount;
+}
