@@ -1051,22 +1051,6 @@ internal sealed partial class CreateClanPresenter : ClanSectionPresenter
     private CreateClanPresenter.ClanDescriptionStatus descriptionStatus = CreateClanPresenter.ClanDescriptionStatus.Normal;
 }
 
-internal struct ClanFlags
-{
-    public ClanFlags(bool isEnabled, bool isVisible, bool isLocked)
-    {
-        this.IsEnabled = isEnabled;
-        this.IsVisible = isVisible;
-        this.IsLocked = isLocked;
-    }
-
-    public readonly bool IsEnabled;
-
-    public readonly bool IsVisible;
-
-    public readonly bool IsLocked;
-}
-
 internal sealed class SaveSeasonXpRequest : RequestCommandBase<SaveSeasonXPRequestResponse>, ApplySeasonXpRequest, Svelto.ServiceLayer.IServiceRequest<ServiceRelation>, Svelto.ServiceLayer.IAnswerOnComplete<SaveSeasonXPRequestResponse>, Svelto.ServiceLayer.IServiceRequest, Svelto.Tasks.ITask, Svelto.Tasks.IAbstractTask
 {
     public SaveSeasonXpRequest() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458827870), 0)
