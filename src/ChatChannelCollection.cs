@@ -76,21 +76,21 @@ internal sealed class ChatChannelCollection : IInitialize, IEnumerable<ChatChann
 	/// </summary>
 	public void LeaveChannel(ChatChannel channel)
 	{
-		Utility.Console.Log("Adding bot chat channel " + channel.__n6883fe10a2820b2ba3c6215a());
+		Utility.Console.Log("Adding bot chat channel " + channel.Key());
 		IRequestPayload request = ((IServiceRequestFactory)ServiceFactory).Create<IRequestPayload>();
-		request.Inject(new CaseInsensitiveKey(channel.__n70774f356cb57fd69e53fd3c(), channel.__n35712850b48cbaf406d1bef9()));
+		request.Inject(new CaseInsensitiveKey(channel.Name(), channel.GetChannelType()));
 		request.SetAnswer(new ServiceAnswer(() => OnChannelLeft(channel), ErrorReporter.pdf));
 		request.Execute();
 	}
 
 	private void OnChannelLeft(ChatChannel channel)
 	{
-		RemoveChannelByKey(new CaseInsensitiveKey(channel.__n70774f356cb57fd69e53fd3c(), channel.__n35712850b48cbaf406d1bef9()));
+		RemoveChannelByKey(new CaseInsensitiveKey(channel.Name(), channel.GetChannelType()));
 	}
 
 	internal void RemoveChannel(ChatChannel channel)
 	{
-		RemoveChannelByKey(new CaseInsensitiveKey(channel.__n70774f356cb57fd69e53fd3c(), channel.__n35712850b48cbaf406d1bef9()));
+		RemoveChannelByKey(new CaseInsensitiveKey(channel.Name(), channel.GetChannelType()));
 	}
 
 	/// <summary>
@@ -303,7 +303,7 @@ internal sealed class ChatChannelCollection : IInitialize, IEnumerable<ChatChann
 	/// </summary>
 	private void AddChannel(ChatChannel channel)
 	{
-		channels.Add(new CaseInsensitiveKey(channel.__n70774f356cb57fd69e53fd3c(), channel.__n35712850b48cbaf406d1bef9()), channel);
+		channels.Add(new CaseInsensitiveKey(channel.Name(), channel.GetChannelType()), channel);
 		ChatNotifier.OnChannelSelected(channel);
 	}
 
@@ -328,7 +328,7 @@ internal sealed class ChatChannelCollection : IInitialize, IEnumerable<ChatChann
 
 	internal bool ContainsChannel(ChatChannel channel)
 	{
-		return ContainsChannel(new CaseInsensitiveKey(channel.__n70774f356cb57fd69e53fd3c(), channel.__n35712850b48cbaf406d1bef9()));
+		return ContainsChannel(new CaseInsensitiveKey(channel.Name(), channel.GetChannelType()));
 	}
 
 	internal bool ContainsChannel(CaseInsensitiveKey key)
@@ -378,7 +378,7 @@ internal sealed class ChatChannelCollection : IInitialize, IEnumerable<ChatChann
 	{
 		foreach (ChatChannel chatChannel in channels.Values)
 		{
-			if (chatChannel.__n35712850b48cbaf406d1bef9() == channelType)
+			if (chatChannel.GetChannelType() == channelType)
 			{
 				return chatChannel;
 			}

@@ -63,15 +63,15 @@ internal sealed class ChatFilterPresenter {
             GetView().popupList.AddItem(FormatChannelName(channel), channel);
         }
         // Only the label is restored; the popup data itself is not set back here.
-        GetView().popupListLabel.text = selected == null ? GetView().popupList.items[0] : ((ChatChannel)selected).__n6883fe10a2820b2ba3c6215a();
+        GetView().popupListLabel.text = selected == null ? GetView().popupList.items[0] : ((ChatChannel)selected).Key();
     }
 
     private static string FormatChannelName(ChatChannel channel) {
         string name;
-        if (channel.__n35712850b48cbaf406d1bef9() == ChannelType.Private) {
-            name = string.Format(StringLookup.Lookup(1458746806), channel.__n6883fe10a2820b2ba3c6215a());
+        if (channel.GetChannelType() == ChannelType.Private) {
+            name = string.Format(StringLookup.Lookup(1458746806), channel.Key());
         } else {
-            name = channel.__n6883fe10a2820b2ba3c6215a();
+            name = channel.Key();
         }
 
         return name;

@@ -24,7 +24,7 @@ internal sealed class ChatNameTag : ResourceEntry, ChatFilterableMessage
 		return false;
 	}
 
-	public string Name()
+	public string GetDescription()
 	{
 		return this._name;
 	}
@@ -48,7 +48,7 @@ internal sealed class ChatNameTag : ResourceEntry, ChatFilterableMessage
 		StringBuilder builder = new StringBuilder();
 		builder.Append(ChatColours.GetColourTag(ChatColours.ColourType.Private));
 		builder.AppendFormat(StringLookup.Lookup(1458729470), Localization.Get(StringLookup.Lookup(1458729454), true));
-		builder.Append(this.Name());
+		builder.Append(this.GetDescription());
 		builder.Append(StringLookup.Lookup(1458744686));
 		builder.Append(this.GetDisplayName());
 		builder.Append(StringLookup.Lookup(1458744665));

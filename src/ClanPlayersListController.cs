@@ -10,7 +10,7 @@ internal sealed class ClanPlayersListController : ExpandableListPresenter<ClanMe
 		return 0;
 	}
 
-	public override int GetMaxItemCount()
+	public override int GetPageSize()
 	{
 		return 100;
 	}

@@ -11,7 +11,7 @@ internal sealed class ClanSearchListAdapter : PagedListPresenter<ClanInfo2>
 		return 0;
 	}
 
-	public override int __nd8bfb1736a9f4aceb793c7d0()
+	public override int GetPageSize()
 	{
 		return 1000;
 	}

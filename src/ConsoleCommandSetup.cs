@@ -180,13 +180,13 @@ internal sealed class ConsoleCommandSetup : global::Svelto.IoC.IInitialize, glob
 
       // Only Custom and Public channels may be left this way; any other channel type gets an
       // error.
-      if (channel.__n35712850b48cbaf406d1bef9() != ChannelType.Custom && channel.__n35712850b48cbaf406d1bef9() != ChannelType.Public)
+      if (channel.GetChannelType() != ChannelType.Custom && channel.GetChannelType() != ChannelType.Public)
       {
         PlayerAccounts.ShowError(Localization.Get(StringLookup.Lookup(1458745472), true));
         return true;
       }
 
-      PlayerAccounts.LeaveChannel(channelName, channel.__n35712850b48cbaf406d1bef9());
+      PlayerAccounts.LeaveChannel(channelName, channel.GetChannelType());
       return true;
     }
 
@@ -217,6 +217,6 @@ internal sealed class ConsoleCommandSetup : global::Svelto.IoC.IInitialize, glob
     private void OnChannelCreated(SubscriptionHandler handler)
     {
       PlayerAccounts.SetCurrentChannel(handler);
-      PlayerAccounts.ShowInfo(Localization.Get(StringLookup.Lookup(1458745551), true), handler.Key(), handler.__n35712850b48cbaf406d1bef9());
+      PlayerAccounts.ShowInfo(Localization.Get(StringLookup.Lookup(1458745551), true), handler.Key(), handler.GetChannelType());
     }
 }

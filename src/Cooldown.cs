@@ -279,32 +279,32 @@ internal sealed class KeyedEventRelay : ChatChannel
 
 	private bool _listening;
 
-	public string GetEventKey()
+	public string Key()
 	{
 		return _key;
 	}
 
-	public string GetEventTag()
+	public string Name()
 	{
 		return _key;
 	}
 
-	public bool IsListening()
+	public bool IsLoaded()
 	{
 		return _listening;
 	}
 
-	public void SetListening(bool listening)
+	public void SetLoaded(bool listening)
 	{
 		_listening = listening;
 	}
 
-	public ChannelType __n35712850b48cbaf406d1bef9()
+	public ChannelType GetChannelType()
 	{
 		return ChannelType.Private;
 	}
 
-	public void OnEventRaised(ViewBinding binding, Svelto.WeakEvents.WeakAction<ViewBinding> action)
+	public void Subscribe(ViewBinding binding, Svelto.WeakEvents.WeakAction<ViewBinding> action)
 	{
 		_presenter.AddLocalMessage(_key, binding.adjm());
 	}

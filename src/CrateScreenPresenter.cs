@@ -742,7 +742,7 @@ internal sealed class CrateScreenPresenter : IHudState, INodeCommandSource, IPla
         for (int i = 0; i < crate.acab.Count; ++i)
         {
             CubeReward reward = crate.acab[i];
-            long cubeValue = this.CubeValueProvider.__nadc69c9d65c501177c460f93((CubeTypeID)reward.GetCubeTypeId());
+            long cubeValue = this.CubeValueProvider.GetRecycleCost((CubeTypeID)reward.GetCubeTypeId());
             // GetCount returns a uint, which is widened to long before the multiply. For example,
             // 3 cubes worth 50 each add 150.
             totalValue += reward.GetCount() * cubeValue;
@@ -754,7 +754,7 @@ internal sealed class CrateScreenPresenter : IHudState, INodeCommandSource, IPla
             for (int i = 0; i < crate.acac.Count; ++i)
             {
                 CubeReward reward = crate.acac[i];
-                long cubeValue = this.CubeValueProvider.__nadc69c9d65c501177c460f93((CubeTypeID)reward.GetCubeTypeId());
+                long cubeValue = this.CubeValueProvider.GetRecycleCost((CubeTypeID)reward.GetCubeTypeId());
                 totalValue += reward.GetCount() * cubeValue;
             }
         }

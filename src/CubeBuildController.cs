@@ -142,7 +142,7 @@ internal sealed class CubeBuildController
         if (active)
         {
             // Done before colouring and loading so the new session starts from this event.
-            this.CubeEvents.__n6c5f725554dc23a533e7ce86();
+            this.CubeEvents.DespawnAllCubes();
             this.ApplyCubeColors();
             this.StartLoadingCubes(this.robotNames);
         }

@@ -106,8 +106,8 @@ internal sealed class CubeEventsBinder : Svelto.IoC.IInitialize, Svelto.Context.
 	{
 		// Each subscribe call here has a matching unsubscribe in OnFrameworkDestroyed with an
 		// equal delegate.
-		this.CubeEventsSource.__n477f2d1d870eebc41e1f7e35(new System.Action<CubeEntity>(this.OnCubeAdded));
-		this.CubeEventsSource.__n3ab357d1fc62875ac8153972(new System.Action<CubeEntity>(this.OnCubeRemoved));
+		this.CubeEventsSource.SubscribeSpawned(new System.Action<CubeEntity>(this.OnCubeAdded));
+		this.CubeEventsSource.SubscribeDespawned(new System.Action<CubeEntity>(this.OnCubeRemoved));
 		this.CubeTypeEvents.icl(new System.Action<uint>(this.OnCubeTypeChanged));
 		this.GridEvents.aepu(new System.Action<Int3>(this.OnGridChanged));
 	}
@@ -120,8 +120,8 @@ internal sealed class CubeEventsBinder : Svelto.IoC.IInitialize, Svelto.Context.
 	}
 	public void OnFrameworkDestroyed()
 	{
-		this.CubeEventsSource.__n72b61f31923127c8d1ce00fe(new System.Action<CubeEntity>(this.OnCubeAdded));
-		this.CubeEventsSource.__n701422c12dd7e4bb74e7d4be(new System.Action<CubeEntity>(this.OnCubeRemoved));
+		this.CubeEventsSource.UnsubscribeSpawned(new System.Action<CubeEntity>(this.OnCubeAdded));
+		this.CubeEventsSource.UnsubscribeDespawned(new System.Action<CubeEntity>(this.OnCubeRemoved));
 		this.CubeTypeEvents.icm(new System.Action<uint>(this.OnCubeTypeChanged));
 		this.GridEvents.aepv(new System.Action<Int3>(this.OnGridChanged));
 	}

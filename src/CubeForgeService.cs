@@ -36,7 +36,7 @@ internal sealed class CubeForgeService : Svelto.IoC.IInitialize, ICubeForgeServi
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    public bool IsReady() {
+    public bool HasCubes() {
         // Both loads must have completed. The league request alone does not make the service
         // ready.
         return raritiesLoaded && cubeTypesLoaded;
@@ -45,9 +45,9 @@ internal sealed class CubeForgeService : Svelto.IoC.IInitialize, ICubeForgeServi
     /// <summary>
     /// The league score must arrive before rarities are loaded, because league-badge forge state is
     /// decided from the rank while rarities are applied. If the league request fails, rarities are
-    /// never loaded and IsReady stays false.
+    /// never loaded and HasCubes stays false.
     /// </summary>
-    public System.Collections.IEnumerator LoadAll() {
+    public System.Collections.IEnumerator GetCubeEnumerator() {
         LeagueRequest leagueRequest = ServiceRequestFactory.Create<LeagueRequest>();
         TaskService<ScoreEntry> leagueTask = new TaskService<ScoreEntry>(leagueRequest);
         leagueRequest.__n08ca2f4d06432e30f7e8eed4();
@@ -61,17 +61,17 @@ internal sealed class CubeForgeService : Svelto.IoC.IInitialize, ICubeForgeServi
         CubeLoadCoordinator.Hide(StringLookup.Lookup(1458710679));
     }
 
-    public CubeForgeState GetForgeState(CubeTypeID cubeType) {
-        // Throws KeyNotFoundException for a cube type that neither load has seen. GetRarity below
+    public CubeForgeState GetCubeDefinition(CubeTypeID cubeType) {
+        // Throws KeyNotFoundException for a cube type that neither load has seen. GetCubeRarity below
         // checks the key first.
         return cubeInfos[cubeType].ForgeState;
     }
 
-    public long GetForgeCost(CubeTypeID cubeType) {
+    public long GetCubePrice(CubeTypeID cubeType) {
         return cubeInfos[cubeType].ForgeCost;
     }
 
-    public Loot.CubeRarity GetRarity(CubeTypeID cubeType) {
+    public Loot.CubeRarity GetCubeRarity(CubeTypeID cubeType) {
         if (cubeInfos.ContainsKey(cubeType)) {
             return cubeInfos[cubeType].Rarity;
         }

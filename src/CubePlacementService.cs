@@ -143,7 +143,7 @@ sealed class CubePlacementService : CubeEventsSource
 		return CubeWorld.GetVoxelObject(hashPos);
 	}
 
-	public void DespawnCube(CubeEntity cube)
+	public void RemoveCube(CubeEntity cube)
 	{
 		CubeTypeID cubeType = RemoveBlueprintElementMapping(cube);
 		onFloatingCubeRemoved(cube);
@@ -173,7 +173,7 @@ sealed class CubePlacementService : CubeEventsSource
 		List<CubeEntity> allCubes = new List<CubeEntity>(CubeWorld.GetSelectedObjects());
 		foreach (var cube in allCubes)
 		{
-			DespawnCube(cube);
+			RemoveCube(cube);
 		}
 	}
 
@@ -193,7 +193,7 @@ sealed class CubePlacementService : CubeEventsSource
 		// Cleaning up the cubes in a second loop to avoid handling concurrency issues
 		foreach(CubeEntity cube in floatingCubesToDelete)
 		{
-			DespawnCube(cube);
+			RemoveCube(cube);
 		}
 	}
 
@@ -257,7 +257,7 @@ sealed class CubePlacementService : CubeEventsSource
 				GridCellView cell = CubeWorld.GetCell((Byte3)cubePosition);
 				if (cell != null)
 				{
-					DespawnCube(cell.GetTarget());
+					RemoveCube(cell.GetTarget());
 				}
 			};
 			ActionScheduler.Schedule(deferredAction);

@@ -54,7 +54,7 @@ internal sealed class CubeRarityCatalog : IInitialize, ICubeValueProvider
 	/// This getter and the cost getters below throw KeyNotFoundException for a cube id that has not
 	/// been loaded.
 	/// </summary>
-	public bhq GetCubeState(CubeTypeID cubeTypeID)
+	public bhq GetCubeInfo(CubeTypeID cubeTypeID)
 	{
 		return this.cubeInfos[cubeTypeID].availability;
 	}
@@ -62,7 +62,7 @@ internal sealed class CubeRarityCatalog : IInitialize, ICubeValueProvider
 	/// <summary>
 	/// Returns Undefined, without throwing, for an unknown id.
 	/// </summary>
-	public CubeRarity GetRarity(CubeTypeID cubeTypeID)
+	public CubeRarity GetCubeRarity(CubeTypeID cubeTypeID)
 	{
 		if (this.cubeInfos.ContainsKey(cubeTypeID))
 		{
@@ -71,7 +71,7 @@ internal sealed class CubeRarityCatalog : IInitialize, ICubeValueProvider
 		return CubeRarity.Undefined;
 	}
 
-	public long GetScaledRecycleCost(CubeTypeID cubeTypeID)
+	public long GetCubeCost(CubeTypeID cubeTypeID)
 	{
 		return this.cubeInfos[cubeTypeID].scaledRecycleCost;
 	}

@@ -25,7 +25,7 @@ internal sealed class CubeTypeLoadRequest : CachedOperation<ReadOnlyDictionary<C
 		}
 	}
 
-	protected override OperationRequest BuildOperationRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		OperationRequest request = new OperationRequest();
 		request.OperationCode = this.GetOperationCode();
@@ -56,7 +56,7 @@ internal sealed class CubeTypeLoadRequest : CachedOperation<ReadOnlyDictionary<C
 	/// <summary>
 	/// Clearing the cached response makes the next run go to the server again.
 	/// </summary>
-	void CubeTypesRequest.__n8030955b610e81817b017aa5()
+	void CubeTypesRequest.ResetCache()
 	{
 		this.ClearCachedResponse();
 	}

@@ -6,5 +6,5 @@ using Svelto.ServiceLayer;
 /// </summary>
 interface CubeTypesRequest : IServiceRequest, IAnswerOnComplete<ReadOnlyDictionary<CubeTypeID, ItemDefinition2>>, Svelto.Tasks.ITask, Svelto.Tasks.IAbstractTask
 {
-    void Complete();
+    void ResetCache();
 }

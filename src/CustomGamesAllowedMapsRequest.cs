@@ -18,7 +18,7 @@ internal sealed class CustomGamesAllowedMapsRequest : CachedOperation<CustomGame
 		return 146;
 	}
 
-	protected override OperationRequest CreateRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		return new OperationRequest
 		{

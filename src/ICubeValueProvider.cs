@@ -2,15 +2,15 @@ using System;
 
 internal interface ICubeValueProvider
 {
-    CubeInfo2 GetCubeInfo(CubeTypeID cubeType);
+    bhq GetCubeInfo(CubeTypeID cubeType);
     long GetCubeCost(CubeTypeID cubeType);
-    long GetCubeSellValue(CubeTypeID cubeType);
-    bool IsCubeUnlocked(CubeTypeID cubeType);
+    long GetRecycleCost(CubeTypeID cubeType);
+    bool CannotForge(CubeTypeID cubeType);
     Loot.CubeRarity GetCubeRarity(CubeTypeID cubeType);
-    int GetCubeLevel(CubeTypeID cubeType);
-    bool HasCubes();
+    int GetServerRecycleCost(CubeTypeID cubeType);
+    bool IsLoaded();
     /// <summary>
-    /// Callers can check HasCubes or wait for onLoaded before using cube lookups.
+    /// Callers can check IsLoaded or wait for onLoaded before using cube lookups.
     /// </summary>
-    void LoadCubes(Action onLoaded);
+    void WhenReady(Action onLoaded);
 }

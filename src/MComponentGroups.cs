@@ -626,7 +626,7 @@ internal sealed partial class RobotShopController : IMachineSync, IInitialize, I
 
 	private void OnPackageReceived(PackageRecord package)
 	{
-		Input.__n6c5f725554dc23a533e7ce86();
+		Input.DespawnAllCubes();
 		mainView.SwitchToModelView();
 		propActivator.SetRobotName(package.GetLabel());
 		propActivator.SwitchRobotShopProp();

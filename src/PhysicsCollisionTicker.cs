@@ -210,7 +210,7 @@ internal sealed class PhysicsCollisionTicker : IPhysicallyTickable, IInitialize,
 						GameObject gameObject = this.CubeEvents.__n8eabd929140b47c04aeed4d5(cube.llr);
 						if (gameObject == this.currentObject)
 						{
-							this.CollisionRegistry.__n587c1b0c2871fdebac3779b9(cube);
+							this.CollisionRegistry.RemoveCube(cube);
 							break;
 						}
 					}

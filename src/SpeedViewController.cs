@@ -70,8 +70,8 @@ sealed class SpeedViewController : IInitialize, IWaitForFrameworkDestruction
 
         ShipItems.aepw(SelectedCubesChanged);
 
-        ModuleEvents.__n477f2d1d870eebc41e1f7e35(CubeChanged);
-        ModuleEvents.__n3ab357d1fc62875ac8153972(CubeChanged);
+        ModuleEvents.SubscribeSpawned(CubeChanged);
+        ModuleEvents.SubscribeDespawned(CubeChanged);
 
         Ticks.icl(LockOrUnlockedMovement);
     }
@@ -83,8 +83,8 @@ sealed class SpeedViewController : IInitialize, IWaitForFrameworkDestruction
 
         ShipItems.aepx(SelectedCubesChanged);
 
-        ModuleEvents.__n72b61f31923127c8d1ce00fe(CubeChanged);
-        ModuleEvents.__n701422c12dd7e4bb74e7d4be(CubeChanged);
+        ModuleEvents.UnsubscribeSpawned(CubeChanged);
+        ModuleEvents.UnsubscribeDespawned(CubeChanged);
 
         Ticks.icm(LockOrUnlockedMovement);
     }

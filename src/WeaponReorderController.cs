@@ -51,8 +51,8 @@ internal sealed class WeaponReorderController : IWaitForFrameworkDestruction, II
 		ButtonEvents.icl(new Action<uint>(onUserCreated));
 		WeaponView.AddLoadoutChangedListener(new Action<Mothership.WeaponReorderButton[]>(onReorderableSlotsUpdated));
 		WeaponView.AddItemDeletedListener(new Action<int>(activeSlotChanged));
-		ItemEvents.__n477f2d1d870eebc41e1f7e35(new Action<CubeEntity>(onUserEntered));
-		ItemEvents.__n3ab357d1fc62875ac8153972(new Action<CubeEntity>(onMatchStarting));
+		ItemEvents.SubscribeSpawned(new Action<CubeEntity>(onUserEntered));
+		ItemEvents.SubscribeDespawned(new Action<CubeEntity>(onMatchStarting));
 	}
 
 	void IWaitForFrameworkDestruction.OnFrameworkDestroyed()
@@ -60,8 +60,8 @@ internal sealed class WeaponReorderController : IWaitForFrameworkDestruction, II
 		ButtonEvents.icm(new Action<uint>(onUserCreated));
 		WeaponView.RemoveLoadoutChangedListener(new Action<Mothership.WeaponReorderButton[]>(onReorderableSlotsUpdated));
 		WeaponView.RemoveItemDeletedListener(new Action<int>(activeSlotChanged));
-		ItemEvents.__n72b61f31923127c8d1ce00fe(new Action<CubeEntity>(onUserEntered));
-		ItemEvents.__n701422c12dd7e4bb74e7d4be(new Action<CubeEntity>(onMatchStarting));
+		ItemEvents.UnsubscribeSpawned(new Action<CubeEntity>(onUserEntered));
+		ItemEvents.UnsubscribeDespawned(new Action<CubeEntity>(onMatchStarting));
 	}
 
 	private void onUserCreated(uint myPlayerId)
@@ -162,7 +162,7 @@ internal sealed class WeaponReorderController : IWaitForFrameworkDestruction, II
 		// A key of 0 is not forwarded.
 		if (key != 0)
 		{
-			ItemEvents.__n9365c6fc02b45870a817b7d2(key);
+			ItemEvents.DespawnActivableCubes(key);
 		}
 	}
 	

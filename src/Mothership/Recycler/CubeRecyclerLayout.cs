@@ -173,13 +173,13 @@ namespace Mothership.Recycler
                 {
                     if (cubeRecyclerData.GetCubeRarity(id) != Loot.CubeRarity.Undefined)
                     {
-                        CubeInfo2 crs = cubeRecyclerData.GetCubeInfo(id);
+                        bhq crs = cubeRecyclerData.GetCubeInfo(id);
                         uint inventoryCount = 0;
                         if (cubeInventory.HasCube(id))
                         {
                             inventoryCount = cubeInventory.GetCubeCapacity(id);
                         }
-                        if (crs == CubeInfo2.Recyclable && inventoryCount > 0)
+                        if (crs == bhq.Recyclable && inventoryCount > 0)
                         {
                             j++;
                             if (j == buttonsInWidth)
