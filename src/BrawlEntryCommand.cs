@@ -33,7 +33,7 @@ internal sealed class BrawlEntryCommand : ICommand
 	{
 		// Exits silently once the count exceeds the maximum; reaching the maximum exactly still
 		// proceeds.
-		if (this.BrawlService.GetCount() > this.BrawlService.GetMaxCount())
+		if (this.BrawlService.RemainingCapacity() > this.BrawlService.BaseCapacity())
 		{
 			yield break;
 		}

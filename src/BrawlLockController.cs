@@ -31,7 +31,7 @@ internal sealed class BrawlLockController : IWaitForFrameworkDestruction, IIniti
 		this.ProgressTracker.Show(StringLookup.Lookup(1458712380), false);
 		// The unlock check finishes before details are requested, so details always load after the
 		// latest unlock state.
-		yield return this.BrawlService.CheckUnlockState();
+		yield return this.BrawlService.WaitForStatsRoutine();
 		yield return this.brawlDetails.LoadDetailsRoutine(this.OnDetailsLoaded, this.OnDetailsLoadFailed);
 	}
 
@@ -154,7 +154,7 @@ internal sealed class BrawlLockController : IWaitForFrameworkDestruction, IIniti
 	private void UpdateLockState()
 	{
 		// Strictly greater: a player exactly at the unlock level does not pass the level test.
-		bool flag = this.BrawlService.GetPlayerLevel() > this.BrawlService.GetUnlockLevel();
+		bool flag = this.BrawlService.RemainingCapacity() > this.BrawlService.BaseCapacity();
 		// Either a prior play or enough level passes true as state; isFromXpLevel only chooses
 		// which lock message shows.
 		this.UpdateLockState(this.hasPlayed || flag, flag);

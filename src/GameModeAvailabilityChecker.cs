@@ -37,7 +37,7 @@ internal sealed class GameModeAvailabilityChecker
         {
             return GameModeAvailabilityState.PlayerLevelTooLow;
         }
-        if (this.CpuLimits.__nef4549a421a6912753db7c97() > this.CpuLimits.__n6059c494cbd1e3b093e9cd2f())
+        if (this.CpuLimits.RemainingCapacity() > this.CpuLimits.BaseCapacity())
         {
             return GameModeAvailabilityState.CPUTooHighLocked;
         }

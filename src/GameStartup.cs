@@ -87,7 +87,7 @@ internal class GameStartup : IWaitForFrameworkInitialization
         LoadingScreen.SetForceFullOpacity(true);
         ShowLoadingScreen();
 
-        yield return Profiles.Load();
+        yield return Profiles.LoadStats();
 
         yield return LobbyMap.RunStartupSequence();
 
@@ -208,7 +208,7 @@ internal class GameStartup : IWaitForFrameworkInitialization
         Gui.SetShortCutMode(ShortCutMode.AllShortCuts);
         Hud.Activate();
         Gui.OnStartupComplete();
-        Profiles.OnStartupComplete();
+        Profiles.NotifyChanged();
 
         // The prompt is shown only in this mode when no world reload has completed during this
         // run; a completed reload sets the flag and skips it.

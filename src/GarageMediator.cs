@@ -191,7 +191,7 @@ sealed class GarageMediator : IWaitForFrameworkInitialization, IWaitForFramework
     /// </summary>
     void IWaitForFrameworkDestruction.OnFrameworkDestroyed()
     {
-        StatsProvider.UnregisterStatsChanged(OnStatsChanged);
+        StatsProvider.RemoveRemainingChangedListener(OnStatsChanged);
         SlotEvents.RemoveSessionListener(OnSessionSlot);
         SlotManager.RemoveChangedListener(RefreshGarageNameLabel);
         MothershipEvents.localizeCallback -= RefreshGarageNameLabel;
@@ -317,7 +317,7 @@ sealed class GarageMediator : IWaitForFrameworkInitialization, IWaitForFramework
     {
         LoadingOverlay.Show(headline, false);
 
-        yield return StatsProvider.WaitUntilReady();
+        yield return StatsProvider.WaitForStatsRoutine();
 
         ItemLoadRequest loadRequest = RequestFactory.Create<ItemLoadRequest>();
         TaskService<PendingRequestData> loadTask = new TaskService<PendingRequestData>(loadRequest);
@@ -600,8 +600,8 @@ sealed class GarageMediator : IWaitForFrameworkInitialization, IWaitForFramework
     void OnStatsChanged(uint value)
     {
         ItemData2 slot = slots[(int)GetCurrentSlot()];
-        slot.MinLevel = StatsProvider.GetMinLevel();
-        slot.MaxLevel = StatsProvider.GetMaxLevel();
+        slot.MinLevel = StatsProvider.TotalUsed();
+        slot.MaxLevel = StatsProvider.CosmeticUsed();
     }
 
     void ApplyGarageData(PendingRequestData data)
@@ -629,7 +629,7 @@ sealed class GarageMediator : IWaitForFrameworkInitialization, IWaitForFramework
         }
         RefreshAllSlots();
         // Registered on every load, so a reload adds another registration of the same handler.
-        StatsProvider.RegisterStatsChanged(OnStatsChanged);
+        StatsProvider.AddRemainingChangedListener(OnStatsChanged);
         dataLoaded = true;
         // The ordered ids and the item registry are given all targets, not the filtered set.
         SlotManager.SetOrderedIds(data.orderedIds);

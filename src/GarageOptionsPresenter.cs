@@ -26,7 +26,7 @@ internal sealed class GarageOptionsPresenter : IInitialize, IWaitForFrameworkDes
 	void Svelto.IoC.IInitialize.OnDependenciesInjected()
 	{
 		this.ObserverStore.AddAction(new ObserverAction<ItemData2>(this.OnItemChanged));
-		this.CopyButtonNotifier.AddCopyCountListener(new Action<uint>(this.UpdateCopyButton));
+		this.CopyButtonNotifier.AddRemainingChangedListener(new Action<uint>(this.UpdateCopyButton));
 	}
 
 	void Svelto.Context.IWaitForFrameworkDestruction.OnFrameworkDestroyed()
@@ -34,7 +34,7 @@ internal sealed class GarageOptionsPresenter : IInitialize, IWaitForFrameworkDes
 		// Removal works on fresh delegates because delegates for the same method and target
 		// compare equal.
 		this.ObserverStore.RemoveAction(new ObserverAction<ItemData2>(this.OnItemChanged));
-		this.CopyButtonNotifier.RemoveCopyCountListener(new Action<uint>(this.UpdateCopyButton));
+		this.CopyButtonNotifier.RemoveRemainingChangedListener(new Action<uint>(this.UpdateCopyButton));
 	}
 
 	public void SetView(GarageOptionsView garageOptionsView)

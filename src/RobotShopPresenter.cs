@@ -461,7 +461,7 @@ internal sealed class RobotShopPresenter : IInitialize, ComponentBase3, IWaitFor
         // Same adjustment UpdateSearchParameters makes to the stored minimum: when the band starts
         // exactly at the maximum CPU and goes above it, the lower bound is raised by one so a
         // robot at exactly the maximum falls only in the lower band.
-        if (paginationData.GetMinStars() == RobotLimits.GetMaxCpu() && paginationData.GetMaxStars() > RobotLimits.GetMaxCpu())
+        if (paginationData.GetMinStars() == RobotLimits.BaseCapacity() && paginationData.GetMaxStars() > RobotLimits.BaseCapacity())
         {
             minCpu++;
         }
@@ -485,7 +485,7 @@ internal sealed class RobotShopPresenter : IInitialize, ComponentBase3, IWaitFor
                 (item.IsVisible() || item.IsSelected()) &&
                 (paginationData.GetMinRank() == -1 || item.GetSortOrder() >= minCpu) &&
                 (paginationData.GetMaxRank() == -1 || item.GetSortOrder() <= maxCpu) &&
-                item.GetSortOrder() <= RobotLimits.GetMaxShopCpu())
+                item.GetSortOrder() <= RobotLimits.BonusCapacity())
             {
                 filteredItems.Add(item);
             }
@@ -591,7 +591,7 @@ internal sealed class RobotShopPresenter : IInitialize, ComponentBase3, IWaitFor
 
         // Pinned is set when the robot's CPU exceeds the normal maximum, which the CPU band logic
         // also treats as a boundary.
-        itemDisplay.SetPinned(itemDisplay.GetSortOrder() > RobotLimits.GetMaxCpu());
+        itemDisplay.SetPinned(itemDisplay.GetSortOrder() > RobotLimits.BaseCapacity());
 
         Dictionary<CubeTypeID, LootCubeData> BonusItems;
         uint Cost = 0;
@@ -804,12 +804,12 @@ internal sealed class RobotShopPresenter : IInitialize, ComponentBase3, IWaitFor
             paginationData.SetMaxStars(Selection.GetValue());
             // The first band starts at 0 because there is no earlier point.
             paginationData.SetMinStars(cpuIndex != 0 ? cpuFilters[cpuIndex - 1].GetValue() : 0);
-            paginationData.SetMaxRank(Selection.GetValue() + (int)RobotLimits.GetCpuTolerance());
+            paginationData.SetMaxRank(Selection.GetValue() + (int)RobotLimits.CosmeticCapacity());
             paginationData.SetMinRank(cpuIndex != 0 ? cpuFilters[cpuIndex - 1].GetValue() : 0);
 
             // A band that starts exactly at the normal CPU maximum and reaches above it is moved
             // up by one, so robots at exactly the maximum belong only to the band below.
-            if (paginationData.GetMinStars() == RobotLimits.GetMaxCpu() && paginationData.GetMaxStars() > RobotLimits.GetMaxCpu())
+            if (paginationData.GetMinStars() == RobotLimits.BaseCapacity() && paginationData.GetMaxStars() > RobotLimits.BaseCapacity())
             {
                 paginationData.SetMinRank(paginationData.GetMinRank() + 1);
                 paginationData.SetMinStars(paginationData.GetMinStars() + 1);

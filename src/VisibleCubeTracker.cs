@@ -99,7 +99,7 @@ internal sealed class VisibleCubeTracker : IInitialize
     {
         // Listeners are registered only after injection, because both services must already be
         // set.
-        this.CubeCatalog.AddLimitChangedListener(new Action<uint>(this.OnLimitChanged));
+        this.CubeCatalog.AddRemainingChangedListener(new Action<uint>(this.OnLimitChanged));
         this.ClanEvents.AddBlockerUpdateListener(new Action<FasterList<CubeEntity>>(this.OnBlockersUpdated));
     }
 
@@ -124,7 +124,7 @@ internal sealed class VisibleCubeTracker : IInitialize
     {
         this.ClearHiddenCubes();
         // The rebuild runs only when the stored limit is above the catalog's current limit.
-        if (this.limit > this.CubeCatalog.GetLimit())
+        if (this.limit > this.CubeCatalog.BonusCapacity())
         {
             this.RebuildHiddenCubes();
         }
@@ -168,12 +168,12 @@ internal sealed class VisibleCubeTracker : IInitialize
         list.Enqueue(item);
         // The subtraction is unsigned, but num never goes past the limit, so it can't wrap around;
         // the loop ends once the budget is used up exactly.
-        while (list.Count > 0 && this.CubeCatalog.GetLimit() - num > 0u)
+        while (list.Count > 0 && this.CubeCatalog.BonusCapacity() - num > 0u)
         {
             CubeEntity cubeInfo = list.Dequeue();
             CubeTypeID cubeType = cubeInfo.GetStructureInfo().cubeType;
             uint cubesSemanticUsage = this.CubeCost.GetCubesSemanticUsage(cubeType);
-            if (num + cubesSemanticUsage <= this.CubeCatalog.GetLimit())
+            if (num + cubesSemanticUsage <= this.CubeCatalog.BonusCapacity())
             {
                 reachable.Add(cubeInfo);
                 num += cubesSemanticUsage;

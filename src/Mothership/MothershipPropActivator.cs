@@ -99,7 +99,7 @@ namespace Mothership
 			worldSwitching.AddModeChangedListener(OnWorldJustSwitched);
 			robotShopObserver.AddPacketReceivedHandler(OnPreviewCRFRobot);
 			garage.SetPropActivator(this);
-			cpuPower.AddCpuLoadChangedListener(OnCPULoadChanged);
+			cpuPower.AddRemainingChangedListener(OnCPULoadChanged);
 			
 			// numberDigits is appended to the looked-up prefix to form the numeric format used for
 			// bay numbers.
@@ -298,7 +298,7 @@ namespace Mothership
 		{
 			// The comparison is strictly greater than, so a load exactly equal to the limit does
 			// not count as a megabot.
-			bool showMegabot = totalCPULoad > cpuPower.GetCpuLimit();
+			bool showMegabot = totalCPULoad > cpuPower.BaseCapacity();
 			
 			for (int i = 0; i < _whenMegabot.Length; ++i)
 			{
