@@ -6,11 +6,11 @@ internal interface ComponentBase2
     /// The view can be set directly or referred to by name; both setters exist.
     /// </summary>
     ComponentView GetView();
-    string GetViewName();
+    string GetName();
     void SetViewName(string name);
-    void SetPlayerData(BrawlInfo playerData);
+    void SetTarget(BrawlInfo playerData);
     void SetView(ComponentView view);
-    void Show();
-    void Hide();
+    void Activate();
+    void Deactivate();
     void HandleMessage(GenericComponentMessage message);
 }

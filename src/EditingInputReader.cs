@@ -7,7 +7,7 @@ using Svelto.IoC;
 using UnityEngine;
 
 /// <summary>
-/// Turns editing keys into axis values once per PublishAxes call and passes the buffer to every
+/// Turns editing keys into axis values once per PollKeys call and passes the buffer to every
 /// registered handler.
 /// </summary>
 internal sealed class EditingInputReader : ComponentBase4, IComponent
@@ -48,7 +48,7 @@ internal sealed class EditingInputReader : ComponentBase4, IComponent
 		}
 	}
 
-	public void RegisterEditingHandler(ICharacterInputListener listener)
+	public void RegisterListener(ICharacterInputListener listener)
 	{
 		// Listeners that are not ComponentBase3 are ignored without an error.
 		ComponentBase3 component = listener as ComponentBase3;
@@ -58,7 +58,7 @@ internal sealed class EditingInputReader : ComponentBase4, IComponent
 		}
 	}
 
-	public void UnregisterEditingHandler(ICharacterInputListener listener)
+	public void UnregisterListener(ICharacterInputListener listener)
 	{
 		ComponentBase3 component = listener as ComponentBase3;
 		if (component != null)
@@ -67,7 +67,7 @@ internal sealed class EditingInputReader : ComponentBase4, IComponent
 		}
 	}
 
-	public void PublishAxes()
+	public void PollKeys()
 	{
 		// The shared buffer is cleared first, so axes not pressed this frame read 0.
 		axisValues.ResetValues();

@@ -78,7 +78,7 @@ internal sealed class EnterCodeScreenController : IHudState, Svelto.ES.Legacy.IC
     [System.Runtime.CompilerServices.SpecialName]
     public bool IsSecondHudVisible() => false;
 
-    public void SetHudActive(bool a)
+    public void SetOwner(bool a)
     {
     }
 

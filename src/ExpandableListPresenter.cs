@@ -780,7 +780,7 @@ internal sealed class PlatoonInviteItemFactory : IListSelectionHandler
     public PlatoonInviteItemFactory()
     {
     }
-    public IIndexSetter CreateInvitableItem(UnityEngine.GameObject w, UnityEngine.Transform tr)
+    public IIndexSetter Spawn(UnityEngine.GameObject w, UnityEngine.Transform tr)
     {
         UnityEngine.GameObject invitablePlayerItemGO = GuiViewFactory.InstantiateView(w, tr, StringLookup.Lookup(1458715814));
         Mothership.GUI.Party.InvitablePlayerItemView invitablePlayerItemView = invitablePlayerItemGO.GetComponent<Mothership.GUI.Party.InvitablePlayerItemView>();

@@ -16,7 +16,7 @@ internal sealed class FetchHfRequest : CachedOperation<ProfileData2>, IUpdateReq
 	{
 	}
 
-	protected override OperationRequest CreateRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		OperationRequest request = new OperationRequest();
 		// The request carries only flag 191 set to true, and no operation code is assigned here.

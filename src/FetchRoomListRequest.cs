@@ -17,21 +17,21 @@ internal sealed class FetchRoomListRequest : CachedOperation<JsonByteArrayList>,
 		this._isDone = done;
 	}
 	
-	protected override byte OperationCode()
+	protected override byte GetOperationCode()
 	{
 		return 37;
 	}
-	void ManifestService.__n8030955b610e81817b017aa5()
+	void ManifestService.Complete()
 	{
 		// Clears the cached room list so the next request goes to the server.
 		base.ClearCachedResponse();
 	}
 	
-	protected override OperationRequest BuildOperationRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		return new OperationRequest
 		{
-			OperationCode = this.OperationCode(),
+			OperationCode = this.GetOperationCode(),
 			Parameters = new global::System.Collections.Generic.Dictionary<byte, object>()
 		};
 	}

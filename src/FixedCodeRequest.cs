@@ -3,7 +3,7 @@
 /// </summary>
 internal sealed class FixedCodeRequest : AudioEventHandler
 {
-	protected override int __n02634b4907167c05c308cbad()
+	protected override int GetAudioEventIndex()
 	{
 		return 127;
 	}

@@ -30,10 +30,10 @@ internal sealed class FlagStatusRequest : CompletableOperation<bool>, IPhotonReq
 	/// Finish is called before the base failure handling so the operation completes even on
 	/// failure.
 	/// </summary>
-	protected override void OnFailed(System.Exception exception)
+	protected override void FailWith(System.Exception exception)
 	{
 		this.Finish();
-		base.OnFailed(exception);
+		base.FailWith(exception);
 	}
 
 	/// <summary>

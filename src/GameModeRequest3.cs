@@ -23,7 +23,7 @@ internal sealed class GameModeRequest3 : CachedOperation<int>, MaxPlayerCountReq
 		return 162;
 	}
 
-	protected override OperationRequest CreateRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		return new OperationRequest
 		{

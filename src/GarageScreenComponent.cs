@@ -59,7 +59,7 @@ internal sealed class GarageScreenComponent : IHudState, IComponent
         return true;
     }
 
-    public void SetIsConfirmOpened(bool value)
+    public void SetOwner(bool value)
     {
         this.GarageModel.SetGarageActive(value);
     }

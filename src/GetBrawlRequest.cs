@@ -17,7 +17,7 @@ sealed class GetBrawlRequest : CachedOperation<GetBrawlRequestResult>, BrawlPara
     void SetDone(bool done) { _isDone = done; }
 
     // REQUEST PARAMETERS
-    protected override OperationRequest BuildOperationRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
         OperationRequest operationRequest = new OperationRequest() { OperationCode = GetOperationCode() };
         Dictionary<byte, object> Parameters = new Dictionary<byte, object>();
@@ -50,7 +50,7 @@ sealed class GetBrawlRequest : CachedOperation<GetBrawlRequestResult>, BrawlPara
         return result;
     }
 
-    void BrawlParametersRequest.ClearCache()
+    void BrawlParametersRequest.Complete()
     {
         ClearCachedResponse();
     }

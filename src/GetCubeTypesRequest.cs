@@ -30,7 +30,7 @@ internal sealed class GetCubeTypesRequest : CachedOperation<ReadOnlyDictionary<C
 	}
 
 	[SpecialName]
-	protected override byte OperationCode()
+	protected override byte GetOperationCode()
 	{
 		return 136;
 	}
@@ -40,9 +40,9 @@ internal sealed class GetCubeTypesRequest : CachedOperation<ReadOnlyDictionary<C
 		done = value;
 	}
 
-	protected override OperationRequest CreateRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
-		OperationRequest result = PhotonRequestUtility.CreateOperationRequest(OperationCode());
+		OperationRequest result = PhotonRequestUtility.CreateOperationRequest(GetOperationCode());
 		return result;
 	}
 
@@ -62,7 +62,7 @@ internal sealed class GetCubeTypesRequest : CachedOperation<ReadOnlyDictionary<C
 	/// <summary>
 	/// Drops the cached response so the next execution asks the server again.
 	/// </summary>
-	void CubeTypesRequest.ClearCache()
+	void CubeTypesRequest.Complete()
 	{
 		ClearCachedResponse();
 	}

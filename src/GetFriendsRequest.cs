@@ -25,13 +25,13 @@ internal sealed class GetFriendsRequest : RequestBase2<FriendListHolder>, Friend
 	}
 
 	[SpecialName]
-	public bool GetLoaded()
+	public bool GetIsReady()
 	{
 		return loaded;
 	}
 
 	[SpecialName]
-	public void SetLoaded(bool value)
+	public void SetIsReady(bool value)
 	{
 		loaded = value;
 	}
@@ -50,7 +50,7 @@ internal sealed class GetFriendsRequest : RequestBase2<FriendListHolder>, Friend
 	/// </summary>
 	public override void Execute()
 	{
-		if (GetLoaded())
+		if (GetIsReady())
 		{
 			SessionCache.friends = null;
 			base.Execute();
@@ -61,9 +61,9 @@ internal sealed class GetFriendsRequest : RequestBase2<FriendListHolder>, Friend
 			SetDone(true);
 			// The cached answer reaches only the succeed callback. It is skipped when no callbacks
 			// are set.
-			if (GetCallbacks() != null && GetCallbacks().succeed != null)
+			if (GetAnswer() != null && GetAnswer().succeed != null)
 			{
-				GetCallbacks().succeed(new FriendListHolder(SessionCache.friends.AsReadOnly()));
+				GetAnswer().succeed(new FriendListHolder(SessionCache.friends.AsReadOnly()));
 			}
 			return;
 		}

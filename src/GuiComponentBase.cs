@@ -24,7 +24,7 @@ internal abstract class GuiComponentBase : ComponentBase2
         return this.name;
     }
 
-    public void SetName(string name)
+    public void SetViewName(string name)
     {
         this.name = name;
     }

@@ -5,5 +5,5 @@ internal interface IPhotonOperation3 : IServiceRequest, IAnswerOnComplete<bool>
     /// <summary>
     /// Takes a GameModeKey and answers with a bool on completion.
     /// </summary>
-    void Execute10(GameModeKey gameModeKey);
+    void SetGameModeKey(GameModeKey gameModeKey);
 }
