@@ -6,7 +6,7 @@ using Services.Web.Photon;
 /// </summary>
 internal sealed class MaintenanceModeEventHandler : EventRequestBase<string>, IAnswerHandler<string>, IDataReceiver<string>, IEventSource
 {
-    public override WebServicesEventCode GetCode()
+    public override WebServicesEventCode GetEventCode()
     {
         return WebServicesEventCode.MaintenanceMode;
     }

@@ -23,7 +23,7 @@ internal sealed class MatchStateRequest : RequestBase2<ScoreEntry>, LeagueReques
     /// <summary>
     /// After this call Execute always goes to the server, even when cached values exist.
     /// </summary>
-    public void MarkCancelled()
+    public void Refresh()
     {
         skipCache = true;
     }

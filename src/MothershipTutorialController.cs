@@ -61,7 +61,7 @@ internal sealed class MothershipTutorialController : GuiScreenComponentBase, IHu
         return false;
     }
 
-    public void SwitchToBuildMode(bool useInstantPositionReset)
+    public void SetOwner(bool useInstantPositionReset)
     {
     }
 

@@ -47,7 +47,7 @@ internal sealed class PaintColorSelectorScreen : IHudState, IComponent
         return false;
     }
 
-    public void SetVisible(bool visible) {}
+    public void SetOwner(bool visible) {}
 
     public ScreenLayer GetScreenLayer()
     {

@@ -97,7 +97,7 @@ internal sealed class PauseMenuController2 : IHudState, GameContextRoot, Svelto.
         return false;
     }
 
-    public void OnHudToggled(bool a) {
+    public void SetOwner(bool a) {
     }
 
     [System.Runtime.CompilerServices.SpecialName]

@@ -160,7 +160,7 @@ internal sealed class PauseMenuPresenter2 : IHudState, GameContextRoot, Svelto.E
 		return false;
 	}
 
-	public void SetFocused(bool focused)
+	public void SetOwner(bool focused)
 	{
 	}
 

@@ -65,7 +65,7 @@ internal sealed class PopUpScreenComponent : IHudState, IComponent
         return false;
     }
 
-    public void OnVisibilityChanged(bool visible)
+    public void SetOwner(bool visible)
     {
     }
 

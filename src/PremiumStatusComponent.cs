@@ -46,7 +46,7 @@ internal sealed class PremiumStatusComponent : IHudState, INodeCommandSource, IP
 		return true;
 	}
 
-	public void SetVisibility(bool isShown)
+	public void SetOwner(bool isShown)
 	{
 		mothershipController.SetVisibility(isShown);
 	}

@@ -141,7 +141,7 @@ class TestModeScreen : FrameworkFlag, IHudState, Svelto.ES.Legacy.IComponent
 	{
 		return false;
 	}
-	public void OnVisibilityChanged(bool a)
+	public void SetOwner(bool a)
 	{
 	}
 	public bool IsThirdHudVisible()
@@ -642,7 +642,7 @@ class TopBarScreen : IHudState, CompositionRoot3, Svelto.ES.Legacy.IComponent
 	{
 		return false;
 	}
-	public void OnVisibilityChanged(bool a)
+	public void SetOwner(bool a)
 	{
 	}
 	public bool IsThirdHudVisible()

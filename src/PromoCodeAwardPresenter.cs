@@ -38,7 +38,7 @@ internal sealed class PromoCodeAwardPresenter : IHudState, IWaitForFrameworkDest
         }
     }
 
-    public void HUD(bool active)
+    public void SetOwner(bool active)
     {
     }
 

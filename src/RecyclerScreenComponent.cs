@@ -40,7 +40,7 @@ internal sealed class RecyclerScreenComponent : IHudState, Svelto.ES.Legacy.ICom
 		return false;
 	}
 
-	public void SetHudVisible(bool visible)
+	public void SetOwner(bool visible)
 	{
 	}
 
@@ -59,7 +59,7 @@ internal sealed class RecyclerScreenComponent : IHudState, Svelto.ES.Legacy.ICom
 		_onClosed -= callback;
 	}
 
-	public ScreenLayer GetLayer()
+	public ScreenLayer GetScreenLayer()
 	{
 		return ScreenLayer.Default;
 	}

@@ -65,7 +65,7 @@ internal sealed class RobotOptionsScreenPresenter : IHudState, IComponent
 		return true;
 	}
 
-	public void OnPauseStateUpdate(bool isPausedState)
+	public void SetOwner(bool isPausedState)
 	{
 	}
 

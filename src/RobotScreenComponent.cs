@@ -77,7 +77,7 @@ internal sealed class RobotScreenComponent : IHudState, IComponent
         return true;
     }
 
-    public void SetInteractive(bool interactive)
+    public void SetOwner(bool interactive)
     {
     }
 
