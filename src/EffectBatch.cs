@@ -23,7 +23,7 @@ internal sealed class EffectBatch : MessageBase
     /// Layout: player byte, float value, ushort count, then per segment three position bytes, a
     /// bool, and an int only when the bool is false. Deserialize must read in exactly this order.
     /// </summary>
-    public override byte[] __necc444916beb4003f4c486d6()
+    public override byte[] Serialize()
     {
         using (var memoryStream = new MemoryStream())
         {

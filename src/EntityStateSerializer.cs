@@ -62,7 +62,7 @@ internal sealed class EntityStateSerializer : MessageBase
 		this.states[message.aosy] = new EntityStateSerializer.FlagState(message.Input.asbv, message.Input.asbw, message.Input.asbx, message.Input.asby, message.Input.asbz, false, message.Input.ascb, message.Input.asca);
 	}
 
-	public override byte[] __necc444916beb4003f4c486d6()
+	public override byte[] Serialize()
 	{
 		byte[] result;
 		using (MemoryStream memoryStream = new MemoryStream())

@@ -16,7 +16,7 @@ internal sealed class FloatSerializable : MessageBase
 	    Value = _value;
 	}
 
-	public override byte[] __necc444916beb4003f4c486d6()
+	public override byte[] Serialize()
 	{
 		using (MemoryStream memoryStream = new MemoryStream())
 		{

@@ -77,7 +77,7 @@ internal sealed class NetworkCommandDispatcher : INetworkCommandDispatcher
 
     public void DispatchCommandOne(NetworkEvent networkEvent, MessageBase message)
     {
-        byte[] payload = message.__necc444916beb4003f4c486d6();
+        byte[] payload = message.Serialize();
         ushort sequence;
 
         if (TryPrepareChunks(networkEvent, payload, out sequence))
@@ -88,7 +88,7 @@ internal sealed class NetworkCommandDispatcher : INetworkCommandDispatcher
 
     public void DispatchCommandTwo(NetworkEvent networkEvent, MessageBase message)
     {
-        byte[] payload = message.__necc444916beb4003f4c486d6();
+        byte[] payload = message.Serialize();
         ushort sequence;
 
         if (TryPrepareChunks(networkEvent, payload, out sequence))

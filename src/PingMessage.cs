@@ -28,7 +28,7 @@ internal sealed class PingMessage : MessageBase
 	{
 	}
 
-	public override byte[] __necc444916beb4003f4c486d6()
+	public override byte[] Serialize()
 	{
 		byte[] result;
 		using (MemoryStream memoryStream = new MemoryStream())

@@ -28,7 +28,7 @@ internal sealed class PlayerCubeSlotData : MessageBase {
     /// The byte order and signedness here must mirror Deserialize: an unsigned row, then a signed
     /// column and level.
     /// </summary>
-    public override byte[] __necc444916beb4003f4c486d6() {
+    public override byte[] Serialize() {
         byte[] result;
         using (System.IO.MemoryStream memoryStream = new System.IO.MemoryStream()) {
             using (System.IO.BinaryWriter binaryWriter = new System.IO.BinaryWriter(memoryStream)) {

@@ -42,7 +42,7 @@ internal sealed class PlayerSpawnMessage : MessageBase
 		this.velocity = _linearVelocity;
 	}
 
-	public override byte[] __necc444916beb4003f4c486d6()
+	public override byte[] Serialize()
 	{
 		byte[] result;
 		using (MemoryStream memoryStream = new MemoryStream())

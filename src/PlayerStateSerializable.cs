@@ -34,7 +34,7 @@ internal sealed class PlayerStateSerializable : MessageBase
     /// <summary>
     /// Write order must match Deserialize exactly, since the message has no field tags.
     /// </summary>
-    public override byte[] __necc444916beb4003f4c486d6()
+    public override byte[] Serialize()
     {
 		using (var stream = new MemoryStream())
 		using (var writter = new BinaryWriter(stream))

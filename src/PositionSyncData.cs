@@ -39,7 +39,7 @@ sealed class PositionSyncData : MessageBase
     /// Wire layout is six Int16 values followed by one byte, 13 bytes in all. Deserialize must read
     /// the same order and precisions.
     /// </summary>
-    public override byte[] __necc444916beb4003f4c486d6()
+    public override byte[] Serialize()
     {
         using (var stream = new MemoryStream())
         using (var writer = new BinaryWriter(stream))

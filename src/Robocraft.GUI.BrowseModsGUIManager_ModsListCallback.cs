@@ -74,7 +74,7 @@ internal sealed class CustomGameSettings2 : MessageBase
 		rank = value;
 	}
 
-	public override byte[] __necc444916beb4003f4c486d6()
+	public override byte[] Serialize()
 	{
 		using System.IO.MemoryStream output = new System.IO.MemoryStream();
 		using System.IO.BinaryWriter writer = new System.IO.BinaryWriter(output);

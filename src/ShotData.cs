@@ -27,7 +27,7 @@ internal sealed class ShotData : MessageBase
         this.targetType = targetType;
     }
 
-    public override byte[] __necc444916beb4003f4c486d6()
+    public override byte[] Serialize()
     {
         using (MemoryStream memoryStream = new MemoryStream())
         {

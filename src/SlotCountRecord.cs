@@ -41,7 +41,7 @@ internal sealed class SlotCountRecord : MessageBase
 		count = value;
 	}
 
-	public override byte[] __necc444916beb4003f4c486d6()
+	public override byte[] Serialize()
 	{
 		using (MemoryStream memoryStream = new MemoryStream())
 		{

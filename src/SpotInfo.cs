@@ -9,7 +9,7 @@ internal sealed class SpotInfo : ActorBase, ISpotProvider
 	{
 		get
 		{
-			return this.GetMainCamera().transform.position;
+			return this.GetCamera().transform.position;
 		}
 	}
 
@@ -22,7 +22,7 @@ internal sealed class SpotInfo : ActorBase, ISpotProvider
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
-	public Camera GetMainCamera()
+	public Camera GetCamera()
 	{
 		return Camera.main;
 	}

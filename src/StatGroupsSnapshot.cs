@@ -30,7 +30,7 @@ internal sealed class StatGroupsSnapshot : MessageBase
 		_groups = groups;
 	}
 
-	public override byte[] __necc444916beb4003f4c486d6()
+	public override byte[] Serialize()
 	{
 		using (MemoryStream memoryStream = new MemoryStream())
 		{

@@ -64,13 +64,13 @@ internal sealed class SurrenderVotePresenter : IInitialize, IWaitForFrameworkDes
         if (!VoteTicker.Running)
         {
             // Submit is checked first, so if both buttons are held the vote counts as yes.
-            if(input.axisValues[(int)SimulationButtons.SubmitSurrenderVote] > 0f)
+            if(input.axisValues[(int)CharacterInputAxis.ACCEPT_SURRENDER] > 0f)
             {
                 voteCount++;
                 VoteTicker.Running = true;
                 Vote(true);
             }
-            else if(input.axisValues[(int)SimulationButtons.RejectSurrenderVote] > 0f)
+            else if(input.axisValues[(int)CharacterInputAxis.DECLINE_SURRENDER] > 0f)
             {
                 voteCount++;
                 VoteTicker.Running = true;

@@ -67,7 +67,7 @@ internal sealed class SyncDataPacket : MessageBase
         SetLevel(level);
     }
 
-    public override byte[] __necc444916beb4003f4c486d6()
+    public override byte[] Serialize()
     {
         using (MemoryStream stream = new MemoryStream())
         {

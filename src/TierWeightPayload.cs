@@ -20,7 +20,7 @@ internal sealed class TierWeightPayload : MessageBase
 	{
 	}
 
-	public override byte[] __necc444916beb4003f4c486d6()
+	public override byte[] Serialize()
 	{
 		using (MemoryStream memoryStream = new MemoryStream())
 		{

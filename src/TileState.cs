@@ -27,7 +27,7 @@ internal sealed class TileState : MessageBase
     /// Wire layout is one byte of Kind, then Row and Column as little-endian 16-bit values, five
     /// bytes in all; Deserialize must read in this same order.
     /// </summary>
-    public override byte[] __necc444916beb4003f4c486d6()
+    public override byte[] Serialize()
     {
         byte[] array;
         using (MemoryStream memoryStream = new MemoryStream())

@@ -26,7 +26,7 @@ internal sealed class TransformPacket2 : MessageBase
         return this;
     }
 
-    public override byte[] __necc444916beb4003f4c486d6()
+    public override byte[] Serialize()
     {
         using (MemoryStream stream = new MemoryStream())
         using (BinaryWriter writer = new BinaryWriter(stream))

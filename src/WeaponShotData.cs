@@ -50,7 +50,7 @@ sealed class WeaponShotData : MessageBase
         Cooldown += 0.001f;
     }
 
-    public override byte[] __necc444916beb4003f4c486d6()
+    public override byte[] Serialize()
     {
         using (var stream = new MemoryStream())
         using (var writer = new BinaryWriter(stream))

@@ -654,7 +654,7 @@ internal sealed class IntFloatRecord : MessageBase
 	/// The layout is a 4-byte int followed by a 4-byte float, 8 bytes in all, little-endian as
 	/// BinaryWriter writes them. Deserialize must read the fields in the same order.
 	/// </summary>
-	public override byte[] __necc444916beb4003f4c486d6()
+	public override byte[] Serialize()
 	{
 		using (MemoryStream memoryStream = new MemoryStream())
 		{
