@@ -23,7 +23,7 @@ namespace Simulation
 
 		void Update()
 		{
-			timeShown += Time.deltaTime;
+			timeShown += UnityEngine.Time.deltaTime;
 			if (timeShown >= duration)
 			{
 				Pool.Recycle(this, gameObject.name);

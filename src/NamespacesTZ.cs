@@ -1,0 +1,5 @@
+// Namespaces of the project that files import, but from which they use nothing.
+namespace Simulation.Time { }
+namespace Simulation.UI { }
+namespace UI { }
+namespace UI.Loading { }
