@@ -118,14 +118,13 @@ internal static class Program
 	}
 
 	/// <summary>
-	/// The scenes that the code loads by name. The hub's and the battles' root objects are set up by
-	/// their contexts, which wake from the objects that the code builds there.
+	/// The scenes that the code loads by name: the hub's, SceneLoader.SceneName, which
+	/// WorldSwitchController loads too on the way back from a battle. Its root stands empty until the
+	/// hub's context is in the build. A battle's scene is named by the server's game mode.
 	/// </summary>
 	static void RegisterScenes()
 	{
-		Type sceneLoader = Game.GetType("SceneLoader");
-		if (sceneLoader != null)
-			EngineHost.RegisterScene((string)sceneLoader.GetField("SceneName").GetValue(null), () => new GameObject("Mothership"));
+		EngineHost.RegisterScene(StringLookup.Lookup(1458763058), () => new GameObject("Mothership"));
 	}
 
 	/// <summary>

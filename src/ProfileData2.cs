@@ -1,15 +1,24 @@
+using System;
 using ExitGames.Client.Photon;
 
 /// <summary>
-/// The profile values that the server sends as one table (operations 51 and 138); the requests
-/// that fetch them cache it, and its readers take their values from the table.
+/// Charge settings that the server sends as a hashtable: hoe is the fraction of the maximum charge
+/// refilled each second, and hog gives the maximum charge for a robot's rating.
 /// </summary>
 internal sealed class ProfileData2
 {
-	private readonly Hashtable data;
+	public readonly float hoe;
+
+	private readonly float chargePerRating;
 
 	public ProfileData2(Hashtable data)
 	{
-		this.data = data;
+		hoe = Convert.ToSingle(data["rechargeRate"]);
+		chargePerRating = Convert.ToSingle(data["chargePerRating"]);
+	}
+
+	public float hog(uint rating)
+	{
+		return chargePerRating * rating;
 	}
 }
