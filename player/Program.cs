@@ -192,6 +192,12 @@ internal static class Program
 		GameObject steamLogo = Add("SteamLogo", loginObject, typeof(UISprite));
 		GameObject steamLogin = Add("SteamLogin", loginObject, typeof(Login.SteamLogin));
 		steamLogin.SetActive(false);
+		Login.AccountUnverifiedDialog accountUnverified = Dialog<Login.AccountUnverifiedDialog>("AccountUnverifiedDialog", loginObject);
+		GameObject tutorial = Add("TutorialStart", loginObject, typeof(TutorialStartController));
+		GameObject antiCheat = Add("AntiCheat", loginObject, typeof(Login.EasyAntiCheatClient));
+		GameObject version = Add("Version", loginObject, typeof(UILabel));
+		GameObject panelDark = Add("PanelDark", panel, typeof(UISprite));
+		GameObject table = Add("Table", panel, typeof(UITable));
 		if (login != null)
 			Fill(login,
 				"username", username,
@@ -204,12 +210,12 @@ internal static class Program
 				"SteamLogin", steamLogin.GetComponent<Login.SteamLogin>(),
 				"LoginWithSteam", loginWithSteam,
 				"EmailCapture", emailCapture.GetComponent<Login.EmailCapture>(),
-				"startTutorialController", Add("TutorialStart", loginObject, typeof(TutorialStartController)).GetComponent<TutorialStartController>(),
-				"PanelDark", Add("PanelDark", panel, typeof(UISprite)).GetComponent<UISprite>(),
-				"accountUnverifiedDialog", Dialog<Login.AccountUnverifiedDialog>("AccountUnverifiedDialog", loginObject),
-				"antiCheat", Add("AntiCheat", loginObject, typeof(Login.EasyAntiCheatClient)).GetComponent<Login.EasyAntiCheatClient>(),
-				"version", Add("Version", loginObject, typeof(UILabel)).GetComponent<UILabel>(),
-				"collapsibleUITable", Add("Table", panel, typeof(UITable)).GetComponent<UITable>());
+				"startTutorialController", tutorial.GetComponent<TutorialStartController>(),
+				"PanelDark", panelDark.GetComponent<UISprite>(),
+				"accountUnverifiedDialog", accountUnverified,
+				"antiCheat", antiCheat.GetComponent<Login.EasyAntiCheatClient>(),
+				"version", version.GetComponent<UILabel>(),
+				"collapsibleUITable", table.GetComponent<UITable>());
 
 		GameObject pauseMenu = Add("PauseMenu", root, typeof(SetupSplashScreenPauseMenu));
 		GameObject menu = Add("Menu", pauseMenu);
