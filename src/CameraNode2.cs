@@ -12,7 +12,7 @@ internal sealed class CameraNode2 : NodeWithID
 
 	public IForceState forceComponent;
 
-	public OwnershipComponent ownerComponent;
+	public WeaponConfig ownerComponent;
 
 	public EngineComponent2 levelComponent;
 }

@@ -10,7 +10,7 @@ internal sealed class ChaingunNode : NodeWithID
 
 	public IWeaponSpinStatsComponent spinSettings;
 
-	public OwnershipComponent ownerComponent;
+	public WeaponConfig ownerComponent;
 
 	public IWeaponSpinStateComponent jfp { get { return spinStateComponent; } }
 

@@ -29,7 +29,7 @@ internal sealed class ChatChannelTagPresenter
             bool flag2 = channel != null;
             if (flag2)
             {
-                this.GetView().label.text = this.FormatLabel(channel.GetName());
+                this.GetView().label.text = this.FormatLabel(channel.Name());
                 this.GetView().label.color = ChatColours.GetColour(channel.GetChannelType());
             }
             else

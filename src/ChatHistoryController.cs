@@ -120,7 +120,7 @@ internal sealed class ChatHistoryController
 		// Messages that are not from a sender always pass the player filter.
 		if (sender != null)
 		{
-			if (sender.GetIdentifier() == lastMsgSender.GetIdentifier() && sender.GetChannel() == lastMsgSender.GetChannel())
+			if (sender.GetDescription() == lastMsgSender.Name() && sender.GetChannelType() == lastMsgSender.GetChannelType())
 
 				return true;
 

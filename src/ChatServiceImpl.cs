@@ -70,7 +70,7 @@ internal sealed class ChatServiceImpl : ChatService2
     {
         return 10000;
     }
-    public void SetInfo(RosterList info)
+    public void ForwardCommand(RosterList info)
     {
         info_ = info;
     }

@@ -38,8 +38,8 @@ internal sealed class ClanInvitationViewInitializer : IGameObjectReceiver
 	private void BuildComponent(GUIComponentType type, GameObject target, string componentName, Transform parent)
 	{
 		PlayerViewEntry component = GuiFactory.BuildComponent(type, null, target, true);
-		component.Controller.SetName(componentName);
-		component.Controller.Activate();
-		component.View.ReparentOnly(parent);
+		component.component.SetName(componentName);
+		component.component.Activate();
+		component.view.ReparentOnly(parent);
 	}
 }

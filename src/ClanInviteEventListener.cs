@@ -24,9 +24,9 @@ internal sealed class ClanInviteEventListener : SocialEventHandlerBase<ServerEnd
 		ServerEndpoint clan = new ServerEndpoint(clanName, clanTag, clanMemberCount, new FlagCountMessage(autoCalculateLevel, clanLevel));
 		// The first invite per clan name wins; later invites from the same clan are not added
 		// again, but they are still dispatched.
-		if (!SessionCache.lookupByKey.ContainsKey(clan.ClanName))
+		if (!SessionCache.lookupByKey.ContainsKey(clan.name))
 		{
-			SessionCache.lookupByKey.Add(clan.ClanName, clan);
+			SessionCache.lookupByKey.Add(clan.name, clan);
 		}
 		Dispatch(clan, EnumerableExtensions.ToArray(SessionCache.lookupByKey.Values));
 	}

@@ -98,7 +98,7 @@ internal sealed class ClanListRequest2 : RequestBase2<ClanDataAnswer>, ISaveRequ
 		for (j = 0; j < members.Length; j++)
 		{
 			ClanMemberEntry member = members[j];
-			SessionCache.itemsByKey.Add(member.affr, member);
+			SessionCache.itemsByKey.Add(member.Name, member);
 		}
 
 		return new ClanDataAnswer(clanInfo, members, progress);

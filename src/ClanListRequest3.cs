@@ -37,7 +37,7 @@ sealed class ClanListRequest3 : RequestBase2<ClanDataAnswer>, ClanDataRequest3, 
         for (int j = 0; j < members.Length; j++)
         {
             ClanMemberEntry member = members[j];
-            SessionCache.itemsByKey.Add(member.name, member);
+            SessionCache.itemsByKey.Add(member.Name, member);
         }
         SessionCache.pendingProgress = progress;
         SessionCache.currentClan = clan;

@@ -16,11 +16,11 @@ internal sealed class ClanMemberDataChangedHandler : SocialEventHandlerBase<Clan
 		ClanMemberEntry newMemberData;
 
 		// The player id is always expected, so the cast throws if the key is missing.
-		string playerId = (string) parameters [(byte)ParameterCode.ClanPlayerIdParameter];
+		string playerId = (string) parameters [(byte)SocialParameterCode.UserName];
 
-		ItemState2? memberData = parameters.ContainsKey ((byte)ParameterCode.ClanMemberDataParameter) ? (ItemState2?) parameters [(byte)ParameterCode.ClanMemberDataParameter] : null;
-		ClanRole? newRank = parameters.ContainsKey ((byte)ParameterCode.ClanMemberNewRankParameter) ? (ClanRole?) parameters [(byte)ParameterCode.ClanMemberNewRankParameter] : null;
-		bool? newInclan = parameters.ContainsKey ((byte)ParameterCode.ClanMemberInClanParameter) ? (bool?) parameters [(byte)ParameterCode.ClanMemberInClanParameter] : null;
+		ItemState2? memberData = parameters.ContainsKey ((byte)SocialParameterCode.ClanMemberState) ? (ItemState2?) parameters [(byte)SocialParameterCode.ClanMemberState] : null;
+		ClanRole? newRank = parameters.ContainsKey ((byte)SocialParameterCode.ClanMemberRank) ? (ClanRole?) parameters [(byte)SocialParameterCode.ClanMemberRank] : null;
+		bool? newInclan = parameters.ContainsKey ((byte)SocialParameterCode.IsOnline) ? (bool?) parameters [(byte)SocialParameterCode.IsOnline] : null;
 
 		// There can be only one leader, so every current leader is demoted to officer before the
 		// new rank is applied.
@@ -52,14 +52,14 @@ internal sealed class ClanMemberDataChangedHandler : SocialEventHandlerBase<Clan
 			{
 				newMemberData.SetOnline(newInclan.Value);
 			}
-			if (parameters.ContainsKey ((byte)ParameterCode.ClanMemberHasAccessoryParameter)) 
+			if (parameters.ContainsKey ((byte)SocialParameterCode.UseCustomAvatar)) 
 			{
-				bool hasAccessory = (bool)parameters [(byte)ParameterCode.ClanMemberHasAccessoryParameter];
+				bool hasAccessory = (bool)parameters [(byte)SocialParameterCode.UseCustomAvatar];
 				// If the accessory id is missing, it defaults to 0.
 				int accessoryId = 0;
-				if (parameters.ContainsKey ((byte)ParameterCode.ClanMemberAccessoryIdParameter)) 
+				if (parameters.ContainsKey ((byte)SocialParameterCode.AvatarId)) 
 				{
-					accessoryId = (int)parameters [(byte)ParameterCode.ClanMemberAccessoryIdParameter];
+					accessoryId = (int)parameters [(byte)SocialParameterCode.AvatarId];
 				}
 				newMemberData.SetRankInfo(new FlagCountMessage (hasAccessory, accessoryId));
 			}

@@ -6,11 +6,11 @@ internal interface ComponentBase2
     /// The view can be set directly or referred to by name; both setters exist.
     /// </summary>
     ComponentView GetView();
-    string GetViewName();
-    void SetViewName(string name);
-    void SetPlayerData(BrawlInfo playerData);
+    string GetName();
+    void SetName(string name);
+    void SetTarget(BrawlInfo playerData);
     void SetView(ComponentView view);
-    void Show();
-    void Hide();
+    void Activate();
+    void Deactivate();
     void HandleMessage(GenericComponentMessage message);
 }

@@ -23,8 +23,8 @@ sealed class ConditionalCommand : IDispatchableCommandWithDependency
     public void Execute()
     {
         if (_Request.IsThreatening())
-            Owner.agew();
+            Owner.EnableTracking();
         else
-            Owner.agex();
+            Owner.DisableTracking();
     }
 }

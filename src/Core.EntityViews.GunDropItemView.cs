@@ -19,7 +19,7 @@ internal sealed class CharacterNode : NodeWithID
 
 	public EffectsComponent TeamComponent;
 
-	public ShieldData ShieldComponent;
+	public ComponentData09 ShieldComponent;
 
 	public EffectData EffectComponent;
 

@@ -54,14 +54,14 @@ internal sealed class CpuBudgetCalculator
         }
 
         // Example: limit 50, cosmetics 80, total 300 gives 300 - 50 = 250.
-        uint cosmeticAllowance = cosmeticCpu > Brawl.GetCosmeticCpuLimit() ? Brawl.GetCosmeticCpuLimit() : cosmeticCpu;
+        uint cosmeticAllowance = cosmeticCpu > Brawl.CosmeticCapacity() ? Brawl.CosmeticCapacity() : cosmeticCpu;
 
         return totalCpu - cosmeticAllowance;
     }
 
     internal uint CalculateRemainingCpu(uint totalCpu, uint cosmeticCpu)
     {
-        uint cosmeticAllowance = cosmeticCpu > Brawl.GetCosmeticCpuLimit() ? Brawl.GetCosmeticCpuLimit() : cosmeticCpu;
+        uint cosmeticAllowance = cosmeticCpu > Brawl.CosmeticCapacity() ? Brawl.CosmeticCapacity() : cosmeticCpu;
 
         // Unsigned subtraction: if cosmeticCpu is larger than totalCpu, the result wraps around
         // instead of going negative.

@@ -14,7 +14,7 @@ internal sealed class CpuLimitAvailabilityCheck
 
 	public GameModeAvailabilityState GetGameModeAvailability(CountdownState state)
 	{
-		if (this.PerformanceStats.__nef4549a421a6912753db7c97() > this.PerformanceStats.__n6059c494cbd1e3b093e9cd2f())
+		if (this.PerformanceStats.RemainingCapacity() > this.PerformanceStats.BaseCapacity())
 		{
 			return GameModeAvailabilityState.CPUTooHighLocked;
 		}

@@ -52,7 +52,7 @@ internal sealed class CpuPowerGaugePresenter : IInitialize, IWaitForFrameworkDes
 
 	private void Subscribe()
 	{
-		this.CpuPowerModel.__nae2c36707ecd7e712551576d(new Action<uint>(this.OnCpuChanged));
+		this.CpuPowerModel.AddRemainingChangedListener(new Action<uint>(this.OnCpuChanged));
 	}
 
 	public void OnFrameworkDestroyed()
@@ -62,7 +62,7 @@ internal sealed class CpuPowerGaugePresenter : IInitialize, IWaitForFrameworkDes
 
 	private void Unsubscribe()
 	{
-		this.CpuPowerModel.__n6d5d76de36585938fca6c7c0(new Action<uint>(this.OnCpuChanged));
+		this.CpuPowerModel.RemoveRemainingChangedListener(new Action<uint>(this.OnCpuChanged));
 	}
 
 	internal void SetGauge(HUDCPUPowerGauge gauge)
@@ -98,14 +98,14 @@ internal sealed class CpuPowerGaugePresenter : IInitialize, IWaitForFrameworkDes
 		// holds it.
 		TweenSettingsExtensions.SetRecyclable<DG.Tweening.Sequence>(this.tweenSequence, false);
 		TweenSettingsExtensions.Append(this.tweenSequence, DOTween.To(new DOGetter<float>(this.GetDisplayedCpu), new DOSetter<float>(this.SetDisplayedCpu), this.currentCpu, (float)this.gauge.tweenDuration));
-		this.gauge.SetMegabotStyle(cpu > this.CpuPowerModel.__n6059c494cbd1e3b093e9cd2f());
+		this.gauge.SetMegabotStyle(cpu > this.CpuPowerModel.BaseCapacity());
 		this.gauge.SetCurrentCpuLabel(cpu.ToString(StringLookup.Lookup(1458707242)));
-		this.gauge.SetCurrentCpuSliderInvalidState(this.currentCpu > this.CpuPowerModel.__n5f001676d2471853a7d4ea51());
+		this.gauge.SetCurrentCpuSliderInvalidState(this.currentCpu > this.CpuPowerModel.BonusCapacity());
 	}
 
 	private void SetDisplayedCpu(float value)
 	{
-		if (value > (float)this.CpuPowerModel.__n6059c494cbd1e3b093e9cd2f())
+		if (value > (float)this.CpuPowerModel.BaseCapacity())
 		{
 			this.gauge.CurrentCpuSliderValue = 1f;
 			this.gauge.MegabotCurrentCpuSliderValue = this.GetSliderFraction(value);
@@ -124,11 +124,11 @@ internal sealed class CpuPowerGaugePresenter : IInitialize, IWaitForFrameworkDes
 	/// </summary>
 	private float GetSliderFraction(float value)
 	{
-		if (value > (float)this.CpuPowerModel.__n6059c494cbd1e3b093e9cd2f())
+		if (value > (float)this.CpuPowerModel.BaseCapacity())
 		{
-			return (value - (float)this.CpuPowerModel.__n6059c494cbd1e3b093e9cd2f()) / (float)(this.CpuPowerModel.__n5f001676d2471853a7d4ea51() - this.CpuPowerModel.__n6059c494cbd1e3b093e9cd2f());
+			return (value - (float)this.CpuPowerModel.BaseCapacity()) / (float)(this.CpuPowerModel.BonusCapacity() - this.CpuPowerModel.BaseCapacity());
 		}
-		return value / (float)this.CpuPowerModel.__n6059c494cbd1e3b093e9cd2f();
+		return value / (float)this.CpuPowerModel.BaseCapacity();
 	}
 
 	private float GetDisplayedCpu()

@@ -17,7 +17,7 @@ internal sealed class CpuRatingPresenter : IInitialize
     {
         _view = view;
         // The view starts at 0 out of max until the first change arrives.
-        _view.SetValue(0u, RatingSource.GetMaxCpu());
+        _view.SetValue(0u, RatingSource.CosmeticCapacity());
     }
 
     public void OnDependenciesInjected()
@@ -27,12 +27,12 @@ internal sealed class CpuRatingPresenter : IInitialize
 
     private void StartListening()
     {
-        RatingSource.AddCpuListener(new Action<uint>(OnCpuChanged));
+        RatingSource.AddCosmeticChangedListener(new Action<uint>(OnCpuChanged));
     }
 
     private void StopListening()
     {
-        RatingSource.RemoveCpuListener(new Action<uint>(OnCpuChanged));
+        RatingSource.RemoveCosmeticChangedListener(new Action<uint>(OnCpuChanged));
     }
 
     /// <summary>
@@ -44,7 +44,7 @@ internal sealed class CpuRatingPresenter : IInitialize
         if (suspend)
         {
             StopListening();
-            _view.SetValue(0u, RatingSource.GetMaxCpu());
+            _view.SetValue(0u, RatingSource.CosmeticCapacity());
         }
         else
         {
@@ -54,6 +54,6 @@ internal sealed class CpuRatingPresenter : IInitialize
 
     private void OnCpuChanged(uint cpu)
     {
-        _view.SetValue(cpu, RatingSource.GetMaxCpu());
+        _view.SetValue(cpu, RatingSource.CosmeticCapacity());
     }
 }

@@ -39,6 +39,9 @@ internal sealed class CubeGroup
 		return _cube;
 	}
 
+	public CubeEntity GetCube() { return _cube; }
+	public CubeEntity cube() { return _cube; }
+
 	/// <summary>
 	/// Joins the other node as a neighbour of this one only; call it on both to join them both ways.
 	/// </summary>

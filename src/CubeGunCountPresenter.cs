@@ -52,16 +52,16 @@ internal sealed class CubeGunCountPresenter : IInitialize, IWaitForFrameworkDest
 	{
 		// The inventory-loaded callback is not removed on destruction, unlike the other three
 		// subscriptions.
-		this.Inventory.__nc7425c87a46a57ba7be438d9(new Action(this.OnInventoryLoaded));
-		this.Selection.__n9cad3b434324a1c8cd9bce9f(new Action<CubeTypeID>(this.OnSelectedCubeChanged));
-		this.Inventory.__n5e88cd9a99da43b271b947f3(new Action<CubeTypeID, uint>(this.OnCubeCountChanged));
+		this.Inventory.SubscribeChanged(new Action(this.OnInventoryLoaded));
+		this.Selection.SubscribeCubeTypeChanged(new Action<CubeTypeID>(this.OnSelectedCubeChanged));
+		this.Inventory.SubscribeCubeAdded(new Action<CubeTypeID, uint>(this.OnCubeCountChanged));
 		this.ReadyStatus.AddReadinessStateListener(new Action<IHudController.ReadinessState>(this.OnReadinessChanged));
 	}
 
 	void IWaitForFrameworkDestruction.OnFrameworkDestroyed()
 	{
-		this.Selection.__nf932466c6d314aa6bb8e437c(new Action<CubeTypeID>(this.OnSelectedCubeChanged));
-		this.Inventory.__n9df2bc15b3bb3968fd89b731(new Action<CubeTypeID, uint>(this.OnCubeCountChanged));
+		this.Selection.UnsubscribeCubeTypeChanged(new Action<CubeTypeID>(this.OnSelectedCubeChanged));
+		this.Inventory.SubscribeCubeRemoved(new Action<CubeTypeID, uint>(this.OnCubeCountChanged));
 		this.ReadyStatus.RemoveReadinessStateListener(new Action<IHudController.ReadinessState>(this.OnReadinessChanged));
 	}
 
@@ -71,7 +71,7 @@ internal sealed class CubeGunCountPresenter : IInitialize, IWaitForFrameworkDest
 		// inventory existed.
 		if (state == IHudController.ReadinessState.Ready)
 		{
-			this.RefreshCubeCount(this.Selection.__nc523c4cb9e0e1be298e8bf01());
+			this.RefreshCubeCount(this.Selection.GetCubeType());
 		}
 	}
 
@@ -79,13 +79,13 @@ internal sealed class CubeGunCountPresenter : IInitialize, IWaitForFrameworkDest
 	{
 		this.View = view;
 		this.viewAttached = true;
-		this.RefreshCubeCount(this.Selection.__nc523c4cb9e0e1be298e8bf01());
+		this.RefreshCubeCount(this.Selection.GetCubeType());
 	}
 
 	private void OnCubeCountChanged(CubeTypeID cubeType, uint count)
 	{
 		// Counts for cube types other than the selected one are ignored.
-		if (cubeType == this.Selection.__nc523c4cb9e0e1be298e8bf01())
+		if (cubeType == this.Selection.GetCubeType())
 		{
 			this.RefreshCubeCount(cubeType);
 		}
@@ -100,7 +100,7 @@ internal sealed class CubeGunCountPresenter : IInitialize, IWaitForFrameworkDest
 	{
 		if (this.inventoryLoaded && this.viewAttached)
 		{
-			uint cubesLeft = this.Inventory.__nec8bb79c04bc0563fc0832e5(cubeType);
+			uint cubesLeft = this.Inventory.GetCubeCount(cubeType);
 			this.View.SetNumCubesLeft(cubesLeft);
 		}
 	}

@@ -7,7 +7,7 @@ internal sealed class CubeGunView : MonoBehaviour
 {
 	public UILabel cubesLeftLabel;
 
-	public void SetNumCubesLeft(int cubesLeft)
+	public void SetNumCubesLeft(uint cubesLeft)
 	{
 		cubesLeftLabel.text = cubesLeft.ToString();
 	}

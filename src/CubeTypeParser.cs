@@ -94,7 +94,7 @@ internal static class CubeTypeParser
         SpecialCubesKind specialKind = SpecialCubesKind.None;
         // The second key overrides the first, whatever its value.
         if (data.ContainsKey(StringLookup.Lookup(1458806755)))
-            specialKind = Convert.ToBoolean(data[StringLookup.Lookup(1458806755)]) ? SpecialCubesKind.Special : SpecialCubesKind.None;
+            specialKind = Convert.ToBoolean(data[StringLookup.Lookup(1458806755)]) ? SpecialCubesKind.LeagueBadge : SpecialCubesKind.None;
         if (data.ContainsKey(StringLookup.Lookup(1458806728)))
             specialKind = SpecialCubesKind.RobitsInCrate;
 

@@ -254,7 +254,7 @@ internal sealed class CubeTypeRegistry2 : CubeCatalog
 
     public bool GetCubeIndestructibleFlag (uint type)
     {
-        return m_cubeDataDictionary [type].cubeData.isIndestructible;
+        return m_cubeDataDictionary [new CubeTypeID(type)].cubeData.isIndestructible;
     }
 
     public ItemDescriptor GetAttackItem(CubeTypeID cubeType)

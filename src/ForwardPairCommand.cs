@@ -32,7 +32,7 @@ internal sealed class ForwardPairCommand : IDispatchableCommandWithDependency
 
     public void Execute()
     {
-        this.Dispatcher.RaiseFloat(this.record.index, this.record.qve);
+        this.Dispatcher.RaiseFloat(this.record.index, this.record.offset);
     }
 
     private CompactRecord record;

@@ -44,8 +44,8 @@ internal sealed class RoomListRequest : RequestBase2<ClanMemberEntry[]>, IOperat
 		int flagCount = (!isFull) ? ((int)response[14]) : 0;
 		int num = (int)response[48];
 		ClanMemberEntry entry = new ClanMemberEntry(text, default(ItemState2), new FlagCountMessage(isFull, flagCount), ClanRole.Member, false, num);
-		// Dictionary.Add throws if affr is already a key, so the same entry cannot be added twice.
-		SessionCache.itemsByKey.Add(entry.affr, entry);
+		// Dictionary.Add throws if the name is already a key, so the same entry cannot be added twice.
+		SessionCache.itemsByKey.Add(entry.Name, entry);
 		// Returns every cached entry, not just the one parsed here.
 		return EnumerableExtensions.ToArray<string, ClanMemberEntry>(SessionCache.itemsByKey.Values);
 	}

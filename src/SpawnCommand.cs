@@ -33,8 +33,8 @@ internal sealed class SpawnCommand : IDispatchableCommandWithDependency, IDispat
 	/// </summary>
 	public void Execute()
 	{
-		this.Spawner.RaiseFloat(this.record.index, this.record.qve);
-		int num = (int)this.record.qve;
+		this.Spawner.RaiseFloat(this.record.index, this.record.offset);
+		int num = (int)this.record.offset;
 		for (int i = 1; i <= num; i++)
 		{
 			if (i == num)

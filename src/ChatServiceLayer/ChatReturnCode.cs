@@ -1,5 +1,4 @@
 using Svelto.ServiceLayer;
-using Simulation.TimedActions;
 
 namespace ChatServiceLayer
 {

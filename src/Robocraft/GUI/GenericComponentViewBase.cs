@@ -60,7 +60,7 @@ namespace Robocraft.GUI
             {
                 return;
             }
-            if (string.IsNullOrEmpty(componentMessage.Target) || componentMessage.Target == component.GetViewName())
+            if (string.IsNullOrEmpty(componentMessage.Target) || componentMessage.Target == component.GetName())
             {
                 component.HandleMessage(componentMessage);
             }
@@ -79,7 +79,7 @@ namespace Robocraft.GUI
 
         protected string GetComponentName()
         {
-            return component != null ? component.GetViewName() : string.Empty;
+            return component != null ? component.GetName() : string.Empty;
         }
     }
 }
