@@ -2,21 +2,34 @@ using System;
 using System.Collections;
 
 /// <summary>
-/// The CPU budget of the robot being built, as CapacityTracker keeps it: the maximum CPU and the
-/// extra CPU above it, what the robot uses once the cosmetic share under its cap is left out, and
-/// listeners for that figure and for the cosmetic share.
+/// The robot's CPU figures for the garage and the modes: what the placed cubes use, the caps, and
+/// listeners told when they change. CapacityTracker holds them.
 /// </summary>
 internal interface BrawlService
 {
-    void AddRemainingChangedListener(Action<uint> listener);
-    void RemoveRemainingChangedListener(Action<uint> listener);
-    void AddCosmeticChangedListener(Action<uint> listener);
-    void RemoveCosmeticChangedListener(Action<uint> listener);
-    void NotifyChanged();
     IEnumerator LoadStats();
+
     IEnumerator WaitForStatsRoutine();
+
+    void NotifyChanged();
+
+    void AddRemainingChangedListener(Action<uint> a);
+
+    void RemoveRemainingChangedListener(Action<uint> a);
+
+    void AddCosmeticChangedListener(Action<uint> a);
+
+    void RemoveCosmeticChangedListener(Action<uint> a);
+
     uint BaseCapacity();
+
     uint BonusCapacity();
+
     uint RemainingCapacity();
+
+    uint TotalUsed();
+
+    uint CosmeticUsed();
+
     uint CosmeticCapacity();
 }

@@ -38,7 +38,7 @@ internal sealed class ClanInvitationViewInitializer : IGameObjectReceiver
 	private void BuildComponent(GUIComponentType type, GameObject target, string componentName, Transform parent)
 	{
 		PlayerViewEntry component = GuiFactory.BuildComponent(type, null, target, true);
-		component.component.SetName(componentName);
+		component.component.SetViewName(componentName);
 		component.component.Activate();
 		component.view.ReparentOnly(parent);
 	}

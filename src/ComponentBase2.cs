@@ -7,7 +7,7 @@ internal interface ComponentBase2
     /// </summary>
     ComponentView GetView();
     string GetName();
-    void SetName(string name);
+    void SetViewName(string name);
     void SetTarget(BrawlInfo playerData);
     void SetView(ComponentView view);
     void Activate();
