@@ -4,6 +4,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
+[Collection("EngineHost")]
 public class ProjectCTests
 {
     [Fact]
@@ -88,6 +89,44 @@ public class ProjectCTests
             writer.Write(id);
             writer.Write((ushort)(id == 22 ? 2 : 1));
             writer.Write((byte)Loot.CubeRarity.Common);
+        }
+    }
+
+    [Fact]
+    public void AClanMemberEventPromotingANewLeaderDemotesTheOldOneAndSetsTheFieldsItCarries()
+    {
+        // The clan's cache is there once a player has signed in.
+        Authentication.User.Initialize("ann", null, "token", false, null);
+        Dictionary<string, ClanMemberEntry> saved = SessionCache.itemsByKey;
+        try
+        {
+            ClanMemberEntry ann = new ClanMemberEntry("ann", ItemState2.Accepted, new FlagCountMessage(false, 0), ClanRole.Leader, true, 10);
+            ClanMemberEntry bob = new ClanMemberEntry("bob", ItemState2.Accepted, new FlagCountMessage(false, 0), ClanRole.Member, false, 20);
+            SessionCache.itemsByKey = new Dictionary<string, ClanMemberEntry> { { "ann", ann }, { "bob", bob } };
+            ExitGames.Client.Photon.EventData changed = new ExitGames.Client.Photon.EventData
+            {
+                Parameters = new Dictionary<byte, object>
+                {
+                    { (byte)SocialServiceLayer.Photon.SocialParameterCode.UserName, "bob" },
+                    { (byte)SocialServiceLayer.Photon.SocialParameterCode.ClanMemberRank, ClanRole.Leader },
+                    { (byte)SocialServiceLayer.Photon.SocialParameterCode.IsOnline, true },
+                    { (byte)SocialServiceLayer.Photon.SocialParameterCode.UseCustomAvatar, true },
+                }
+            };
+
+            new ClanMemberDataChangedHandler().OnEventObject(changed);
+
+            Assert.Equal(ClanRole.Officer, ann.GetRole());
+            Assert.Equal(ClanRole.Leader, bob.GetRole());
+            Assert.True(bob.IsOnline());
+            Assert.Equal(ItemState2.Accepted, bob.GetStatus());
+            Assert.True(bob.GetRankInfo().IsEnabled);
+            Assert.Equal(0, bob.GetRankInfo().Amount);
+        }
+        finally
+        {
+            SessionCache.itemsByKey = saved;
+            Authentication.User.ClearAuthenticationStatus();
         }
     }
 }
