@@ -29,4 +29,37 @@ internal sealed class Friend
 	{
 		SetFlagCount(count);
 	}
+
+	/// <summary>
+	/// The wire form of a friend, registered as a custom Photon type: name, invite status, online
+	/// state and clan name (absent when the friend has no clan).
+	/// </summary>
+	public static byte[] Serialize(object customObject)
+	{
+		Friend friend = (Friend)customObject;
+		using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
+		using (System.IO.BinaryWriter writer = new System.IO.BinaryWriter(stream))
+		{
+			writer.Write(friend.Name ?? string.Empty);
+			writer.Write((int)friend.InviteStatus);
+			writer.Write(friend.IsOnline);
+			writer.Write(friend.ClanName != null);
+			writer.Write(friend.ClanName ?? string.Empty);
+			writer.Flush();
+			return stream.ToArray();
+		}
+	}
+
+	public static object Deserialize(byte[] serializedCustomObject)
+	{
+		using (System.IO.BinaryReader reader = new System.IO.BinaryReader(new System.IO.MemoryStream(serializedCustomObject)))
+		{
+			Friend friend = new Friend(reader.ReadString(), (FriendInviteStatus)reader.ReadInt32());
+			friend.IsOnline = reader.ReadBoolean();
+			bool hasClan = reader.ReadBoolean();
+			string clanName = reader.ReadString();
+			friend.ClanName = hasClan ? clanName : null;
+			return friend;
+		}
+	}
 }
