@@ -9,8 +9,8 @@ namespace Svelto.Tasks
     /// Steps an enumerator for a runner, one tick a MoveNext. What the enumerator yields decides
     /// what the next ticks do: another enumerator runs to its end first (its first step in the same
     /// tick), a task is executed and waited for, an object with an isDone property is waited for,
-    /// anything else (null included) waits one tick. It can be paused, resumed and stopped, and
-    /// reports how it ended.
+    /// Break.It ends the whole chain as a stop does, anything else (null included) waits one tick.
+    /// It can be paused, resumed and stopped, and reports how it ended.
     /// </summary>
     public class PausableTask : IEnumerator
     {
@@ -58,6 +58,15 @@ namespace Svelto.Tasks
                     {
                         _stack.Pop();
                         continue;
+                    }
+
+                    if (top.Current is Break)
+                    {
+                        End();
+                        if (_onStop != null)
+                            _onStop();
+
+                        return false;
                     }
 
                     IEnumerator nested = AsEnumerator(top.Current);
