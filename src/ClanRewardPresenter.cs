@@ -17,13 +17,13 @@ internal sealed class ClanRewardPresenter
     public void BindRewardScreen(ClanSeasonRewardScreenView view, ClanSeasonData data)
     {
         PlayerViewEntry entry = this.ComponentFactory.__n165aa7fe7646c02ca18f9d0f(GUIComponentType.Button, null, view.confirmButton, false);
-        entry.acrl.__n4aace639a9bc22644ef2a39e(ClanSeasonRewardScreenComponentNames.CONFIRM_BUTTON_NAME);
+        entry.component.SetViewName(ClanSeasonRewardScreenComponentNames.CONFIRM_BUTTON_NAME);
         // The name is assigned before this second call, for each component.
-        entry.acrl.__nf24975e1edfe49e58b394d16();
+        entry.component.Activate();
         entry = this.ComponentFactory.__n165aa7fe7646c02ca18f9d0f(GUIComponentType.Image, data, view.clanAvatar, false);
-        entry.acrl.__n4aace639a9bc22644ef2a39e(ClanSeasonRewardScreenComponentNames.CLAN_AVATAR_NAME);
-        entry.acrl.__nf24975e1edfe49e58b394d16();
-        (entry.acrl as ImageComponentPresenter).SetImageIndex(2);
+        entry.component.SetViewName(ClanSeasonRewardScreenComponentNames.CLAN_AVATAR_NAME);
+        entry.component.Activate();
+        (entry.component as ImageComponentPresenter).SetImageIndex(2);
         // Data indices: 0 season, 1 clan name, 3 robits, 4 personal, 5 average, 6 total
         // experience.
         this.BindTextLabel(view.clanSeasonLabel, data, 0, ClanSeasonRewardScreenComponentNames.CLAN_SEASON_LABEL_NAME);
@@ -37,8 +37,8 @@ internal sealed class ClanRewardPresenter
     private void BindTextLabel(GameObject target, ClanSeasonData data, int dataIndex, string componentName)
     {
         PlayerViewEntry entry = this.ComponentFactory.__n165aa7fe7646c02ca18f9d0f(GUIComponentType.TextLabel, data, target, false);
-        entry.acrl.__n4aace639a9bc22644ef2a39e(componentName);
-        entry.acrl.__nf24975e1edfe49e58b394d16();
-        (entry.acrl as TextLabelComponentController).SetDataIndex(dataIndex);
+        entry.component.SetViewName(componentName);
+        entry.component.Activate();
+        (entry.component as TextLabelComponentController).SetDataIndex(dataIndex);
     }
 }

@@ -60,33 +60,33 @@ internal sealed class CustomGameOptionsBuilder
     {
         string optionName = option.ToString();
         PlayerViewEntry entry = Factory.__n165aa7fe7646c02ca18f9d0f(GUIComponentType.TickBox, data, screen.TemplateOptionsTickBox, true);
-        entry.acrl.__n4aace639a9bc22644ef2a39e(optionName);
-        entry.acrl.__nf24975e1edfe49e58b394d16();
-        entry.acrm.ReparentOnly(screen.OptionsListGrid.transform);
-        UILocalize localize = entry.acrk.GetComponentInChildren<UILocalize>();
+        entry.component.SetViewName(optionName);
+        entry.component.Activate();
+        entry.view.ReparentOnly(screen.OptionsListGrid.transform);
+        UILocalize localize = entry.gameObject.GetComponentInChildren<UILocalize>();
         localize.key = localizationKey;
-        (entry.acrl as GenericTickBoxPresenter).SetIndex((int)option);
+        (entry.component as GenericTickBoxPresenter).SetIndex((int)option);
     }
 
     private void AddSliderOption(CustomGameScreen screen, BrawlInfo data, GameOptionKeys.OptionEnum option, string localizationKey)
     {
         string optionName = option.ToString();
         PlayerViewEntry entry = Factory.__n165aa7fe7646c02ca18f9d0f(GUIComponentType.Slider, data, screen.TemplateOptionsSlider, true);
-        entry.acrl.__n4aace639a9bc22644ef2a39e(optionName);
-        entry.acrl.__nf24975e1edfe49e58b394d16();
-        entry.acrm.ReparentOnly(screen.OptionsListGrid.transform);
-        CustomGameOptionSliderLabels labels = entry.acrk.GetComponentInChildren<CustomGameOptionSliderLabels>();
-        UILocalize localize = entry.acrk.GetComponentInChildren<UILocalize>();
+        entry.component.SetViewName(optionName);
+        entry.component.Activate();
+        entry.view.ReparentOnly(screen.OptionsListGrid.transform);
+        CustomGameOptionSliderLabels labels = entry.gameObject.GetComponentInChildren<CustomGameOptionSliderLabels>();
+        UILocalize localize = entry.gameObject.GetComponentInChildren<UILocalize>();
         localize.key = localizationKey;
-        (entry.acrl as SliderComponent).jcu((int)option);
+        (entry.component as SliderComponent).jcu((int)option);
         // The slider's value label is a separate text component built on the label object inside
         // the slider row, without reparenting.
         entry = Factory.__n165aa7fe7646c02ca18f9d0f(GUIComponentType.TextLabel, data, labels.ValueLabel.gameObject, false);
         // Name is the option name plus a fixed suffix, keeping it distinct from the slider's own
         // name.
         string labelName = optionName + StringLookup.Lookup(1458708828);
-        entry.acrl.__n4aace639a9bc22644ef2a39e(labelName);
-        entry.acrl.__nf24975e1edfe49e58b394d16();
-        (entry.acrl as TextLabelComponentController).SetDataIndex((int)option);
+        entry.component.SetViewName(labelName);
+        entry.component.Activate();
+        (entry.component as TextLabelComponentController).SetDataIndex((int)option);
     }
 }

@@ -42,7 +42,7 @@ sealed class DependencyResolver
 				uint num = 0u;
 				for (int j = 0; j < this._shapeNodes.Count; j++)
 				{
-					CubeEntity cube = this._shapeNodes[j].cube();
+					CubeEntity cube = this._shapeNodes[j].iow();
 					this._findShapesResult.Add(cube);
 					this._shapeNodes[j].isUsed = true;
 					num += cube.cubeData().cpuRating;
@@ -131,7 +131,7 @@ sealed class DependencyResolver
 			{
 				if (!this.noParentDetected)
 				{
-					CubeEntity cube = this._shapeNodes[j].cube();
+					CubeEntity cube = this._shapeNodes[j].iow();
 					cube.isPossiblyFloating = false;
 					this._findShapesResult.Add(cube);
 					this._shapeNodes[j].isUsed = true;

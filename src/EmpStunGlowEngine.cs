@@ -54,7 +54,7 @@ sealed class EmpStunGlowEngine : INodesEngine, IQueryableNodeEngine
         if (nodesDB.TryQueryNode(senderID, out node))
         {
             RaycastHit hit;
-            Vector3 startPos = node.ancm.empLocatorTransform.position;
+            Vector3 startPos = node.transformComponent.empLocatorTransform.position;
             // Casts straight down up to 2000 units on one layer; if nothing is hit, the glow stays
             // at the emitter position.
             if (Physics.Raycast(startPos, Vector3.down, out hit, 2000, 1 << PhysicsLayers.aesy))
@@ -64,7 +64,7 @@ sealed class EmpStunGlowEngine : INodesEngine, IQueryableNodeEngine
 
             effectData.SetValues(senderID, startPos);
 
-            node.ancl.playGlowFloorEffect.Dispatch(ref effectData);
+            node.effectsComponent.playGlowFloorEffect.Dispatch(ref effectData);
         }
     }
 }

@@ -203,12 +203,22 @@ internal abstract class ChatMessageBase : ResourceEntry, ChatFilterableMessage
 
     public ChannelType Channel { get; private set; }
 
-    public override string ToKey
+    public override string ToKey()
     {
-        get
-        {
-            return LobbyNameLocalizer.GetLobbyDisplayName(GetIdentifier(), Channel);
-        }
+        return LobbyNameLocalizer.GetLobbyDisplayName(GetIdentifier(), Channel);
+    }
+
+    /// <summary>
+    /// The name of the channel that the message belongs to.
+    /// </summary>
+    public string GetDescription()
+    {
+        return GetDisplayName();
+    }
+
+    public ChannelType GetChannelType()
+    {
+        return Channel;
     }
 
     public override string ToString()

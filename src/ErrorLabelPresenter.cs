@@ -7,8 +7,8 @@ internal sealed class ErrorLabelPresenter {
     /// </summary>
     public void ShowErrorLabel(Mothership.CreateClanView view) {
         PlayerViewEntry entry = LabelFactory.__n165aa7fe7646c02ca18f9d0f(Robocraft.GUI.GUIComponentType.TextLabel, null, view.errorLabelTemplate, true);
-        entry.acrl.__n4aace639a9bc22644ef2a39e(StringLookup.Lookup(1458708324));
-        entry.acrl.__nf24975e1edfe49e58b394d16();
-        entry.acrm.ReparentOnly(view.errorLabelTemplate.transform.parent);
+        entry.component.SetViewName(StringLookup.Lookup(1458708324));
+        entry.component.Activate();
+        entry.view.ReparentOnly(view.errorLabelTemplate.transform.parent);
     }
 }

@@ -48,10 +48,10 @@ internal class ExpandableListPresenter<T0> : PagedListPresenter<T0>
     /// Dropping the collapsed names means every header shows its own expandedStatus again after
     /// this reset.
     /// </summary>
-    public override void __nf24975e1edfe49e58b394d16()
+    public override void Activate()
     {
         collapsedHeaders = new HashSet<System.String>();
-        base.__nf24975e1edfe49e58b394d16();
+        base.Activate();
     }
     /// <summary>
     /// Rebuilds the visible rows. First the remembered collapsed headers are applied to the current
@@ -789,9 +789,9 @@ internal sealed class PlatoonInviteItemFactory : IListSelectionHandler
         invitablePlayerItemView.SetPresenter(invitablePlayerItemPresenter);
         // The invite button is wrapped as a GUI button component, and then only its parent is set.
         PlayerViewEntry entry = ViewFactory.__n165aa7fe7646c02ca18f9d0f(Robocraft.GUI.GUIComponentType.Button, null, invitablePlayerItemView.inviteButton, false);
-        entry.acrl.__n4aace639a9bc22644ef2a39e(StringLookup.Lookup(1458715776));
-        entry.acrl.__nf24975e1edfe49e58b394d16();
-        entry.acrm.ReparentOnly(invitablePlayerItemView.inviteButton.transform.parent);
+        entry.component.SetViewName(StringLookup.Lookup(1458715776));
+        entry.component.Activate();
+        entry.view.ReparentOnly(invitablePlayerItemView.inviteButton.transform.parent);
         return invitablePlayerItemPresenter;
     }
 }

@@ -197,7 +197,7 @@ internal sealed class FadeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.ECS.
 				// This event is dispatched every tick while the warning runs, not only on its
 				// first tick.
 				robotNode.Robot.__nba19492f03185cc401e2f932().Dispatch(ref id);
-				float lifetime = configNode.adkData.__nd7c46b3431d150e00e650230();
+				float lifetime = configNode.adkData.GetFloat();
 				float warningTime = view.__n084271b618e10aabb64cf3b9();
 				Svelto.ECS.Legacy.Dispatcher<FadePayload, FadeRequest> dispatcher = robotNode.Robot.__nc661f88bb8d838c4e668caf7();
 				Material material = view.__n407a584ad3bfadda5189530f().material;

@@ -33,4 +33,14 @@ internal interface FadePayload
 	Dispatcher<FadePayload, int> __n84d7dbdcd26c3b3c5cc84a30();
 
 	Dispatcher<FadePayload, int> __ne31bc8db5a0916f222896aff();
+
+	string GetStartEvent();
+
+	string GetOneShotEvent();
+
+	string GetSecondaryLoopEvent();
+
+	string GetLoopEvent();
+
+	string GetParameterName();
 }

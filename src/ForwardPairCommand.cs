@@ -3,7 +3,7 @@ using Svelto.Command.Dispatcher;
 using Svelto.IoC;
 
 /// <summary>
-/// Forwards the injected record's index and its qve value to the hub's RaiseFloat.
+/// Forwards the injected record's index and its offset value to the hub's RaiseFloat.
 /// </summary>
 internal sealed class ForwardPairCommand : IDispatchableCommandWithDependency
 {
@@ -32,7 +32,7 @@ internal sealed class ForwardPairCommand : IDispatchableCommandWithDependency
 
     public void Execute()
     {
-        this.Dispatcher.RaiseFloat(this.record.index, this.record.qve);
+        this.Dispatcher.RaiseFloat(this.record.index, this.record.offset);
     }
 
     private CompactRecord record;

@@ -29,4 +29,35 @@ internal sealed class Friend
 	{
 		SetFlagCount(count);
 	}
+
+	/// <summary>
+	/// Photon custom type 0: name, invite status, online flag and clan name (empty for none); the
+	/// flag count travels apart, in the friend statuses.
+	/// </summary>
+	public static byte[] Serialize(object customObject)
+	{
+		Friend friend = (Friend)customObject;
+		using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
+		using (System.IO.BinaryWriter writer = new System.IO.BinaryWriter(stream))
+		{
+			writer.Write(friend.Name);
+			writer.Write((int)friend.InviteStatus);
+			writer.Write(friend.IsOnline);
+			writer.Write(friend.ClanName ?? string.Empty);
+			writer.Flush();
+			return stream.ToArray();
+		}
+	}
+
+	public static object Deserialize(byte[] data)
+	{
+		using (System.IO.BinaryReader reader = new System.IO.BinaryReader(new System.IO.MemoryStream(data)))
+		{
+			Friend friend = new Friend(reader.ReadString(), (FriendInviteStatus)reader.ReadInt32());
+			friend.IsOnline = reader.ReadBoolean();
+			string clanName = reader.ReadString();
+			friend.ClanName = clanName.Length == 0 ? null : clanName;
+			return friend;
+		}
+	}
 }

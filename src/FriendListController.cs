@@ -57,17 +57,17 @@ internal sealed class FriendListController : IGameObjectReceiver
     private void BuildFriendList(FriendListView view, FriendListModel model, FriendFilterState filter)
     {
         PlayerViewEntry entry = Factory.__n165aa7fe7646c02ca18f9d0f(GUIComponentType.Button, null, view.AddFriendButton, true);
-        entry.acrl.__n4aace639a9bc22644ef2a39e(StringLookup.Lookup(1458711489));
-        entry.acrl.__nf24975e1edfe49e58b394d16();
-        entry.acrm.ReparentOnly(view.gameObject.transform);
+        entry.component.SetViewName(StringLookup.Lookup(1458711489));
+        entry.component.Activate();
+        entry.view.ReparentOnly(view.gameObject.transform);
         // The list is wired to templates, header data and anchor before the final call, which runs
         // only after setup.
         entry = Factory.__ncedecbb53f7c6d23dea436e1(FriendListViewInitializer.viewKey, model, view.FriendListTemplate, true);
-        entry.acrl.__n4aace639a9bc22644ef2a39e(StringLookup.Lookup(1458711938));
-        (entry.acrm as GenericListComponentView).SetListItemTemplate(view.FriendListItemTemplate.name, view.FriendListItemTemplate);
-        (entry.acrm as GenericExpandeableListComponentView).SetListItemHeader(view.FriendListHeaderItemTemplate, view.FriendListHeaderItemTemplate.name);
-        (entry.acrl as ExpandableListPresenter<FriendEntry>).SetHeaderData(filter);
-        ((IAnchorableUIElement)entry.acrm).AnchorThisElementUnder(view.FriendListContainerArea.GetComponent<UIWidget>());
-        entry.acrl.__nf24975e1edfe49e58b394d16();
+        entry.component.SetViewName(StringLookup.Lookup(1458711938));
+        (entry.view as GenericListComponentView).SetListItemTemplate(view.FriendListItemTemplate.name, view.FriendListItemTemplate);
+        (entry.view as GenericExpandeableListComponentView).SetListItemHeader(view.FriendListHeaderItemTemplate, view.FriendListHeaderItemTemplate.name);
+        (entry.component as ExpandableListPresenter<FriendEntry>).SetHeaderData(filter);
+        ((IAnchorableUIElement)entry.view).AnchorThisElementUnder(view.FriendListContainerArea.GetComponent<UIWidget>());
+        entry.component.Activate();
     }
 }

@@ -136,7 +136,7 @@ internal sealed class GuiComponentFactory2 : GuiComponentFactory, IInitialize
         // The view is fetched back from the instance, replacing the builder's return, so a view
         // not attached as a component on it leaves this null.
         view = ((instance.GetComponent(viewType) as ComponentView));
-        view.__n7eafe5a89357b59026495486(component);
+        view.SetComponent(component);
         // The view learns its component before the component learns its view and target, in that
         // order.
         component.SetView(view);

@@ -72,9 +72,9 @@ internal sealed class HealthBarPresenter : IWaitForFrameworkDestruction
 
     private void OnHealthChanged(ref CompactRecord record)
     {
-        // Fixed size of 3, so an index of 3 or more throws. Example: qve 50 with scale 100 gives
+        // Fixed size of 3, so an index of 3 or more throws. Example: offset 50 with scale 100 gives
         // 0.5.
-        this.healthPercents[record.index] = record.qve / record.scale;
+        this.healthPercents[record.index] = record.offset / record.scale;
         // Ignored while hidden or in missile state; the value is still cached for the next show.
         if (record.index == this.currentIndex && this.currentState != CapturePointState.RemoteControllableMissile)
         {

@@ -32,20 +32,20 @@ internal sealed class ClanInvitesViewBinder {
 
 	private void BuildDeclineAllButton(ClanInvitesView view) {
 		PlayerViewEntry button = ComponentFactory.__n165aa7fe7646c02ca18f9d0f(GUIComponentType.Button, null, view.DeclineAllButtonTemplate, true);
-		button.acrl.__n4aace639a9bc22644ef2a39e(StringLookup.Lookup(1458705475));
-		button.acrl.__nf24975e1edfe49e58b394d16();
-		button.acrm.ReparentOnly(view.gameObject.transform);
+		button.component.SetViewName(StringLookup.Lookup(1458705475));
+		button.component.Activate();
+		button.view.ReparentOnly(view.gameObject.transform);
 	}
 
 	private void BuildInviteesList(ClanInvitesView view, BrawlInfo listData, BrawlInfo headerData) {
 		PlayerViewEntry list = ComponentFactory.__ncedecbb53f7c6d23dea436e1(StringLookup.Lookup(1458705869), listData, view.InviteesListTemplate, true);
-		list.acrl.__n4aace639a9bc22644ef2a39e(StringLookup.Lookup(1458706354));
-		(list.acrm as GenericExpandeableListComponentView).SetListItemTemplate(view.InviteesListItemTemplate.name, view.InviteesListItemTemplate);
-		(list.acrm as GenericExpandeableListComponentView).SetListItemHeader(view.InviteesListHeaderItemTemplate, view.InviteesListHeaderItemTemplate.name);
-		(list.acrl as ExpandableListPresenter<ServerEndpoint>).SetHeaderData(headerData);
-		((IAnchorableUIElement)list.acrm).AnchorThisElementUnder(view.InviteesListContainerArea.GetComponent<UIWidget>());
+		list.component.SetViewName(StringLookup.Lookup(1458706354));
+		(list.view as GenericExpandeableListComponentView).SetListItemTemplate(view.InviteesListItemTemplate.name, view.InviteesListItemTemplate);
+		(list.view as GenericExpandeableListComponentView).SetListItemHeader(view.InviteesListHeaderItemTemplate, view.InviteesListHeaderItemTemplate.name);
+		(list.component as ExpandableListPresenter<ServerEndpoint>).SetHeaderData(headerData);
+		((IAnchorableUIElement)list.view).AnchorThisElementUnder(view.InviteesListContainerArea.GetComponent<UIWidget>());
 		// Called last, after the templates, header data and anchor are set.
-		list.acrl.__nf24975e1edfe49e58b394d16();
+		list.component.Activate();
 	}
 
 	private sealed class InviteesPoolContext {

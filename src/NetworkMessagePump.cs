@@ -6,6 +6,7 @@ using Svelto.IoC;
 using Svelto.Tasks.Enumerators;
 using Svelto.Utilities;
 using EasyAntiCheat.Client;
+using Hydra = EasyAntiCheat.Client.Hydra;
 
 /// <summary>
 /// Moves anti-cheat network messages between the runtime queue and the command layer in both

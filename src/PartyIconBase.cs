@@ -2,11 +2,11 @@ using Mothership.GUI.Party;
 
 internal interface PartyIconBase
 {
-    string GetName();
+    string GetMemberName();
     /// <summary>
-    /// Owner is typed object, so any type of caller can be assigned.
+    /// The event is typed object, so any type of party event can be passed.
     /// </summary>
-    void SetOwner(object owner);
-    bool IsReady();
-    void SetPartyIcon(ISharedPartyIcon icon);
+    void HandlePartyEvent(object partyEvent);
+    bool IsIconHidden();
+    void SetIcon(ISharedPartyIcon icon);
 }

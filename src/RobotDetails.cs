@@ -8,4 +8,5 @@ interface RobotDetails
     ShieldEntity GetShield();
     bool GetIsActive();
     void SetIsActive( bool isActive );
+    UnityEngine.Transform GetAudioRoot();
 }
