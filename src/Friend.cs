@@ -1,3 +1,5 @@
+using System.IO;
+
 /// <summary>
 /// A player on the friend list, as the social server last reported them: the state of the
 /// friend invite between the two, whether they are online, their clan and their flag count.
@@ -31,14 +33,14 @@ internal sealed class Friend
 	}
 
 	/// <summary>
-	/// Photon custom type 0: name, invite status, online flag and clan name (empty for none); the
-	/// flag count travels apart, in the friend statuses.
+	/// The wire form of a friend, registered with the game's client as its custom type 0: the name,
+	/// the invite status, the online flag and the clan name.
 	/// </summary>
 	public static byte[] Serialize(object customObject)
 	{
 		Friend friend = (Friend)customObject;
-		using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
-		using (System.IO.BinaryWriter writer = new System.IO.BinaryWriter(stream))
+		using (MemoryStream stream = new MemoryStream())
+		using (BinaryWriter writer = new BinaryWriter(stream))
 		{
 			writer.Write(friend.Name);
 			writer.Write((int)friend.InviteStatus);
@@ -51,12 +53,11 @@ internal sealed class Friend
 
 	public static object Deserialize(byte[] data)
 	{
-		using (System.IO.BinaryReader reader = new System.IO.BinaryReader(new System.IO.MemoryStream(data)))
+		using (BinaryReader reader = new BinaryReader(new MemoryStream(data)))
 		{
 			Friend friend = new Friend(reader.ReadString(), (FriendInviteStatus)reader.ReadInt32());
 			friend.IsOnline = reader.ReadBoolean();
-			string clanName = reader.ReadString();
-			friend.ClanName = clanName.Length == 0 ? null : clanName;
+			friend.ClanName = reader.ReadString();
 			return friend;
 		}
 	}
