@@ -496,23 +496,6 @@ internal sealed class PlayerStatsData2 : MessageBase
     public int FourthValue;
 }
 
-internal static class ClientCache
-{
-    internal static byte[] cachedAvatarData = null;
-
-    internal static RobotDragData dragData = null;
-
-    internal static Svelto.DataStructures.CircularBufferIndexer<string, UnityEngine.Texture2D> textureCache = new Svelto.DataStructures.CircularBufferIndexer<string, UnityEngine.Texture2D>(150);
-
-    internal static System.Collections.Generic.Dictionary<UniqueSlotIdentifier, uint> slotIdentifiers = new System.Collections.Generic.Dictionary<UniqueSlotIdentifier, uint>();
-
-    internal static bool isLoaded = false;
-
-    internal static bool isPending = false;
-
-    internal static System.Collections.Generic.HashSet<uint> pendingIds = new System.Collections.Generic.HashSet<uint>();
-}
-
 internal sealed class PlayerNode7 : Svelto.ECS.NodeWithID
 {
     public PlayerNode7()
@@ -1049,22 +1032,6 @@ internal sealed partial class CreateClanPresenter : ClanSectionPresenter
     private CreateClanPresenter.ClanNameStatus nameStatus = CreateClanPresenter.ClanNameStatus.EmptyName;
 
     private CreateClanPresenter.ClanDescriptionStatus descriptionStatus = CreateClanPresenter.ClanDescriptionStatus.Normal;
-}
-
-internal struct ClanFlags
-{
-    public ClanFlags(bool isEnabled, bool isVisible, bool isLocked)
-    {
-        this.IsEnabled = isEnabled;
-        this.IsVisible = isVisible;
-        this.IsLocked = isLocked;
-    }
-
-    public readonly bool IsEnabled;
-
-    public readonly bool IsVisible;
-
-    public readonly bool IsLocked;
 }
 
 internal sealed class SaveSeasonXpRequest : RequestCommandBase<SaveSeasonXPRequestResponse>, ApplySeasonXpRequest, Svelto.ServiceLayer.IServiceRequest<ServiceRelation>, Svelto.ServiceLayer.IAnswerOnComplete<SaveSeasonXPRequestResponse>, Svelto.ServiceLayer.IServiceRequest, Svelto.Tasks.ITask, Svelto.Tasks.IAbstractTask

@@ -2,7 +2,7 @@
 /// Describes a movement part whose entity is built apart from its holder's, because it moves only
 /// under conditions of its own.
 /// </summary>
-internal sealed class ConditionalMovementDescriptor : MovementItemDescriptor
+internal class ConditionalMovementDescriptor : MovementItemDescriptor
 {
     public ConditionalMovementDescriptor(ItemCategory cat, ItemSize size) : base(cat, size)
     {
