@@ -54,12 +54,12 @@ internal sealed class EntityStateSerializer : MessageBase
 	}
 
 	/// <summary>
-	/// Stores under message.aosy, so a later message with the same key replaces the earlier state;
+	/// Stores under message.PlayerId, so a later message with the same key replaces the earlier state;
 	/// the highlighted flag is always stored as false here.
 	/// </summary>
 	public void StoreState(InputMessage message)
 	{
-		this.states[message.aosy] = new EntityStateSerializer.FlagState(message.Input.asbv, message.Input.asbw, message.Input.asbx, message.Input.asby, message.Input.asbz, false, message.Input.ascb, message.Input.asca);
+		this.states[message.PlayerId] = new EntityStateSerializer.FlagState(message.Input.asbv, message.Input.asbw, message.Input.asbx, message.Input.asby, message.Input.asbz, false, message.Input.ascb, message.Input.asca);
 	}
 
 	public override byte[] Serialize()

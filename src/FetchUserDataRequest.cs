@@ -45,7 +45,7 @@ internal sealed class FetchUserDataRequest : RequestBase2<JoinResultCode>, Invit
     protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest()
     {
         ExitGames.Client.Photon.OperationRequest operationRequest = new ExitGames.Client.Photon.OperationRequest();
-        operationRequest.OperationCode = this.OperationCode();
+        operationRequest.OperationCode = this.GetOperationCode();
         ExitGames.Client.Photon.OperationRequest operationRequest2 = operationRequest;
         System.Collections.Generic.Dictionary<byte, object> parameters = new System.Collections.Generic.Dictionary<byte, object>();
         parameters.Add(65, this._userName);

@@ -54,7 +54,7 @@ internal sealed class GetClanInfoRequest2 : RequestBase2<ClanDataAnswer>, IClanI
         for (int j = 0; j < members.Length; j++)
         {
             ClanMemberEntry member = members[j];
-            SessionCache.itemsByKey.Add(member.PlayerName, member);
+            SessionCache.itemsByKey.Add(member.Name, member);
         }
 
         SessionCache.pendingProgress = lastEngageTime;

@@ -28,7 +28,7 @@ internal sealed class GetFriendsRequest2 : RequestBase2<IList<Friend>>, FriendsB
 	protected override OperationRequest CreateOperationRequest()
 	{
 		OperationRequest operationRequest = new OperationRequest();
-		operationRequest.OperationCode = this.__n01428a46a2040f08439b85cd();
+		operationRequest.OperationCode = this.GetOperationCode();
 		Dictionary<byte, object> parameters = new Dictionary<byte, object>();
 		parameters[1] = this.friendName;
 		operationRequest.Parameters = parameters;
