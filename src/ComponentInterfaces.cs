@@ -42,14 +42,6 @@ internal interface IPingDisplay2 : Svelto.ES.Legacy.IComponent
 	void ShowPingAtLocation(Vector3 location, Simulation.PingType pingType, string senderName, float duration);
 }
 
-internal interface IListSelectionHandler
-{
-	/// <summary>
-	/// Gives back the spawned object's IIndexSetter, not the GameObject itself.
-	/// </summary>
-	IIndexSetter Spawn(GameObject prefab, Transform parent);
-}
-
 internal interface IRecordProvider
 {
 	RobotRecord GetRecord();
@@ -152,16 +144,6 @@ internal interface ComponentBase4 : Svelto.ES.Legacy.IComponent
 	void PollKeys();
 	void RegisterListener(ICharacterInputListener listener);
 	void UnregisterListener(ICharacterInputListener listener);
-}
-
-internal interface InventoryComponent2
-{
-	bool effectActive { get; set; }
-	/// <summary>
-	/// Svelto DispatchOnChange notifies listeners only when the assigned value differs from the
-	/// current one. Setting the same value again is silent.
-	/// </summary>
-	DispatchOnChange<bool> activateReadyEffect { get; }
 }
 
 internal interface IRadarState

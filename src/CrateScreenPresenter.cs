@@ -227,7 +227,7 @@ internal sealed class CrateScreenPresenter : IHudState, INodeCommandSource, IPla
         });
         FetchCratesService fetchService = this.ServiceRequestFactory.Create<FetchCratesService>();
         ((IAnswerOnComplete<List<CrateDefinition>>)fetchService).SetAnswer(fetchAnswer);
-        fetchService.__n08ca2f4d06432e30f7e8eed4();
+        fetchService.SkipCache();
         yield return fetchService;
         
         // The success callback can run after the service task has finished, so this loop waits

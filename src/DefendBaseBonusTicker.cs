@@ -136,7 +136,7 @@ class DefendBaseBonusTicker : IInitialize,
     {
         if (_dictBonusStats.Count > 0)
             _msgDispatcher.DispatchCommandOne(NetworkEvent.DefendTheBaseBonusRequest, new
-            LookupTableSerializer(_dictBonusStats));
+            LookupTableData(_dictBonusStats));
 
         _dictBonusStats.Clear();
         _cooldown = 5f;

@@ -374,13 +374,6 @@ internal class ExpandableListPresenter<T0> : PagedListPresenter<T0>
     }
 }
 
-internal sealed class IntObservable4 : Svelto.Observer.Observable<int>
-{
-    public IntObservable4()
-    {
-    }
-}
-
 internal sealed class VehicleAudioEngine : SingleNodeEngine<AudioNode>, Svelto.Ticker.Legacy.ITickable, Svelto.Ticker.Legacy.IPhysicallyTickable, IQueryableNodeEngine
 {
     IEngineNodeDB engineNodesDB;
@@ -780,7 +773,7 @@ internal sealed class PlatoonInviteItemFactory : IListSelectionHandler
     public PlatoonInviteItemFactory()
     {
     }
-    public IIndexSetter CreateInvitableItem(UnityEngine.GameObject w, UnityEngine.Transform tr)
+    public IIndexSetter CreateItem(UnityEngine.GameObject w, UnityEngine.Transform tr)
     {
         UnityEngine.GameObject invitablePlayerItemGO = GuiViewFactory.InstantiateView(w, tr, StringLookup.Lookup(1458715814));
         Mothership.GUI.Party.InvitablePlayerItemView invitablePlayerItemView = invitablePlayerItemGO.GetComponent<Mothership.GUI.Party.InvitablePlayerItemView>();

@@ -7,5 +7,5 @@ using Svelto.Tasks;
 /// </summary>
 internal interface FetchCratesService : IServiceRequest, IAnswerOnComplete<List<CrateDefinition>>, ITask, IAbstractTask
 {
-    void Execute13();
+    void SkipCache();
 }

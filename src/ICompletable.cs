@@ -5,5 +5,5 @@ using Svelto.ServiceLayer;
 /// </summary>
 internal interface ICompletable : IServiceRequest<ToggleFlag>, IAnswerOnComplete<ItemResponse>, IServiceRequest
 {
-    void Execute9();
+    void ClearCache();
 }

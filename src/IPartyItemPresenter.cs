@@ -1,8 +1,8 @@
 /// <summary>
-/// Extends IInvitablePresenter with player data assignment and a Reset call.
+/// Extends IInvitablePresenter with player data assignment and a Refresh call.
 /// </summary>
 internal interface IPartyItemPresenter : IInvitablePresenter
 {
-    void SetPlayerData(BrawlInfo playerData);
-    void Reset();
+    void SetDataSource(BrawlInfo playerData);
+    void Refresh();
 }

@@ -16,7 +16,7 @@ sealed class IdCountPair : MessageBase
     public IdCountPair(byte[] data) : base(data)
     {
     }
-    public override byte[] __necc444916beb4003f4c486d6()
+    public override byte[] Serialize()
     {
         using (MemoryStream ms = new MemoryStream())
         using (BinaryWriter writer = new BinaryWriter(ms))

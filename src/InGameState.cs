@@ -75,7 +75,7 @@ internal sealed class InGameState : ClientStatusReporter
 		this.acya = new List<string>();
 	}
 
-	protected override void OnShutdown()
+	protected override void Shutdown()
 	{
 		this.EventBus.RemoveRefreshed(new Action<LoadRequest>(this.OnLoadReceived));
 		// On shutdown the final report goes out only when the roster received is not new.

@@ -22,7 +22,7 @@ sealed class IntListRequest : CompletableOperation<List<int>>, IdListRequest, IS
         return PostAnswerAssembly();
     }
 
-    protected override byte OperationCode() => 118;
+    protected override byte GetOperationCode() => 118;
 
     public override void Execute()
     {
@@ -38,12 +38,12 @@ sealed class IntListRequest : CompletableOperation<List<int>>, IdListRequest, IS
             base.Execute();
     }
 
-    protected override OperationRequest CreateRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
         return new OperationRequest
         {
             Parameters = new Dictionary<byte, object>(),
-            OperationCode = OperationCode()
+            OperationCode = GetOperationCode()
         };
     }
 

@@ -28,7 +28,7 @@ internal sealed class IntListSerializer : MessageBase
     /// Layout: an Int32 count, then one byte per value. Convert.ToByte throws OverflowException for
     /// values outside 0 to 255, so only that range can be sent.
     /// </summary>
-    public override byte[] ToByteArray()
+    public override byte[] Serialize()
     {
         byte[] array;
         using (MemoryStream memoryStream = new MemoryStream())

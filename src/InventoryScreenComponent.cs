@@ -69,7 +69,7 @@ internal sealed class InventoryScreenComponent : IHudState, IComponent
 		return false;
 	}
 
-	public void SetVisible(bool visible)
+	public void SetOwner(bool visible)
 	{
 	}
 

@@ -75,7 +75,7 @@ internal sealed class InvitablePlayerPresenter : IIndexSetter, IPartyItemPresent
 
 	private BrawlInfo dataProvider;
 
-	public void SetDataProvider(BrawlInfo provider)
+	public void SetDataSource(BrawlInfo provider)
 	{
 		this.dataProvider = provider;
 	}
@@ -90,7 +90,7 @@ internal sealed class InvitablePlayerPresenter : IIndexSetter, IPartyItemPresent
 	private FlagCountMessage avatarInfo;
 
 	/// <summary>
-	/// Must follow SetDataProvider and SetPrimaryIndex, since GetPlayerInfo reads both.
+	/// Must follow SetDataSource and SetPrimaryIndex, since GetPlayerInfo reads both.
 	/// </summary>
 	public void Refresh()
 	{

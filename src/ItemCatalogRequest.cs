@@ -17,7 +17,7 @@ internal sealed class ItemCatalogRequest : CachedOperation<ConfigAnswer>, Config
 	{
 	}
 
-	protected override byte OperationCode()
+	protected override byte GetOperationCode()
 	{
 		return 62;
 	}
@@ -35,16 +35,16 @@ internal sealed class ItemCatalogRequest : CachedOperation<ConfigAnswer>, Config
 		this.done = value;
 	}
 
-	protected override OperationRequest BuildRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		return new OperationRequest
 		{
-			OperationCode = this.OperationCode(),
+			OperationCode = this.GetOperationCode(),
 			Parameters = new Dictionary<byte, object>()
 		};
 	}
 
-	protected override ConfigAnswer ParseItemCatalog(OperationResponse response)
+	protected override ConfigAnswer ParseResponse(OperationResponse response)
 	{
 		Dictionary<string, Hashtable> dictionary = (Dictionary<string, Hashtable>)response.Parameters[(byte)1];
 		Hashtable hashtable = dictionary["SeasonRewardTableComponent"];
@@ -139,7 +139,7 @@ internal sealed class ItemCatalogRequest : CachedOperation<ConfigAnswer>, Config
 	/// <summary>
 	/// Clearing the cached response makes the next run query the server again.
 	/// </summary>
-	void ConfigRequest.__n8030955b610e81817b017aa5()
+	void ConfigRequest.Complete()
 	{
 		this.ClearCachedResponse();
 	}

@@ -17,7 +17,7 @@ internal sealed class ItemSlotData : MessageBase
 	{
 	}
 
-	public override byte[] __necc444916beb4003f4c486d6()
+	public override byte[] Serialize()
 
 	{
 	

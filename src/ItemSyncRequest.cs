@@ -39,7 +39,7 @@ internal sealed class ItemSyncRequest : CachedOperation<ItemResponse>, ICompleta
         return r;
     }
 
-    protected override ItemResponse ReadResponse(ExitGames.Client.Photon.OperationResponse response)
+    protected override ItemResponse ParseResponse(ExitGames.Client.Photon.OperationResponse response)
     {
         var t = (ItemResponse)response[168];
 
@@ -49,7 +49,7 @@ internal sealed class ItemSyncRequest : CachedOperation<ItemResponse>, ICompleta
     /// <summary>
     /// Clearing the cache on completion makes the next run ask the server again.
     /// </summary>
-    void ICompletable.__n8030955b610e81817b017aa5()
+    void ICompletable.ClearCache()
     {
         ClearCachedResponse();
     }

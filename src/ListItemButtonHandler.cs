@@ -7,7 +7,7 @@ internal sealed class ListItemButtonHandler : ExpandableListPresenter<ServerEndp
         return 0;
     }
 
-    public override int __nd8bfb1736a9f4aceb793c7d0()
+    public override int GetPageSize()
     {
         return 100;
     }
@@ -28,7 +28,7 @@ internal sealed class ListItemButtonHandler : ExpandableListPresenter<ServerEndp
             int indexOfGameObjectInList = this.listView.GetIndexOfGameObjectInList(payload.View);
             // Header rows toggle their section; other rows re-send the click upward with this
             // component's name.
-            if (this.IsHeaderRow(indexOfGameObjectInList, this.pageIndex, this.__nd8bfb1736a9f4aceb793c7d0()))
+            if (this.IsHeaderRow(indexOfGameObjectInList, this.pageIndex, this.GetPageSize()))
             {
                 this.ToggleHeader(indexOfGameObjectInList);
             }

@@ -18,7 +18,7 @@ sealed class ListItemClickHandler : ExpandableListPresenter<FriendEntry>
 
                 // Header rows toggle open or closed; other rows are re-raised with their list
                 // index.
-                if (IsHeaderRow(itemIndex, pageIndex, __nd8bfb1736a9f4aceb793c7d0())) {
+                if (IsHeaderRow(itemIndex, pageIndex, GetPageSize())) {
                     ToggleHeader(itemIndex);
                 }
                 else {
@@ -39,7 +39,7 @@ sealed class ListItemClickHandler : ExpandableListPresenter<FriendEntry>
     /// <summary>
     /// The same value is passed to IsHeaderRow as a layout parameter.
     /// </summary>
-    public override int __nd8bfb1736a9f4aceb793c7d0()
+    public override int GetPageSize()
     {
         return 210;
     }

@@ -74,7 +74,7 @@ internal sealed class LobbyPlayerListPresenter : ConfigurationService, IInitiali
 	/// <summary>
 	/// Adding the same view twice is ignored, so the list has no duplicates.
 	/// </summary>
-	public void AddLobbyPlayer(LobbyPlayerListView item)
+	public void AddPlayerList(LobbyPlayerListView item)
 	{
 		if (!this.lobbyPlayers.Contains(item))
 		{
@@ -82,7 +82,7 @@ internal sealed class LobbyPlayerListPresenter : ConfigurationService, IInitiali
 		}
 	}
 
-	public void RemoveLobbyPlayer(LobbyPlayerListView item)
+	public void RemovePlayerList(LobbyPlayerListView item)
 	{
 		if (this.lobbyPlayers.Contains(item))
 		{
@@ -95,7 +95,7 @@ internal sealed class LobbyPlayerListPresenter : ConfigurationService, IInitiali
 	/// is cleared fails. Each callback is stored before its load starts, so an immediate answer
 	/// still finds it.
 	/// </summary>
-	public void RegisterImages(Dictionary<string, Action<Texture2D>> playerPrimaryWeaponIcon, Dictionary<string, Action<Texture2D>> playerSecondaryWeaponIcon, LobbyPlayerListView player)
+	public void Refresh(Dictionary<string, Action<Texture2D>> playerPrimaryWeaponIcon, Dictionary<string, Action<Texture2D>> playerSecondaryWeaponIcon, LobbyPlayerListView player)
 	{
 		foreach (KeyValuePair<string, Action<Texture2D>> current in playerPrimaryWeaponIcon)
 		{
@@ -117,7 +117,7 @@ internal sealed class LobbyPlayerListPresenter : ConfigurationService, IInitiali
 	/// <summary>
 	/// Returns zero values if called before the counters arrive, since the field is still default.
 	/// </summary>
-	public uint GetTimeout()
+	public uint GetVersion()
 	{
 		if (WorldSwitchController.IsRanked())
 		{

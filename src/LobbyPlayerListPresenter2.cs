@@ -70,7 +70,7 @@ internal sealed class LobbyPlayerListPresenter2 : IInitialize, IWaitForFramework
 		this.PlayerJoinedSource.AddRefreshed(new Action<LoadRequest>(this.HandlePlayerJoined));
 		this.PlayerJoinedSource.AddItemSelected(new Action<ChannelInfo>(this.HandlePlayerLeft));
 		this.PlayerStateObserver.AddAction(new ObserverAction<AvatarLoadedEvent>(this.OnAvatarLoaded));
-		// Counts are loaded asynchronously, so GetClanCapacity returns the default CounterSet
+		// Counts are loaded asynchronously, so GetVersion returns the default CounterSet
 		// until the answer arrives.
 		this.LoadCounts();
 	}
@@ -91,7 +91,7 @@ internal sealed class LobbyPlayerListPresenter2 : IInitialize, IWaitForFramework
 		}
 	}
 
-	public void AddPlayerView(LobbyPlayerListView view)
+	public void AddPlayerList(LobbyPlayerListView view)
 	{
 		this.playerViews.Add(view);
 		// A view is shown only when the target is multiplayer, the opposite of this presenter's
@@ -99,7 +99,7 @@ internal sealed class LobbyPlayerListPresenter2 : IInitialize, IWaitForFramework
 		view.gameObject.SetActive(WorldSwitchController.IsMultiplayerTarget());
 	}
 
-	public void RemovePlayerView(LobbyPlayerListView view)
+	public void RemovePlayerList(LobbyPlayerListView view)
 	{
 		this.playerViews.Remove(view);
 	}
@@ -124,7 +124,7 @@ internal sealed class LobbyPlayerListPresenter2 : IInitialize, IWaitForFramework
 	/// Dictionary.Add throws on a name already registered, and callbacks are never removed, so each
 	/// player name may be registered once per presenter lifetime.
 	/// </summary>
-	public void RegisterImageCallbacks(Dictionary<string, Action<Texture2D>> allies, Dictionary<string, Action<Texture2D>> enemies, LobbyPlayerListView view)
+	public void Refresh(Dictionary<string, Action<Texture2D>> allies, Dictionary<string, Action<Texture2D>> enemies, LobbyPlayerListView view)
 	{
 		foreach (KeyValuePair<string, Action<Texture2D>> keyValuePair in allies)
 		{
@@ -155,7 +155,7 @@ internal sealed class LobbyPlayerListPresenter2 : IInitialize, IWaitForFramework
 	/// <summary>
 	/// Ranked play uses the second count and every other mode the first.
 	/// </summary>
-	public uint GetClanCapacity()
+	public uint GetVersion()
 	{
 		if (WorldSwitchController.IsRanked())
 		{

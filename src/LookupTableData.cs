@@ -29,7 +29,7 @@ internal sealed class LookupTableData : MessageBase
     /// pair count, and pairs of uint32. Convert.ToByte throws OverflowException for a count or key
     /// outside 0..255.
     /// </summary>
-    public override byte[] __necc444916beb4003f4c486d6()
+    public override byte[] Serialize()
     {
         using (MemoryStream memoryStream = new MemoryStream())
         {

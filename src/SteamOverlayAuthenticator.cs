@@ -92,7 +92,7 @@ internal sealed class SteamOverlayAuthenticator : IPaymentView
         bool steamReady = SteamInitializer.GetInstance().IsSteamReady();
         // A Steam id of 0 is sent when Steam is not ready.
         ulong steamId = steamReady ? SteamUser.GetSteamID().m_SteamID : 0UL;
-        this.requestRoutine = new LoginRequestBuilder().isg(Authentication.User.Instance().Username, steamReady, steamId, Authentication.User.Instance().UserBuildNo, itemId, new Action<string, string>(SteamOverlayAuthenticator.OpenOverlayWebPage), new Action<Exception>(this.OnRequestFailed));
+        this.requestRoutine = new LoginRequestBuilder().Send(Authentication.User.Instance().Username, steamReady, steamId, Authentication.User.Instance().UserBuildNo, itemId, new Action<string, string>(SteamOverlayAuthenticator.OpenOverlayWebPage), new Action<Exception>(this.OnRequestFailed));
     }
 
     /// <summary>

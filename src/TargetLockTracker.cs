@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Simulation.Hardware.Weapons;
-using Simulation.Hardware.Weapons.Utility;
 using System;
 using System.Collections.ObjectModel;
 

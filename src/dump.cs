@@ -259,10 +259,6 @@ internal sealed class EntityNode4 : Svelto.ECS.NodeWithID {
     public EntityNode4() {
     }
 }
-internal sealed class ItemObservable2 : Svelto.Observer.Observable<InGameStatsData> {
-    public ItemObservable2() {
-    }
-}
 internal sealed class ItemTiltEngine : Svelto.ECS.SingleNodeEngine<EntityNode8>, Svelto.IoC.IInitialize {
     private CrosshairContext crosshair;
     private InventoryEvents inventory;

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+internal interface IListSelectionHandler
+{
+	/// <summary>
+	/// Gives back the spawned object's IIndexSetter, not the GameObject itself.
+	/// </summary>
+	IIndexSetter CreateItem(GameObject prefab, Transform parent);
+}

@@ -1,0 +1,6 @@
+internal sealed class IntObservable4 : Svelto.Observer.Observable<int>
+{
+    public IntObservable4()
+    {
+    }
+}
