@@ -5,5 +5,5 @@ internal interface IListSelectionHandler
 	/// <summary>
 	/// Gives back the spawned object's IIndexSetter, not the GameObject itself.
 	/// </summary>
-	IIndexSetter CreateItem(GameObject prefab, Transform parent);
+	IIndexSetter Spawn(GameObject prefab, Transform parent);
 }

@@ -58,7 +58,7 @@ internal sealed class ListItemsPresenter : IPartyItemPresenter, IInvitablePresen
 
         UnityEngine.Transform c = this.listView.GetItemsParent();
         for (int d = this.items.Count; d < this.dataSource.GetItemCount(0); d++) {
-            IIndexSetter g = this.itemFactory.CreateItem(this.listView.itemTemplate, c);
+            IIndexSetter g = this.itemFactory.Spawn(this.listView.itemTemplate, c);
             this.items.Add(g);
         }
 
