@@ -374,13 +374,6 @@ internal class ExpandableListPresenter<T0> : PagedListPresenter<T0>
     }
 }
 
-internal sealed class IntObservable4 : Svelto.Observer.Observable<int>
-{
-    public IntObservable4()
-    {
-    }
-}
-
 internal sealed class VehicleAudioEngine : SingleNodeEngine<AudioNode>, Svelto.Ticker.Legacy.ITickable, Svelto.Ticker.Legacy.IPhysicallyTickable, IQueryableNodeEngine
 {
     IEngineNodeDB engineNodesDB;
