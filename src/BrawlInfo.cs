@@ -15,6 +15,6 @@ interface BrawlInfo
     /// <summary>
     /// Two forms: one with completion and error callbacks, one as an enumerator to step.
     /// </summary>
-    void Initialize( Action onComplete, Action<ServiceBehaviour> onError );
-    IEnumerator Initialize();
+    void WaitForService( Action onComplete, Action<ServiceBehaviour> onError );
+    IEnumerator WaitForService();
 }

@@ -1,7 +1,7 @@
 interface ISaveable
 {
     /// <summary>
-    /// Title is returned as a string.
+    /// Key is returned as a string.
     /// </summary>
-    string GetTitle();
+    string GetKey();
 }

@@ -8,8 +8,18 @@ sealed class ModeChangeNotifier : ComponentBase, ICharacterInputListener, ICompo
     /// </summary>
     public event Action<MMode> ModeChanged = delegate { };
 
-    public void RaiseModeChanged(MMode mode)
+    public void SetMode(MMode mode)
     {
         ModeChanged(mode);
+    }
+
+    public void AddModeListener(Action<MMode> listener)
+    {
+        ModeChanged += listener;
+    }
+
+    public void RemoveModeListener(Action<MMode> listener)
+    {
+        ModeChanged -= listener;
     }
 }

@@ -17,7 +17,7 @@ internal sealed class NotificationEvents : EventComponentBase, INotificationList
 	/// Each add and remove uses a compare-and-swap retry so concurrent changes to the same list are
 	/// not lost.
 	/// </summary>
-	public void AddScoreListener(Action<int> a)
+	public void SubscribeHealth(Action<int> a)
 	{
 		Action<int> action = this.scoreListeners;
 		Action<int> action2;
@@ -29,7 +29,7 @@ internal sealed class NotificationEvents : EventComponentBase, INotificationList
 		while (action != action2);
 	}
 
-	public void RemoveScoreListener(Action<int> a)
+	public void UnsubscribeHealth(Action<int> a)
 	{
 		Action<int> action = this.scoreListeners;
 		Action<int> action2;
@@ -41,7 +41,7 @@ internal sealed class NotificationEvents : EventComponentBase, INotificationList
 		while (action != action2);
 	}
 
-	public void AddTimerListener(Action<int, uint> a)
+	public void SubscribeScore(Action<int, uint> a)
 	{
 		Action<int, uint> action = this.timerListeners;
 		Action<int, uint> action2;
@@ -53,7 +53,7 @@ internal sealed class NotificationEvents : EventComponentBase, INotificationList
 		while (action != action2);
 	}
 
-	public void RemoveTimerListener(Action<int, uint> a)
+	public void UnsubscribeScore(Action<int, uint> a)
 	{
 		Action<int, uint> action = this.timerListeners;
 		Action<int, uint> action2;
@@ -65,7 +65,7 @@ internal sealed class NotificationEvents : EventComponentBase, INotificationList
 		while (action != action2);
 	}
 
-	public void AddLevelListener(Action<int> a)
+	public void SubscribeDeath(Action<int> a)
 	{
 		Action<int> action = this.levelListeners;
 		Action<int> action2;
@@ -77,7 +77,7 @@ internal sealed class NotificationEvents : EventComponentBase, INotificationList
 		while (action != action2);
 	}
 
-	public void RemoveLevelListener(Action<int> a)
+	public void UnsubscribeDeath(Action<int> a)
 	{
 		Action<int> action = this.levelListeners;
 		Action<int> action2;
@@ -92,7 +92,7 @@ internal sealed class NotificationEvents : EventComponentBase, INotificationList
 	/// <summary>
 	/// The null check skips raising when nobody listens.
 	/// </summary>
-	public void RaiseScore(int weaponId)
+	public void NotifyHealth(int weaponId)
 	{
 		if (this.scoreListeners != null)
 		{
@@ -100,7 +100,7 @@ internal sealed class NotificationEvents : EventComponentBase, INotificationList
 		}
 	}
 
-	public void RaiseTimer(int weaponId, uint reloadTime)
+	public void NotifyScore(int weaponId, uint reloadTime)
 	{
 		if (this.timerListeners != null)
 		{
@@ -108,7 +108,7 @@ internal sealed class NotificationEvents : EventComponentBase, INotificationList
 		}
 	}
 
-	public void RaiseLevel(int weaponId)
+	public void NotifyDeath(int weaponId)
 	{
 		if (this.levelListeners != null)
 		{

@@ -290,18 +290,6 @@ internal class PlayerTargetTooltip : IInitialize, IWaitForFrameworkDestruction, 
   }
 }
 
-internal sealed class CubeFaceData
-{
-  public bool IsHighlighted;
-  public bool IsDestroyed;
-  public CubeFace Face;
-  public bool IsFlipped;
-  public Vector3 TopLeft = Vector3.zero;
-  public Vector3 TopRight = Vector3.zero;
-  public Vector3 BottomLeft = Vector3.zero;
-  public Vector3 BottomRight = Vector3.zero;
-}
-
 internal sealed class PlayerProfileNode2 : NodeWithID
 {
   public IBoolToggle Data;
