@@ -1,6 +1,5 @@
 /// <summary>
-/// The record that an IRecordProvider gives; nothing in the program reads one yet, so it holds no
-/// data.
+/// A robot's record, as IRecordProvider hands it out. Nothing in the program reads one yet.
 /// </summary>
 internal sealed class RobotRecord
 {

@@ -1,9 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// The view of a tutorial's screen, which the tutorial that owns it shows and hides.
+/// Base of the tutorial screens: the screen's root behaviour that a tutorial component is handed
+/// (SetScreen/SetTutorialScreen) and whose state machines it starts; the tutorial shows and hides
+/// it.
 /// </summary>
-internal class TutorialScreenBase : MonoBehaviour
+public abstract class TutorialScreenBase : MonoBehaviour
 {
 	public void Show()
 	{

@@ -2,45 +2,38 @@ using UnityEngine;
 
 namespace Mothership
 {
-	/// <summary>
-	/// The bar at the top of the hub's screens; the top-bar screen shows and hides it and picks its
-	/// style for the screen on show.
-	/// </summary>
-	internal sealed class TopBar : MonoBehaviour
-	{
-		private TopBarStyle style = TopBarStyle.Default;
+    /// <summary>
+    /// The hub's top bar: the top-bar screen builds it once, shows and hides it, and sets its
+    /// style; the off-screen style hides it.
+    /// </summary>
+    internal sealed class TopBar : MonoBehaviour
+    {
+        private TopBarStyle _style = TopBarStyle.Default;
 
-		public void Build()
-		{
-			Hide();
-		}
+        public void Build()
+        {
+            gameObject.SetActive(false);
+        }
 
-		public void Show()
-		{
-			gameObject.SetActive(true);
-		}
+        public void Show()
+        {
+            gameObject.SetActive(_style != TopBarStyle.OffScreen);
+        }
 
-		public void Hide()
-		{
-			gameObject.SetActive(false);
-		}
+        public void Hide()
+        {
+            gameObject.SetActive(false);
+        }
 
-		public bool IsActive()
-		{
-			return gameObject.activeSelf;
-		}
+        public bool IsActive()
+        {
+            return gameObject.activeSelf;
+        }
 
-		/// <summary>
-		/// OffScreen hides the bar; SameAsPrevious keeps the style it has.
-		/// </summary>
-		public void SetDisplayStyle(TopBarStyle newStyle)
-		{
-			if (newStyle == TopBarStyle.SameAsPrevious)
-			{
-				return;
-			}
-			style = newStyle;
-			gameObject.SetActive(style != TopBarStyle.OffScreen);
-		}
-	}
+        public void SetDisplayStyle(TopBarStyle style)
+        {
+            _style = style;
+            gameObject.SetActive(style != TopBarStyle.OffScreen);
+        }
+    }
 }

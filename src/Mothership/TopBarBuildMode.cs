@@ -2,24 +2,24 @@ using UnityEngine;
 
 namespace Mothership
 {
-	/// <summary>
-	/// The top bar of build mode, shown in place of the hub's top bar while building.
-	/// </summary>
-	internal sealed class TopBarBuildMode : MonoBehaviour
-	{
-		public void Build()
-		{
-			Hide();
-		}
+    /// <summary>
+    /// The top bar shown in build mode in place of the normal one.
+    /// </summary>
+    internal sealed class TopBarBuildMode : MonoBehaviour
+    {
+        public void Build()
+        {
+            gameObject.SetActive(false);
+        }
 
-		public void Show()
-		{
-			gameObject.SetActive(true);
-		}
+        public void Show()
+        {
+            gameObject.SetActive(true);
+        }
 
-		public void Hide()
-		{
-			gameObject.SetActive(false);
-		}
-	}
+        public void Hide()
+        {
+            gameObject.SetActive(false);
+        }
+    }
 }
