@@ -16,7 +16,7 @@ sealed class MouseInputHandler : ComponentBase4, Svelto.ES.Legacy.IComponent
     /// <summary>
     /// One listener can take clicks, scroll or both, depending on the types it implements.
     /// </summary>
-    public void SubscribeEvents(ICharacterInputListener listener)
+    public void RegisterListener(ICharacterInputListener listener)
     {
         if (listener is IEventComponent)
             UI_MouseClick_Signal += (listener as IEventComponent).HandleEvent;
@@ -26,9 +26,9 @@ sealed class MouseInputHandler : ComponentBase4, Svelto.ES.Legacy.IComponent
     }
 
     /// <summary>
-    /// Must mirror SubscribeEvents with the same listener, or its handlers remain attached.
+    /// Must mirror RegisterListener with the same listener, or its handlers remain attached.
     /// </summary>
-    public void UnsubscribeEvents(ICharacterInputListener listener)
+    public void UnregisterListener(ICharacterInputListener listener)
     {
         if (listener is IEventComponent)
             UI_MouseClick_Signal -= (listener as IEventComponent).HandleEvent;
@@ -37,7 +37,7 @@ sealed class MouseInputHandler : ComponentBase4, Svelto.ES.Legacy.IComponent
             UI_Scroll_Signal -= (listener as esq).HandleScroll;
     }
 
-    public void PollInput()
+    public void PollKeys()
     {
         // While a button is held, a frame can raise both CLICK and DOWN for it; CLICK comes first.
         if (Input.GetMouseButtonDown(0))

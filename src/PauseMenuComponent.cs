@@ -141,7 +141,7 @@ internal sealed class PauseMenuComponent : global::IHudState, global::GameContex
 		return !(this.pauseMenu == null) && this.pauseMenu.IsActive();
 	}
 
-	public void __n2dc93dc31602e0c32b72fecd(global::IGuiWidget guiWidget)
+	public void RegisterWidget(global::IGuiWidget guiWidget)
 	{
 		this.SetPauseMenu(guiWidget as global::PauseMenuWidgetSimulation);
 	}

@@ -134,7 +134,7 @@ internal sealed class PauseMenuController : IHudState, GameContextRoot, IInitial
 		return !(this._menuWidget == null) && this._menuWidget.IsActive();
 	}
 
-	public void __n2dc93dc31602e0c32b72fecd(IGuiWidget widget)
+	public void RegisterWidget(IGuiWidget widget)
 	{
 		this.SetMenuWidget((widget as PauseMenuWidgetSimulation));
 	}

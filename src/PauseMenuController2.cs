@@ -140,7 +140,7 @@ internal sealed class PauseMenuController2 : IHudState, GameContextRoot, Svelto.
         } while ((object)b != (object)c);
     }
 
-    public void SetWidget(IGuiWidget a) {
+    public void RegisterWidget(IGuiWidget a) {
         // A widget that is not a PauseMenuWidgetMothership sets view to null. IsSynced then
         // reports false, but GetSyncState and IsOwner would throw.
         this.SetView(a as PauseMenuWidgetMothership);
@@ -196,7 +196,7 @@ internal sealed class PauseMenuController2 : IHudState, GameContextRoot, Svelto.
     /// <summary>
     /// The checks are independent ifs, but each button type matches at most one of them.
     /// </summary>
-    public void OnButtonClicked(ButtonType a) {
+    public void HandleButton(ButtonType a) {
         if (a == ButtonType.QuitGame) {
             if (!this.gameSession.IsInBattle()) {
                 this.ShowQuitDialog();

@@ -148,7 +148,7 @@ internal sealed class PauseMenuPresenter : IHudState, GameContextRoot, Svelto.Io
 		return _widget.IsActive();
 	}
 
-	public void __n2dc93dc31602e0c32b72fecd(IGuiWidget widget)
+	public void RegisterWidget(IGuiWidget widget)
 	{
 		// A widget of any other type is stored as null through the "as" cast.
 		SetMenuWidget(widget as PauseMenuWidgetSimulation);

@@ -197,7 +197,7 @@ internal sealed class PauseMenuPresenter2 : IHudState, GameContextRoot, Svelto.E
 		return !(this.pauseMenu == null) && this.pauseMenu.IsActive();
 	}
 
-	public void SetWidget(IGuiWidget widget)
+	public void RegisterWidget(IGuiWidget widget)
 	{
 		// A widget of any other type leaves pauseMenu null, so the screen reads as closed and Show
 		// would throw.

@@ -91,7 +91,7 @@ internal sealed class PremiumStatusComponent : IHudState, INodeCommandSource, IP
 		return mothershipController.IsActive();
 	}
 
-	void INodeCommandSource.RegisterCommands(Action<Action<CommandParametersBase>, Type> registerCommand)
+	void INodeCommandSource.RegisterHandler(Action<Action<CommandParametersBase>, Type> registerCommand)
 	{
 	}
 

@@ -36,8 +36,8 @@ internal sealed class RobotShopDialogPresenter : IClanScreenController
 	{
 		transactionView = view;
 		view.OnConfirmEvent += OnConfirmed;
-		view.OnCancelEvent += OnDialogDismissed;
-		view.OnCloseEvent += OnDialogDismissed;
+		view.OnCancelEvent += Close;
+		view.OnCloseEvent += Close;
 	}
 
 	public void ShowIllegalCubeUploadDialog(List<LootCubeData> cubes, string message)
@@ -80,7 +80,7 @@ internal sealed class RobotShopDialogPresenter : IClanScreenController
 		OpenDialog();
 	}
 
-	public void OnDialogDismissed()
+	public void Close()
 	{
 		transactionView.CloseAllDialogs();
 		CloseDialog();
