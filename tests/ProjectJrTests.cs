@@ -53,6 +53,48 @@ public class ProjectJrTests
     }
 
     [Fact]
+    public void APlayersInputReachesTheLocalServerWhoseAnswerReachesThePlayer()
+    {
+        var relay = new NetworkEventRelay { IdProvider = new ConnectionIdRegistry() };
+        var server = new NetworkEventDispatcher { Client = relay };
+        relay.Deserializer = server;
+        var atServer = new RecordingCommand();
+        var atPlayer = new RecordingCommand();
+        server.DispatchNetworkEvent<InputMessage>(RCNetwork.Events.NetworkEvent.OnPlayerInputChanged, atServer);
+        relay.DispatchNetworkCommand<InputMessage>(RCNetwork.Events.NetworkEvent.TestConnection, atPlayer);
+        atServer.Then = message => server.DispatchIntEvent(RCNetwork.Events.NetworkEvent.TestConnection, ((InputMessage)message).PlayerId, (InputMessage)message);
+
+        relay.DispatchCommandOne(RCNetwork.Events.NetworkEvent.OnPlayerInputChanged, new InputMessage(7, new PlayerInputData(0.4f, -2f, true, false, false, true)));
+
+        var received = (InputMessage)atServer.Heard;
+        Assert.Equal(7, received.PlayerId);
+        // Only the signs of the axes travel.
+        Assert.Equal(1f, received.Input.asbv);
+        Assert.Equal(-1f, received.Input.asbw);
+        Assert.True(received.Input.asbx);
+        Assert.False(received.Input.asby);
+        Assert.True(received.Input.asca);
+        Assert.Equal(7, ((InputMessage)atPlayer.Heard).PlayerId);
+    }
+
+    private sealed class RecordingCommand : Svelto.Command.Dispatcher.IDispatchableCommandWithDependency
+    {
+        public object Heard;
+        public Action<object> Then = delegate { };
+
+        public Svelto.Command.Dispatcher.IDispatchableCommand Inject(object dependency)
+        {
+            Heard = dependency;
+            return this;
+        }
+
+        public void Execute()
+        {
+            Then(Heard);
+        }
+    }
+
+    [Fact]
     public void SavedChunksAreReadBackFromTheirJsonText()
     {
         var chunks = new JsonByteArrayList("[[1, 2, 255], [], [0]]").GetChunks();
