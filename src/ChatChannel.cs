@@ -2,11 +2,11 @@ using Svelto.WeakEvents;
 
 interface ChatChannel
 {
-    string GetLabel();
-    string GetDescription();
+    string Key();
+    string Name();
     ChannelType GetChannelType();
-    bool GetIsActive();
-    void SetIsActive( bool isActive );
+    bool IsLoaded();
+    void SetLoaded( bool isLoaded );
     /// <summary>
     /// Listener is given as a WeakAction together with its ViewBinding.
     /// </summary>

@@ -240,7 +240,9 @@ internal interface ITickableUnit : Svelto.Ticker.Legacy.ITickable, Svelto.Ticker
 
 internal interface PrimaryAxisInput : ICharacterInputListener, Svelto.ES.Legacy.IComponent
 {
-	void Process();
+	void OnTDMGamemodeRequest();
+
+	void __n6d311c84f94393d05095272c() { OnTDMGamemodeRequest(); }
 }
 
 internal interface IPaymentView

@@ -25,7 +25,7 @@ internal sealed class GameStatePresenter : ScoreTrackerBase, IInitialize, IWaitF
 		return false;
 	}
 
-	protected override float __n3780faac56d1835262d0b2cb()
+	protected override float GetPrimaryWeight()
 	{
 		return this.ConnectionState.GetLoadProgress();
 	}

@@ -7,3 +7,4 @@ namespace Simulation.Turrets { }
 namespace Simulation.Visuals { }
 namespace ServiceLayer.Requests { }
 namespace ServiceLayer.Utils { }
+namespace Robocraft.Networking { }

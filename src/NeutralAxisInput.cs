@@ -1,9 +1,12 @@
 using Svelto.ES.Legacy;
 
 /// <summary>
-/// Character input listener and Svelto component exposing a no-argument Update.
+/// Character input listener and Svelto component whose shortcut starts single player from the play
+/// screen.
 /// </summary>
 internal interface NeutralAxisInput : ICharacterInputListener, IComponent
 {
-    void Update();
+    void OnSinglePlayerRequested();
+
+    void __nc0af4f8e6413ea063ee42bbd() { OnSinglePlayerRequested(); }
 }

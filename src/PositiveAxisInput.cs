@@ -1,9 +1,11 @@
 using Svelto.ES.Legacy;
 
 /// <summary>
-/// Character input listener and Svelto component with a no-argument Refresh.
+/// Character input listener and Svelto component whose shortcut opens the test mode screen.
 /// </summary>
 internal interface PositiveAxisInput : ICharacterInputListener, IComponent
 {
-    void Refresh();
+    void OnDebugStatistics();
+
+    void __n0ebb7cf6e4f1629c0211108e() { OnDebugStatistics(); }
 }

@@ -8,7 +8,7 @@ internal sealed class RoundRobinSpawner:SpawnPointProvider
 	public RoundRobinSpawner()
 	{
 	}
-	public void SetPoints(SpawnPoints.SpawnPointsType type,SpawningPoint[] points)
+	public void SetSpawnPoints(SpawnPoints.SpawnPointsType type,SpawningPoint[] points)
 	{
 		if(type==SpawnPoints.SpawnPointsType.TestModeEnemy)
 		{
@@ -16,10 +16,10 @@ internal sealed class RoundRobinSpawner:SpawnPointProvider
 		}
 	}
 	/// <summary>
-	/// The type argument is ignored. Before SetPoints the array is null, and an empty array gives a
+	/// The type argument is ignored. Before SetSpawnPoints the array is null, and an empty array gives a
 	/// modulo by zero.
 	/// </summary>
-	public SpawningPoint GetNextSpawnPoint(SpawnPoints.SpawnPointsType type)
+	public SpawningPoint GetSpawnPoint(SpawnPoints.SpawnPointsType type)
 	{
 		var result=this.spawnPoints[this.nextIndex];
 		this.nextIndex=(this.nextIndex+1)%this.spawnPoints.Length;

@@ -44,7 +44,7 @@ internal sealed class SceneBuildStarter : ScoreTrackerBase, global::Svelto.IoC.I
     }
 
     [global::System.Runtime.CompilerServices.SpecialName]
-    protected override float __n3780faac56d1835262d0b2cb()
+    protected override float GetPrimaryWeight()
     {
       return 1f;
     }

@@ -1034,7 +1034,7 @@ internal class AutoRegenHealthSettingsRequest : CompletableOperation<AutoRegenHe
 		}
 	}
 
-	protected override ExitGames.Client.Photon.OperationRequest BuildOperationRequest()
+	protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest()
 	{
 		var result = new ExitGames.Client.Photon.OperationRequest();
 		result.Parameters = new System.Collections.Generic.Dictionary<byte, object> { { 191, false } };

@@ -13,7 +13,7 @@ internal sealed class ServiceRequestHandler : BrawlInfo
 		_serviceContext = serviceContext;
 	}
 
-	public int GetStatusCode(int index)
+	public int GetCount(int index)
 	{
 		// Returns 1 after a successful load and 0 otherwise, whatever the index.
 		if (_succeeded)
@@ -23,7 +23,7 @@ internal sealed class ServiceRequestHandler : BrawlInfo
 		return 0;
 	}
 
-	public T ConvertCount<T>(int first, int second)
+	public T GetData<T>(int first, int second)
 	{
 		T result = default(T);
 		// Only string is supported; any other type gets its default value.
@@ -34,12 +34,12 @@ internal sealed class ServiceRequestHandler : BrawlInfo
 		return result;
 	}
 
-	public IEnumerator Load()
+	public IEnumerator Initialize()
 	{
 		bool done = false;
 
 		// Both callbacks set done, so the coroutine ends on success and on failure alike.
-		Load(() =>
+		Initialize(() =>
 		{
 			done = true;
 			_succeeded = true;
@@ -56,7 +56,7 @@ internal sealed class ServiceRequestHandler : BrawlInfo
 		}
 	}
 
-	public void Load(Action onSuccess, Action<ServiceBehaviour> onFailure)
+	public void Initialize(Action onSuccess, Action<ServiceBehaviour> onFailure)
 	{
 		ISaveRequest request = ((IServiceRequestFactory)_serviceContext).Create<ISaveRequest>();
 		((IAnswerOnComplete<ClanDataAnswer>)request).SetAnswer(new ServiceAnswer<ClanDataAnswer>(answer => OnAnswer(answer, onSuccess), behaviour => onFailure(behaviour))).Execute();

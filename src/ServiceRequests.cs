@@ -6,15 +6,15 @@ using Svelto.Tasks;
 /// </summary>
 internal interface IRequestFinisher : IServiceRequest<int>, IAnswerOnComplete<bool>, ITask, IServiceRequest, IAbstractTask
 {
-	void Execute15();
+	void __n8030955b610e81817b017aa5();
 }
 
 internal interface HealthSettingsRequest : IServiceRequest, IAnswerOnComplete<AutoRegenHealthSettingsData>, ITask, IAbstractTask
 {
-	void Execute16();
+	void ClearCache();
 }
 
 internal interface IRobotValidator : IServiceRequest, IAnswerOnComplete<Services.Web.Photon.ValidateRobotForBrawlResult>, ITask, IAbstractTask
 {
-	void Execute17();
+	void ClearCache();
 }

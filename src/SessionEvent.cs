@@ -1,3 +1,4 @@
+using SocialServiceLayer;
 using Svelto.DataStructures;
 
 /// <summary>

@@ -1,5 +1,5 @@
 /// <summary>
-/// Each CreateSession call returns a new handler sharing the one listener.
+/// Each GetRecord call returns a new handler sharing the one listener.
 /// </summary>
 internal sealed class SessionFactoryProvider : UpdateConfiguration, IFactory
 {
@@ -8,7 +8,7 @@ internal sealed class SessionFactoryProvider : UpdateConfiguration, IFactory
 		this.listener = listener;
 	}
 
-	public EventDispatcher4 CreateSession()
+	public EventDispatcher4 GetRecord()
 	{
 		return new SinglePlayerEventHandler(this.listener);
 	}

@@ -18,7 +18,7 @@ internal sealed class SessionRequest3 : CompletableOperation<ValidationResult>, 
 		return 130;
 	}
 
-	protected override OperationRequest CreateRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		return new OperationRequest
 		{

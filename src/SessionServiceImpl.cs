@@ -84,7 +84,7 @@ internal sealed class SessionServiceImpl : IHudState, GameContextRoot, Svelto.ES
         while ((object)action != action2);
     }
 
-    public void __n2dc93dc31602e0c32b72fecd(IGuiWidget a)
+    public void RegisterWidget(IGuiWidget a)
     {
         SetWidget(a as PauseMenuWidgetMothership);
     }
@@ -155,7 +155,7 @@ internal sealed class SessionServiceImpl : IHudState, GameContextRoot, Svelto.ES
         _widget.ShowConfirmQuitDialog(false);
     }
 
-    public void __nf79ab0d5beb6fff588c7d69f(ButtonType a)
+    public void HandleButton(ButtonType a)
     {
         // Quit either asks for confirmation or runs the quit command at once, depending on the
         // navigator state; only Confirm closes the application.

@@ -41,7 +41,7 @@ internal sealed class SetFlagRequest : CachedOperation<bool>, IRequestFinisher, 
 		flagValue = value;
 	}
 
-	protected override OperationRequest CreateRequest()
+	protected override OperationRequest CreateOperationRequest()
 	{
 		OperationRequest request = new OperationRequest
 		{

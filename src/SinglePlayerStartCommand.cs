@@ -64,9 +64,8 @@ internal sealed class SinglePlayerStartCommand : Svelto.Command.ICommand
             // the whole routine.
             statsRequest.SetAnswer(new ServiceAnswer<PlayerStats>(null, new Action<ServiceBehaviour>(this.OnRequestFailed)));
             HealthSettingsRequest healthRequest = this.ServiceRequestFactoryProperty.Create<HealthSettingsRequest>();
-            // This request is executed here before its answer is set, unlike the others that run
-            // through the task collection.
-            healthRequest.Execute4();
+            // Its cached settings are cleared first, so the task collection fetches them anew.
+            healthRequest.ClearCache();
             healthRequest.SetAnswer(new ServiceAnswer<AutoRegenHealthSettingsData>(null, new Action<ServiceBehaviour>(this.OnRequestFailed)));
             GetScoringConfigRequest scoringRequest = this.ServiceRequestFactoryProperty.Create<GetScoringConfigRequest>();
             scoringRequest.SetAnswer(new ServiceAnswer<StatsSnapshot2>(null, new Action<ServiceBehaviour>(this.OnRequestFailed)));

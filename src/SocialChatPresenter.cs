@@ -641,7 +641,7 @@ internal abstract class SocialChatPresenter : IWaitForFrameworkDestruction, ICha
         SetCurrentChannel(ChatChannels.GetPlatoonChannelOrThrow());
     }
 
-    public void CloseView()
+    public void Close()
     {
         SetOpen(false);
     }

@@ -4,5 +4,7 @@ internal interface SpawnPointProvider
     /// Both calls take a SpawnPointsType, so points are set and read by type.
     /// </summary>
     void SetSpawnPoints(SpawnPoints.SpawnPointsType type, SpawningPoint[] points);
-    SpawningPoint __n9a2019943e6f03613abed80c(SpawnPoints.SpawnPointsType type);
+    SpawningPoint GetSpawnPoint(SpawnPoints.SpawnPointsType type);
+
+    SpawningPoint __n9a2019943e6f03613abed80c(SpawnPoints.SpawnPointsType type) => GetSpawnPoint(type);
 }

@@ -20,7 +20,7 @@ internal sealed class SpawnPointSelector : SpawnPointProvider
 		}
 	}
 
-	public SpawningPoint __n9a2019943e6f03613abed80c(SpawnPoints.SpawnPointsType type)
+	public SpawningPoint GetSpawnPoint(SpawnPoints.SpawnPointsType type)
 	{
 		int team;
 		if (type == SpawnPoints.SpawnPointsType.Team0Start)

@@ -14,7 +14,7 @@ internal static class StartupLoader
 		// All four requests are executed before their task wrappers are built, so they run at the
 		// same time rather than one after another.
 		storeCore.Execute4();
-		healthSettingsCore.Execute4();
+		healthSettingsCore.ClearCache();
 		commandCore.Execute4();
 		pageCore.Execute4();
 		global::TaskService<global::SerializedSnapshot> commandTask = new global::TaskService<global::SerializedSnapshot>(commandCore);

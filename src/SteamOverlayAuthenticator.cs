@@ -56,7 +56,7 @@ internal sealed class SteamOverlayAuthenticator : IPaymentView
         }
     }
 
-    public void AddCloseListener(Action listener)
+    public void Subscribe(Action listener)
     {
         Action action = this.closeListeners;
         Action action2;
@@ -68,7 +68,7 @@ internal sealed class SteamOverlayAuthenticator : IPaymentView
         while (action != action2);
     }
 
-    public void RemoveCloseListener(Action listener)
+    public void Unsubscribe(Action listener)
     {
         Action action = this.closeListeners;
         Action action2;
@@ -80,7 +80,7 @@ internal sealed class SteamOverlayAuthenticator : IPaymentView
         while (action != action2);
     }
 
-    void IPaymentView.GetSyncState(string itemId)
+    void IPaymentView.SetLabel(string itemId)
     {
         // The overlay callback is created only once and kept in a field so it stays alive.
         if (this.overlayCallback == null)
@@ -99,14 +99,14 @@ internal sealed class SteamOverlayAuthenticator : IPaymentView
     /// Stops the request and hides the loading screen; this throws if the checkout was never
     /// started.
     /// </summary>
-    void IPaymentView.IsOwner()
+    void IPaymentView.ShowPanel()
     {
         this.isActive = false;
         this.requestRoutine.Stop();
         this.HideLoadingScreen();
     }
 
-    bool IPaymentView.IsSynced()
+    bool IPaymentView.IsVisible()
     {
         return this.isActive;
     }

@@ -2,11 +2,11 @@ using System;
 
 interface SyncedValueBase
 {
-    void SetVersion( uint version );
+    void SetValue( uint version );
     /// <summary>
     /// Listeners receive a uint version.
     /// </summary>
-    void SubscribeVersionChanged( Action<uint> listener );
-    void UnsubscribeVersionChanged( Action<uint> listener );
-    void SetLevel( int level );
+    void RequestValue( Action<uint> listener );
+    void ListenForSet( Action<uint> listener );
+    void AddToValue( int level );
 }

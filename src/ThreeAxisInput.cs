@@ -1,9 +1,12 @@
 using Svelto.ES.Legacy;
 
 /// <summary>
-/// Character input listener and Svelto component with a no-argument Initialize.
+/// Character input listener and Svelto component whose shortcut enters the build mode from the
+/// garage.
 /// </summary>
 internal interface ThreeAxisInput : ICharacterInputListener, IComponent
 {
-    void Initialize();
+    void OnEditModeRequested();
+
+    void __n4bdc7dd6a519911d207c24de() { OnEditModeRequested(); }
 }

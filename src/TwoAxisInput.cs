@@ -1,9 +1,12 @@
 using Svelto.ES.Legacy;
 
 /// <summary>
-/// Character input listener and Svelto component with a no-argument Apply.
+/// Character input listener and Svelto component whose shortcut starts a team deathmatch from the
+/// play screen.
 /// </summary>
 internal interface TwoAxisInput : ICharacterInputListener, IComponent
 {
-    void Apply();
+    void OnTeamDeathmatchStarted();
+
+    void __n9b4968bf8d470190c42ac23f() { OnTeamDeathmatchStarted(); }
 }

@@ -14,7 +14,7 @@ internal sealed class VehicleNode8 : Svelto.ECS.NodeWithID
     public IMaxSpeedSettings Flaps;
     public IMotorSettings Rotors;
     public AmmoData Weapons;
-    public SlopeFrictionSettings Shields;
+    public SlopeSettings Shields;
     public ISlopeState Sensors;
     public IForcePoint Fuel;
     public AerofoilComponent Hull;
