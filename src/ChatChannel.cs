@@ -6,7 +6,7 @@ interface ChatChannel
     string Name();
     ChannelType GetChannelType();
     bool IsLoaded();
-    void SetLoaded( bool isLoaded );
+    void SetLoaded( bool isActive );
     /// <summary>
     /// Listener is given as a WeakAction together with its ViewBinding.
     /// </summary>
