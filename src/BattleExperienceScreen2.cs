@@ -126,7 +126,7 @@ internal sealed class BattleExperienceScreen2 : IHudState, IWaitForFrameworkInit
 
     public ShortCutMode GetShortCutMode() => ShortCutMode.NoKeyboardInputAllowed;
 
-    public void __nbad04ee4cc11eb39240aca4b(bool a)
+    public void SetOwner(bool a)
     {
     }
 

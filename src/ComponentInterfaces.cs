@@ -437,8 +437,13 @@ internal interface IFrameworkLifecycle
 	/// <summary>
 	/// Removal needs the same delegate instance that was subscribed, just as with events.
 	/// </summary>
-	void SubscribeStateChanged(Action<int, bool> callback);
-	void UnsubscribeStateChanged(Action<int, bool> callback);
+	void SubscribeVisibility(Action<int, bool> callback);
+	void UnsubscribeVisibility(Action<int, bool> callback);
+
+	void AddMatchEnd(Action<int, bool> callback) { SubscribeVisibility(callback); }
+	void RemoveMatchEnd(Action<int, bool> callback) { UnsubscribeVisibility(callback); }
+	void AddVisibilityListener(Action<int, bool> callback) { SubscribeVisibility(callback); }
+	void RemoveVisibilityListener(Action<int, bool> callback) { UnsubscribeVisibility(callback); }
 }
 
 internal interface AnimationComponent

@@ -118,12 +118,12 @@ internal sealed class DelayedTargetHandler : IInitialize, IWaitForFrameworkDestr
         this.WeaponEvents.RemoveTargetRemoved(new Action<int>(this.OnTargetRemoved));
     }
 
-    public void AddStateChangedListener(Action<int, bool> listener)
+    public void SubscribeVisibility(Action<int, bool> listener)
     {
         this.AddStateChanged(listener);
     }
 
-    public void RemoveStateChangedListener(Action<int, bool> listener)
+    public void UnsubscribeVisibility(Action<int, bool> listener)
     {
         this.RemoveStateChanged(listener);
     }

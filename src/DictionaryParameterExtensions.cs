@@ -17,4 +17,9 @@ internal static class DictionaryParameterExtensions
     {
         return (T) parameters[System.Convert.ToByte(key)];
     }
+
+    public static T zex<T>(this Dictionary<byte, object> parameters, System.Enum key)
+    {
+        return GetParameter<T>(parameters, key);
+    }
 }

@@ -173,7 +173,7 @@ internal sealed class EnterPlanetController : IHudState, Svelto.IoC.IInitialize,
         return false;
     }
 
-    public ScreenLayer __n799baa7fb222ddfea8fd623c()
+    public ScreenLayer GetScreenLayer()
     {
         return ScreenLayer.__n10a8e1f8d176c4453a0d5f22;
     }
@@ -203,7 +203,7 @@ internal sealed class EnterPlanetController : IHudState, Svelto.IoC.IInitialize,
         this.dialogue = a;
     }
 
-    public void __nbad04ee4cc11eb39240aca4b(bool a)
+    public void SetOwner(bool a)
     {
     }
 

@@ -29,4 +29,34 @@ internal sealed class Friend
 	{
 		SetFlagCount(count);
 	}
+
+	/// <summary>
+	/// The friend as the game's servers send it: name, invite status, online flag and clan name.
+	/// </summary>
+	public static byte[] Serialize(object customObject)
+	{
+		Friend friend = (Friend)customObject;
+		using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
+		{
+			using (System.IO.BinaryWriter writer = new System.IO.BinaryWriter(stream))
+			{
+				writer.Write(friend.Name ?? string.Empty);
+				writer.Write((byte)friend.InviteStatus);
+				writer.Write(friend.IsOnline);
+				writer.Write(friend.ClanName ?? string.Empty);
+				return stream.ToArray();
+			}
+		}
+	}
+
+	public static object Deserialize(byte[] data)
+	{
+		using (System.IO.BinaryReader reader = new System.IO.BinaryReader(new System.IO.MemoryStream(data)))
+		{
+			Friend friend = new Friend(reader.ReadString(), (FriendInviteStatus)reader.ReadByte());
+			friend.IsOnline = reader.ReadBoolean();
+			friend.ClanName = reader.ReadString();
+			return friend;
+		}
+	}
 }

@@ -6,5 +6,5 @@ using Svelto.ServiceLayer;
 /// </summary>
 interface IStatsRequest : IServiceRequest, IAnswerOnComplete<IDictionary<int, WeaponStatsData>>, Svelto.Tasks.ITask, Svelto.Tasks.IAbstractTask
 {
-    void Complete();
+    void ClearCache();
 }

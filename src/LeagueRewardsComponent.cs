@@ -87,7 +87,7 @@ internal sealed partial class LeagueRewardsComponent : IHudState, Svelto.ES.Lega
 		return false;
 	}
 
-	public void __nbad04ee4cc11eb39240aca4b(bool value)
+	public void SetOwner(bool value)
 	{
 	}
 
@@ -96,7 +96,7 @@ internal sealed partial class LeagueRewardsComponent : IHudState, Svelto.ES.Lega
 		return false;
 	}
 
-	public ScreenLayer __n799baa7fb222ddfea8fd623c()
+	public ScreenLayer GetScreenLayer()
 	{
 		return ScreenLayer.axjs;
 	}

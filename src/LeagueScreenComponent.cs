@@ -87,7 +87,7 @@ internal sealed class LeagueScreenComponent : IHudState, Svelto.ES.Legacy.ICompo
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    public ScreenLayer __n799baa7fb222ddfea8fd623c()
+    public ScreenLayer GetScreenLayer()
     {
         return 0;
     }
@@ -104,7 +104,7 @@ internal sealed class LeagueScreenComponent : IHudState, Svelto.ES.Legacy.ICompo
         return false;
     }
 
-    public void __nbad04ee4cc11eb39240aca4b(bool value)
+    public void SetOwner(bool value)
     {
     }
 

@@ -3,3 +3,4 @@ namespace Simulation.Time { }
 namespace Simulation.UI { }
 namespace UI { }
 namespace UI.Loading { }
+namespace Simulation.Hardware.Weapons.Utility { }

@@ -91,7 +91,7 @@ internal sealed class PauseMenuComponent : global::IHudState, global::GameContex
 	public global::ShortCutMode GetShortCutMode() => global::ShortCutMode.OnlyEsc;
 
 	[global::System.Runtime.CompilerServices.SpecialName]
-	public global::ScreenLayer __n799baa7fb222ddfea8fd623c() => global::ScreenLayer.Overlay;
+	public global::ScreenLayer GetScreenLayer() => global::ScreenLayer.Overlay;
 
 	[global::System.Runtime.CompilerServices.SpecialName]
 	public bool IsFirstHudVisible() => true;
@@ -102,7 +102,7 @@ internal sealed class PauseMenuComponent : global::IHudState, global::GameContex
 	[global::System.Runtime.CompilerServices.SpecialName]
 	public bool IsThirdHudVisible() => false;
 
-	public void __nbad04ee4cc11eb39240aca4b(bool enabled)
+	public void SetOwner(bool enabled)
 	{
 	}
 

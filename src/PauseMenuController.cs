@@ -70,7 +70,7 @@ internal sealed class PauseMenuController : IHudState, GameContextRoot, IInitial
 		return false;
 	}
 
-	public void __nbad04ee4cc11eb39240aca4b(bool value)
+	public void SetOwner(bool value)
 	{
 	}
 
@@ -79,7 +79,7 @@ internal sealed class PauseMenuController : IHudState, GameContextRoot, IInitial
 		return false;
 	}
 
-	public ScreenLayer __n799baa7fb222ddfea8fd623c()
+	public ScreenLayer GetScreenLayer()
 	{
 		return ScreenLayer.Normal;
 	}

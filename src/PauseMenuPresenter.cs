@@ -90,7 +90,7 @@ internal sealed class PauseMenuPresenter : IHudState, GameContextRoot, Svelto.Io
 		return ShortCutMode.OnlyEsc;
 	}
 
-	public ScreenLayer __n799baa7fb222ddfea8fd623c()
+	public ScreenLayer GetScreenLayer()
 	{
 		return ScreenLayer.Popup;
 	}
@@ -105,7 +105,7 @@ internal sealed class PauseMenuPresenter : IHudState, GameContextRoot, Svelto.Io
 		return false;
 	}
 
-	public void __nbad04ee4cc11eb39240aca4b(bool value)
+	public void SetOwner(bool value)
 	{
 	}
 

@@ -12,4 +12,8 @@ internal interface ScreenNavigator : GuiScreenService
     bool IsAnyScreenOpen();
     bool IsScreenOpen(GuiScreens screen);
     void CloseAll();
+    void ToggleScreen(GuiScreens screen);
+
+    void ShowGuiScreens(GuiScreens screen) { ShowScreen(screen); }
+    void EnterShortCutMode(ShortCutMode mode) { SetShortCutMode(mode); }
 }

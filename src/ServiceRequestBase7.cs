@@ -12,6 +12,11 @@ internal abstract class ServiceRequestBase7 : PhotonRequestBase2, IAnswerOnFail,
     protected IServiceFailedAnswer answer;
     protected ServiceBehaviour     serviceBehaviour;
 
+    protected ServiceBehaviour ServerErrorState
+    {
+        get { return serviceBehaviour; }
+    }
+
     protected abstract byte GetOperationCode();
     protected abstract byte GetParameterKey();
     protected abstract short GetServerErrorCode();

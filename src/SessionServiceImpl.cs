@@ -39,7 +39,7 @@ internal sealed class SessionServiceImpl : IHudState, GameContextRoot, Svelto.ES
         return false;
     }
 
-    public void __nbad04ee4cc11eb39240aca4b(bool a)
+    public void SetOwner(bool a)
     {
     }
 
@@ -48,7 +48,7 @@ internal sealed class SessionServiceImpl : IHudState, GameContextRoot, Svelto.ES
         return false;
     }
 
-    public ScreenLayer __n799baa7fb222ddfea8fd623c()
+    public ScreenLayer GetScreenLayer()
     {
         return ScreenLayer.Editing;
     }

@@ -33,7 +33,7 @@ sealed class SettingsScreenComponent : IHudState, Svelto.ES.Legacy.IComponent
         return false;
     }
 
-    public void __nbad04ee4cc11eb39240aca4b(bool value)
+    public void SetOwner(bool value)
     {
     }
 
@@ -42,7 +42,7 @@ sealed class SettingsScreenComponent : IHudState, Svelto.ES.Legacy.IComponent
         return false;
     }
 
-    public ScreenLayer __n799baa7fb222ddfea8fd623c()
+    public ScreenLayer GetScreenLayer()
     {
         return default(ScreenLayer);
     }

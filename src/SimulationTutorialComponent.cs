@@ -101,7 +101,7 @@ internal sealed class SimulationTutorialComponent : GuiScreenComponentBase, ICom
         return this.screen != null;
     }
 
-    public void __nbad04ee4cc11eb39240aca4b(bool value)
+    public void SetOwner(bool value)
     {
         return;
     }
@@ -136,7 +136,7 @@ internal sealed class SimulationTutorialComponent : GuiScreenComponentBase, ICom
         return true;
     }
 
-    public ScreenLayer __n799baa7fb222ddfea8fd623c()
+    public ScreenLayer GetScreenLayer()
     {
         return default(ScreenLayer);
     }

@@ -7,32 +7,32 @@ internal sealed class ToggleState : ToggleStateBase
     {
     }
 
-    public bool GetActive()
+    public bool GetIsLocked()
     {
         return _active;
     }
 
-    public void SetActive(bool value)
+    public void SetIsLocked(bool value)
     {
         _active = value;
     }
 
-    public float GetDelay()
+    public float GetOpacity()
     {
         return _delay;
     }
 
-    public void SetDelay(float value)
+    public void SetOpacity(float value)
     {
         _delay = value;
     }
 
-    public bool GetVisible()
+    public bool GetIsVisible()
     {
         return _visible;
     }
 
-    public void SetVisible(bool value)
+    public void SetIsVisible(bool value)
     {
         _visible = value;
     }

@@ -26,6 +26,14 @@ sealed class ViewBinding : ResourceEntry, ChatFilterableMessage
         return false;
     }
 
+    /// <summary>
+    /// The name of the channel that the entry belongs to.
+    /// </summary>
+    public string GetDescription()
+    {
+        return channelType.ToString();
+    }
+
     public ChannelType GetChannelType()
     {
         return channelType;

@@ -81,7 +81,7 @@ internal sealed class WeaponReorderScreen : IHudState, Svelto.Ticker.Legacy.ITic
         return false;
     }
 
-    public void SetVisible(bool visible)
+    public void SetOwner(bool visible)
     {
     }
 

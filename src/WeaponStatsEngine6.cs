@@ -15,7 +15,7 @@ internal sealed class WeaponStatsEngine6 : global::WeaponStatsLoader, global::Sv
 	public void Add(global::Svelto.ECS.INode obj)
 	{
 		global::HardwareDataNode node = obj as global::HardwareDataNode;
-		global::WeaponStatsData stats = this.weaponStats[global::ItemKeys.ToItemKey(node.allj.itemDescriptor)];
+		global::WeaponStatsData stats = this.weaponStats[global::ItemKeys.ToItemKey(node.itemHolder.itemDescriptor)];
 		this.ApplyRadarDuration(node, stats);
 	}
 
@@ -32,7 +32,7 @@ internal sealed class WeaponStatsEngine6 : global::WeaponStatsLoader, global::Sv
 	/// </summary>
 	private void ApplyRadarDuration(global::HardwareDataNode node, global::WeaponStatsData stats)
 	{
-		global::WeaponInfo allk = node.allk;
+		global::WeaponInfo allk = node.weaponInfo;
 		allk.radarDuration = stats.effectDuration;
 	}
 }

@@ -21,7 +21,7 @@ internal class WorldMusicController : IChatHandler2
         }
     }
     
-    public void RegisterMusicManager(MusicManager musicManager)
+    public void SetMusicManager(MusicManager musicManager)
     {
         _musicManager = musicManager;
         // Music only starts when master volume is above zero; at zero it stays off until started

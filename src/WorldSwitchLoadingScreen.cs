@@ -46,7 +46,7 @@ internal sealed class WorldSwitchLoadingScreen : IHudState, Svelto.ES.Legacy.ICo
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
-	public ScreenLayer __n799baa7fb222ddfea8fd623c()
+	public ScreenLayer GetScreenLayer()
 	{
 		return default(ScreenLayer);
 	}
@@ -70,7 +70,7 @@ internal sealed class WorldSwitchLoadingScreen : IHudState, Svelto.ES.Legacy.ICo
 		return true;
 	}
 
-	public void __nbad04ee4cc11eb39240aca4b(bool a)
+	public void SetOwner(bool a)
 	{
 	}
 

@@ -115,6 +115,14 @@ internal sealed class XpStatsProvider : BrawlInfo
         TaskRunner.Instance.Run(LoadStats(onSuccess, onError));
     }
 
+    int BrawlInfo.GetCount(int id) { return GetBooleanValue(id); }
+
+    T BrawlInfo.GetData<T>(int id, int index) { return GetValue<T>(id, index); }
+
+    void BrawlInfo.Initialize(Action onComplete, Action<ServiceBehaviour> onError) { RunWithCallbacks(onComplete, onError); }
+
+    IEnumerator BrawlInfo.Initialize() { return GetEnumerator(); }
+
     public void SetPremiumUnlocked(bool unlocked)
     {
         m_premiumUnlocked = unlocked;

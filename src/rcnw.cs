@@ -208,12 +208,12 @@ internal class PlayerTargetTooltip : IInitialize, IWaitForFrameworkDestruction, 
     this.SignalBus.RemoveTargetRemoved(new Action<int>(this.OnEntityStateRemoved));
   }
 
-  public void AddTooltipHandler(Action<int, bool> onHealthChanged)
+  public void SubscribeVisibility(Action<int, bool> onHealthChanged)
   {
     this.onCombatStateChanged += onHealthChanged;
   }
 
-  public void RemoveTooltipHandler(Action<int, bool> onHealthChanged)
+  public void UnsubscribeVisibility(Action<int, bool> onHealthChanged)
   {
     this.onCombatStateChanged -= onHealthChanged;
   }
@@ -288,18 +288,6 @@ internal class PlayerTargetTooltip : IInitialize, IWaitForFrameworkDestruction, 
       EventManager.Instance.PostEvent(AudioFabricEvent.Name(AudioFabricGameEvents.ToolTipDisappear), EventAction.PlaySound);
     }
   }
-}
-
-internal sealed class CubeFaceData
-{
-  public bool IsHighlighted;
-  public bool IsDestroyed;
-  public CubeFace Face;
-  public bool IsFlipped;
-  public Vector3 TopLeft = Vector3.zero;
-  public Vector3 TopRight = Vector3.zero;
-  public Vector3 BottomLeft = Vector3.zero;
-  public Vector3 BottomRight = Vector3.zero;
 }
 
 internal sealed class PlayerProfileNode2 : NodeWithID
