@@ -229,6 +229,8 @@ internal interface TeamComponent
 internal interface PositionComponent
 {
 	Transform Transform { get; }
+
+	Transform T { get { return Transform; } }
 }
 
 internal interface ITickableUnit : Svelto.Ticker.Legacy.ITickable, Svelto.Ticker.Legacy.ITickableBase

@@ -1,3 +1,5 @@
+using System.IO;
+
 /// <summary>
 /// A player on the friend list, as the social server last reported them: the state of the
 /// friend invite between the two, whether they are online, their clan and their flag count.
@@ -31,29 +33,29 @@ internal sealed class Friend
 	}
 
 	/// <summary>
-	/// The friend as the game's servers send it: name, invite status, online flag and clan name.
+	/// The wire form of a friend, registered with the game's client as its custom type 0: the name,
+	/// the invite status, the online flag and the clan name.
 	/// </summary>
 	public static byte[] Serialize(object customObject)
 	{
 		Friend friend = (Friend)customObject;
-		using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
+		using (MemoryStream stream = new MemoryStream())
+		using (BinaryWriter writer = new BinaryWriter(stream))
 		{
-			using (System.IO.BinaryWriter writer = new System.IO.BinaryWriter(stream))
-			{
-				writer.Write(friend.Name ?? string.Empty);
-				writer.Write((byte)friend.InviteStatus);
-				writer.Write(friend.IsOnline);
-				writer.Write(friend.ClanName ?? string.Empty);
-				return stream.ToArray();
-			}
+			writer.Write(friend.Name);
+			writer.Write((int)friend.InviteStatus);
+			writer.Write(friend.IsOnline);
+			writer.Write(friend.ClanName ?? string.Empty);
+			writer.Flush();
+			return stream.ToArray();
 		}
 	}
 
 	public static object Deserialize(byte[] data)
 	{
-		using (System.IO.BinaryReader reader = new System.IO.BinaryReader(new System.IO.MemoryStream(data)))
+		using (BinaryReader reader = new BinaryReader(new MemoryStream(data)))
 		{
-			Friend friend = new Friend(reader.ReadString(), (FriendInviteStatus)reader.ReadByte());
+			Friend friend = new Friend(reader.ReadString(), (FriendInviteStatus)reader.ReadInt32());
 			friend.IsOnline = reader.ReadBoolean();
 			friend.ClanName = reader.ReadString();
 			return friend;

@@ -31,14 +31,6 @@ internal sealed class EntityNode9 : NodeWithID
 
 	public IPrefabReference fadeTween;
 }
-internal sealed class TallyCounts
-{
-	public int firstCount;
-
-	public int secondCount;
-
-	public int thirdCount;
-}
 internal sealed class PlayerDataRequest3 : RequestBase2<KickResult>, KickRequest, IServiceRequest<TextHolder>, IAnswerOnComplete<KickResult>, IServiceRequest
 {
 	private TextHolder textHolder;
@@ -626,7 +618,7 @@ internal sealed partial class RobotShopController : IMachineSync, IInitialize, I
 
 	private void OnPackageReceived(PackageRecord package)
 	{
-		Input.__n6c5f725554dc23a533e7ce86();
+		Input.DespawnAllCubes();
 		mainView.SwitchToModelView();
 		propActivator.SetRobotName(package.GetLabel());
 		propActivator.SwitchRobotShopProp();

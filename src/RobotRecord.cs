@@ -1,5 +1,5 @@
 /// <summary>
-/// A robot's record, as a record provider hands it out.
+/// A robot's record, as IRecordProvider hands it out. Nothing in the program reads one yet.
 /// </summary>
 internal sealed class RobotRecord
 {
