@@ -22,4 +22,9 @@ internal static class DictionaryParameterExtensions
     {
         return GetParameter<T>(parameters, key);
     }
+
+    public static T GetValue<T>(this Dictionary<byte, object> parameters, System.Enum key)
+    {
+        return GetParameter<T>(parameters, key);
+    }
 }

@@ -17,11 +17,6 @@ internal class MessageBase
 
     public virtual byte[] Serialize()
     {
-        return __necc444916beb4003f4c486d6();
-    }
-
-    public virtual byte[] __necc444916beb4003f4c486d6()
-    {
         return new byte[1];
     }
 

@@ -23,6 +23,10 @@ internal abstract class ObservableDataSource : BrawlInfo, IUiEventSource
 
 	public abstract T GetData<T>(int row, int column);
 
+	void BrawlInfo.Initialize(Action onComplete, Action<ServiceBehaviour> onError) { WaitForService(onComplete, onError); }
+
+	IEnumerator BrawlInfo.Initialize() { return WaitForService(); }
+
 	protected ObservableDataSource()
 	{
 	}
