@@ -208,12 +208,12 @@ internal class PlayerTargetTooltip : IInitialize, IWaitForFrameworkDestruction, 
     this.SignalBus.RemoveTargetRemoved(new Action<int>(this.OnEntityStateRemoved));
   }
 
-  public void AddTooltipHandler(Action<int, bool> onHealthChanged)
+  public void SubscribeVisibility(Action<int, bool> onHealthChanged)
   {
     this.onCombatStateChanged += onHealthChanged;
   }
 
-  public void RemoveTooltipHandler(Action<int, bool> onHealthChanged)
+  public void UnsubscribeVisibility(Action<int, bool> onHealthChanged)
   {
     this.onCombatStateChanged -= onHealthChanged;
   }
