@@ -845,16 +845,6 @@ internal sealed class ChannelMessage : MessageBase
     }
 }
 
-internal struct StringKey
-{
-    public readonly string Value;
-
-    public StringKey(string value)
-    {
-        Value = value;
-    }
-}
-
 internal sealed class BalloonNode : Svelto.ECS.NodeWithID
 {
     public Simulation.Hardware.Cosmetic.Balloon.IBalloonComponent Balloon;
