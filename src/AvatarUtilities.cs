@@ -51,7 +51,7 @@ internal static class AvatarUtilities
         // Maps a name to a preset index in [0, AvatarCount). Math.Abs throws OverflowException
         // when the hash is int.MinValue, and the hash of a string need not be stable across
         // runtimes.
-        return (System.Math.Abs(username.GetHashCode()) % PresetAvatarMap.AvatarCount);
+        return (System.Math.Abs(username.GetHashCode()) % PresetAvatarMap.COUNT);
     }
 
     public static string GetCurrentUsername()

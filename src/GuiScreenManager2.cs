@@ -400,7 +400,7 @@ internal sealed class GuiScreenManager2 : ScreenNavigator, IInitialize, GuiScree
 				_topBar.SetTopBarStyle(_screens[screen].GetTopBarStyle());
 			}
 			SetShortCutMode(_screens[screen].GetShortCutMode());
-			HudService.SetMenuActive(_screens[screen].IsFirstHudVisible());
+			HudService.SetHudVisible(_screens[screen].IsFirstHudVisible());
 			SetCameraMode(IsBuildModeScreen(screen) ? Mode.Lock : Mode.Free);
 			Fabric.EventManager.Instance.PostEvent(AudioFabricEvent.Name(AudioFabricGameEvents.UIMenuOpen));
 			return true;
@@ -439,7 +439,7 @@ internal sealed class GuiScreenManager2 : ScreenNavigator, IInitialize, GuiScree
 			SetCameraMode(Mode.Lock);
 		}
 		SetShortCutMode(ShortCutMode.AllShortCuts);
-		HudService.SetMenuActive(false);
+		HudService.SetHudVisible(false);
 		Fabric.EventManager.Instance.PostEvent(AudioFabricEvent.Name(AudioFabricGameEvents.UIMenuClosed));
 		if (_topBar != null)
 		{

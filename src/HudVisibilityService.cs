@@ -9,7 +9,7 @@ internal sealed class HudVisibilityService {
     public InterfaceBlurEffect blurEffect;
     public HudVisibilityService() {
     }
-    public void SetBlurEnabled(bool enabled) {
+    public void SetHudVisible(bool enabled) {
         if (blurEffect != null) {
             blurEffect.EnableEffects(enabled);
         }

@@ -496,35 +496,6 @@ internal sealed class WheelAudioEngine2 : SingleNodeEngine<PlayerNode12>, IQuery
 		}
 	}
 }
-internal sealed class UndoStack
-{
-	private List<IClanScreenController> actions = new List<IClanScreenController>();
-
-	public void PushAction(IClanScreenController action)
-	{
-		actions.Add(action);
-	}
-
-	public void RemoveAction(IClanScreenController action)
-	{
-		actions.Remove(action);
-	}
-
-	/// <summary>
-	/// Runs the newest action's method but leaves the action on the stack. Only RemoveAction takes
-	/// it off, so calling this again repeats the same action.
-	/// </summary>
-	public bool UndoLast()
-	{
-		if (actions.Count != 0)
-		{
-			IClanScreenController action = actions[actions.Count - 1];
-			action.Close();
-			return true;
-		}
-		return false;
-	}
-}
 internal sealed class AimTargetCommand : IDispatchableCommandWithDependency, IDispatchableCommand, ICommand
 {
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -929,21 +900,6 @@ internal sealed class ScreenPlaceholder
 {
 	public ScreenPlaceholder()
 	{
-	}
-}
-internal struct ValueSnapshot
-{
-	public bool HasValue;
-
-	public int Count;
-
-	public float Ratio;
-
-	public void Set(bool hasValue, int count, float ratio)
-	{
-		HasValue = hasValue;
-		Count = count;
-		Ratio = ratio;
 	}
 }
 internal sealed class FallbackSource
