@@ -1,7 +1,8 @@
 using System;
 
 /// <summary>
-/// The account is suspended: the sign-in server answered with return code 11.
+/// The sign-in server refused the account because it is suspended; the message is the one that the
+/// player is shown.
 /// </summary>
 class UserSuspendedException : Exception
 {

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Simulation.Hardware.Movement
+{
+    /// <summary>
+    /// Implementor on a movement cube: holds the cube's CPU rating.
+    /// </summary>
+    internal class BaseMovementImplementor : MonoBehaviour
+    {
+        public uint cpuRating;
+    }
+}
