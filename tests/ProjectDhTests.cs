@@ -105,3 +105,30 @@ public class ProjectDhTests
         }
     }
 }
+
+[Collection("EngineHost")]
+public class ProjectDhFriendListTests
+{
+    [Fact]
+    public void TheFriendListAnswersFromTheSessionsFriendsWithoutAskingTheServer()
+    {
+        Authentication.User.Initialize("ann", null, "token", false, null);
+        try
+        {
+            SessionCache.friends = new List<Friend> { new Friend("ally", FriendInviteStatus.Accepted) };
+            FriendListHolder answered = null;
+            GetFriendsRequest request = new GetFriendsRequest();
+            request.SetAnswer(new Svelto.ServiceLayer.ServiceAnswer<FriendListHolder>(holder => answered = holder));
+
+            request.Execute();
+
+            Assert.True(request.isDone);
+            Assert.Equal("ally", Assert.Single(answered.Friends).Name);
+        }
+        finally
+        {
+            SessionCache.friends = null;
+            Authentication.User.ClearAuthenticationStatus();
+        }
+    }
+}
