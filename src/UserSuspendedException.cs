@@ -1,8 +1,8 @@
 using System;
 
 /// <summary>
-/// The anti-cheat server's answer that the account is suspended; its message is the text shown to
-/// the user.
+/// The sign-in server refused the account because it is suspended; the message is the one that the
+/// player is shown.
 /// </summary>
 class UserSuspendedException : Exception
 {
