@@ -267,11 +267,3 @@ internal sealed class CrystalTeamEngine : SingleNodeEngine<ScreenDataNode>
         TeamProvider.MoveTarget(TargetType.EqualizerCrystal, node.Footer.playerId, node.Footer.team);
     }
 }
-
-/// <summary>
-/// -1 is the value until something sets DefaultValue.
-/// </summary>
-internal class DefaultValueHolder
-{
-    public float DefaultValue = -1;
-}

@@ -91,7 +91,7 @@ internal sealed class DismantleRobotCommand : IInjectableCommand<uint>, ICommand
         // Pending amounts and the session tracker are cleared before the request, so they are
         // cleared even if it fails.
         this.Robots.ClearPendingAmount();
-        this.SessionTracker.Reset();
+        this.SessionTracker.DespawnCubesCopy();
         RefreshRobotRequest refreshRequest = this.RequestFactory.Create<RefreshRobotRequest, uint>(this.robotId);
         TaskService refreshTask = new TaskService(refreshRequest);
         yield return new TaskWaitSequence(refreshTask, new Action(() =>
@@ -123,7 +123,7 @@ internal sealed class DismantleRobotCommand : IInjectableCommand<uint>, ICommand
     {
         this.LoadingIndicator.Show(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458707160U)), false);
         this.Robots.ClearPendingAmount();
-        this.SessionTracker.Reset();
+        this.SessionTracker.DespawnCubesCopy();
         DismantleRobotRequest dismantleRequest = this.RequestFactory.Create<DismantleRobotRequest, uint>(this.robotId);
         TaskService dismantleTask = new TaskService(dismantleRequest);
         yield return new TaskWaitSequence(dismantleTask, new Action(() =>

@@ -203,12 +203,19 @@ internal abstract class ChatMessageBase : ResourceEntry, ChatFilterableMessage
 
     public ChannelType Channel { get; private set; }
 
-    public override string ToKey
+    public string GetDescription()
     {
-        get
-        {
-            return LobbyNameLocalizer.GetLobbyDisplayName(GetIdentifier(), Channel);
-        }
+        return GetIdentifier();
+    }
+
+    public ChannelType GetChannelType()
+    {
+        return Channel;
+    }
+
+    public override string ToKey()
+    {
+        return LobbyNameLocalizer.GetLobbyDisplayName(GetIdentifier(), Channel);
     }
 
     public override string ToString()

@@ -96,7 +96,7 @@ internal class GameStartup : IWaitForFrameworkInitialization
         // Steps added here run one after another, not in parallel; the whole collection finishes
         // before the clan routine starts.
         SerialTaskCollection serialInitTask = new SerialTaskCollection(2);
-        serialInitTask.Add(Profile.Initialize());
+        serialInitTask.Add(Profile.GetCubeEnumerator());
         serialInitTask.Add(MatchmakingService.RunLoad());
         serialInitTask.Add(Social.CreateLeagueEnumerator());
 

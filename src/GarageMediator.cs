@@ -269,7 +269,7 @@ sealed class GarageMediator : IWaitForFrameworkInitialization, IWaitForFramework
             // default id is restored either way.
             if (changed && !TutorialState.IsSynced())
             {
-                GarageData.RaiseChanged();
+                GarageData.DespawnAllCubes();
                 FinishEditing();
                 RefreshGarageName();
             }
@@ -554,8 +554,8 @@ sealed class GarageMediator : IWaitForFrameworkInitialization, IWaitForFramework
 
         try
         {
-            GarageData.SetMachine(response.machineInfo);
-            GarageData.RaiseChanged();
+            GarageData.RemoveUnknownCubes(response.machineInfo);
+            GarageData.DespawnAllCubes();
             GarageLoader.LoadMachine(response.machineInfo, onDone, slotId);
         }
         catch (Exception exception)

@@ -70,8 +70,8 @@ internal sealed class LoadingFlowController : IInitialize, IWaitForFrameworkDest
         // CameraController are not, so those two must always be bound.
         if (ResetSignalService != null)
         {
-            ResetSignalService.AddCubePlacedListener(OnCubeChanged);
-            ResetSignalService.AddCubeRemovedListener(OnCubeChanged);
+            ResetSignalService.SubscribeSpawned(OnCubeChanged);
+            ResetSignalService.SubscribeDespawned(OnCubeChanged);
         }
         WorldSwitchService.AddModeChangedListener(OnWorldSwitching);
         if (GuiScreenService != null)
@@ -107,8 +107,8 @@ internal sealed class LoadingFlowController : IInitialize, IWaitForFrameworkDest
         }
         if (ResetSignalService != null)
         {
-            ResetSignalService.RemoveCubePlacedListener(OnCubeChanged);
-            ResetSignalService.RemoveCubeRemovedListener(OnCubeChanged);
+            ResetSignalService.UnsubscribeSpawned(OnCubeChanged);
+            ResetSignalService.UnsubscribeDespawned(OnCubeChanged);
         }
         if (GridSelectionService != null)
         {

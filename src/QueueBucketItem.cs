@@ -2,7 +2,7 @@
 /// One input of a remote machine, queued as it came from the server; the setters take the
 /// values in the order that MachineInputRouter maps them onto the machine's input.
 /// </summary>
-internal sealed class QueueBucketItem
+internal sealed class QueueBucketItem : DefaultValueHolder
 {
 	public float horizontalAxis;
 

@@ -86,7 +86,7 @@ internal sealed class CubeForgeBasket {
     public long CalculateValue(CubeTypeID cubeType, uint amount) {
         // The price is multiplied by the unsigned amount, so a large amount times a large price
         // can overflow the long.
-        long added = Prices.GetPrice(cubeType) * amount;
+        long added = Prices.GetCubePrice(cubeType) * amount;
         return _totalValue + added;
     }
     /// <summary>
@@ -122,7 +122,7 @@ internal sealed class CubeForgeBasket {
         foreach (System.Collections.Generic.KeyValuePair<CubeTypeID, uint> entry in _cubeCounts) {
             uint count = entry.Value;
             CubeTypeID cubeType = entry.Key;
-            _totalValue += Prices.GetPrice(cubeType) * count;
+            _totalValue += Prices.GetCubePrice(cubeType) * count;
         }
     }
     /// <summary>
