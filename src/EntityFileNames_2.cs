@@ -203,6 +203,14 @@ internal abstract class ChatMessageBase : ResourceEntry, ChatFilterableMessage
 
     public ChannelType Channel { get; private set; }
 
+    public override string ToKey()
+    {
+        return LobbyNameLocalizer.GetLobbyDisplayName(GetIdentifier(), Channel);
+    }
+
+    /// <summary>
+    /// The name of the channel that the message belongs to.
+    /// </summary>
     public string GetDescription()
     {
         return GetIdentifier();
@@ -211,11 +219,6 @@ internal abstract class ChatMessageBase : ResourceEntry, ChatFilterableMessage
     public ChannelType GetChannelType()
     {
         return Channel;
-    }
-
-    public override string ToKey()
-    {
-        return LobbyNameLocalizer.GetLobbyDisplayName(GetIdentifier(), Channel);
     }
 
     public override string ToString()

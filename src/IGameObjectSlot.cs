@@ -4,4 +4,6 @@ interface IGameObjectSlot
 {
     GameObject GetSlotObject();
     void SetSlotObject(GameObject slotObject);
+
+    GameObject GetGameObject() { return GetSlotObject(); }
 }

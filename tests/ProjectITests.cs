@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
+using RCNetwork.Events;
 using Rewired;
+using Svelto.Command.Dispatcher;
+using Svelto.DataStructures;
 using UnityEngine;
 using Xunit;
 
@@ -47,5 +50,38 @@ public class ProjectITests
                 ReInput.mapping.Actions.Remove(action);
             }
         }
+    }
+
+    [Fact]
+    public void DefendTheBaseStatsGoOutAsCubeCountsPerPlayerAndTypeThatComeBackFromTheirBytes()
+    {
+        CapturingDispatcher network = new CapturingDispatcher();
+        DefendBaseBonusTicker ticker = new DefendBaseBonusTicker { NetworkDispatcher = network };
+        PersistentCubeData armour = new PersistentCubeData { cubeType = new CubeTypeID(7u) };
+        FasterList<CubeEntity> cubes = new FasterList<CubeEntity>();
+        cubes.Add(new CubeEntity(null, armour, Byte3.zero, 0));
+        cubes.Add(new CubeEntity(null, armour, Byte3.zero, 0));
+
+        ticker.EnableTracking();
+        ticker.OnCubesDestroyed(3, cubes, false);
+        ticker.Tick(0.1f);
+
+        Assert.Equal(NetworkEvent.DefendTheBaseBonusRequest, network.SentEvent);
+        Dictionary<int, Dictionary<uint, uint>> received = new LookupTableData(network.Sent).GetTable();
+        Assert.Equal(2u, received[3][7u]);
+    }
+
+    sealed class CapturingDispatcher : INetworkCommandDispatcher
+    {
+        public NetworkEvent SentEvent;
+        public byte[] Sent;
+
+        public void DispatchNetworkCommand(NetworkEvent networkEvent, IDispatchableCommand command) { }
+        public void DispatchNetworkCommand<T>(NetworkEvent networkEvent, IDispatchableCommand command) where T : MessageBase { }
+        // Serialized at once, as the real dispatcher does: the ticker clears its table after sending.
+        public void DispatchCommandOne(NetworkEvent networkEvent, MessageBase message) { SentEvent = networkEvent; Sent = message.Serialize(); }
+        public void DispatchCommandTwo(NetworkEvent networkEvent, MessageBase message) { }
+        public void DispatchCommandThree(NetworkEvent networkEvent, MessageBase message) { }
+        public void DispatchPayloadCommand<T>(NetworkEvent networkEvent, T data, byte[] payload) { }
     }
 }
