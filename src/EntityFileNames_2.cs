@@ -213,7 +213,7 @@ internal abstract class ChatMessageBase : ResourceEntry, ChatFilterableMessage
     /// </summary>
     public string GetDescription()
     {
-        return GetDisplayName();
+        return GetIdentifier();
     }
 
     public ChannelType GetChannelType()
