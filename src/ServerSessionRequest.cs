@@ -74,9 +74,9 @@ sealed class ServerSessionRequest : RequestBase2<StringIndexMap>, IGetPlayerScor
         foreach (var item in tmp)
         {
             // Entries with no score in the response keep their current season XP.
-            if (scoreCollection.ContainsKey(item.Value.index))
+            if (scoreCollection.ContainsKey(item.Value.Name))
             {
-                item.Value.SetSeasonXp(scoreCollection[item.Value.index]);
+                item.Value.SetSeasonXp(scoreCollection[item.Value.Name]);
             }
         }
 

@@ -31,7 +31,7 @@ class SetPlayerNameRequest : RequestBase2<string>,
 		// Parameter keys 45 for the ID and 42 for the name must match the server; the ID is
 		// converted to Int32.
 		Request.Parameters[45] =
-            System.Convert.ToInt32(_controllerProxy.Id);
+            System.Convert.ToInt32(_controllerProxy.id);
 		Request.Parameters[42] =
             _controllerProxy.Name;
 		Request.OperationCode = GetOperationCode();
@@ -42,7 +42,7 @@ class SetPlayerNameRequest : RequestBase2<string>,
     {
 		// Indexing throws if the ID is not in the global map; the name only changes after the
 		// server answers.
-		GlobalState.EntityById[_controllerProxy.Id].Name=_controllerProxy.Name;
+		GlobalState.EntityById[_controllerProxy.id].Name=_controllerProxy.Name;
 
         return _controllerProxy.Name;
     }

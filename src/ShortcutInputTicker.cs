@@ -60,7 +60,7 @@ sealed class ShortcutInputTicker : ITickable, ITickableBase
 		ShortCutMode shortCutMode = _screenNavigator.GetShortCutMode();
 
 		// don't do anything if the shortcut function is turned off.
-		if (shortCutMode != ShortCutMode.None)
+		if (shortCutMode != ShortCutMode.NoKeyboardInputAllowed)
 		{
 			// Any key at all closes the pause screen outright here, so no other shortcut is
 			// checked in this mode; the screen-specific branches below still run in the same tick.

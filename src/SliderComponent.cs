@@ -22,9 +22,9 @@ internal sealed class SliderComponent : GuiComponentBase
 
 	public override void HandleMessage(GenericComponentMessage message)
 	{
-		if (message.Message == MessageType.RefreshData && base.GetTarget() != null && base.GetTarget().__n1701fb3e1ce2b6f38f822a92(0) != 0)
+		if (message.Message == MessageType.RefreshData && base.GetTarget() != null && base.GetTarget().GetCount(0) != 0)
 		{
-			this.SetValue(base.GetTarget().__nd15c72c1e635b32e890bd039<float>(this.dataIndex, 0));
+			this.SetValue(base.GetTarget().GetData<float>(this.dataIndex, 0));
 		}
 		base.HandleMessage(message);
 	}
@@ -41,7 +41,7 @@ internal sealed class SliderComponent : GuiComponentBase
 	{
 		if (index == this.dataIndex)
 		{
-			this.SetValue(base.GetTarget().__nd15c72c1e635b32e890bd039<float>(this.dataIndex, 0));
+			this.SetValue(base.GetTarget().GetData<float>(this.dataIndex, 0));
 		}
 	}
 

@@ -105,4 +105,17 @@ public class ProjectSzTests
         wheel.parent = body.transform;
         return new WheelColliderData { wheelObj = wheel, wheelTransform = wheel, support = support, radius = 0.4f, spring = 900f, mass = 10f };
     }
+
+    [Fact]
+    public void AMessageSerializedThroughItsBaseCarriesItsOwnFields()
+    {
+        // The dispatcher serializes every message through MessageBase; only the prefix that the
+        // length names travels.
+        MessageBase message = new SerializedPayload(new byte[] { 1, 2, 3, 4 }, 3);
+        byte[] data = message.Serialize();
+        var received = new SerializedPayload(data);
+
+        Assert.Equal(7, data.Length);
+        Assert.Equal(new byte[] { 1, 2, 3 }, received.GetPayload());
+    }
 }
