@@ -1,7 +1,8 @@
+using Svelto.Observer;
+
 /// <summary>
-/// A parameterless observable that SimpleObserver listens to; the respawn observable of a match is
-/// one.
+/// An observable that carries no value, observed by a SimpleObserver.
 /// </summary>
-internal class ObservableObstacleDisableHelpArrows : Svelto.Observer.Observable
+internal class ObservableObstacleDisableHelpArrows : Observable
 {
 }

@@ -1,5 +1,5 @@
 /// <summary>
-/// Tells the respawn engine, through a SimpleObserver, that a respawn is requested.
+/// Raised when a player asks the local server for a respawn point; the respawn engine answers it.
 /// </summary>
 internal sealed class RespawnObservable : ObservableObstacleDisableHelpArrows
 {

@@ -13,12 +13,12 @@ sealed class TextEntryController : GuiComponentBase
     public override ComponentView GetView() { return _ThisTextEntryView; }
 
     /// <summary>
-    /// Set loads the start text from the target's stored entry, or an empty string when it reports
-    /// zero; with no target, Set does nothing. Every message is then passed to the base.
+    /// SetData loads the start text from the target's stored entry, or an empty string when it reports
+    /// zero; with no target, SetData does nothing. Every message is then passed to the base.
     /// </summary>
     public override void HandleMessage(GenericComponentMessage message)
     {
-        if (message.Message == MessageType.Set)
+        if (message.Message == MessageType.SetData)
         {
             if (GetTarget() != null)
             {
