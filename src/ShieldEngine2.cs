@@ -67,7 +67,7 @@ internal sealed class ShieldEngine2 : Svelto.ECS.IQueryableNodeEngine, ITickable
 			if (current.agns.__na1fdb215038d8e9b8adb4a10())
 			{
 				current.agns.__n84f1a78848f6371fd69bdd54(false);
-				current.input.__n10ea3c3f29c2d41a58cf4868(Time.time);
+				current.input.SetValue(Time.time);
 				this.activeNodes.Add(current);
 				int iD = current.ID;
 				current.agnt.__n2d024161516a777f74d5279b().Dispatch(ref iD);
@@ -80,7 +80,7 @@ internal sealed class ShieldEngine2 : Svelto.ECS.IQueryableNodeEngine, ITickable
 		for (int i = 0; i < this.activeNodes.Count; i++)
 		{
 			SessionNode2 node = this.activeNodes[i];
-			float startTime = node.input.__n2a7b245a4747888201b99c93();
+			float startTime = node.input.GetValue();
 			float elapsed = Time.time - startTime;
 			// Warning and expiry are exclusive within one tick, so a shield whose lifetime has
 			// already passed when it is first warned expires one tick later.
@@ -90,7 +90,7 @@ internal sealed class ShieldEngine2 : Svelto.ECS.IQueryableNodeEngine, ITickable
 				int iD = node.ID;
 				node.agnt.__n7dee883288ae2088fa1c3f0a().Dispatch(ref iD);
 			}
-			else if (elapsed >= node.transform.__nd7c46b3431d150e00e650230())
+			else if (elapsed >= node.transform.GetFloat())
 			{
 				// Expired nodes are only collected here and taken out of activeNodes after the
 				// loop, so the list is not changed while it is being indexed.
@@ -126,7 +126,7 @@ internal sealed class ShieldEngine2 : Svelto.ECS.IQueryableNodeEngine, ITickable
 			}
 			else
 			{
-				ShieldEntity shieldEntity = node.agnv.__ncd6b0d0db4a4771b342ef557();
+				ShieldEntity shieldEntity = node.agnv.GetShield();
 				// The pool key depends on the flag, so a shield must be returned under the same
 				// key it was taken from.
 				if (node.agnr.__n82b6c9299338a2c3e5bc6b70())
@@ -140,7 +140,7 @@ internal sealed class ShieldEngine2 : Svelto.ECS.IQueryableNodeEngine, ITickable
 				// Reset before the node goes back to closing-free state, so a later close starts
 				// its count from zero.
 				floatControl.SetControlValue(0f);
-				node.agnv.__n702e7504c9559423b2cf14c2(false);
+				node.agnv.SetIsActive(false);
 				this.finishedNodes.Add(node);
 			}
 		}
