@@ -9,7 +9,7 @@ internal sealed class CompactRecord : MessageBase
     public CompactRecord(int index, float offset, float scale)
     {
         this.index = index;
-        this.qve = offset;
+        this.offset = offset;
         this.scale = scale;
     }
 
@@ -24,7 +24,7 @@ internal sealed class CompactRecord : MessageBase
             using (BinaryWriter binaryWriter = new BinaryWriter(memoryStream))
             {
                 binaryWriter.Write((byte)this.index);
-                binaryWriter.Write(Compression.klg(this.qve, Compression.FloatPrecision.Error4));
+                binaryWriter.Write(Compression.klg(this.offset, Compression.FloatPrecision.Error4));
                 binaryWriter.Write(Compression.klg(this.scale, Compression.FloatPrecision.Error4));
                 returnStream = memoryStream.ToArray();
             }
@@ -40,7 +40,7 @@ internal sealed class CompactRecord : MessageBase
             {
                 // Fields are read back in the same order they are written.
                 this.index = binaryReader.ReadByte();
-                this.qve = Compression.klh(binaryReader.ReadByte(), Compression.FloatPrecision.Error4);
+                this.offset = Compression.klh(binaryReader.ReadByte(), Compression.FloatPrecision.Error4);
                 this.scale = Compression.klh(binaryReader.ReadByte(), Compression.FloatPrecision.Error4);
             }
         }
@@ -48,6 +48,6 @@ internal sealed class CompactRecord : MessageBase
 
 
     public int index;
-    public float qve;
+    public float offset;
     public float scale;
 }
