@@ -68,7 +68,7 @@ internal sealed class AntiCheatPeer : ChatService2 {
         // The token arrives as base64. The response is written into a fixed 128-byte buffer and
         // sent back base64-encoded under parameter key 12.
         if (a.OperationCode == 18 && a.ReturnCode == 0) {
-            string r = DictionaryParameterExtensions.GetValue<string>(a.Parameters, (System.Enum)SinglePlayerServiceLayer.Photon.SinglePlayerParameterCode.EacTokenString);
+            string r = DictionaryParameterExtensions.GetParameter<string>(a.Parameters, (System.Enum)SinglePlayerServiceLayer.Photon.SinglePlayerParameterCode.EacTokenString);
             // A malformed base64 token throws FormatException here.
             byte[] t = System.Convert.FromBase64String(r);
             byte[] c = new byte[128];

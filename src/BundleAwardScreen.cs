@@ -146,7 +146,7 @@ sealed class BundleAwardScreen : IHudState, IWaitForFrameworkDestruction, IWaitF
         return true;
     }
 
-    public void SetScreenVisible(bool visible)
+    public void SetOwner(bool visible)
     {
     }
 

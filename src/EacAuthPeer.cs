@@ -108,7 +108,7 @@ internal sealed class EacAuthPeer : ChatService2
 			// The anti-cheat client writes its response into this 128-byte buffer, and the whole
 			// buffer is sent.
 			byte[] array = new byte[128];
-			string text = DictionaryParameterExtensions.zex<string>(operationResponse.Parameters, WebServicesParameterCode.EacToken);
+			string text = DictionaryParameterExtensions.GetParameter<string>(operationResponse.Parameters, WebServicesParameterCode.EacToken);
 			byte[] challenge = Convert.FromBase64String(text);
 			ClientAuth clientAuth = new ClientAuth();
 			clientAuth.WriteChallengeResponse(challenge, array);

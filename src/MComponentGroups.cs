@@ -210,9 +210,9 @@ internal sealed class PlatoonInfoRequest2 : ServiceCommandBase, AcceptInviteRequ
 	public override void HandleResponse(OperationResponse response)
 	{
 		Dictionary<byte, object> parameters = response.Parameters;
-		string playerId = DictionaryParameterExtensions.zex<string>(parameters, SocialParameterCode.PlatoonId);
-		string platoonLeader = DictionaryParameterExtensions.zex<string>(parameters, SocialParameterCode.PlatoonLeader);
-		PlayerQueueEntry[] array = DictionaryParameterExtensions.zex<PlayerQueueEntry[]>(parameters, SocialParameterCode.UserList);
+		string playerId = DictionaryParameterExtensions.GetParameter<string>(parameters, SocialParameterCode.PlatoonId);
+		string platoonLeader = DictionaryParameterExtensions.GetParameter<string>(parameters, SocialParameterCode.PlatoonLeader);
+		PlayerQueueEntry[] array = DictionaryParameterExtensions.GetParameter<PlayerQueueEntry[]>(parameters, SocialParameterCode.UserList);
 		// A new roster replaces the cached session, so both caches describe the same state. The
 		// published roster is a clone, so subscribers cannot change the cache.
 		SessionCache.currentSession = null;

@@ -7,7 +7,7 @@ namespace Mothership
     {
 
 		[Inject]
-		public BundleAwardController Controller { get; set; }
+		public BundleAwardScreen Controller { get; set; }
 
 		public UIButton Submit;
 		public UILabel Bundles;
@@ -26,9 +26,9 @@ namespace Mothership
 
 		public void OnDependenciesInjected()
 		{
-			// Runs only after injection, so Controller is already set when Boot receives this
+			// Runs only after injection, so Controller is already set when BindDialog receives this
 			// dialog.
-			Controller.Boot(this);
+			Controller.BindDialog(this);
 		}
 	}
 }
