@@ -77,6 +77,73 @@ public class ProjectAbTests
         Assert.Equal(2, query.finished);
     }
 
+    [Fact]
+    public void CpuAboveTheBaseCapacityLocksAModeAndCosmeticCpuCountsOnlyUpToItsCap()
+    {
+        CpuFigures figures = new CpuFigures { used = 1000, baseCapacity = 1000, cosmeticCapacity = 50 };
+        Svelto.IoC.Container container = new Svelto.IoC.Container();
+        container.Bind<BrawlService>().AsInstance(figures);
+        CpuLimitAvailabilityCheck check = container.Inject(new CpuLimitAvailabilityCheck());
+        CpuBudgetCalculator calculator = container.Inject(new CpuBudgetCalculator());
+
+        Assert.Equal(GameModeAvailabilityState.Enabled, check.GetGameModeAvailability(null));
+        figures.used = 1001;
+        Assert.Equal(GameModeAvailabilityState.CPUTooHighLocked, check.GetGameModeAvailability(null));
+
+        Assert.Equal(270u, calculator.CalculateRemainingCpu(300, 30));
+        Assert.Equal(250u, calculator.CalculateRemainingCpu(300, 80));
+    }
+
+    [Fact]
+    public void BreakItEndsTheWholeChainOfRoutinesAsAStopDoes()
+    {
+        List<string> steps = new List<string>();
+        bool stopped = false;
+        Svelto.Tasks.PausableTask task = new Svelto.Tasks.PausableTask(Outer(steps), null, () => stopped = true, null);
+
+        while (task.MoveNext())
+        {
+        }
+
+        Assert.Equal(new[] { "outer", "inner" }, steps);
+        Assert.True(stopped);
+    }
+
+    static System.Collections.IEnumerator Outer(List<string> steps)
+    {
+        steps.Add("outer");
+        yield return Inner(steps);
+        steps.Add("after inner");
+    }
+
+    static System.Collections.IEnumerator Inner(List<string> steps)
+    {
+        steps.Add("inner");
+        yield return Svelto.Tasks.Break.It;
+        steps.Add("after break");
+    }
+
+    sealed class CpuFigures : BrawlService
+    {
+        public uint used;
+        public uint baseCapacity;
+        public uint cosmeticCapacity;
+
+        public System.Collections.IEnumerator LoadStats() { yield break; }
+        public System.Collections.IEnumerator WaitForStatsRoutine() { yield break; }
+        public void NotifyChanged() { }
+        public void AddRemainingChangedListener(Action<uint> a) { }
+        public void RemoveRemainingChangedListener(Action<uint> a) { }
+        public void AddCosmeticChangedListener(Action<uint> a) { }
+        public void RemoveCosmeticChangedListener(Action<uint> a) { }
+        public uint BaseCapacity() => baseCapacity;
+        public uint BonusCapacity() => baseCapacity;
+        public uint RemainingCapacity() => used;
+        public uint TotalUsed() => used;
+        public uint CosmeticUsed() => 0;
+        public uint CosmeticCapacity() => cosmeticCapacity;
+    }
+
     sealed class ProbeCommand : enm
     {
         public int executions;
