@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 internal sealed class ParticlePool : ObjectPool<ParticleSystem>
 {
-	public T AddRecycleOnDisableForParticles<T, B>(GameObject prefab, bool startInactive, bool keepPrefabName) where T : Component where B : AutoRecycleParticleSystemBehaviour
+	public T AddRecycleOnDisableForParticles<T, B>(GameObject prefab, bool startInactive, bool keepPrefabName) where T : Component where B : Component
 	{
 		GameObject instance = Object.Instantiate(prefab);
 		if (keepPrefabName)
@@ -17,7 +17,7 @@ internal sealed class ParticlePool : ObjectPool<ParticleSystem>
 		{
 			instance.SetActive(false);
 		}
-		B recycler = instance.AddComponent<B>();
+		AutoRecycleParticleSystemBehaviour recycler = (AutoRecycleParticleSystemBehaviour)(Component)instance.AddComponent<B>();
 		recycler.pool = this;
 		recycler.poolName = prefab.name;
 		return instance.GetComponent<T>();

@@ -1,8 +1,8 @@
 using System;
 
 /// <summary>
-/// The server refused the account because it is suspended; the message is the text shown to the
-/// player.
+/// The sign-in server refused the account because it is suspended; the message is the one that the
+/// player is shown.
 /// </summary>
 class UserSuspendedException : Exception
 {
