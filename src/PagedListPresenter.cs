@@ -65,9 +65,9 @@ internal class PagedListPresenter<T0> : GuiComponentBase
 		this.listView = ((object)view as GenericListComponentView);
 	}
 
-	public override void __nf24975e1edfe49e58b394d16()
+	public override void Activate()
 	{
-		base.__nf24975e1edfe49e58b394d16();
+		base.Activate();
 		this.AdjustItemCount();
 	}
 

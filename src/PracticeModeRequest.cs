@@ -12,7 +12,7 @@ internal sealed class PracticeModeRequest : CompletableOperation<StatsSnapshot2>
     {
         return 117;
     }
-    protected override ExitGames.Client.Photon.OperationRequest BuildRequestParameters()
+    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest()
     {
         ExitGames.Client.Photon.OperationRequest operationRequest = new ExitGames.Client.Photon.OperationRequest();
         operationRequest.Parameters = new System.Collections.Generic.Dictionary<byte, object>();

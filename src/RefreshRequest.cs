@@ -5,5 +5,5 @@ using Svelto.ServiceLayer;
 /// </summary>
 internal interface RefreshRequest : IServiceRequest, IAnswerOnComplete<CooldownState>
 {
-    void Execute8();
+    void __n8030955b610e81817b017aa5();
 }

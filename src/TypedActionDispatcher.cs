@@ -10,7 +10,7 @@ sealed class TypedActionDispatcher
 
     public void BindHandlers(INodeCommandSource source)
     {
-        source.RegisterHandlers(RegisterHandler);
+        source.RegisterHandler(RegisterHandler);
     }
 
     public void Dispatch(Action onDispatched, CommandParametersBase parameters)
