@@ -42,14 +42,6 @@ internal interface IPingDisplay2 : Svelto.ES.Legacy.IComponent
 	void ShowPingAtLocation(Vector3 location, Simulation.PingType pingType, string senderName, float duration);
 }
 
-internal interface IListSelectionHandler
-{
-	/// <summary>
-	/// Gives back the spawned object's IIndexSetter, not the GameObject itself.
-	/// </summary>
-	IIndexSetter Spawn(GameObject prefab, Transform parent);
-}
-
 internal interface IRecordProvider
 {
 	RobotRecord GetRecord();
@@ -154,16 +146,6 @@ internal interface ComponentBase4 : Svelto.ES.Legacy.IComponent
 	void UnregisterListener(ICharacterInputListener listener);
 }
 
-internal interface InventoryComponent2
-{
-	bool effectActive { get; set; }
-	/// <summary>
-	/// Svelto DispatchOnChange notifies listeners only when the assigned value differs from the
-	/// current one. Setting the same value again is silent.
-	/// </summary>
-	DispatchOnChange<bool> activateReadyEffect { get; }
-}
-
 internal interface IRadarState
 {
 	/// <summary>
@@ -229,6 +211,8 @@ internal interface TeamComponent
 internal interface PositionComponent
 {
 	Transform Transform { get; }
+
+	Transform T { get { return Transform; } }
 }
 
 internal interface ITickableUnit : Svelto.Ticker.Legacy.ITickable, Svelto.Ticker.Legacy.ITickableBase
@@ -240,7 +224,9 @@ internal interface ITickableUnit : Svelto.Ticker.Legacy.ITickable, Svelto.Ticker
 
 internal interface PrimaryAxisInput : ICharacterInputListener, Svelto.ES.Legacy.IComponent
 {
-	void Process();
+	void OnTDMGamemodeRequest();
+
+	void __n6d311c84f94393d05095272c() { OnTDMGamemodeRequest(); }
 }
 
 internal interface IPaymentView
@@ -437,8 +423,13 @@ internal interface IFrameworkLifecycle
 	/// <summary>
 	/// Removal needs the same delegate instance that was subscribed, just as with events.
 	/// </summary>
-	void SubscribeStateChanged(Action<int, bool> callback);
-	void UnsubscribeStateChanged(Action<int, bool> callback);
+	void SubscribeVisibility(Action<int, bool> callback);
+	void UnsubscribeVisibility(Action<int, bool> callback);
+
+	void AddMatchEnd(Action<int, bool> callback) { SubscribeVisibility(callback); }
+	void RemoveMatchEnd(Action<int, bool> callback) { UnsubscribeVisibility(callback); }
+	void AddVisibilityListener(Action<int, bool> callback) { SubscribeVisibility(callback); }
+	void RemoveVisibilityListener(Action<int, bool> callback) { UnsubscribeVisibility(callback); }
 }
 
 internal interface AnimationComponent

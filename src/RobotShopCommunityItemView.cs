@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The robot shop's tile of one community robot; the robot's state keeps the tile that shows it.
+/// The view of one community robot in the shop, as CommunityItemState holds it.
 /// </summary>
 internal sealed class RobotShopCommunityItemView : MonoBehaviour
 {
