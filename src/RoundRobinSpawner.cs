@@ -19,7 +19,7 @@ internal sealed class RoundRobinSpawner:SpawnPointProvider
 	/// The type argument is ignored. Before SetSpawnPoints the array is null, and an empty array gives a
 	/// modulo by zero.
 	/// </summary>
-	public SpawningPoint __n9a2019943e6f03613abed80c(SpawnPoints.SpawnPointsType type)
+	public SpawningPoint GetSpawnPoint(SpawnPoints.SpawnPointsType type)
 	{
 		var result=this.spawnPoints[this.nextIndex];
 		this.nextIndex=(this.nextIndex+1)%this.spawnPoints.Length;
