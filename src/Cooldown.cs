@@ -889,4 +889,7 @@ internal sealed class NetworkConnectionInfo
 		Port = port;
 		Config = config;
 	}
+
+	public int aluk { get { return Port; } }
+	public NetworkConfig alul { get { return Config; } }
 }

@@ -39,7 +39,7 @@ internal sealed class MusicController2 : IInitialize, IWaitForFrameworkDestructi
 		}
 	}
 
-	public void OnMusicManagerReady(MusicManager musicManager)
+	public void SetMusicManager(MusicManager musicManager)
 	{
 		this._musicManager = musicManager;
 		// Music starts only when master volume is above zero.

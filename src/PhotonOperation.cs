@@ -4,7 +4,16 @@ using Svelto.ServiceLayer;
 
 abstract class PhotonOperation<T0> : ServiceRequestBase7, IAnswerOnComplete<T0>
 {
-	protected abstract T0 ParseResponse(OperationResponse response);
+	protected virtual T0 ParseResponse(OperationResponse response)
+	{
+		return this.ReadResponse(response);
+	}
+
+	// Requests read their response under one of these names.
+	protected virtual T0 ReadResponse(OperationResponse response)
+	{
+		throw new NotSupportedException(this.GetType().Name + " reads no response");
+	}
 
 	public PhotonOperation(string name, string service, int code) : base(name, service, code)
 	{

@@ -21,7 +21,21 @@ internal abstract class ServiceRequestBase7 : PhotonRequestBase2, IAnswerOnFail,
     protected abstract byte GetParameterKey();
     protected abstract short GetServerErrorCode();
     public abstract void Execute();
-    protected abstract OperationRequest CreateOperationRequest();
+    protected virtual OperationRequest CreateOperationRequest()
+    {
+        return CreateRequest();
+    }
+
+    // Requests build their operation under one of these names.
+    protected virtual OperationRequest CreateRequest()
+    {
+        return BuildOperationRequest();
+    }
+
+    protected virtual OperationRequest BuildOperationRequest()
+    {
+        throw new System.NotSupportedException(GetType().Name + " builds no operation request");
+    }
     protected abstract void OnSuccess(OperationResponse response);
 
     protected ServiceRequestBase7(string title, string message, int code)

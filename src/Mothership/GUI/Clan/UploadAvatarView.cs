@@ -1,0 +1,40 @@
+using Svelto.SignalChain;
+using UnityEngine;
+
+namespace Mothership.GUI.Clan
+{
+	/// <summary>
+	/// The clan avatar's upload panel: the clan messages that reach it go to its uploader, which
+	/// lets the player pick an image; the picked image shows in the preview, and the panel tells
+	/// the clan screen above it that an avatar was selected.
+	/// </summary>
+	internal sealed class UploadAvatarView : MonoBehaviour, IChainListener
+	{
+		public UITexture avatarPreview;
+
+		private ClanAvatarUploader _uploader;
+
+		private void Awake()
+		{
+			_uploader = new ClanAvatarUploader();
+			_uploader.BindView(this);
+		}
+
+		public void Listen(object message)
+		{
+			if (message is SocialMessage)
+				_uploader.OnSocialMessage((SocialMessage)message);
+		}
+
+		public void BubbleUpToClanRoot(SocialMessage message)
+		{
+			new SignalChain(transform).Send(message);
+		}
+
+		public void SetClanAvatarPreview(Texture2D avatar)
+		{
+			if (avatarPreview != null)
+				avatarPreview.mainTexture = avatar;
+		}
+	}
+}
