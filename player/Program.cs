@@ -118,14 +118,13 @@ internal static class Program
 	}
 
 	/// <summary>
-	/// The scenes that the code loads by name. The hub's and the battles' root objects are set up by
-	/// their contexts, which wake from the objects that the code builds there.
+	/// The scenes that the code loads by name: the hub's, SceneLoader.SceneName, which
+	/// WorldSwitchController loads too on the way back from a battle. Its root stands empty until the
+	/// hub's context is in the build. A battle's scene is named by the server's game mode.
 	/// </summary>
 	static void RegisterScenes()
 	{
-		Type sceneLoader = Game.GetType("SceneLoader");
-		if (sceneLoader != null)
-			EngineHost.RegisterScene((string)sceneLoader.GetField("SceneName").GetValue(null), () => new GameObject("Mothership"));
+		EngineHost.RegisterScene(StringLookup.Lookup(1458763058), () => new GameObject("Mothership"));
 	}
 
 	/// <summary>
@@ -193,6 +192,12 @@ internal static class Program
 		GameObject steamLogo = Add("SteamLogo", loginObject, typeof(UISprite));
 		GameObject steamLogin = Add("SteamLogin", loginObject, typeof(Login.SteamLogin));
 		steamLogin.SetActive(false);
+		Login.AccountUnverifiedDialog accountUnverified = Dialog<Login.AccountUnverifiedDialog>("AccountUnverifiedDialog", loginObject);
+		GameObject tutorial = Add("TutorialStart", loginObject, typeof(TutorialStartController));
+		GameObject antiCheat = Add("AntiCheat", loginObject, typeof(Login.EasyAntiCheatClient));
+		GameObject version = Add("Version", loginObject, typeof(UILabel));
+		GameObject panelDark = Add("PanelDark", panel, typeof(UISprite));
+		GameObject table = Add("Table", panel, typeof(UITable));
 		if (login != null)
 			Fill(login,
 				"username", username,
@@ -205,12 +210,12 @@ internal static class Program
 				"SteamLogin", steamLogin.GetComponent<Login.SteamLogin>(),
 				"LoginWithSteam", loginWithSteam,
 				"EmailCapture", emailCapture.GetComponent<Login.EmailCapture>(),
-				"startTutorialController", Add("TutorialStart", loginObject, typeof(TutorialStartController)).GetComponent<TutorialStartController>(),
-				"PanelDark", Add("PanelDark", panel, typeof(UISprite)).GetComponent<UISprite>(),
-				"accountUnverifiedDialog", Dialog<Login.AccountUnverifiedDialog>("AccountUnverifiedDialog", loginObject),
-				"antiCheat", Add("AntiCheat", loginObject, typeof(Login.EasyAntiCheatClient)).GetComponent<Login.EasyAntiCheatClient>(),
-				"version", Add("Version", loginObject, typeof(UILabel)).GetComponent<UILabel>(),
-				"collapsibleUITable", Add("Table", panel, typeof(UITable)).GetComponent<UITable>());
+				"startTutorialController", tutorial.GetComponent<TutorialStartController>(),
+				"PanelDark", panelDark.GetComponent<UISprite>(),
+				"accountUnverifiedDialog", accountUnverified,
+				"antiCheat", antiCheat.GetComponent<Login.EasyAntiCheatClient>(),
+				"version", version.GetComponent<UILabel>(),
+				"collapsibleUITable", table.GetComponent<UITable>());
 
 		GameObject pauseMenu = Add("PauseMenu", root, typeof(SetupSplashScreenPauseMenu));
 		GameObject menu = Add("Menu", pauseMenu);

@@ -42,14 +42,6 @@ internal interface IPingDisplay2 : Svelto.ES.Legacy.IComponent
 	void ShowPingAtLocation(Vector3 location, Simulation.PingType pingType, string senderName, float duration);
 }
 
-internal interface IListSelectionHandler
-{
-	/// <summary>
-	/// Gives back the spawned object's IIndexSetter, not the GameObject itself.
-	/// </summary>
-	IIndexSetter Spawn(GameObject prefab, Transform parent);
-}
-
 internal interface IRecordProvider
 {
 	RobotRecord GetRecord();
@@ -154,16 +146,6 @@ internal interface ComponentBase4 : Svelto.ES.Legacy.IComponent
 	void UnregisterListener(ICharacterInputListener listener);
 }
 
-internal interface InventoryComponent2
-{
-	bool effectActive { get; set; }
-	/// <summary>
-	/// Svelto DispatchOnChange notifies listeners only when the assigned value differs from the
-	/// current one. Setting the same value again is silent.
-	/// </summary>
-	DispatchOnChange<bool> activateReadyEffect { get; }
-}
-
 internal interface IRadarState
 {
 	/// <summary>
@@ -242,7 +224,9 @@ internal interface ITickableUnit : Svelto.Ticker.Legacy.ITickable, Svelto.Ticker
 
 internal interface PrimaryAxisInput : ICharacterInputListener, Svelto.ES.Legacy.IComponent
 {
-	void Process();
+	void OnTDMGamemodeRequest();
+
+	void __n6d311c84f94393d05095272c() { OnTDMGamemodeRequest(); }
 }
 
 internal interface IPaymentView

@@ -1,5 +1,5 @@
 /// <summary>
-/// Base of the descriptors of thrusters.
+/// Descriptor of thrusters: the entity wiring of a vehicle tells them apart by this type.
 /// </summary>
 internal abstract class ThrusterItemBase : MovementItemDescriptor
 {

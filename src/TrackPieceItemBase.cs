@@ -1,5 +1,5 @@
 /// <summary>
-/// Base of the descriptors of tank tracks.
+/// Descriptor of tank tracks: the entity wiring of a vehicle tells them apart by this type.
 /// </summary>
 internal abstract class TrackPieceItemBase : MovementItemDescriptor
 {

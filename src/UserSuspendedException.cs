@@ -1,10 +1,10 @@
 using System;
 
 /// <summary>
-/// The servers refused the sign-in because the account is suspended; the message is the one the
+/// The sign-in server refused the account because it is suspended; the message is the one that the
 /// player is shown.
 /// </summary>
-internal sealed class UserSuspendedException : Exception
+class UserSuspendedException : Exception
 {
     public UserSuspendedException(string message)
         : base(message)

@@ -1,5 +1,5 @@
 /// <summary>
-/// Base of the descriptors of wheels.
+/// Descriptor of wheels: the entity wiring of a vehicle tells them apart by this type.
 /// </summary>
 internal abstract class WheelPieceItemBase : MovementItemDescriptor
 {
