@@ -104,6 +104,7 @@ namespace UnityEngine
 		public void SetTrigger(int id) { _parameters[id] = true; }
 		public void Play(string stateName) { }
 		public void Play(int stateNameHash) { }
+		public void Play(string stateName, int layer, float normalizedTime) { }
 	}
 
 	public sealed class AudioSource : Behaviour

@@ -169,6 +169,17 @@ namespace Svelto.DataStructures
         }
 
         /// <summary>
+        /// Sets the count; items past the old end keep what the array holds there.
+        /// </summary>
+        public void Resize(int newSize)
+        {
+            if (newSize > _buffer.Length)
+                AllocateMore(newSize);
+
+            _count = newSize;
+        }
+
+        /// <summary>
         /// Forgets the items without clearing the array.
         /// </summary>
         public void FastClear()
