@@ -1,4 +1,4 @@
-// Stand-in for HutongGames.PlayMaker's action attributes: the action's category, tooltip, editor hint and required fields, read by an editor only.
+// Stand-in for HutongGames.PlayMaker's action attributes: the action's category, tooltip, editor hints (array element type included) and required fields, read by an editor only.
 using System;
 
 namespace HutongGames.PlayMaker
@@ -52,6 +52,22 @@ namespace HutongGames.PlayMaker
         public UIHintAttribute(UIHint hint)
         {
             Hint = hint;
+        }
+    }
+
+    public enum VariableType
+    {
+        GameObject
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class ArrayEditorAttribute : Attribute
+    {
+        public readonly VariableType ElementType;
+
+        public ArrayEditorAttribute(VariableType elementType)
+        {
+            ElementType = elementType;
         }
     }
 
