@@ -6,5 +6,5 @@ using Svelto.ServiceLayer;
 /// </summary>
 interface CreateCustomSessionRequest : IServiceRequest, IAnswerOnComplete<SessionCreationResponseCode>
 {
-    void Complete();
+    void ClearCache();
 }

@@ -16,7 +16,7 @@ sealed class IntListRequest : CompletableOperation<List<int>>, IdListRequest, IS
         List<int> ids = new List<int>((int[])response.Parameters[138]);
 
         // Cache the ids so later requests can answer without a round trip.
-        GlobalState.CachedIdList = ids;
+        GlobalState.QueuedIds = ids;
 
         // Return the data.
         return PostAnswerAssembly();
@@ -47,10 +47,10 @@ sealed class IntListRequest : CompletableOperation<List<int>>, IdListRequest, IS
         };
     }
 
-    bool ContainsAnswerData() => GlobalState.CachedIdList != null;
+    bool ContainsAnswerData() => GlobalState.QueuedIds != null;
 
     /// <summary>
     /// Each caller gets its own copy, so editing a returned list never alters the cache.
     /// </summary>
-    List<int> PostAnswerAssembly() => new List<int>(GlobalState.CachedIdList);
+    List<int> PostAnswerAssembly() => new List<int>(GlobalState.QueuedIds);
 }

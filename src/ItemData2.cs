@@ -9,7 +9,7 @@ internal sealed class ItemData2
     public uint Id;
     public string Name;
     public uint Count;
-    public bool IsOwned;
+    public bool HasLevel;
     public uint Level;
     public FasterList<ItemCategory> Categories;
     public uint MinLevel;

@@ -4,7 +4,7 @@ using ExitGames.Client.Photon;
 using Svelto.DataStructures;
 
 /// <summary>
-/// Loads the cube rarity table once, caches it in GlobalState.aorc, and serves later requests from
+/// Loads the cube rarity table once, caches it in GlobalState.CubeRarities, and serves later requests from
 /// that cache.
 /// </summary>
 internal sealed class LoadCubeRaritiesRequest : RequestBase2<ReadOnlyDictionary<uint, CubeRarityData>>, CubeRaritiesRequest, Svelto.Tasks.ITask
@@ -32,7 +32,7 @@ internal sealed class LoadCubeRaritiesRequest : RequestBase2<ReadOnlyDictionary<
     {
         // Only the first call reaches the server. After that, the cached table is returned wrapped
         // in a new read-only view.
-        if (GlobalState.aorc == null)
+        if (GlobalState.CubeRarities == null)
         {
             base.Execute();
         }
@@ -40,7 +40,7 @@ internal sealed class LoadCubeRaritiesRequest : RequestBase2<ReadOnlyDictionary<
         {
             if (this.aiby() != null && this.aiby().succeed != null)
             {
-                this.aiby().succeed(new ReadOnlyDictionary<uint, CubeRarityData>(GlobalState.aorc));
+                this.aiby().succeed(new ReadOnlyDictionary<uint, CubeRarityData>(GlobalState.CubeRarities));
             }
 
             // Completion runs on the cached path as well, so Then callbacks fire either way.
@@ -175,11 +175,11 @@ internal sealed class LoadCubeRaritiesRequest : RequestBase2<ReadOnlyDictionary<
 
         // The cache is set only after every entry parsed, so a failed load leaves it null and the
         // next call asks the server again.
-        GlobalState.aorc = d;
+        GlobalState.CubeRarities = d;
         // Completion fires before the result goes back to the base class.
         this.Complete();
 
-        return new ReadOnlyDictionary<uint, CubeRarityData>(GlobalState.aorc);
+        return new ReadOnlyDictionary<uint, CubeRarityData>(GlobalState.CubeRarities);
     }
 
     /// <summary>

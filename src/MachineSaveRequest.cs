@@ -68,8 +68,8 @@ internal sealed class MachineSaveRequest : RequestBase2<SlotItem>, ITaskRequest,
         // first entry of GlobalState.ItemIds.
         _machineId = (int)GlobalState.ItemIds[0];
         string machineName = GlobalState.EntityById[(uint)_machineId].name.ToString();
-        byte[] cellData = _itemData.machine.GetCellData();
-        byte[] colourData = _itemData.machine.GetColourData();
+        byte[] cellData = _itemData.machine.ToByteArray();
+        byte[] colourData = _itemData.machine.ToStateBytes();
         int[] weaponOrder = _itemData.weaponOrder.Serialise();
         OperationRequest request = new OperationRequest();
         request.Parameters = new Dictionary<byte, object>();

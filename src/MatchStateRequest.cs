@@ -36,7 +36,7 @@ internal sealed class MatchStateRequest : RequestBase2<ScoreEntry>, LeagueReques
     {
         if (!skipCache)
         {
-            uint? macId = GlobalState.aorg;
+            uint? macId = GlobalState.RequestedSlot;
             if (macId.HasValue)
             {
                 uint? lastOrderId = GlobalState.LastOrderId;
@@ -45,7 +45,7 @@ internal sealed class MatchStateRequest : RequestBase2<ScoreEntry>, LeagueReques
                     bool? isSyncing = GlobalState.IsSyncing;
                     if (isSyncing.HasValue)
                     {
-                        ScoreEntry result = new ScoreEntry(GlobalState.aorg.Value, GlobalState.aori.Value, GlobalState.IsSyncing.Value);
+                        ScoreEntry result = new ScoreEntry(GlobalState.RequestedSlot.Value, GlobalState.LastPurchaseId.Value, GlobalState.IsSyncing.Value);
                         aiby().succeed(result);
                         return;
                     }
@@ -75,8 +75,8 @@ internal sealed class MatchStateRequest : RequestBase2<ScoreEntry>, LeagueReques
         uint second = Convert.ToUInt32(data[StringLookup.Lookup(1458753833)]);
         bool flag = Convert.ToBoolean(data[StringLookup.Lookup(1458809700)]);
         // Storing the parsed values lets the next uncancelled Execute succeed without a request.
-        GlobalState.aorg = first;
-        GlobalState.aori = second;
+        GlobalState.RequestedSlot = first;
+        GlobalState.LastPurchaseId = second;
         GlobalState.IsSyncing = flag;
         return new ScoreEntry(first, second, flag);
     }

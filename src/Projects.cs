@@ -259,18 +259,6 @@ sealed class EventObserver : Svelto.Observer.IntraNamespace.Observer<SpawnDescri
 	{
 	}
 }
-struct FriendListEntry
-{
-	public readonly System.Collections.Generic.IList<Friend> friends;
-
-	public readonly string name;
-
-	public FriendListEntry(string a, System.Collections.Generic.IList<Friend> b)
-	{
-		this.name = a;
-		this.friends = b;
-	}
-}
 sealed class AIBotNode3 : Svelto.ECS.NodeWithID
 {
 	public Simulation.SinglePlayer.AlignmentRectifier.IAIBotNameComponent botName;

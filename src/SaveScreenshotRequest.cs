@@ -26,8 +26,8 @@ internal sealed class SaveScreenshotRequest : SaveThumbnailRequest, IServiceRequ
 			Directory.CreateDirectory(UserFileNaming.GetDataDirectory());
 		}
 		// Dictionary-style Add throws if the key is already cached, and then nothing is written.
-		ClientCache.textureCache.Add(data.abam, data.abal);
-		string path = UserFileNaming.GetDataPath(StringLookup.Lookup(1458746763) + data.abam);
-		File.WriteAllBytes(path, data.abal.EncodeToPNG());
+		ClientCache.textureCache.Add(data.name, data.texture);
+		string path = UserFileNaming.GetDataPath(StringLookup.Lookup(1458746763) + data.name);
+		File.WriteAllBytes(path, data.texture.EncodeToPNG());
 	}
 }

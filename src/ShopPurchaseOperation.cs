@@ -73,19 +73,19 @@ internal sealed class ShopPurchaseOperation : RequestBase2<FasterList<PurchaseRe
 				bool hasPremiumForLife = Convert.ToBoolean(itemData[(byte)150]);
 				// Premium and PremiumForLife share this branch; the lifetime flag comes from the
 				// payload, not from the item type.
-				GlobalState.Network.mzw = hasPremiumForLife;
+				GlobalState.Network.Descending = hasPremiumForLife;
 				// Example: 1 day, 2 hours, 0 minutes, 30 seconds gives a span of 93630 seconds.
 				TimeSpan timeSpan = new TimeSpan(days, hours, minutes, seconds);
-				GlobalState.Network.mzr = timeSpan;
+				GlobalState.Network.Duration = timeSpan;
 				// The stamp records when the remaining span was received, so elapsed time can be
 				// measured from it; a zero span stores MinValue instead.
 				if (timeSpan.TotalSeconds > 0.0)
 				{
-					GlobalState.Network.mzs = DateTime.UtcNow;
+					GlobalState.Network.Deadline = DateTime.UtcNow;
 				}
 				else
 				{
-					GlobalState.Network.mzs = DateTime.MinValue;
+					GlobalState.Network.Deadline = DateTime.MinValue;
 				}
 				purchaseRequestData.premiumPurchaseResponse = new PremiumPurchaseResponse(timeSpan, hasPremiumForLife);
 				results.Add(purchaseRequestData);

@@ -40,7 +40,7 @@ internal sealed partial class TextureLoadRequest : ServiceRequestBase, IServiceR
     public void Execute()
     {
         // A cached texture is answered at once; otherwise it is loaded asynchronously.
-        Texture2D cached = SessionCache.sessionState.GetCachedTexture(_source, _textureKey);
+        Texture2D cached = SessionCache.sessionState.Fetch(_source, _textureKey);
 
         if (cached != null)
         {

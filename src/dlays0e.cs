@@ -110,29 +110,6 @@ internal sealed class LegacyAccountCheck : Svelto.IoC.IInitialize
         ErrorReporter.Report(error);
     }
 }
-internal sealed class ScoreSubmitRequest : QuitOnErrorCommand, UnfeaturedItemState, IServiceRequest<int>, IAnswerOnComplete, IServiceRequest
-{
-    private int score;
-    public ScoreSubmitRequest() : base(StringLookup.Lookup(1458756945), StringLookup.Lookup(1458804637), 0) {
-    }
-
-    protected override byte GetOperationCode() {
-        return 100;
-    }
-    public void Inject(int id) {
-        score = id;
-    }
-
-    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest() {
-        ExitGames.Client.Photon.OperationRequest request = new ExitGames.Client.Photon.OperationRequest();
-        request.Parameters = new System.Collections.Generic.Dictionary<System.Byte, System.Object>();
-        // The score is sent under parameter key 94 of operation 100, and the server must read the
-        // same numbers.
-        request.Parameters[(byte)94] = score;
-        request.OperationCode = GetOperationCode();
-        return request;
-    }
-}
 internal sealed class ItemSpriteCatalog : Svelto.Context.IWaitForFrameworkInitialization
 {
     private CubeCatalog cubeDatabase;
@@ -212,36 +189,6 @@ internal sealed class ItemSpriteCatalog : Svelto.Context.IWaitForFrameworkInitia
         spriteNames[ItemCategory.LaserCannon][ItemSize.Large] = StringLookup.Lookup(1458760090);
         spriteNames[ItemCategory.LaserCannon][ItemSize.Huge] = StringLookup.Lookup(1458760064);
         spriteNames[ItemCategory.LaserCannon][ItemSize.Mega] = StringLookup.Lookup(1458760183);
-    }
-}
-internal sealed class AnswerableRequest : SetConfigRequest, IServiceRequest<PlaceholderComponent>, IServiceRequest
-{
-    private PlaceholderComponent result;
-    private Svelto.ServiceLayer.IServiceAnswer<PlaceholderComponent> answer;
-    public AnswerableRequest() {
-        result = null;
-    }
-
-    public void Inject(PlaceholderComponent value) {
-        result = value;
-    }
-
-    /// <summary>
-    /// Returning this lets the caller chain Execute.
-    /// </summary>
-    public Svelto.ServiceLayer.IServiceRequest WithAnswer(Svelto.ServiceLayer.IServiceAnswer<PlaceholderComponent> myAnswer) {
-        this.answer = myAnswer;
-        return this;
-    }
-
-    /// <summary>
-    /// The answer runs synchronously with whatever value was injected, which can be null. Without
-    /// an answer, or without a success callback, nothing happens.
-    /// </summary>
-    public void Execute() {
-        if (answer != null && answer.succeed != null) {
-            answer.succeed(result);
-        }
     }
 }
 internal sealed class SceneNode : Svelto.ECS.NodeWithID

@@ -241,22 +241,6 @@ internal sealed class AxisValueBuffer
     }
 }
 
-internal sealed class BinaryOperationRequest : global::QuitOnErrorCommand, global::aya, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete
-{
-    public BinaryOperationRequest() : base(global::StringLookup.Lookup(1458756945), global::StringLookup.Lookup(1458814379), 0)
-    {
-    }
-
-    protected override byte GetOperationCode()
-    {
-        return 124;
-    }
-
-    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest()
-    {
-        return new ExitGames.Client.Photon.OperationRequest() { Parameters = new System.Collections.Generic.Dictionary<byte, object>(), OperationCode = this.GetOperationCode() };
-    }
-}
 
 internal sealed class ConnectionLinker
 {
@@ -706,26 +690,6 @@ internal sealed class ObservableWatcher : global::Svelto.Observer.Observer
     }
 }
 
-internal sealed class ConnectionId
-{
-    public ConnectionId(uint sequence)
-    {
-        this.SetSequence(sequence);
-    }
-
-    [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
-    private uint sequence;
-
-    public uint GetSequence()
-    {
-        return this.sequence;
-    }
-
-    public void SetSequence(uint guid)
-    {
-        this.sequence = guid;
-    }
-}
 
 internal sealed class ClientEntityNode : global::Svelto.ECS.NodeWithID
 {
@@ -758,102 +722,6 @@ internal sealed class ClientEntityNode : global::Svelto.ECS.NodeWithID
     public global::AmmoData Network;
 }
 
-internal sealed class SaveDataUploadRequest : global::QuitOnErrorCommand, global::ValidateSessionRequest, global::Svelto.Tasks.ITask, Svelto.ServiceLayer.IServiceRequest<global::DataChunk>, Svelto.ServiceLayer.IAnswerOnComplete, Svelto.ServiceLayer.IServiceRequest, global::Svelto.Tasks.IAbstractTask
-{
-    public SaveDataUploadRequest() : base(global::StringLookup.Lookup(1458746903), global::StringLookup.Lookup(1458813782), 0)
-    {
-    }
-
-    protected override byte GetOperationCode()
-    {
-        return 32;
-    }
-
-    public void Inject(global::DataChunk payload)
-    {
-        this.entityId = payload.Sequence;
-
-        this.data = payload.Data;
-    }
-
-    private uint entityId;
-
-    public bool isDone
-    {
-        get
-        {
-            return this.done;
-        }
-    }
-
-    private byte[] data;
-
-    private void SetDone(bool value)
-    {
-        this.done = value;
-    }
-
-    [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
-    private bool done;
-
-    public float GetProgress()
-    {
-        return this.progress;
-    }
-
-    private void SetProgress(float value)
-    {
-        this.progress = value;
-    }
-
-    [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
-    private float progress;
-
-    public global::Svelto.Tasks.IAbstractTask AddCompletionCallback(System.Action<bool> onComplete)
-    {
-        this.onCompleted += onComplete;
-
-        return this;
-    }
-
-    private System.Action<bool> onCompleted;
-
-    protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest()
-    {
-        ExitGames.Client.Photon.OperationRequest request = new ExitGames.Client.Photon.OperationRequest();
-
-        request.OperationCode = this.GetOperationCode();
-
-        System.Collections.Generic.Dictionary<byte, object> parameters;
-
-        parameters = new System.Collections.Generic.Dictionary<byte, object>();
-
-        // Convert.ToInt32 throws OverflowException for ids above int.MaxValue.
-        parameters[(byte)31] = System.Convert.ToInt32(this.entityId);
-
-        parameters[(byte)33] = this.data;
-
-        request.Parameters = parameters;
-
-        return request;
-    }
-
-    /// <summary>
-    /// The cached entity data is updated only after the server answers. The callback runs before
-    /// isDone turns true.
-    /// </summary>
-    public override void HandleResponse(ExitGames.Client.Photon.OperationResponse response)
-    {
-        global::GlobalState.EntityById[this.entityId].sps = this.data;
-
-        this.SetProgress(1f);
-
-        if (this.onCompleted != null)
-            this.onCompleted(true);
-
-        this.SetDone(true);
-    }
-}
 
 internal sealed class PopupFadeController
 {
@@ -1097,18 +965,6 @@ internal sealed class ChatEventListener : global::EventHubBase<global::ChatServi
     }
 }
 
-internal sealed class PlayerSlotMapping
-{
-    public PlayerSlotMapping(global::ItemPayload itemPayload, System.Collections.Generic.Dictionary<uint, uint> slotMap)
-    {
-        item = itemPayload;
-        slots = slotMap;
-    }
-
-    public global::ItemPayload item;
-
-    public global::System.Collections.Generic.Dictionary<uint, uint> slots;
-}
 
 internal sealed class EmpLocatorPool : global::ObjectPool<global::Simulation.EmpTargetingLocatorMonoBehaviour>
 {

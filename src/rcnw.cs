@@ -375,7 +375,7 @@ internal sealed class JoinCustomGameCommand2 : ICommand
     yield return this.CreateLobbyConnectIterator();
 
     CreateCustomSessionRequest sessionCreationRequest = this.RequestFactory.Create<CreateCustomSessionRequest>();
-    sessionCreationRequest.__n8030955b610e81817b017aa5();
+    sessionCreationRequest.ClearCache();
     TaskService<SessionCreationResponseCode> sessionCreationServiceTask = new TaskService<SessionCreationResponseCode>(sessionCreationRequest);
     // The indicator is shown before the wait and hidden again right after it. The two delegates
     // show and hide it while the sequence runs.

@@ -24,6 +24,7 @@ namespace SocialServiceLayer.Photon
         PlatoonMember = 15,
         PlatoonId = 16,
         PlatoonLeader = 17,
+        AllGuildsData = 18,
         InviterName = 19,
         Settings = 30,
         ClanName = 31,
