@@ -668,6 +668,13 @@ internal sealed class PlatoonInviteItemFactory : IListSelectionHandler
     }
 }
 
+internal sealed class ChsObserver : Svelto.Observer.IntraNamespace.Observer<chs>
+{
+    public ChsObserver(auc observable) : base((Svelto.Observer.Observable<chs>) observable)
+    {
+    }
+}
+
 internal static class GameModeChecks
 {
     internal static bool IsNormalMode(GameModeType mode)

@@ -24,6 +24,7 @@ internal sealed class MultiNodeEntityDescriptor : EntityDescriptor
 		new NodeBuilder<InventoryNode2>(),
 		new NodeBuilder<SpawnNode2>(),
 		new NodeBuilder<EntityNode10>(),
+		new NodeBuilder<nr>(),
 		new NodeBuilder<MachineNode4>(),
 		new NodeBuilder<WeaponNode>()
 	};

@@ -31,6 +31,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         // HealthSettingsRequest, CubeTypesRequest, IUpdateRequest and IStatsRequest are also bound
         // in RelationsRequestFactory, so the same key is added twice there.
         AddRelation<HealthSettingsRequest, AutoRegenHealthSettingsRequest>();
+        AddRelation<eee, cnq, EntryDictionaryHolder>();
         AddRelation<IUpdateRequest, FetchHfRequest>();
         AddRelation<GetRemapInputResourcesRequest, lg>();
         AddRelation<ICompletable2, TauntsDownloadRequest>();
@@ -55,6 +56,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<IScreenshotRequest, UploadScreenshotRequest, ItemInfo2>();
         AddRelation<LoadEarningsRequest, bmm>();
         AddRelation<CollectEarningsRequest, GetStatsRequest>();
+        AddRelation<dgb, bzn, acd>();
         AddRelation<IPhotonRequest3, ServerRequestTask>();
         AddRelation<ISessionIdsRequest, SessionIdsOperation>();
         AddRelation<IPlayerStatsRequest, PlayerStatsRequest, int>();
@@ -70,6 +72,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<SaveThumbnailRequest, SaveScreenshotRequest, ThumbnailData>();
         AddRelation<FallbackImageDefinitionsRequest, GetLastTimestampTask, bool>();
         AddRelation<qt, ItemLookupRequest>();
+        AddRelation<amv, axg>();
         AddRelation<ead, FileWriteRequest, byte[]>();
         AddRelation<PlayerAliveRequest, ebj, bool>();
         AddRelation<ServiceRequestBase10, ClientCacheFlagsRequest>();
@@ -88,11 +91,13 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<auw, LoadMapStartRequest>();
         AddRelation<IServerRequest, ServerTimeRequest>();
         AddRelation<env, PhotonStringRequest>();
+        AddRelation<djg, bnh>();
         AddRelation<IPhotonRequest6, PreviousBattleIdsRequest>();
         AddRelation<LeagueRequest, MatchStateRequest>();
         AddRelation<IStatsRequest3, FetchRankingRequest>();
         AddRelation<IPhotonRequest, LeaveRoomRequest>();
         AddRelation<IInjectableRequest, CrateOpenRequest, int>();
+        AddRelation<dpq, dml>();
         AddRelation<FetchCratesService, ItemListRequest>();
         AddRelation<FlushCrateService, IdMapRequest, ResourceKey>();
         AddRelation<InventoryRequest, LootCrateRequest>();
@@ -112,6 +117,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<ayc, acb>();
         AddRelation<aya, BinaryOperationRequest>();
         AddRelation<IPhotonOperation, CustomOperationRequest>();
+        AddRelation<wt, di, EntityId>();
         AddRelation<IPhotonRequest5, FlagStatusRequest>();
         AddRelation<UnlockRequest, ms>();
         AddRelation<WorldRequest, SessionRequest3>();
@@ -154,6 +160,5 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         // Keep each request key consistent with how the service layer resolves it; adding a
         // duplicate key here also affects every derived factory.
         AddRelation<ISyncMachineRequest, dqn, EncryptionKeys>();
-        // Bindings of request types that nothing in the client creates or defines are left out.
     }
 }

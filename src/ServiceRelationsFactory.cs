@@ -26,6 +26,7 @@ internal sealed class ServiceRelationsFactory : ServiceRequestFactory, ServiceCo
 		AddRelation<LeavePartyRequest, dvb>();
 		AddRelation<SetPlayerStatusRequest, SyncOperationRequest, NamedValue>();
 		AddRelation<CheckMembershipRequest, AuthenticateRequest>();
+		AddRelation<zt, bvc>();
 		AddRelation<GetPrivacyRequest, PlayerProfileRequest2>();
 		AddRelation<SetPrivacyRequest, SetPlayerDataRequest, System.Collections.Generic.Dictionary<string, object>>();
 		AddRelation<bva, csn, ClanData>();
@@ -57,7 +58,8 @@ internal sealed class ServiceRelationsFactory : ServiceRequestFactory, ServiceCo
 		AddRelation<ILoadClanSeasonRewardRequest, NameOperationRequest>();
 		AddRelation<ServiceRequestBase, TextureLoadRequest, LabeledValue>();
 		AddRelation<IPurchaseOperation, InventorySyncOperation>();
+		AddRelation<aas, dai, ImageCatalog>();
+		AddRelation<bzp, axu, TextureLookup>();
 		AddRelation<ImageLoadRequest, gg>();
-		// Bindings of request types that nothing in the client creates or defines are left out.
 	}
 }

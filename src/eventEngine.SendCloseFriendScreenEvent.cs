@@ -8,6 +8,9 @@ internal sealed class MultipleFireMissesCommand : IDispatchableCommandWithDepend
 	[Inject]
 	public INetworkEventDispatcher Events { private get; set; }
 
+	[Inject]
+	public dex Network { private get; set; }
+
 	/// <summary>
 	/// A dependency that is not a WeaponSnapshot becomes null, which makes Execute throw.
 	/// </summary>
