@@ -20,6 +20,10 @@ internal sealed class MovementState
 	public Vector3 direction;
 	public bool isMoving;
 	public Vector3 lastPosition;
+	/// <summary>
+	/// Set when a jump starts, so the leg's graphics play the jump.
+	/// </summary>
+	public bool playJump;
 
 	public float GetNormalizedDistance()
 	{

@@ -24,5 +24,13 @@ namespace Simulation
 		public float maxStoppedForce;
 		public float maxNewStoppedForce;
 		public float swaggerForce;
+
+		/// <summary>
+		/// A leg that has no jump height gives 0, which stops the machine's long jump.
+		/// </summary>
+		public float GetJumpFactor()
+		{
+			return jumpHeight > 0f ? 1f : 0f;
+		}
 	}
 }
