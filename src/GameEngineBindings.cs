@@ -10,7 +10,7 @@ internal sealed class GameEngineBindings : BindingsBase, IEngineRegistry, IBindi
         this.Bind<IConnectionTestHandler, ConnectionTestEventHandler>();
         this.Bind<IRoomListHandler, RoomListHandler>();
         this.Bind<IEventListener, BattleCancelledEventHandler>();
-        this.Bind<ILobbyEventHandler, LobbyEventHandler>();
+        this.Bind<ILobbyEventHandler, InQueueErrorHandler>();
         this.Bind<IEventHandler4, BattleJoinErrorHandler>();
     }
 }

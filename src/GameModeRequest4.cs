@@ -14,7 +14,7 @@ sealed class GameModeRequest4 : ILoadSessionInfoRequest, IServiceRequest, IAnswe
         string mapName = CubeDataStore.MapName;
         GameModeKey? gameMode = CubeDataStore.GameMode;
 
-        SessionInfo sessionInfo = new SessionInfo(serverAddress, serverPort, mapName, gameMode.Value, CubeDataStore.IsRanked, CubeDataStore.IsCustomGame, null);
+        SessionInfo sessionInfo = new SessionInfo(serverAddress, serverPort, mapName, gameMode.Value, CubeDataStore.SessionStartTime, CubeDataStore.CurrentNetworkConfig, null);
 
         // With no answer or no success callback set, the result is dropped.
         if (_answer != null && _answer.succeed != null)

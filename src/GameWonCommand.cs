@@ -36,7 +36,7 @@ internal sealed class GameWonCommand : IDispatchableCommandWithDependency
         // Input is turned off before the victory step is scheduled, so no player input reaches the
         // game once it is won.
         InputState.IsEnabled = false;
-        SignalBus.akce(_dependency.mtb, () =>
+        SignalBus.StartSupernova(_dependency.value, () =>
         {
             ICommand victoryCommand = CommandFactory.Build<VictoryCommand>();
             victoryCommand.Execute();

@@ -25,7 +25,7 @@ internal sealed class GetCubeTypesRequest : CachedOperation<ReadOnlyDictionary<C
 	public GetCubeTypesRequest()
 		: base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458806931), 3)
 	{
-		ServiceBehaviour serviceBehaviour = serviceBehaviour;
+		ServiceBehaviour serviceBehaviour = this.serviceBehaviour;
 		serviceBehaviour.SetAlternativeBehaviour(NoOp, StringLookup.Lookup(1458747609));
 	}
 
@@ -62,7 +62,7 @@ internal sealed class GetCubeTypesRequest : CachedOperation<ReadOnlyDictionary<C
 	/// <summary>
 	/// Drops the cached response so the next execution asks the server again.
 	/// </summary>
-	void CubeTypesRequest.Complete()
+	void CubeTypesRequest.ResetCache()
 	{
 		ClearCachedResponse();
 	}

@@ -48,7 +48,7 @@ internal static class GlobalState {
     internal static System.Nullable<bool> IsSyncing = default(System.Nullable<bool>);
     internal static FlagCountMessage FlagCounts = null;
     internal static StatsSnapshot LastStats = null;
-    internal static System.Collections.Generic.List<int> QueuedIds = null;
+    internal static System.Collections.Generic.List<int> CachedIdList = null;
     internal static string[] CachedNames = null;
     internal static System.Nullable<int> PendingIndex = default(System.Nullable<int>);
     internal static ValidationResult Telemetry = null;

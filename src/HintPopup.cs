@@ -101,7 +101,7 @@ internal abstract class HintPopup : MonoBehaviour, IInitialize
 			@string = StringTableBase<StringTable>.Instance.GetString("Hint_Mass");
 			// Two decimals, so a mass of 1.5 displays as 1.50.
 			this.AddStat(@string, data.prefab.GetComponent<CubeInstance>().DisplayedMass.ToString("F2"), stringBuilder, stringBuilder2, StringTableBase<StringTable>.Instance.GetString("Hint_Unit_Mass"));
-			if (cubeData.displayStats != null)
+			if (cubeData.displayStats.isInitialized)
 			{
 				foreach (KeyValuePair<string, object> keyValuePair in cubeData.displayStats)
 				{

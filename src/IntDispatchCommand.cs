@@ -25,7 +25,7 @@ internal sealed class IntDispatchCommand : IDispatchableCommandWithDependency, I
 
 	public void Execute()
 	{
-		int data = dispatchData.mtb;
+		int data = dispatchData.value;
 		IntDispatcher.Dispatch(ref data);
 	}
 }

@@ -57,7 +57,7 @@ internal class InventorySyncRequest : RequestBase2<PendingRequestData>, ItemLoad
 		{
 			(uint)equipmentCount,
 		};
-		result.localPlayerEquipmentCount = (uint)equipmentCount;
+		result.selectedSlotId = (uint)equipmentCount;
 		// PendingIds and EntityById are cleared before refilling, so they reflect only this
 		// response.
 		GlobalState.PendingIds.FastClear();
@@ -66,7 +66,7 @@ internal class InventorySyncRequest : RequestBase2<PendingRequestData>, ItemLoad
 		{
 			itemsID.Add(System.Convert.ToInt32(equpiedItemsIds[i]));
 		}
-		result.equippedItems = itemsID;
+		result.orderedIds = itemsID;
 		GlobalState.PendingIds.AddRange(itemsID);
 		GlobalState.EntityById.Clear();
 		foreach (KeyValuePair<int, Hashtable> intialInfo in intialInfos)
@@ -77,8 +77,8 @@ internal class InventorySyncRequest : RequestBase2<PendingRequestData>, ItemLoad
 			itemInfo.Name = (string)info[StringLookup.Lookup(1458747110)];
 			itemInfo.Count = System.Convert.ToUInt32(info[StringLookup.Lookup(1458808214)]);
 			itemInfo.Level = (uint)System.Convert.ToInt32(info[StringLookup.Lookup(1458808312)]);
-			// HasLevel needs a level above zero and the looked-up flag false.
-			itemInfo.HasLevel = (itemInfo.Level > 0U && !System.Convert.ToBoolean(info[StringLookup.Lookup(1458808308)]));
+			// IsOwned needs a level above zero and the looked-up flag false.
+			itemInfo.IsOwned = (itemInfo.Level > 0U && !System.Convert.ToBoolean(info[StringLookup.Lookup(1458808308)]));
 			Dictionary<string, int> itemResourceCost = (Dictionary<string, int>)info[StringLookup.Lookup(1458808293)];
 			Dictionary<uint, uint> costs = new Dictionary<uint, uint>();
 			foreach (KeyValuePair<string, int> cost in itemResourceCost)

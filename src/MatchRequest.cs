@@ -83,12 +83,12 @@ sealed class MatchRequest : PhotonRequestCommand<int>, IPhotonOperation4, IServi
         return (int) response.Parameters[13];
     }
 
-    protected override void HandleError(System.Exception exception)
+    protected override void FailWith(System.Exception exception)
     {
         // Takes the failure text from the BattleJoinError name of the stored error code.
         ServerErrorState.reasonID = null;
         ServerErrorState.serverReason = ((BattleJoinError) ServerErrorState.errorCode).ToString();
-        base.HandleError(exception);
+        base.FailWith(exception);
     }
 
     MatchRequestData requestData;

@@ -6,8 +6,8 @@ using Svelto.DataStructures;
 internal sealed class PendingRequestData
 {
     public FasterList<ItemData2> targets;
-    public uint requestId;
-    public FasterList<int> indices;
+    public uint selectedSlotId;
+    public FasterList<int> orderedIds;
 
     public PendingRequestData()
     {

@@ -28,7 +28,7 @@ namespace PlayMaker
 
 		PlaymakerStateMachineIntegration GetIntegration()
 		{
-			return Owner.GetComponentInParent<PlaymakerStateMachineIntegration>();
+			return Fsm.Owner.GetComponentInParent<PlaymakerStateMachineIntegration>();
 		}
 	}
 }

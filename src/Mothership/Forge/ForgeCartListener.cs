@@ -55,7 +55,7 @@ namespace Mothership.Forge
                     });
                 }
 
-                if (_message.actionType == ForgeActionType.ClearAllItems)
+                if (_message.actionType == ForgeActionType.RemoveAllItemsInitiated)
                 {
                     forgeCart.ConfirmPurchase();
                 }

@@ -62,6 +62,7 @@ namespace SocialServiceLayer.Photon
         GetXPMultiplierForBrawl = 64,
         GetPlayerCanBeInvitedInputUserName = 65,
         GetPlayerCanBeInvitedResponse = 66,
-        XPRewardMasteryPart = 67
+        XPRewardMasteryPart = 67,
+        AllGuildsData = 68
     }
 }
