@@ -921,7 +921,7 @@ internal sealed class MechLegJumpController : IBotComponent
         {
             for (int i = 0; i < legs.Count; i++)
             {
-                LegData data = legs[i].legData;
+                Simulation.LegData data = legs[i].legData;
                 if (data.IsJumping())
                 {
                     data.SetJumping(false);
@@ -938,7 +938,7 @@ internal sealed class MechLegJumpController : IBotComponent
         {
             for (int i = 0; i < legs.Count; i++)
             {
-                LegData data = legs[i].legData;
+                Simulation.LegData data = legs[i].legData;
                 // If any leg is airborne or stumbling, the whole jump is blocked.
                 if (data.IsInAir() || data.isStumbling)
                 {

@@ -24,7 +24,7 @@ sealed class PlayerLeftRoomEventHandler : ChatEventHandlerBase<StringPair2>, Cha
 		string playerId = (string)eventData.Parameters[ 3 ];
 		string channelName = (string)eventData.Parameters[ 22 ];
 		// Observers get the player and channel as one pair.
-		OnObserverVariableChanged( new StringPair2( playerId, channelName ) );
+		Dispatch( new StringPair2( playerId, channelName ) );
 	}
 
 	#endregion

@@ -38,6 +38,9 @@ namespace HutongGames.PlayMaker
     {
         public Fsm Fsm { get; internal set; }
 
+        // The game object of the state machine that runs this action.
+        public GameObject Owner { get { return Fsm != null ? Fsm.Owner : null; } }
+
         public bool Finished { get; internal set; }
 
         public virtual void Reset()
