@@ -3,7 +3,7 @@ using System;
 /// <summary>
 /// Base for Photon requests that go through the chat singleton instead of being sent directly.
 /// </summary>
-abstract class PhotonRequestCommand<T0> : PhotonServiceRequest<T0>
+abstract class PhotonRequestCommand<T0> : PhotonOperation<T0>
 {
     public PhotonRequestCommand(string serviceName, string url, int caCertificateHash) : base(serviceName, url, caCertificateHash)
     {
@@ -11,13 +11,13 @@ abstract class PhotonRequestCommand<T0> : PhotonServiceRequest<T0>
         ServerErrorState.SetAlternativeBehaviour(() => {}, StringLookup.Lookup(1458747609));
     }
 
-    protected override short GetRequestId ()
+    protected override short GetServerErrorCode()
     {
         // Returns -1 and channel 0 as fixed values for every subclass.
         return -1;
     }
     
-    protected override byte GetChannelId()
+    protected override byte GetParameterKey()
     {
         return 0;
     }
