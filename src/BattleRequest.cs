@@ -5,5 +5,5 @@ using Svelto.ServiceLayer;
 /// </summary>
 interface BattleRequest : IServiceRequest, IAnswerOnComplete<JoinResult>
 {
-    void Complete();
+    void ClearCache();
 }

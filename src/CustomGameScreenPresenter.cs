@@ -352,7 +352,7 @@ internal sealed class CustomGameScreenPresenter : IHudState, Svelto.IoC.IInitial
 		yield return AdjustConfigCoroutine(gameModeName, originator);
 		LoadingScreen.Show(StringLookup.Lookup(1458709325), false);
 		CustomGameSessionRequest sessionRequest = ServiceRequests.Create<CustomGameSessionRequest>();
-		sessionRequest.__n8030955b610e81817b017aa5();
+		sessionRequest.ClearCache();
 		TaskService<GameSessionSnapshot> sessionTask = new TaskService<GameSessionSnapshot>(sessionRequest);
 		yield return new TaskWaitSequence(sessionTask, delegate
 		{
@@ -434,7 +434,7 @@ internal sealed class CustomGameScreenPresenter : IHudState, Svelto.IoC.IInitial
 			LoadingScreen.Hide(StringLookup.Lookup(1458709325));
 		}).GetEnumerator();
 		CustomGameSessionRequest sessionRequest = ServiceRequests.Create<CustomGameSessionRequest>();
-		sessionRequest.__n8030955b610e81817b017aa5();
+		sessionRequest.ClearCache();
 		TaskService<GameSessionSnapshot> sessionTask = new TaskService<GameSessionSnapshot>(sessionRequest);
 		yield return new TaskWaitSequence(sessionTask, delegate
 		{

@@ -5,5 +5,5 @@ using Svelto.ServiceLayer;
 /// </summary>
 interface CustomGameSessionRequest : IServiceRequest, IAnswerOnComplete<GameSessionSnapshot>
 {
-    void Complete();
+    void ClearCache();
 }

@@ -118,4 +118,8 @@ internal interface GuiScreenService
 	void StopListening(IClanScreenController screenLock) { RemoveScreenLock(screenLock); }
 
 	void UnregisterOpenChat(IClanScreenController screenLock) { RemoveScreenLock(screenLock); }
+
+	void __n6b952578214ec0113cbe4430(IClanScreenController screenLock) { AddScreenLock(screenLock); }
+
+	void __n534548c16a5f3311ca840e83(IClanScreenController screenLock) { RemoveScreenLock(screenLock); }
 }

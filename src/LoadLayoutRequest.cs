@@ -5,5 +5,5 @@ using Svelto.ServiceLayer;
 /// </summary>
 internal interface LoadLayoutRequest : IServiceRequest, IAnswerOnComplete<SerializedSnapshot>
 {
-    void Execute7();
+    void ClearCache();
 }

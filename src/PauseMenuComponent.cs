@@ -149,7 +149,7 @@ internal sealed class PauseMenuComponent : global::IHudState, global::GameContex
 	/// <summary>
 	/// Any button type not listed here is ignored.
 	/// </summary>
-	public void OnButtonPressed(global::ButtonType arg1)
+	public void HandleButton(global::ButtonType arg1)
 	{
 		switch (arg1)
 		{

@@ -16,7 +16,7 @@ internal sealed class PlatoonRequest : CachedOperation<JoinResult>, BattleReques
         return 153;
     }
 
-    protected override OperationRequest BuildRequest()
+    protected override OperationRequest CreateRequest()
     {
         OperationRequest request = new OperationRequest();
         request.OperationCode = GetOperationCode();

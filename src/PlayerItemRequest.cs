@@ -13,7 +13,7 @@ internal sealed class PlayerItemRequest : CachedOperation<LoginResult>, ConnectR
 	{
 	}
 
-	protected override byte GetOpCode()
+	protected override byte GetOperationCode()
 	{
 		return 145;
 	}
@@ -21,7 +21,7 @@ internal sealed class PlayerItemRequest : CachedOperation<LoginResult>, ConnectR
 	protected override OperationRequest CreateOperationRequest()
 	{
 		OperationRequest request = new OperationRequest();
-		request.OperationCode = GetOpCode();
+		request.OperationCode = GetOperationCode();
 		// An empty parameter dictionary is sent; the operation code alone identifies the request.
 		request.Parameters = new Dictionary<byte, object>();
 		return request;

@@ -232,7 +232,7 @@ sealed class PrebuiltRobotPanel
     public void OnOptionSelected(Mothership.PrebuiltRobotOption changedOption)
     {
         // Changing class refreshes the categories before their current picks are read.
-        if(changedOption.optionType == PrebuiltRobotOption.OptionType.Class)
+        if(changedOption.optionType == PrebuiltRobotType.RobotClass)
         {
             UpdateOptionsData();
         }

@@ -34,7 +34,7 @@ internal sealed class PrebuiltRobotsRequest : CachedOperation<PrebuiltRobotsDepe
 		done = a;
 	}
 
-	protected override OperationRequest BuildRequest()
+	protected override OperationRequest CreateRequest()
 	{
 		// The request carries no parameters. The server sends the whole set back every time.
 		return new OperationRequest

@@ -26,7 +26,7 @@ internal class ProfileFetchRequest : CachedOperation<SerializedSnapshot>, LoadLa
         _isDone = value;
     }
 
-    protected override OperationRequest BuildRequest()
+    protected override OperationRequest CreateRequest()
     {
         return new OperationRequest
                {
@@ -47,7 +47,7 @@ internal class ProfileFetchRequest : CachedOperation<SerializedSnapshot>, LoadLa
     /// <summary>
     /// Clears the cached response so the next request fetches again.
     /// </summary>
-    void LoadLayoutRequest.__n8030955b610e81817b017aa5()
+    void LoadLayoutRequest.ClearCache()
     {
         ClearCachedResponse();
     }

@@ -17,7 +17,7 @@ internal sealed class RetrieveCustomGameSessionRequest : CachedOperation<GameSes
 		return 144;
 	}
 
-	protected override OperationRequest BuildOpRequest()
+	protected override OperationRequest BuildOperationRequest()
 	{
 		OperationRequest request = new OperationRequest();
 		request.OperationCode = GetOperationCode();
@@ -27,7 +27,7 @@ internal sealed class RetrieveCustomGameSessionRequest : CachedOperation<GameSes
 		return request;
 	}
 
-	protected override GameSessionSnapshot ProcessResponse(OperationResponse response)
+	protected override GameSessionSnapshot ParseResponse(OperationResponse response)
 	{
 		// Parameter 168 holds the result code; room data in 169 is read only when the session was
 		// retrieved.

@@ -18,7 +18,7 @@ sealed class RoomDataRequest : CachedOperation<HashtableValueReader>, ICachedReq
 
 	#region public functions
 
-	protected override byte OperationCode()
+	protected override byte GetOperationCode()
 	{
 		// The operation code and response key 193 have to match what the server sends; a response
 		// without key 193 throws.
@@ -37,10 +37,10 @@ sealed class RoomDataRequest : CachedOperation<HashtableValueReader>, ICachedReq
 
 	protected override OperationRequest CreateRequest()
 	{
-		return new OperationRequest() { OperationCode = OperationCode(), Parameters = new Dictionary<byte, object>() };
+		return new OperationRequest() { OperationCode = GetOperationCode(), Parameters = new Dictionary<byte, object>() };
 	}
 
-	protected override HashtableValueReader OnResponse( OperationResponse operationResponse )
+	protected override HashtableValueReader ParseResponse( OperationResponse operationResponse )
 	{
 		HashtableValueReader reader = new HashtableValueReader( (Hashtable)operationResponse.Parameters[ 193 ] );
 

@@ -52,11 +52,11 @@ internal sealed class RoomIdRequest : CompletableOperation<EntityKey>, IProfileR
 		return msg;
 	}
 
-	protected override void OnFailed(Exception reason)
+	protected override void FailWith(Exception reason)
 	{
 		// Finishes before the base failure handling runs.
 		this.Finish();
-		base.OnFailed(reason);
+		base.FailWith(reason);
 	}
 
 	void IProfileRequest.Execute3()
