@@ -962,11 +962,11 @@ internal sealed partial class CreateClanPresenter : ClanSectionPresenter
     private void OnClanCreated()
     {
         var message = new Mothership.SocialMessage(Mothership.SocialMessageType.ConfigureYourClanData, string.Empty, null);
-        SectionDispatcher.DispatchSocialMessage(message);
+        SectionDispatcher.SendToClanScreen(message);
         message = new Mothership.SocialMessage(Mothership.SocialMessageType.ChangeTabTypeAndSelect, string.Empty, new Mothership.ChangeTabTypeData(0, Mothership.ClanSectionType.YourClan));
-        SectionDispatcher.DispatchSocialMessage(message);
-        SocialController.BubbleSocialMessageUp(new Mothership.SocialMessage(Mothership.SocialMessageType.ClanCreated, string.Empty, null));
-        SectionDispatcher.DispatchData<ItemListHolder>(new ItemListHolder(null));
+        SectionDispatcher.SendToClanScreen(message);
+        SocialController.BubbleMessage(new Mothership.SocialMessage(Mothership.SocialMessageType.ClanCreated, string.Empty, null));
+        SectionDispatcher.DispatchSignal<ItemListHolder>(new ItemListHolder(null));
         this.CommandFactory.Build<ShowMessageCommand>().Inject(this.clanName).Execute();
         this.ClanService.Hide(StringLookup.Lookup(1458702417));
         AnalyticsEvents.SendClanEvent(DeltaDNAEventName.clanCreated, this.clanName);

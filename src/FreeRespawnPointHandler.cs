@@ -7,6 +7,6 @@ sealed class FreeRespawnPointHandler : SpawnPointsSource
 	/// </summary>
 	protected override void OnFreeRespawnPoint(int playerId, PositionSyncData data)
 	{
-		networkEventManager.SendEventToPlayer(NetworkEvent.FreeRespawnPoint, playerId, data);
+		networkEventManager.DispatchIntEvent(NetworkEvent.FreeRespawnPoint, playerId, data);
 	}
 }

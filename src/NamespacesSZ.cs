@@ -8,3 +8,7 @@ namespace Simulation.Visuals { }
 namespace ServiceLayer.Requests { }
 namespace ServiceLayer.Utils { }
 namespace Robocraft.Networking { }
+namespace Services.Web.Security { }
+namespace Robocraft.Services.ChatWindow { }
+namespace Robocraft.Services.PopoverSingleton { }
+namespace SweetActionMenu { }

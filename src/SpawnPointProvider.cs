@@ -7,4 +7,18 @@ internal interface SpawnPointProvider
     SpawningPoint GetSpawnPoint(SpawnPoints.SpawnPointsType type);
 
     SpawningPoint __n9a2019943e6f03613abed80c(SpawnPoints.SpawnPointsType type) => GetSpawnPoint(type);
+
+    /// <summary>
+    /// A point of the type taken at random: the turn moves on a random number of points first.
+    /// </summary>
+    SpawningPoint GetRandomSpawnPoint(SpawnPoints.SpawnPointsType type)
+    {
+        for (int skip = RandomSkips.Next(0, 8); skip > 0; skip--)
+        {
+            GetSpawnPoint(type);
+        }
+        return GetSpawnPoint(type);
+    }
+
+    private static readonly System.Random RandomSkips = new System.Random();
 }

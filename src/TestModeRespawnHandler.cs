@@ -3,22 +3,22 @@ using Simulation;
 using Simulation.Hardware.Weapons;
 
 /// <summary>
-/// Spawns test-mode players on enemy points with free respawn disabled.
+/// Spawns test-mode players on enemy points, taken in turn.
 /// </summary>
 internal sealed class TestModeRespawnHandler : SpawnPointsSource
 {
-	public override SpawnPoints.SpawnPointsType SpawnTeam()
+	public override SpawnPoints.SpawnPointsType GetSpawnPointsType()
 	{
 		return SpawnPoints.SpawnPointsType.TestModeEnemy;
 	}
 
-	public override bool AllowsFreeRespawn()
+	public override bool GetIsRandomized()
 	{
 		return false;
 	}
 
-	protected override void RaiseFreeRespawnPoint(int playerId, PositionSyncData position)
+	protected override void OnFreeRespawnPoint(int playerId, PositionSyncData position)
 	{
-		networkEventManager.SendEventToPlayer(NetworkEvent.FreeRespawnPoint, playerId, position);
+		networkEventManager.DispatchIntEvent(NetworkEvent.FreeRespawnPoint, playerId, position);
 	}
 }
