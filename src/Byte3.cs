@@ -29,6 +29,33 @@ public struct Byte3
         z = unchecked((byte)Mathf.RoundToInt(v.z));
     }
 
+    /// <summary>
+    /// 0 is x, 1 is y and 2 is z.
+    /// </summary>
+    public byte this[int index]
+    {
+        get
+        {
+            switch (index)
+            {
+                case 0: return x;
+                case 1: return y;
+                case 2: return z;
+                default: throw new System.IndexOutOfRangeException();
+            }
+        }
+        set
+        {
+            switch (index)
+            {
+                case 0: x = value; break;
+                case 1: y = value; break;
+                case 2: z = value; break;
+                default: throw new System.IndexOutOfRangeException();
+            }
+        }
+    }
+
     public Vector3 ToVector3()
     {
         return new Vector3(x, y, z);

@@ -215,6 +215,23 @@ internal partial class MachineLoader : IWaitForFrameworkInitialization
         return data;
     }
 
+    /// <summary>
+    /// Hides a freshly built remote machine for one frame and shows it again, so it appears with
+    /// its parts already in place.
+    /// </summary>
+    private IEnumerator ToggleVisibility(List<RigidbodyStripper> hits)
+    {
+        for (int i = 0; i < hits.Count; i++)
+        {
+            hits[i].rootObject.SetActive(false);
+        }
+        yield return null;
+        for (int i = 0; i < hits.Count; i++)
+        {
+            hits[i].rootObject.SetActive(true);
+        }
+    }
+
     private WeaponRaycast AddWeaponRaycast(Transform target)
     {
         return target.gameObject.AddComponent<WeaponRaycast>();

@@ -4,3 +4,5 @@ namespace Simulation.UI { }
 namespace UI { }
 namespace UI.Loading { }
 namespace Simulation.Hardware.Weapons.Utility { }
+namespace Services.Web.Types.Social { }
+namespace Services.Web.Types.Party { }

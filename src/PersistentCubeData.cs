@@ -50,6 +50,12 @@ public class PersistentCubeData
 
 	public bool protoniumCube;
 
+	/// <summary>
+	/// The cube's object is shared with another part rather than its own, so it is not reparented
+	/// with the machine's body and stays shown when the cube is destroyed.
+	/// </summary>
+	public bool isGoReused;
+
 	public ReadOnlyDictionary<string, object> displayStats;
 
 	/// <summary>
@@ -75,6 +81,7 @@ public class PersistentCubeData
 		buildModeVisibility = source.buildModeVisibility;
 		greyOutInTutorial = source.greyOutInTutorial;
 		protoniumCube = source.protoniumCube;
+		isGoReused = source.isGoReused;
 		displayStats = source.displayStats;
 	}
 

@@ -82,6 +82,14 @@ internal sealed partial class PlayerHealAudioPlayer : IInitialize
             gameObject);
     }
 
+    /// <summary>
+    /// The heal sound plays on an empty object taken from the pool, or made when the pool has none.
+    /// </summary>
+    private GameObject UseAudioGameObject()
+    {
+        return Pool.Use(typeof(PlayerHealAudioPlayer).Name, () => new GameObject(typeof(PlayerHealAudioPlayer).Name));
+    }
+
     private HealthTracker _health;
 
     private RigidbodyRegistry _rigidbodies;

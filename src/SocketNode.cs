@@ -7,6 +7,6 @@ using UnityEngine;
 /// </summary>
 internal sealed class SocketNode : NodeWithID
 {
-    public PlayerRoster Movement;
-    public IItemHolder wingColliderController;
+    public PlayerRoster previewData;
+    public IItemHolder previewAnimatorComponent;
 }

@@ -14,7 +14,7 @@ internal static class TargetGridMath
 	/// </summary>
 	public static void GetVoxelRange(Bounds bounds, TargetType targetType, out Int3 min, out Int3 max)
 	{
-		float padding = WeaponTargetWeights.TargetWeights[targetType].vrb * 0.9f;
+		float padding = WeaponTargetWeights.TargetWeights[targetType].HalfWeight * 0.9f;
 		// Bounds thinner than twice the padding give min greater than max on that axis.
 		min = ToVoxelCoord(bounds.min + Vector3.one * padding, targetType);
 		max = ToVoxelCoord(bounds.max - Vector3.one * padding, targetType);
@@ -25,7 +25,7 @@ internal static class TargetGridMath
 	/// </summary>
 	public static Int3 ToVoxelCoord(Vector3 position, TargetType targetType)
 	{
-		Vector3 scaled = position * WeaponTargetWeights.TargetWeights[targetType].vrc;
+		Vector3 scaled = position * WeaponTargetWeights.TargetWeights[targetType].InverseWeight;
 		int x = Mathf.FloorToInt(scaled.x);
 		int y = Mathf.FloorToInt(scaled.y);
 		int z = Mathf.FloorToInt(scaled.z);
@@ -38,15 +38,15 @@ internal static class TargetGridMath
 	/// </summary>
 	public static Vector3 ToWorldPosition(Byte3 coord, TargetType targetType)
 	{
-		float scale = WeaponTargetWeights.TargetWeights[targetType].vra;
-		float offset = WeaponTargetWeights.TargetWeights[targetType].vrb;
+		float scale = WeaponTargetWeights.TargetWeights[targetType].Weight;
+		float offset = WeaponTargetWeights.TargetWeights[targetType].HalfWeight;
 		return new Vector3((float)coord.x * scale + offset, (float)coord.y * scale + offset, (float)coord.z * scale + offset);
 	}
 
 	public static Vector3 ToWorldPosition(Int3 coord, TargetType targetType)
 	{
-		float scale = WeaponTargetWeights.TargetWeights[targetType].vra;
-		float offset = WeaponTargetWeights.TargetWeights[targetType].vrb;
+		float scale = WeaponTargetWeights.TargetWeights[targetType].Weight;
+		float offset = WeaponTargetWeights.TargetWeights[targetType].HalfWeight;
 		return new Vector3((float)coord.x * scale + offset, (float)coord.y * scale + offset, (float)coord.z * scale + offset);
 	}
 
@@ -65,37 +65,37 @@ internal static class TargetGridMath
 
 	public static float ScaleToWorld(float value, TargetType targetType)
 	{
-		float scale = WeaponTargetWeights.TargetWeights[targetType].vra;
+		float scale = WeaponTargetWeights.TargetWeights[targetType].Weight;
 		return value * scale;
 	}
 
 	public static Vector3 ScaleToVoxel(Vector3 value, TargetType targetType)
 	{
-		return value * WeaponTargetWeights.TargetWeights[targetType].vrc;
+		return value * WeaponTargetWeights.TargetWeights[targetType].InverseWeight;
 	}
 
 	public static float ScaleToVoxel(float value, TargetType targetType)
 	{
-		return value * WeaponTargetWeights.TargetWeights[targetType].vrc;
+		return value * WeaponTargetWeights.TargetWeights[targetType].InverseWeight;
 	}
 
 	public static Vector3 ScaleToWorld(Int3 coord, TargetType targetType)
 	{
-		float scale = WeaponTargetWeights.TargetWeights[targetType].vra;
+		float scale = WeaponTargetWeights.TargetWeights[targetType].Weight;
 		Vector3 result = new Vector3((float)coord.x * scale, (float)coord.y * scale, (float)coord.z * scale);
 		return result;
 	}
 
 	public static Vector3 ScaleToWorld(Byte3 coord, TargetType targetType)
 	{
-		float scale = WeaponTargetWeights.TargetWeights[targetType].vra;
+		float scale = WeaponTargetWeights.TargetWeights[targetType].Weight;
 		Vector3 result = new Vector3((float)coord.x * scale, (float)coord.y * scale, (float)coord.z * scale);
 		return result;
 	}
 
 	public static Vector3 ScaleToWorld(Vector3 value, TargetType targetType)
 	{
-		return value * WeaponTargetWeights.TargetWeights[targetType].vra;
+		return value * WeaponTargetWeights.TargetWeights[targetType].Weight;
 	}
 
 	public static Vector3 GetWorldPosition(Byte3 coord, Rigidbody body, TargetType targetType)

@@ -228,4 +228,55 @@ sealed class TargetVisibilityState : IBlinkState, IBoolToggle, IDurationState, I
     {
         get { return _inRange; }
     }
+
+    float _cameraAngle;
+    bool _reversed;
+    float _mass;
+    float _drag;
+    float _angularDrag;
+
+    public float GetCameraAngle()
+    {
+        return _cameraAngle;
+    }
+
+    public void __n97a984c65eaa3629ad99d352(float cameraAngle)
+    {
+        _cameraAngle = cameraAngle;
+    }
+
+    public void __n89dbbe7f9b6361c6063c0f3e(bool reversed)
+    {
+        _reversed = reversed;
+    }
+
+    public float GetMass()
+    {
+        return _mass;
+    }
+
+    public void SetMass(float mass)
+    {
+        _mass = mass;
+    }
+
+    public float GetDrag()
+    {
+        return _drag;
+    }
+
+    public void SetDrag(float drag)
+    {
+        _drag = drag;
+    }
+
+    public float GetAngularDrag()
+    {
+        return _angularDrag;
+    }
+
+    public void SetAngularDrag(float angularDrag)
+    {
+        _angularDrag = angularDrag;
+    }
 }

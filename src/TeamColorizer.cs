@@ -99,10 +99,10 @@ sealed class TeamColorizer
                 ColorScheme scheme;
                 if (shaderPhase.TryGetValue(shaderName, out scheme))
                 {
-                    Color color = isEnemy ? scheme.EnemyColor : scheme.FriendlyColor;
-                    propBlock.SetColor(scheme.ColorPropertyName, color);
+                    Color color = isEnemy ? scheme.SecondaryColor : scheme.PrimaryColor;
+                    propBlock.SetColor(scheme.Name, color);
 
-                    if (scheme.UseOutline)
+                    if (scheme.IsHighlighted)
                         propBlock.SetColor(StringLookup.Lookup(1458701784), scheme.OutlineColor);
 
                     renderers[i].SetPropertyBlock(propBlock);

@@ -53,8 +53,8 @@ sealed class ThumbnailRequester
     void SaveThumbnail(string thumbnailpath, System.Action<Texture2D> callback, Texture2D texture, Mothership.Garage.Thumbnail.ThumbnailType thumbnailType)
     {
         var saveToHashes = new ThumbnailData();
-        saveToHashes.thumbnailpath = thumbnailpath;
-        saveToHashes.textureToSave = texture;
+        saveToHashes.name = thumbnailpath;
+        saveToHashes.texture = texture;
         saveToHashes.thumbnailType = thumbnailType;
         var hashsaveRequest = ServiceRequestFactory.Create<SaveThumbnailRequest, ThumbnailData>(saveToHashes);
         hashsaveRequest.Execute();

@@ -229,7 +229,7 @@ internal sealed class ThumbnailUploadPresenter : IInitialize, IClanScreenControl
     /// <summary>
     /// Does nothing if the dialog is already hidden, so listeners are not told twice.
     /// </summary>
-    public void HideSubmissionDialog() {
+    public void Close() {
         if (submissionView.gameObject.activeSelf) {
             submissionView.DismissDialog();
             SafeEvent.SafeRaise(DialogVisibilityChanged, false);

@@ -50,7 +50,7 @@ internal sealed class TransformSyncEngine : INodesEngine, INodeEngine, IEngine
 		ModuleLink projectile = obj as ModuleLink;
 		// Subscribing on Add and unsubscribing in Remove keeps a removed node from receiving
 		// callbacks.
-		projectile.Spawn.__n626c1282ab8f32354fe4f8e5().subscribers += this.OnCollision;
+		projectile.Spawn.PositionChanged().subscribers += this.OnCollision;
 		// Dictionary.Add throws if a node with the same ID is added twice.
 		this.nodes.Add(projectile.ID, projectile);
 	}
@@ -58,7 +58,7 @@ internal sealed class TransformSyncEngine : INodesEngine, INodeEngine, IEngine
 	public void Remove(INode obj)
 	{
 		ModuleLink projectile = obj as ModuleLink;
-		projectile.Spawn.__n626c1282ab8f32354fe4f8e5().subscribers -= this.OnCollision;
+		projectile.Spawn.PositionChanged().subscribers -= this.OnCollision;
 		this.nodes.Remove(projectile.ID);
 	}
 

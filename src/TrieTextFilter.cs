@@ -158,26 +158,26 @@ sealed class TrieTextFilter : IInitialize, IWaitForFrameworkDestruction
                 char character = word[i];
                 // Finding a child is a linear scan of the child list, so lookups cost time in
                 // proportion to the number of branches at each node.
-                child = node.akai.Find(candidate => candidate.akag.Equals(character));
+                child = node.Children.Find(candidate => candidate.Value.Equals(character));
 
                 if (child == null)
                 {
                     if (i == word.Length - 1)
                     {
-                        child = new TrieNode(character) { akah = true };
-                        node.akai.Add(child);
+                        child = new TrieNode(character) { IsTerminal = true };
+                        node.Children.Add(child);
                     }
                     else
                     {
-                        child = new TrieNode(character) { akah = false };
-                        node.akai.Add(child);
+                        child = new TrieNode(character) { IsTerminal = false };
+                        node.Children.Add(child);
                     }
                 }
                 else if (i == word.Length - 1)
                 {
                     // A word that is a prefix of an earlier, longer word marks its existing node
                     // as an end of word.
-                    child.akah = true;
+                    child.IsTerminal = true;
                 }
 
                 node = child;
@@ -230,7 +230,7 @@ sealed class TrieTextFilter : IInitialize, IWaitForFrameworkDestruction
         // leading space, and substitution rules may apply to the first character.
         if (index == 0 && !matching)
         {
-            TrieNode spaceNode = _root.akai.Find(IsSpaceNode);
+            TrieNode spaceNode = _root.Children.Find(IsSpaceNode);
 
             if (spaceNode != null)
             {
@@ -241,7 +241,7 @@ sealed class TrieTextFilter : IInitialize, IWaitForFrameworkDestruction
 
             foreach (FilterRule rule in startRules)
             {
-                TrieNode substitute = node.akai.Find(child => child.akag.Equals(rule.ahfc));
+                TrieNode substitute = node.Children.Find(child => child.Value.Equals(rule.ahfc));
 
                 if (substitute != null)
                 {
@@ -250,14 +250,14 @@ sealed class TrieTextFilter : IInitialize, IWaitForFrameworkDestruction
             }
         }
 
-        next = node.akai.Find(child => child.akag.Equals(character));
+        next = node.Children.Find(child => child.Value.Equals(character));
 
         // A '*' in the text matches any child; at most two are allowed on each path.
         if (character == '*' && wildcards < 2)
         {
             wildcards++;
 
-            foreach (TrieNode child in node.akai)
+            foreach (TrieNode child in node.Children)
             {
                 candidates.Add(child);
             }
@@ -277,7 +277,7 @@ sealed class TrieTextFilter : IInitialize, IWaitForFrameworkDestruction
                 // word.
                 if (character == text[index - 1])
                 {
-                    if (node.akah)
+                    if (node.IsTerminal)
                     {
                         _matchStarts.Add(start);
                         _matchEnds.Add(index);
@@ -291,7 +291,7 @@ sealed class TrieTextFilter : IInitialize, IWaitForFrameworkDestruction
 
                     foreach (FilterRule rule in rules)
                     {
-                        next = node.akai.Find(child => child.akag.Equals(rule.ahfc));
+                        next = node.Children.Find(child => child.Value.Equals(rule.ahfc));
 
                         if (next != null)
                         {
@@ -305,7 +305,7 @@ sealed class TrieTextFilter : IInitialize, IWaitForFrameworkDestruction
         {
             candidates.Add(next);
 
-            if (index > 0 && character == text[index - 1] && node.akah)
+            if (index > 0 && character == text[index - 1] && node.IsTerminal)
             {
                 _matchStarts.Add(start);
                 _matchEnds.Add(index);
@@ -322,7 +322,7 @@ sealed class TrieTextFilter : IInitialize, IWaitForFrameworkDestruction
 
                 // A match that enters through a space node begins after the space, so the space
                 // itself is not masked.
-                if (candidate.akag == ' ')
+                if (candidate.Value == ' ')
                 {
                     start = index + 1;
                 }
@@ -332,7 +332,7 @@ sealed class TrieTextFilter : IInitialize, IWaitForFrameworkDestruction
                 }
             }
 
-            if (candidate.akah)
+            if (candidate.IsTerminal)
             {
                 _matchStarts.Add(start);
                 _matchEnds.Add(index);
@@ -390,6 +390,6 @@ sealed class TrieTextFilter : IInitialize, IWaitForFrameworkDestruction
 
     static bool IsSpaceNode(TrieNode node)
     {
-        return node.akag.Equals(' ');
+        return node.Value.Equals(' ');
     }
 }

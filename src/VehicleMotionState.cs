@@ -246,4 +246,81 @@ internal sealed class VehicleMotionState : AudioComponent3, DriveState, IVehicle
 	{
 		this.fuel = value;
 	}
+	private int minCount;
+	private int maxCount;
+	private float minValue;
+	private float maxValue;
+	private float inputValue;
+	private float floatValue;
+	private float cameraAngle;
+	private bool reversed;
+	private float angularDrag;
+	public int GetMinCount()
+	{
+		return this.minCount;
+	}
+	public void SetMinCount(int count)
+	{
+		this.minCount = count;
+	}
+	public int GetMaxCount()
+	{
+		return this.maxCount;
+	}
+	public void SetMaxCount(int count)
+	{
+		this.maxCount = count;
+	}
+	public float GetMinValue()
+	{
+		return this.minValue;
+	}
+	public void SetMinValue(float value)
+	{
+		this.minValue = value;
+	}
+	public float GetMaxValue()
+	{
+		return this.maxValue;
+	}
+	public void SetMaxValue(float value)
+	{
+		this.maxValue = value;
+	}
+	public float GetValue()
+	{
+		return this.inputValue;
+	}
+	public void SetValue(float value)
+	{
+		this.inputValue = value;
+	}
+	public float GetFloatValue()
+	{
+		return this.floatValue;
+	}
+	public void SetFloatValue(float value)
+	{
+		this.floatValue = value;
+	}
+	public float GetCameraAngle()
+	{
+		return this.cameraAngle;
+	}
+	public void __n97a984c65eaa3629ad99d352(float cameraAngle)
+	{
+		this.cameraAngle = cameraAngle;
+	}
+	public void __n89dbbe7f9b6361c6063c0f3e(bool reversed)
+	{
+		this.reversed = reversed;
+	}
+	public float GetAngularDrag()
+	{
+		return this.angularDrag;
+	}
+	public void SetAngularDrag(float value)
+	{
+		this.angularDrag = value;
+	}
 }

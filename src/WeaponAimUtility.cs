@@ -15,7 +15,7 @@ static class WeaponAimUtility
 		if (!weapon.IsAI() && !weapon.IsPlayer())
 			direction = aimController.GetAimDirection();
 		else
-			direction = mounts.GetWeaponTransform().forward;
+			direction = mounts.GetMountTransform().forward;
 
 		if (weapon.IsPlayer() || weapon.IsAI())
 			direction = ApplySpread(direction, crosshair.totalAccuracy);
@@ -56,7 +56,7 @@ static class WeaponAimUtility
 		// A null info or transform list logs an exception and falls back to the world origin.
 		if (info != null && info.GetTransforms() != null)
 		{
-			return info.GetTransforms()[info.GetCurrentIndex()].position;
+			return info.GetTransforms()[info.GetIndex()].position;
 		}
 
 		Utility.Console.LogException(new Exception(StringLookup.Lookup(1458819719)));

@@ -66,7 +66,7 @@ internal static class WeaponBodyFactory {
         // Iterates in reverse. Cubes whose game object is reused are not reparented.
         for (int g = b.Count - 1; g >= 0; g--) {
             CubeEntity r = b[g];
-            UnityEngine.GameObject t = c.GetCubeObject(r.gridLocation);
+            UnityEngine.GameObject t = c.GetVoxelObject(r.gridLocation);
             if (!IsGameObjectReused(r)) {
                 t.transform.parent = a;
             }

@@ -20,12 +20,12 @@ internal sealed class WeaponFireEngine2 : SingleNodeEngine<ActivatorNode>, IQuer
     /// </summary>
     protected override void Add(ActivatorNode node)
     {
-        node.activatorData.__n626c1282ab8f32354fe4f8e5().subscribers += OnFired;
+        node.activatorData.PositionChanged().subscribers += OnFired;
     }
 
     protected override void Remove(ActivatorNode node)
     {
-        node.activatorData.__n626c1282ab8f32354fe4f8e5().subscribers -= OnFired;
+        node.activatorData.PositionChanged().subscribers -= OnFired;
     }
 
     void OnFired(FireSource source, int nodeId)

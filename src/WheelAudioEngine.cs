@@ -38,9 +38,9 @@ internal sealed class WheelAudioEngine : SingleNodeEngine<WeaponNode4>, IQueryab
 	protected override void Add(WeaponNode4 node)
 	{
 		// Nodes are bucketed by this id, which Tick matches against each vehicle node's ID.
-		int key = node.ahoc.__n6ffd71016920358cb3749874();
+		int key = node.Config.GetMachineId();
 
-		if (this.machineNodes.ContainsKey(node.ahoc.__n6ffd71016920358cb3749874()) == false)
+		if (this.machineNodes.ContainsKey(node.Config.GetMachineId()) == false)
 		{
 			this.machineNodes[key] = new Svelto.DataStructures.FasterList<WeaponNode4>();
 		}
@@ -56,9 +56,9 @@ internal sealed class WheelAudioEngine : SingleNodeEngine<WeaponNode4>, IQueryab
 
 	protected override void Remove(WeaponNode4 removedNode)
 	{
-		int key = removedNode.ahoc.__n6ffd71016920358cb3749874();
+		int key = removedNode.Config.GetMachineId();
 
-		if (this.machineNodes.ContainsKey(removedNode.ahoc.__n6ffd71016920358cb3749874()))
+		if (this.machineNodes.ContainsKey(removedNode.Config.GetMachineId()))
 		{
 			this.machineNodes[key].UnorderedRemove(removedNode);
 
@@ -101,10 +101,10 @@ internal sealed class WheelAudioEngine : SingleNodeEngine<WeaponNode4>, IQueryab
 						WeaponNode4 getTrain = drivetrain[j];
 
 						// Only wheels that pass all four checks count toward speed and steering.
-						if (getTrain.ahof.disabled == false &&
-							getTrain.ahog.inRange &&
+						if (getTrain.Ammo.disabled == false &&
+							getTrain.Aerofoil.inRange &&
 							getTrain.Recoil.isEnabled &&
-							getTrain.ahod.grounded)
+							getTrain.Animation.grounded)
 						{
 							// maxSpeed is assumed to be non-zero. A wheel at -6 with a max of 12
 							// adds 0.5, because direction is dropped.
@@ -184,7 +184,7 @@ internal sealed class WheelAudioEngine : SingleNodeEngine<WeaponNode4>, IQueryab
 
 	private void UpdateSteerSound(VehicleDataNode light, int steerAmt)
 	{
-		if (light.Stats.__n4c2a4026817c6d36191c06c2() == false && steerAmt > 0)
+		if (light.Stats.GetIsVisible() == false && steerAmt > 0)
 		{
 			Fabric.EventManager.Instance.PostEvent(
 				StringLookup.Lookup(1458819325),
@@ -192,11 +192,11 @@ internal sealed class WheelAudioEngine : SingleNodeEngine<WeaponNode4>, IQueryab
 				null,
 				light.Inventory.audioGO);
 
-			light.Stats.__n620ff6fd7d94863cdd648fdd(true);
+			light.Stats.SetIsVisible(true);
 		}
-		else if (light.Stats.__n4c2a4026817c6d36191c06c2() && steerAmt == 0)
+		else if (light.Stats.GetIsVisible() && steerAmt == 0)
 		{
-			light.Stats.__n620ff6fd7d94863cdd648fdd(false);
+			light.Stats.SetIsVisible(false);
 		}
 	}
 

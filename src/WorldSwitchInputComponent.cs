@@ -39,7 +39,7 @@ internal sealed class WorldSwitchInputComponent : ComponentBase4, Svelto.ES.Lega
 
 	/// <summary>
 	/// Shared empty handlers, so each field starts as a callable delegate rather than null. This
-	/// keeps PollInput free of null checks.
+	/// keeps PollKeys free of null checks.
 	/// </summary>
 	private static Action<bool> noOpToggleCache;
 
@@ -105,7 +105,7 @@ internal sealed class WorldSwitchInputComponent : ComponentBase4, Svelto.ES.Lega
 	/// One listener can implement several input interfaces, and it is then registered on every
 	/// matching chain.
 	/// </summary>
-	public void RegisterInputHandlers(ICharacterInputListener a)
+	public void RegisterListener(ICharacterInputListener a)
 	{
 		if (a is ToggleInput)
 		{
@@ -149,7 +149,7 @@ internal sealed class WorldSwitchInputComponent : ComponentBase4, Svelto.ES.Lega
 	/// Must be given the same listener as at registration. Removal matches delegates by target and
 	/// method, so a different instance removes nothing.
 	/// </summary>
-	public void UnregisterInputHandlers(ICharacterInputListener a)
+	public void UnregisterListener(ICharacterInputListener a)
 	{
 		if (a is ToggleInput)
 		{
@@ -193,7 +193,7 @@ internal sealed class WorldSwitchInputComponent : ComponentBase4, Svelto.ES.Lega
 	/// The toggle key reports both press and release, with true on press and false on release. It
 	/// is checked apart from the chain below.
 	/// </summary>
-	public void PollInput()
+	public void PollKeys()
 	{
 		if (PlayerInputService.GetInstance().IsButtonDownByName(StringLookup.Lookup(1458758943)))
 		{

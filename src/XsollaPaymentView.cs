@@ -25,11 +25,21 @@ internal sealed class XsollaPaymentView : IPaymentView
 	{
 	};
 
+	public void Subscribe(Action callback)
+	{
+		backButtonClicked += callback;
+	}
+
+	public void Unsubscribe(Action callback)
+	{
+		backButtonClicked -= callback;
+	}
+
 	public XsollaPaymentView(GameObject root)
 	{
 		xsollaView = root.GetComponentInChildren<XsollaEmbeddedView>();
 		// The wrapper lambda is what is subscribed here, so removing backButtonClicked in
-		// Deactivate does not detach it.
+		// ShowPanel does not detach it.
 		xsollaView.CloseButtonClicked += delegate
 		{
 			backButtonClicked();
@@ -58,7 +68,7 @@ internal sealed class XsollaPaymentView : IPaymentView
 		set;
 	}
 
-	void IPaymentView.Activate(string b)
+	void IPaymentView.SetLabel(string b)
 	{
 		ShowLoadingIndicator();
 		xsollaView.SetBackgroundTransparent();
@@ -119,7 +129,7 @@ internal sealed class XsollaPaymentView : IPaymentView
 		ErrorReporter.ReportError(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458726922)), StringTableBase<StringTable>.Instance.GetString(value)), A_0, true);
 	}
 
-	void IPaymentView.Deactivate()
+	void IPaymentView.ShowPanel()
 	{
 		// Runs first so the retry uses the flag before anything is torn down.
 		purchaseSynchronizer.BeginRetry(hasReachedReturnUrl);
@@ -132,12 +142,12 @@ internal sealed class XsollaPaymentView : IPaymentView
 		browser.onFetchError -= OnFetchError;
 		browser.onCertError -= OnCertError;
 		HideLoadingIndicator();
-		// Assumes Activate has run and set the routine; Deactivate before Activate would throw
+		// Assumes SetLabel has run and set the routine; ShowPanel before SetLabel would throw
 		// here.
 		paymentRoutine.Stop();
 	}
 
-	bool IPaymentView.IsActive()
+	bool IPaymentView.IsVisible()
 	{
 		return xsollaView.gameObject.activeSelf;
 	}
@@ -158,7 +168,7 @@ internal sealed class XsollaPaymentView : IPaymentView
 		// Cleared for each new URL so a return seen in an earlier session is not reused.
 		hasReachedReturnUrl = false;
 		browser.LoadURL(A_1, true);
-		// Handlers are attached only after a URL arrives and are detached in Deactivate, keeping
+		// Handlers are attached only after a URL arrives and are detached in ShowPanel, keeping
 		// one subscription per session.
 		browser.onLoad += OnBrowserLoaded;
 		browser.onFetchError += OnFetchError;

@@ -13,6 +13,6 @@ namespace Mothership.Garage.Thumbnail
 		/// <summary>
 		/// An unset ThumbnailType reads as Garage.
 		/// </summary>
-		Garage, Shop, Other
+		Garage, Shop, Other, None
 	}
 }
