@@ -9,7 +9,7 @@ internal sealed class ItemData2
     public uint Id;
     public string Name;
     public uint Count;
-    public bool HasLevel;
+    public bool IsOwned;
     public uint Level;
     public FasterList<ItemCategory> Categories;
     public uint MinLevel;

@@ -6,8 +6,8 @@ using Svelto.DataStructures;
 internal sealed class PendingRequestData
 {
     public FasterList<ItemData2> targets;
-    public uint localPlayerEquipmentCount;
-    public FasterList<int> equippedItems;
+    public uint selectedSlotId;
+    public FasterList<int> orderedIds;
 
     public PendingRequestData()
     {

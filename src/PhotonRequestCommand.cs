@@ -11,7 +11,7 @@ abstract class PhotonRequestCommand<T0> : PhotonOperation<T0>
         ServerErrorState.SetAlternativeBehaviour(() => {}, StringLookup.Lookup(1458747609));
     }
 
-    protected override short GetServerErrorCode()
+    protected override short GetServerErrorCode ()
     {
         // Returns -1 and channel 0 as fixed values for every subclass.
         return -1;

@@ -26,7 +26,7 @@ internal class ProfileFetchRequest : CachedOperation<SerializedSnapshot>, LoadLa
         _isDone = value;
     }
 
-    protected override OperationRequest CreateOperationRequest()
+    protected override OperationRequest CreateRequest()
     {
         return new OperationRequest
                {

@@ -1,13 +1,13 @@
-using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using SocialServiceLayer.Photon;
 
 /// <summary>
-/// Declines all the player's pending clan invitations at once.
+/// Declines all the player's pending clan invitations (operation DeclineAllClanInvites), then
+/// empties the cached invitations.
 /// </summary>
-internal sealed class ResetInventoryRequest : ServiceCommandBase, IRoomAnswerHandler
+internal sealed class ResetInventoryRequest : ServiceCommandBase, IRoomAnswerHandler, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete
 {
-    public ResetInventoryRequest() : base(StringLookup.Lookup(1458746903), SocialOperationCode.DeclineAllClanInvites.ToString(), 0)
+    public ResetInventoryRequest() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458766418), 0)
     {
     }
 
@@ -18,17 +18,14 @@ internal sealed class ResetInventoryRequest : ServiceCommandBase, IRoomAnswerHan
 
     protected override OperationRequest CreateOperationRequest()
     {
-        return new OperationRequest
-        {
-            OperationCode = GetOperationCode(),
-            Parameters = new Dictionary<byte, object>()
-        };
+        OperationRequest request = new OperationRequest();
+        request.OperationCode = this.GetOperationCode();
+        return request;
     }
 
     public override void HandleResponse(OperationResponse response)
     {
-        // Once they are declined, no invitation is pending any more.
-        if (response.ReturnCode == 0)
-            SessionCache.lookupByKey = new Dictionary<string, ServerEndpoint>();
+        SessionCache.lookupByKey = new System.Collections.Generic.Dictionary<string, ServerEndpoint>();
+        base.HandleResponse(response);
     }
 }

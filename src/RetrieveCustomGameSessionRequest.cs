@@ -17,7 +17,7 @@ internal sealed class RetrieveCustomGameSessionRequest : CachedOperation<GameSes
 		return 144;
 	}
 
-	protected override OperationRequest CreateOperationRequest()
+	protected override OperationRequest BuildOperationRequest()
 	{
 		OperationRequest request = new OperationRequest();
 		request.OperationCode = GetOperationCode();

@@ -1,8 +1,7 @@
 /// <summary>
-/// The server a request goes to, as the code that its base request takes. The master server's is
-/// the code that the other requests of the master's title pass.
+/// The servers that a request names as its realm, as the code it hands to its base request.
 /// </summary>
 internal static class ServerRealm
 {
-	public const int MASTER = 3;
+    public const int MASTER = 0;
 }

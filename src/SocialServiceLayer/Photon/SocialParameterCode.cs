@@ -24,7 +24,6 @@ namespace SocialServiceLayer.Photon
         PlatoonMember = 15,
         PlatoonId = 16,
         PlatoonLeader = 17,
-        AllGuildsData = 18,
         InviterName = 19,
         Settings = 30,
         ClanName = 31,
@@ -63,6 +62,7 @@ namespace SocialServiceLayer.Photon
         GetXPMultiplierForBrawl = 64,
         GetPlayerCanBeInvitedInputUserName = 65,
         GetPlayerCanBeInvitedResponse = 66,
-        XPRewardMasteryPart = 67
+        XPRewardMasteryPart = 67,
+        AllGuildsData = 68
     }
 }
