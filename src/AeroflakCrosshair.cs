@@ -9,6 +9,9 @@ internal sealed class AeroflakCrosshair : CrosshairFeedback
     float _stackDuration;
     int _currentStackValue;
 
+    // The stack decays over the crosshair's hit duration.
+    float durationSeconds { get { return this.hud_crosshair_hit_duration_; } }
+
     public AeroflakCrosshair(AeroflakCrosshairInfo settings, CrosshairContext context, CrosshairWidget widget)
         : base(settings.Default, settings.Damage, settings.NoFire, settings.MoveablePart, context, widget, settings.OffsetAtMinAccuracy)
     {

@@ -99,7 +99,7 @@ internal sealed class AllowedMapsService : ObservableDataSource
 			// With no session the map list stays empty and no change is raised here.
 			if (sessionTask.result.session != null)
 			{
-				string text = sessionTask.result.session.settings[StringLookup.Lookup(1458756347)];
+				string text = sessionTask.result.session.properties[StringLookup.Lookup(1458756347)];
 				// A mode name that is not in the enum makes Enum.Parse throw.
 				GameModeType key = (GameModeType)Enum.Parse(typeof(GameModeType), text, false);
 				if (dictionary.ContainsKey(key))

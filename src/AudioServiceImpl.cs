@@ -18,7 +18,12 @@ sealed class AudioServiceImpl : AudioService
         return false;
     }
 
-    public bool IsCubeBuildable(CubeTypeID cubeType, CubeCategory category)
+    public bool IsBlocked(CubeTypeID cubeType, CubeCategory category)
+    {
+        return !IsCubeTypeAvailable(cubeType, category);
+    }
+
+    public bool IsAllowed(CubeTypeID cubeType, CubeCategory category)
     {
         // A cube is buildable only if it is active, in the requested category, and its build
         // visibility is Tutorial or All.

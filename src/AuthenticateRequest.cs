@@ -50,7 +50,7 @@ internal sealed class AuthenticateRequest : RequestBase2<InviteRequestResponse>,
 		}
 		if (SessionCache.currentSession != null)
 		{
-			aiby().succeed(SessionCache.currentSession.asbl());
+			aiby().succeed(SessionCache.currentSession.Clone());
 			return;
 		}
 		aiby().succeed(null);
@@ -68,7 +68,7 @@ internal sealed class AuthenticateRequest : RequestBase2<InviteRequestResponse>,
 			bool value2 = (bool)parameters[13];
 			int value3 = (int)parameters[14];
 			SessionCache.currentSession = new InviteRequestResponse(value, new FlagCountMessage(value2, value3));
-			return SessionCache.currentSession.asbl();
+			return SessionCache.currentSession.Clone();
 		}
 		return null;
 	}

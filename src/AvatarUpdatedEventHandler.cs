@@ -19,11 +19,11 @@ internal sealed class AvatarUpdatedEventHandler : SocialEventCommand<BattleResul
 		Hashtable hashtable = (Hashtable)eventData.Parameters[9];
 		// Both table entries must be present and of the cast types, or the cast throws.
 		FlagCountMessage customDataNetTable = new FlagCountMessage((bool)hashtable[StringLookup.Lookup(1458747091)], (int)hashtable[StringLookup.Lookup(1458746918)]);
-		for (int i = 0; i < SessionCache.Friends.Count; i++)
+		for (int i = 0; i < SessionCache.friends.Count; i++)
 		{
-			if (SessionCache.Friends[i].Name == text)
+			if (SessionCache.friends[i].Name == text)
 			{
-				SessionCache.Friends[i].UpdateAvatar(customDataNetTable);
+				SessionCache.friends[i].SetFlagCount(customDataNetTable);
 				// Only the first friend with a matching name is updated.
 				break;
 			}

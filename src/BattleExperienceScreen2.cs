@@ -126,6 +126,8 @@ internal sealed class BattleExperienceScreen2 : IHudState, IWaitForFrameworkInit
 
     public ShortCutMode GetShortCutMode() => ShortCutMode.NoKeyboardInputAllowed;
 
+    public ScreenLayer GetScreenLayer() => ScreenLayer.FullScreen;
+
     public void SetOwner(bool a)
     {
     }

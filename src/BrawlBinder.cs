@@ -15,11 +15,11 @@ internal sealed class BrawlBinder
 	{
 		PlayerViewEntry label = GuiFactory.BuildComponent(GUIComponentType.TextLabel, details, button.titleLabel, false);
 		TextLabelComponentController labelController = (TextLabelComponentController)label.component;
-		labelController.SetActivePage();
+		labelController.Activate();
 		labelController.SetDataIndex((int)BrawlField.TITLE);
 
 		PlayerViewEntry image = GuiFactory.BuildComponent(GUIComponentType.Image, details, button.brawlImage, false);
-		image.component.SetActivePage();
+		image.component.Activate();
 		(image.component as ImageComponentPresenter).SetImageIndex(8);
 	}
 }

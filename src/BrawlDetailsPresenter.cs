@@ -19,11 +19,11 @@ internal sealed class BrawlDetailsPresenter
         this.CreateComponent(mainPage.rulesLabel, parent, BrawlField.RULES);
 
         PlayerViewEntry gUIComponent = this.GuiFactory.BuildComponent(GUIComponentType.Image, parent, mainPage.smallMiddleImage, false);
-        gUIComponent.component.SetActivePage();
+        gUIComponent.component.Activate();
         (gUIComponent.component as ImageComponentPresenter).SetImageIndex(8);
 
         gUIComponent = this.GuiFactory.BuildComponent(GUIComponentType.Image, parent, mainPage.mainBGImage, false);
-        gUIComponent.component.SetActivePage();
+        gUIComponent.component.Activate();
         (gUIComponent.component as ImageComponentPresenter).SetImageIndex(10);
 
         UIButton backButton = mainPage.backButton.GetComponent<UIButton>();
@@ -43,7 +43,7 @@ internal sealed class BrawlDetailsPresenter
         PlayerViewEntry gUIComponent = this.GuiFactory.BuildComponent(GUIComponentType.TextLabel, data, gameObject, false);
 
         TextLabelComponentController gUITextLabelSubComponent = (TextLabelComponentController)gUIComponent.component;
-        gUITextLabelSubComponent.SetActivePage();
+        gUITextLabelSubComponent.Activate();
         gUITextLabelSubComponent.SetDataIndex((int)baseType);
     }
 }

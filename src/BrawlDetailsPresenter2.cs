@@ -81,7 +81,12 @@ internal sealed class BrawlDetailsPresenter2 : IHudState, IWaitForFrameworkDestr
 		return ShortCutMode.OnlyEsc;
 	}
 
-	public void SetScreenFlag(bool value)
+	public ScreenLayer GetScreenLayer()
+	{
+		return ScreenLayer.FullScreen;
+	}
+
+	public void SetOwner(bool value)
 	{
 	}
 

@@ -279,7 +279,7 @@ internal sealed class BrawlDetailsProvider : ObservableDataSource
 		// The refresh flag is used once: it is cleared as soon as the next request is built.
 		if (this.refreshRequested)
 		{
-			detailsRequest.__n8030955b610e81817b017aa5();
+			detailsRequest.Complete();
 			this.refreshRequested = false;
 		}
 		TaskService<GetBrawlRequestResult> getBrawl = new TaskService<GetBrawlRequestResult>(detailsRequest);

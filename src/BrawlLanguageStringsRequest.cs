@@ -21,7 +21,7 @@ internal sealed class BrawlLanguageStringsRequest : CachedOperation<BrawlOverrid
     {
     }
 
-    protected override byte GetRequestOperationCode()
+    protected override byte GetOperationCode()
     {
         return 140;
     }
@@ -41,10 +41,10 @@ internal sealed class BrawlLanguageStringsRequest : CachedOperation<BrawlOverrid
         this.platformDependentLanguageCode = platformDependentLanguageCode;
     }
 
-    protected override OperationRequest BuildRequest()
+    protected override OperationRequest CreateOperationRequest()
     {
         OperationRequest req = new OperationRequest();
-        req.OperationCode = GetRequestOperationCode();
+        req.OperationCode = GetOperationCode();
         req.Parameters = new Dictionary<byte, object>();
         // Key 161 carries the language code and key 162 in the reply carries the strings; both
         // must match the server's operation 140.

@@ -14,4 +14,9 @@ internal sealed class BxyFactory : FactoryBase, IFactory
 	{
 		return new LobbyEventHandler(listener);
 	}
+
+	public EventDispatcher4 GetRecord()
+	{
+		return Create();
+	}
 }

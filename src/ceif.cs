@@ -116,7 +116,7 @@ internal sealed class MachineStunEngine : IQueryableNodeEngine, ITickable {
 	private MachineStunnedData stunnedData;
 	public MachineStunEngine() {
 		syncState = new SyncState();
-		stunnedData = new MachineStunnedData(0, machineStunned: false);
+		stunnedData = new MachineStunnedData(0, isStunned: false);
 	}
 	private IEngineNodeDB GetNodesDB() {
 		return engineNodeDb;
@@ -147,7 +147,7 @@ internal sealed class MachineStunEngine : IQueryableNodeEngine, ITickable {
 						NetworkEventSender.DispatchCommandOne(NetworkEvent.BroadcastSpawnEmpMachineEffect, syncState);
 						// Sent as a released stun with no team, to the same ID that was just
 						// dispatched locally.
-						stunnedData.SetValues(iD, hasTeam: false);
+						stunnedData.SetValues(iD, isStunned: false);
 						MachineStunDispatcher.Dispatch(ref stunnedData);
 					}
 				}

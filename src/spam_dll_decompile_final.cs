@@ -55,7 +55,7 @@ internal sealed class CompositionRoot2 : GameContextBase
 		GetContainer().Bind<IInventoryProvider>().AsSingle<EventComponentBase>();
 		GetContainer().Bind<ArenaBuildStateBase>().AsSingle<BattleArenaStatsEngine>();
 		GetContainer().Bind<ISimpleEventSource>().AsSingle<MultiplayerLobbyLoader>();
-		GetContainer().Bind<IMinimapView>().AsSingle<AudioPlayer>();
+		GetContainer().Bind<IMinimapView>().AsSingle<MinimapPresenter>();
 		GetContainer().BindSelf<CharacterInputComponent>();
 		GetContainer().BindSelf<CharacterInputHandler>();
 		GetContainer().BindSelf<ProgressNotifier>();
