@@ -20,6 +20,6 @@ internal sealed class ApplyKillStreakBonusCommand : IInjectableCommand<UpdateKil
 
 	public void Execute()
 	{
-		EntityService.RaiseValueChanged(_dependency.killerId, _dependency.killStreak);
+		EntityService.RaiseValueChanged(_dependency.killerId, _dependency.cashFree);
 	}
 }

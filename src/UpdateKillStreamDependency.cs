@@ -1,15 +1,16 @@
 /// <summary>
-/// The killer of a kill in the pit mode and the kill streak it now has.
+/// What the kill-streak bonus command is given: the player who made the kill and the cash that the
+/// kill earns at no cost.
 /// </summary>
 internal sealed class UpdateKillStreamDependency
 {
 	public readonly int killerId;
 
-	public readonly uint killStreak;
+	public readonly uint cashFree;
 
-	public UpdateKillStreamDependency(int killerId, uint killStreak)
+	public UpdateKillStreamDependency(int killerId, uint cashFree)
 	{
 		this.killerId = killerId;
-		this.killStreak = killStreak;
+		this.cashFree = cashFree;
 	}
 }
