@@ -40,7 +40,7 @@ internal sealed class CameraOrbitController : IInitialize, IWaitForFrameworkDest
     void IInitialize.OnDependenciesInjected()
     {
         _isFirstSelectionChange = false;
-        ScreenService.Subscribe(OnCameraScreenUpdated);
+        ScreenService.AddScreenChanged(OnCameraScreenUpdated);
         PivotSource.Subscribe(OnSelectionUpdated);
         PositionSource.AddPositionListener(OnSelectionUpdated);
         ScreenEventSource.AddSlotListener(OnSlotUpdated);
@@ -48,7 +48,7 @@ internal sealed class CameraOrbitController : IInitialize, IWaitForFrameworkDest
 
     void IWaitForFrameworkDestruction.OnFrameworkDestroyed()
     {
-        ScreenService.UnSubscribe(OnCameraScreenUpdated);
+        ScreenService.RemoveScreenChanged(OnCameraScreenUpdated);
         PivotSource.UnSubscribe(OnSelectionUpdated);
         PositionSource.RemovePositionListener(OnSelectionUpdated);
         ScreenEventSource.RemoveSlotListener(OnSlotUpdated);

@@ -276,7 +276,7 @@ internal sealed class CapacityTracker : BrawlService, Svelto.Context.IWaitForFra
         {
             CubeTypeID cubeType = b.GetTarget().GetCubeData().cubeType;
 
-            uint cost = Catalog.GetCubeCost(cubeType);
+            uint cost = Catalog.GetCpuRating(cubeType);
             if (b.GetTarget().GetCubeData().itemType == ItemType.Cosmetic)
             {
                 cosmeticUsed += cost;
@@ -299,7 +299,7 @@ internal sealed class CapacityTracker : BrawlService, Svelto.Context.IWaitForFra
         {
             CubeTypeID cubeType = b.GetTarget().GetCubeData().cubeType;
 
-            uint cost = Catalog.GetCubeCost(cubeType);
+            uint cost = Catalog.GetCpuRating(cubeType);
             if (b.GetTarget().GetCubeData().itemType == ItemType.Cosmetic)
             {
                 // The cost is read from the catalog again, so it must match what was added, or the

@@ -112,7 +112,7 @@ internal sealed class CapturePointAudioEngine : IQueryableNodeEngine, IInitializ
         WeaponTargetNode targetNode = GetNodesDatabase().QueryNode<WeaponTargetNode>(slotData.row);
         // The previous owner being local means our point was lost, so the local team hears the
         // under-attack alert.
-        if (TeamService.IsLocalGroup(slotData.previousLevel))
+        if (TeamService.IsLocalGroup(slotData.column))
         {
             PlayUnderAttackAlert((CapturePointVisualPosition)targetNode.locomotion.GetVisualPosition());
         }
@@ -165,11 +165,11 @@ internal sealed class CapturePointAudioEngine : IQueryableNodeEngine, IInitializ
             int linkedCount = TeamService.CountLinkedTargets(TargetType.CapturePoint, slotData.level);
             PlayEnemyTeamEvent(linkedCount, true);
         }
-        else if (slotData.previousLevel != -1)
+        else if (slotData.column != -1)
         {
             // Adds one to the previous owner's linked count, so losing the last of two points
             // gives 2 + 1 = 3.
-            int linkedCount = TeamService.CountLinkedTargets(TargetType.CapturePoint, slotData.previousLevel) + 1;
+            int linkedCount = TeamService.CountLinkedTargets(TargetType.CapturePoint, slotData.column) + 1;
             PlayEnemyTeamEvent(linkedCount, false);
         }
         else

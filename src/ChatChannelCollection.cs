@@ -123,7 +123,7 @@ internal sealed class ChatChannelCollection : IInitialize, IEnumerable<ChatChann
 			}
 			else
 			{
-				if (candidate.__n75e2c69c56a15da9224b8655())
+				if (!candidate.IsLoaded())
 				{
 					continue;
 				}
@@ -224,7 +224,7 @@ internal sealed class ChatChannelCollection : IInitialize, IEnumerable<ChatChann
 	{
 		foreach (ChatChannel chatChannel in channels.Values)
 		{
-			if (!chatChannel.__n75e2c69c56a15da9224b8655())
+			if (chatChannel.IsLoaded())
 			{
 				return chatChannel;
 			}

@@ -153,7 +153,7 @@ internal sealed class ChatHistoryController
 			ChatEntry msg = chatMsgHistory[i];
 			// Example: with fadeTime 10, a message stamped at 5 is visible until Time.time reaches
 			// 15.
-			bool visible = (time - msg.message.timestamp) < chatHistoryView.fadeTime;
+			bool visible = (time - msg.message.creationTime) < chatHistoryView.fadeTime;
 			if (msg.visible != visible)
 			{
 				msg.visible = !msg.visible;

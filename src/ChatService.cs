@@ -50,8 +50,8 @@ internal sealed class ChatService
             // Both the name and the display name are read from the tag when the request is built.
             ChatServiceRequest request = ((IServiceRequestFactory)RequestFactory).Create<ChatServiceRequest, ChatRequestParams>(new ChatRequestParams()
             {
-                name = nameTag.GetDescription(),
-                displayName = nameTag.GetDisplayName()
+                Title = nameTag.GetDescription(),
+                Description = nameTag.GetDisplayName()
             });
             request.SetAnswer(new ServiceAnswer(() => ChatView.PushMessage(nameTag), OnFailed)).Execute();
         }

@@ -139,7 +139,7 @@ internal sealed class ClanNotificationsPresenter : NotificationsBoxPresenter, IW
 	{
 		// The refresh message is broadcast only once the data load task completes.
 		ParallelTaskCollection tasks = new ParallelTaskCollection();
-		tasks.Add(_dataSource.LoadData());
+		tasks.Add(_dataSource.Initialize());
 		tasks.onComplete += () => Broadcast(new GenericComponentMessage(MessageType.RefreshData, notificationsBox.Name, string.Empty));
 		TaskRunner.Instance.Run(tasks);
 	}

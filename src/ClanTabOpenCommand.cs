@@ -46,7 +46,7 @@ internal sealed class ClanTabOpenCommand : IInjectableCommand<LabelPair>, IComma
 			this.PanelController.Hide(StringLookup.Lookup(1458702417));
 			// The confirmation message is raised only after the panel is hidden, and it uses the
 			// clan name from the answer.
-			this.CommandFactory.Build<ShowMessageCommand>().Inject(answer.aidr.ClanName).Execute();
+			this.CommandFactory.Build<ShowMessageCommand>().Inject(answer.clanInfo.ClanName).Execute();
 		}, new Action<ServiceBehaviour>(this.HandleRequestError)));
 		request.Execute();
 	}

@@ -107,7 +107,7 @@ internal sealed class CombatActivityMonitor : IInitialize, IWaitForFrameworkDest
 	void IInitialize.OnDependenciesInjected()
 	{
 		MatchService.AddHitConfirmed(new Action<TargetingContext>(OnHitConfirmed));
-		SpawnNotifier.OnMatchStarted += new Action(IsInMatch);
+		SpawnNotifier.OnCountdownFinished += new Action(IsInMatch);
 
 		// Pit mode never registers for match end, so _isEndOfMatch stays false there.
 		if (WorldSwitchController.GetGameMode() != GameModeType.Pit)
@@ -135,7 +135,7 @@ internal sealed class CombatActivityMonitor : IInitialize, IWaitForFrameworkDest
 		if (MatchService != null)
 			MatchService.RemoveHitConfirmed(new Action<TargetingContext>(OnHitConfirmed));
 		if (SpawnNotifier != null)
-			SpawnNotifier.OnMatchStarted -= new Action(IsInMatch);
+			SpawnNotifier.OnCountdownFinished -= new Action(IsInMatch);
 		if (MatchStateSource != null)
 			MatchStateSource.RemoveMatchEnd(new Action<int, bool>(EndOfMatch));
 	}
@@ -151,7 +151,7 @@ internal sealed class CombatActivityMonitor : IInitialize, IWaitForFrameworkDest
 		_lastGameTime = Time.time;
 		_activated();
 		// Unsubscribes itself, so only the first match start counts as activity.
-		SpawnNotifier.OnMatchStarted -= new Action(IsInMatch);
+		SpawnNotifier.OnCountdownFinished -= new Action(IsInMatch);
 	}
 
 	void OnHitConfirmed(TargetingContext context)

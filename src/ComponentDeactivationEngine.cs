@@ -24,12 +24,12 @@ internal sealed class ComponentDeactivationEngine : Svelto.ECS.SingleNodeEngine<
 
     protected override void Add(WeaponNode2 node)
     {
-        node.weaponData.GetActivationComponent().subscribers += OnDeactivated;
+        node.weaponData.GetStateChanged().subscribers += OnDeactivated;
     }
 
     protected override void Remove(WeaponNode2 node)
     {
-        node.weaponData.GetActivationComponent().subscribers -= OnDeactivated;
+        node.weaponData.GetStateChanged().subscribers -= OnDeactivated;
     }
 
     private void OnDeactivated(ActivationStateComponent component, int nodeId)

@@ -18,7 +18,7 @@ internal sealed class ConfigLoadingStarter : IInitialize, IWaitForFrameworkDestr
     { 
         // The last two arguments are passed as 1 and int.MaxValue.
         ServiceRegistry.Register(StringLookup.Lookup(1458716836)
-                               , CommandRouter.RegisteredCommand.CommandAccess.Public
+                               , CommandRouter.RegisteredCommand.CommandAccess.Everyone
                                , StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458716822))
                                , OnResourceReady
                                , 1

@@ -23,19 +23,19 @@ internal sealed class ConsoleCommandSetup : global::Svelto.IoC.IInitialize, glob
     {
       // The two trailing numbers are the minimum and maximum argument counts: a room name plus an
       // optional password.
-      ConsoleRegistry.Register(StringLookup.Lookup(1458744913), CommandRouter.RegisteredCommand.CommandAccess.Standard, StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458744908)), new global::System.Func<string, bool>(OnCreateChannelCommand), 1, 2);
+      ConsoleRegistry.Register(StringLookup.Lookup(1458744913), CommandRouter.RegisteredCommand.CommandAccess.Everyone, StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458744908)), new global::System.Func<string, bool>(OnCreateChannelCommand), 1, 2);
       
-      ConsoleRegistry.Register(StringLookup.Lookup(1458745768), CommandRouter.RegisteredCommand.CommandAccess.Standard, StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458745765)), new global::System.Func<string, bool>(OnJoinChannelCommand), 1, 2);
+      ConsoleRegistry.Register(StringLookup.Lookup(1458745768), CommandRouter.RegisteredCommand.CommandAccess.Everyone, StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458745765)), new global::System.Func<string, bool>(OnJoinChannelCommand), 1, 2);
 
       // Leave accepts one or more arguments, and the whole argument text is looked up as a single
       // channel name.
-      ConsoleRegistry.Register(StringLookup.Lookup(1458745743), CommandRouter.RegisteredCommand.CommandAccess.Standard, StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458745851)), new global::System.Func<string, bool>(OnLeaveChannelCommand), 1, int.MaxValue);
+      ConsoleRegistry.Register(StringLookup.Lookup(1458745743), CommandRouter.RegisteredCommand.CommandAccess.Everyone, StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458745851)), new global::System.Func<string, bool>(OnLeaveChannelCommand), 1, int.MaxValue);
 
-      ConsoleRegistry.Register(StringLookup.Lookup(1458745828), CommandRouter.RegisteredCommand.CommandAccess.Standard, StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458745809)), new global::System.Func<string, bool>(OnListChannelsCommand), 0, 0);
+      ConsoleRegistry.Register(StringLookup.Lookup(1458745828), CommandRouter.RegisteredCommand.CommandAccess.Everyone, StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458745809)), new global::System.Func<string, bool>(OnListChannelsCommand), 0, 0);
 
       // This command takes any number of arguments; blank text switches back to the general
       // channel, anything else is sent to the clan channel.
-      ConsoleRegistry.Register(StringLookup.Lookup(1458745659), CommandRouter.RegisteredCommand.CommandAccess.Standard, StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458745652)), (arg) =>
+      ConsoleRegistry.Register(StringLookup.Lookup(1458745659), CommandRouter.RegisteredCommand.CommandAccess.Everyone, StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458745652)), (arg) =>
       {
         // A player with no clan gets an error message rather than an exception, and the command
         // still counts as handled.

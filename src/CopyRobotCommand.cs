@@ -38,7 +38,7 @@ internal sealed class CopyRobotCommand : IInjectableCommand<CommunityItemState>,
 	private IEnumerator CopyRobot()
 	{
 		LoadingIndicator.Show(StringLookup.Lookup(1458707160), false);
-		RobotGrantRequest grantRequest = RequestFactory.Create<RobotGrantRequest, int>(communityItem.GetItem().adte());
+		RobotGrantRequest grantRequest = RequestFactory.Create<RobotGrantRequest, int>(communityItem.GetItem().GetId());
 		TaskService grantTask = new TaskService((IAnswerOnComplete)grantRequest);
 		yield return grantTask;
 		if (!grantTask.succeeded)

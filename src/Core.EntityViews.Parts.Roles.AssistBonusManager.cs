@@ -180,7 +180,7 @@ internal sealed class AssistBonusEngine : INodesEngine, IInitialize, IWaitForFra
 		int num = 0;
 		for (int i = 0; i < hits.Count; i++)
 		{
-			num += hits[i].llq;
+			num += hits[i].leftOverDmg;
 		}
 		if (!damageBySource.ContainsKey(sourceId))
 		{

@@ -25,18 +25,18 @@ internal sealed class CubeTypeCountRequest : RequestBase2<ReadOnlyDictionary<Cub
 	}
 
 	/// <summary>
-	/// Served from GlobalState.aore once it has been filled. Requests go to the server only while
+	/// Served from GlobalState.PendingCubeCounts once it has been filled. Requests go to the server only while
 	/// that is null.
 	/// </summary>
 	public override void Execute()
 	{
-		if (GlobalState.aore == null)
+		if (GlobalState.PendingCubeCounts == null)
 		{
 			base.Execute();
 		}
 		else if (this.aiby() != null && this.aiby().succeed != null)
 		{
-			this.aiby().succeed(new ReadOnlyDictionary<CubeTypeID, uint>(GlobalState.aore));
+			this.aiby().succeed(new ReadOnlyDictionary<CubeTypeID, uint>(GlobalState.PendingCubeCounts));
 		}
 	}
 
@@ -69,7 +69,7 @@ internal sealed class CubeTypeCountRequest : RequestBase2<ReadOnlyDictionary<Cub
 		}
 		// Replaces the cache with the whole new table. Later Execute calls then return it without
 		// a request.
-		GlobalState.aore = counts;
-		return new ReadOnlyDictionary<CubeTypeID, uint>(GlobalState.aore);
+		GlobalState.PendingCubeCounts = counts;
+		return new ReadOnlyDictionary<CubeTypeID, uint>(GlobalState.PendingCubeCounts);
 	}
 }

@@ -142,7 +142,7 @@ internal sealed class CrystalTeamEngine : SingleNodeEngine<ScreenDataNode>
         node.Icon.animator.SetTrigger(triggerName);
 
         // -1 marks no owning team; the target is then moved to that group below.
-        node.Footer.team = -1;
+        node.Footer.Team = -1;
         node.Footer.onMyTeam = false;
 
         UpdateTargetRegistration(false);
@@ -172,7 +172,7 @@ internal sealed class CrystalTeamEngine : SingleNodeEngine<ScreenDataNode>
 
         node.Icon.animator.SetTrigger(triggerName);
 
-        node.Footer.team = -1;
+        node.Footer.Team = -1;
         node.Footer.onMyTeam = false;
 
         UpdateTargetRegistration(false);
@@ -187,7 +187,7 @@ internal sealed class CrystalTeamEngine : SingleNodeEngine<ScreenDataNode>
     {
         int team = state.Row;
 
-        node.Footer.team = team;
+        node.Footer.Team = team;
         // A leader matching the local group sets onMyTeam, which picks the animation trigger and
         // the minimap lock.
         node.Footer.onMyTeam = team == TeamProvider.GetLocalGroup();
@@ -264,6 +264,6 @@ internal sealed class CrystalTeamEngine : SingleNodeEngine<ScreenDataNode>
 
         // Runs for both add and remove, so the crystal's group always follows Footer.team,
         // including -1.
-        TeamProvider.MoveTarget(TargetType.EqualizerCrystal, node.Footer.playerId, node.Footer.team);
+        TeamProvider.MoveTarget(TargetType.EqualizerCrystal, node.Footer.playerId, node.Footer.Team);
     }
 }

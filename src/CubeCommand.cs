@@ -20,10 +20,15 @@ internal sealed class CubeCommand : IDispatchableCommandWithDependency
     {
         // Writes only when there is something to write and the owner/target pair is registered. A
         // non-TargetPayload injection leaves payload null and throws here.
-        if (payload.Entities.Count > 0 && SlotService.HasTarget(payload.OwnerId, payload.TargetId))
+        // The payload's first field is the id of the machine healed; its owner is registered.
+        if (payload.blocks.Count > 0)
         {
-            int index = SlotService.GetTargetIndex(payload.OwnerId, payload.TargetId);
-            InventoryService.WriteGroup(payload.Entities, index, payload.Options, payload.OwnerId);
+            int ownerId = SlotService.GetOwnerId(payload.victimTargetType, payload.blockType);
+            if (SlotService.HasTarget(ownerId, payload.blockType))
+            {
+                int index = SlotService.GetTargetIndex(ownerId, payload.blockType);
+                InventoryService.WriteGroup(payload.blocks, index, payload.victimTargetType, ownerId);
+            }
         }
     }
 }

@@ -43,7 +43,7 @@ internal sealed class CubeEditingController : IInitialize, ComponentBase3, IChar
     {
         if (_isLocked)
         {
-            Int3 nudgeOffset = new Int3(input[EditingInputAxis.NUDGE_ROBOT_X], input[EditingInputAxis.NUDGE_ROBOT_Y], input[EditingInputAxis.NUDGE_ROBOT_Z]);
+            Int3 nudgeOffset = new Int3((int)input[EditingInputAxis.NUDGE_ROBOT_X], (int)input[EditingInputAxis.NUDGE_ROBOT_Y], (int)input[EditingInputAxis.NUDGE_ROBOT_Z]);
 
             if (nudgeOffset != Int3.zero)
             {

@@ -69,7 +69,7 @@ sealed class CubeObjectProvider
             return _simulationCubes[cubeType];
         }
 
-        GameObject prefab = CubePrefabs.GetCubeData(cubeType).prefab;
+        GameObject prefab = CubePrefabs.GetCubeTypeData(cubeType).prefab;
         CubeInstance cubeInstance = prefab.GetComponent<CubeInstance>();
         GameObject simulationCube = cubeInstance.simulationCube;
         _simulationCubes.Add(cubeType, simulationCube);

@@ -39,8 +39,8 @@ internal sealed class CustomOperationRequest2 : RequestBase2<FlagCountMessage>, 
             value = (int)response.Parameters[(byte)129];
         }
         int count = value;
-        GlobalState.CachedFlagCount = new FlagCountMessage(flag, count);
-        return GlobalState.CachedFlagCount;
+        GlobalState.FlagCounts = new FlagCountMessage(flag, count);
+        return GlobalState.FlagCounts;
     }
 
     protected override OperationRequest CreateOperationRequest()
@@ -58,7 +58,7 @@ internal sealed class CustomOperationRequest2 : RequestBase2<FlagCountMessage>, 
     public sealed override void Execute()
     {
         // A cached value skips the server; an answer must then be set, or Execute throws.
-        bool flag = GlobalState.CachedFlagCount != null;
+        bool flag = GlobalState.FlagCounts != null;
         if (flag)
         {
             this.isDone = true;
@@ -66,7 +66,7 @@ internal sealed class CustomOperationRequest2 : RequestBase2<FlagCountMessage>, 
             bool flag2 = serviceAnswer != null;
             if (flag2)
             {
-                serviceAnswer.succeed(GlobalState.CachedFlagCount);
+                serviceAnswer.succeed(GlobalState.FlagCounts);
             }
             else
             {

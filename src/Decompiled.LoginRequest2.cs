@@ -13,8 +13,8 @@ internal sealed class LoginRequest2 : ServerActionCommand, ChatServiceRequest, S
 
 	public void Inject (ChatRequestParams parameters)
 	{
-		name = parameters.Name;
-		value = parameters.Value;
+		name = parameters.Title;
+		value = parameters.Description;
 	}
 
 	protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest ()

@@ -134,7 +134,7 @@ internal sealed class DefeatCommand : IDispatchableCommandWithDependency, IDispa
 
 	public void Execute()
 	{
-		this.GameStateController.SetGameResult(GameStateResult.Lost);
+		this.GameStateController.Set(GameStateResult.Lost);
 		// Input is turned off first so the player cannot act after the result is set.
 		this.MatchControl.SetInputEnabled(false);
 		this.BattleStatsTracker.ResumeFiring();

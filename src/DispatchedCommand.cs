@@ -19,6 +19,6 @@ internal sealed class DispatchedCommand : IDispatchableCommandWithDependency, ID
 
     public void Execute()
     {
-        this.CommandService.asct(this.payload.mtb);
+        this.CommandService.PlayEffect(this.payload.value);
     }
 }

@@ -114,10 +114,10 @@ internal abstract class FriendsPresenterBase : IInitialize, IWaitForFrameworkDes
 	/// </summary>
 	void IInitialize.OnDependenciesInjected()
 	{
-		this.Commands.Register("FriendsList", CommandRouter.RegisteredCommand.CommandAccess.Public, StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458757967)), new Func<string, bool>(this.OnAddFriendCommand), 0, int.MaxValue);
+		this.Commands.Register("FriendsList", CommandRouter.RegisteredCommand.CommandAccess.Everyone, StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458757967)), new Func<string, bool>(this.OnAddFriendCommand), 0, int.MaxValue);
 		this.Commands.Register(
 			"FriendsRemove",
-			CommandRouter.RegisteredCommand.CommandAccess.Public,
+			CommandRouter.RegisteredCommand.CommandAccess.Everyone,
 			StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458757798)),
 			delegate(string s)
 			{
@@ -153,7 +153,7 @@ internal abstract class FriendsPresenterBase : IInitialize, IWaitForFrameworkDes
 			int.MaxValue);
 		this.Commands.Register(
 			"GameCode",
-			CommandRouter.RegisteredCommand.CommandAccess.Public,
+			CommandRouter.RegisteredCommand.CommandAccess.Everyone,
 			StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458757876)),
 			delegate(string s)
 			{

@@ -13,5 +13,9 @@ namespace Simulation
         float stunTimer { get; set; }
         int stunningEmpLocator { get; set; }
         Dispatcher<IMachineStunComponent, int> machineStunned { get; }
+        /// <summary>
+        /// Dispatched when the server reports the machine's stun, with the machine's id.
+        /// </summary>
+        Dispatcher<IMachineStunComponent, int> remoteMachineStunned { get; }
     }
 }

@@ -10,6 +10,7 @@ namespace Simulation
 	internal sealed class MachineStunMonoBehaviour : MonoBehaviour, IMachineStunComponent
 	{
 		private Dispatcher<IMachineStunComponent, int> machineStunnedDispatcher;
+		private Dispatcher<IMachineStunComponent, int> remoteMachineStunnedDispatcher;
 
 		public bool stunned { get; set; }
 
@@ -26,6 +27,18 @@ namespace Simulation
 					machineStunnedDispatcher = new Dispatcher<IMachineStunComponent, int>(this);
 				}
 				return machineStunnedDispatcher;
+			}
+		}
+
+		public Dispatcher<IMachineStunComponent, int> remoteMachineStunned
+		{
+			get
+			{
+				if (remoteMachineStunnedDispatcher == null)
+				{
+					remoteMachineStunnedDispatcher = new Dispatcher<IMachineStunComponent, int>(this);
+				}
+				return remoteMachineStunnedDispatcher;
 			}
 		}
 	}
