@@ -28,7 +28,7 @@ internal sealed class GameTimerPresenter : IInitialize, IGameTimerPresenter, IWa
 	void IInitialize.OnDependenciesInjected()
 	{
 		// Shows the timer at most once per presenter, and never in Pit mode.
-		MatchEvents.OnCountdownStarted += () =>
+		MatchEvents.OnCountdownFinished += () =>
 		{
 			// gameTimer must already be set through SetTimer, or this throws.
 			if (WorldSwitchController.GetGameMode() != GameModeType.Pit && !timerShown && null != gameTimer.gameObject)

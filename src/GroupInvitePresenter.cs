@@ -53,7 +53,7 @@ internal sealed class GroupInvitePresenter : PopupMenuPresenter
 			{
 				this._promptKind = PromptKind.LeaderOnLeader;
 			}
-			else if (targetRole == ClanRole.None)
+			else if (targetRole == ClanRole.Member)
 			{
 				this._promptKind = PromptKind.LeaderOnMember;
 			}
@@ -72,7 +72,7 @@ internal sealed class GroupInvitePresenter : PopupMenuPresenter
 			{
 				this._promptKind = PromptKind.OfficerOnOfficer;
 			}
-			else if (targetRole == ClanRole.None)
+			else if (targetRole == ClanRole.Member)
 			{
 				this._promptKind = PromptKind.OfficerOnMember;
 			}
@@ -303,13 +303,13 @@ internal sealed class GroupInvitePresenter : PopupMenuPresenter
 	private ClanRole GetNewRole(bool promote)
 	{
 		ClanRole result = this._targetRole;
-		if (this._targetRole == ClanRole.None && promote)
+		if (this._targetRole == ClanRole.Member && promote)
 		{
 			result = ClanRole.Officer;
 		}
 		else if (this._targetRole == ClanRole.Officer)
 		{
-			ClanRole clanRole = (!promote) ? ClanRole.None : ClanRole.Officer;
+			ClanRole clanRole = (!promote) ? ClanRole.Member : ClanRole.Officer;
 			result = clanRole;
 		}
 		else if (this._targetRole == ClanRole.Leader && !promote)

@@ -57,12 +57,12 @@ internal sealed class GuiScreenManager2 : ScreenNavigator, IInitialize, GuiScree
 		_onScreenChanged -= listener;
 	}
 
-	public void AddScreenOpened(Action<GuiScreens> listener)
+	public void AddScreenListener(Action<GuiScreens> listener)
 	{
 		_onScreenOpened += listener;
 	}
 
-	public void RemoveScreenOpened(Action<GuiScreens> listener)
+	public void RemoveScreenListener(Action<GuiScreens> listener)
 	{
 		_onScreenOpened -= listener;
 	}
@@ -74,7 +74,7 @@ internal sealed class GuiScreenManager2 : ScreenNavigator, IInitialize, GuiScree
 
 	private void OnWorldModeChanged(WorldSwitchMode mode)
 	{
-		_currentScreen = mode == WorldSwitchMode.GarageMode ? GuiScreens.Garage : GuiScreens.BattleHud;
+		_currentScreen = mode == WorldSwitchMode.GarageMode ? GuiScreens.Garage : GuiScreens.BuildMode;
 		_lastScreen = _currentScreen;
 		// One-shot listener: only the first world mode change sets the starting screen; later
 		// switches leave the navigation state alone.
@@ -199,7 +199,7 @@ internal sealed class GuiScreenManager2 : ScreenNavigator, IInitialize, GuiScree
 	{
 		// In build mode with the paint tool ready, the inventory key opens the colour selector
 		// instead.
-		if (screen == GuiScreens.Inventory && ToolSelectionService.GetReadinessState() == IHudController.ReadinessState.Paint && IsBuildModeActive())
+		if (screen == GuiScreens.InventoryScreen && ToolSelectionService.GetReadinessState() == IHudController.ReadinessState.Paint && IsBuildModeActive())
 		{
 			screen = GuiScreens.PaintColorSelector;
 		}
@@ -259,6 +259,41 @@ internal sealed class GuiScreenManager2 : ScreenNavigator, IInitialize, GuiScree
 			}
 		}
 		return false;
+	}
+
+	public string GetCurrentScreenName()
+	{
+		return _currentScreen.ToString();
+	}
+
+	/// <summary>
+	/// Screens open and close within the call that asks for them, so no change is ever under way.
+	/// </summary>
+	public bool IsTransitioning()
+	{
+		return false;
+	}
+
+	public bool IsScreenOpen(GuiScreens screen)
+	{
+		return _screens.ContainsKey(screen) && _screens[screen].IsSynced();
+	}
+
+	public bool IsAnyScreenOpen()
+	{
+		foreach (KeyValuePair<GuiScreens, IHudState> pair in _screens)
+		{
+			if (pair.Value.IsSynced() && !pair.Value.IsThirdHudVisible())
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	public void CloseAll()
+	{
+		HideActiveScreens();
 	}
 
 	public bool IsLastScreenCurrent()
@@ -378,11 +413,11 @@ internal sealed class GuiScreenManager2 : ScreenNavigator, IInitialize, GuiScree
 			{
 				// An overlay screen hides the last main screen under it; any other screen shows it
 				// again. The first branch reads _lastScreen without checking it is registered.
-				_screens[_lastScreen].SetVisible(false);
+				_screens[_lastScreen].SetOwner(false);
 			}
 			else if (_screens.ContainsKey(_lastScreen))
 			{
-				_screens[_lastScreen].SetVisible(true);
+				_screens[_lastScreen].SetOwner(true);
 			}
 		}
 		ScreenResult result = _screens[screen].GetSyncState();
@@ -397,7 +432,7 @@ internal sealed class GuiScreenManager2 : ScreenNavigator, IInitialize, GuiScree
 			_currentScreen = screen;
 			if (_topBar != null && _screens[screen].GetTopBarStyle() != TopBarStyle.SameAsPrevious)
 			{
-				_topBar.SetTopBarStyle(_screens[screen].GetTopBarStyle());
+				_topBar.SetStyle(_screens[screen].GetTopBarStyle());
 			}
 			SetShortCutMode(_screens[screen].GetShortCutMode());
 			HudService.SetHudVisible(_screens[screen].IsFirstHudVisible());
@@ -431,7 +466,7 @@ internal sealed class GuiScreenManager2 : ScreenNavigator, IInitialize, GuiScree
 		{
 			if (hideTopBar)
 			{
-				_topBar.SetTopBarStyle(TopBarStyle.OffScreen);
+				_topBar.SetStyle(TopBarStyle.OffScreen);
 			}
 		}
 		else

@@ -51,6 +51,8 @@ internal interface GuiScreenService
 
 	void NavigateToScreen(GuiScreens screen) { ShowScreen(screen); }
 
+	void __n39762e8efbb6aa772052d05e(GuiScreens screen) { ShowScreen(screen); }
+
 	void Push(GuiScreens screen) { ShowScreen(screen); }
 
 	void Pop(GuiScreens screen) { HideScreen(screen); }
@@ -70,6 +72,8 @@ internal interface GuiScreenService
 	void SetShortcutMode(ShortCutMode mode) { SetShortCutMode(mode); }
 
 	void AddPopUp(ShortCutMode mode) { SetShortCutMode(mode); }
+
+	void BlockShortCutsWithMode(ShortCutMode mode) { SetShortCutMode(mode); }
 
 	ShortCutMode __na5f0389159e52db965a19381() { return GetShortCutMode(); }
 

@@ -144,7 +144,7 @@ internal static class HitSweep
 		int targetId = -1;
 		if (TargetTypeResolver.IsDirectTarget(targetType))
 		{
-			targetId = state.goa.GetTargetId(targetType, TransformUtility.pes(collider.transform));
+			targetId = state.goa.GetTargetId(targetType, TransformUtility.GetRoot(collider.transform));
 			if (targetType == TargetType.Player && state.goc.HasTarget(state.gof, targetId))
 				return false;
 		}

@@ -574,7 +574,7 @@ internal sealed class HoverBladeEngine : MultiNodesEngine<HoverNode2, MachineNod
   void UpdateItemStats(ConfigAnswer answer)
   {
     // Throws if the answer has no HoverBlade entry. A cast of a wrong type yields null.
-    _bladeSheet = answer.GetData()[ItemCategory.HoverBlade] as TuningConfig;
+    _bladeSheet = answer.GetCategoryRules()[ItemCategory.HoverBlade] as TuningConfig;
   }
 
   /// <summary>

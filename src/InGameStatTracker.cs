@@ -82,14 +82,14 @@ internal sealed class InGameStatTracker : global::Svelto.IoC.IInitialize, global
       
       NetworkSender.DispatchEvent(RCNetwork.Events.NetworkEvent.UpdateGameStats, _updateEventInfo);
       
-      _weaponUpdatedDispatch.wln = val;
-      _weaponUpdatedDispatch.wlm = key;
-      _weaponUpdatedDispatch.wll = photonID;
+      _weaponUpdatedDispatch.Amount = val;
+      _weaponUpdatedDispatch.Stat = key;
+      _weaponUpdatedDispatch.Count = photonID;
       StatDispatcher.Dispatch(ref _weaponUpdatedDispatch);
       
-      _weaponUpdatedDispatch.wln = (int)score - oldScore;
-      _weaponUpdatedDispatch.wlm = InGameStatId.Score;
-      _weaponUpdatedDispatch.wll = photonID;
+      _weaponUpdatedDispatch.Amount = (int)score - oldScore;
+      _weaponUpdatedDispatch.Stat = InGameStatId.Score;
+      _weaponUpdatedDispatch.Count = photonID;
       StatDispatcher.Dispatch(ref _weaponUpdatedDispatch);
     }
     
@@ -125,9 +125,9 @@ internal sealed class InGameStatTracker : global::Svelto.IoC.IInitialize, global
         
         NetworkSender.DispatchEvent(RCNetwork.Events.NetworkEvent.UpdateGameStats, _updateEventInfo);
         
-        _weaponUpdatedDispatch.wln = oldScore;
-        _weaponUpdatedDispatch.wlm = InGameStatId.Score;
-        _weaponUpdatedDispatch.wll = playerID;
+        _weaponUpdatedDispatch.Amount = oldScore;
+        _weaponUpdatedDispatch.Stat = InGameStatId.Score;
+        _weaponUpdatedDispatch.Count = playerID;
         StatDispatcher.Dispatch(ref _weaponUpdatedDispatch);
       }
       
@@ -205,10 +205,10 @@ internal sealed class InGameStatTracker : global::Svelto.IoC.IInitialize, global
       _playerScores[p.Id] = new InGameStatTracker.ScoreAccumulator();
       
       Svelto.DataStructures.FasterList<int> list;
-      if(_filterToParentFilterID.TryGetValue(p.png, out list) == false)
+      if(_filterToParentFilterID.TryGetValue(p.Index, out list) == false)
       {
         list = new Svelto.DataStructures.FasterList<int>();
-        _filterToParentFilterID[p.png] = list;
+        _filterToParentFilterID[p.Index] = list;
       }
       list.Add(p.Id);
     }

@@ -68,11 +68,11 @@ internal sealed class InGameState : ClientStatusReporter
 	/// </summary>
 	protected override void OnInitialized()
 	{
-		this.acyc = false;
+		this.finalReport = false;
 		this.EventBus.AddRefreshed(new Action<LoadRequest>(this.OnLoadReceived));
 		string text = this.PlayerProfile.GetChecksum();
-		this.acyb = text + StringLookup.Lookup(1458735002) + this.TimeService.GetUserId().ToString();
-		this.acya = new List<string>();
+		this.SessionTypeName = text + StringLookup.Lookup(1458735002) + this.TimeService.GetUserId().ToString();
+		this.actsUponCrashReportChains = new List<string>();
 	}
 
 	protected override void Shutdown()
@@ -84,7 +84,7 @@ internal sealed class InGameState : ClientStatusReporter
 
 	protected override void ReportLoading()
 	{
-		this.acyb = null;
+		this.SessionTypeName = null;
 		base.ReportLoading();
 	}
 
@@ -101,7 +101,7 @@ internal sealed class InGameState : ClientStatusReporter
 	{
 		if (this.TargetChecker.IsSameGroupAsLocal(TargetType.Player, resp.Id))
 		{
-			this.acya.Add(resp.Label);
+			this.actsUponCrashReportChains.Add(resp.Label);
 		}
 		this.Report(null);
 	}

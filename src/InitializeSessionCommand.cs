@@ -45,7 +45,7 @@ internal sealed class InitializeSessionCommand : ICommand
             }
 
             CustomGameSessionRequest sessionRequest = RequestFactory.Create<CustomGameSessionRequest>();
-            sessionRequest.__n8030955b610e81817b017aa5();
+            sessionRequest.Complete();
             TaskService<GameSessionSnapshot> sessionTask = new TaskService<GameSessionSnapshot>(sessionRequest);
 
             yield return sessionTask;

@@ -162,7 +162,7 @@ internal sealed class InputBindingsBuilder
 	{
 		ItemGroup2 itemGroup = new ItemGroup2();
 		itemGroup.Id = category.id;
-		itemGroup.adjg = category.descriptiveName;
+		itemGroup.Name = category.descriptiveName;
 		IEnumerable<InputAction> actionsInCategory = PlayerInputService.GetInstance().GetActionsInCategory(category.id);
 		ControllerMap keyboardLayoutMap = GetFirstMap(ControllerType.Keyboard, category.name);
 		ControllerMap mouseLayoutMap = GetFirstMap(ControllerType.Mouse, category.name);

@@ -34,9 +34,9 @@ internal sealed class InventoryScreenComponent : IHudState, IComponent
 	public TopBarStyle GetTopBarStyle()
 	{
 		TopBarStyle style;
-		if (this.ScreenState.IsAlternateMode())
+		if (this.ScreenState.IsBuildModeActive())
 		{
-			style = TopBarStyle.AlternateMode;
+			style = TopBarStyle.BuildMode;
 		}
 		else
 		{
@@ -48,13 +48,13 @@ internal sealed class InventoryScreenComponent : IHudState, IComponent
 	public ShortCutMode GetShortCutMode()
 	{
 		ShortCutMode mode;
-		if (this.ScreenState.IsAlternateMode())
+		if (this.ScreenState.IsBuildModeActive())
 		{
-			mode = ShortCutMode.AlternateMode;
+			mode = ShortCutMode.BuildShortCuts;
 		}
 		else
 		{
-			mode = ShortCutMode.Default;
+			mode = ShortCutMode.AllShortCuts;
 		}
 		return mode;
 	}
@@ -98,13 +98,13 @@ internal sealed class InventoryScreenComponent : IHudState, IComponent
 	public ScreenResult GetSyncState()
 	{
 		ScreenType screen;
-		if (this.ScreenState.IsAlternateMode())
+		if (this.ScreenState.IsBuildModeActive())
 		{
-			screen = ScreenType.AlternateInventory;
+			screen = ScreenType.Edit;
 		}
 		else
 		{
-			screen = ScreenType.Inventory;
+			screen = ScreenType.MainMenu;
 		}
 		// The screen is shown before the listeners fire, so they see it already open.
 		this.ScreenService.ShowScreen(screen);

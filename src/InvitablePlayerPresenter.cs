@@ -115,7 +115,7 @@ internal sealed class InvitablePlayerPresenter : IIndexSetter, IPartyItemPresent
 		ClanMemberSortingData member = this.dataProvider.__nd15c72c1e635b32e890bd039<ClanMemberSortingData>(this.playerIndex, 0);
 		if (member != null)
 		{
-			playerName = member.Member.affr;
+			playerName = member.Member.Name;
 			canInvite = member.GetHighlighted();
 		}
 		else

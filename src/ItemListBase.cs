@@ -79,7 +79,7 @@ internal abstract class ItemListBase : ObservableDataSource
 		{
 			return false;
 		}
-		return snapshot.session.TeamA.Contains(tag) || snapshot.session.TeamB.Contains(tag);
+		return snapshot.session.activeNames.Contains(tag) || snapshot.session.queuedNames.Contains(tag);
 	}
 
 	protected void SortItems()

@@ -21,7 +21,7 @@ sealed class JoinBattleCommand : Svelto.Command.ICommand
 
         var request = RequestFactory.Create<BattleRequest>();
 
-        request.__n8030955b610e81817b017aa5();
+        request.Complete();
 
         var taskService = new TaskService<JoinResult>(request);
 

@@ -132,8 +132,8 @@ namespace Mothership
             if (clanInfoService.succeeded && clanInfoService.result != null)
                 ClanName = clanInfoService.result.ClanName;
 
-            // Stays None unless premium. Lifetime premium maps to Purchased, any other premium to
-            // Trial.
+            // Stays None unless premium. Lifetime premium maps to Life, any other premium to
+            // Days.
             var SubscriptionType = AnalyticsPremiumSubscriptionType.None;
 
             if (!SubscriptionService.IsReady())
@@ -141,8 +141,8 @@ namespace Mothership
 
             if (SubscriptionService.IsPremium())
                 SubscriptionType = SubscriptionService.HasLifetime()
-                    ? AnalyticsPremiumSubscriptionType.Purchased
-                    : AnalyticsPremiumSubscriptionType.Trial;
+                    ? AnalyticsPremiumSubscriptionType.Life
+                    : AnalyticsPremiumSubscriptionType.Days;
 
             AnalyticsEvents.SendOnLoginPlayerData(ErrorCode, userId, Timestamp,
                     ranked, casual, isVisible, FriendCount, ClanName, SubscriptionType);
