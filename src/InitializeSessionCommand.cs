@@ -45,7 +45,7 @@ internal sealed class InitializeSessionCommand : ICommand
             }
 
             CustomGameSessionRequest sessionRequest = RequestFactory.Create<CustomGameSessionRequest>();
-            sessionRequest.Complete();
+            sessionRequest.ClearCache();
             TaskService<GameSessionSnapshot> sessionTask = new TaskService<GameSessionSnapshot>(sessionRequest);
 
             yield return sessionTask;

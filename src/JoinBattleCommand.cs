@@ -21,7 +21,7 @@ sealed class JoinBattleCommand : Svelto.Command.ICommand
 
         var request = RequestFactory.Create<BattleRequest>();
 
-        request.Complete();
+        request.ClearCache();
 
         var taskService = new TaskService<JoinResult>(request);
 
