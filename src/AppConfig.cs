@@ -11,21 +11,28 @@ internal interface AppConfig
     void SubscribeCubeRemoved(Action<CubeTypeID, uint> listener);
     uint GetCubeCount(CubeTypeID cubeType);
     uint GetCubeCapacity(CubeTypeID cubeType);
-    uint GetCubeReserved(CubeTypeID cubeType);
-    uint GetCubeLimit(CubeTypeID cubeType);
+    uint GetReserved(CubeTypeID cubeType);
+    uint GetDeficit(CubeTypeID cubeType);
     void SubscribeChanged(Action listener);
-    void AddCube(CubeTypeID cubeType, uint amount);
-    void RemoveCube(CubeTypeID cubeType, uint amount);
-    void ClearCube(CubeTypeID cubeType);
+    void AddCount(CubeTypeID cubeType, uint amount);
+    void Reserve(CubeTypeID cubeType, uint amount);
+    void ReserveOne(CubeTypeID cubeType);
     void SetCubeCount(CubeTypeID cubeType, uint count);
-    void ResetCube(CubeTypeID cubeType);
-    void ClearAll();
+    void Release(CubeTypeID cubeType);
+    void ReleaseAll();
     bool HasCube(CubeTypeID cubeType);
     HashSet<uint> GetUnlockedIds();
-    void SetUnlockedIds(HashSet<uint> ids);
-    void SubscribeUnlocked(Action listener);
+    void SetDirtyTypes(HashSet<uint> ids);
+    void Reload(Action onComplete = null);
     /// <summary>
     /// Map is keyed by uint id, not CubeTypeID.
     /// </summary>
-    Dictionary<uint, uint> GetCubeCountMap();
+    Dictionary<uint, uint> GetChangedCounts();
+
+    // Callers reach the same operations under these names.
+    void __n11f38351fd1238795cf10bb6(Action onComplete) { Reload(onComplete); }
+    void NotifyCubeAdded(CubeTypeID cubeType) { ReserveOne(cubeType); }
+    void NotifyCubeRemoved(CubeTypeID cubeType) { Release(cubeType); }
+    Dictionary<uint, uint> GetCubeCounts() { return GetChangedCounts(); }
+    void AddCubes(CubeTypeID cubeType, uint amount) { AddCount(cubeType, amount); }
 }

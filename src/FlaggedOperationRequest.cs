@@ -10,6 +10,6 @@ using Svelto.ServiceLayer;
 /// </summary>
 internal sealed class FlaggedOperationRequest : ProfileFetchRequest
 {
-    protected override ExitGames.Client.Photon.OperationRequest BuildRequest()
-    { ExitGames.Client.Photon.OperationRequest request = base.BuildRequest(); Dictionary<byte, object> parameters = new Dictionary<byte, object>(); parameters.Add(191, true); request.Parameters = parameters; return request; }
+    protected override ExitGames.Client.Photon.OperationRequest CreateRequest()
+    { ExitGames.Client.Photon.OperationRequest request = base.CreateRequest(); Dictionary<byte, object> parameters = new Dictionary<byte, object>(); parameters.Add(191, true); request.Parameters = parameters; return request; }
 }

@@ -82,7 +82,7 @@ internal sealed class FriendListPresenter : FriendSectionPresenterBase, Svelto.C
         else if (message.Message == Robocraft.GUI.MessageType.ButtonWithinListClicked)
         {
             FriendListEntryData.FriendListEntryPayload payload = message.Data.UnpackData<FriendListEntryData.FriendListEntryPayload>();
-            HandleListButton(payload.FriendData, payload.Text);
+            HandleListButton(payload.FriendInfo, payload.Text);
         }
     }
 
@@ -211,7 +211,7 @@ internal sealed class FriendListPresenter : FriendSectionPresenterBase, Svelto.C
         {
             // The image is loaded only when the battle result asks for it, and the list is
             // refreshed either way.
-            if (result.ResultInfo.ShouldLoadImage)
+            if (result.ResultInfo.IsEnabled)
             {
                 NetworkService.StartLoadImage(ClanAction.FRIEND_INVITATION, result.ImageName);
             }

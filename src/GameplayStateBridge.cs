@@ -10,11 +10,11 @@ internal sealed class GameplayStateBridge : WeaponsStartup, IInitialize, Svelto.
 {
     public override void OnDependenciesInjected()
     {
-        WorldSwitchNotifier.__n3ed1f195c66297a006fe7b0f(this.OnWorldSwitch);
+        WorldSwitchNotifier.AddModeChangedListener(this.OnWorldSwitch);
 
-        MatchStateNotifier.pjr(this.OnTargetingChanged);
+        MatchStateNotifier.AddHitConfirmed(this.OnTargetingChanged);
 
-        PlayerStateNotifier.yup(this.OnPlayerLoaded);
+        PlayerStateNotifier.AddCompleted(this.OnPlayerLoaded);
     }
 
     /// <summary>
@@ -22,23 +22,23 @@ internal sealed class GameplayStateBridge : WeaponsStartup, IInitialize, Svelto.
     /// </summary>
     public override void OnFrameworkDestroyed()
     {
-        WorldSwitchNotifier.__n609a7b1e07ab8b165b2a091e(this.OnWorldSwitch);
+        WorldSwitchNotifier.RemoveModeChangedListener(this.OnWorldSwitch);
 
-        MatchStateNotifier.pjs(this.OnTargetingChanged);
+        MatchStateNotifier.RemoveHitConfirmed(this.OnTargetingChanged);
 
-        PlayerStateNotifier.yuq(this.OnPlayerLoaded);
+        PlayerStateNotifier.RemoveCompleted(this.OnPlayerLoaded);
     }
 
     private void OnWorldSwitch(WorldSwitchMode mode)
     {
-        WorldSwitchNotifier.__n0c9f0dcdd37eec571a0464fc().Add(this.WaitUntilSimulationReady());
+        WorldSwitchNotifier.GetTasks().Add(this.WaitUntilSimulationReady());
     }
 
     private void OnPlayerLoaded(LoadRequest request)
     {
-        if (TeamRelations.adam(Simulation.Hardware.Weapons.TargetType.Player, request.Id))
+        if (TeamRelations.IsLocalTarget(Simulation.Hardware.Weapons.TargetType.Player, request.Id))
         {
-            WeaponPlacementService.gpz();
+            WeaponPlacementService.OnBonusIdle();
         }
     }
 
@@ -48,11 +48,11 @@ internal sealed class GameplayStateBridge : WeaponsStartup, IInitialize, Svelto.
         // obstructed one.
         if (context.isObstructed)
         {
-            WeaponPlacementService.gqa(context.sourceId, context.hitCandidates);
+            WeaponPlacementService.RecordCubeDestruction(context.sourceId, context.hitCandidates);
 
             if (context.isAiming)
             {
-                WeaponPlacementService.gqb();
+                WeaponPlacementService.FlushBonuses();
             }
         }
     }

@@ -199,7 +199,7 @@ sealed class GarageMediator : IWaitForFrameworkInitialization, IWaitForFramework
 
     void IWaitForFrameworkInitialization.OnFrameworkInitialized()
     {
-        CubeService.NotifyWhenReady(OnConfigReady);
+        CubeService.SubscribeChanged(OnConfigReady);
         SlotEvents.AddSessionListener(OnSessionSlot);
         SlotManager.AddChangedListener(RefreshGarageNameLabel);
         MothershipEvents.localizeCallback += RefreshGarageNameLabel;
@@ -377,7 +377,7 @@ sealed class GarageMediator : IWaitForFrameworkInitialization, IWaitForFramework
     {
         // Counts are rebuilt from zero across every slot in allSlots, not just the visible ones,
         // so calling this twice does not double them.
-        CubeService.ResetCounts();
+        CubeService.ReleaseAll();
         foreach (ItemData2 slot in allSlots)
         {
             RefreshSlotCubes(slot);
@@ -399,9 +399,9 @@ sealed class GarageMediator : IWaitForFrameworkInitialization, IWaitForFramework
         {
             // A cube type counts only if it is both available in the rules and tracked by the
             // config; others are dropped silently.
-            if (CubeRules.IsAvailable((CubeTypeID)cube.Key) && CubeService.IsTracked((CubeTypeID)cube.Key))
+            if (CubeRules.ContainsCubeType((CubeTypeID)cube.Key) && CubeService.HasCube((CubeTypeID)cube.Key))
             {
-                CubeService.AddCount((CubeTypeID)cube.Key, cube.Value);
+                CubeService.Reserve((CubeTypeID)cube.Key, cube.Value);
             }
         }
     }
@@ -540,12 +540,12 @@ sealed class GarageMediator : IWaitForFrameworkInitialization, IWaitForFramework
             yield break;
         }
 
-        response.machineInfo.ApplyData(saveTask.result);
+        response.machineInfo.ApplyCubeStates(saveTask.result);
 
         // Waits for the config to be ready, since the cube totals depend on it, polling once per
         // frame.
         bool isDone = false;
-        CubeService.NotifyWhenReady(() => isDone = true);
+        CubeService.SubscribeChanged(() => isDone = true);
 
         while (!isDone)
         {
@@ -679,7 +679,7 @@ sealed class GarageMediator : IWaitForFrameworkInitialization, IWaitForFramework
             slot.Bonuses = new Dictionary<uint, uint>();
             // Rebuilds the counts per cube key from the live machine map, for example three cubes
             // of key 7 gives Bonuses[7] == 3.
-            foreach (CubeOrientationData cube in data.machineInfo.GetMachineMap().GetAllCubes())
+            foreach (CubeOrientationData cube in data.machineInfo.GetCubes().GetReadOnlyItems())
             {
                 uint key = cube.Key;
                 if (!slot.Bonuses.ContainsKey(key))

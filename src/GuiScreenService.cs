@@ -10,6 +10,11 @@ internal interface GuiScreenService
 {
 	void ShowScreen(GuiScreens screen);
 
+	/// <summary>
+	/// The screens of the world, each under the GuiScreens value that it reports.
+	/// </summary>
+	void RegisterScreens(IHudState[] screens);
+
 	void HideCurrentScreen(bool hideTopBar = true);
 
 	GuiScreens GetCurrentScreen();

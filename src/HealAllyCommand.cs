@@ -25,7 +25,7 @@ internal sealed class HealAllyCommand : IDispatchableCommandWithDependency, IDis
     public void Execute()
     {
         // Targeting runs before dispatch so the shot data is updated before it is sent.
-        Targeting.ltt(_inputs, Simulation.Hardware.Weapons.TargetType.Player);
+        Targeting.ApplyShotModifiers(_inputs, Simulation.Hardware.Weapons.TargetType.Player);
         NetworkSender.DispatchCommandOne(RCNetwork.Events.NetworkEvent.HealAlly, _inputs);
     }
 }

@@ -98,7 +98,7 @@ internal sealed class PurchaseRobotCommand : Svelto.Command.IInjectableCommand<u
         Rules.RemoveTimestampCompletedListener(
             (long balance) => {
                 System.Collections.Generic.Dictionary<uint, uint> cubeCounts = Inventory.GetCubeCounts();
-                System.Collections.Generic.List<LootCubeData> illegalCubes = CostCalculator.atet(cubeCounts);
+                System.Collections.Generic.List<LootCubeData> illegalCubes = CostCalculator.GetMissingCubes(cubeCounts);
                 // Any banned cube stops the purchase before a cost is worked out or a confirmation
                 // shown.
                 if (illegalCubes.Count > 0)
@@ -108,7 +108,7 @@ internal sealed class PurchaseRobotCommand : Svelto.Command.IInjectableCommand<u
                 }
                 System.Collections.Generic.Dictionary<CubeTypeID, LootCubeData> costByCube;
                 uint totalCost = 0;
-                CostCalculator.ates(cubeCounts, out costByCube, out totalCost);
+                CostCalculator.CalculateForgeCost(cubeCounts, out costByCube, out totalCost);
                 // A cost equal to the balance is still allowed; only a strictly larger cost shows
                 // the not-enough dialog.
                 if (totalCost > balance)

@@ -19,6 +19,7 @@ internal sealed class ItemData2
     public Dictionary<uint, uint> Bonuses;
     public bool IsEnabled;
     public bool IsVisible;
+    public bool Modified;
     public int Priority;
     public ControlSettings Controls = default(ControlSettings);
 

@@ -34,11 +34,11 @@ internal sealed class CubeCountRegistry : AppConfig, IWaitForFrameworkInitializa
 	[Inject]
 	public IGameObjectFactory GameObjectFactory { private get; set; }
 
-	public void AddCountChangedListener(Action<CubeTypeID, uint> listener) {
+	public void SubscribeCubeAdded(Action<CubeTypeID, uint> listener) {
 		_countChanged += listener;
 	}
 
-	public void RemoveCountChangedListener(Action<CubeTypeID, uint> listener) {
+	public void SubscribeCubeRemoved(Action<CubeTypeID, uint> listener) {
 		_countChanged -= listener;
 	}
 
@@ -53,7 +53,7 @@ internal sealed class CubeCountRegistry : AppConfig, IWaitForFrameworkInitializa
 	/// Runs the callback at once if counts are already loaded. Otherwise it is queued and cleared
 	/// after the next load fires it.
 	/// </summary>
-	public void WhenLoaded(Action onLoaded) {
+	public void SubscribeChanged(Action onLoaded) {
 		if (_counts != null) {
 			onLoaded();
 		} else {
@@ -61,7 +61,7 @@ internal sealed class CubeCountRegistry : AppConfig, IWaitForFrameworkInitializa
 		}
 	}
 
-	public HashSet<uint> GetDirtyTypes() {
+	public HashSet<uint> GetUnlockedIds() {
 		return _dirtyTypes;
 	}
 
@@ -82,9 +82,9 @@ internal sealed class CubeCountRegistry : AppConfig, IWaitForFrameworkInitializa
 		request.Execute();
 	}
 
-	public uint GetCount(CubeTypeID cubeType) {
+	public uint GetCubeCount(CubeTypeID cubeType) {
 		uint count = 0u;
-		if (HasCount(cubeType)) {
+		if (HasCube(cubeType)) {
 			count = _counts[cubeType.ID];
 		}
 		return count;
@@ -108,9 +108,9 @@ internal sealed class CubeCountRegistry : AppConfig, IWaitForFrameworkInitializa
 		return _changedCounts;
 	}
 
-	public uint GetAvailableCount(CubeTypeID cubeType) {
+	public uint GetCubeCapacity(CubeTypeID cubeType) {
 		uint available = 0u;
-		if (HasCount(cubeType)) {
+		if (HasCube(cubeType)) {
 			uint count = _counts[cubeType.ID];
 			uint reserved = 0u;
 			if (_reserved.ContainsKey(cubeType.ID)) {
@@ -135,7 +135,7 @@ internal sealed class CubeCountRegistry : AppConfig, IWaitForFrameworkInitializa
 	/// </summary>
 	public uint GetDeficit(CubeTypeID cubeType) {
 		uint deficit = 0u;
-		if (HasCount(cubeType)) {
+		if (HasCube(cubeType)) {
 			uint count = _counts[cubeType.ID];
 			uint reserved = _reserved[cubeType.ID];
 			if (count < reserved) {
@@ -147,7 +147,7 @@ internal sealed class CubeCountRegistry : AppConfig, IWaitForFrameworkInitializa
 
 	public uint GetReserved(CubeTypeID cubeType) {
 		uint reserved;
-		if (HasCount(cubeType)) {
+		if (HasCube(cubeType)) {
 			reserved = _reserved[cubeType.ID];
 		} else {
 			reserved = 0u;
@@ -189,23 +189,23 @@ internal sealed class CubeCountRegistry : AppConfig, IWaitForFrameworkInitializa
 			_counts.Add(cubeType.ID, amount);
 			_reserved.Add(cubeType.ID, 0u);
 		}
-		_countChanged(cubeType, GetAvailableCount(cubeType));
+		_countChanged(cubeType, GetCubeCapacity(cubeType));
 	}
 
 	/// <summary>
 	/// A type new to _reserved is marked dirty and the dirty set is saved at once.
 	/// </summary>
-	public void SetCount(CubeTypeID cubeType, uint count) {
+	public void SetCubeCount(CubeTypeID cubeType, uint count) {
 		_counts[cubeType.ID] = count;
 		if (!_reserved.ContainsKey(cubeType.ID)) {
 			_reserved[cubeType.ID] = 0u;
 			_dirtyTypes.Add(cubeType.ID);
 			SaveDirtyTypes();
 		}
-		_countChanged(cubeType, GetAvailableCount(cubeType));
+		_countChanged(cubeType, GetCubeCapacity(cubeType));
 	}
 
-	public bool HasCount(CubeTypeID cubeType) {
+	public bool HasCube(CubeTypeID cubeType) {
 		return _counts.ContainsKey(cubeType.ID);
 	}
 
@@ -221,7 +221,7 @@ internal sealed class CubeCountRegistry : AppConfig, IWaitForFrameworkInitializa
 			_dirtyTypes.Remove(cubeType.ID);
 			SaveDirtyTypes();
 		}
-		_countChanged(cubeType, GetAvailableCount(cubeType));
+		_countChanged(cubeType, GetCubeCapacity(cubeType));
 	}
 
 	private void OnCountsLoaded(Dictionary<uint, uint> counts) {
@@ -297,7 +297,7 @@ internal sealed class CubeCountRegistry : AppConfig, IWaitForFrameworkInitializa
 		// Saves the dirty set even when nothing new was added.
 		SaveDirtyTypes();
 		// Listeners receive raw counts here, not available counts as they do in AddCount and
-		// SetCount.
+		// SetCubeCount.
 		foreach (KeyValuePair<uint, uint> entry in _counts) {
 			_countChanged(new CubeTypeID(entry.Key), entry.Value);
 		}
