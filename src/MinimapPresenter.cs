@@ -81,7 +81,7 @@ internal class MinimapPresenter : Svelto.IoC.IInitialize, IGameTimerPresenter, S
         FrameworkRegistry.AddStateListener(this);
     }
 
-    public void __n9d02c088de2de1a2bb6deefe(Simulation.SimulationCamera camera)
+    public void SetCamera(Simulation.SimulationCamera camera)
     {
         this.simulationCamera = camera;
     }
@@ -223,6 +223,11 @@ internal class MinimapPresenter : Svelto.IoC.IInitialize, IGameTimerPresenter, S
     private void SetVisible(bool isVisible)
     {
         this.view.gameObject.SetActive(isVisible);
+    }
+
+    public void Show()
+    {
+        this.SetVisible(true);
     }
 
     public void Hide()
