@@ -22,6 +22,31 @@ public class ProjectJrTests
     }
 
     [Fact]
+    public void TheLocalPlayersCharacterInputBecomesTheInputItsMachineReads()
+    {
+        MachineInputData machine = new UnityEngine.GameObject().AddComponent<MachineInputWrapper>();
+        var input = new CharacterInputState();
+        input.SetAxis(CharacterInputAxis.HORIZONTAL, -0.5f);
+        input.SetAxis(CharacterInputAxis.JUMP, 1f);
+        input.SetAxis(CharacterInputAxis.FIRE_1, 1f);
+        input.SetAxis(CharacterInputAxis.STRAFE_RIGHT, 1f);
+
+        ((CharacterInputSource)machine).HandleCharacterInput(input);
+
+        Assert.Equal(-0.5f, machine.horizontalAxis);
+        Assert.True(machine.moveUpwards);
+        Assert.False(machine.moveDown);
+        Assert.Equal(1f, machine.fire1);
+        Assert.True(machine.strafeRight);
+        Assert.False(machine.strafeLeft);
+
+        // The next frame's input replaces the last one's.
+        ((CharacterInputSource)machine).HandleCharacterInput(new CharacterInputState());
+        Assert.False(machine.moveUpwards);
+        Assert.Equal(0f, machine.fire1);
+    }
+
+    [Fact]
     public void ACrateScreenRequestHandsTheHandlersResultToTheNode()
     {
         // A node asks for the name of the second cube; the handler reads the index, assigns the
