@@ -30,6 +30,12 @@ internal sealed class CubeFaceTracker
 
     public bool isSnapped;
 
+    /// <summary>
+    /// The leg's share of the machine's mass, which the leg controller hands out and the leg's blender
+    /// weighs the light and heavy movement by.
+    /// </summary>
+    public float mass;
+
     public bool IsFrontOrBack()
     {
         return this.isFrontOrBack;

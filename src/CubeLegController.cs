@@ -1068,7 +1068,7 @@ internal sealed class CubeLegController : LegControllerBase, IAlignmentRectifier
             for (int i = 0; i < legs.Count; i++)
             {
                 Simulation.CubeLeg legData = legs[i];
-                legData.legData.massShare = forcePart;
+                legData.legData.mass = forcePart;
             }
         }
     }
