@@ -36,6 +36,11 @@ internal sealed class AiTeamService
 		return Map(_objectById, type).ContainsKey(targetId);
 	}
 
+	public bool IsRegistered(TargetType type, GameObject root)
+	{
+		return Map(_idByObject, type).ContainsKey(root);
+	}
+
 	/// <summary>
 	/// Throws KeyNotFoundException for an id never registered.
 	/// </summary>

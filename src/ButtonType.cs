@@ -102,4 +102,5 @@ public enum ButtonType
 	Construct = 85,
 	Remove = 86,
 	CopyRobot = 87,
+	CloseOfflineCodeScreenButton = 88,
 }

@@ -27,4 +27,13 @@ internal static class DictionaryParameterExtensions
     {
         return GetParameter<T>(parameters, key);
     }
+
+    /// <summary>
+    /// A missing key gives the type's default value instead of throwing.
+    /// </summary>
+    public static T GetOrDefault<T>(this Dictionary<byte, object> parameters, System.Enum key)
+    {
+        object value;
+        return parameters.TryGetValue(System.Convert.ToByte(key), out value) ? (T) value : default(T);
+    }
 }

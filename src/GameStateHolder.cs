@@ -59,4 +59,9 @@ sealed class GameStateHolder
     {
         Set(gameStateResult);
     }
+
+    public void SetGameResult(GameStateResult gameStateResult)
+    {
+        Set(gameStateResult);
+    }
 }

@@ -33,7 +33,7 @@ internal sealed class PageDataService : IInitialize
     public uint GetPageIndex(uint id)
     {
         // Throws if the id is not loaded; check with ContainsPage first.
-        return _cachedResearchableUnlocks[id].costs;
+        return _cachedResearchableUnlocks[id].playerCount;
     }
     
     public void GetPageNames(uint id, out string unlockImageName, out string instructionText)

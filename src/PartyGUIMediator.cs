@@ -123,7 +123,7 @@ internal sealed class PartyGUIMediator : IWaitForFrameworkDestruction, IWaitForF
     void HandlePartyInviteReceived(InviteRequestResponse invite)
     {
         Fabric.EventManager.Instance.PostEvent(AudioFabricEvent.Name(AudioFabricGameEvents.GUI_Party_Request_Received));
-        var createArg = new ResourceReference(invite.asbj, invite.asbk);
+        var createArg = new ResourceReference(invite.Name, invite.Transform);
         _view.DeepBroadcast(createArg);
         
         // Sent after the invite details so listeners already hold the inviter data when the invite
@@ -138,7 +138,7 @@ internal sealed class PartyGUIMediator : IWaitForFrameworkDestruction, IWaitForF
         // up; every answer path must hide it.
         Loading.Show(StringLookup.Lookup(1458716372), false);
         CheckMembershipRequest request = ServiceGateway.Create<CheckMembershipRequest>();
-        request.__n08ca2f4d06432e30f7e8eed4();
+        request.Execute12();
         
         request.SetAnswer(new ServiceAnswer<InviteRequestResponse>(
                               info => {
@@ -336,7 +336,7 @@ internal sealed class PartyGUIMediator : IWaitForFrameworkDestruction, IWaitForF
                     if (_canShowMenu)
                     {
                         // A zero value opens the invite drop-down instead of a player menu.
-                        if (argument.aefe == 0)
+                        if (argument.IconState == 0)
                         {
                             _view.Broadcast(_showLeaderButtonArgs);
                             _view.DeepBroadcast(new WidgetPair(argument.Widget, _view.inviteDropDownArea));

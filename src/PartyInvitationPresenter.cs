@@ -135,7 +135,7 @@ internal sealed class PartyInvitationPresenter : IInitialize, IUseCommandDispatc
         }
         else // プレイヤーアバターではないとき
         {
-            partyInvitationDialogView.SetInviterAvatar(presetAvatarMap.GetPresetAvatar(leaderPlayerUserInfoItem.Amount));
+            partyInvitationDialogView.SetInviterAvatar(presetAvatarMap.GetAvatarTexture(leaderPlayerUserInfoItem.Amount));
         }
         partyInvitationDialogView.SetInviterName(leaderPlayerName);
     }

@@ -4,7 +4,7 @@ using UnityEngine;
 /// The pause menu outside a battle. It shows the layout of the context it is opened in, and a
 /// dialog that confirms quitting.
 /// </summary>
-internal sealed class PauseMenuWidgetMothership : MonoBehaviour
+internal sealed class PauseMenuWidgetMothership : MonoBehaviour, IGuiWidget
 {
 	/// <summary>
 	/// The contexts, each the index of its layout in layouts.

@@ -6,7 +6,7 @@ using UnityEngine;
 /// self-destruct buttons and their confirmation dialog, and the cooldown notes of each mode, are
 /// parts of it.
 /// </summary>
-internal sealed class PauseMenuWidgetSimulation : MonoBehaviour
+internal sealed class PauseMenuWidgetSimulation : MonoBehaviour, IGuiWidget
 {
 	/// <summary>
 	/// The screens, each the index of its object in screens. _3 and _7 are the dead and alive

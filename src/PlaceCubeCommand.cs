@@ -49,7 +49,7 @@ internal sealed class PlaceCubeCommand : IDispatchableCommandWithDependency, IDi
         // Count() is compared with zero inclusively, so an empty state still updates the grid.
         if (this.state.Count() >= 0)
         {
-            this.GridService.ywv(this.state.Count());
+            this.GridService.UpdateRank(this.state.Count());
         }
         // Scores are updated whatever the count is.
         this.PlacementService.UpdateScores(this.state.FirstMap(), this.state.SecondMap(), this.state.Count());

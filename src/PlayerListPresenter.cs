@@ -23,11 +23,11 @@ sealed class PlayerListPresenter : ItemListBase
         eventDispatcher.__n3c0055bd5203565188957e7c<ClanMemberListSortedEvent, ClanMemberEntry[], CubeQueryParams>((ClanMemberEntry[] members, CubeQueryParams query) =>
         {
             bool removed = false;
-            // A member is removed only when agfh holds a value and that value is false; null or
+            // A member is removed only when useLeftHand holds a value and that value is false; null or
             // true leaves the list unchanged.
-            if (query.agfh.HasValue)
+            if (query.useLeftHand.HasValue)
             {
-                if (!query.agfh.Value && RemoveMember(query.agfg))
+                if (!query.useLeftHand.Value && RemoveMember(query.flightName))
                     removed = true;
             }
             // Sorts and raises the change only when an entry was actually removed.
@@ -45,7 +45,7 @@ sealed class PlayerListPresenter : ItemListBase
                 // Members coming online are appended without SortItems, so the list may be
                 // unsorted until the next sort; roster must already be loaded by WaitForService
                 // here.
-                items.Add(new ShieldEntry(member.affr, !roster.ContainsMember(member.affr), member.GetRankInfo()));
+                items.Add(new ShieldEntry(member.Name, !roster.ContainsMember(member.Name), member.GetRankInfo()));
                 RaiseChanged();
             }
         }, null);
@@ -56,7 +56,7 @@ sealed class PlayerListPresenter : ItemListBase
     void OnMemberChanged(ClanMemberEntry[] members, ClanMemberEntry member)
     {
         // Any change to a member removes its entry rather than updating it in place.
-        if (RemoveMember(member.affr))
+        if (RemoveMember(member.Name))
             RaiseChanged();
     }
 
@@ -124,15 +124,15 @@ sealed class PlayerListPresenter : ItemListBase
         if (clanData != null)
         {
             string userName = Authentication.User.Instance().Username;
-            for (int i = 0; i < clanData.aids.Length; i++)
+            for (int i = 0; i < clanData.members.Length; i++)
             {
-                ClanMemberEntry member = clanData.aids[i];
+                ClanMemberEntry member = clanData.members[i];
                 // Offline members and the local user are never listed.
-                if (member.IsOnline() && member.affr != userName)
+                if (member.IsOnline() && member.Name != userName)
                 {
                     // The flag is true only when the member is neither in the roster nor tagged in
                     // the current session.
-                    items.Add(new ShieldEntry(member.affr, !(roster.ContainsMember(member.affr) || HasTag(member.affr, session)), member.GetRankInfo()));
+                    items.Add(new ShieldEntry(member.Name, !(roster.ContainsMember(member.Name) || HasTag(member.Name, session)), member.GetRankInfo()));
                 }
             }
             SortItems();

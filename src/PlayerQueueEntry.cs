@@ -62,6 +62,7 @@ internal sealed class PlayerQueueEntry : global::System.IComparable
 		Ready,
 		InQueue,
 		InBattle,
-		Inactive
+		Inactive,
+		Online
 	}
 }

@@ -55,7 +55,7 @@ internal sealed class PlayerTargetingInitializer : IInitialize, IWaitForFramewor
 
     private void SendTarget(int id)
     {
-        _payload.Value = id;
+        _payload.value = id;
         _command.Inject(_payload);
         _command.Execute();
     }

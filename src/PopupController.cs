@@ -69,7 +69,7 @@ internal sealed class PopupController : IInitialize
             string text = StringTableBase<StringTable>.Instance.GetReplaceStringWithInputActionKeyMap(info.Text);
             if (info.stringOverridesByCubeType.Length > 0)
             {
-                CubeTypeID selectedCubeType = this.TutorialStateProperty.GetSelectedCubeType();
+                CubeTypeID selectedCubeType = this.TutorialStateProperty.GetCubeType();
                 // The last matching cube type override wins, because the loop does not stop at the
                 // first match.
                 for (int i = 0; i < info.stringOverridesByCubeType.Length; i++)

@@ -26,7 +26,7 @@ internal sealed class PracticeModeRequest : CompletableOperation<StatsSnapshot2>
     {
         StatsSnapshot customLobbyRoomResponse = new StatsSnapshot((byte[])operationResponse[(byte)137]);
         // Cached globally so later Execute calls answer without a network round trip.
-        GlobalState.aorl = customLobbyRoomResponse;
+        GlobalState.LastStats = customLobbyRoomResponse;
         // A clone is returned so callers cannot alter the cached snapshot.
         return customLobbyRoomResponse.GetSnapshot().Clone();
     }
@@ -50,10 +50,10 @@ internal sealed class PracticeModeRequest : CompletableOperation<StatsSnapshot2>
     }
     private bool IsResultAvailabe()
     {
-        return !(GlobalState.aorl == null);
+        return !(GlobalState.LastStats == null);
     }
     private StatsSnapshot2 GetTheResult()
     {
-        return GlobalState.aorl.GetSnapshot().Clone();
+        return GlobalState.LastStats.GetSnapshot().Clone();
     }
 }

@@ -48,7 +48,7 @@ internal sealed class PremiumStatusComponent : IHudState, INodeCommandSource, IP
 
 	public void SetOwner(bool isShown)
 	{
-		mothershipController.SetVisibility(isShown);
+		mothershipController.SetMothershipActive(isShown);
 	}
 
 	public bool IsThirdHudVisible()

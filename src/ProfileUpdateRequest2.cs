@@ -51,7 +51,7 @@ internal sealed class ProfileUpdateRequest2 : ServiceCommandBase, IPhotonOperati
 
   public void Inject(NameTriple a)
   {
-    this.primaryValue = a.abhe;
+    this.primaryValue = a.Primary;
     this.secondaryValue = a.Secondary;
     this.tertiaryValue = a.Tertiary;
   }

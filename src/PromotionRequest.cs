@@ -35,8 +35,8 @@ internal sealed class PromotionRequest : RequestBase2<PromotionResponse>, RobotR
 
         PromotionResponse promotionResponse;
         promotionResponse = new PromotionResponse();
-        promotionResponse.resultCode = (PromotionResultCode)num;
-        promotionResponse.message = message;
+        promotionResponse.ResultCode = (PromotionResultCode)num;
+        promotionResponse.ResultMessage = message;
 
         return promotionResponse;
     }

@@ -31,10 +31,10 @@ sealed class RobotLoader
         if (robotTask.succeeded)
         {
             PromotionResponse response = robotTask.result;
-            if ((int)response.responseCode == 0)
+            if ((int)response.ResultCode == 0)
             {
                 // The as cast gives null when the data is not a JSON object.
-                Dictionary<string, object> robotData = Json.Deserialize(response.data) as Dictionary<string, object>;
+                Dictionary<string, object> robotData = Json.Deserialize(response.ResultMessage) as Dictionary<string, object>;
                 // Waits for the startup routine; the empty callback means nothing runs on
                 // completion.
                 yield return startupTask.CreateStartupRoutine(robotData, () => { });

@@ -11,18 +11,18 @@ internal sealed class RoomIdRequest : CompletableOperation<EntityKey>, IProfileR
 	}
 
 	/// <summary>
-	/// A stored id in GlobalState.aoro is answered locally without a network call; otherwise the
+	/// A stored id in GlobalState.PendingIndex is answered locally without a network call; otherwise the
 	/// request goes to the server.
 	/// </summary>
 	public override void Execute()
 	{
-		int? value = GlobalState.aoro;
+		int? value = GlobalState.PendingIndex;
 
 		if (value.HasValue == true)
 		{
 			if (this.aiby() != null && this.aiby().succeed != null)
 			{
-				EntityKey msg = new EntityKey(GlobalState.aoro.Value);
+				EntityKey msg = new EntityKey(GlobalState.PendingIndex.Value);
 				this.aiby().succeed(msg);
 			}
 			
@@ -62,7 +62,7 @@ internal sealed class RoomIdRequest : CompletableOperation<EntityKey>, IProfileR
 	void IProfileRequest.Execute3()
 	{
 		// Clearing the stored id makes the next Execute go to the server.
-		GlobalState.aoro = null;
+		GlobalState.PendingIndex = null;
 	}
 
 	protected override byte GetOperationCode()

@@ -14,9 +14,12 @@ namespace Mothership
 
 		public int rotation;
 
-		public int GetFinalCubeRotation()
+		/// <summary>
+		/// The rotation that the cube's orientation index stands for.
+		/// </summary>
+		public Quaternion GetFinalCubeRotation()
 		{
-			return rotation;
+			return CubeOrientationData.GetOrientation(rotation);
 		}
 	}
 }
