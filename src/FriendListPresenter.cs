@@ -72,7 +72,7 @@ internal sealed class FriendListPresenter : FriendSectionPresenterBase, Svelto.C
         }
         else if (message.Originator == StringLookup.Lookup(1458711351) && message.Message == Robocraft.GUI.MessageType.ButtonClicked)
         {
-            SocialScreenRouter.Dispatch(new Mothership.SocialMessage(Mothership.SocialMessageType.MaximizeFriendScreen, string.Empty, null));
+            SocialScreenRouter.HandleMessage(new Mothership.SocialMessage(Mothership.SocialMessageType.MaximizeFriendScreen, string.Empty, null));
             message.Consume();
         }
         else if (message.Message == Robocraft.GUI.MessageType.Cancel && message.Originator == StringLookup.Lookup(1458703308))
@@ -474,6 +474,9 @@ internal sealed class FriendListPresenter : FriendSectionPresenterBase, Svelto.C
     [Inject]
     internal AvatarObserverHub FriendStore
     { private get { return friendStore; } set { friendStore = value; } }
+
+    [Inject]
+    internal FriendScreenMediator SocialScreenRouter { private get; set; }
 
     [Inject]
     internal FriendPopupController InviteService

@@ -1,8 +1,8 @@
 interface SpawnableBase
 {
     /// <summary>
-    /// Count is a plain int with a getter and setter.
+    /// The level is a plain int with a getter and setter.
     /// </summary>
-    int GetCount();
-    void SetCount( int count );
+    int GetLevel();
+    void SetLevel( int level );
 }

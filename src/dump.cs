@@ -172,7 +172,7 @@ internal sealed class EntityNode4 : Svelto.ECS.NodeWithID {
     public MovementData2 movementData;
     public IMachineSideHolder Equipment;
     public GroundedState Stats;
-    public SkillsComponent Skills;
+    public IPendingForces Skills;
     public BuffsComponent Buffs;
     public ICentreOfMassDistance centreOfMassDistance;
     public IMaxSpeedSettings maxSpeedSettings;
