@@ -172,7 +172,7 @@ internal sealed class VisibleCubeTracker : IInitialize
         {
             CubeEntity cubeInfo = list.Dequeue();
             CubeTypeID cubeType = cubeInfo.GetStructureInfo().cubeType;
-            uint cubesSemanticUsage = this.CubeCost.GetCubesSemanticUsage(cubeType);
+            uint cubesSemanticUsage = this.CubeCost.GetCpuRating(cubeType);
             if (num + cubesSemanticUsage <= this.CubeCatalog.BonusCapacity())
             {
                 reachable.Add(cubeInfo);
@@ -181,7 +181,7 @@ internal sealed class VisibleCubeTracker : IInitialize
                 FasterList<CubeGroup> connections = connectionInfo.GetConnections();
                 for (int i = 0; i < connections.Count; i++)
                 {
-                    CubeEntity cubeInfo2 = connections[i].GetAddress();
+                    CubeEntity cubeInfo2 = connections[i].GetCube();
                     // list.Contains scans the whole queue, so this check costs more as the queue
                     // grows.
                     if (!reachable.Contains(cubeInfo2) && !list.Contains(cubeInfo2))

@@ -41,7 +41,7 @@ internal sealed class WeaponSlot
     {
         Handles.Add(handle);
         if (_enabled)
-            handle.visibility.SetEnabled(true);
+            handle.CameraData.SetActive(true);
     }
 
     public void SetEnabled(bool enabled)
@@ -50,7 +50,7 @@ internal sealed class WeaponSlot
         for (int i = Handles.Count - 1; i >= 0; i--)
         {
             ViewNode handle = Handles[i];
-            handle.visibility.SetEnabled(enabled);
+            handle.CameraData.SetActive(enabled);
         }
     }
 
