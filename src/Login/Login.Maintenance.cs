@@ -1,26 +1,16 @@
-using Svelto.ServiceLayer;
-
 namespace Login
 {
 	partial class Login
 	{
 		/// <summary>
-		/// Asks the servers whether they are down for maintenance before the player signs in. In
-		/// maintenance the login screen shows the servers' message; otherwise it lets the player in.
+		/// Runs once the configuration has loaded, before the player signs in. The connection that
+		/// answers the maintenance request signs in with the player's account, so the servers are
+		/// asked about maintenance after sign-in (OnClientVersionVerified); here the login form is
+		/// shown.
 		/// </summary>
 		private static void TryRequestMaintenance(Login login)
 		{
-			VersionCheckRequest request = new LoginWebservicesRequestFactory().Create<VersionCheckRequest>();
-			request.SetAnswer(new ServiceAnswer<FlaggedMessage>(login.OnMaintenanceChecked, login.OnServiceError));
-			request.Execute();
-		}
-
-		private void OnMaintenanceChecked(FlaggedMessage response)
-		{
-			if (response.GetEnabled())
-				_errorMessage = response.GetLabel();
-			else
-				ShowLoadingScreen(false);
+			login.ShowLoadingScreen(false);
 		}
 	}
 }
