@@ -10,6 +10,11 @@ internal interface GuiScreenService
 {
 	void ShowScreen(GuiScreens screen);
 
+	/// <summary>
+	/// The screens of the world, each under the GuiScreens value that it reports.
+	/// </summary>
+	void RegisterScreens(IHudState[] screens);
+
 	void HideCurrentScreen(bool hideTopBar = true);
 
 	GuiScreens GetCurrentScreen();
@@ -51,6 +56,8 @@ internal interface GuiScreenService
 
 	void NavigateToScreen(GuiScreens screen) { ShowScreen(screen); }
 
+	void __n39762e8efbb6aa772052d05e(GuiScreens screen) { ShowScreen(screen); }
+
 	void Push(GuiScreens screen) { ShowScreen(screen); }
 
 	void Pop(GuiScreens screen) { HideScreen(screen); }
@@ -70,6 +77,8 @@ internal interface GuiScreenService
 	void SetShortcutMode(ShortCutMode mode) { SetShortCutMode(mode); }
 
 	void AddPopUp(ShortCutMode mode) { SetShortCutMode(mode); }
+
+	void BlockShortCutsWithMode(ShortCutMode mode) { SetShortCutMode(mode); }
 
 	ShortCutMode __na5f0389159e52db965a19381() { return GetShortCutMode(); }
 
