@@ -10,4 +10,5 @@ interface ActivationStateComponent
     /// Dispatcher carries the sender and an int.
     /// </summary>
     Dispatcher<ActivationStateComponent, int> GetStateChanged();
+    Dispatcher<ActivationStateComponent, int> __n0d12126d079d262999b14c21() { return GetStateChanged(); }
 }

@@ -81,6 +81,8 @@ internal interface GuiScreenService
 
 	void SetInputBlocked(bool blocked) { SetShortCutsDisabled(blocked); }
 
+	void SetShortcutsEnabled(bool enabled) { SetShortCutsDisabled(!enabled); }
+
 	bool __n2bd9ff664245206ad964a6ca() { return AreShortCutsDisabled(); }
 
 	void __n4f9711ae67c2daff5d2dc7dd(Action listener) { AddScreenChanged(listener); }

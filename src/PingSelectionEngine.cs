@@ -33,7 +33,7 @@ sealed class PingSelectionEngine : IEngine, ITickable, IInitialize
     public void Add(IComponent component)
     {
         if (component is EntityComponentBase)
-            (component as EntityComponentBase).InputStateChanged += OnChatStateChanged;
+            (component as EntityComponentBase).AddInputListener(OnChatStateChanged);
         else if (component is MinimapComponent)
             _PingContext = component as MinimapComponent;
         else if (component is PingButtonPanel)
@@ -43,7 +43,7 @@ sealed class PingSelectionEngine : IEngine, ITickable, IInitialize
     public void Remove(IComponent component)
     {
         if (component is EntityComponentBase)
-            (component as EntityComponentBase).InputStateChanged -= OnChatStateChanged;
+            (component as EntityComponentBase).RemoveInputListener(OnChatStateChanged);
         else if (component is MinimapComponent)
             _PingContext = null;
         else if(component is PingButtonPanel)

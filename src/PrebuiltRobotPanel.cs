@@ -108,7 +108,7 @@ sealed class PrebuiltRobotPanel
                 entry.Model = new MachineModel(singleData.Data);
 
                 //Overwrite the colours from the colour only
-                entry.Model.overrideMachPartDatas(singleData.ColourData);
+                entry.Model.ApplyCubeStates(singleData.ColourData);
 
                 //Add this prebuilt robot to our structure
                 _prebuiltRobots.Add(singleData.RobotId, entry);
