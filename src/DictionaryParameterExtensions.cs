@@ -29,7 +29,7 @@ internal static class DictionaryParameterExtensions
     }
 
     /// <summary>
-    /// A missing key gives the type's default value instead of throwing.
+    /// Answers default(T) where the key is missing.
     /// </summary>
     public static T GetOrDefault<T>(this Dictionary<byte, object> parameters, System.Enum key)
     {
