@@ -1,8 +1,8 @@
 using Svelto.ServiceLayer;
 
 /// <summary>
-/// Loads the clan that a name names, for its invitations.
+/// Loads the clan that a name names, for its invitations; a task that the invitations wait on.
 /// </summary>
-interface LoadClanRequest : IServiceRequest<string>, IAnswerOnComplete
+interface LoadClanRequest : IServiceRequest<string>, IAnswerOnComplete, Svelto.Tasks.ITask
 {
 }

@@ -35,7 +35,7 @@ public class MainSimulationContextHolderLoader : UnityContext
 		{
 			gameObject.AddComponent<SimulationContextTeamDeathMatch>();
 		}
-		else if (WorldSwitchController.GetGameMode() == GameModeType.NormalMode)
+		else if (WorldSwitchController.GetGameMode() == GameModeType.Normal)
 		{
 			gameObject.AddComponent<SimulationContextNormalMode>();
 		}

@@ -10,12 +10,12 @@ sealed class MothershipStartup : ViewBehaviourBase, IWaitForFrameworkInitializat
     /// <summary>
     /// Must run before OnFrameworkInitialized, which uses _brawlInfo without a null check.
     /// </summary>
-    public void InjectTaskFactory(BrawlInfo brawlInfo)
+    public void SetPlayerData(BrawlInfo brawlInfo)
     {
         _brawlInfo = brawlInfo;
     }
 
-    public void RegisterInitializationListener(IContextNotifer notifer)
+    public void SetContext(IContextNotifer notifer)
     {
         notifer.AddFrameworkInitializationListener(this);
     }
@@ -24,21 +24,21 @@ sealed class MothershipStartup : ViewBehaviourBase, IWaitForFrameworkInitializat
     {
         // The brawl info loads asynchronously, so the level view is shown before that load has
         // finished.
-        TaskRunner.Instance.Run(_brawlInfo.LoadBrawlInfo());
+        TaskRunner.Instance.Run(_brawlInfo.Initialize());
         _levelView.Show();
     }
 
-    public void InjectLevelView(PlayerLevelView levelView)
+    public void SetLevelView(PlayerLevelView levelView)
     {
         _levelView = levelView;
     }
 
-    public void HideLevelView()
+    public void OnExit()
     {
         _levelView.Hide();
     }
     
-    public void ShowLevelView()
+    public void OnEnter()
     {
         _levelView.Show();
     }

@@ -16,4 +16,6 @@ internal interface ScreenNavigator : GuiScreenService
 
     void ShowGuiScreens(GuiScreens screen) { ShowScreen(screen); }
     void EnterShortCutMode(ShortCutMode mode) { SetShortCutMode(mode); }
+    void PopCurrentScreen() { HideCurrentScreen(); }
+    void PopAndPush(GuiScreens screen) { HideCurrentScreen(); ShowScreen(screen); }
 }
