@@ -121,7 +121,7 @@ internal sealed class LobbyPlayerListPresenter : ConfigurationService, IInitiali
 	{
 		if (WorldSwitchController.IsRanked())
 		{
-			return this.counters.ajky;
+			return this.counters.SecondCount;
 		}
 		return this.counters.FirstCount;
 	}
