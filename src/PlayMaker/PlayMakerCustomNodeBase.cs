@@ -28,7 +28,7 @@ namespace PlayMaker
 
 		PlaymakerStateMachineIntegration GetIntegration()
 		{
-			return Fsm.Owner.GetComponentInParent<PlaymakerStateMachineIntegration>();
+			return Owner.GetComponentInParent<PlaymakerStateMachineIntegration>();
 		}
 	}
 }
