@@ -22,7 +22,7 @@ internal sealed class CarrySpeedEngine : SingleNodeEngine<PlayerNode6>, IInitial
 
 	protected override void Add(PlayerNode6 node)
 	{
-		int itemKey = ItemKeys.ToItemKey(node.ItemDescriptorComponent.itemDescriptor);
+		int itemKey = ItemKeys.ToItemKey(node.ItemHolder.itemDescriptor);
 		// carryConfigs is set only when the config answer arrives, so a node added before then
 		// throws NullReferenceException.
 		LayoutMetrics config = carryConfigs[itemKey];
@@ -37,16 +37,16 @@ internal sealed class CarrySpeedEngine : SingleNodeEngine<PlayerNode6>, IInitial
 	{
 		// The LayoutMetrics getters map onto the speed fields by position: left, top, right,
 		// columns, spacing and bottom.
-		node.SpeedStats.horizontalMaxSpeed = config.GetLeft();
-		node.SpeedStats.verticalMaxSpeed = config.GetTop();
-		node.SpeedStats.speedBoost = config.GetRight();
-		node.SpeedStats.minRequiredItems = config.GetColumns();
-		node.SpeedStats.minRequiredItemsModifier = config.GetSpacing();
+		node.CameraData.horizontalMaxSpeed = config.GetLeft();
+		node.CameraData.verticalMaxSpeed = config.GetTop();
+		node.CameraData.speedBoost = config.GetRight();
+		node.CameraData.minRequiredItems = config.GetColumns();
+		node.CameraData.minRequiredItemsModifier = config.GetSpacing();
 		node.Visual.maxCarryMass = config.GetBottom();
 	}
 
 	private void OnConfigLoaded(ConfigAnswer answer)
 	{
-		carryConfigs = answer.GetCarryConfigs();
+		carryConfigs = answer.GetItems();
 	}
 }

@@ -113,7 +113,7 @@ internal sealed class ChargeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.Ti
     {
         if (node is EngineNode2)
         {
-            this.heatSource = (node as EngineNode2).akcg;
+            this.heatSource = (node as EngineNode2).HeatSource;
             // Starts the meter full; if maxCharge is not known yet this sets 0 and
             // RefreshMaxCharge fills it later.
             this.SetCharge(this.maxCharge);
@@ -121,7 +121,7 @@ internal sealed class ChargeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.Ti
         else if (node is SpawnNode2)
         {
             SpawnNode2 spawnNode = node as SpawnNode2;
-            spawnNode.apps.activationConfirmed.subscribers += new Action<IActivatable, int>(this.OnActivationConfirmed);
+            spawnNode.Activatable.activationConfirmed.subscribers += new Action<IActivatable, int>(this.OnActivationConfirmed);
         }
         else if (node is StunnableNode)
         {
@@ -149,7 +149,7 @@ internal sealed class ChargeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.Ti
         else if (node is SpawnNode2)
         {
             SpawnNode2 spawnNode = node as SpawnNode2;
-            spawnNode.apps.activationConfirmed.subscribers -= new Action<IActivatable, int>(this.OnActivationConfirmed);
+            spawnNode.Activatable.activationConfirmed.subscribers -= new Action<IActivatable, int>(this.OnActivationConfirmed);
         }
         else if (node is StunnableNode)
         {
@@ -292,7 +292,7 @@ internal sealed class ChargeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.Ti
         {
             // Firing costs the activated item's amount; the result is clamped to 0..maxCharge so
             // the meter cannot go negative.
-            float num = this.heatSource.GetCharge() - spawnNode.appt.__n885b9efb63e52314dec44af4();
+            float num = this.heatSource.GetCharge() - spawnNode.Health.GetValue();
             this.SetCharge(UnityEngine.Mathf.Clamp(num, 0f, this.maxCharge));
         }
     }

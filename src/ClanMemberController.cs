@@ -58,19 +58,19 @@ internal sealed class ClanMemberController : ObservableDataSource, IDisposable
                 ClanMemberEntry member = this.members[i].Member;
                 // Updates only the first matching member. Sorting and the change notice still run
                 // even when no member matched.
-                if (member.affr == query.agfg)
+                if (member.Name == query.flightName)
                 {
-                    if (member.GetRankInfo().axdq)
+                    if (member.GetRankInfo().IsEnabled)
                     {
-                        this.imageLoader.StartLoadImage( ClanAction.Player, query.agfg );
+                        this.imageLoader.StartLoadImage( ClanAction.Player, query.flightName );
                     }
-                    if (query.agfh.HasValue)
+                    if (query.useLeftHand.HasValue)
                     {
-                        member.SetOnline( query.agfh.Value );
+                        member.SetOnline( query.useLeftHand.Value );
                     }
-                    if (query.agfi.HasValue)
+                    if (query.powerUpType.HasValue)
                     {
-                        member.SetRole( query.agfi.Value );
+                        member.SetRole( query.powerUpType.Value );
                     }
                     break;
                 }
@@ -91,7 +91,7 @@ internal sealed class ClanMemberController : ObservableDataSource, IDisposable
             int index = 0;
             foreach (ClanMemberSortingData data in this.members)
             {
-                if (data.Member.affr == avatarLoaded.avatarName)
+                if (data.Member.Name == avatarLoaded.avatarName)
                 {
                     data.SetAvatarTexture( avatarLoaded.texture );
                     this.RaiseItemChanged( index, 0 );
@@ -122,7 +122,7 @@ internal sealed class ClanMemberController : ObservableDataSource, IDisposable
         string[] memberNames = new string[this.members.Length];
         for (int i = 0; i < this.members.Length; i++)
         {
-            memberNames[i] = this.members[i].Member.affr;
+            memberNames[i] = this.members[i].Member.Name;
         }
         EloRequest rankRequest = this.requestFactory.Create<EloRequest>();
         rankRequest.Inject( memberNames );
@@ -138,9 +138,9 @@ internal sealed class ClanMemberController : ObservableDataSource, IDisposable
         {
             ClanMemberSortingData data = this.members[j];
             // A missing player is logged and gets the default out value of 0.
-            if (!rankMap.TryGetValue( data.Member.affr, out data.SortScore ))
+            if (!rankMap.TryGetValue( data.Member.Name, out data.SortScore ))
             {
-                Utility.Console.LogError( string.Concat( "ClanMemberController: All players arent ranked. Missing ", data.Member.affr, " in " ) );
+                Utility.Console.LogError( string.Concat( "ClanMemberController: All players arent ranked. Missing ", data.Member.Name, " in " ) );
             }
         }
         this.SortMembers();
@@ -151,7 +151,7 @@ internal sealed class ClanMemberController : ObservableDataSource, IDisposable
         for (int i = 0; i < this.members.Length; i++)
         {
             ClanMemberEntry member = this.members[i].Member;
-            if (member.affr == pair.Name)
+            if (member.Name == pair.Name)
             {
                 member.SetSeasonXp( pair.Index );
                 break;
@@ -250,10 +250,10 @@ internal sealed class ClanMemberController : ObservableDataSource, IDisposable
         }
         this.currentClan = clanInfoTask.result;
         ClanDataAnswer clanData = clanTask.result;
-        string[] memberNames = new string[clanData.aids.Length];
-        for (int i = 0; i < clanData.aids.Length; i++)
+        string[] memberNames = new string[clanData.members.Length];
+        for (int i = 0; i < clanData.members.Length; i++)
         {
-            memberNames[i] = clanData.aids[i].affr;
+            memberNames[i] = clanData.members[i].Name;
         }
         EloRequest rankRequest = this.requestFactory.Create<EloRequest>();
         rankRequest.Inject( memberNames );
@@ -300,20 +300,20 @@ internal sealed class ClanMemberController : ObservableDataSource, IDisposable
         bool isOwnClan = this.viewMode == Mothership.ClanViewMode.YourClan;
         if (isOwnClan)
         {
-            for (int i = 0; i < clanData.aids.Length; i++)
+            for (int i = 0; i < clanData.members.Length; i++)
             {
-                if (clanData.aids[i].affr == Authentication.User.Instance().Username)
+                if (clanData.members[i].Name == Authentication.User.Instance().Username)
                 {
-                    this.currentRole = clanData.aids[i].GetRole();
+                    this.currentRole = clanData.members[i].GetRole();
                 }
             }
         }
-        this.members = new ClanMemberSortingData[clanData.aids.Length];
-        for (int j = 0; j < clanData.aids.Length; j++)
+        this.members = new ClanMemberSortingData[clanData.members.Length];
+        for (int j = 0; j < clanData.members.Length; j++)
         {
-            ClanMemberEntry clanMember = clanData.aids[j];
+            ClanMemberEntry clanMember = clanData.members[j];
             double ranking;
-            if (!playerRankings.TryGetValue( clanMember.affr, out ranking ))
+            if (!playerRankings.TryGetValue( clanMember.Name, out ranking ))
             {
                 ranking = -1.0;
             }
@@ -321,10 +321,10 @@ internal sealed class ClanMemberController : ObservableDataSource, IDisposable
 
             // Shows a placeholder until the real avatar loads, which then arrives through
             // OnAvatarLoaded.
-            if (this.members[j].Member.GetRankInfo().axdq)
+            if (this.members[j].Member.GetRankInfo().IsEnabled)
             {
                 this.members[j].SetAvatarTexture( AvatarUtilities.GetPlaceholderAvatar() );
-                this.imageLoader.LoadTexture( ClanAction.Player, clanMember.affr );
+                this.imageLoader.LoadTexture( ClanAction.Player, clanMember.Name );
             }
         }
         this.SortMembers();

@@ -136,7 +136,7 @@ internal sealed class ClanMemberList2 : ObservableDataSource
     public sealed override void WaitForService(Action continuation, Action<Svelto.ServiceLayer.ServiceBehaviour> fallback)
     {
 
-        if (_viewMode == ClanViewMode.CurrentPlayer)
+        if (_viewMode == ClanViewMode.YourClan)
         {
             var request = _serviceContext.Create<ISaveRequest>();
 
@@ -190,8 +190,8 @@ internal sealed class ClanMemberList2 : ObservableDataSource
     private void MergeList(ClanDataAnswer response, Action continuation)
     {
         // The answer array is copied, so sorting never reorders the service's array.
-        _clanMemberListSortingData = new ClanMemberEntry[response.aids.Length];
-        Array.Copy(response.aids, _clanMemberListSortingData, response.aids.Length);
+        _clanMemberListSortingData = new ClanMemberEntry[response.members.Length];
+        Array.Copy(response.members, _clanMemberListSortingData, response.members.Length);
         SortListByRole();
         GenerateList();
         continuation();

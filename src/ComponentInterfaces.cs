@@ -309,6 +309,26 @@ internal interface PingOverlayComponent : Svelto.ES.Legacy.IComponent
 	void AddHit(GameObject target, int hits);
 	void AddDistance(GameObject target, float distance);
 	void AddTime(GameObject target, float time);
+	/// <summary>
+	/// The map pings: when each was placed and by whom, how many of the local player's are up out
+	/// of the most allowed, how long one lasts, and the cooldown that starts at the maximum; and
+	/// the markers clicked, by the time of the click.
+	/// </summary>
+	int GetPingCount();
+	void SetPingCount(int count);
+	int GetMaxPings();
+	float GetPingLifetime();
+	Dictionary<GameObject, float> GetPingTimes();
+	Dictionary<GameObject, int> GetPingOwners();
+	void AddPingTime(GameObject ping, float time);
+	void AddPingOwner(GameObject ping, int ownerId);
+	void RemovePingTime(GameObject ping);
+	void RemovePingOwner(GameObject ping);
+	float GetCooldownTime();
+	void SetCooldownTime(float time);
+	float GetCooldownDuration();
+	Dictionary<GameObject, float> GetMarkerObjects();
+	void RegisterObject(GameObject marker, float time);
 }
 
 internal interface IEnabledSetting

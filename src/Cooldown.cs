@@ -97,7 +97,7 @@ internal sealed class MachineSpawnCommand : Svelto.Command.Dispatcher.IDispatcha
 		machine.Root.SetActive(true);
 		int score = SpawnTimingService.GetUserScore(userName);
 		int machineId = TargetRegistryService.PrimaryMachineId(playerId);
-		GameObject machineObject = machine.Hits[0].usy.gameObject;
+		GameObject machineObject = machine.Hits[0].cachedBody.gameObject;
 		BuildMachineEntity(playerId, machineId, machine, machineObject, userId, score);
 		TargetingService.RegisterTarget(TargetType.Player, playerId, machineId);
 		PlaceMachine(playerId, userId, machine);
@@ -106,7 +106,7 @@ internal sealed class MachineSpawnCommand : Svelto.Command.Dispatcher.IDispatcha
 			// The secondary machine gets its own id, separate from the primary machine id, while
 			// sharing the same player id and score.
 			machineId = TargetRegistryService.SecondaryMachineId(playerId);
-			GameObject secondaryObject = secondaryMachine.Hits[0].usy.gameObject;
+			GameObject secondaryObject = secondaryMachine.Hits[0].cachedBody.gameObject;
 			BuildMachineEntity(playerId, machineId, secondaryMachine, secondaryObject, userId, score);
 			// The secondary root is active only while it is built, grounded and announced, and is
 			// then left inactive.
@@ -145,7 +145,7 @@ internal sealed class MachineSpawnCommand : Svelto.Command.Dispatcher.IDispatcha
 	{
 		GameObject root = machine.Root;
 		machine.ShotIndex = machineId;
-		Rigidbody rigidbody = machine.Hits[0].usy;
+		Rigidbody rigidbody = machine.Hits[0].cachedBody;
 		TargetingService.AddTargetId(TargetType.Player, playerId, machineId);
 		ArmorService.RegisterArg(TargetType.Player, machineId, machine.Wielder);
 		ArmorService.RegisterGe(TargetType.Player, machineId, machine.Stats);
@@ -154,7 +154,7 @@ internal sealed class MachineSpawnCommand : Svelto.Command.Dispatcher.IDispatcha
 		BoostService.Register(TargetType.Player, machineId, rigidbody);
 		// The last argument is half the magnitude of the buffer's aadi vector. For example, (2, 2,
 		// 1) has magnitude 3, which gives 1.5.
-		auo machineInfo = new auo(machine.Hits[0].usy, playerId, userId, machineId, machine.Buffer.aadi.magnitude * 0.5f);
+		auo machineInfo = new auo(machine.Hits[0].cachedBody, playerId, userId, machineId, machine.Buffer.aadi.magnitude * 0.5f);
 		Simulation.Hardware.MachineOwnerMonoBehaviour owner = root.AddComponent<Simulation.Hardware.MachineOwnerMonoBehaviour>();
 		// The machine is marked as human-controlled and local, with a neutral team.
 		owner.SetOwnedByMe(true);
@@ -218,7 +218,7 @@ internal sealed class MachineSpawnCommand : Svelto.Command.Dispatcher.IDispatcha
 	/// </summary>
 	private void PlaceMachine(int playerId, int userId, WeaponSessionData machine)
 	{
-		AlignToGround(machine.Hits[0].usy, machine.Buffer);
+		AlignToGround(machine.Hits[0].cachedBody, machine.Buffer);
 		ViewStateService.ColorizeHierarchy(false, machine.Root);
 		LoadRequest request = new LoadRequest(playerId, Authentication.User.Instance().Username, userId, true, machine, false);
 		SpawnResultPublisher.RaiseRefreshed(request);

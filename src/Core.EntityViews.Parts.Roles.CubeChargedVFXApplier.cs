@@ -66,7 +66,7 @@ internal sealed class SpawnEffectEngine : IInitialize, IWaitForFrameworkDestruct
 		SpawnEffectEngine.SpawnState state = new SpawnEffectEngine.SpawnState();
 		state.request = request;
 		state.owner = this;
-		UnityEngine.Rigidbody rigidbody = state.request.Descriptor.usi[0].usy;
+		UnityEngine.Rigidbody rigidbody = state.request.Descriptor.usi[0].cachedBody;
 		TransformPair transformPair = state.request.Descriptor.usp;
 		// Renderers are hidden before the effect starts. They come back only through
 		// EnableRenderers, when the controller calls back.

@@ -292,7 +292,7 @@ internal sealed class CrateScreenPresenter : IHudState, INodeCommandSource, IPla
             cubesIndex = crate.acac[adjustedIndex].GetCubeTypeId();
             rarity = crate.acac[adjustedIndex].GetRarity();
         }
-        CubeTypeData cubeTypeData = this.CubeTypeRepository.__ne8ccdd3a64e548d4d92944d4(new CubeTypeID(cubesIndex));
+        CubeTypeData cubeTypeData = this.CubeTypeRepository.GetCubeTypeData(new CubeTypeID(cubesIndex));
         // Access is denied only for a premium cube when the crate does not grant access through
         // acaf and the player is not premium.
         bool hasAccess = crate.acaf() || isThePremiumCube && this.PlayerProfile.IsPremium() || !isThePremiumCube;
@@ -314,7 +314,7 @@ internal sealed class CrateScreenPresenter : IHudState, INodeCommandSource, IPla
         CrateDefinition crate = this.GetCurrentCrate();
         CrateDefinition.CubeSlotState slotState = new CrateDefinition.CubeSlotState();
         crate.acah(cubeIndex, ref slotState);
-        CubeTypeData cubeTypeData = this.CubeTypeRepository.__ne8ccdd3a64e548d4d92944d4(new CubeTypeID(slotState.acaj));
+        CubeTypeData cubeTypeData = this.CubeTypeRepository.GetCubeTypeData(new CubeTypeID(slotState.acaj));
         string cubeName = StringTableBase<StringTable>.Instance.GetString(cubeTypeData.nameStrKey);
         // Cubes are sent on only when the player is allowed to have them, which uses the same
         // access rule as the hint popup.
@@ -361,7 +361,7 @@ internal sealed class CrateScreenPresenter : IHudState, INodeCommandSource, IPla
             {
                 int adjustedIndex = i - inventoryPendantCubesCount;
                 uint type = crate.acac[adjustedIndex].GetCubeTypeId();
-                CubeTypeData cubeData = this.CubeTypeRepository.__ne8ccdd3a64e548d4d92944d4(new CubeTypeID(type));
+                CubeTypeData cubeData = this.CubeTypeRepository.GetCubeTypeData(new CubeTypeID(type));
                 string cubeName = StringTableBase<StringTable>.Instance.GetString(cubeData.nameStrKey);
                 uint amount = crate.acac[adjustedIndex].GetCount();
                 Loot.CubeRarity rarity = crate.acac[adjustedIndex].GetRarity();
@@ -700,7 +700,7 @@ internal sealed class CrateScreenPresenter : IHudState, INodeCommandSource, IPla
         CrateDefinition crate = this.GetCurrentCrate();
         CrateDefinition.CubeSlotState slotState = new CrateDefinition.CubeSlotState();
         crate.acah(inputParameters.CubeIndex, ref slotState);
-        CubeTypeData cubeType = this.CubeTypeRepository.__ne8ccdd3a64e548d4d92944d4(new CubeTypeID(slotState.acaj));
+        CubeTypeData cubeType = this.CubeTypeRepository.GetCubeTypeData(new CubeTypeID(slotState.acaj));
 
         string cubeName = StringTableBase<StringTable>.Instance.GetString(cubeType.nameStrKey);
          

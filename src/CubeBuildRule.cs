@@ -25,9 +25,9 @@ sealed class CubeBuildRule : AudioService
 	/// is looked up once per condition.
 	/// </summary>
 	public bool IsAllowed (CubeTypeID cubeTypeId, CubeCategory cubeCategory) {
-		return CubeDatabase.__ne8ccdd3a64e548d4d92944d4(cubeTypeId).active 
-			&& CubeDatabase.__ne8ccdd3a64e548d4d92944d4(cubeTypeId).cubeData.category == cubeCategory
-			&& (CubeDatabase.__n3ea43a7dd4e2ada612454359(cubeTypeId) == BuildVisibility.Allies 
-					|| CubeDatabase.__n3ea43a7dd4e2ada612454359(cubeTypeId) == BuildVisibility.All);
+		return CubeDatabase.GetCubeTypeData(cubeTypeId).active 
+			&& CubeDatabase.GetCubeTypeData(cubeTypeId).cubeData.category == cubeCategory
+			&& (CubeDatabase.GetBuildVisibility(cubeTypeId) == BuildVisibility.Mothership 
+					|| CubeDatabase.GetBuildVisibility(cubeTypeId) == BuildVisibility.All);
 	}
 }

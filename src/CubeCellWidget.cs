@@ -17,6 +17,7 @@ internal sealed class CubeCellWidget : MonoBehaviour
 	public GameObject subtractButton;
 	public GameObject disabledSubtractButton;
 	public GameObject newCubeSpriteGobj;
+	public GameObject mainOverlayButton;
 	/// <summary>
 	/// Indexed by the rarity's value, so the order must match CubeRarity.
 	/// </summary>

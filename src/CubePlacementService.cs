@@ -87,7 +87,7 @@ sealed class CubePlacementService : CubeEventsSource
 
 	public bool FitsCubeBounds(Vector3 aimPos, CubeTypeID cubeTypeID)
 	{
-		PersistentCubeData data = CubeTypeDatabase.GetCubeInfo(cubeTypeID).cubeData;
+		PersistentCubeData data = CubeTypeDatabase.GetCubeTypeData(cubeTypeID).cubeData;
 		return CubeFaceExtensions.HasAttackFace(data, aimPos);
 	}
 
@@ -132,9 +132,9 @@ sealed class CubePlacementService : CubeEventsSource
 
 	public GameObject PlaceCubeFromCaster(Int3 gridPos, Int3 cubePos, Vector3 aimPos, ICubeCaster cubeCaster, Quaternion rot)
 	{
-		if (!CanPlaceCube(cubePos, aimPos, PlacementSettings.GetCubeTypeJustAdded())) return null;
+		if (!CanPlaceCube(cubePos, aimPos, PlacementSettings.GetCubeType())) return null;
 
-		return SpawnCubeWithDisplacement(gridPos, cubePos, aimPos, PlacementSettings.GetCubeTypeJustAdded(), PlacementSettings.GetRotationJustAdded(), cubeCaster, rot);
+		return SpawnCubeWithDisplacement(gridPos, cubePos, aimPos, PlacementSettings.GetCubeType(), PlacementSettings.GetIndex(), cubeCaster, rot);
 	}
 
 	public GameObject GetCubeAtHit(RaycastHit hit)
@@ -213,7 +213,7 @@ sealed class CubePlacementService : CubeEventsSource
 			(int) Mathf.Round(pos.z));
 		newCube.transform.position = new Vector3(pos.x / 10.0f, pos.y / 10.0f, pos.z / 10.0f);
 		var cubeGroup = new CubeGroup();
-		var cubeInstance = new CubeEntity(newCube.GetComponent<CubeInstance>(), cubeGroup, CubeTypeDatabase.GetCubeInfo(cubeid).cubeData, (Byte3)structPos, CubeOrientationData.FindOrientationIndex(newCube.transform.rotation));
+		var cubeInstance = new CubeEntity(newCube.GetComponent<CubeInstance>(), cubeGroup, CubeTypeDatabase.GetCubeTypeData(cubeid).cubeData, (Byte3)structPos, CubeOrientationData.FindOrientationIndex(newCube.transform.rotation));
 		cubeGroup.AddCube(cubeInstance);
 		cubeGroup.IsPartOfMachine = false; //special cube
 
@@ -234,7 +234,7 @@ sealed class CubePlacementService : CubeEventsSource
 		for (int i = 0; i < machine.GetCubes().GetCount(); i++)
 		{
 			CubeOrientationData cube = machine.GetCubes()[i];
-			if (!CubeTypeDatabase.IsKnownCube((CubeTypeID)cube.Key))
+			if (!CubeTypeDatabase.ContainsCubeType((CubeTypeID)cube.Key))
 			{
 				// i is decremented so the element that moves into the removed slot is still
 				// checked.
@@ -245,7 +245,7 @@ sealed class CubePlacementService : CubeEventsSource
 
 	internal GameObject SpawnCube(Int3 cubePosition, Vector3 aimPos, CubeTypeID cubeTypeId, int rotationAngle, TargetType targetType, Quaternion rot)
 	{
-		if (!CubeTypeDatabase.IsKnownCube(cubeTypeId)) return null;
+		if (!CubeTypeDatabase.ContainsCubeType(cubeTypeId)) return null;
 
 		GameObject newCube = InstantiateCube((Byte3)cubePosition, cubeTypeId, rotationAngle, rot, targetType);
 		if (newCube != null)
@@ -291,7 +291,7 @@ sealed class CubePlacementService : CubeEventsSource
 
 		var cubeGroup = new CubeGroup();
 		var newCubeInstance = new CubeEntity(newCube.GetComponent<CubeInstance>(), cubeGroup,
-			CubeTypeDatabase.GetCubeInfo(cubeTypeId).cubeData, structPos, CubeOrientationData.FindOrientationIndex(newCube.transform.rotation));
+			CubeTypeDatabase.GetCubeTypeData(cubeTypeId).cubeData, structPos, CubeOrientationData.FindOrientationIndex(newCube.transform.rotation));
 		
 		cubeGroup.AddCube(newCubeInstance);
 		cubeGroup.IsPartOfMachine = false; //special cube
@@ -302,8 +302,8 @@ sealed class CubePlacementService : CubeEventsSource
 
 		CubeRegistry.NotifyCubeAdded(cubeTypeId);
 		
-		newCubeInstance.ColorScheme = PlacementSettings.GetColorSchemeJustAdded();
-		newCubeInstance.PaletteIndex = PlacementSettings.GetPaletteIndexJustAdded();
+		newCubeInstance.ColorScheme = PlacementSettings.GetCube();
+		newCubeInstance.PaletteIndex = PlacementSettings.GetLevel();
 		
 		onFloatingCubeAdded(newCubeInstance);
 		

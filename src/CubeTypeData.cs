@@ -10,6 +10,10 @@ public class CubeTypeData
 	public string nameStrKey;
 	public string spriteName;
 	public GameObject prefab;
+	/// <summary>
+	/// Whether the cube is in use: only an active cube can be built or heard.
+	/// </summary>
+	public bool active;
 
 	/// <summary>
 	/// A copy that shares the name, sprite and prefab of the source but has its own, empty cube
@@ -21,5 +25,6 @@ public class CubeTypeData
 		nameStrKey = source.nameStrKey;
 		spriteName = source.spriteName;
 		prefab = source.prefab;
+		active = source.active;
 	}
 }

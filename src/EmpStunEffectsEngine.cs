@@ -64,7 +64,7 @@ sealed class EmpStunEffectsEngine : INodesEngine, IQueryableNodeEngine, IWaitFor
 		if( node is EmpLocatorNode )
 		{
 			EmpLocatorNode empNode = node as EmpLocatorNode;
-			empNode.activationComponent.activateEmpStun.subscribers += OnStunActivated;
+			empNode.stunActivationComponent.activateEmpStun.subscribers += OnStunActivated;
 			empNode.effectsComponent.playGlowFloorEffect.subscribers += OnPlayGlowFloorEffect;
 			InitSystems( empNode );
 			// Only the most recently added locator is kept; network stun effects always use this
@@ -92,7 +92,7 @@ sealed class EmpStunEffectsEngine : INodesEngine, IQueryableNodeEngine, IWaitFor
 		if( node is EmpLocatorNode )
 		{
 			EmpLocatorNode empNode = node as EmpLocatorNode;
-			empNode.activationComponent.activateEmpStun.subscribers -= OnStunActivated;
+			empNode.stunActivationComponent.activateEmpStun.subscribers -= OnStunActivated;
 			empNode.effectsComponent.playGlowFloorEffect.subscribers -= OnPlayGlowFloorEffect;
 		}
 		else if( node is PlacementNode )
@@ -193,7 +193,7 @@ sealed class EmpStunEffectsEngine : INodesEngine, IQueryableNodeEngine, IWaitFor
 
 			Vector3 position = locatorNode.transformComponent.empLocatorTransform.position;
 			Vector3 scale = locatorNode.transformComponent.empLocatorTransform.localScale;
-			float stunDuration = locatorNode.stunComponent.stunDuration;
+			float stunDuration = locatorNode.stunDurationComponent.stunDuration;
 			StunEffectSpawner.Spawn( _currentPrefab, position, stunDuration, scale );
 			DecalSpawner.Use( stunDecal, position, scale, stunDuration );
 		}
@@ -362,8 +362,8 @@ sealed class EmpStunEffectsEngine : INodesEngine, IQueryableNodeEngine, IWaitFor
 			if( isLocalMachine && _qualityLevelName != StringLookup.Lookup( 1458817887 ) && _qualityLevelName != StringLookup.Lookup( 1458817869 ) && _qualityLevelName != StringLookup.Lookup( 1458731271 ) )
 			{
 				//turn on or off the stun effect scripts
-				_placementNode.cameraEffectsComponent.enableEffectsScripts = machineStunEffect.stunned;
-				_placementNode.cameraEffectsComponent.cameraStunSoundObject.SetActive( machineStunEffect.stunned );
+				_placementNode.effectsSettings.enableEffectsScripts = machineStunEffect.stunned;
+				_placementNode.effectsSettings.cameraStunSoundObject.SetActive( machineStunEffect.stunned );
 			}
 		}
 	}

@@ -236,13 +236,13 @@ internal abstract class ChatMessageBase : ResourceEntry, ChatFilterableMessage
             builder.Append(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458756813)));
             builder.Append(StringLookup.Lookup(1458744686));
         }
-        else if (Flags.IsSelected)
+        else if (Flags.IsHighlighted)
         {
             builder.Append('[');
             builder.Append(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458756670)));
             builder.Append(StringLookup.Lookup(1458744686));
         }
-        else if (Flags.IsFlagged)
+        else if (Flags.IsSelected)
         {
             builder.Append('[');
             builder.Append(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458756645)));
@@ -287,7 +287,7 @@ internal sealed class HeatEngine : Svelto.ECS.Internal.INodesEngine, Svelto.Tick
         }
         else if (node is EngineNode2)
         {
-            _heatSource = (node as EngineNode2).heatSource;
+            _heatSource = (node as EngineNode2).HeatSource;
         }
     }
 
@@ -638,7 +638,7 @@ internal sealed class CapturePointAchievementEngine : Svelto.ECS.IQueryableNodeE
             {
                 // The check uses the primary part's centre of mass against the point radius, so
                 // the local machine must be inside the capture area.
-                bool inRange = TransformUtility.IsWithinRadius(machine.primaryPart.rb.worldCenterOfMass, capturePoint.itemInfo.GetOwner().transform.position, capturePoint.itemStats.GetRadius());
+                bool inRange = TransformUtility.IsWithinRadius(machine.primaryPart.rb.worldCenterOfMass, capturePoint.itemInfo.GetSlotObject().transform.position, capturePoint.itemStats.GetRadius());
                 if (inRange)
                 {
                     AchievementManager.CapturedPoint();
@@ -717,13 +717,13 @@ internal sealed class ModuleAchievementEngine : Svelto.ECS.Internal.INodesEngine
         else if (node is OwnerNode)
         {
             OwnerNode owner = node as OwnerNode;
-            if (owner.ownership.IsLocal())
+            if (owner.Body.IsLocalPlayer())
             {
                 _cloakOwner = owner;
                 // Add throws if the category is already present, so a second local OwnerNode would
                 // fail here.
                 _activationCounts.Add(ItemCategory.CloakModule, 0);
-                owner.Link.GetCloakActivatedObservable().subscribers += OnCloakActivated;
+                owner.Link.Activated().subscribers += OnCloakActivated;
             }
         }
     }
@@ -744,7 +744,7 @@ internal sealed class ModuleAchievementEngine : Svelto.ECS.Internal.INodesEngine
             OwnerNode owner = node as OwnerNode;
             if (_cloakOwner == owner)
             {
-                owner.Link.GetCloakActivatedObservable().subscribers -= OnCloakActivated;
+                owner.Link.Activated().subscribers -= OnCloakActivated;
                 _cloakOwner = null;
             }
         }

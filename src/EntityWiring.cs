@@ -22,7 +22,7 @@ static class EntityWiring
         for (int i = weapons.Slots.Count - 1; i >= 0; i--)
         {
             var item = weapons.Slots[i];
-            itemDescriptor = item.ItemGUID.ItemDescriptor;
+            itemDescriptor = item.GetCubeData().itemDescriptor;
             if (itemDescriptor is DummyFrontCustomBase)
             {
                 hasFront = true;
@@ -137,7 +137,7 @@ static class EntityWiring
         for (int i = weapons.Slots.Count - 1; i >= 0; i--)
         {
             var item = weapons.Slots[i];
-            itemDescriptor = item.ItemGUID.ItemDescriptor;
+            itemDescriptor = item.GetCubeData().itemDescriptor;
             if (itemDescriptor is DummyFrontCustomBase)
             {
                 hasFront = true;

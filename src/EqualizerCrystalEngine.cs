@@ -28,22 +28,22 @@ internal sealed class EqualizerCrystalEngine : SingleNodeEngine<HudNode>, IIniti
                 // Health fraction is inverted so damage grows from 0 at full health to 1 when
                 // destroyed, for both shader values and the audio parameter.
                 float v = 1 - healthPercent;
-                cachedComponent.healthMaterial.material.SetFloat(cachedComponent.healthMaterial.healthPropertyId, (float)v);
-                cachedComponent.healthMaterial.material.SetFloat(cachedComponent.healthMaterial.crackPropertyId, (float)v);
+                cachedComponent.WeaponSwitcher.material.SetFloat(cachedComponent.WeaponSwitcher.healthPropertyId, (float)v);
+                cachedComponent.WeaponSwitcher.material.SetFloat(cachedComponent.WeaponSwitcher.crackPropertyId, (float)v);
 
                 // Scales damage to 0..10 and shifts it down by half, so ray i turns on once damage
                 // passes (i + 0.5) / 10. With damage 0.25, v2 is 2.0 and only rays 0 and 1 are
                 // active.
                 float v2 = (float)(v * 10) - 0.5f;
 
-                for (int i = 0; i < cachedComponent.godRays.godRays.Length; i++)
+                for (int i = 0; i < cachedComponent.Vehicle.godRays.Length; i++)
                 {
-                    GameObject o = cachedComponent.godRays.godRays[i];
+                    GameObject o = cachedComponent.Vehicle.godRays[i];
                     // Rays past index 9 can never light, since v2 tops out at 9.5.
                     o.SetActive(v2 > i);
                 }
 
-                EventManager.Instance.SetParameter(cachedComponent.audio.loopAudioEvent, cachedComponent.audio.loopAudioParameter, (float)v, cachedComponent.root.root);
+                EventManager.Instance.SetParameter(cachedComponent.CharacterControl.loopAudioEvent, cachedComponent.CharacterControl.loopAudioParameter, (float)v, cachedComponent.Tools.Root);
             }
         });
     }
@@ -99,10 +99,10 @@ internal sealed class EqualizerCrystalEngine : SingleNodeEngine<HudNode>, IIniti
     /// </summary>
     private void DoGameReady(TileState evt)
     {
-        cachedComponent.healthMaterial.material.SetFloat(cachedComponent.healthMaterial.healthPropertyId, 0);
-        cachedComponent.healthMaterial.material.SetFloat(cachedComponent.healthMaterial.crackPropertyId, 0);
-        EventManager.Instance.PostEvent(cachedComponent.audio.loopAudioEvent, EventAction.PlaySound, null, cachedComponent.root.root);
-        EventManager.Instance.SetParameter(cachedComponent.audio.loopAudioEvent, cachedComponent.audio.loopAudioParameter, 0, cachedComponent.root.root);
+        cachedComponent.WeaponSwitcher.material.SetFloat(cachedComponent.WeaponSwitcher.healthPropertyId, 0);
+        cachedComponent.WeaponSwitcher.material.SetFloat(cachedComponent.WeaponSwitcher.crackPropertyId, 0);
+        EventManager.Instance.PostEvent(cachedComponent.CharacterControl.loopAudioEvent, EventAction.PlaySound, null, cachedComponent.Tools.Root);
+        EventManager.Instance.SetParameter(cachedComponent.CharacterControl.loopAudioEvent, cachedComponent.CharacterControl.loopAudioParameter, 0, cachedComponent.Tools.Root);
     }
 
     /// <summary>
@@ -110,24 +110,24 @@ internal sealed class EqualizerCrystalEngine : SingleNodeEngine<HudNode>, IIniti
     /// </summary>
     private void DoGameStart(TileState evt)
     {
-        for (int i = 0; i < cachedComponent.godRays.godRays.Length; i++)
+        for (int i = 0; i < cachedComponent.Vehicle.godRays.Length; i++)
         {
-            GameObject o = cachedComponent.godRays.godRays[i];
+            GameObject o = cachedComponent.Vehicle.godRays[i];
             o.SetActive(false);
         }
-        EventManager.Instance.PostEvent(cachedComponent.audio.loopAudioEvent, EventAction.StopSound, null, cachedComponent.root.root);
-        EventManager.Instance.SetParameter(cachedComponent.audio.loopAudioEvent, cachedComponent.audio.loopAudioParameter, 0, cachedComponent.root.root);
+        EventManager.Instance.PostEvent(cachedComponent.CharacterControl.loopAudioEvent, EventAction.StopSound, null, cachedComponent.Tools.Root);
+        EventManager.Instance.SetParameter(cachedComponent.CharacterControl.loopAudioEvent, cachedComponent.CharacterControl.loopAudioParameter, 0, cachedComponent.Tools.Root);
     }
 
     private void DoGameEnd(TileState evt)
     {
-        for (int i = 0; i < cachedComponent.godRays.godRays.Length; i++)
+        for (int i = 0; i < cachedComponent.Vehicle.godRays.Length; i++)
         {
-            GameObject o = cachedComponent.godRays.godRays[i];
+            GameObject o = cachedComponent.Vehicle.godRays[i];
             o.SetActive(false);
         }
-        EventManager.Instance.PostEvent(cachedComponent.audio.loopAudioEvent, EventAction.StopSound, null, cachedComponent.root.root);
-        EventManager.Instance.SetParameter(cachedComponent.audio.loopAudioEvent, cachedComponent.audio.loopAudioParameter, 0, cachedComponent.root.root);
+        EventManager.Instance.PostEvent(cachedComponent.CharacterControl.loopAudioEvent, EventAction.StopSound, null, cachedComponent.Tools.Root);
+        EventManager.Instance.SetParameter(cachedComponent.CharacterControl.loopAudioEvent, cachedComponent.CharacterControl.loopAudioParameter, 0, cachedComponent.Tools.Root);
     }
 
     #endregion

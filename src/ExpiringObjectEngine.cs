@@ -98,9 +98,9 @@ internal sealed class ExpiringObjectEngine : ITickable, IEngine, IInitialize
 	/// </summary>
 	public void Tick(float deltaTime)
 	{
-		if (this._component.GetCooldown() > 0f)
+		if (this._component.GetCooldownTime() > 0f)
 		{
-			this._component.SetCooldown(this._component.GetCooldown() - deltaTime);
+			this._component.SetCooldownTime(this._component.GetCooldownTime() - deltaTime);
 		}
 		this.RemoveExpiredMarkers();
 		this.RemoveExpiredPings();
@@ -108,7 +108,7 @@ internal sealed class ExpiringObjectEngine : ITickable, IEngine, IInitialize
 
 	private void RemoveExpiredPings()
 	{
-		Dictionary<GameObject, float> objects = this._component.GetPingObjects();
+		Dictionary<GameObject, float> objects = this._component.GetPingTimes();
 		this.RemoveExpired(objects);
 	}
 
@@ -130,7 +130,7 @@ internal sealed class ExpiringObjectEngine : ITickable, IEngine, IInitialize
 			float now = Time.time;
 			foreach (KeyValuePair<GameObject, float> entry in objects)
 			{
-				if (entry.Key != null && now - entry.Value >= this._component.GetLifetime())
+				if (entry.Key != null && now - entry.Value >= this._component.GetPingLifetime())
 				{
 					this._expiredObjects.Add(entry.Key);
 				}

@@ -205,7 +205,7 @@ internal sealed class LifeCycleEngine : Svelto.ES.Legacy.IEngine, Svelto.IoC.IIn
                     isPingPending = true;
                     pingScreenPosition = UnityEngine.Input.mousePosition;
                 }
-            } else if (isPingPending && pingOverlay.__nd4b4c5a0ee599c5918b388cf() <= 0f) {
+            } else if (isPingPending && pingOverlay.GetCooldownTime() <= 0f) {
                 isPingPending = false;
                 if (IsOutsideMinimap(pingScreenPosition)) {
                     PlaceWorldPing();

@@ -51,6 +51,11 @@ public class PersistentCubeData
 	public bool protoniumCube;
 
 	/// <summary>
+	/// Set when the cube's sprite name is a string table key rather than the sprite itself.
+	/// </summary>
+	public bool localiseSprite;
+
+	/// <summary>
 	/// The cube's object is shared with another part rather than its own, so it is not reparented
 	/// with the machine's body and stays shown when the cube is destroyed.
 	/// </summary>

@@ -48,8 +48,8 @@ internal sealed class PingController : Svelto.ES.Legacy.IEngine, Svelto.Ticker.L
     }
 
     public void Tick(float deltaSec) {
-        float remaining = pingOverlay.__nd4b4c5a0ee599c5918b388cf();
-        float total = pingOverlay.__nccad0f9ab0355aac29b21d52();
+        float remaining = pingOverlay.GetCooldownTime();
+        float total = pingOverlay.GetCooldownDuration();
         // Buttons are toggled only on cooldown edges, while the progress bar updates every tick.
         if (remaining > 0f) {
             if (!onCooldown) {

@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The local player's battle record: kills, deaths, assists, damage and healing done, time played,
-/// and for each target marked the damage, hits, distance and time.
+/// and for each target marked the damage, hits, distance and time; and the map pings and markers
+/// with the ping cooldown.
 /// </summary>
 internal sealed class hh : PingOverlayComponent
 {
@@ -18,6 +19,15 @@ internal sealed class hh : PingOverlayComponent
 	readonly Dictionary<GameObject, float> _distanceByTarget = new Dictionary<GameObject, float>();
 	readonly Dictionary<GameObject, float> _timeByTarget = new Dictionary<GameObject, float>();
 	readonly HashSet<GameObject> _markedTargets = new HashSet<GameObject>();
+
+	const int MaxPings = 3;
+	const float PingLifetime = 5f;
+	const float CooldownDuration = 10f;
+	int _pingCount;
+	float _cooldownTime;
+	readonly Dictionary<GameObject, float> _pingTimes = new Dictionary<GameObject, float>();
+	readonly Dictionary<GameObject, int> _pingOwners = new Dictionary<GameObject, int>();
+	readonly Dictionary<GameObject, float> _markerTimes = new Dictionary<GameObject, float>();
 
 	public int GetKillCount() { return _killCount; }
 	public int GetDeathCount() { return _deathCount; }
@@ -95,6 +105,22 @@ internal sealed class hh : PingOverlayComponent
 	{
 		_timeByTarget[target] = Get(_timeByTarget, target) + time;
 	}
+
+	public int GetPingCount() { return _pingCount; }
+	public void SetPingCount(int count) { _pingCount = count; }
+	public int GetMaxPings() { return MaxPings; }
+	public float GetPingLifetime() { return PingLifetime; }
+	public Dictionary<GameObject, float> GetPingTimes() { return _pingTimes; }
+	public Dictionary<GameObject, int> GetPingOwners() { return _pingOwners; }
+	public void AddPingTime(GameObject ping, float time) { _pingTimes[ping] = time; }
+	public void AddPingOwner(GameObject ping, int ownerId) { _pingOwners[ping] = ownerId; }
+	public void RemovePingTime(GameObject ping) { _pingTimes.Remove(ping); }
+	public void RemovePingOwner(GameObject ping) { _pingOwners.Remove(ping); }
+	public float GetCooldownTime() { return _cooldownTime; }
+	public void SetCooldownTime(float time) { _cooldownTime = time; }
+	public float GetCooldownDuration() { return CooldownDuration; }
+	public Dictionary<GameObject, float> GetMarkerObjects() { return _markerTimes; }
+	public void RegisterObject(GameObject marker, float time) { _markerTimes[marker] = time; }
 
 	static float Get(Dictionary<GameObject, float> map, GameObject target)
 	{

@@ -129,4 +129,39 @@ public class ProjectCTests
             Authentication.User.ClearAuthenticationStatus();
         }
     }
+
+    [Fact]
+    public void AHealForAMachineRaisesItsCubesAndBringsBackADestroyedOneAtFullHealth()
+    {
+        TargetRegistryService registry = new TargetRegistryService();
+        registry.RegisterTarget(Simulation.Hardware.Weapons.TargetType.Player, 3, 6);
+        CubeRegistry grid = new CubeRegistry();
+        WeaponTargetMap grids = new WeaponTargetMap();
+        grids.Add(Simulation.Hardware.Weapons.TargetType.Player, 6, grid);
+        CubeEntity damaged = new CubeEntity(null, null, new Byte3(1, 2, 3), 0) { MaxHealth = 100, currentHealth = 40, queuedHeal = 30 };
+        CubeEntity destroyed = new CubeEntity(null, null, new Byte3(1, 2, 4), 0) { MaxHealth = 50, respawnProgress = 20 };
+        grid.RegisterVoxelObject(damaged.gridPosition, damaged, null);
+        grid.RegisterVoxelObject(destroyed.gridPosition, destroyed, null);
+        CubeCommand command = new CubeCommand
+        {
+            InventoryService = new EntityGroupWriter { TargetMap = grids, TargetRegistry = registry },
+            SlotService = registry
+        };
+        List<CubeSegment> heals = new List<CubeSegment> { Heal(damaged, 30), Heal(destroyed, 40) };
+
+        command.Inject(new TargetPayload(6, heals, Simulation.Hardware.Weapons.TargetType.Player, Simulation.Hardware.Weapons.TargetType.Player)).Execute();
+
+        Assert.Equal(70, damaged.currentHealth);
+        Assert.Equal(0, damaged.queuedHeal);
+        Assert.Equal(50, destroyed.currentHealth);
+        Assert.Equal(0, destroyed.respawnProgress);
+    }
+
+    private static CubeSegment Heal(CubeEntity cube, int amount)
+    {
+        CubeSegment segment = new CubeSegment();
+        segment.gridPosition = cube.gridPosition;
+        segment.amount = amount;
+        return segment;
+    }
 }

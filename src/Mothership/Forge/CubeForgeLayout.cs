@@ -64,7 +64,7 @@ namespace Mothership.Forge {
 
 		void IInitialize.OnDependenciesInjected() {
 
-			currentCategory.OnCategoryChanged += OnSelectedNewCubeCategory;
+			currentCategory._WeaponSelected += OnSelectedNewCubeCategory;
 
 			_panelMover = panel.GetComponent<UISliderPanelMover>();
 			_panel = panel.GetComponent<UIPanel>();
@@ -274,7 +274,7 @@ namespace Mothership.Forge {
 		void IWaitForFrameworkDestruction.OnFrameworkDestroyed()
 		{
 			// Removes the handler added at injection.
-			currentCategory.OnCategoryChanged		-= OnSelectedNewCubeCategory;
+			currentCategory._WeaponSelected		-= OnSelectedNewCubeCategory;
 		}
 	}
 }

@@ -314,7 +314,7 @@ namespace Mothership.Recycler
         /// </summary>
         public void OnDependenciesInjected()
         {
-            currentCategory.CurrentCategoryChangedEvent += OnSelectedNewCubeCategory;
+            currentCategory._WeaponSelected += OnSelectedNewCubeCategory;
             cubeWidget.SetActive(false);
             _panelMover = panel.GetComponent<UISliderPanelMover>();
             _panel = panel.GetComponent<UIPanel>();
@@ -338,7 +338,7 @@ namespace Mothership.Recycler
         /// </summary>
         public void OnFrameworkDestroyed()
         {
-            currentCategory.CurrentCategoryChangedEvent -= OnSelectedNewCubeCategory;
+            currentCategory._WeaponSelected -= OnSelectedNewCubeCategory;
         }
         #endregion
     }
