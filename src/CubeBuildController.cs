@@ -264,10 +264,10 @@ internal sealed class CubeBuildController
             {
                 uint cubeTypeId = entry.Key;
                 // Unknown cube types are not spawned but still count towards the batch of 100.
-                if (this.Catalog.__n3d5323bfd580fff96ee1e792((CubeTypeID)cubeTypeId))
+                if (this.Catalog.ContainsCubeType((CubeTypeID)cubeTypeId))
                 {
                     CubeGroup group = new CubeGroup();
-                    CubeEntity cube = new CubeEntity(group, this.Catalog.__ne8ccdd3a64e548d4d92944d4((CubeTypeID)cubeTypeId).cubeData, entry.Position, (int)entry.Orientation);
+                    CubeEntity cube = new CubeEntity(group, this.Catalog.GetCubeTypeData((CubeTypeID)cubeTypeId).cubeData, entry.Position, (int)entry.Orientation);
                     cube.lmc = entry.Level;
                     group.iox(cube);
                     // Positions are converted to world space for the player target type, and the

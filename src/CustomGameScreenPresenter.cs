@@ -142,7 +142,7 @@ internal sealed class CustomGameScreenPresenter : IHudState, Svelto.IoC.IInitial
 	{
 		// The dialog is skipped when the flag is set, but the screen still closes and the session
 		// is cleared either way.
-		if (!data.akal)
+		if (!data.Flag)
 		{
 			ErrorReporter.pdg(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458709907)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458709997)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458748550))), null, true);
 		}
@@ -237,10 +237,10 @@ internal sealed class CustomGameScreenPresenter : IHudState, Svelto.IoC.IInitial
 		if (requestTask.succeeded)
 		{
 			GameSessionSnapshot snapshot = requestTask.result;
-			screen.DeepBroadcast(StatusInfo.ResultCode.Lowest, snapshot.session.taz);
+			screen.DeepBroadcast(StatusInfo.ResultCode.Lowest, snapshot.session.hostName);
 			// Only the user whose name matches the session's owner field gets editable controls;
 			// everyone else has them disabled.
-			if (snapshot.session.taz.CompareTo(Authentication.User.Instance().Username) != 0)
+			if (snapshot.session.hostName.CompareTo(Authentication.User.Instance().Username) != 0)
 			{
 				screen.DeepBroadcastGenericMessage(MessageType.Disable, string.Empty, null);
 			}
@@ -298,7 +298,7 @@ internal sealed class CustomGameScreenPresenter : IHudState, Svelto.IoC.IInitial
 		{
 			default:
 			{
-				string optionName = OptionCatalog.Options[(int)option].pkr;
+				string optionName = OptionCatalog.Options[(int)option].Name;
 				TaskRunner.Instance.Run(AdjustConfigCoroutine(value.ToString(), optionName));
 				break;
 			}
@@ -454,10 +454,10 @@ internal sealed class CustomGameScreenPresenter : IHudState, Svelto.IoC.IInitial
 			GameSessionSnapshot snapshot = sessionTask.result;
 			if (snapshot.sessionResponse == Services.Web.Photon.CustomGameSessionRetrieveResponse.SessionRetrieved)
 			{
-				Utility.Console.Log(StringLookup.Lookup(1458708994) + snapshot.session.tba);
+				Utility.Console.Log(StringLookup.Lookup(1458708994) + snapshot.session.roomName);
 				// A retrieved session must hold the mode key in this dictionary, and its value
 				// must parse as a GameModeType, or an exception is thrown.
-				string modeName = sessionTask.result.session.tbf[StringLookup.Lookup(1458756347)];
+				string modeName = sessionTask.result.session.properties[StringLookup.Lookup(1458756347)];
 				GameModeType data = (GameModeType)System.Enum.Parse(typeof(GameModeType), modeName);
 				GameModeChangeDispatcher.Dispatch(ref data);
 			}

@@ -155,7 +155,7 @@ internal sealed class CustomGameTeamPresenter : IInitialize
 		yield return task;
 		if (task.succeeded && task.result.session != null)
 		{
-			string modeName = task.result.session.data[StringLookup.Lookup(1458756347)];
+			string modeName = task.result.session.properties[StringLookup.Lookup(1458756347)];
 			// Enum.Parse throws on a mode name that is not a GameModeType value, which ends this
 			// coroutine.
 			GameModeType gameMode = (GameModeType)Enum.Parse(typeof(GameModeType), modeName);
@@ -310,7 +310,7 @@ internal sealed class CustomGameTeamPresenter : IInitialize
 		yield return task;
 		if (task.succeeded && task.result.session != null)
 		{
-			string text = task.result.session.leaderName;
+			string text = task.result.session.hostName;
 			if (text == Authentication.User.Instance().Username)
 			{
 				isLeader = true;

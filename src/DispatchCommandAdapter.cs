@@ -14,7 +14,7 @@ internal sealed class DispatchCommandAdapter : RemoteMachineSpawner, IDispatchab
 
 	public void Execute()
 	{
-		this.SpawnRemoteMachine(this._syncData.acsd, this._syncData.acse, this._syncData.acsc, this._syncData.position, this._syncData.acsg, this._syncData.acsh, this._syncData.acsi, false);
+		this.SpawnRemoteMachine(this._syncData.playerId, this._syncData.teamId, this._syncData.cubeStates, this._syncData.position, this._syncData.rotation, this._syncData.playerName, this._syncData.machineId, false);
 	}
 
 	private PlayerSyncData _syncData;
