@@ -81,6 +81,7 @@ static class EntityWiring
         if (hasFront || hasBack || hasPropellersQuad)
         {
             entityDescriptor.AddNodes(new NodeBuilder<SteeringNode>(), new NodeBuilder<ComponentNode3>());
+            entityDescriptor.AddImplementors(new SteeringComponentImplementor());
 
             // Front and rotor parts share one motion state, so having both adds a single instance.
             if (hasFront || hasPropellersQuad)

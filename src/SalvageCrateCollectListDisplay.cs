@@ -40,7 +40,7 @@ internal sealed class SalvageCrateCollectListDisplay : MonoBehaviour, IInitializ
 	public void OnDependenciesInjected()
 	{
 		// From here on, every looted pack is fed into AddItems.
-		salvageCrateController.CratePackLooted += AddItems;
+		salvageCrateController.PlayMakerSendCubeToFarmMissionSystem += AddItems;
 
 		// Stores the current resolution so the first LateUpdate does not rebuild the list.
 		_lastResolution.x	= Screen.width;

@@ -13,7 +13,7 @@ internal sealed class ServerTimeCheck : TestModeScreen
     /// </summary>
     public override ScreenResult GetSyncState()
     {
-        if (GameState.IsReady())
+        if (GameState.CheckStartup())
         {
             RequestServerTime();
             return ScreenResult.Wait;

@@ -41,7 +41,7 @@ internal sealed class ServiceRequestStarter : IInitialize
 		FriendListRequest2 friendListRequest = this.ServiceFactory.Create<FriendListRequest2>();
 		// Each request is flagged before it is added, so the flag is set before the scheduler can
 		// run it.
-		friendListRequest.SetSaveComplete(true);
+		friendListRequest.SetIsReady(true);
 		ISaveRequest saveRequest = this.ServiceFactory.Create<ISaveRequest>();
 		saveRequest.SetSaveComplete(true);
 		ClanInvitesRequest clanInvitesRequest = this.ServiceFactory.Create<ClanInvitesRequest>();

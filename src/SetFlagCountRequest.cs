@@ -47,7 +47,7 @@ internal sealed class SetFlagCountRequest : QuitOnErrorCommand, cvm, IServiceReq
     {
         // The message is only stored globally after a response arrives, so the global value never
         // reflects an unanswered request.
-        GlobalState.aork = _message;
+        GlobalState.FlagCounts = _message;
         base.HandleResponse(a);
     }
 

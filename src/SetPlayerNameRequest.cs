@@ -42,7 +42,7 @@ class SetPlayerNameRequest : RequestBase2<string>,
     {
 		// Indexing throws if the ID is not in the global map; the name only changes after the
 		// server answers.
-		GlobalState.EntityById[_controllerProxy.id].Name=_controllerProxy.Name;
+		GlobalState.EntityById[_controllerProxy.id].name=_controllerProxy.Name;
 
         return _controllerProxy.Name;
     }

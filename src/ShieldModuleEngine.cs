@@ -29,6 +29,6 @@ sealed class ShieldModuleEngine : WeaponStatsLoader, INodesEngine, INodeEngine, 
 
     void ApplyShieldLifetime(ConfigurableNode node, WeaponStatsData stats)
     {
-        node.adkData.__nf57a4cfc5c0dd0f1fb44fc32(stats.shieldLifetime);
+        node.adkData.SetFloat(stats.shieldLifetime);
     }
 }

@@ -321,8 +321,8 @@ sealed class SpeedViewController : IInitialize, IWaitForFrameworkDestruction
         // speed is not blended.
         if (taskService.succeeded)
         {
-            InitCombinedStats(taskService.result.asbr());
-            speedSmoother = taskService.result.asbp();
+            InitCombinedStats(taskService.result.GetItems());
+            speedSmoother = taskService.result.GetScale();
         }
     }
 

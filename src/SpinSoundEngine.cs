@@ -53,7 +53,7 @@ internal sealed class SpinSoundEngine : IQueryableNodeEngine, Svelto.Ticker.Lega
             for (int j = 0; j < fasterReadOnlyListCast2.Count; j++)
             {
                 DataNode effectControlEntityNode = fasterReadOnlyListCast2[j];
-                if (effectControlEntityNode.Descriptor.GetId() == engineStateEntityNode.ID)
+                if (effectControlEntityNode.Descriptor.GetMachineId() == engineStateEntityNode.ID)
                 {
                     int level2 = effectControlEntityNode.Payload.level;
                     if (effectControlEntityNode.Extras.normalizedSpinningSpeed > num)

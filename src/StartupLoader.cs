@@ -13,9 +13,9 @@ internal static class StartupLoader
 		global::IUpdateRequest pageCore = cacheCore.Create<global::IUpdateRequest>();
 		// All four requests are executed before their task wrappers are built, so they run at the
 		// same time rather than one after another.
-		storeCore.Execute4();
+		storeCore.ResetCache();
 		healthSettingsCore.ClearCache();
-		commandCore.Execute4();
+		commandCore.ClearCache();
 		pageCore.Execute4();
 		global::TaskService<global::SerializedSnapshot> commandTask = new global::TaskService<global::SerializedSnapshot>(commandCore);
 		global::TaskService<global::AutoRegenHealthSettingsData> healthSettingsTask = new global::TaskService<global::AutoRegenHealthSettingsData>(healthSettingsCore);

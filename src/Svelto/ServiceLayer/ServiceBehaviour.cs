@@ -27,7 +27,7 @@ namespace Svelto.ServiceLayer
         public Action Alternative { get; private set; }
         public string alternativeText { get; private set; }
 
-        internal ServiceReasonCode reasonID { get; set; }
+        internal ServiceReasonCode? reasonID { get; set; }
         public string serverReason { get; set; }
         public string guidParameterCode { get; set; }
 
