@@ -1,40 +1,40 @@
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using Services.Web.Photon;
+using Svelto.ServiceLayer;
 
 /// <summary>
-/// Photon request that creates a custom game session for the player; the answer is the server's
-/// creation result code.
+/// Creates a custom game session with the player as its owner; the answer is cached until
+/// ClearCache is called, which the caller does before each creation.
 /// </summary>
-sealed class SessionCreationRequest : RequestBase2<SessionCreationResponseCode>, CreateCustomSessionRequest
+internal sealed class SessionCreationRequest : CachedOperation<SessionCreationResponseCode>, CreateCustomSessionRequest, IServiceRequest, IAnswerOnComplete<SessionCreationResponseCode>
 {
-    public SessionCreationRequest() : base(StringLookup.Lookup(1458716397), StringLookup.Lookup(1458806365), 0)
-    {
-    }
+	public SessionCreationRequest() : base(StringLookup.Lookup(1458716397), WebServicesOperationCode.CreateCustomGame.ToString(), 0)
+	{
+	}
 
-    protected override byte GetOperationCode()
-    {
-        return (byte)WebServicesOperationCode.CreateCustomGame;
-    }
+	protected override byte GetOperationCode()
+	{
+		return (byte)WebServicesOperationCode.CreateCustomGame;
+	}
 
-    /// <summary>
-    /// The answer is never cached, so there is nothing to clear before the request is sent.
-    /// </summary>
-    public void Complete()
-    {
-    }
+	protected override OperationRequest CreateOperationRequest()
+	{
+		return new OperationRequest
+		{
+			OperationCode = GetOperationCode(),
+			Parameters = new Dictionary<byte, object>()
+		};
+	}
 
-    protected override OperationRequest CreateOperationRequest()
-    {
-        OperationRequest request = new OperationRequest();
-        request.OperationCode = GetOperationCode();
-        request.Parameters = new Dictionary<byte, object>();
-        return request;
-    }
+	protected override SessionCreationResponseCode ParseResponse(OperationResponse response)
+	{
+		// Parameter 168 holds the result code, as in the reply to the session retrieval.
+		return (SessionCreationResponseCode)response.Parameters[168];
+	}
 
-    protected override SessionCreationResponseCode ParseResponse(OperationResponse response)
-    {
-        // The result code comes back under key 168, as with the other custom game operations.
-        return (SessionCreationResponseCode)response.Parameters[168];
-    }
+	void CreateCustomSessionRequest.ClearCache()
+	{
+		ClearCachedResponse();
+	}
 }
