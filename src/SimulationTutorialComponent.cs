@@ -266,7 +266,7 @@ internal sealed class SimulationTutorialComponent : GuiScreenComponentBase, ICom
                 {
                     SpawningPoint spawnPoint = this.SpawnPointProvider.__n9a2019943e6f03613abed80c(SpawnPoints.SpawnPointsType.TestModeEnemy);
                     WeaponSessionData machine = this.UnitRegistry.GetMachine(player.Name);
-                    Vector3 centreOfMass = machine.Hits[0].usy.worldCenterOfMass;
+                    Vector3 centreOfMass = machine.Hits[0].cachedBody.worldCenterOfMass;
                     // The constructor arguments 100 and 0 are passed as given; only the player and
                     // team ids from the message are used afterwards.
                     PlayerSpawnMessage message = new PlayerSpawnMessage(100, player.Amount, spawnPoint.transform.position, spawnPoint.transform.rotation, player.Name, 0, centreOfMass);

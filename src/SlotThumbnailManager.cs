@@ -139,10 +139,10 @@ sealed class SlotThumbnailManager : IInitialize, IWaitForFrameworkDestruction
 	{
 		var cameraScreenshotData = new ThumbnailData();
 		cameraScreenshotData.thumbnailType = ThumbnailType.Garage;
-		cameraScreenshotData.uid = ComputeCacheKey(slotID.ToString());
-		cameraScreenshotData.texture2D = texture;
+		cameraScreenshotData.name = ComputeCacheKey(slotID.ToString());
+		cameraScreenshotData.texture = texture;
 		// The view is updated before the save, so the new image shows even if the upload fails.
-		thumbnailUpdatedCallback(slotID, cameraScreenshotData.texture2D);
+		thumbnailUpdatedCallback(slotID, cameraScreenshotData.texture);
 
 		var saveRequest = RequestFactory.Create<SaveThumbnailRequest, ThumbnailData>(cameraScreenshotData);
 		saveRequest.Execute();

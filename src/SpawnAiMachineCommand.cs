@@ -110,9 +110,9 @@ internal sealed class SpawnAiMachineCommand : ICommand
 		Quaternion rotation = _spawningPoint.transform.rotation;
 		Vector3 position = _spawningPoint.transform.position;
 		// Hits[0] is taken as the machine's main rigidbody; it must exist, or indexing throws.
-		PlaceOnGround(_machine.Buffer, _machine.Hits[0].rigidbody, ref position, ref rotation);
-		_machine.Hits[0].rigidbody.position = position;
-		_machine.Hits[0].rigidbody.rotation = rotation;
+		PlaceOnGround(_machine.Buffer, _machine.Hits[0].cachedBody, ref position, ref rotation);
+		_machine.Hits[0].cachedBody.position = position;
+		_machine.Hits[0].cachedBody.rotation = rotation;
 		LoadRequest request = new LoadRequest(_playerId, _playerName, _teamId, _isAlly, _machine, true);
 		AiSoundService.RaiseRefreshed(request);
 	}
@@ -150,7 +150,7 @@ internal sealed class SpawnAiMachineCommand : ICommand
 	private void WireMachine(int machineId)
 	{
 		GameObject root = _machine.Root;
-		Rigidbody rigidbody = _machine.Hits[0].rigidbody;
+		Rigidbody rigidbody = _machine.Hits[0].cachedBody;
 		GameObject rigidbodyObject = rigidbody.gameObject;
 		AiTargetingService.AddTargetId(TargetType.Player, _playerId, machineId);
 		AIWeaponRaycast weaponRaycast = rigidbody.GetComponent<AIWeaponRaycast>();
@@ -245,11 +245,11 @@ internal sealed class SpawnAiMachineCommand : ICommand
 
 	private ToggleOptimizationsOnVisibility AddOptimizationsToggle()
 	{
-		return _machine.Hits[0].rigidbody.gameObject.AddComponent<ToggleOptimizationsOnVisibility>();
+		return _machine.Hits[0].cachedBody.gameObject.AddComponent<ToggleOptimizationsOnVisibility>();
 	}
 
 	private ToggleScriptsOnVisibility AddScriptsToggle()
 	{
-		return _machine.Hits[0].rigidbody.gameObject.AddComponent<ToggleScriptsOnVisibility>();
+		return _machine.Hits[0].cachedBody.gameObject.AddComponent<ToggleScriptsOnVisibility>();
 	}
 }

@@ -65,7 +65,7 @@ internal sealed class SpawnEqualizerCommand : IDispatchableCommandWithDependency
         eq.machineId = 0;
         eq.playerId = 0;
         eq.team = team;
-        eq.rb = mapComponent.Hits[0].usy;
+        eq.rb = mapComponent.Hits[0].cachedBody;
         eq.root = mapComponent.Root;
         eq.machineMap = mapComponent.Rig;
 
@@ -105,7 +105,7 @@ internal sealed class SpawnEqualizerCommand : IDispatchableCommandWithDependency
         EntityIndex.RegisterTarget(TargetType.EqualizerCrystal, id, iev);
         EntityTargets.RegisterArg(TargetType.EqualizerCrystal, iev, mapComponent.Wielder);
         EntityPositions.RegisterGameObject(TargetType.EqualizerCrystal, iev, mapComponent.Root);
-        EntityHealth.Register(TargetType.EqualizerCrystal, iev, mapComponent.Hits[0].usy);
+        EntityHealth.Register(TargetType.EqualizerCrystal, iev, mapComponent.Hits[0].cachedBody);
         EntityLinks.Add(TargetType.EqualizerCrystal, iev, mapComponent.Rig);
         EntityOwners.AddTarget(TargetType.EqualizerCrystal, id);
         ArenaStateLink.AddTarget(TargetType.EqualizerCrystal, id, team);
@@ -117,7 +117,7 @@ internal sealed class SpawnEqualizerCommand : IDispatchableCommandWithDependency
         // origin, lands on the spawn position. E.g. offset (0,1,0) with no rotation and spawn
         // (5,5,5) puts the hull at (5,4,5).
         Vector3 positionOfHull = position - rotation * mapComponent.Muzzles[0].localPosition;
-        Transform hullTransform = mapComponent.Hits[0].usz.transform;
+        Transform hullTransform = mapComponent.Hits[0].rootObject.transform;
         hullTransform.position = positionOfHull;
         hullTransform.rotation = rotation;
     }

@@ -92,9 +92,9 @@ sealed class SpawnMachineCommand : ICommand
 		Vector3 spawnPosition = this._spawningPoint.transform.position;
 		// The first hit's body is treated as the machine's main rigidbody, so Hits must not be
 		// empty.
-		this.PlaceMachineAtSpawningPoint(this._robocraftRuntimeData.Buffer, this._robocraftRuntimeData.Hits[0].body, ref spawnPosition, ref spawnRotation);
-		this._robocraftRuntimeData.Hits[0].body.position = spawnPosition;
-		this._robocraftRuntimeData.Hits[0].body.rotation = spawnRotation;
+		this.PlaceMachineAtSpawningPoint(this._robocraftRuntimeData.Buffer, this._robocraftRuntimeData.Hits[0].cachedBody, ref spawnPosition, ref spawnRotation);
+		this._robocraftRuntimeData.Hits[0].cachedBody.position = spawnPosition;
+		this._robocraftRuntimeData.Hits[0].cachedBody.rotation = spawnRotation;
 		LoadRequest data = new LoadRequest(this._factionId, this._name, this._cpuRating, this._isSubscriber, this._robocraftRuntimeData, true);
 		// Listeners are notified only after the body has been positioned.
 		this.SpawnNotifier.RaiseRefreshed(data);
@@ -135,14 +135,14 @@ sealed class SpawnMachineCommand : ICommand
 	{
 		GameObject machineRoot = this._robocraftRuntimeData.Root;
 		this.WeaponTargets.AddTargetId(TargetType.Player, this._factionId, aiMachineId);
-		AIWeaponRaycast component = this._robocraftRuntimeData.Hits[0].body.GetComponent<AIWeaponRaycast>();
+		AIWeaponRaycast component = this._robocraftRuntimeData.Hits[0].cachedBody.GetComponent<AIWeaponRaycast>();
 		this.WeaponRaycasts.Register(aiMachineId, component);
 		this.MachineVisuals.RegisterGameObject(TargetType.Player, aiMachineId, machineRoot);
-		this.MachineViews.Register(TargetType.Player, aiMachineId, this._robocraftRuntimeData.Hits[0].body);
+		this.MachineViews.Register(TargetType.Player, aiMachineId, this._robocraftRuntimeData.Hits[0].cachedBody);
 		this.MachinePhysics.RegisterArg(TargetType.Player, aiMachineId, this._robocraftRuntimeData.Wielder);
 		this.MachinePhysics.RegisterGe(TargetType.Player, aiMachineId, this._robocraftRuntimeData.Stats);
 		this.MachineHealth.Add(TargetType.Player, aiMachineId, this._robocraftRuntimeData.Rig);
-		AIInputWrapper component2 = this._robocraftRuntimeData.Hits[0].body.GetComponent<AIInputWrapper>();
+		AIInputWrapper component2 = this._robocraftRuntimeData.Hits[0].cachedBody.GetComponent<AIInputWrapper>();
 		MachineOwnerMonoBehaviour machineOwnerMonoBehaviour = machineRoot.AddComponent<MachineOwnerMonoBehaviour>();
 		machineOwnerMonoBehaviour.SetOwnedByMe(false);
 		machineOwnerMonoBehaviour.SetOwnedByAi(true);

@@ -30,7 +30,7 @@ internal sealed class SpawnMachineCommand2 : Svelto.Command.Dispatcher.IDispatch
         WeaponSessionData machine = MachineRepository.GetMachine(username);
         // The -1 and 0 arguments are fixed for the local spawn. The centre of mass comes from the
         // first hit entry, so Hits must not be empty.
-        PlayerSpawnMessage spawnMessage = new PlayerSpawnMessage(_spawnData.Code, -1, _spawnData.akde, _spawnData.Rotation, username, 0, machine.Hits[0].usy.centerOfMass);
+        PlayerSpawnMessage spawnMessage = new PlayerSpawnMessage(_spawnData.Code, -1, _spawnData.Position, _spawnData.Rotation, username, 0, machine.Hits[0].cachedBody.centerOfMass);
         // _dispatcher must be set through SetEventDispatcher before Execute, or this throws.
         _dispatcher.Dispatch<RCNetwork.Events.NetworkLocalEvent>(RCNetwork.Events.NetworkLocalEvent.OnMachineSpawned, new object[]{spawnMessage});
     }

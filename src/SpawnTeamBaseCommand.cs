@@ -144,7 +144,7 @@ sealed class SpawnTeamBaseCommand : IDispatchableCommandWithDependency
         HealthStore.RegisterGameObject(TargetType.TeamBase, targetId, machine.Root);
         // The first hit entry is taken as the base's physical body; an empty Hits list throws here
         // and again in PlaceBase.
-        VisualStore.Register(TargetType.TeamBase, targetId, machine.Hits[0].Body);
+        VisualStore.Register(TargetType.TeamBase, targetId, machine.Hits[0].cachedBody);
         OwnershipStore.Add(TargetType.TeamBase, targetId, machine.Rig);
         FlagStore.AddTarget(TargetType.TeamBase, team);
         IndexStore.AddTarget(TargetType.TeamBase, team, team);
@@ -170,15 +170,15 @@ sealed class SpawnTeamBaseCommand : IDispatchableCommandWithDependency
         // (10,-2,5).
         Vector3 basePosition = position - rotation * cubeTransform.localPosition;
 
-        Transform baseTransform = machine.Hits[0].BodyObject.transform;
+        Transform baseTransform = machine.Hits[0].rootObject.transform;
         baseTransform.position = basePosition;
         baseTransform.rotation = rotation;
 
-        Vector3 bodyPosition = machine.Hits[0].Body.position;
+        Vector3 bodyPosition = machine.Hits[0].cachedBody.position;
         // After the transform is placed, the rigidbody is moved separately and lowered by 1.9
         // units.
         bodyPosition.y -= 1.9f;
-        machine.Hits[0].Body.position = bodyPosition;
+        machine.Hits[0].cachedBody.position = bodyPosition;
     }
 
     void ColorizeBase(bool isLocalTeam, WeaponSessionData machine)

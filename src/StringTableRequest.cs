@@ -13,9 +13,9 @@ internal sealed class StringTableRequest : ChatRequestBase<string[]>, IRequestMa
     {
         // A cached list answers immediately with no server round trip; nothing here ever clears
         // the cache.
-        if (GlobalState.cachedStringTable != null)
+        if (GlobalState.CachedNames != null)
         {
-            serviceAnswer().succeed(GlobalState.cachedStringTable);
+            serviceAnswer().succeed(GlobalState.CachedNames);
             return;
         }
 
@@ -36,8 +36,8 @@ internal sealed class StringTableRequest : ChatRequestBase<string[]>, IRequestMa
     {
         // The cache is filled as a side effect of parsing, so a later Execute goes through the
         // early return.
-        GlobalState.cachedStringTable = (string[])operationResponse.Parameters[(byte)20];
+        GlobalState.CachedNames = (string[])operationResponse.Parameters[(byte)20];
 
-        return GlobalState.cachedStringTable;
+        return GlobalState.CachedNames;
     }
 }
