@@ -48,7 +48,6 @@ internal interface ScreenNavigator : GuiScreenService
     void UnSubscribe(Action listener) { RemoveScreenChanged(listener); }
     void RemoveScreenChangedListener(Action listener) { RemoveScreenChanged(listener); }
     void BlockShortCutsWithMode(ShortCutMode mode) { SetShortCutMode(mode); }
-    void SetShortcutsEnabled(bool enabled) { SetShortCutsDisabled(!enabled); }
     void SetInteractable(bool interactable) { SetShortCutsDisabled(!interactable); }
     /// <summary>
     /// Once the start is done, the main screen that the world switch chose is shown.
