@@ -20,7 +20,7 @@ internal sealed class ItemDispatchEngine : Svelto.ECS.Internal.INodesEngine, Sve
     public void Add(Svelto.ECS.INode node) {
         if (node is EngineNode2) {
             EngineNode2 engineNode = node as EngineNode2;
-            _heatSource = engineNode.akcg;
+            _heatSource = engineNode.HeatSource;
         }
     }
     public void Remove(Svelto.ECS.INode node) {
@@ -59,9 +59,9 @@ internal sealed class ItemDispatchEngine : Svelto.ECS.Internal.INodesEngine, Sve
                 if (GetNodesDB().TryQueryNode<SessionNode>(itemKey, out session)) {
                     // A non-negative value must not exceed the heat source's limit. A negative
                     // value is allowed only while the heat source's other value is below 1.
-                    inRange = node.Weapon.__n885b9efb63e52314dec44af4() >= 0f && node.Weapon.__n885b9efb63e52314dec44af4() <= _heatSource.GetCharge() || node.Weapon.__n885b9efb63e52314dec44af4() < 0f && _heatSource.GetChargeRatio() < 1f;
+                    inRange = node.Weapon.GetValue() >= 0f && node.Weapon.GetValue() <= _heatSource.GetCharge() || node.Weapon.GetValue() < 0f && _heatSource.GetChargeRatio() < 1f;
                     // A stored time of 0 means the item has never fired, so it is ready at once.
-                    if (session.sessionInfo.__nf9fbf711e5535c1e732552f7() == 0f || UnityEngine.Time.time >= session.sessionInfo.__nf9fbf711e5535c1e732552f7() + node.Hull.__n5da21cacb8401ed3c60a4051()) {
+                    if (session.sessionInfo.GetScalar() == 0f || UnityEngine.Time.time >= session.sessionInfo.GetScalar() + node.Hull.GetSettingValue()) {
                         if (!node.Owner.disabled && inRange && !node.Loadout.IsBlocked()) {
                             int nodeId = node.ID;
                             node.Radar.GetActivationEvent().Dispatch(ref nodeId);
@@ -69,7 +69,7 @@ internal sealed class ItemDispatchEngine : Svelto.ECS.Internal.INodesEngine, Sve
                         }
                     }
                     // Still within the cooldown window.
-                    if (UnityEngine.Time.time < session.sessionInfo.__nf9fbf711e5535c1e732552f7() + node.Hull.__n5da21cacb8401ed3c60a4051()) {
+                    if (UnityEngine.Time.time < session.sessionInfo.GetScalar() + node.Hull.GetSettingValue()) {
                         node.Pilot.__n48b2e64364ed829612da62c4().Dispatch(ref category);
                         return;
                     }
