@@ -7,7 +7,7 @@ using Svelto.Tasks;
 
 /// <summary>
 /// Fetches the weapon stats table from the master server once and serves later requests from
-/// GlobalState.weaponStats until ClearCache drops it.
+/// GlobalState.WeaponStats until ClearCache drops it.
 /// </summary>
 internal sealed class WeaponStatsRequest : RequestBase2<IDictionary<int, WeaponStatsData>>, IStatsRequest, IServiceRequest,
     IAnswerOnComplete<IDictionary<int, WeaponStatsData>>, ITask, IAbstractTask
@@ -73,13 +73,13 @@ internal sealed class WeaponStatsRequest : RequestBase2<IDictionary<int, WeaponS
     /// </summary>
     public override void Execute()
     {
-        if (GlobalState.weaponStats != null)
+        if (GlobalState.WeaponStats != null)
         {
             // Without a registered success handler the cached path still completes and fires
             // OnComplete.
             if (base.GetAnswer() != null && base.GetAnswer().succeed != null)
             {
-                base.GetAnswer().succeed(new ReadOnlyDictionary<int, WeaponStatsData>(GlobalState.weaponStats));
+                base.GetAnswer().succeed(new ReadOnlyDictionary<int, WeaponStatsData>(GlobalState.WeaponStats));
             }
             // Done runs on the cached path as well, so isDone and progress match a fresh fetch.
             Done();
@@ -97,7 +97,7 @@ internal sealed class WeaponStatsRequest : RequestBase2<IDictionary<int, WeaponS
         Dictionary<int, WeaponStatsData> weaponStatsMap = ParseWeaponStats((Dictionary<string, Hashtable>)response.Parameters[57]);
         // The cache is set before Done, so completion listeners that start a new request hit the
         // cache.
-        GlobalState.weaponStats = weaponStatsMap;
+        GlobalState.WeaponStats = weaponStatsMap;
 
         Done();
 
@@ -124,7 +124,7 @@ internal sealed class WeaponStatsRequest : RequestBase2<IDictionary<int, WeaponS
     /// </summary>
     public void ClearCache()
     {
-        GlobalState.weaponStats = null;
+        GlobalState.WeaponStats = null;
     }
 
     /// <summary>
