@@ -8,7 +8,7 @@ using UnityEngine;
 internal sealed partial class TextureLoadRequest : ServiceRequestBase, IServiceRequest<LabeledValue>, IAnswerOnComplete<Texture2D>, ITask
 {
     /// <summary>
-    /// Seconds that a texture missing from the cache is waited for before the request fails.
+    /// Unused in the code shown here.
     /// </summary>
     private static float _waitTime = 5f;
 
@@ -50,26 +50,6 @@ internal sealed partial class TextureLoadRequest : ServiceRequestBase, IServiceR
         {
             TaskRunner.Instance.Run(LoadTextureRoutine(_source, _textureKey));
         }
-    }
-
-    /// <summary>
-    /// Waits for the image loader to put the texture in the session cache, and fails once
-    /// _waitTime has passed without it.
-    /// </summary>
-    System.Collections.IEnumerator LoadTextureRoutine(ClanAction source, string textureKey)
-    {
-        float startTime = Time.realtimeSinceStartup;
-        while (Time.realtimeSinceStartup - startTime < _waitTime)
-        {
-            Texture2D texture = SessionCache.sessionState.Fetch(source, textureKey);
-            if (texture != null)
-            {
-                setAnswer(texture);
-                yield break;
-            }
-            yield return null;
-        }
-        setFailed(textureKey);
     }
 
     public IServiceRequest SetAnswer(IServiceAnswer<Texture2D> answer)
