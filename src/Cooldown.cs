@@ -306,7 +306,7 @@ internal sealed class KeyedEventRelay : ChatChannel
 
 	public void Subscribe(ViewBinding binding, Svelto.WeakEvents.WeakAction<ViewBinding> action)
 	{
-		_presenter.AddLocalMessage(_key, binding.adjm());
+		_presenter.AddLocalMessage(_key, binding.message);
 	}
 }
 /// <summary>
@@ -341,8 +341,8 @@ internal sealed class CloakStatsEngine : WeaponStatsLoader, Svelto.ECS.Internal.
 
 	private void ApplyStats(PlayerNode node, WeaponStatsData stats)
 	{
-		node.Data.__n73e0360943a1aa75d79d75d1(stats.toInvisibleDuration);
-		node.Data.__n317d8125599ce9f0ba590647(stats.toVisibleDuration);
+		node.Data.SetFirstControl(stats.toInvisibleDuration);
+		node.Data.SetSecondControl(stats.toVisibleDuration);
 	}
 }
 /// <summary>
@@ -484,7 +484,7 @@ internal sealed class EditingInputHandler : ComponentBase3, ICharacterInputListe
 	{
 		// Calling this while the prompt is open closes it instead, which makes the same input a
 		// toggle.
-		if (_paymentView != null && _paymentView.__n1c366139142b673106f28a7b())
+		if (_paymentView != null && _paymentView.IsVisible())
 		{
 			ClosePurchasePrompt();
 			return;
@@ -509,17 +509,17 @@ internal sealed class EditingInputHandler : ComponentBase3, ICharacterInputListe
 		}
 		// The close listener is added on each show and removed on each close, so repeated show and
 		// close cycles do not stack listeners.
-		_paymentView.__nd5df3e1a187d15e1483da478(new Action(ClosePurchasePrompt));
-		_paymentView.__n65137f2fd29d5b286aad2e41(page);
+		_paymentView.Subscribe(new Action(ClosePurchasePrompt));
+		_paymentView.SetLabel(page);
 	}
 
 	private void ClosePurchasePrompt()
 	{
-		if (_paymentView != null && _paymentView.__n1c366139142b673106f28a7b())
+		if (_paymentView != null && _paymentView.IsVisible())
 		{
 			ShortCutService.__neb99ce5c4da13b5e464c77bd(_previousShortCutMode);
-			_paymentView.__nbc7c350865f32bca1b72c56e();
-			_paymentView.__nfecf89731b6224906c55cd07(new Action(ClosePurchasePrompt));
+			_paymentView.ShowPanel();
+			_paymentView.Unsubscribe(new Action(ClosePurchasePrompt));
 		}
 	}
 }
@@ -622,9 +622,9 @@ internal sealed class ThrusterStateEngine : WeaponSpreadController, Svelto.Ticke
 		else if (node is EntityNode3)
 		{
 			EntityNode3 entity = node as EntityNode3;
-			if (!entity.acty.__nda3e883583af3de2ccdbe8cd())
+			if (!entity.bodyData.IsLocalPlayer())
 			{
-				_thrusterStates.Add(entity.acty.__n9a473ef1c16fc9cb82abf491(), new ThrusterStateEngine.ThrusterState(entity.actx));
+				_thrusterStates.Add(entity.bodyData.GetPlayerId(), new ThrusterStateEngine.ThrusterState(entity.inputSource));
 			}
 		}
 	}
@@ -639,7 +639,7 @@ internal sealed class ThrusterStateEngine : WeaponSpreadController, Svelto.Ticke
 		else if (node is EntityNode3)
 		{
 			EntityNode3 entity = node as EntityNode3;
-			_thrusterStates.Remove(entity.acty.__n9a473ef1c16fc9cb82abf491());
+			_thrusterStates.Remove(entity.bodyData.GetPlayerId());
 		}
 	}
 

@@ -611,10 +611,10 @@ internal sealed class PlayerMovementEngine : IPhysicallyTickable, IQueryableNode
 				GetNodesDB().TryQueryNode(componentNode.ID, out limitNode);
 				// A node counts as limited only when it has the extra node and that value is above
 				// zero. A missing node means not limited.
-				bool isLimited = limitNode != null && limitNode.omq.__n0779e3ac1baa687d3184e889() > 0;
+				bool isLimited = limitNode != null && limitNode.omq.GetMinCount() > 0;
 				NodeBundle bundle = null;
 				GetNodesDB().TryQueryNode(componentNode.ID, out bundle);
-				bool hasSlot = bundle != null && bundle.Slot06.__n2e836f9c6ad0ca8a7693bc43() > 0;
+				bool hasSlot = bundle != null && bundle.Slot06.GetMaxCount() > 0;
 				bool canDriveSideways = TimeSource.IsCameraControl() && componentNode.Header.IsLocalPlayer() && TimeSource.AllowsSidewaysDriving();
 				// Limited nodes always allow sideways steering. Otherwise it needs both the slot
 				// value and camera-driven sideways driving.
@@ -628,9 +628,9 @@ internal sealed class PlayerMovementEngine : IPhysicallyTickable, IQueryableNode
 				}
 				MachineInputData machineInput = componentNode.Meta.machineInput;
 				Vector3 vector = GetSteeringInput(componentNode, machineInput, allowSideways, maxAngle);
-				componentNode.Style.__n63956c4dcf2a57a72b3384cc(vector.x);
-				componentNode.Style.__ndf6d355abda99c505ef28607(vector.y);
-				componentNode.Style.__n094cf22745bb9dac3ffd4fae(vector.z);
+				componentNode.Style.SetThrottleInput(vector.x);
+				componentNode.Style.SetSteeringInput(vector.y);
+				componentNode.Style.SetAuxInput(vector.z);
 			}
 		}
 	}

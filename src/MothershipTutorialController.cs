@@ -16,7 +16,7 @@ internal sealed class MothershipTutorialController : GuiScreenComponentBase, IHu
     [Inject] public IHudController               ToolModeService      { private get; set; }
     [Inject] internal WorldSwitchController      WorldSwitchService   { private get; set; }
     [Inject] internal GhostCubeService           GhostCubeProvider    { private get; set; }
-    [Inject] internal MotherShipTutorialGateExit CubeLocationService  { private get; set; }
+    [Inject] internal TutorialPlacementValidator CubeLocationService  { private get; set; }
     [Inject] internal CubeColorUpdaterRegistry   CubeSelectionService { private get; set; }
     [Inject] internal CubeCategoryFilter         CubeCategoryService  { private get; set; }
     [Inject] internal CubeSelector               CubeSelectorTool     { private get; set; }
@@ -27,6 +27,7 @@ internal sealed class MothershipTutorialController : GuiScreenComponentBase, IHu
 
     MothershipTutorialScreen          TutorialBaySceneStuff;
     BuildModeShortcutHintsObserveable _buildModeShortcutHintsObserveable;
+    DateTime                          firstTimePlayed = DateTime.UtcNow;
 
     public MothershipTutorialController(GuiScreenContext context,
                                         BuildModeShortcutHintsObserveable buildModeShortcutHintsObserveable)
@@ -156,7 +157,7 @@ internal sealed class MothershipTutorialController : GuiScreenComponentBase, IHu
             string hexIDString = _.GetInputParameters<string>();
             bool anyOrientationAndLocationAllowed = _.GetInputParameters<bool>();
             if (anyOrientationAndLocationAllowed)
-                CubeLocationService.IncreaseSlots();
+                CubeLocationService.ClearPlacements();
             // The cube ID arrives as a hex string; for example "1A" parses to 26. Convert.ToUInt32
             // throws on text that isn't hex or doesn't fit in 32 bits.
             uint hexIDUint               = Convert.ToUInt32(hexIDString, 16);
@@ -191,7 +192,7 @@ internal sealed class MothershipTutorialController : GuiScreenComponentBase, IHu
                 // Only yaw around the up axis is checked; with "Any" the angle stays 0 and the
                 // anyOrientation flag carries the rule.
                 validOrientationQuat = Quaternion.AngleAxis(validOrientationF, Vector3.up);
-                CubeLocationService.AddValidLocationAndOrientation(validLocation[x], validOrientationQuat, cubeID,
+                CubeLocationService.AddExpectedPlacement(validLocation[x], validOrientationQuat, cubeID,
                                                                    anyOrientation);
             }
         }, typeof(SetupValidCubeLocationsListInputParameters));
@@ -200,7 +201,7 @@ internal sealed class MothershipTutorialController : GuiScreenComponentBase, IHu
             string       hexId        = _.GetInputParameters<string>();
             uint         specificCube = Convert.ToUInt32(hexId, 16);
             CubeTypeID   id           = new CubeTypeID(specificCube);
-            CubeSelectionService.SelectSpecificCube(id);
+            CubeSelectionService.SetCubeType(id);
         }, typeof(SelectSpecificTypeOfCubeNodeInputParameters));
         // Array index is cast straight to CubeCategory, so toggles[0] is category 0, and so on in
         // enum order.
@@ -250,7 +251,7 @@ internal sealed class MothershipTutorialController : GuiScreenComponentBase, IHu
     }
     private void HandleGetCurrentCubeSelectedPlaymakerRequest(IPlayMakerDataRequest request)
     {
-        CubeTypeID reultCubeID = CubeSelectionService.GetHighLightedCube();
+        CubeTypeID reultCubeID = CubeSelectionService.GetCubeType();
         // Produces the same hex form the setup commands parse, padded to eight digits; for example
         // ID 26 becomes "0000001a".
         string res = Convert.ToString(reultCubeID.ID, 16).PadLeft(8,'0');
@@ -274,7 +275,7 @@ internal sealed class MothershipTutorialController : GuiScreenComponentBase, IHu
 
     private void HandleTutorialCheckIfFilledRequest(IPlayMakerDataRequest request)
     {
-        bool isFilled = CubeLocationService.Evaluate();
+        bool isFilled = CubeLocationService.AllPlacedCubesValid();
         request.AssignResults(new CheckHasFilledAllCubeLocationsRequestReturn(isFilled));
         request.Execute();
     }

@@ -663,6 +663,14 @@ class TopBarScreen : IHudState, CompositionRoot3, Svelto.ES.Legacy.IComponent
 	{
 		return this.topBar;
 	}
+	public void Show()
+	{
+		this.topBar.Show();
+	}
+	public void Hide()
+	{
+		this.topBar.Hide();
+	}
 	public void SetTopBar(Mothership.TopBar a)
 	{
 		this.topBar = a;
@@ -683,7 +691,7 @@ class TopBarScreen : IHudState, CompositionRoot3, Svelto.ES.Legacy.IComponent
 		}
 		return this.topBar.IsActive();
 	}
-	public void SetBarStyle(TopBarStyle a)
+	public void SetStyle(TopBarStyle a)
 	{
 		// Build mode only shows the build-mode bar and leaves the normal top bar's style as it is;
 		// both bars must have been set before this is called.

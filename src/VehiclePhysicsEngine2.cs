@@ -48,8 +48,8 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 	/// </summary>
 	protected override void Add(EntityNode4 node)
 	{
-		int machineId = node.adye.__n6ffd71016920358cb3749874();
-		if (!this.partsByMachine.ContainsKey(node.adye.__n6ffd71016920358cb3749874()))
+		int machineId = node.weaponConfig.GetMachineId();
+		if (!this.partsByMachine.ContainsKey(node.weaponConfig.GetMachineId()))
 		{
 			this.partsByMachine[machineId] = new FasterList<EntityNode4>();
 		}
@@ -58,14 +58,14 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 		this.MarkDirty(dirtyId);
 		// A part being disabled or re-enabled also changes the averages and triggers a
 		// recalculation.
-		node.adyr.isPartDisabled.NotifyOnValueSet(new Action<int, bool>(this.OnPartDisabledChanged));
+		node.ammoData.isPartDisabled.NotifyOnValueSet(new Action<int, bool>(this.OnPartDisabledChanged));
 	}
 
 
 	protected override void Remove(EntityNode4 node)
 	{
-		int machineId = node.adye.__n6ffd71016920358cb3749874();
-		if (this.partsByMachine.ContainsKey(node.adye.__n6ffd71016920358cb3749874()))
+		int machineId = node.weaponConfig.GetMachineId();
+		if (this.partsByMachine.ContainsKey(node.weaponConfig.GetMachineId()))
 		{
 			this.partsByMachine[machineId].UnorderedRemove(node);
 			if (this.partsByMachine[machineId].Count == 0)
@@ -77,7 +77,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 		}
 		int dirtyId = machineId;
 		this.MarkDirty(dirtyId);
-		node.adyr.isPartDisabled.StopNotify(new Action<int, bool>(this.OnPartDisabledChanged));
+		node.ammoData.isPartDisabled.StopNotify(new Action<int, bool>(this.OnPartDisabledChanged));
 	}
 
 
@@ -86,7 +86,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 		EntityNode4 node;
 		if (this.GetNodesDB().TryQueryNode<EntityNode4>(nodeId, out node))
 		{
-			int machineId = node.adye.__n6ffd71016920358cb3749874();
+			int machineId = node.weaponConfig.GetMachineId();
 			this.MarkDirty(machineId);
 		}
 	}
@@ -101,12 +101,12 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 		{
 			agm machine = machines[i];
 			this.UpdateGroundedState(machine);
-			if (machine.omp.__n050b3a773c6598bdc7d0e8cb())
+			if (machine.omp.GetFirstFlag())
 			{
 				this.RecalculateStats(machine);
 			}
 			// Machines off screen or with no grounded part get no drive forces this tick.
-			if (!machine.omv.offScreen && machine.omq.__n0779e3ac1baa687d3184e889() > 0)
+			if (!machine.omv.offScreen && machine.omq.GetMinCount() > 0)
 			{
 				Vector3 input = this.ComputeInput(machine);
 				// Turning must run before the stopped check, because it can clear the throttle
@@ -121,11 +121,11 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 
 	private Vector3 ComputeInput(agm machine)
 	{
-		Vector3 result = new Vector3(machine.omu.__n5dd40fb8f2808921ea0c47f0(), machine.omu.__ne52017f638cfad0ea684d5ed(), machine.omu.__n4397f0c612db932707fe72c8());
+		Vector3 result = new Vector3(machine.omu.GetThrottleInput(), machine.omu.GetSteeringInput(), machine.omu.GetAuxInput());
 		if (this.GameConfig.IsCameraControl() && machine.omg.__nda3e883583af3de2ccdbe8cd())
 		{
 			// In camera control, the yaw input is replaced by a turn toward the camera angle.
-			result.y = this.ComputeTurnOnSpot(result, machine.omt.__n66aa08028e17446e2d89ec6e(), machine.omj.__n425a1c6aa57a70c76f4a8c8d());
+			result.y = this.ComputeTurnOnSpot(result, machine.omt.GetCameraAngle(), machine.omj.movingBackwards);
 		}
 		return result;
 	}
@@ -136,7 +136,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 		agm machine;
 		if (this.GetNodesDB().TryQueryNode<agm>(machineId, out machine))
 		{
-			machine.omp.__n624b353dd178a43fd5632f63(true);
+			machine.omp.SetFirstFlag(true);
 		}
 	}
 
@@ -158,23 +158,23 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 			for (int i = 0; i < parts.Count; i++)
 			{
 				EntityNode4 part = parts[i];
-				if (!part.adyr.disabled)
+				if (!part.ammoData.disabled)
 				{
-					turnAcceleration += part.adyo.turnAcceleration;
-					maxTurnRateMoving += part.adyp.maxTurnRateMoving;
+					turnAcceleration += part.movementState.turnAcceleration;
+					maxTurnRateMoving += part.turnRateSettings.maxTurnRateMoving;
 					maxTurnRateStopped += part.Animation.maxTurnRateStopped;
-					acceleration += part.adyn.acceleration;
+					acceleration += part.movementSettings.acceleration;
 					activeCount += 1f;
 				}
 			}
 			// When every part is disabled, activeCount is 0 and inverseCount is infinity, so the
 			// stored stats become NaN or infinity.
 			float inverseCount = 1f / activeCount;
-			machine.oml.__na793f55500006a0501bdd2ee(acceleration * inverseCount);
-			machine.omm.__n31b112cc74a3e30943085149(turnAcceleration * inverseCount);
-			machine.omn.__nc1df5038b356ad38c2e2755a(maxTurnRateMoving * inverseCount);
-			machine.omo.__ndf857a9c7dfcc7ab98c6bd88(maxTurnRateStopped * inverseCount);
-			machine.omp.__n624b353dd178a43fd5632f63(false);
+			machine.oml.SetAcceleration(acceleration * inverseCount);
+			machine.omm.SetScalar(turnAcceleration * inverseCount);
+			machine.omn.SetTurnRate(maxTurnRateMoving * inverseCount);
+			machine.omo.SetAmount(maxTurnRateStopped * inverseCount);
+			machine.omp.SetFirstFlag(false);
 		}
 	}
 
@@ -198,9 +198,9 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 			stopped = (absForwardSpeed < 0.2f && Mathf.Abs(input.x) < 0.01f);
 		}
 		// Parts are updated only when the stopped flag changes.
-		if (stopped != machine.omi.__n0378bc448fb6bf962dcc3bd0())
+		if (stopped != machine.omi.stopped)
 		{
-			machine.omi.__n1f6e19933bf3e9003fbe2a56(stopped);
+			machine.omi.stopped = stopped;
 			if (this.partsByMachine.TryGetValue(machine.ID, out parts))
 			{
 				for (int i = 0; i < parts.Count; i++)
@@ -211,11 +211,11 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 		}
 		bool reversing = false;
 		// A machine that counts as stopped is never flagged as reversing.
-		if (!machine.omi.__n0378bc448fb6bf962dcc3bd0())
+		if (!machine.omi.stopped)
 		{
 			reversing = (forwardSpeed < 0f);
 		}
-		machine.omj.__n477f0308c8762dff3f79510f(reversing);
+		machine.omj.movingBackwards = reversing;
 	}
 
 
@@ -224,12 +224,12 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 		bool turning = false;
 		// Beyond 75 degrees off the camera, throttle and strafe are zeroed so the machine only
 		// turns.
-		if (Mathf.Abs(machine.omt.__n66aa08028e17446e2d89ec6e()) > 75f)
+		if (Mathf.Abs(machine.omt.GetCameraAngle()) > 75f)
 		{
 			input.x = (input.z = 0f);
 			turning = true;
 		}
-		machine.omw.__n771cbfddab096875067c8bd8(turning);
+		machine.omw.turning = turning;
 		FasterList<EntityNode4> parts;
 		if (this.partsByMachine.TryGetValue(machine.ID, out parts))
 		{
@@ -287,12 +287,12 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 				{
 					groundedCount++;
 					// Only the last grounded part's max speed is kept, not the largest one.
-					maxSpeed = parts[i].adym.maxSpeed;
+					maxSpeed = parts[i].maxSpeedSettings.maxSpeed;
 				}
 			}
 		}
-		machine.omq.__n5c2bb200a7171cc2f6ab380c(groundedCount);
-		machine.omk.__n4381451fb1ca1dee0f62f912(maxSpeed);
+		machine.omq.SetMinCount(groundedCount);
+		machine.omk.maxSpeed = maxSpeed;
 	}
 
 
@@ -302,7 +302,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 		{
 			this.ApplyDriveForce(machine, input.x);
 		}
-		else if (!machine.omi.__n0378bc448fb6bf962dcc3bd0())
+		else if (!machine.omi.stopped)
 		{
 			this.ApplyBrakeForce(machine, input.y);
 		}
@@ -333,7 +333,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 		{
 			Rigidbody rb = machine.omh.rb;
 			Transform transform = rb.transform;
-			float driveStrength = rb.mass * machine.oml.__ndbc600dd51ba32466a198677();
+			float driveStrength = rb.mass * machine.oml.GetAcceleration();
 			for (int i = 0; i < parts.Count; i++)
 			{
 				EntityNode4 part = parts[i];
@@ -351,7 +351,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 		if (this.partsByMachine.TryGetValue(machine.ID, out parts))
 		{
 			Rigidbody rb = machine.omh.rb;
-			int groundedCount = machine.omq.__n0779e3ac1baa687d3184e889();
+			int groundedCount = machine.omq.GetMinCount();
 			if (groundedCount > 0)
 			{
 				// The velocity change is split by the grounded count but added to every part; for
@@ -374,11 +374,11 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 			Rigidbody rb = machine.omh.rb;
 			Transform transform = rb.transform;
 			float forwardSpeed = Vector3.Dot(rb.velocity, transform.forward);
-			float maxSpeed = machine.omk.__n0a9efbb77db888f0480f49eb();
+			float maxSpeed = machine.omk.maxSpeed;
 			// With maxSpeed 0, for example when no part is grounded, this divides by zero.
 			float speedRatio = Mathf.Clamp01(Mathf.Abs(forwardSpeed) / maxSpeed);
 			Vector3 brakeDirection = transform.forward * -Mathf.Sign(forwardSpeed);
-			float brakeStrength = rb.mass * machine.oml.__ndbc600dd51ba32466a198677();
+			float brakeStrength = rb.mass * machine.oml.GetAcceleration();
 			float brakeMagnitude = brakeStrength * speedRatio;
 			Vector3 force = brakeDirection * brakeMagnitude;
 			// Removes the share of gravity along the brake direction, spread over all parts, so
@@ -412,9 +412,9 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 			{
 				Rigidbody rb = machine.omh.rb;
 				Transform transform = rb.transform;
-				float turnRateMoving = machine.omn.__n96f1a4dd9b8cfb5397aae67e();
-				float turnRateStopped = machine.omo.__n5beb4f5fb20df0df605c1e85();
-				float maxSpeed = machine.omk.__n0a9efbb77db888f0480f49eb();
+				float turnRateMoving = machine.omn.GetTurnRate();
+				float turnRateStopped = machine.omo.GetAmount();
+				float maxSpeed = machine.omk.maxSpeed;
 				float slowness = 1f - Mathf.Clamp01(rb.velocity.magnitude / maxSpeed);
 				float yawSpeed = Vector3.Dot(rb.angularVelocity, transform.up);
 				float rateRange = turnRateStopped - turnRateMoving;
@@ -430,7 +430,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 					this.SplitPartsBySide(turn, parts, machine);
 					this.ApplyBalancingForces(machine);
 				}
-				if (machine.omq.__n0779e3ac1baa687d3184e889() > 0)
+				if (machine.omq.GetMinCount() > 0)
 				{
 					this.ApplyGroundAlignment(machine);
 				}
@@ -465,14 +465,14 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 	{
 		Rigidbody rb = machine.omh.rb;
 		Transform transform = rb.transform;
-		Vector3 torqueDifference = machine.omr.__nd66f416d974648fc3af00a35() - machine.oms.__nf7faa123a01b3178e0934b86();
+		Vector3 torqueDifference = machine.omr.GetTarget() - machine.oms.GetVector();
 		float yawTorque = Vector3.Dot(transform.transform.up, torqueDifference);
 		yawTorque *= 0.5f;
 		// An empty side list gives a division by zero, and the share becomes infinity or NaN.
 		float oppositeShare = yawTorque / (float)this.oppositeParts.Count;
 		float drivingShare = yawTorque / (float)this.drivingParts.Count;
-		this.ApplySideForces(machine, this.drivingParts, drivingShare, machine.omj.__n425a1c6aa57a70c76f4a8c8d());
-		this.ApplySideForces(machine, this.oppositeParts, oppositeShare, !machine.omj.__n425a1c6aa57a70c76f4a8c8d());
+		this.ApplySideForces(machine, this.drivingParts, drivingShare, machine.omj.movingBackwards);
+		this.ApplySideForces(machine, this.oppositeParts, oppositeShare, !machine.omj.movingBackwards);
 	}
 
 
@@ -481,12 +481,12 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 		for (int i = 0; i < parts.Count; i++)
 		{
 			EntityNode4 part = parts[i];
-			float factor = part.adyl.distance;
+			float factor = part.centreOfMassDistance.distance;
 			// Parts nearer than 1 use the distance itself as factor, farther ones its inverse, so
 			// the factor is never above 1 for distances of at least 0.
-			if (part.adyl.distance > 1f)
+			if (part.centreOfMassDistance.distance > 1f)
 			{
-				factor = 1f / part.adyl.distance;
+				factor = 1f / part.centreOfMassDistance.distance;
 			}
 			float magnitude = share * factor;
 			Vector3 direction = machine.omh.rb.transform.forward;
@@ -504,7 +504,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 
 	private void ApplyTurnAcceleration(agm machine, float turn)
 	{
-		float angularAcceleration = -turn * machine.omm.__n053fb39c9abbd6fc2de21bd9() * 0.017453292f;
+		float angularAcceleration = -turn * machine.omm.GetScalar() * 0.017453292f;
 		this.SetTargetTorque(machine, angularAcceleration);
 	}
 
@@ -527,7 +527,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 		Vector3 angularChange = transform.up * angularAcceleration;
 		Quaternion inertiaRotation = transform.rotation * rb.inertiaTensorRotation;
 		Vector3 torque = inertiaRotation * Vector3.Scale(rb.inertiaTensor, Quaternion.Inverse(inertiaRotation) * angularChange);
-		machine.omr.__na2dd6d65614b1c8d8667a6ef(torque);
+		machine.omr.SetTarget(torque);
 	}
 
 
@@ -542,7 +542,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 		for (int i = 0; i < parts.Count; i++)
 		{
 			EntityNode4 part = parts[i];
-			if (!part.adyr.disabled)
+			if (!part.ammoData.disabled)
 			{
 				MachineSide machineSide = part.Equipment.machineSide;
 				if ((turn < 0f && machineSide == MachineSide.Right) || (turn > 0f && machineSide == MachineSide.Left))
@@ -558,7 +558,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 				}
 			}
 		}
-		machine.oms.__n5637c53c65ea0369947fccc6(torque);
+		machine.oms.SetVector(torque);
 	}
 
 

@@ -1,0 +1,20 @@
+using Robocraft.GUI;
+using Svelto.IoC;
+
+/// <summary>
+/// Binds the clan search section's view to its clan list: the list view under the section gets a
+/// list component fed by the clan data, under the name that the section's messages address.
+/// </summary>
+internal sealed class fw
+{
+	[Inject]
+	internal GuiComponentFactory ComponentFactory { private get; set; }
+
+	public void hgb(Mothership.SearchClansView view, ClanListController clanList)
+	{
+		GenericListComponentView listView = view.GetComponentInChildren<GenericListComponentView>(true);
+		PlayerViewEntry list = ComponentFactory.BuildComponent(GUIComponentType.List, clanList, listView.gameObject, false);
+		list.component.SetViewName(StringLookup.Lookup(1458713494));
+		list.component.Activate();
+	}
+}
