@@ -190,6 +190,7 @@ internal interface WeaponConfig
 	bool IsAI();
 	bool __nda3e883583af3de2ccdbe8cd();
 	bool __nce334cc92bf0cf30b76855f9();
+	int __n9a473ef1c16fc9cb82abf491() { return GetPlayerId(); }
 }
 
 internal interface IForceState
@@ -201,6 +202,7 @@ internal interface IForceState
 internal interface HealthComponent
 {
 	ItemCategory GetItemCategory();
+	ItemCategory __n785079d568de05ad89d27343() { return GetItemCategory(); }
 }
 
 internal interface TeamComponent
