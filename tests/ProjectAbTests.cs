@@ -109,6 +109,36 @@ public class ProjectAbTests
         Assert.True(stopped);
     }
 
+    [Fact]
+    public void TheAltitudeSamplerAveragesItsLastHeightsAboveTheGround()
+    {
+        GameObject body = new GameObject("body");
+        Rigidbody rigidbody = body.AddComponent<Rigidbody>();
+        ListTicker ticker = new ListTicker();
+        ProtocolOperation sampler = new ProtocolOperation();
+        sampler.__nf9f3bcbbd9878f3cea69246f(rigidbody, 2f, ticker);
+        float height = float.NaN;
+        sampler.Subscribe(value => height = value, visible => { });
+        Assert.Same(sampler, ticker.added[0]);
+
+        body.transform.position = new Vector3(0f, 12f, 0f);
+        sampler.Tick(0.1f);
+        Assert.Equal(10f, height);
+
+        body.transform.position = new Vector3(0f, 22f, 0f);
+        sampler.Tick(0.1f);
+        Assert.Equal(15f, height);
+    }
+
+    sealed class ListTicker : Svelto.Ticker.Legacy.ITicker
+    {
+        public readonly List<Svelto.Ticker.Legacy.ITickableBase> added = new List<Svelto.Ticker.Legacy.ITickableBase>();
+
+        public void Add(Svelto.Ticker.Legacy.ITickableBase tickable) { added.Add(tickable); }
+
+        public void Remove(Svelto.Ticker.Legacy.ITickableBase tickable) { added.Remove(tickable); }
+    }
+
     static System.Collections.IEnumerator Outer(List<string> steps)
     {
         steps.Add("outer");
