@@ -3,4 +3,5 @@
 /// </summary>
 internal interface MovementSettings
 {
+    float acceleration { get; }
 }
