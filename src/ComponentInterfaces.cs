@@ -375,6 +375,7 @@ internal interface PlayerInfo2
 {
 	Simulation.SinglePlayer.PathNode[] GetPathNodes();
 	int GetNodeCount();
+	int GetPlayerId();
 }
 
 internal interface IPlayerRef

@@ -105,8 +105,8 @@ internal sealed class CustomGamePartyPresenter : IInitialize, IWaitForFrameworkI
 		// LoadGameModeData, no FallbackSource is broadcast.
 		if (gameModeTask.succeeded && gameModeTask.result.Primary == GameModeResultCode.Success)
 		{
-			FlagCountMessage limits = gameModeTask.result.Secondary.limits;
-			string lobbyId = gameModeTask.result.Secondary.lobbyId;
+			FlagCountMessage limits = gameModeTask.result.Secondary.Limit;
+			string lobbyId = gameModeTask.result.Secondary.Title;
 			Utility.Console.Log(StringLookup.Lookup(1458714986));
 			ResourceReference reference = new ResourceReference(lobbyId, limits);
 			_view.DeepBroadcast<ResourceReference>(reference);
@@ -202,8 +202,8 @@ internal sealed class CustomGamePartyPresenter : IInitialize, IWaitForFrameworkI
 		{
 			if (gameModeTask.result.Primary == GameModeResultCode.Success)
 			{
-				FlagCountMessage limits = gameModeTask.result.Secondary.limits;
-				string lobbyId = gameModeTask.result.Secondary.lobbyId;
+				FlagCountMessage limits = gameModeTask.result.Secondary.Limit;
+				string lobbyId = gameModeTask.result.Secondary.Title;
 				Utility.Console.Log(StringLookup.Lookup(1458714986));
 				ResourceReference reference = new ResourceReference(lobbyId, limits);
 				_view.DeepBroadcast<ResourceReference>(reference);
@@ -422,7 +422,7 @@ internal sealed class CustomGamePartyPresenter : IInitialize, IWaitForFrameworkI
 			// attemptCount is used as the index of the moving player in their own team;
 			// targetIndex picks a player in the other team.
 			RetryPolicy move = message as RetryPolicy;
-			bool isFirstTeam = move.isFirstTeam;
+			bool isFirstTeam = move.backoff;
 			string playerName = string.Empty;
 			// targetName stays null when targetIndex is past the other team's last member, which
 			// asks for a move into an empty slot.
@@ -432,17 +432,17 @@ internal sealed class CustomGamePartyPresenter : IInitialize, IWaitForFrameworkI
 				// There is no range check on attemptCount, so an index outside the team is left to
 				// GetMemberName.
 				playerName = _firstTeam.GetMemberName(move.attemptCount);
-				if (move.targetIndex < _secondTeam.GetMemberCount())
+				if (move.interval < _secondTeam.GetMemberCount())
 				{
-					targetName = _secondTeam.GetMemberName(move.targetIndex);
+					targetName = _secondTeam.GetMemberName(move.interval);
 				}
 			}
 			else
 			{
 				playerName = _secondTeam.GetMemberName(move.attemptCount);
-				if (move.targetIndex < _firstTeam.GetMemberCount())
+				if (move.interval < _firstTeam.GetMemberCount())
 				{
-					targetName = _firstTeam.GetMemberName(move.targetIndex);
+					targetName = _firstTeam.GetMemberName(move.interval);
 				}
 			}
 			TaskRunner.Instance.Run(SwitchPlayerSlot(playerName, targetName, isFirstTeam));

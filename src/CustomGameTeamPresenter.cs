@@ -272,18 +272,18 @@ internal sealed class CustomGameTeamPresenter : IInitialize
 		{
 			// An empty slot opens the invite window; a filled one opens a menu: remove or cancel
 			// invite for others, leave party for yourself.
-			if (clickArgs.State == PartyIconState.Empty)
+			if (clickArgs.IconState == PartyIconState.AddMemberState)
 			{
 				this.teamView.Broadcast(this.m_emptyHandler);
 				this.teamView.ShowPartyInviteForCustomGame(clickArgs.Widget);
 				return;
 			}
-			if (clickArgs.State != PartyIconState.Empty)
+			if (clickArgs.IconState != PartyIconState.AddMemberState)
 			{
 				if (clickArgs.Label.CompareTo(Authentication.User.Instance().Username) != 0)
 				{
 					this.teamView.Broadcast(this.m_emptyHandler);
-					this.DisplayContextWindowForPartyMember(clickArgs.Widget, clickArgs.Label, clickArgs.State);
+					this.DisplayContextWindowForPartyMember(clickArgs.Widget, clickArgs.Label, clickArgs.IconState);
 					return;
 				}
 				this.teamView.Broadcast(this.m_emptyHandler);

@@ -200,10 +200,10 @@ internal sealed class LoadPlayerCommand : IInjectableCommand<RoomSettings>, ICom
 				SessionStore.ahdo(out string playerId);
 				// The local player takes slot 0u; the test opponent below takes 1u with its flag
 				// set to true.
-				PlayerRecord localPlayer = new PlayerRecord(Authentication.User.Instance().Username, playerId, setupData.machineInfo.asvq(), 0u, SettingsProvider.IsPremium(), null, 0, 1, new FlagCountMessage(false, 0), null, false, 0.0, 0.0, null, null);
+				PlayerRecord localPlayer = new PlayerRecord(Authentication.User.Instance().Username, playerId, setupData.machineInfo.ToByteArray(), 0u, SettingsProvider.IsPremium(), null, 0, 1, new FlagCountMessage(false, 0), null, false, 0.0, 0.0, null, null);
 				localPlayer.SetPayload(payload);
 				localPlayer.SetSimulation(new WeaponOrderSimulation(setupData.qualityProfile.Serialise()));
-				PlayerRecord testPlayer = new PlayerRecord(validationResult.sessionToken, validationResult.sessionToken, validationResult.machineModel.asvq(), 1u, false, StringLookup.Lookup(1458757511), 0, 1, new FlagCountMessage(false, 0), null, true, 0.0, 0.0, null, null);
+				PlayerRecord testPlayer = new PlayerRecord(validationResult.sessionToken, validationResult.sessionToken, validationResult.machineModel.ToByteArray(), 1u, false, StringLookup.Lookup(1458757511), 0, 1, new FlagCountMessage(false, 0), null, true, 0.0, 0.0, null, null);
 				testPlayer.SetPayload(validationResult.serverToken);
 				Inventory.Reset();
 				LoadPlayerCommand.players.Clear();

@@ -205,7 +205,7 @@ internal sealed class PlayerSpawnEngine : Svelto.ECS.Internal.INodesEngine, Svel
 
                             // Reads the first entry of Hits, so a machine with an empty Hits array
                             // fails here.
-                            var toPosition = machineData.Hits[barrelIndex].leftTrackJoint.worldCenterOfMass;
+                            var toPosition = machineData.Hits[barrelIndex].cachedBody.worldCenterOfMass;
 
                             ++_currentId;
                             var botCreationData = new PlayerSpawnMessage(_currentId, profile.Amount,
@@ -224,7 +224,7 @@ internal sealed class PlayerSpawnEngine : Svelto.ECS.Internal.INodesEngine, Svel
                             // warning is logged.
                             if (firstItemDescriptorKey != 0)
                             {
-                                var itemDescriptor = Items.GetItem(firstItemDescriptorKey);
+                                var itemDescriptor = Items.GetItemDescriptor(firstItemDescriptorKey);
 
                                 var builds = CommandFactory.Build<ApplyTargetCommand>();
                                 var weaponCreationData = new ItemSlotData();
@@ -254,7 +254,7 @@ internal sealed class PlayerSpawnEngine : Svelto.ECS.Internal.INodesEngine, Svel
             var pathDataComponentsNode = _paths[i];
             if (idTarget == pathDataComponentsNode.aiPathData.GetPlayerId())
             {
-                Simulation.SinglePlayer.PathNode[] startingPoints = pathDataComponentsNode.aiPathData.GetStartingPoints();
+                Simulation.SinglePlayer.PathNode[] startingPoints = pathDataComponentsNode.aiPathData.GetPathNodes();
 
                 // Seeded from the current millisecond, so calls within the same millisecond choose
                 // the same start point.

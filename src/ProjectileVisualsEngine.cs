@@ -137,7 +137,7 @@ internal sealed class ProjectileVisualsEngine : Svelto.Ticker.Legacy.IPhysically
         ProjectileVisuals visuals = node.movement;
         // The fade starts only after the activation flag is set and the elapsed time passes a
         // delay. Once progress reaches 1, the next tick resets the projectile.
-        elapsed = Time.timeSinceLevelLoad - node.network.__n3d9667c5cc1a64068a4e6f8b();
+        elapsed = Time.timeSinceLevelLoad - node.network.GetRangeMax();
         if (!visuals.__na3f564b8ce2870dc5a9429fa())
         {
             return;

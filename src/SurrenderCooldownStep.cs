@@ -17,7 +17,7 @@ sealed class SurrenderCooldownStep : PauseMenuPresenterBase
 
     public override ScreenResult GetSyncState()
     {
-        if (surrenderSettings.IsSurrenderEnabled() && cooldownTracker.IsOnCooldown(TargetType.Player, playerInfo.GetLocalPlayerId()))
+        if (surrenderSettings.IsTestMode() && cooldownTracker.HasTarget(TargetType.Player, playerInfo.GetLocalTargetId()))
         {
             pauseMenuWidget.Show(PauseMenuWidgetSimulation.PauseMenuScreen.SurrenderCooldown);
             return ScreenResult.Handled;

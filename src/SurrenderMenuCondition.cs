@@ -28,7 +28,7 @@ internal sealed class SurrenderMenuCondition : PauseMenuPresenterBase
     /// </summary>
     public override ScreenResult GetSyncState()
     {
-        if (surrenderSettings.IsSurrenderEnabled() && cooldownTracker.IsOnCooldown(TargetType.Player, playerInfo.GetLocalPlayerId()))
+        if (surrenderSettings.IsTestMode() && cooldownTracker.HasTarget(TargetType.Player, playerInfo.GetLocalTargetId()))
         {
             if (WorldSwitchController.IsOnline())
             {
