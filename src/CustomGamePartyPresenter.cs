@@ -419,12 +419,12 @@ internal sealed class CustomGamePartyPresenter : IInitialize, IWaitForFrameworkI
 		}
 		else if (message is RetryPolicy)
 		{
-			// attemptCount is used as the index of the moving player in their own team;
-			// targetIndex picks a player in the other team.
+			// attemptCount is used as the index of the moving player in their own team, backoff as
+			// whether that is the first team; interval picks a player in the other team.
 			RetryPolicy move = message as RetryPolicy;
 			bool isFirstTeam = move.backoff;
 			string playerName = string.Empty;
-			// targetName stays null when targetIndex is past the other team's last member, which
+			// targetName stays null when interval is past the other team's last member, which
 			// asks for a move into an empty slot.
 			string targetName = null;
 			if (isFirstTeam)
