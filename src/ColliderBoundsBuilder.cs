@@ -199,9 +199,9 @@ internal sealed class ColliderBoundsBuilder
     {
         CollisionArea area = segment.profile;
         float weight = segment.GetWeight();
-        float capacity = segment.apht;
-        double span = segment.aphu;
-        Bounds bounds = area.abls;
+        float capacity = segment._beginningProportionOfCircum;
+        double span = segment._timeStamp;
+        Bounds bounds = area.bounds;
         float diagonalSqr = (bounds.max - bounds.min).sqrMagnitude;
         float volume = (bounds.size.x * bounds.size.y) * bounds.size.z;
         // Zero bounds volume gives infinity or NaN here. NaN fails the Epsilon test and skips

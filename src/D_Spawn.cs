@@ -62,7 +62,7 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 		
 		// The player machine registers its cubes in the shared injected grid, unlike preview and
 		// target machines, which each get a new CubeRegistry.
-		linker = builder.aael(session.Model.asvn(), MachineRegistry, session.Buffer, session.Slots, TargetType.Player);
+		linker = builder.aael(session.Model.GetCubes(), MachineRegistry, session.Buffer, session.Slots, TargetType.Player);
 		
 		int cubeCount = session.Slots.Count;
 		session.Muzzles = new FasterList<Transform>(cubeCount);
@@ -81,8 +81,8 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 		body.cachedBody.interpolation = RigidbodyInterpolation.Interpolate;
 		Transform root = body.cachedBody.transform;
 		
-		linker.ackt.rct(PhysicsLayers.LayerIndex02, 1.5f, root);	
-		linker.acku.hhe(root, PhysicsLayers.LayerIndex02, linker.ackt, session.Buffer.toOffset);
+		linker.boundsBuilder.Rebuild(PhysicsLayers.LayerIndex02, 1.5f, root);	
+		linker.hitEffectPool.Initialise(root, PhysicsLayers.LayerIndex02, linker.boundsBuilder, session.Buffer.toOffset);
 		CreateCenterMarkers(root, session.Buffer);
 
 		// Outside test mode the body stays as set up until the gate raises aigh, so physics starts
@@ -103,7 +103,7 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 		session.Rig = new CubeRegistry();							
 		session.Slots = new FasterList<CubeEntity>();
 		
-		linker = builder.aael(session.Model.asvn(), session.Rig, session.Buffer, session.Slots, TargetType.Player);
+		linker = builder.aael(session.Model.GetCubes(), session.Rig, session.Buffer, session.Slots, TargetType.Player);
 		
 		int cubeCount = session.Slots.Count;
 
@@ -122,8 +122,8 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 		
 		Transform root = body.cachedBody.transform;
 		
-		linker.ackt.rct(PhysicsLayers.LayerIndex04, 4f, root);
-		linker.acku.hhe(root, PhysicsLayers.LayerIndex04, linker.ackt, session.Buffer.toOffset);		
+		linker.boundsBuilder.Rebuild(PhysicsLayers.LayerIndex04, 4f, root);
+		linker.hitEffectPool.Initialise(root, PhysicsLayers.LayerIndex04, linker.boundsBuilder, session.Buffer.toOffset);		
 		CreateCenterMarkers(root, session.Buffer);
 	  
 		AttachDisplayModifiers(body.cachedBody);
@@ -140,7 +140,7 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 		session.Rig = new CubeRegistry();
 		session.Slots = new FasterList<CubeEntity>();
 		
-		linker = builder.aael(session.Model.asvn(), session.Rig, session.Buffer, session.Slots, targetType);
+		linker = builder.aael(session.Model.GetCubes(), session.Rig, session.Buffer, session.Slots, targetType);
 		
 		int cubeCount = session.Slots.Count;
 
@@ -163,14 +163,14 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 		
 		Transform root = body.cachedBody.transform;
 		
-		linker.ackt.rct(layer, 4f, root);
+		linker.boundsBuilder.Rebuild(layer, 4f, root);
 		MachineInstantiator.alnu(_colorTable, root, batched, targetType);
 		ReparentChildren(body.rootObject.transform);						
 	}
 	
 	private void DisableNonCoreCubes(FasterList<CubeEntity> cubes, IVoxelGrid grid, ConnectionLinker linker)
 	{
-		CubeEntity coreCube = linker.acks.iow();
+		CubeEntity coreCube = linker.cubeGroup.iow();
 					
 		// The loop runs backwards because UnorderedRemoveAt moves the last element into slot i.
 		// Walking from the end means every element is still visited once.
@@ -191,7 +191,7 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 			}
 		}
 				
-		linker.ackt.rcr(cubes);		
+		linker.boundsBuilder.UpdateForward(cubes);		
 		// The core cube is kept out of the list handed to rcr and appended afterwards. The list
 		// therefore ends with the core as its last element.
 		cubes.Add(coreCube);		
@@ -204,7 +204,7 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 				body.isKinematic = false;
 				body.useGravity = true;
 			} else {
-				GameReadyGate.aigh += delegate { 
+				GameReadyGate.OnCountdownFinished += delegate { 
 					body.isKinematic = false;
 					body.useGravity = true;
 				};
@@ -345,7 +345,7 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 		// Batchable cubes keep their colour in cube data for batched drawing. Non-batchable cubes
 		// get a colour updater only on player machines; other target types get neither.
 		if (cube.lmk().isBatchable) {
-			cube.llx = _colorTable[cube.lmc].qnb();
+			cube.llx = _colorTable[cube.lmc].GetPrimaryColor();
 		} else if (targetType == TargetType.Player) {
 			var colorUpdater = cubeObject.AddComponent<MachinePartColorUpdater>();
 			colorUpdater.Initialize(_colorTable[cube.lmc]);
@@ -462,9 +462,9 @@ sealed internal class ModifierScheduler : Svelto.Ticker.Legacy.ITickable, Svelto
 
 	public void RevertShotModifiers(WeaponShotData shot, TargetType targetType)
 	{
-		if (TargetResolver.IsRegistered(TargetType.Player, shot.akfi))
+		if (TargetResolver.IsRegistered(TargetType.Player, shot.Owner))
 		{
-			int targetId = TargetResolver.GetTargetId(TargetType.Player, shot.akfi);
+			int targetId = TargetResolver.GetTargetId(TargetType.Player, shot.Owner);
 			if (Conditions.IsLocalTarget(TargetType.Player, targetId))
 			{
 				if (_shotBatches.ContainsKey(shot.Cooldown))

@@ -80,7 +80,7 @@ internal sealed class LoadoutBuilder : IInitialize
 
         session.Rig = new CubeRegistry();
         session.Slots = new FasterList<CubeEntity>();
-        linker = builder.BuildMachine(session.Model.GetCubeList(), session.Rig, session.Buffer, session.Slots, TargetType.Player);
+        linker = builder.BuildMachine(session.Model.GetCubes(), session.Rig, session.Buffer, session.Slots, TargetType.Player);
 
         // cubeCount sizes the muzzle and batched-part lists because each cube adds at most one
         // entry to each.
@@ -97,7 +97,7 @@ internal sealed class LoadoutBuilder : IInitialize
         foreach (CubeEntity cube in session.Slots)
         {
             CubeTypeID cubeType = cube.GetCubeData().cubeType;
-            ItemDescriptor descriptor = ItemDatabase.GetDescriptor(cubeType);
+            ItemDescriptor descriptor = ItemDatabase.GetAttackItem(cubeType);
             // Only activable items with a descriptor take part in the weapon order.
             if (descriptor != null && descriptor.isActivable)
                 itemIds.Add(ItemKeys.ToItemKey(descriptor));
@@ -138,14 +138,14 @@ internal sealed class LoadoutBuilder : IInitialize
         stripper.cachedBody.isKinematic = false;
         var cockpitPart = stripper.cachedBody.transform;
         // The raycast distance is 4 units from the cockpit, on the player part layer.
-        linker.wielder.InitialiseRaycast(PhysicsLayers.PlayerPartLayer, 4f, cockpitPart);
-        linker.stats.Initialise(cockpitPart, PhysicsLayers.PlayerPartLayer, linker.wielder, session.Buffer.toOffset);
+        linker.boundsBuilder.Rebuild(PhysicsLayers.LayerIndex04, 4f, cockpitPart);
+        linker.hitEffectPool.Initialise(cockpitPart, PhysicsLayers.LayerIndex04, linker.boundsBuilder, session.Buffer.toOffset);
         cockpitPart.gameObject.AddComponent<AIWeaponRaycast>();
 
         session.Hits = new List<RigidbodyStripper>();
         session.Hits.Add(stripper);
-        session.Wielder = linker.wielder;
-        session.Stats = linker.stats;
+        session.Wielder = linker.boundsBuilder;
+        session.Stats = linker.hitEffectPool;
         session.Root = stripper.rootObject;
 
         var parent = MachineInstantiator.CreateBatchedParts(_colorTable, cockpitPart, partsView, TargetType.Player);
@@ -272,7 +272,7 @@ internal sealed class LoadoutBuilder : IInitialize
         foreach (var c in colliders)
         {
             if (c.gameObject.layer != PhysicsLayers.LayerIndex19)
-                c.gameObject.layer = PhysicsLayers.PlayerPartLayer;
+                c.gameObject.layer = PhysicsLayers.LayerIndex04;
         }
     }
 
@@ -281,7 +281,7 @@ internal sealed class LoadoutBuilder : IInitialize
         // Batchable cubes carry their colour to the batched mesh; separate parts get a colour
         // updater component instead.
         if (cube.GetCubeData().isBatchable)
-            cube.paintColor = _colorTable[cube.paletteIndex].ToColor();
+            cube.paintColor = _colorTable[cube.paletteIndex].GetPrimaryColor();
         else
         {
             //updater component only for NON BATCHABLE material!
@@ -308,7 +308,7 @@ internal sealed class LoadoutBuilder : IInitialize
         center.parent = parent;
         // The ray origin sits one sixth (0.1666) of the machine's z depth ahead of the centre; for
         // a depth of 6 this is about 1 unit.
-        var raycastOriginOffset = new Vector3(0, 0, pair.dimensions.z * 0.1666f);
+        var raycastOriginOffset = new Vector3(0, 0, pair.aadi.z * 0.1666f);
         center.localPosition = pair.toOffset + raycastOriginOffset;
         pair.toTransform = center;
     }

@@ -154,7 +154,7 @@ internal partial class MachineLoader : IWaitForFrameworkInitialization
         Utility.Console.Log(StringLookup.Lookup(1458765383) + name);
         WeaponSessionData data = new WeaponSessionData();
         data.Model = new MachineModel(record.Data);
-        data.Model.asvr(record.GetPayload());
+        data.Model.ApplyCubeStates(record.GetPayload());
         data.OrderSimulation = record.GetSimulation();
         SetupMachine(name, data, true);
         // Each machine stays hidden after being built until something activates it.
@@ -178,13 +178,13 @@ internal partial class MachineLoader : IWaitForFrameworkInitialization
         }
         else
         {
-            MachineAssembler.lsl(ref data, fromRecord, out linker, out stripper, _scores);
+            MachineAssembler.BuildPlayerMachine(ref data, fromRecord, out linker, out stripper, _scores);
         }
         // FinishMachineSetup relies on this stripper being Hits[0].
         data.Hits.Add(stripper);
         data.Root = stripper.rootObject;
-        data.Wielder = linker.ackt;
-        data.Stats = linker.acku;
+        data.Wielder = linker.boundsBuilder;
+        data.Stats = linker.hitEffectPool;
         InitialiseMachineSides(data.Muzzles);
         if (!isLocalPlayer)
         {
@@ -211,7 +211,7 @@ internal partial class MachineLoader : IWaitForFrameworkInitialization
     /// </summary>
     protected virtual WeaponSessionData BuildRemoteMachine(string name, WeaponSessionData data, out ConnectionLinker linker, out RigidbodyStripper stripper)
     {
-        MachineAssembler.lsm(ref data, Vector3.zero, Quaternion.identity, out linker, out stripper, _scores);
+        MachineAssembler.BuildPreviewMachine(ref data, Vector3.zero, Quaternion.identity, out linker, out stripper, _scores);
         return data;
     }
 

@@ -144,10 +144,10 @@ internal sealed class MachineSpawner : Svelto.Context.IWaitForFrameworkInitializ
 		machine.Model = new MachineModel(data);
 		machine.ShotIndex = index;
 		ConnectionLinker link;
-		this.ObjectFactory.lsn(ref machine, team, layer, out link);
+		this.ObjectFactory.BuildTargetMachine(ref machine, team, layer, out link);
 		// Takes the first hit entry as the root, so the factory must have filled at least one.
-		machine.Root = machine.Hits[0].usz;
-		machine.Wielder = link.ackt;
+		machine.Root = machine.Hits[0].rootObject;
+		machine.Wielder = link.boundsBuilder;
 		machine.Root.SetActive(false);
 		return machine;
 	}

@@ -255,7 +255,7 @@ internal sealed class OrientedBoundsBuilder
 
             for (int i = 0; i < count; i++)
             {
-                BoundsBase bounds = cube.boundsData[i].bounds;
+                BoundsBase bounds = cube.boundsData[i].gameMode;
 
                 Vector3 size = bounds.GetSize();
                 float volume = Mathf.Abs(size.x * size.y * size.z);
@@ -399,7 +399,7 @@ internal sealed class OrientedBoundsBuilder
 
         for (int i = 0; i < boundsData.Length; i++)
         {
-            Vector3 size = boundsData[i].bounds.GetSize();
+            Vector3 size = boundsData[i].gameMode.GetSize();
             total += Mathf.Abs(size.x * size.y * size.z);
         }
 

@@ -130,4 +130,7 @@ public class PersistentCubeData
 			connectionPoints.Add(point);
 		}
 	}
+
+	// Whether the cube's look is drawn in a batch with others' instead of by its own renderers.
+	public bool isBatchable;
 }

@@ -195,7 +195,7 @@ internal sealed class WeaponLockEngine : IInitialize, ITickable, INodesEngine, I
     {
         Ray ray = Camera.main.ScreenPointToRay(_screenCenter);
         RaycastHit hit;
-        bool hasHit = Physics.Raycast(ray.origin, ray.direction, out hit, _maxRange, PhysicsLayers.LockOnMask);
+        bool hasHit = Physics.Raycast(ray.origin, ray.direction, out hit, _maxRange, PhysicsLayers.AimMask);
         bool targetDisabled = false;
 
         if (hasHit && TargetTypeResolver.GetTargetType(hit.collider.gameObject.layer) == TargetType.Player)
@@ -346,7 +346,7 @@ internal sealed class WeaponLockEngine : IInitialize, ITickable, INodesEngine, I
                 RaycastHit hit;
                 // Each candidate gets its own line-of-sight ray. The first one that hits an
                 // eligible player locks, and the rest are skipped.
-                if (Physics.Raycast(ray.origin, _candidates[i].direction, out hit, _maxRange, PhysicsLayers.LockOnMask))
+                if (Physics.Raycast(ray.origin, _candidates[i].direction, out hit, _maxRange, PhysicsLayers.AimMask))
                 {
                     TargetType type = TargetTypeResolver.GetTargetType(hit.collider.gameObject.layer);
                     if (type == TargetType.Player)
@@ -403,7 +403,7 @@ internal sealed class WeaponLockEngine : IInitialize, ITickable, INodesEngine, I
             if (_targetBody.gameObject.layer != PhysicsLayers.LayerIndex19)
             {
                 RaycastHit obstacle;
-                if (Physics.Raycast(centerRay.origin, toCube, out obstacle, _maxRange, PhysicsLayers.LockOnMask))
+                if (Physics.Raycast(centerRay.origin, toCube, out obstacle, _maxRange, PhysicsLayers.AimMask))
                 {
                     TargetType type = TargetTypeResolver.GetTargetType(obstacle.collider.gameObject.layer);
                     if (type == TargetType.Player)
@@ -549,7 +549,7 @@ internal sealed class WeaponLockEngine : IInitialize, ITickable, INodesEngine, I
         int hits = RaycastBatch.Run(_raycastBuffer, results);
         if (hits > 0)
         {
-            cube = grid.GetCell(results[0].Result.cellIndex).GetEntity();
+            cube = grid.GetCell(results[0].Result.cellIndex).GetTarget();
             return true;
         }
         cube = null;

@@ -1,7 +1,7 @@
 /// <summary>
 /// Rays cast against the cubes of a target's voxel grid; a hit gives the cell of the cube struck.
 /// </summary>
-internal static class RaycastBatch
+internal static partial class RaycastBatch
 {
     /// <summary>
     /// The cell of the grid that a ray struck (rzo; cellIndex is the same value).

@@ -141,7 +141,7 @@ internal sealed class RobotPurchaseCommand : IInjectableCommand<CommunityItemSta
 	private IEnumerator CheckPurchase(long availableCurrency)
 	{
 		// An item whose end time is now or in the past is refused before any cost lookup.
-		if ((this.communityItem.GetItem().adts() - DateTime.UtcNow).TotalSeconds <= 0.0)
+		if ((this.communityItem.GetItem().GetExpiresAt() - DateTime.UtcNow).TotalSeconds <= 0.0)
 		{
 			ErrorReporter.pdg(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458754091)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458710567))), null, true);
 		}
@@ -149,7 +149,7 @@ internal sealed class RobotPurchaseCommand : IInjectableCommand<CommunityItemSta
 		{
 			Dictionary<CubeTypeID, LootCubeData> cubeCosts;
 			uint robitCost = 0u;
-			bool costFound = this.CostCalculator.ateu(this.communityItem.GetItem().adum(), out cubeCosts, out robitCost);
+			bool costFound = this.CostCalculator.TryCalculateForgeCost(this.communityItem.GetItem().GetStats(), out cubeCosts, out robitCost);
 			if (!costFound)
 			{
 				ErrorReporter.pdg(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458710533)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458710636))), null, true);
@@ -205,7 +205,7 @@ internal sealed class RobotPurchaseCommand : IInjectableCommand<CommunityItemSta
 			this.LoadingIndicator.Hide(StringLookup.Lookup(1458707160));
 			yield break;
 		}
-		RobotGrantRequest grantRequest = this.RequestFactory.Create<RobotGrantRequest, int>(this.communityItem.GetItem().adte());
+		RobotGrantRequest grantRequest = this.RequestFactory.Create<RobotGrantRequest, int>(this.communityItem.GetItem().GetId());
 		TaskService grantTask = new TaskService((IAnswerOnComplete)grantRequest);
 		yield return grantTask;
 		if (!grantTask.succeeded)

@@ -140,12 +140,12 @@ internal sealed class RobotShopPresenter : IInitialize, ComponentBase3, IWaitFor
 
         // Count is never negative, so this check never holds for a non-null list, and even when it
         // holds the yield only waits one frame before carrying on.
-        if (CubeDatabase.GetAllCubeTypeIDs() == null || CubeDatabase.GetAllCubeTypeIDs().Count < 0)
+        if (CubeDatabase.GetCubeTypeIds() == null || CubeDatabase.GetCubeTypeIds().Count < 0)
         {
             yield return null;
         }
 
-        List<CubeTypeID> cubeList = CubeDatabase.GetAllCubeTypeIDs();
+        List<CubeTypeID> cubeList = CubeDatabase.GetCubeTypeIds();
 
         // Collects each distinct weapon and movement descriptor once, in catalogue order; the
         // filter ids from the view are one-based indexes into these lists.
@@ -155,7 +155,7 @@ internal sealed class RobotShopPresenter : IInitialize, ComponentBase3, IWaitFor
 
             CubeTypeData cubeTypeData = CubeDatabase.GetCubeTypeData(id);
 
-            ItemDescriptor itemDescriptor = cubeTypeData.cubeData.equipmentType;
+            ItemDescriptor itemDescriptor = cubeTypeData.cubeData.itemDescriptor;
 
             switch (cubeTypeData.cubeData.itemType)
             {
@@ -262,7 +262,7 @@ internal sealed class RobotShopPresenter : IInitialize, ComponentBase3, IWaitFor
                     {
                         if (cubeTypeData.cubeData.itemType == ItemType.Movement)
                         {
-                            string movementKey = ItemKeys.ToItemKey(cubeTypeData.cubeData.equipmentType).ToString();
+                            string movementKey = ItemKeys.ToItemKey(cubeTypeData.cubeData.itemDescriptor).ToString();
                             if (!movementKeys.Contains(movementKey))
                             {
                                 movementKeys.Add(movementKey);
@@ -270,7 +270,7 @@ internal sealed class RobotShopPresenter : IInitialize, ComponentBase3, IWaitFor
                         }
                         else if (cubeTypeData.cubeData.itemType == ItemType.Weapon)
                         {
-                            string weaponKey = ItemKeys.ToItemKey(cubeTypeData.cubeData.equipmentType).ToString();
+                            string weaponKey = ItemKeys.ToItemKey(cubeTypeData.cubeData.itemDescriptor).ToString();
                             if (!weaponKeys.Contains(weaponKey))
                             {
                                 weaponKeys.Add(weaponKey);
@@ -481,7 +481,7 @@ internal sealed class RobotShopPresenter : IInitialize, ComponentBase3, IWaitFor
             // local player, within the rank band when one is set (-1 means no bound), and never
             // above the shop's CPU cap; && binds tighter than ||, so the highlight test alone
             // overrides everything else.
-            if (item.GetItem().IsHighlighted() ||
+            if (item.GetItem().GetIsActive() ||
                 (item.IsVisible() || item.IsSelected()) &&
                 (paginationData.GetMinRank() == -1 || item.GetSortOrder() >= minCpu) &&
                 (paginationData.GetMaxRank() == -1 || item.GetSortOrder() <= maxCpu) &&
@@ -511,7 +511,7 @@ internal sealed class RobotShopPresenter : IInitialize, ComponentBase3, IWaitFor
 
         // Only a highlighted item at index 0 is lifted out and pinned to the top; a highlighted
         // item anywhere else is sorted with the rest.
-        if (itemsToFilter[0].GetItem().IsHighlighted())
+        if (itemsToFilter[0].GetItem().GetIsActive())
         {
             currentUserFreeRobit = itemsToFilter[0];
             itemsToFilter.RemoveAt(0);
@@ -562,20 +562,20 @@ internal sealed class RobotShopPresenter : IInitialize, ComponentBase3, IWaitFor
         switch (paginationData.GetSortMode())
         {
             case ItemSortMode.ADDED:
-                return right.GetItem().GetRevision().CompareTo(left.GetItem().GetRevision());
+                return right.GetItem().GetLevel().CompareTo(left.GetItem().GetLevel());
             case ItemSortMode.COMBAT_RATING:
-                return right.GetItem().GetCombatRating().CompareTo(left.GetItem().GetCombatRating());
+                return right.GetItem().GetRating().CompareTo(left.GetItem().GetRating());
             case ItemSortMode.COSMETIC_RATING:
-                return right.GetItem().GetCosmeticRating().CompareTo(left.GetItem().GetCosmeticRating());
+                return right.GetItem().GetPower().CompareTo(left.GetItem().GetPower());
             case ItemSortMode.COST:
                 // In COST mode the queue position, which AugmentItemWithData sets to the computed
                 // cost, sorts ascending, and ties fall back to price descending. For example,
                 // costs 100 and 200 give 100 first; two at 100 with prices 5 and 9 give 9 first.
-                return (left.GetQueuePosition() == right.GetQueuePosition()) ? (right.GetItem().GetPrice().CompareTo(left.GetItem().GetPrice())) : (left.GetQueuePosition().CompareTo(right.GetQueuePosition()));
+                return (left.GetQueuePosition() == right.GetQueuePosition()) ? (right.GetItem().GetWins().CompareTo(left.GetItem().GetWins())) : (left.GetQueuePosition().CompareTo(right.GetQueuePosition()));
             case ItemSortMode.CPU:
                 return right.GetSortOrder().CompareTo(left.GetSortOrder());
             case ItemSortMode.MOST_BOUGHT:
-                return right.GetItem().GetTimesBought().CompareTo(left.GetItem().GetTimesBought());
+                return right.GetItem().GetLosses().CompareTo(left.GetItem().GetLosses());
             default:
                 return 0;
         }
@@ -584,10 +584,10 @@ internal sealed class RobotShopPresenter : IInitialize, ComponentBase3, IWaitFor
     void AugmentItemWithData(CommunityItemState itemDisplay)
     {
         // Mark the item as owned/obsolete and compute its CPU value.
-        itemDisplay.SetSelected(itemDisplay.GetItem().GetAuthorName().Equals(User.Instance().Username));
+        itemDisplay.SetSelected(itemDisplay.GetItem().GetRegion().Equals(User.Instance().Username));
         // The sort order holds the excess CPU from RobitsConverter; the filters, the CPU sort and
         // the pinned flag all read this value.
-        itemDisplay.SetSortOrder(RobitsConverter.CalculateExcessCpu(itemDisplay.GetItem().GetComponents()));
+        itemDisplay.SetSortOrder(RobitsConverter.CalculateExcessCpu(itemDisplay.GetItem().GetStats()));
 
         // Pinned is set when the robot's CPU exceeds the normal maximum, which the CPU band logic
         // also treats as a boundary.
@@ -597,7 +597,7 @@ internal sealed class RobotShopPresenter : IInitialize, ComponentBase3, IWaitFor
         uint Cost = 0;
         // The cost calculator's return value decides visibility, and its output cost becomes the
         // queue position used by the COST sort; the bonus items are discarded.
-        itemDisplay.SetVisible(CostCalculator.CalculateRobotCosts(itemDisplay.GetItem().GetComponents(), out BonusItems, out Cost));
+        itemDisplay.SetVisible(CostCalculator.TryCalculateForgeCost(itemDisplay.GetItem().GetStats(), out BonusItems, out Cost));
 
         itemDisplay.SetQueuePosition(Cost);
     }
@@ -777,7 +777,7 @@ internal sealed class RobotShopPresenter : IInitialize, ComponentBase3, IWaitFor
         paginationData.SetMaxCost(movementType);
 
         int weaponType = 0;
-        uint weaponIndex = NewParameterInfo.WeaponCategoryId;
+        uint weaponIndex = NewParameterInfo.TypeId;
         if (weaponIndex > weaponFilters.Count)
         {
             weaponType = -1;

@@ -47,18 +47,18 @@ sealed class RocketLaunchEngine : SingleNodeEngine<SpawnInfo>, ITickable, IQuery
 
     protected override void Add(SpawnInfo node)
     {
-        node.Spawn.GetFiredDispatcher().subscribers += onChargedShotFired;
+        node.Spawn.PositionChanged().subscribers += onChargedShotFired;
 
         // Seeds a zeroed entry so a shot fired before any charge data still finds a key in the
         // lookup below.
-        _projectileIdToCharge[node.AiControl.GetProjectileId()] = new MotionData(0, 0, 0, false, new Byte3(0, 0, 0));
+        _projectileIdToCharge[node.AiControl.GetMachineId()] = new MotionData(0, 0, 0, false, new Byte3(0, 0, 0));
     }
 
     protected override void Remove(SpawnInfo node)
     {
-        node.Spawn.GetFiredDispatcher().subscribers -= onChargedShotFired;
+        node.Spawn.PositionChanged().subscribers -= onChargedShotFired;
 
-        _projectileIdToCharge.Remove(node.AiControl.GetProjectileId());
+        _projectileIdToCharge.Remove(node.AiControl.GetMachineId());
     }
 
     void onFire(ref MotionData t)
@@ -74,25 +74,25 @@ sealed class RocketLaunchEngine : SingleNodeEngine<SpawnInfo>, ITickable, IQuery
         if (nodesDB.TryQueryNode<SpawnInfo>(id, out node))
         {
             Vector3 source = WeaponAimUtility.GetTransformPosition(node.Lights);
-            Vector3 destination = e.GetTargetPosition();
+            Vector3 destination = e.GetPosition();
 
             // Throws KeyNotFoundException if the node's projectile id was never added or was
             // already removed.
-            MotionData fireEvent = _projectileIdToCharge[node.AiControl.GetProjectileId()];
+            MotionData fireEvent = _projectileIdToCharge[node.AiControl.GetMachineId()];
 
             RocketLauncherProjectileMonoBehaviour projectile = ProjectileFactory.SpawnProjectile(node, ref source, ref destination) as RocketLauncherProjectileMonoBehaviour;
             projectile.SetProjectileParamaters(fireEvent);
 
             // The same id is sent to every owner dispatcher once the projectile exists.
-            node.Owner.GetCollisionDispatcher().Dispatch(ref id);
-            node.Owner.GetDestructionDispatcher().Dispatch(ref id);
-            node.Owner.GetLifeTimeDispatcher().Dispatch(ref id);
-            node.Owner.GetExplosionDispatcher().Dispatch(ref id);
+            node.Owner.GetFirstIntDispatcher().Dispatch(ref id);
+            node.Owner.GetSecondIntDispatcher().Dispatch(ref id);
+            node.Owner.GetThirdIntDispatcher().Dispatch(ref id);
+            node.Owner.GetFourthIntDispatcher().Dispatch(ref id);
 
             // Only the local player's HUD magnitude drives the energy channel.
             if (node.AiControl.IsLocalPlayer())
             {
-                float magnitude = node.Hud.GetMagnitude();
+                float magnitude = node.Hud.GetValue();
 
                 _energyChannel.Dispatch(ref magnitude);
             }

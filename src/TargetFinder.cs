@@ -2,7 +2,7 @@ internal static class TargetFinder {
     /// <summary>
     /// Layers treated as targets, both for overlap sweeps and for line-of-sight checks.
     /// </summary>
-    private static int _targetLayerMask = 1 << PhysicsLayers.aesp | 1 << PhysicsLayers.LayerIndex04 | 1 << PhysicsLayers.LayerIndex20 | 1 << PhysicsLayers.LayerIndex22;
+    private static int _targetLayerMask = 1 << PhysicsLayers.LayerIndex06 | 1 << PhysicsLayers.LayerIndex04 | 1 << PhysicsLayers.LayerIndex20 | 1 << PhysicsLayers.LayerIndex22;
     private static RaycastBatch.RaycastBuffer _raycastBuffer = new RaycastBatch.RaycastBuffer();
     /// <summary>
     /// One-slot buffer, so only the first raycast hit is ever used.
@@ -19,7 +19,7 @@ internal static class TargetFinder {
         _closestTargets.Clear();
         // A direct, unlocked current hit seeds the buckets with spread rays from behind the hit
         // point.
-        if (TargetTypeResolver.IsDirectTarget(current.TargetKind) && !current.IsLocked && !current.akze && !current.HasHit) {
+        if (TargetTypeResolver.IsDirectTarget(current.TargetKind) && !current.IsLocked && !current.IsTracked && !current.HasHit) {
             IVoxelGrid grid = context.shapes.Get(current.TargetKind, current.TargetId);
             Byte3 hitCube = current.Result.rzo;
             // A range of 0 records only the cube already hit.
@@ -122,7 +122,7 @@ internal static class TargetFinder {
         }
     }
     private static bool HasLineOfSight(UnityEngine.Vector3 origin, UnityEngine.Vector3 direction, float distance) {
-        int blockingMask = 1 << PhysicsLayers.LayerIndex13 | 1 << PhysicsLayers.aete;
+        int blockingMask = 1 << PhysicsLayers.LayerIndex13 | 1 << PhysicsLayers.LayerIndex15;
         bool clear = true;
         UnityEngine.RaycastHit hit;
         // Hits on target layers count as clear; only blocking layers can block.
@@ -183,7 +183,7 @@ internal static class TargetFinder {
     }
     private static void AddHit(Simulation.Hardware.Weapons.TargetType targetType, int targetId, IVoxelGrid grid, Byte3 cube) {
         // Records the entity that owns the hit cube under its target's bucket.
-        CubeEntity entity = grid.__n16539c79567abaf0af0d1668(cube).inx();
+        CubeEntity entity = grid.__n16539c79567abaf0af0d1668(cube).GetTarget();
         _buckets.Add2(targetType, targetId, entity);
     }
     /// <summary>

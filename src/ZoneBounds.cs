@@ -33,22 +33,22 @@ internal sealed class ZoneBounds : HitboxOwner
 		for (int i = 0; i < parts.Length; i++)
 		{
 			ShipBoundsData data = parts[i];
-			if (data.agfs)
+			if (data.useEaster)
 			{
 				SetTerminal(true);
 			}
 			// Parts with any of these three flags are left out of the box.
-			if (!data.agfr && !data.agft && !data.agfu)
+			if (!data.ignoreOtherRequests && !data.endOfMatchAllowed && !data.displayResults)
 			{
 				// The first included part seeds the box; later parts only grow it.
 				if (!_hasBounds)
 				{
 					_hasBounds = true;
-					_bounds = new Bounds(data.agfw.center, data.agfw.size);
+					_bounds = new Bounds(data.botBoundaries.center, data.botBoundaries.size);
 				}
 				else
 				{
-					_bounds.Encapsulate(data.agfw);
+					_bounds.Encapsulate(data.botBoundaries);
 				}
 			}
 		}
@@ -88,7 +88,7 @@ internal sealed class ZoneBounds : HitboxOwner
 		_entries = entries;
 	}
 
-	public double Weight()
+	public double __n11ba636e05ea9e336d956f6a()
 	{
 		return 1.0;
 	}
@@ -113,17 +113,17 @@ internal sealed class ZoneBounds : HitboxOwner
 		_terminal = terminal;
 	}
 
-	public bool IsTerminal()
+	public bool IsReversed()
 	{
 		return _terminal;
 	}
 
-	public HitboxOwner Parent()
+	public HitboxOwner __ne50eec8efe246ddbabbc2c26()
 	{
 		return null;
 	}
 
-	public float Volume()
+	public float GetWeight()
 	{
 		return _volume;
 	}
@@ -138,17 +138,25 @@ internal sealed class ZoneBounds : HitboxOwner
 		return _owner;
 	}
 
-	public void SetOwner(RoadSegment owner)
+	public RoadSegment __n920360e1d78751efd48cae30() { return Owner(); }
+
+	public Bounds __n7fb7a9fd42c0fdc2b6ffe63c() { return Bounds(); }
+
+	public List<RoadLink> GetEdges() { return Entries(); }
+
+	public void SetMarked(bool root) { SetRoot(root); }
+
+	public void SetPartner(RoadSegment owner)
 	{
 		_owner = owner;
 	}
 
-	public HitboxOwner Child()
+	public HitboxOwner __n6a5b42837bf5464f7b40f53a()
 	{
 		return null;
 	}
 
-	public void __nd23eced358283be74d8d8e6e()
+	public void ClearEdges()
 	{
 		SetEntries(null);
 	}

@@ -207,6 +207,47 @@ public class ProjectJrEngineTests
         Assert.Equal(new[] { RCNetwork.Events.NetworkEvent.OnConnectedToServer }, heard);
     }
 
+    [Fact]
+    public void TheHitboxZonesThatSitClosestMergeFirstIntoOneSegment()
+    {
+        ZoneBounds a = HitboxZone(new UnityEngine.Vector3(0f, 0f, 0f));
+        ZoneBounds b = HitboxZone(new UnityEngine.Vector3(1f, 0f, 0f));
+        ZoneBounds c = HitboxZone(new UnityEngine.Vector3(10f, 0f, 0f));
+        var area = new CollisionArea();
+        area.bounds = a.Bounds();
+        area.bounds.Encapsulate(b.Bounds());
+        area.bounds.Encapsulate(c.Bounds());
+        var far = new RoadLink(b, c, area);
+        var near = new RoadLink(a, b, area);
+        a.AddEntry(near);
+        b.AddEntry(near);
+        b.AddEntry(far);
+        c.AddEntry(far);
+        var pending = new LeftLeaningKeyedRedBlackTree<RoadLink>();
+        pending.Add(far);
+        pending.Add(near);
+
+        RoadLink first = pending.MinimumKey;
+        pending.Remove(first);
+        var segment = new RoadSegment(first, link => pending.Add(link), link => Assert.True(pending.Remove(link)));
+
+        Assert.Same(near, first);
+        Assert.Equal(2f, segment.GetWeight());
+        Assert.Equal(new UnityEngine.Vector3(0.5f, 0f, 0f), segment.GetArea().center);
+        Assert.Equal(new UnityEngine.Vector3(2f, 1f, 1f), segment.GetArea().size);
+        Assert.Same(segment, a.Owner());
+        Assert.Same(segment, far.GetStartNode());
+        Assert.Equal(new[] { far }, segment.GetEdges());
+        Assert.Same(far, pending.MinimumKey);
+    }
+
+    private static ZoneBounds HitboxZone(UnityEngine.Vector3 centre)
+    {
+        var part = new ShipBoundsData();
+        part.botBoundaries = new UnityEngine.Bounds(centre, UnityEngine.Vector3.one);
+        return new ZoneBounds(new[] { part });
+    }
+
     private sealed class HeardCommand : Svelto.Command.Dispatcher.IDispatchableCommand
     {
         private readonly System.Collections.Generic.List<RCNetwork.Events.NetworkEvent> heard;
