@@ -10,8 +10,13 @@ using Svelto.Ticker.Legacy;
 /// server sets the shields' states. A state that comes before the team's base is registered waits,
 /// and a later tick applies it once the base is there.
 /// </summary>
-internal sealed class FusionShieldEngine : IEngine, ITickable, IInitialize, IWaitForFrameworkDestruction
+internal sealed class FusionShieldEngine : Svelto.ES.Legacy.IEngine, ITickable, IInitialize, IWaitForFrameworkDestruction
 {
+    // The battle context adds it to the legacy engines root; it takes no components there.
+    public System.Type[] AcceptedComponents() { return new System.Type[0]; }
+    public void Add(Svelto.ES.Legacy.IComponent component) { }
+    public void Remove(Svelto.ES.Legacy.IComponent component) { }
+
     private readonly Dictionary<int, bool> pendingStates = new Dictionary<int, bool>();
 
     private readonly List<int> appliedTeams = new List<int>();

@@ -94,4 +94,5 @@ interface IVoxelGrid
     }
 
     GameObject GetInstanceById(int instanceId) => GetCubeObject(instanceId);
+    int CheckEngageState() => GetVoxelCount();
 }
