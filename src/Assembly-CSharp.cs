@@ -102,7 +102,7 @@ internal sealed class FriendNotificationHandler : Svelto.IoC.IInitialize, Svelto
         // When chat is not connected yet, OnChatReady is hooked to the connection's event.
         // OnChatReady unhooks itself, so the invite and friend requests run once per connection
         // wait.
-        if (!this.chatConnection.IsConnected())
+        if (!this.chatConnection.IsChatConnected())
         {
             var connection = this.chatConnection;
             connection.SetDisconnectedEvent(connection.GetDisconnectedEvent() + new System.Action(this.OnChatReady));
@@ -169,7 +169,7 @@ internal sealed class FriendNotificationHandler : Svelto.IoC.IInitialize, Svelto
         ((Svelto.ServiceLayer.IAnswerOnComplete<ServerEndpoint[]>)((Svelto.ServiceLayer.IServiceRequestFactory)this.RequestFactory).Create<ClanInvitesRequest>()).SetAnswer(new Svelto.ServiceLayer.ServiceAnswer<ServerEndpoint[]>(new System.Action<ServerEndpoint[]>(this.OnClanInvitesLoaded), new System.Action<Svelto.ServiceLayer.ServiceBehaviour>(this.OnClanInvitesFailed))).Execute();
         var friendListRequest = ((Svelto.ServiceLayer.IServiceRequestFactory)this.RequestFactory).Create<FriendListRequest2>();
         // Allows a cached friend list rather than forcing a server fetch.
-        friendListRequest.SetForceRefresh(false);
+        friendListRequest.SetIsReady(false);
         friendListRequest.SetAnswer(new Svelto.ServiceLayer.ServiceAnswer<FriendListHolder>(this.OnFriendListLoaded, this.OnFriendListFailed));
         friendListRequest.Execute();
     }
@@ -206,7 +206,7 @@ internal sealed class FriendNotificationHandler : Svelto.IoC.IInitialize, Svelto
 
     private void OnInviteReceived(InviteRequestResponse invite)
     {
-        this.ShowMessage(StringTableBase<StringTable>.Instance.GetReplaceString(StringLookup.Lookup(1458828340), StringLookup.Lookup(1458703191), invite.SenderName));
+        this.ShowMessage(StringTableBase<StringTable>.Instance.GetReplaceString(StringLookup.Lookup(1458828340), StringLookup.Lookup(1458703191), invite.Name));
     }
 
     private void OnInviteAccepted(string playerName, InviteResult result)
@@ -288,7 +288,7 @@ internal sealed class FriendNotificationHandler : Svelto.IoC.IInitialize, Svelto
     private void OnClanMemberListSorted(ClanMemberEntry[] members, CubeQueryParams query)
     {
         var t = true;
-        if (query.PlayerName.Equals(Authentication.User.Instance().Username))
+        if (query.flightName.Equals(Authentication.User.Instance().Username))
         {
             return;
         }
@@ -298,11 +298,11 @@ internal sealed class FriendNotificationHandler : Svelto.IoC.IInitialize, Svelto
             var promoted = query.Promoted;
             if (promoted.GetValueOrDefault() == t && promoted.HasValue)
             {
-                this.ShowMessage(Localization.Get(StringLookup.Lookup(1458828850), true).Replace(StringLookup.Lookup(1458829068), query.PlayerName));
+                this.ShowMessage(Localization.Get(StringLookup.Lookup(1458828850), true).Replace(StringLookup.Lookup(1458829068), query.flightName));
             }
             else
             {
-                this.ShowMessage(Localization.Get(StringLookup.Lookup(1458828828), true).Replace(StringLookup.Lookup(1458829068), query.PlayerName));
+                this.ShowMessage(Localization.Get(StringLookup.Lookup(1458828828), true).Replace(StringLookup.Lookup(1458829068), query.flightName));
             }
         }
     }

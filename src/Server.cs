@@ -135,7 +135,7 @@ internal sealed class ConnectionWatchdog : Svelto.Ticker.Legacy.ITickable
 
 			if (this._state == ConnectionState.Failed)
 			{
-				this.Connection.wlg();
+				this.Connection.Disconnect();
 
 				return;
 			}
@@ -188,7 +188,7 @@ internal sealed class ConnectionWatchdog : Svelto.Ticker.Legacy.ITickable
 		// counted.
 		if (this._state == ConnectionState.Failed)
 		{
-			this.Connection.wlg();
+			this.Connection.Disconnect();
 
 			return;
 		}
@@ -267,7 +267,7 @@ internal sealed class ConnectionWatchdog : Svelto.Ticker.Legacy.ITickable
 		this._packets = 0;
 		this._connectedAt = 0;
 		this._elapsed = 0;
-		this.Connection.wlf(a, b, ss);
+		this.Connection.Connect(a, b, ss);
 		this._serverName = a;
 		this._port = b;
 
@@ -287,7 +287,7 @@ internal sealed class ConnectionWatchdog : Svelto.Ticker.Legacy.ITickable
 	{
 		if (this.IsWatching())
 		{
-			this.Connection.wlg();
+			this.Connection.Disconnect();
 			this._state = ConnectionState.Failed;
 
 			this.Ticker.__ne0cf6e53479316ef6040be72(this.StopWatching);
@@ -307,7 +307,7 @@ internal sealed class ConnectionWatchdog : Svelto.Ticker.Legacy.ITickable
 		this.CommandFactory.Build<ToggleCommand>().Inject(true).Execute();
 		this._state = ConnectionState.Passed;
 
-		this.Connection.wlg();
+		this.Connection.Disconnect();
 		this.Ticker.__ne0cf6e53479316ef6040be72(this.StopWatching);
 
 		Utility.Console.Log("Warp Connected");
@@ -318,7 +318,7 @@ internal sealed class ConnectionWatchdog : Svelto.Ticker.Legacy.ITickable
 		this.CommandFactory.Build<ToggleCommand>().Inject(false).Execute();
 		this._state = ConnectionState.Failed;
 
-		this.Connection.wlg();
+		this.Connection.Disconnect();
 		this.Ticker.__ne0cf6e53479316ef6040be72(this.StopWatching);
 	}
 }
@@ -511,7 +511,7 @@ internal sealed class CubeInventory : Svelto.IoC.IInitialize
 	{
 		// Server-side count changes can shrink the purchase list, so the inventory subscribes
 		// before any totals are used.
-		this.CubeStorage.__n5e88cd9a99da43b271b947f3(new System.Action<CubeTypeID, uint>(this.OnCubeCountChanged));
+		this.CubeStorage.SubscribeCubeAdded(new System.Action<CubeTypeID, uint>(this.OnCubeCountChanged));
 
 		for (int i = 0; i < this._valueByRarity.Length; i++)
 		{
@@ -602,17 +602,17 @@ internal sealed class CubeInventory : Svelto.IoC.IInitialize
 	public  bool TryAddCubes(CubeTypeID cubeTypeID, uint demandedAmount)
 	{
 		var amountBeingPurchased = GetCubeCount(cubeTypeID);
-		var availableCargoShipSpace = this.CubeStorage.__nec8bb79c04bc0563fc0832e5(cubeTypeID);
+		var availableCargoShipSpace = this.CubeStorage.GetCubeCapacity(cubeTypeID);
 		
 		if (amountBeingPurchased + demandedAmount > availableCargoShipSpace)
 		{
 			return false;
 		}
 
-		var currentCargoHullPriority = this.CubeSpecs.__n56b5fc92fb95cb7167338771(cubeTypeID);
+		var currentCargoHullPriority = this.CubeSpecs.GetServerRecycleCost(cubeTypeID);
 		if (currentCargoHullPriority > 0)
 		{
-			var totalCargoCubes = this.CubeStorage.__n53d207c0d806ec5b666294b0(cubeTypeID);
+			var totalCargoCubes = this.CubeStorage.GetCubeCount(cubeTypeID);
 			// For example 20 total, 5 queued and 10 more demanded leaves 5; with a priority of 8
 			// the add is refused.
 			var remainingCargoCubes = totalCargoCubes - (amountBeingPurchased + demandedAmount);
@@ -651,12 +651,12 @@ internal sealed class CubeInventory : Svelto.IoC.IInitialize
 		{
 			var amount = keyValuePair.Value;
 			var cubeTypeID = keyValuePair.Key;
-			var targetRarity = this.CubeSpecs.__n565298a328485cb058020350(cubeTypeID);
+			var targetRarity = this.CubeSpecs.GetCubeRarity(cubeTypeID);
 
-			var lootTokenValue = this.CubeSpecs.__n457c759f6bb66c6c4fb4f026(cubeTypeID) * amount;
+			var lootTokenValue = this.CubeSpecs.GetRecycleCost(cubeTypeID) * amount;
 			this._valueByRarity[(int) targetRarity] += lootTokenValue;
 
-			var data = this.CubeDatabase.__ne8ccdd3a64e548d4d92944d4(cubeTypeID);
+			var data = this.CubeDatabase.GetCubeTypeData(cubeTypeID);
 			this._cpuByRarity[(int) targetRarity] += data.cubeData.cpuRating * amount;
 		}
 	}
@@ -759,9 +759,9 @@ internal sealed class CubeInventory : Svelto.IoC.IInitialize
 
 				var existingCubeAmount = 0U;
 				
-				if (this.CubeStorage.__n6ae25a46ef508f525a6a7fb5(qcs))
+				if (this.CubeStorage.HasCube(qcs))
 				{
-					existingCubeAmount = this.CubeStorage.__nec8bb79c04bc0563fc0832e5(qcs);
+					existingCubeAmount = this.CubeStorage.GetCubeCapacity(qcs);
 				}
 
 				// Each queued type must still be covered by stored stock; the first shortfall
@@ -841,7 +841,7 @@ internal sealed class CubeInventory : Svelto.IoC.IInitialize
 		{
 			totalAmount += current.Value;
 			var target = current.Key;
-			long num = this.CubeSpecs.__n457c759f6bb66c6c4fb4f026(target) * current.Value;
+			long num = this.CubeSpecs.GetRecycleCost(target) * current.Value;
 			totalValue += num;
 		}
 
@@ -852,10 +852,10 @@ internal sealed class CubeInventory : Svelto.IoC.IInitialize
 	{
 		this.CubeSlots.RemoveTimestampCompletedListener(null);
 
-		foreach(KeyValuePair<uint, uint> keyValuePair in result.acop)
+		foreach(KeyValuePair<uint, uint> keyValuePair in result.slots)
 		{
 			var qcs = new CubeTypeID(keyValuePair.Key);
-			this.CubeStorage.__n5e41d333d8cfc0a59ed86b26(qcs, keyValuePair.Value);
+			this.CubeStorage.SetCubeCount(qcs, keyValuePair.Value);
 		}
 	}
 

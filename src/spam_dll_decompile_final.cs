@@ -385,7 +385,7 @@ internal sealed class SellDialogController : IInitialize, IWaitForFrameworkDestr
 	{
 		_sellSelected = true;
 	}
-	public void DismissDialog()
+	public void Close()
 	{
 		_dialog.DismissDialog();
 	}
