@@ -190,6 +190,22 @@ internal interface WeaponConfig
 	bool IsAI();
 	bool __nda3e883583af3de2ccdbe8cd();
 	bool __nce334cc92bf0cf30b76855f9();
+
+	// Whether the owner is on the other team, and the ownership queries under the names their
+	// callers use.
+	bool IsEnemy();
+	bool __n0df1dc81dbbfc967afd86e54() => IsEnemy();
+	bool isEnemy => IsEnemy();
+	bool IsAlly() => !IsEnemy();
+	int __n6ffd71016920358cb3749874() => GetOwnerId();
+	int __n9a473ef1c16fc9cb82abf491() => GetPlayerId();
+	int GetMachineID() => GetMachineId();
+	bool GetIsLocal() => IsLocal();
+	bool OwnedByMe() => IsLocal();
+	bool isLocalPlayer => IsLocalPlayer();
+	bool IsAiOwned() => IsAI();
+	bool IsAiBot() => IsAI();
+	bool IsAutomated() => IsAI();
 }
 
 internal interface IForceState

@@ -118,4 +118,44 @@ public class ProjectSzTests
         Assert.Equal(7, data.Length);
         Assert.Equal(new byte[] { 1, 2, 3 }, received.GetPayload());
     }
+
+    [Fact]
+    public void ACapturePointShowsItsCaptureAndTakesTheColourOfItsOwnersTeam()
+    {
+        var capturePointEvents = new ChangeNotifier();
+        var teams = new TargetLockTracker();
+        teams.Initialize(4);
+        teams.AddTarget(TargetType.Player, 4, 2);
+        var engine = new SyncEngine(new CubeChangeObserver(capturePointEvents), new IHudObserver(new AnswerObservable())) { TeamService = teams };
+
+        var point = new GameObject("capture point").AddComponent<Simulation.BattleArena.CapturePoint.CapturePointMonoBehaviour>();
+        point.team = Color.blue;
+        point.enemy = Color.red;
+        point.sphere = point.gameObject.AddComponent<MeshRenderer>();
+        point.sphere.material = new Material(Shader.Find("Standard"));
+        point.plateFx = new GameObject("plate").AddComponent<MeshRenderer>();
+        point.plateFx.material = new Material(Shader.Find("Standard"));
+        point.segmentParticles = new GameObject("segment").AddComponent<ParticleSystem>();
+        point.captureParticles = new[] { new GameObject("burst").AddComponent<ParticleSystem>() };
+        ((Svelto.ECS.Internal.INodeEngine)engine).Add(new ComponentNode4 { Controls = point, Weapon = point, Sound = point });
+
+        Send(capturePointEvents, CapturePointEventType.CaptureStarted, 2);
+        Assert.True(point.segmentParticles.isPlaying);
+
+        Send(capturePointEvents, CapturePointEventType.Captured, 2);
+        Assert.False(point.segmentParticles.isPlaying);
+        Assert.True(point.captureParticles[0].isPlaying);
+        Assert.Equal(Color.blue, point.sphere.material.color);
+        Assert.Equal(Color.blue, point.plateFx.material.color);
+
+        Send(capturePointEvents, CapturePointEventType.Owned, 7);
+        Assert.Equal(Color.red, point.sphere.material.color);
+    }
+
+    private static void Send(ChangeNotifier notifier, CapturePointEventType kind, int team)
+    {
+        var data = new PlayerCubeSlotData();
+        data.SetSlot(kind, 0, -1, team);
+        notifier.Dispatch(ref data);
+    }
 }
