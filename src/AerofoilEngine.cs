@@ -66,10 +66,10 @@ internal sealed class AerofoilEngine : Svelto.ECS.SingleNodeEngine<MachineNode8>
         GameObject thrustSfx;
         GameObject onSfx;
         float thrustAmount;
-        Transform aerofoilTransform = node.aiba.T;
-        onSfx = node.aibd.onSFXGameObject;
-        thrustSfx = node.aibd.thrustSFXGameObject;
-        Transform bodyTransform = node.aibb.rb.transform;
+        Transform aerofoilTransform = node.positionComponent.T;
+        onSfx = node.aerofoilGfxComponent.onSFXGameObject;
+        thrustSfx = node.aerofoilGfxComponent.thrustSFXGameObject;
+        Transform bodyTransform = node.movementComponent.rb.transform;
         // If either sound object is unassigned, this aerofoil gets no sound handling at all.
         if (onSfx == null || thrustSfx == null)
             return;
@@ -105,11 +105,11 @@ internal sealed class AerofoilEngine : Svelto.ECS.SingleNodeEngine<MachineNode8>
         Rigidbody body;
         Transform bodyTransform;
         Vector3 flapDirection;
-        body = node.aibb.rb;
-        bodyTransform = node.aibb.rb.transform;
+        body = node.movementComponent.rb;
+        bodyTransform = node.movementComponent.rb.transform;
         float direction;
-        Transform aerofoilTransform = node.aiba.T;
-        Transform flapTransform = node.aibd.flapT;
+        Transform aerofoilTransform = node.positionComponent.T;
+        Transform flapTransform = node.aerofoilGfxComponent.flapT;
         if (flapTransform == null)
             return;
         // This small forward seed keeps flapDirection nonzero when all input is zero, so
@@ -189,7 +189,7 @@ internal sealed class AerofoilEngine : Svelto.ECS.SingleNodeEngine<MachineNode8>
             {
                 VehicleNode6 node = nodes[i];
                 // Disabled aerofoils keep their last flap pose and sound state.
-                if (node.aibe.disabled)
+                if (node.ammoComponent.disabled)
                 {
                     continue;
                 }

@@ -1,6 +1,7 @@
 /// <summary>
-/// AI component of a machine's game node; its engines read nothing from it.
+/// Component of a machine's part that its nodes name Ai: where the part's force acts, which the
+/// wheel physics reads, and the particle systems that a thruster plays while it pushes.
 /// </summary>
-internal interface AiComponent
+internal interface AiComponent : IForcePointTransform, IParticleEffects
 {
 }

@@ -87,9 +87,9 @@ internal sealed class AimAssistController : EntityRecord
 	{
 		Vector3[] x_array = new Vector3[]
 		{
-			snapshots[2].parts[0].positionWorld,
-			snapshots[1].parts[0].positionWorld,
-			snapshots[0].parts[0].positionWorld
+			snapshots[2].parts[0].worldCenterOfMass,
+			snapshots[1].parts[0].worldCenterOfMass,
+			snapshots[0].parts[0].worldCenterOfMass
 		};
 		float[] t_array = new float[]
 		{
@@ -114,7 +114,7 @@ internal sealed class AimAssistController : EntityRecord
 		}
 		// Velocity estimate: interpolated position deltaTime ahead, minus the latest position,
 		// divided by the snapshot interval.
-		Vector3 p = (this.QuadraticBezier(this.weaponStatsHitEvent, deltaTime) - this.weaponStatsHitEvent[0].parts[0].positionWorld) / this.latestBulletTimeDiff;
+		Vector3 p = (this.QuadraticBezier(this.weaponStatsHitEvent, deltaTime) - this.weaponStatsHitEvent[0].parts[0].worldCenterOfMass) / this.latestBulletTimeDiff;
 		Vector3 interpolationSegment = this.ApplyTransformVectorToRayCastResult(this.mostRecentSegment, this.mostRecentRotation, p);
 		this.extrapolatedPremonitionSegment = this.mostRecentSegment + deltaTime * interpolationSegment;
 		// Angular velocity is in radians per second; 57.29578 converts to degrees for
@@ -148,7 +148,7 @@ internal sealed class AimAssistController : EntityRecord
 		}
 		if (this.weaponRaycast != null && this.weaponStatsHitEvent[0] != null && this.weaponStatsHitEvent[0].anchor != null)
 		{
-			this.weaponRaycast.aimPoint = Vector3.Lerp(this.weaponRaycast.aimPoint, this.weaponStatsHitEvent[0].anchor.point, this.copySegmentLerpRatio);
+			this.weaponRaycast.aimPoint = Vector3.Lerp(this.weaponRaycast.aimPoint, this.weaponStatsHitEvent[0].anchor.AngularVelocity, this.copySegmentLerpRatio);
 		}
 	}
 
@@ -171,7 +171,7 @@ internal sealed class AimAssistController : EntityRecord
 			}
 			this.latestTimeSinceLatestFire = 0f;
 			this.extrapolatedPremonitionWeaponStatsHitEvent = this.weaponStatsHitEvent[0];
-			this.mostRecentSegment = this.weaponStatsHitEvent[0].parts[0].positionWorld;
+			this.mostRecentSegment = this.weaponStatsHitEvent[0].parts[0].worldCenterOfMass;
 			this.mostRecentRotation = this.weaponStatsHitEvent[0].parts[0].rotation;
 		}
 		else

@@ -36,19 +36,19 @@ internal sealed class AudioListenerEngine : IQueryableNodeEngine, ICallBackOnAdd
 	{
 		if (!isBeamPlaying)
 		{
-			EventManager.Instance.PostEvent(StringLookup.Lookup(1458818176), EventAction.PlaySound, null, node.BodyGO.T.gameObject);
+			EventManager.Instance.PostEvent(StringLookup.Lookup(1458818176), EventAction.PlaySound, null, node.Turn.T.gameObject);
 			isBeamPlaying = true;
 		}
 		// Speed in units per second; the first frame after start measures from the origin, and a
 		// zero deltaTime would give infinity.
-		float num = Vector3.Distance(node.BodyGO.T.position, lastKnowMyPosition) / Time.deltaTime;
-		lastKnowMyPosition = node.BodyGO.T.position;
+		float num = Vector3.Distance(node.Turn.T.position, lastKnowMyPosition) / Time.deltaTime;
+		lastKnowMyPosition = node.Turn.T.position;
 		// Maps speed to 1 at rest, falling linearly to 0 at 10 units per second; e.g. 4 units/s
 		// gives 0.6.
 		float value = 1f - Mathf.Clamp01(num * 0.1f);
-		EventManager.Instance.SetParameter(StringLookup.Lookup(1458818176), node.Sensor.audioParamLevel, allSensorsLevelAvg, node.BodyGO.T.gameObject);
-		EventManager.Instance.SetParameter(StringLookup.Lookup(1458818176), node.Sensor.audioParamPower, value, node.BodyGO.T.gameObject);
-		EventManager.Instance.SetParameter(StringLookup.Lookup(1458818176), node.Sensor.audioParamLift, value, node.BodyGO.T.gameObject);
+		EventManager.Instance.SetParameter(StringLookup.Lookup(1458818176), node.Aerofoil.audioParamLevel, allSensorsLevelAvg, node.Turn.T.gameObject);
+		EventManager.Instance.SetParameter(StringLookup.Lookup(1458818176), node.Aerofoil.audioParamPower, value, node.Turn.T.gameObject);
+		EventManager.Instance.SetParameter(StringLookup.Lookup(1458818176), node.Aerofoil.audioParamLift, value, node.Turn.T.gameObject);
 	}
 
 	private void BeamOff()
@@ -68,9 +68,9 @@ internal sealed class AudioListenerEngine : IQueryableNodeEngine, ICallBackOnAdd
 			for (int i = 0; i < nodes.Count; i++)
 			{
 				AerofoilNode node = nodes[i];
-				if (!node.ObjectDisabled.disabled)
+				if (!node.healthComponent.disabled)
 				{
-					allSensorsLevelAvg += node.Sensor.audioLevel;
+					allSensorsLevelAvg += node.Aerofoil.audioLevel;
 					numberOfActiveSensors++;
 				}
 			}

@@ -190,6 +190,7 @@ internal interface WeaponConfig
 	bool IsAI();
 	bool __nda3e883583af3de2ccdbe8cd();
 	bool __nce334cc92bf0cf30b76855f9();
+	int __n6ffd71016920358cb3749874() { return GetMachineId(); }
 }
 
 internal interface IForceState
@@ -201,6 +202,9 @@ internal interface IForceState
 internal interface HealthComponent
 {
 	ItemCategory GetItemCategory();
+	// The direction a thruster pushes along and the force it pushes with.
+	Vector3 direction { get; }
+	float GetForceMagnitude();
 }
 
 internal interface TeamComponent
@@ -452,7 +456,7 @@ internal interface IFrameworkLifecycle
 	void RemoveVisibilityListener(Action<int, bool> callback) { UnsubscribeVisibility(callback); }
 }
 
-internal interface AnimationComponent
+internal interface AnimationComponent : ICubeInputProvider
 {
 	float strafeAcceleration { get; }
 }

@@ -21,7 +21,7 @@ internal sealed class CubeFaceCountEngine : Svelto.ECS.SingleNodeEngine<PlayerDa
 
     private void Register(PlayerDataNode node)
     {
-        if (node.ownership.type == LinkNodeType.Vertical)
+        if (node.ownership.type == ControlKind.MechWalker)
         {
             this.verticalNodes.Add(node);
         }
@@ -44,7 +44,7 @@ internal sealed class CubeFaceCountEngine : Svelto.ECS.SingleNodeEngine<PlayerDa
 
     private void Unregister(PlayerDataNode node)
     {
-        if (node.ownership.type == LinkNodeType.Vertical)
+        if (node.ownership.type == ControlKind.MechWalker)
         {
             this.verticalNodes.UnorderedRemove(node);
         }
@@ -98,8 +98,8 @@ internal sealed class CubeFaceCountEngine : Svelto.ECS.SingleNodeEngine<PlayerDa
             PlayerDataNode node = this.verticalNodes[i];
             // verticalFaceCounts is filled but never read. Only the up and down parent-face
             // tallies are pushed.
-            this.verticalFaceCounts[(int)node.physicsState.GetFace()]++;
-            CubeFace cubeFace = node.physicsState.GetParentFace();
+            this.verticalFaceCounts[(int)node.physicsState.GetThrustFace()]++;
+            CubeFace cubeFace = node.physicsState.GetPitchFace();
             if (cubeFace == CubeFace.Up)
             {
                 num++;
@@ -127,7 +127,7 @@ internal sealed class CubeFaceCountEngine : Svelto.ECS.SingleNodeEngine<PlayerDa
             node = this.otherNodes[i];
             // Opposite faces share counts, so Up and Down both add to slots 0 and 1. This makes up
             // and down links equal to the number of Up/Down parts.
-            switch (node.physicsState.GetFace())
+            switch (node.physicsState.GetThrustFace())
             {
                 case CubeFace.Up:
                 case CubeFace.Down:

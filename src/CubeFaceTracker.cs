@@ -101,4 +101,15 @@ internal sealed class CubeFaceTracker
     private float timerStart;
 
     private float holdDuration;
+
+    // The rest of a leg's state that its controllers share: its speed and the height it keeps,
+    // whether it pushes mirrored, where its foot stood last, was planted and stood when the leg
+    // stopped, and where the body stood then.
+    public float speed;
+    public float targetHeight;
+    public bool isMirrored;
+    public Vector3 previousFootPosition;
+    public Vector3 plantedFootPosition;
+    public Vector3 stopFootPosition;
+    public Vector3 stopBodyPosition;
 }

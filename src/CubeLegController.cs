@@ -199,7 +199,7 @@ internal sealed class CubeLegController : LegControllerBase, IAlignmentRectifier
 
         // A new leg starts with zero velocity and its foot on its current exact position, so the
         // first tick sees no movement.
-        if (legData.legData.initialised == false) InitialiseLeg(legData);
+        if (legData.legData.isActive == false) InitialiseLeg(legData);
 
         UpdateTargetHeight(legData);
 
@@ -217,10 +217,10 @@ internal sealed class CubeLegController : LegControllerBase, IAlignmentRectifier
 
     void InitialiseLeg(Simulation.CubeLeg legData)
     {
-        legData.legData.initialised = true;
-        legData.legData.velocity = Vector3.zero;
+        legData.legData.isActive = true;
+        legData.legData.direction = Vector3.zero;
         legData.legData.distance = 0;
-        legData.legData.footPosition =
+        legData.legData.startPosition =
         legData.legData.previousFootPosition = legData.exactFootPosition;
     }
 
@@ -342,11 +342,11 @@ internal sealed class CubeLegController : LegControllerBase, IAlignmentRectifier
     {
         if (movementDirection.y < 0)
         {
-            legData.legData.targetHeight = legData.movement.GetCrouchHeight();
+            legData.legData.targetHeight = legData.movement.GetIdealCrouchingHeight();
         }
         else
         {
-            legData.legData.targetHeight = legData.movement.GetStandHeight();
+            legData.legData.targetHeight = legData.movement.GetIdealHeight();
         }
     }
 
@@ -358,16 +358,16 @@ internal sealed class CubeLegController : LegControllerBase, IAlignmentRectifier
         {
             Vector4 localM = movementDirection;
             localM.y = 0;
-            if (legData.legData.isStopped == false)
+            if (legData.legData.isSnapped == false)
             {
                 // Vertical input is ignored: with x, z, w all zero sqrMagnitude is 0 and the leg
                 // stops; any one axis at ±1 gives 1 and clears it.
                 if (localM.sqrMagnitude < 0.1f && isTurningOrStrafing == false)
                 {
-                    legData.legData.isStopped = true;
+                    legData.legData.isSnapped = true;
                     // Foot and body positions are saved at the moment of stopping as anchors for
                     // the stop forces.
-                    legData.legData.stopFootPosition = legData.legData.footPosition;
+                    legData.legData.stopFootPosition = legData.legData.startPosition;
                     legData.legData.stopBodyPosition = machineRigidbody.position;
                 }
             }
@@ -375,7 +375,7 @@ internal sealed class CubeLegController : LegControllerBase, IAlignmentRectifier
             {
                 if (localM.sqrMagnitude >= 0.1f || isTurningOrStrafing)
                 {
-                    legData.legData.isStopped = false;
+                    legData.legData.isSnapped = false;
                 }
             }
         }
@@ -384,7 +384,7 @@ internal sealed class CubeLegController : LegControllerBase, IAlignmentRectifier
 
     Vector3 ComputeHoverForce(Simulation.CubeLeg legData)
     {
-        Vector3 force = legData.movement.GetHoverForce() * GetHeightCorrection(legData);
+        Vector3 force = legData.movement.GetMaxUpwardsForce() * GetHeightCorrection(legData);
 
         float dot = Vector3.Dot(Vector3.up, force.normalized);
         // The dot is remapped from [-1,1] to [0,1], so it is never below zero here and the damping
@@ -401,12 +401,12 @@ internal sealed class CubeLegController : LegControllerBase, IAlignmentRectifier
 
     Vector3 ComputeVerticalDamping(Simulation.CubeLeg legData)
     {
-        float desiredVelocity = Vector3.Dot(legData.legData.velocity, legData.up);
+        float desiredVelocity = Vector3.Dot(legData.legData.direction, legData.up);
         // Weight falls linearly from 1 at target height to 0 once off by a full target height;
         // e.g. target 2, distance 3 gives 1 - 0.5 = 0.5.
         float dot = 1f - (1 / legData.legData.targetHeight) * Mathf.Clamp(Mathf.Abs(groundDistance - legData.legData.targetHeight), 0, legData.legData.targetHeight);
         // Damping opposes the leg's velocity along its up axis, clamped to ±max force.
-        float createdVelocity = Mathf.Clamp(legData.movement.GetDampingForce() * desiredVelocity, -legData.movement.GetMaxForce(), legData.movement.GetMaxForce());
+        float createdVelocity = Mathf.Clamp(legData.movement.GetUpwardsDampingForce() * desiredVelocity, -legData.movement.GetMaxDampingForce(), legData.movement.GetMaxDampingForce());
 
         Vector3 force = legData.down * createdVelocity * dot;
         Debug.DrawRay(legData.forcePoint, force * 0.001f, Color.red);
@@ -420,21 +420,21 @@ internal sealed class CubeLegController : LegControllerBase, IAlignmentRectifier
     /// </summary>
     Vector3 GetHeightCorrection(Simulation.CubeLeg legData)
     {
-        if (groundDistance < (legData.legData.targetHeight - legData.movement.GetHeightTolerance()))
+        if (groundDistance < (legData.legData.targetHeight - legData.movement.GetIdealHeightRange()))
         {
             return legData.up;
         }
         else if (groundDistance < legData.legData.targetHeight)
         {
-            return legData.up * (legData.legData.targetHeight - groundDistance) / legData.movement.GetHeightTolerance();
+            return legData.up * (legData.legData.targetHeight - groundDistance) / legData.movement.GetIdealHeightRange();
         }
-        else if (groundDistance > (legData.legData.targetHeight + legData.movement.GetHeightTolerance()))
+        else if (groundDistance > (legData.legData.targetHeight + legData.movement.GetIdealHeightRange()))
         {
             return legData.down;
         }
         else if (groundDistance > legData.legData.targetHeight)
         {
-            return legData.down * (groundDistance - legData.legData.targetHeight) / legData.movement.GetHeightTolerance();
+            return legData.down * (groundDistance - legData.legData.targetHeight) / legData.movement.GetIdealHeightRange();
         }
         else return Vector3.zero;
     }
@@ -460,7 +460,7 @@ internal sealed class CubeLegController : LegControllerBase, IAlignmentRectifier
         GetFaceDirections(legData, out faceRight, out faceBack);
 
         #region Controls Based
-        if (legData.legData.isStopped == false)
+        if (legData.legData.isSnapped == false)
         {
             force += ComputeFaceMoveForce(legData, multipliers, faceRight, faceBack);
         }
@@ -491,22 +491,22 @@ internal sealed class CubeLegController : LegControllerBase, IAlignmentRectifier
                 // torque.
                 if (legData.legData.isMirrored)
                 {
-                    force = ComputeForce(legData, faceBack, legData.movement.GetTurnForce()) * -thresholdMultiplier;
+                    force = ComputeForce(legData, faceBack, legData.movement.GetMaxTurningForce()) * -thresholdMultiplier;
                 }
                 else
                 {
-                    force = ComputeForce(legData, -faceBack, (legData.movement.GetTurnForce())) * -thresholdMultiplier;
+                    force = ComputeForce(legData, -faceBack, (legData.movement.GetMaxTurningForce())) * -thresholdMultiplier;
                 }
             }
             else if (thresholdMultiplier < -.01f)
             {
                 if (legData.legData.isMirrored)
                 {
-                    force = ComputeForce(legData, -faceBack, legData.movement.GetTurnForce()) * thresholdMultiplier;
+                    force = ComputeForce(legData, -faceBack, legData.movement.GetMaxTurningForce()) * thresholdMultiplier;
                 }
                 else
                 {
-                    force = ComputeForce(legData, faceBack, (legData.movement.GetTurnForce())) * thresholdMultiplier;
+                    force = ComputeForce(legData, faceBack, (legData.movement.GetMaxTurningForce())) * thresholdMultiplier;
                 }
             }
 
@@ -549,35 +549,35 @@ internal sealed class CubeLegController : LegControllerBase, IAlignmentRectifier
 
         if (multipliers.z > .1f)
         {
-            force += ComputeForce(legData, faceRight, legData.movement.GetMoveForce());
+            force += ComputeForce(legData, faceRight, legData.movement.GetMaxLateralForce());
         }
         else if (multipliers.z < -.1f)
         {
-            force += ComputeForce(legData, -faceRight, legData.movement.GetMoveForce()); ;
+            force += ComputeForce(legData, -faceRight, legData.movement.GetMaxLateralForce()); ;
         }
         else
         {
-            force += ComputeFrictionForce(legData, faceRight, legData.movement.GetFrictionForce(), Color.magenta);
+            force += ComputeFrictionForce(legData, faceRight, legData.movement.GetLateralDampForce(), Color.magenta);
         }
 
         if (multipliers.w > .1f)
         {
-            force += ComputeForce(legData, faceBack, legData.movement.GetMoveForce());
+            force += ComputeForce(legData, faceBack, legData.movement.GetMaxLateralForce());
         }
         else if (multipliers.w < -.1f)
         {
-            force += ComputeForce(legData, -faceBack, legData.movement.GetMoveForce());
+            force += ComputeForce(legData, -faceBack, legData.movement.GetMaxLateralForce());
         }
         else if (multipliers.x > -.1f && multipliers.x < .1f)
         {
-            force += ComputeFrictionForce(legData, faceBack, legData.movement.GetFrictionForce(), Color.magenta);
+            force += ComputeFrictionForce(legData, faceBack, legData.movement.GetLateralDampForce(), Color.magenta);
         }
 
         // The combined move and friction force is capped at the move force, so diagonal input is
         // no faster.
-        if (force.sqrMagnitude > legData.movement.GetMoveForce() * legData.movement.GetMoveForce())
+        if (force.sqrMagnitude > legData.movement.GetMaxLateralForce() * legData.movement.GetMaxLateralForce())
         {
-            force = force.normalized * legData.movement.GetMoveForce();
+            force = force.normalized * legData.movement.GetMaxLateralForce();
         }
         return force;
     }
@@ -592,11 +592,11 @@ internal sealed class CubeLegController : LegControllerBase, IAlignmentRectifier
         {
             if (legData.legData.isMirrored)
             {
-                force += ComputeForce(legData, faceBack, legData.movement.GetTurnForce());
+                force += ComputeForce(legData, faceBack, legData.movement.GetMaxTurningForce());
             }
             else
             {
-                force += ComputeForce(legData, -faceBack, legData.movement.GetTurnForce());
+                force += ComputeForce(legData, -faceBack, legData.movement.GetMaxTurningForce());
             }
 
         }
@@ -604,11 +604,11 @@ internal sealed class CubeLegController : LegControllerBase, IAlignmentRectifier
         {
             if (legData.legData.isMirrored)
             {
-                force += ComputeForce(legData, -faceBack, legData.movement.GetTurnForce());
+                force += ComputeForce(legData, -faceBack, legData.movement.GetMaxTurningForce());
             }
             else
             {
-                force += ComputeForce(legData, faceBack, legData.movement.GetTurnForce());
+                force += ComputeForce(legData, faceBack, legData.movement.GetMaxTurningForce());
             }
         }
         return force * applyThreshold;
@@ -650,20 +650,20 @@ internal sealed class CubeLegController : LegControllerBase, IAlignmentRectifier
 
         if (multipliers.z > .1f)
         {
-            force += ComputeForce(legData, maxDesiredAngularVelocityUp, legData.movement.GetMoveForce());
+            force += ComputeForce(legData, maxDesiredAngularVelocityUp, legData.movement.GetMaxLateralForce());
         }
         else if (multipliers.z < -.1f)
         {
-            force += ComputeForce(legData, -maxDesiredAngularVelocityUp, legData.movement.GetMoveForce());
+            force += ComputeForce(legData, -maxDesiredAngularVelocityUp, legData.movement.GetMaxLateralForce());
         }
 
         if (multipliers.x > .1f)
         {
-            force += ComputeForce(legData, maxDesiredAngularVelocityForward, legData.movement.GetMoveForce());
+            force += ComputeForce(legData, maxDesiredAngularVelocityForward, legData.movement.GetMaxLateralForce());
         }
         else if (multipliers.x < -.1f)
         {
-            force += ComputeForce(legData, -maxDesiredAngularVelocityForward, legData.movement.GetMoveForce());
+            force += ComputeForce(legData, -maxDesiredAngularVelocityForward, legData.movement.GetMaxLateralForce());
         }
 
         return force;
@@ -678,11 +678,11 @@ internal sealed class CubeLegController : LegControllerBase, IAlignmentRectifier
         {
             if (legData.legData.IsFrontOrBack())
             {
-                force += ComputeFrictionForce(legData, legData.forward, legData.movement.GetFrictionForce(), Color.magenta);
+                force += ComputeFrictionForce(legData, legData.forward, legData.movement.GetLateralDampForce(), Color.magenta);
             }
             else
             {
-                force += ComputeFrictionForce(legData, legData.left, legData.movement.GetFrictionForce(), Color.magenta);
+                force += ComputeFrictionForce(legData, legData.left, legData.movement.GetLateralDampForce(), Color.magenta);
             }
         }
 
@@ -690,11 +690,11 @@ internal sealed class CubeLegController : LegControllerBase, IAlignmentRectifier
         {
             if (legData.legData.IsFrontOrBack())
             {
-                force += ComputeFrictionForce(legData, legData.left, legData.movement.GetFrictionForce(), Color.magenta);
+                force += ComputeFrictionForce(legData, legData.left, legData.movement.GetLateralDampForce(), Color.magenta);
             }
             else
             {
-                force += ComputeFrictionForce(legData, legData.forward, legData.movement.GetFrictionForce(), Color.magenta);
+                force += ComputeFrictionForce(legData, legData.forward, legData.movement.GetLateralDampForce(), Color.magenta);
             }
         }
         return force;
@@ -720,22 +720,22 @@ internal sealed class CubeLegController : LegControllerBase, IAlignmentRectifier
             {
                 if (legData.legData.isMirrored)
                 {
-                    force += ComputeForce(legData, faceBack, legData.movement.GetTurnForce());
+                    force += ComputeForce(legData, faceBack, legData.movement.GetMaxTurningForce());
                 }
                 else
                 {
-                    force += ComputeForce(legData, -faceBack, (legData.movement.GetTurnForce()));
+                    force += ComputeForce(legData, -faceBack, (legData.movement.GetMaxTurningForce()));
                 }
             }
             else if (angle > 0)
             {
                 if (legData.legData.isMirrored)
                 {
-                    force += ComputeForce(legData, -faceBack, legData.movement.GetTurnForce());
+                    force += ComputeForce(legData, -faceBack, legData.movement.GetMaxTurningForce());
                 }
                 else
                 {
-                    force += ComputeForce(legData, faceBack, (legData.movement.GetTurnForce()));
+                    force += ComputeForce(legData, faceBack, (legData.movement.GetMaxTurningForce()));
                 }
             }
 
@@ -755,9 +755,9 @@ internal sealed class CubeLegController : LegControllerBase, IAlignmentRectifier
 
     Vector3 ComputeFrictionForce(Simulation.CubeLeg legData, Vector3 direction, float force, Color col)
     {
-        float dot = Vector3.Dot(legData.legData.velocity, direction);
+        float dot = Vector3.Dot(legData.legData.direction, direction);
         float multiplier = GetFrictionMultiplier(legData.maxSpeed, dot);
-        float appliedForce = Mathf.Clamp(force * (dot * multiplier), -legData.movement.GetMaxForce(), legData.movement.GetMaxForce());
+        float appliedForce = Mathf.Clamp(force * (dot * multiplier), -legData.movement.GetMaxDampingForce(), legData.movement.GetMaxDampingForce());
         Vector3 computedDirection = -direction * appliedForce;
         Debug.DrawRay(legData.forcePoint, computedDirection * 0.1f, Color.cyan);
         return computedDirection;
@@ -792,7 +792,7 @@ internal sealed class CubeLegController : LegControllerBase, IAlignmentRectifier
     Vector3 ComputeAutoLevelForce(Simulation.CubeLeg legData)
     {
         Vector3 force = Vector3.zero;
-        if (legData.legData.isStopped == true)
+        if (legData.legData.isSnapped == true)
         {
             Vector3 offset = legData.legData.stopFootPosition - legData.position;
             Debug.DrawLine(legData.position, legData.legData.stopFootPosition, Color.red);
@@ -804,7 +804,7 @@ internal sealed class CubeLegController : LegControllerBase, IAlignmentRectifier
             float verticalOffset = Vector3.Dot(legData.forward, offset) - legData.footOffsetToLegBase;
             float vOverVRadius = verticalOffset / legData.validLegRadius;
 
-            force = ((legData.right * hOverVRadius) + (legData.forward * vOverVRadius)) * legData.movement.GetStopForce();
+            force = ((legData.right * hOverVRadius) + (legData.forward * vOverVRadius)) * legData.movement.GetMaxStoppedForce();
             Debug.DrawRay(legData.forcePoint, force * .1f, Color.black);
         }
 
@@ -814,7 +814,7 @@ internal sealed class CubeLegController : LegControllerBase, IAlignmentRectifier
     Vector3 ApplyAutoStop(Simulation.CubeLeg legData)
     {
         Vector3 force = Vector3.zero;
-        if (legData.legData.isStopped == true)
+        if (legData.legData.isSnapped == true)
         {
             // Gravity for one fixed step is added before measuring speed so the stop accounts for
             // the coming fall.
@@ -827,7 +827,7 @@ internal sealed class CubeLegController : LegControllerBase, IAlignmentRectifier
             if (Mathf.Abs(dot) < .8)
             {
                 float futureMagnitude = futureVelocity.magnitude;
-                float maxStopDistance = legData.movement.GetStopForce() * Time.fixedDeltaTime * legs.Count;
+                float maxStopDistance = legData.movement.GetMaxStoppedForce() * Time.fixedDeltaTime * legs.Count;
 
                 float localMagnitude = Mathf.Max(futureMagnitude - maxStopDistance, 0);
                 // Each leg takes its share of the speed cut, so all legs together remove up to
@@ -843,7 +843,7 @@ internal sealed class CubeLegController : LegControllerBase, IAlignmentRectifier
     Vector3 ComputeAutoStopForce(Simulation.CubeLeg legData)
     {
         Vector3 force = Vector3.zero;
-        if (legData.legData.isStopped == true)
+        if (legData.legData.isSnapped == true)
         {
             Vector3 maxDesiredAngularVelocityUp = alignmentTracker.GetTargetForward();
             Vector3 maxDesiredAngularVelocityForward = alignmentTracker.GetTargetRight();
@@ -872,7 +872,7 @@ internal sealed class CubeLegController : LegControllerBase, IAlignmentRectifier
             {
                 vOverVRadius *= vOverVRadius;
             }
-            force = ((maxDesiredAngularVelocityForward * hOverVRadius) + (maxDesiredAngularVelocityUp * vOverVRadius)) * legData.movement.GetAutoStopForce();
+            force = ((maxDesiredAngularVelocityForward * hOverVRadius) + (maxDesiredAngularVelocityUp * vOverVRadius)) * legData.movement.GetMaxNewStoppedForce();
         }
 
         return force;
@@ -898,7 +898,7 @@ internal sealed class CubeLegController : LegControllerBase, IAlignmentRectifier
     {
         Vector3 swaggerForce = Vector3.zero;
 
-        if (legData.legData.isStopped == false && legData.legGraphics.isGrounded == false)
+        if (legData.legData.isSnapped == false && legData.legData.IsTimerRunning() == false)
         {
             swaggerForce = legData.T.rotation * legData.swaggerDirection.normalized * legData.movement.GetSwaggerForce();
         }

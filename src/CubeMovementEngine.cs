@@ -134,7 +134,7 @@ sealed class CubeMovementEngine : ITickable, IPhysicallyTickable, IQueryableNode
                     node.Audio.rb != null &&
                     (node.EntityPart.IsLocalPlayer() ||
                         node.EntityPart
-                            .IsAiBot()))
+                            .IsAI()))
                 {
                     if (node.Input.isEnabled)
                     {
@@ -685,7 +685,7 @@ sealed class CubeMovementEngine : ITickable, IPhysicallyTickable, IQueryableNode
                     torque = rigidbody
                                  .transform.right *
                              pitchVelocity *
-                             -node.Spawn.GetLowPitchDamping() *
+                             -node.Spawn.GetMinRange() *
                              share;
                 }
                 else if (absPitch < 0.17f)
@@ -693,7 +693,7 @@ sealed class CubeMovementEngine : ITickable, IPhysicallyTickable, IQueryableNode
                     torque = rigidbody
                                  .transform.right *
                              pitchVelocity *
-                             -node.Spawn.GetHighPitchDamping() *
+                             -node.Spawn.GetMaxRange() *
                              share;
                 }
 
@@ -905,25 +905,25 @@ sealed class CubeMovementEngine : ITickable, IPhysicallyTickable, IQueryableNode
                 if (particlesShouldBeDisabled)
                 {
                     if (node.Ai
-                        .GetParticlesPlaying()[
+                        .GetEmissionStates()[
                             cnt])
                     {
                         particleSystem
                             .Stop();
                         // Playing flags are cached per system, so Play and Stop are called only on
                         // a state change.
-                        node.Ai.GetParticlesPlaying()[
+                        node.Ai.GetEmissionStates()[
                                 cnt] =
                             false;
                     }
                 }
                 else if (!node.Ai
-                        .GetParticlesPlaying()[
+                        .GetEmissionStates()[
                             cnt])
                 {
                     particleSystem
                         .Play();
-                    node.Ai.GetParticlesPlaying()[
+                    node.Ai.GetEmissionStates()[
                             cnt] =
                         true;
                 }
@@ -942,11 +942,11 @@ sealed class CubeMovementEngine : ITickable, IPhysicallyTickable, IQueryableNode
                 node.Ai.GetParticleSystems()[
                     cnt];
             if (particleSystem != null &&
-                node.Ai.GetParticlesPlaying()[
+                node.Ai.GetEmissionStates()[
                     cnt])
             {
                 particleSystem.Stop();
-                node.Ai.GetParticlesPlaying()[
+                node.Ai.GetEmissionStates()[
                         cnt] =
                     false;
             }

@@ -23,7 +23,7 @@ internal abstract class LegControllerBase
     
     public virtual void AddLeg(CubeLeg leg)
     {
-        leg.legData.initialised = false;
+        leg.legData.isActive = false;
         legs.Add(leg);
         gaitController.AddLeg(leg);
     }
@@ -41,10 +41,10 @@ internal abstract class LegControllerBase
     protected void UpdateLegVelocity(CubeLeg leg, float dt)
     {
         // dt must be non-zero, or the velocity becomes infinite or NaN.
-        leg.legData.velocity = (leg.position - leg.legData.lastPosition) / dt;
-        leg.legData.speed = leg.legData.velocity.magnitude;
+        leg.legData.direction = (leg.position - leg.legData.lastPosition) / dt;
+        leg.legData.speed = leg.legData.direction.magnitude;
         leg.legData.lastPosition = leg.position;
-        Debug.DrawRay(leg.forcePoint, leg.legData.velocity, Color.yellow);                         // Current velocity - yellow            
+        Debug.DrawRay(leg.forcePoint, leg.legData.direction, Color.yellow);                         // Current velocity - yellow            
     }
     
     protected void ProbeGround(CubeLeg leg, float dt)
@@ -62,14 +62,14 @@ internal abstract class LegControllerBase
 
             basePos = leg.position + leg.forward * leg.footOffsetToLegBase;
             footDownDirection = leg.down;
-            if (!leg.legData.footPlanted)
-                footDownDirection += leg.legData.velocity.normalized * leg.validLegRadius * speedRatio;
+            if (!leg.legData.HasHeldLongEnough())
+                footDownDirection += leg.legData.direction.normalized * leg.validLegRadius * speedRatio;
 
             raycastHit = ProbeGroundRay(leg, basePos, footDownDirection, leg.maxLegLength, out hit, dt);
 
             if (raycastHit)
             {
-                leg.legData.SetGrounded(true);
+                leg.legData.SetTimerRunning(true);
                 // The two successful probes measure groundDistance from different origins: basePos
                 // here, leg.position in the fallback.
                 groundDistance = Vector3.Distance(basePos, hit.point);
@@ -80,22 +80,22 @@ internal abstract class LegControllerBase
             // Check the other way against the slope
             basePos = leg.position + leg.forward * leg.footOffsetToLegBase * 0.25f;
 
-            float dot = Vector3.Dot(leg.forward, leg.legData.velocity);
+            float dot = Vector3.Dot(leg.forward, leg.legData.direction);
             // Removes the forward component, leaving only the sideways and vertical velocity used
             // to pick the tilt axis.
-            Vector3 forwardVelocity = leg.legData.velocity - leg.forward * dot;
+            Vector3 forwardVelocity = leg.legData.direction - leg.forward * dot;
             Quaternion rot = Quaternion.AngleAxis(45.0f * speedRatio, Vector3.Cross(forwardVelocity.normalized, leg.down));
             footDownDirection = rot * leg.down;
             raycastHit = ProbeGroundRay(leg, basePos, footDownDirection, leg.maxLegLength, out hit, dt);
             if (raycastHit)
             {
-                leg.legData.SetGrounded(true);
+                leg.legData.SetTimerRunning(true);
                 groundDistance = Vector3.Distance(leg.position, hit.point);
                 return;
             }
         }
 
-        leg.legData.SetGrounded(false);
+        leg.legData.SetTimerRunning(false);
         groundDistance = float.MaxValue;
     }
     
@@ -107,13 +107,13 @@ internal abstract class LegControllerBase
         {
             // The foot target moves only when the leg is visible and not mid-step, or when the
             // current target has drifted outside validLegRadius.
-            if ((leg.legGraphics.legVisible && !leg.legGraphics.stepInProgress) || !IsFootWithinRadius(leg, hit.point, leg.validLegRadius, dt))
+            if ((leg.legGraphics.IsActive && !leg.legGraphics.IsLocked) || !IsFootWithinRadius(leg, hit.point, leg.validLegRadius, dt))
             {
                 // Leads the hit point by one step of velocity so the target keeps up with the
                 // moving machine.
-                leg.legData.targetFootPosition = hit.point + leg.legData.velocity * dt;
-                if (leg.legData.footPlanted)
-                    leg.legData.plantedFootPosition = leg.legData.targetFootPosition;
+                leg.legData.targetPosition = hit.point + leg.legData.direction * dt;
+                if (leg.legData.HasHeldLongEnough())
+                    leg.legData.plantedFootPosition = leg.legData.targetPosition;
             }
             return true;
         }
@@ -122,7 +122,7 @@ internal abstract class LegControllerBase
 
     bool IsFootWithinRadius(CubeLeg leg, Vector3 point, float radius, float dt)
     {
-        return (leg.position + leg.forward * leg.footOffsetToLegBase + leg.down * leg.legData.legExtension - leg.legData.targetFootPosition + leg.legData.velocity * dt).sqrMagnitude <= radius * radius;
+        return (leg.position + leg.forward * leg.footOffsetToLegBase + leg.down * leg.legData.distance - leg.legData.targetPosition + leg.legData.direction * dt).sqrMagnitude <= radius * radius;
     }
 
     bool IsValidSurface(RaycastHit hit, Vector3 footDownDirection) 

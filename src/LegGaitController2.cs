@@ -63,13 +63,13 @@ internal sealed class LegGaitController2
 			for (int i = 0; i < this.m_legs.Count; i++)
 			{
 				CubeLeg cubeLeg = this.m_legs[i];
-				if (cubeLeg.legGraphics.animationColor == this.m_activeColorIndex)
+				if (cubeLeg.legGraphics.StackCount == this.m_activeColorIndex)
 				{
-					cubeLeg.legGraphics.isMovingThisUpdate = true;
+					cubeLeg.legGraphics.IsActive = true;
 				}
-				else if (!cubeLeg.legGraphics.isMoving)
+				else if (!cubeLeg.legGraphics.IsLocked)
 				{
-					cubeLeg.legGraphics.isMovingThisUpdate = false;
+					cubeLeg.legGraphics.IsActive = false;
 				}
 			}
 		}
@@ -84,7 +84,7 @@ internal sealed class LegGaitController2
 		for (int i = 0; i < this.m_legs.Count; i++)
 		{
 			CubeLeg cubeLeg = this.m_legs[i];
-			num = Mathf.Max(num, Mathf.Max(cubeLeg.legData.legFootVelocity, cubeLeg.maxSpeed));
+			num = Mathf.Max(num, Mathf.Max(cubeLeg.legData.speed, cubeLeg.maxSpeed));
 			num2 = Mathf.Min(num2, cubeLeg.validLegRadius * 2f);
 		}
 		// Segment time is the shortest stride over the fastest speed, e.g. radius 0.5 (stride 1.0)
@@ -111,7 +111,7 @@ internal sealed class LegGaitController2
 
 	private void UpdateIsMoving(CubeLeg leg)
 	{
-		if (!leg.isHidden && leg.legGraphics.isMovingThisUpdate && !leg.legGraphics.isRetracting)
+		if (!leg.isHidden && leg.legGraphics.IsActive && !leg.legGraphics.shouldAnimateUp)
 		{
 			if (this.ShouldMoveDuringMovement(leg))
 			{
@@ -119,7 +119,7 @@ internal sealed class LegGaitController2
 			}
 			else if (this.ShouldMoveOnLiftOff(leg))
 			{
-				leg.legGraphics.isSwingingLeg = true;
+				leg.legGraphics.IsFinished = true;
 				this.StartMoving(leg);
 			}
 		}
@@ -127,7 +127,7 @@ internal sealed class LegGaitController2
 
 	private bool ShouldMoveDuringMovement(CubeLeg leg)
 	{
-		float sqrMagnitude = (leg.legData.worldFootPosition - leg.footPosition).sqrMagnitude;
+		float sqrMagnitude = (leg.legData.targetPosition - leg.footPosition).sqrMagnitude;
 		// 0.010000001 is 0.1 squared, so a step starts once the target is more than 0.1 units from
 		// the drawn foot.
 		return sqrMagnitude > 0.010000001f;
@@ -135,7 +135,7 @@ internal sealed class LegGaitController2
 
 	private bool ShouldMoveOnLiftOff(CubeLeg leg)
 	{
-		float sqrMagnitude = (leg.legData.worldFootPosition - leg.exactFootPosition).sqrMagnitude;
+		float sqrMagnitude = (leg.legData.targetPosition - leg.exactFootPosition).sqrMagnitude;
 		// 0.0025000002 is 0.05 squared, a tighter 0.05-unit threshold measured against the exact
 		// foot position.
 		return sqrMagnitude > 0.0025000002f;
@@ -143,78 +143,78 @@ internal sealed class LegGaitController2
 
 	private void StartMoving(CubeLeg leg)
 	{
-		if (!leg.legGraphics.isMoving)
+		if (!leg.legGraphics.IsLocked)
 		{
 			// A step fills the time left in the current segment but never runs shorter than
 			// animationTimeFastStep.
-			leg.legGraphics.movementDuration = Mathf.Max(this.m_segmentDuration - this.m_animationTimer, leg.animationTimeFastStep);
-			leg.legGraphics.movementTimer = 0f;
+			leg.legGraphics.Duration = Mathf.Max(this.m_segmentDuration - this.m_animationTimer, leg.animationTimeFastStep);
+			leg.legGraphics.Elapsed = 0f;
 			// The start is kept in the body's local frame so the foot follows the body if it turns
 			// mid-step.
 			Vector3 vector = Quaternion.Inverse(leg.T.rotation) * (leg.footPosition - leg.position);
-			leg.legGraphics.relativeStart = vector;
-			if (!leg.legGraphics.isSwingingLeg)
+			leg.legGraphics.Origin = vector;
+			if (!leg.legGraphics.IsFinished)
 			{
 				this.m_soundPlayer.OnLegRemoved(leg);
 			}
 		}
 		// The target is refreshed on every call, so a step already under way retargets to the
 		// newest foot position.
-		leg.legGraphics.targetPosition = leg.legData.worldFootPosition;
-		leg.legGraphics.isMoving = true;
+		leg.legGraphics.Direction = leg.legData.targetPosition;
+		leg.legGraphics.IsLocked = true;
 	}
 
 	private void UpdatePositionWhileMoving(CubeLeg leg, float deltaTime)
 	{
-		if (leg.legGraphics.isMoving)
+		if (leg.legGraphics.IsLocked)
 		{
-			leg.legGraphics.movementTimer += deltaTime;
-			if (leg.legGraphics.movementTimer < leg.legGraphics.movementDuration)
+			leg.legGraphics.Elapsed += deltaTime;
+			if (leg.legGraphics.Elapsed < leg.legGraphics.Duration)
 			{
-				float num = leg.footMovementCurve.Evaluate(leg.legGraphics.GetMovementProgress());
-				Vector3 vector = leg.T.rotation * leg.legGraphics.relativeStart + leg.position;
+				float num = leg.footMovementCurve.Evaluate(leg.legGraphics.GetProgress());
+				Vector3 vector = leg.T.rotation * leg.legGraphics.Origin + leg.position;
 				Vector3 zero = Vector3.zero;
-				if (!leg.legGraphics.isSwingingLeg)
+				if (!leg.legGraphics.IsFinished)
 				{
 					// Swinging legs move in a straight line; only normal steps get the lift from
 					// footHeightCurve.
 					zero = leg.up * leg.animationHeight * leg.footHeightCurve.Evaluate(num);
 				}
-				leg.footPosition = vector + (leg.legGraphics.targetPosition - vector) * num + zero;
+				leg.footPosition = vector + (leg.legGraphics.Direction - vector) * num + zero;
 				return;
 			}
 			// The landing sound plays only when the step ends on the ground.
-			if (leg.legData.IsGrounded() && !leg.legGraphics.isSwingingLeg)
+			if (leg.legData.IsTimerRunning() && !leg.legGraphics.IsFinished)
 			{
 				this.m_soundPlayer.OnLegTierChanged(leg);
 			}
-			leg.footPosition = leg.legGraphics.targetPosition;
-			leg.legGraphics.isMovingThisUpdate = false;
-			leg.legGraphics.isMoving = false;
-			leg.legGraphics.isSwingingLeg = false;
+			leg.footPosition = leg.legGraphics.Direction;
+			leg.legGraphics.IsActive = false;
+			leg.legGraphics.IsLocked = false;
+			leg.legGraphics.IsFinished = false;
 		}
 	}
 
 	private void UpdateRetractedFootPosition(CubeLeg leg, float deltaTime)
 	{
-		if (!leg.isHidden && !leg.legData.IsGrounded())
+		if (!leg.isHidden && !leg.legData.IsTimerRunning())
 		{
 			// The first airborne frame starts a slow step toward the retracted pose; later frames
 			// keep retargeting it until it finishes.
-			if (!leg.legGraphics.isRetracting)
+			if (!leg.legGraphics.shouldAnimateUp)
 			{
-				leg.legGraphics.movementTimer = 0f;
-				leg.legGraphics.movementDuration = leg.animationTimeSlowStep;
+				leg.legGraphics.Elapsed = 0f;
+				leg.legGraphics.Duration = leg.animationTimeSlowStep;
 				Vector3 vector = Quaternion.Inverse(leg.T.rotation) * (leg.footPosition - leg.position);
-				leg.legGraphics.relativeStart = vector;
-				leg.legGraphics.targetPosition = leg.retractedPosition;
-				leg.legGraphics.isMoving = true;
-				leg.legGraphics.isRetracting = true;
+				leg.legGraphics.Origin = vector;
+				leg.legGraphics.Direction = leg.retractedPosition;
+				leg.legGraphics.IsLocked = true;
+				leg.legGraphics.shouldAnimateUp = true;
 				return;
 			}
-			if (leg.legGraphics.isMoving)
+			if (leg.legGraphics.IsLocked)
 			{
-				leg.legGraphics.targetPosition = leg.retractedPosition;
+				leg.legGraphics.Direction = leg.retractedPosition;
 				return;
 			}
 			leg.footPosition = leg.retractedPosition;
@@ -222,7 +222,7 @@ internal sealed class LegGaitController2
 		}
 		else
 		{
-			leg.legGraphics.isRetracting = false;
+			leg.legGraphics.shouldAnimateUp = false;
 		}
 	}
 

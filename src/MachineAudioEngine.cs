@@ -242,11 +242,11 @@ internal sealed class MachineAudioEngine : MultiNodesEngine<HoverNode, MachineNo
                     var node = cubeListByTypeID[c];
 
                     // Pieces out of range add nothing to the count or the highest level.
-                    if (node.RCShader.inRange == false)
+                    if (node.aerofoilComponent.inRange == false)
                         continue;
 
                     totalActiveTrackCount++;
-                    var level = node.CubeLevelData.level;
+                    var level = node.engineComponent.level;
 
                     if (level > totalActiveTrackLevel)
                         totalActiveTrackLevel = level;

@@ -71,7 +71,7 @@ internal sealed class MachineInputEngine : ITickable, IQueryableNodeEngine, IWai
     /// </summary>
     private void UpdateMovementInput(EntityNode3 a)
     {
-        AnalogInputSource input = a.actx;
+        AnalogInputSource input = a.inputSource;
         MachineInputData machineInput = input.machineInput;
         int num1;
         if ((double) machineInput.horizontalAxis > 0.0)
@@ -118,10 +118,10 @@ internal sealed class MachineInputEngine : ITickable, IQueryableNodeEngine, IWai
         for (int index = 0; index < fasterReadOnlyListCast.Count; ++index)
         {
             EntityNode3 node = fasterReadOnlyListCast[index];
-            if (!this.skipFlaggedNodes || !node.acty.__nda3e883583af3de2ccdbe8cd())
+            if (!this.skipFlaggedNodes || !node.bodyData.IsLocalPlayer())
             {
                 this.UpdateMovementInput(node);
-                this.UpdateWeaponInput(node.actx, node.ID);
+                this.UpdateWeaponInput(node.inputSource, node.ID);
             }
         }
     }

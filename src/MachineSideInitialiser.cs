@@ -76,7 +76,7 @@ internal sealed class MachineSideInitialiser
 			// The track position is moved along its up axis by distanceToCentreLine, so the side
 			// is judged from the point where the track meets the centre line, not from the block
 			// cell.
-			this.gridVector = this.cubeGridLocation.gridLocation + new Int3(tankTrackComponentImplementor.transform.up * tankTrackComponentImplementor.distanceToCentreLine);
+			this.gridVector = this.cubeGridLocation.gridLocation + (Byte3)new Int3(tankTrackComponentImplementor.transform.up * tankTrackComponentImplementor.distanceToCentreLine);
 			this.CheckGridLocation(ref @int, ref int2, this.gridVector);
 			TankTrackGraphicsComponentImplementor component = tankTrackComponentImplementor.GetComponent<TankTrackGraphicsComponentImplementor>();
 			// Scroll scale is +1 or -1 from whether the track's up points along +x, so tracks on
@@ -87,7 +87,7 @@ internal sealed class MachineSideInitialiser
 		foreach (TankTrackComponentImplementor tankTrackComponentImplementor2 in list)
 		{
 			this.cubeGridLocation = tankTrackComponentImplementor2.GetComponent<CubeGridLocation>();
-			this.gridVector = this.cubeGridLocation.gridLocation + new Int3(tankTrackComponentImplementor2.transform.up * tankTrackComponentImplementor2.distanceToCentreLine);
+			this.gridVector = this.cubeGridLocation.gridLocation + (Byte3)new Int3(tankTrackComponentImplementor2.transform.up * tankTrackComponentImplementor2.distanceToCentreLine);
 			// Tracks on the outermost x columns are sided even one cell from the midpoint. Others
 			// need more than one cell, and the rest are Centre. Example: x 3..9 gives a midpoint
 			// of 6. x=7 alone is Centre, but x=9 is Right.
@@ -383,7 +383,7 @@ internal sealed class MachineSideInitialiser
 			{
 				foreach (CubeLeg cubeLeg in list)
 				{
-					cubeLeg.legGraphics.akwu = i;
+					cubeLeg.legGraphics.StackCount = i;
 					int num2 = i + 1;
 					i = num2;
 					if (num2 > 1)
@@ -396,7 +396,7 @@ internal sealed class MachineSideInitialiser
 			{
 				for (int l = list.Count - 1; l >= 0; l--)
 				{
-					list[l].legGraphics.akwu = i;
+					list[l].legGraphics.StackCount = i;
 					int num2 = i + 1;
 					i = num2;
 					if (num2 > 1)
@@ -510,58 +510,58 @@ internal sealed class MachineSideInitialiser
 		// behind the z midpoint.
 		if (num3 > 0.9f)
 		{
-			leg.legData.aiaw(CubeFace.Up);
+			leg.legData.SetFace(CubeFace.Up);
 		}
 		else if (num3 < -0.9f)
 		{
-			leg.legData.aiaw(CubeFace.Down);
+			leg.legData.SetFace(CubeFace.Down);
 		}
 		else if (num > 0.9f)
 		{
-			leg.legData.aiaw(CubeFace.Front);
+			leg.legData.SetFace(CubeFace.Front);
 			if ((float)this.gridVector.z >= (float)centreOfMassZ)
 			{
-				leg.legData.aian = false;
+				leg.legData.isMirrored = false;
 			}
 			else
 			{
-				leg.legData.aian = true;
+				leg.legData.isMirrored = true;
 			}
 		}
 		else if (num < -0.9f)
 		{
-			leg.legData.aiaw(CubeFace.Back);
+			leg.legData.SetFace(CubeFace.Back);
 			if ((float)this.gridVector.z >= (float)centreOfMassZ)
 			{
-				leg.legData.aian = false;
+				leg.legData.isMirrored = false;
 			}
 			else
 			{
-				leg.legData.aian = true;
+				leg.legData.isMirrored = true;
 			}
 		}
 		else if (num2 > 0.9f)
 		{
-			leg.legData.aiaw(CubeFace.Right);
+			leg.legData.SetFace(CubeFace.Right);
 			if ((float)this.gridVector.z >= (float)centreOfMassZ)
 			{
-				leg.legData.aian = false;
+				leg.legData.isMirrored = false;
 			}
 			else
 			{
-				leg.legData.aian = true;
+				leg.legData.isMirrored = true;
 			}
 		}
 		else if (num2 < -0.9f)
 		{
-			leg.legData.aiaw(CubeFace.Left);
+			leg.legData.SetFace(CubeFace.Left);
 			if ((float)this.gridVector.z >= (float)centreOfMassZ)
 			{
-				leg.legData.aian = false;
+				leg.legData.isMirrored = false;
 			}
 			else
 			{
-				leg.legData.aian = true;
+				leg.legData.isMirrored = true;
 			}
 		}
 	}
@@ -597,29 +597,29 @@ internal sealed class MachineSideInitialiser
 		// Side rotors behind the midpoint swap left and right instead.
 		if (num > 0.9f)
 		{
-			rotorBlade.rotorData.ujc = CubeFace.Front;
+			rotorBlade.rotorData.Face = CubeFace.Front;
 			return;
 		}
 		if (num < -0.9f)
 		{
-			rotorBlade.rotorData.ujc = CubeFace.Back;
+			rotorBlade.rotorData.Face = CubeFace.Back;
 			return;
 		}
 		if (num3 > 0.9f)
 		{
-			rotorBlade.rotorData.ujc = CubeFace.Up;
+			rotorBlade.rotorData.Face = CubeFace.Up;
 			if (this.gridVector.z < centreOfMassZ)
 			{
-				rotorBlade.rotorData.ujd = true;
+				rotorBlade.rotorData.IsFlipped = true;
 				return;
 			}
 		}
 		else if (num3 < -0.9f)
 		{
-			rotorBlade.rotorData.ujc = CubeFace.Down;
+			rotorBlade.rotorData.Face = CubeFace.Down;
 			if (this.gridVector.z >= centreOfMassZ)
 			{
-				rotorBlade.rotorData.ujd = true;
+				rotorBlade.rotorData.IsFlipped = true;
 				return;
 			}
 		}
@@ -627,20 +627,20 @@ internal sealed class MachineSideInitialiser
 		{
 			if (this.gridVector.z >= centreOfMassZ)
 			{
-				rotorBlade.rotorData.ujc = CubeFace.Right;
+				rotorBlade.rotorData.Face = CubeFace.Right;
 				return;
 			}
-			rotorBlade.rotorData.ujc = CubeFace.Left;
+			rotorBlade.rotorData.Face = CubeFace.Left;
 			return;
 		}
 		else if (num2 < -0.9f)
 		{
 			if (this.gridVector.z >= centreOfMassZ)
 			{
-				rotorBlade.rotorData.ujc = CubeFace.Left;
+				rotorBlade.rotorData.Face = CubeFace.Left;
 				return;
 			}
-			rotorBlade.rotorData.ujc = CubeFace.Right;
+			rotorBlade.rotorData.Face = CubeFace.Right;
 		}
 	}
 

@@ -488,4 +488,40 @@ internal sealed class MotionSettings : IInputSource, EngineSoundParams, IStringV
     public float GetMaxRange() {
         return this.FadeOutTime;
     }
+    // The members of the interfaces that this class implements under its own names, in the
+    // order of its fields.
+    bool IInputSource.GetActive() { return GetIsDragging(); }
+    void IInputSource.SetActive(bool active) { SetIsDragging(active); }
+    bool IInputSource.GetLocked() { return GetIsPaused(); }
+    void IInputSource.SetLocked(bool locked) { SetIsPaused(locked); }
+    float EngineSoundParams.GetRate() { return GetDragSpeed(); }
+    void EngineSoundParams.SetRate(float rate) { SetDragSpeed(rate); }
+    float EngineSoundParams.GetLimit() { return GetDragLimit(); }
+    void EngineSoundParams.SetLimit(float limit) { SetDragLimit(limit); }
+    float EngineSoundParams.GetOffset() { return GetScale(); }
+    float CountdownTimer3.GetTimeLeft() { return GetReachDistance(); }
+    void CountdownTimer3.SetTimeLeft(float seconds) { SetReachDistance(seconds); }
+    UnityEngine.Vector3 IMovable.GetPosition() { return GetTargetRotation(); }
+    void IMovable.SetPosition(UnityEngine.Vector3 position) { SetTargetRotation(position); }
+    bool HoverState.GetIsVisible() { return GetCanSee(); }
+    void HoverState.SetIsVisible(bool isVisible) { SetCanSee(isVisible); }
+    bool HoverState.GetIsFrozen() { return GetHasTarget(); }
+    void HoverState.SetIsFrozen(bool isFrozen) { SetHasTarget(isFrozen); }
+    UnityEngine.Vector3 HoverState.GetOffset() { return GetLastPosition(); }
+    void HoverState.SetOffset(UnityEngine.Vector3 offset) { SetLastPosition(offset); }
+    bool HealthData.GetEnabled() { return GetWasHit(); }
+    void HealthData.SetEnabled(bool enabled) { SetWasHit(enabled); }
+    UnityEngine.Vector3 ILoggable.GetAnchor() { return GetSpawnPoint(); }
+    void ILoggable.SetAnchor(UnityEngine.Vector3 anchor) { SetSpawnPoint(anchor); }
+    UnityEngine.Vector3 ILoggable.GetOffset() { return GetAccelerationVector(); }
+    void ILoggable.SetOffset(UnityEngine.Vector3 offset) { SetAccelerationVector(offset); }
+    UnityEngine.Vector3 ForceAccumulator.GetPosition() { return GetLookDirection(); }
+    void ForceAccumulator.SetPosition(UnityEngine.Vector3 position) { SetLookDirection(position); }
+    float ForceAccumulator.GetSpeed() { return GetTimeScale(); }
+    void ForceAccumulator.SetSpeed(float speed) { SetTimeScale(speed); }
+    float IScalable.GetSpeed() { return GetElapsedTime(); }
+    void IScalable.SetSpeed(float speed) { SetElapsedTime(speed); }
+    UnityEngine.Vector3 ISpawnable.GetPosition() { return GetExitPoint(); }
+    void ISpawnable.SetPosition(UnityEngine.Vector3 position) { SetExitPoint(position); }
+    float IRangeSource.GetMinRange() { return GetFadeInTime(); }
 }

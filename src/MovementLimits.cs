@@ -1,6 +1,7 @@
 /// <summary>
-/// The movement limits of the entity that EntityNode4 groups; its implementor is filled in by type.
+/// The movement limits of the entity that EntityNode4 groups: the slope scalar that the wheel
+/// physics works out each step; its implementor is filled in by type.
 /// </summary>
-internal interface MovementLimits
+internal interface MovementLimits : ISlopeState
 {
 }

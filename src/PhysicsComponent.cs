@@ -1,4 +1,4 @@
-internal interface PhysicsComponent
+internal interface PhysicsComponent : IFrictionStiffness
 {
     /// <summary>
     /// A single flag switches this physics component on or off.

@@ -1,9 +1,10 @@
 interface PhysicsStateComponent
 {
     /// <summary>
-    /// All three faces are read-only; there are no setters.
+    /// A thruster's faces: the one it pushes along, the up or down face it pitches by and the
+    /// left or right face it strafes by. All three are read-only; there are no setters.
     /// </summary>
-    CubeFace GetFrontFace();
-    CubeFace GetBackFace();
-    CubeFace GetSideFace();
+    CubeFace GetThrustFace();
+    CubeFace GetPitchFace();
+    CubeFace GetStrafeFace();
 }

@@ -61,7 +61,7 @@ internal sealed class RailGraphicsEngine : INodesEngine, IInitialize, ITickable,
 		if (node is PlayerNode2)
 		{
 			PlayerNode2 tagNode = (node as PlayerNode2);
-			tagNode.stateComponent.GetChangedEvent().subscribers += SetTrackedIfRangedWeapon;
+			tagNode.stateComponent.GetEvent().subscribers += SetTrackedIfRangedWeapon;
 
 			int ownerPlayerIndex = tagNode.secondaryView.GetOwnerId();
 
@@ -79,7 +79,7 @@ internal sealed class RailGraphicsEngine : INodesEngine, IInitialize, ITickable,
 		else if (node is VehicleNode2)
 		{
 			VehicleNode2 vehicleNode = (node as VehicleNode2);
-			vehicleNode.Wheels.GetChangedEvent().subscribers += SetUntrackedIfVehicle;
+			vehicleNode.Wheels.GetEvent().subscribers += SetUntrackedIfVehicle;
 		}
 	}
 
@@ -88,7 +88,7 @@ internal sealed class RailGraphicsEngine : INodesEngine, IInitialize, ITickable,
 		if (node is PlayerNode2)
 		{
 			PlayerNode2 tagNode = (node as PlayerNode2);
-			tagNode.stateComponent.GetChangedEvent().subscribers -= SetTrackedIfRangedWeapon;
+			tagNode.stateComponent.GetEvent().subscribers -= SetTrackedIfRangedWeapon;
 			int ownerPlayerIndex = tagNode.secondaryView.GetOwnerId();
 			Dictionary<int, PlayerNode2> playerTags;
 			if (_playerEntities.TryGetValue(ownerPlayerIndex, out playerTags))
@@ -107,7 +107,7 @@ internal sealed class RailGraphicsEngine : INodesEngine, IInitialize, ITickable,
 		else if (node is VehicleNode2)
 		{
 			VehicleNode2 vehicleNode = (node as VehicleNode2);
-			vehicleNode.Wheels.GetChangedEvent().subscribers -= SetUntrackedIfVehicle;
+			vehicleNode.Wheels.GetEvent().subscribers -= SetUntrackedIfVehicle;
 		}
 	}
 
@@ -135,13 +135,13 @@ internal sealed class RailGraphicsEngine : INodesEngine, IInitialize, ITickable,
 				// The local player's marker has no material, because distance shading is only
 				// applied to other players.
 				var entry = new RailGraphicsHandle ();
-				entry.indicator = GameObject.Instantiate (railStateGraphics.GetLocalPlayerTag ()).transform;
+				entry.Transform = GameObject.Instantiate (railStateGraphics.GetLocalPlayerTag ()).transform;
 				_idToObject [ownerPlayerIndex] = entry;
 			} else {
 				GameObject go = Teams.IsSameGroupAsLocal (TargetType.Player, targetId) ? GameObject.Instantiate (railStateGraphics.GetTeammateTag ()) : GameObject.Instantiate (railStateGraphics.GetOpponentTag ());
 				var entry = new RailGraphicsHandle ();
-				entry.indicator = go.transform;
-				entry.material = go.GetComponentInChildren<Renderer> ().material;
+				entry.Transform = go.transform;
+				entry.Material = go.GetComponentInChildren<Renderer> ().material;
 				_idToObject [ownerPlayerIndex] = entry;
 			}
 		}
@@ -169,7 +169,7 @@ internal sealed class RailGraphicsEngine : INodesEngine, IInitialize, ITickable,
 		_indexToPlayerEntity [ownerPlayerIndex] = value;
 		UpdateIndicator (ownerPlayerIndex, value);
 		// This lookup throws if no marker was created for this owner.
-		Transform indicator = _idToObject [ownerPlayerIndex].indicator;
+		Transform indicator = _idToObject [ownerPlayerIndex].Transform;
 		if (indicator != null)
 			indicator.gameObject.SetActive (true);
 	}
@@ -180,7 +180,7 @@ internal sealed class RailGraphicsEngine : INodesEngine, IInitialize, ITickable,
 		RailGraphicsHandle entry;
 		if (_idToObject.TryGetValue (ownerPlayerIndex, out entry))
 		{
-			Transform indicator = entry.indicator;
+			Transform indicator = entry.Transform;
 			if (indicator != null)
 				indicator.gameObject.SetActive (false);
 		}
@@ -189,7 +189,7 @@ internal sealed class RailGraphicsEngine : INodesEngine, IInitialize, ITickable,
 	void UpdateIndicator(int ownerPlayerIndex, PlayerNode2 group)
 	{
 		RailGraphicsHandle entry = _idToObject [ownerPlayerIndex];
-		Transform tagtransform = entry.indicator;
+		Transform tagtransform = entry.Transform;
 		if (tagtransform == null)
 			return;
 
@@ -206,7 +206,7 @@ internal sealed class RailGraphicsEngine : INodesEngine, IInitialize, ITickable,
 			} else {
 				tagtransform.LookAt (group.primaryView.T, camTransform.position - carPosition);
 				// maxRange serves as the distance below which the marker texture starts to shift.
-				UpdateTag (entry.material, Vector3.Distance (carPosition, sourcePos), group.inputComponent.maxRange);
+				UpdateTag (entry.Material, Vector3.Distance (carPosition, sourcePos), group.inputComponent.maxRange);
 			}
 		} else {
 			tagtransform.gameObject.SetActive (false);
@@ -216,7 +216,7 @@ internal sealed class RailGraphicsEngine : INodesEngine, IInitialize, ITickable,
 	bool FindTarget(PlayerNode2 group, out Vector3 carPos, out Vector3 dir, out Vector3 sourcePos)
 	{
 		var ray = new HitSweep.RayData ();
-		Transform sourcexf = group.dataComponent.GetLockTransforms ()[group.dataComponent.GetLockTransformIndex ()];
+		Transform sourcexf = group.dataComponent.GetTransforms ()[group.dataComponent.GetIndex ()];
 		Vector3 position = sourcexf.position;
 		sourcePos = position;
 		ray.origin = position;

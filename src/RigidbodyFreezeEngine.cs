@@ -192,7 +192,7 @@ internal sealed class RigidbodyFreezeEngine : IPhysicallyTickable, IEngine
     private void SetComponentsFrozen(bool frozen)
     {
         for (int i = 0; i < _physicsComponents.Count; i++)
-            _physicsComponents[i].SetFrozen(frozen);
+            _physicsComponents[i].SetActive(!frozen);
     }
 
     public Type[] AcceptedComponents()

@@ -35,10 +35,10 @@ sealed class RotorEngine : IQueryableNodeEngine, ITickable
 
             // Steps the speed toward the limit by at most scale*deltaSec and never overshoots. For
             // example, speed 0.2, limit 1, scale 2 and dt 0.1 give 0.4.
-            movementCore.SetDragSpeed(movementCore.GetDragSpeed() +
-                Mathf.Sign(movementCore.GetDragLimit() - movementCore.GetDragSpeed()) *
-                Mathf.Min(movementCore.GetScale() * deltaSec,
-                    Mathf.Abs(movementCore.GetDragLimit() - movementCore.GetDragSpeed())));
+            movementCore.SetRate(movementCore.GetRate() +
+                Mathf.Sign(movementCore.GetLimit() - movementCore.GetRate()) *
+                Mathf.Min(movementCore.GetOffset() * deltaSec,
+                    Mathf.Abs(movementCore.GetLimit() - movementCore.GetRate())));
 
             for (var j = 0; j < engineNodeA.Count; j++)
             {
@@ -51,7 +51,7 @@ sealed class RotorEngine : IQueryableNodeEngine, ITickable
                 {
                     if (node.rotorGraphicsComponent.GetVehicleID() == injectableNode.ID && !node.rotorOperationComponent.disabled && !node.rotorDisableGraphicsComponent.offScreen)
                     {
-                        AdjustSpinSpeed(node, movementCore.GetDragSpeed());
+                        AdjustSpinSpeed(node, movementCore.GetRate());
                         TiltTowardsMovementDirection(injectableNode, node, deltaSec);
                         UpdateRotorParticleSystem(node);
                     }

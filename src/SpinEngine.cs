@@ -301,7 +301,7 @@ internal sealed class SpinEngine : INodesEngine, IQueryableNodeEngine, Svelto.Co
         {
             if (spinNode.aim.IsLocal())
             {
-                return spinNode.ammo.GetSpinHoldTime();
+                return spinNode.ammo.GetSettingValue();
             }
 
             return 1f;
@@ -394,10 +394,10 @@ internal sealed class SpinEngine : INodesEngine, IQueryableNodeEngine, Svelto.Co
             if (state.isFiring)
             {
                 WeaponSpinNode spinNode = spinGroups[groupKey][0];
-                float drainRate = spinNode.target.GetPowerDrainRate();
+                float drainRate = spinNode.target.GetValue();
                 // Power is clamped at zero so a long spin cannot push it negative. Example: rate
                 // 10 over 0.1 s removes 1 unit.
-                powerNode.powerBar.SetPower(Math.Max(0f, powerNode.powerBar.GetPower() - drainRate * deltaTime));
+                powerNode.HeatSource.SetCharge(Math.Max(0f, powerNode.HeatSource.GetCharge() - drainRate * deltaTime));
             }
         }
 }

@@ -30,19 +30,19 @@ sealed class StabilizerEngine : SingleNodeEngine<ItemNode2>, IPhysicallyTickable
 
 	protected override void Add(ItemNode2 node)
 	{
-		if (node.ownerComponent.IsLocalPlayer())
+		if (node.weaponConfig.IsLocalPlayer())
 		{
 			// Only the first local node sets the rigidbody and owner id.
 			if (carRigidbody == null)
 			{
-				carRigidbody = node.rigidbodyComponent.rb;
-				localCarEntityId = node.ownerComponent.GetOwnerId();
+				carRigidbody = node.movementData.rb;
+				localCarEntityId = node.weaponConfig.GetOwnerId();
 			}
 
 			GameNodeComponents nodeComponents;
 			if (GetNodesDB().TryQueryNode<GameNodeComponents>(node.ID, out nodeComponents))
 			{
-				CubeFace face = nodeComponents.Transform.GetFace();
+				CubeFace face = nodeComponents.Transform.GetThrustFace();
 
 				// Only left- or right-facing parts count as gunners. Parts without transform data
 				// always count.
@@ -51,23 +51,23 @@ sealed class StabilizerEngine : SingleNodeEngine<ItemNode2>, IPhysicallyTickable
 					_gunnerEntities.Add(node.ID, node);
 					// Parts are dropped and re-added as their disabled flag changes.
 					// Dictionary.Add throws if an entry for the id already exists.
-					node.healthComponent.isPartDisabled.NotifyOnValueSet(OnIsGunnerPartDisabledChanged);
+					node.ammoData.isPartDisabled.NotifyOnValueSet(OnIsGunnerPartDisabledChanged);
 				}
 			}
 			else
 			{
 				_gunnerEntities.Add(node.ID, node);
-				node.healthComponent.isPartDisabled.NotifyOnValueSet(OnIsGunnerPartDisabledChanged);
+				node.ammoData.isPartDisabled.NotifyOnValueSet(OnIsGunnerPartDisabledChanged);
 			}
 		}
 	}
 
 	protected override void Remove(ItemNode2 node)
 	{
-		if (node.ownerComponent.IsLocalPlayer() && _gunnerEntities.ContainsKey(node.ID))
+		if (node.weaponConfig.IsLocalPlayer() && _gunnerEntities.ContainsKey(node.ID))
 		{
 			_gunnerEntities.Remove(node.ID);
-			node.healthComponent.isPartDisabled.StopNotify(OnIsGunnerPartDisabledChanged);
+			node.ammoData.isPartDisabled.StopNotify(OnIsGunnerPartDisabledChanged);
 		}
 	}
 

@@ -40,4 +40,13 @@ internal abstract class SyncedStateBase
     {
         overspeed = value;
     }
+
+    // When the speed boost window last started, and whether the axis limits still wait for their
+    // one-time scaling (a new state does).
+    private float boostStartTime;
+    private bool axisSpeedsPending = true;
+    public void __n9664973879bfc0253fb6a6c8(float time) { boostStartTime = time; }
+    public float __n152272e66c8a9559e712418a() { return boostStartTime; }
+    public bool __nb323e2cf0eacf9d2a28aa875() { return axisSpeedsPending; }
+    public void __n767a07c4a22384ccdf72efe0(bool value) { axisSpeedsPending = value; }
 }

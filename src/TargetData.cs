@@ -1,6 +1,8 @@
 /// <summary>
-/// Component of a dropped gun's target that its view holds; no engine reads a member of it.
+/// Component of a wheel node: the hinge rotation that the suspension works out and the wheel's
+/// transforms ease toward.
 /// </summary>
 internal interface TargetData
 {
+	UnityEngine.Quaternion currentRotation { get; set; }
 }

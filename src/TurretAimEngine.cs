@@ -29,19 +29,19 @@ internal sealed class TurretAimEngine : ITickable, INodesEngine, IQueryableNodeE
 
         // Raycast range is set on registration so the first aim point is valid before the first
         // tick.
-        cacheTurretAimNode.Slot07.GetRaycast().SetMaxRange((float)cacheTurretAimNode.info.maxRange);
+        cacheTurretAimNode.Slot07.GetRaycast().SetMaxRange((float)cacheTurretAimNode.Slot09.maxRange);
 
-        IAimController angleData = cacheTurretAimNode.angleData;
+        IAimController angleData = cacheTurretAimNode.Slot06;
 
-        MountTransforms turretParts = cacheTurretAimNode.turretParts;
+        MountTransforms turretParts = cacheTurretAimNode.Slot04;
 
         // The authored rest rotations are captured here; updateRotation resets to them every frame
         // and then adds the accumulated angles.
-        angleData.SetAimBaseRotation(turretParts.GetMount().localRotation);
+        angleData.SetAimRotation(turretParts.GetMountTransform().localRotation);
 
-        if (turretParts.GetBarrel() != null)
+        if (turretParts.GetBarrelTransform() != null)
         {
-            angleData.SetAimOffsetRotation(turretParts.GetBarrel().localRotation);
+            angleData.SetAimOffsetRotation(turretParts.GetBarrelTransform().localRotation);
         }
 
         // A non-zero vertical offset pre-tilts the barrel: recoil and range start at minus the
@@ -51,7 +51,7 @@ internal sealed class TurretAimEngine : ITickable, INodesEngine, IQueryableNodeE
         {
             angleData.SetAimRecoil(-cacheTurretAimNode.Slot03.verticalAngleOffset * 0.0174532924f);
             angleData.SetAimRange(angleData.GetAimSpread());
-            updateRotation(cacheTurretAimNode.turretParts, angleData);
+            updateRotation(cacheTurretAimNode.Slot04, angleData);
         }
     }
 
@@ -69,15 +69,15 @@ internal sealed class TurretAimEngine : ITickable, INodesEngine, IQueryableNodeE
             StunnableNode controlData;
             // Aiming needs a stunnable node for the machine, an enabled turret and aiming allowed;
             // if the machine has no such node it is skipped entirely.
-            if (this.GetNodesDatabase().TryQueryNode<StunnableNode>(activeTurret.Slot11.GetMachineId(), out controlData) == true && !activeTurret.activeState.disabled && activeTurret.Slot08.EnableAiming() == true)
+            if (this.GetNodesDatabase().TryQueryNode<StunnableNode>(activeTurret.Slot11.GetMachineId(), out controlData) == true && !activeTurret.Slot13.disabled && activeTurret.Slot08.IsActive() == true)
             {
                 // Off-screen turrets are not updated unless they belong to the local player, and
                 // stunned machines never turn.
-                if ((!activeTurret.screenState.offScreen || activeTurret.Slot11.IsLocalPlayer()) && controlData.stunComponent.stunned == false)
+                if ((!activeTurret.Slot12.offScreen || activeTurret.Slot11.IsLocalPlayer()) && controlData.stunComponent.stunned == false)
                 {
                     WeaponRaycast weaponRaycast = activeTurret.Slot07.GetRaycast();
-                    weaponRaycast.SetMaxRange((float)activeTurret.info.maxRange);
-                    activeTurret.angleData.SetAimTarget(weaponRaycast.targetPoint);
+                    weaponRaycast.SetMaxRange((float)activeTurret.Slot09.maxRange);
+                    activeTurret.Slot06.SetAimTarget(weaponRaycast.targetPoint);
 
                     //get turret point
                     bool flag = false;
@@ -102,9 +102,9 @@ internal sealed class TurretAimEngine : ITickable, INodesEngine, IQueryableNodeE
         Vector3 aimPoint = weaponRaycast.aimPoint;
         // Machines not under local control always aim at the aim point, because the free-forward
         // direction applies only to the controlling player.
-        if (turret.angleData.aimToPoint || !turret.Slot11.IsInControl())
+        if (turret.Slot06.aimToPoint || !turret.Slot11.IsInControl())
         {
-            point = aimPoint - turret.turretParts.GetBarrel().position;
+            point = aimPoint - turret.Slot04.GetBarrelTransform().position;
         }
         else
         {
@@ -178,15 +178,15 @@ internal sealed class TurretAimEngine : ITickable, INodesEngine, IQueryableNodeE
     {
         bool angleLimitAzimuthFlag;
 
-        var mountMode = turret.turretType.GetMountMode();
-        MountTransforms turretParts = turret.turretParts;
+        var mountMode = turret.Slot02.GetMountMode();
+        MountTransforms turretParts = turret.Slot04;
         TurretLimits limits = turret.Slot03;
-        IAimController angleData = turret.angleData;
+        IAimController angleData = turret.Slot06;
         Transform mountTransform = turret.Slot01.T;
 
         var worldAngularVelocity = turret.Slot14.rb.angularVelocity;
 
-        var motorSpeed = turret.motor.GetMotorSpeed();
+        var motorSpeed = turret.Slot05.GetMotorSpeed();
 
         // Both flags are cleared each frame; the calculators and ApplyAnglesToTurret OR into them
         // or set them again.
@@ -194,7 +194,7 @@ internal sealed class TurretAimEngine : ITickable, INodesEngine, IQueryableNodeE
         angleData.SetAimLocked(false);
 
         angleLimitAzimuthFlag = false;
-        if (mountMode == MountMode.Turret)
+        if (mountMode == MountMode.MountVertical)
         {
             CalculateTurretAngles(world_target, motorSpeed, mountTransform, turretParts, limits, angleData,
                                   out angleLimitAzimuthFlag, out angleLimitPitchFlag);
@@ -224,7 +224,7 @@ internal sealed class TurretAimEngine : ITickable, INodesEngine, IQueryableNodeE
         angleLimitAzimuthFlag = false;
         angleLimitElevationFlag = false;
         
-        if (parts.GetMount() != null)
+        if (parts.GetMountTransform() != null)
         {
             // The azimuth is the signed angle in the mount's horizontal XZ plane from forward,
             // positive toward +X. Acos of the clamped dot gives 0..π, and the sign of the X
@@ -254,7 +254,7 @@ internal sealed class TurretAimEngine : ITickable, INodesEngine, IQueryableNodeE
             LocalData.SetAimSmoothing(Azimuth);
         }
 
-        if (parts.GetBarrel() != null)
+        if (parts.GetBarrelTransform() != null)
         {
             Vector3 vectorAnywhereToSameXAsLocalPoint = localPoint;
             Vector3 noHorizontalComponent = vectorAnywhereToSameXAsLocalPoint;
@@ -304,7 +304,7 @@ internal sealed class TurretAimEngine : ITickable, INodesEngine, IQueryableNodeE
         
         var maxMotorAngle = motorSpeed * Time.deltaTime * Mathf.Deg2Rad;
 
-        if (parts.GetMount() != null)
+        if (parts.GetMountTransform() != null)
         {
             var normalized = localPoint;
             normalized.z = 0f;
@@ -328,7 +328,7 @@ internal sealed class TurretAimEngine : ITickable, INodesEngine, IQueryableNodeE
             angleData.SetAimSmoothing(Azimuth);
         }
 
-        if (parts.GetBarrel() != null)
+        if (parts.GetBarrelTransform() != null)
         {
 
             var normalizedNoZ = localPoint;
@@ -438,30 +438,30 @@ internal sealed class TurretAimEngine : ITickable, INodesEngine, IQueryableNodeE
     /// </summary>
     void updateRotation(MountTransforms partsData, IAimController angleData)
     {
-        if (partsData.GetMount() != null)
+        if (partsData.GetMountTransform() != null)
         {
-            partsData.GetMount().localRotation = angleData.GetAimRotation();
+            partsData.GetMountTransform().localRotation = angleData.GetAimRotation();
         }
 
-        if (partsData.GetBarrel() != null)
+        if (partsData.GetBarrelTransform() != null)
         {
-            partsData.GetBarrel().localRotation = angleData.GetAimOffsetRotation();
+            partsData.GetBarrelTransform().localRotation = angleData.GetAimOffsetRotation();
         }
 
-        if (partsData.GetAim() != null)
+        if (partsData.GetRootTransform() != null)
         {
-            partsData.GetAim().localRotation = angleData.GetAimOffsetRotation();
+            partsData.GetRootTransform().localRotation = angleData.GetAimOffsetRotation();
         }
 
-        if (partsData.GetMount() != null)
+        if (partsData.GetMountTransform() != null)
         {
-            partsData.GetMount().Rotate(partsData.GetMount().up, angleData.GetAimSpread() * 57.2957764f, Space.World);
+            partsData.GetMountTransform().Rotate(partsData.GetMountTransform().up, angleData.GetAimSpread() * 57.2957764f, Space.World);
         }
 
-        if (partsData.GetBarrel() != null)
+        if (partsData.GetBarrelTransform() != null)
         {
-            var barrelTransform = partsData.GetBarrel();
-            var barrelAimTransform = partsData.GetAim();
+            var barrelTransform = partsData.GetBarrelTransform();
+            var barrelAimTransform = partsData.GetRootTransform();
             var elevationInDegrees = angleData.GetAimRecoil() * 57.2957764f;
             var right = barrelTransform.right;
             // With an aim child, negative angles tilt the barrel itself and positive ones tilt

@@ -1,6 +1,7 @@
 /// <summary>
-/// Component of a game entity's user interface that its node holds; no engine reads a member of it.
+/// Component of a game entity that its node calls Ui: whether its thruster pushed this frame and
+/// in which direction, which the cube movement engine keeps.
 /// </summary>
-internal interface UiComponent
+internal interface UiComponent : IForceState
 {
 }

@@ -55,7 +55,7 @@ internal sealed class VehicleSpeedEngine : Svelto.ECS.SingleNodeEngine<PlayerNod
     protected override void Add(PlayerNode8 value)
     {
         this.AddPart(value);
-        DispatchOnSet<bool> isPartDisabled = value.aegr.isPartDisabled;
+        DispatchOnSet<bool> isPartDisabled = value.Ammo.isPartDisabled;
         {
             // Disabled parts are dropped from their owner's list and re-added when enabled again.
             isPartDisabled.NotifyOnValueSet(this.OnPartDisabledChanged);
@@ -64,7 +64,7 @@ internal sealed class VehicleSpeedEngine : Svelto.ECS.SingleNodeEngine<PlayerNod
 
     protected override void Remove(PlayerNode8 value)
     {
-        DispatchOnSet<bool> isPartDisabled = value.aegr.isPartDisabled;
+        DispatchOnSet<bool> isPartDisabled = value.Ammo.isPartDisabled;
         {
             isPartDisabled.StopNotify(this.OnPartDisabledChanged);
         }
@@ -406,7 +406,7 @@ internal sealed class VehicleSpeedEngine : Svelto.ECS.SingleNodeEngine<PlayerNod
 
     void OnServerConfig(ConfigAnswer message)
     {
-        speedFactor = message.asbp();      
+        speedFactor = message.GetScale();      
     }
 
     float speedFactor = 1f;

@@ -1,10 +1,11 @@
 interface VisualsComponent
 {
     /// <summary>
-    /// Health and max health are separate ints with their own setters.
+    /// How many of the machine's thrusters share this one's up and down pitch faces, each a
+    /// separate int with its own setter.
     /// </summary>
-    int GetHealth();
-    void SetHealth( int health );
-    int GetMaxHealth();
-    void SetMaxHealth( int maxHealth );
+    int GetUpFaceCount();
+    void SetUpLinks( int count );
+    int GetDownFaceCount();
+    void SetDownLinks( int count );
 }

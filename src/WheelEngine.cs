@@ -107,7 +107,7 @@ sealed class WheelEngine : SingleNodeEngine<PlayerEntityNode2>, IQueryableNodeEn
             distance = hit.distance;
 
         // Locally owned wheels do not take grounded from this cast.
-        if (!node.Component01.OwnedByMe())
+        if (!node.Component01.__nda3e883583af3de2ccdbe8cd())
             node.Component17.grounded = grounded;
         node.Component17.distanceToGround = distance;
     }
@@ -115,7 +115,7 @@ sealed class WheelEngine : SingleNodeEngine<PlayerEntityNode2>, IQueryableNodeEn
     void UpdateSteering(PlayerEntityNode2 node)
     {
         // Steering is derived from rotation only for remote, non-AI vehicles.
-        if (!node.Component01.IsAiOwned() && !node.Component01.OwnedByMe())
+        if (!node.Component01.__nce334cc92bf0cf30b76855f9() && !node.Component01.__nda3e883583af3de2ccdbe8cd())
             ComputeSteeringAngle(node);
     }
 

@@ -53,10 +53,10 @@ internal sealed class WheelPhysicsEngine : IPhysicallyTickable, IQueryableNodeEn
         for (int i = 0; i < nodesOfType.Count; i++)
         {
             EntityNode4 node = nodesOfType[i];
-            if (node.adye.__nda3e883583af3de2ccdbe8cd() || node.adye.__nce334cc92bf0cf30b76855f9())
+            if (node.weaponConfig.__nda3e883583af3de2ccdbe8cd() || node.weaponConfig.__nce334cc92bf0cf30b76855f9())
             {
                 UpdateCenterOfMassData(node);
-                if (!node.adyr.disabled)
+                if (!node.ammoData.disabled)
                 {
                     UpdateGroundedState(node);
                     UpdateCurrentFriction(node);
@@ -76,7 +76,7 @@ internal sealed class WheelPhysicsEngine : IPhysicallyTickable, IQueryableNodeEn
         {
             // Friction reaches the moving stiffness at 35% of max speed; for example max speed 20
             // and speed 3.5 gives a ratio of 0.5, halfway between stopped and moving stiffness.
-            float speedPerMaxSpeedRatio = node.adyg.rb.velocity.magnitude / (node.adym.maxSpeed * 0.35f);
+            float speedPerMaxSpeedRatio = node.movementData.rb.velocity.magnitude / (node.maxSpeedSettings.maxSpeed * 0.35f);
             speedPerMaxSpeedRatio = Mathf.Clamp01(speedPerMaxSpeedRatio);
             float frictionDifference = node.Physics.movingFrictionStiffness - node.Physics.stoppedFrictionStiffness;
             frictionDifference *= (speedPerMaxSpeedRatio);
@@ -100,13 +100,13 @@ internal sealed class WheelPhysicsEngine : IPhysicallyTickable, IQueryableNodeEn
 
     private void UpdateCenterOfMassData(EntityNode4 node)
     {
-        Vector3 worldCenterOfMass = node.adyg.rb.worldCenterOfMass;
+        Vector3 worldCenterOfMass = node.movementData.rb.worldCenterOfMass;
         Vector3 originalWorldCenterOfMass = node.Ai.forcePointTransform.position;
         Vector3 axisDif = worldCenterOfMass - originalWorldCenterOfMass;
         SetForcePoint(node, axisDif);
         // The difference is taken between squared lengths, so the 0.05 threshold is in squared
         // units; side and distance are only recomputed on a noticeable change.
-        float mag = axisDif.sqrMagnitude - node.adyl.distance * node.adyl.distance;
+        float mag = axisDif.sqrMagnitude - node.centreOfMassDistance.distance * node.centreOfMassDistance.distance;
         if (Mathf.Abs(mag) > 0.05f)
         {
             UpdateMachineSideAndDistance(node, axisDif);
@@ -157,16 +157,16 @@ internal sealed class WheelPhysicsEngine : IPhysicallyTickable, IQueryableNodeEn
         // With no grounded wheels this divides by zero, which produces a NaN or infinite normal.
         averagedNormal /= groundedWheels;
         float slopeScalar = 1;
-        SlopeSettings modelInfo = node.adys;
+        SlopeSettings modelInfo = node.slopeSettings;
         float angle = Vector3.Angle(averagedNormal, Vector3.up);
         // Between the two thresholds the scalar falls linearly from 1 to minFrictionScalar; for
         // example thresholds of 20 and 40 with an angle of 30 give a percent of 0.5 and a scalar
         // of 0.5 plus half of the minimum.
-        if (angle >= node.adys.angleWithMinFriction)
+        if (angle >= node.slopeSettings.angleWithMinFriction)
         {
             slopeScalar = modelInfo.minFrictionScalar;
         }
-        else if (angle > node.adys.angleWithMaxFriction)
+        else if (angle > node.slopeSettings.angleWithMaxFriction)
         {
             float anglePercent =
                 ((angle - modelInfo.angleWithMaxFriction)
@@ -175,7 +175,7 @@ internal sealed class WheelPhysicsEngine : IPhysicallyTickable, IQueryableNodeEn
                 (anglePercent * modelInfo.minFrictionScalar
                  + (1f - anglePercent) * 1f);
         }
-        node.adyt.currentSlopeScalar = slopeScalar;
+        node.movementLimits.currentSlopeScalar = slopeScalar;
     }
 
     private void SetForcePoint(EntityNode4 node, Vector3 axisDif)
@@ -192,7 +192,7 @@ internal sealed class WheelPhysicsEngine : IPhysicallyTickable, IQueryableNodeEn
         float dot =
             Vector3.Dot(
                 axisDifferences,
-                node.adyg.rb.transform.right);
+                node.movementData.rb.transform.right);
         float magnitude = axisDifferences.magnitude;
         // Offsets of 0.2 or less count as Middle; a dot of ±0.01 around zero also counts as
         // Middle.
@@ -215,14 +215,14 @@ internal sealed class WheelPhysicsEngine : IPhysicallyTickable, IQueryableNodeEn
         {
             node.Equipment.machineSide = MachineSide.Middle;
         }
-        node.adyl.distance = magnitude;
+        node.centreOfMassDistance.distance = magnitude;
     }
 
     private void UpdatePhysics(EntityNode4 node)
     {
-        Vector3 newForce = node.Skills.pendingForce * node.adyt.currentSlopeScalar;
-        Vector3 newVelocityForce = node.Skills.pendingVelocityChangeForce * node.adyt.currentSlopeScalar;
-        Rigidbody rb = node.adyg.rb;
+        Vector3 newForce = node.Skills.pendingForce * node.movementLimits.currentSlopeScalar;
+        Vector3 newVelocityForce = node.Skills.pendingVelocityChangeForce * node.movementLimits.currentSlopeScalar;
+        Rigidbody rb = node.movementData.rb;
         // With no grounded wheels, neither force is applied at all.
         if (node.Stats.groundedWheelCount > 0)
         {
@@ -248,9 +248,9 @@ internal sealed class WheelPhysicsEngine : IPhysicallyTickable, IQueryableNodeEn
                     // Turning gets 20% extra force.
                     newForce *= 1.2f;
                 }
-                node.adyg.rb.AddForceAtPosition(newForce, node.Ai.forcePoint);
+                node.movementData.rb.AddForceAtPosition(newForce, node.Ai.forcePoint);
             }
-            node.adyg.rb.AddForce(newVelocityForce, ForceMode.VelocityChange);
+            node.movementData.rb.AddForce(newVelocityForce, ForceMode.VelocityChange);
         }
     }
 }

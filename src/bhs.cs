@@ -1,6 +1,8 @@
 /// <summary>
-/// Component of the entity node set in slot 5; its engines read nothing from it.
+/// Component of the entity node set in slot 5: the speed of the turret's motor, which the turret
+/// aim engine turns it by.
 /// </summary>
 internal interface bhs
 {
+	float GetMotorSpeed();
 }

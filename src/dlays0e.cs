@@ -289,7 +289,7 @@ internal sealed class MachineSoundPlayer
             }
             // A leg counts as moving while it is not resting, or while its graphics are locked but
             // not yet settled.
-            shouldMove |= !legData.isResting || legGraphics.IsLocked && !legGraphics.IsSettled;
+            shouldMove |= !legData.isSnapped || legGraphics.IsLocked && !legGraphics.IsFinished;
             anyLocked |= legData.isLocked;
             anyTimerRunning |= legData.IsTimerRunning();
             tierSum += cubeLeg.tier;

@@ -1,6 +1,7 @@
 /// <summary>
-/// Component of the entity node set in slot 2; its engines read nothing from it.
+/// Component of the entity node set in slot 2: how the turret is mounted, which the turret aim
+/// engine reads.
 /// </summary>
-internal interface dzg
+internal interface dzg : IMountModeProvider
 {
 }
