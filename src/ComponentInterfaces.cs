@@ -191,6 +191,7 @@ internal interface WeaponConfig
 	bool __nda3e883583af3de2ccdbe8cd();
 	bool __nce334cc92bf0cf30b76855f9();
 	int __n6ffd71016920358cb3749874() { return GetMachineId(); }
+	int __n9a473ef1c16fc9cb82abf491() { return GetPlayerId(); }
 }
 
 internal interface IForceState

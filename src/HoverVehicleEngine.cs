@@ -72,9 +72,9 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
         if (node is MachineNode)
         {
             MachineNode rotor = node as MachineNode;
-            if (rotor.ownerComponent.IsLocalPlayer())
+            if (rotor.Move.IsLocalPlayer())
             {
-                CubeFaceData rotorData = rotor.rotorDataComponent.rotorData;
+                CubeFaceData rotorData = rotor.steering.rotorData;
                 // Despite its name, this flag marks rotors that face Down or have no face; they go
                 // to the lift list, all other faces are side rotors. AddRotor repeats the same
                 // rule and must stay in step with it.
@@ -87,13 +87,13 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
                 {
                     this.sideRotors.Add(rotor);
                 }
-                rotor.disabledComponent.isPartDisabled.NotifyOnValueSet(new Action<int, bool>(this.OnPartDisabledChanged));
+                rotor.Health.isPartDisabled.NotifyOnValueSet(new Action<int, bool>(this.OnPartDisabledChanged));
                 MachineNode2 machine;
                 // Marks the tuning stale so the next tick recalculates it with the new rotor
                 // included.
-                if (GetNodesDB().TryQueryNode<MachineNode2>(rotor.ownerComponent.GetMachineId(), out machine))
+                if (GetNodesDB().TryQueryNode<MachineNode2>(rotor.Move.GetMachineId(), out machine))
                 {
-                    machine.Stats.SetNeedsUpdate(true);
+                    machine.Stats.SetEnabled(true);
                 }
             }
         }
@@ -113,12 +113,12 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
         if (node is MachineNode)
         {
             MachineNode rotor = node as MachineNode;
-            if (rotor.ownerComponent.IsLocalPlayer())
+            if (rotor.Move.IsLocalPlayer())
             {
                 // A rotor is in at most one list; removing from both avoids needing to know which.
                 this.liftRotors.UnorderedRemove(rotor);
                 this.sideRotors.UnorderedRemove(rotor);
-                rotor.disabledComponent.isPartDisabled.StopNotify(new Action<int, bool>(this.OnPartDisabledChanged));
+                rotor.Health.isPartDisabled.StopNotify(new Action<int, bool>(this.OnPartDisabledChanged));
             }
         }
         else if (node is MachineNode2)
@@ -157,7 +157,7 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
                         // scales by its tilt values.
                         this.ReadInput(machine);
                         this.UpdateInputAmount(machine);
-                        if (machine.Stats.NeedsUpdate())
+                        if (machine.Stats.GetEnabled())
                         {
                             this.Recalculate(machine);
                         }
@@ -185,7 +185,7 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
                     // Refreshes the lift centre and balance about once per second, since rotor
                     // positions drift as the body moves.
                     this.TickCentreTimer(machine, deltaSec);
-                    if (machine.Stats.NeedsUpdate())
+                    if (machine.Stats.GetEnabled())
                     {
                         this.Recalculate(machine);
                     }
@@ -209,7 +209,7 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
                         // Force acts at the centre of mass shifted by the force offset from
                         // RecalculateBalance, rotated into world space, so an off-centre lift
                         // layout also makes a torque.
-                        Vector3 point = rb.worldCenterOfMass + rb.transform.rotation * machine.Physics.GetForceOffset();
+                        Vector3 point = rb.worldCenterOfMass + rb.transform.rotation * machine.Physics.GetPosition();
                         rb.AddForceAtPosition(this.accumulatedForce, point);
                         rb.AddTorque(this.accumulatedTorque);
                     }
@@ -240,9 +240,9 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
         }
         // 0.333333 stands in for one third, so three axes give 0.999999, just under 1.
         amount *= 0.333333f;
-        machine.Team.SetInputAmount(amount);
-        machine.Owner.SetAscending(flags.GetFlagOne());
-        machine.Owner.SetDescending(flags.GetFlagTwo());
+        machine.Team.SetLimit(amount);
+        machine.Owner.SetActive(flags.GetFlagOne());
+        machine.Owner.SetLocked(flags.GetFlagTwo());
     }
 
     private void TickCentreTimer(MachineNode2 machine, float deltaSec)
@@ -317,17 +317,17 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
         IFlagSet flags = machine.Inventory;
         // Compares against the position stored last physics step; the first call compares with
         // whatever HoverState starts with.
-        bool isFalling = machine.Weapon.rb.position.y - hoverState.GetLastPosition().y < 0f;
-        if (hoverState.WasFalling() && !isFalling && flags.GetFlagTwo())
+        bool isFalling = machine.Weapon.rb.position.y - hoverState.GetOffset().y < 0f;
+        if (hoverState.GetIsVisible() && !isFalling && flags.GetFlagTwo())
         {
-            hoverState.SetHeightLocked(true);
+            hoverState.SetIsFrozen(true);
         }
         else if (flags.GetFlagOne() || flags.GetFlagThree() || flags.GetFlagFour() || flags.GetFlagFive() || flags.GetFlagSix() || flags.GetFlagSeven() || flags.GetFlagEight())
         {
-            hoverState.SetHeightLocked(false);
+            hoverState.SetIsFrozen(false);
         }
-        hoverState.SetFalling(isFalling);
-        hoverState.SetLastPosition(machine.Weapon.rb.position);
+        hoverState.SetIsVisible(isFalling);
+        hoverState.SetOffset(machine.Weapon.rb.position);
     }
 
     /// <summary>
@@ -386,16 +386,16 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
         IVehicleTuning tuning = machine.Shield;
         // Reset first so a released key stops tilting at once instead of keeping last frame's
         // tilt.
-        tilt.SetInputTilt(Vector3.zero);
+        tilt.SetVelocity(Vector3.zero);
         if (hasMovementTilt)
         {
             // Normalized so opposite keys cancel to zero and diagonals get no extra tilt; scaled
             // by the averaged movement tilt, already turned into radians.
-            tilt.SetInputTilt(tilt.GetInputTilt() + movementTilt.normalized * tuning.GetDownforce());
+            tilt.SetVelocity(tilt.GetVelocity() + movementTilt.normalized * tuning.GetDownforce());
         }
         if (hasBankTilt)
         {
-            tilt.SetInputTilt(tilt.GetInputTilt() + bankTilt.normalized * tuning.GetCollisionDamping());
+            tilt.SetVelocity(tilt.GetVelocity() + bankTilt.normalized * tuning.GetCollisionDamping());
         }
     }
 
@@ -411,7 +411,7 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
             this.UpdateTargetTilt(machine);
             // Stores the height already multiplied by the ceiling factor; ApplyHeightForce
             // multiplies by it again, while strafe and level pass the stored value straight on.
-            machine.Audio.SetAltitude(machine.Weapon.rb.position.y * machine.Shield.GetTopSpeed());
+            machine.Audio.SetSpeed(machine.Weapon.rb.position.y * machine.Shield.GetTopSpeed());
             this.UpdateLiftMass(machine);
             this.UpdateRotorVelocities(machine, deltaSec);
             this.ApplyHeightForce(machine);
@@ -435,14 +435,14 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
         {
             factor = 0.5f;
         }
-        Vector3 inputTilt = tilt.GetInputTilt();
+        Vector3 inputTilt = tilt.GetVelocity();
         inputTilt.x *= factor;
-        tilt.SetTargetTilt(inputTilt);
-        if (!machine.Renderer.IsHeightLocked())
+        tilt.SetAnchor(inputTilt);
+        if (!machine.Renderer.GetIsFrozen())
         {
-            Vector3 balanceTilt = tilt.GetBalanceTilt();
+            Vector3 balanceTilt = tilt.GetOffset();
             balanceTilt.x *= factor;
-            tilt.SetTargetTilt(tilt.GetTargetTilt() + balanceTilt);
+            tilt.SetAnchor(tilt.GetAnchor() + balanceTilt);
         }
     }
 
@@ -474,13 +474,13 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
         }
         // Carried mass is capped by the summed carry limit of the lift rotors, so a machine
         // heavier than that limit cannot be fully held up.
-        machine.Animation.SetCarriedMass(Mathf.Min(tuning.GetReverseSpeed(), machine.Weapon.rb.mass));
-        machine.Animation.SetLiftMass(ratio * machine.Animation.GetCarriedMass());
+        machine.Animation.SetSecondParam(Mathf.Min(tuning.GetReverseSpeed(), machine.Weapon.rb.mass));
+        machine.Animation.SetFirstParam(ratio * machine.Animation.GetSecondParam());
     }
 
     private void UpdateRotorVelocities(MachineNode2 machine, float deltaSec)
     {
-        machine.Collider.SetCentreOfMass(machine.Weapon.rb.centerOfMass);
+        machine.Collider.SetPosition(machine.Weapon.rb.centerOfMass);
         for (int i=0; i<this.liftRotors.Count; i+=1)
         {
             this.UpdateRotorVelocity(deltaSec, this.liftRotors[i]);
@@ -500,9 +500,9 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
     /// </summary>
     private void UpdateRotorVelocity(float deltaSec, MachineNode rotor)
     {
-        Vector3 position = rotor.transformComponent.T.position;
-        Vector3 localPosition = rotor.transformComponent.T.localPosition;
-        CubeFaceData rotorData = rotor.rotorDataComponent.rotorData;
+        Vector3 position = rotor.Turn.T.position;
+        Vector3 localPosition = rotor.Turn.T.localPosition;
+        CubeFaceData rotorData = rotor.steering.rotorData;
         // deltaSec must be non-zero or the velocity becomes infinite or NaN.
         rotorData.TopRight = (localPosition - rotorData.TopLeft) / deltaSec;
         rotorData.TopLeft = localPosition;
@@ -521,8 +521,8 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
         for (int i = 0; i < this.sideRotors.Count; i += 1)
         {
             MachineNode rotor = this.sideRotors[i];
-            CubeFaceData rotorData = rotor.rotorDataComponent.rotorData;
-            Vector3 up = rotor.transformComponent.T.up;
+            CubeFaceData rotorData = rotor.steering.rotorData;
+            Vector3 up = rotor.Turn.T.up;
             float direction = 1f;
             bool hasFaceInput = this.TryGetFaceInput(machine, rotorData.Face, out direction);
             bool hasRotationInput = false;
@@ -532,8 +532,8 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
             }
             if (hasFaceInput || hasRotationInput)
             {
-                Vector3 position = rotor.transformComponent.T.position;
-                Vector3 force = up * direction * rotor.forceComponent.forceMagnitude;
+                Vector3 position = rotor.Turn.T.position;
+                Vector3 force = up * direction * rotor.TargetingReticle.forceMagnitude;
                 // Force is passed through the sway controller with a ceiling-scaled height.
                 force = this.MathUtility.ComputeOffset(force, position.y * machine.Shield.GetTopSpeed());
                 rb.AddForceAtPosition(force, position);
@@ -560,16 +560,16 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
                 this.AddRotor(rotor);
             }
             MachineNode2 machine;
-            if (this.GetNodesDB().TryQueryNode<MachineNode2>(rotor.ownerComponent.GetMachineId(), out machine))
+            if (this.GetNodesDB().TryQueryNode<MachineNode2>(rotor.Move.GetMachineId(), out machine))
             {
-                machine.Stats.SetNeedsUpdate(true);
+                machine.Stats.SetEnabled(true);
             }
         }
     }
 
     private void AddRotor(MachineNode rotor)
     {
-        CubeFaceData rotorData = rotor.rotorDataComponent.rotorData;
+        CubeFaceData rotorData = rotor.steering.rotorData;
         rotorData.IsDestroyed = (rotorData.Face == 0 || rotorData.Face == CubeFace.Down );
         if (rotorData.IsDestroyed)
         {
@@ -593,7 +593,7 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
     /// </summary>
     private void Recalculate(MachineNode2 machine)
     {
-        machine.Stats.SetNeedsUpdate(false);
+        machine.Stats.SetEnabled(false);
         this.RecalculateTuning(machine);
         this.RecalculateBalance(machine);
     }
@@ -608,7 +608,7 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
         IVehicleTuning tuning = machine.Shield;
         int count = this.liftRotors.Count;
         int count2 = this.sideRotors.Count;
-        machine.Collider.SetCentreOfMass(machine.Weapon.rb.centerOfMass);
+        machine.Collider.SetPosition(machine.Weapon.rb.centerOfMass);
         tuning.SetTopSpeed(0f);
         tuning.SetReverseSpeed(0f);
         tuning.SetTurnSpeed(0f);
@@ -639,40 +639,40 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
         for (int i = 0; i < count; i += 1)
         {
             MachineNode rotor = this.liftRotors[i];
-            Vector3 localPosition = rotor.transformComponent.T.localPosition;
-            tuning.SetTopSpeed(tuning.GetTopSpeed() + rotor.ceilingComponent.ceilingHeightModifier);
-            tuning.SetReverseSpeed(tuning.GetReverseSpeed() + rotor.carryComponent.maxCarryMass);
-            tuning.SetTurnSpeed(tuning.GetTurnSpeed() + rotor.heightComponent.heightMaxChangeSpeed);
-            tuning.SetBrakeForce(tuning.GetBrakeForce() + rotor.heightComponent.heightAcceleration);
-            tuning.SetSuspensionStiffness(tuning.GetSuspensionStiffness() + rotor.strafeComponent.strafeAcceleration);
-            tuning.SetSuspensionDamping(tuning.GetSuspensionDamping() + rotor.turnComponent.turnAcceleration);
-            tuning.SetSteerAssist(tuning.GetSteerAssist() + rotor.turnComponent.turnMaxRate);
-            tuning.SetGripFactor(tuning.GetGripFactor() + rotor.turnComponent.turnTangentalAcceleration);
-            tuning.SetAirDrag(tuning.GetAirDrag() + rotor.turnComponent.turnTangentalMaxSpeed);
-            tuning.SetMass(tuning.GetMass() + rotor.levelComponent.levelAcceleration);
-            tuning.SetEngineTorque(tuning.GetEngineTorque() + rotor.levelComponent.levelMaxRate);
-            tuning.SetMaxRpm(tuning.GetMaxRpm() + rotor.driftComponent.driftAcceleration);
-            tuning.SetGearShiftDelay(tuning.GetGearShiftDelay() + rotor.driftComponent.driftMaxSpeedAngle);
-            tuning.SetBoostMultiplier(tuning.GetBoostMultiplier() + rotor.tiltComponent.rotorRadius);
-            tuning.SetHandbrakeForce(tuning.GetHandbrakeForce() + rotor.tiltComponent.zeroTiltRadius);
-            tuning.SetAntiRollForce(tuning.GetAntiRollForce() + rotor.tiltComponent.tiltDegrees);
-            tuning.SetDownforce(tuning.GetDownforce() + rotor.tiltComponent.movementTilt);
-            tuning.SetCollisionDamping(tuning.GetCollisionDamping() + rotor.tiltComponent.bankTilt);
-            tuning.SetWheelRadius(tuning.GetWheelRadius() + rotor.tiltComponent.fullHoverAngle);
-            tuning.SetWheelWidth(tuning.GetWheelWidth() + rotor.tiltComponent.minHoverAngle);
-            tuning.SetWheelMass(tuning.GetWheelMass() + rotor.tiltComponent.minHoverRatio);
+            Vector3 localPosition = rotor.Turn.T.localPosition;
+            tuning.SetTopSpeed(tuning.GetTopSpeed() + rotor.systemUI.ceilingHeightModifier);
+            tuning.SetReverseSpeed(tuning.GetReverseSpeed() + rotor.Looks.maxCarryMass);
+            tuning.SetTurnSpeed(tuning.GetTurnSpeed() + rotor.Inputs.heightMaxChangeSpeed);
+            tuning.SetBrakeForce(tuning.GetBrakeForce() + rotor.Inputs.heightAcceleration);
+            tuning.SetSuspensionStiffness(tuning.GetSuspensionStiffness() + rotor.input.strafeAcceleration);
+            tuning.SetSuspensionDamping(tuning.GetSuspensionDamping() + rotor.ReplayInputs.turnAcceleration);
+            tuning.SetSteerAssist(tuning.GetSteerAssist() + rotor.ReplayInputs.turnMaxRate);
+            tuning.SetGripFactor(tuning.GetGripFactor() + rotor.ReplayInputs.turnTangentalAcceleration);
+            tuning.SetAirDrag(tuning.GetAirDrag() + rotor.ReplayInputs.turnTangentalMaxSpeed);
+            tuning.SetMass(tuning.GetMass() + rotor.audio.levelAcceleration);
+            tuning.SetEngineTorque(tuning.GetEngineTorque() + rotor.audio.levelMaxRate);
+            tuning.SetMaxRpm(tuning.GetMaxRpm() + rotor.land.driftAcceleration);
+            tuning.SetGearShiftDelay(tuning.GetGearShiftDelay() + rotor.land.driftMaxSpeedAngle);
+            tuning.SetBoostMultiplier(tuning.GetBoostMultiplier() + rotor.particles.rotorRadius);
+            tuning.SetHandbrakeForce(tuning.GetHandbrakeForce() + rotor.particles.zeroTiltRadius);
+            tuning.SetAntiRollForce(tuning.GetAntiRollForce() + rotor.particles.tiltDegrees);
+            tuning.SetDownforce(tuning.GetDownforce() + rotor.particles.movementTilt);
+            tuning.SetCollisionDamping(tuning.GetCollisionDamping() + rotor.particles.bankTilt);
+            tuning.SetWheelRadius(tuning.GetWheelRadius() + rotor.particles.fullHoverAngle);
+            tuning.SetWheelWidth(tuning.GetWheelWidth() + rotor.particles.minHoverAngle);
+            tuning.SetWheelMass(tuning.GetWheelMass() + rotor.particles.minHoverRatio);
             // Offsets are taken in the horizontal plane. The squared distance has a floor of 1 so
             // rotors near the centre still give some turn inertia; example: an offset of (0.5,0,0)
             // adds 1, not 0.25.
-            Vector3 offset = localPosition - machine.Collider.GetCentreOfMass();
+            Vector3 offset = localPosition - machine.Collider.GetPosition();
             offset.y = 0f;
             tuning.SetWheelFriction(tuning.GetWheelFriction() + Mathf.Max(offset.sqrMagnitude, 1f));
-            tuning.SetCentreOfMass(tuning.GetCentreOfMass() + offset / rotor.forcePointComponent.forcePointScale);
+            tuning.SetCentreOfMass(tuning.GetCentreOfMass() + offset / rotor.camera.forcePointScale);
         }
         for (int i = 0; i < count2; i += 1)
         {
             MachineNode sideRotor = this.sideRotors[i];
-            tuning.SetTopSpeed(tuning.GetTopSpeed() + sideRotor.ceilingComponent.ceilingHeightModifier);
+            tuning.SetTopSpeed(tuning.GetTopSpeed() + sideRotor.systemUI.ceilingHeightModifier);
         }
         // With no lift rotors the averages are skipped and the values stay summed, that is zero
         // except the ceiling modifier and 100.
@@ -701,7 +701,7 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
             tuning.SetCentreOfMass(tuning.GetCentreOfMass() * scale);
             // The averaged offset is moved back into body space by adding the centre of mass it
             // was measured from.
-            tuning.SetCentreOfMass(tuning.GetCentreOfMass() + machine.Collider.GetCentreOfMass());
+            tuning.SetCentreOfMass(tuning.GetCentreOfMass() + machine.Collider.GetPosition());
         }
         if (count + count2 > 0)
         {
@@ -717,25 +717,25 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
     private void RecalculateCentre(MachineNode2 machine)
     {
         int count = this.liftRotors.Count;
-        machine.Collider.SetCentreOfMass(machine.Weapon.rb.centerOfMass);
+        machine.Collider.SetPosition(machine.Weapon.rb.centerOfMass);
         IVehicleTuning tuning = machine.Shield;
         tuning.SetWheelFriction(0f);
         tuning.SetCentreOfMass(Vector3.zero);
         for (int i = 0; i < count; i += 1)
         {
             MachineNode rotor = this.liftRotors[i];
-            Vector3 localPosition = rotor.transformComponent.T.localPosition;
-            Vector3 offset = localPosition - machine.Collider.GetCentreOfMass();
+            Vector3 localPosition = rotor.Turn.T.localPosition;
+            Vector3 offset = localPosition - machine.Collider.GetPosition();
             offset.y = 0f;
             tuning.SetWheelFriction(tuning.GetWheelFriction() + Mathf.Max(offset.sqrMagnitude, 1f));
-            tuning.SetCentreOfMass(tuning.GetCentreOfMass() + offset / rotor.forcePointComponent.forcePointScale);
+            tuning.SetCentreOfMass(tuning.GetCentreOfMass() + offset / rotor.camera.forcePointScale);
         }
         if (count > 0)
         {
             float scale = 1f / (float)count;
             tuning.SetWheelFriction(tuning.GetWheelFriction() * scale);
             tuning.SetCentreOfMass(tuning.GetCentreOfMass() * scale);
-            tuning.SetCentreOfMass(tuning.GetCentreOfMass() + machine.Collider.GetCentreOfMass());
+            tuning.SetCentreOfMass(tuning.GetCentreOfMass() + machine.Collider.GetPosition());
         }
     }
 
@@ -749,9 +749,9 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
         ForceAccumulator correction = machine.Effects;
         ILoggable tilt = machine.Targeting;
         ISpawnable forceOffset = machine.Physics;
-        forceOffset.SetForceOffset(Vector3.zero);
-        tilt.SetBalanceTilt(Vector3.zero);
-        correction.SetCorrectionVelocity(Vector3.zero);
+        forceOffset.SetPosition(Vector3.zero);
+        tilt.SetOffset(Vector3.zero);
+        correction.SetPosition(Vector3.zero);
         IVehicleTuning tuning = machine.Shield;
         Vector3 centerOfMass = machine.Weapon.rb.centerOfMass;
         int count = this.liftRotors.Count;
@@ -762,7 +762,7 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
             float magnitude = offset.magnitude;
             if (magnitude > tuning.GetBoostMultiplier())
             {
-                forceOffset.SetForceOffset(offset);
+                forceOffset.SetPosition(offset);
             }
             else if (magnitude > tuning.GetHandbrakeForce())
             {
@@ -781,8 +781,8 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
                         eulerAngles[i] -= 360f;
                     }
                 }
-                tilt.SetBalanceTilt(eulerAngles * 0.017453292f * tiltScale);
-                correction.SetCorrectionVelocity((-offset).normalized * tuning.GetIdleRpm() * ratio);
+                tilt.SetOffset(eulerAngles * 0.017453292f * tiltScale);
+                correction.SetPosition((-offset).normalized * tuning.GetIdleRpm() * ratio);
             }
         }
     }
@@ -810,7 +810,7 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
             velocityFactor = 1f;
         }
         float verticalVelocity = machine.Weapon.rb.velocity.y;
-        float altitude = machine.Audio.GetAltitude() * tuning.GetTopSpeed();
+        float altitude = machine.Audio.GetSpeed() * tuning.GetTopSpeed();
         float maxSpeed = this.MathUtility.ComputeOffset(tuning.GetTurnSpeed(), altitude);
         float sway = this.MathUtility.GetSwayForDistance(altitude);
         // With no vertical key held the target is zero plus sway, so the vehicle holds its
@@ -827,7 +827,7 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
         acceleration = Vector3.up * change;
         Debug.DrawRay(machine.Weapon.rb.worldCenterOfMass, acceleration, Color.magenta);
         acceleration -= this.gravity;
-        Vector3 force = acceleration * machine.Animation.GetLiftMass();
+        Vector3 force = acceleration * machine.Animation.GetFirstParam();
         this.accumulatedForce += force;
     }
 
@@ -852,16 +852,16 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
         // is driven.
         fromDirection = Quaternion.Inverse(rotation) * fromDirection;
         fromDirection.y = 0f;
-        correction.SetCorrectionSpeed(tuning.GetIdleRpm() * Mathf.Clamp01(tiltAngle / tuning.GetGearShiftDelay()));
-        correction.SetCorrectionVelocity(fromDirection.normalized * correction.GetCorrectionSpeed());
+        correction.SetSpeed(tuning.GetIdleRpm() * Mathf.Clamp01(tiltAngle / tuning.GetGearShiftDelay()));
+        correction.SetPosition(fromDirection.normalized * correction.GetSpeed());
         Vector3 drift = Vector3.zero;
         Vector3 localVelocity = Quaternion.Inverse(rotation) * rb.velocity;
-        Vector3 velocityError = correction.GetCorrectionVelocity() - localVelocity;
+        Vector3 velocityError = correction.GetPosition() - localVelocity;
         // Steps 0 and 2 visit only X and Z. A push is made only toward the target and never past
         // it.
         for (int i = 0; i < 3; i += 2)
         {
-            float target = correction.GetCorrectionVelocity()[i];
+            float target = correction.GetPosition()[i];
             float error = velocityError[i];
             if (Mathf.Abs(target) > 0.01f && Mathf.Abs(error) > 0f && Mathf.Sign(error) == Mathf.Sign(target))
             {
@@ -872,7 +872,7 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
         {
             drift = drift.normalized * tuning.GetMaxRpm();
         }
-        Vector3 force = rotation * drift * machine.Animation.GetCarriedMass();
+        Vector3 force = rotation * drift * machine.Animation.GetSecondParam();
         force.y = 0f;
         this.accumulatedForce += force;
     }
@@ -888,7 +888,7 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
         ForceAccumulator correction = machine.Effects;
         Rigidbody rb = machine.Weapon.rb;
         Transform transform = rb.transform;
-        float mass = machine.Animation.GetLiftMass();
+        float mass = machine.Animation.GetFirstParam();
         Vector3 forward = transform.forward;
         forward.y = 0f;
         Quaternion toLocal = Quaternion.FromToRotation(forward, Vector3.forward);
@@ -933,23 +933,23 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
         if (strafe.sqrMagnitude < 0.01f && localVelocity.sqrMagnitude > 0.01f)
         {
             Vector3 brakeDirection = localVelocity.normalized;
-            Vector3 velocityError = correction.GetCorrectionVelocity() - localVelocity;
+            Vector3 velocityError = correction.GetPosition() - localVelocity;
             for (int i = 0; i < 3; i += 2)
             {
-                if (Mathf.Sign(correction.GetCorrectionVelocity()[i]) == Mathf.Sign(localVelocity[i]))
+                if (Mathf.Sign(correction.GetPosition()[i]) == Mathf.Sign(localVelocity[i]))
                 {
-                    if (Mathf.Abs(correction.GetCorrectionVelocity()[i]) > localVelocity[i] * Mathf.Sign(correction.GetCorrectionVelocity()[i]))
+                    if (Mathf.Abs(correction.GetPosition()[i]) > localVelocity[i] * Mathf.Sign(correction.GetPosition()[i]))
                     {
                         brakeDirection[i] = 0f;
                     }
-                    else if (velocityError[i] > -Mathf.Abs(correction.GetCorrectionVelocity()[i]))
+                    else if (velocityError[i] > -Mathf.Abs(correction.GetPosition()[i]))
                     {
-                        brakeDirection[i] *= Mathf.Abs(velocityError[i]) / Mathf.Abs(correction.GetCorrectionVelocity()[i]);
+                        brakeDirection[i] *= Mathf.Abs(velocityError[i]) / Mathf.Abs(correction.GetPosition()[i]);
                     }
                 }
             }
             strafe = -brakeDirection * acceleration;
-            mass = machine.Animation.GetCarriedMass();
+            mass = machine.Animation.GetSecondParam();
         }
         // Capped so diagonals and braking never pass the strafe acceleration.
         if (strafe.sqrMagnitude > acceleration * acceleration)
@@ -957,7 +957,7 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
             strafe = strafe.normalized * acceleration;
         }
         Vector3 worldStrafe = Quaternion.Inverse(toLocal) * strafe;
-        Vector3 force = this.MathUtility.ComputeOffset(worldStrafe * mass, machine.Audio.GetAltitude());
+        Vector3 force = this.MathUtility.ComputeOffset(worldStrafe * mass, machine.Audio.GetSpeed());
         this.accumulatedForce += force;
     }
 
@@ -973,7 +973,7 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
             Rigidbody rb = machine.Weapon.rb;
             Transform transform = rb.transform;
             Vector3 up = transform.up;
-            float mass = machine.Animation.GetLiftMass();
+            float mass = machine.Animation.GetFirstParam();
             float turnRate = Vector3.Dot(rb.angularVelocity, up);
             float turnAcceleration = 0f;
             if (!this.PlayerInput.IsCameraControl())
@@ -994,7 +994,7 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
             if (turnAcceleration == 0f && Mathf.Abs(turnRate) > 0.01f)
             {
                 turnAcceleration = -Mathf.Min(tuning.GetSuspensionDamping(), Mathf.Abs(turnRate)) * Mathf.Sign(turnRate);
-                mass = machine.Animation.GetCarriedMass();
+                mass = machine.Animation.GetSecondParam();
             }
             Vector3 angularAcceleration = up * turnAcceleration;
             // Scaled by the average squared rotor spread and by mass, like a moment of inertia.
@@ -1092,7 +1092,7 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
             angularAcceleration = angularAcceleration.normalized * maxAcceleration;
         }
         Vector3 worldAcceleration = rotation * angularAcceleration;
-        Vector3 torque = this.MathUtility.ComputeOffset(worldAcceleration * tuning.GetWheelFriction() * machine.Animation.GetLiftMass(), machine.Audio.GetAltitude());
+        Vector3 torque = this.MathUtility.ComputeOffset(worldAcceleration * tuning.GetWheelFriction() * machine.Animation.GetFirstParam(), machine.Audio.GetSpeed());
         this.accumulatedTorque += torque;
     }
 
@@ -1105,13 +1105,13 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
         Vector3 tiltError;
         if (machine.Health.IsLocalPlayer() && this.PlayerInput.IsCameraControl() && this.PlayerInput.AllowsVerticalStrafing())
         {
-            Vector3 targetTilt = machine.Targeting.GetTargetTilt();
+            Vector3 targetTilt = machine.Targeting.GetAnchor();
             targetTilt.x += this.PlayerInput.GetCameraPitch() * 0.017453292f;
             tiltError = targetTilt - currentTilt;
         }
         else
         {
-            tiltError = machine.Targeting.GetTargetTilt() - currentTilt;
+            tiltError = machine.Targeting.GetAnchor() - currentTilt;
         }
         return tiltError;
     }
@@ -1177,7 +1177,7 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
     /// </summary>
     private bool TryGetRotationInput(Rigidbody rb, MachineNode rotor, Vector3 up, out float direction)
     {
-        float velocityAlongUp = Vector3.Dot(rotor.rotorDataComponent.rotorData.BottomRight, up);
+        float velocityAlongUp = Vector3.Dot(rotor.steering.rotorData.BottomRight, up);
         bool result;
         if (Mathf.Abs(velocityAlongUp) > 0.01f)
         {

@@ -1,6 +1,9 @@
 /// <summary>
-/// A node component of a weapon's settings, with no members of its own that its node reads.
+/// A node component of a wheeled machine's sounds, which WeaponSettingsNode implements: the names
+/// of its engine (title) and skid (description) sound events.
 /// </summary>
 internal interface ScoreComponent
 {
+	string GetTitle();
+	string GetDescription();
 }

@@ -255,7 +255,7 @@ internal sealed class GameModeController
 
 	public void SetMode(GameModeKey mode)
 	{
-		if (currentMode != mode)
+		if (!currentMode.Equals(mode))
 		{
 			currentMode = mode;
 			modeChanged(currentMode);
@@ -325,8 +325,8 @@ internal sealed class WheelAudioEngine2 : SingleNodeEngine<PlayerNode12>, IQuery
 
 	protected override void Add(PlayerNode12 wheel)
 	{
-		int num = wheel.akeb.__n6ffd71016920358cb3749874();
-		if (!wheelsByMachine.ContainsKey(wheel.akeb.__n6ffd71016920358cb3749874()))
+		int num = wheel.weaponConfig.__n6ffd71016920358cb3749874();
+		if (!wheelsByMachine.ContainsKey(wheel.weaponConfig.__n6ffd71016920358cb3749874()))
 		{
 			wheelsByMachine[num] = new FasterList<PlayerNode12>();
 		}
@@ -341,8 +341,8 @@ internal sealed class WheelAudioEngine2 : SingleNodeEngine<PlayerNode12>, IQuery
 
 	protected override void Remove(PlayerNode12 wheel)
 	{
-		int key = wheel.akeb.__n6ffd71016920358cb3749874();
-		if (wheelsByMachine.ContainsKey(wheel.akeb.__n6ffd71016920358cb3749874()))
+		int key = wheel.weaponConfig.__n6ffd71016920358cb3749874();
+		if (wheelsByMachine.ContainsKey(wheel.weaponConfig.__n6ffd71016920358cb3749874()))
 		{
 			wheelsByMachine[key].UnorderedRemove(wheel);
 			if (wheelsByMachine[key].Count == 0)
@@ -380,22 +380,22 @@ internal sealed class WheelAudioEngine2 : SingleNodeEngine<PlayerNode12>, IQuery
 						PlayerNode12 wheel = wheelList[i];
 						// Only wheels that are enabled, in range and not disabled add to the
 						// averages. A wheel that is not grounded still counts but adds zero load.
-						if (!wheel.akeh.disabled && wheel.akei.inRange && wheel.aken.isEnabled)
+						if (!wheel.ammoData.disabled && wheel.aerofoilComponent.inRange && wheel.recoilComponent.isEnabled)
 						{
-							float speed = wheel.Shield.wheelSpeed / wheel.akef.maxSpeed;
+							float speed = wheel.Shield.wheelSpeed / wheel.maxSpeedSettings.maxSpeed;
 							speed = Mathf.Abs(speed);
 							speedSum += speed;
-							float load = wheel.akek.wheelLoad;
-							if (!wheel.akee.grounded)
+							float load = wheel.auxiliaryComponent.wheelLoad;
+							if (!wheel.animationData.grounded)
 							{
 								load = 0f;
 							}
 							loadSum += load;
-							int level = wheel.akel.level;
+							int level = wheel.engineComponent.level;
 							levelSum += level;
 							activeCount++;
-							forwardSlip += Mathf.Abs(wheel.akem.forwardSlip);
-							sidewaysSlip += Mathf.Abs(wheel.akem.sidewaysSlip);
+							forwardSlip += Mathf.Abs(wheel.wheelSlipData.forwardSlip);
+							sidewaysSlip += Mathf.Abs(wheel.wheelSlipData.sidewaysSlip);
 						}
 					}
 					if (activeCount > 0)
@@ -425,24 +425,24 @@ internal sealed class WheelAudioEngine2 : SingleNodeEngine<PlayerNode12>, IQuery
 
 	private void UpdateEngineParameters(ModelNode node, float speed, float load, float level)
 	{
-		if (node.zgr.__n0b5c1f3c4592c4d85dc5b15e())
+		if (node.GrapplingHook.IsEnabled())
 		{
-			if (node.zgr.__nb09dd8ee0fa596f01837eff3() != level)
+			if (node.GrapplingHook.GetDuration() != level)
 			{
-				EventManager.Instance.SetParameter(node.zgu.__n92f74051f05c0eda662e77fb(), StringLookup.Lookup(1458818223), level, node.zgt.audioGO);
-				node.zgr.__n808147971d3a1901a5f12b6e(level);
+				EventManager.Instance.SetParameter(node.BlinkingEffectController.GetTitle(), StringLookup.Lookup(1458818223), level, node.HealthFeedback.audioGO);
+				node.GrapplingHook.SetDuration(level);
 			}
 			// Speed and load are sent only when they move by more than 0.01, which limits
 			// parameter traffic to the audio system. Level is sent on any change.
-			if (Mathf.Abs(node.zgr.__nbbd6c6449ccbb741394830a1() - speed) > 0.01f)
+			if (Mathf.Abs(node.GrapplingHook.GetElapsed() - speed) > 0.01f)
 			{
-				EventManager.Instance.SetParameter(node.zgu.__n92f74051f05c0eda662e77fb(), StringLookup.Lookup(1458819132), speed, node.zgt.audioGO);
-				node.zgr.__n2dedb6f5d80b8fd753a88f2c(speed);
+				EventManager.Instance.SetParameter(node.BlinkingEffectController.GetTitle(), StringLookup.Lookup(1458819132), speed, node.HealthFeedback.audioGO);
+				node.GrapplingHook.SetElapsed(speed);
 			}
-			if (Mathf.Abs(node.zgr.__n91a25fc9ba8aa95b12290aa2() - load) > 0.01f)
+			if (Mathf.Abs(node.GrapplingHook.GetOffset() - load) > 0.01f)
 			{
-				EventManager.Instance.SetParameter(node.zgu.__n92f74051f05c0eda662e77fb(), StringLookup.Lookup(1458818168), load, node.zgt.audioGO);
-				node.zgr.__n915f8addc9f352672ad5a333(load);
+				EventManager.Instance.SetParameter(node.BlinkingEffectController.GetTitle(), StringLookup.Lookup(1458818168), load, node.HealthFeedback.audioGO);
+				node.GrapplingHook.SetOffset(load);
 			}
 		}
 	}
@@ -453,46 +453,46 @@ internal sealed class WheelAudioEngine2 : SingleNodeEngine<PlayerNode12>, IQuery
 	/// </summary>
 	private void UpdateEngineSound(ModelNode node, int activeCount)
 	{
-		if (!node.zgr.__n0b5c1f3c4592c4d85dc5b15e() && activeCount > 0)
+		if (!node.GrapplingHook.IsEnabled() && activeCount > 0)
 		{
-			EventManager.Instance.PostEvent(node.zgu.__n92f74051f05c0eda662e77fb(), EventAction.PlaySound, null, node.zgt.audioGO);
-			node.zgr.__nf37325c16694530852c0291d(true);
+			EventManager.Instance.PostEvent(node.BlinkingEffectController.GetTitle(), EventAction.PlaySound, null, node.HealthFeedback.audioGO);
+			node.GrapplingHook.SetEnabled(true);
 		}
-		else if (node.zgr.__n0b5c1f3c4592c4d85dc5b15e() && activeCount == 0)
+		else if (node.GrapplingHook.IsEnabled() && activeCount == 0)
 		{
-			EventManager.Instance.PostEvent(node.zgu.__n92f74051f05c0eda662e77fb(), EventAction.StopSound, null, node.zgt.audioGO);
-			node.zgr.__nf37325c16694530852c0291d(false);
+			EventManager.Instance.PostEvent(node.BlinkingEffectController.GetTitle(), EventAction.StopSound, null, node.HealthFeedback.audioGO);
+			node.GrapplingHook.SetEnabled(false);
 		}
 	}
 
 	private void UpdateSkidParameters(ModelNode node, float forwardSlip, float sidewaysSlip)
 	{
-		if (node.zgs.__n66100f7ea4c1044b2f4fa345())
+		if (node.LockOnController.IsActive())
 		{
-			if (node.zgs.__na23fbe811fb2e4f64555f7d4() != forwardSlip)
+			if (node.LockOnController.GetThreshold() != forwardSlip)
 			{
-				EventManager.Instance.SetParameter(node.zgu.__nbb61d33164a5b4b5c0250f4b(), StringLookup.Lookup(1458819126), forwardSlip, node.zgt.audioGO);
-				node.zgs.__nee9b4dc7b1721ad46925be45(forwardSlip);
+				EventManager.Instance.SetParameter(node.BlinkingEffectController.GetDescription(), StringLookup.Lookup(1458819126), forwardSlip, node.HealthFeedback.audioGO);
+				node.LockOnController.SetThreshold(forwardSlip);
 			}
-			if (node.zgs.__n82eb12fb3f53ebfc2e705bcb() != sidewaysSlip)
+			if (node.LockOnController.GetScale() != sidewaysSlip)
 			{
-				EventManager.Instance.SetParameter(node.zgu.__nbb61d33164a5b4b5c0250f4b(), StringLookup.Lookup(1458819096), sidewaysSlip, node.zgt.audioGO);
-				node.zgs.__nf1c5948b4c15c53de76586ae(sidewaysSlip);
+				EventManager.Instance.SetParameter(node.BlinkingEffectController.GetDescription(), StringLookup.Lookup(1458819096), sidewaysSlip, node.HealthFeedback.audioGO);
+				node.LockOnController.SetScale(sidewaysSlip);
 			}
 		}
 	}
 
 	private void UpdateSkidSound(ModelNode node, int activeCount)
 	{
-		if (!node.zgs.__n66100f7ea4c1044b2f4fa345() && activeCount > 0)
+		if (!node.LockOnController.IsActive() && activeCount > 0)
 		{
-			EventManager.Instance.PostEvent(node.zgu.__nbb61d33164a5b4b5c0250f4b(), EventAction.PlaySound, null, node.zgt.audioGO);
-			node.zgs.__n39a7000002f6fde4948fc76c(true);
+			EventManager.Instance.PostEvent(node.BlinkingEffectController.GetDescription(), EventAction.PlaySound, null, node.HealthFeedback.audioGO);
+			node.LockOnController.SetActive(true);
 		}
-		else if (node.zgs.__n66100f7ea4c1044b2f4fa345() && activeCount == 0)
+		else if (node.LockOnController.IsActive() && activeCount == 0)
 		{
-			EventManager.Instance.PostEvent(node.zgu.__nbb61d33164a5b4b5c0250f4b(), EventAction.StopSound, null, node.zgt.audioGO);
-			node.zgs.__n39a7000002f6fde4948fc76c(false);
+			EventManager.Instance.PostEvent(node.BlinkingEffectController.GetDescription(), EventAction.StopSound, null, node.HealthFeedback.audioGO);
+			node.LockOnController.SetActive(false);
 		}
 	}
 }
@@ -612,10 +612,10 @@ internal sealed class VehicleInputEngine : INodesEngine, ITickable, IQueryableNo
 	{
 		if (node is MachineNode obj)
 		{
-			if (!obj.zeh.__nda3e883583af3de2ccdbe8cd())
+			if (!obj.Move.__nda3e883583af3de2ccdbe8cd())
 			{
-				AddRotor(obj.zeh.__n6ffd71016920358cb3749874(), obj);
-				((DispatchOnSet<bool>)obj.zeu.isPartDisabled).NotifyOnValueSet(OnPartDisabledChanged);
+				AddRotor(obj.Move.__n6ffd71016920358cb3749874(), obj);
+				((DispatchOnSet<bool>)obj.Health.isPartDisabled).NotifyOnValueSet(OnPartDisabledChanged);
 			}
 		}
 	}
@@ -623,10 +623,10 @@ internal sealed class VehicleInputEngine : INodesEngine, ITickable, IQueryableNo
 	public void Remove(Svelto.ECS.INode node)
 	{
 		MachineNode obj = node as MachineNode;
-		if (!obj.zeh.__nda3e883583af3de2ccdbe8cd())
+		if (!obj.Move.__nda3e883583af3de2ccdbe8cd())
 		{
-			RemoveRotor(obj.zeh.__n6ffd71016920358cb3749874(), obj);
-			((DispatchOnSet<bool>)obj.zeu.isPartDisabled).StopNotify(OnPartDisabledChanged);
+			RemoveRotor(obj.Move.__n6ffd71016920358cb3749874(), obj);
+			((DispatchOnSet<bool>)obj.Health.isPartDisabled).StopNotify(OnPartDisabledChanged);
 		}
 	}
 
@@ -638,7 +638,7 @@ internal sealed class VehicleInputEngine : INodesEngine, ITickable, IQueryableNo
 			UnitNode unit = fasterReadOnlyListCast[i];
 			// Units that are stunned, flagged by their body, or have no rigidbody are skipped.
 			// Their flags keep whatever values they last had.
-			if (unit.StunState.stunned || unit.Body.IsLocalPlayer() || unit.abdo.rb == null)
+			if (unit.StunState.stunned || unit.Body.IsLocalPlayer() || unit.Movement.rb == null)
 			{
 				continue;
 			}
@@ -670,21 +670,21 @@ internal sealed class VehicleInputEngine : INodesEngine, ITickable, IQueryableNo
 		}
 		if (value)
 		{
-			RemoveRotor(node.zeh.__n6ffd71016920358cb3749874(), node);
+			RemoveRotor(node.Move.__n6ffd71016920358cb3749874(), node);
 		}
 		else
 		{
-			AddRotor(node.zeh.__n6ffd71016920358cb3749874(), node);
+			AddRotor(node.Move.__n6ffd71016920358cb3749874(), node);
 		}
-		if (GetNodesDB().TryQueryNode<UnitNode>(node.zeh.__n6ffd71016920358cb3749874(), out var node2))
+		if (GetNodesDB().TryQueryNode<UnitNode>(node.Move.__n6ffd71016920358cb3749874(), out var node2))
 		{
-			node2.abdr.__n624b353dd178a43fd5632f63(true);
+			node2.Health.SetEnabled(true);
 		}
 	}
 
 	private void AddRotor(int machineId, MachineNode rotor)
 	{
-		CubeFaceData c = rotor.zej.rotorData;
+		CubeFaceData c = rotor.steering.rotorData;
 		// Up and down faces go to the vertical list. The result is also written into IsDestroyed
 		// on the face data.
 		c.IsDestroyed = c.Face == CubeFace.Up || c.Face == CubeFace.Down;
@@ -745,7 +745,7 @@ internal sealed class VehicleInputEngine : INodesEngine, ITickable, IQueryableNo
 	private void UpdateThrottle(UnitNode unit)
 	{
 		IFlagSet flags = unit.Targeting;
-		EngineSoundParams soundParams = unit.abds;
+		EngineSoundParams soundParams = unit.EngineSound;
 		IInputSource stats = unit.Stats;
 		float activity = 0f;
 		if (flags.GetFlagOne() != flags.GetFlagTwo())
@@ -763,10 +763,10 @@ internal sealed class VehicleInputEngine : INodesEngine, ITickable, IQueryableNo
 		// Each axis with exactly one direction active adds one, so the value is 0, 0.33, 0.67 or
 		// 1.0. With all three axes active it gives 3 × 0.333333 = 0.999999.
 		activity *= 0.333333f;
-		soundParams.__n365a63fd44a4911dfcb3522b(activity);
-		soundParams.__n365a63fd44a4911dfcb3522b(activity);
-		stats.__n96b13babb3f02f3e34aa1bda(flags.GetFlagOne());
-		stats.__n6d095b7e871a2240df8ba847(flags.GetFlagTwo());
+		soundParams.SetLimit(activity);
+		soundParams.SetLimit(activity);
+		stats.SetActive(flags.GetFlagOne());
+		stats.SetLocked(flags.GetFlagTwo());
 	}
 
 	private IEngineNodeDB GetNodesDB()

@@ -52,7 +52,7 @@ internal sealed class TeleportEngine2 : INodesEngine, IQueryableNodeEngine, IWai
 		{
 			var node = obj as CubeNode;
 			
-			node.ageb.GetActivationEvent().subscribers += executeTeleportAction;
+			node.moduleEquipEvent.GetActivationEvent().subscribers += executeTeleportAction;
 		}
     }
 
@@ -62,7 +62,7 @@ internal sealed class TeleportEngine2 : INodesEngine, IQueryableNodeEngine, IWai
 		{
 			var node = obj as CubeNode;
 			
-			node.ageb.GetActivationEvent().subscribers -= executeTeleportAction;
+			node.moduleEquipEvent.GetActivationEvent().subscribers -= executeTeleportAction;
 		}
     }
 	
@@ -97,9 +97,9 @@ internal sealed class TeleportEngine2 : INodesEngine, IQueryableNodeEngine, IWai
 			
 			Ray ray = cameraMain.ScreenPointToRay(simulationBasedBoundaryPosition);
 			
-			Vector3 componentExtruder = node.agee.__nd93cdeeb58a6fbb1e99a1bfe();
+			Vector3 componentExtruder = node.stateData.__nd93cdeeb58a6fbb1e99a1bfe();
 			
-			int entityIdHeliumCube = node.agea.__n6ffd71016920358cb3749874();
+			int entityIdHeliumCube = node.weaponConfig.__n6ffd71016920358cb3749874();
 			
 			// Radius is half the largest side; a size of (2, 3, 4) gives 2.
 			if (!extrudeDataComponentsMap.TryGetValue(entityIdHeliumCube, out thrusterSlotRadius))
@@ -121,7 +121,7 @@ internal sealed class TeleportEngine2 : INodesEngine, IQueryableNodeEngine, IWai
 				extrudeDataComponentsMap.Add(entityIdHeliumCube, thrusterSlotRadius);
 			}
 			
-			Rigidbody avatarRigidbody = node.aged.rb;
+			Rigidbody avatarRigidbody = node.movementData.rb;
 			
 			Quaternion lastRotation;
 			float maxJumpHeigth;
@@ -152,7 +152,7 @@ internal sealed class TeleportEngine2 : INodesEngine, IQueryableNodeEngine, IWai
 			{
 				// When the second node exists its value scales the height checked against the
 				// limit; otherwise the raw y is used.
-				distanceFromTargetPositionToGround = targetPosition.y * machineNode.Shield.__nce9f4678466f3262471e1a7b();
+				distanceFromTargetPositionToGround = targetPosition.y * machineNode.Shield.GetTopSpeed();
 			}
 			
 			// Lowers the target by the excess; with a limit of 10 and a checked height of 14, y
@@ -188,20 +188,20 @@ internal sealed class TeleportEngine2 : INodesEngine, IQueryableNodeEngine, IWai
 					enterWallBuildDown = false;
 				}
 				
-				node.agef.destination = targetPosition;
+				node.arenaSettings.destination = targetPosition;
 				
-				node.agef.distance = distanceFromTarget;
+				node.arenaSettings.distance = distanceFromTarget;
 				
-				node.agef.teleportActivated = true;
+				node.arenaSettings.teleportActivated = true;
 				
 				// Target fields are set before the dispatch so listeners read the new destination.
-				node.agef.teleportStarted.Dispatch(ref playerId);
+				node.arenaSettings.teleportStarted.Dispatch(ref playerId);
 				
-				sendMessageTeleportWithProjectileEntityToRbc.SetValues(true, node.agea.__n9a473ef1c16fc9cb82abf491(), playerId);
+				sendMessageTeleportWithProjectileEntityToRbc.SetValues(true, node.weaponConfig.__n9a473ef1c16fc9cb82abf491(), playerId);
 				
 				NetworkService.DispatchCommandOne(NetworkEvent.BroadcastActivateTeleportEffect, sendMessageTeleportWithProjectileEntityToRbc);
 				
-				node.ageg.activationConfirmed.Dispatch(ref playerId);
+				node.activatable.activationConfirmed.Dispatch(ref playerId);
 			}
 		}
 	}
@@ -215,7 +215,7 @@ internal sealed class TeleportEngine2 : INodesEngine, IQueryableNodeEngine, IWai
 	{
 		Collider[] colliderArray;
 		
-		var bufferLenght = SphereOverlapQuery.OverlapSphere(ref checkPosition, thrusterSlotRadius, PhysicsLayers.aetr, out colliderArray);
+		var bufferLenght = SphereOverlapQuery.OverlapSphere(ref checkPosition, thrusterSlotRadius, PhysicsLayers.ObstacleMask, out colliderArray);
 		
 		if (bufferLenght > 0)
 		{
@@ -247,7 +247,7 @@ internal sealed class TeleportEngine2 : INodesEngine, IQueryableNodeEngine, IWai
 				
 				checkPosition = targetPosition;
 				
-				bufferLenght = SphereOverlapQuery.OverlapSphere(ref checkPosition, thrusterSlotRadius, PhysicsLayers.aetr,
+				bufferLenght = SphereOverlapQuery.OverlapSphere(ref checkPosition, thrusterSlotRadius, PhysicsLayers.ObstacleMask,
 															   out colliderArray);
 			}
 		}
@@ -261,7 +261,7 @@ internal sealed class TeleportEngine2 : INodesEngine, IQueryableNodeEngine, IWai
 		hitInfoAllLayers = default(RaycastHit);
 	
 		// The aim ray length also fixes the target when nothing is hit.
-		float maxDistance = node.agec.__n75a68f9e6ae7365cfedc3c84();
+		float maxDistance = node.audioData.GetValue();
 				
 		hasPositionRaycast = Physics.Raycast(ray, out hitInfoLastPosition, maxDistance, PhysicsLayers.GroundMask, QueryTriggerInteraction.Collide);
 		
@@ -293,7 +293,7 @@ internal sealed class TeleportEngine2 : INodesEngine, IQueryableNodeEngine, IWai
 		
 		massCenterComponent = avatarRigidbody.centerOfMass;
 		
-		float robotPartHeight = node.agee.__n99b4633f8977e7af584961ea().y;
+		float robotPartHeight = node.stateData.__n99b4633f8977e7af584961ea().y;
 		
 		float robotMassCenterHeightFromBase = massCenterComponent.y - (robotPartHeight - componentExtruder.y * 0.5f);
 		

@@ -32,4 +32,5 @@ internal sealed class VehicleNode8 : Svelto.ECS.NodeWithID
     public EngineComponent2 Camera;
     public IAudioTrackHolder Health;
     public IForcePointComponent Score;
+    public IGridCell GridCell;
 }

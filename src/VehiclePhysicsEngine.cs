@@ -76,10 +76,10 @@ internal sealed class VehiclePhysicsEngine : INodesEngine, IQueryableNodeEngine,
 
     void AddWheel(VehicleNode8 entityEntityView)
     {
-        int rbEntityID = entityEntityView.Chassis.GetMachineID();
+        int rbEntityID = entityEntityView.Chassis.GetMachineId();
         // Both per-car lists are created together, so a car id in the lead map always has a
         // trailing entry, though removing the lead entry leaves the trailing one in place.
-        if (_leadWheelNodes.ContainsKey(entityEntityView.Chassis.GetMachineID()) == false)
+        if (_leadWheelNodes.ContainsKey(entityEntityView.Chassis.GetMachineId()) == false)
         {
             _leadWheelNodes[rbEntityID]     = new FasterList<VehicleNode8>();
             _trailingWheelNodes[rbEntityID] = new FasterList<VehicleNode8>();
@@ -95,8 +95,8 @@ internal sealed class VehiclePhysicsEngine : INodesEngine, IQueryableNodeEngine,
 
     void RemoveWheel(VehicleNode8 entityEntityView)
     {
-        int rbEntityID = entityEntityView.Chassis.GetMachineID();
-        if (_leadWheelNodes.ContainsKey(entityEntityView.Chassis.GetMachineID()))
+        int rbEntityID = entityEntityView.Chassis.GetMachineId();
+        if (_leadWheelNodes.ContainsKey(entityEntityView.Chassis.GetMachineId()))
         {
             _leadWheelNodes[rbEntityID].UnorderedRemove(entityEntityView);
             if (_leadWheelNodes[rbEntityID].Count == 0)
@@ -113,7 +113,7 @@ internal sealed class VehiclePhysicsEngine : INodesEngine, IQueryableNodeEngine,
         VehicleNode8 entityView;
         if (_nodesDB.TryQueryNode(rbEntityID, out entityView))
         {
-            int parentID = entityView.Chassis.GetMachineID();
+            int parentID = entityView.Chassis.GetMachineId();
 
             MarkCarDirty(parentID);
 
@@ -132,7 +132,7 @@ internal sealed class VehiclePhysicsEngine : INodesEngine, IQueryableNodeEngine,
     {
         NodeBundle entityView;
         if (_nodesDB.TryQueryNode(rbEntityID, out entityView))
-            entityView.Slot05.SetDirty(true);
+            entityView.Slot05.SetFirstFlag(true);
     }
 
     public IEnumerator FixedStepLoop()
@@ -301,8 +301,8 @@ internal sealed class VehiclePhysicsEngine : INodesEngine, IQueryableNodeEngine,
                 }
             }
 
-            car.Slot06.SetGroundedWheelCount(grounded);
-            car.Slot06.SetGroundedMotorizedWheelCount(groundedMotorized);
+            car.Slot06.SetMaxCount(grounded);
+            car.Slot06.SetMinCount(groundedMotorized);
         }
     }
 
@@ -333,13 +333,13 @@ internal sealed class VehiclePhysicsEngine : INodesEngine, IQueryableNodeEngine,
             // Costly per-car setup runs only after wheels are added, removed or disabled; the
             // order matters: sorting needs the state read this step, and pairing needs the sorted
             // list.
-            if (car.Slot05.IsDirty())
+            if (car.Slot05.GetFirstFlag())
             {
                 UpdateSteeringLimits(car);
                 CalculateAcceleration(car);
                 SortWheelsByDistance(car);
                 PairTrailingWheels(car);
-                car.Slot05.SetDirty(false);
+                car.Slot05.SetFirstFlag(false);
             }
 
             CalculateWheelSpeed(car);
@@ -347,12 +347,12 @@ internal sealed class VehiclePhysicsEngine : INodesEngine, IQueryableNodeEngine,
             Vector3 input = _carInputs[i];
             UpdateSteering(car, input.y, dt);
 
-            if (car.Slot06.GetGroundedMotorizedWheelCount() > 0)
+            if (car.Slot06.GetMinCount() > 0)
                 SteerWheelChanges(car, input, dt);
 
             // Anti-roll and slip correction are skipped below 0.2 speed, the same deadzone used
             // for reversing.
-            if (car.Slot06.GetGroundedWheelCount() > 0 && car.Slot02.currentSpeed > 0.2f)
+            if (car.Slot06.GetMaxCount() > 0 && car.Slot02.currentSpeed > 0.2f)
             {
                 AntiRollApply(car);
                 ApplySlipCorrection(car);
@@ -365,7 +365,7 @@ internal sealed class VehiclePhysicsEngine : INodesEngine, IQueryableNodeEngine,
                 VehicleNode8 wheel = wheels[j];
                 if (wheel.Aerofoils.wheelColliderData.wheelCollider != null)
                 {
-                    if (wheel.Chassis.IsLocalPlayer() || wheel.Chassis.IsAutomated())
+                    if (wheel.Chassis.IsLocalPlayer() || wheel.Chassis.IsAI())
                     {
                         if (wheel.Weapons.disabled == false)
                         {
@@ -388,24 +388,24 @@ internal sealed class VehiclePhysicsEngine : INodesEngine, IQueryableNodeEngine,
     {
         MovementKeyframe rigidbodyState = car.Slot12.RigidBodyState;
         Quad carTransform = car.Slot11.TTS;
-        float angularSpeed = Vector3.Dot(rigidbodyState.end, carTransform.right);
-        if (car.Slot06.GetGroundedWheelCount() > 0)
+        float angularSpeed = Vector3.Dot(rigidbodyState.end, carTransform.edge1);
+        if (car.Slot06.GetMaxCount() > 0)
         {
-            float angularChange = angularSpeed - car.Slot07.GetLastAngularSpeed();
+            float angularChange = angularSpeed - car.Slot07.GetMinValue();
             // Counter-torque about the car's right axis is added only when the pitch rate jumps by
             // more than 0.5 since the last step; the rate is stored even while airborne.
             if (Mathf.Abs(angularChange) > 0.5f)
             {
-                Vector3 torque = carTransform.right * (angularSpeed * car.Slot07.GetAngularDamping());
+                Vector3 torque = carTransform.edge1 * (angularSpeed * car.Slot07.GetMaxValue());
                 _applyTorqueChangeRequests.Add(new TorqueCommand(car.Slot14.rb, -torque));
             }
         }
-        car.Slot07.SetLastAngularSpeed(angularSpeed);
+        car.Slot07.SetMinValue(angularSpeed);
     }
 
     void UpdateSteeringLimits(NodeBundle car)
     {
-        if (car.Slot05.IsSteeringDirty())
+        if (car.Slot05.GetSecondFlag())
         {
             // And binds tighter than or: automated cars always count as keyboard, local players
             // only when camera control is off.
@@ -425,12 +425,12 @@ internal sealed class VehiclePhysicsEngine : INodesEngine, IQueryableNodeEngine,
                         // Among left-side wheels only, this tracks the largest local z and the
                         // next check tracks the smallest, so the two extremes are the frontmost
                         // and rearmost left wheels despite the variable names.
-                        if (sideRightMostWheel == null || suspension.localPosition.z > sideRightMostWheel.Health.TTS.localPosition.z)
+                        if (sideRightMostWheel == null || suspension.edge2.z > sideRightMostWheel.Health.TTS.edge2.z)
                         {
                             sideRightMostWheel = configWheel;
                         }
 
-                        if (sideLeftMostWheel == null || suspension.localPosition.z < sideLeftMostWheel.Health.TTS.localPosition.z)
+                        if (sideLeftMostWheel == null || suspension.edge2.z < sideLeftMostWheel.Health.TTS.edge2.z)
                         {
                             sideLeftMostWheel = configWheel;
                         }
@@ -455,7 +455,7 @@ internal sealed class VehiclePhysicsEngine : INodesEngine, IQueryableNodeEngine,
                 float steeringMultiplierToApply = 1; //if no need to improve steering radius
                 if (sideRightMostWheel != sideLeftMostWheel && sideRightMostWheel.Lights.steerable != sideLeftMostWheel.Lights.steerable)
                 {
-                    var distanceFrontRearSuspensions = sideRightMostSuspension.localPosition.z - sideLeftMostSuspension.localPosition.z;
+                    var distanceFrontRearSuspensions = sideRightMostSuspension.edge2.z - sideLeftMostSuspension.edge2.z;
 
                     var wheelWithMaxSteering = sideRightMostWheel.Lights.steerable
                                                    ? sideRightMostWheel
@@ -501,7 +501,7 @@ internal sealed class VehiclePhysicsEngine : INodesEngine, IQueryableNodeEngine,
                 }
             }
 
-            car.Slot05.SetSteeringDirty(false);
+            car.Slot05.SetSecondFlag(false);
         }
     }
 
@@ -512,7 +512,7 @@ internal sealed class VehiclePhysicsEngine : INodesEngine, IQueryableNodeEngine,
         {
             // Scales from 0 with one grounded wheel to 1 with four or more: 2 grounded wheels give
             // (2-1)/3, about 0.33.
-            float strength = Mathf.Clamp01((car.Slot06.GetGroundedWheelCount() - 1) / 3f);
+            float strength = Mathf.Clamp01((car.Slot06.GetMaxCount() - 1) / 3f);
 
             float   rearCount     = 0f;
             Vector3 rearPointSum  = Vector3.zero;
@@ -799,10 +799,10 @@ internal sealed class VehiclePhysicsEngine : INodesEngine, IQueryableNodeEngine,
                 float divisor = 1f / motorizedWheelSum;
                 var driveState = car.Slot03;
                 driveState.SetAcceleration(accelerationSum * divisor);
-                car.Slot04.SetBrakeForce(brakeSum * divisor);
+                car.Slot04.SetValue(brakeSum * divisor);
                 driveState.SetAverageSidewaysForce(sidewaysMultiplierSum * divisor);
                 driveState.SetTimeToMaxAcceleration(timeToMaxSum * divisor);
-                car.Slot07.SetAngularDamping(angularDampingSum * divisor);
+                car.Slot07.SetMaxValue(angularDampingSum * divisor);
 
                 // With 4 or fewer motorized wheels the divisor is 1, with 10 or more it is 2; 7
                 // wheels give 1.5, so many-wheel cars get a smaller averaged sideways force.
@@ -830,10 +830,10 @@ internal sealed class VehiclePhysicsEngine : INodesEngine, IQueryableNodeEngine,
             Quad carTransform = car.Slot11.TTS;
             float forwardSpeed    = Vector3.Dot(rigidbodyState.up, carTransform.origin);
             float forwardSpeedAbs = Math.Abs(forwardSpeed);
-            int   wheelCount      = car.Slot06.GetGroundedMotorizedWheelCount();
+            int   wheelCount      = car.Slot06.GetMinCount();
             // Total speed the brake may remove this step across all grounded motorized wheels.
             // Example: brake 10, dt 0.02, 2 wheels gives 0.4.
-            float brakeAmount     = car.Slot04.GetBrakeForce() * dt * wheelCount;
+            float brakeAmount     = car.Slot04.GetValue() * dt * wheelCount;
             // Clamped at zero so braking stops the car but never reverses it.
             float remainingSpeed  = Mathf.Max(forwardSpeedAbs - brakeAmount, 0f);
             // The removed speed, shared per wheel and signed against the motion. It is reached
@@ -852,7 +852,7 @@ internal sealed class VehiclePhysicsEngine : INodesEngine, IQueryableNodeEngine,
                 {
                     WheelDataSnapshot wheelCorner = wheelData.wheelColliderDataThreadSafe;
                     Vector3 normal     = wheel.Brakes.hitNormal;
-                    Vector3 forwardDir = Vector3.Cross(carTransform.right, normal);
+                    Vector3 forwardDir = Vector3.Cross(carTransform.edge1, normal);
                     Vector3 steeredDir = Quaternion.AngleAxis(wheelCorner.steerAngle, normal) * forwardDir;
                     pendingForces.pendingVelocityChangeForce += steeredDir * perWheelChange;
                 }
@@ -895,7 +895,7 @@ internal sealed class VehiclePhysicsEngine : INodesEngine, IQueryableNodeEngine,
 
                     WheelDataSnapshot wheelCorner = wheelData.wheelColliderDataThreadSafe;
                     Vector3 normal     = wheel.Brakes.hitNormal;
-                    Vector3 forwardDir = Vector3.Cross(carTransform.right, normal);
+                    Vector3 forwardDir = Vector3.Cross(carTransform.edge1, normal);
                     Vector3 driveDir   = Quaternion.AngleAxis(wheelCorner.steerAngle, normal) * forwardDir;
 
                     // Tilts the drive direction about the axis across the wheel, more at speed and
@@ -948,13 +948,13 @@ internal sealed class VehiclePhysicsEngine : INodesEngine, IQueryableNodeEngine,
             return;
         }
 
-        if (car.Slot06.GetGroundedMotorizedWheelCount() > 0)
+        if (car.Slot06.GetMinCount() > 0)
         {
             // Releasing the throttle ramps progress down at the same rate it ramps up; keeping the
             // same sign ramps it up; flipping the sign halves it.
             if (Mathf.Abs(throttle) < 0.01f)
                 driveState.SetAccelerationProgress(Mathf.Clamp01(driveState.GetAccelerationProgress() - dt / driveState.GetTimeToMaxAcceleration()));
-            else if (car.Slot10.GetLastThrottle() * throttle > 0f)
+            else if (car.Slot10.GetFloatValue() * throttle > 0f)
                 driveState.SetAccelerationProgress(Mathf.Clamp01(driveState.GetAccelerationProgress() + dt / driveState.GetTimeToMaxAcceleration()));
             else
                 driveState.SetAccelerationProgress(driveState.GetAccelerationProgress() * 0.5f);
@@ -964,7 +964,7 @@ internal sealed class VehiclePhysicsEngine : INodesEngine, IQueryableNodeEngine,
             driveState.SetAccelerationProgress(0f);
         }
 
-        car.Slot10.SetLastThrottle(throttle);
+        car.Slot10.SetFloatValue(throttle);
     }
 
     void UpdateSteering(NodeBundle car, float steerInput, float dt)
@@ -997,7 +997,7 @@ internal sealed class VehiclePhysicsEngine : INodesEngine, IQueryableNodeEngine,
                             float cameraLimit = Mathf.Abs(car.Slot08.GetCameraAngle());
                             steering.currentSteeringAngle = Mathf.Clamp(steering.currentSteeringAngle, -cameraLimit, cameraLimit);
                         }
-                        else if (chassis.IsAutomated())
+                        else if (chassis.IsAI())
                         {
                             float inputLimit = maxAngle * Mathf.Abs(steerInput);
                             steering.currentSteeringAngle = Mathf.Clamp(steering.currentSteeringAngle, -inputLimit, inputLimit);
@@ -1027,7 +1027,7 @@ internal sealed class VehiclePhysicsEngine : INodesEngine, IQueryableNodeEngine,
 
     Vector3 ReadInput(NodeBundle car)
     {
-        Vector3 input = new Vector3(car.Slot09.GetThrottleInput(), car.Slot09.GetSteeringInput(), car.Slot09.GetAuxInput());
+        Vector3 input = new Vector3(car.Slot09.GetMass(), car.Slot09.GetDrag(), car.Slot09.GetAngularDrag());
         if (Context.IsCameraControl() && car.Slot01.IsLocalPlayer())
             input.y = GetCameraSteerInput(car.Slot08.GetCameraAngle(), car.Slot02.movingBackwards);
 

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 internal interface WheelSlipData
 {
-	float forwardSlip { get; }
-	float sidewaysSlip { get; }
-	Vector3 sidewaysDir { get; }
+	float forwardSlip { get; set; }
+	float sidewaysSlip { get; set; }
+	Vector3 sidewaysDir { get; set; }
 }
