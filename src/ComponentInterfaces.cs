@@ -197,7 +197,7 @@ internal interface WeaponConfig
 	bool __n0df1dc81dbbfc967afd86e54() => IsEnemy();
 	bool isEnemy => IsEnemy();
 	bool IsAlly() => !IsEnemy();
-	int __n6ffd71016920358cb3749874() => GetOwnerId();
+	int __n6ffd71016920358cb3749874() => GetMachineId();
 	int __n9a473ef1c16fc9cb82abf491() => GetPlayerId();
 	int GetMachineID() => GetMachineId();
 	bool GetIsLocal() => IsLocal();
@@ -218,6 +218,9 @@ internal interface HealthComponent
 {
 	ItemCategory GetItemCategory();
 	ItemCategory __n785079d568de05ad89d27343() { return GetItemCategory(); }
+	// The direction a thruster pushes along and the force it pushes with.
+	Vector3 direction { get; }
+	float GetForceMagnitude();
 }
 
 internal interface TeamComponent
@@ -470,7 +473,7 @@ internal interface IFrameworkLifecycle
 	void RemoveVisibilityListener(Action<int, bool> callback) { UnsubscribeVisibility(callback); }
 }
 
-internal interface AnimationComponent
+internal interface AnimationComponent : ICubeInputProvider
 {
 	float strafeAcceleration { get; }
 }
