@@ -51,6 +51,8 @@ internal interface CameraDataNode
 {
 	bool IsActive();
 	void SetActive(bool active);
+	bool StartsExtended() { return IsActive(); }
+	bool __n61ad6174e520059ca572cdfa() { return IsActive(); }
 }
 
 internal interface CameraData
@@ -190,6 +192,17 @@ internal interface WeaponConfig
 	bool IsAI();
 	bool __nda3e883583af3de2ccdbe8cd();
 	bool __nce334cc92bf0cf30b76855f9();
+	bool IsEnemy();
+	bool IsSpectated();
+	bool IsAlly() { return !IsEnemy(); }
+	bool IsAi() { return IsAI(); }
+	bool HasAlternateHitEvent() { return __nda3e883583af3de2ccdbe8cd(); }
+	bool isLocalPlayer { get { return IsLocalPlayer(); } }
+	bool isSpectated { get { return IsSpectated(); } }
+	bool isEnemy { get { return IsEnemy(); } }
+	int __n6ffd71016920358cb3749874() { return GetMachineId(); }
+	bool __n0df1dc81dbbfc967afd86e54() { return IsEnemy(); }
+	int __n9a473ef1c16fc9cb82abf491() { return GetPlayerId(); }
 }
 
 internal interface IForceState
@@ -417,6 +430,23 @@ internal interface AmmoContainer
 	Vector3 GetAimPoint();
 	void SetAimPoint(Vector3 aimPoint);
 	FasterList<Collider> GetColliders();
+	// A weapon's held target under its readers' names: whether one is held (aiming), its id
+	// (ammo count), its mapped id (max ammo), type, transform, point and colliders.
+	bool __n036599e64a7f1a84a5e06d5f() { return IsAiming(); }
+	void __n3787ab05cbc0b6c98478d641(bool aiming) { SetAiming(aiming); }
+	bool WantsToFire() { return IsAiming(); }
+	void SetWantsToFire(bool aiming) { SetAiming(aiming); }
+	int __n6ffd71016920358cb3749874() { return GetAmmoCount(); }
+	int GetMachineId() { return GetAmmoCount(); }
+	void __naabc9b6b3ab7f7add08d7b56(int targetId) { SetAmmoCount(targetId); }
+	void __n0d4caed1d8ebd01af6497332(int mappedId) { SetMaxAmmo(mappedId); }
+	int GetTargetTeam() { return GetMaxAmmo(); }
+	void __n9ce5b11a138705bdd77b14c4(Simulation.Hardware.Weapons.TargetType targetType) { SetTargetType(targetType); }
+	void __nc9a0202a63568facd600c883(Transform aimTransform) { SetAimTransform(aimTransform); }
+	void __n7273a73577cb5ceb89df0afa(Vector3 aimPoint) { SetAimPoint(aimPoint); }
+	Vector3 GetHitPoint() { return GetAimPoint(); }
+	FasterList<Collider> __n95e85ab65f9e596ab53414d2() { return GetColliders(); }
+	FasterList<Collider> GetHitColliders() { return GetColliders(); }
 }
 
 internal interface ChatFilterableMessage
@@ -485,6 +515,13 @@ internal interface VisibilityData
 {
 	GameObject GetPrefab();
 	string GetEventName();
+	GameObject prefab { get { return GetPrefab(); } }
+	GameObject GetRemotePrefab() { return GetPrefab(); }
+	GameObject __n86257611c29426594da054a5() { return GetPrefab(); }
+	string audioEvent { get { return GetEventName(); } }
+	string GetAudioEvent() { return GetEventName(); }
+	string GetHitAudioEvent() { return GetEventName(); }
+	string __n3f824807e73d509ce0c39dfa() { return GetEventName(); }
 }
 
 internal interface IScalable
@@ -500,6 +537,13 @@ internal interface OwnershipData
 	string GetEventName();
 	string audioEventHitMe { get; }
 	string audioEventEnemyHitOther { get; }
+	GameObject prefab { get { return GetPrefab(); } }
+	GameObject GetRemotePrefab() { return GetPrefab(); }
+	GameObject __n86257611c29426594da054a5() { return GetPrefab(); }
+	string audioEvent { get { return GetEventName(); } }
+	string GetAudioEvent() { return GetEventName(); }
+	string GetHitAudioEvent() { return GetEventName(); }
+	string __n3f824807e73d509ce0c39dfa() { return GetEventName(); }
 }
 
 internal interface IPendingForces2

@@ -1,7 +1,7 @@
 /// <summary>
 /// Level is an int here, not the byte used by CubeColorUpdaterRegistry.
 /// </summary>
-interface CubeInfoSource
+interface CubeInfoSource : WeaponConfig
 {
     int GetCount();
     void SetCount( int count );
@@ -22,4 +22,16 @@ interface CubeInfoSource
     void SetIsLocked( bool isLocked );
     bool GetIsSelected();
     void SetIsSelected( bool isSelected );
+    /// <summary>
+    /// Whether the weapon's sweeps pass through fusion shields (HitSweep.HitState.gog).
+    /// </summary>
+    bool GetFusionShieldLayer();
+    bool __n483b31827a311f5743980081() { return GetFusionShieldLayer(); }
+    bool __n0c875e5c9eda156d63af8a34() { return IsLocal(); }
+    int __n7ec343f546daa708b6632a3d() { return GetMachineId(); }
+    int GetShooterId() { return GetPlayerId(); }
+    int GetTeamBaseMaskName() { return GetPlayerId(); }
+    bool IsMaxRange() { return __nda3e883583af3de2ccdbe8cd(); }
+    bool OwnedByMe() { return __nda3e883583af3de2ccdbe8cd(); }
+    bool OwnedByAi() { return IsAI(); }
 }

@@ -5,4 +5,5 @@ interface HealthData2
     /// </summary>
     float GetValue();
     void SetValue( float value );
+    float GetIntensity() { return GetValue(); }
 }

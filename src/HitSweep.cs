@@ -16,6 +16,8 @@ internal static class HitSweep
 
 	internal static string AiLayerName { get { return gnk; } }
 	internal static string PlayerLayerName { get { return gnj; } }
+	internal static string PlayerContactMask { get { return gnj; } }
+	internal static string OtherPlayersContactMask { get { return gnk; } }
 
 	/// <summary>
 	/// Every layer that TargetTypeResolver names: machines, shields, bases, crystals and the
@@ -60,6 +62,11 @@ internal static class HitSweep
 		public string layerName { get { return goe; } set { goe = value; } }
 		public int team { get { return gof; } set { gof = value; } }
 		public bool checkOnly { get { return gog; } set { gog = value; } }
+		public TargetLockTracker targetLockTracker { get { return gob; } set { gob = value; } }
+		public WeaponTargetMap weaponTargetMap { get { return god; } set { god = value; } }
+		public string contactLayerMaskName { get { return goe; } set { goe = value; } }
+		public int teamBaseContactLayerMaskName { get { return gof; } set { gof = value; } }
+		public bool fusionShieldHitLayerValue { get { return gog; } set { gog = value; } }
 
 		public void goh(int shooter, bool onlyCheck, string passTag)
 		{
@@ -121,6 +128,12 @@ internal static class HitSweep
 				break;
 		}
 		return count;
+	}
+
+	internal static bool TryRaycastAll(ref RayData ray, ref HitState state, TargetTrackingData[] results, out int hitCount, int maxHits)
+	{
+		hitCount = gnt(ref ray, ref state, results, false);
+		return hitCount > 0;
 	}
 
 	static RaycastHit[] Cast(ref RayData ray)

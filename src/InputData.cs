@@ -7,4 +7,6 @@ internal interface InputData
     /// </summary>
     GameObject GetFirstObject();
     GameObject GetSecondObject();
+    GameObject GetPrefab() { return GetFirstObject(); }
+    GameObject GetLocalPrefab() { return GetSecondObject(); }
 }

@@ -165,9 +165,9 @@ internal sealed class ProjectileEffectsEngine : INodesEngine, IWaitForFrameworkD
 
     private void PreallocateEffects(VehicleNode4 vehicleNode, bool isEnemy)
     {
-        // Protonium and equalizer effects exist only in Territory Control, so other modes skip
+        // Protonium and equalizer effects exist only in the Normal mode, so other modes skip
         // that pool.
-        if (WorldSwitchController.GetGameMode() == GameModeType.TerritoryControl)
+        if (WorldSwitchController.GetGameMode() == GameModeType.Normal)
         {
             _protoniumHitPrefab = ((!isEnemy) ? vehicleNode.protoniumHit.GetPrefab() : vehicleNode.protoniumHit.GetEnemyPrefab());
             EffectPool.Preallocate(_protoniumHitPrefab.name, 2, _createProtoniumHitEffect);

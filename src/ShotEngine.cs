@@ -124,7 +124,7 @@ internal sealed class ShotEngine : SingleNodeEngine<ClientEntityNode>, IInitiali
         // Only a disable clears fire intent; enabling leaves targeting as it is.
         if (!b && nodesDB.TryQueryNode(a, out shotNode))
         {
-            AmmoContainer targeting = shotNode.Targeting;
+            AmmoContainer targeting = shotNode.AmmoContainer;
             targeting.SetWantsToFire(false);
             targeting.GetHitColliders().FastClear();
         }
@@ -142,9 +142,9 @@ internal sealed class ShotEngine : SingleNodeEngine<ClientEntityNode>, IInitiali
             tr.localPosition = health.GetPosition();
             tr.localRotation = health.GetRotation();
 
-            if (shotNode.Status.IsActive())
+            if (shotNode.CameraData.IsActive())
             {
-                AmmoContainer targeting = shotNode.Targeting;
+                AmmoContainer targeting = shotNode.AmmoContainer;
                 ProcessFiring(targeting);
                 if (targeting.WantsToFire())
                 {
@@ -190,7 +190,7 @@ internal sealed class ShotEngine : SingleNodeEngine<ClientEntityNode>, IInitiali
     void OnSpawn(ref SpawnPoint a)
     {
         ClientEntityNode shotNode;
-        if (nodesDB.TryQueryNode(a.SpawnId, out shotNode) && shotNode.Targeting.GetHitColliders().Count > 0)
+        if (nodesDB.TryQueryNode(a.SpawnId, out shotNode) && shotNode.AmmoContainer.GetHitColliders().Count > 0)
         {
             TryFire(shotNode);
         }
@@ -208,7 +208,7 @@ internal sealed class ShotEngine : SingleNodeEngine<ClientEntityNode>, IInitiali
         {
             ClientEntityNode shotNode = nodes[x];
             // Only the first local, active node wanting to fire is handled per shot event.
-            if (shotNode.Ammo.IsLocal() && shotNode.Status.IsActive() && shotNode.Targeting.WantsToFire())
+            if (shotNode.Ammo.IsLocal() && shotNode.CameraData.IsActive() && shotNode.AmmoContainer.WantsToFire())
             {
                 TryFire(shotNode);
                 return;
@@ -218,7 +218,7 @@ internal sealed class ShotEngine : SingleNodeEngine<ClientEntityNode>, IInitiali
 
     void TryFire(ClientEntityNode a)
     {
-        AmmoContainer targeting = a.Targeting;
+        AmmoContainer targeting = a.AmmoContainer;
         if (GameState.HasTarget(targeting.GetTargetType(), targeting.GetTargetTeam()))
         {
             Fire(a, targeting);
@@ -237,8 +237,8 @@ internal sealed class ShotEngine : SingleNodeEngine<ClientEntityNode>, IInitiali
     /// </summary>
     void CancelApproachVelocity(ClientEntityNode a)
     {
-        FasterList<Collider> colliders = a.Targeting.GetHitColliders();
-        for (int x = 0; x < a.Targeting.GetHitColliders().Count; x++)
+        FasterList<Collider> colliders = a.AmmoContainer.GetHitColliders();
+        for (int x = 0; x < a.AmmoContainer.GetHitColliders().Count; x++)
         {
             if (colliders[x].name.Equals(StringLookup.Lookup(1458819749)))
             {
@@ -269,7 +269,7 @@ internal sealed class ShotEngine : SingleNodeEngine<ClientEntityNode>, IInitiali
         SpawnHitEffects(a, fromPosition, Quaternion.identity, b.GetTargetType(), b.GetTargetTeam() == weapon.GetTeam(), weapon.IsLocal(), targetRigidbody);
         if (weapon.IsLocal())
         {
-            ShakeCamera(a.ShakeSource);
+            ShakeCamera(a.CameraShake);
             float intensity = a.Audio.GetIntensity();
             _energyChannel.Dispatch(ref intensity);
             CameraShaker.Play(0);
@@ -278,7 +278,7 @@ internal sealed class ShotEngine : SingleNodeEngine<ClientEntityNode>, IInitiali
 
     void DamageCubes(ClientEntityNode a, int machineId, CubeEntity cube, Vector3 hitPoint, TargetType targetType)
     {
-        ShotStats stats = a.Stats;
+        ShotStats stats = a.ShotStats;
         // Cost map keyed by cube is turned into segments; _segments is reused across shots to
         // avoid allocation and must be cleared first.
         Dictionary<CubeEntity, int> costs = Cache.CalculateCosts(cube, stats.BaseDamage(), stats.DamageModifier(), stats.DamageMultiplier(), stats.DamageBoost(), stats.DamageSpread());
@@ -292,7 +292,7 @@ internal sealed class ShotEngine : SingleNodeEngine<ClientEntityNode>, IInitiali
             // Offset is hit point minus the world position of the first segment's cell, relative
             // to that segment's own rigidbody.
             Vector3 offset = hitPoint - cubePosition;
-            _weaponCubeData.Configure(a.Ammo.GetMachineId(), offset, Vector3.zero, a.Item.itemDescriptor, _segments, TargetEvents.GetElapsedSeconds(), targetType, 0);
+            _weaponCubeData.Configure(a.Ammo.GetMachineId(), offset, Vector3.zero, a.ItemHolder.itemDescriptor, _segments, TargetEvents.GetElapsedSeconds(), targetType, 0);
             _damageCubeCommand.Inject(_weaponCubeData).Execute();
         }
     }
@@ -334,7 +334,7 @@ internal sealed class ShotEngine : SingleNodeEngine<ClientEntityNode>, IInitiali
 
     void SpawnHitEffects(ClientEntityNode a, Vector3 position, Quaternion rotation, TargetType targetType, bool isSameTeam, bool isLocal, Rigidbody targetRigidbody)
     {
-        SpawnDescriptor descriptor = new SpawnDescriptor(targetType, a.Item.itemDescriptor, a.Ammo.GetPlayerId(), true, false, position, rotation, Vector3.up, isSameTeam, isLocal, targetRigidbody != null, null, 0, true, false);
+        SpawnDescriptor descriptor = new SpawnDescriptor(targetType, a.ItemHolder.itemDescriptor, a.Ammo.IsEnemy(), true, false, position, rotation, Vector3.up, isSameTeam, isLocal, targetRigidbody != null, null, 0, true, false);
         if (targetType == TargetType.TeamBase)
         {
             a.Effects.hitProtonium.Dispatch(ref descriptor);
@@ -353,7 +353,7 @@ internal sealed class ShotEngine : SingleNodeEngine<ClientEntityNode>, IInitiali
         for (int x = 0; x < nodes.Count; x++)
         {
             ClientEntityNode shotNode = nodes[x];
-            AmmoContainer targeting = shotNode.Targeting;
+            AmmoContainer targeting = shotNode.AmmoContainer;
             // Parameter a is compared with the target team; b is unused.
             if (targeting.WantsToFire() && targeting.GetTargetTeam() == a)
             {
@@ -372,18 +372,18 @@ internal sealed class ShotEngine : SingleNodeEngine<ClientEntityNode>, IInitiali
             ClientEntityNode shotNode = nodes[x];
             if (shotNode.Ammo.GetMachineId() == a)
             {
-                MachineEvents events = shotNode.Events;
+                MachineEvents events = shotNode.MachineEvents;
                 int nodeId = shotNode.ID;
                 // Matching descriptor selects the node; any other item on that machine deselects
                 // it and cancels firing.
-                if (b.Equals(shotNode.Item.itemDescriptor))
+                if (b.Equals(shotNode.ItemHolder.itemDescriptor))
                 {
                     events.GetSelected().Dispatch(ref nodeId);
                 }
                 else
                 {
                     events.GetDeselected().Dispatch(ref nodeId);
-                    AmmoContainer targeting = shotNode.Targeting;
+                    AmmoContainer targeting = shotNode.AmmoContainer;
                     targeting.SetWantsToFire(false);
                     if (targeting.GetHitColliders().Count > 0)
                         targeting.GetHitColliders().FastClear();

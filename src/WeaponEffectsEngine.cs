@@ -169,9 +169,9 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
     {
         GameModeType gameMode = WorldSwitchController.GetGameMode();
 
-        // Protonium and equalizer effects are pooled only in BattleArena mode. In other modes
+        // Protonium and equalizer effects are pooled only in the Normal mode. In other modes
         // their pools fill on first use.
-        if (gameMode == GameModeType.BattleArena)
+        if (gameMode == GameModeType.Normal)
         {
             // Local owners get the local prefab variant. The enemy effect's local variant is
             // prefab_E.

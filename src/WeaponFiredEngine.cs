@@ -156,13 +156,13 @@ sealed class WeaponFiredEngine : INodesEngine, IWaitForFrameworkDestruction
     {
         GameModeType gameMode = WorldSwitchController.GetGameMode();
 
-        if (gameMode == GameModeType.Battle)
+        if (gameMode == GameModeType.Normal)
         {
             if (isLocalPlayer)
                 _teamBaseHitParticles = machine.inventory.GetLocalPrefab();
             else
                 _teamBaseHitParticles = machine.inventory.GetRemotePrefab();
-            // Battle mode only: one team-base effect and two equalizer effects are preallocated.
+            // Normal mode only: one team-base effect and two equalizer effects are preallocated.
             EffectPool.Preallocate(_teamBaseHitParticles.name, 1, _teamBaseHitFactory);
 
             if (isLocalPlayer)

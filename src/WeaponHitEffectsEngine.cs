@@ -248,9 +248,9 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 	void PreallocateParticleEffectAndAudioBehaviourPlayer(MachineNode3 ent, bool redOrBlue)
 	{
 		GameModeType gameMode = WorldSwitchController.GetGameMode();
-		// Base and crystal effects only exist in Horde mode, so other modes skip their pool
+		// Base and crystal effects only exist in the Normal mode, so other modes skip their pool
 		// entries.
-		if (gameMode == GameModeType.Horde)
+		if (gameMode == GameModeType.Normal)
 		{
 			_protoniumDamageParticle = redOrBlue ? ent.Inventory.GetEnemyPrefab() : ent.Inventory.GetPrefab();
 			_pool.Preallocate(_protoniumDamageParticle.name, 1, _instantiateProtoniumDamageGO);

@@ -1,7 +1,7 @@
 /// <summary>
-/// Component of a player's current weapon: the item it is.
+/// Component of a player's current weapon: the item it is and its buff stack.
 /// </summary>
-internal interface WeaponRuntimeData
+internal interface WeaponRuntimeData : IBuffStackComponent
 {
     ItemDescriptor itemDescriptor { get; }
 }
