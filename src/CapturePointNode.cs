@@ -22,4 +22,6 @@ internal sealed class CapturePointNode : NodeWithID
 	public HitEvents Spotter;
 
 	public PathingComponent Pathing;
+
+	public WeaponConfig aaye { get { return Config; } }
 }

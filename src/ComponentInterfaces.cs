@@ -197,6 +197,7 @@ internal interface WeaponConfig
 	bool IsAlly() { return !IsEnemy(); }
 	bool IsAi() { return IsAI(); }
 	bool HasAlternateHitEvent() { return __nda3e883583af3de2ccdbe8cd(); }
+	int GetShotStatsId() { return GetMachineId(); }
 	bool isLocalPlayer { get { return IsLocalPlayer(); } }
 	bool isSpectated { get { return IsSpectated(); } }
 	bool isEnemy { get { return IsEnemy(); } }

@@ -27,4 +27,5 @@ interface IAimController
     Vector3 GetAimDirection();
     void SetAimDirection(Vector3 value);
     bool aimToPoint { get; }
+    float GetAimHeading() { return GetAimSpread(); }
 }

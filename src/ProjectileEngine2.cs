@@ -424,7 +424,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
         if (!this.GetNodesDb().TryQueryNode<PlayerNode10>(targetId, out var target))
             return true;
 
-        if (!target.Position.__n8cf1586761767d48ea167beb())
+        if (!target.Position.IsEnabled())
             return false;
 
         return true;

@@ -145,7 +145,7 @@ internal sealed class WeaponFireEngine : Svelto.ECS.SingleNodeEngine<WeaponNode5
     private bool IsTargetAllowed(int ownerId, int targetId) {
         PlayerNode9 playerNode = null;
         if (GetNodesDB().TryQueryNode(targetId, out playerNode)) {
-            int playerValue = playerNode.PlayerState.__nc9052de8e3fdab690eff23f5();
+            int playerValue = playerNode.PlayerState.GetHealerId();
             // -1 means no owner restriction. Targets missing from the node database are allowed.
             return playerValue == -1 || playerValue == ownerId;
         }
@@ -156,7 +156,7 @@ internal sealed class WeaponFireEngine : Svelto.ECS.SingleNodeEngine<WeaponNode5
         hitCubes.Clear();
         // The hit radius is four stats multiplied together and rounded up, for example 1.5 × 1 × 2
         // × 1 = 3 → 3, and 3 × 1.1 × 1 × 1 = 3.3 → 4.
-        TargetingService.txv(tracking.TargetId, hitCube, UnityEngine.Mathf.CeilToInt(stats.BaseDamage() * stats.DamageModifier() * stats.DamageBoost() * stats.DamageMultiplier()), ref hitCubes);
+        TargetingService.FillHealAmounts(tracking.TargetId, hitCube, UnityEngine.Mathf.CeilToInt(stats.BaseDamage() * stats.DamageModifier() * stats.DamageBoost() * stats.DamageMultiplier()), ref hitCubes);
         if (hitCubes.Count > 0) {
             TargetingService.AppendTargetReport(tracking.TargetId, hitCubes, result);
         }

@@ -24,9 +24,9 @@ internal sealed class WeaponHitEffectEngine : SingleNodeEngine<EntityNode9>
     /// </summary>
     protected override void Add(EntityNode9 node)
     {
-        if (node.aqwv.__nda3e883583af3de2ccdbe8cd() || node.aqwv.__nce334cc92bf0cf30b76855f9())
+        if (node.engineAccess.__nda3e883583af3de2ccdbe8cd() || node.engineAccess.__nce334cc92bf0cf30b76855f9())
         {
-            var enginesRoot = node.aqwx;
+            var enginesRoot = node.cameraReference;
             enginesRoot.hitAlly.subscribers += OnHitAlly;
             enginesRoot.hitEnemy.subscribers += OnHitOther;
             enginesRoot.hitSelf.subscribers += OnHitSelf;
@@ -37,7 +37,7 @@ internal sealed class WeaponHitEffectEngine : SingleNodeEngine<EntityNode9>
         }
 
         // A later node with the same descriptor replaces the earlier one.
-        _nodes[node.aqww.itemDescriptor] = node;
+        _nodes[node.enginesRoot.itemDescriptor] = node;
     }
 
     /// <summary>
@@ -45,9 +45,9 @@ internal sealed class WeaponHitEffectEngine : SingleNodeEngine<EntityNode9>
     /// </summary>
     protected override void Remove(EntityNode9 node)
     {
-        if (node.aqwv.__nda3e883583af3de2ccdbe8cd() || node.aqwv.__nce334cc92bf0cf30b76855f9())
+        if (node.engineAccess.__nda3e883583af3de2ccdbe8cd() || node.engineAccess.__nce334cc92bf0cf30b76855f9())
         {
-            var enginesRoot = node.aqwx;
+            var enginesRoot = node.cameraReference;
             enginesRoot.hitAlly.subscribers -= OnHitAlly;
             enginesRoot.hitEnemy.subscribers -= OnHitOther;
             enginesRoot.hitSelf.subscribers -= OnHitSelf;
@@ -105,32 +105,32 @@ internal sealed class WeaponHitEffectEngine : SingleNodeEngine<EntityNode9>
     {
         // zft chooses between the two ally prefabs.
         GameObject original = !a.zft
-            ? weaponRenderInfo_component.aqwy.__n86257611c29426594da054a5()
-            : weaponRenderInfo_component.aqwy.prefab_E;
+            ? weaponRenderInfo_component.mechRingNavigationEventEmitter.__n86257611c29426594da054a5()
+            : weaponRenderInfo_component.mechRingNavigationEventEmitter.prefab_E;
         GameObject gameObject = UseAllyEffectObject(original);
         PlaceEffect(gameObject, a.zfl, a.zfn);
         // zfp takes priority over zfo when choosing the sound; the enemy-hit-other sound is the
         // fallback.
         if (a.zfp)
         {
-            PlayAudio(weaponRenderInfo_component.aqwy.__n3f824807e73d509ce0c39dfa(), a.zfl);
+            PlayAudio(weaponRenderInfo_component.mechRingNavigationEventEmitter.__n3f824807e73d509ce0c39dfa(), a.zfl);
         }
         else if (a.zfo)
         {
-            PlayAudio(weaponRenderInfo_component.aqwy.audioEventHitMe, a.zfl);
+            PlayAudio(weaponRenderInfo_component.mechRingNavigationEventEmitter.audioEventHitMe, a.zfl);
         }
         else
         {
-            PlayAudio(weaponRenderInfo_component.aqwy.audioEventEnemyHitOther, a.zfl);
+            PlayAudio(weaponRenderInfo_component.mechRingNavigationEventEmitter.audioEventEnemyHitOther, a.zfl);
         }
     }
 
     private void PlayHitEffect(EntityNode9 weaponRenderInfo_component, ref SpawnDescriptor a)
     {
-        var original = weaponRenderInfo_component.aqwz.__n86257611c29426594da054a5();
+        var original = weaponRenderInfo_component.view.__n86257611c29426594da054a5();
         var gameObject = UseEffectObject(original);
         PlaceEffect(gameObject, a.zfl, a.zfn);
-        PlayAudio(weaponRenderInfo_component.aqwz.__n3f824807e73d509ce0c39dfa(), a.zfl);
+        PlayAudio(weaponRenderInfo_component.view.__n3f824807e73d509ce0c39dfa(), a.zfl);
     }
 
     private void OnHitSelf(HitEvents engines, SpawnDescriptor handle)
@@ -140,10 +140,10 @@ internal sealed class WeaponHitEffectEngine : SingleNodeEngine<EntityNode9>
 
     private void PlaySelfHitEffect(EntityNode9 weaponRenderInfo_component, ref SpawnDescriptor a)
     {
-        var original = weaponRenderInfo_component.aqxa.__n86257611c29426594da054a5();
+        var original = weaponRenderInfo_component.fadeTween.__n86257611c29426594da054a5();
         var gameObject = UseEffectObject(original);
         PlaceEffect(gameObject, a.zfl, a.zfn);
-        PlayAudio(weaponRenderInfo_component.aqxa.__n3f824807e73d509ce0c39dfa(), a.zfl);
+        PlayAudio(weaponRenderInfo_component.fadeTween.__n3f824807e73d509ce0c39dfa(), a.zfl);
     }
 
     private void PlaceEffect(GameObject prefab, Vector3 position, Vector3 vector)
