@@ -531,20 +531,13 @@ internal interface IScalable
 	void SetSpeed(float speed);
 }
 
-internal interface OwnershipData
+internal interface OwnershipData : VisibilityData
 {
 	GameObject GetPrefab();
 	GameObject prefab_E { get; }
 	string GetEventName();
 	string audioEventHitMe { get; }
 	string audioEventEnemyHitOther { get; }
-	GameObject prefab { get { return GetPrefab(); } }
-	GameObject GetRemotePrefab() { return GetPrefab(); }
-	GameObject __n86257611c29426594da054a5() { return GetPrefab(); }
-	string audioEvent { get { return GetEventName(); } }
-	string GetAudioEvent() { return GetEventName(); }
-	string GetHitAudioEvent() { return GetEventName(); }
-	string __n3f824807e73d509ce0c39dfa() { return GetEventName(); }
 }
 
 internal interface IPendingForces2
