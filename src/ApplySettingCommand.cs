@@ -44,7 +44,7 @@ internal sealed class ApplySettingCommand : IInjectableCommand<bool> {
 	/// The intro is shown before the mode switch starts, with the spectate flag given to Inject.
 	/// </summary>
 	public void Execute() {
-		UiService.ShowIntro(true);
+		UiService.Set(true);
 		Settings.StartModeSwitch(spectate);
 	}
 }

@@ -12,7 +12,7 @@ sealed class AudioServiceImpl : AudioService
     {
         // The category argument is not used; availability depends only on whether the catalog has
         // the cube.
-        if (CubeDatabase.HasCube(cubeType))
+        if (CubeDatabase.ContainsCubeType(cubeType))
             return true;
 
         return false;
@@ -27,7 +27,7 @@ sealed class AudioServiceImpl : AudioService
     {
         // A cube is buildable only if it is active, in the requested category, and its build
         // visibility is Tutorial or All.
-        if (CubeDatabase.GetCubeEntry(cubeType).active && CubeDatabase.GetCubeEntry(cubeType).cubeData.category == category)
+        if (CubeDatabase.GetCubeTypeData(cubeType).active && CubeDatabase.GetCubeTypeData(cubeType).cubeData.category == category)
         {
             if (CubeDatabase.GetBuildVisibility(cubeType) == BuildVisibility.Tutorial || CubeDatabase.GetBuildVisibility(cubeType) == BuildVisibility.All)
                 return true;

@@ -43,7 +43,7 @@ internal sealed class BattleEndCommand : Svelto.Command.Dispatcher.IDispatchable
         this.CursorControllerProperty.SetShortCutPolicy(ShortCutMode.OnlyEsc);
         this.FlagsStoreProperty.IsEnabled = false;
         // Defeat runs only after the send completes.
-        this.ConnectionProperty.Send(this._parameters.Value, delegate ()
+        this.ConnectionProperty.StartSupernova(this._parameters.value, delegate ()
         {
             Svelto.Command.ICommand command = this.CommandFactoryProperty.Build<DefeatCommand2>();
             command.Execute();

@@ -31,7 +31,7 @@ internal sealed class BattleExperienceBinder
         BindLabel(view.clanRobitsLabel, stats, ExperienceType.CLAN_ROBITS);
         // The level view must be a child of this view; if it is missing, the next line throws.
         Mothership.GUI.BattleExperienceLevelView levelView = view.GetComponentInChildren<Mothership.GUI.BattleExperienceLevelView>();
-        levelView.presenter.ShowExperience(stats);
+        levelView.presenter.SetLevelData(stats);
     }
 
     /// <summary>

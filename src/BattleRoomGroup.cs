@@ -10,7 +10,7 @@ internal class BattleRoomGroup : SocialChatPresenter
 
     public BattleRoomGroup() : base(false)
     {
-        this.Mode = GameMode.Battle;
+        this.m_chatEngineState = GameMode.Battle;
     }
 
     [Svelto.IoC.Inject]
@@ -42,7 +42,7 @@ internal class BattleRoomGroup : SocialChatPresenter
         {
             if (channel.GetChannelType() == ChannelType.Custom || channel.GetChannelType() == ChannelType.Public)
             {
-                channel.SetEnabled(false);
+                channel.SetLoaded(false);
             }
         }
     }
@@ -99,7 +99,7 @@ internal class BattleRoomGroup : SocialChatPresenter
     {
         if (channel.GetChannelType() == ChannelType.Custom || channel.GetChannelType() == ChannelType.Public || channel.GetChannelType() == ChannelType.Clan)
         {
-            channel.SetEnabled(true);
+            channel.SetLoaded(true);
         }
     }
 
@@ -113,11 +113,11 @@ internal class BattleRoomGroup : SocialChatPresenter
     private void LeaveBattleChannels()
     {
         // Only leaves channels actually present, so releasing before joining is harmless.
-        if (this.ChatChannels.FindByType(ChannelType.Battle) != null)
+        if (this.ChatChannels.GetChannelByType(ChannelType.Battle) != null)
         {
             base.LeaveChannel(this.BuildBaseName(), ChannelType.Battle);
         }
-        if (this.ChatChannels.FindByType(ChannelType.BattleTeam) != null)
+        if (this.ChatChannels.GetChannelByType(ChannelType.BattleTeam) != null)
         {
             base.LeaveChannel(this.BuildTeamName(), ChannelType.BattleTeam);
         }

@@ -76,7 +76,7 @@ internal sealed class BrawlEntryFlowCommand : ICommand
 	{
 		this.LoadingScreen.Show(StringLookup.Lookup(1458726682), false);
 		IRobotValidator validator = this.RequestFactory.Create<IRobotValidator>();
-		validator.Prepare();
+		validator.ClearCache();
 		validator.SetAnswer(new ServiceAnswer<ValidateRobotForBrawlResult>(new Action<ValidateRobotForBrawlResult>(this.OnValidated), new Action<ServiceBehaviour>(this.OnValidationFailed))).Execute();
 	}
 
@@ -101,7 +101,7 @@ internal sealed class BrawlEntryFlowCommand : ICommand
 	private void HandleValidationResult(ValidateRobotForBrawlResult validateRobotForBrawlResult)
 	{
 		// Only success goes straight to the countdown; every other result shows a dialog.
-		if (validateRobotForBrawlResult == ValidateRobotForBrawlResult.Success)
+		if (validateRobotForBrawlResult == ValidateRobotForBrawlResult.CanPlayBrawl)
 		{
 			this.ScreenService.PushScreen(GuiScreens.BattleCountdown);
 			return;

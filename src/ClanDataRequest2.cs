@@ -6,4 +6,5 @@ using Svelto.Tasks;
 /// </summary>
 internal interface ClanDataRequest2 : IServiceRequest, IAnswerOnComplete<RosterList>, ITask, IAbstractTask
 {
+    void OnCancel();
 }

@@ -239,7 +239,7 @@ internal sealed class ClanMemberList2 : ObservableDataSource
                 hasNotActivePlayers = true;
             }
 
-            if (_clanMemberListSortingData[i].GetStatus() == ClanRole.Banned && !hasBannedPlayers)
+            if (_clanMemberListSortingData[i].GetStatus() == ItemState2.Banned && !hasBannedPlayers)
             {
                 _headers.Add(new ExpandeableListHeaderData(i, true, StringTableBase<StringTable>.Instance.GetString("ClanMemberListYouAreBanned"), 3));
                 hasBannedPlayers = true;

@@ -21,9 +21,9 @@ internal sealed class ClanPlayersListController : ExpandableListPresenter<ClanMe
 		// Counts only accepted members, so pending entries don't count toward the ten-member
 		// threshold.
 		int memberCount = 0;
-		for (int i = 0; i < GetTarget().GetItemCount(0); i++)
+		for (int i = 0; i < GetTarget().GetCount(0); i++)
 		{
-			ClanMemberEntry member = GetTarget().GetItem<ClanMemberSortingData>(i, 0).Member;
+			ClanMemberEntry member = GetTarget().GetData<ClanMemberSortingData>(i, 0).Member;
 			if (member.GetStatus() == ItemState2.Accepted)
 			{
 				memberCount++;
@@ -46,14 +46,14 @@ internal sealed class ClanPlayersListController : ExpandableListPresenter<ClanMe
 		if (message.Message == MessageType.ButtonWithinListClicked && message.Originator != StringLookup.Lookup(1458706205))
 		{
 			GenericListEntryData.GenericListEntryPayload payload = message.Data.UnpackData<GenericListEntryData.GenericListEntryPayload>();
-			if (listView.IsThisGameObjectOneOfMine(payload.buttonObject))
+			if (listView.IsThisGameObjectOneOfMine(payload.view))
 			{
-				int index = listView.GetIndexOfGameObjectInList(payload.buttonObject);
+				int index = listView.GetIndexOfGameObjectInList(payload.view);
 				// Consumed and sent upward again with the row index, so parent views know which
 				// row was clicked.
 				message.Consume();
 				(GetView() as GenericComponentViewBase).BubbleMessageUp(new GenericComponentMessage(MessageType.ButtonWithinListClicked, string.Empty, GetName(),
-					new GenericListEntryData(payload.buttonObject, index, payload.buttonData, message.Originator)));
+					new GenericListEntryData(payload.view, index, payload.name, message.Originator)));
 				return;
 			}
 		}

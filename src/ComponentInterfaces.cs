@@ -190,6 +190,7 @@ internal interface WeaponConfig
 	bool IsAI();
 	bool __nda3e883583af3de2ccdbe8cd();
 	bool __nce334cc92bf0cf30b76855f9();
+	int __n6ffd71016920358cb3749874() { return GetMachineId(); }
 }
 
 internal interface IForceState

@@ -246,7 +246,7 @@ internal sealed class CubeBuildController
     private IEnumerator SpawnCubesRoutine(RobotPartEntry template)
     {
         int batchCount = 0;
-        FasterReadOnlyList<CubeOrientationData> spawnEntries = template.Model.asvn().alhh();
+        FasterReadOnlyList<CubeOrientationData> spawnEntries = template.Model.GetCubes().GetReadOnlyItems();
         for (int i = 0; i < spawnEntries.Count; i++)
         {
             CubeOrientationData entry = spawnEntries[i];
@@ -254,11 +254,11 @@ internal sealed class CubeBuildController
             // towards the batch.
             if (!this.voxelGrid.IsVoxelOccupied(entry.Position))
             {
-                Utility.Console.LogError(string.Format(StringLookup.Lookup(1458721814), template.ajin));
+                Utility.Console.LogError(string.Format(StringLookup.Lookup(1458721814), template.Stat));
             }
             else if (this.voxelGrid.IsVoxelEmpty(entry.Position))
             {
-                Utility.Console.LogError(string.Format(StringLookup.Lookup(1458721908), template.ajin));
+                Utility.Console.LogError(string.Format(StringLookup.Lookup(1458721908), template.Stat));
             }
             else
             {
@@ -272,7 +272,7 @@ internal sealed class CubeBuildController
                     group.iox(cube);
                     // Positions are converted to world space for the player target type, and the
                     // same type is passed to the factory.
-                    GameObject cubeObject = this.Factory.__n389715dda74d0de92ecef883((CubeTypeID)entry.Key, TargetGridMath.ToWorldPosition(entry.Position, TargetType.Player), CubeOrientationData.GetOrientation(entry.Orientation), TargetType.Player);
+                    GameObject cubeObject = this.Factory.CreateCube((CubeTypeID)entry.Key, TargetGridMath.ToWorldPosition(entry.Position, TargetType.Player), CubeOrientationData.GetOrientation(entry.Orientation), TargetType.Player);
                     cube.lmo(cubeObject.GetComponent<CubeInstance>());
                     this.voxelGrid.ReplaceVoxelObject(entry.Position, cube, cubeObject);
                 }

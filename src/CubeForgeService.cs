@@ -50,7 +50,7 @@ internal sealed class CubeForgeService : Svelto.IoC.IInitialize, ICubeForgeServi
     public System.Collections.IEnumerator GetCubeEnumerator() {
         LeagueRequest leagueRequest = ServiceRequestFactory.Create<LeagueRequest>();
         TaskService<ScoreEntry> leagueTask = new TaskService<ScoreEntry>(leagueRequest);
-        leagueRequest.__n08ca2f4d06432e30f7e8eed4();
+        leagueRequest.Refresh();
         CubeLoadCoordinator.Show(StringLookup.Lookup(1458710679), false);
         yield return new TaskWaitSequence(leagueTask, () => CubeLoadCoordinator.Show(StringLookup.Lookup(1458710679), false), () => CubeLoadCoordinator.Hide(StringLookup.Lookup(1458710679))).GetEnumerator();
         if (leagueTask.succeeded) {

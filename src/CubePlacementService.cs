@@ -374,7 +374,7 @@ sealed class CubePlacementService : CubeEventsSource
 			// The offset is turned into the cell cube's local frame so its connection points can
 			// be tested.
 			Quaternion cellRotation = CubeOrientationData.GetOrientation(cell.GetTarget().OrientationIndex);
-			Vector3 localOffset = Quaternion.Inverse(cellRotation) * (cubePos - new Int3(cell.GetCellPosition())).ToVector3();
+			Vector3 localOffset = Quaternion.Inverse(cellRotation) * (cubePos - (Int3)cell.GetCellPosition()).ToVector3();
 			return CubeFaceExtensions.HasConnectionPoint(cell.GetTarget().GetCubeData(), cellTransform.rotation, aimPos, localOffset);
 		}
 		return true;

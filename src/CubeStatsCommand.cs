@@ -28,7 +28,7 @@ internal abstract class CubeStatsCommand : IDispatchableCommandWithDependency
             var total = 0;
             foreach (var cubeCount in entry.Value)
             {
-                var cubeValue = CubeTypes.__nbb6402cd6b215eebb2188ebd(new CubeTypeID(cubeCount.Key));
+                var cubeValue = CubeTypes.GetCpuRating(new CubeTypeID(cubeCount.Key));
                 // Each product is truncated to int separately; for example 2.5 × 3 adds 7.
                 total += (int)(cubeValue * cubeCount.Value);
             }

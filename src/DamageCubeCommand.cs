@@ -57,7 +57,7 @@ internal sealed class DamageCubeCommand : IDispatchableCommandWithDependency, ID
 	public void Execute()
 	{
 		// The local update runs before the network dispatch, so local state changes first.
-		this.Service.lts(this.cubeData, this.cubeData.Targeting);
+		this.Service.ApplyChargeModifiers(this.cubeData, this.cubeData.Targeting);
 		this.Target.DispatchCommandOne(NetworkEvent.DamageCube, this.cubeData);
 	}
 }

@@ -71,7 +71,7 @@ internal sealed class DestroyCubeCommand2 : IDispatchableCommandWithDependency
         }
 
         // Modifiers are scheduled before shots are resolved, so the resolution sees them.
-        Scheduler.ltu(_data, _data.Targeting);
+        Scheduler.RevertChargeModifiers(_data, _data.Targeting);
         var hit = Resolver.ResolveShots(_data.Segments, _data.Index, _data.GetCharge(), _data.Targeting);
 
         if (WorldSwitchController.IsMultiplayerTarget())

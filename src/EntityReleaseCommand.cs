@@ -14,7 +14,7 @@ sealed class EntityReleaseCommand : IInjectableCommand<int>, ICommand
         // World must also implement INotificationListener; otherwise the cast gives null and the
         // next call throws.
         var listener = World as INotificationListener;
-        listener.__n87f8d2b7bb3bc1b99003fca0(_entityId);
+        listener.NotifyDeath(_entityId);
         EntityService.RaiseValueChanged(_entityId, 0u);
     }
 

@@ -332,10 +332,10 @@ internal class ExpandableListPresenter<T0> : PagedListPresenter<T0>
                 // A click is consumed only when the clicked object belongs to this list; header
                 // rows toggle and item rows go to the base handler.
                 var data = message.Data.UnpackData<ListEntryDataContainer.EntryData>();
-                if (listView.IsThisGameObjectOneOfMine(data.ampr))
+                if (listView.IsThisGameObjectOneOfMine(data.view))
                 {
                     message.Consume();
-                    int index = listView.GetIndexOfGameObjectInList(data.ampr);
+                    int index = listView.GetIndexOfGameObjectInList(data.view);
                     if (IsHeaderRow(index, pageIndex, GetPageSize()))
                     {
                         ToggleHeader(index);
@@ -699,7 +699,7 @@ internal sealed class ImageComponentPresenter : GuiComponentBase
         MessageType messageType = message.Message;
         switch (messageType)
         {
-            case MessageType.HoverStart:
+            case MessageType.RefreshData:
                 UpdateImage();
                 break;
         }

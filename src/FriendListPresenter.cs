@@ -75,7 +75,7 @@ internal sealed class FriendListPresenter : FriendSectionPresenterBase, Svelto.C
             SocialScreenRouter.HandleMessage(new Mothership.SocialMessage(Mothership.SocialMessageType.MaximizeFriendScreen, string.Empty, null));
             message.Consume();
         }
-        else if (message.Message == Robocraft.GUI.MessageType.Cancel && message.Originator == StringLookup.Lookup(1458703308))
+        else if (message.Message == Robocraft.GUI.MessageType.RefreshData && message.Originator == StringLookup.Lookup(1458703308))
         {
             Refresh();
         }

@@ -11,6 +11,6 @@ sealed class HudResetCommand : ICommand
 
     public void Execute()
     {
-        PitModeController.ResetHud();
+        PitModeController.LeaveQueue();
     }
 }

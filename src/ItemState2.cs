@@ -1,9 +1,10 @@
 /// <summary>
-/// A clan member's standing in the clan: invited, accepted into it, or active.
+/// A clan member's standing in the clan: invited, accepted into it, active, or banned.
 /// </summary>
 internal enum ItemState2
 {
 	Invited,
 	Accepted,
-	Active
+	Active,
+	Banned
 }

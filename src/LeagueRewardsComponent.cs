@@ -354,13 +354,13 @@ internal sealed partial class LeagueRewardsComponent : IHudState, Svelto.ES.Lega
 			this.RewardsScreen.PlayAnimationNextLeagueInBad(a.index, new Action(this.OnStepFinished));
 			break;
 		case LeagueRewardsComponent.eec.CurrentStarsIn:
-			this.RewardsScreen.PlayStarAnimation(a.index, new Action(this.OnStepFinished), LeagueRewardStar.euv.Regular);
+			this.RewardsScreen.PlayStarAnimation(a.index, new Action(this.OnStepFinished), LeagueRewardStar.StarAnimationType.Enter);
 			break;
 		case LeagueRewardsComponent.eec.CurrentStarsOut:
-			this.RewardsScreen.PlayStarAnimation(a.index, new Action(this.OnStepFinished), LeagueRewardStar.euv.Out);
+			this.RewardsScreen.PlayStarAnimation(a.index, new Action(this.OnStepFinished), LeagueRewardStar.StarAnimationType.Awarded);
 			break;
 		case LeagueRewardsComponent.eec.HighestStarsIn:
-			this.RewardsScreen.PlayStarAnimation(a.index, new Action(this.OnStepFinished), LeagueRewardStar.euv.Highest);
+			this.RewardsScreen.PlayStarAnimation(a.index, new Action(this.OnStepFinished), LeagueRewardStar.StarAnimationType.Lost);
 			break;
 		}
 	}

@@ -27,7 +27,7 @@ sealed class ListItemClickHandler : ExpandableListPresenter<FriendEntry>
                             MessageType.ButtonWithinListClicked,
                             string.Empty,
                             GetName(),
-                            new FriendListEntryData(payload.View, itemIndex, payload.ajig, payload.Text)));
+                            new FriendListEntryData(payload.View, itemIndex, payload.FriendInfo, payload.Text)));
                 }
             }
         }

@@ -39,7 +39,7 @@ internal sealed class ListItemsPresenter : IPartyItemPresenter, IInvitablePresen
 
     internal void SetItemsActive(bool a) {
         // Only items backed by data are touched, so hidden spare items stay hidden.
-        for (int b = UnityEngine.Mathf.Min(this.items.Count, this.dataSource.GetItemCount(0)), c = 0; c < b; c++) {
+        for (int b = UnityEngine.Mathf.Min(this.items.Count, this.dataSource.GetCount(0)), c = 0; c < b; c++) {
             IIndexSetter g = this.items[c];
             g.SetActive(a);
         }
@@ -51,13 +51,13 @@ internal sealed class ListItemsPresenter : IPartyItemPresenter, IInvitablePresen
 
     public void Refresh() {
         // This hides spare items first, for when the data count has shrunk.
-        for (int a = this.dataSource.GetItemCount(0); a < this.items.Count; a++) {
+        for (int a = this.dataSource.GetCount(0); a < this.items.Count; a++) {
             IIndexSetter b = this.items[a];
             b.SetActive(false);
         }
 
         UnityEngine.Transform c = this.listView.GetItemsParent();
-        for (int d = this.items.Count; d < this.dataSource.GetItemCount(0); d++) {
+        for (int d = this.items.Count; d < this.dataSource.GetCount(0); d++) {
             IIndexSetter g = this.itemFactory.Spawn(this.listView.itemTemplate, c);
             this.items.Add(g);
         }
@@ -70,7 +70,7 @@ internal sealed class ListItemsPresenter : IPartyItemPresenter, IInvitablePresen
             e = ((UnityEngine.Component)this.listView).gameObject.transform.GetSiblingIndex() + 1;
         }
 
-        for (int f = 0; f < this.dataSource.GetItemCount(0); f++) {
+        for (int f = 0; f < this.dataSource.GetCount(0); f++) {
             IIndexSetter h = this.items[f];
             // Items follow the list view's own active flag, so refreshing a hidden list does not
             // show its items.

@@ -97,8 +97,8 @@ internal sealed class ListRefreshService
 		{
 			ListResult result = task.result;
 			// Reading the result throws if the request failed, so the error is reported here.
-			removed.AddRange(result.aqse);
-			added.AddRange(result.aqsd);
+			removed.AddRange(result.secondaryItems);
+			added.AddRange(result.primaryItems);
 		}
 		catch (Exception e)
 		{

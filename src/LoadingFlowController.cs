@@ -315,7 +315,7 @@ internal sealed class LoadingFlowController : IInitialize, IWaitForFrameworkDest
     private IEnumerator CreateSaveColoursTask(bool isReload)
     {
         Utility.Console.Log(StringLookup.Lookup(1458702955));
-        ValidateSessionRequest request = ServiceRequestFactory.Create<ValidateSessionRequest, DataChunk>(new DataChunk(_slotId, _machineModel.GetColourData()));
+        ValidateSessionRequest request = ServiceRequestFactory.Create<ValidateSessionRequest, DataChunk>(new DataChunk(_slotId, _machineModel.ToStateBytes()));
         if (!isReload)
         {
             request.SetAnswer(new ServiceAnswer(OnColoursSaved, OnSaveFailed));

@@ -37,7 +37,7 @@ internal sealed class MapChoiceFilterPresenter
     public void LoadMapChoices()
     {
         this.mapService = new AllowedMapsService(this.FilterService);
-        TaskRunner.Instance.Run(this.mapService.WaitForService());
+        TaskRunner.Instance.Run(this.mapService.Initialize());
     }
 
     public void HandleMessage(StatusInfo message)
@@ -94,7 +94,7 @@ internal sealed class MapChoiceFilterPresenter
 
     private IEnumerator PopulateChoices()
     {
-        yield return this.mapService.WaitForService();
+        yield return this.mapService.Initialize();
 
         // Cleared first so repeated refreshes do not duplicate entries.
         this.GetView().popupList.Clear();
@@ -115,7 +115,7 @@ internal sealed class MapChoiceFilterPresenter
     private IEnumerator ApplyCurrentSelection()
     {
         CustomGameSessionRequest fetchRequest = this.FilterService.Create<CustomGameSessionRequest>();
-        fetchRequest.__n8030955b610e81817b017aa5();
+        fetchRequest.ClearCache();
         TaskService<GameSessionSnapshot> fetchTask = new TaskService<GameSessionSnapshot>(fetchRequest);
         yield return fetchTask;
 

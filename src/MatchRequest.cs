@@ -37,7 +37,7 @@ sealed class MatchRequest : PhotonRequestCommand<int>, IPhotonOperation4, IServi
         var server = string.Empty;
 
         if (requestData.hhj != null) {
-            server = requestData.hhj.rab();
+            server = requestData.hhj.OwnerName();
         }
 
         // The parameter byte codes must match the server's operation contract.

@@ -26,7 +26,7 @@ internal class MinimapPresenter : Svelto.IoC.IInitialize, IGameTimerPresenter, S
 
     public void OnFrameworkDestroyed()
     {
-        FrameworkRegistry.__n5caa5cc056e0be705109aeac(this);
+        FrameworkRegistry.RemoveStateListener(this);
     }
 
     /// <summary>
@@ -135,7 +135,7 @@ internal class MinimapPresenter : Svelto.IoC.IInitialize, IGameTimerPresenter, S
         }
         else
         {
-            this.RegisterRemotePlayer(request.Id, request.Descriptor.usr);
+            this.RegisterRemotePlayer(request.Id, request.Descriptor.ShotIndex);
         }
     }
 

@@ -84,15 +84,15 @@ internal abstract class ModerationCommandBase : global::Svelto.IoC.IInitialize, 
 	{
 		// Handlers return false for malformed input and true once the input is handled, even when
 		// it was rejected with an error shown in chat.
-		this.CommandRegistry.Register(global::StringLookup.Lookup(1458735144), global::CommandRouter.RegisteredCommand.CommandAccess.Ban, global::StringLookup.Lookup(1458735142), new global::System.Func<string, bool>(this.OnMuteCommand), 0, 2147483647);
-		this.CommandRegistry.Register(global::StringLookup.Lookup(1458736031), global::CommandRouter.RegisteredCommand.CommandAccess.Ban, global::StringLookup.Lookup(1458736015), new global::System.Func<string, bool>(this.OnIndefiniteMuteCommand), 0, 2147483647);
-		this.CommandRegistry.Register(global::StringLookup.Lookup(1458736107), global::CommandRouter.RegisteredCommand.CommandAccess.Suspend, global::StringLookup.Lookup(1458736089), new global::System.Func<string, bool>(this.OnSuspendCommand), 0, 2147483647);
-		this.CommandRegistry.Register(global::StringLookup.Lookup(1458735885), global::CommandRouter.RegisteredCommand.CommandAccess.Suspend, global::StringLookup.Lookup(1458735997), new global::System.Func<string, bool>(this.OnIndefiniteSuspendCommand), 0, 2147483647);
-		this.CommandRegistry.Register(global::StringLookup.Lookup(1458735975), global::CommandRouter.RegisteredCommand.CommandAccess.Ban, global::StringLookup.Lookup(1458735952), new global::System.Func<string, bool>(this.OnWarnCommand), 0, 2147483647);
-		this.CommandRegistry.Register(global::StringLookup.Lookup(1458735792), global::CommandRouter.RegisteredCommand.CommandAccess.Ban, global::StringLookup.Lookup(1458735789), new global::System.Func<string, bool>(this.OnNoteCommand), 0, 2147483647);
+		this.CommandRegistry.Register(global::StringLookup.Lookup(1458735144), global::CommandRouter.RegisteredCommand.CommandAccess.Moderator, global::StringLookup.Lookup(1458735142), new global::System.Func<string, bool>(this.OnMuteCommand), 0, 2147483647);
+		this.CommandRegistry.Register(global::StringLookup.Lookup(1458736031), global::CommandRouter.RegisteredCommand.CommandAccess.Moderator, global::StringLookup.Lookup(1458736015), new global::System.Func<string, bool>(this.OnIndefiniteMuteCommand), 0, 2147483647);
+		this.CommandRegistry.Register(global::StringLookup.Lookup(1458736107), global::CommandRouter.RegisteredCommand.CommandAccess.Admin, global::StringLookup.Lookup(1458736089), new global::System.Func<string, bool>(this.OnSuspendCommand), 0, 2147483647);
+		this.CommandRegistry.Register(global::StringLookup.Lookup(1458735885), global::CommandRouter.RegisteredCommand.CommandAccess.Admin, global::StringLookup.Lookup(1458735997), new global::System.Func<string, bool>(this.OnIndefiniteSuspendCommand), 0, 2147483647);
+		this.CommandRegistry.Register(global::StringLookup.Lookup(1458735975), global::CommandRouter.RegisteredCommand.CommandAccess.Moderator, global::StringLookup.Lookup(1458735952), new global::System.Func<string, bool>(this.OnWarnCommand), 0, 2147483647);
+		this.CommandRegistry.Register(global::StringLookup.Lookup(1458735792), global::CommandRouter.RegisteredCommand.CommandAccess.Moderator, global::StringLookup.Lookup(1458735789), new global::System.Func<string, bool>(this.OnNoteCommand), 0, 2147483647);
 		// This command takes exactly two parameters. The second is checked against a pattern and
 		// capped at 16 characters before any request is sent.
-		this.CommandRegistry.Register(global::StringLookup.Lookup(1458735755), global::CommandRouter.RegisteredCommand.CommandAccess.Suspend, global::StringLookup.Lookup(1458735866), delegate(string commandParameters)
+		this.CommandRegistry.Register(global::StringLookup.Lookup(1458735755), global::CommandRouter.RegisteredCommand.CommandAccess.Admin, global::StringLookup.Lookup(1458735866), delegate(string commandParameters)
 		{
 			string username;
 			string text;

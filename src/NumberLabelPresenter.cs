@@ -14,11 +14,11 @@ internal sealed class NumberLabelPresenter
 	public void ShowNumber(NotificationsBoxView notificationsBoxView, BrawlInfo tag, int index)
 	{
 		PlayerViewEntry guicomponent = this.GuiFactory.CreateComponent(GUIComponentType.TextLabel, tag, notificationsBoxView.numberLabelTemplate, true);
-		((TextLabelComponentController)guicomponent.Controller).SetDataIndex(index);
-		guicomponent.Controller.SetText(StringLookup.Lookup(1458716722));
-		guicomponent.Controller.Show();
+		((TextLabelComponentController)guicomponent.controller).SetDataIndex(index);
+		guicomponent.controller.SetViewName(StringLookup.Lookup(1458716722));
+		guicomponent.controller.Activate();
 		// Reparents under the template's parent so the new label sits in the same layout as the
 		// template.
-		guicomponent.ComponentObject.ReparentOnly(notificationsBoxView.numberLabelTemplate.transform.parent);
+		guicomponent.entityView.ReparentOnly(notificationsBoxView.numberLabelTemplate.transform.parent);
 	}
 }

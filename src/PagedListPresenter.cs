@@ -78,11 +78,11 @@ internal class PagedListPresenter<T0> : GuiComponentBase
 		case MessageType.ButtonWithinListClicked:
 		{
 			ListEntryDataContainer.EntryData entryData = message.Data.UnpackData<ListEntryDataContainer.EntryData>();
-			if (this.listView.IsThisGameObjectOneOfMine(entryData.ampr))
+			if (this.listView.IsThisGameObjectOneOfMine(entryData.view))
 			{
 				message.Consume();
-				int indexOfGameObjectInList = this.listView.GetIndexOfGameObjectInList(entryData.ampr);
-				((object)this.GetView() as GenericComponentViewBase).BubbleMessageUp(new GenericComponentMessage(MessageType.ButtonWithinListClicked, string.Empty, this.GetName(), new ListEntryDataContainer(entryData.ampr, indexOfGameObjectInList)));
+				int indexOfGameObjectInList = this.listView.GetIndexOfGameObjectInList(entryData.view);
+				((object)this.GetView() as GenericComponentViewBase).BubbleMessageUp(new GenericComponentMessage(MessageType.ButtonWithinListClicked, string.Empty, this.GetName(), new ListEntryDataContainer(entryData.view, indexOfGameObjectInList)));
 			}
 			break;
 		}

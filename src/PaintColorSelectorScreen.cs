@@ -29,12 +29,12 @@ internal sealed class PaintColorSelectorScreen : IHudState, IComponent
     public TopBarStyle GetTopBarStyle()
     {
         // The top bar and shortcut mode both switch on whether the powerup goo has been collected.
-        return Navigation.IsPowerupGooCollected() ? TopBarStyle.DEFAULT_COINS : TopBarStyle.DEFAULT_FRIENDS;
+        return Navigation.IsPowerupGooCollected() ? TopBarStyle.BuildMode : TopBarStyle.Default;
     }
 
     public ShortCutMode GetShortCutMode()
     {
-        return Navigation.IsPowerupGooCollected() ? ShortCutMode.DEFORM : ShortCutMode.COMMUNICATION;
+        return Navigation.IsPowerupGooCollected() ? ShortCutMode.BuildShortCuts : ShortCutMode.AllShortCuts;
     }
 
     public bool IsFirstHudVisible()

@@ -73,7 +73,7 @@ sealed class PaintToolPresenter : IInitialize, IWaitForFrameworkInitialization, 
     {
         TimeService.AddTimeChangedListener(onPremiumTimeChanged);
         TimeService.AddExpiredListener(onPremiumExpired);
-        ColorModel.AddColorChangedListener(onColorChanged);
+        ColorModel.SubscribeLevelChanged(onColorChanged);
         // The request only stores its result or error; it is acted on later in
         // OnFrameworkInitialized.
         retrievePalette();
@@ -97,16 +97,16 @@ sealed class PaintToolPresenter : IInitialize, IWaitForFrameworkInitialization, 
         {
             // Starts on swatch 0; this needs the palette request to have succeeded with at least
             // one entry.
-            ColorModel.SetCurrentColorIndex(0);
-            ColorModel.UpdateColor(currentPalette[0]);
+            ColorModel.SetLevel(0);
+            ColorModel.SetCube(currentPalette[0]);
             if (getPaintToolView() != null)
             {
                 getPaintToolView().SetCurrentPalette(currentPalette);
                 // Listeners are told before the model takes the colour, matching the order used by
                 // tap and scroll selection.
-                _colorSelectedListeners(ColorModel.GetCurrentColorIndex());
-                ColorModel.UpdateColor(currentPalette[ColorModel.GetCurrentColorIndex()]);
-                getPaintToolView().SetCurrentColor(ColorModel.GetCurrentColorIndex());
+                _colorSelectedListeners(ColorModel.GetLevel());
+                ColorModel.SetCube(currentPalette[ColorModel.GetLevel()]);
+                getPaintToolView().SetCurrentColor(ColorModel.GetLevel());
             }
         }
     }
@@ -128,7 +128,7 @@ sealed class PaintToolPresenter : IInitialize, IWaitForFrameworkInitialization, 
     {
         TimeService.RemoveTimeChangedListener(onPremiumTimeChanged);
         TimeService.RemoveExpiredListener(onPremiumExpired);
-        ColorModel.RemoveColorChangedListener(onColorChanged);
+        ColorModel.UnsubscribeLevelChanged(onColorChanged);
     }
 
     public void SelectColor(byte colorIndex)
@@ -160,7 +160,7 @@ sealed class PaintToolPresenter : IInitialize, IWaitForFrameworkInitialization, 
 
     void onColorChanged(byte colorIndex)
     {
-        ColorModel.UpdateColor(currentPalette[colorIndex]);
+        ColorModel.SetCube(currentPalette[colorIndex]);
         getPaintToolView().SetCurrentColor(colorIndex);
         _colorSelectedListeners(colorIndex);
     }
@@ -187,7 +187,7 @@ sealed class PaintToolPresenter : IInitialize, IWaitForFrameworkInitialization, 
 
     void handleDPadInput(float inputSign)
     {
-        int newPaintTypeIndex = ColorModel.GetCurrentColorIndex();
+        int newPaintTypeIndex = ColorModel.GetLevel();
 
         // A negative axis moves to the next swatch and a positive one to the previous swatch.
         if (inputSign < 0)
@@ -234,7 +234,7 @@ sealed class PaintToolPresenter : IInitialize, IWaitForFrameworkInitialization, 
     {
         // Picking the current swatch again raises a reselect event only for swatches 0 and 3; the
         // other swatches run through the full selection again.
-        if (ColorModel.GetCurrentColorIndex() == newPaintTypeIndex && (newPaintTypeIndex == 0 || newPaintTypeIndex == 3))
+        if (ColorModel.GetLevel() == newPaintTypeIndex && (newPaintTypeIndex == 0 || newPaintTypeIndex == 3))
         {
             _colorReselectedListeners(newPaintTypeIndex);
             return;
@@ -242,8 +242,8 @@ sealed class PaintToolPresenter : IInitialize, IWaitForFrameworkInitialization, 
 
         _colorSelectedListeners(newPaintTypeIndex);
         //sets the current color and handles any signaling needed for paint manager and display cubes
-        ColorModel.SetCurrentColorIndex(newPaintTypeIndex);
-        ColorModel.UpdateColor(currentPalette[ColorModel.GetCurrentColorIndex()]);
+        ColorModel.SetLevel(newPaintTypeIndex);
+        ColorModel.SetCube(currentPalette[ColorModel.GetLevel()]);
 
         getPaintToolView().SetCurrentColor(newPaintTypeIndex);
         Fabric.EventManager.Instance.PostEvent(AudioFabricEvent.Name(AudioFabricGameEvents.Color_Select));

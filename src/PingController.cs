@@ -25,7 +25,7 @@ internal sealed class PingController : Svelto.ES.Legacy.IEngine, Svelto.Ticker.L
 
     public void Add(Svelto.ES.Legacy.IComponent component) {
         if (component is EntityComponentBase) {
-            (component as EntityComponentBase).__n4f73c69c8b932ede8eb8d9e1(OnInput);
+            (component as EntityComponentBase).AddInputListener(OnInput);
         } else if (component is MinimapComponent) {
             minimap = component as MinimapComponent;
         } else if (component is PingButtonPanel) {
@@ -37,7 +37,7 @@ internal sealed class PingController : Svelto.ES.Legacy.IEngine, Svelto.Ticker.L
 
     public void Remove(Svelto.ES.Legacy.IComponent component) {
         if (component is EntityComponentBase) {
-            (component as EntityComponentBase).__nb9a6b47e9fe641254bd0c4db(OnInput);
+            (component as EntityComponentBase).RemoveInputListener(OnInput);
         } else if (component is MinimapComponent) {
             minimap = null;
         } else if (component is PingButtonPanel) {

@@ -19,8 +19,8 @@ internal sealed class ProcessHitCommand : IDispatchableCommandWithDependency
 	{
         ScoreTracker.UpdateRank(commandData.GetRank());
         RoomService.OnKillRegistered(commandData.GetMode(), commandData.GetSeed(), commandData.GetChecksum(), commandData.GetTier(), commandData.GetRank());
-        // The seed is cast to int, so only its int value reaches RegisterHit.
-        StatsService.RegisterHit((int)commandData.GetSeed());
+        // The seed is cast to int, so only its int value reaches switchToGameMusic.
+        StatsService.switchToGameMusic((int)commandData.GetSeed());
 	}
 
     [Inject]

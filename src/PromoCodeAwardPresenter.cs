@@ -141,7 +141,7 @@ internal sealed class PromoCodeAwardPresenter : IHudState, IWaitForFrameworkDest
             }
 
             CubeTypeID cubeID = new CubeTypeID(id);
-            CubeTypeData cubeType = CubeCatalog.TryGetCubeTypeData(cubeID);
+            CubeTypeData cubeType = CubeCatalog.GetCubeTypeData(cubeID);
 
             // Rarity falls back to Rare when the loot table has no chances loaded.
             Loot.CubeRarity cubeRarity = RarityCatalog.HasLootChance() ? RarityCatalog.GetCubeRarity(cubeID)

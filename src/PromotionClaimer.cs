@@ -127,7 +127,7 @@ internal sealed class PromotionClaimer
 		// once the queued loader action runs.
 		this.Profile.RemoveTimestampCompletedListener(null);
 		TaskRunner.Instance.Run(this.ServerTasks.RefreshPremiumStatus(true));
-		this.ScreenNavigator.EnterModeSeven(delegate
+		this.ScreenNavigator.Reload(delegate
 		{
 			this.Loader.StartLoading();
 			this.Loader.QueuePendingAction(delegate

@@ -30,7 +30,7 @@ internal sealed class PromotionRewardCommand : IDispatchableCommandWithDependenc
 	/// </summary>
 	public void Execute()
 	{
-		this.ResultService.SetKillLimit(this.dependency.state.mii.Value);
-		this.ItemService.Raise(this.dependency.state.mif, this.dependency.state.mig);
+		this.ResultService.SetKillLimit(this.dependency.state.MinLevel.Value);
+		this.ItemService.Raise(this.dependency.state.Scale, this.dependency.state.Offset);
 	}
 }

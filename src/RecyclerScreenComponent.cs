@@ -22,12 +22,12 @@ internal sealed class RecyclerScreenComponent : IHudState, Svelto.ES.Legacy.ICom
 
 	public TopBarStyle GetTopBarStyle()
 	{
-		return DeviceInfo.IsInMothership() ? TopBarStyle.FullScreen : TopBarStyle.Default;
+		return DeviceInfo.IsInMothership() ? TopBarStyle.FullScreenInterface : TopBarStyle.Default;
 	}
 
 	public ShortCutMode GetShortCutMode()
 	{
-		return DeviceInfo.IsInMothership() ? ShortCutMode.AllShortcuts : ShortCutMode.OnlyEsc;
+		return DeviceInfo.IsInMothership() ? ShortCutMode.AllShortCuts : ShortCutMode.OnlyEsc;
 	}
 
 	public bool IsFirstHudVisible()
@@ -70,7 +70,7 @@ internal sealed class RecyclerScreenComponent : IHudState, Svelto.ES.Legacy.ICom
 	/// </summary>
 	public ScreenResult GetSyncState()
 	{
-		ScreenType screenType = DeviceInfo.IsInMothership() ? ScreenType.Mothership : ScreenType.Battle;
+		ScreenType screenType = DeviceInfo.IsInMothership() ? ScreenType.MainMenu : ScreenType.Edit;
 		ScreenNavigator.ShowScreen(screenType);
 		_onClosed();
 		return ScreenResult.None;

@@ -22,7 +22,7 @@ internal sealed class RefreshSlotCommand : IInjectableCommand<int>, ICommand
 	public void Execute()
 	{
 		INotificationListener listener = Target as INotificationListener;
-		listener.OnSlotChanged(_slot);
+		listener.NotifyHealth(_slot);
 		Inventory.RaiseIdChanged(_slot);
 	}
 

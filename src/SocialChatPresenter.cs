@@ -139,7 +139,7 @@ internal abstract class SocialChatPresenter : IWaitForFrameworkDestruction, ICha
         m_connection = Connection.GetContext();
         // The offline state is captured at initialisation, before RunStartup, so startup can tell
         // a connection that came up late from one that was live all along.
-        m_wasOfflineAtInitialization = !m_connection.IsConnected();
+        m_wasOfflineAtInitialization = !m_connection.IsChatConnected();
     }
 
     public IEnumerator RunStartup()
@@ -154,7 +154,7 @@ internal abstract class SocialChatPresenter : IWaitForFrameworkDestruction, ICha
             GetChatColours().Initialise();
         }
 
-        if (!m_connection.IsConnected())
+        if (!m_connection.IsChatConnected())
         {
             // While offline, wait for the connection event and do first-connection setup only
             // then. onFirstConnection removes itself again, so it runs once.
@@ -414,7 +414,7 @@ internal abstract class SocialChatPresenter : IWaitForFrameworkDestruction, ICha
         {
             // The stats screen changes the chat mode only in its post-battle layer. On other
             // layers the previous mode is kept.
-            ScreenLayer state = ScreenNavigator.GetScreen(GuiScreens.BattleStatsScreen).GetLayer();
+            ScreenLayer state = ScreenNavigator.GetScreen(GuiScreens.BattleStatsScreen).GetScreenLayer();
             if (state == ScreenLayer.PostBattle)
             {
                 m_chatEngineState = GameMode.EndGame;
@@ -823,7 +823,7 @@ internal abstract class SocialChatPresenter : IWaitForFrameworkDestruction, ICha
     protected void RequestPlatoonUpdates(Action<RosterList> onComplete)
     {
         ClanDataRequest2 request = ((IServiceRequestFactory)WebServices).Create<ClanDataRequest2>();
-        request.Initialise();
+        request.OnCancel();
         ((IAnswerOnComplete<RosterList>)request).SetAnswer(new ServiceAnswer<RosterList>(onComplete, onPlatoonInfoError)).Execute();
     }
 
@@ -831,7 +831,7 @@ internal abstract class SocialChatPresenter : IWaitForFrameworkDestruction, ICha
     {
         // Roster updates that arrive while disconnected are ignored. The reconnect path rejoins by
         // stored name instead.
-        if (!m_connection.IsConnected())
+        if (!m_connection.IsChatConnected())
         {
             return;
         }
@@ -888,7 +888,7 @@ internal abstract class SocialChatPresenter : IWaitForFrameworkDestruction, ICha
 
     internal bool IsNetworkReady()
     {
-        return m_connection != null && m_connection.IsConnected();
+        return m_connection != null && m_connection.IsChatConnected();
     }
 
     internal bool IsConnecting()
@@ -932,7 +932,7 @@ internal abstract class SocialChatPresenter : IWaitForFrameworkDestruction, ICha
         {
             if (snapshot.sessionResponse == CustomGameSessionRetrieveResponse.SessionRetrieved)
             {
-                SetCustomGameChannel(snapshot.session.SessionId);
+                SetCustomGameChannel(snapshot.session.roomName);
             }
             else
             {
@@ -976,7 +976,7 @@ internal abstract class SocialChatPresenter : IWaitForFrameworkDestruction, ICha
 
     internal virtual void OnChannelSelected(ChatChannel channel)
     {
-        m_modeController.Refresh();
+        m_modeController.Initialize();
         if (m_chatView != null)
         {
             m_chatView.DeepBroadcast(Payload.ChatEventType.Refresh, null);
@@ -985,7 +985,7 @@ internal abstract class SocialChatPresenter : IWaitForFrameworkDestruction, ICha
 
     internal virtual void OnChannelDeselected()
     {
-        m_modeController.Refresh();
+        m_modeController.Initialize();
         if (m_chatView != null)
         {
             m_chatView.DeepBroadcast(Payload.ChatEventType.Refresh, null);
@@ -1078,7 +1078,7 @@ internal abstract class SocialChatPresenter : IWaitForFrameworkDestruction, ICha
             new WeakAction<ViewBinding>((ViewBinding sent) =>
             {
                 StaticInfoItem item = new StaticInfoItem(ResourceEntry.GetCurrentUsername(), m_clanFlags.IsVisible, m_clanFlags.IsEnabled,
-                    m_clanFlags.IsLocked, sent.Message, false, sent.Name(), sent.GetChannelType());
+                    m_clanFlags.IsLocked, sent.GetDisplayName(), false, sent.GetIdentifier(), sent.GetChannelType());
                 PushMessage(item);
                 SidebarController.PlayLoop();
             }));

@@ -123,13 +123,13 @@ internal sealed class SpawnAiMachineCommand : ICommand
 		Vector3 groundPosition = position;
 		// The ray starts one machine height above the spawn point so it cannot begin below ground,
 		// and it checks up to 16 units down.
-		Vector3 rayOrigin = groundPosition + Vector3.up * transformPair.size.y;
+		Vector3 rayOrigin = groundPosition + Vector3.up * transformPair.fromOffset.y;
 		Vector3 centerOfMass = rigidbody.centerOfMass;
 		// The centre of mass is moved to 0.2 below the machine's bottom, so subtracting it raises
 		// the body until its underside sits 0.2 above the hit point. With a centre at y 1, a size
 		// of 2 and an offset of 0, the bottom is -1, the height is 2 and the shifted centre is
 		// -1.2.
-		float bottom = transformPair.toOffset.y - transformPair.size.y * 0.5f;
+		float bottom = transformPair.toOffset.y - transformPair.fromOffset.y * 0.5f;
 		float heightAboveBottom = centerOfMass.y - bottom;
 		centerOfMass.y -= 0.2f + heightAboveBottom;
 		RaycastHit hit;

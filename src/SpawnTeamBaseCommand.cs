@@ -128,7 +128,7 @@ sealed class SpawnTeamBaseCommand : IDispatchableCommandWithDependency
     {
         for (int i = 0; i < cubes.Count; i++)
         {
-            cubes[i].Row = row;
+            cubes[i].lmf = row;
         }
     }
 

@@ -36,7 +36,7 @@ internal sealed class SyncTaskCommand: IInjectableCommand<IVoxelGrid>, ICommand
 		loadingScreen.Show(StringLookup.Lookup(1458708208), false);
 
 		MachineModel machine = voxelGrid.GetMachineModel();
-		ISyncMachineRequest request = serviceFactory.Create<ISyncMachineRequest, EncryptionKeys>(new EncryptionKeys(machine.GetPrimaryData(), machine.GetSecondaryData()));
+		ISyncMachineRequest request = serviceFactory.Create<ISyncMachineRequest, EncryptionKeys>(new EncryptionKeys(machine.ToByteArray(), machine.ToStateBytes()));
 		TaskService loginTask = new TaskService(request);
 		yield return loginTask;
 

@@ -196,11 +196,11 @@ sealed class TargetIndicatorGroup : IInitialize, IWaitForFrameworkDestruction
 
         for (int i = 0; i < views.Count; i++) {
             TargetIndicatorView view = views[i];
-            // Percent is qve divided by scale. If both are integers this is integer division,
+            // Percent is offset divided by scale. If both are integers this is integer division,
             // which gives only 0 or 1.
             view.SetPercent(TargetType.CapturePoint,
                 displayIndex,
-                record.qve/record.scale);
+                record.offset/record.scale);
         }
     }
 
@@ -233,7 +233,7 @@ sealed class TargetIndicatorGroup : IInitialize, IWaitForFrameworkDestruction
             // Both teams' base pulse speeds are refreshed, since a contested point changes the
             // linked-target count for each side. A team of -1 is ignored.
             UpdatePulseSpeed(data.level);
-            UpdatePulseSpeed(data.afys);
+            UpdatePulseSpeed(data.column);
             break;
         case CapturePointEventType.BecomeFriendly:
             break;

@@ -11,4 +11,9 @@ internal interface WorldSwitchNotifier
 	ParallelTaskCollection GetTasks();
 	void AddModeChangedListener(Action<WorldSwitchMode> onModeChanged);
 	void RemoveModeChangedListener(Action<WorldSwitchMode> onModeChanged);
+	/// <summary>
+	/// The mode is committed before listeners hear of a switch, so a switch into a simulation
+	/// leaves the garage.
+	/// </summary>
+	bool IsLeavingGarage() { return GetCurrentMode() == WorldSwitchMode.SimulationMP || GetCurrentMode() == WorldSwitchMode.SimulationSP; }
 }

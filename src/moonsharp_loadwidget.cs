@@ -108,7 +108,7 @@ internal sealed class RespawnHealEffectPresenter : Svelto.IoC.IInitialize, Svelt
 
     private void OnRespawnCompleted(global::LoadRequest request)
     {
-        int machineId = this.TargetLocator.stp(global::Simulation.Hardware.Weapons.TargetType.Player, request.Id);
+        int machineId = this.TargetLocator.GetTargetId(global::Simulation.Hardware.Weapons.TargetType.Player, request.Id);
 
         UnityEngine.GameObject effectInstance;
 
@@ -332,7 +332,7 @@ internal sealed class ChatInputPresenter
     /// </summary>
     internal void ApplyChannelColour(global::ChatChannel channel)
     {
-        global::ChannelType channelType = ((channel != null) ? channel.__n35712850b48cbaf406d1bef9() : global::ChannelType.None);
+        global::ChannelType channelType = ((channel != null) ? channel.GetChannelType() : global::ChannelType.None);
 
         UnityEngine.Color colour = global::ChatColours.asha(channelType);
 
@@ -793,7 +793,7 @@ internal sealed class GameModePresenter
     {
         this.gameModesLoader = new global::GameModeMapsLoader(this.RequestFactory);
 
-        global::TaskRunner.Instance.Run(this.gameModesLoader.WaitForService());
+        global::TaskRunner.Instance.Run(this.gameModesLoader.Initialize());
     }
 
     public void HandleFilterEvent(global::StatusInfo statusInfo)
@@ -842,7 +842,7 @@ internal sealed class GameModePresenter
 
     private System.Collections.IEnumerator PopulateModes()
     {
-        yield return this.gameModesLoader.WaitForService();
+        yield return this.gameModesLoader.Initialize();
 
         this.GetFilterView().popupList.Clear();
 
@@ -892,7 +892,7 @@ internal sealed class GameModePresenter
     {
         global::CustomGameSessionRequest request = this.RequestFactory.Create<global::CustomGameSessionRequest>();
 
-        request.__n8030955b610e81817b017aa5();
+        request.ClearCache();
 
         global::TaskService<global::GameSessionSnapshot> task = new global::TaskService<global::GameSessionSnapshot>(request);
 

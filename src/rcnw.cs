@@ -409,9 +409,9 @@ internal sealed class JoinCustomGameCommand2 : ICommand
       ErrorReporter.pdg(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458716397)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458725428))), null, true);
     }
 
-    // Ok is the only result that goes on. Codes that have a dialog stop here after the dialog is
+    // SessionCreated is the only result that goes on. Codes that have a dialog stop here after the dialog is
     // shown.
-    if(sessionCreationServiceTask.result != SessionCreationResponseCode.Ok)
+    if(sessionCreationServiceTask.result != SessionCreationResponseCode.SessionCreated)
     {
       yield break;
     }
@@ -428,7 +428,7 @@ internal sealed class JoinCustomGameCommand2 : ICommand
 
     this.ScreenNavigator.__n39762e8efbb6aa772052d05e(GuiScreens.CustomGameScreen);
     GameSessionSnapshot bjs2 = (GameSessionSnapshot)sessionCreationEnumerator.Current;
-    JoinSessionEvent message = new JoinSessionEvent(bjs2.session.tba);
+    JoinSessionEvent message = new JoinSessionEvent(bjs2.session.roomName);
     this.Dispatcher.Dispatch(ref message);
   }
 
@@ -527,7 +527,7 @@ internal sealed class JoinCustomGameCommand2 : ICommand
   public IEnumerator CreateSessionFetchIterator()
   {
     CustomGameSessionRequest getJsonLobbiesList = this.RequestFactory.Create<CustomGameSessionRequest>();
-    getJsonLobbiesList.__n8030955b610e81817b017aa5();
+    getJsonLobbiesList.ClearCache();
     TaskService<GameSessionSnapshot> getJsonLobbiesListTask = new TaskService<GameSessionSnapshot>(getJsonLobbiesList);
     this.LoadingIndicator.Show(StringLookup.Lookup(1458725675), false);
     yield return getJsonLobbiesListTask;

@@ -25,11 +25,11 @@ namespace Mothership
 				{
 					case ButtonType.PurchaseCrate:
 						// The looked-up string is the only thing that tells the two dialogs apart.
-						buyItemsController.ShowPurchasePrompt(StringTable2.Lookup(1458704923));
+						buyItemsController.ShowPurchasePrompt(StringLookup.Lookup(1458704923));
 						break;
 
 					case ButtonType.PurchasePremium:
-						buyItemsController.ShowPurchasePrompt(StringTable2.Lookup(1458704897));
+						buyItemsController.ShowPurchasePrompt(StringLookup.Lookup(1458704897));
 						break;
 				}
 			}

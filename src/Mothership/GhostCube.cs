@@ -15,6 +15,13 @@ namespace Mothership
 		public int rotation;
 
 		/// <summary>
+		/// The normal of the face the ghost is aimed at, and the caster that found the cell.
+		/// </summary>
+		public Vector3 cubeUp;
+
+		public ICubeCaster cubeCaster;
+
+		/// <summary>
 		/// The rotation that the cube's orientation index stands for.
 		/// </summary>
 		public Quaternion GetFinalCubeRotation()

@@ -24,7 +24,7 @@ namespace Mothership
                 }
                 cubeChecker.machineCollisionChecker = machineCollisionChecker;
                 cubeChecker.MoveToQueueCheckCollisionLayer();
-                machineCollisionChecker.RegisterCubeGameObject(cube);
+                machineCollisionChecker.QueueObject(cube);
                 AddCubeLaunchTweener(cube);
             }
         }

@@ -6,8 +6,9 @@ namespace Mothership.Recycler
     public enum RecyclerActionType
     {
         /// <summary>
-        /// StartPremiumPurchase is 4, the only member outside the initiate and confirm pairs.
+        /// StartPremiumPurchase (4) and LeaveRecyclingMode (5) are the members outside the initiate and
+        /// confirm pairs.
         /// </summary>
-        RemoveAllItemsInitiated, RemoveAllItemsConfirmed, RecycleItemsInitiate, RecycleItemsConfirmed, StartPremiumPurchase
+        RemoveAllItemsInitiated, RemoveAllItemsConfirmed, RecycleItemsInitiate, RecycleItemsConfirmed, StartPremiumPurchase, LeaveRecyclingMode
     }
 }

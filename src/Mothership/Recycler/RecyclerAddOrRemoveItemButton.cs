@@ -127,7 +127,7 @@ namespace Mothership.Recycler
             if (isAdd)
             {
                 CubeTypeEntry2 useCubeButtonMessage = new CubeTypeEntry2();
-                useCubeButtonMessage.cubeCount = count;
+                useCubeButtonMessage.Count = count;
                 if (_cubeCellData != null)
                 {
                     useCubeButtonMessage.CubeType = _cubeCellData.type;
@@ -138,10 +138,10 @@ namespace Mothership.Recycler
             else
             {
                 CubeStock message = new CubeStock();
-                message.cancelCount = count;
+                message.ID = count;
                 if (_cubeCellData != null)
                 {
-                    message.cancelCubeType = _cubeCellData.type;
+                    message.cubeTypeID = _cubeCellData.type;
                 }
 
                 _bubbleSignal.Dispatch(message);

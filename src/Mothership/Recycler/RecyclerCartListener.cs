@@ -112,15 +112,15 @@ namespace Mothership.Recycler
 
         private void OnRemoveCubesFromCartButton(CubeStock message)
         {
-            recycleCart.RemoveCubes(message.cancelCubeType, message.cancelCount);
+            recycleCart.RemoveCubes(message.cubeTypeID, message.ID);
             Fabric.EventManager.Instance.PostEvent(AudioFabricEvent.Name(AudioFabricGameEvents.UIRemoveFromBasket));
             _cartLayout.UpdateCartLayout();
-            _cartLayout.PlayHighlightAnimation(message.cancelCubeType);
+            _cartLayout.PlayHighlightAnimation(message.cubeTypeID);
         }
 
         private void OnAddCubesToCartButton(CubeTypeEntry2 message)
         {
-            bool result = recycleCart.TryAddCubes(message.CubeType, message.cubeCount);
+            bool result = recycleCart.TryAddCubes(message.CubeType, message.Count);
             // A failed add only plays the error sound; totals and highlight are left untouched.
             if (!result)
             {

@@ -90,14 +90,24 @@ namespace Robocraft.GUI
             }
         }
 
-        public bool IsThisGameObjectOneOfMine(GameObject row)
+        public bool IsThisGameObjectOneOfMine(IGenericListEntryView row)
         {
-            return items.Contains(row);
+            return GetIndexOfGameObjectInList(row) >= 0;
         }
 
-        public int GetIndexOfGameObjectInList(GameObject row)
+        /// <summary>
+        /// The index of the row whose entry view is the one given, or -1.
+        /// </summary>
+        public int GetIndexOfGameObjectInList(IGenericListEntryView row)
         {
-            return items.IndexOf(row);
+            for (int i = 0; i < items.Count; i++)
+            {
+                if (items[i].GetComponent<IGenericListEntryView>() == row)
+                {
+                    return i;
+                }
+            }
+            return -1;
         }
 
         public void SetListData<T>(int row, T data)
