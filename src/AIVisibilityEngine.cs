@@ -228,7 +228,7 @@ internal sealed class AIVisibilityEngine : INodesEngine, IPhysicallyTickable, II
 		sweepRay.gnz = 3.40282347E+38f;
 		if (HitSweep.gnt(ref sweepRay, ref this.hitState, ref hitData) && hitData.TargetKind == global::Simulation.Hardware.Weapons.TargetType.Player)
 		{
-			int num = this.hitState.goc.stn(global::Simulation.Hardware.Weapons.TargetType.Player, hitData.TargetId);
+			int num = this.hitState.goc.GetOwnerId(global::Simulation.Hardware.Weapons.TargetType.Player, hitData.TargetId);
 			if (num == b.aiMovementData.playeId)
 			{
 				result = true;
@@ -259,7 +259,7 @@ internal sealed class AIVisibilityEngine : INodesEngine, IPhysicallyTickable, II
 		sweepRay.gnz = 3.40282347E+38f;
 		if (HitSweep.gnt(ref sweepRay, ref this.hitState, ref hitData) && hitData.TargetKind == global::Simulation.Hardware.Weapons.TargetType.Player)
 		{
-			int num = this.hitState.goc.stn(global::Simulation.Hardware.Weapons.TargetType.Player, hitData.TargetId);
+			int num = this.hitState.goc.GetOwnerId(global::Simulation.Hardware.Weapons.TargetType.Player, hitData.TargetId);
 			if (num == b.playerId)
 			{
 				result = true;

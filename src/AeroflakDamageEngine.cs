@@ -23,7 +23,7 @@ internal sealed class AeroflakDamageEngine : WeaponStatsLoader, INodesEngine, IN
 	{
 		SceneNode sceneNode = node as SceneNode;
 		// The indexer throws if no stats are loaded for this item key.
-		WeaponStatsData weaponStatsData = this.weaponStats[ItemKeys.ToItemKey(sceneNode.afps.itemDescriptor)];
+		WeaponStatsData weaponStatsData = this.weaponStats[ItemKeys.ToItemKey(sceneNode.ItemHolder.itemDescriptor)];
 		this.ApplyNodeStats(sceneNode, weaponStatsData);
 	}
 
@@ -41,7 +41,7 @@ internal sealed class AeroflakDamageEngine : WeaponStatsLoader, INodesEngine, IN
 		statsBlock.SetLevel(wsd.aeroflakProximityDamage);
 		statsBlock.SetStrength(wsd.aeroflakDamageRadius);
 		statsBlock.SetAgility(wsd.aeroflakExplosionRadius);
-		statsBlock.__nbe9993debd5f76c4f2c33351(wsd.aeroflakGroundClearance);
+		statsBlock.SetEndurance(wsd.aeroflakGroundClearance);
 		buffStats.buffMaxStacks = wsd.aeroflakBuffMaxStacks;
 		buffStats.buffDamagePerStack = wsd.aeroflakBuffDamagePerStack;
 		buffStats.buffStackExpireTime = wsd.aeroflakBuffTimeToExpire;

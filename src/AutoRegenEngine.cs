@@ -131,7 +131,7 @@ internal sealed class AutoRegenEngine : INodesEngine, IWaitForFrameworkDestructi
 
         IPlayerStatsRequest2 statsRequest = RequestFactory.Create<IPlayerStatsRequest2>();
 
-        statsRequest.SetAnswer(new ServiceAnswer<PlayerStats>((a) => { _respawnHealWindow = a.aagh().mif; _respawnHealDuration = a.aagh().mig; }));
+        statsRequest.SetAnswer(new ServiceAnswer<PlayerStats>((a) => { _respawnHealWindow = a.GetSetting(3).Scale; _respawnHealDuration = a.GetSetting(3).Offset; }));
 
         statsRequest.Execute();
     }

@@ -8,7 +8,7 @@ internal sealed class BattleEngine : SocialChatPresenter
 {
 	public BattleEngine() : base(true)
 	{
-		base.anvt = GameMode.Battle;
+		base.m_chatEngineState = GameMode.Battle;
 	}
 
 	[Inject]

@@ -190,6 +190,11 @@ internal interface WeaponConfig
 	bool IsAI();
 	bool __nda3e883583af3de2ccdbe8cd();
 	bool __nce334cc92bf0cf30b76855f9();
+	bool IsEnemy();
+	int __n6ffd71016920358cb3749874() { return GetMachineId(); }
+	int __n9a473ef1c16fc9cb82abf491() { return GetPlayerId(); }
+	int __n7ec343f546daa708b6632a3d() { return GetTeam(); }
+	bool __n0df1dc81dbbfc967afd86e54() { return IsEnemy(); }
 }
 
 internal interface IForceState

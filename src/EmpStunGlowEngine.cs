@@ -57,7 +57,7 @@ sealed class EmpStunGlowEngine : INodesEngine, IQueryableNodeEngine
             Vector3 startPos = node.transformComponent.empLocatorTransform.position;
             // Casts straight down up to 2000 units on one layer; if nothing is hit, the glow stays
             // at the emitter position.
-            if (Physics.Raycast(startPos, Vector3.down, out hit, 2000, 1 << PhysicsLayers.aesy))
+            if (Physics.Raycast(startPos, Vector3.down, out hit, 2000, 1 << PhysicsLayers.LayerIndex15))
             {
                 startPos = hit.point;
             }

@@ -59,7 +59,7 @@ internal sealed class EmpTargetingLocatorFactory
         empWarning.gameObject.SetActive(true);
         empWarning.SetOwner(turret.Health.GetOwnerId(), turret.Health.GetMachineId(), disruptTeamVisibility);
 
-        empWarning.SetTimeVariables(turret.Power.GetTeamVisibilityTime(), turret.Sensors.GetPlayerHitTime());
+        empWarning.SetTimeVariables(turret.Power.GetParam(), turret.Sensors.GetPlayerHitTime());
 
         float radius = turret.Weapons.GetWarningRadius();
         empWarning.SetRange(radius);

@@ -70,11 +70,11 @@ internal sealed class ItemDispatchEngine : Svelto.ECS.Internal.INodesEngine, Sve
                     }
                     // Still within the cooldown window.
                     if (UnityEngine.Time.time < session.sessionInfo.GetScalar() + node.Hull.GetSettingValue()) {
-                        node.Pilot.__n48b2e64364ed829612da62c4().Dispatch(ref category);
+                        node.Pilot.GetItemCategoryChangedDispatcher().Dispatch(ref category);
                         return;
                     }
                     if (!inRange) {
-                        node.Pilot.__n9137b09a484c98de94d4790f().Dispatch(ref category);
+                        node.Pilot.GetItemCategoryRemovedDispatcher().Dispatch(ref category);
                         return;
                     }
                 }

@@ -20,7 +20,7 @@ internal sealed class PassThroughResolver : MachineLoader
     /// Store must be injected before this runs, or the call throws. Linker and stripper come
     /// straight from BuildWeapon, so they must be assigned there.
     /// </summary>
-    protected override WeaponSessionData __n85defb747f48589312f87c2a(string name, WeaponSessionData data, out ConnectionLinker linker, out RigidbodyStripper stripper)
+    protected override WeaponSessionData BuildRemoteMachine(string name, WeaponSessionData data, out ConnectionLinker linker, out RigidbodyStripper stripper)
     {
         this.Store.BuildWeapon(data, name, out linker, out stripper);
         // The same data instance is returned, so any changes BuildWeapon makes to it reach the

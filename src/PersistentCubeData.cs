@@ -130,4 +130,6 @@ public class PersistentCubeData
 			connectionPoints.Add(point);
 		}
 	}
+
+	public bool isBatchable;
 }

@@ -19,4 +19,6 @@ internal sealed class PlayerStats
 			settings[i] = new DisplaySettings(other.settings[i]);
 		}
 	}
+
+	public DisplaySettings GetSetting(int index) { return settings[index]; }
 }

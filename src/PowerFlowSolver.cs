@@ -31,7 +31,7 @@ internal sealed class PowerFlowSolver
     internal int Propagate(CubeEntity col, int totalEffectCost, float halveAmount, ref Dictionary<CubeEntity, int> potentialBreakages)
     {
         // do not propagate through these cubes
-        if (CubeRegistry.IsEffectBlocker(col.GetCubeData().cubeType.ID))
+        if (CubeRegistry.GetCubeIndestructibleFlag(col.GetCubeData().cubeType.ID))
         {
             return 0;
         }
@@ -105,7 +105,7 @@ internal sealed class PowerFlowSolver
                 // try to grab adjacent neighbour
                 adjacentCubeData = individualCubes[shuffledIndices[index]].GetCube();
                 // Blockers are marked visited so they are never queued or broken.
-                if (CubeRegistry.IsEffectBlocker(adjacentCubeData.GetCubeData().cubeType.ID))
+                if (CubeRegistry.GetCubeIndestructibleFlag(adjacentCubeData.GetCubeData().cubeType.ID))
                 {
                     visited.Add(adjacentCubeData);
                 }

@@ -112,7 +112,7 @@ internal sealed class ShieldPlacementEngine : INodesEngine, IQueryableNodeEngine
             Quaternion rotation;
             ShieldEntity shieldEntity;
             // A hover-mask hit within range anchors the shield to the hit point and normal.
-            if (Physics.Raycast(ray, out var hitInfo, node.vehicle.GetRange(), PhysicsLayers.HoverMask))
+            if (Physics.Raycast(ray, out var hitInfo, node.vehicle.GetValue(), PhysicsLayers.HoverMask))
             {
                 _physicsSnapshot.Set(hitInfo.point, hitInfo.normal, node.inventory.rb, Vector3.zero, Quaternion.identity, ownerId, true, true);
                 shieldEntity = ServiceFactory.Spawn(StringLookup.Lookup(1458817525), _physicsSnapshot, true);
@@ -121,7 +121,7 @@ internal sealed class ShieldPlacementEngine : INodesEngine, IQueryableNodeEngine
             {
                 // With no hit, the shield floats at full range ahead of the camera, its up axis
                 // turned toward the camera's forward direction.
-                position = vector + _camera.transform.forward * node.vehicle.GetRange();
+                position = vector + _camera.transform.forward * node.vehicle.GetValue();
                 rotation = Quaternion.FromToRotation(Vector3.up, _camera.transform.forward);
                 _physicsSnapshot.Set(Vector3.zero, Vector3.zero, null, position, rotation, ownerId, true, true);
                 shieldEntity = ServiceFactory.Spawn(StringLookup.Lookup(1458817525), _physicsSnapshot, false);

@@ -258,7 +258,7 @@ internal sealed class SimulationTutorialComponent : GuiScreenComponentBase, ICom
         // the first hit's world centre of mass.
         register.Invoke(new Action<CommandParametersBase>(parameters =>
         {
-            List<PlayerRecord> players = this.RosterService.akfz();
+            List<PlayerRecord> players = this.RosterService.ToList();
             for (int i = 0; i < players.Count; i++)
             {
                 PlayerRecord player = players[i];

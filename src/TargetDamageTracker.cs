@@ -45,7 +45,7 @@ internal sealed class TargetDamageTracker : IInitialize, IWaitForFrameworkDestru
 
 	void OnPlayerLoaded(LoadRequest request)
 	{
-		int playerId = request.Descriptor.playerId;
+		int playerId = request.Id;
 		// Loading replaces any earlier set, so targets from a previous load are dropped.
 		_targetsByPlayer[playerId] = new HashSet<CubeEntity>();
 	}

@@ -101,7 +101,7 @@ sealed class TeleportEngine : INodesEngine, IQueryableNodeEngine, ITickable, IIn
         {
             var node                    = nodes[i];
 
-			if (node.Identity.GetIsLocal() && node.Badge.teleportActivated)
+			if (node.Identity.IsLocal() && node.Badge.teleportActivated)
 				UpdateTeleportDelayActivation(node, node.Identity.GetMachineId());
         }
     }
@@ -244,7 +244,7 @@ sealed class TeleportEngine : INodesEngine, IQueryableNodeEngine, ITickable, IIn
 			rb.constraints                          = RigidbodyConstraints.FreezeRotation;
 			
 			// Only the local player's free look camera is turned off.
-			if(node.Identity.GetIsLocal())
+			if(node.Identity.IsLocal())
 				_freeLookCamHolder.SetIsFreeLookEnabled(false);
         }
 	}

@@ -16,7 +16,7 @@ internal sealed class WeaponHitReceiver {
                 int playerId = reader.ReadByte();
                 PhysicsSnapshot2 received = new PhysicsSnapshot2(reader.ReadBytes(PhysicsSnapshot2.GetSerializedSize()));
                 RigidbodyState state = new RigidbodyState();
-                state.AngularVelocity = received.aemp;
+                state.AngularVelocity = received.velocity;
                 // Snapshots for the local player, or for players without a target entry, are
                 // ignored.
                 if (!Hardware.IsLocalTarget(Simulation.Hardware.Weapons.TargetType.Player, playerId) && HitTracker.HasTarget(Simulation.Hardware.Weapons.TargetType.Player, playerId)) {

@@ -119,7 +119,7 @@ internal sealed class WeaponOrderEngine : Svelto.ECS.Internal.INodesEngine, Svel
                 ItemDescriptor itemDescriptor = this.ItemDescriptorLookup.GetItemDescriptor(itemDescriptorKeyByIndex);
                 if (itemDescriptor is DefaultItemDescriptor)
                 {
-                    this.defaultWeaponByOwner[request.Descriptor.ownerId] = itemDescriptorKeyByIndex;
+                    this.defaultWeaponByOwner[request.Id] = itemDescriptorKeyByIndex;
                     break;
                 }
             }

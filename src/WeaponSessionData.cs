@@ -38,4 +38,9 @@ internal sealed class WeaponSessionData
     public FasterList<Renderer> usq { get { return Meshes; } }
     public List<RigidbodyStripper> usi { get { return Hits; } }
     public Services.Simulation.WeaponOrderSimulation weaponOrder { get { return OrderSimulation; } }
+    public FasterList<CubeEntity> usg { get { return Slots; } }
+    public int machineId { get { return ShotIndex; } }
+    public int userIndex { get { return ShotIndex; } }
+    public int EntityId { get { return ShotIndex; } }
+    public int usr { get { return ShotIndex; } }
 }

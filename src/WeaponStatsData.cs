@@ -1,6 +1,8 @@
 /// <summary>
 /// The stats of one weapon or module as the server lists them. The constructor takes them in the
-/// order that the weapon stats request reads them; the last values are read but no engine uses them.
+/// order that the weapon stats request reads them; the two stats past the spin times are the nano
+/// healer's priority time and the radar's effect duration; the values after them are read but no
+/// engine uses them.
 /// </summary>
 internal sealed class WeaponStatsData
 {
@@ -58,6 +60,8 @@ internal sealed class WeaponStatsData
 	public readonly float spinUpTime;
 	public readonly float spinDownTime;
 	public readonly float spinInitialCooldown;
+	public readonly float nanoHealingPriorityTime;
+	public readonly float effectDuration;
 
 	public WeaponStatsData(int damageInflicted, float protoniumDamageScale, float projectileSpeed, float projectileRange,
 		float baseInaccuracy, float baseAirIncaauracy, float movementInaccuracy, float movementMaxThresholdSpeed,
@@ -130,5 +134,7 @@ internal sealed class WeaponStatsData
 		this.spinUpTime = spinUpTime;
 		this.spinDownTime = spinDownTime;
 		this.spinInitialCooldown = spinInitialCooldown;
+		this.nanoHealingPriorityTime = additionalStat12;
+		this.effectDuration = additionalStat13;
 	}
 }

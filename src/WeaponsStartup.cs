@@ -112,7 +112,7 @@ internal class WeaponsStartup : IInitialize, IWaitForFrameworkDestruction
 
             WeaponPlacementService.OnBonusIdle();
             WeaponSlotManager.ClearPendingChange();
-            WeaponStateController.Reset();
+            WeaponStateController.Prepare();
         }
     }
 

@@ -243,7 +243,7 @@ internal sealed class CubeForgeBasket {
     }
     private void ApplyResult(PlayerSlotMapping result) {
         Sync.RemoveTimestampCompletedListener(null);
-        foreach (System.Collections.Generic.KeyValuePair<uint, uint> entry in result.Counts) {
+        foreach (System.Collections.Generic.KeyValuePair<uint, uint> entry in result.slots) {
             Items.AddCubes(new CubeTypeID(entry.Key), entry.Value);
         }
     }

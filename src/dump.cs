@@ -283,7 +283,7 @@ internal sealed class ItemTiltEngine : Svelto.ECS.SingleNodeEngine<EntityNode8>,
                 for (int i = 0; i < items.Count; i++) {
                     EntityNode8 node;
                     node = items[i];
-                    forward = forward + node.position.GetTransform().forward;
+                    forward = forward + node.position.GetMountTransform().forward;
                 }
                 // Averages the summed forward vectors of every registered node for the current
                 // key; the count is at least one when the loop body ran, but an empty list would
