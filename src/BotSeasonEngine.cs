@@ -249,11 +249,11 @@ internal sealed class BotSeasonEngine : INodesEngine, IWaitForFrameworkDestructi
 
     private void OnStatChanged(ref InGameStatsData data)
     {
-        bool flag = data.playerId == this.playerTarget.playerTargetGameObjectComponent.playerId;
+        bool flag = data.Count == this.playerTarget.playerTargetGameObjectComponent.playerId;
         if (flag)
         {
             RosterStat key;
-            bool flag2 = this.TryMapStat(data.statId, out key);
+            bool flag2 = this.TryMapStat(data.Stat, out key);
             if (flag2)
             {
                 bool flag3 = !this.playerStats.ContainsKey(key);
@@ -263,17 +263,17 @@ internal sealed class BotSeasonEngine : INodesEngine, IWaitForFrameworkDestructi
                     // key.
                     this.playerStats[key] = 0;
                 }
-                this.playerStats[key] += data.value;
+                this.playerStats[key] += data.Amount;
             }
         }
         else
         {
             // For anyone else only Score is tracked; an id not in aiAgents throws
             // KeyNotFoundException.
-            bool flag4 = data.statId == InGameStatId.Score;
+            bool flag4 = data.Stat == InGameStatId.Score;
             if (flag4)
             {
-                this.aiAgents[data.playerId].aiScoreComponent.score += data.value;
+                this.aiAgents[data.Count].aiScoreComponent.score += data.Amount;
             }
         }
     }

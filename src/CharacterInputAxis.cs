@@ -1,5 +1,5 @@
 /// <summary>
-/// The values run contiguously from 0 to 29. Removing NOTUSED_RELOAD, UNUSED or UNUSED1 would shift
+/// The values run contiguously from 0 to 30. Removing NOTUSED_RELOAD, UNUSED or UNUSED1 would shift
 /// every later value.
 /// </summary>
 public enum CharacterInputAxis
@@ -34,4 +34,5 @@ public enum CharacterInputAxis
 	SELECT_LOADOUT_SLOT_5 = 27,
 	STRAFE_LEFT = 28,
 	STRAFE_RIGHT = 29,
+	BOOST = 30,
 }

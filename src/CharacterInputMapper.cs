@@ -104,7 +104,7 @@ internal sealed class CharacterInputMapper : ComponentBase4, IComponent
   public void OnModeChanged(Mode a)
   {
     this.mode = a;
-    if (a == Mode.Full)
+    if (a == Mode.Lock)
     {
       if (!this.isStunned)
         this.activeAxes = this.defaultAxes;
@@ -113,7 +113,7 @@ internal sealed class CharacterInputMapper : ComponentBase4, IComponent
     }
     else if (a == Mode.LockNoKeyInput)
       this.activeAxes = this.lockedAxes;
-    else if (this.mapMode != MMode.Full && this.battleStatsMode != BSMode.Full)
+    else if (this.mapMode != MMode.ShowMap && this.battleStatsMode != BSMode.ShowBattleStats)
       this.activeAxes = new Dictionary<string, int>();
   }
 
@@ -125,9 +125,9 @@ internal sealed class CharacterInputMapper : ComponentBase4, IComponent
     if (a is CharacterInputSource)
       this.AddCharacterInputListener(new Action<CharacterInputState>(((CharacterInputSource) a).HandleCharacterInput));
     else if (a is ComponentBase)
-      ((ComponentBase) a).__nbd598af7df7df45e475c0e94(new Action<MMode>(this.OnMapModeChanged));
+      ((ComponentBase) a).AddModeListener(new Action<MMode>(this.OnMapModeChanged));
     else if (a is BattleStatsSource)
-      ((BattleStatsSource) a).__nbd598af7df7df45e475c0e94(new Action<BSMode>(this.OnBattleStatsModeChanged));
+      ((BattleStatsSource) a).SubscribeModeChanged(new Action<BSMode>(this.OnBattleStatsModeChanged));
     else if (a is StunnedMachineListener)
       ((StunnedMachineListener) a).AddStunnedListener(new Action<bool>(this.OnStunnedChanged));
   }
@@ -141,9 +141,9 @@ internal sealed class CharacterInputMapper : ComponentBase4, IComponent
     if (a is CharacterInputSource)
       this.RemoveCharacterInputListener(new Action<CharacterInputState>(((CharacterInputSource) a).HandleCharacterInput));
     else if (a is ComponentBase)
-      ((ComponentBase) a).__n1c04f2cc209d3aca750420d2(new Action<MMode>(this.OnMapModeChanged));
+      ((ComponentBase) a).RemoveModeListener(new Action<MMode>(this.OnMapModeChanged));
     else if (a is BattleStatsSource)
-      ((BattleStatsSource) a).__n1c04f2cc209d3aca750420d2(new Action<BSMode>(this.OnBattleStatsModeChanged));
+      ((BattleStatsSource) a).UnsubscribeModeChanged(new Action<BSMode>(this.OnBattleStatsModeChanged));
     else if (a is StunnedMachineListener)
       ((StunnedMachineListener) a).RemoveStunnedListener(new Action<bool>(this.OnStunnedChanged));
   }
@@ -261,7 +261,7 @@ internal sealed class CharacterInputMapper : ComponentBase4, IComponent
   private void OnMapModeChanged(MMode a)
   {
     this.mapMode = a;
-    if (a == MMode.Full)
+    if (a == MMode.ShowMap)
     {
       if (!this.isStunned)
         this.activeAxes = this.mapAxes;
@@ -286,7 +286,7 @@ internal sealed class CharacterInputMapper : ComponentBase4, IComponent
   private void OnBattleStatsModeChanged(BSMode a)
   {
     this.battleStatsMode = a;
-    if (a == BSMode.Full)
+    if (a == BSMode.ShowBattleStats)
     {
       if (!this.isStunned)
         this.activeAxes = this.battleStatsAxes;

@@ -48,7 +48,7 @@ internal sealed class CloakModuleEngine : INodesEngine, IQueryableNodeEngine, IN
         else if (node is PlayerNode10)
         {
             PlayerNode10 playerNode = node as PlayerNode10;
-            playerNode.Position.__nc562909668ff01b559744291().subscribers += this.OnCloakEquipped;
+            playerNode.Position.EnabledChanged().subscribers += this.OnCloakEquipped;
         }
     }
 
@@ -71,7 +71,7 @@ internal sealed class CloakModuleEngine : INodesEngine, IQueryableNodeEngine, IN
         for (int i = 0; i < machines.Count; i++)
         {
             MachineNode4 machine = machines[i];
-            if (machine.movement.__n6ffd71016920358cb3749874() == playerId && machine.aodr.itemDescriptor.itemCategory == ItemCategory.CloakModule)
+            if (machine.movement.__n6ffd71016920358cb3749874() == playerId && machine.itemHolder.itemDescriptor.itemCategory == ItemCategory.CloakModule)
             {
                 this.ActivateCloak(machine);
                 break;
@@ -94,15 +94,15 @@ internal sealed class CloakModuleEngine : INodesEngine, IQueryableNodeEngine, IN
     {
         // Copied into a local because Dispatch takes a ref and must not change machine.ID.
         int machineId = machine.ID;
-        machine.inventory.__n6d63d855cba58441cdaa5498().Dispatch(ref machineId);
-        ItemDescriptor descriptor = machine.aodr.itemDescriptor;
+        machine.inventory.GetItemIdDispatcher().Dispatch(ref machineId);
+        ItemDescriptor descriptor = machine.itemHolder.itemDescriptor;
         // Session nodes are keyed by category plus size, so every machine of the same item kind
         // shares one session timestamp.
         int itemKey = ItemKeys.ToItemKey(descriptor.itemCategory, descriptor.itemSize);
         SessionNode sessionNode;
         if (this.GetNodesDB().TryQueryNode<SessionNode>(itemKey, out sessionNode))
         {
-            sessionNode.sessionInfo.__n18dd0752d17da934e0d202d9(UnityEngine.Time.time);
+            sessionNode.sessionInfo.SetScalar(UnityEngine.Time.time);
         }
     }
 }

@@ -188,7 +188,7 @@ internal interface WeaponConfig
 	bool IsInControl();
 	bool IsPlayer();
 	bool IsAI();
-	bool __nda3e883583af3de2ccdbe8cd();
+	bool __nda3e883583af3de2ccdbe8cd() { return IsLocalPlayer(); }
 	bool __nce334cc92bf0cf30b76855f9();
 	bool IsEnemy();
 	int __n6ffd71016920358cb3749874() { return GetMachineId(); }
@@ -206,6 +206,7 @@ internal interface IForceState
 internal interface HealthComponent
 {
 	ItemCategory GetItemCategory();
+	ItemCategory __n785079d568de05ad89d27343() { return GetItemCategory(); }
 }
 
 internal interface TeamComponent

@@ -11,7 +11,7 @@ public struct CubeTypeID : IEquatable<CubeTypeID>
 	/// </summary>
 	public static readonly CubeTypeID INVALID = new CubeTypeID(0u);
 
-	public readonly uint ID;
+	public uint ID;
 
 	public CubeTypeID(uint id)
 	{

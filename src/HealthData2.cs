@@ -5,4 +5,5 @@ interface HealthData2
     /// </summary>
     float GetValue();
     void SetValue( float value );
+    float __n885b9efb63e52314dec44af4() { return GetValue(); }
 }

@@ -79,10 +79,10 @@ sealed class HealthTracker : IInitialize, IWaitForFrameworkDestruction
     var healingValue = 0;
 
     for (var nearCubesIndex = 0; nearCubesIndex < nearCubes.Count; ++nearCubesIndex)
-      healingValue += nearCubes[nearCubesIndex].llp;
+      healingValue += nearCubes[nearCubesIndex].lastHealAmount;
 
     for (var farCubesIndex = 0; farCubesIndex < farCubes.Count; ++farCubesIndex)
-      healingValue += farCubes[farCubesIndex].llp;
+      healingValue += farCubes[farCubesIndex].lastHealAmount;
 
     // Healing is added without clamping, so CurrentHealth can exceed MaxHealth and the reported
     // fraction can go above 1.
@@ -114,15 +114,15 @@ sealed class HealthTracker : IInitialize, IWaitForFrameworkDestruction
     }
     else
     {
-      // Damage is the sum of llq over both hit lists and is not clamped, so health can drop below
+      // Damage is the sum of leftOverDmg over both hit lists and is not clamped, so health can drop below
       // zero.
       var damageValue = 0;
 
       for (var hitIndex = 0; hitIndex < context.hitCandidates.Count; ++hitIndex)
-        damageValue += context.hitCandidates[hitIndex].llq;
+        damageValue += context.hitCandidates[hitIndex].leftOverDmg;
 
       for (var ignoredIndex = 0; ignoredIndex < context.ignoredHits.Count; ++ignoredIndex)
-        damageValue += context.ignoredHits[ignoredIndex].llq;
+        damageValue += context.ignoredHits[ignoredIndex].leftOverDmg;
 
       _targetTeamsWithMaxHealth[context.targetType][context.targetId].CurrentHealth -= damageValue;
 
@@ -152,10 +152,10 @@ sealed class HealthTracker : IInitialize, IWaitForFrameworkDestruction
     var healingValue = 0;
 
     for (var nearCubesIndex = 0; nearCubesIndex < nearCubes.Count; ++nearCubesIndex)
-      healingValue += nearCubes[nearCubesIndex].llq;
+      healingValue += nearCubes[nearCubesIndex].leftOverDmg;
 
     for (var farCubesIndex = 0; farCubesIndex < farCubes.Count; ++farCubesIndex)
-      healingValue += farCubes[farCubesIndex].llq;
+      healingValue += farCubes[farCubesIndex].leftOverDmg;
 
     var targetTeamsWithMaxHealth = _targetTeamsWithMaxHealth[target][targetPlayerID];
 
@@ -184,7 +184,7 @@ sealed class HealthTracker : IInitialize, IWaitForFrameworkDestruction
       // A team base starts empty and fills up; its max is (cube count - 1) times the per-cube
       // value, so a single-cube base has max 0 and its fractions divide by zero. Other non-player
       // types keep an all-zero record.
-      var maxHealth = (targetData.aimm.usg.Count - 1) * targetData.aimp.ikq;
+      var maxHealth = (targetData.aimm.usg.Count - 1) * targetData.aimp.Row;
 
       targetTeamsWithMaxHealth.CurrentHealth = 0;
       targetTeamsWithMaxHealth.MaxHealth = maxHealth;
@@ -192,7 +192,7 @@ sealed class HealthTracker : IInitialize, IWaitForFrameworkDestruction
     }
     else if (targetData.aimn == TargetType.EqualizerCrystal)
     {
-      targetTeamsWithMaxHealth.CurrentHealth = targetTeamsWithMaxHealth.MaxHealth = targetTeamsWithMaxHealth.InitialHealth = targetData.aimp.ikr;
+      targetTeamsWithMaxHealth.CurrentHealth = targetTeamsWithMaxHealth.MaxHealth = targetTeamsWithMaxHealth.InitialHealth = targetData.aimp.Column;
     }
 
     _targetTeamsWithMaxHealth[targetData.aimn][targetData.slot] = targetTeamsWithMaxHealth;
@@ -243,7 +243,7 @@ sealed class HealthTracker : IInitialize, IWaitForFrameworkDestruction
     var weaponsCount = farCubes.Count;
 
     for (var farCubesIndex = 0; farCubesIndex < weaponsCount; ++farCubesIndex)
-      healingValue += farCubes[farCubesIndex].llp;
+      healingValue += farCubes[farCubesIndex].lastHealAmount;
 
     // Healing is always booked against the Player table whatever target type is passed, but the
     // listener still receives that type.

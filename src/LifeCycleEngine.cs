@@ -130,7 +130,7 @@ internal sealed class LifeCycleEngine : Svelto.ES.Legacy.IEngine, Svelto.IoC.IIn
             UnityEngine.GameObject gameObject = GameObjectFactory.Build(pingPrefabs.GetPingPrefabOfType(pingType).name);
             gameObject.transform.position = position;
             gameObject.GetComponent<Simulation.MapPingComponent>().SetMapPingLabel(Strings.GetString(playerId));
-            PingSource.akae(gameObject, pingType, playerId);
+            PingSource.Ping(gameObject, pingType, playerId);
             Fabric.EventManager.Instance.PostEvent(pingSounds[(int)pingType], Fabric.EventAction.PlaySound);
         }));
     }
@@ -150,7 +150,7 @@ internal sealed class LifeCycleEngine : Svelto.ES.Legacy.IEngine, Svelto.IoC.IIn
     }
     public void Add(Svelto.ES.Legacy.IComponent component) {
         if (component is EntityComponentBase) {
-            (component as EntityComponentBase).__n4f73c69c8b932ede8eb8d9e1(new System.Action<CharacterInputState>(OnInput));
+            (component as EntityComponentBase).AddInputListener(new System.Action<CharacterInputState>(OnInput));
         } else if (component is MinimapComponent) {
             minimap = (component as MinimapComponent);
         } else if (component is PingButtonPanel) {
@@ -163,7 +163,7 @@ internal sealed class LifeCycleEngine : Svelto.ES.Legacy.IEngine, Svelto.IoC.IIn
     }
     public void Remove(Svelto.ES.Legacy.IComponent component) {
         if (component is EntityComponentBase) {
-            (component as EntityComponentBase).__nb9a6b47e9fe641254bd0c4db(new System.Action<CharacterInputState>(OnInput));
+            (component as EntityComponentBase).RemoveInputListener(new System.Action<CharacterInputState>(OnInput));
         } else if (component is MinimapComponent) {
             minimap = null;
         } else if (component is PingButtonPanel) {
@@ -259,7 +259,7 @@ internal sealed class LifeCycleEngine : Svelto.ES.Legacy.IEngine, Svelto.IoC.IIn
             UnityEngine.GameObject gameObject = GameObjectFactory.Build(pingPrefabs.GetPingPrefabOfType(pingType).name);
             gameObject.transform.position = vector2;
             gameObject.GetComponent<Simulation.MapPingComponent>().SetMapPingLabel(Strings.GetString(TargetTracker.GetLocalTargetId()));
-            PingSource.akae(gameObject, pingType, TargetTracker.GetLocalTargetId());
+            PingSource.Ping(gameObject, pingType, TargetTracker.GetLocalTargetId());
             Fabric.EventManager.Instance.PostEvent(pingSounds[(int)pingType], Fabric.EventAction.PlaySound);
             // The local ping is shown at once and then sent to the others, along with the player's
             // group.
@@ -282,7 +282,7 @@ internal sealed class LifeCycleEngine : Svelto.ES.Legacy.IEngine, Svelto.IoC.IIn
                 UnityEngine.GameObject gameObject = GameObjectFactory.Build(pingPrefabs.GetPingPrefabOfType(pingType).name);
                 gameObject.transform.position = raycastHit.point;
                 gameObject.GetComponent<Simulation.MapPingComponent>().SetMapPingLabel(Strings.GetString(TargetTracker.GetLocalTargetId()));
-                PingSource.akae(gameObject, pingType, TargetTracker.GetLocalTargetId());
+                PingSource.Ping(gameObject, pingType, TargetTracker.GetLocalTargetId());
                 Fabric.EventManager.Instance.PostEvent(pingSounds[(int)pingType], Fabric.EventAction.PlaySound);
                 CommandDispatcher.DispatchCommandOne(RCNetwork.Events.NetworkEvent.MapPingEvent, new PingMessage(TargetTracker.GetLocalTargetId(), TargetTracker.GetTargetGroup(Simulation.Hardware.Weapons.TargetType.Player, TargetTracker.GetLocalTargetId()), pingType, raycastHit.point));
             }

@@ -57,7 +57,7 @@ internal sealed class MinimapPingEngine : global::Svelto.ES.Legacy.IEngine, glob
       }
       else if (component is EntityComponentBase)
       {
-        (component as EntityComponentBase).__n4f73c69c8b932ede8eb8d9e1(new global::System.Action<CharacterInputState>(OnInputChanged));
+        (component as EntityComponentBase).AddInputListener(new global::System.Action<CharacterInputState>(OnInputChanged));
       }
     }
 
@@ -77,7 +77,7 @@ internal sealed class MinimapPingEngine : global::Svelto.ES.Legacy.IEngine, glob
       }
       else if (component is EntityComponentBase)
       {
-        (component as EntityComponentBase).__nb9a6b47e9fe641254bd0c4db(new global::System.Action<CharacterInputState>(OnInputChanged));
+        (component as EntityComponentBase).RemoveInputListener(new global::System.Action<CharacterInputState>(OnInputChanged));
       }
     }
 
@@ -114,7 +114,7 @@ internal sealed class MinimapPingEngine : global::Svelto.ES.Legacy.IEngine, glob
           if (!_isPingModeActive)
           {
             _minimap.SetCanPing(true);
-            _mapComponent.__nb2b79e3f9057fb2f232802a2(MMode.ShowMap);
+            _mapComponent.SetMode(MMode.ShowMap);
             ModeSwitcher.EnterModeThree();
             global::UnityEngine.Cursor.SetCursor(_minimap.GetPingMouseCursor(), global::UnityEngine.Vector2.zero, global::UnityEngine.CursorMode.Auto);
             _isPingModeActive = true;
@@ -136,7 +136,7 @@ internal sealed class MinimapPingEngine : global::Svelto.ES.Legacy.IEngine, glob
           if (_isPingModeActive)
           {
             _minimap.SetCanPing(false);
-            _mapComponent.__nb2b79e3f9057fb2f232802a2(MMode.HideMap);
+            _mapComponent.SetMode(MMode.HideMap);
             ModeSwitcher.EnterModeFive();
             global::UnityEngine.Cursor.SetCursor(_minimap.GetDefaultMouseCursor(), global::UnityEngine.Vector2.zero, global::UnityEngine.CursorMode.Auto);
             _isPingModeActive = false;
@@ -179,7 +179,7 @@ internal sealed class MinimapPingEngine : global::Svelto.ES.Legacy.IEngine, glob
         if (_isPingModeActive)
         {
           _minimap.SetCanPing(false);
-          _mapComponent.__nb2b79e3f9057fb2f232802a2(MMode.HideMap);
+          _mapComponent.SetMode(MMode.HideMap);
           ModeSwitcher.EnterModeFive();
           _isPingModeActive = false;
         }
@@ -204,7 +204,7 @@ internal sealed class MinimapPingEngine : global::Svelto.ES.Legacy.IEngine, glob
       if (_isPingModeActive)
       {
         _minimap.SetCanPing(false);
-        _mapComponent.__nb2b79e3f9057fb2f232802a2(MMode.HideMap);
+        _mapComponent.SetMode(MMode.HideMap);
         ModeSwitcher.EnterModeFive();
         global::UnityEngine.Cursor.SetCursor(_minimap.GetDefaultMouseCursor(), global::UnityEngine.Vector2.zero, global::UnityEngine.CursorMode.Auto);
         _isPingModeActive = false;

@@ -28,17 +28,17 @@ internal sealed class ModuleActivationHandler : SingleNodeEngine<EntityNode10>, 
     protected override void Add(EntityNode10 entityStructRef)
     {
         // Add and Remove use the same check, so a node is only unsubscribed if it was subscribed.
-        if (entityStructRef.body.IsReadyToStart())
+        if (entityStructRef.body.IsLocalPlayer())
         {
-            entityStructRef.eventGroup.GetActivationConfirmed().subscribers += onEnergyModuleConfirmedAction;
+            entityStructRef.equipEvent.GetActivationEvent().subscribers += onEnergyModuleConfirmedAction;
         }
     }
 
     protected override void Remove(EntityNode10 entityStructRef)
     {
-        if (entityStructRef.body.IsReadyToStart())
+        if (entityStructRef.body.IsLocalPlayer())
         {
-            entityStructRef.eventGroup.GetActivationConfirmed().subscribers -= onEnergyModuleConfirmedAction;
+            entityStructRef.equipEvent.GetActivationEvent().subscribers -= onEnergyModuleConfirmedAction;
         }
     }
     
@@ -53,7 +53,7 @@ internal sealed class ModuleActivationHandler : SingleNodeEngine<EntityNode10>, 
 
             // The same serializer instance is reused for every confirmation, so its value is
             // overwritten each time.
-            _commandData.value = confirmationEntityStruct.body.GetValue();
+            _commandData.value = confirmationEntityStruct.body.GetPlayerId();
             _onActivateEnergyModule.Inject(_commandData).Execute();
         
             EngineContext.DispatchCommandTwo(NetworkEvent.EnergyModuleActivated, _commandData);

@@ -36,16 +36,16 @@ sealed class NanoBeamFireCommand : IDispatchableCommandWithDependency
     {
         if (desc.Entries.Count > 0)
         {
-            WeaponState.DestroyCubeData(desc, TargetType.Player);
+            WeaponState.ApplyShotModifiers(desc, TargetType.Player);
 
             // The shared descriptor's size is overwritten on each shot, so the value sent matches
             // this shot's size.
             item.itemSize = desc.Size;
-            bool total = Inventory.ResolveShots(desc.Entries, desc.Slot, desc.destroyCount, TargetType.Player);
+            bool total = Inventory.ResolveShots(desc.Entries, desc.Slot, desc.Cooldown, TargetType.Player);
 
-            SlotService.Fire(TargetType.Player, desc.Entries[0], total, item, desc.description, desc.uniqueID, desc.Direction, 0);
+            SlotService.Fire(TargetType.Player, desc.Entries[0], total, item, desc.Slot, desc.Origin, desc.Direction, 0);
 
-            GridPosition position = new GridPosition(desc.description, desc.Owner, ItemKeys.ToItemKey(item));
+            GridPosition position = new GridPosition(desc.Slot, desc.Owner, ItemKeys.ToItemKey(item));
             ItemDispatch.Dispatch(ref position);
         }
     }

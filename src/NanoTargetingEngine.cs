@@ -147,7 +147,7 @@ internal sealed class NanoTargetingEngine : ITickable, IQueryableNodeEngine
 			for (int i = 0; i < nodes.Count; i++)
 			{
 				ComponentNode2 node = nodes[i];
-				if (node.Body.__nda3e883583af3de2ccdbe8cd() && !node.Sensor.disabled && node.Renderer.__n61ad6174e520059ca572cdfa() && !hasTarget)
+				if (node.Body.__nda3e883583af3de2ccdbe8cd() && !node.Sensor.disabled && node.Renderer.IsActive() && !hasTarget)
 				{
 					hasTarget = this.IsAimingAtTarget(node);
 					if (hasTarget)
@@ -166,8 +166,8 @@ internal sealed class NanoTargetingEngine : ITickable, IQueryableNodeEngine
 	/// </summary>
 	private bool IsAimingAtTarget(ComponentNode2 node)
 	{
-		Vector3 origin = node.Wheel.__n6f72d2123211ffb6bb7c757d()[0].position;
-		Vector3 direction = node.Input.__n2c6c1acc42a84336dbb3e1ef() - origin;
+		Vector3 origin = node.Wheel.GetTransforms()[0].position;
+		Vector3 direction = node.Input.GetAimTarget() - origin;
 		HitSweep.RayData ray = new HitSweep.RayData();
 		ray.gnx = origin;
 		ray.gny = direction;

@@ -65,9 +65,9 @@ internal sealed class TargetSelectionEngine : IInitialize, IWaitForFrameworkDest
             {
                 EquipmentNode item = items[i];
                 bool inRange = TransformUtility.IsWithinRadius(playerNode.primaryPart.rb.worldCenterOfMass, item.itemInfo.GetGameObject().transform.position, item.itemStats.GetRange());
-                if (item.itemOwner.GetState() != CapturePointState.None && inRange && nodesDB.QueryNode<PlayerNode10>(_localPlayerId).Position.GetValue())
+                if (item.itemOwner.GetUnitState() != CapturePointState.None && inRange && nodesDB.QueryNode<PlayerNode10>(_localPlayerId).Position.GetValue())
                 {
-                    Broadcaster.UpdateView(true, item.itemOwner.GetState(), item.ID);
+                    Broadcaster.UpdateView(true, item.itemOwner.GetUnitState(), item.ID);
                     // Returning right away keeps the clearing call below from undoing the
                     // highlight on this frame.
                     return;
@@ -92,23 +92,23 @@ internal sealed class TargetSelectionEngine : IInitialize, IWaitForFrameworkDest
         if (data.slotKind == CapturePointEventType.Owned)
         {
             // Owned only marks points the local group holds; enemy-owned points show no state.
-            node.itemOwner.SetState(Teams.IsLocalGroup(data.level) ? CapturePointState.Owned : CapturePointState.None);
+            node.itemOwner.SetUnitState(Teams.IsLocalGroup(data.level) ? CapturePointState.Owned : CapturePointState.None);
         }
         else if (data.slotKind == CapturePointEventType.Released || data.slotKind == CapturePointEventType.CaptureStopped)
         {
-            node.itemOwner.SetState(CapturePointState.None);
+            node.itemOwner.SetUnitState(CapturePointState.None);
         }
         else if (data.slotKind == CapturePointEventType.CaptureStarted || data.slotKind == CapturePointEventType.CaptureContested)
         {
             // Started and contested captures are coloured by the capturing side, read from column
             // rather than level.
-            node.itemOwner.SetState(Teams.IsLocalGroup(data.column) ? CapturePointState.AllyCapturing : CapturePointState.EnemyCapturing);
+            node.itemOwner.SetUnitState(Teams.IsLocalGroup(data.column) ? CapturePointState.AllyCapturing : CapturePointState.EnemyCapturing);
         }
         else if (data.slotKind == CapturePointEventType.Captured)
         {
             // A finished capture moves ownership to the team and clears the in-progress state.
             node.itemSlot.ownerTeam = Teams.IsLocalGroup(data.level) ? TeamId.MyTeam : TeamId.EnemyTeam;
-            node.itemOwner.SetState(CapturePointState.None);
+            node.itemOwner.SetUnitState(CapturePointState.None);
         }
     }
 }

@@ -34,4 +34,6 @@ internal struct TargetTrackingData
 		TargetKind = TargetType.Environment;
 		IsTracked = false;
 	}
+
+	public bool akze { get { return IsTracked; } }
 }

@@ -158,7 +158,7 @@ sealed class TargetVisibilityEngine : INodesEngine, IWaitForFrameworkDestruction
             int targetId = this.TargetResolver.GetTargetId(TargetType.Player, player.ID);
             player.Health.SetIsLocalTarget(this.SlotProvider.IsLocalTarget(TargetType.Player, targetId));
             player.Health.SetTargetId(targetId);
-            player.Position.SetVisible(true);
+            player.Position.SetEnabled(true);
             if (player.Health.IsLocalPlayer())
             {
                 player.Inventory.GetHealthObserver().subscribers += this.OnHealthChanged;
@@ -271,13 +271,13 @@ sealed class TargetVisibilityEngine : INodesEngine, IWaitForFrameworkDestruction
             {
                 // Visible players get Hide, since it fades out the cloak material, while cloaked
                 // players get Show with the remote swap.
-                this.MaterialSwapper.Hide(player.Appearance.GetHideDuration(), playerId);
+                this.MaterialSwapper.Hide(player.Controls.GetSecondControl(), playerId);
             }
             else
             {
-                this.MaterialSwapper.Show(player.Appearance.GetShowDuration(), playerId, this.remoteMaterialSwap);
+                this.MaterialSwapper.Show(player.Controls.GetFirstControl(), playerId, this.remoteMaterialSwap);
             }
-            player.Position.SetVisible(visible);
+            player.Position.SetEnabled(visible);
             PlayerEntityNode3 entity;
             IGameObjectPair objects;
             FasterReadOnlyListCast<INode, PlayerEntityNode3> entities = this.GetNodeDB().QueryNodes<PlayerEntityNode3>();
@@ -304,10 +304,10 @@ sealed class TargetVisibilityEngine : INodesEngine, IWaitForFrameworkDestruction
     void RevealLocalPlayer()
     {
         PlayerNode10 player;
-        if (this.GetNodeDB().TryQueryNode<PlayerNode10>(this.localPlayerId, out player) && !player.Position.IsVisible())
+        if (this.GetNodeDB().TryQueryNode<PlayerNode10>(this.localPlayerId, out player) && !player.Position.IsEnabled())
         {
             this.MakeVisible(player);
-            player.Position.GetBecameVisibleObserver().Dispatch(ref this.localPlayerId);
+            player.Position.EnabledChanged().Dispatch(ref this.localPlayerId);
         }
     }
 
@@ -324,16 +324,16 @@ sealed class TargetVisibilityEngine : INodesEngine, IWaitForFrameworkDestruction
             PlayerNode10 player;
             if (this.GetNodeDB().TryQueryNode<PlayerNode10>(playerId, out player))
             {
-                if (player.Position.IsVisible())
+                if (player.Position.IsEnabled())
                 {
                     this.MakeInvisible(player);
-                    player.Position.GetBecameInvisibleObserver().Dispatch(ref playerId);
+                    player.Position.Activated().Dispatch(ref playerId);
                     return;
                 }
                 else
                 {
                     this.MakeVisible(player);
-                    player.Position.GetBecameVisibleObserver().Dispatch(ref playerId);
+                    player.Position.EnabledChanged().Dispatch(ref playerId);
                 }
             }
         }
@@ -359,12 +359,12 @@ sealed class TargetVisibilityEngine : INodesEngine, IWaitForFrameworkDestruction
         if (!visible)
         {
             this.NetworkEvents.DispatchCommandOne(NetworkEvent.BroadcastInvisible, this.countData);
-            this.MaterialSwapper.Show(player.Appearance.GetShowDuration(), this.localPlayerId, this.localMaterialSwap);
+            this.MaterialSwapper.Show(player.Controls.GetFirstControl(), this.localPlayerId, this.localMaterialSwap);
         }
         else
         {
             this.NetworkEvents.DispatchCommandOne(NetworkEvent.BroadcastVisible, this.countData);
-            this.MaterialSwapper.Hide(player.Appearance.GetHideDuration(), this.localPlayerId);
+            this.MaterialSwapper.Hide(player.Controls.GetSecondControl(), this.localPlayerId);
         }
         int i;
         PlayerEntityNode3 entity;
@@ -388,7 +388,7 @@ sealed class TargetVisibilityEngine : INodesEngine, IWaitForFrameworkDestruction
         invisible = !visible;
         this.snapshot.Set(invisible, this.localPlayerId, value);
         player.Inventory.GetVisibilityObserver().Dispatch(ref this.snapshot);
-        player.Position.SetVisible(visible);
+        player.Position.SetEnabled(visible);
     }
 
     void ApplyLocalMaterial(Material material, int playerId)

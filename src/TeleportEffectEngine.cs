@@ -137,7 +137,7 @@ internal sealed class TeleportEffectEngine : INodesEngine, IQueryableNodeEngine,
 			int machineId = entityNode.stateData.__n6ffd71016920358cb3749874();
 			if (!machineRenderers.ContainsKey(machineId))
 			{
-				CacheMachineParts(machineId, entityNode.aiwe.rb);
+				CacheMachineParts(machineId, entityNode.movementData.rb);
 			}
 		}
 	}
@@ -276,7 +276,7 @@ internal sealed class TeleportEffectEngine : INodesEngine, IQueryableNodeEngine,
 
 	private void SpawnEffect(EntityNode6 node, GameObject effectPrefab, bool attachToMachine)
 	{
-		Rigidbody rigidbody = node.aiwe.rb;
+		Rigidbody rigidbody = node.movementData.rb;
 		// Every spawn passes createEffect as the factory; the loop-particle factories only take
 		// part in preallocation.
 		GameObject effect = Pool.Use(effectPrefab.name, createEffect);

@@ -76,11 +76,11 @@ internal sealed class TeslaRamAchievementEngine : INodesEngine, IInitialize, IWa
 		if (node is OwnerNode)
 		{
 			OwnerNode ownerNode = node as OwnerNode;
-			if (ownerNode.Owner.IsMe())
+			if (ownerNode.Body.IsLocalPlayer())
 			{
 				// Only locally owned nodes feed the countdown, so cloak events from other players
 				// never start it.
-				ownerNode.Link.GetCloakObservable().subscribers += new System.Action<CloakEquipEvent, int>(this.OnCloakEvent);
+				ownerNode.Link.EnabledChanged().subscribers += new System.Action<CloakEquipEvent, int>(this.OnCloakEvent);
 			}
 		}
 		else if (node is PlayerNode16)
@@ -102,9 +102,9 @@ internal sealed class TeslaRamAchievementEngine : INodesEngine, IInitialize, IWa
 		if (node is OwnerNode)
 		{
 			OwnerNode ownerNode = node as OwnerNode;
-			if (ownerNode.Owner.IsMe())
+			if (ownerNode.Body.IsLocalPlayer())
 			{
-				ownerNode.Link.GetCloakObservable().subscribers -= new System.Action<CloakEquipEvent, int>(this.OnCloakEvent);
+				ownerNode.Link.EnabledChanged().subscribers -= new System.Action<CloakEquipEvent, int>(this.OnCloakEvent);
 			}
 		}
 		else if (node is PlayerNode16)

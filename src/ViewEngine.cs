@@ -38,7 +38,7 @@ internal sealed class ViewEngine : INodesEngine
 
         // The fire event is kept subscribed only while the node is registered, so that Remove can
         // undo it.
-        canonNode.fireTrigger.GetFireEvent().subscribers += ReactOnLOSRefresh;
+        canonNode.Spawn.PositionChanged().subscribers += ReactOnLOSRefresh;
         nodes.Add(canonNode.ID, canonNode);
     }
 
@@ -46,7 +46,7 @@ internal sealed class ViewEngine : INodesEngine
     {
         ClanViewContext canonNode = node as ClanViewContext;
 
-        canonNode.fireTrigger.GetFireEvent().subscribers -= ReactOnLOSRefresh;
+        canonNode.Spawn.PositionChanged().subscribers -= ReactOnLOSRefresh;
         nodes.Remove(canonNode.ID);
     }
 
@@ -56,21 +56,21 @@ internal sealed class ViewEngine : INodesEngine
         // Fire events for hardware IDs without a node are ignored.
         if (nodes.TryGetValue(hardwareID, out canonNode))
         {
-            Vector3 hardPointPosition = WeaponAimUtility.GetTransformPosition(canonNode.hardpoint);
+            Vector3 hardPointPosition = WeaponAimUtility.GetTransformPosition(canonNode.Lights);
 
-            Vector3 canonForward = canonNode.relativeTo.GetTransform()
+            Vector3 canonForward = canonNode.Camera.GetMountTransform()
                 .forward;
 
             // Spawns first, then raises the four node events, and charges energy only for weapons
             // that consume it.
             PositionSolver.SpawnProjectile(canonNode, ref hardPointPosition, ref canonForward);
-            canonNode.nodeEventSubmissionSystem.GetEventA().Dispatch(ref hardwareID);
-            canonNode.nodeEventSubmissionSystem.GetEventB().Dispatch(ref hardwareID);
-            canonNode.nodeEventSubmissionSystem.GetEventC().Dispatch(ref hardwareID);
-            canonNode.nodeEventSubmissionSystem.GetEventD().Dispatch(ref hardwareID);
-            if (canonNode.weaponControllerConfig.ConsumesEnergy())
+            canonNode.Owner.GetFirstIntDispatcher().Dispatch(ref hardwareID);
+            canonNode.Owner.GetSecondIntDispatcher().Dispatch(ref hardwareID);
+            canonNode.Owner.GetThirdIntDispatcher().Dispatch(ref hardwareID);
+            canonNode.Owner.GetFourthIntDispatcher().Dispatch(ref hardwareID);
+            if (canonNode.AiControl.IsLocalPlayer())
             {
-                float energyCost = canonNode.weaponState.GetEnergyCost();
+                float energyCost = canonNode.Hud.GetValue();
                 energyChannel.Dispatch(ref energyCost);
             }
         }

@@ -67,10 +67,10 @@ internal sealed class WeaponCooldownEngine : IInitialize, IWaitForFrameworkDestr
 				// The selected item's state counts down its own timer; on reaching zero both the
 				// timer and its accumulated value reset, so ComputeCooldown falls back to the bare
 				// delay.
-				if (tracker.GetSelectedItem() != null && tracker.anaa.ContainsKey(tracker.GetSelectedItem()))
+				if (tracker.GetSelectedItem() != null && tracker.cooldownByItem.ContainsKey(tracker.GetSelectedItem()))
 				{
 					int playerId = enumerator.Current.Key;
-					CooldownState2 state = tracker.anaa[tracker.GetSelectedItem()];
+					CooldownState2 state = tracker.cooldownByItem[tracker.GetSelectedItem()];
 					if (state.kkw > 0f)
 					{
 						state.kkw -= deltaSec;
@@ -154,7 +154,7 @@ internal sealed class WeaponCooldownEngine : IInitialize, IWaitForFrameworkDestr
 			VisualNode node = obj as VisualNode;
 			this._nodesById.Add(node.ID, node);
 			ItemTracker tracker = this.GetOrCreateTracker(node.Controller);
-			ItemDescriptor itemDescriptor = node.apce.itemDescriptor;
+			ItemDescriptor itemDescriptor = node.ItemHolder.itemDescriptor;
 			// The first node of a new item registers it on the tracker and may select it; later
 			// nodes of the same item only join its entry list.
 			if (tracker.entriesByItem.ContainsKey(itemDescriptor))
@@ -176,14 +176,14 @@ internal sealed class WeaponCooldownEngine : IInitialize, IWaitForFrameworkDestr
 			{
 				this._nodesByItem.Add(itemDescriptor, node);
 			}
-			node.apcc.isPartEnabled.NotifyOnValueSet(new Action<int, bool>(this.OnPartEnabledChanged));
+			node.Ammo.isPartEnabled.NotifyOnValueSet(new Action<int, bool>(this.OnPartEnabledChanged));
 			// Applies the current enabled state at once so the enabled count starts correct.
-			this.OnPartEnabledChanged(node.ID, node.apcc.enabled);
-			node.apcd.timingsLoaded.subscribers += new Action<IWeaponTiming, ItemDescriptor>(this.OnTimingsLoaded);
+			this.OnPartEnabledChanged(node.ID, node.Ammo.enabled);
+			node.Timing.timingsLoaded.subscribers += new Action<IWeaponTiming, ItemDescriptor>(this.OnTimingsLoaded);
 		}
 		else if (obj is EngineNode2)
 		{
-			this._heatSource = (obj as EngineNode2).akcg;
+			this._heatSource = (obj as EngineNode2).HeatSource;
 		}
 		else if (obj is ItemNode21)
 		{
@@ -197,9 +197,9 @@ internal sealed class WeaponCooldownEngine : IInitialize, IWaitForFrameworkDestr
 		if (obj is VisualNode)
 		{
 			VisualNode node = obj as VisualNode;
-			node.apcc.isPartEnabled.StopNotify(new Action<int, bool>(this.OnPartEnabledChanged));
-			node.apcd.timingsLoaded.subscribers -= new Action<IWeaponTiming, ItemDescriptor>(this.OnTimingsLoaded);
-			ItemDescriptor itemDescriptor = node.apce.itemDescriptor;
+			node.Ammo.isPartEnabled.StopNotify(new Action<int, bool>(this.OnPartEnabledChanged));
+			node.Timing.timingsLoaded.subscribers -= new Action<IWeaponTiming, ItemDescriptor>(this.OnTimingsLoaded);
+			ItemDescriptor itemDescriptor = node.ItemHolder.itemDescriptor;
 			int playerId = node.Controller.GetPlayerId();
 			this._nodesById.Remove(node.ID);
 			ItemTracker tracker = null;
@@ -261,7 +261,7 @@ internal sealed class WeaponCooldownEngine : IInitialize, IWaitForFrameworkDestr
 	private void OnPartEnabledChanged(int nodeId, bool enabled)
 	{
 		VisualNode node = this._nodesById[nodeId];
-		ItemDescriptor itemDescriptor = node.apce.itemDescriptor;
+		ItemDescriptor itemDescriptor = node.ItemHolder.itemDescriptor;
 		int playerId = node.Controller.GetPlayerId();
 		ItemTracker tracker = this._trackersByPlayer[playerId];
 		int count = tracker.countByItem[itemDescriptor];
@@ -295,9 +295,9 @@ internal sealed class WeaponCooldownEngine : IInitialize, IWaitForFrameworkDestr
 		ItemTracker tracker;
 		if (this._nodesById.TryGetValue(nodeId, out node) && this._trackersByPlayer.TryGetValue(node.Controller.GetPlayerId(), out tracker))
 		{
-			ItemDescriptor itemDescriptor = node.apce.itemDescriptor;
+			ItemDescriptor itemDescriptor = node.ItemHolder.itemDescriptor;
 			CooldownState2 state;
-			if (progress.GetElapsed() > 0f && tracker.anaa.TryGetValue(itemDescriptor, out state) && state.kky == 0)
+			if (progress.GetElapsed() > 0f && tracker.cooldownByItem.TryGetValue(itemDescriptor, out state) && state.kky == 0)
 			{
 				float value = state.kkx;
 				// Carries the previous value forward scaled by old/new elapsed time, then adds
@@ -306,7 +306,7 @@ internal sealed class WeaponCooldownEngine : IInitialize, IWaitForFrameworkDestr
 				float ratio = state.kkw / progress.GetElapsed();
 				value = progress.GetProgress() + ratio * value;
 				state.kkw = progress.GetElapsed();
-				float maxValue = progress.__n9b80dfef260bc09eea8480ba() * progress.GetProgress();
+				float maxValue = progress.GetStep() * progress.GetProgress();
 				if (value > maxValue)
 				{
 					value = maxValue;
@@ -350,7 +350,7 @@ internal sealed class WeaponCooldownEngine : IInitialize, IWaitForFrameworkDestr
 			LobbyPlayerNode playerNode;
 			if (tracker.IsActive() && this.GetNodesDB().TryQueryNode<LobbyPlayerNode>(playerId, out playerNode))
 			{
-				suppressFeedback = playerNode.ackl.__na3d60554b089b99c032dd8f7();
+				suppressFeedback = playerNode.linkedData.GetFlagOne();
 			}
 			VisualNode node;
 			// Requires a selected item, a known node, at least one enabled part, an elapsed
@@ -362,7 +362,7 @@ internal sealed class WeaponCooldownEngine : IInitialize, IWaitForFrameworkDestr
 				{
 					this._cooldownStartedObservable.Dispatch(ref playerId);
 				}
-				CooldownState2 state = tracker.anaa[tracker.GetSelectedItem()];
+				CooldownState2 state = tracker.cooldownByItem[tracker.GetSelectedItem()];
 				ItemDescriptor itemDescriptor = tracker.GetSelectedItem();
 				float duration = tracker.progressByItem[itemDescriptor];
 				// Added rather than assigned, so leftover negative time from overshoot shortens
@@ -454,13 +454,13 @@ internal sealed class WeaponCooldownEngine : IInitialize, IWaitForFrameworkDestr
 		VisualNode node;
 		if (tracker.GetSelectedItem() != null && this._nodesByItem.TryGetValue(tracker.GetSelectedItem(), out node))
 		{
-			float duration = this.ComputeCooldown(tracker, node.apcd, speedFactor);
+			float duration = this.ComputeCooldown(tracker, node.Timing, speedFactor);
 			ItemDescriptor itemDescriptor = tracker.GetSelectedItem();
 			tracker.progressByItem[itemDescriptor] = duration;
 			FasterList<VisualNode> entries = tracker.entriesByItem[itemDescriptor];
 			for (int i = 0; i < entries.Count; i++)
 			{
-				entries[i].apch.__n0c9f328a2fa11dc1df4132ca(duration);
+				entries[i].Setting.SetSettingValue(duration);
 			}
 		}
 	}
@@ -476,7 +476,7 @@ internal sealed class WeaponCooldownEngine : IInitialize, IWaitForFrameworkDestr
 			int count = Mathf.Min(tracker.countByItem[itemDescriptor], timing.groupFirePeriod.Length);
 			delay *= timing.groupFirePeriod[Mathf.Max(0, count - 1)];
 		}
-		CooldownState2 state = tracker.anaa[itemDescriptor];
+		CooldownState2 state = tracker.cooldownByItem[itemDescriptor];
 		// e.g. delay 0.5, kkx 0.2, speed 2 gives 0.5*1.2*2 = 1.2 s.
 		float cooldown = delay * (1f + state.kkx);
 		cooldown *= speedFactor;

@@ -74,8 +74,8 @@ internal sealed class WeaponOrderEngine : Svelto.ECS.Internal.INodesEngine, Svel
             int defaultKey;
             if (this.defaultWeaponByOwner.TryGetValue(num, out defaultKey))
             {
-                int key = ItemKeys.ToItemKey(view.item.itemDescriptor);
-                view.selection.SetSelected(key == defaultKey);
+                int key = ItemKeys.ToItemKey(view.ItemHolder.itemDescriptor);
+                view.CameraData.SetActive(key == defaultKey);
             }
         }
     }
@@ -145,7 +145,7 @@ internal sealed class WeaponOrderEngine : Svelto.ECS.Internal.INodesEngine, Svel
             while (enumerator.MoveNext())
             {
                 ViewNode view = enumerator.Current;
-                view.selection.SetSelected(view.item.itemDescriptor.Equals(itemDescriptor));
+                view.CameraData.SetActive(view.ItemHolder.itemDescriptor.Equals(itemDescriptor));
             }
         }
     }

@@ -19,7 +19,7 @@ internal sealed class WeaponStatsEngine5 : WeaponStatsLoader, INodesEngine, INod
 	{
 		ComponentNode5 weaponNode = node as ComponentNode5;
 		// Throws if there are no stats for this item key.
-		WeaponStatsData weaponStatsData = this.weaponStats[ItemKeys.ToItemKey(weaponNode.itemDescriptorComponent.itemDescriptor)];
+		WeaponStatsData weaponStatsData = this.weaponStats[ItemKeys.ToItemKey(weaponNode.itemHolder.itemDescriptor)];
 		this.ApplyStats(weaponNode, weaponStatsData);
 	}
 
@@ -29,8 +29,8 @@ internal sealed class WeaponStatsEngine5 : WeaponStatsLoader, INodesEngine, INod
 
 	private void ApplyStats(ComponentNode5 weaponNode, WeaponStatsData weaponStatsData)
 	{
-		weaponNode.cooldownComponent.SetCooldown(weaponStatsData.cooldownBetweenShots);
-		weaponNode.manaCostComponent.SetManaCost(weaponStatsData.manaCost);
-		weaponNode.rangeComponent.SetRange(weaponStatsData.moduleRange);
+		weaponNode.floatSetting.SetSettingValue(weaponStatsData.cooldownBetweenShots);
+		weaponNode.healthData.SetValue(weaponStatsData.manaCost);
+		weaponNode.audioData.SetValue(weaponStatsData.moduleRange);
 	}
 }

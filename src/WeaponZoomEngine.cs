@@ -189,15 +189,15 @@ internal sealed class WeaponZoomEngine : IInitialize, INodesEngine, IWaitForFram
 		else if (node is EntityNode3)
 		{
 			EntityNode3 inputNode = node as EntityNode3;
-			inputNode.actx.zoomPressed.subscribers += new Action<int>(this.OnZoomPressed);
+			inputNode.inputSource.zoomPressed.subscribers += new Action<int>(this.OnZoomPressed);
 		}
 		else if (node is PlayerNode10)
 		{
 			PlayerNode10 playerNode = node as PlayerNode10;
 			if (playerNode.Health.IsLocalPlayer())
 			{
-				playerNode.Position.__n611cba4feaad0aadd134abf3().subscribers += this.OnCloakActivated;
-				playerNode.Position.__nc562909668ff01b559744291().subscribers += this.OnCloakDeactivated;
+				playerNode.Position.Activated().subscribers += this.OnCloakActivated;
+				playerNode.Position.EnabledChanged().subscribers += this.OnCloakDeactivated;
 			}
 		}
 	}
@@ -217,15 +217,15 @@ internal sealed class WeaponZoomEngine : IInitialize, INodesEngine, IWaitForFram
 		else if (node is EntityNode3)
 		{
 			EntityNode3 inputNode = node as EntityNode3;
-			inputNode.actx.zoomPressed.subscribers -= new Action<int>(this.OnZoomPressed);
+			inputNode.inputSource.zoomPressed.subscribers -= new Action<int>(this.OnZoomPressed);
 		}
 		else if (node is PlayerNode10)
 		{
 			PlayerNode10 playerNode = node as PlayerNode10;
 			if (playerNode.Health.IsLocalPlayer())
 			{
-				playerNode.Position.__n611cba4feaad0aadd134abf3().subscribers -= this.OnCloakActivated;
-				playerNode.Position.__nc562909668ff01b559744291().subscribers -= this.OnCloakDeactivated;
+				playerNode.Position.Activated().subscribers -= this.OnCloakActivated;
+				playerNode.Position.EnabledChanged().subscribers -= this.OnCloakDeactivated;
 			}
 		}
 	}
@@ -283,7 +283,7 @@ internal sealed class WeaponZoomEngine : IInitialize, INodesEngine, IWaitForFram
 			// back to Default.
 			if (!this.tooltipVisible)
 			{
-				AnalogInputSource input = this.GetNodesDB().QueryNode<EntityNode3>(machineId).actx;
+				AnalogInputSource input = this.GetNodesDB().QueryNode<EntityNode3>(machineId).inputSource;
 				zoomRequested = this.IsZoomRequested(input.fire2);
 			}
 			ZoomState previousState = this.zoomState;

@@ -105,13 +105,13 @@ internal sealed class GenerateCubesCommand : Svelto.Command.IInjectableCommand<S
         // Eight slots are cleared regardless of how many IDs follow, so the request should not
         // carry more than eight IDs.
         for (slot = 0; slot < 8; slot++) {
-            UnityEngine.GameObject existing = _request.Owner.GetPreview(slot);
+            UnityEngine.GameObject existing = _request.Owner.GetSlot(slot);
             if (existing != null) {
                 UnityEngine.Object.Destroy(existing);
             }
-            _request.Owner.SetPreview(slot, null);
+            _request.Owner.SetSlot(slot, null);
         }
-        _request.Owner.ClearPreviews();
+        _request.Owner.Reset();
         // The request's Index is used as the render layer for every preview.
         int layer = _request.Index;
         UnityEngine.MaterialPropertyBlock propertyBlock = new UnityEngine.MaterialPropertyBlock();
@@ -120,8 +120,8 @@ internal sealed class GenerateCubesCommand : Svelto.Command.IInjectableCommand<S
             UnityEngine.Transform[] transforms;
             CubeTypeID cubeType;
             cubeType.ID = _request.Ids[index];
-            preview = ShipPrefabs.CreatePrefab(cubeType, false);
-            _request.Owner.SetPreview(index, preview);
+            preview = ShipPrefabs.CreateCubeObject(cubeType, false);
+            _request.Owner.SetSlot(index, preview);
             preview.layer = layer;
             transforms = preview.GetComponentsInChildren<UnityEngine.Transform>();
             foreach (UnityEngine.Transform child in transforms) {

@@ -25,12 +25,12 @@ internal sealed class SpawnShieldCommand : Svelto.Command.Dispatcher.IDispatchab
     }
     public void Execute() {
         Simulation.ShieldEntity shield;
-        bool isAlly = TargetChecker.IsSameGroupAsLocal(Simulation.Hardware.Weapons.TargetType.Player, _packet.SenderId);
-        UnityEngine.Vector3 position = _packet.Position;
-        UnityEngine.Quaternion rotation = _packet.Rotation;
+        bool isAlly = TargetChecker.IsSameGroupAsLocal(Simulation.Hardware.Weapons.TargetType.Player, _packet.id);
+        UnityEngine.Vector3 position = _packet.position;
+        UnityEngine.Quaternion rotation = _packet.rotation;
         // A single snapshot instance is reused across executions and overwritten each time, with
         // zero velocities.
-        _snapshot.Set(UnityEngine.Vector3.zero, UnityEngine.Vector3.zero, null, position, rotation, _packet.SenderId, false, isAlly);
+        _snapshot.Set(UnityEngine.Vector3.zero, UnityEngine.Vector3.zero, null, position, rotation, _packet.id, false, isAlly);
         // The shield prefab depends on whether the sender is in the local player's group.
         if (isAlly) {
             shield = EntityFactory.Spawn(StringLookup.Lookup(1458817525), _snapshot, false);

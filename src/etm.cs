@@ -3,4 +3,7 @@
 /// </summary>
 internal interface etm
 {
+    bool GetFlagOne();
+    bool GetFlagTwo();
+    bool GetFlagThree();
 }
