@@ -8,6 +8,7 @@ internal interface BodyData
 	bool IsLocalPlayer();
 	void SetIsLocalTarget(bool isLocal);
 	void SetTargetId(int targetId);
+	int GetTargetId();
 	bool IsAiBot();
 	bool ArqueEntity();
 	bool BattleRoyaleEntity();

@@ -226,8 +226,8 @@ internal sealed class WeaponTargetEngine : Svelto.ECS.SingleNodeEngine<LobbyPlay
 	/// </summary>
 	bool IsActive () {
 		if (_enhancedQuarantineNode != null) {
-			bool eqIsActive = _enhancedQuarantineNode.ackl.__n72b9e2c3927a2d2bc3faf209 ();
-			int ownerNetworkID = _enhancedQuarantineNode.ackk.__n9a473ef1c16fc9cb82abf491 ();
+			bool eqIsActive = _enhancedQuarantineNode.linkedData.GetFlagTwo ();
+			int ownerNetworkID = _enhancedQuarantineNode.body.GetPlayerId ();
 			return eqIsActive &&
 			_weaponEntityFunctions.HasTarget (Simulation.Hardware.Weapons.TargetType.Player, ownerNetworkID);
 		} else {
@@ -242,9 +242,9 @@ internal sealed class WeaponTargetEngine : Svelto.ECS.SingleNodeEngine<LobbyPlay
 		_attackingMachineBlockPositions.Clear ();
 
 
-		int ownerNetworkID = _enhancedQuarantineNode.ackk.__nfcf170112bb8369878cf7ea0 ();
+		int ownerNetworkID = _enhancedQuarantineNode.body.GetTargetId ();
 		IVoxelGrid quarantineShape = _entityComponentsDB.Get 
-			(Simulation.Hardware.Weapons.TargetType.Player, _enhancedQuarantineNode.ackk.__nfcf170112bb8369878cf7ea0 ());
+			(Simulation.Hardware.Weapons.TargetType.Player, _enhancedQuarantineNode.body.GetTargetId ());
 		System.Collections.Generic.HashSet<CubeEntity> possibleTargets = quarantineShape.GetHighlightedObjects ();
 		if (possibleTargets.Count > 0) {
 			CubeEntity randomGridBlockPosition = _SelectRandomPosition (possibleTargets);
@@ -266,10 +266,10 @@ internal sealed class WeaponTargetEngine : Svelto.ECS.SingleNodeEngine<LobbyPlay
 
 	void _SetDamagingBlocks () {
 		if (_attackingMachineBlockPositions.Count > 0) {
-			int defenderBattleGroupID = _enhancedQuarantineNode.ackk.__nfcf170112bb8369878cf7ea0 ();
+			int defenderBattleGroupID = _enhancedQuarantineNode.body.GetTargetId ();
 			// The same EffectBatch and command instances are refilled and re-executed each window
 			// instead of being allocated anew.
-			_subtractHealthData.ajye (defenderBattleGroupID, _entityRepository.GetElapsedSeconds (), _attackingMachineBlockPositions);
+			_subtractHealthData.Set (defenderBattleGroupID, _entityRepository.GetElapsedSeconds (), _attackingMachineBlockPositions);
 			_applyDamageCommand.Inject (_subtractHealthData);
 			_applyDamageCommand.Execute ();
 		}
@@ -298,7 +298,7 @@ internal sealed class WeaponTargetEngine : Svelto.ECS.SingleNodeEngine<LobbyPlay
 	void _OnDamageLoaded (TimingData response) {
 		// Until this answer arrives _damage stays 0, so CeilToInt yields 0 blocks and ticks send
 		// no damage.
-		_damage = response.arfe;
+		_damage = response.inputSourceID;
 	}
 }
 internal sealed partial class CountdownDialog : Svelto.Ticker.Legacy.ITickable, Svelto.Ticker.Legacy.ITickableBase {
@@ -607,7 +607,7 @@ internal sealed class ShieldContactEngine : Svelto.ECS.Internal.INodesEngine, Sv
 	void PreventCollisionWhenEnhancedQuarantine () {
 		if (_shieldNode != null && _isRayBlocked) {
 			InventoryData shieldData = _shieldNode.Inventory;
-			MovementData2 quarantineData = _enhancedQuarantineNode.ackm;
+			MovementData2 quarantineData = _enhancedQuarantineNode.movement;
 			UnityEngine.Vector3 vector1 = quarantineData.rb.worldCenterOfMass;
 			if (!_IsEntityInShield (shieldData, vector1)) {
 				_isRayBlocked = false;
@@ -625,7 +625,7 @@ internal sealed class ShieldContactEngine : Svelto.ECS.Internal.INodesEngine, Sv
 		if (!_entityFunctions.IsLocalGroup (machineInstanceID)) {
 			if (isWithinShield) {
 				InventoryData shieldData = _shieldNode.Inventory;
-				MovementData2 quarantineData = _enhancedQuarantineNode.ackm;
+				MovementData2 quarantineData = _enhancedQuarantineNode.movement;
 				UnityEngine.Vector3 vector1 = quarantineData.rb.worldCenterOfMass;
 				_isRayBlocked = _IsEntityInShield (shieldData, vector1);
 				_ToggleEQColliders (!_isRayBlocked);

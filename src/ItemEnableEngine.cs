@@ -34,7 +34,7 @@ sealed class ItemEnableEngine : INodesEngine, INodeEngine
 		PlayerNode7 node = obj as PlayerNode7;
 		// Inactive parts are ignored throughout, so Remove and OnPartEnabledChanged only act on
 		// nodes that Add accepted.
-		if (node.stats.IsLocal())
+		if (node.stats.IsLocalPlayer())
 		{
 			_itemCounts.Register(node.owner.itemDescriptor, node.ID, node);
 			_nodes.Add(node.ID, node);
@@ -50,7 +50,7 @@ sealed class ItemEnableEngine : INodesEngine, INodeEngine
 	public void Remove(INode obj)
 	{
 		PlayerNode7 node = obj as PlayerNode7;
-		if (node.stats.IsLocal())
+		if (node.stats.IsLocalPlayer())
 		{
 			_itemCounts.Unregister(node.owner.itemDescriptor, node.ID);
 			_nodes.Remove(node.ID);
@@ -64,7 +64,7 @@ sealed class ItemEnableEngine : INodesEngine, INodeEngine
 		// This throws if the node was removed without its callback being stopped, so Remove must
 		// keep StopNotify paired with the removal from _nodes.
 		PlayerNode7 node = _nodes[entityId];
-		if (node.stats.IsLocal())
+		if (node.stats.IsLocalPlayer())
 		{
 			ItemDescriptor itemDescriptor = node.owner.itemDescriptor;
 			if (enabled)

@@ -1,6 +1,6 @@
 /// <summary>
-/// Component of a weapon entity that its node (ComponentNode7) holds; no engine reads a member of it.
+/// Component of a weapon entity that its node (ComponentNode7) holds: where the weapon stands.
 /// </summary>
-internal interface WeaponState
+internal interface WeaponState : PathingComponent
 {
 }

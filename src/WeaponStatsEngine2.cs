@@ -54,9 +54,9 @@ internal sealed class WeaponStatsEngine2 : WeaponStatsLoader, INodesEngine, IQue
         this.InitializeManaData(manaData, weaponData);
         IWeaponTiming ammoData = node.targetInfo;
         this.InitializeAmmoData(ammoData, weaponData, itemDescriptor);
-        node.health.__nad1407bc61186c77ffdf913d(weaponData.smartRotationCooldown);
-        node.health.__n8434f49adc1db81a3654dc34(weaponData.smartRotationExtraCooldownTime);
-        node.health.__nb2efc53eca9641e4774caef4(weaponData.smartRotationMaxStacks);
+        node.health.SetProgress(weaponData.smartRotationCooldown);
+        node.health.SetElapsed(weaponData.smartRotationExtraCooldownTime);
+        node.health.SetStep(weaponData.smartRotationMaxStacks);
     }
 
     private void InitializeInaccuracy(TurretNode node, WeaponStatsData weaponData)
@@ -73,21 +73,21 @@ internal sealed class WeaponStatsEngine2 : WeaponStatsLoader, INodesEngine, IQue
 
     private void LoadInaccuracyData(ClanSettings inaccuracyData, WeaponStatsData weaponData)
     {
-        inaccuracyData.__n0f4405dec2806e3b549a1829(weaponData.baseInaccuracy);
-        inaccuracyData.__nd383d9f85d47cc7dc27edc4a(weaponData.baseAirIncaauracy);
-        inaccuracyData.__n221e33c7be05a92e2d5db9ae(weaponData.movementInaccuracy);
-        inaccuracyData.__n0fc0aaef079d99590e8f5d56(weaponData.movementMaxThresholdSpeed);
-        inaccuracyData.__n97f668fbd4bad1d0a745b650(weaponData.gunRotationThresholdSlow);
-        inaccuracyData.__n89108bc53a19e2031f5dde3e(weaponData.movementInaccuracyDecayTime);
-        inaccuracyData.__n2fc8319024199c748aa26822(weaponData.slowRotationInaccuracyDecayTime);
-        inaccuracyData.__n6fb07d924410fbfc940606d7(weaponData.quickRotationInaccuracyDecayTime);
-        inaccuracyData.__n4363d82976bef7e41ab632a0(weaponData.movementInaccuracyRecoveryTime);
-        inaccuracyData.__n6f255a41c6a101c231d7d6b9(weaponData.repeatFireInaccuracyTotalDegrees);
-        inaccuracyData.__n3669c3ac4f3ea1146eb07bea(weaponData.repeatFireInaccuracyDecayTime);
-        inaccuracyData.__n9f2c582dfdb3ea424b4bcc4c(weaponData.repeatFireInaccuracyRecoveryTime);
-        inaccuracyData.__nc81ca3431e2f4e6cecd3a191(weaponData.fireInstantAccuracyDecayDegrees);
-        inaccuracyData.__n60fce65f44b7bcc5928f8734(weaponData.accuracyNonRecoverTime);
-        inaccuracyData.__n4ef7264e36aadcac6ac08466(weaponData.accuracyDecayTime);
+        inaccuracyData.SetStiffness(weaponData.baseInaccuracy);
+        inaccuracyData.SetDamping(weaponData.baseAirIncaauracy);
+        inaccuracyData.SetMass(weaponData.movementInaccuracy);
+        inaccuracyData.SetFriction(weaponData.movementMaxThresholdSpeed);
+        inaccuracyData.SetElasticity(weaponData.gunRotationThresholdSlow);
+        inaccuracyData.SetGravity(weaponData.movementInaccuracyDecayTime);
+        inaccuracyData.SetDrag(weaponData.slowRotationInaccuracyDecayTime);
+        inaccuracyData.SetLift(weaponData.quickRotationInaccuracyDecayTime);
+        inaccuracyData.SetSpin(weaponData.movementInaccuracyRecoveryTime);
+        inaccuracyData.SetTorque(weaponData.repeatFireInaccuracyTotalDegrees);
+        inaccuracyData.SetInertia(weaponData.repeatFireInaccuracyDecayTime);
+        inaccuracyData.SetGrip(weaponData.repeatFireInaccuracyRecoveryTime);
+        inaccuracyData.SetBounce(weaponData.fireInstantAccuracyDecayDegrees);
+        inaccuracyData.SetSpeed(weaponData.accuracyNonRecoverTime);
+        inaccuracyData.SetRange(weaponData.accuracyDecayTime);
     }
 
     private void LoadProjectileSpeed(ProjectileSpeedComponent projectileSpeed, WeaponStatsData weaponData)
@@ -110,7 +110,7 @@ internal sealed class WeaponStatsEngine2 : WeaponStatsLoader, INodesEngine, IQue
 
     private void InitializeManaData(HealthData2 manaData, WeaponStatsData weaponData)
     {
-        manaData.__n2a4c7b77ef21f8d0621ac3b7(weaponData.manaCost);
+        manaData.SetValue(weaponData.manaCost);
     }
 
     /// <summary>

@@ -66,7 +66,7 @@ internal sealed class WeaponTargetingEngine : Svelto.IoC.IInitialize, Svelto.Con
     public void Add(Svelto.ECS.INode node) {
         if (node is ComponentNode7) {
             ComponentNode7 weapon = node as ComponentNode7;
-            int machineId = weapon.ampc.__n6ffd71016920358cb3749874();
+            int machineId = weapon.weaponConfig.__n6ffd71016920358cb3749874();
             WeaponTargetingEngine.TargetGroup group;
             if (!groupsByMachine.TryGetValue(machineId, out group)) {
                 group = new WeaponTargetingEngine.TargetGroup();
@@ -78,8 +78,8 @@ internal sealed class WeaponTargetingEngine : Svelto.IoC.IInitialize, Svelto.Con
             if (group.GetCurrentItem() != null && group.GetCurrentItem().Equals((object)item)) {
                 OnItemSelected(machineId, group.GetCurrentItem());
             }
-            weapon.ampg.GetProgressDispatcher().subscribers += new System.Action<IProgressTracker, int>(OnWeaponReady);
-            weapon.ampe.shotIsGoingToBeFired.subscribers += new System.Action<Emitter, int>(OnShotGoingToBeFired);
+            weapon.progressTracker.GetProgressDispatcher().subscribers += new System.Action<IProgressTracker, int>(OnWeaponReady);
+            weapon.emitter.shotIsGoingToBeFired.subscribers += new System.Action<Emitter, int>(OnShotGoingToBeFired);
         } else if (node is PlayerNode7) {
             PlayerNode7 part = node as PlayerNode7;
             part.model.isPartEnabled.NotifyOnValueSet(new System.Action<int, bool>(OnPartEnabledChanged));
@@ -91,7 +91,7 @@ internal sealed class WeaponTargetingEngine : Svelto.IoC.IInitialize, Svelto.Con
     /// itself to that bucket.
     /// </summary>
     private static ItemDescriptor EnsureItemBucket(ComponentNode7 weapon, WeaponTargetingEngine.TargetGroup group) {
-        ItemDescriptor item = weapon.ampf.itemDescriptor;
+        ItemDescriptor item = weapon.itemHolder.itemDescriptor;
         System.Collections.Generic.Dictionary<int, ComponentNode7> bucket;
         if (!group.TargetsByItem.TryGetValue(item, out bucket)) {
             group.TargetsByItem[item] = new System.Collections.Generic.Dictionary<int, ComponentNode7>();
@@ -105,10 +105,10 @@ internal sealed class WeaponTargetingEngine : Svelto.IoC.IInitialize, Svelto.Con
     public void Remove(Svelto.ECS.INode node) {
         if (node is ComponentNode7) {
             ComponentNode7 weapon = node as ComponentNode7;
-            int machineId = weapon.ampc.__n6ffd71016920358cb3749874();
+            int machineId = weapon.weaponConfig.__n6ffd71016920358cb3749874();
             if (groupsByMachine.ContainsKey(machineId)) {
                 WeaponTargetingEngine.TargetGroup group = groupsByMachine[machineId];
-                ItemDescriptor item = weapon.ampf.itemDescriptor;
+                ItemDescriptor item = weapon.itemHolder.itemDescriptor;
                 if (group.TargetsByItem.ContainsKey(item)) {
                     group.TargetsByItem[item].Remove(weapon.ID);
                     if (group.TargetsByItem[item].Count == 0) {
@@ -116,8 +116,8 @@ internal sealed class WeaponTargetingEngine : Svelto.IoC.IInitialize, Svelto.Con
                     }
                 }
             }
-            weapon.ampg.GetProgressDispatcher().subscribers -= new System.Action<IProgressTracker, int>(OnWeaponReady);
-            weapon.ampe.shotIsGoingToBeFired.subscribers -= new System.Action<Emitter, int>(OnShotGoingToBeFired);
+            weapon.progressTracker.GetProgressDispatcher().subscribers -= new System.Action<IProgressTracker, int>(OnWeaponReady);
+            weapon.emitter.shotIsGoingToBeFired.subscribers -= new System.Action<Emitter, int>(OnShotGoingToBeFired);
         } else if (node is PlayerNode7) {
             PlayerNode7 part = node as PlayerNode7;
             part.model.isPartEnabled.StopNotify(new System.Action<int, bool>(OnPartEnabledChanged));
@@ -130,13 +130,13 @@ internal sealed class WeaponTargetingEngine : Svelto.IoC.IInitialize, Svelto.Con
     private void OnWeaponReady(IProgressTracker tracker, int weaponId) {
         ComponentNode7 weapon;
         if (GetNodesDB().TryQueryNode<ComponentNode7>(weaponId, out weapon)) {
-            int machineId = weapon.ampc.__n6ffd71016920358cb3749874();
+            int machineId = weapon.weaponConfig.__n6ffd71016920358cb3749874();
             WeaponTargetingEngine.TargetGroup group;
             if (groupsByMachine.TryGetValue(machineId, out group)) {
                 AdvanceToNextTarget(group);
                 if (group.GetCurrentNode() != null) {
                     int currentId = group.GetCurrentNode().ID;
-                    group.GetCurrentNode().ampe.shotIsReadyToFire.Dispatch(ref currentId);
+                    group.GetCurrentNode().emitter.shotIsReadyToFire.Dispatch(ref currentId);
                 }
             }
         }
@@ -144,7 +144,7 @@ internal sealed class WeaponTargetingEngine : Svelto.IoC.IInitialize, Svelto.Con
     private void OnShotGoingToBeFired(Emitter emitter, int weaponId) {
         ComponentNode7 weapon;
         if (GetNodesDB().TryQueryNode<ComponentNode7>(weaponId, out weapon)) {
-            int machineId = weapon.ampc.__n6ffd71016920358cb3749874();
+            int machineId = weapon.weaponConfig.__n6ffd71016920358cb3749874();
             WeaponTargetingEngine.TargetGroup group;
             if (groupsByMachine.TryGetValue(machineId, out group)) {
                 AdvanceToNextTarget(group);
@@ -158,8 +158,8 @@ internal sealed class WeaponTargetingEngine : Svelto.IoC.IInitialize, Svelto.Con
     private void OnPartEnabledChanged(int weaponId, bool isEnabled) {
         ComponentNode7 weapon;
         if (GetNodesDB().TryQueryNode<ComponentNode7>(weaponId, out weapon)) {
-            int machineId = weapon.ampc.__n6ffd71016920358cb3749874();
-            ItemDescriptor item = weapon.ampf.itemDescriptor;
+            int machineId = weapon.weaponConfig.__n6ffd71016920358cb3749874();
+            ItemDescriptor item = weapon.itemHolder.itemDescriptor;
             WeaponTargetingEngine.TargetGroup group = groupsByMachine[machineId];
             if (isEnabled) {
                 group.TargetsByItem[item].Add(weaponId, weapon);
@@ -204,7 +204,7 @@ internal sealed class WeaponTargetingEngine : Svelto.IoC.IInitialize, Svelto.Con
         WeaponTargetingEngine.TargetGroup group;
         if (groupsByMachine.TryGetValue(machineId, out group) && group.GetCurrentNode() != null) {
             int currentId = group.GetCurrentNode().ID;
-            group.GetCurrentNode().ampe.shotIsReadyToFire.Dispatch(ref currentId);
+            group.GetCurrentNode().emitter.shotIsReadyToFire.Dispatch(ref currentId);
         }
     }
     /// <summary>
@@ -221,7 +221,7 @@ internal sealed class WeaponTargetingEngine : Svelto.IoC.IInitialize, Svelto.Con
         }
         if (group.GetCurrentNode() != null) {
             int currentId = group.GetCurrentNode().ID;
-            group.GetCurrentNode().amph.__n2cfa2f1da25cfa5873293538().Dispatch(ref currentId);
+            group.GetCurrentNode().wheelData.GetEvent().Dispatch(ref currentId);
         }
     }
     /// <summary>
@@ -235,7 +235,7 @@ internal sealed class WeaponTargetingEngine : Svelto.IoC.IInitialize, Svelto.Con
         int count = group.Targets.Count;
         UnityEngine.Vector3 sum = UnityEngine.Vector3.zero;
         for (int i = 0; i < count; i++) {
-            sum += group.Targets[i].ampd.__nfc459513ecc379f0ed9e03e5();
+            sum += group.Targets[i].weaponState.GetWorldPosition();
         }
         UnityEngine.Vector3 center = UnityEngine.Vector3.zero;
         if (count > 0) {
@@ -250,7 +250,7 @@ internal sealed class WeaponTargetingEngine : Svelto.IoC.IInitialize, Svelto.Con
         UnityEngine.Vector3 right = machine.transform.right;
         UnityEngine.Vector3 forward = machine.transform.forward;
         for (int i = 0; i < count; i++) {
-            UnityEngine.Vector3 offset = group.Targets[i].ampd.__nfc459513ecc379f0ed9e03e5() - center;
+            UnityEngine.Vector3 offset = group.Targets[i].weaponState.GetWorldPosition() - center;
             float side = UnityEngine.Vector3.Dot(offset, right);
             float front = UnityEngine.Vector3.Dot(offset, forward);
             // A weapon exactly on the centre line is split by the forward axis. If it is also
@@ -298,7 +298,7 @@ internal sealed class WeaponTargetingEngine : Svelto.IoC.IInitialize, Svelto.Con
     private void OnSpawned(ref SpawnPoint spawnPoint) {
         ComponentNode7 weapon;
         if (GetNodesDB().TryQueryNode<ComponentNode7>(spawnPoint.SpawnId, out weapon)) {
-            int machineId = weapon.ampc.__n6ffd71016920358cb3749874();
+            int machineId = weapon.weaponConfig.__n6ffd71016920358cb3749874();
             WeaponTargetingEngine.TargetGroup group;
             if (groupsByMachine.TryGetValue(machineId, out group)) {
                 AdvanceToNextTarget(group);

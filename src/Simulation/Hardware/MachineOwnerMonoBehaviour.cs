@@ -58,6 +58,11 @@ namespace Simulation.Hardware
 			targetId = id;
 		}
 
+		public int GetTargetId()
+		{
+			return targetId;
+		}
+
 		public bool IsAiBot()
 		{
 			return ownedByAi;

@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class SimulationEnginesTests
+{
+    [Fact]
+    public void ABreakageWaveStopsAtIndestructibleBlocks()
+    {
+        // Three blocks in a row, the middle one of a type that cannot be destroyed: a wave from
+        // the first breaks it and goes no further, and a wave from the middle breaks nothing.
+        PowerFlowSolver solver = new PowerFlowSolver { CubeRegistry = new IndestructibleType(2u) };
+        CubeEntity first = Block(1u), middle = Block(2u), last = Block(1u);
+        Join(first, middle);
+        Join(middle, last);
+        Dictionary<CubeEntity, int> broken = new Dictionary<CubeEntity, int>();
+
+        Assert.Equal(5, solver.Propagate(first, 100, 0f, ref broken));
+        Assert.Equal(new[] { first }, broken.Keys);
+        Assert.Equal(0, broken[first]);
+        Assert.Equal(0, solver.Propagate(middle, 100, 0f, ref broken));
+    }
+
+    static CubeEntity Block(uint type)
+    {
+        CubeGroup group = new CubeGroup();
+        CubeEntity cube = new CubeEntity(group, new PersistentCubeData { cubeType = new CubeTypeID(type) }, Byte3.zero, 0) { currentHealth = 5 };
+        group.AddCube(cube);
+        return cube;
+    }
+
+    static void Join(CubeEntity a, CubeEntity b)
+    {
+        a.GetGroup().ipe(b.GetGroup());
+        b.GetGroup().ipe(a.GetGroup());
+    }
+
+    sealed class IndestructibleType : CubeCatalog
+    {
+        readonly uint _type;
+        public IndestructibleType(uint type) { _type = type; }
+        public bool GetCubeIndestructibleFlag(uint cubeId) { return cubeId == _type; }
+        public List<CubeTypeID> GetCubeTypeIds() { throw new NotSupportedException(); }
+        public void Initialize(Dictionary<uint, CubeTypeData> cubeData) { throw new NotSupportedException(); }
+        public CubeTypeData GetCubeTypeData(CubeTypeID cubeType) { throw new NotSupportedException(); }
+        public CubeTypeID FindCubeTypeByName(GameObject cubeObject) { throw new NotSupportedException(); }
+        public bool ContainsCubeType(CubeTypeID cubeType) { throw new NotSupportedException(); }
+        public ItemDescriptor GetItemDescriptor(int index) { throw new NotSupportedException(); }
+        public bool GetGreyOutInTutorial(CubeTypeID cubeType) { throw new NotSupportedException(); }
+        public BuildVisibility GetBuildVisibility(CubeTypeID cubeType) { throw new NotSupportedException(); }
+        public int GetCubeHealth(uint cubeId) { throw new NotSupportedException(); }
+        public float GetHealthBoost(uint cubeId) { throw new NotSupportedException(); }
+        public uint GetCloneOfCube(CubeTypeID cubeType) { throw new NotSupportedException(); }
+        public ItemDescriptor GetAttackItem(CubeTypeID cubeType) { throw new NotSupportedException(); }
+        public uint GetCpuRating(CubeTypeID cubeType) { throw new NotSupportedException(); }
+    }
+}
