@@ -190,7 +190,7 @@ internal interface WeaponConfig
 	bool IsInControl();
 	bool IsPlayer();
 	bool IsAI();
-	bool __nda3e883583af3de2ccdbe8cd();
+	bool __nda3e883583af3de2ccdbe8cd() { return IsLocalPlayer(); }
 	bool __nce334cc92bf0cf30b76855f9();
 
 	// Whether the owner is on the other team, and the ownership queries under the names their
@@ -213,6 +213,7 @@ internal interface WeaponConfig
 	bool HasAlternateHitEvent() { return __nda3e883583af3de2ccdbe8cd(); }
 	int GetShotStatsId() { return GetMachineId(); }
 	bool isSpectated { get { return IsSpectated(); } }
+	int __n7ec343f546daa708b6632a3d() { return GetTeam(); }
 }
 
 internal interface IForceState

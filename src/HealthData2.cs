@@ -6,4 +6,5 @@ interface HealthData2
     float GetValue();
     void SetValue( float value );
     float GetIntensity() { return GetValue(); }
+    float __n885b9efb63e52314dec44af4() { return GetValue(); }
 }
