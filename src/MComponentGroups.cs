@@ -443,7 +443,7 @@ internal sealed partial class RobotShopController : IMachineSync, IInitialize, I
 		ClearRobot();
 		mainView.Hide();
 		Audio.FinishEditing();
-		SetRoboshopActive(false);
+		SetOwner(false);
 		return true;
 	}
 
@@ -462,7 +462,7 @@ internal sealed partial class RobotShopController : IMachineSync, IInitialize, I
 			ClearRobot();
 			currentPayload = package.GetPayload();
 			MachineModel obj = new MachineModel(currentPayload);
-			obj.asvr(package.GetChecksum());
+			obj.ApplyCubeStates(package.GetChecksum());
 			// The robot spawns as a task, so it may still be loading when this handler returns.
 			TaskRunner.Instance.Run(SpawnRobot(obj, package.GetLabel(), package.GetRevision()));
 		}
@@ -521,7 +521,7 @@ internal sealed partial class RobotShopController : IMachineSync, IInitialize, I
 		}
 	}
 
-	public void SetRoboshopActive(bool active)
+	public void SetOwner(bool active)
 	{
 		if (active)
 		{
@@ -611,10 +611,10 @@ internal sealed class PlayerMovementEngine : IPhysicallyTickable, IQueryableNode
 				GetNodesDB().TryQueryNode(componentNode.ID, out limitNode);
 				// A node counts as limited only when it has the extra node and that value is above
 				// zero. A missing node means not limited.
-				bool isLimited = limitNode != null && limitNode.omq.GetMinCount() > 0;
+				bool isLimited = limitNode != null && limitNode.omq.GetMaxCount() > 0;
 				NodeBundle bundle = null;
 				GetNodesDB().TryQueryNode(componentNode.ID, out bundle);
-				bool hasSlot = bundle != null && bundle.Slot06.GetMaxCount() > 0;
+				bool hasSlot = bundle != null && bundle.Slot06.GetMinCount() > 0;
 				bool canDriveSideways = TimeSource.IsCameraControl() && componentNode.Header.IsLocalPlayer() && TimeSource.AllowsSidewaysDriving();
 				// Limited nodes always allow sideways steering. Otherwise it needs both the slot
 				// value and camera-driven sideways driving.
@@ -628,9 +628,9 @@ internal sealed class PlayerMovementEngine : IPhysicallyTickable, IQueryableNode
 				}
 				MachineInputData machineInput = componentNode.Meta.machineInput;
 				Vector3 vector = GetSteeringInput(componentNode, machineInput, allowSideways, maxAngle);
-				componentNode.Style.SetThrottleInput(vector.x);
-				componentNode.Style.SetSteeringInput(vector.y);
-				componentNode.Style.SetAuxInput(vector.z);
+				componentNode.Style.SetMass(vector.x);
+				componentNode.Style.SetDrag(vector.y);
+				componentNode.Style.SetAngularDrag(vector.z);
 			}
 		}
 	}

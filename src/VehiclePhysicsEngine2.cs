@@ -106,7 +106,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 				this.RecalculateStats(machine);
 			}
 			// Machines off screen or with no grounded part get no drive forces this tick.
-			if (!machine.omv.offScreen && machine.omq.GetMinCount() > 0)
+			if (!machine.omv.offScreen && machine.omq.GetMaxCount() > 0)
 			{
 				Vector3 input = this.ComputeInput(machine);
 				// Turning must run before the stopped check, because it can clear the throttle
@@ -121,7 +121,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 
 	private Vector3 ComputeInput(agm machine)
 	{
-		Vector3 result = new Vector3(machine.omu.GetThrottleInput(), machine.omu.GetSteeringInput(), machine.omu.GetAuxInput());
+		Vector3 result = new Vector3(machine.omu.GetMass(), machine.omu.GetDrag(), machine.omu.GetAngularDrag());
 		if (this.GameConfig.IsCameraControl() && machine.omg.__nda3e883583af3de2ccdbe8cd())
 		{
 			// In camera control, the yaw input is replaced by a turn toward the camera angle.
@@ -291,7 +291,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 				}
 			}
 		}
-		machine.omq.SetMinCount(groundedCount);
+		machine.omq.SetMaxCount(groundedCount);
 		machine.omk.maxSpeed = maxSpeed;
 	}
 
@@ -351,7 +351,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 		if (this.partsByMachine.TryGetValue(machine.ID, out parts))
 		{
 			Rigidbody rb = machine.omh.rb;
-			int groundedCount = machine.omq.GetMinCount();
+			int groundedCount = machine.omq.GetMaxCount();
 			if (groundedCount > 0)
 			{
 				// The velocity change is split by the grounded count but added to every part; for
@@ -430,7 +430,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 					this.SplitPartsBySide(turn, parts, machine);
 					this.ApplyBalancingForces(machine);
 				}
-				if (machine.omq.GetMinCount() > 0)
+				if (machine.omq.GetMaxCount() > 0)
 				{
 					this.ApplyGroundAlignment(machine);
 				}

@@ -21,5 +21,18 @@ namespace Mothership
         {
             gameObject.SetActive(false);
         }
+
+        public GameObject recyclerButton;
+
+        public GameObject forgeButton;
+
+        /// <summary>
+        /// Hides the recycler and forge buttons of the build-mode bar.
+        /// </summary>
+        public void DisableRecyclerAndForge()
+        {
+            recyclerButton.SetActive(false);
+            forgeButton.SetActive(false);
+        }
     }
 }
