@@ -671,7 +671,7 @@ sealed internal class TrailFadeEngine : Svelto.Ticker.Legacy.ITickable, Svelto.E
 		if (_fading.Count > 0)
 			for (int i = _fading.Count - 1; i >= 0; i--) {
 				TrailNode trailNode = _fading[i];
-				if (UnityEngine.Time.timeSinceLevelLoad >= trailNode.ixm.__nc26283b151267bc46bb4e226()) {
+				if (UnityEngine.Time.timeSinceLevelLoad >= trailNode.ixm.disableCountdown) {
 					RestoreTrail(trailNode);
 					_fading.UnorderedRemoveAt(i);
 				}
@@ -683,33 +683,33 @@ sealed internal class TrailFadeEngine : Svelto.Ticker.Legacy.ITickable, Svelto.E
 		// The indexer throws if nodeId was never added or has already been removed.
 		var trailNode = _nodes[nodeId];
 		
-		var trail = trailNode.ixm.__n756924c7abfc94a0d313eaaf();
+		var trail = trailNode.ixm.projectileTrail;
 		
 		// If the part was active for less than the stored trail length, the trail is shortened to
 		// that span. For example, 0.3 s active with a stored length of 1.0 gives a trail time of
 		// 0.3, and restoring happens 0.3 s from now.
-		var elapsed = UnityEngine.Time.timeSinceLevelLoad - trailNode.ixo.__n3d9667c5cc1a64068a4e6f8b();
+		var elapsed = UnityEngine.Time.timeSinceLevelLoad - trailNode.ixo.GetRangeMax();
 		
 		if (elapsed < trailNode.ixm.__n03c64815015836dc3dc049e9())
 		{
 			trail.time = elapsed;
 		}
 
-		trailNode.ixm.__n7a7ba173938fb51265bd3400(trail.time + UnityEngine.Time.timeSinceLevelLoad);
+		trailNode.ixm.disableCountdown = trail.time + UnityEngine.Time.timeSinceLevelLoad;
 
 		_fading.Add(trailNode);
 		
-		trailNode.ixm.__n0399636efce9ffb5563654f8().SetActive(false);
+		trailNode.ixm.disableOnHit.SetActive(false);
 	}
 	
 	void RestoreTrail(TrailNode trailNode)
 	{
-		trailNode.ixm.__n756924c7abfc94a0d313eaaf().Clear();
+		trailNode.ixm.projectileTrail.Clear();
 		// The trail length cut in OnDeactivated is set back to its stored value here.
-		trailNode.ixm.__n756924c7abfc94a0d313eaaf().time = trailNode.ixm.__n03c64815015836dc3dc049e9();
+		trailNode.ixm.projectileTrail.time = trailNode.ixm.__n03c64815015836dc3dc049e9();
 		trailNode.ixp.T.gameObject.SetActive(false);
-		trailNode.ixm.__n756924c7abfc94a0d313eaaf().gameObject.SetActive(true);
-		trailNode.ixm.__n0399636efce9ffb5563654f8().SetActive(true);
+		trailNode.ixm.projectileTrail.gameObject.SetActive(true);
+		trailNode.ixm.disableOnHit.SetActive(true);
 	}
 }
 #endregion
