@@ -138,8 +138,8 @@ internal sealed class LoadoutBuilder : IInitialize
         stripper.cachedBody.isKinematic = false;
         var cockpitPart = stripper.cachedBody.transform;
         // The raycast distance is 4 units from the cockpit, on the player part layer.
-        linker.boundsBuilder.Rebuild(PhysicsLayers.LayerIndex04, 4f, cockpitPart);
-        linker.hitEffectPool.Initialise(cockpitPart, PhysicsLayers.LayerIndex04, linker.boundsBuilder, session.Buffer.toOffset);
+        linker.boundsBuilder.Rebuild(PhysicsLayers.LayerIndex06, 4f, cockpitPart);
+        linker.hitEffectPool.Initialise(cockpitPart, PhysicsLayers.LayerIndex06, linker.boundsBuilder, session.Buffer.toOffset);
         cockpitPart.gameObject.AddComponent<AIWeaponRaycast>();
 
         session.Hits = new List<RigidbodyStripper>();
@@ -272,7 +272,7 @@ internal sealed class LoadoutBuilder : IInitialize
         foreach (var c in colliders)
         {
             if (c.gameObject.layer != PhysicsLayers.LayerIndex19)
-                c.gameObject.layer = PhysicsLayers.LayerIndex04;
+                c.gameObject.layer = PhysicsLayers.LayerIndex06;
         }
     }
 
