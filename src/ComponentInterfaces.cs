@@ -197,7 +197,7 @@ internal interface WeaponConfig
 	bool __n0df1dc81dbbfc967afd86e54() => IsEnemy();
 	bool isEnemy => IsEnemy();
 	bool IsAlly() => !IsEnemy();
-	int __n6ffd71016920358cb3749874() => GetOwnerId();
+	int __n6ffd71016920358cb3749874() => GetMachineId();
 	int __n9a473ef1c16fc9cb82abf491() => GetPlayerId();
 	int GetMachineID() => GetMachineId();
 	bool GetIsLocal() => IsLocal();
