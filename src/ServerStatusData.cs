@@ -66,6 +66,8 @@ internal sealed class ServerStatusData : WeaponConfig
     public bool IsRemote() { return !isLocal; }
     public bool IsLocalPlayer() { return isLocal; }
     public bool IsInControl() { return isLocal; }
+    // No machine is spectated as it loads; the spectator camera picks one later.
+    public bool IsSpectated() { return false; }
     // The builder loads players' machines (TargetType.Player).
     public bool IsPlayer() { return true; }
     public bool IsAI() { return false; }

@@ -6,8 +6,8 @@ using UnityEngine;
 
 /// <summary>
 /// Keeps each capture point's prefab in step with the server's capture events and capture progress:
-/// the sphere and plate take the owner's colour (team or enemy) when a point is owned or captured,
-/// the segment particles run while a capture goes on, the capture particles play when it completes,
+/// the sphere and plate take the new owner's colour (team or enemy) when a point is owned, occupied
+/// or captured, the segment particles run while it is being taken, the capture particles play when it completes,
 /// and the loop audio's parameter follows the progress. A point's entity id is its index.
 /// </summary>
 internal sealed class SyncEngine : SingleNodeEngine<ComponentNode4>
@@ -43,6 +43,7 @@ internal sealed class SyncEngine : SingleNodeEngine<ComponentNode4>
         switch (data.slotKind)
         {
             case CapturePointEventType.Owned:
+            case CapturePointEventType.CapturePointOccupied:
                 SetOwnerColour(point, data.level);
                 break;
             case CapturePointEventType.Captured:
@@ -55,9 +56,11 @@ internal sealed class SyncEngine : SingleNodeEngine<ComponentNode4>
                 }
                 break;
             case CapturePointEventType.CaptureStarted:
+            case CapturePointEventType.CapturePointOccuppying:
                 point.Controls.segmentParticleSystem.Play();
                 break;
             case CapturePointEventType.CaptureStopped:
+            case CapturePointEventType.CapturePointNotOccupied:
             case CapturePointEventType.Released:
             case CapturePointEventType.Reset:
                 point.Controls.segmentParticleSystem.Stop();
