@@ -3,8 +3,8 @@ using Simulation;
 using UnityEngine;
 
 /// <summary>
-/// Animates the feet of the legs it holds in two alternating groups keyed by animationColor, and
-/// passes leg state to the sound player.
+/// Animates the feet of the legs it holds in two alternating groups keyed by their graphics'
+/// StackCount, and passes leg state to the sound player.
 /// </summary>
 internal sealed class LegGaitController2
 {

@@ -13,7 +13,7 @@ internal sealed class MachineInputEngine : ITickable, IQueryableNodeEngine, IWai
     private EnabledState gameState;
     private Svelto.ECS.IEngineNodeDB engineNodesDB;
     /// <summary>
-    /// Set by the BoolObserver. While true, nodes whose acty check returns true are skipped.
+    /// Set by the BoolObserver. While true, the local player's nodes are skipped.
     /// </summary>
     private bool skipFlaggedNodes;
     private IntObservable fireObservable;
