@@ -10,6 +10,7 @@ internal interface BodyData
 	void SetTargetId(int targetId);
 	int GetTargetId();
 	bool IsAiBot();
+	bool IsAlly();
 	bool ArqueEntity();
 	bool BattleRoyaleEntity();
 }

@@ -67,7 +67,7 @@ internal sealed class SpottingEngine : INodesEngine, ITickable, IQueryableNodeEn
 			AvatarNode avatar = (AvatarNode)node;
 			// Only enemy avatars and the local avatar are tracked; other avatars are never
 			// checked.
-			if (avatar.Inventory.ownerTeam == TeamId.Enemy || avatar.Identity.IsLocal())
+			if (avatar.Inventory.ownerTeam == TeamId.Enemy || avatar.Body.IsLocalPlayer())
 			{
 				_avatars.Add(avatar);
 				// Deactivating an avatar unspots it at once instead of waiting for the next check.
@@ -108,7 +108,7 @@ internal sealed class SpottingEngine : INodesEngine, ITickable, IQueryableNodeEn
 		if (!isActive)
 		{
 			AvatarNode avatar = GetNodesDB().QueryNode<AvatarNode>(id);
-			if (avatar.Spotting.GetIsSpotted().value)
+			if (avatar.Weapon.GetIsSpotted().value)
 			{
 				Unspot(avatar);
 			}
@@ -127,18 +127,18 @@ internal sealed class SpottingEngine : INodesEngine, ITickable, IQueryableNodeEn
 			}
 			// A one-second interval per avatar; for example a check at 10.2s blocks another until
 			// 11.2s.
-			if (Now() - avatar.Spotting.GetLastCheckTime() < 1f)
+			if (Now() - avatar.Weapon.GetLastCheckTime() < 1f)
 			{
 				// This leaves the whole loop, so avatars after it in the list are not checked this
 				// tick.
 				return;
 			}
-			avatar.Spotting.SetLastCheckTime(Now());
+			avatar.Weapon.SetLastCheckTime(Now());
 			if (!avatar.Input.GetIsActive().value)
 			{
 				continue;
 			}
-			bool wasSpotted = avatar.Spotting.GetIsSpotted().value;
+			bool wasSpotted = avatar.Weapon.GetIsSpotted().value;
 			// Short-circuit order sets priority: reveal, then local player, then structures; only
 			// the first match dispatches a network event.
 			bool isSpotted = TrySpotByReveal(avatar) || TrySpotByLocalPlayer(avatar) || TrySpotByStructure(avatar);
@@ -168,7 +168,7 @@ internal sealed class SpottingEngine : INodesEngine, ITickable, IQueryableNodeEn
 		for (int i = 0; i < _avatars.Count; i++)
 		{
 			AvatarNode avatar = _avatars[i];
-			if (!avatar.Identity.IsLocal() && avatar.Weapons.IsOperational() && avatar.Input.GetIsActive().value)
+			if (!avatar.Body.IsLocalPlayer() && avatar.Weapons.IsEnabled() && avatar.Input.GetIsActive().value)
 			{
 				Spot(avatar);
 			}
@@ -177,7 +177,7 @@ internal sealed class SpottingEngine : INodesEngine, ITickable, IQueryableNodeEn
 
 	private bool TrySpotByReveal(AvatarNode avatar)
 	{
-		if (_revealAll && avatar.Weapons.IsOperational())
+		if (_revealAll && avatar.Weapons.IsEnabled())
 		{
 			Spot(avatar);
 			return true;
@@ -216,11 +216,11 @@ internal sealed class SpottingEngine : INodesEngine, ITickable, IQueryableNodeEn
 	private static bool CanLocalPlayerSpot(ComponentNode6 localPlayer, AvatarNode avatar)
 	{
 		// The local player never spots its own avatar.
-		if (localPlayer.Status.IsLocalPlayer() && avatar.Identity.IsLocal())
+		if (localPlayer.Status.IsLocalPlayer() && avatar.Body.IsLocalPlayer())
 		{
 			return false;
 		}
-		if (!avatar.Weapons.IsOperational())
+		if (!avatar.Weapons.IsEnabled())
 		{
 			return false;
 		}
@@ -248,11 +248,11 @@ internal sealed class SpottingEngine : INodesEngine, ITickable, IQueryableNodeEn
 	/// </summary>
 	private static bool CanStructureSpot(ActorNode structure, AvatarNode avatar)
 	{
-		if (!avatar.Identity.IsLocal() && !avatar.Identity.IsAlly())
+		if (!avatar.Body.IsLocalPlayer() && !avatar.Body.IsAlly())
 		{
 			return false;
 		}
-		if (!avatar.Weapons.IsOperational())
+		if (!avatar.Weapons.IsEnabled())
 		{
 			return false;
 		}
@@ -298,7 +298,7 @@ internal sealed class SpottingEngine : INodesEngine, ITickable, IQueryableNodeEn
 
 	private void SpotByPlayer(AvatarNode avatar)
 	{
-		EventDispatcher.DispatchCommandOne(NetworkEvent.EnemySpotted, new ByteValueSerializer(avatar.Identity.GetId()));
+		EventDispatcher.DispatchCommandOne(NetworkEvent.EnemySpotted, new ByteValueSerializer(avatar.Body.GetPlayerId()));
 		Spot(avatar);
 	}
 
@@ -307,16 +307,16 @@ internal sealed class SpottingEngine : INodesEngine, ITickable, IQueryableNodeEn
 	/// </summary>
 	private void Spot(AvatarNode avatar)
 	{
-		if (!avatar.Spotting.GetIsSpotted().value)
+		if (!avatar.Weapon.GetIsSpotted().value)
 		{
-			avatar.Spotting.GetIsSpotted().value = true;
+			avatar.Weapon.GetIsSpotted().value = true;
 			NotifySpotChange(avatar);
 		}
 	}
 
 	private void SpotByStructure(AvatarNode avatar)
 	{
-		EventDispatcher.DispatchCommandOne(NetworkEvent.SpottedByStructure, new ByteValueSerializer(avatar.Identity.GetId()));
+		EventDispatcher.DispatchCommandOne(NetworkEvent.SpottedByStructure, new ByteValueSerializer(avatar.Body.GetPlayerId()));
 		Spot(avatar);
 	}
 
@@ -329,9 +329,9 @@ internal sealed class SpottingEngine : INodesEngine, ITickable, IQueryableNodeEn
 		for (int i = 0; i < _avatars.Count; i++)
 		{
 			AvatarNode avatar = _avatars[i];
-			if (avatar.Identity.GetId() == id && avatar.Inventory.ownerTeam == TeamId.Enemy)
+			if (avatar.Body.GetPlayerId() == id && avatar.Inventory.ownerTeam == TeamId.Enemy)
 			{
-				avatar.Spotting.SetLastCheckTime(Now());
+				avatar.Weapon.SetLastCheckTime(Now());
 				Spot(avatar);
 				break;
 			}
@@ -343,13 +343,13 @@ internal sealed class SpottingEngine : INodesEngine, ITickable, IQueryableNodeEn
 	/// </summary>
 	private void Unspot(AvatarNode avatar)
 	{
-		avatar.Spotting.GetIsSpotted().value = false;
+		avatar.Weapon.GetIsSpotted().value = false;
 		NotifySpotChange(avatar);
 	}
 
 	private void NotifySpotChange(AvatarNode avatar)
 	{
-		KeyedFlag state = new KeyedFlag(avatar.Identity.GetId(), avatar.Spotting.GetIsSpotted().value);
+		KeyedFlag state = new KeyedFlag(avatar.Body.GetPlayerId(), avatar.Weapon.GetIsSpotted().value);
 		_spotStates.Dispatch(ref state);
 	}
 

@@ -68,6 +68,11 @@ namespace Simulation.Hardware
 			return ownedByAi;
 		}
 
+		public bool IsAlly()
+		{
+			return ownerTeam == TeamId.MyTeam;
+		}
+
 		/// <summary>
 		/// The machines whose movement this client simulates with the input of their driver: those
 		/// of AI bots, which drive with machine-relative axes whatever the camera does.
