@@ -371,7 +371,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
         // Overlap radius comes from the damage data, not the speed; only the given physics layer
         // is searched.
         var collidersInRange = Physics.OverlapSphere(position, damageContext.GetAgility(),
-            PhysicsLayers.aeti);
+            PhysicsLayers.SecondaryMask);
         // Overlap hits are always treated as players.
         var type = TargetType.Player;
         for (var i = 0; i < collidersInRange.Length; i++)

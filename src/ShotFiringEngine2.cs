@@ -87,7 +87,7 @@ internal sealed class ShotFiringEngine2 : SingleNodeEngine<ItemNode21>, IInitial
 			}
 		}
 		// Any hit on the shot-blocking mask within 100 units refuses the shot.
-		if (Physics.Raycast(shootOrigin, shootDirection, 100f, PhysicsLayers.ShotBlockingMask))
+		if (Physics.Raycast(shootOrigin, shootDirection, 100f, PhysicsLayers.CoverMask))
 		{
 			return false;
 		}

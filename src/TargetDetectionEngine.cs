@@ -83,7 +83,7 @@ internal sealed class TargetDetectionEngine : INodesEngine, IQueryableNodeEngine
 		if (capturePointNode.Movement.__n61ad6174e520059ca572cdfa())
 		{
 			// Triggers on this layer are ignored entirely, so they never acquire a target.
-			if (collider.gameObject.layer == PhysicsLayers.aeta)
+			if (collider.gameObject.layer == PhysicsLayers.LayerIndex19)
 			{
 				return;
 			}
@@ -108,7 +108,7 @@ internal sealed class TargetDetectionEngine : INodesEngine, IQueryableNodeEngine
 		LobbyPlayerNode playerNode;
 		// Bails out before any target work when all three checks on the weapon's owner hold; a
 		// failed node query simply lets detection continue.
-		if (weaponConfig.__nda3e883583af3de2ccdbe8cd() && this.GetNodesDB().TryQueryNode<LobbyPlayerNode>(weaponConfig.GetPlayerId(), out playerNode) && playerNode.ackl.__na3d60554b089b99c032dd8f7())
+		if (weaponConfig.__nda3e883583af3de2ccdbe8cd() && this.GetNodesDB().TryQueryNode<LobbyPlayerNode>(weaponConfig.GetPlayerId(), out playerNode) && playerNode.linkedData.GetFlagOne())
 		{
 			return;
 		}
