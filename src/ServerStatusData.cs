@@ -75,6 +75,4 @@ internal sealed class ServerStatusData : WeaponConfig
     // driven here by the AI (physics, the first item selected).
     public bool __nda3e883583af3de2ccdbe8cd() { return isLocal; }
     public bool __nce334cc92bf0cf30b76855f9() { return IsAI(); }
-    // A machine as it loads is not the one a spectator's camera follows.
-    public bool IsSpectated() { return false; }
 }
