@@ -27,6 +27,11 @@ namespace BehaviorDesigner.Runtime
             if (instance == this)
                 instance = null;
         }
+
+        // Runs one update of the tree; the stand-in holds no tasks, so there is nothing to run.
+        public void Tick(BehaviorTree behavior)
+        {
+        }
     }
 
     public class BehaviorTree : MonoBehaviour

@@ -3,5 +3,4 @@ using UnityEngine;
 
 public class UITexture : UIWidget
 {
-    public Texture mainTexture;
 }

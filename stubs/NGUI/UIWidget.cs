@@ -3,6 +3,9 @@ using UnityEngine;
 
 public class UIWidget : UIRect
 {
+    // The texture the widget shows (set through UIWidget as well as UITexture).
+    public Texture mainTexture;
+
     public enum Pivot
     {
         TopLeft,

@@ -58,6 +58,7 @@ namespace UnityEngine
 		public byte[] EncodeToPNG() { return new byte[0]; }
 		public byte[] EncodeToJPG() { return new byte[0]; }
 		public void LoadRawTextureData(byte[] data) { }
+		public void LoadRawTextureData(IntPtr data, int size) { }
 	}
 
 	public enum TextureFormat
