@@ -201,17 +201,10 @@ internal interface WeaponConfig
 	bool IsAlly() => !IsEnemy();
 	int __n6ffd71016920358cb3749874() => GetMachineId();
 	int __n9a473ef1c16fc9cb82abf491() => GetPlayerId();
-	int GetMachineID() => GetMachineId();
-	bool GetIsLocal() => IsLocal();
 	bool OwnedByMe() => IsLocal();
 	bool isLocalPlayer => IsLocalPlayer();
-	bool IsAiOwned() => IsAI();
 	bool IsAiBot() => IsAI();
-	bool IsAutomated() => IsAI();
 	bool IsSpectated();
-	bool IsAi() { return IsAI(); }
-	bool HasAlternateHitEvent() { return __nda3e883583af3de2ccdbe8cd(); }
-	int GetShotStatsId() { return GetMachineId(); }
 	bool isSpectated { get { return IsSpectated(); } }
 	int __n7ec343f546daa708b6632a3d() { return GetTeam(); }
 }

@@ -107,7 +107,7 @@ internal sealed class ShotFiringEngine2 : SingleNodeEngine<ItemNode21>, IInitial
 				{
 					// The stat dispatch happens only for a shot that was let through after a
 					// block.
-					int shotStatsId = node2.weaponConfig.GetShotStatsId();
+					int shotStatsId = node2.weaponConfig.GetMachineId();
 					shotStatsObservable.Dispatch(ref shotStatsId);
 				}
 				node2.shootDataComponent.justFired = true;

@@ -84,7 +84,7 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 
         // Only player or AI owners subscribe to hit events. Remove must use the same check so that
         // every += is matched by a -=.
-        if (node.owner.IsPlayer() || node.owner.IsAi())
+        if (node.owner.IsPlayer() || node.owner.IsAI())
         {
             HitEvents events = node.health;
             events.hitEnemy.subscribers        += OnHitEnemy;
@@ -104,7 +104,7 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
     {
         var node = obj as BuildNode;
 
-        if (node.owner.IsPlayer() || node.owner.IsAi())
+        if (node.owner.IsPlayer() || node.owner.IsAI())
         {
             HitEvents events = node.health;
             events.hitEnemy.subscribers        -= OnHitEnemy;

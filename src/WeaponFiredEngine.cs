@@ -197,7 +197,7 @@ sealed class WeaponFiredEngine : INodesEngine, IWaitForFrameworkDestruction
 
         // Sound priority: the alternate hit event first, then the hit-me sound for local cube
         // hits, then the generic enemy sound.
-        if (machine.input.HasAlternateHitEvent())
+        if (machine.input.__nda3e883583af3de2ccdbe8cd())
             PlayAudio(machine.audio.GetHitAudioEvent(), hit.impactPoint);
         else if (isLocal && hit.hitCube)
             PlayAudio(machine.audio.audioEventHitMe, hit.impactPoint);
