@@ -19,19 +19,8 @@ internal sealed class RobotShopModelView : MonoBehaviour
     public event Action OnForgeAndCopyRobotRequestedEvent = delegate { };
     public event Action OnCloseRequestedEvent = delegate { };
 
-    CommunityItemState _item;
-    bool _canBrowse;
-
-    public CommunityItemState item { get { return _item; } }
-    public bool canBrowse { get { return _canBrowse; } }
-
-    /// <summary>
-    /// The previous and next buttons are offered only when other robots are listed.
-    /// </summary>
     public void ShowItem(CommunityItemState item, bool hasOtherItems)
     {
-        _item = item;
-        _canBrowse = hasOtherItems;
         gameObject.SetActive(true);
     }
 
