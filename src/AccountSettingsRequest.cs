@@ -6,7 +6,7 @@ using Svelto.ServiceLayer;
 /// Fetches two account flags from the server once. After that the cached GlobalState.ActiveState
 /// answers without a round trip.
 /// </summary>
-internal sealed class AccountSettingsRequest : RequestBase2<FlagPair>, SettingsRequest, IServiceRequest, IAnswerOnComplete<FlagPair>
+internal sealed class AccountSettingsRequest : ServiceRequestBase9<FlagPair>, SettingsRequest, IServiceRequest, IAnswerOnComplete<FlagPair>
 {
     public AccountSettingsRequest() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458806798), 3)
     {

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Photon request with no parameters; the reply carries a flag under key 20 and text under key 19.
 /// </summary>
-internal sealed class AccountStatusRequest : RequestBase2<FlaggedMessage>, VersionCheckRequest, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<FlaggedMessage>
+internal sealed class AccountStatusRequest : ServiceRequestBase9<FlaggedMessage>, VersionCheckRequest, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<FlaggedMessage>
 {
 	public AccountStatusRequest() : base("PlatoonRequestJoin", "J12", 3)
 	{

@@ -5,7 +5,7 @@ using Svelto.ServiceLayer;
 /// Asks the server for a count with an empty parameter set and returns it as a BuffDescriptor with
 /// an empty string and 0.
 /// </summary>
-internal sealed class ClanCountRequest : RequestBase2<BuffDescriptor>, ClientVersionRequest, IServiceRequest, IAnswerOnComplete<BuffDescriptor>
+internal sealed class ClanCountRequest : ServiceRequestBase9<BuffDescriptor>, ClientVersionRequest, IServiceRequest, IAnswerOnComplete<BuffDescriptor>
 {
 	public ClanCountRequest()
 		: base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458805259), 0)

@@ -7,7 +7,7 @@ using Svelto.ServiceLayer;
 /// Sends the sequence of the injected ConnectionId to the server and, on any response, records that
 /// sequence as the only entry in GlobalState.ItemIds.
 /// </summary>
-internal sealed class ClanCreationRequest : RequestBase2<ConnectionId>, IPhotonRequest7, IServiceRequest<ConnectionId>, IAnswerOnComplete<ConnectionId>, IServiceRequest
+internal sealed class ClanCreationRequest : ServiceRequestBase9<ConnectionId>, IPhotonRequest7, IServiceRequest<ConnectionId>, IAnswerOnComplete<ConnectionId>, IServiceRequest
 {
 	private ConnectionId request;
 

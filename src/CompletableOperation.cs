@@ -5,7 +5,7 @@ using Svelto.Tasks;
 /// <summary>
 /// Request usable as a task; isDone turns true on success, on failure or through Finish.
 /// </summary>
-internal abstract class CompletableOperation<T> : RequestBase2<T>, ITask, IAbstractTask
+internal abstract class CompletableOperation<T> : ServiceRequestBase9<T>, ITask, IAbstractTask
 
 {
     public CompletableOperation(string name, string remote, int intention) :

@@ -7,7 +7,7 @@ using Svelto.ServiceLayer;
 /// Sends the player's control settings to the server and, on response, stores them on the matching
 /// global entity.
 /// </summary>
-internal sealed class ControlSettingsRequest2 : RequestBase2<ControlSettings>, IOperationRequest3, IServiceRequest<ControlProfile>
+internal sealed class ControlSettingsRequest2 : ServiceRequestBase9<ControlSettings>, IOperationRequest3, IServiceRequest<ControlProfile>
 {
     ControlProfile profile;
 

@@ -5,7 +5,7 @@ using ExitGames.Client.Photon;
 using Svelto.DataStructures;
 using Svelto.ServiceLayer;
 
-internal sealed class CubeTypeCountRequest : RequestBase2<ReadOnlyDictionary<CubeTypeID, uint>>, ICubeCountRequest, IServiceRequest, IAnswerOnComplete<ReadOnlyDictionary<CubeTypeID, uint>>
+internal sealed class CubeTypeCountRequest : ServiceRequestBase9<ReadOnlyDictionary<CubeTypeID, uint>>, ICubeCountRequest, IServiceRequest, IAnswerOnComplete<ReadOnlyDictionary<CubeTypeID, uint>>
 {
 	public CubeTypeCountRequest() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458810331), 3)
 	{

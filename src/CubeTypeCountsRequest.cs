@@ -1,4 +1,4 @@
-internal sealed class CubeTypeCountsRequest : RequestBase2<Svelto.DataStructures.ReadOnlyDictionary<CubeTypeID, uint>>, ICubeCountRequest, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<Svelto.DataStructures.ReadOnlyDictionary<CubeTypeID, uint>> {
+internal sealed class CubeTypeCountsRequest : ServiceRequestBase9<Svelto.DataStructures.ReadOnlyDictionary<CubeTypeID, uint>>, ICubeCountRequest, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<Svelto.DataStructures.ReadOnlyDictionary<CubeTypeID, uint>> {
 	public CubeTypeCountsRequest () : base (StringLookup.Lookup (1458746903), StringLookup.Lookup (1458810331), 3){
 	}
 

@@ -1,4 +1,4 @@
-internal sealed class CubeTypesRequest2 : RequestBase2<global::Svelto.DataStructures.ReadOnlyDictionary<global::CubeTypeID, ItemDefinition2>>, CubeTypesRequest, global::Svelto.ServiceLayer.IServiceRequest, global::Svelto.ServiceLayer.IAnswerOnComplete<global::Svelto.DataStructures.ReadOnlyDictionary<global::CubeTypeID, ItemDefinition2>>, global::Svelto.Tasks.ITask, global::Svelto.Tasks.IAbstractTask
+internal sealed class CubeTypesRequest2 : ServiceRequestBase9<global::Svelto.DataStructures.ReadOnlyDictionary<global::CubeTypeID, ItemDefinition2>>, CubeTypesRequest, global::Svelto.ServiceLayer.IServiceRequest, global::Svelto.ServiceLayer.IAnswerOnComplete<global::Svelto.DataStructures.ReadOnlyDictionary<global::CubeTypeID, ItemDefinition2>>, global::Svelto.Tasks.ITask, global::Svelto.Tasks.IAbstractTask
 {
   private bool _isDone;
   private float _progress;

@@ -6,7 +6,7 @@ using Svelto.ServiceLayer;
 /// Fetches the flag count once and keeps it in GlobalState; later runs answer from that cache
 /// without a network call.
 /// </summary>
-internal sealed class CustomOperationRequest2 : RequestBase2<FlagCountMessage>, AvatarRequest, IServiceRequest, IAnswerOnComplete<FlagCountMessage>, Svelto.Tasks.ITask, Svelto.Tasks.IAbstractTask
+internal sealed class CustomOperationRequest2 : ServiceRequestBase9<FlagCountMessage>, AvatarRequest, IServiceRequest, IAnswerOnComplete<FlagCountMessage>, Svelto.Tasks.ITask, Svelto.Tasks.IAbstractTask
 {
     public CustomOperationRequest2() : base(StringLookup.Lookup(1458746903U), StringLookup.Lookup(1458807054U), 0)
     {

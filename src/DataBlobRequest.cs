@@ -6,7 +6,7 @@ using Svelto.ServiceLayer;
 
 #endregion
 
-sealed class DataBlobRequest : RequestBase2<ListResult>, IDataBlobRequest, IServiceRequest<ItemSearchFilter>, IAnswerOnComplete<ListResult>, IServiceRequest
+sealed class DataBlobRequest : ServiceRequestBase9<ListResult>, IDataBlobRequest, IServiceRequest<ItemSearchFilter>, IAnswerOnComplete<ListResult>, IServiceRequest
 {
     public DataBlobRequest() : base(StringLookup.Lookup(1458724175), StringLookup.Lookup(1458809314), 0)
     {

@@ -1,7 +1,7 @@
 /// <summary>
 /// Asks the server about a game mode and answers with the boolean in response parameter 111.
 /// </summary>
-internal sealed class GameModeRequest : RequestBase2<bool>, IPhotonOperation3, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<bool> {
+internal sealed class GameModeRequest : ServiceRequestBase9<bool>, IPhotonOperation3, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<bool> {
 	GameModeKey gameModeKey;
 	public GameModeRequest() : base(StringLookup.Lookup(1458814276), StringLookup.Lookup(1458814127), (byte) 0) {}
 	[System.Runtime.CompilerServices.SpecialName]

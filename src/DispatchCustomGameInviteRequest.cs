@@ -5,7 +5,7 @@ using Services.Web.Photon;
 /// <summary>
 /// Photon request that sends the invitee name and team flag to the custom-game invite operation.
 /// </summary>
-sealed class DispatchCustomGameInviteRequest : RequestBase2<DispatchCustomGameInviteResponse>, DispatchInviteRequest
+sealed class DispatchCustomGameInviteRequest : ServiceRequestBase9<DispatchCustomGameInviteResponse>, DispatchInviteRequest
 {
     bool _isTeamA;
     string _invitee;

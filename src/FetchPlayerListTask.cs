@@ -9,7 +9,7 @@ using ExitGames.Client.Photon;
 /// Loads per-slot page info from the server once and then serves it from the shared static cache
 /// until ResetCache clears it.
 /// </summary>
-internal sealed class FetchPlayerListTask : RequestBase2<ReadOnlyDictionary<uint, PageInfo>>, LoadPagesRequest, ITask
+internal sealed class FetchPlayerListTask : ServiceRequestBase9<ReadOnlyDictionary<uint, PageInfo>>, LoadPagesRequest, ITask
 {
 	public FetchPlayerListTask() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458808462), 3) { }
 

@@ -6,7 +6,7 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Fetches ranking values under key 67; four uints, a bool and two doubles, in constructor order.
 /// </summary>
-internal sealed class FetchRankingRequest : RequestBase2<RenderStateKey>, IStatsRequest3, IServiceRequest, IAnswerOnComplete<RenderStateKey>
+internal sealed class FetchRankingRequest : ServiceRequestBase9<RenderStateKey>, IStatsRequest3, IServiceRequest, IAnswerOnComplete<RenderStateKey>
 {
 	public FetchRankingRequest()
 		: base(StringLookup.Lookup(1458756945), StringLookup.Lookup(1458810042), 0)

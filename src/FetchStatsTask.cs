@@ -8,7 +8,7 @@ using Svelto.Tasks;
 /// Stats are cached in GlobalState.ChatService; once set, later runs answer from the cache with no
 /// server call.
 /// </summary>
-internal sealed class FetchStatsTask : RequestBase2<TimingData>, BalanceRequest, ITask, IServiceRequest, IAnswerOnComplete<TimingData>, IAbstractTask
+internal sealed class FetchStatsTask : ServiceRequestBase9<TimingData>, BalanceRequest, ITask, IServiceRequest, IAnswerOnComplete<TimingData>, IAbstractTask
 {
 	private bool done;
 

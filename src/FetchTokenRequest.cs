@@ -5,7 +5,7 @@ using Svelto.ServiceLayer;
 /// Photon request for a token. The operation code is 8, and the token is read from response
 /// parameter 2.
 /// </summary>
-internal sealed class FetchTokenRequest : RequestBase2<string>, IPhotonRequest2, IAnswerOnComplete<string>, IServiceRequest
+internal sealed class FetchTokenRequest : ServiceRequestBase9<string>, IPhotonRequest2, IAnswerOnComplete<string>, IServiceRequest
 {
     public FetchTokenRequest() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458803222), 3)
     {

@@ -1,7 +1,7 @@
 using ExitGames.Client.Photon;
 using Svelto.ServiceLayer;
 
-internal sealed class FlagRequest : RequestBase2<bool>, IOperationMarker, IServiceRequest, IAnswerOnComplete<bool>
+internal sealed class FlagRequest : ServiceRequestBase9<bool>, IOperationMarker, IServiceRequest, IAnswerOnComplete<bool>
 {
 	public FlagRequest()
 	: base("PGW.AuthenticateClientRequest", "PGW.AuthenticateClient", 0)

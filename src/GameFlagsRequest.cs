@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using Svelto.ServiceLayer;
 
-internal sealed class GameFlagsRequest : RequestBase2<RoomAccess>, ConfirmRequest, IServiceRequest, IAnswerOnComplete<RoomAccess>
+internal sealed class GameFlagsRequest : ServiceRequestBase9<RoomAccess>, ConfirmRequest, IServiceRequest, IAnswerOnComplete<RoomAccess>
 {
 	public GameFlagsRequest() : base(StringLookup.Lookup(1458756945), StringLookup.Lookup(1458811702), 0)
 	{

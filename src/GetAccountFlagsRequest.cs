@@ -7,7 +7,7 @@ using Svelto.ECS;
 using Svelto.ServiceLayer;
 using UnityEngine;
 
-internal sealed class GetAccountFlagsRequest : RequestBase2<ClanFlags>, ServiceRequest, IServiceRequest, IAnswerOnComplete<ClanFlags>
+internal sealed class GetAccountFlagsRequest : ServiceRequestBase9<ClanFlags>, ServiceRequest, IServiceRequest, IAnswerOnComplete<ClanFlags>
 {
 	public GetAccountFlagsRequest() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458768962), 3)
 	{

@@ -4,7 +4,7 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Request with operation code 105 and no parameters.
 /// </summary>
-internal sealed class GetAccountStatusRequest : RequestBase2<ProfileSettings>, IOperationRequest5, IServiceRequest, IAnswerOnComplete<ProfileSettings>
+internal sealed class GetAccountStatusRequest : ServiceRequestBase9<ProfileSettings>, IOperationRequest5, IServiceRequest, IAnswerOnComplete<ProfileSettings>
 {
 	public GetAccountStatusRequest()
 		: base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458813957), 0)

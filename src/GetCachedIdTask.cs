@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Fetches an id once and keeps it in shared static state; later runs answer from that value.
 /// </summary>
-internal sealed class GetCachedIdTask : RequestBase2<uint>, CostRequest
+internal sealed class GetCachedIdTask : ServiceRequestBase9<uint>, CostRequest
 {
 	public GetCachedIdTask() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458810257), 0) { }
 

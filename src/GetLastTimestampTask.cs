@@ -7,7 +7,7 @@ using Svelto.Tasks;
 /// <summary>
 /// Fetches a timestamp and caches it in shared state; a value of zero counts as not fetched yet.
 /// </summary>
-internal sealed class GetLastTimestampTask : RequestBase2<long>, FallbackImageDefinitionsRequest, ITask, Svelto.ServiceLayer.IServiceRequest<bool>
+internal sealed class GetLastTimestampTask : ServiceRequestBase9<long>, FallbackImageDefinitionsRequest, ITask, Svelto.ServiceLayer.IServiceRequest<bool>
 {
 	public GetLastTimestampTask() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458811649), 0) { }
 

@@ -5,7 +5,7 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Requests the battle's player ids; the reply holds a single id, wrapped in a one-element array.
 /// </summary>
-internal sealed class GetPlayerIdsRequest : RequestBase2<uint[]>, BattleIdsServiceRequest, IServiceRequest, IAnswerOnComplete<uint[]>
+internal sealed class GetPlayerIdsRequest : ServiceRequestBase9<uint[]>, BattleIdsServiceRequest, IServiceRequest, IAnswerOnComplete<uint[]>
 {
     public GetPlayerIdsRequest() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458811801), 3)
     {

@@ -7,7 +7,7 @@ using Svelto.DataStructures;
 /// <summary>
 /// Requests slot details and registers the parsed settings globally.
 /// </summary>
-internal sealed class GetSlotInfoRequest : RequestBase2<SlotRecord>, RewardRequest, IServiceRequest, IAnswerOnComplete<SlotRecord>
+internal sealed class GetSlotInfoRequest : ServiceRequestBase9<SlotRecord>, RewardRequest, IServiceRequest, IAnswerOnComplete<SlotRecord>
 {
 	public GetSlotInfoRequest() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458805506), 0)
 	{

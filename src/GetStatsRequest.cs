@@ -4,7 +4,7 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Requests a min and max integer range from the server.
 /// </summary>
-internal sealed class GetStatsRequest : RequestBase2<IntBounds>, CollectEarningsRequest, IServiceRequest, IAnswerOnComplete<IntBounds>
+internal sealed class GetStatsRequest : ServiceRequestBase9<IntBounds>, CollectEarningsRequest, IServiceRequest, IAnswerOnComplete<IntBounds>
 {
 	public GetStatsRequest() : base(StringLookup.Lookup(1458724175), StringLookup.Lookup(1458806054), 0)
 	{

@@ -9,7 +9,7 @@ using Svelto.ServiceLayer;
 /// operation that fetches the pending crates, sent with the opened crate's id in the list of ids
 /// that the fetch sends empty.
 /// </summary>
-internal sealed class IdMapRequest : RequestBase2<bool>, FlushCrateService, IServiceRequest<ResourceKey>, IAnswerOnComplete<bool>, IServiceRequest
+internal sealed class IdMapRequest : ServiceRequestBase9<bool>, FlushCrateService, IServiceRequest<ResourceKey>, IAnswerOnComplete<bool>, IServiceRequest
 {
     private ResourceKey crate;
 

@@ -8,7 +8,7 @@ using UnityEngine;
 /// Keeps one server response per concrete request type, shared by all instances, so later
 /// executions answer from memory without a server call.
 /// </summary>
-internal abstract class CachedOperation<T> : RequestBase2<T>
+internal abstract class CachedOperation<T> : ServiceRequestBase9<T>
 
 {
 

@@ -8,7 +8,7 @@ using Svelto.Tasks;
 /// One-shot Photon request (operation 40) that loads the item catalogue and equipped list and
 /// rebuilds the global item lookup tables.
 /// </summary>
-internal class InventorySyncRequest : RequestBase2<PendingRequestData>, ItemLoadRequest, ITask, IServiceRequest, IAnswerOnComplete<PendingRequestData>, IAbstractTask
+internal class InventorySyncRequest : ServiceRequestBase9<PendingRequestData>, ItemLoadRequest, ITask, IServiceRequest, IAnswerOnComplete<PendingRequestData>, IAbstractTask
 {
 	public InventorySyncRequest() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458808236), 3)
 	{

@@ -2,7 +2,7 @@
 /// Fetches the send and receive buffers for one item id, answering from the global cache when both
 /// are present.
 /// </summary>
-internal sealed class ItemDataRequest : RequestBase2<ItemDataResult>, IIntRequest, Svelto.ServiceLayer.IServiceRequest<int>, Svelto.ServiceLayer.IAnswerOnComplete<ItemDataResult>, Svelto.ServiceLayer.IServiceRequest {
+internal sealed class ItemDataRequest : ServiceRequestBase9<ItemDataResult>, IIntRequest, Svelto.ServiceLayer.IServiceRequest<int>, Svelto.ServiceLayer.IAnswerOnComplete<ItemDataResult>, Svelto.ServiceLayer.IServiceRequest {
     private int itemId;
     private bool forceRefresh;
     public ItemDataRequest() : base(StringLookup.Lookup(1458724175), StringLookup.Lookup(1458809287), 0) {

@@ -1,6 +1,6 @@
 using SocialServiceLayer.Photon;
 
-internal sealed class ItemListRequest : RequestBase2<System.Collections.Generic.List<CrateDefinition>>, FetchCratesService, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<System.Collections.Generic.List<CrateDefinition>>, Svelto.Tasks.ITask, Svelto.Tasks.IAbstractTask
+internal sealed class ItemListRequest : ServiceRequestBase9<System.Collections.Generic.List<CrateDefinition>>, FetchCratesService, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<System.Collections.Generic.List<CrateDefinition>>, Svelto.Tasks.ITask, Svelto.Tasks.IAbstractTask
 {
     bool done;  
     public bool isDone

@@ -7,7 +7,7 @@ using Svelto.DataStructures;
 /// Loads the cube rarity table once, caches it in GlobalState.CubeRarities, and serves later requests from
 /// that cache.
 /// </summary>
-internal sealed class LoadCubeRaritiesRequest : RequestBase2<ReadOnlyDictionary<uint, CubeRarityData>>, CubeRaritiesRequest, Svelto.Tasks.ITask
+internal sealed class LoadCubeRaritiesRequest : ServiceRequestBase9<ReadOnlyDictionary<uint, CubeRarityData>>, CubeRaritiesRequest, Svelto.Tasks.ITask
 {
     public LoadCubeRaritiesRequest() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458808994), 3)
     {

@@ -5,7 +5,7 @@ using ExitGames.Client.Photon;
 /// Sends the ids held by the injected holder to the server and, once answered, mirrors them into
 /// the global pending list.
 /// </summary>
-internal sealed class LoadDeckRequest : RequestBase2<IdListHolder>, IDeckRequest
+internal sealed class LoadDeckRequest : ServiceRequestBase9<IdListHolder>, IDeckRequest
 {
     private IdListHolder answerHolder;
 

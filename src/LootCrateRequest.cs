@@ -4,7 +4,7 @@ using Loot;
 /// <summary>
 /// Asks the server which crate categories apply. Opcode 80 is sent with no parameters.
 /// </summary>
-internal sealed class LootCrateRequest : RequestBase2<CrateFilter>, InventoryRequest, Svelto.ServiceLayer.IAnswerOnComplete<CrateFilter>, Svelto.ServiceLayer.IServiceRequest
+internal sealed class LootCrateRequest : ServiceRequestBase9<CrateFilter>, InventoryRequest, Svelto.ServiceLayer.IAnswerOnComplete<CrateFilter>, Svelto.ServiceLayer.IServiceRequest
 {
     public LootCrateRequest() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458807712), 0)
     {

@@ -7,7 +7,7 @@ using Svelto.Tasks;
 /// <summary>
 /// Saves the current machine and reports completion both as a SlotItem answer and as a task.
 /// </summary>
-internal sealed class MachineSaveRequest : RequestBase2<SlotItem>, ITaskRequest, ITask, IServiceRequest<ItemData>, IAnswerOnComplete<SlotItem>, IServiceRequest, IAbstractTask
+internal sealed class MachineSaveRequest : ServiceRequestBase9<SlotItem>, ITaskRequest, ITask, IServiceRequest<ItemData>, IAnswerOnComplete<SlotItem>, IServiceRequest, IAbstractTask
 {
     private bool _isDone;
     private float _progress;

@@ -6,7 +6,7 @@ using ExitGames.Client.Photon;
 /// Fetches the current match state, answering from values cached in GlobalState when all three are
 /// present.
 /// </summary>
-internal sealed class MatchStateRequest : RequestBase2<ScoreEntry>, LeagueRequest
+internal sealed class MatchStateRequest : ServiceRequestBase9<ScoreEntry>, LeagueRequest
 {
     private bool skipCache;
 

@@ -5,7 +5,7 @@
 /// <summary>
 /// Reads the moderation limits as a map and keeps a copy in GlobalState.IdRemap.
 /// </summary>
-internal sealed class ModerationRestrictionsRequest : RequestBase2<System.Collections.Generic.Dictionary<uint, uint>>, GetCriticalAssetsRequest, Svelto.Tasks.ITask, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<System.Collections.Generic.Dictionary<uint, uint>>, Svelto.Tasks.IAbstractTask {
+internal sealed class ModerationRestrictionsRequest : ServiceRequestBase9<System.Collections.Generic.Dictionary<uint, uint>>, GetCriticalAssetsRequest, Svelto.Tasks.ITask, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<System.Collections.Generic.Dictionary<uint, uint>>, Svelto.Tasks.IAbstractTask {
     [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
     private bool isDoneFlag;
     [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]

@@ -6,7 +6,7 @@
 /// Fetches the remaining ban time, but answers from the cached values in GlobalState.Network while
 /// a result is still in force.
 /// </summary>
-internal sealed class PenaltyBanRemainingRequest : RequestBase2<CooldownState>, RefreshRequest, Svelto.Tasks.ITask, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<CooldownState>, Svelto.Tasks.IAbstractTask {
+internal sealed class PenaltyBanRemainingRequest : ServiceRequestBase9<CooldownState>, RefreshRequest, Svelto.Tasks.ITask, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<CooldownState>, Svelto.Tasks.IAbstractTask {
     [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
     private bool isDoneFlag;
     [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]

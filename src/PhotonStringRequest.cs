@@ -2,7 +2,7 @@ using System;
 using ExitGames.Client.Photon;
 using Svelto.ServiceLayer;
 
-internal sealed class PhotonStringRequest : RequestBase2<string>, env, IServiceRequest, IAnswerOnComplete<string>
+internal sealed class PhotonStringRequest : ServiceRequestBase9<string>, env, IServiceRequest, IAnswerOnComplete<string>
 {
 	public PhotonStringRequest() : base("EmailText", "emailDomain", 0)
 	{

@@ -17,7 +17,7 @@ using Svelto.Tasks;
 using Svelto.Ticker.Legacy;
 using UnityEngine;
 
-internal sealed class PlayerDataRequest3 : RequestBase2<KickResult>, KickRequest, IServiceRequest<TextHolder>, IAnswerOnComplete<KickResult>, IServiceRequest
+internal sealed class PlayerDataRequest3 : ServiceRequestBase9<KickResult>, KickRequest, IServiceRequest<TextHolder>, IAnswerOnComplete<KickResult>, IServiceRequest
 {
 	private TextHolder textHolder;
 

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Sends a code as parameter 122 and reads the promotion result from the reply.
 /// </summary>
-internal sealed class PlayerProfileRequest : RequestBase2<CodeValidationResult>, IRequest, IServiceRequest<string>, IAnswerOnComplete<CodeValidationResult>, IServiceRequest
+internal sealed class PlayerProfileRequest : ServiceRequestBase9<CodeValidationResult>, IRequest, IServiceRequest<string>, IAnswerOnComplete<CodeValidationResult>, IServiceRequest
 {
 	private string requestParameter;
 

@@ -1,4 +1,4 @@
-internal sealed class PlayerStatsRequest : RequestBase2<IntBounds>, IPlayerStatsRequest, Svelto.ServiceLayer.IServiceRequest<int>, Svelto.ServiceLayer.IAnswerOnComplete<IntBounds> {
+internal sealed class PlayerStatsRequest : ServiceRequestBase9<IntBounds>, IPlayerStatsRequest, Svelto.ServiceLayer.IServiceRequest<int>, Svelto.ServiceLayer.IAnswerOnComplete<IntBounds> {
 	int _gridIndex;
 
 	public PlayerStatsRequest () : base (StringLookup.Lookup (1458756945), StringLookup.Lookup (1458804637), 0){

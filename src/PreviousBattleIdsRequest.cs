@@ -6,7 +6,7 @@ using ExitGames.Client.Photon;
 /// Returns two IDs, served from GlobalState once both are cached so only the first call goes to the
 /// server.
 /// </summary>
-internal sealed class PreviousBattleIdsRequest : RequestBase2<uint[]>, IPhotonRequest6
+internal sealed class PreviousBattleIdsRequest : ServiceRequestBase9<uint[]>, IPhotonRequest6
 {
     private uint m_inStreak;
     private uint m_inResults;

@@ -9,7 +9,7 @@ using Svelto.Tasks;
 /// <summary>
 /// Request that answers from cached room data when it can and only goes to the server otherwise.
 /// </summary>
-internal sealed class ProgressRequest : RequestBase2<TimedState>, GetCombatGainsRequest, ITask, IServiceRequest, IAnswerOnComplete<TimedState>, IAbstractTask
+internal sealed class ProgressRequest : ServiceRequestBase9<TimedState>, GetCombatGainsRequest, ITask, IServiceRequest, IAnswerOnComplete<TimedState>, IAbstractTask
 {
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
     private bool done;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Fetches the current promotion. Opcode 67 is sent with an empty parameter table.
 /// </summary>
-internal sealed class PromotionRequest : RequestBase2<PromotionResponse>, RobotRequest, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<PromotionResponse>
+internal sealed class PromotionRequest : ServiceRequestBase9<PromotionResponse>, RobotRequest, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<PromotionResponse>
 {
     public PromotionRequest() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458802891), 0)
     {

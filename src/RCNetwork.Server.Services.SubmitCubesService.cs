@@ -10,7 +10,7 @@ using Svelto.Tasks;
 /// Fetches a user's asset bytes for one version. Bytes already held in GlobalState for the same
 /// user are reused unless forceRefresh is set.
 /// </summary>
-internal sealed class AssetBytesRequest : RequestBase2<byte[]>, AuthenticatedRequest, ITask, IServiceRequest<AssetVersion>, IAnswerOnComplete<byte[]>, IServiceRequest, IAbstractTask
+internal sealed class AssetBytesRequest : ServiceRequestBase9<byte[]>, AuthenticatedRequest, ITask, IServiceRequest<AssetVersion>, IAnswerOnComplete<byte[]>, IServiceRequest, IAbstractTask
 {
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	private bool done;

@@ -7,7 +7,7 @@ using RoboCraft.MiniJSON;
 /// Requests profile data from the game server under operation code 52 and reports completion
 /// through isDone and GetProgress.
 /// </summary>
-internal sealed class RoomDataOperation : RequestBase2<SteamProfile>, ProfileRequest
+internal sealed class RoomDataOperation : ServiceRequestBase9<SteamProfile>, ProfileRequest
 {
 	protected override byte GetOperationCode()
 	{

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using Svelto.ServiceLayer;
 
-sealed class RoomOperationRequest : RequestBase2<RoomResponse>, IRequestSource, IServiceRequest<LookupEntry>,
+sealed class RoomOperationRequest : ServiceRequestBase9<RoomResponse>, IRequestSource, IServiceRequest<LookupEntry>,
   IAnswerOnComplete<RoomResponse>, IServiceRequest
 {
   public RoomOperationRequest() : base(StringLookup.Lookup(1458716397), StringLookup.Lookup(1458805303), 0)

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using Svelto.ServiceLayer;
 
-internal sealed class ServerDataRequest : RequestBase2<QualityLevelSplitter>, QualityLevelRequest, IServiceRequest, IAnswerOnComplete<QualityLevelSplitter> {
+internal sealed class ServerDataRequest : ServiceRequestBase9<QualityLevelSplitter>, QualityLevelRequest, IServiceRequest, IAnswerOnComplete<QualityLevelSplitter> {
 	/// <summary>
 	/// Operation 104 sends no parameters. The reply must contain parameter 1 as a dictionary of
 	/// hashtables, or the cast throws.

@@ -2,7 +2,7 @@ using System;
 using ExitGames.Client.Photon;
 using Svelto.Tasks;
 
-internal sealed class ServerRequestTask : RequestBase2<CurveData>, IPhotonRequest3, ITask
+internal sealed class ServerRequestTask : ServiceRequestBase9<CurveData>, IPhotonRequest3, ITask
 {
     bool  _isDone;
     float _progress;

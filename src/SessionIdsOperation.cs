@@ -11,7 +11,7 @@ using RCNetwork.MatchMaking;
 /// <summary>
 /// Requests the two session ids from the server with operation code 95.
 /// </summary>
-internal sealed class SessionIdsOperation : RequestBase2<SessionIds>, ISessionIdsRequest
+internal sealed class SessionIdsOperation : ServiceRequestBase9<SessionIds>, ISessionIdsRequest
 {
     public SessionIdsOperation()
         : base(StringLookup.Lookup(1458756945), StringLookup.Lookup(1458804637), 0)

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Sends the rename request and, once it succeeds, updates the cached name locally.
 /// </summary>
-class SetPlayerNameRequest : RequestBase2<string>,
+class SetPlayerNameRequest : ServiceRequestBase9<string>,
     RenameRobotRequest,
     Svelto.ServiceLayer.IServiceRequest<NamedId>,
     Svelto.ServiceLayer.IAnswerOnComplete<string>

@@ -7,7 +7,7 @@ using LobbyServiceLayer.Photon;
 using Svelto.DataStructures;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 
-internal sealed class ShopPurchaseOperation : RequestBase2<FasterList<PurchaseRequestData>>, IPurchaseRequestOperation, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<FasterList<PurchaseRequestData>>
+internal sealed class ShopPurchaseOperation : ServiceRequestBase9<FasterList<PurchaseRequestData>>, IPurchaseRequestOperation, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<FasterList<PurchaseRequestData>>
 {
 	public ShopPurchaseOperation() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458810488), 3) {}
 

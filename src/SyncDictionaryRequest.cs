@@ -11,7 +11,7 @@ using Utility;
 /// Sends the client's item id map to the server and reads back the server's id remapping and
 /// timestamp.
 /// </summary>
-internal sealed class SyncDictionaryRequest : RequestBase2<PlayerSlotMapping>, CubeSyncRequest, IServiceRequest<Dictionary<uint, uint>>, IAnswerOnComplete<PlayerSlotMapping>, IServiceRequest
+internal sealed class SyncDictionaryRequest : ServiceRequestBase9<PlayerSlotMapping>, CubeSyncRequest, IServiceRequest<Dictionary<uint, uint>>, IAnswerOnComplete<PlayerSlotMapping>, IServiceRequest
 {
     private Dictionary<uint, uint> _items;
 

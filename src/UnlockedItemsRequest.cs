@@ -5,7 +5,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using ExitGames.Client.Photon;
 using Svelto.ServiceLayer;
 
-internal sealed class UnlockedItemsRequest : RequestBase2<PlayerSlotMapping>, CubeUpdateRequest, IServiceRequest<Dictionary<uint, uint>>, IAnswerOnComplete<PlayerSlotMapping>, IServiceRequest
+internal sealed class UnlockedItemsRequest : ServiceRequestBase9<PlayerSlotMapping>, CubeUpdateRequest, IServiceRequest<Dictionary<uint, uint>>, IAnswerOnComplete<PlayerSlotMapping>, IServiceRequest
 {
     private Dictionary<uint, uint> items;
 

@@ -8,7 +8,7 @@ using Svelto.ServiceLayer;
 /// the server has taken it. The slot and the name go under the keys that the robot save request
 /// uses for them.
 /// </summary>
-internal sealed class UploadScreenshotRequest : RequestBase2<bool>, IScreenshotRequest
+internal sealed class UploadScreenshotRequest : ServiceRequestBase9<bool>, IScreenshotRequest
 {
 	private ItemInfo2 info;
 

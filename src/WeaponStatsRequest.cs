@@ -9,7 +9,7 @@ using Svelto.Tasks;
 /// Fetches the weapon stats table from the master server once and serves later requests from
 /// GlobalState.WeaponStats until ClearCache drops it.
 /// </summary>
-internal sealed class WeaponStatsRequest : RequestBase2<IDictionary<int, WeaponStatsData>>, IStatsRequest, IServiceRequest,
+internal sealed class WeaponStatsRequest : ServiceRequestBase9<IDictionary<int, WeaponStatsData>>, IStatsRequest, IServiceRequest,
     IAnswerOnComplete<IDictionary<int, WeaponStatsData>>, ITask, IAbstractTask
 {
     public bool isDone

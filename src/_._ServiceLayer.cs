@@ -150,7 +150,7 @@ internal sealed class SteamProfile {
 /// <summary>
 /// Crate counts request that answers from GlobalState.Lobby once it is set.
 /// </summary>
-internal sealed class LoadCrateCountsRequest : RequestBase2<IntArrayHolder>, IStatsRequest2, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<IntArrayHolder> {
+internal sealed class LoadCrateCountsRequest : ServiceRequestBase9<IntArrayHolder>, IStatsRequest2, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete<IntArrayHolder> {
     public LoadCrateCountsRequest() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458810907), 0) {
     }
     protected override byte GetOperationCode() {

@@ -8,7 +8,7 @@ using Svelto.ServiceLayer;
 /// Loads the CPU settings: base and bonus capacity and the cosmetic limits, read by CounterSet
 /// from the table under parameter 75.
 /// </summary>
-internal sealed class abx : RequestBase2<CounterSet>, LoadStatsRequest, Svelto.Tasks.ITask
+internal sealed class abx : ServiceRequestBase9<CounterSet>, LoadStatsRequest, Svelto.Tasks.ITask
 {
     bool done;
 

@@ -7,7 +7,7 @@ using Svelto.ServiceLayer;
 /// Sends the injected tutorial stage; the login sequence sends stage 0 before switching to the
 /// tutorial robot.
 /// </summary>
-internal sealed class acb : RequestBase2<bool>, ayc, Svelto.Tasks.ITask
+internal sealed class acb : ServiceRequestBase9<bool>, ayc, Svelto.Tasks.ITask
 {
     int stage;
     bool done;

@@ -6,7 +6,7 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Loads the experience at which each player level starts, keyed by level.
 /// </summary>
-internal sealed class bmy : RequestBase2<IDictionary<uint, uint>>, LevelThresholdsRequest, Svelto.Tasks.ITask
+internal sealed class bmy : ServiceRequestBase9<IDictionary<uint, uint>>, LevelThresholdsRequest, Svelto.Tasks.ITask
 {
     bool done;
 

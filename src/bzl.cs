@@ -8,7 +8,7 @@ using Svelto.ServiceLayer;
 /// the keys that MachineSaveRequest and ControlSettingsRequest2 send: slot id, cells, weapon order
 /// and control settings.
 /// </summary>
-internal sealed class bzl : RequestBase2<GameSetupData>, IProfileRequestUint
+internal sealed class bzl : ServiceRequestBase9<GameSetupData>, IProfileRequestUint
 {
     uint? slotId;
     bool done;

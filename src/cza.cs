@@ -7,7 +7,7 @@ using Svelto.ServiceLayer;
 /// Loads the default paint palette once and keeps it in GlobalState.Profile; later runs answer
 /// with a copy of it, so a caller that edits its table leaves the cache as it was.
 /// </summary>
-internal sealed class cza : RequestBase2<ColorTable>, ConfigService
+internal sealed class cza : ServiceRequestBase9<ColorTable>, ConfigService
 {
     bool done;
 

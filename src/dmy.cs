@@ -7,7 +7,7 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Asks for the ranked and casual elo of the named players.
 /// </summary>
-internal sealed class dmy : RequestBase2<PlayersElo>, EloRequest
+internal sealed class dmy : ServiceRequestBase9<PlayersElo>, EloRequest
 {
     string[] playerNames;
 

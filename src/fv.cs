@@ -6,7 +6,7 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Loads the premium offer: bonus amount, multiplier and duration, in that order.
 /// </summary>
-internal sealed class fv : RequestBase2<TallyCounts>, LoadPremiumRequest, Svelto.Tasks.ITask
+internal sealed class fv : ServiceRequestBase9<TallyCounts>, LoadPremiumRequest, Svelto.Tasks.ITask
 {
     bool done;
 

@@ -6,7 +6,7 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Applies the rewards of the finished tutorial; answers whether the server took it.
 /// </summary>
-internal sealed class ms : RequestBase2<bool>, UnlockRequest, Svelto.Tasks.ITask
+internal sealed class ms : ServiceRequestBase9<bool>, UnlockRequest, Svelto.Tasks.ITask
 {
     bool done;
 
