@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Svelto.Factories;
 using Svelto.IoC;
+using UnityEngine;
 
 /// <summary>
 /// The battle's stats screen: it builds its interface once its dependencies are injected, and
@@ -12,6 +13,8 @@ internal class ArenaBuildStateBase : IHudState, IInitialize
 	readonly Dictionary<int, PlayerStatsRecord> _statsByPlayer = new Dictionary<int, PlayerStatsRecord>();
 	bool _isOwner;
 	bool _built;
+	protected SpriteAtlas teamAtlas;
+	protected SpriteAtlas otherTeamAtlas;
 
 	[Inject]
 	internal IGameObjectFactory Builder { get; set; }
@@ -52,6 +55,16 @@ internal class ArenaBuildStateBase : IHudState, IInitialize
 				return record;
 		}
 		return null;
+	}
+
+	/// <summary>
+	/// Takes the atlases of the players' identity boxes, of the player's team and of the others,
+	/// for the interface that subclasses build.
+	/// </summary>
+	public void aanb(Texture2D teamTexture, IDictionary<string, Rect> teamRects, Texture2D otherTexture, IDictionary<string, Rect> otherRects)
+	{
+		teamAtlas = new SpriteAtlas(teamTexture, teamRects);
+		otherTeamAtlas = new SpriteAtlas(otherTexture, otherRects);
 	}
 
 	public GuiScreens GetGuiScreen()

@@ -282,7 +282,7 @@ internal sealed class FriendNotificationHandler : Svelto.IoC.IInitialize, Svelto
     }
 
     /// <summary>
-    /// Events about the local player are ignored. With no Promoted value nothing is shown; true
+    /// Events about the local player are ignored. With no promotion value nothing is shown; true
     /// selects the promotion text, false the demotion text.
     /// </summary>
     private void OnClanMemberListSorted(ClanMemberEntry[] members, CubeQueryParams query)
@@ -293,9 +293,9 @@ internal sealed class FriendNotificationHandler : Svelto.IoC.IInitialize, Svelto
             return;
         }
 
-        if (query.Promoted.HasValue)
+        if (query.useLeftHand.HasValue)
         {
-            var promoted = query.Promoted;
+            var promoted = query.useLeftHand;
             if (promoted.GetValueOrDefault() == t && promoted.HasValue)
             {
                 this.ShowMessage(Localization.Get(StringLookup.Lookup(1458828850), true).Replace(StringLookup.Lookup(1458829068), query.flightName));

@@ -108,7 +108,7 @@ internal sealed class LobbyPlayerListPresenter2 : IInitialize, IWaitForFramework
 	{
 		for (int i = 0; i < this.playerViews.Count; i++)
 		{
-			this.playerViews[i].PlayerJoined(request.Label, request.Details);
+			this.playerViews[i].PlayerJoined(request.Label, request.Descriptor);
 		}
 	}
 

@@ -183,11 +183,11 @@ internal sealed class MatchResultReporter : CubeStatsBase, IInitialize, IWaitFor
     {
         string modeName = BuildDescription();
 
-        // Test mode is reported under a named label only for custom games or test runs. Otherwise
+        // Test mode is reported under a named label only for a tutorial or test runs. Otherwise
         // the mode name is empty.
         if (modeName == GameModeType.TestMode.ToString())
         {
-            if (matchService.IsCustomGame() || WorldSwitchController.IsTestRun())
+            if (matchService.CanAdvance() || WorldSwitchController.IsTestRun())
                 modeName = StringLookup.Lookup(1458702882);
             else
                 modeName = string.Empty;

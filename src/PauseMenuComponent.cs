@@ -107,12 +107,12 @@ internal sealed class PauseMenuComponent : global::IHudState, global::GameContex
 	}
 
 	/// <summary>
-	/// Picks the client or server variant of the menu from the session state, notifies close
+	/// Picks the client variant of the menu in a tutorial, else the server one, notifies close
 	/// listeners, then sets the pause flag.
 	/// </summary>
 	public global::ScreenResult GetSyncState()
 	{
-		if (this.SessionState.__n081c13f7b762fd2e41be261a())
+		if (this.SessionState.CanAdvance())
 		{
 			this.pauseMenu.Show(global::PauseMenuWidgetSimulation.PauseMenuScreen.Client);
 		}

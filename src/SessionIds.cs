@@ -1,14 +1,24 @@
 /// <summary>
-/// The two ids that the server gives the player's session.
+/// The robots that the player has uploaded to the shop, and how many the player may upload.
 /// </summary>
 internal sealed class SessionIds
 {
-	public readonly uint firstId;
-	public readonly uint secondId;
+	private readonly uint uploadedCount;
+	private readonly uint uploadLimit;
 
-	public SessionIds(uint firstId, uint secondId)
+	public SessionIds(uint uploadedCount, uint uploadLimit)
 	{
-		this.firstId = firstId;
-		this.secondId = secondId;
+		this.uploadedCount = uploadedCount;
+		this.uploadLimit = uploadLimit;
+	}
+
+	public uint GetUploadedCount()
+	{
+		return uploadedCount;
+	}
+
+	public uint GetUploadLimit()
+	{
+		return uploadLimit;
 	}
 }

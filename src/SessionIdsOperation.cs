@@ -9,7 +9,7 @@ using RCNetwork.MatchMaking;
 
 
 /// <summary>
-/// Requests the two session ids from the server with operation code 95.
+/// Requests the player's count of uploaded robots and its limit with operation code 95.
 /// </summary>
 internal sealed class SessionIdsOperation : RequestBase2<SessionIds>, ISessionIdsRequest
 {
@@ -35,7 +35,7 @@ internal sealed class SessionIdsOperation : RequestBase2<SessionIds>, ISessionId
         SessionIds result;
         Hashtable parameters;
 
-        // The ids are read from a Hashtable under parameter key 100; a missing key throws, and a
+        // The counts are read from a Hashtable under parameter key 100; a missing key throws, and a
         // value of another type leaves parameters null and throws on the next line.
         parameters = response.Parameters[(Byte)100] as Hashtable;
 

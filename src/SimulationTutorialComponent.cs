@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using PlayMaker;
@@ -7,7 +8,7 @@ using Svelto.ES.Legacy;
 using Svelto.IoC;
 using UnityEngine;
 
-internal sealed class SimulationTutorialComponent : GuiScreenComponentBase, IComponent, IWaitForFrameworkDestruction, IInitialize, IHudState
+internal sealed class SimulationTutorialComponent : GuiScreenComponentBase, IComponent, IWaitForFrameworkDestruction, IInitialize, IHudState, MatchService
 {
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
     private UserStatsProvider rosterService;
@@ -23,6 +24,7 @@ internal sealed class SimulationTutorialComponent : GuiScreenComponentBase, ICom
     /// through ReturnTargetDestroyed.
     /// </summary>
     private bool targetDestroyed;
+    private bool completed;
 
     [Inject]
     internal UserStatsProvider RosterService
@@ -96,9 +98,38 @@ internal sealed class SimulationTutorialComponent : GuiScreenComponentBase, ICom
         return;
     }
 
-    public bool IsScreenLoaded()
+    public bool CanAdvance()
     {
         return this.screen != null;
+    }
+
+    /// <summary>
+    /// Takes the tutorial screen of the loaded map; a map that has none is no tutorial.
+    /// </summary>
+    public IEnumerator RunSequence()
+    {
+        this.SetScreen(UnityEngine.Object.FindObjectOfType<SimulationTutorialScreen>());
+        yield break;
+    }
+
+    /// <summary>
+    /// Begins the screen's state machines and shows it.
+    /// </summary>
+    public void Advance()
+    {
+        this.ShowScreen(this.screen);
+        this.ShowScreen();
+    }
+
+    public void Restart()
+    {
+        this.completed = false;
+        this.ShowScreen(this.screen);
+    }
+
+    public bool IsComplete()
+    {
+        return this.completed;
     }
 
     public void SetOwner(bool value)
@@ -208,6 +239,7 @@ internal sealed class SimulationTutorialComponent : GuiScreenComponentBase, ICom
 
     public void FinishTutorial(CommandParametersBase parameters)
     {
+        this.completed = true;
         CommandBuilder.Build<TutorialCompletionCommand>().Execute();
         return;
     }

@@ -2,7 +2,8 @@ using System.Collections;
 using Svelto.IoC;
 
 /// <summary>
-/// At startup, waits for any pending game to load, then resumes it once the framework is ready.
+/// At startup, takes the tutorial screen of the map, if any, and starts the tutorial once the
+/// framework is ready.
 /// </summary>
 sealed class StartupCheck : MultiplayerStartup
 {
@@ -15,7 +16,7 @@ sealed class StartupCheck : MultiplayerStartup
 
     protected override IEnumerator PreloadAssets()
     {
-        yield return BootstrapService.LoadPendingGame();
+        yield return BootstrapService.RunSequence();
     }
 
     public override void OnFrameworkInitialized()
@@ -28,9 +29,9 @@ sealed class StartupCheck : MultiplayerStartup
 
     void OnStartupReady()
     {
-        if (BootstrapService.HasPendingGame())
+        if (BootstrapService.CanAdvance())
         {
-            BootstrapService.ResumePendingGame();
+            BootstrapService.Advance();
             Utility.Console.Log(StringLookup.Lookup(1458820343));
         }
         else

@@ -53,8 +53,8 @@ internal sealed class ThumbnailUploadPresenter : IInitialize, IClanScreenControl
     }
 
     private IEnumerator LoadUploadData() {
-        PlayerProfileRequest profileRequest = RequestFactory.Create<PlayerProfileRequest>();
-        TaskService<PlayerProfileData> profileTaskService = new TaskService<PlayerProfileData>(profileRequest);
+        ISessionIdsRequest profileRequest = RequestFactory.Create<ISessionIdsRequest>();
+        TaskService<SessionIds> profileTaskService = new TaskService<SessionIds>(profileRequest);
         yield return new TaskWaitSequence(profileTaskService,
             () => LoadingOverlay.Show(StringLookup.Lookup(1458707160), false),
             () => LoadingOverlay.Hide(StringLookup.Lookup(1458707160))).GetEnumerator();
@@ -80,7 +80,7 @@ internal sealed class ThumbnailUploadPresenter : IInitialize, IClanScreenControl
             () => LoadingOverlay.Show(StringLookup.Lookup(1458707160), false),
             () => LoadingOverlay.Hide(StringLookup.Lookup(1458707160))).GetEnumerator();
         if (slotsTask.succeeded) {
-            slotLimit = (uint)slotsTask.result.SlotLimit;
+            slotLimit = (uint)slotsTask.result.value;
         }
     }
 
@@ -126,11 +126,11 @@ internal sealed class ThumbnailUploadPresenter : IInitialize, IClanScreenControl
         var itemsValidationResult = Eligibility.GetStartupState();
 
         switch (itemsValidationResult) {
-            case StartupFlow.StartupState.ItemsLoading: {
+            case StartupFlow.StartupState.AlertDownsizeRecommandation: {
                 triggerUploadView.ShowUploadError(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458725275)));
                 return;
             }
-            case StartupFlow.StartupState.ItemsError: {
+            case StartupFlow.StartupState.AlertNeedMoreRacer: {
                 triggerUploadView.ShowUploadError(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458725374)));
                 return;
             }

@@ -144,11 +144,11 @@ internal sealed class WorldSwitchHandler : CubeStatsBase, IInitialize, IWaitForF
     private string BuildLevelDescription(WorldSwitchMode mode)
     {
         string text = this.BuildDescription();
-        // Training and garage modes replace the description with a fixed string or with an empty
+        // Single-player and garage modes replace the description with a fixed string or with an empty
         // one.
-        if (mode == WorldSwitchMode.Training || mode == WorldSwitchMode.GarageMode)
+        if (mode == WorldSwitchMode.SimulationSP || mode == WorldSwitchMode.GarageMode)
         {
-            if (this.GarageService.__n1c366139142b673106f28a7b() || WorldSwitchController.IsTestRun())
+            if (this.GarageService.CanAdvance() || WorldSwitchController.IsTestRun())
             {
                 text = StringLookup.Lookup(1458702882);
             }

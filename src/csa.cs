@@ -1,12 +1,16 @@
+using System;
 using Mothership;
 
 /// <summary>
 /// A rule on where the ghost cube may be placed. The base accepts every placement; a rule that
-/// refuses one tells the invalid-placement observable why.
+/// refuses one tells the invalid-placement observable why. It keeps the enter and exit listeners
+/// of its observers; nothing raises them yet.
 /// </summary>
-internal abstract class csa
+internal abstract class csa : PlacementObserverBinding
 {
 	protected readonly InvalidPlacementObservable invalidPlacementObservable;
+	private Action enterListeners = delegate { };
+	private Action exitListeners = delegate { };
 
 	protected csa(InvalidPlacementObservable observable)
 	{
@@ -22,4 +26,21 @@ internal abstract class csa
 	{
 		return IsValidPlacement(ghostCube);
 	}
+
+	public void SubscribeEnter(Action listener) { enterListeners += listener; }
+
+	public void UnsubscribeEnter(Action listener) { enterListeners -= listener; }
+
+	public void SubscribeExit(Action listener) { exitListeners += listener; }
+
+	public void UnsubscribeExit(Action listener) { exitListeners -= listener; }
+
+	public bool IsGhost(GhostCube cube) { return IsValidPlacement(cube); }
+
+	/// <summary>
+	/// The rule holds for every cube type.
+	/// </summary>
+	public bool IsCubeType(CubeTypeID cubeType) { return true; }
+
+	public bool CanAttach(GhostCube cube) { return TryExecutePlacement(cube); }
 }

@@ -49,5 +49,23 @@ namespace Services
 		{
 			return _order.ToArray();
 		}
+
+		/// <summary>
+		/// The category of each weapon in the order; empty slots are left out.
+		/// </summary>
+		public FasterList<ItemCategory> GetItemCategories()
+		{
+			FasterList<ItemCategory> categories = new FasterList<ItemCategory>();
+			for (int i = 0; i < _order.Count; i++)
+			{
+				int category;
+				if (_order[i] != 0)
+				{
+					ItemKeys.ExtractCategory(_order[i], out category);
+					categories.Add((ItemCategory)category);
+				}
+			}
+			return categories;
+		}
 	}
 }
