@@ -261,7 +261,7 @@ internal abstract class ChatService2 : LoadBalancingPeer, IPhotonPeerListener, C
 		Utility.Console.Log(message);
 	}
 
-	private void StartPump()
+	protected void StartPump()
 	{
 		if (!pumping)
 		{
