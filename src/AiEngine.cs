@@ -3,16 +3,40 @@ using Simulation.SinglePlayer;
 using Svelto.DataStructures;
 using Svelto.ECS;
 using Svelto.ECS.Internal;
+using Svelto.IoC;
 using Svelto.Ticker.Legacy;
 
 /// <summary>
 /// Runs the AI bots: keeps each bot's friends and foes, by team, as bots come and go, and ticks
 /// every bot's behaviour tree once a frame, since the behaviour manager is set to update only when
 /// told to. A disabled tree (a stunned bot) is skipped.
+/// The game roots add it to the legacy engines root, which hands it no components: the bots' nodes
+/// come from the entity engines root, which it joins once injected.
 /// </summary>
-internal sealed class AiEngine : INodesEngine, ITickable
+internal sealed class AiEngine : INodesEngine, ITickable, Svelto.ES.Legacy.IEngine, IInitialize
 {
     private readonly FasterList<AIAgentDataComponentsNode> _agents = new FasterList<AIAgentDataComponentsNode>();
+
+    [Inject]
+    internal IEnginesRoot EnginesRoot { private get; set; }
+
+    void IInitialize.OnDependenciesInjected()
+    {
+        EnginesRoot.AddEngine(this);
+    }
+
+    System.Type[] Svelto.ES.Legacy.IEngine.AcceptedComponents()
+    {
+        return new System.Type[0];
+    }
+
+    void Svelto.ES.Legacy.IEngine.Add(Svelto.ES.Legacy.IComponent component)
+    {
+    }
+
+    void Svelto.ES.Legacy.IEngine.Remove(Svelto.ES.Legacy.IComponent component)
+    {
+    }
 
     public System.Type[] AcceptedNodes()
     {

@@ -139,7 +139,7 @@ internal sealed class ChaingunItemController : INodesEngine, IQueryableNodeEngin
             ShipNode shipNode = readOnlyNodesList[i];
             // A shot is recorded only for a ship above 45% health; the first matching ship ends
             // the search.
-            if (shipNode.EntityId.GetPlayerId() == firingPlayerId && shipNode.Input.itemDescriptor.Equals(this.selectedItem) && shipNode.Health.GetHealthPercent() > 0.45f)
+            if (shipNode.EntityId.GetPlayerId() == firingPlayerId && shipNode.Input.itemDescriptor.Equals(this.selectedItem) && shipNode.Health.GetSettingValue() > 0.45f)
             {
                 int key = ItemKeys.ToItemKey(this.selectedItem);
                 this.firedItems.Add(key);
@@ -176,8 +176,8 @@ internal sealed class ChaingunItemController : INodesEngine, IQueryableNodeEngin
             return true;
         }
         int key = ItemKeys.ToItemKey(this.selectedItem);
-        LobbyPlayerNode playerNode;
-        if (this.GetNodesDB().TryQueryNode<LobbyPlayerNode>(this.playerId, out playerNode))
+        PlayerReloadNode playerNode;
+        if (this.GetNodesDB().TryQueryNode<PlayerReloadNode>(this.playerId, out playerNode))
         {
             bool isReloading = playerNode.Reload.IsReloading();
             // Reload progress is pushed every tick, even when the reload result does not block
@@ -204,11 +204,11 @@ internal sealed class ChaingunItemController : INodesEngine, IQueryableNodeEngin
             if (shipNode.Input.itemDescriptor.Equals(this.selectedItem))
             {
                 // Below 45% health the heat check is skipped and firing stays allowed.
-                if (shipNode.Health.GetHealthPercent() < 0.45f)
+                if (shipNode.Health.GetSettingValue() < 0.45f)
                 {
                     break;
                 }
-                float cost = shipNode.Inventory.GetFireCost();
+                float cost = shipNode.Inventory.GetValue();
                 // The chaingun cost is scaled by frame time. For example, a cost of 10 at
                 // deltaTime 0.02 needs 0.2 heat this frame.
                 if (this.selectedItem.itemCategory == ItemCategory.Chaingun)

@@ -76,7 +76,7 @@ internal sealed class GameInstaller2 : GameContextBase
 		PlanetEngine engine2 = base.GetContainer().Inject<PlanetEngine>(new PlanetEngine());
 		base.GetEnginesRoot().AddEngine(engine2);
 		AiEngine aiEngine = base.GetContainer().Inject<AiEngine>(new AiEngine());
-		base.enginesRoot.AddEngine(aiEngine);
+		base.GetEnginesRoot().AddEngine(aiEngine);
 		base.ticker.Add(aiEngine);
 		MinimapPingEngine minimapPingEngine = base.GetContainer().Inject<MinimapPingEngine>(new MinimapPingEngine());
 		base.GetEnginesRoot().AddEngine(minimapPingEngine);

@@ -324,7 +324,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
                         // Any hit on an enemy direct target counts as handled, so no miss event is
                         // sent for it.
                         skip = true;
-                        var isDirect = TransformUtility.pff(targetPlayer, hitTargetType, node.afio.__ne67605072fceba04c54a34d0(), this.TargetIds,
+                        var isDirect = TransformUtility.IsWithinGroundClearance(targetPlayer, hitTargetType, node.afio.GetEndurance(), this.TargetIds,
                             this.ShieldRules);
                         if (isDirect)
                         {
@@ -434,7 +434,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
     {
         // When this check passes the overlap path declines the target and leaves it to the ray
         // sweep.
-        if (TransformUtility.pff(rigidbody, targetType, node.afio.__ne67605072fceba04c54a34d0(), this.TargetIds, this.ShieldRules))
+        if (TransformUtility.IsWithinGroundClearance(rigidbody, targetType, node.afio.GetEndurance(), this.TargetIds, this.ShieldRules))
         {
             return false;
         }

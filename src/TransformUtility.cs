@@ -7,7 +7,7 @@ using UnityEngine;
 /// Helpers that the game shares: the root and the body of a machine from any of its parts, range
 /// checks, random order, and the numbers of the league screens.
 /// </summary>
-internal static class TransformUtility
+internal static partial class TransformUtility
 {
 	/// <summary>
 	/// The top of the hierarchy that a part of a machine sits in, which the target registry knows the

@@ -58,8 +58,10 @@ sealed class CompositeNode : NodeWithID
     public AbilityComponent ability;
     public CapsuleInfo team;
     public IReceiver camera;
-    public IRecoilSource recoilSource;
-    public ICameraShakeSource cameraShakeSource;
-    public IIntEvents intEvents;
-    public AerofoilComponent aerofoil;
+    public IRecoilSource recoil;
+    public ICameraShakeSource cameraShake;
+    public IIntEvents events;
+    public AerofoilComponent visibility;
+    public IFiringAudio audio;
+    public IPositionProvider position;
 }

@@ -160,7 +160,7 @@ sealed class WeaponFireEffectsEngine : INodesEngine
 
 		Transform fireTransform = weaponNode.inventory.T;
 		CapsuleInfo effects = weaponNode.team;
-		Transform effectEmitter = weaponNode.weaponTransform.GetTransform();
+		Transform effectEmitter = weaponNode.mountTransforms.GetBarrelTransform();
 
 		if( fireTransform.gameObject.activeSelf &&
 		    !weaponNode.ability.IsSuppressed() )
@@ -228,7 +228,7 @@ sealed class WeaponFireEffectsEngine : INodesEngine
 		{
 			// The impulse acts along the weapon's forward axis at the node position, so a positive
 			// recoilForce pushes the body forward along that axis.
-			gunBody.AddForceAtPosition( weaponNode.weaponTransform.GetTransform().forward * weaponNode.recoil.recoilForce,
+			gunBody.AddForceAtPosition( weaponNode.mountTransforms.GetBarrelTransform().forward * weaponNode.recoil.recoilForce,
 			                            weaponNode.position.GetPosition(),
 			                            ForceMode.Impulse );
 		}

@@ -284,7 +284,7 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 		Quaternion rot = data.pointOfContactQuaternion;
 
 		// Team check decides between the damage effect and the friendly-team effect for this hit.
-		bool isFiringLocalTeam = TransformUtility.AreFriendlyTeams(data.hitterWorldPosition, data.targetType, particleRelevant.Body.GetTargetingColour(), SecondaryPool, TertiaryPool);
+		bool isFiringLocalTeam = TransformUtility.IsWithinGroundClearance(data.hitterWorldPosition, data.targetType, particleRelevant.Body.GetEndurance(), SecondaryPool, TertiaryPool);
 		OwnershipData shipRelevantPrefabs = particleRelevant.Grid;
 
 		if (!isFiringLocalTeam)

@@ -177,7 +177,7 @@ internal sealed class EntityNode4 : Svelto.ECS.NodeWithID {
     public ICentreOfMassDistance centreOfMassDistance;
     public IMaxSpeedSettings maxSpeedSettings;
     public MovementSettings movementSettings;
-    public MovementState movementState;
+    public AudioComponent movementState;
     public ITurnRateSettings turnRateSettings;
     public DamageData Animation;
     public AmmoData ammoData;
