@@ -119,12 +119,99 @@ internal static class Program
 
 	/// <summary>
 	/// The scenes that the code loads by name: the hub's, SceneLoader.SceneName, which
-	/// WorldSwitchController loads too on the way back from a battle. Its root stands empty until the
-	/// hub's context is in the build. A battle's scene is named by the server's game mode.
+	/// WorldSwitchController loads too on the way back from a battle. A battle's scene is named by
+	/// the server's game mode.
 	/// </summary>
 	static void RegisterScenes()
 	{
-		EngineHost.RegisterScene(StringLookup.Lookup(1458763058), () => new GameObject("Mothership"));
+		EngineHost.RegisterScene(SceneLoader.SceneName, BuildHubScene);
+		RegisterHubPrefabs();
+	}
+
+	/// <summary>
+	/// The prefabs that the hub's code builds by name, with the components that it reads.
+	/// </summary>
+	static void RegisterHubPrefabs()
+	{
+		GameObject loading = Prefab(StringLookup.Lookup(1458754814), typeof(GenericLoadingScreen));
+		Fill(loading.GetComponent<GenericLoadingScreen>(),
+			"label", Add("Message", loading, typeof(UILabel)).GetComponent<UILabel>(),
+			"slider", Add("Progress", loading, typeof(UISlider)).GetComponent<UISlider>(),
+			"background", Add("Background", loading, typeof(UIWidget)).GetComponent<UIWidget>());
+	}
+
+	/// <summary>
+	/// A prefab under its path, which Resources.Load gives; it stands out of the scene.
+	/// </summary>
+	static GameObject Prefab(string path, params Type[] components)
+	{
+		GameObject prefab = new GameObject(path);
+		EngineHost.RegisterResource(path, prefab);
+		foreach (Type type in components)
+			prefab.AddComponent(type);
+		return prefab;
+	}
+
+	/// <summary>
+	/// The hub's scene: the root carrying the hub's context, MothershipContext, which composes the
+	/// hub when it wakes, and the objects that the hub's code looks up or that its views bind.
+	/// </summary>
+	static void BuildHubScene()
+	{
+		GameObject root = new GameObject("Mothership");
+		root.SetActive(false);
+		root.AddComponent<MothershipContext>();
+
+		// The props of the bays: the garage's, with its robot's name and bay number, and the shop's.
+		GameObject props = Add("Props", root, typeof(Mothership.MothershipPropActivator));
+		GameObject garageProp = Add("GarageProp", props);
+		GameObject robotShopProp = Add("RobotShopProp", props);
+		robotShopProp.SetActive(false);
+		Fill(props.GetComponent<Mothership.MothershipPropActivator>(),
+			"garageProp", garageProp,
+			"robotShopProp", robotShopProp,
+			"bayCentreFloor", Add("BayCentre", props).transform,
+			"RobotNameLabels", new[] { Add("RobotName", garageProp, typeof(UILabel)).GetComponent<UILabel>() },
+			"BayNumberLabels", new[] { Add("Bay", garageProp, typeof(UILabel)).GetComponent<UILabel>() });
+
+		// The garage's row of robot slots, built from the slot template.
+		GameObject gui = Add("GUI", root);
+		GameObject garage = Add("Garage", gui, typeof(Mothership.GarageView));
+		GameObject slot = Add("SlotTemplate", garage, typeof(Mothership.GarageSlot));
+		slot.SetActive(false);
+		Fill(slot.GetComponent<Mothership.GarageSlot>(),
+			"buttonBroadcaster", Add("Button", slot, typeof(Mothership.SlotButtonBroadcaster), typeof(BoxCollider)).GetComponent<Mothership.SlotButtonBroadcaster>(),
+			"toggleButtonBroadcaster", Add("NameToggle", slot, typeof(UIToggleButtonBroadcaster)).GetComponent<UIToggleButtonBroadcaster>(),
+			"robotNameInput", Add("NameInput", slot, typeof(UIInput)).GetComponent<UIInput>(),
+			"robotNameLabel", Add("Name", slot, typeof(UILabel)).GetComponent<UILabel>(),
+			"thumbnail", Add("Thumbnail", slot, typeof(UITexture)).GetComponent<UITexture>(),
+			"selectedHighlight", Add("Selected", slot));
+		Fill(garage.GetComponent<Mothership.GarageView>(),
+			"garageSlotPrefab", slot,
+			"garageSlotParent", Add("Slots", garage).transform,
+			"garageSlotPosition", Add("SlotPosition", garage).transform,
+			"garageSlotWidthSpriteHelper", Add("SlotWidth", garage, typeof(UIWidget)).GetComponent<UIWidget>(),
+			"arrowSprite", Add("Arrow", garage, typeof(UIWidget)).GetComponent<UIWidget>(),
+			"leftArrow", Add("LeftArrow", garage, typeof(UIButton), typeof(BoxCollider)).GetComponent<UIButton>(),
+			"rightArrow", Add("RightArrow", garage, typeof(UIButton), typeof(BoxCollider)).GetComponent<UIButton>(),
+			"scrollBar", Add("ScrollBar", garage, typeof(UISlider)).GetComponent<UISlider>(),
+			"newRobotOptionTransform", Add("NewRobot", garage).transform,
+			"tutorialDialog", Add("TutorialDialog", garage));
+
+		// The battle experience screen, its labels and its level bar.
+		GameObject experience = Add("BattleExperience", gui, typeof(Mothership.GUI.BattleExperienceView));
+		Labels(experience, "battleExperienceLabel", "partyBonusLabel", "masteryBonusLabel", "leagueBonusLabel", "premiumExperienceLabel", "totalLabel",
+			"partyBonusCaptionLabel", "premiumExperienceCaptionLabel", "leagueBonusCaptionLabel", "masteryBonusCaptionLabel", "seasonExperienceLabel",
+			"clanAverageExperienceLabel", "clanTotalExperienceLabel", "clanRobitsLabel");
+		GameObject level = Add("Level", experience, typeof(Mothership.GUI.BattleExperienceLevelView));
+		Fill(level.GetComponent<Mothership.GUI.BattleExperienceLevelView>(),
+			"numberLabel", Add("Number", level, typeof(UILabel)).GetComponent<UILabel>(),
+			"previousProgressBar", Add("Previous", level, typeof(UISprite)).GetComponent<UISprite>(),
+			"progressBar", Add("Progress", level, typeof(UISprite)).GetComponent<UISprite>());
+
+		// The paint tool's palette of the build mode.
+		Add("PaintTool", gui, typeof(PaintToolView)).SetActive(false);
+		root.SetActive(true);
 	}
 
 	/// <summary>
@@ -267,9 +354,19 @@ internal static class Program
 			list.Add(new EventDelegate((EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), target, method)));
 	}
 
+	/// <summary>
+	/// A child object with a label for each of the view's fields named, which point to them.
+	/// </summary>
+	static void Labels(GameObject view, params string[] fields)
+	{
+		Component component = view.GetComponents<MonoBehaviour>()[0];
+		foreach (string field in fields)
+			Fill(component, field, Add(field, view, typeof(UILabel)));
+	}
+
 	static void Fill(Component component, params object[] fields)
 	{
 		for (int i = 0; i < fields.Length; i += 2)
-			component.GetType().GetField((string)fields[i]).SetValue(component, fields[i + 1]);
+			component.GetType().GetField((string)fields[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(component, fields[i + 1]);
 	}
 }

@@ -16,6 +16,18 @@ public class CubeTypeData
 	public bool active;
 
 	/// <summary>
+	/// A type of cube of its own, with its prefab and cube data that holds only its type, which the
+	/// catalogue fills from the item definitions.
+	/// </summary>
+	public CubeTypeData(CubeTypeID cubeType, GameObject prefab)
+	{
+		cubeData = new PersistentCubeData();
+		cubeData.cubeType = cubeType;
+		this.prefab = prefab;
+		active = true;
+	}
+
+	/// <summary>
 	/// A copy that shares the name, sprite and prefab of the source but has its own, empty cube
 	/// data, which the caller fills from the source.
 	/// </summary>

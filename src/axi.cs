@@ -1,6 +1,7 @@
 /// <summary>
 /// Pairs each web services event interface with its handler: the developer message, the custom
-/// game's refresh, configuration, kick and declined invitation, and maintenance.
+/// game's refresh, configuration, kick, declined invitation, leader and invitation, and
+/// maintenance.
 /// </summary>
 internal sealed class axi : BindingsBase, IPhotonEventDispatcher
 {
@@ -11,6 +12,8 @@ internal sealed class axi : BindingsBase, IPhotonEventDispatcher
 		Bind<afa, CustomGameConfigChangedListener>();
 		Bind<IEventHandler2, KickedFromSessionEvent>();
 		Bind<djw, CustomGameDeclinedInvitationListener>();
+		Bind<LeaderChangedEvent, CustomGameLeaderChangedListener>();
+		Bind<GameCreatedEvent, CustomGameInvitationListener>();
 		Bind<MaintenanceModeEventHandler, MaintenanceModeEventHandler>();
 	}
 }

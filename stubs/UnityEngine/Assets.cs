@@ -1,4 +1,5 @@
-// The engine's stand-in: assets. Resources.Load gives a blank placeholder of the type asked for; PlayerPrefs are kept in a file under Application.persistentDataPath.
+// The engine's stand-in: assets. Resources.Load gives the asset that the start registered under
+// that path (EngineHost.RegisterResource), else a blank placeholder of the type asked for; PlayerPrefs are kept in a file under Application.persistentDataPath.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -24,10 +25,15 @@ namespace UnityEngine
 
 	public static class Resources
 	{
+		internal static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
+
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static Object Load(string path, Type systemTypeInstance)
 		{
+			Object asset;
+			if (registered.TryGetValue(path, out asset) && systemTypeInstance.IsInstanceOfType(asset))
+				return asset;
 			return Placeholder(systemTypeInstance, Path.GetFileName(path));
 		}
 		public static AsyncOperation UnloadUnusedAssets()

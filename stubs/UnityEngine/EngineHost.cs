@@ -28,6 +28,18 @@ namespace UnityEngine
 			scenes[name] = build;
 		}
 
+		/// <summary>
+		/// A prefab that Resources.Load gives under that path: the object and its children leave the
+		/// scene and stand as an asset, as a prefab of the project does.
+		/// </summary>
+		public static void RegisterResource(string path, GameObject prefab)
+		{
+			prefab.transform.SetParent(null, false);
+			prefab.isAsset = true;
+			Unregister(prefab);
+			Resources.registered[path] = prefab;
+		}
+
 		public static void KeyDown(KeyCode key) { Input.Press(key, true); }
 		public static void KeyUp(KeyCode key) { Input.Press(key, false); }
 		public static void SetMousePosition(Vector3 position) { Input.mousePosition = position; }

@@ -14,6 +14,7 @@ namespace Mothership.GUI
 		public UISprite progressBar;
 		public float animationDelay;
 		public float levelFillDuration = 1f;
+		[Svelto.IoC.Inject]
 		public LevelProgressAnimator presenter;
 	}
 }

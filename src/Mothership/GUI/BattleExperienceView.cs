@@ -1,3 +1,4 @@
+using Svelto.IoC;
 using Svelto.SignalChain;
 using UnityEngine;
 
@@ -5,10 +6,19 @@ namespace Mothership.GUI
 {
 	/// <summary>
 	/// The battle experience screen: the labels of each kind of experience gained, the objects
-	/// shown only with or only without a clan, and the show and hide animations.
+	/// shown only with or only without a clan, and the show and hide animations. Its presenter is
+	/// handed this view once injection completes.
 	/// </summary>
-	internal sealed class BattleExperienceView : MonoBehaviour
+	internal sealed class BattleExperienceView : MonoBehaviour, IInitialize
 	{
+		[Inject]
+		internal BattleExperienceScreen2 presenter { private get; set; }
+
+		public void OnDependenciesInjected()
+		{
+			presenter.SetView(this);
+		}
+
 		public GameObject battleExperienceLabel;
 		public GameObject partyBonusLabel;
 		public GameObject masteryBonusLabel;
