@@ -133,11 +133,43 @@ internal static class Program
 	/// </summary>
 	static void RegisterHubPrefabs()
 	{
+		// The loading screen, shown when a loading starts.
 		GameObject loading = Prefab(StringLookup.Lookup(1458754814), typeof(GenericLoadingScreen));
+		loading.SetActive(false);
 		Fill(loading.GetComponent<GenericLoadingScreen>(),
 			"label", Add("Message", loading, typeof(UILabel)).GetComponent<UILabel>(),
 			"slider", Add("Progress", loading, typeof(UISlider)).GetComponent<UISlider>(),
 			"background", Add("Background", loading, typeof(UIWidget)).GetComponent<UIWidget>());
+
+		// The social GUI, whose first child holds its view and the chat window, which the chat's
+		// factory wires.
+		GameObject socialGui = Prefab(StringLookup.Lookup(1458702074));
+		GameObject social = Add("Social", socialGui, typeof(Mothership.GUI.Social.SocialGUIView));
+		GameObject chat = Add("Chat", social, typeof(GuiElementBinderComponent));
+		chat.GetComponent<GuiElementBinderComponent>().factoryTypeName = typeof(SceneCompositionRoot).FullName;
+		GameObject chatWindow = Add("ChatWindow", chat, typeof(ChatView));
+		Fill(chatWindow.GetComponent<ChatView>(), "window", chatWindow.AddComponent<UIWidget>());
+		GameObject filter = Add("Filter", chatWindow, typeof(ChatFilterView));
+		Fill(filter.GetComponent<ChatFilterView>(),
+			"popupList", Add("Channels", filter, typeof(UIPopupList)).GetComponent<UIPopupList>(),
+			"popupListLabel", Add("Channel", filter, typeof(UILabel)).GetComponent<UILabel>());
+		GameObject chatInput = Add("Input", chatWindow, typeof(ChatInputView));
+		GameObject placeholder = Add("Placeholder", chatInput, typeof(ChatInputView.Placeholder));
+		Fill(placeholder.GetComponent<ChatInputView.Placeholder>(), "placeholder", placeholder.AddComponent<UILabel>());
+		Fill(chatInput.GetComponent<ChatInputView>(),
+			"input", Add("Text", chatInput, typeof(UIInput)).GetComponent<UIInput>(),
+			"placeholder", placeholder.GetComponent<ChatInputView.Placeholder>());
+		Add("History", chatWindow, typeof(BetterUITextList), typeof(ChatHistoryView));
+		Add("Tag", chatWindow, typeof(UILabel), typeof(ChatChannelTagView));
+
+		// The friend screen of the social GUI.
+		View("Friends", social, typeof(FriendScreen));
+
+		// The chat's colours, which stay blank.
+		EngineHost.RegisterResource(StringLookup.Lookup(1458746855), new ChatColours());
+
+		// The glass behind a custom game team's player icon.
+		Prefab(StringLookup.Lookup(1458715647), typeof(UISprite));
 	}
 
 	/// <summary>
@@ -198,6 +230,43 @@ internal static class Program
 			"newRobotOptionTransform", Add("NewRobot", garage).transform,
 			"tutorialDialog", Add("TutorialDialog", garage));
 
+		// The top bars: the hub's and the build mode's, with its recycler and forge buttons.
+		Add("TopBar", gui, typeof(Mothership.TopBar));
+		GameObject buildTopBar = Add("TopBarBuildMode", gui, typeof(Mothership.TopBarBuildMode));
+		Fill(buildTopBar.GetComponent<Mothership.TopBarBuildMode>(), "recyclerButton", Add("Recycler", buildTopBar), "forgeButton", Add("Forge", buildTopBar));
+
+		// The play screen's brawl button: its name and image, and what it shows locked and unlocked.
+		GameObject brawl = Add("BrawlButton", gui, typeof(BrawlButton), typeof(BoxCollider));
+		Labels(brawl, "titleLabel");
+		Images(brawl, "brawlImage");
+		Fill(brawl.GetComponent<BrawlButton>(),
+			"lockedGameObject", Add("Locked", brawl),
+			"unlockedGameObject", Add("Unlocked", brawl),
+			"lockMessage", Add("LockMessage", brawl),
+			"lockMessageMegabot", Add("LockMessageMegabot", brawl));
+
+		// The HUD's CPU gauge and speed.
+		View("CpuGauge", gui, typeof(HUDCPUPowerGauge));
+		View("Speed", gui, typeof(HUDSpeedView));
+
+		// The camera that renders the garage's robot into its slot's thumbnail.
+		View("Thumbnails", gui, typeof(ThumbnailCreator));
+
+		// The prebuilt robot screen: its robot classes and the parts of each category.
+		GameObject prebuilt = Add("PrebuiltRobot", gui, typeof(PrebuiltRobotView));
+		PrebuiltRobotOptionView[] categories = new PrebuiltRobotOptionView[3];
+		for (int i = 0; i < categories.Length; i++)
+			categories[i] = Add("Category" + i, prebuilt, typeof(PrebuiltRobotOptionView)).GetComponent<PrebuiltRobotOptionView>();
+		Fill(prebuilt.GetComponent<PrebuiltRobotView>(),
+			"ClassContainer", Add("Classes", prebuilt, typeof(PrebuiltRobotOptionView)).GetComponent<PrebuiltRobotOptionView>(),
+			"CategoriesContainer", categories);
+
+		// The brawl's details screen.
+		GameObject brawlDetails = Add("BrawlDetails", gui, typeof(BrawlDetailsView));
+		Labels(brawlDetails, "titleLabel", "descriptionLabel", "rulesLabel");
+		Images(brawlDetails, "smallMiddleImage", "mainBGImage");
+		Buttons(brawlDetails, "backButton", "playButton");
+
 		// The battle experience screen, its labels and its level bar.
 		GameObject experience = Add("BattleExperience", gui, typeof(Mothership.GUI.BattleExperienceView));
 		Labels(experience, "battleExperienceLabel", "partyBonusLabel", "masteryBonusLabel", "leagueBonusLabel", "premiumExperienceLabel", "totalLabel",
@@ -208,6 +277,49 @@ internal static class Program
 			"numberLabel", Add("Number", level, typeof(UILabel)).GetComponent<UILabel>(),
 			"previousProgressBar", Add("Previous", level, typeof(UISprite)).GetComponent<UISprite>(),
 			"progressBar", Add("Progress", level, typeof(UISprite)).GetComponent<UISprite>());
+
+		// The clan season's reward screen.
+		GameObject seasonReward = Add("ClanSeasonReward", gui, typeof(ClanSeasonRewardScreenView));
+		Labels(seasonReward, "clanSeasonLabel", "clanNameLabel", "robitsLabel", "personalSeasonExperienceLabel", "averageSeasonExperienceLabel",
+			"totalSeasonExperienceLabel");
+		Buttons(seasonReward, "confirmButton");
+		Images(seasonReward, "clanAvatar");
+		seasonReward.SetActive(false);
+
+		// The league screen and the garage's league widget: the player's league, stars and rating.
+		foreach (Type leagueView in new[] { typeof(Mothership.LeagueScreen), typeof(Mothership.LeagueWidget) })
+		{
+			GameObject league = Add(leagueView.Name, gui, leagueView);
+			Fill(league.GetComponent(leagueView),
+				"panelStars", Add("Stars", league),
+				"panelLeague", Add("Leagues", league),
+				"panelWarningMessage", Add("Warning", league),
+				"eloRatingValue", Add("Rating", league, typeof(UILabel)).GetComponent<UILabel>());
+		}
+
+		// The custom game's party panel: its two teams and its popup menu.
+		GameObject party = Add("CustomGameParty", gui, typeof(Mothership.GUI.CustomGames.CustomGamePartyGUIView));
+		GameObject teams = Add("Teams", party);
+		foreach (Mothership.GUI.CustomGames.CustomGameTeamChoice choice in new[] { Mothership.GUI.CustomGames.CustomGameTeamChoice.TeamA, Mothership.GUI.CustomGames.CustomGameTeamChoice.TeamB })
+		{
+			GameObject team = Add(choice.ToString(), teams, typeof(Mothership.GUI.CustomGames.CustomGameTeamView));
+			Fill(team.GetComponent<Mothership.GUI.CustomGames.CustomGameTeamView>(),
+				"TeamRepresentation", choice,
+				"DragIconToDisplay", Add("DragIcon", team),
+				"iconGrid", Add("Icons", team, typeof(UIGrid)).GetComponent<UIGrid>(),
+				"largePlayerAvatar", Add("LargeAvatar", team),
+				"partyInviteWindow", Add("Invite", team));
+		}
+		GameObject menu = Add("PopupMenu", party, typeof(Robocraft.GUI.GenericPopupMenuView));
+		Fill(menu.GetComponent<Robocraft.GUI.GenericPopupMenuView>(),
+			"popupItemTemplate", Add("Item", menu),
+			"itemTable", Add("Table", menu, typeof(UITable)).GetComponent<UITable>());
+		menu.SetActive(false);
+		Fill(party.GetComponent<Mothership.GUI.CustomGames.CustomGamePartyGUIView>(),
+			"teamsPanel", teams,
+			"secondTeamPanel", teams.transform.GetChild(1).gameObject,
+			"dragAndDropText", Add("DragAndDrop", party),
+			"yourPartyIsWaitingIndicator", Add("Waiting", party));
 
 		// The paint tool's palette of the build mode.
 		Add("PaintTool", gui, typeof(PaintToolView)).SetActive(false);
@@ -355,13 +467,55 @@ internal static class Program
 	}
 
 	/// <summary>
-	/// A child object with a label for each of the view's fields named, which point to them.
+	/// A child object carrying a view, with an object of its own for each widget, object or
+	/// transform that the view's fields point to and that is not given yet.
+	/// </summary>
+	static GameObject View(string name, GameObject parent, Type view)
+	{
+		GameObject go = Add(name, parent, view);
+		Component component = go.GetComponent(view);
+		foreach (FieldInfo field in view.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+		{
+			if ((!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null) || field.GetValue(component) != null)
+				continue;
+			if (field.FieldType == typeof(GameObject))
+				field.SetValue(component, Add(field.Name, go));
+			else if (field.FieldType == typeof(Transform))
+				field.SetValue(component, Add(field.Name, go).transform);
+			else if (typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract)
+				field.SetValue(component, Add(field.Name, go, field.FieldType).GetComponent(field.FieldType));
+		}
+		return go;
+	}
+
+	/// <summary>
+	/// A child object for each of the view's fields named, which point to them, with the widget and
+	/// the GUI component's view that the screen's binder wires: a text label, an image, a button.
 	/// </summary>
 	static void Labels(GameObject view, params string[] fields)
 	{
+		Parts(view, typeof(UILabel), typeof(Robocraft.GUI.GenericTextLabelComponentView), "label", fields);
+	}
+
+	static void Images(GameObject view, params string[] fields)
+	{
+		Parts(view, typeof(UITexture), typeof(Robocraft.GUI.GenericImageComponentView), "image", fields);
+	}
+
+	static void Buttons(GameObject view, params string[] fields)
+	{
+		Parts(view, typeof(UIButton), typeof(Robocraft.GUI.GenericButtonComponentView), "button", fields);
+	}
+
+	static void Parts(GameObject view, Type widget, Type part, string widgetField, string[] fields)
+	{
 		Component component = view.GetComponents<MonoBehaviour>()[0];
 		foreach (string field in fields)
-			Fill(component, field, Add(field, view, typeof(UILabel)));
+		{
+			GameObject go = Add(field, view, widget, part, typeof(BoxCollider));
+			Fill(go.GetComponent(part), widgetField, go.GetComponent(widget));
+			Fill(component, field, go);
+		}
 	}
 
 	static void Fill(Component component, params object[] fields)

@@ -1,12 +1,22 @@
+using Svelto.IoC;
 using Svelto.SignalChain;
 using UnityEngine;
 
 /// <summary>
 /// The play screen's brawl button: the brawl's name and image, what it shows while locked (with
-/// the message for a level lock or a megabot lock) and once unlocked, and the bonus hints.
+/// the message for a level lock or a megabot lock) and once unlocked, and the bonus hints. Its
+/// lock controller is handed this button once injection completes.
 /// </summary>
-internal sealed class BrawlButton : MonoBehaviour
+internal sealed class BrawlButton : MonoBehaviour, IInitialize
 {
+	[Inject]
+	internal BrawlLockController controller { private get; set; }
+
+	public void OnDependenciesInjected()
+	{
+		controller.BindButton(this);
+	}
+
 	public GameObject titleLabel;
 	public GameObject brawlImage;
 	public Texture2D fallbackBrawlImage;

@@ -6,12 +6,18 @@ using UnityEngine;
 /// <summary>
 /// The screen that shows the clan's season rewards: the clan's avatar, name and season, the robits
 /// won and the experience of the player, of the clan on average and in total, and the confirm
-/// button. It plays an animation as it opens and as it closes.
+/// button. It plays an animation as it opens and as it closes. Its presenter is handed this view
+/// once injection completes.
 /// </summary>
-internal sealed class ClanSeasonRewardScreenView : MonoBehaviour, IChainRoot, IChainListener
+internal sealed class ClanSeasonRewardScreenView : MonoBehaviour, IChainRoot, IChainListener, IInitialize
 {
 	[Inject]
 	internal ClanSeasonRewardPresenter presenter { private get; set; }
+
+	public void OnDependenciesInjected()
+	{
+		presenter.SetView(this);
+	}
 
 	/// <summary>
 	/// The messages that its parts send up go to its presenter.

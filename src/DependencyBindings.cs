@@ -34,5 +34,7 @@ sealed class DependencyBindings : BindingsBase, IBindingContext, IBindingsContra
         Bind<IEventHandler3, ClanXPChangedEventHandler>();
         Bind<ConnectionStateEvent, FriendClanChangedHandler>();
         Bind<BattleEndedEvent, AvatarUpdatedEventHandler>();
+        Bind<ClanJoinedEvent, ClanJoinedEventListener>();
+        Bind<ClanLeftEvent, ClanLeftEventListener>();
     }
 }

@@ -1,14 +1,24 @@
 using Mothership;
+using Svelto.IoC;
 using Svelto.SignalChain;
 using UnityEngine;
 
 /// <summary>
 /// The friend screen of the hub: its main panel, shown or hidden, laid out minimized below
 /// screenSizeSwitchHeight and maximized above it. Social messages go down to its sections and
-/// up to the social screen that holds it.
+/// up to the social screen that holds it. Its mediator is handed this screen once injection
+/// completes.
 /// </summary>
-internal sealed class FriendScreen : MonoBehaviour, IAnchorUISource
+internal sealed class FriendScreen : MonoBehaviour, IAnchorUISource, IInitialize
 {
+	[Inject]
+	internal FriendScreenMediator mediator { private get; set; }
+
+	public void OnDependenciesInjected()
+	{
+		mediator.SetFriendScreen(this);
+	}
+
 	public GameObject mainPanel;
 
 	public GameObject minimizedLayout;

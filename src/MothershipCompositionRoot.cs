@@ -90,7 +90,8 @@ internal sealed class MothershipCompositionRoot : ICompositionRoot, IUnityContex
 
     /// <summary>
     /// The catalogue of cubes holds each type of cube that the item definitions name as no copy of
-    /// another; the cubes' art isn't here, so each stands with a blank prefab named by its id. The
+    /// another; the cubes' art isn't here, so each stands with a blank prefab named by its id, whose
+    /// editor and battle looks are blank objects too. The
     /// definitions were loaded before the hub, so they answer at once; the catalogue then takes the
     /// copies and the definitions' values.
     /// </summary>
@@ -106,6 +107,11 @@ internal sealed class MothershipCompositionRoot : ICompositionRoot, IUnityContex
                 {
                     GameObject prefab = new GameObject(definition.Key.ID.ToString());
                     prefab.SetActive(false);
+                    CubeInstance look = prefab.AddComponent<CubeInstance>();
+                    look.editorCube = new GameObject(prefab.name);
+                    look.editorCube.SetActive(false);
+                    look.simulationCube = new GameObject(prefab.name);
+                    look.simulationCube.SetActive(false);
                     cubes[definition.Key.ID] = new CubeTypeData(definition.Key, prefab);
                 }
             }
@@ -280,6 +286,16 @@ internal sealed class MothershipCompositionRoot : ICompositionRoot, IUnityContex
         container.BindSelf<FriendScreenMediator>();
         container.BindSelf<TauntsMothershipController>();
         container.BindSelf<StartupCommand>();
+        container.Bind<SocialChatPresenter>().AsSingle<MothershipChatPresenter>();
+        container.BindSelf<ApplicationContextProvider>();
+        container.BindSelf<ChatChannelCollection>();
+        container.BindSelf<ChatService>();
+        container.BindSelf<ChatInputBinder>();
+        container.BindSelf<AudioEventPoster>();
+        container.BindSelf<TrieTextFilter>();
+        container.Bind<FriendsPresenterBase>().AsSingle<ConfirmDialogPresenter>();
+        container.BindSelf<PartyPopupMenu>();
+        container.BindSelf<GameModePresenter>();
         container.BindSelf<SettingsScreenComponent>();
         container.BindSelf<ControlsScreenPresenter>();
         container.BindSelf<InputActionsRepository>();
@@ -300,10 +316,19 @@ internal sealed class MothershipCompositionRoot : ICompositionRoot, IUnityContex
             if (behaviour != null)
                 ((IUnityContextHierarchyChangedListener)this).OnMonobehaviourAdded(behaviour);
         }
+        IContainer container = installer.GetContainer();
+        container.Inject(new CustomGamePartyBuilder()).BuildPartyView(contextHolder.GetComponentInChildren<Mothership.GUI.CustomGames.CustomGamePartyGUIView>(true).gameObject);
     }
 
+    /// <summary>
+    /// The social GUI is bound before the framework is initialized, so the startup finds its views.
+    /// </summary>
     void ICompositionRoot.OnContextInitialized()
     {
+        IContainer container = installer.GetContainer();
+        // The social GUI's root is the first child of the built object, not the object itself.
+        GameObject socialGuiRoot = container.Build<IGameObjectFactory>().Build(StringLookup.Lookup(1458702074)).transform.GetChild(0).gameObject;
+        container.Inject(new SocialGuiBinder()).InitializeSocialGui(socialGuiRoot);
         installer.GetContextNotifier().NotifyFrameworkInitialized();
     }
 

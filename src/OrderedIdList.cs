@@ -1,15 +1,21 @@
 using System;
 using System.Collections.Generic;
+using Svelto.DataStructures;
+using Svelto.IoC;
 
 /// <summary>
 /// The order in which the garage lists its slots: the ids that the server keeps, in its order,
-/// then any slot that it does not know yet, in id order. A rebuild tells the listeners that the list
-/// changed.
+/// then any slot that it does not know yet, in id order. A rebuild hands the garage's row of slots
+/// the robots in that order, with the selected one and the price of a new slot, and tells the
+/// listeners that the list changed.
 /// </summary>
 internal sealed class OrderedIdList
 {
 	private readonly List<uint> _ids = new List<uint>();
 	private Action _changed = delegate { };
+
+	[Inject]
+	internal GarageSlotController2 Row { private get; set; }
 
 	public void AddChangedListener(Action listener)
 	{
@@ -43,6 +49,10 @@ internal sealed class OrderedIdList
 		added.Sort();
 		foreach (int id in added)
 			_ids.Add((uint)id);
+		FasterList<ItemData2> loadouts = new FasterList<ItemData2>();
+		foreach (uint id in _ids)
+			loadouts.Add(slots[(int)id]);
+		Row.SetSlots(loadouts, currentSlotId, slotCost);
 		_changed();
 	}
 }

@@ -25,7 +25,7 @@ internal sealed class SaveScreenshotRequest : SaveThumbnailRequest, IServiceRequ
 		{
 			Directory.CreateDirectory(UserFileNaming.GetDataDirectory());
 		}
-		// Dictionary-style Add throws if the key is already cached, and then nothing is written.
+		// A thumbnail saved again replaces the one cached under its name.
 		ClientCache.textureCache.Add(data.name, data.texture);
 		string path = UserFileNaming.GetDataPath(StringLookup.Lookup(1458746763) + data.name);
 		File.WriteAllBytes(path, data.texture.EncodeToPNG());

@@ -1,13 +1,23 @@
 using System;
 using System.Collections;
+using Svelto.IoC;
 using UnityEngine;
 
 /// <summary>
 /// Renders the robot in the garage through its own camera into thumbnail textures: a new texture
-/// is allocated, then a render fills the texture last allocated.
+/// is allocated, then a render fills the texture last allocated. The thumbnails' manager is handed
+/// this creator once injection completes.
 /// </summary>
-internal sealed class ThumbnailCreator : MonoBehaviour
+internal sealed class ThumbnailCreator : MonoBehaviour, IInitialize
 {
+    [Inject]
+    internal SlotThumbnailManager manager { private get; set; }
+
+    public void OnDependenciesInjected()
+    {
+        manager.SetThumbnailCreator(this);
+    }
+
     public enum TemplateThumbnailType
     {
         GarageThumbnail,

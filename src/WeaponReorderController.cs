@@ -11,9 +11,10 @@ internal sealed class WeaponReorderController : IWaitForFrameworkDestruction, II
 {
 #region API
 	/// <summary>
-	/// Stays null until the profile request succeeds; the cube handlers below dereference it.
+	/// Empty until the profile request succeeds and its order replaces it, so the cubes placed
+	/// before the answer are ordered in it.
 	/// </summary>
-	MachineWeaponOrder availableActivableSlots;
+	MachineWeaponOrder availableActivableSlots = new MachineWeaponOrder(new int[0]);
 
 	bool isActivableCubeAttached = false;
 

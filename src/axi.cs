@@ -1,7 +1,7 @@
 /// <summary>
 /// Pairs each web services event interface with its handler: the developer message, the custom
-/// game's refresh, configuration, kick, declined invitation, leader and invitation, and
-/// maintenance.
+/// game's refresh, configuration, kick, declined invitation, leader, invitation and players
+/// joining, the brawl's unlock, and maintenance.
 /// </summary>
 internal sealed class axi : BindingsBase, IPhotonEventDispatcher
 {
@@ -14,6 +14,8 @@ internal sealed class axi : BindingsBase, IPhotonEventDispatcher
 		Bind<djw, CustomGameDeclinedInvitationListener>();
 		Bind<LeaderChangedEvent, CustomGameLeaderChangedListener>();
 		Bind<GameCreatedEvent, CustomGameInvitationListener>();
+		Bind<CustomGamePlayerJoinedEvent, CustomGamePlayerJoinedListener>();
+		Bind<UnlockCompletedSignal, BrawlUnlockCompletedListener>();
 		Bind<MaintenanceModeEventHandler, MaintenanceModeEventHandler>();
 	}
 }

@@ -9,7 +9,8 @@ namespace Mothership
 	/// <summary>
 	/// The garage's row of robot slots: the slots' template and layout, the scroll bar and the
 	/// arrows that scroll the row, the new robot button, and the dialog that offers the tutorial.
-	/// A slot clicked asks the garage to select its robot.
+	/// A slot clicked asks the garage to select its robot. The garage and its row of slots are handed
+	/// this view once injection completes.
 	/// </summary>
 	internal sealed class GarageView : MonoBehaviour, IChainListener, IInitialize
 	{
@@ -47,9 +48,13 @@ namespace Mothership
 		[Inject]
 		internal IContainer Container { private get; set; }
 
+		[Inject]
+		internal GarageSlotController2 Row { private get; set; }
+
 		public void OnDependenciesInjected()
 		{
 			Mediator.SetGarageView(this);
+			Row.BindView(this);
 		}
 
 		public void Listen(object message)

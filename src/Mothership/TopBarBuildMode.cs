@@ -1,12 +1,22 @@
+using Svelto.IoC;
 using UnityEngine;
 
 namespace Mothership
 {
     /// <summary>
-    /// The top bar shown in build mode in place of the normal one.
+    /// The top bar shown in build mode in place of the normal one; the top-bar screen is handed
+    /// it once injection completes.
     /// </summary>
-    internal sealed class TopBarBuildMode : MonoBehaviour
+    internal sealed class TopBarBuildMode : MonoBehaviour, IInitialize
     {
+        [Inject]
+        internal CompositionRoot3 screen { private get; set; }
+
+        public void OnDependenciesInjected()
+        {
+            screen.SetTopBarBuildMode(this);
+        }
+
         public void Build()
         {
             gameObject.SetActive(false);

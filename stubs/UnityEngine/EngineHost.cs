@@ -29,15 +29,19 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// A prefab that Resources.Load gives under that path: the object and its children leave the
+		/// An asset that Resources.Load gives under that path. A prefab and its children leave the
 		/// scene and stand as an asset, as a prefab of the project does.
 		/// </summary>
-		public static void RegisterResource(string path, GameObject prefab)
+		public static void RegisterResource(string path, Object asset)
 		{
-			prefab.transform.SetParent(null, false);
-			prefab.isAsset = true;
-			Unregister(prefab);
-			Resources.registered[path] = prefab;
+			GameObject prefab = asset as GameObject;
+			if (prefab != null)
+			{
+				prefab.transform.SetParent(null, false);
+				prefab.isAsset = true;
+				Unregister(prefab);
+			}
+			Resources.registered[path] = asset;
 		}
 
 		public static void KeyDown(KeyCode key) { Input.Press(key, true); }

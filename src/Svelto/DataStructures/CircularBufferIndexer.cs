@@ -3,7 +3,8 @@ using System.Collections.Generic;
 namespace Svelto.DataStructures
 {
     /// <summary>
-    /// A dictionary of a fixed capacity: adding a key past it forgets the oldest key.
+    /// A dictionary of a fixed capacity: adding a key past it forgets the oldest key; adding a key
+    /// that it holds replaces its value, as a cache saved again does.
     /// </summary>
     public class CircularBufferIndexer<TKey, TVal>
     {
@@ -28,6 +29,12 @@ namespace Svelto.DataStructures
 
         public void Add(TKey key, TVal value)
         {
+            if (_values.ContainsKey(key))
+            {
+                _values[key] = value;
+                return;
+            }
+
             if (_values.Count == _capacity)
                 _values.Remove(_order.Dequeue());
 

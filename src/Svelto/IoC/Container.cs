@@ -43,10 +43,14 @@ namespace Svelto.IoC
             return (TContractor)instance;
         }
 
+        /// <summary>
+        /// An object injected again, such as a view that its screen's factory wires after the scene
+        /// gave it, takes the bindings made since; it is initialized once.
+        /// </summary>
         public TContractor Inject<TContractor>(TContractor instance)
         {
-            if (instance != null)
-                InjectOnce(instance);
+            if (instance != null && InjectOnce(instance) == false)
+                InjectMembers(instance);
 
             return instance;
         }
