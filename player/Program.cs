@@ -5,7 +5,8 @@
 //   type OBJECT TEXT | click OBJECT | key KEYCODE | wait FRAMES | screen
 // OBJECT is an active object's name or path (Root/Child). `screen` prints the active objects and the
 // text of their visible labels: the stand-in's plain rendering. The game's server addresses point at
-// GAME_SERVER_HOST, or `--server HOST`; this machine (localhost) when neither is given.
+// GAME_SERVER_HOST, or `--server HOST`; this machine (localhost) when neither is given. The game's
+// servers' stand-in (stubs/GameServer) answers them there, and the client's connections in process.
 using System;
 using System.Collections.Concurrent;
 using System.Reflection;
@@ -23,6 +24,9 @@ internal static class Program
 		if (at >= 0 && at + 1 < args.Length)
 			server = args[at + 1];
 		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", string.IsNullOrEmpty(server) ? "localhost" : server);
+		GameServer.Server gameServer = new GameServer.Server();
+		ExitGames.Client.Photon.PhotonServer.Current = gameServer;
+		gameServer.ServeHttp(Environment.GetEnvironmentVariable("GAME_SERVER_HOST"));
 
 		RegisterScenes();
 		BuildLoginScene();

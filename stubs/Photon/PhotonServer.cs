@@ -1,4 +1,6 @@
 // Stand-in for the game's servers at the other end of PhotonPeer: the one seam where their answers go.
+using System;
+
 namespace ExitGames.Client.Photon
 {
     // The servers can't be had: PhotonServer.Current answers every peer of this process. This base
@@ -28,6 +30,13 @@ namespace ExitGames.Client.Photon
 
         public virtual void OnDisconnect(PhotonServerConnection connection)
         {
+        }
+
+        // An array of the custom type that a peer registered under code, its items read from their
+        // wire forms: a server shares the bytes of the client's types, not the types.
+        public static Array CustomArray(byte code, params byte[][] items)
+        {
+            return Protocol.CustomArray(code, items);
         }
     }
 

@@ -42,6 +42,18 @@ namespace ExitGames.Client.Photon
             }
         }
 
+        internal static Array CustomArray(byte code, byte[][] items)
+        {
+            CustomType custom;
+            lock (CustomByType)
+                if (!CustomByCode.TryGetValue(code, out custom))
+                    throw new InvalidDataException("No custom type is registered under code " + code);
+            Array array = Array.CreateInstance(custom.Type, items.Length);
+            for (int i = 0; i < items.Length; i++)
+                array.SetValue(custom.Deserialize(items[i]), i);
+            return array;
+        }
+
         internal static byte[] Serialize(object value)
         {
             MemoryStream stream = new MemoryStream();

@@ -1,0 +1,176 @@
+// The game's servers' stand-in: the game's data that its answers carry (the cube list, what a new player starts with, prices), in the forms that the client reads.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using ExitGames.Client.Photon;
+
+namespace GameServer
+{
+	public static class Catalog
+	{
+		// The return codes that the client tells apart: not enough currency, no free garage slot.
+		public const short NotEnoughCurrency = 17, TooManySlots = 18;
+
+		public const int MaxGarageSlots = 10;
+		public const long GarageSlotPrice = 1000;
+
+		public const uint Block = 0x1, Wheel = 0x2, Laser = 0x3;
+
+		/// <summary>
+		/// A cube type: its category and size as the client numbers them, its item type, CPU, health
+		/// and price.
+		/// </summary>
+		sealed class CubeType
+		{
+			public uint Category, Size, Cpu, Price;
+			public int Health;
+			public string ItemType;
+		}
+
+		static readonly Dictionary<uint, CubeType> CubeTypes = new Dictionary<uint, CubeType>
+		{
+			{ Block, new CubeType { Cpu = 1, Health = 100, Price = 10, ItemType = "NotAFunctionalItem" } },
+			{ Wheel, new CubeType { Category = 1, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
+			{ Laser, new CubeType { Category = 100, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
+		};
+
+		public static readonly Dictionary<uint, uint> StartingCubes = new Dictionary<uint, uint>
+		{
+			{ Block, 100 },
+			{ Wheel, 8 },
+			{ Laser, 2 },
+		};
+
+		/// <summary>
+		/// A plate of 3 by 4 blocks on four wheels, with a laser on top.
+		/// </summary>
+		public static Robot StartingRobot(uint id)
+		{
+			List<uint> cubes = new List<uint>();
+			for (uint x = 0; x < 3; x++)
+				for (uint z = 0; z < 4; z++)
+					cubes.AddRange(new uint[] { Block, 10 + x, 1, 10 + z });
+			cubes.AddRange(new uint[] { Wheel, 9, 1, 10, Wheel, 13, 1, 10, Wheel, 9, 1, 13, Wheel, 13, 1, 13, Laser, 11, 2, 11 });
+			return Robot.Build(id, "Robot", cubes.ToArray());
+		}
+
+		public static bool IsCubeType(uint type)
+		{
+			return CubeTypes.ContainsKey(type);
+		}
+
+		public static uint Price(uint type)
+		{
+			return CubeTypes[type].Price;
+		}
+
+		/// <summary>
+		/// The cube list: each type by its id in hexadecimal, with its CPU, health, category, size,
+		/// item type and sprite.
+		/// </summary>
+		public static Dictionary<string, Hashtable> CubeList()
+		{
+			Dictionary<string, Hashtable> list = new Dictionary<string, Hashtable>();
+			foreach (KeyValuePair<uint, CubeType> cube in CubeTypes)
+				list[cube.Key.ToString("x")] = Server.Table(
+					"#1458805962", (int)cube.Value.Cpu,
+					"#1458805818", cube.Value.Health,
+					"#1458806690", (int)cube.Value.Category,
+					"#1458806649", (int)cube.Value.Size,
+					"#1458806646", cube.Value.ItemType,
+					"#1458806551", "cube" + cube.Key.ToString("x"),
+					"#1458806586", (int)cube.Key);
+			return list;
+		}
+
+		/// <summary>
+		/// The rarity of each cube type: all common, with no ammunition or damage of their own.
+		/// </summary>
+		public static Dictionary<string, Hashtable> CubeRarities()
+		{
+			Dictionary<string, Hashtable> rarities = new Dictionary<string, Hashtable>();
+			foreach (uint type in CubeTypes.Keys)
+				rarities[type.ToString("x")] = Server.Table(
+					"#1458809045", "#1458809024",
+					"#1458808917", 0,
+					"#1458808897", 0,
+					"#1458809761", 0,
+					"#1458809743", false,
+					"#1458809843", false,
+					"#1458809829", false,
+					"#1458731675", "cube" + type.ToString("x"));
+			return rarities;
+		}
+
+		/// <summary>
+		/// The colour palette: a count, then per colour its primary, secondary and tertiary RGB and
+		/// whether it is enabled.
+		/// </summary>
+		public static byte[] Palette()
+		{
+			byte[][] colours =
+			{
+				new byte[] { 200, 200, 200, 120, 120, 120, 60, 60, 60 },
+				new byte[] { 200, 40, 40, 120, 20, 20, 60, 10, 10 },
+				new byte[] { 40, 80, 200, 20, 40, 120, 10, 20, 60 },
+			};
+			MemoryStream stream = new MemoryStream();
+			using (BinaryWriter writer = new BinaryWriter(stream))
+			{
+				writer.Write(colours.Length);
+				foreach (byte[] colour in colours)
+				{
+					writer.Write(colour);
+					writer.Write(true);
+				}
+			}
+			return stream.ToArray();
+		}
+
+		/// <summary>
+		/// The experience needed for each level.
+		/// </summary>
+		public static Hashtable LevelThresholds()
+		{
+			Hashtable levels = new Hashtable();
+			for (int level = 1; level <= 20; level++)
+				levels[level] = (level - 1) * 1000;
+			return levels;
+		}
+
+		/// <summary>
+		/// Two floats: the seconds before healing starts and the seconds to heal fully.
+		/// </summary>
+		public static byte[] AutoRegenHealth()
+		{
+			MemoryStream stream = new MemoryStream();
+			using (BinaryWriter writer = new BinaryWriter(stream))
+			{
+				writer.Write(5f);
+				writer.Write(10f);
+			}
+			return stream.ToArray();
+		}
+
+		/// <summary>
+		/// The practice mode's score multipliers: a damage amplifier, no stats of their own, then the
+		/// enemies' radius, height, speed, life time, id and personal space.
+		/// </summary>
+		public static byte[] ScoreMultipliers()
+		{
+			MemoryStream stream = new MemoryStream();
+			using (BinaryWriter writer = new BinaryWriter(stream))
+			{
+				writer.Write(1f);
+				writer.Write(0);
+				writer.Write(1f);
+				writer.Write(2f);
+				writer.Write(5f);
+				writer.Write(60u);
+				writer.Write(0u);
+				writer.Write(3f);
+			}
+			return stream.ToArray();
+		}
+	}
+}
