@@ -13,6 +13,7 @@ public class GameServerTests
     public void ANewPlayerSignsInOnTheLoginScreenAndReadsTheAccountThatTheServerMadeForIt()
     {
         PhotonServer previous = PhotonServer.Current;
+        CloseConnections();
         PhotonServer.Current = new GameServer.Server();
         var root = new GameObject("UIRoot");
         root.SetActive(false);
@@ -26,12 +27,21 @@ public class GameServerTests
             login.errorDialog = New<GenericErrorDialogue>("ErrorDialog", root);
             typeof(Login.Login).GetField("_loginWebservicesRequestFactory", BindingFlags.Instance | BindingFlags.NonPublic)
                 .SetValue(login, new Login.LoginWebservicesRequestFactory());
+            var capture = New<Login.EmailCapture>("EmailCapture", root);
+            capture.ValidateEmailDialog = New<Login.EmailReminderDialog>("EmailReminderDialog", capture.gameObject);
+            capture.ValidateEmailDialog.Panel = capture.ValidateEmailDialog.gameObject.AddComponent<UIPanel>();
+            capture.ValidateEmailDialog.Submit = New<UIButton>("Submit", capture.ValidateEmailDialog.gameObject);
+            capture.ValidateEmailDialog.Skip = New<UIButton>("Skip", capture.ValidateEmailDialog.gameObject);
+            capture.ValidateEmailDialog.Cancel = New<UIButton>("Cancel", capture.ValidateEmailDialog.gameObject);
+            login.EmailCapture = capture;
             login.username.value = "newcomer";
             login.password.value = "secret";
 
             login.OnClickLoginButton();
-            // The user's standing is the last answer of the sign-in before the e-mail capture.
-            RunUntil(() => Authentication.User.Instance().UserBuildNo != null);
+            // An account with an e-mail address not yet validated: after the version check, the
+            // maintenance check and the user's standing, the login waits on the reminder.
+            Authentication.User.Instance().Flags.Add("email");
+            RunUntil(() => capture.ValidateEmailDialog.gameObject.activeSelf);
 
             long wallet = -1;
             var walletRequest = new GetLastTimestampTask();
@@ -41,6 +51,7 @@ public class GameServerTests
             GlobalState.cubeCounts = null;
             new CubeTypeCountsRequest().SetAnswer(new ServiceAnswer<ReadOnlyDictionary<CubeTypeID, uint>>(value => unused = value)).Execute();
             FriendListHolder friends = null;
+            SessionCache.friends = null;
             new GetFriendsRequest().SetAnswer(new ServiceAnswer<FriendListHolder>(value => friends = value)).Execute();
             RunUntil(() => wallet >= 0 && unused != null && friends != null);
 
@@ -53,14 +64,25 @@ public class GameServerTests
         }
         finally
         {
-            SharedServices.ResetInstance();
-            SharedState.ResetAll();
-            GlobalEventBus.Shutdown();
-            ServiceSingleton.ReleaseInstance();
-            ChatSingleton.ResetAll();
+            CloseConnections();
             PhotonServer.Current = previous;
             UnityEngine.Object.Destroy(root);
         }
+    }
+
+    /// <summary>
+    /// Closes the client's connections as the login screen does, and lets them see it, so that
+    /// each test's server sees its own.
+    /// </summary>
+    static void CloseConnections()
+    {
+        SharedServices.ResetInstance();
+        SharedState.ResetAll();
+        GlobalEventBus.Shutdown();
+        ServiceSingleton.ReleaseInstance();
+        ChatSingleton.ResetAll();
+        for (int frame = 0; frame < 3; frame++)
+            EngineHost.RunFrame();
     }
 
     static void RunUntil(Func<bool> done)

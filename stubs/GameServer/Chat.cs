@@ -1,4 +1,4 @@
-// The game's servers' stand-in: the chat server's operations (channels, messages, ignores, sanctions) by the client's ChatOperationCode numbers, the lobby's (the battle queue, where no battle is found) and the single-player server's.
+// The game's servers' stand-in: the chat server's operations (channels, private messages, ignores, sanctions) by the client's ChatOperationCode numbers, the lobby's (the battle queue, where no battle is found) and the single-player server's.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -36,19 +36,6 @@ namespace GameServer
 				if (channels.TryGetValue(call.Name(3), out channel) && channel.Members.Remove(call.Account.Name))
 					foreach (string member in channel.Members)
 						Send(GetAccount(member), chat, 5, Params(3, channel.Name, 22, call.Account.Name));
-				return None;
-			});
-			On(chat, 2, call =>
-			{
-				ChatChannel channel;
-				if (!channels.TryGetValue(call.Name(3), out channel) || !channel.Members.Contains(call.Account.Name))
-					throw new Refusal(-1, "Not in the channel " + call.Name(3));
-				foreach (string member in channel.Members)
-				{
-					Account other = GetAccount(member);
-					if (!other.BlockedNames.Contains(call.Account.Name))
-						Send(other, chat, 1, Params(3, channel.Name, 1, channel.Type, 5, call.Account.Name, 2, call.Name(2)));
-				}
 				return None;
 			});
 			On(chat, 3, call =>
@@ -104,7 +91,6 @@ namespace GameServer
 			Service single = Service.SinglePlayer;
 			On(single, 14, call => Params(10, PracticePlayers(call.Account)));
 			On(single, 15, call => None);
-			On(single, 16, call => None);
 			On(single, 17, call => Params(14, 0));
 		}
 

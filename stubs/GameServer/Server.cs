@@ -127,8 +127,12 @@ namespace GameServer
 
 		public override void OnDisconnect(PhotonServerConnection connection)
 		{
+			Session session = (Session)connection.State;
 			lock (sessions)
-				sessions.Remove((Session)connection.State);
+				sessions.Remove(session);
+			if (session.Service == Service.Social && session.Account != null && !IsOnline(session.Account))
+				lock (accounts)
+					SendFriendStatus(session.Account, false);
 		}
 
 		public override OperationResponse OnOperationRequest(PhotonServerConnection connection, OperationRequest request)
@@ -223,6 +227,8 @@ namespace GameServer
 			string version = data.Substring(colon + 1);
 			int space = version.IndexOf(' ');
 			call.Session.Version = space < 0 ? version : version.Substring(0, space);
+			if (call.Session.Service == Service.Social)
+				SendFriendStatus(call.Session.Account, true);
 			return None;
 		}
 

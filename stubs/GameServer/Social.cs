@@ -190,7 +190,9 @@ namespace GameServer
 				if (!clan.Ranks.ContainsKey(member.Name))
 					throw new Refusal(28, member.Name + " isn't in the clan");
 				clan.Ranks[member.Name] = Convert.ToInt32(call.Parameters[38]);
-				SendToClan(clan, 23, Params(1, member.Name, 38, clan.Ranks[member.Name]));
+				// The client can't unbox the rank that the event would carry (it reads a nullable
+				// enum), so the members hear only whose data changed.
+				SendToClan(clan, 23, Params(1, member.Name));
 				return None;
 			});
 			On(social, 40, call =>
@@ -245,6 +247,18 @@ namespace GameServer
 			On(social, 54, call => Params(60, false));
 			On(social, 55, call => Params(60, false));
 			On(social, 56, call => None);
+		}
+
+		/// <summary>
+		/// The friends hear that the account came online or went offline, with their invite state.
+		/// </summary>
+		void SendFriendStatus(Account account, bool online)
+		{
+			foreach (string name in account.Friends.Keys)
+			{
+				Account friend = GetAccount(name);
+				Send(friend, Service.Social, 4, Params(1, account.Name, 2, online, 3, (byte)friend.Friends[account.Name]));
+			}
 		}
 
 		bool IsOnline(Account account)

@@ -227,7 +227,8 @@ namespace GameServer
 			On(ws, 91, call => Params(96, Table("#1458806129", 0, "#1458806126", 0)));
 			On(ws, 95, call => Params(100, Table("#1458811018", 0, "#1458811120", 0)));
 
-			// Custom games: one session per leader, which those invited join.
+			// Custom games: one session per leader, which those invited join; the members hear of each
+			// change.
 			On(ws, 0, call => Params(168, 0, 189, Table("#1458806156", 0, "#1458803455", false, "#1458806269", string.Empty, "#1458806255", string.Empty, "#1458806238", false)));
 			On(ws, 143, call =>
 			{
@@ -251,11 +252,16 @@ namespace GameServer
 				call.Account.CustomGameInvite = null;
 				if (game == null)
 					return Params(168, 3);
+				game.Invited.Remove(call.Account.Name);
 				if (call.Get<bool>(173))
 				{
-					game.Invited.Remove(call.Account.Name);
 					game.Members.Add(call.Account.Name);
 					call.Account.CustomGame = game;
+					RefreshCustomGame(game);
+				}
+				else
+				{
+					Send(GetAccount(game.Leader), ws, 14, Params(190, Table("#1458803344", call.Account.Name)));
 				}
 				return Params(168, 0);
 			});
@@ -263,7 +269,10 @@ namespace GameServer
 			{
 				if (call.Account.CustomGame == null)
 					throw new Refusal(-1, "Not in a custom game");
-				call.Account.CustomGame.Properties[Convert.ToString(call.Parameters[176])] = Convert.ToString(call.Parameters[177]);
+				string field = Convert.ToString(call.Parameters[176]), value = Convert.ToString(call.Parameters[177]);
+				call.Account.CustomGame.Properties[field] = value;
+				foreach (string member in call.Account.CustomGame.Members)
+					Send(GetAccount(member), ws, 11, Params(181, Table("#1458803368", field, "#1458803364", value)));
 				return Params(168, 0);
 			});
 			On(ws, 150, call =>
@@ -277,6 +286,7 @@ namespace GameServer
 				if (kicked == null || !game.Members.Contains(kicked.Name))
 					return Params(168, 1);
 				LeaveCustomGame(kicked);
+				Send(kicked, ws, 13, Params(184, Table("#1458803257", string.Empty, "#1458803255", false)));
 				return Params(168, 3);
 			});
 			On(ws, 151, call => Params(168, call.Account.CustomGame == null ? 2 : 0));
@@ -319,7 +329,7 @@ namespace GameServer
 				order[i] = (int)robot.Id;
 				slots[(int)robot.Id] = Table(
 					"#1458747110", robot.Name,
-					"#1458808214", robot.CubeCount(),
+					"#1458808214", (int)robot.CubeCount(),
 					"#1458808312", 1,
 					"#1458808308", false,
 					"#1458808293", new Dictionary<string, int>(),
@@ -513,6 +523,7 @@ namespace GameServer
 				return Params(168, 2);
 			game.Invited.Add(invitee.Name);
 			invitee.CustomGameInvite = game;
+			RefreshCustomGame(game);
 			return Params(168, 4);
 		}
 
@@ -525,6 +536,16 @@ namespace GameServer
 			game.Members.Remove(account.Name);
 			if (game.Leader == account.Name && game.Members.Count > 0)
 				game.Leader = game.Members[0];
+			RefreshCustomGame(game);
+		}
+
+		/// <summary>
+		/// The members hear that the session changed, and fetch it again.
+		/// </summary>
+		void RefreshCustomGame(CustomGame game)
+		{
+			foreach (string member in game.Members)
+				Send(GetAccount(member), Service.WebServices, 10, Params(172, game.Leader));
 		}
 
 		/// <summary>

@@ -97,18 +97,18 @@ namespace ExitGames.Client.Photon
             return OpCustom(new OperationRequest { OperationCode = customOpCode, Parameters = customOpParameters }, sendReliable, 0, false);
         }
 
-        // Delivers to the listener every response, event and status that has arrived.
+        // Delivers to the listener every response, event and status that has arrived; what the
+        // server answers to requests sent meanwhile arrives by the next call.
         public virtual void Service()
         {
-            while (true)
+            int arrived;
+            lock (incoming)
+                arrived = incoming.Count;
+            for (; arrived > 0; arrived--)
             {
                 Action next;
                 lock (incoming)
-                {
-                    if (incoming.Count == 0)
-                        return;
                     next = incoming.Dequeue();
-                }
                 next();
             }
         }

@@ -81,12 +81,18 @@ namespace ExitGames.Client.Photon
                 writer.Write(NullCode);
                 return;
             }
+            // An enum travels as its underlying number, and arrives as that number (so do arrays of
+            // enums).
+            if (value is Enum)
+                value = Convert.ChangeType(value, Enum.GetUnderlyingType(value.GetType()));
             WriteType(writer, value.GetType());
             WriteBody(writer, value);
         }
 
         static void WriteType(BinaryWriter writer, Type type)
         {
+            if (type.IsEnum)
+                type = Enum.GetUnderlyingType(type);
             int primitive = Array.IndexOf(Primitives, type);
             if (primitive > 0)
             {
