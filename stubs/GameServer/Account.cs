@@ -19,7 +19,6 @@ namespace GameServer
 		public int[] WeaponOrder = new int[0];
 		public int ControlType;
 		public bool[] ControlOptions = new bool[3];
-		public int ThumbnailVersion;
 
 		/// <summary>
 		/// The number of cubes of each type that the robot is made of.

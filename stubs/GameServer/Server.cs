@@ -32,7 +32,7 @@ namespace GameServer
 	}
 
 	/// <summary>
-	/// One connected peer: its service, the account that signed in on it and the room it joined.
+	/// One connected peer: its service and the account that signed in on it.
 	/// </summary>
 	public sealed class Session
 	{
@@ -40,7 +40,6 @@ namespace GameServer
 		public readonly PhotonServerConnection Connection;
 		public Account Account;
 		public string Version;
-		public string Room;
 
 		public Session(Service service, PhotonServerConnection connection)
 		{
@@ -54,7 +53,6 @@ namespace GameServer
 	/// </summary>
 	public sealed class Call
 	{
-		public Server Server;
 		public Session Session;
 		public Dictionary<byte, object> Parameters;
 
@@ -77,7 +75,7 @@ namespace GameServer
 
 	public sealed partial class Server : PhotonServer
 	{
-		const byte Authenticate = 230, AuthDataKey = 221, JoinOrCreateRoom = 250, RoomNameKey = 255;
+		const byte Authenticate = 230, AuthDataKey = 221, JoinOrCreateRoom = 250;
 
 		// The address and application name that each connection class names.
 		static readonly Dictionary<string, Service> Addresses = new Dictionary<string, Service>
@@ -100,7 +98,8 @@ namespace GameServer
 			foreach (Service service in Enum.GetValues(typeof(Service)))
 			{
 				On(service, Authenticate, SignIn);
-				On(service, JoinOrCreateRoom, JoinRoom);
+				// The room that a connection joins is the player's own; nothing is kept of it.
+				On(service, JoinOrCreateRoom, call => None);
 			}
 			// The anti-cheat challenge: the token goes out under key 12 and the client's answer
 			// comes back (under 64 and 12), after which the client authenticates.
@@ -148,7 +147,7 @@ namespace GameServer
 			try
 			{
 				lock (accounts)
-					response.Parameters = handler(new Call { Server = this, Session = session, Parameters = request.Parameters });
+					response.Parameters = handler(new Call { Session = session, Parameters = request.Parameters });
 			}
 			catch (Exception error)
 			{
@@ -229,12 +228,6 @@ namespace GameServer
 			call.Session.Version = space < 0 ? version : version.Substring(0, space);
 			if (call.Session.Service == Service.Social)
 				SendFriendStatus(call.Session.Account, true);
-			return None;
-		}
-
-		Dictionary<byte, object> JoinRoom(Call call)
-		{
-			call.Session.Room = call.Name(RoomNameKey);
 			return None;
 		}
 

@@ -508,10 +508,11 @@ namespace GameServer
 			return Params(36, members.ToArray(), 51, 0f, 31, clan.Name, 32, clan.Description, 34, clan.Type);
 		}
 
-		void SendToClan(Clan clan, byte code, Dictionary<byte, object> parameters)
+		void SendToClan(Clan clan, byte code, Dictionary<byte, object> parameters, Account except = null)
 		{
 			foreach (string member in clan.Ranks.Keys)
-				Send(GetAccount(member), Service.Social, code, parameters);
+				if (GetAccount(member) != except)
+					Send(GetAccount(member), Service.Social, code, parameters);
 		}
 
 		Dictionary<byte, object> CreateClan(Call call)
@@ -540,18 +541,10 @@ namespace GameServer
 			if (byInvite ? !account.ClanInvites.Contains(clan.Name) : clan.Type != 0)
 				throw new Refusal(byInvite ? NoInvite : ClanClosed, "The clan " + clan.Name + " takes members by invite");
 			DropClanInvite(account, clan.Name);
-			SendToClan(clan, 28, Params(1, ClanMemberTableFor(clan, account)));
 			clan.Ranks[account.Name] = 0;
 			account.Clan = clan.Name;
+			SendToClan(clan, 28, Params(1, ClanMemberTable(clan, account.Name)), account);
 			return ClanParams(clan);
-		}
-
-		Hashtable ClanMemberTableFor(Clan clan, Account account)
-		{
-			clan.Ranks[account.Name] = 0;
-			Hashtable table = ClanMemberTable(clan, account.Name);
-			clan.Ranks.Remove(account.Name);
-			return table;
 		}
 
 		Dictionary<byte, object> InviteToClan(Call call)
@@ -615,6 +608,11 @@ namespace GameServer
 			clans[newName] = clan;
 			foreach (string member in clan.Ranks.Keys)
 				GetAccount(member).Clan = newName;
+			foreach (string invited in clan.Inviters.Keys)
+			{
+				List<string> invites = GetAccount(invited).ClanInvites;
+				invites[invites.IndexOf(oldName)] = newName;
+			}
 			SendToClan(clan, 26, Params(31, oldName, 44, newName, 1, account.Name));
 		}
 	}
