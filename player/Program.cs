@@ -182,10 +182,16 @@ internal static class Program
 			"cancelButtonText", Add("Label", cancel, typeof(UILabel)).GetComponent<UILabel>(),
 			"graphicHolder", window);
 
-		// Its capture dialog isn't built: the dialog's e-mail pattern uses subroutine calls, (?1),
-		// which .NET's Regex rejects, so the dialog throws when it is made.
 		GameObject emailCapture = Add("EmailCapture", loginObject, typeof(Login.EmailCapture));
+		Login.EmailCaptureDialog captureDialog = Dialog<Login.EmailCaptureDialog>("EmailCaptureDialog", emailCapture);
+		captureDialog.EmailAddress = Add("EmailAddress", captureDialog.gameObject, typeof(UIInput)).GetComponent<UIInput>();
+		captureDialog.EmailAddress.label = Add("Text", captureDialog.EmailAddress.gameObject, typeof(UILabel)).GetComponent<UILabel>();
+		captureDialog.EmailAddressMessage = Add("Message", captureDialog.gameObject, typeof(UILabel)).GetComponent<UILabel>();
+		captureDialog.Submit = Button("SubmitEmail", captureDialog.gameObject, captureDialog, "OnSubmitClicked");
+		captureDialog.Skip = Button("SkipEmail", captureDialog.gameObject, captureDialog, "OnSkipClicked");
+		captureDialog.Cancel = Button("CancelEmail", captureDialog.gameObject, captureDialog, "OnCancelClicked");
 		Fill(emailCapture.GetComponent<Login.EmailCapture>(),
+			"CaptureEmailDialog", captureDialog,
 			"ValidateEmailDialog", Dialog<Login.EmailReminderDialog>("EmailReminderDialog", emailCapture),
 			"Reward3Dialog", Dialog<Login.EmailRewardDialog>("EmailRewardDialog", emailCapture));
 

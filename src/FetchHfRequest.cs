@@ -53,6 +53,7 @@ internal sealed class FetchHfRequest : CachedOperation<ProfileData2>, IUpdateReq
 		// Data arrives as a hashtable under key 61, read by the ProfileData2 constructor.
 		Hashtable hashtable = (Hashtable)((Dictionary<byte, object>)response.Parameters)[(byte)61];
 		ProfileData2 result = new ProfileData2(hashtable);
+		SetIsDone(true);
 		return result;
 	}
 

@@ -8,7 +8,7 @@ using Svelto.Tasks;
 /// <summary>
 /// Cached profile fetch; isDone becomes true only once a response has been parsed.
 /// </summary>
-internal class ProfileFetchRequest : CachedOperation<SerializedSnapshot>, LoadLayoutRequest
+internal class ProfileFetchRequest : CachedOperation<SerializedSnapshot>, LoadLayoutRequest, ITask
 {
 	private bool _isDone;
 

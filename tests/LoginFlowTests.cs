@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using ExitGames.Client.Photon;
+using UnityEngine;
+using Xunit;
+
+[Collection("EngineHost")]
+public class LoginFlowTests
+{
+    [Fact]
+    public void TheEmailDialogSendsAnAddressOnAndShowsItsMessageForWhatIsNotOne()
+    {
+        GameObject root = new GameObject("EmailCaptureDialog");
+        Login.EmailCaptureDialog dialog = root.AddComponent<Login.EmailCaptureDialog>();
+        dialog.Panel = root.AddComponent<UIPanel>();
+        dialog.EmailAddress = New<UIInput>("EmailAddress", root);
+        dialog.EmailAddressMessage = New<UILabel>("Message", root);
+        Authentication.User.Initialize("alice", null, "session", false, null);
+        List<string> sent = new List<string>();
+        dialog.Show((address, done, failed) => sent.Add(address), () => { }, () => { });
+
+        foreach (string wrong in new[] { "alice", "alice@", "@example.com", "alice smith@example.com", "alice@example..com", "alice@@example.com" })
+        {
+            dialog.EmailAddress.value = wrong;
+            dialog.OnSubmitClicked();
+            Assert.True(dialog.EmailAddressMessage.enabled, wrong);
+        }
+        dialog.EmailAddress.value = "alice.smith+games@mail.example.org";
+        dialog.OnSubmitClicked();
+
+        Assert.False(dialog.EmailAddressMessage.enabled);
+        Assert.Equal(new[] { "alice.smith+games@mail.example.org" }, sent);
+        UnityEngine.Object.Destroy(root);
+    }
+
+    [Fact]
+    public void ThePreloadRunsBothBatchesOnTheServersAnswersAndThenLoadsTheHub()
+    {
+        bool hubLoaded = false;
+        EngineHost.RegisterScene(SceneLoader.SceneName, () => hubLoaded = true);
+        GameObject root = new GameObject("LoadingScreen");
+        GenericLoadingScreen loadingScreen = root.AddComponent<GenericLoadingScreen>();
+        loadingScreen.label = New<UILabel>("Message", root);
+        loadingScreen.slider = New<UISlider>("Progress", root);
+        Authentication.User.Initialize("alice", null, "session", false, null);
+        PhotonServer previous = PhotonServer.Current;
+        PhotonServer.Current = new PreloadServer();
+        try
+        {
+            SceneLoader.StartLoading(false, loadingScreen);
+            for (int frame = 0; frame < 300 && !hubLoaded; frame++)
+                EngineHost.RunFrame();
+
+            Assert.True(hubLoaded);
+            Assert.Equal(1f, loadingScreen.slider.value);
+        }
+        finally
+        {
+            PhotonServer.Current = previous;
+            UnityEngine.Object.Destroy(root);
+        }
+    }
+
+    [Fact]
+    public void AKeyReachesTheActionThatTheInputConfigurationMapsItTo()
+    {
+        Assert.False(PlayerInputService.GetInstance().IsButtonHeldByName("LeftControl"));
+        EngineHost.KeyDown(KeyCode.LeftControl);
+        EngineHost.RunFrame();
+        try
+        {
+            Assert.True(PlayerInputService.GetInstance().IsButtonDownByName("LeftControl"));
+            Assert.True(PlayerInputService.GetInstance().IsButtonHeldByName("LeftControl"));
+        }
+        finally
+        {
+            EngineHost.KeyUp(KeyCode.LeftControl);
+            EngineHost.RunFrame();
+        }
+    }
+
+    static T New<T>(string name, GameObject parent) where T : Component
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        return go.AddComponent<T>();
+    }
+
+    /// <summary>
+    /// Answers the connections' sign-in and the operations of the preload with the plainest data
+    /// that their requests read: no cubes, no friends, no ban.
+    /// </summary>
+    sealed class PreloadServer : PhotonServer
+    {
+        // The premium time and the ban time share operation 15: the first batch asks the first,
+        // the second batch the second.
+        int fifteens;
+
+        public override OperationResponse OnOperationRequest(PhotonServerConnection connection, OperationRequest request)
+        {
+            Dictionary<byte, object> answer = Answer(request.OperationCode);
+            if (answer == null)
+                return base.OnOperationRequest(connection, request);
+            return new OperationResponse { OperationCode = request.OperationCode, Parameters = answer };
+        }
+
+        Dictionary<byte, object> Answer(byte operation)
+        {
+            switch (operation)
+            {
+                case 230:
+                case 161:
+                case 33:
+                    return new Dictionary<byte, object>();
+                case 160:
+                    return new Dictionary<byte, object> { { 12, Convert.ToBase64String(new byte[16]) } };
+                case 2:
+                case 5:
+                case 6:
+                case 79:
+                    return new Dictionary<byte, object> { { 1, new Dictionary<string, Hashtable>() } };
+                case 15:
+                    if (fifteens++ == 0)
+                        return new Dictionary<byte, object> { { 15, new[] { 0, 0, 0 } } };
+                    return new Dictionary<byte, object> { { 8, 0 }, { 13, 0 }, { 14, 0 }, { 15, 0 }, { 150, false } };
+                case 31:
+                    return new Dictionary<byte, object> { { 31, new byte[4] } };
+                case 34:
+                    return new Dictionary<byte, object> { { 36, new Dictionary<string, Hashtable> { { StringLookup.Lookup(1458807563), new Hashtable() } } } };
+                case 92:
+                    return new Dictionary<byte, object> { { 110, new Hashtable { { StringLookup.Lookup(1458811229), new int[0] }, { StringLookup.Lookup(1458811206), 1f }, { StringLookup.Lookup(1458811043), 1f } } } };
+                case 47:
+                    return new Dictionary<byte, object> { { 57, new Dictionary<string, Hashtable>() } };
+                case 62:
+                    return new Dictionary<byte, object> { { 1, new Dictionary<string, Hashtable> { { "SeasonRewardTableComponent", new Hashtable() }, { "SeasonRewardForTierTable", new Hashtable() } } } };
+                case 4:
+                    return new Dictionary<byte, object> { { 5, new Friend[0] }, { 9, new Hashtable[0] } };
+                case 51:
+                    return new Dictionary<byte, object> { { 61, new Hashtable() } };
+                case 53:
+                    return new Dictionary<byte, object> { { 1, new Dictionary<string, Hashtable> { { StringLookup.Lookup(1458809262), Layout() } } } };
+                case 75:
+                    return new Dictionary<byte, object> { { 75, new Hashtable() } };
+                case 72:
+                    return new Dictionary<byte, object> { { 196, new Hashtable() } };
+                case 164:
+                    return new Dictionary<byte, object> { { 195, new Dictionary<string, object> { { StringLookup.Lookup(1458808359), new Dictionary<string, object>() } } } };
+                case 16:
+                    return new Dictionary<byte, object> { { 16, new Dictionary<int, int>() } };
+                case 3:
+                    return new Dictionary<byte, object> { { 3, new Hashtable() } };
+                case 66:
+                    return new Dictionary<byte, object> { { 74, 0L } };
+            }
+            return null;
+        }
+
+        static Hashtable Layout()
+        {
+            Hashtable layout = new Hashtable();
+            foreach (int key in new[] { 1458743444, 1458743546, 1458743320, 1458743392, 1458744307 })
+                layout[StringLookup.Lookup(key)] = 0L;
+            foreach (int key in new[] { 1458743525, 1458743310, 1458743374, 1458744239 })
+                layout[StringLookup.Lookup(key)] = new object[0];
+            layout[StringLookup.Lookup(1458743502)] = string.Empty;
+            layout[StringLookup.Lookup(1458743349)] = string.Empty;
+            layout[StringLookup.Lookup(1458744193)] = 0;
+            return layout;
+        }
+    }
+}
