@@ -1,7 +1,9 @@
 // Stand-in for Rewired's ReInput: the players, the input configuration and the controllers (keyboard and mouse over the engine's Input; no joystick is ever connected here).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 
 namespace Rewired
 {
@@ -13,6 +15,25 @@ namespace Rewired
 
         public static event Action<ControllerStatusChangedEventArgs> ControllerConnectedEvent;
         public static event Action<ControllerStatusChangedEventArgs> ControllerDisconnectedEvent;
+
+        // The input configuration, which the plug-in's input manager loads with the first scene: InputConfiguration.xml
+        // beside the program, with the action categories, the actions and player 0's default maps.
+        static ReInput()
+        {
+            string path = Path.Combine(AppContext.BaseDirectory, "InputConfiguration.xml");
+            if (!File.Exists(path))
+                return;
+            XElement configuration = XElement.Load(path);
+            foreach (XElement category in configuration.Elements("category"))
+                mapping.ActionCategories.Add(new InputCategory { id = (int)category.Attribute("id"), name = (string)category.Attribute("name"), descriptiveName = (string)category.Attribute("name") });
+            foreach (XElement action in configuration.Elements("action"))
+                mapping.Actions.Add(new InputAction
+                {
+                    id = (int)action.Attribute("id"), name = (string)action.Attribute("name"), descriptiveName = (string)action.Attribute("name"),
+                    categoryId = (int)action.Attribute("categoryId"), type = (InputActionType)Enum.Parse(typeof(InputActionType), (string)action.Attribute("type"))
+                });
+            players.AllPlayers[0] = new Player(0, "Player0", configuration.Elements("map").Select(map => ControllerMap.FromXmlString(map.ToString(), 0)).ToArray());
+        }
 
         public sealed class PlayerHelper
         {
