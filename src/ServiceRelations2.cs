@@ -27,6 +27,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<AuthenticatedRequest, AssetBytesRequest, AssetVersion>();
         AddRelation<ValidateSessionRequest, SaveDataUploadRequest, DataChunk>();
         AddRelation<BalanceRequest, FetchStatsTask>();
+        AddRelation<ReviewStatusRequest, LoadReviewStatusRequest>();
         AddRelation<IPlayerStatsRequest2, LoadPlayerStatsRequest>();
         // HealthSettingsRequest, CubeTypesRequest, IUpdateRequest and IStatsRequest are also bound
         // in RelationsRequestFactory, so the same key is added twice there.
