@@ -252,7 +252,18 @@ internal abstract class ChatService2 : LoadBalancingPeer, IPhotonPeerListener, C
 		}
 		else if (PeerState == PeerStateValue.Disconnected)
 		{
+			// What was queued after the client itself closed the connection goes out on a new one.
+			List<ServiceRegistration> unsent = new List<ServiceRegistration>();
+			if (statusCode == StatusCode.Disconnect)
+			{
+				unsent.AddRange(queued);
+				queued.Clear();
+			}
 			HandleDisconnect();
+			foreach (ServiceRegistration registration in unsent)
+			{
+				Subscribe(registration);
+			}
 		}
 	}
 

@@ -34,10 +34,18 @@ public class LoginFlowTests
     }
 
     [Fact]
-    public void ThePreloadRunsBothBatchesOnTheServersAnswersAndThenLoadsTheHub()
+    public void ThePreloadRunsBothBatchesThenTheHubsCubeCatalogLoadsOnceTheLoginScreenHasClosedItsConnections()
     {
-        bool hubLoaded = false;
-        EngineHost.RegisterScene(SceneLoader.SceneName, () => hubLoaded = true);
+        CubeRarityCatalog catalog = null;
+        EngineHost.RegisterScene(SceneLoader.SceneName, () =>
+        {
+            // As the hub's scene replaces the login screen: the login screen closes its
+            // connections, then the hub's catalog asks for the cubes' data.
+            SharedServices.ResetInstance();
+            GlobalEventBus.Shutdown();
+            catalog = new CubeRarityCatalog { RequestFactory = new ShipCombatInstaller() };
+            catalog.OnDependenciesInjected();
+        });
         GameObject root = new GameObject("LoadingScreen");
         GenericLoadingScreen loadingScreen = root.AddComponent<GenericLoadingScreen>();
         loadingScreen.label = New<UILabel>("Message", root);
@@ -48,11 +56,12 @@ public class LoginFlowTests
         try
         {
             SceneLoader.StartLoading(false, loadingScreen);
-            for (int frame = 0; frame < 300 && !hubLoaded; frame++)
+            for (int frame = 0; frame < 300 && (catalog == null || !catalog.IsLoaded()); frame++)
                 EngineHost.RunFrame();
 
-            Assert.True(hubLoaded);
             Assert.Equal(1f, loadingScreen.slider.value);
+            Assert.NotNull(catalog);
+            Assert.True(catalog.IsLoaded());
         }
         finally
         {
@@ -87,8 +96,8 @@ public class LoginFlowTests
     }
 
     /// <summary>
-    /// Answers the connections' sign-in and the operations of the preload with the plainest data
-    /// that their requests read: no cubes, no friends, no ban.
+    /// Answers the connections' sign-in and the operations of the preload and of the cube catalog
+    /// with the plainest data that their requests read: no cubes, no friends, no ban.
     /// </summary>
     sealed class PreloadServer : PhotonServer
     {
@@ -151,6 +160,10 @@ public class LoginFlowTests
                     return new Dictionary<byte, object> { { 3, new Hashtable() } };
                 case 66:
                     return new Dictionary<byte, object> { { 74, 0L } };
+                case 108:
+                    return new Dictionary<byte, object> { { 1, new Dictionary<string, Hashtable>() } };
+                case 133:
+                    return new Dictionary<byte, object> { { 133, 1f } };
             }
             return null;
         }
