@@ -1,4 +1,4 @@
-// The game's servers' stand-in: the chat server's operations (channels, private messages, ignores, sanctions) by the client's ChatOperationCode numbers, the lobby's (the battle queue, where no battle is found) and the single-player server's.
+// The game's servers' stand-in: the chat server's operations (channels, messages, ignores, sanctions) by the client's ChatOperationCode numbers, the lobby's (the battle queue, where no battle is found) and the single-player server's.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,6 +8,9 @@ namespace GameServer
 {
 	public sealed partial class Server
 	{
+		// The client's ChatReturnCode numbers of the refusals given here.
+		const short ChatUserDoesNotExist = 5, ChannelExists = 13, IncorrectPassword = 14, ChannelNotExists = 15;
+
 		// The chat channels by name, each with its type and members.
 		readonly Dictionary<string, ChatChannel> channels = new Dictionary<string, ChatChannel>(StringComparer.OrdinalIgnoreCase);
 
@@ -26,7 +29,7 @@ namespace GameServer
 			On(chat, 4, call =>
 			{
 				if (channels.ContainsKey(call.Name(3)))
-					throw new Refusal(1, "The channel " + call.Name(3) + " exists");
+					throw new Refusal(ChannelExists, "The channel " + call.Name(3) + " exists");
 				JoinChannel(call.Account, call.Name(3), 2, call.Name(16));
 				return None;
 			});
@@ -38,11 +41,24 @@ namespace GameServer
 						Send(GetAccount(member), chat, 5, Params(3, channel.Name, 22, call.Account.Name));
 				return None;
 			});
+			On(chat, 2, call =>
+			{
+				ChatChannel channel;
+				if (!channels.TryGetValue(call.Name(3), out channel) || !channel.Members.Contains(call.Account.Name))
+					throw new Refusal(ChannelNotExists, "Not in the channel " + call.Name(3));
+				foreach (string member in channel.Members)
+				{
+					Account other = GetAccount(member);
+					if (!other.BlockedNames.Contains(call.Account.Name))
+						Send(other, chat, 1, Params(3, channel.Name, 1, channel.Type, 5, call.Account.Name, 2, call.Name(2)));
+				}
+				return None;
+			});
 			On(chat, 3, call =>
 			{
 				Account receiver = FindAccount(call.Name(7));
 				if (receiver == null)
-					throw new Refusal(-1, "No player " + call.Name(7));
+					throw new Refusal(ChatUserDoesNotExist, "No player " + call.Name(7));
 				if (!receiver.BlockedNames.Contains(call.Account.Name))
 					Send(receiver, chat, 2, Params(5, call.Account.Name, 7, receiver.Name, 2, call.Name(2)));
 				return None;
@@ -79,11 +95,11 @@ namespace GameServer
 			On(chat, 15, call => Params(28, false));
 
 			// The lobby: joining the battle queue is accepted, leaving it too; no battle server runs
-			// here, so no battle is found.
+			// here, so no battle is found. Its answers carry key 0, which the lobby's requests check.
 			Service lobby = Service.Lobby;
-			On(lobby, 0, call => Params(13, 0));
+			On(lobby, 0, call => Params(0, 0, 13, 0));
 			On(lobby, 2, call => None);
-			On(lobby, 3, call => Params(19, false, 15, 0));
+			On(lobby, 3, call => Params(0, 0, 19, false, 15, 0));
 			On(lobby, 4, call => None);
 
 			// The single-player server: the robots of a practice battle, its awards and season
@@ -108,7 +124,7 @@ namespace GameServer
 			}
 			else if (channel.Password.Length > 0 && channel.Password != password)
 			{
-				throw new Refusal(-1, "Wrong password for the channel " + name);
+				throw new Refusal(IncorrectPassword, "Wrong password for the channel " + name);
 			}
 			if (!channel.Members.Contains(account.Name))
 			{

@@ -138,10 +138,7 @@ namespace GameServer
 		{
 			Session session = (Session)connection.State;
 			Func<Call, Dictionary<byte, object>> handler;
-			// Until each web services' request goes out on its own connection (issue 19), those that
-			// the client sends on the social connection are answered as there.
-			if (!handlers.TryGetValue(Key(session.Service, request.OperationCode), out handler)
-				&& !(session.Service == Service.Social && handlers.TryGetValue(Key(Service.WebServices, request.OperationCode), out handler)))
+			if (!handlers.TryGetValue(Key(session.Service, request.OperationCode), out handler))
 				return base.OnOperationRequest(connection, request);
 			OperationResponse response = new OperationResponse { OperationCode = request.OperationCode, Parameters = None };
 			try
