@@ -69,6 +69,8 @@ namespace GameServer
 
 			// The account: standing, premium, avatar, chat settings, tutorial, sign-up date.
 			On(ws, 15, call => Params(8, 0, 13, 0, 14, 0, 15, 0, 150, false));
+			// The premium offer's factors: bonus amount, multiplier and duration, in that order.
+			On(ws, 11, call => Params(15, new[] { 0, 1, 0 }));
 			On(ws, 18, call => Params(17, Table("#1458806894", call.Account.ChatEnabled, "#1458806866", call.Account.ChatVisible)));
 			On(ws, 19, SaveChatSettings);
 			On(ws, 54, call => Params(135, false));
