@@ -101,10 +101,6 @@ public class LoginFlowTests
     /// </summary>
     sealed class PreloadServer : PhotonServer
     {
-        // The premium time and the ban time share operation 15: the first batch asks the first,
-        // the second batch the second.
-        int fifteens;
-
         public override OperationResponse OnOperationRequest(PhotonServerConnection connection, OperationRequest request)
         {
             Dictionary<byte, object> answer = Answer(request.OperationCode);
@@ -128,9 +124,9 @@ public class LoginFlowTests
                 case 6:
                 case 79:
                     return new Dictionary<byte, object> { { 1, new Dictionary<string, Hashtable>() } };
+                case 11:
+                    return new Dictionary<byte, object> { { 15, new[] { 0, 0, 0 } } };
                 case 15:
-                    if (fifteens++ == 0)
-                        return new Dictionary<byte, object> { { 15, new[] { 0, 0, 0 } } };
                     return new Dictionary<byte, object> { { 8, 0 }, { 13, 0 }, { 14, 0 }, { 15, 0 }, { 150, false } };
                 case 31:
                     return new Dictionary<byte, object> { { 31, new byte[4] } };
