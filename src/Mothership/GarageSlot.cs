@@ -1,10 +1,12 @@
+using Svelto.SignalChain;
 using UnityEngine;
 
 namespace Mothership
 {
 	/// <summary>
 	/// A robot slot of the garage: the robot's name, which can be edited, its thumbnail, and
-	/// whether it is the selected one. A click on it asks the garage to select its robot.
+	/// whether it is the selected one. A click on it asks the garage to select its robot; a name
+	/// submitted in its field goes to the garage as the robot's new name.
 	/// </summary>
 	internal sealed class GarageSlot : MonoBehaviour
 	{
@@ -19,6 +21,11 @@ namespace Mothership
 		public UITexture thumbnail;
 
 		public GameObject selectedHighlight;
+
+		private void Awake()
+		{
+			EventDelegate.Add(robotNameInput.onSubmit, () => new SignalChain(buttonBroadcaster.listener).Send(robotNameInput.value));
+		}
 
 		public void SetData(ItemData2 loadout, bool selected, int index)
 		{

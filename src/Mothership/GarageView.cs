@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using Svelto.Command;
 using Svelto.IoC;
 using Svelto.SignalChain;
 using UnityEngine;
@@ -9,7 +10,9 @@ namespace Mothership
 	/// <summary>
 	/// The garage's row of robot slots: the slots' template and layout, the scroll bar and the
 	/// arrows that scroll the row, the new robot button, and the dialog that offers the tutorial.
-	/// A slot clicked asks the garage to select its robot.
+	/// A slot clicked asks the garage to select its robot, a name typed in a slot renames it, the
+	/// object that a slot's toggle button toggles is its name field, and the new robot button opens
+	/// the new robot options.
 	/// </summary>
 	internal sealed class GarageView : MonoBehaviour, IChainListener, IInitialize
 	{
@@ -47,8 +50,15 @@ namespace Mothership
 		[Inject]
 		internal IContainer Container { private get; set; }
 
+		[Inject]
+		internal GarageSlotController2 Slots { private get; set; }
+
+		[Inject]
+		internal ICommandFactory CommandFactory { private get; set; }
+
 		public void OnDependenciesInjected()
 		{
+			Slots.BindView(this);
 			Mediator.SetGarageView(this);
 		}
 
@@ -56,7 +66,21 @@ namespace Mothership
 		{
 			if (message is uint)
 			{
-				Mediator.SelectSlot((uint)message);
+				Slots.SelectSlot((uint)message);
+			}
+			else if (message is string)
+			{
+				Slots.SubmitRobotName((string)message);
+			}
+			else if (message is GameObject)
+			{
+				GameObject nameField = (GameObject)message;
+				nameField.SetActive(!nameField.activeSelf);
+				Slots.OnNameInputToggled(nameField, nameField.activeSelf);
+			}
+			else if (message is ButtonType && (ButtonType)message == ButtonType.OpenNewRobotOptions)
+			{
+				CommandFactory.Build<NewRobotOptionsCommand>().Execute();
 			}
 		}
 
