@@ -3,8 +3,8 @@ using Svelto.IoC;
 using Svelto.ServiceLayer;
 
 /// <summary>
-/// The control settings of the garage's robots. The settings panel registers its view here; a
-/// confirmed choice is saved for the selected garage slot and the panel is hidden.
+/// The control settings of the garage's robots. The settings panel registers its view here and is
+/// shown with a slot's settings; a confirmed choice is saved for that slot and the panel is hidden.
 /// </summary>
 internal sealed class ItemCatalog
 {
@@ -13,10 +13,24 @@ internal sealed class ItemCatalog
 
     private Mothership.RobotSettingsView view;
     private FasterList<ItemData2> robots = new FasterList<ItemData2>();
+    private uint? shownSlot;
 
     public void AddView(Mothership.RobotSettingsView settingsView)
     {
         this.view = settingsView;
+        settingsView.InitialiseControlDropDownSettings(new string[] { ControlType.CameraControl.ToString(), ControlType.KeyboardControl.ToString() });
+    }
+
+    public void ShowSettings(uint slotId)
+    {
+        this.shownSlot = slotId;
+        for (int i = 0; i < this.robots.Count; i++)
+        {
+            if (this.robots[i].Id == slotId)
+            {
+                this.view.ShowSettingsMenu(this.robots[i].Controls ?? new ControlSettings());
+            }
+        }
     }
 
     public void SetItems(FasterList<ItemData2> items)
@@ -25,13 +39,13 @@ internal sealed class ItemCatalog
     }
 
     /// <summary>
-    /// Without a selected slot nothing is saved; the panel is hidden either way.
+    /// Unless the panel was shown for a slot nothing is saved; the panel is hidden either way.
     /// </summary>
     public void SaveSettings(ControlSettings settings)
     {
-        if (GlobalState.SelectedSlot.HasValue)
+        if (this.shownSlot.HasValue)
         {
-            uint slotId = GlobalState.SelectedSlot.Value;
+            uint slotId = this.shownSlot.Value;
             for (int i = 0; i < this.robots.Count; i++)
             {
                 if (this.robots[i].Id == slotId)

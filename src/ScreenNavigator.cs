@@ -59,8 +59,8 @@ internal interface ScreenNavigator : GuiScreenService
     bool IsAlternateMode() { return IsBuildModeActive(); }
     bool IsPowerupGooCollected() { return IsBuildModeActive(); }
     /// <summary>
-    /// In battle the main screen is the battle's, neither the garage nor build mode.
+    /// The hub's two worlds: build mode, which the pause menu leaves for the garage, and the garage.
     /// </summary>
-    bool IsInBattle() { return !IsGarageActive() && !IsBuildModeActive(); }
+    bool IsInBattle() { return IsBuildModeActive(); }
     bool IsInMothership() { return !IsInBattle(); }
 }
