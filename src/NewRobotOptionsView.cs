@@ -1,21 +1,36 @@
+using Svelto.IoC;
+using Svelto.SignalChain;
 using UnityEngine;
 
 /// <summary>
-/// The options offered for a new robot: the additional option is shown only when it is enabled,
-/// and the players of the adjusted test group see the adjusted layout.
+/// The options offered for a new robot, shown or hidden by its screen; the players of the adjusted
+/// test group see the adjusted layout. Its buttons go to the presenter.
 /// </summary>
-internal sealed class NewRobotOptionsView : MonoBehaviour
+internal sealed class NewRobotOptionsView : MonoBehaviour, IInitialize, IChainListener
 {
-	public GameObject additionalNewOption;
-
 	public GameObject adjustedLayout;
 
 	public GameObject defaultLayout;
 
-	public void Show(bool enableAdditionalNewOption, bool isAdjustedGroup)
+	[Inject]
+	internal NewRobotOptionsPresenter Presenter { private get; set; }
+
+	public void OnDependenciesInjected()
 	{
-		gameObject.SetActive(true);
-		additionalNewOption.SetActive(enableAdditionalNewOption);
+		Presenter.SetOptionsView(this);
+	}
+
+	public void Listen(object message)
+	{
+		if (message is ButtonType)
+		{
+			Presenter.HandleButton((ButtonType)message);
+		}
+	}
+
+	public void Show(bool show, bool isAdjustedGroup)
+	{
+		gameObject.SetActive(show);
 		adjustedLayout.SetActive(isAdjustedGroup);
 		defaultLayout.SetActive(!isAdjustedGroup);
 	}

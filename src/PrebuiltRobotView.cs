@@ -1,11 +1,12 @@
 using Svelto.IoC;
+using Svelto.SignalChain;
 using UnityEngine;
 
 /// <summary>
 /// The prebuilt robot screen: the list of robot classes, one list per part category, the colour
-/// swatches and where the loading icon shows.
+/// swatches and where the loading icon shows. Its buttons go to the panel.
 /// </summary>
-internal sealed class PrebuiltRobotView : MonoBehaviour, IInitialize
+internal sealed class PrebuiltRobotView : MonoBehaviour, IInitialize, IChainListener
 {
 	public PrebuiltRobotOptionView ClassContainer;
 	public PrebuiltRobotOptionView[] CategoriesContainer = new PrebuiltRobotOptionView[0];
@@ -18,6 +19,14 @@ internal sealed class PrebuiltRobotView : MonoBehaviour, IInitialize
 	public void OnDependenciesInjected()
 	{
 		Panel.SetRobotView(this);
+	}
+
+	public void Listen(object message)
+	{
+		if (message is ButtonType)
+		{
+			Panel.HandleButton((ButtonType)message);
+		}
 	}
 
 	public void Show(bool show)

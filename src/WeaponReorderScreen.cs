@@ -11,6 +11,7 @@ internal sealed class WeaponReorderScreen : IHudState, Svelto.Ticker.Legacy.ITic
     private Action<WeaponReorderButton[]> _onLoadoutChanged;
     private Action<int> _onItemDeleted;
     private WeaponReorderButton _pressedButton;
+    private WeaponReorderButton _highlightedButton;
     private WeaponReorderCursor _cursor;
     private WeaponReorderView _view;
     private WeaponReorderButton[] _buttons;
@@ -179,6 +180,24 @@ internal sealed class WeaponReorderScreen : IHudState, Svelto.Ticker.Legacy.ITic
                 _pressedButton.CancelDelete();
                 _view.HideConfirmDeleteDialog();
                 break;
+            // The select, delete and move buttons act on the highlighted slot; a move swaps its
+            // weapon with the neighbouring slot's, and nothing moves past either end.
+            case ButtonType.WeaponReorderSelect:
+                HandleButtonPress(_highlightedButton);
+                break;
+            case ButtonType.WeaponReorderDelete:
+                _highlightedButton.OnDeleteClick();
+                break;
+            case ButtonType.WeaponReorderMoveLeft:
+            case ButtonType.WeaponReorderMoveRight:
+                int newIndex = _highlightedButton.index + (buttonType == ButtonType.WeaponReorderMoveLeft ? -1 : 1);
+                if (_highlightedButton.itemDescriptorKey != 0 && newIndex >= 0 && newIndex < _buttons.Length)
+                {
+                    _highlightedButton.newIndex = newIndex;
+                    _highlightedButton.buttonState = WeaponReorderButton.ButtonStateType.Swap;
+                    HandleButtonPress(_highlightedButton);
+                }
+                break;
         }
     }
 
@@ -277,6 +296,7 @@ internal sealed class WeaponReorderScreen : IHudState, Svelto.Ticker.Legacy.ITic
             }
             if (selected == button)
             {
+                _highlightedButton = selected;
                 selected.ShowSelectedSlot(true);
                 _view.HighlightButton(selected.gameObject);
             }

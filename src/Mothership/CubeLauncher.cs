@@ -7,9 +7,12 @@ namespace Mothership
 	/// <summary>
 	/// The tool that shoots the ghost cube into the robot in the garage. It holds where the cube
 	/// goes: its cell, the cell it is placed against and its rotation; a launcher decides how it
-	/// fires, and the cube it places flies from the launcher to its place.
+	/// fires, and the cube it places flies from the launcher to its place. The cube manipulator
+	/// axis drives it: forward fires the ghost cube into its cell when the placement rules let it
+	/// attach there, back removes the cube under the pointer, each while build mode's input mask
+	/// allows placing or removing.
 	/// </summary>
-	internal abstract class CubeLauncher : MonoBehaviour
+	internal abstract class CubeLauncher : MonoBehaviour, ComponentBase3, IInitialize
 	{
 		public float launchDuration = 0.25f;
 
@@ -19,12 +22,49 @@ namespace Mothership
 		[Inject]
 		internal PhysicsCollisionTicker machineCollisionChecker { get; set; }
 
+		[Inject]
+		internal IInputMaskService InputService { private get; set; }
+
+		[Inject]
+		internal GhostCubeService GhostCubes { private get; set; }
+
+		[Inject]
+		internal PlacementObserverBinding PlacementRules { private get; set; }
+
+		[Inject]
+		internal IVoxelGrid Grid { private get; set; }
+
 		protected GhostCube _ghostCube;
 		protected Int3 _destinationCubeGridPos;
 		protected Int3 _destinationAdjacentGridPos;
 		protected Quaternion _destinationCubeRotation;
 
 		protected abstract void ActuallyFireCubeLauncher();
+
+		public void OnDependenciesInjected()
+		{
+			GhostCubes.RegisterToGhostCube(ghost => _ghostCube = ghost);
+		}
+
+		public void HandleEditingInput(AxisValueBuffer input)
+		{
+			float manipulator = input[EditingInputAxis.CUBE_MANIPULATOR];
+			if (manipulator > 0f && _ghostCube != null && InputService.IsAllowed(InputMask.UserInputCategory.BuildModeInputAxis, (int)InputMask.BuildModeInputActions.PlaceCubeAction) && PlacementRules.CanAttach(_ghostCube))
+			{
+				_destinationCubeGridPos = _ghostCube.finalGridPos;
+				_destinationAdjacentGridPos = _ghostCube.finalGridPos - new Int3(_ghostCube.cubeUp);
+				_destinationCubeRotation = _ghostCube.GetFinalCubeRotation();
+				ActuallyFireCubeLauncher();
+			}
+			else if (manipulator < 0f && InputService.IsAllowed(InputMask.UserInputCategory.BuildModeInputAxis, (int)InputMask.BuildModeInputActions.RemoveCubeAction))
+			{
+				GridCellView cell = Grid.GetCellView(Grid.GetHoveredVoxel());
+				if (cell != null)
+				{
+					machineBuilder.RemoveCube(cell.GetTarget());
+				}
+			}
+		}
 
 		/// <summary>
 		/// Makes the cube fly from the launcher to where it was placed.

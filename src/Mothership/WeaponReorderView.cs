@@ -1,13 +1,14 @@
 using Svelto.IoC;
+using Svelto.SignalChain;
 using UnityEngine;
 
 namespace Mothership
 {
     /// <summary>
     /// The loadout screen's view: its slot buttons, the cursor and the delete confirmation; it
-    /// hands itself to the screen when it starts.
+    /// hands itself to the screen when it starts, and its buttons go to the screen.
     /// </summary>
-    internal sealed class WeaponReorderView : MonoBehaviour
+    internal sealed class WeaponReorderView : MonoBehaviour, IChainListener
     {
         public WeaponReorderButton[] buttons;
         public WeaponReorderCursor weaponCursor;
@@ -21,6 +22,14 @@ namespace Mothership
         {
             Screen.SetView(this);
             Hide();
+        }
+
+        public void Listen(object message)
+        {
+            if (message is ButtonType)
+            {
+                Screen.HandleButton((ButtonType)message);
+            }
         }
 
         public void Show()
