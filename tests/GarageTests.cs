@@ -1,0 +1,353 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using ExitGames.Client.Photon;
+using Mothership;
+using Svelto.Command;
+using Svelto.Factories;
+using Svelto.IoC;
+using Svelto.ServiceLayer;
+using Svelto.SignalChain;
+using UnityEngine;
+using Xunit;
+
+// The garage's jobs, from the garage's own views and buttons to the web server's operations.
+[Collection("EngineHost")]
+public class GarageTests : IDisposable
+{
+    readonly WebServer server = new WebServer();
+    readonly PhotonServer previous = PhotonServer.Current;
+    readonly Container container = new Container();
+    readonly Recorder screens;
+    readonly GameObject root = new GameObject("Garage");
+    readonly GarageMediator garage;
+    readonly GarageView view;
+
+    public GarageTests()
+    {
+        PhotonServer.Current = server;
+        GlobalState.PendingRegion = null;
+        GlobalState.PendingUserId = null;
+        Authentication.User.Initialize("ann", null, "token", false, null);
+
+        // What the hub's container gives the garage.
+        ScreenNavigator navigator = Recorder.Of<ScreenNavigator>(out screens);
+        GameObjectFactory factory = new GameObjectFactory(Recorder.Of<Svelto.Context.Legacy.IUnityContextHierarchyChangedListener>(out _));
+        factory.RegisterPrefab(LoadingScreen(), StringLookup.Lookup(1458754814), null);
+        container.Bind<IServiceRequestFactory>().AsInstance(new ItemRelationSetup());
+        container.Bind<ICommandFactory>().AsSingle<CommandFactory>();
+        container.Bind<IGameObjectFactory>().AsInstance(factory);
+        container.Bind<IVoxelGrid>().AsSingle<CubeRegistry>();
+        container.Bind<ScreenNavigator>().AsInstance(navigator);
+        container.Bind<GuiScreenService>().AsInstance(navigator);
+        container.Bind<WorldSwitchNotifier>().AsSingle<WorldSwitchController>();
+        container.BindSelf<WorldSwitchController>();
+        container.BindSelf<GarageMediator>();
+        container.BindSelf<GarageSlotController2>();
+        container.BindSelf<OrderedIdList>();
+        container.BindSelf<ItemCatalog>();
+        container.BindSelf<LoadingScreenController>();
+        container.BindSelf<SlotThumbnailManager>();
+        container.BindSelf<SlotRegistry>();
+        container.BindSelf<ThumbnailRequester>();
+        container.BindSelf<NetworkEvents>();
+        container.BindSelf<GarageScreenComponent>();
+        container.BindSelf<NewRobotOptionsPresenter>();
+        container.BindSelf<CategoryObservable>();
+        container.BindSelf<ItemChangeObserver>();
+        container.BindSelf<GarageOptionsPresenter>();
+        container.Bind<AppConfig>().AsInstance(Recorder.Of<AppConfig>(out _));
+        container.Bind<BrawlService>().AsInstance(Recorder.Of<BrawlService>(out _));
+        container.Bind<CubeCatalog>().AsInstance(Recorder.Of<CubeCatalog>(out _));
+        garage = container.Build<GarageMediator>();
+
+        // The garage's part of the hub scene: the row of slots and the scenery's labels.
+        MothershipPropActivator props = New<MothershipPropActivator>("Props", root);
+        foreach (string labels in new[] { "BayNumberLabels", "RobotNameLabels", "PremiumLabels" })
+            typeof(MothershipPropActivator).GetField(labels, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(props, new UILabel[0]);
+        garage.SetPropActivator(props);
+        view = New<GarageView>("GarageView", root);
+        view.garageSlotPrefab = SlotPrefab();
+        view.garageSlotParent = view.transform;
+        view.garageSlotPosition = New<Transform>("SlotPosition", view.gameObject);
+        view.garageSlotWidthSpriteHelper = New<UIWidget>("SlotWidth", view.gameObject);
+        view.arrowSprite = New<UIWidget>("Arrow", view.gameObject);
+        view.leftArrow = New<UIButton>("Left", view.gameObject);
+        view.rightArrow = New<UIButton>("Right", view.gameObject);
+        view.scrollBar = New<UISlider>("ScrollBar", view.gameObject);
+        view.newRobotOptionTransform = New<Transform>("NewRobot", view.gameObject);
+        view.Margin = 10f;
+        container.Inject(view);
+        container.Build<GarageSlotController2>().Tick(0f);
+
+        // Once the cube configuration is ready the garage loads its slots and the slot limit: two
+        // robots, the second one selected.
+        typeof(GarageMediator).GetMethod("OnConfigReady", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(garage, null);
+        Run(() => Slot("Bravo") != null);
+        server.asked.Clear();
+    }
+
+    public void Dispose()
+    {
+        UnityEngine.Object.Destroy(root);
+        foreach (ChatService2 connection in new[] { (ChatService2)GlobalEventBus.Instance().Registry(), (ChatService2)SharedServices.GetInstance().GetService() })
+            connection.Reset();
+        for (int frame = 0; frame < 3; frame++)
+            EngineHost.RunFrame();
+        PhotonServer.Current = previous;
+        GlobalState.PendingRegion = null;
+        GlobalState.PendingUserId = null;
+        Authentication.User.ClearAuthenticationStatus();
+    }
+
+    [Fact]
+    public void AClickedSlotSelectsItsRobotOnTheServerAndInTheRow()
+    {
+        GarageSlot alpha = Slot("Alpha");
+        Assert.False(alpha.selectedHighlight.activeSelf);
+
+        UICamera.Notify(alpha.buttonBroadcaster.gameObject, "OnClick", null);
+        Run(() => GlobalState.ItemIds[0] == 1);
+
+        Assert.Equal(1, server.Asked(44)[0].Parameters[48]);
+        Assert.Equal(1u, garage.GetCurrentSlot());
+        Assert.True(Slot("Alpha").selectedHighlight.activeSelf);
+        Assert.False(Slot("Bravo").selectedHighlight.activeSelf);
+    }
+
+    [Fact]
+    public void ANameSubmittedInTheSelectedSlotRenamesItsRobot()
+    {
+        GarageSlot bravo = Slot("Bravo");
+        UICamera.Notify(bravo.toggleButtonBroadcaster.gameObject, "OnClick", null);
+        Assert.Equal("Bravo", bravo.robotNameInput.value);
+        Assert.Equal(ShortCutMode.NoKeyboardInputAllowed, screens.Last<ShortCutMode>("BlockShortCutsWithMode"));
+
+        bravo.robotNameInput.value = "Charlie";
+        bravo.robotNameInput.Submit();
+        Run(() => server.Asked(46).Count == 1);
+
+        Assert.Equal(2, server.Asked(46)[0].Parameters[45]);
+        Assert.Equal("Charlie", server.Asked(46)[0].Parameters[42]);
+        Assert.Equal("Charlie", garage.GetGarageName());
+        Assert.NotNull(Slot("Charlie"));
+    }
+
+    [Fact]
+    public void TheNewRobotButtonOpensTheOptionsWhileTheGarageIsBelowItsSlotLimit()
+    {
+        NewRobotOptionsView options = New<NewRobotOptionsView>("NewRobotOptions", root);
+        options.adjustedLayout = New<Transform>("Adjusted", options.gameObject).gameObject;
+        options.defaultLayout = New<Transform>("Default", options.gameObject).gameObject;
+        container.Inject(options);
+
+        new SignalChain(view.transform).Send(ButtonType.OpenNewRobotOptions);
+        Run(() => screens.Calls("__n2c9b6c375fdb09fb73751a33").Count == 1);
+        RobotOptionsScreenPresenter screen = container.Inject(new RobotOptionsScreenPresenter());
+        screen.GetSyncState();
+
+        Assert.Equal(GuiScreens.NewRobotOptionsScreen, screens.Last<GuiScreens>("__n2c9b6c375fdb09fb73751a33"));
+        Assert.True(screen.IsSynced());
+        // Its close button hands the screen back; the navigator then hides it.
+        new SignalChain(options.transform).Send(ButtonType.Close);
+        Assert.Single(screens.Calls("PopCurrentScreen"));
+        screen.IsOwner();
+        Assert.False(screen.IsSynced());
+    }
+
+    [Fact]
+    public void MovingTheSelectedSlotRightSendsTheNewOrderAndTheRowFollows()
+    {
+        GarageOptionsView buttons = OptionsView();
+        garage.SelectSlot(1);
+
+        new SignalChain(buttons.transform).Send(ButtonType.MoveGarageSlotRight);
+        Run(() => server.Asked(114).Count == 1);
+        // At the end of the row it moves no further and nothing is sent.
+        new SignalChain(buttons.transform).Send(ButtonType.MoveGarageSlotRight);
+        Run(() => false, 5);
+
+        Assert.Equal(new[] { 2, 1 }, server.Asked(114)[0].Parameters[58]);
+        Assert.Single(server.Asked(114));
+        Assert.Equal(new[] { 2, 1 }, GlobalState.PendingIds.ToArray());
+        Assert.True(Slot("Alpha").transform.localPosition.x > Slot("Bravo").transform.localPosition.x);
+    }
+
+    [Fact]
+    public void TheControlSettingsOfTheSelectedRobotAreShownAndSavedForIt()
+    {
+        GarageOptionsView buttons = OptionsView();
+        RobotSettingsView settings = New<RobotSettingsView>("RobotSettings", root);
+        settings.settingsPanel = New<Transform>("Panel", settings.gameObject).gameObject;
+        settings.popupList = New<UIPopupList>("ControlType", settings.gameObject);
+        foreach (string box in new[] { "verticalStrafingCB", "tracksTurnOnSpotCB", "sidewaysSteeringCB" })
+        {
+            CheckBoxSetting checkBox = New<CheckBoxSetting>(box, settings.gameObject);
+            checkBox.checkBoxButton = New<UIButton>("Button", checkBox.gameObject);
+            checkBox.checkBoxText = New<UILabel>("Text", checkBox.gameObject);
+            checkBox.checkMark = New<Transform>("Mark", checkBox.gameObject).gameObject;
+            typeof(RobotSettingsView).GetField(box).SetValue(settings, checkBox);
+        }
+        container.Inject(settings);
+
+        new SignalChain(buttons.transform).Send(ButtonType.ControlSettings);
+        Assert.True(settings.settingsPanel.activeSelf);
+        UICamera.Notify(settings.tracksTurnOnSpotCB.gameObject, "OnClick", null);
+        settings.popupList.value = settings.popupList.items[1];
+        settings.Listen(ButtonType.Confirm);
+        Run(() => server.Asked(115).Count == 1);
+
+        Assert.False(settings.settingsPanel.activeSelf);
+        Assert.Equal(2, server.Asked(115)[0].Parameters[45]);
+        Assert.Equal((int)ControlType.KeyboardControl, server.Asked(115)[0].Parameters[59]);
+    }
+
+    [Fact]
+    public void TheEditButtonTakesTheGarageIntoBuildMode()
+    {
+        GarageOptionsView buttons = OptionsView();
+        WorldSwitchController worlds = container.Build<WorldSwitchController>();
+
+        new SignalChain(buttons.transform).Send(ButtonType.Edit);
+
+        Assert.Equal(WorldSwitchMode.BuildMode, worlds.GetTargetMode());
+        Assert.Equal(WorldSwitchMode.GarageMode, worlds.GetPreviousMode());
+    }
+
+    GarageOptionsView OptionsView()
+    {
+        GarageOptionsView buttons = New<GarageOptionsView>("GarageOptions", root);
+        buttons.garageButtons = New<Transform>("Buttons", buttons.gameObject).gameObject;
+        buttons.readOnlyGarageButtons = New<Transform>("ReadOnlyButtons", buttons.gameObject).gameObject;
+        buttons.copyButton = New<UIButton>("Copy", buttons.gameObject);
+        container.Inject(buttons);
+        return buttons;
+    }
+
+    GarageSlot Slot(string robot)
+    {
+        foreach (GarageSlot slot in view.GetComponentsInChildren<GarageSlot>(false))
+            if (slot.robotNameLabel.text == robot)
+                return slot;
+        return null;
+    }
+
+    void Run(Func<bool> done, int frames = 40)
+    {
+        for (int frame = 0; frame < frames && !done(); frame++)
+            EngineHost.RunFrame();
+    }
+
+    GameObject SlotPrefab()
+    {
+        GameObject prefab = new GameObject("GarageSlot");
+        prefab.SetActive(false);
+        GarageSlot slot = prefab.AddComponent<GarageSlot>();
+        slot.buttonBroadcaster = New<SlotButtonBroadcaster>("Button", prefab);
+        slot.robotNameInput = New<UIInput>("Name", prefab);
+        slot.toggleButtonBroadcaster = New<UIToggleButtonBroadcaster>("Rename", prefab);
+        slot.toggleButtonBroadcaster.toggleObject = slot.robotNameInput.gameObject;
+        slot.robotNameInput.gameObject.SetActive(false);
+        slot.robotNameLabel = New<UILabel>("Label", prefab);
+        slot.thumbnail = New<UITexture>("Thumbnail", prefab);
+        slot.selectedHighlight = New<Transform>("Selected", prefab).gameObject;
+        return prefab;
+    }
+
+    GameObject LoadingScreen()
+    {
+        GameObject loading = new GameObject("LoadingScreen");
+        loading.SetActive(false);
+        GenericLoadingScreen screen = loading.AddComponent<GenericLoadingScreen>();
+        screen.label = New<UILabel>("Message", loading);
+        screen.slider = New<UISlider>("Progress", loading);
+        screen.additionalMessageContainer = New<Transform>("Additional", loading).gameObject;
+        screen.additionalMessageLabel = New<UILabel>("Text", loading);
+        screen.background = New<UIWidget>("Background", loading);
+        return loading;
+    }
+
+    static T New<T>(string name, GameObject parent) where T : Component
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        return go.GetComponent<T>() ?? go.AddComponent<T>();
+    }
+
+    /// <summary>
+    /// An interface of the hub that the garage's jobs only call: each call is kept, and answers
+    /// the default of its type.
+    /// </summary>
+    public class Recorder : DispatchProxy
+    {
+        readonly List<KeyValuePair<string, object[]>> calls = new List<KeyValuePair<string, object[]>>();
+
+        public static T Of<T>(out Recorder recorder)
+        {
+            T proxy = Create<T, Recorder>();
+            recorder = (Recorder)(object)proxy;
+            return proxy;
+        }
+
+        public List<object[]> Calls(string method)
+        {
+            return calls.FindAll(call => call.Key == method).ConvertAll(call => call.Value);
+        }
+
+        public T Last<T>(string method)
+        {
+            List<object[]> made = Calls(method);
+            return (T)made[made.Count - 1][0];
+        }
+
+        protected override object Invoke(MethodInfo method, object[] args)
+        {
+            calls.Add(new KeyValuePair<string, object[]>(method.Name, args));
+            return method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
+        }
+    }
+
+    // The web server: its connection opens with the anti-cheat challenge, and it answers the
+    // garage's operations from what it holds.
+    sealed class WebServer : PhotonServer
+    {
+        public readonly List<OperationRequest> asked = new List<OperationRequest>();
+        public uint slotLimit = 3;
+
+        public List<OperationRequest> Asked(byte operation)
+        {
+            return asked.FindAll(request => request.OperationCode == operation);
+        }
+
+        public override OperationResponse OnOperationRequest(PhotonServerConnection connection, OperationRequest request)
+        {
+            OperationResponse response = new OperationResponse { OperationCode = request.OperationCode, Parameters = new Dictionary<byte, object>() };
+            asked.Add(request);
+            if (request.OperationCode == 160 || request.OperationCode == 18)
+                response.Parameters[12] = Convert.ToBase64String(new byte[] { 1, 2, 3 });
+            else if (request.OperationCode == 60)
+                response.Parameters[68] = (int)slotLimit;
+            else if (request.OperationCode == 40)
+            {
+                response.Parameters[43] = 2;
+                response.Parameters[58] = new object[] { 1, 2 };
+                response.Parameters[44] = new Dictionary<int, Hashtable> { { 1, Robot("Alpha") }, { 2, Robot("Bravo") } };
+            }
+            return response;
+        }
+
+        static Hashtable Robot(string name)
+        {
+            Hashtable robot = new Hashtable();
+            robot[StringLookup.Lookup(1458747110)] = name;
+            foreach (uint key in new uint[] { 1458808214, 1458808312, 1458808103, 1458808087, 1458808071, 1458808172, 1458808144, 1458753348, 1458761403 })
+                robot[StringLookup.Lookup(key)] = 0;
+            robot[StringLookup.Lookup(1458808308)] = false;
+            robot[StringLookup.Lookup(1458807952)] = false;
+            robot[StringLookup.Lookup(1458808293)] = new Dictionary<string, int>();
+            robot[StringLookup.Lookup(1458808277)] = new int[0];
+            robot[StringLookup.Lookup(1458807981)] = new bool[3];
+            return robot;
+        }
+    }
+}
