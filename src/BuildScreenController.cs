@@ -38,6 +38,9 @@ sealed class BuildScreenController
     }
 
     [Inject]
+    internal CubeColorUpdaterRegistry CubeSelection { private get; set; }
+
+    [Inject]
     internal ICommandFactory CommandFactory
     {
         private get { return commandFactory; }
@@ -74,6 +77,8 @@ sealed class BuildScreenController
     {
         if (input is CubeTypeID)
         {
+            // The cube chosen in the selector is the one that build mode places.
+            CubeSelection.SetCubeType((CubeTypeID)input);
             OpenBuildMode();
         }
         else if (input is ButtonType)
