@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using ExitGames.Client.Photon;
 using Mothership;
+using Mothership.GUI.Inventory;
 using Svelto.Command;
 using Svelto.Factories;
 using Svelto.IoC;
@@ -214,6 +215,88 @@ public class GarageTests : IDisposable
         Assert.Equal(WorldSwitchMode.GarageMode, worlds.GetPreviousMode());
     }
 
+    [Fact]
+    public void ACubeChosenInBuildModesInventoryIsTheCubeBuildModePlaces()
+    {
+        screens.answers["IsBuildModeActive"] = true;
+        screens.answers["__n033d6eb8652acce258a64560"] = true;
+        container.Bind<CubeColorUpdaterRegistry>().AsSingle<CubeTypeSelector>();
+        container.BindSelf<BuildScreenController>();
+        CubeSelector edit = Selector(ScreenType.Edit);
+        CubeSelector mainMenu = Selector(ScreenType.MainMenu);
+        EngineHost.RunFrame();
+        InventoryScreenComponent inventory = container.Inject(new InventoryScreenComponent());
+
+        inventory.GetSyncState();
+        Assert.True(edit.IsActive());
+        Assert.False(mainMenu.IsActive());
+        new SignalChain(edit.transform).Send(new CubeTypeID(0x1234));
+
+        Assert.Equal(new CubeTypeID(0x1234), container.Build<CubeColorUpdaterRegistry>().GetCubeType());
+        Assert.Equal(GuiScreens.BuildMode, screens.Last<GuiScreens>("__n2c9b6c375fdb09fb73751a33"));
+    }
+
+    [Fact]
+    public void TheCubeManipulatorRemovesTheCubeUnderThePointerOnlyWhileRemovingIsAllowed()
+    {
+        container.Bind<IInputMaskService>().AsSingle<InputMaskFilter>();
+        container.BindSelf<CubePlacementService>();
+        container.BindSelf<GhostCubeService>();
+        container.BindSelf<GameObjectPool>();
+        container.Bind<PlacementObserverBinding>().AsInstance(Recorder.Of<PlacementObserverBinding>(out _));
+        IVoxelGrid grid = container.Build<IVoxelGrid>();
+        Byte3 cell = new Byte3(3, 0, 3);
+        BoxCollider cube = New<BoxCollider>("Cube", root);
+        cube.size = Vector3.one * 0.2f;
+        cube.transform.position = TargetGridMath.ToWorldPosition(cell, Simulation.Hardware.Weapons.TargetType.Player);
+        grid.RegisterVoxelObject(cell, new CubeEntity(new CubeGroup(), new PersistentCubeData { cubeType = new CubeTypeID(0x1234) }, cell, 0), cube.gameObject);
+        Camera camera = New<Camera>("Camera", root);
+        camera.tag = "MainCamera";
+        camera.transform.position = cube.transform.position - new Vector3(0f, 0f, 5f);
+        EngineHost.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
+        MirrorCubeLauncher launcher = New<MirrorCubeLauncher>("Launcher", root);
+        container.Inject(launcher);
+        AxisValueBuffer removing = new AxisValueBuffer();
+        removing.SetAxisValue(EditingInputAxis.CUBE_MANIPULATOR, -1f);
+
+        container.Build<IInputMaskService>().Mask(InputMask.UserInputCategory.BuildModeInputAxis, (int)InputMask.BuildModeInputActions.RemoveCubeAction);
+        launcher.HandleEditingInput(removing);
+        Assert.True(grid.IsVoxelOccupied(cell));
+        container.Build<IInputMaskService>().Unmask(InputMask.UserInputCategory.BuildModeInputAxis, (int)InputMask.BuildModeInputActions.RemoveCubeAction);
+        launcher.HandleEditingInput(removing);
+
+        Assert.False(grid.IsVoxelOccupied(cell));
+        Assert.False(cube.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ASavedRobotGoesToTheServerUnderItsSlotAndNameAndTheServersVerdictComesBack()
+    {
+        server.verdict = ValidationErrorCode.INSUFFICIENT_CPU;
+        ItemData robot = new ItemData(new MachineModel(), new MachineWeaponOrder(new int[5]));
+        ITaskRequest save = container.Build<IServiceRequestFactory>().Create<ITaskRequest, ItemData>(robot);
+        SlotItem saved = null;
+        save.SetAnswer(new ServiceAnswer<SlotItem>(answer => saved = answer, failed => { }));
+
+        save.Execute();
+        Run(() => saved != null);
+
+        Assert.Equal(2, server.Asked(41)[0].Parameters[45]);
+        Assert.Equal("Bravo", server.Asked(41)[0].Parameters[54]);
+        Assert.Equal(ValidationErrorCode.INSUFFICIENT_CPU, (ValidationErrorCode)saved.slot);
+        Assert.NotNull(GlobalState.EntityById[2].model);
+    }
+
+    CubeSelector Selector(ScreenType type)
+    {
+        CubeSelector selector = New<CubeSelector>(type.ToString(), root);
+        selector.screenType = type;
+        selector.buildConfirmPopup = New<Transform>("Confirm", selector.gameObject).gameObject;
+        selector.dontShowAgainCheckbox = New<UIToggle>("DontShowAgain", selector.gameObject);
+        container.Inject(selector);
+        return selector;
+    }
+
     GarageOptionsView OptionsView()
     {
         GarageOptionsView buttons = New<GarageOptionsView>("GarageOptions", root);
@@ -276,11 +359,12 @@ public class GarageTests : IDisposable
 
     /// <summary>
     /// An interface of the hub that the garage's jobs only call: each call is kept, and answers
-    /// the default of its type.
+    /// what the test set for it or the default of its type.
     /// </summary>
     public class Recorder : DispatchProxy
     {
         readonly List<KeyValuePair<string, object[]>> calls = new List<KeyValuePair<string, object[]>>();
+        public readonly Dictionary<string, object> answers = new Dictionary<string, object>();
 
         public static T Of<T>(out Recorder recorder)
         {
@@ -303,6 +387,8 @@ public class GarageTests : IDisposable
         protected override object Invoke(MethodInfo method, object[] args)
         {
             calls.Add(new KeyValuePair<string, object[]>(method.Name, args));
+            if (answers.ContainsKey(method.Name))
+                return answers[method.Name];
             return method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
         }
     }
@@ -313,6 +399,7 @@ public class GarageTests : IDisposable
     {
         public readonly List<OperationRequest> asked = new List<OperationRequest>();
         public uint slotLimit = 3;
+        public ValidationErrorCode verdict;
 
         public List<OperationRequest> Asked(byte operation)
         {
@@ -325,6 +412,8 @@ public class GarageTests : IDisposable
             asked.Add(request);
             if (request.OperationCode == 160 || request.OperationCode == 18)
                 response.Parameters[12] = Convert.ToBase64String(new byte[] { 1, 2, 3 });
+            else if (request.OperationCode == 41)
+                response.Parameters[47] = (int)verdict;
             else if (request.OperationCode == 60)
                 response.Parameters[68] = (int)slotLimit;
             else if (request.OperationCode == 40)
