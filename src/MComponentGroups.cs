@@ -62,7 +62,7 @@ internal sealed class RobotEntityDescriptor3 : EntityDescriptor
 internal sealed class ShopObservable2 : Observable
 {
 }
-internal sealed partial class RobotShopController : IMachineSync, IInitialize, IWaitForFrameworkInitialization, IWaitForFrameworkDestruction
+internal sealed partial class RobotShopController : IMachineSync, IHudState, IInitialize, IWaitForFrameworkInitialization, IWaitForFrameworkDestruction
 {
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	private CubeFactory sceneService;
@@ -425,6 +425,44 @@ internal sealed partial class RobotShopController : IMachineSync, IInitialize, I
 	public void SetPropActivator(MothershipPropActivator activator)
 	{
 		propActivator = activator;
+	}
+
+	public GuiScreens GetGuiScreen()
+	{
+		return GuiScreens.RobotShop;
+	}
+
+	public TopBarStyle GetTopBarStyle()
+	{
+		return TopBarStyle.FullScreenInterface;
+	}
+
+	public ShortCutMode GetShortCutMode()
+	{
+		return ShortCutMode.AllShortCuts;
+	}
+
+	public bool IsFirstHudVisible()
+	{
+		return false;
+	}
+
+	/// <summary>
+	/// The shop shows its own robot, so the garage under it is hidden.
+	/// </summary>
+	public bool IsSecondHudVisible()
+	{
+		return true;
+	}
+
+	public bool IsThirdHudVisible()
+	{
+		return false;
+	}
+
+	public ScreenLayer GetScreenLayer()
+	{
+		return default(ScreenLayer);
 	}
 
 	public ScreenResult GetSyncState()

@@ -1,13 +1,16 @@
 using System;
 using Svelto.DataStructures;
+using Svelto.IoC;
 using UnityEngine;
 
 /// <summary>
 /// The list of community robots in the robot shop and its earnings box; nothing is drawn. Its
 /// widgets call the On… methods, which raise the events that RobotShopPresenter listens to.
 /// </summary>
-internal sealed class RobotShopCommunityListView : MonoBehaviour
+internal sealed class RobotShopCommunityListView : MonoBehaviour, IInitialize
 {
+    [Inject] internal RobotShopPresenter presenter { private get; set; }
+
     public UIButton earningButton;
     public UILabel earningsLabel;
 
@@ -16,6 +19,11 @@ internal sealed class RobotShopCommunityListView : MonoBehaviour
     public event Action<ItemFilterSettings> OnTextSearchStringUpdatedEvent = delegate { };
     public event Action ShowMoreEvent = delegate { };
     public event Action OnClaimCommunityShopEarningsEvent = delegate { };
+
+    void IInitialize.OnDependenciesInjected()
+    {
+        presenter.BindCommunityView(this);
+    }
 
     public void InitialiseFilterString(FilterType filter, FasterList<string> strings)
     {

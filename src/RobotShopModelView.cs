@@ -1,4 +1,5 @@
 using System;
+using Svelto.IoC;
 using UnityEngine;
 
 /// <summary>
@@ -6,8 +7,11 @@ using UnityEngine;
 /// or next robot, copy or forge it, report it, take one's own submission down, close the view, and
 /// the developers' feature buttons. Its widgets call the On… methods, which raise the events.
 /// </summary>
-internal sealed class RobotShopModelView : MonoBehaviour
+internal sealed class RobotShopModelView : MonoBehaviour, IInitialize
 {
+    [Inject] internal RobotShopPresenter presenter { private get; set; }
+    [Inject] internal RobotShopController controller { private get; set; }
+
     public event Action OnDevOnlySetFeaturedRequestedEvent = delegate { };
     public event Action OnDevOnlyHideFeaturedRequestedEvent = delegate { };
     public event Action OnDevOnlyRestoreFeaturedRequestedEvent = delegate { };
@@ -18,6 +22,12 @@ internal sealed class RobotShopModelView : MonoBehaviour
     public event Action OnCopyRobotRequestedEvent = delegate { };
     public event Action OnForgeAndCopyRobotRequestedEvent = delegate { };
     public event Action OnCloseRequestedEvent = delegate { };
+
+    void IInitialize.OnDependenciesInjected()
+    {
+        presenter.BindModelView(this);
+        controller.SubscribeModelView(this);
+    }
 
     public void ShowItem(CommunityItemState item, bool hasOtherItems)
     {

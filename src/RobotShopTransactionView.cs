@@ -1,13 +1,16 @@
 using System;
 using System.Collections.Generic;
+using Svelto.IoC;
 using UnityEngine;
 
 /// <summary>
 /// The shop's transaction dialogs: one panel per dialog, each shown alone with its labels filled,
 /// and the confirm, cancel and close buttons reported through events.
 /// </summary>
-internal sealed class RobotShopTransactionView : MonoBehaviour
+internal sealed class RobotShopTransactionView : MonoBehaviour, IInitialize
 {
+	[Inject] internal RobotShopDialogPresenter presenter { private get; set; }
+
 	public GameObject illegalCubeUploadDialog;
 	public UILabel illegalCubeUploadMessage;
 	public UILabel illegalCubeList;
@@ -28,6 +31,11 @@ internal sealed class RobotShopTransactionView : MonoBehaviour
 	public event Action OnConfirmEvent = delegate { };
 	public event Action OnCancelEvent = delegate { };
 	public event Action OnCloseEvent = delegate { };
+
+	void IInitialize.OnDependenciesInjected()
+	{
+		presenter.BindView(this);
+	}
 
 	public void ShowIllegalCubeUploadDialog(List<LootCubeData> cubes, string message)
 	{

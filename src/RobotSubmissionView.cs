@@ -1,4 +1,5 @@
 using System;
+using Svelto.IoC;
 using UnityEngine;
 
 /// <summary>
@@ -6,8 +7,10 @@ using UnityEngine;
 /// thumbnail and how many robots the player may upload. Confirming raises OnUploadConfirmedEvent
 /// with the name and description typed in and closes the dialog.
 /// </summary>
-internal sealed class RobotSubmissionView : MonoBehaviour
+internal sealed class RobotSubmissionView : MonoBehaviour, IInitialize
 {
+	[Inject] internal ThumbnailUploadPresenter presenter { private get; set; }
+
 	public UIInput nameInput;
 
 	public UIInput descriptionInput;
@@ -30,6 +33,11 @@ internal sealed class RobotSubmissionView : MonoBehaviour
 			}
 			DismissDialog();
 		};
+	}
+
+	void IInitialize.OnDependenciesInjected()
+	{
+		presenter.SetSubmissionView(this);
 	}
 
 	public void Show(string robotName, Texture2D thumbnail, uint slotLimit)

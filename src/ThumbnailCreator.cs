@@ -1,12 +1,13 @@
 using System;
 using System.Collections;
+using Svelto.IoC;
 using UnityEngine;
 
 /// <summary>
 /// Renders the robot in the garage through its own camera into thumbnail textures: a new texture
 /// is allocated, then a render fills the texture last allocated.
 /// </summary>
-internal sealed class ThumbnailCreator : MonoBehaviour
+internal sealed class ThumbnailCreator : MonoBehaviour, IInitialize
 {
     public enum TemplateThumbnailType
     {
@@ -19,6 +20,13 @@ internal sealed class ThumbnailCreator : MonoBehaviour
     public int thumbnailHeight = 256;
 
     private Texture2D _target;
+
+    [Inject] internal ThumbnailUploadPresenter uploadPresenter { private get; set; }
+
+    void IInitialize.OnDependenciesInjected()
+    {
+        uploadPresenter.SetThumbnailCreator(this);
+    }
 
     public Texture2D AllocateNewThumbnail()
     {

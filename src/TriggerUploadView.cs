@@ -1,12 +1,15 @@
 using System;
+using Svelto.IoC;
 using UnityEngine;
 
 /// <summary>
 /// The button that starts a robot upload, and the label under it that tells why an upload was
 /// refused. Clicking the button raises OnTriggerUploadRequestedEvent.
 /// </summary>
-internal sealed class TriggerUploadView : MonoBehaviour
+internal sealed class TriggerUploadView : MonoBehaviour, IInitialize
 {
+	[Inject] internal ThumbnailUploadPresenter presenter { private get; set; }
+
 	public GameObject uploadButton;
 
 	public UILabel errorLabel;
@@ -23,6 +26,11 @@ internal sealed class TriggerUploadView : MonoBehaviour
 				OnTriggerUploadRequestedEvent();
 			}
 		};
+	}
+
+	void IInitialize.OnDependenciesInjected()
+	{
+		presenter.SetTriggerView(this);
 	}
 
 	public void ShowUploadError(string message)

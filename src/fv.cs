@@ -10,7 +10,7 @@ internal sealed class fv : ServiceRequestBase9<TallyCounts>, LoadPremiumRequest,
 {
     bool done;
 
-    public fv() : base(StringLookup.Lookup(1458746903), Services.Web.Photon.WebServicesOperationCode.GetPremiumTimespan.ToString(), 3)
+    public fv() : base(StringLookup.Lookup(1458746903), Services.Web.Photon.WebServicesOperationCode.GetPremiumFactors.ToString(), 3)
     {
     }
 
@@ -21,7 +21,7 @@ internal sealed class fv : ServiceRequestBase9<TallyCounts>, LoadPremiumRequest,
 
     protected override byte GetOperationCode()
     {
-        return (byte)Services.Web.Photon.WebServicesOperationCode.GetPremiumTimespan;
+        return (byte)Services.Web.Photon.WebServicesOperationCode.GetPremiumFactors;
     }
 
     protected override OperationRequest CreateOperationRequest()

@@ -26,7 +26,7 @@ namespace Mothership.Forge {
 		[Inject]
 		internal CubeCategoryFilter currentCategory { private get; set; }
 		[Inject]
-		internal ForgeCart forgeCart { private get; set; }
+		internal CubeForgeBasket forgeCart { private get; set; }
 		[Inject]
 		internal AudioService cubeVisibilityChecker { private get; set; }
 

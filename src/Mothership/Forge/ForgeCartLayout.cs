@@ -21,7 +21,7 @@ namespace Mothership.Forge
     /// </summary>
     internal sealed class ForgeCartLayout : MonoBehaviour
     {
-        [Inject] internal ForgeCart forgeCart { private get; set; }
+        [Inject] internal CubeForgeBasket forgeCart { private get; set; }
         [Inject] internal CubeCatalog cubeList { private get; set; }
         [Inject] internal IGameObjectFactory gameObjectFactory { private get; set; }
         [Inject] internal ICubeForgeService cubeForgeData { private get; set; }

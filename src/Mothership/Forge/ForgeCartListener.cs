@@ -14,7 +14,7 @@ namespace Mothership.Forge
     /// </summary>
     internal sealed class ForgeCartListener : MonoBehaviour, IChainListener
     {
-        [Inject] internal ForgeCart forgeCart { private get; set; }
+        [Inject] internal CubeForgeBasket forgeCart { private get; set; }
         [Inject] internal ITimestampListener robitsTracker { private get; set; }
 
         private ForgeCartLayout _cartLayout;

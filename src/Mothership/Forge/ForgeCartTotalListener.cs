@@ -8,7 +8,7 @@ namespace Mothership.Forge
 {
     internal sealed class ForgeCartTotalListener : MonoBehaviour, IChainListener, IInitialize
     {
-        [Inject] internal ForgeCart forgeCart { private get; set; }
+        [Inject] internal CubeForgeBasket forgeCart { private get; set; }
 
         ForgeCartTotalWidget _cartTotalWidget;
         /// <summary>

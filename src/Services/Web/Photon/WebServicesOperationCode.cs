@@ -21,6 +21,7 @@ namespace Services.Web.Photon
         GetDevMessage = 8,
         ConstructReadOnlyRobot = 9,
         CreatePrebuiltRobot = 10,
+        GetPremiumFactors = 11,
         /// <summary>
         /// Numbering skips here and at several later points. C# accepts duplicate enum values
         /// without error, so check that a new number is not already listed.
