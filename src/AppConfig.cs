@@ -34,5 +34,9 @@ internal interface AppConfig
     void NotifyCubeAdded(CubeTypeID cubeType) { ReserveOne(cubeType); }
     void NotifyCubeRemoved(CubeTypeID cubeType) { Release(cubeType); }
     Dictionary<uint, uint> GetCubeCounts() { return GetChangedCounts(); }
-    void AddCubes(CubeTypeID cubeType, uint amount) { AddCount(cubeType, amount); }
+    /// <summary>
+    /// The forge's answer gives the new total of each type forged, which the request has already
+    /// put in the shared counts; the total is set, so it is not added twice.
+    /// </summary>
+    void AddCubes(CubeTypeID cubeType, uint total) { SetCubeCount(cubeType, total); }
 }

@@ -36,8 +36,12 @@ internal sealed class IdMapRequest : ServiceRequestBase9<bool>, FlushCrateServic
         return request;
     }
 
+    /// <summary>
+    /// The crate list kept from the last fetch no longer holds, so the next fetch asks the server.
+    /// </summary>
     protected override bool ParseResponse(OperationResponse response)
     {
+        GlobalState.PendingOffers = null;
         return true;
     }
 }

@@ -27,7 +27,8 @@ namespace Svelto.SignalChain
         public void Broadcast<T>(T message)
         {
             foreach (IChainListener listener in _root.GetComponentsInChildren<IChainListener>(false))
-                listener.Listen(message);
+                if (Hears(listener))
+                    listener.Listen(message);
         }
 
         /// <summary>
@@ -36,7 +37,17 @@ namespace Svelto.SignalChain
         public void DeepBroadcast<T>(T message)
         {
             foreach (IChainListener listener in _root.GetComponentsInChildren<IChainListener>(true))
-                listener.Listen(message);
+                if (Hears(listener))
+                    listener.Listen(message);
+        }
+
+        /// <summary>
+        /// A chain root hands on what reaches it by broadcasting from its own transform, so it does
+        /// not hear that broadcast itself.
+        /// </summary>
+        bool Hears(IChainListener listener)
+        {
+            return !(listener is IChainRoot) || ((Component)listener).transform != _root;
         }
 
         readonly Transform _root;
