@@ -46,6 +46,7 @@ public class ShopTests : IDisposable
     public void Dispose()
     {
         ((ChatService2)SharedServices.GetInstance().GetService()).Reset();
+        ((ChatService2)GlobalEventBus.Instance().Registry()).Reset();
         for (int frame = 0; frame < 3; frame++)
             EngineHost.RunFrame();
         PhotonServer.Current = previous;
@@ -292,6 +293,28 @@ public class ShopTests : IDisposable
         Assert.False(screen.panelWarningMessage.activeSelf);
         Assert.Equal("1235", screen.eloRatingValue.text);
         UnityEngine.Object.Destroy(leagueObject);
+    }
+
+    [Fact]
+    public void TheRewardsOfTheLastBattleGiveItsExperienceAndTheLevelsThatItGained()
+    {
+        // The social server tells of the last battle; the web services give the total experience
+        // and the levels' thresholds.
+        server.answers[54] = request => Params(60, true);
+        server.answers[53] = request => Params(56, 0, 57, 50, 58, 300, 59, 60, 61, 0, 52, 40, 67, 0, 50, 0, 54, 0, 55, 0, 64, 1f);
+        server.answers[83] = request => Params(8, 1200);
+        server.answers[3] = request => Params(3, new ExitGames.Client.Photon.Hashtable { { 0, 0 }, { 1, 500 }, { 2, 1000 }, { 3, 2000 } });
+        XpStatsProvider rewards = new XpStatsProvider(new ServiceRelationsFactory(), container.Build<IServiceRequestFactory>());
+        bool loaded = false;
+
+        rewards.RunWithCallbacks(() => loaded = true, failure => { });
+        RunUntil(() => loaded);
+
+        Assert.Equal(1, rewards.GetBooleanValue(0));
+        Assert.Equal(300, rewards.GetValue<int>((int)ExperienceType.BATTLE_XP, 0));
+        Assert.Equal(400, rewards.GetValue<int>((int)ExperienceType.TOTAL_GAINED_XP, 0));
+        Assert.Equal(2, rewards.GetValue<int>((int)ExperienceType.LEVEL, 0));
+        Assert.Equal(1, rewards.GetValue<int>((int)ExperienceType.LEVELS_GAINED, 0));
     }
 
     T Build<T>() where T : class
