@@ -1,4 +1,3 @@
-using Svelto.IoC;
 using Svelto.SignalChain;
 using UnityEngine;
 
@@ -8,10 +7,8 @@ namespace Mothership.GUI
 	/// The battle experience screen: the labels of each kind of experience gained, the objects
 	/// shown only with or only without a clan, and the show and hide animations.
 	/// </summary>
-	internal sealed class BattleExperienceView : MonoBehaviour, IInitialize
+	internal sealed class BattleExperienceView : MonoBehaviour
 	{
-		[Inject] internal BattleExperienceScreen2 screen { private get; set; }
-
 		public GameObject battleExperienceLabel;
 		public GameObject partyBonusLabel;
 		public GameObject masteryBonusLabel;
@@ -30,11 +27,6 @@ namespace Mothership.GUI
 		public GameObject[] shownWithoutClan = new GameObject[0];
 		public string showAnimation = "Show";
 		public string hideAnimation = "Hide";
-
-		void IInitialize.OnDependenciesInjected()
-		{
-			screen.SetView(this);
-		}
 
 		public void BroadcastDownMessage(object message)
 		{
