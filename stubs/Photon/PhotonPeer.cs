@@ -60,6 +60,9 @@ namespace ExitGames.Client.Photon
             connection = null;
             PeerState = PeerStateValue.Disconnecting;
             PhotonServer.Current.OnDisconnect(closed);
+            // What the closed connection had sent and was not yet delivered is dropped with it.
+            lock (incoming)
+                incoming.Clear();
             Enqueue(() =>
             {
                 PeerState = PeerStateValue.Disconnected;
