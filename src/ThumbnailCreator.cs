@@ -30,6 +30,13 @@ internal sealed class ThumbnailCreator : MonoBehaviour, IInitialize
 
     private Texture2D _target;
 
+    [Inject] internal ThumbnailUploadPresenter uploadPresenter { private get; set; }
+
+    void IInitialize.OnDependenciesInjected()
+    {
+        uploadPresenter.SetThumbnailCreator(this);
+    }
+
     public Texture2D AllocateNewThumbnail()
     {
         _target = new Texture2D(thumbnailWidth, thumbnailHeight);

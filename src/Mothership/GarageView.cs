@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using Svelto.Command;
 using Svelto.IoC;
 using Svelto.SignalChain;
 using UnityEngine;
@@ -9,8 +10,9 @@ namespace Mothership
 	/// <summary>
 	/// The garage's row of robot slots: the slots' template and layout, the scroll bar and the
 	/// arrows that scroll the row, the new robot button, and the dialog that offers the tutorial.
-	/// A slot clicked asks the garage to select its robot. The garage and its row of slots are handed
-	/// this view once injection completes.
+	/// A slot clicked asks the garage to select its robot, a name typed in a slot renames it, the
+	/// object that a slot's toggle button toggles is its name field, and the new robot button opens
+	/// the new robot options.
 	/// </summary>
 	internal sealed class GarageView : MonoBehaviour, IChainListener, IInitialize
 	{
@@ -49,19 +51,36 @@ namespace Mothership
 		internal IContainer Container { private get; set; }
 
 		[Inject]
-		internal GarageSlotController2 Row { private get; set; }
+		internal GarageSlotController2 Slots { private get; set; }
+
+		[Inject]
+		internal ICommandFactory CommandFactory { private get; set; }
 
 		public void OnDependenciesInjected()
 		{
+			Slots.BindView(this);
 			Mediator.SetGarageView(this);
-			Row.BindView(this);
 		}
 
 		public void Listen(object message)
 		{
 			if (message is uint)
 			{
-				Mediator.SelectSlot((uint)message);
+				Slots.SelectSlot((uint)message);
+			}
+			else if (message is string)
+			{
+				Slots.SubmitRobotName((string)message);
+			}
+			else if (message is GameObject)
+			{
+				GameObject nameField = (GameObject)message;
+				nameField.SetActive(!nameField.activeSelf);
+				Slots.OnNameInputToggled(nameField, nameField.activeSelf);
+			}
+			else if (message is ButtonType && (ButtonType)message == ButtonType.OpenNewRobotOptions)
+			{
+				CommandFactory.Build<NewRobotOptionsCommand>().Execute();
 			}
 		}
 

@@ -1,20 +1,33 @@
 using Svelto.IoC;
+using Svelto.SignalChain;
 using UnityEngine;
 
 namespace Mothership
 {
     /// <summary>
-    /// The top bar shown in build mode in place of the normal one; the top-bar screen is handed
-    /// it once injection completes.
+    /// The top bar shown in build mode in place of the normal one; its test button opens the test
+    /// mode screen, which takes the robot for a test drive. The top-bar screen is handed it once
+    /// injection completes.
     /// </summary>
-    internal sealed class TopBarBuildMode : MonoBehaviour, IInitialize
+    internal sealed class TopBarBuildMode : MonoBehaviour, IChainListener, IInitialize
     {
+        [Inject]
+        internal ScreenNavigator Screens { private get; set; }
+
         [Inject]
         internal CompositionRoot3 screen { private get; set; }
 
         public void OnDependenciesInjected()
         {
             screen.SetTopBarBuildMode(this);
+        }
+
+        public void Listen(object message)
+        {
+            if (message is ButtonType && (ButtonType)message == ButtonType.Test)
+            {
+                Screens.ShowScreen(GuiScreens.TestMode);
+            }
         }
 
         public void Build()
