@@ -8,7 +8,7 @@ using ExitGames.Client.Photon;
 /// first after theirs, and the answer holds the flag under key 165 and the revision under key 166;
 /// an absent key is no request.
 /// </summary>
-internal sealed class LoadReviewStatusRequest : RequestBase2<ReviewStatusData>, ReviewStatusRequest
+internal sealed class LoadReviewStatusRequest : ServiceRequestBase9<ReviewStatusData>, ReviewStatusRequest
 {
     public LoadReviewStatusRequest() : base(StringLookup.Lookup(1458746903), "LoadReviewStatus", 3)
     {

@@ -48,6 +48,8 @@ internal sealed class MothershipCompositionRoot : ICompositionRoot, IUnityContex
             container.Build<GarageScreenComponent>(),
             container.Build<PremiumStatusComponent>(),
             container.Build<InventoryScreenComponent>(),
+            container.Build<IMachineSync>() as IHudState,
+            container.Build<ForgeScreenComponent>(),
             container.Build<PaintColorSelectorScreen>(),
             container.Build<WeaponReorderScreen>(),
             container.Build<RecyclerScreenComponent>(),
@@ -82,6 +84,7 @@ internal sealed class MothershipCompositionRoot : ICompositionRoot, IUnityContex
         ticker.Add(container.Build<CountdownDialog>());
         ticker.Add(container.Build<ControlsScreenPresenter>());
         ticker.Add(container.Build<WeaponReorderScreen>());
+        ticker.Add(container.Build<PhysicsCollisionTicker>());
         enginesRoot.AddComponent(container.Build<ShortCutHandler>());
 
         container.Build<WorldSwitchHandler>();
@@ -226,6 +229,12 @@ internal sealed class MothershipCompositionRoot : ICompositionRoot, IUnityContex
         container.BindSelf<PaintColorSelectorScreen>();
         container.BindSelf<PaintToolPresenter>();
         container.BindSelf<RecyclerScreenComponent>();
+        container.BindSelf<ForgeScreenComponent>();
+        container.BindSelf<CubeForgeScreens>();
+        container.BindSelf<CubeForgeBasket>();
+        container.BindSelf<GarageOptionsPresenter>();
+        container.BindSelf<ThumbnailUploadPresenter>();
+        container.BindSelf<RobotShopDialogPresenter>();
         container.BindSelf<PremiumBonusScreenController>();
         container.BindSelf<RobotScreenComponent>();
         container.BindSelf<RobotOptionsScreenPresenter>();

@@ -5,18 +5,13 @@ using UnityEngine;
 
 /// <summary>
 /// Renders the robot in the garage through its own camera into thumbnail textures: a new texture
-/// is allocated, then a render fills the texture last allocated. The thumbnails' manager is handed
-/// this creator once injection completes.
+/// is allocated, then a render fills the texture last allocated. The thumbnails' manager and the
+/// upload presenter are handed this creator once injection completes.
 /// </summary>
 internal sealed class ThumbnailCreator : MonoBehaviour, IInitialize
 {
     [Inject]
     internal SlotThumbnailManager manager { private get; set; }
-
-    public void OnDependenciesInjected()
-    {
-        manager.SetThumbnailCreator(this);
-    }
 
     public enum TemplateThumbnailType
     {
@@ -34,6 +29,7 @@ internal sealed class ThumbnailCreator : MonoBehaviour, IInitialize
 
     void IInitialize.OnDependenciesInjected()
     {
+        manager.SetThumbnailCreator(this);
         uploadPresenter.SetThumbnailCreator(this);
     }
 

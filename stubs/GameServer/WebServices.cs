@@ -63,9 +63,18 @@ namespace GameServer
 			On(ws, 135, call => Params(154, 1));
 			On(ws, 140, call => Params(162, new Dictionary<string, string>()));
 			On(ws, 141, call => Params(163, false));
-			On(ws, 142, call => Params(142, Elo(call.Get<string[]>(142, new string[0])), 143, new Dictionary<string, double>()));
+			// The ranked and casual ratings of the players named, or of the player asking when none is.
+			On(ws, 142, call =>
+			{
+				string[] names = call.Get<string[]>(142, new string[0]);
+				if (names.Length == 0)
+					names = new[] { call.Account.Name };
+				return Params(142, Elo(names), 143, Elo(names));
+			});
 			On(ws, 162, call => Params(168, TeamSizes()));
 			On(ws, 164, call => Params(195, new Dictionary<string, object> { { "#1458808359", new Dictionary<string, object>() } }));
+			// The review status: the server asks no player to review the game.
+			On(ws, 165, call => None);
 
 			// The account: standing, premium, avatar, chat settings, tutorial, sign-up date.
 			On(ws, 15, call => Params(8, 0, 13, 0, 14, 0, 15, 0, 150, false));
