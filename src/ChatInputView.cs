@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// The chat's text entry, with the placeholder shown while it is empty. Chat events reach the
-/// presenter; what the player types goes up to the chat view.
+/// presenter; what the player types and submits goes up to the chat view.
 /// </summary>
 class ChatInputView : MonoBehaviour, IChainListener
 {
@@ -31,8 +31,16 @@ class ChatInputView : MonoBehaviour, IChainListener
 		}
 	}
 
+	private void Start()
+	{
+		EventDelegate.Add(input.onSubmit, presenter.SubmitMessage);
+	}
+
+	/// <summary>
+	/// What the player types goes up to the chat window.
+	/// </summary>
 	public void Bubble(Payload payload)
 	{
-		new SignalChain(transform).Send(payload);
+		new BubbleSignal<IChainRoot>(transform).Dispatch(payload);
 	}
 }

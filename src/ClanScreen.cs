@@ -49,7 +49,7 @@ internal sealed class ClanScreen : MonoBehaviour, IChainRoot, IChainListener, IA
 
 	public bool IsActive()
 	{
-		return gameObject.activeInHierarchy;
+		return mainPanel.activeSelf;
 	}
 
 	public void SendClanMessage(SocialMessage message)
@@ -59,7 +59,7 @@ internal sealed class ClanScreen : MonoBehaviour, IChainRoot, IChainListener, IA
 
 	public void BubbleUpSocialMessage(SocialMessage message)
 	{
-		new SignalChain(transform).Send(message);
+		new BubbleSignal<IChainRoot>(transform.parent).Dispatch(message);
 	}
 
 	public void ShowMainPanel()

@@ -25,6 +25,9 @@ sealed class ClanScreenFactory : IGameObjectReceiver
     [Inject]
     internal IContextNotifer ContextNotifier { private get; set; }
 
+    [Inject]
+    internal ClanScreenPresenter ScreenPresenter { private get; set; }
+
     public void ReceiveGameObject(GameObject go)
     {
         // Presenters are created through the container so their injected members are filled before
@@ -57,6 +60,7 @@ sealed class ClanScreenFactory : IGameObjectReceiver
         invitesView.Hide();
 
         ClanScreen clanScreen = go.GetComponent<ClanScreen>();
+        ScreenPresenter.BindScreen(clanScreen);
         Transform clanViewParent = clanScreen.ClanMainContainer.transform;
         createClanView.transform.parent = clanViewParent;
         yourClanView.transform.parent = clanViewParent;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Mothership;
 using Robocraft.GUI;
 using Svelto.IoC;
@@ -19,10 +20,33 @@ internal abstract class ClanSectionPresenter : IClanSectionController, IInitiali
 		view.InjectController(this);
 	}
 
+	/// <summary>
+	/// The clan screen activates one section at a time: that section shows, the others hide.
+	/// </summary>
 	public void HandleClanMessage(SocialMessage message)
 	{
+		ClanSectionType activated;
+		if (ActivatedSections.TryGetValue(message.messageDispatched, out activated))
+		{
+			if (activated == SectionType())
+			{
+				Show();
+			}
+			else
+			{
+				Hide();
+			}
+		}
 		HandleSocialMessage(message);
 	}
+
+	private static readonly Dictionary<SocialMessageType, ClanSectionType> ActivatedSections = new Dictionary<SocialMessageType, ClanSectionType>
+	{
+		{ SocialMessageType.ActivateYourClanTab, ClanSectionType.YourClan },
+		{ SocialMessageType.ActivateCreateClanTab, ClanSectionType.CreateClan },
+		{ SocialMessageType.ActivateSearchClansTab, ClanSectionType.SearchClan },
+		{ SocialMessageType.ActivateClanInvitesTab, ClanSectionType.ClanInvites },
+	};
 
 	public virtual void HandleSocialMessage(SocialMessage message)
 	{

@@ -1,14 +1,26 @@
 using Mothership;
+using Svelto.IoC;
 using Svelto.SignalChain;
 using UnityEngine;
 
 /// <summary>
 /// The friend screen of the hub: its main panel, shown or hidden, laid out minimized below
 /// screenSizeSwitchHeight and maximized above it. Social messages go down to its sections and
-/// up to the social screen that holds it.
+/// up to the social screen that holds it; those that the social screen sends go to its mediator.
 /// </summary>
-internal sealed class FriendScreen : MonoBehaviour, IAnchorUISource
+internal sealed class FriendScreen : MonoBehaviour, IAnchorUISource, IChainListener
 {
+	[Inject]
+	internal FriendScreenMediator mediator { private get; set; }
+
+	public void Listen(object message)
+	{
+		if (message is SocialMessage)
+		{
+			mediator.HandleMessage((SocialMessage)message);
+		}
+	}
+
 	public GameObject mainPanel;
 
 	public GameObject minimizedLayout;

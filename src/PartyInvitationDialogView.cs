@@ -3,10 +3,22 @@ using UnityEngine;
 
 /// <summary>
 /// The dialog that invites the player into a party: the inviter's name and avatar, with the
-/// buttons that answer. Messages for its buttons go down its chain.
+/// buttons that answer. What reaches it goes to its presenter; the answer goes up to the party.
 /// </summary>
-internal sealed class PartyInvitationDialogView : MonoBehaviour
+internal sealed class PartyInvitationDialogView : MonoBehaviour, IChainListener
 {
+	private PartyInvitationPresenter presenter;
+
+	public void InjectController(PartyInvitationPresenter controller)
+	{
+		presenter = controller;
+	}
+
+	public void Listen(object message)
+	{
+		presenter.OnMessageReceived(message);
+	}
+
 	public UILabel inviterNameLabel;
 
 	public UITexture inviterAvatar;
@@ -33,6 +45,6 @@ internal sealed class PartyInvitationDialogView : MonoBehaviour
 
 	public void DispatchMessage(object message)
 	{
-		new SignalChain(transform).DeepBroadcast(message);
+		new BubbleSignal<Mothership.GUI.Party.PartyGUIView>(transform).Dispatch(message);
 	}
 }

@@ -20,7 +20,6 @@ internal partial struct Payload
 		LoadingMessage,
 		NewMessage,
 		SendMessage,
-		SendText,
 		SetText,
 		SetChatType,
 		Select,

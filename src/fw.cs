@@ -3,7 +3,8 @@ using Svelto.IoC;
 
 /// <summary>
 /// Binds the clan search section's view to its clan list: the list view under the section gets a
-/// list component fed by the clan data, under the name that the section's messages address.
+/// list component fed by the clan data, with the section's row template, under the name that the
+/// section's messages address.
 /// </summary>
 internal sealed class fw
 {
@@ -13,6 +14,7 @@ internal sealed class fw
 	public void hgb(Mothership.SearchClansView view, ClanListController clanList)
 	{
 		GenericListComponentView listView = view.GetComponentInChildren<GenericListComponentView>(true);
+		listView.SetListItemTemplate(view.clanListItemTemplate.name, view.clanListItemTemplate);
 		PlayerViewEntry list = ComponentFactory.BuildComponent(GUIComponentType.List, clanList, listView.gameObject, false);
 		list.component.SetViewName(StringLookup.Lookup(1458713494));
 		list.component.Activate();

@@ -451,7 +451,7 @@ internal sealed class ChatInputPresenter
 
             this.GetView().input.value = string.Empty;
 
-            this.GetView().Bubble(new global::Payload(global::Payload.ChatEventType.SendText, message));
+            this.GetView().Bubble(new global::Payload(global::Payload.ChatEventType.SendMessage, message));
         }
         else
         {

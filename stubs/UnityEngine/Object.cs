@@ -95,6 +95,8 @@ namespace UnityEngine
 			foreach (KeyValuePair<Object, Object> pair in map)
 				if (pair.Value is Component c)
 					CopyFields((Component)pair.Key, c, map);
+			// The copy starts at the root, not under the original's parent, whose fields it copied.
+			clone.transform.SetParentRaw(null);
 			if (pose != null)
 			{
 				clone.transform.position = pose.Item1;
@@ -128,22 +130,38 @@ namespace UnityEngine
 			for (Type t = target.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || !Serialized(f) || f.GetValue(target) != null)
+					if (f.IsInitOnly || !Serialized(f))
 						continue;
 					Type type = f.FieldType;
+					// The serializer leaves no element of an array of serializable objects null.
+					if (f.GetValue(target) is Array elements && SerializableClass(type.GetElementType()) && depth < 7)
+						for (int i = 0; i < elements.Length; i++)
+							if (elements.GetValue(i) == null)
+							{
+								object element = Activator.CreateInstance(type.GetElementType());
+								InitSerializedFields(element, depth + 1);
+								elements.SetValue(element, i);
+							}
+					if (f.GetValue(target) != null)
+						continue;
 					if (type == typeof(string))
 						f.SetValue(target, string.Empty);
 					else if (type.IsArray && type.GetArrayRank() == 1)
 						f.SetValue(target, Array.CreateInstance(type.GetElementType(), 0));
 					else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
 						f.SetValue(target, Activator.CreateInstance(type));
-					else if (depth < 7 && type.IsClass && !type.IsAbstract && type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
+					else if (depth < 7 && SerializableClass(type))
 					{
 						object value = Activator.CreateInstance(type);
 						InitSerializedFields(value, depth + 1);
 						f.SetValue(target, value);
 					}
 				}
+		}
+
+		static bool SerializableClass(Type type)
+		{
+			return type.IsClass && !type.IsAbstract && type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null;
 		}
 
 		static object Remap(object value, Dictionary<Object, Object> map)

@@ -31,10 +31,14 @@ namespace Mothership.GUI.Clan
 			new SignalChain(transform).Send(message);
 		}
 
+		/// <summary>
+		/// The picked image also goes up to the clan section as the new clan's avatar.
+		/// </summary>
 		public void SetClanAvatarPreview(Texture2D avatar)
 		{
 			if (avatarPreview != null)
 				avatarPreview.mainTexture = avatar;
+			new BubbleSignal<IChainRoot>(transform).Dispatch(new SocialMessage(SocialMessageType.CreateClanAvatarChanged, string.Empty, avatar.EncodeToJPG()));
 		}
 	}
 }

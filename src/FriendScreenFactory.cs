@@ -1,0 +1,24 @@
+using Mothership;
+using Svelto.IoC;
+using UnityEngine;
+
+/// <summary>
+/// Builds the friend screen once its object arrives: the screen goes to its mediator, and the
+/// friend list section's view to a new friend list presenter.
+/// </summary>
+internal sealed class FriendScreenFactory : IGameObjectReceiver
+{
+	[Inject]
+	internal IContainer Container { private get; set; }
+
+	[Inject]
+	internal FriendScreenMediator Mediator { private get; set; }
+
+	public void ReceiveGameObject(GameObject go)
+	{
+		FriendScreen friendScreen = go.GetComponent<FriendScreen>();
+		Mediator.SetFriendScreen(friendScreen);
+		IFriendSectionController friendList = Container.Inject(new FriendListPresenter());
+		friendList.SetView(friendScreen.GetComponentInChildren<FriendListView>(true));
+	}
+}

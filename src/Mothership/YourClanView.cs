@@ -1,0 +1,23 @@
+namespace Mothership
+{
+	/// <summary>
+	/// The view of the clan screen's section that shows a clan, with its buttons: leave the own
+	/// clan, join another one, invite a player.
+	/// </summary>
+	public class YourClanView : ClanSectionViewBase
+	{
+		public UnityEngine.GameObject leaveButton;
+
+		public UnityEngine.GameObject joinButton;
+
+		public UnityEngine.GameObject inviteButton;
+
+		internal override ClanSectionType SectionType
+		{
+			get
+			{
+				return ClanSectionType.YourClan;
+			}
+		}
+	}
+}

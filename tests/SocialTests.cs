@@ -1,0 +1,303 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using ExitGames.Client.Photon;
+using Svelto.Command;
+using Svelto.Context;
+using Svelto.Context.Legacy;
+using Svelto.Factories;
+using Svelto.IoC;
+using Svelto.IoC.Extensions.Context;
+using Svelto.ServiceLayer;
+using UnityEngine;
+using Xunit;
+
+// The hub's social jobs, each through its presenter and the classes that the hub joins to it, with
+// a server in the test that answers their requests and sends the events that they wait for.
+[Collection("EngineHost")]
+public class SocialTests
+{
+    [Fact]
+    public void ClickingTheOwnAvatarOpensItsScreenWhereAChosenPresetIsSavedFriendsToldAndTheAvatarShown()
+    {
+        using (Hub hub = new Hub())
+        {
+            hub.server.On("web", 110, request => Params(130, false, 129, 2));
+            hub.server.On("web", 111, request => Params());
+            hub.server.On("social", 6, request => Params());
+            hub.container.BindSelf<AvatarCatalogService>();
+            hub.container.BindSelf<LocalAvatarPresenter>();
+            hub.container.BindSelf<AvatarSelectionScreen>();
+            PresetAvatarMap presets = hub.container.Build<AvatarCatalogService>().GetPresetAvatarMap();
+            foreach (PresetAvatarMap.PresetAvatar preset in presets.presetAvatarMap)
+                preset.Texture = new Texture2D(1, 1);
+            hub.screens.RegisterScreens(new IHudState[] { hub.container.Build<AvatarSelectionScreen>() });
+            AvatarSelectionView screen = hub.New<AvatarSelectionView>("AvatarSelection", hub.root);
+            hub.New<AvatarSelectionView.PresetButton>("Preset5", screen.gameObject).index = 5;
+            screen.gameObject.SetActive(false);
+            AvatarViewLocalPlayer avatar = hub.New<AvatarViewLocalPlayer>("Avatar", hub.root);
+            avatar.Texture = hub.New<UITexture>("Texture", avatar.gameObject);
+            hub.New<ButtonTypeBroadcaster>("Button", avatar.gameObject).buttonType = ButtonType.ShowAPanel;
+            hub.Inject();
+            hub.Frames();
+            Assert.Same(presets.presetAvatarMap[2].Texture, avatar.Texture.mainTexture);
+
+            UICamera.Notify(avatar.transform.Find("Button").gameObject, "OnClick", null);
+            Assert.True(screen.gameObject.activeSelf);
+            UICamera.Notify(screen.transform.Find("Preset5").gameObject, "OnClick", null);
+            hub.Frames();
+
+            Assert.Equal(5, hub.server.Asked("web", 111).Parameters[129]);
+            Assert.Equal(false, hub.server.Asked("web", 111).Parameters[130]);
+            Assert.NotNull(hub.server.Asked("social", 6));
+            Assert.Same(presets.presetAvatarMap[5].Texture, avatar.Texture.mainTexture);
+            Assert.False(screen.gameObject.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void AClanWithoutANameIsRefusedOneWithANameIsCreatedAndShownAndLeavingItGoesBackToCreation()
+    {
+        using (Hub hub = new Hub())
+        {
+            hub.server.On("social", 31, request => Params());
+            hub.server.On("social", 40, request => Params());
+            hub.BindGui();
+            hub.BindChat();
+            hub.container.BindSelf<ClanScreenPresenter>();
+            hub.container.BindSelf<ErrorLabelPresenter>();
+            hub.container.BindSelf<TrieTextFilter>();
+            hub.container.BindSelf<GameDataLoader>();
+            hub.container.BindSelf<fw>();
+            Mothership.CreateClanView create = hub.Prefab<Mothership.CreateClanView>("ClanEditEmblemView");
+            Robocraft.GUI.GenericTextLabelComponentView error = hub.New<Robocraft.GUI.GenericTextLabelComponentView>("Error", create.gameObject);
+            error.label = error.gameObject.AddComponent<UILabel>();
+            typeof(Mothership.CreateClanView).GetField("errorLabel", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(create, error.gameObject);
+            hub.New<UIInput>("Name", create.gameObject).gameObject.AddComponent<Mothership.DispatchClanMessageOnChange>().messageType = Mothership.SocialMessageType.CreateClanNameChanged;
+            hub.New<Mothership.DispatchClanMessageOnClick>("Create", create.gameObject).messageType = Mothership.SocialMessageType.CreateClanButtonClicked;
+            Mothership.YourClanView yours = hub.Prefab<Mothership.YourClanView>("ClanBackgroundEmblemEditView");
+            yours.gameObject.AddComponent<YourClanEditingView>();
+            yours.leaveButton = hub.New<UIButton>("Leave", yours.gameObject).gameObject;
+            yours.joinButton = hub.New<UIButton>("Join", yours.gameObject).gameObject;
+            yours.inviteButton = hub.New<UIButton>("Invite", yours.gameObject).gameObject;
+            Mothership.SearchClansView search = hub.Prefab<Mothership.SearchClansView>("ClanLayer1EmblemEditView");
+            hub.New<Robocraft.GUI.GenericListComponentView>("List", search.gameObject);
+            search.clanListItemTemplate = hub.New<Row>("Row", search.gameObject).gameObject;
+            hub.Prefab<Mothership.ClanInvitesView>("ClanPreviewEmblemView");
+            ClanScreen screen = hub.New<ClanScreen>("ClanScreen", hub.root);
+            screen.tabs = screen.singleTabHeader = screen.maximizedLayout = screen.minimizedLayout = screen.gameObject;
+            screen.ClanMainContainer = screen.mainPanel = new GameObject("Panel");
+            screen.mainPanel.transform.SetParent(screen.transform, false);
+            screen.mainPanel.SetActive(false);
+            screen.tabLabels = new[] { hub.New<UILabel>("Tab1", screen.gameObject), hub.New<UILabel>("Tab2", screen.gameObject) };
+            screen.tabHighlights = new[] { screen.tabLabels[0].gameObject, screen.tabLabels[1].gameObject };
+            hub.Inject();
+            hub.container.Inject(new ClanScreenFactory()).ReceiveGameObject(screen.gameObject);
+            create = screen.GetComponentInChildren<Mothership.CreateClanView>(true);
+            yours = screen.GetComponentInChildren<Mothership.YourClanView>(true);
+            hub.Frames();
+
+            new Svelto.SignalChain.SignalChain(hub.root.transform).DeepBroadcast(new Mothership.SocialMessage(Mothership.SocialMessageType.MaximizeClanScreen, string.Empty, null));
+            Assert.True(create.gameObject.activeSelf);
+            hub.Frames();
+            UICamera.Notify(create.transform.Find("Create").gameObject, "OnClick", null);
+            hub.Frames();
+            Assert.Null(hub.server.Asked("social", 31));
+            Assert.Equal(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458708359)), create.GetComponentsInChildren<UILabel>(true)[1].text);
+
+            // The name pattern is a hidden string, whose placeholder only its own text matches.
+            create.transform.Find("Name").GetComponent<UIInput>().value = StringLookup.Lookup(1458707497);
+            new Svelto.SignalChain.BubbleSignal<Svelto.SignalChain.IChainRoot>(create.transform.Find("Name")).Dispatch(new Mothership.SocialMessage(Mothership.SocialMessageType.CreateClanAvatarChanged, string.Empty, new byte[1]));
+            UICamera.Notify(create.transform.Find("Create").gameObject, "OnClick", null);
+            hub.Frames();
+            Assert.Equal(StringLookup.Lookup(1458707497), hub.server.Asked("social", 31).Parameters[31]);
+            Assert.True(yours.gameObject.activeSelf);
+            Assert.False(create.gameObject.activeSelf);
+
+            UICamera.Notify(yours.leaveButton, "OnClick", null);
+            hub.Frames();
+            Assert.NotNull(hub.server.Asked("social", 40));
+            Assert.True(create.gameObject.activeSelf);
+            Assert.False(yours.gameObject.activeSelf);
+        }
+    }
+
+    // A row of a list, as the scene's rows show their entry.
+    sealed class Row : MonoBehaviour, Robocraft.GUI.IGenericListEntryView
+    {
+        public object entry;
+
+        public void UpdateData(object newEntryData) { entry = newEntryData; }
+
+        public void Default() { entry = null; }
+    }
+
+    static Dictionary<byte, object> Params(params object[] pairs)
+    {
+        Dictionary<byte, object> parameters = new Dictionary<byte, object>();
+        for (int i = 0; i < pairs.Length; i += 2)
+            parameters[Convert.ToByte(pairs[i])] = pairs[i + 1];
+        return parameters;
+    }
+
+    // The services of the hub that the social screens share, bound as the hub binds them, on the
+    // connections of this process to the test's server.
+    sealed class Hub : IDisposable, IUnityContextHierarchyChangedListener
+    {
+        public readonly Server server = new Server();
+        public readonly ContextNotifier notifier = new ContextNotifier();
+        public readonly IContainer container;
+        public readonly GuiScreenManager2 screens = new GuiScreenManager2();
+        public readonly GameObject root = new GameObject("Hub");
+        public readonly GameObjectFactory prefabs;
+        readonly PhotonServer previous = PhotonServer.Current;
+
+        public Hub()
+        {
+            PhotonServer.Current = server;
+            GlobalState.PendingRegion = null;
+            GlobalState.FlagCounts = null;
+            Authentication.User.Initialize("ann", null, "token", false, null);
+            container = new ContextContainer(notifier);
+            prefabs = new GameObjectFactory(this);
+            container.Bind<IContextNotifer>().AsInstance(notifier);
+            container.Bind<IGameObjectFactory>().AsInstance(prefabs);
+            container.Bind<ICommandFactory>().AsSingle<CommandFactory>();
+            container.Bind<GuiScreenService>().AsInstance(screens);
+            container.Bind<ScreenNavigator>().AsInstance(screens);
+            container.BindSelf<HudVisibilityService>();
+            container.Bind<IModeSwitcher>().AsSingle<CursorModeController>();
+            container.Bind<WorldSwitchNotifier>().AsSingle<WorldSwitchController>();
+            container.BindSelf<LoadingScreenController>();
+            container.Bind<ServiceContext>().AsSingle<ServiceRelationsFactory>();
+            container.Bind<IServiceRequestFactory>().AsSingle<RelationsRequestFactory>();
+            container.Bind<ChatPreferences>().AsSingle<GameServiceRequestFactory>();
+            container.Bind<ChatServiceProvider>().AsInstance(new WrappedRequestFactory(new SocialEventListener(new DependencyBindings())));
+            BrawlStateObservable avatars = new BrawlStateObservable();
+            container.Bind<BrawlStateObservable>().AsInstance(avatars);
+            container.Bind<AvatarObserverHub>().AsInstance(new AvatarObserverHub(avatars));
+            container.BindSelf<ImageLoader>();
+            GenericLoadingScreen loading = New<GenericLoadingScreen>("Loading", root);
+            loading.label = New<UILabel>("Label", loading.gameObject);
+            loading.background = New<UIWidget>("Background", loading.gameObject);
+            prefabs.RegisterPrefab(loading.gameObject, StringLookup.Lookup(1458754814), null);
+        }
+
+        public void BindGui()
+        {
+            container.Bind<IMonoBehaviourFactory>().AsInstance(new MonoBehaviourFactory(this));
+            container.Bind<GuiComponentFactory>().AsSingle<GuiComponentFactory2>();
+            container.Bind<ComponentBuilder>().AsSingle<GenericListEntryFactory>();
+            container.BindSelf<GameObjectPool>();
+        }
+
+        // The chat of the hub's screens, on the chat connection.
+        public void BindChat()
+        {
+            container.Bind<SocialChatPresenter>().AsSingle<BattleEngine>();
+            container.BindSelf<ChatChannelCollection>();
+            container.BindSelf<ApplicationContextProvider>();
+        }
+
+        // A part of the hub that the factory builds by name.
+        public T Prefab<T>(string name) where T : Component
+        {
+            GameObject prefab = new GameObject(name);
+            prefab.SetActive(false);
+            prefabs.RegisterPrefab(prefab, name, null);
+            return prefab.AddComponent<T>();
+        }
+
+        public T New<T>(string name, GameObject parent) where T : Component
+        {
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            return go.AddComponent<T>();
+        }
+
+        // The hub's context injects the behaviours of its scene when it starts.
+        public void Inject()
+        {
+            foreach (MonoBehaviour behaviour in root.GetComponentsInChildren<MonoBehaviour>(true))
+                container.Inject(behaviour);
+            notifier.NotifyFrameworkInitialized();
+        }
+
+        public void Frames()
+        {
+            for (int i = 0; i < 20; i++)
+                EngineHost.RunFrame();
+        }
+
+        void IUnityContextHierarchyChangedListener.OnMonobehaviourAdded(MonoBehaviour behaviour)
+        {
+            container.Inject(behaviour);
+        }
+
+        void IUnityContextHierarchyChangedListener.OnMonobehaviourRemoved(MonoBehaviour behaviour)
+        {
+        }
+
+        public void Dispose()
+        {
+            ((ChatService2)GlobalEventBus.Instance().Registry()).Reset();
+            ((ChatService2)SharedServices.GetInstance().GetService()).Reset();
+            SharedState.ResetAll();
+            Frames();
+            UnityEngine.Object.Destroy(root);
+            PhotonServer.Current = previous;
+            GlobalState.FlagCounts = null;
+            Authentication.User.ClearAuthenticationStatus();
+        }
+    }
+
+    // The game's servers as the social jobs meet them: the web and social connections open as the
+    // real ones do, and each operation is answered by the answer the test gave for it, which may
+    // send events; every request is kept.
+    sealed class Server : PhotonServer
+    {
+        readonly Dictionary<string, Func<OperationRequest, Dictionary<byte, object>>> answers = new Dictionary<string, Func<OperationRequest, Dictionary<byte, object>>>();
+        readonly Dictionary<string, OperationRequest> asked = new Dictionary<string, OperationRequest>();
+        public readonly Dictionary<string, PhotonServerConnection> connections = new Dictionary<string, PhotonServerConnection>();
+        public List<string> log = new List<string>();
+
+        public void On(string server, byte code, Func<OperationRequest, Dictionary<byte, object>> answer)
+        {
+            answers[server + code] = answer;
+        }
+
+        public OperationRequest Asked(string server, byte code)
+        {
+            OperationRequest request;
+            asked.TryGetValue(server + code, out request);
+            return request;
+        }
+
+        public override OperationResponse OnOperationRequest(PhotonServerConnection connection, OperationRequest request)
+        {
+            OperationResponse response = new OperationResponse { OperationCode = request.OperationCode, Parameters = new Dictionary<byte, object>() };
+            if (request.OperationCode == 160 || request.OperationCode == 18)
+            {
+                connection.State = request.OperationCode == 160 ? "web" : "single player";
+                response.Parameters[12] = Convert.ToBase64String(new byte[] { 1, 2, 3 });
+                return response;
+            }
+            string server = connection.ApplicationName == "Chat" ? "chat" : (string)connection.State ?? "social";
+            connections[server] = connection;
+            log.Add(server + request.OperationCode);
+            if (request.OperationCode == ChatService2.AuthenticateCode || request.OperationCode == 161)
+                return response;
+            Func<OperationRequest, Dictionary<byte, object>> answer;
+            if (!answers.TryGetValue(server + request.OperationCode, out answer))
+                return base.OnOperationRequest(connection, request);
+            asked[server + request.OperationCode] = request;
+            response.Parameters = answer(request);
+            return response;
+        }
+
+        public void Send(string server, byte code, Dictionary<byte, object> parameters)
+        {
+            connections[server].SendEvent(new EventData { Code = code, Parameters = parameters });
+        }
+    }
+}
