@@ -42,7 +42,7 @@ internal class BattleRoomGroup : SocialChatPresenter
         {
             if (channel.GetChannelType() == ChannelType.Custom || channel.GetChannelType() == ChannelType.Public)
             {
-                channel.SetLoaded(false);
+                channel.SetLoaded(true);
             }
         }
     }
@@ -99,7 +99,7 @@ internal class BattleRoomGroup : SocialChatPresenter
     {
         if (channel.GetChannelType() == ChannelType.Custom || channel.GetChannelType() == ChannelType.Public || channel.GetChannelType() == ChannelType.Clan)
         {
-            channel.SetLoaded(true);
+            channel.SetLoaded(false);
         }
     }
 

@@ -123,7 +123,7 @@ internal sealed class ChatChannelCollection : IInitialize, IEnumerable<ChatChann
 			}
 			else
 			{
-				if (!candidate.IsLoaded())
+				if (candidate.IsLoaded())
 				{
 					continue;
 				}
@@ -224,7 +224,7 @@ internal sealed class ChatChannelCollection : IInitialize, IEnumerable<ChatChann
 	{
 		foreach (ChatChannel chatChannel in channels.Values)
 		{
-			if (chatChannel.IsLoaded())
+			if (!chatChannel.IsLoaded())
 			{
 				return chatChannel;
 			}

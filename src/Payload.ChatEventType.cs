@@ -31,8 +31,6 @@ internal partial struct Payload
 		ChannelsChanged,
 		ChannelPlayerCountUpdate,
 		ViewToLastPosition,
-		SET_MULTIPLAYER_MODE,
-		ADD_MESSAGE,
 		CLEAR_MESSAGE_HISTORY,
 		DEFAULT_SHOW_CHAT,
 		DEFAULT_HIDE_CHAT,
@@ -42,6 +40,9 @@ internal partial struct Payload
 		FILTERED_TOURNAMENT_EVENTS_DISABLE,
 		FILTERED_TOURNAMENT_EVENTS_REFRESH,
 		FILTERED_TOURNAMENT_EVENTS_SELECTED,
-		FILTERED_TOURNAMENT_EVENTS_CHANGE
+		FILTERED_TOURNAMENT_EVENTS_CHANGE,
+		// The chat history reads under these names what the chat presenter sends.
+		SET_MULTIPLAYER_MODE = GameModeChanged,
+		ADD_MESSAGE = NewMessage
 	}
 }

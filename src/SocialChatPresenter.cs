@@ -188,12 +188,12 @@ internal abstract class SocialChatPresenter : IWaitForFrameworkDestruction, ICha
         ChatNotifier.LoadDictionary(StringLookup.Lookup(1458746825));
 
         m_socialEventDispatcher = SocialMessages.CreateDispatcher();
-        m_socialEventDispatcher.Listen<ClanJoinedEvent, NameTriple>(onClanJoined, null);
+        m_socialEventDispatcher.Listen<ClanRenamedEvent, NameTriple>(onClanJoined, null);
         m_socialEventDispatcher.Listen<ChatMessageEvent, RosterList>(OnPlatoonUpdate, null);
-        m_socialEventDispatcher.Listen<ClanLeftEvent>(onClanLeft, null);
+        m_socialEventDispatcher.Listen<RemovedFromClanEvent>(onClanLeft, null);
 
         m_clanEventDispatcher = ClanMessages.CreateDispatcher();
-        m_clanEventDispatcher.Listen<CustomGamePlayerJoinedEvent, StringHolder>(onCustomGamePlayerJoined, null);
+        m_clanEventDispatcher.Listen<djw, StringHolder>(onCustomGamePlayerJoined, null);
 
         ScreenNavigator.SubscribeScreenChanged(onGuiScreenChanged);
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using ChatServiceLayer.Photon;
 using ExitGames.Client.Photon;
 using Svelto.Command;
 using Svelto.Context;
@@ -9,6 +10,7 @@ using Svelto.Factories;
 using Svelto.IoC;
 using Svelto.IoC.Extensions.Context;
 using Svelto.ServiceLayer;
+using Svelto.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -66,8 +68,6 @@ public class SocialTests
             hub.BindChat();
             hub.container.BindSelf<ClanScreenPresenter>();
             hub.container.BindSelf<ErrorLabelPresenter>();
-            hub.container.BindSelf<TrieTextFilter>();
-            hub.container.BindSelf<GameDataLoader>();
             hub.container.BindSelf<fw>();
             Mothership.CreateClanView create = hub.Prefab<Mothership.CreateClanView>("ClanEditEmblemView");
             Robocraft.GUI.GenericTextLabelComponentView error = hub.New<Robocraft.GUI.GenericTextLabelComponentView>("Error", create.gameObject);
@@ -119,6 +119,45 @@ public class SocialTests
             Assert.NotNull(hub.server.Asked("social", 40));
             Assert.True(create.gameObject.activeSelf);
             Assert.False(yours.gameObject.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void TheChatTakesUpItsChannelsSendsWhatIsTypedThereAndShowsWhatOthersSay()
+    {
+        using (Hub hub = new Hub())
+        {
+            Hashtable general = new Hashtable { { StringLookup.Lookup(1458747028), "general" }, { StringLookup.Lookup(1458747014), new Hashtable[0] }, { StringLookup.Lookup(1458747124), ChannelType.Public } };
+            hub.server.On("chat", 11, request => Params(18, new[] { general }));
+            hub.server.On("chat", 12, request => Params(18, new[] { general }));
+            hub.server.On("chat", 2, request => Params());
+            hub.server.On("web", 18, request => Params(17, new Hashtable()));
+            hub.BindChat();
+            ChatView chat = new GameObject("Chat").AddComponent<ChatView>();
+            hub.New<ChatFilterView>("Filter", chat.gameObject);
+            ChatInputView input = hub.New<ChatInputView>("Input", chat.gameObject);
+            input.input = input.gameObject.AddComponent<UIInput>();
+            BetterUITextList history = hub.New<BetterUITextList>("History", chat.gameObject);
+            history.textLabel = history.gameObject.AddComponent<UILabel>();
+            history.visibleLines = 100;
+            history.gameObject.AddComponent<ChatHistoryView>();
+            hub.New<UILabel>("Tag", chat.gameObject).gameObject.AddComponent<ChatChannelTagView>();
+            hub.container.Inject(new SceneCompositionRoot()).ReceiveGameObject(chat.gameObject);
+            chat.transform.SetParent(hub.root.transform, false);
+            hub.Inject();
+            TaskRunner.Instance.Run(hub.container.Build<SocialChatPresenter>().RunStartup());
+            hub.Frames();
+
+            input.input.value = "hello";
+            input.input.Submit();
+            hub.Frames();
+            OperationRequest sent = hub.server.Asked("chat", 2);
+            Assert.Equal("general", sent.Parameters[(byte)ChatParameterCode.ChannelName]);
+            Assert.Equal("hello", sent.Parameters[(byte)ChatParameterCode.Text]);
+            hub.server.Send("chat", (byte)ChatEventCode.ChatMessage, Params(ChatParameterCode.Sender, "bob", ChatParameterCode.Text, "hi ann", ChatParameterCode.ChannelName, "general", ChatParameterCode.ChannelType, ChannelType.Public));
+            hub.Frames();
+            Assert.Contains("hello", history.textLabel.text);
+            Assert.Contains("hi ann", history.textLabel.text);
         }
     }
 
@@ -197,6 +236,16 @@ public class SocialTests
             container.Bind<SocialChatPresenter>().AsSingle<BattleEngine>();
             container.BindSelf<ChatChannelCollection>();
             container.BindSelf<ApplicationContextProvider>();
+            container.BindSelf<ChatService>();
+            container.BindSelf<CommandRouter>();
+            container.Bind<FriendsPresenterBase>().AsSingle<MessageHandler>();
+            container.Bind<ChatEventBus>().AsInstance(new CimStrategyProvider(new ChatEventObserver(new GameBindings())));
+            container.Bind<ClanMessageSource>().AsInstance(new MatchRulesFactory(new WebServicesEventObserver(new axi())));
+            container.BindSelf<TrieTextFilter>();
+            container.BindSelf<GameDataLoader>();
+            container.BindSelf<EnabledState>();
+            container.BindSelf<AudioEventPoster>();
+            EngineHost.RegisterAsset(StringLookup.Lookup(1458746855), typeof(ChatColours));
         }
 
         // A part of the hub that the factory builds by name.
@@ -276,7 +325,7 @@ public class SocialTests
         public override OperationResponse OnOperationRequest(PhotonServerConnection connection, OperationRequest request)
         {
             OperationResponse response = new OperationResponse { OperationCode = request.OperationCode, Parameters = new Dictionary<byte, object>() };
-            if (request.OperationCode == 160 || request.OperationCode == 18)
+            if (connection.State == null && (request.OperationCode == 160 || request.OperationCode == 18))
             {
                 connection.State = request.OperationCode == 160 ? "web" : "single player";
                 response.Parameters[12] = Convert.ToBase64String(new byte[] { 1, 2, 3 });

@@ -69,6 +69,9 @@ namespace ExitGames.Client.Photon
                 writer.Write(NullCode);
                 return;
             }
+            // An enum travels as the number of its underlying type.
+            if (value is Enum)
+                value = Convert.ChangeType(value, Enum.GetUnderlyingType(value.GetType()));
             WriteType(writer, value.GetType());
             WriteBody(writer, value);
         }

@@ -1,4 +1,4 @@
-// The engine's stand-in: assets. Resources.Load gives a blank placeholder of the type asked for; PlayerPrefs are kept in a file under Application.persistentDataPath.
+// The engine's stand-in: assets. Resources.Load gives a blank placeholder of the type asked for, or of the type registered for its path; PlayerPrefs are kept in a file under Application.persistentDataPath.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -26,8 +26,13 @@ namespace UnityEngine
 	{
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
+		internal static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+
 		public static Object Load(string path, Type systemTypeInstance)
 		{
+			Type registered;
+			if (systemTypeInstance == typeof(Object) && types.TryGetValue(path, out registered))
+				systemTypeInstance = registered;
 			return Placeholder(systemTypeInstance, Path.GetFileName(path));
 		}
 		public static AsyncOperation UnloadUnusedAssets()

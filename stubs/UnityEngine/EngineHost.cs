@@ -28,6 +28,12 @@ namespace UnityEngine
 			scenes[name] = build;
 		}
 
+		// The type of the asset under a resources path, for a load that names no type.
+		public static void RegisterAsset(string path, Type type)
+		{
+			Resources.types[path] = type;
+		}
+
 		public static void KeyDown(KeyCode key) { Input.Press(key, true); }
 		public static void KeyUp(KeyCode key) { Input.Press(key, false); }
 		public static void SetMousePosition(Vector3 position) { Input.mousePosition = position; }

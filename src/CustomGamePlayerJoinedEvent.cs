@@ -1,6 +1,0 @@
-/// <summary>
-/// Raised with the player's name when a player joins the custom game.
-/// </summary>
-internal interface CustomGamePlayerJoinedEvent : IDataReceiver<StringHolder>, IEventSource
-{
-}
