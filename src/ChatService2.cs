@@ -83,12 +83,14 @@ internal abstract class ChatService2 : LoadBalancingPeer, IPhotonPeerListener, C
 	public void Register(ServiceRegistration registration) { Subscribe(registration); }
 	public void Enqueue(ServiceRegistration registration) { Subscribe(registration); }
 
+	/// <summary>
+	/// The router of each kind that registered last takes the events: a world's router replaces
+	/// the one of the world before it.
+	/// </summary>
 	public void Register(EventListenerHub router)
 	{
-		if (!routers.Contains(router))
-		{
-			routers.Add(router);
-		}
+		routers.RemoveAll(registered => registered.GetType() == router.GetType());
+		routers.Add(router);
 	}
 
 	/// <summary>

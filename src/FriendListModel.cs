@@ -26,7 +26,8 @@ internal class FriendListModel : ObservableDataSource
 
 	public FriendListModel(ServiceContext context, IServiceRequestFactory requestFactory, ImageLoader imageLoader, AvatarObserverHub observerHub)
 	{
-		this.requestFactory = requestFactory != null ? requestFactory : context;
+		// The friend list is the social server's, whose requests the service context builds.
+		this.requestFactory = context;
 	}
 
 	public override int GetCount(int section)

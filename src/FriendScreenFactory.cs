@@ -3,8 +3,9 @@ using Svelto.IoC;
 using UnityEngine;
 
 /// <summary>
-/// Builds the friend screen once its object arrives: the screen goes to its mediator, and the
-/// friend list section's view to a new friend list presenter.
+/// Builds the friend screen once its object arrives: the screen goes to its mediator, the friend
+/// list's view is registered with the GUI components, and the friend list section's view goes to a
+/// new friend list presenter.
 /// </summary>
 internal sealed class FriendScreenFactory : IGameObjectReceiver
 {
@@ -18,6 +19,7 @@ internal sealed class FriendScreenFactory : IGameObjectReceiver
 	{
 		FriendScreen friendScreen = go.GetComponent<FriendScreen>();
 		Mediator.SetFriendScreen(friendScreen);
+		Container.Inject(new FriendListViewInitializer());
 		IFriendSectionController friendList = Container.Inject(new FriendListPresenter());
 		friendList.SetView(friendScreen.GetComponentInChildren<FriendListView>(true));
 	}

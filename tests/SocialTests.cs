@@ -54,6 +54,49 @@ public class SocialTests
             Assert.NotNull(hub.server.Asked("social", 6));
             Assert.Same(presets.presetAvatarMap[5].Texture, avatar.Texture.mainTexture);
             Assert.False(screen.gameObject.activeSelf);
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheFriendScreenListsTheFriendsAndAnInviteAcceptedThereGoesToTheServerAndIsListedAsAFriend()
+    {
+        using (Hub hub = new Hub())
+        {
+            FriendInviteStatus bob = FriendInviteStatus.InvitePending;
+            hub.server.On("social", 4, request => Params(5, new[] { new Friend("bob", bob) }, 9, new Hashtable[0]));
+            hub.server.On("social", 1, request =>
+            {
+                bob = FriendInviteStatus.Accepted;
+                return Params();
+            });
+            hub.BindGui();
+            hub.container.BindSelf<FriendScreenMediator>();
+            hub.container.BindSelf<FriendListController>();
+            hub.container.BindSelf<LocalizationListener>();
+            FriendScreen screen = hub.New<FriendScreen>("Friends", hub.root);
+            screen.mainPanel = screen.minimizedLayout = screen.maximizedLayout = new GameObject("Panel");
+            screen.mainPanel.transform.SetParent(screen.transform, false);
+            Mothership.FriendListView list = hub.New<Mothership.FriendListView>("List", screen.mainPanel);
+            list.FriendListTemplate = hub.New<Robocraft.GUI.FriendListComponentView>("Template", list.gameObject).gameObject;
+            list.FriendListItemTemplate = hub.New<Row>("Row", list.gameObject).gameObject;
+            list.FriendListHeaderItemTemplate = hub.New<Row>("Header", list.gameObject).gameObject;
+            list.FriendListContainerArea = hub.New<UIWidget>("Area", list.gameObject).gameObject;
+            list.AddFriendButton = hub.New<UIButton>("Add", list.gameObject).gameObject;
+            screen.mainPanel.SetActive(false);
+            hub.Inject();
+            hub.container.Inject(new FriendScreenFactory()).ReceiveGameObject(screen.gameObject);
+            hub.Frames();
+
+            new Svelto.SignalChain.SignalChain(hub.root.transform).DeepBroadcast(new Mothership.SocialMessage(Mothership.SocialMessageType.MaximizeFriendScreen, string.Empty, null));
+            Assert.True(screen.mainPanel.activeSelf);
+            Assert.Equal(FriendInviteStatus.InvitePending, Listed(screen).InviteStatus);
+            FriendListEntryData.FriendListEntryPayload accept = new FriendListEntryData.FriendListEntryPayload { FriendInfo = SessionCache.friends[0], Text = StringLookup.Lookup(1458711317) };
+            new Svelto.SignalChain.BubbleSignal<Svelto.SignalChain.IChainRoot>(list.AddFriendButton.transform).Dispatch(new Robocraft.GUI.GenericComponentMessage(Robocraft.GUI.MessageType.ButtonWithinListClicked, string.Empty, string.Empty, new FriendListEntryData(accept)));
+            hub.Frames();
+            Assert.Equal("bob", hub.server.Asked("social", 1).Parameters[1]);
+            Assert.Equal(FriendInviteStatus.Accepted, Listed(screen).InviteStatus);
+            Assert.Equal(string.Empty, hub.exceptions);
         }
     }
 
@@ -119,6 +162,7 @@ public class SocialTests
             Assert.NotNull(hub.server.Asked("social", 40));
             Assert.True(create.gameObject.activeSelf);
             Assert.False(yours.gameObject.activeSelf);
+            Assert.Equal(string.Empty, hub.exceptions);
         }
     }
 
@@ -158,7 +202,51 @@ public class SocialTests
             hub.Frames();
             Assert.Contains("hello", history.textLabel.text);
             Assert.Contains("hi ann", history.textLabel.text);
+            Assert.Equal(string.Empty, hub.exceptions);
         }
+    }
+
+    [Fact]
+    public void APartyInviteThatArrivesShowsItsDialogAndAcceptingItJoinsTheParty()
+    {
+        using (Hub hub = new Hub())
+        {
+            hub.server.On("social", 11, request => Params());
+            hub.container.BindSelf<PartyGUIMediator>();
+            hub.container.BindSelf<AvatarCatalogService>();
+            hub.container.Bind<Svelto.Observer.Observable<JoinSessionEvent>>().AsSingle<EventDispatcher3>();
+            hub.container.BindSelf<PlayerEventObserver>();
+            Mothership.GUI.Party.PartyGUIView party = new GameObject("Party").AddComponent<Mothership.GUI.Party.PartyGUIView>();
+            party.transform.SetParent(hub.root.transform, false);
+            PartyInvitationDialogView dialog = hub.New<PartyInvitationDialogView>("Invitation", party.gameObject);
+            dialog.inviterNameLabel = hub.New<UILabel>("Name", dialog.gameObject);
+            dialog.inviterAvatar = hub.New<UITexture>("Avatar", dialog.gameObject);
+            hub.New<ButtonTypeBroadcaster>("Accept", dialog.gameObject).buttonType = ButtonType.AcceptPlatoonInvite;
+            dialog.gameObject.SetActive(false);
+            hub.container.Inject(new PartyGUIFactory()).ReceiveGameObject(party.gameObject);
+            hub.Inject();
+            hub.Frames();
+
+            hub.server.Send("social", (byte)SocialServiceLayer.Photon.SocialEventCode.PlatoonInviteReceived, Params(19, "bob", 13, false, 14, 3));
+            hub.Frames();
+            Assert.True(dialog.gameObject.activeSelf);
+            Assert.Equal("bob", dialog.inviterNameLabel.text);
+
+            UICamera.Notify(dialog.transform.Find("Accept").gameObject, "OnClick", null);
+            hub.Frames();
+            Assert.NotNull(hub.server.Asked("social", 11));
+            Assert.False(dialog.gameObject.activeSelf);
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
+    }
+
+    // The friend shown in the friend list's row.
+    static Friend Listed(FriendScreen screen)
+    {
+        foreach (Row row in screen.GetComponentsInChildren<Row>())
+            if (row.entry is FriendEntry)
+                return ((FriendEntry)row.entry).friend;
+        return null;
     }
 
     // A row of a list, as the scene's rows show their entry.
@@ -189,14 +277,20 @@ public class SocialTests
         public readonly GuiScreenManager2 screens = new GuiScreenManager2();
         public readonly GameObject root = new GameObject("Hub");
         public readonly GameObjectFactory prefabs;
+        public string exceptions = string.Empty;
         readonly PhotonServer previous = PhotonServer.Current;
 
         public Hub()
         {
             PhotonServer.Current = server;
+            Application.logMessageReceived += OnLog;
+            // The player is in no custom game; the answer is kept for the session, as the first one is.
+            server.On("web", 144, request => Params(168, (int)Services.Web.Photon.CustomGameSessionRetrieveResponse.UserNotInAnySession));
+            ((CustomGameSessionRequest)new RetrieveCustomGameSessionRequest()).ClearCache();
             GlobalState.PendingRegion = null;
             GlobalState.FlagCounts = null;
             Authentication.User.Initialize("ann", null, "token", false, null);
+            SessionCache.friends = null;
             container = new ContextContainer(notifier);
             prefabs = new GameObjectFactory(this);
             container.Bind<IContextNotifer>().AsInstance(notifier);
@@ -287,8 +381,15 @@ public class SocialTests
         {
         }
 
+        void OnLog(string message, string stackTrace, LogType type)
+        {
+            if (type == LogType.Exception)
+                exceptions += message + stackTrace;
+        }
+
         public void Dispose()
         {
+            Application.logMessageReceived -= OnLog;
             ((ChatService2)GlobalEventBus.Instance().Registry()).Reset();
             ((ChatService2)SharedServices.GetInstance().GetService()).Reset();
             SharedState.ResetAll();
