@@ -42,6 +42,18 @@ namespace ExitGames.Client.Photon
             }
         }
 
+        internal static Array CustomArray(byte code, byte[][] items)
+        {
+            CustomType custom;
+            lock (CustomByType)
+                if (!CustomByCode.TryGetValue(code, out custom))
+                    throw new InvalidDataException("No custom type is registered under code " + code);
+            Array array = Array.CreateInstance(custom.Type, items.Length);
+            for (int i = 0; i < items.Length; i++)
+                array.SetValue(custom.Deserialize(items[i]), i);
+            return array;
+        }
+
         internal static byte[] Serialize(object value)
         {
             MemoryStream stream = new MemoryStream();
@@ -69,7 +81,8 @@ namespace ExitGames.Client.Photon
                 writer.Write(NullCode);
                 return;
             }
-            // An enum travels as the number of its underlying type.
+            // An enum travels as its underlying number, and arrives as that number (so do arrays of
+            // enums).
             if (value is Enum)
                 value = Convert.ChangeType(value, Enum.GetUnderlyingType(value.GetType()));
             WriteType(writer, value.GetType());
@@ -78,6 +91,8 @@ namespace ExitGames.Client.Photon
 
         static void WriteType(BinaryWriter writer, Type type)
         {
+            if (type.IsEnum)
+                type = Enum.GetUnderlyingType(type);
             int primitive = Array.IndexOf(Primitives, type);
             if (primitive > 0)
             {
