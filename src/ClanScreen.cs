@@ -52,8 +52,12 @@ internal sealed class ClanScreen : MonoBehaviour, IChainRoot, IChainListener, IA
 		return mainPanel.activeSelf;
 	}
 
+	/// <summary>
+	/// The screen's presenter hears what is sent to the screen, and so do its sections.
+	/// </summary>
 	public void SendClanMessage(SocialMessage message)
 	{
+		presenter.HandleSocialMessage(message);
 		new SignalChain(transform).DeepBroadcast(message);
 	}
 
