@@ -409,7 +409,6 @@ public class SocialTests
         readonly Dictionary<string, Func<OperationRequest, Dictionary<byte, object>>> answers = new Dictionary<string, Func<OperationRequest, Dictionary<byte, object>>>();
         readonly Dictionary<string, OperationRequest> asked = new Dictionary<string, OperationRequest>();
         public readonly Dictionary<string, PhotonServerConnection> connections = new Dictionary<string, PhotonServerConnection>();
-        public List<string> log = new List<string>();
 
         public void On(string server, byte code, Func<OperationRequest, Dictionary<byte, object>> answer)
         {
@@ -434,7 +433,6 @@ public class SocialTests
             }
             string server = connection.ApplicationName == "Chat" ? "chat" : (string)connection.State ?? "social";
             connections[server] = connection;
-            log.Add(server + request.OperationCode);
             if (request.OperationCode == ChatService2.AuthenticateCode || request.OperationCode == 161)
                 return response;
             Func<OperationRequest, Dictionary<byte, object>> answer;
