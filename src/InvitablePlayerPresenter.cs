@@ -64,7 +64,7 @@ internal sealed class InvitablePlayerPresenter : IIndexSetter, IPartyItemPresent
 		this.GetPlayerInfo(out item, out flag);
 		// The invite button is hidden immediately after bubbling, so the same row cannot send a
 		// second invite.
-		this.itemView.Bubble(new etr(item));
+		this.itemView.Bubble(new ReferenceStringPair(item));
 		this.itemView.inviteButton.SetActive(false);
 	}
 

@@ -377,6 +377,10 @@ internal sealed class PartyGUIMediator : IWaitForFrameworkDestruction, IWaitForF
         {
             HandleButtonAction((PartyPopupMenuEntry)value);
         }
+        else if (value is ButtonType && (ButtonType)value == ButtonType.LeavePlatoon)
+        {
+            HandleLeaveParty();
+        }
     }
     
     private void UpdateLocalPartyUI(RosterList data)

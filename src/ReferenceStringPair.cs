@@ -3,6 +3,14 @@
 /// </summary>
 internal sealed class ReferenceStringPair
 {
+	/// <summary>
+	/// The player that an invitable player's row invites.
+	/// </summary>
+	public ReferenceStringPair(string label)
+	{
+		this.label = label;
+	}
+
 	public TeamSlotKind GetReference()
 	{
 		return this.reference;

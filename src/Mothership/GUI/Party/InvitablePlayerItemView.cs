@@ -6,7 +6,7 @@ namespace Mothership.GUI.Party
 	/// <summary>
 	/// A row of the list of players that can be invited to the party: the player's name and
 	/// avatar, and the invite button. Messages of its components go to its presenter; an invite
-	/// goes up the chain.
+	/// goes up to the party panel.
 	/// </summary>
 	internal sealed class InvitablePlayerItemView : MonoBehaviour, IChainListener
 	{
@@ -31,7 +31,7 @@ namespace Mothership.GUI.Party
 
 		public void Bubble(object message)
 		{
-			new SignalChain(transform).Send(message);
+			new BubbleSignal<PartyGUIView>(transform).Dispatch(message);
 		}
 	}
 }
