@@ -120,11 +120,57 @@ internal static class Program
 	/// <summary>
 	/// The scenes that the code loads by name: the hub's, SceneLoader.SceneName, which
 	/// WorldSwitchController loads too on the way back from a battle. Its root stands empty until the
-	/// hub's context is in the build. A battle's scene is named by the server's game mode.
+	/// hub's context is in the build. A battle's scene is named by its map: the test mode's, which
+	/// the garage and the tutorial name, and those of WorldSwitchController's list, from which
+	/// practice picks one and the lobby's stand-in names the others.
 	/// </summary>
-	static void RegisterScenes()
+	internal static void RegisterScenes()
 	{
 		EngineHost.RegisterScene(StringLookup.Lookup(1458763058), () => new GameObject("Mothership"));
+		EngineHost.RegisterScene(StringLookup.Lookup(1458756976), BuildBattleScene);
+		foreach (int map in new[] { 1458828058, 1458771827, 1458771807, 1458771640, 1458771621, 1458771587 })
+			EngineHost.RegisterScene(StringLookup.Lookup(map), BuildBattleScene);
+		// The assets that the code loads by name: the chat's colours, and the cubes' prefabs, named
+		// by the ids of the game servers' cube list (the cube's object, a box of one cell).
+		EngineHost.RegisterAsset<ChatColours>(StringLookup.Lookup(1458746855), colours => { });
+		foreach (uint cube in new uint[] { 1, 2, 3 })
+			EngineHost.RegisterAsset<GameObject>(cube.ToString(), prefab =>
+			{
+				CubeInstance instance = prefab.AddComponent<CubeInstance>();
+				instance.editorCube = Add("Cube", prefab, typeof(BoxCollider));
+				instance.simulationCube = instance.editorCube;
+				instance.DisplayedMass = 1f;
+			});
+	}
+
+	/// <summary>
+	/// A battle's scene: the root carrying MainSimulationContextHolderLoader, which adds the context
+	/// of the game mode when it wakes, and the objects that the battle code looks up.
+	/// </summary>
+	static void BuildBattleScene()
+	{
+		GameObject root = new GameObject("Simulation");
+		root.SetActive(false);
+		root.AddComponent<MainSimulationContextHolderLoader>();
+		Add("Main Camera", root, typeof(Camera)).tag = "MainCamera";
+		// The spawn points of each team's start and of the test mode's enemies: a holder of each
+		// type, with its points as children.
+		for (int type = 0; type < 3; type++)
+		{
+			GameObject points = Add(((SpawnPoints.SpawnPointsType)type).ToString(), root, typeof(SpawnPoints.SpawnPointsHolder));
+			points.GetComponent<SpawnPoints.SpawnPointsHolder>().type = (SpawnPoints.SpawnPointsType)type;
+			for (int i = 0; i < 4; i++)
+				Add("SpawnPoint", points, typeof(SpawningPoint)).transform.position = new Vector3(i * 20f - 30f, 1f, type * 100f - 100f);
+		}
+		// The prefabs that the battle builds by name and looks into, which the scene's holder
+		// registers with the factory: the social panel, whose view is its first child, and the
+		// loading screen.
+		GameObject social = Resources.Load<GameObject>(StringLookup.Lookup(1458702074));
+		Add("Social", social, typeof(Mothership.GUI.Social.SocialGUIView));
+		GameObject loading = Resources.Load<GameObject>(StringLookup.Lookup(1458754814));
+		LoadingScreen(loading);
+		Add("Prefabs", Add("Interface", root), typeof(PrefabsHolder)).GetComponent<PrefabsHolder>().prefabs = new[] { social, loading };
+		root.SetActive(true);
 	}
 
 	/// <summary>
@@ -157,15 +203,9 @@ internal static class Program
 		On(password.onSubmit, login, "OnSubmitPassword");
 		On(rememberMe.onChange, login, "OnValueChangeRememberMe");
 
-		GameObject loading = Add("LoadingScreen", loginObject, typeof(GenericLoadingScreen));
+		GameObject loading = Add("LoadingScreen", loginObject);
 		loading.SetActive(false);
-		GameObject additional = Add("AdditionalMessage", loading);
-		Fill(loading.GetComponent<GenericLoadingScreen>(),
-			"label", Add("Message", loading, typeof(UILabel)).GetComponent<UILabel>(),
-			"slider", Add("Progress", loading, typeof(UISlider)).GetComponent<UISlider>(),
-			"additionalMessageContainer", additional,
-			"additionalMessageLabel", Add("Text", additional, typeof(UILabel)).GetComponent<UILabel>(),
-			"background", Add("Background", loading, typeof(UIWidget)).GetComponent<UIWidget>());
+		LoadingScreen(loading);
 
 		GameObject errorDialog = Add("ErrorDialog", loginObject, typeof(GenericErrorDialogue));
 		GameObject window = Add("Window", errorDialog);
@@ -223,6 +263,21 @@ internal static class Program
 		pauseMenu.GetComponent<SetupSplashScreenPauseMenu>().pauseMenuObject = menu;
 
 		root.SetActive(true);
+	}
+
+	/// <summary>
+	/// A loading screen on the object given: its message, progress bar, additional message and
+	/// background.
+	/// </summary>
+	static void LoadingScreen(GameObject loading)
+	{
+		GameObject additional = Add("AdditionalMessage", loading);
+		Fill(loading.AddComponent<GenericLoadingScreen>(),
+			"label", Add("Message", loading, typeof(UILabel)).GetComponent<UILabel>(),
+			"slider", Add("Progress", loading, typeof(UISlider)).GetComponent<UISlider>(),
+			"additionalMessageContainer", additional,
+			"additionalMessageLabel", Add("Text", additional, typeof(UILabel)).GetComponent<UILabel>(),
+			"background", Add("Background", loading, typeof(UIWidget)).GetComponent<UIWidget>());
 	}
 
 	/// <summary>

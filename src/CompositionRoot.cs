@@ -229,6 +229,7 @@ internal abstract class CompositionRoot : ICompositionRoot, IUnityContextHierarc
     // The root itself is the IEntitySystemContext, so components injected with it route
     // AddComponent and RemoveComponent back here.
     this.GetContainer().Bind<IEntitySystemContext>().AsInstance<CompositionRoot>(this);
+    this.GetContainer().Bind<Svelto.DataStructures.WeakReference<IEntitySystemContext>>().AsInstance(new Svelto.DataStructures.WeakReference<IEntitySystemContext>(this));
     this.GetContainer().Bind<ITicker>().AsInstance<ITicker>(this.ticker);
     this.GetContainer().Bind<CubeCatalog>().AsSingle<CubeTypeRegistry2>();
     this.GetContainer().Bind<IVoxelGrid>().AsSingle<CubeRegistry>();
@@ -957,6 +958,11 @@ internal abstract class CompositionRoot : ICompositionRoot, IUnityContextHierarc
   /// </summary>
   private void BuildServices()
   {
+    // The cube database is built from the cube list, which the hub has loaded, so that it is full
+    // before the framework is initialized.
+    CubeTypesRequest cubeList = this.GetContainer().Build<Svelto.ServiceLayer.IServiceRequestFactory>().Create<CubeTypesRequest>();
+    cubeList.SetAnswer(new Svelto.ServiceLayer.ServiceAnswer<Svelto.DataStructures.ReadOnlyDictionary<CubeTypeID, ItemDefinition2>>(types => this.GetContainer().Build<CubeCatalog>().Initialize(CubeTypeData.FromCubeList(types))));
+    cubeList.Execute();
     this.GetContainer().Build<KillBonusHandler>();
     this.GetContainer().Build<chd>();
     this.GetContainer().Build<PlayerTargetingInitializer>();

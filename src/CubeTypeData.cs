@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using Svelto.DataStructures;
 using UnityEngine;
 
 /// <summary>
@@ -14,6 +16,24 @@ public class CubeTypeData
 	/// Whether the cube is in use: only an active cube can be built or heard.
 	/// </summary>
 	public bool active;
+
+	CubeTypeData()
+	{
+	}
+
+	/// <summary>
+	/// The types of a cube list as the cube database's Initialize takes them: each type that copies
+	/// no other, keyed by its id, with its sprite and its prefab, which is named by the id. Their
+	/// stats and the copies come from the list when the database merges it.
+	/// </summary>
+	internal static Dictionary<uint, CubeTypeData> FromCubeList(ReadOnlyDictionary<CubeTypeID, ItemDefinition2> cubeList)
+	{
+		Dictionary<uint, CubeTypeData> types = new Dictionary<uint, CubeTypeData>();
+		foreach (KeyValuePair<CubeTypeID, ItemDefinition2> type in cubeList)
+			if (type.Value.Value() == 0u)
+				types[type.Key.ID] = new CubeTypeData { cubeData = new PersistentCubeData { cubeType = type.Key }, spriteName = type.Value.DisplayName(), prefab = Resources.Load<GameObject>(type.Key.ID.ToString()), active = true };
+		return types;
+	}
 
 	/// <summary>
 	/// A copy that shares the name, sprite and prefab of the source but has its own, empty cube

@@ -1,9 +1,10 @@
 using Svelto.ECS;
 
 /// <summary>
-/// Holds one DispatchOnChange&lt;bool&gt; tagged with the sender id.
+/// Holds one DispatchOnChange&lt;bool&gt; tagged with the sender id: whether the machine takes part
+/// in the match.
 /// </summary>
-sealed class FlagNotifier : IFlagNotifier
+sealed class FlagNotifier : IFlagNotifier, LinkData
 {
     private DispatchOnChange<bool> flagDispatcher;
 
@@ -13,6 +14,11 @@ sealed class FlagNotifier : IFlagNotifier
     }
 
     public DispatchOnChange<bool> GetFlagDispatcher()
+    {
+        return flagDispatcher;
+    }
+
+    public DispatchOnChange<bool> GetIsActive()
     {
         return flagDispatcher;
     }

@@ -155,7 +155,7 @@ sealed class TargetVisibilityEngine : INodesEngine, IWaitForFrameworkDestruction
         if (node is PlayerNode10)
         {
             PlayerNode10 player = node as PlayerNode10;
-            int targetId = this.TargetResolver.GetTargetId(TargetType.Player, player.ID);
+            int targetId = this.TargetResolver.GetOwnerId(TargetType.Player, player.ID);
             player.Health.SetIsLocalTarget(this.SlotProvider.IsLocalTarget(TargetType.Player, targetId));
             player.Health.SetTargetId(targetId);
             player.Position.SetEnabled(true);
@@ -233,7 +233,7 @@ sealed class TargetVisibilityEngine : INodesEngine, IWaitForFrameworkDestruction
         PlayerNode10 player;
         if (this.GetNodeDB().TryQueryNode<PlayerNode10>(this.localPlayerId, out player))
         {
-            int targetId = this.TargetResolver.GetTargetId(TargetType.Player, this.localPlayerId);
+            int targetId = this.TargetResolver.GetOwnerId(TargetType.Player, this.localPlayerId);
             if (context.sourceId == targetId || context.targetId == targetId)
             {
                 this.RevealLocalPlayer();
@@ -261,7 +261,7 @@ sealed class TargetVisibilityEngine : INodesEngine, IWaitForFrameworkDestruction
 
     void UpdateRemoteVisibility(int targetId, bool visible)
     {
-        int playerId = this.TargetResolver.GetOwnerId(TargetType.Player, targetId);
+        int playerId = this.TargetResolver.GetTargetId(TargetType.Player, targetId);
         int i;
         PlayerNode10 player;
         // Ids with no matching player node are ignored.

@@ -1,9 +1,10 @@
 using Simulation.SinglePlayer.Rewards;
 
 /// <summary>
-/// The score of the local player's machine, starting from the score given.
+/// The score of the local player's machine, starting from the score given, the level of the
+/// player's robot, which is its mastery level.
 /// </summary>
-internal sealed class eli : IAIScoreComponent
+internal sealed class eli : IAIScoreComponent, IPlayerRobotMasteryComponent
 {
 	public eli(int score)
 	{
@@ -11,4 +12,9 @@ internal sealed class eli : IAIScoreComponent
 	}
 
 	public int score { get; set; }
+
+	public int masteryLevel
+	{
+		get { return score; }
+	}
 }

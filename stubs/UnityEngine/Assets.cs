@@ -1,4 +1,4 @@
-// The engine's stand-in: assets. Resources.Load gives a blank placeholder of the type asked for; PlayerPrefs are kept in a file under Application.persistentDataPath.
+// The engine's stand-in: assets. Resources.Load gives the asset registered with EngineHost under its name, else a blank placeholder of the type asked for (a prefab when no type is given); PlayerPrefs are kept in a file under Application.persistentDataPath.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -26,9 +26,21 @@ namespace UnityEngine
 	{
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
+		internal static readonly Dictionary<string, Tuple<Type, Action<Object>>> assets = new Dictionary<string, Tuple<Type, Action<Object>>>();
+		static readonly Dictionary<string, Object> _loaded = new Dictionary<string, Object>();
+
 		public static Object Load(string path, Type systemTypeInstance)
 		{
-			return Placeholder(systemTypeInstance, Path.GetFileName(path));
+			Tuple<Type, Action<Object>> registered;
+			Object asset;
+			if (!assets.TryGetValue(path, out registered) || !systemTypeInstance.IsAssignableFrom(registered.Item1))
+				return Placeholder(systemTypeInstance, Path.GetFileName(path));
+			if (!_loaded.TryGetValue(path, out asset))
+			{
+				_loaded[path] = asset = Placeholder(registered.Item1, Path.GetFileName(path));
+				registered.Item2(asset);
+			}
+			return asset;
 		}
 		public static AsyncOperation UnloadUnusedAssets()
 		{
@@ -40,7 +52,7 @@ namespace UnityEngine
 		internal static Object Placeholder(Type type, string name)
 		{
 			Object asset;
-			if (type == typeof(GameObject))
+			if (type == typeof(GameObject) || type == typeof(Object))
 				asset = GameObject.Asset(name);
 			else if (typeof(Component).IsAssignableFrom(type))
 				asset = GameObject.Asset(name).AddComponent(type);

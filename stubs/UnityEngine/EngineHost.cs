@@ -28,6 +28,15 @@ namespace UnityEngine
 			scenes[name] = build;
 		}
 
+		/// <summary>
+		/// An asset of the project (a prefab, a scriptable object) that Resources.Load gives by its
+		/// name: a blank one of its type, which the action given fills when it is first loaded.
+		/// </summary>
+		public static void RegisterAsset<T>(string name, Action<T> build) where T : Object
+		{
+			Resources.assets[name] = Tuple.Create(typeof(T), (Action<Object>)(asset => build((T)asset)));
+		}
+
 		public static void KeyDown(KeyCode key) { Input.Press(key, true); }
 		public static void KeyUp(KeyCode key) { Input.Press(key, false); }
 		public static void SetMousePosition(Vector3 position) { Input.mousePosition = position; }

@@ -4,9 +4,10 @@ namespace Simulation.Hardware
 {
 	/// <summary>
 	/// Who a machine belongs to: its player and machine ids, its team, and whether the local
-	/// player or an AI bot drives it. The spawn commands set it before the entity is built.
+	/// player or an AI bot drives it. The spawn commands set it before the entity is built. It is
+	/// the owner component of the machine's nodes too, which carries no ammunition or lock state.
 	/// </summary>
-	internal sealed class MachineOwnerMonoBehaviour : MonoBehaviour, BodyData, TeamComponent
+	internal sealed class MachineOwnerMonoBehaviour : MonoBehaviour, BodyData, TeamComponent, WeaponConfig
 	{
 		private bool ownedByMe;
 
@@ -42,6 +43,24 @@ namespace Simulation.Hardware
 		{
 			return playerId;
 		}
+
+		public int GetMachineId() { return machineId; }
+		public int GetOwnerId() { return playerId; }
+		public int GetTeam() { return (int)ownerTeam; }
+		public bool IsLocal() { return ownedByMe; }
+		public bool IsRemote() { return !ownedByMe; }
+		public bool IsInControl() { return ownedByMe; }
+		public bool IsPlayer() { return true; }
+		public bool IsAI() { return ownedByAi; }
+		public bool __nce334cc92bf0cf30b76855f9() { return ownedByAi; }
+		public bool IsEnemy() { return ownerTeam == TeamId.EnemyTeam; }
+		public bool IsSpectated() { return false; }
+		public int GetHitCount() { return 0; }
+		public int GetShotCount() { return 0; }
+		public int GetMaxCount() { return 0; }
+		public bool IsAvailable() { return true; }
+		public bool IsEmpty() { return false; }
+		public bool IsLocked() { return false; }
 
 		public bool IsLocalPlayer()
 		{
