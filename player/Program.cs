@@ -135,13 +135,16 @@ internal static class Program
 		foreach (int map in new[] { 1458828058, 1458771827, 1458771807, 1458771640, 1458771621, 1458771587 })
 			EngineHost.RegisterScene(StringLookup.Lookup(map), BuildBattleScene);
 		// The assets that the code loads by name: the chat's colours, and the cubes' prefabs, named
-		// by the ids of the game servers' cube list (the cube's object, a box of one cell).
+		// by the ids of the game servers' cube list (the cube's object, a box of one cell, which a
+		// movement part marks as one).
 		EngineHost.RegisterAsset<ChatColours>(StringLookup.Lookup(1458746855), colours => { });
-		foreach (uint cube in new uint[] { 1, 2, 3 })
+		foreach (uint cube in new[] { GameServer.Catalog.Block, GameServer.Catalog.Wheel, GameServer.Catalog.Laser })
 			EngineHost.RegisterAsset<GameObject>(cube.ToString(), prefab =>
 			{
 				CubeInstance instance = prefab.AddComponent<CubeInstance>();
 				instance.editorCube = Add("Cube", prefab, typeof(BoxCollider));
+				if (cube == GameServer.Catalog.Wheel)
+					instance.editorCube.AddComponent<Simulation.Hardware.Movement.BaseMovementImplementor>();
 				instance.simulationCube = instance.editorCube;
 				instance.DisplayedMass = 1f;
 			});

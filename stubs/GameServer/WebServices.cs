@@ -50,7 +50,12 @@ namespace GameServer
 			On(ws, 58, call => Params(66, Table("#1458753850", 0, "#1458753833", 0, "#1458809700", false)));
 			On(ws, 59, call => Params(67, Table("#1458809993", 0, "#1458810104", 0, "#1458810088", 0, "#1458810072", 0, "#1458810057", false, "#1458809906", 0.0, "#1458809892", 0.0)));
 			On(ws, 60, call => Params(68, Catalog.MaxGarageSlots));
-			On(ws, 62, call => Params(1, new Dictionary<string, Hashtable> { { "SeasonRewardTableComponent", new Hashtable() }, { "SeasonRewardForTierTable", new Hashtable() } }));
+			// The hover blades' tuning, the one category that the client reads it for: each of its
+			// values one, the identity of the scales, heights and divisors it sets.
+			Dictionary<string, object> hover = new Dictionary<string, object>();
+			foreach (int key in new[] { 1458757316, 1458757163, 1458757137, 1458757122, 1458757226, 1458757213, 1458757198, 1458758061, 1458758034, 1458758023, 1458758120, 1458758099, 1458758086 })
+				hover["#" + key] = 1f;
+			On(ws, 62, call => Params(1, new Dictionary<string, Hashtable> { { "SeasonRewardTableComponent", new Hashtable() }, { "SeasonRewardForTierTable", Table("HoverBlade", hover) } }));
 			On(ws, 72, call => Params(196, Table("#1458751116", 100, "#1458751201", 100, "#1458751182", 100, "#1458751011", 100)));
 			On(ws, 73, call => Params(193, Table("#1458802999", 0)));
 			On(ws, 75, call => Params(75, Table("#1458743817", 2000, "#1458743933", 2000, "#1458743905", 2000, "#1458743873", 2000, "#1458744744", 2000)));
