@@ -6,7 +6,8 @@
 // OBJECT is an active object's name or path (Root/Child). `screen` prints the active objects and the
 // text of their visible labels: the stand-in's plain rendering. The game's server addresses point at
 // GAME_SERVER_HOST, or `--server HOST`; this machine (localhost) when neither is given. The game's
-// servers' stand-in (stubs/GameServer) answers them there, and the client's connections in process.
+// servers' stand-in (stubs/GameServer) answers them there, and the client's connections, the
+// battle server's among them, in process.
 using System;
 using System.Collections.Concurrent;
 using System.Reflection;
@@ -26,6 +27,7 @@ internal static class Program
 		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", string.IsNullOrEmpty(server) ? "localhost" : server);
 		GameServer.Server gameServer = new GameServer.Server();
 		ExitGames.Client.Photon.PhotonServer.Current = gameServer;
+		UnityEngine.Networking.NetworkServer.Current = new GameServer.Battle();
 		gameServer.ServeHttp(Environment.GetEnvironmentVariable("GAME_SERVER_HOST"));
 
 		RegisterScenes();
@@ -161,13 +163,16 @@ internal static class Program
 		root.AddComponent<MainSimulationContextHolderLoader>();
 		Add("Main Camera", root, typeof(Camera)).tag = "MainCamera";
 		// The spawn points of each team's start and of the test mode's enemies: a holder of each
-		// type, with its points as children.
+		// type, with its points as children, where the battle server has them.
 		for (int type = 0; type < 3; type++)
 		{
 			GameObject points = Add(((SpawnPoints.SpawnPointsType)type).ToString(), root, typeof(SpawnPoints.SpawnPointsHolder));
 			points.GetComponent<SpawnPoints.SpawnPointsHolder>().type = (SpawnPoints.SpawnPointsType)type;
 			for (int i = 0; i < 4; i++)
-				Add("SpawnPoint", points, typeof(SpawningPoint)).transform.position = new Vector3(i * 20f - 30f, 1f, type * 100f - 100f);
+			{
+				GameServer.Battle.SpawnPoint(type, i, out float x, out float y, out float z);
+				Add("SpawnPoint", points, typeof(SpawningPoint)).transform.position = new Vector3(x, y, z);
+			}
 		}
 		// The prefabs that the battle builds by name and looks into, which the scene's holder
 		// registers with the factory: the social panel, whose view is its first child, and the

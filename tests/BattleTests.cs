@@ -1,9 +1,15 @@
+using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using ExitGames.Client.Photon;
+using RCNetwork.Events;
+using Svelto.Command;
+using Svelto.Command.Dispatcher;
 using Svelto.DataStructures;
+using Svelto.IoC;
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -61,10 +67,89 @@ public class BattleTests
             new FetchOperationTask().ClearCachedResponse();
             PhotonServer.Current = previous;
             world.GetType().GetField("isTestRun").SetValue(world, false);
-            foreach (GameObject root in Object.FindObjectsOfType<GameObject>())
+            foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<GameObject>())
                 if (root.transform.parent == null)
-                    Object.Destroy(root);
+                    UnityEngine.Object.Destroy(root);
             EngineHost.RunFrame();
+        }
+    }
+
+    [Fact]
+    public void TheBattleServerChecksTheGameSpawnsTheLoadedPlayerAndEndsTheGameWhenATeamIsGone()
+    {
+        // What the lobby handed over: the battle server's address, the map and the mode; the
+        // match that it hosted there, with a player of each team.
+        Authentication.User.Initialize("pilot", null, "session", false, null);
+        CubeDataStore.ServerAddress = "localhost";
+        CubeDataStore.ServerPort = 9000;
+        CubeDataStore.MapName = StringLookup.Lookup(1458828058);
+        CubeDataStore.GameMode = new GameModeKey(GameModeType.TeamDeathmatch, false, false, false);
+        CubeDataStore.SessionStartTime = DateTime.UtcNow;
+        Container container = new Container();
+        container.Bind<ICommandFactory>().AsSingle<CommandFactory>();
+        container.Bind<INetworkCommandDispatcher>().AsSingle<NetworkCommandDispatcher>();
+        container.BindSelf<ConnectionIdRegistry>();
+        container.Bind<ServiceRelationRegistry>().AsSingle<ServiceRelations>();
+        container.Bind<NetworkSessionInfo>().AsSingle<ClanDataRequestStarter>();
+        GameServer.Battle battle = new GameServer.Battle();
+        battle.Host(container.Build<NetworkSessionInfo>().GetChecksum(), new Dictionary<string, int> { { "pilot", 0 }, { "rival", 1 } });
+        NetworkServer previous = NetworkServer.Current;
+        NetworkServer.Current = battle;
+        Heard heard = new Heard();
+        INetworkCommandDispatcher pilot = container.Build<INetworkCommandDispatcher>();
+        pilot.DispatchNetworkCommand<ByteValueSerializer>(NetworkEvent.GameGuidValidated, heard);
+        pilot.DispatchNetworkCommand<PositionSyncData>(NetworkEvent.FreeSpawnPoint, heard);
+        pilot.DispatchNetworkCommand<ByteValueSerializer>(NetworkEvent.GameWon, heard);
+        NetworkClient rival = new NetworkClient();
+        NetworkCommandDispatcher rivalsDispatcher = new NetworkCommandDispatcher { Serializer = new ConnectionIdRegistry() };
+        new NetworkSession(rival, rivalsDispatcher);
+        try
+        {
+            // The hub connects, the server asks for the game's GUID, the client sends it with the
+            // player's name; once loaded, the player gets a free spawn point of its team.
+            container.Inject(new NetworkClientStarter()).OnNetworkConnect("localhost", 9000, new NetworkConfig(null));
+            rival.Connect("localhost", 9000);
+            Frames(3);
+            rivalsDispatcher.DispatchCommandOne(NetworkEvent.RegisterPlayerName, new StringMessage("rival"));
+            container.Build<ICommandFactory>().Build<LoadingCompleteCommand>().Execute();
+            Frames(2);
+            Assert.Equal(1, ((ByteValueSerializer)heard.messages[0]).value);
+            GameServer.Battle.SpawnPoint(0, 0, out float x, out float y, out float z);
+            Assert.True(Vector3.Distance(new Vector3(x, y, z), ((PositionSyncData)heard.messages[1]).Position) < 0.1f);
+
+            // The rival leaves: no one is left of the other team, and the pilot has won.
+            rival.Disconnect();
+            Frames(2);
+            Assert.IsType<ByteValueSerializer>(heard.messages[2]);
+            Assert.Equal(3, heard.messages.Count);
+        }
+        finally
+        {
+            NetworkServer.Current = previous;
+            NetworkClient.ShutdownAll();
+        }
+    }
+
+    static void Frames(int count)
+    {
+        for (int frame = 0; frame < count; frame++)
+            EngineHost.RunFrame();
+    }
+
+    sealed class Heard : IDispatchableCommandWithDependency
+    {
+        public readonly List<MessageBase> messages = new List<MessageBase>();
+        MessageBase message;
+
+        public IDispatchableCommand Inject(object dependency)
+        {
+            message = (MessageBase)dependency;
+            return this;
+        }
+
+        public void Execute()
+        {
+            messages.Add(message);
         }
     }
 }

@@ -4,7 +4,8 @@ namespace RCNetwork.UNet
 {
     /// <summary>
     /// Sets up the connection to the game server: one channel for each of the default network
-    /// channels, added in their order so that each channel's number is its enum value.
+    /// channels, added in their order so that each channel's number is its enum value, and the
+    /// splitting of the game's messages into the connection's packets.
     /// </summary>
     internal static class ConnectionConfigHelper
     {
@@ -15,6 +16,7 @@ namespace RCNetwork.UNet
             connectionConfig.AddChannel(QosType.Unreliable);
             connectionConfig.AddChannel(QosType.UnreliableSequenced);
             connectionConfig.AddChannel(QosType.ReliableSequenced);
+            NetworkMessageSplitter.Configure(connectionConfig.PacketSize, ushort.MaxValue);
         }
     }
 }

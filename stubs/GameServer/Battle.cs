@@ -1,0 +1,204 @@
+// The game's servers' stand-in: the battle server that the engine's NetworkClient reaches in the multiplayer modes, playing a hosted match with the clients that connect to it.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine.Networking;
+
+namespace GameServer
+{
+	/// <summary>
+	/// A match that the lobby has hosted: it checks the game's GUID that each client sends, keeps
+	/// its players (name, team, loading progress, machine), hands each one a free spawn point of its
+	/// team once it has loaded, tells it of the machines of the others, and ends the game when a
+	/// team has no player left.
+	/// </summary>
+	public sealed class Battle : NetworkServer
+	{
+		// The game's messages, and the network events that they carry, as the client numbers them.
+		const short GameMessage = 49;
+		const ushort ConnectedToGameServer = 9, FreeSpawnPoint = 15, RegisterNewMachine = 23, EndGame = 38, GameWon = 39,
+			GameLost = 40, ValidateGameGuid = 93, GameGuidValidated = 94, ClientDisconnecting = 124,
+			BroadcastLoadingProgress = 129, RequestLoadingProgressAllUsers = 130, LoadingComplete = 131, RegisterPlayerName = 133;
+
+		sealed class Player
+		{
+			public NetworkServerConnection Connection;
+			public int Id, Team = -1;
+			public string Name;
+			public byte[] Progress, Machine;
+		}
+
+		readonly List<Player> players = new List<Player>();
+		readonly Dictionary<uint, List<byte[]>> chunks = new Dictionary<uint, List<byte[]>>();
+		Dictionary<string, int> teams = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
+		string gameGuid;
+		int nextId;
+		bool over;
+
+		/// <summary>
+		/// The match that the clients join: its game GUID, and each player's team by name.
+		/// </summary>
+		public void Host(string gameGuid, IDictionary<string, int> teams)
+		{
+			this.gameGuid = gameGuid;
+			this.teams = new Dictionary<string, int>(teams, StringComparer.OrdinalIgnoreCase);
+			over = false;
+		}
+
+		/// <summary>
+		/// Where a team's spawn point stands in every map: four in a row across the map, one row a
+		/// team, 100 apart.
+		/// </summary>
+		public static void SpawnPoint(int team, int index, out float x, out float y, out float z)
+		{
+			x = index * 20f - 30f;
+			y = 1f;
+			z = team * 100f - 100f;
+		}
+
+		public override bool OnConnect(NetworkServerConnection connection)
+		{
+			Player player = new Player { Connection = connection, Id = nextId++ };
+			connection.State = player;
+			players.Add(player);
+			Send(player, ConnectedToGameServer, new[] { (byte)player.Id });
+			return true;
+		}
+
+		public override void OnDisconnect(NetworkServerConnection connection)
+		{
+			Leave((Player)connection.State);
+		}
+
+		public override void OnMessage(NetworkServerConnection connection, short msgType, byte[] message, int channelId)
+		{
+			if (msgType != GameMessage)
+				return;
+			Player player = (Player)connection.State;
+			BinaryReader reader = new BinaryReader(new MemoryStream(message));
+			ushort type = reader.ReadUInt16();
+			uint id = reader.ReadUInt32();
+			ushort index = reader.ReadUInt16(), total = reader.ReadUInt16();
+			byte[] data = reader.ReadBytes(reader.ReadInt32());
+			if (total > 1 && (data = Join(id, index, total, data)) == null)
+				return;
+			BinaryReader payload = new BinaryReader(new MemoryStream(data));
+			switch (type)
+			{
+				case ValidateGameGuid:
+					// The GUID, the player's name, the seconds since the game started, the address.
+					bool valid = payload.ReadString() == gameGuid & Join(player, payload.ReadString());
+					Send(player, GameGuidValidated, new[] { (byte)(valid ? 1 : 0) });
+					break;
+				case RegisterPlayerName:
+					Join(player, System.Text.Encoding.ASCII.GetString(payload.ReadBytes(payload.ReadInt32())));
+					break;
+				case BroadcastLoadingProgress:
+					player.Progress = data;
+					foreach (Player other in players)
+						Send(other, BroadcastLoadingProgress, data);
+					break;
+				case RequestLoadingProgressAllUsers:
+					foreach (Player other in players)
+						if (other.Progress != null)
+							Send(player, BroadcastLoadingProgress, other.Progress);
+					break;
+				case LoadingComplete:
+					Spawn(player);
+					break;
+				case RegisterNewMachine:
+					player.Machine = data;
+					foreach (Player other in players)
+						if (other != player)
+							Send(other, RegisterNewMachine, data);
+					break;
+				case ClientDisconnecting:
+					Leave(player);
+					break;
+			}
+		}
+
+		/// <summary>
+		/// A free spawn point of the player's team, which the client spawns its machine at, with
+		/// the player's id; then the machines of those already in the match.
+		/// </summary>
+		void Spawn(Player player)
+		{
+			int taken = players.FindAll(other => other.Team == player.Team && other.Machine != null).Count;
+			SpawnPoint(Math.Max(player.Team, 0), taken % 4, out float x, out float y, out float z);
+			MemoryStream point = new MemoryStream();
+			using (BinaryWriter writer = new BinaryWriter(point))
+			{
+				// The position packed with a range of 768 each side, no rotation, the player's id.
+				foreach (float value in new[] { x, y, z })
+					writer.Write((short)Math.Round(value / 768.0 * short.MaxValue));
+				writer.Write(new byte[6]);
+				writer.Write((byte)player.Id);
+			}
+			Send(player, FreeSpawnPoint, point.ToArray());
+			foreach (Player other in players)
+				if (other != player && other.Machine != null)
+					Send(player, RegisterNewMachine, other.Machine);
+		}
+
+		/// <summary>
+		/// A player who leaves is gone from the match; when their team has no one left, the teams
+		/// still in it have won, the others lost, and the game ends for everyone.
+		/// </summary>
+		void Leave(Player player)
+		{
+			if (!players.Remove(player) || over || players.Exists(other => other.Team == player.Team))
+				return;
+			over = true;
+			foreach (Player other in players)
+			{
+				Send(other, other.Team != player.Team ? GameWon : GameLost, new[] { (byte)Math.Max(other.Team, 0) });
+				Send(other, EndGame, new[] { (byte)Math.Max(other.Team, 0) });
+			}
+		}
+
+		/// <summary>
+		/// The player of that name takes their place in the match, with the team that the lobby gave
+		/// them; false for a name that it did not.
+		/// </summary>
+		bool Join(Player player, string name)
+		{
+			player.Name = name;
+			player.Team = teams.TryGetValue(name, out int team) ? team : -1;
+			return player.Team >= 0;
+		}
+
+		byte[] Join(uint id, ushort index, ushort total, byte[] data)
+		{
+			if (!chunks.TryGetValue(id, out List<byte[]> parts))
+				chunks[id] = parts = new List<byte[]>(new byte[total][]);
+			parts[index] = data;
+			if (parts.Exists(part => part == null))
+				return null;
+			chunks.Remove(id);
+			MemoryStream joined = new MemoryStream();
+			foreach (byte[] part in parts)
+				joined.Write(part, 0, part.Length);
+			return joined.ToArray();
+		}
+
+		/// <summary>
+		/// A game message with the event and its data, unsplit: the event, message id 0, chunk 0 of
+		/// 1, and the data with its count first.
+		/// </summary>
+		static void Send(Player player, ushort type, byte[] data)
+		{
+			MemoryStream message = new MemoryStream();
+			using (BinaryWriter writer = new BinaryWriter(message))
+			{
+				writer.Write(type);
+				writer.Write(0u);
+				writer.Write((ushort)0);
+				writer.Write((ushort)1);
+				writer.Write(data.Length);
+				writer.Write(data);
+			}
+			player.Connection.Send(GameMessage, message.ToArray());
+		}
+	}
+}
