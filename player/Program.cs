@@ -161,7 +161,8 @@ internal static class Program
 		GameObject root = new GameObject("Simulation");
 		root.SetActive(false);
 		root.AddComponent<MainSimulationContextHolderLoader>();
-		Add("Main Camera", root, typeof(Camera)).tag = "MainCamera";
+		Add("Main Camera", root, typeof(Camera), typeof(Simulation.SimulationCamera)).tag = "MainCamera";
+		Add("Minimap", root, typeof(MinimapView));
 		// The spawn points of each team's start and of the test mode's enemies: a holder of each
 		// type, with its points as children, where the battle server has them.
 		for (int type = 0; type < 3; type++)

@@ -6,10 +6,44 @@ using UnityEngine;
 /// marker with its body and camera turn, a marker per other player (teammate or enemy, highlighted
 /// or not, shown or hidden, pinged when spotted), the two bases, the capture points with their
 /// team, and the equalizer. Positions are in map space, 0 to 1 across the map. The markers' art is
-/// not here: the view keeps what it is told to show.
+/// not here: the view keeps what it is told to show. As the minimap component of the ping engines
+/// it holds its settings (its size on screen, unscaled and scaled, and its zoom, the pixel offset,
+/// the time the ping context stays open, the cursors and each ping type's indicator) and whether it
+/// is zoomed, in the ping context and may ping; when injected it hands itself to the presenter.
 /// </summary>
-internal sealed class MinimapView : MonoBehaviour
+internal sealed class MinimapView : MonoBehaviour, MinimapComponent, Svelto.IoC.IInitialize
 {
+	public float unscaledHalfMapSize = 100f;
+	public float scaledHalfMapSize = 100f;
+	public float zoomedMapFactor = 2f;
+	public float closeTime = 1f;
+	public Vector2 pixelOffset;
+	public Texture2D defaultMouseCursor;
+	public Texture2D pingMouseCursor;
+	public string[] pingIndicatorNames = new string[0];
+
+	private bool zoomed, pingContextActive, canPing;
+
+	[Svelto.IoC.Inject]
+	internal IMinimapView Presenter { private get; set; }
+
+	void Svelto.IoC.IInitialize.OnDependenciesInjected() { Presenter.SetMinimapView(this); }
+
+	public bool GetIsMinimapZoomed() { return zoomed; }
+	public bool GetIsPingContextActive() { return pingContextActive; }
+	public float GetZoomedMapFactor() { return zoomedMapFactor; }
+	public float GetCloseTime() { return closeTime; }
+	public float GetScaledHalfMapSize() { return zoomed ? scaledHalfMapSize * zoomedMapFactor : scaledHalfMapSize; }
+	public float GetUnscaledHalfMapSize() { return unscaledHalfMapSize; }
+	public bool GetCanPing() { return canPing; }
+	public string GetPingIndicatorNameOfType(Simulation.PingType pingType) { return (int)pingType < pingIndicatorNames.Length ? pingIndicatorNames[(int)pingType] : string.Empty; }
+	public Vector2 GetPixelOffset() { return pixelOffset; }
+	public Texture2D GetDefaultMouseCursor() { return defaultMouseCursor; }
+	public Texture2D GetPingMouseCursor() { return pingMouseCursor; }
+	public void SetIsPingContextActive(bool active) { pingContextActive = active; }
+	public void SetCanPing(bool value) { canPing = value; }
+	public void ToggleMinimap() { zoomed = !zoomed; }
+
 	internal sealed class PlayerMarker
 	{
 		public bool isTeammate;

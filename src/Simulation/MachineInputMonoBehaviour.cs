@@ -15,7 +15,17 @@ namespace Simulation
 
 		private readonly Dispatcher<int> zoomPressedDispatcher = new Dispatcher<int>();
 
-		public MachineInputData machineInput { get; set; }
+		private MachineInputData input;
+
+		/// <summary>
+		/// Until it is set, the input of whoever drives the machine: the wrapper of the player's,
+		/// the AI's or the remote player's input on the machine's body.
+		/// </summary>
+		public MachineInputData machineInput
+		{
+			get { return input ?? (input = GetComponentInChildren<MachineInputData>()); }
+			set { input = value; }
+		}
 
 		public float fire1 { get; set; }
 
