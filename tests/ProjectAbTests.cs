@@ -6,6 +6,7 @@ using Svelto.ServiceLayer;
 using UnityEngine;
 using Xunit;
 
+[Collection("EngineHost")]
 public class ProjectAbTests
 {
     [Fact]
