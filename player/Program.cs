@@ -6,7 +6,8 @@
 // OBJECT is an active object's name or path (Root/Child). `screen` prints the active objects and the
 // text of their visible labels: the stand-in's plain rendering. The game's server addresses point at
 // GAME_SERVER_HOST, or `--server HOST`; this machine (localhost) when neither is given. The game's
-// servers' stand-in (stubs/GameServer) answers them there, and the client's connections in process.
+// servers' stand-in (stubs/GameServer) answers them there, and the client's connections, the
+// battle server's among them, in process.
 using System;
 using System.Collections.Concurrent;
 using System.Reflection;
@@ -26,6 +27,7 @@ internal static class Program
 		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", string.IsNullOrEmpty(server) ? "localhost" : server);
 		GameServer.Server gameServer = new GameServer.Server();
 		ExitGames.Client.Photon.PhotonServer.Current = gameServer;
+		UnityEngine.Networking.NetworkServer.Current = new GameServer.Battle();
 		gameServer.ServeHttp(Environment.GetEnvironmentVariable("GAME_SERVER_HOST"));
 
 		RegisterScenes();
@@ -124,11 +126,64 @@ internal static class Program
 	/// <summary>
 	/// The scenes that the code loads by name: the hub's, SceneLoader.SceneName, which
 	/// WorldSwitchController loads too on the way back from a battle. Its root stands empty until the
-	/// hub's context is in the build. A battle's scene is named by the server's game mode.
+	/// hub's context is in the build. A battle's scene is named by its map: the test mode's, which
+	/// the garage and the tutorial name, and those of WorldSwitchController's list, from which
+	/// practice picks one and the lobby's stand-in names the others.
 	/// </summary>
-	static void RegisterScenes()
+	internal static void RegisterScenes()
 	{
 		EngineHost.RegisterScene(StringLookup.Lookup(1458763058), () => new GameObject("Mothership"));
+		EngineHost.RegisterScene(StringLookup.Lookup(1458756976), BuildBattleScene);
+		foreach (int map in new[] { 1458828058, 1458771827, 1458771807, 1458771640, 1458771621, 1458771587 })
+			EngineHost.RegisterScene(StringLookup.Lookup(map), BuildBattleScene);
+		// The assets that the code loads by name: the chat's colours, and the cubes' prefabs, named
+		// by the ids of the game servers' cube list (the cube's object, a box of one cell, which a
+		// movement part marks as one).
+		EngineHost.RegisterAsset<ChatColours>(StringLookup.Lookup(1458746855), colours => { });
+		foreach (uint cube in new[] { GameServer.Catalog.Block, GameServer.Catalog.Wheel, GameServer.Catalog.Laser })
+			EngineHost.RegisterAsset<GameObject>(cube.ToString(), prefab =>
+			{
+				CubeInstance instance = prefab.AddComponent<CubeInstance>();
+				instance.editorCube = Add("Cube", prefab, typeof(BoxCollider));
+				if (cube == GameServer.Catalog.Wheel)
+					instance.editorCube.AddComponent<Simulation.Hardware.Movement.BaseMovementImplementor>();
+				instance.simulationCube = instance.editorCube;
+				instance.DisplayedMass = 1f;
+			});
+	}
+
+	/// <summary>
+	/// A battle's scene: the root carrying MainSimulationContextHolderLoader, which adds the context
+	/// of the game mode when it wakes, and the objects that the battle code looks up.
+	/// </summary>
+	static void BuildBattleScene()
+	{
+		GameObject root = new GameObject("Simulation");
+		root.SetActive(false);
+		root.AddComponent<MainSimulationContextHolderLoader>();
+		Add("Main Camera", root, typeof(Camera), typeof(Simulation.SimulationCamera)).tag = "MainCamera";
+		Add("Minimap", root, typeof(MinimapView));
+		// The spawn points of each team's start and of the test mode's enemies: a holder of each
+		// type, with its points as children, where the battle server has them.
+		for (int type = 0; type < 3; type++)
+		{
+			GameObject points = Add(((SpawnPoints.SpawnPointsType)type).ToString(), root, typeof(SpawnPoints.SpawnPointsHolder));
+			points.GetComponent<SpawnPoints.SpawnPointsHolder>().type = (SpawnPoints.SpawnPointsType)type;
+			for (int i = 0; i < 4; i++)
+			{
+				GameServer.Battle.SpawnPoint(type, i, out float x, out float y, out float z);
+				Add("SpawnPoint", points, typeof(SpawningPoint)).transform.position = new Vector3(x, y, z);
+			}
+		}
+		// The prefabs that the battle builds by name and looks into, which the scene's holder
+		// registers with the factory: the social panel, whose view is its first child, and the
+		// loading screen.
+		GameObject social = Resources.Load<GameObject>(StringLookup.Lookup(1458702074));
+		Add("Social", social, typeof(Mothership.GUI.Social.SocialGUIView));
+		GameObject loading = Resources.Load<GameObject>(StringLookup.Lookup(1458754814));
+		LoadingScreen(loading);
+		Add("Prefabs", Add("Interface", root), typeof(PrefabsHolder)).GetComponent<PrefabsHolder>().prefabs = new[] { social, loading };
+		root.SetActive(true);
 	}
 
 	/// <summary>
@@ -161,15 +216,9 @@ internal static class Program
 		On(password.onSubmit, login, "OnSubmitPassword");
 		On(rememberMe.onChange, login, "OnValueChangeRememberMe");
 
-		GameObject loading = Add("LoadingScreen", loginObject, typeof(GenericLoadingScreen));
+		GameObject loading = Add("LoadingScreen", loginObject);
 		loading.SetActive(false);
-		GameObject additional = Add("AdditionalMessage", loading);
-		Fill(loading.GetComponent<GenericLoadingScreen>(),
-			"label", Add("Message", loading, typeof(UILabel)).GetComponent<UILabel>(),
-			"slider", Add("Progress", loading, typeof(UISlider)).GetComponent<UISlider>(),
-			"additionalMessageContainer", additional,
-			"additionalMessageLabel", Add("Text", additional, typeof(UILabel)).GetComponent<UILabel>(),
-			"background", Add("Background", loading, typeof(UIWidget)).GetComponent<UIWidget>());
+		LoadingScreen(loading);
 
 		GameObject errorDialog = Add("ErrorDialog", loginObject, typeof(GenericErrorDialogue));
 		GameObject window = Add("Window", errorDialog);
@@ -233,6 +282,21 @@ internal static class Program
 		pauseMenu.GetComponent<SetupSplashScreenPauseMenu>().pauseMenuObject = menu;
 
 		root.SetActive(true);
+	}
+
+	/// <summary>
+	/// A loading screen on the object given: its message, progress bar, additional message and
+	/// background.
+	/// </summary>
+	static void LoadingScreen(GameObject loading)
+	{
+		GameObject additional = Add("AdditionalMessage", loading);
+		Fill(loading.AddComponent<GenericLoadingScreen>(),
+			"label", Add("Message", loading, typeof(UILabel)).GetComponent<UILabel>(),
+			"slider", Add("Progress", loading, typeof(UISlider)).GetComponent<UISlider>(),
+			"additionalMessageContainer", additional,
+			"additionalMessageLabel", Add("Text", additional, typeof(UILabel)).GetComponent<UILabel>(),
+			"background", Add("Background", loading, typeof(UIWidget)).GetComponent<UIWidget>());
 	}
 
 	/// <summary>

@@ -339,7 +339,7 @@ public class SocialTests
             container.BindSelf<GameDataLoader>();
             container.BindSelf<EnabledState>();
             container.BindSelf<AudioEventPoster>();
-            EngineHost.RegisterAsset(StringLookup.Lookup(1458746855), typeof(ChatColours));
+            EngineHost.RegisterAsset<ChatColours>(StringLookup.Lookup(1458746855), colours => { });
         }
 
         // A part of the hub that the factory builds by name.

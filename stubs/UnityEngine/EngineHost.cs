@@ -28,10 +28,13 @@ namespace UnityEngine
 			scenes[name] = build;
 		}
 
-		// The type of the asset under a resources path, for a load that names no type.
-		public static void RegisterAsset(string path, Type type)
+		/// <summary>
+		/// An asset of the project (a prefab, a scriptable object) that Resources.Load gives by its
+		/// name: a blank one of its type, which the action given fills when it is first loaded.
+		/// </summary>
+		public static void RegisterAsset<T>(string name, Action<T> build) where T : Object
 		{
-			Resources.types[path] = type;
+			Resources.assets[name] = Tuple.Create(typeof(T), (Action<Object>)(asset => build((T)asset)));
 		}
 
 		public static void KeyDown(KeyCode key) { Input.Press(key, true); }
