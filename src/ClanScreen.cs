@@ -49,17 +49,21 @@ internal sealed class ClanScreen : MonoBehaviour, IChainRoot, IChainListener, IA
 
 	public bool IsActive()
 	{
-		return gameObject.activeInHierarchy;
+		return mainPanel.activeSelf;
 	}
 
+	/// <summary>
+	/// The screen's presenter hears what is sent to the screen, and so do its sections.
+	/// </summary>
 	public void SendClanMessage(SocialMessage message)
 	{
+		presenter.HandleSocialMessage(message);
 		new SignalChain(transform).DeepBroadcast(message);
 	}
 
 	public void BubbleUpSocialMessage(SocialMessage message)
 	{
-		new SignalChain(transform).Send(message);
+		new BubbleSignal<IChainRoot>(transform.parent).Dispatch(message);
 	}
 
 	public void ShowMainPanel()

@@ -34,7 +34,5 @@ sealed class DependencyBindings : BindingsBase, IBindingContext, IBindingsContra
         Bind<IEventHandler3, ClanXPChangedEventHandler>();
         Bind<ConnectionStateEvent, FriendClanChangedHandler>();
         Bind<BattleEndedEvent, AvatarUpdatedEventHandler>();
-        Bind<ClanJoinedEvent, ClanJoinedEventListener>();
-        Bind<ClanLeftEvent, ClanLeftEventListener>();
     }
 }

@@ -6,10 +6,10 @@ using UnityEngine;
 /// <summary>
 /// The friend screen of the hub: its main panel, shown or hidden, laid out minimized below
 /// screenSizeSwitchHeight and maximized above it. Social messages go down to its sections and
-/// up to the social screen that holds it. Its mediator is handed this screen once injection
-/// completes.
+/// up to the social screen that holds it; those that the social screen sends go to its mediator,
+/// which is handed this screen once injection completes.
 /// </summary>
-internal sealed class FriendScreen : MonoBehaviour, IAnchorUISource, IInitialize
+internal sealed class FriendScreen : MonoBehaviour, IAnchorUISource, IChainListener, IInitialize
 {
 	[Inject]
 	internal FriendScreenMediator mediator { private get; set; }
@@ -17,6 +17,14 @@ internal sealed class FriendScreen : MonoBehaviour, IAnchorUISource, IInitialize
 	public void OnDependenciesInjected()
 	{
 		mediator.SetFriendScreen(this);
+	}
+
+	public void Listen(object message)
+	{
+		if (message is SocialMessage)
+		{
+			mediator.HandleMessage((SocialMessage)message);
+		}
 	}
 
 	public GameObject mainPanel;

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using Svelto.Command;
 using Svelto.Context;
 using Svelto.Context.Legacy;
@@ -92,35 +91,14 @@ internal sealed class MothershipCompositionRoot : ICompositionRoot, IUnityContex
     }
 
     /// <summary>
-    /// The catalogue of cubes holds each type of cube that the item definitions name as no copy of
-    /// another; the cubes' art isn't here, so each stands with a blank prefab named by its id, whose
-    /// editor and battle looks are blank objects too. The
-    /// definitions were loaded before the hub, so they answer at once; the catalogue then takes the
-    /// copies and the definitions' values.
+    /// The cube database is built from the cube list, which the login's preload has loaded, so
+    /// that it is full before the framework is initialized.
     /// </summary>
     private static void InitializeCubeCatalog(IContainer container)
     {
-        Dictionary<uint, CubeTypeData> cubes = new Dictionary<uint, CubeTypeData>();
-        CubeTypesRequest request = container.Build<IServiceRequestFactory>().Create<CubeTypesRequest>();
-        request.SetAnswer(new ServiceAnswer<ReadOnlyDictionary<CubeTypeID, ItemDefinition2>>(delegate(ReadOnlyDictionary<CubeTypeID, ItemDefinition2> definitions)
-        {
-            foreach (KeyValuePair<CubeTypeID, ItemDefinition2> definition in definitions)
-            {
-                if (definition.Value.Value() == 0)
-                {
-                    GameObject prefab = new GameObject(definition.Key.ID.ToString());
-                    prefab.SetActive(false);
-                    CubeInstance look = prefab.AddComponent<CubeInstance>();
-                    look.editorCube = new GameObject(prefab.name);
-                    look.editorCube.SetActive(false);
-                    look.simulationCube = new GameObject(prefab.name);
-                    look.simulationCube.SetActive(false);
-                    cubes[definition.Key.ID] = new CubeTypeData(definition.Key, prefab);
-                }
-            }
-        }, ErrorReporter.HandleError));
-        request.Execute();
-        container.Build<CubeCatalog>().Initialize(cubes);
+        CubeTypesRequest cubeList = container.Build<IServiceRequestFactory>().Create<CubeTypesRequest>();
+        cubeList.SetAnswer(new ServiceAnswer<ReadOnlyDictionary<CubeTypeID, ItemDefinition2>>(types => container.Build<CubeCatalog>().Initialize(CubeTypeData.FromCubeList(types))));
+        cubeList.Execute();
     }
 
     private static void BindServices(IContainer container)

@@ -29,19 +29,12 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// An asset that Resources.Load gives under that path. A prefab and its children leave the
-		/// scene and stand as an asset, as a prefab of the project does.
+		/// An asset of the project (a prefab, a scriptable object) that Resources.Load gives by its
+		/// name: a blank one of its type, which the action given fills when it is first loaded.
 		/// </summary>
-		public static void RegisterResource(string path, Object asset)
+		public static void RegisterAsset<T>(string name, Action<T> build) where T : Object
 		{
-			GameObject prefab = asset as GameObject;
-			if (prefab != null)
-			{
-				prefab.transform.SetParent(null, false);
-				prefab.isAsset = true;
-				Unregister(prefab);
-			}
-			Resources.registered[path] = asset;
+			Resources.assets[name] = Tuple.Create(typeof(T), (Action<Object>)(asset => build((T)asset)));
 		}
 
 		public static void KeyDown(KeyCode key) { Input.Press(key, true); }

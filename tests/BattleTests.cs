@@ -1,0 +1,155 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using ExitGames.Client.Photon;
+using RCNetwork.Events;
+using Svelto.Command;
+using Svelto.Command.Dispatcher;
+using Svelto.DataStructures;
+using Svelto.IoC;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[Collection("EngineHost")]
+public class BattleTests
+{
+    [Fact]
+    public void ATestDriveSpawnsTheLocalRobotAtATestModeSpawnPoint()
+    {
+        // What the hub hands over: the signed-in user, what its start-up loaded (the cube list,
+        // the cosmetic limits, the palette, the weapon stats), the garage's selected robot, the
+        // robot's cubes in the player list, and the test mode as the mode to load.
+        Authentication.User.Initialize("pilot", null, "session", false, null);
+        GlobalState.CubeHandlers = CubeTypeParser.ParseCubeTypes(GameServer.Catalog.CubeList());
+        // The connections of earlier sessions are closed, and what they cached forgotten.
+        foreach (ChatService2 connection in new[] { (ChatService2)GlobalEventBus.Instance().Registry(), (ChatService2)SharedServices.GetInstance().GetService() })
+            connection.Reset();
+        EngineHost.RunFrame();
+        ((ConfigRequest)new ItemCatalogRequest()).Complete();
+        new FetchOperationTask().HandleResponse(new OperationResponse { OperationCode = 72, Parameters = new Dictionary<byte, object> { { 196, new Hashtable { { "#1458751116", 100 }, { "#1458751201", 100 } } } } });
+        GlobalState.Profile = new ColorTable(GameServer.Catalog.Palette());
+        GlobalState.WeaponStats = new Dictionary<int, WeaponStatsData> { { ItemKeys.ToItemKey(ItemCategory.CloakModule, ItemSize.Medium), (WeaponStatsData)RuntimeHelpers.GetUninitializedObject(typeof(WeaponStatsData)) } };
+        GlobalState.ItemIds = new uint[] { 0u };
+        byte[] robot = GameServer.Catalog.StartingRobot(1u).Cubes;
+        GlobalState.EntityById[0u] = new ControlSettingsHolder { name = "Robot", model = new MachineModel(robot), controlSettings = new ControlSettings() };
+        CubeDataStore.Players = new ReadOnlyDictionary<string, PlayerRecord>(new Dictionary<string, PlayerRecord>
+        {
+            { "pilot", new PlayerRecord("pilot", "pilot", robot, 0u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]) },
+        });
+        object world = typeof(WorldSwitchController).GetField("properties", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        world.GetType().GetField("gameMode").SetValue(world, GameModeType.TestMode);
+        world.GetType().GetField("isTestRun").SetValue(world, true);
+        PhotonServer previous = PhotonServer.Current;
+        PhotonServer.Current = new GameServer.Server();
+        try
+        {
+            Program.RegisterScenes();
+            SceneManager.LoadScene(StringLookup.Lookup(1458756976));
+            for (int frame = 0; frame < 100; frame++)
+                EngineHost.RunFrame();
+
+            // The local player's robot stands at one of the test mode's spawn points.
+            GameObject body = GameObject.FindWithTag(StringLookup.Lookup(1458752397));
+            Assert.NotNull(body);
+            Transform points = GameObject.Find(SpawnPoints.SpawnPointsType.TestModeEnemy.ToString()).transform;
+            Assert.Contains(points.GetComponentsInChildren<SpawningPoint>(), point => Vector3.Distance(Vector3.Scale(point.transform.position - body.transform.position, new Vector3(1f, 0f, 1f)), Vector3.zero) < 1f);
+        }
+        finally
+        {
+            GlobalState.CubeHandlers = null;
+            GlobalState.Profile = null;
+            GlobalState.WeaponStats = null;
+            GlobalState.ItemIds = null;
+            GlobalState.EntityById.Clear();
+            new FetchOperationTask().ClearCachedResponse();
+            PhotonServer.Current = previous;
+            world.GetType().GetField("isTestRun").SetValue(world, false);
+            foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<GameObject>())
+                if (root.transform.parent == null)
+                    UnityEngine.Object.Destroy(root);
+            EngineHost.RunFrame();
+        }
+    }
+
+    [Fact]
+    public void TheBattleServerChecksTheGameSpawnsTheLoadedPlayerAndEndsTheGameWhenATeamIsGone()
+    {
+        // What the lobby handed over: the battle server's address, the map and the mode; the
+        // match that it hosted there, with a player of each team.
+        Authentication.User.Initialize("pilot", null, "session", false, null);
+        CubeDataStore.ServerAddress = "localhost";
+        CubeDataStore.ServerPort = 9000;
+        CubeDataStore.MapName = StringLookup.Lookup(1458828058);
+        CubeDataStore.GameMode = new GameModeKey(GameModeType.TeamDeathmatch, false, false, false);
+        CubeDataStore.SessionStartTime = DateTime.UtcNow;
+        Container container = new Container();
+        container.Bind<ICommandFactory>().AsSingle<CommandFactory>();
+        container.Bind<INetworkCommandDispatcher>().AsSingle<NetworkCommandDispatcher>();
+        container.BindSelf<ConnectionIdRegistry>();
+        container.Bind<ServiceRelationRegistry>().AsSingle<ServiceRelations>();
+        container.Bind<NetworkSessionInfo>().AsSingle<ClanDataRequestStarter>();
+        GameServer.Battle battle = new GameServer.Battle();
+        battle.Host(container.Build<NetworkSessionInfo>().GetChecksum(), new Dictionary<string, int> { { "pilot", 0 }, { "rival", 1 } });
+        NetworkServer previous = NetworkServer.Current;
+        NetworkServer.Current = battle;
+        Heard heard = new Heard();
+        INetworkCommandDispatcher pilot = container.Build<INetworkCommandDispatcher>();
+        pilot.DispatchNetworkCommand<ByteValueSerializer>(NetworkEvent.GameGuidValidated, heard);
+        pilot.DispatchNetworkCommand<PositionSyncData>(NetworkEvent.FreeSpawnPoint, heard);
+        pilot.DispatchNetworkCommand<ByteValueSerializer>(NetworkEvent.GameWon, heard);
+        NetworkClient rival = new NetworkClient();
+        NetworkCommandDispatcher rivalsDispatcher = new NetworkCommandDispatcher { Serializer = new ConnectionIdRegistry() };
+        new NetworkSession(rival, rivalsDispatcher);
+        try
+        {
+            // The hub connects, the server asks for the game's GUID, the client sends it with the
+            // player's name; once loaded, the player gets a free spawn point of its team.
+            container.Inject(new NetworkClientStarter()).OnNetworkConnect("localhost", 9000, new NetworkConfig(null));
+            rival.Connect("localhost", 9000);
+            Frames(3);
+            rivalsDispatcher.DispatchCommandOne(NetworkEvent.RegisterPlayerName, new StringMessage("rival"));
+            container.Build<ICommandFactory>().Build<LoadingCompleteCommand>().Execute();
+            Frames(2);
+            Assert.Equal(1, ((ByteValueSerializer)heard.messages[0]).value);
+            GameServer.Battle.SpawnPoint(0, 0, out float x, out float y, out float z);
+            Assert.True(Vector3.Distance(new Vector3(x, y, z), ((PositionSyncData)heard.messages[1]).Position) < 0.1f);
+
+            // The rival leaves: no one is left of the other team, and the pilot has won.
+            rival.Disconnect();
+            Frames(2);
+            Assert.IsType<ByteValueSerializer>(heard.messages[2]);
+            Assert.Equal(3, heard.messages.Count);
+        }
+        finally
+        {
+            NetworkServer.Current = previous;
+            NetworkClient.ShutdownAll();
+        }
+    }
+
+    static void Frames(int count)
+    {
+        for (int frame = 0; frame < count; frame++)
+            EngineHost.RunFrame();
+    }
+
+    sealed class Heard : IDispatchableCommandWithDependency
+    {
+        public readonly List<MessageBase> messages = new List<MessageBase>();
+        MessageBase message;
+
+        public IDispatchableCommand Inject(object dependency)
+        {
+            message = (MessageBase)dependency;
+            return this;
+        }
+
+        public void Execute()
+        {
+            messages.Add(message);
+        }
+    }
+}

@@ -1,0 +1,451 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using ChatServiceLayer.Photon;
+using ExitGames.Client.Photon;
+using Svelto.Command;
+using Svelto.Context;
+using Svelto.Context.Legacy;
+using Svelto.Factories;
+using Svelto.IoC;
+using Svelto.IoC.Extensions.Context;
+using Svelto.ServiceLayer;
+using Svelto.Tasks;
+using UnityEngine;
+using Xunit;
+
+// The hub's social jobs, each through its presenter and the classes that the hub joins to it, with
+// a server in the test that answers their requests and sends the events that they wait for.
+[Collection("EngineHost")]
+public class SocialTests
+{
+    [Fact]
+    public void ClickingTheOwnAvatarOpensItsScreenWhereAChosenPresetIsSavedFriendsToldAndTheAvatarShown()
+    {
+        using (Hub hub = new Hub())
+        {
+            hub.server.On("web", 110, request => Params(130, false, 129, 2));
+            hub.server.On("web", 111, request => Params());
+            hub.server.On("social", 6, request => Params());
+            hub.container.BindSelf<AvatarCatalogService>();
+            hub.container.BindSelf<LocalAvatarPresenter>();
+            hub.container.BindSelf<AvatarSelectionScreen>();
+            PresetAvatarMap presets = hub.container.Build<AvatarCatalogService>().GetPresetAvatarMap();
+            foreach (PresetAvatarMap.PresetAvatar preset in presets.presetAvatarMap)
+                preset.Texture = new Texture2D(1, 1);
+            hub.screens.RegisterScreens(new IHudState[] { hub.container.Build<AvatarSelectionScreen>() });
+            AvatarSelectionView screen = hub.New<AvatarSelectionView>("AvatarSelection", hub.root);
+            hub.New<AvatarSelectionView.PresetButton>("Preset5", screen.gameObject).index = 5;
+            screen.gameObject.SetActive(false);
+            AvatarViewLocalPlayer avatar = hub.New<AvatarViewLocalPlayer>("Avatar", hub.root);
+            avatar.Texture = hub.New<UITexture>("Texture", avatar.gameObject);
+            hub.New<ButtonTypeBroadcaster>("Button", avatar.gameObject).buttonType = ButtonType.ShowAPanel;
+            hub.Inject();
+            hub.Frames();
+            Assert.Same(presets.presetAvatarMap[2].Texture, avatar.Texture.mainTexture);
+
+            UICamera.Notify(avatar.transform.Find("Button").gameObject, "OnClick", null);
+            Assert.True(screen.gameObject.activeSelf);
+            UICamera.Notify(screen.transform.Find("Preset5").gameObject, "OnClick", null);
+            hub.Frames();
+
+            Assert.Equal(5, hub.server.Asked("web", 111).Parameters[129]);
+            Assert.Equal(false, hub.server.Asked("web", 111).Parameters[130]);
+            Assert.NotNull(hub.server.Asked("social", 6));
+            Assert.Same(presets.presetAvatarMap[5].Texture, avatar.Texture.mainTexture);
+            Assert.False(screen.gameObject.activeSelf);
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheFriendScreenListsTheFriendsAndAnInviteAcceptedThereGoesToTheServerAndIsListedAsAFriend()
+    {
+        using (Hub hub = new Hub())
+        {
+            FriendInviteStatus bob = FriendInviteStatus.InvitePending;
+            hub.server.On("social", 4, request => Params(5, new[] { new Friend("bob", bob) }, 9, new Hashtable[0]));
+            hub.server.On("social", 1, request =>
+            {
+                bob = FriendInviteStatus.Accepted;
+                return Params();
+            });
+            hub.BindGui();
+            hub.container.BindSelf<FriendScreenMediator>();
+            hub.container.BindSelf<FriendListController>();
+            hub.container.BindSelf<LocalizationListener>();
+            FriendScreen screen = hub.New<FriendScreen>("Friends", hub.root);
+            screen.mainPanel = screen.minimizedLayout = screen.maximizedLayout = new GameObject("Panel");
+            screen.mainPanel.transform.SetParent(screen.transform, false);
+            Mothership.FriendListView list = hub.New<Mothership.FriendListView>("List", screen.mainPanel);
+            list.FriendListTemplate = hub.New<Robocraft.GUI.FriendListComponentView>("Template", list.gameObject).gameObject;
+            list.FriendListItemTemplate = hub.New<Row>("Row", list.gameObject).gameObject;
+            list.FriendListHeaderItemTemplate = hub.New<Row>("Header", list.gameObject).gameObject;
+            list.FriendListContainerArea = hub.New<UIWidget>("Area", list.gameObject).gameObject;
+            list.AddFriendButton = hub.New<UIButton>("Add", list.gameObject).gameObject;
+            screen.mainPanel.SetActive(false);
+            hub.Inject();
+            hub.container.Inject(new FriendScreenFactory()).ReceiveGameObject(screen.gameObject);
+            hub.Frames();
+
+            new Svelto.SignalChain.SignalChain(hub.root.transform).DeepBroadcast(new Mothership.SocialMessage(Mothership.SocialMessageType.MaximizeFriendScreen, string.Empty, null));
+            Assert.True(screen.mainPanel.activeSelf);
+            Assert.Equal(FriendInviteStatus.InvitePending, Listed(screen).InviteStatus);
+            FriendListEntryData.FriendListEntryPayload accept = new FriendListEntryData.FriendListEntryPayload { FriendInfo = SessionCache.friends[0], Text = StringLookup.Lookup(1458711317) };
+            new Svelto.SignalChain.BubbleSignal<Svelto.SignalChain.IChainRoot>(list.AddFriendButton.transform).Dispatch(new Robocraft.GUI.GenericComponentMessage(Robocraft.GUI.MessageType.ButtonWithinListClicked, string.Empty, string.Empty, new FriendListEntryData(accept)));
+            hub.Frames();
+            Assert.Equal("bob", hub.server.Asked("social", 1).Parameters[1]);
+            Assert.Equal(FriendInviteStatus.Accepted, Listed(screen).InviteStatus);
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
+    }
+
+    [Fact]
+    public void AClanWithoutANameIsRefusedOneWithANameIsCreatedAndShownAndLeavingItGoesBackToCreation()
+    {
+        using (Hub hub = new Hub())
+        {
+            hub.server.On("social", 31, request => Params());
+            hub.server.On("social", 40, request => Params());
+            hub.BindGui();
+            hub.BindChat();
+            hub.container.BindSelf<ClanScreenPresenter>();
+            hub.container.BindSelf<ErrorLabelPresenter>();
+            hub.container.BindSelf<fw>();
+            Mothership.CreateClanView create = hub.Prefab<Mothership.CreateClanView>("ClanEditEmblemView");
+            Robocraft.GUI.GenericTextLabelComponentView error = hub.New<Robocraft.GUI.GenericTextLabelComponentView>("Error", create.gameObject);
+            error.label = error.gameObject.AddComponent<UILabel>();
+            typeof(Mothership.CreateClanView).GetField("errorLabel", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(create, error.gameObject);
+            hub.New<UIInput>("Name", create.gameObject).gameObject.AddComponent<Mothership.DispatchClanMessageOnChange>().messageType = Mothership.SocialMessageType.CreateClanNameChanged;
+            hub.New<Mothership.DispatchClanMessageOnClick>("Create", create.gameObject).messageType = Mothership.SocialMessageType.CreateClanButtonClicked;
+            Mothership.YourClanView yours = hub.Prefab<Mothership.YourClanView>("ClanBackgroundEmblemEditView");
+            yours.gameObject.AddComponent<YourClanEditingView>();
+            yours.leaveButton = hub.New<UIButton>("Leave", yours.gameObject).gameObject;
+            yours.joinButton = hub.New<UIButton>("Join", yours.gameObject).gameObject;
+            yours.inviteButton = hub.New<UIButton>("Invite", yours.gameObject).gameObject;
+            Mothership.SearchClansView search = hub.Prefab<Mothership.SearchClansView>("ClanLayer1EmblemEditView");
+            hub.New<Robocraft.GUI.GenericListComponentView>("List", search.gameObject);
+            search.clanListItemTemplate = hub.New<Row>("Row", search.gameObject).gameObject;
+            hub.Prefab<Mothership.ClanInvitesView>("ClanPreviewEmblemView");
+            ClanScreen screen = hub.New<ClanScreen>("ClanScreen", hub.root);
+            screen.tabs = screen.singleTabHeader = screen.maximizedLayout = screen.minimizedLayout = screen.gameObject;
+            screen.ClanMainContainer = screen.mainPanel = new GameObject("Panel");
+            screen.mainPanel.transform.SetParent(screen.transform, false);
+            screen.mainPanel.SetActive(false);
+            screen.tabLabels = new[] { hub.New<UILabel>("Tab1", screen.gameObject), hub.New<UILabel>("Tab2", screen.gameObject) };
+            screen.tabHighlights = new[] { screen.tabLabels[0].gameObject, screen.tabLabels[1].gameObject };
+            hub.Inject();
+            hub.container.Inject(new ClanScreenFactory()).ReceiveGameObject(screen.gameObject);
+            create = screen.GetComponentInChildren<Mothership.CreateClanView>(true);
+            yours = screen.GetComponentInChildren<Mothership.YourClanView>(true);
+            hub.Frames();
+
+            new Svelto.SignalChain.SignalChain(hub.root.transform).DeepBroadcast(new Mothership.SocialMessage(Mothership.SocialMessageType.MaximizeClanScreen, string.Empty, null));
+            Assert.True(create.gameObject.activeSelf);
+            hub.Frames();
+            UICamera.Notify(create.transform.Find("Create").gameObject, "OnClick", null);
+            hub.Frames();
+            Assert.Null(hub.server.Asked("social", 31));
+            Assert.Equal(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458708359)), create.GetComponentsInChildren<UILabel>(true)[1].text);
+
+            // The name pattern is a hidden string, whose placeholder only its own text matches.
+            create.transform.Find("Name").GetComponent<UIInput>().value = StringLookup.Lookup(1458707497);
+            new Svelto.SignalChain.BubbleSignal<Svelto.SignalChain.IChainRoot>(create.transform.Find("Name")).Dispatch(new Mothership.SocialMessage(Mothership.SocialMessageType.CreateClanAvatarChanged, string.Empty, new byte[1]));
+            UICamera.Notify(create.transform.Find("Create").gameObject, "OnClick", null);
+            hub.Frames();
+            Assert.Equal(StringLookup.Lookup(1458707497), hub.server.Asked("social", 31).Parameters[31]);
+            Assert.True(yours.gameObject.activeSelf);
+            Assert.False(create.gameObject.activeSelf);
+
+            UICamera.Notify(yours.leaveButton, "OnClick", null);
+            hub.Frames();
+            Assert.NotNull(hub.server.Asked("social", 40));
+            Assert.True(create.gameObject.activeSelf);
+            Assert.False(yours.gameObject.activeSelf);
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheChatTakesUpItsChannelsSendsWhatIsTypedThereAndShowsWhatOthersSay()
+    {
+        using (Hub hub = new Hub())
+        {
+            Hashtable general = new Hashtable { { StringLookup.Lookup(1458747028), "general" }, { StringLookup.Lookup(1458747014), new Hashtable[0] }, { StringLookup.Lookup(1458747124), ChannelType.Public } };
+            hub.server.On("chat", 11, request => Params(18, new[] { general }));
+            hub.server.On("chat", 12, request => Params(18, new[] { general }));
+            hub.server.On("chat", 2, request => Params());
+            hub.server.On("web", 18, request => Params(17, new Hashtable()));
+            hub.BindChat();
+            ChatView chat = new GameObject("Chat").AddComponent<ChatView>();
+            hub.New<ChatFilterView>("Filter", chat.gameObject);
+            ChatInputView input = hub.New<ChatInputView>("Input", chat.gameObject);
+            input.input = input.gameObject.AddComponent<UIInput>();
+            BetterUITextList history = hub.New<BetterUITextList>("History", chat.gameObject);
+            history.textLabel = history.gameObject.AddComponent<UILabel>();
+            history.visibleLines = 100;
+            history.gameObject.AddComponent<ChatHistoryView>();
+            hub.New<UILabel>("Tag", chat.gameObject).gameObject.AddComponent<ChatChannelTagView>();
+            hub.container.Inject(new SceneCompositionRoot()).ReceiveGameObject(chat.gameObject);
+            chat.transform.SetParent(hub.root.transform, false);
+            hub.Inject();
+            TaskRunner.Instance.Run(hub.container.Build<SocialChatPresenter>().RunStartup());
+            hub.Frames();
+
+            input.input.value = "hello";
+            input.input.Submit();
+            hub.Frames();
+            OperationRequest sent = hub.server.Asked("chat", 2);
+            Assert.Equal("general", sent.Parameters[(byte)ChatParameterCode.ChannelName]);
+            Assert.Equal("hello", sent.Parameters[(byte)ChatParameterCode.Text]);
+            hub.server.Send("chat", (byte)ChatEventCode.ChatMessage, Params(ChatParameterCode.Sender, "bob", ChatParameterCode.Text, "hi ann", ChatParameterCode.ChannelName, "general", ChatParameterCode.ChannelType, ChannelType.Public));
+            hub.Frames();
+            Assert.Contains("hello", history.textLabel.text);
+            Assert.Contains("hi ann", history.textLabel.text);
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
+    }
+
+    [Fact]
+    public void APartyInviteThatArrivesShowsItsDialogAndAcceptingItJoinsTheParty()
+    {
+        using (Hub hub = new Hub())
+        {
+            hub.server.On("social", 11, request => Params());
+            hub.container.BindSelf<PartyGUIMediator>();
+            hub.container.BindSelf<AvatarCatalogService>();
+            hub.container.Bind<Svelto.Observer.Observable<JoinSessionEvent>>().AsSingle<EventDispatcher3>();
+            hub.container.BindSelf<PlayerEventObserver>();
+            Mothership.GUI.Party.PartyGUIView party = new GameObject("Party").AddComponent<Mothership.GUI.Party.PartyGUIView>();
+            party.transform.SetParent(hub.root.transform, false);
+            PartyInvitationDialogView dialog = hub.New<PartyInvitationDialogView>("Invitation", party.gameObject);
+            dialog.inviterNameLabel = hub.New<UILabel>("Name", dialog.gameObject);
+            dialog.inviterAvatar = hub.New<UITexture>("Avatar", dialog.gameObject);
+            hub.New<ButtonTypeBroadcaster>("Accept", dialog.gameObject).buttonType = ButtonType.AcceptPlatoonInvite;
+            dialog.gameObject.SetActive(false);
+            hub.container.Inject(new PartyGUIFactory()).ReceiveGameObject(party.gameObject);
+            hub.Inject();
+            hub.Frames();
+
+            hub.server.Send("social", (byte)SocialServiceLayer.Photon.SocialEventCode.PlatoonInviteReceived, Params(19, "bob", 13, false, 14, 3));
+            hub.Frames();
+            Assert.True(dialog.gameObject.activeSelf);
+            Assert.Equal("bob", dialog.inviterNameLabel.text);
+
+            UICamera.Notify(dialog.transform.Find("Accept").gameObject, "OnClick", null);
+            hub.Frames();
+            Assert.NotNull(hub.server.Asked("social", 11));
+            Assert.False(dialog.gameObject.activeSelf);
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
+    }
+
+    // The friend shown in the friend list's row.
+    static Friend Listed(FriendScreen screen)
+    {
+        foreach (Row row in screen.GetComponentsInChildren<Row>())
+            if (row.entry is FriendEntry)
+                return ((FriendEntry)row.entry).friend;
+        return null;
+    }
+
+    // A row of a list, as the scene's rows show their entry.
+    sealed class Row : MonoBehaviour, Robocraft.GUI.IGenericListEntryView
+    {
+        public object entry;
+
+        public void UpdateData(object newEntryData) { entry = newEntryData; }
+
+        public void Default() { entry = null; }
+    }
+
+    static Dictionary<byte, object> Params(params object[] pairs)
+    {
+        Dictionary<byte, object> parameters = new Dictionary<byte, object>();
+        for (int i = 0; i < pairs.Length; i += 2)
+            parameters[Convert.ToByte(pairs[i])] = pairs[i + 1];
+        return parameters;
+    }
+
+    // The services of the hub that the social screens share, bound as the hub binds them, on the
+    // connections of this process to the test's server.
+    sealed class Hub : IDisposable, IUnityContextHierarchyChangedListener
+    {
+        public readonly Server server = new Server();
+        public readonly ContextNotifier notifier = new ContextNotifier();
+        public readonly IContainer container;
+        public readonly GuiScreenManager2 screens = new GuiScreenManager2();
+        public readonly GameObject root = new GameObject("Hub");
+        public readonly GameObjectFactory prefabs;
+        public string exceptions = string.Empty;
+        readonly PhotonServer previous = PhotonServer.Current;
+
+        public Hub()
+        {
+            PhotonServer.Current = server;
+            Application.logMessageReceived += OnLog;
+            // The player is in no custom game; the answer is kept for the session, as the first one is.
+            server.On("web", 144, request => Params(168, (int)Services.Web.Photon.CustomGameSessionRetrieveResponse.UserNotInAnySession));
+            ((CustomGameSessionRequest)new RetrieveCustomGameSessionRequest()).ClearCache();
+            GlobalState.PendingRegion = null;
+            GlobalState.FlagCounts = null;
+            Authentication.User.Initialize("ann", null, "token", false, null);
+            SessionCache.friends = null;
+            container = new ContextContainer(notifier);
+            prefabs = new GameObjectFactory(this);
+            container.Bind<IContextNotifer>().AsInstance(notifier);
+            container.Bind<IGameObjectFactory>().AsInstance(prefabs);
+            container.Bind<ICommandFactory>().AsSingle<CommandFactory>();
+            container.Bind<GuiScreenService>().AsInstance(screens);
+            container.Bind<ScreenNavigator>().AsInstance(screens);
+            container.BindSelf<HudVisibilityService>();
+            container.Bind<IModeSwitcher>().AsSingle<CursorModeController>();
+            container.Bind<WorldSwitchNotifier>().AsSingle<WorldSwitchController>();
+            container.BindSelf<LoadingScreenController>();
+            container.Bind<ServiceContext>().AsSingle<ServiceRelationsFactory>();
+            container.Bind<IServiceRequestFactory>().AsSingle<RelationsRequestFactory>();
+            container.Bind<ChatPreferences>().AsSingle<GameServiceRequestFactory>();
+            container.Bind<ChatServiceProvider>().AsInstance(new WrappedRequestFactory(new SocialEventListener(new DependencyBindings())));
+            BrawlStateObservable avatars = new BrawlStateObservable();
+            container.Bind<BrawlStateObservable>().AsInstance(avatars);
+            container.Bind<AvatarObserverHub>().AsInstance(new AvatarObserverHub(avatars));
+            container.BindSelf<ImageLoader>();
+            GenericLoadingScreen loading = New<GenericLoadingScreen>("Loading", root);
+            loading.label = New<UILabel>("Label", loading.gameObject);
+            loading.background = New<UIWidget>("Background", loading.gameObject);
+            prefabs.RegisterPrefab(loading.gameObject, StringLookup.Lookup(1458754814), null);
+        }
+
+        public void BindGui()
+        {
+            container.Bind<IMonoBehaviourFactory>().AsInstance(new MonoBehaviourFactory(this));
+            container.Bind<GuiComponentFactory>().AsSingle<GuiComponentFactory2>();
+            container.Bind<ComponentBuilder>().AsSingle<GenericListEntryFactory>();
+            container.BindSelf<GameObjectPool>();
+        }
+
+        // The chat of the hub's screens, on the chat connection.
+        public void BindChat()
+        {
+            container.Bind<SocialChatPresenter>().AsSingle<BattleEngine>();
+            container.BindSelf<ChatChannelCollection>();
+            container.BindSelf<ApplicationContextProvider>();
+            container.BindSelf<ChatService>();
+            container.BindSelf<CommandRouter>();
+            container.Bind<FriendsPresenterBase>().AsSingle<MessageHandler>();
+            container.Bind<ChatEventBus>().AsInstance(new CimStrategyProvider(new ChatEventObserver(new GameBindings())));
+            container.Bind<ClanMessageSource>().AsInstance(new MatchRulesFactory(new WebServicesEventObserver(new axi())));
+            container.BindSelf<TrieTextFilter>();
+            container.BindSelf<GameDataLoader>();
+            container.BindSelf<EnabledState>();
+            container.BindSelf<AudioEventPoster>();
+            EngineHost.RegisterAsset<ChatColours>(StringLookup.Lookup(1458746855), colours => { });
+        }
+
+        // A part of the hub that the factory builds by name.
+        public T Prefab<T>(string name) where T : Component
+        {
+            GameObject prefab = new GameObject(name);
+            prefab.SetActive(false);
+            prefabs.RegisterPrefab(prefab, name, null);
+            return prefab.AddComponent<T>();
+        }
+
+        public T New<T>(string name, GameObject parent) where T : Component
+        {
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            return go.AddComponent<T>();
+        }
+
+        // The hub's context injects the behaviours of its scene when it starts.
+        public void Inject()
+        {
+            foreach (MonoBehaviour behaviour in root.GetComponentsInChildren<MonoBehaviour>(true))
+                container.Inject(behaviour);
+            notifier.NotifyFrameworkInitialized();
+        }
+
+        public void Frames()
+        {
+            for (int i = 0; i < 20; i++)
+                EngineHost.RunFrame();
+        }
+
+        void IUnityContextHierarchyChangedListener.OnMonobehaviourAdded(MonoBehaviour behaviour)
+        {
+            container.Inject(behaviour);
+        }
+
+        void IUnityContextHierarchyChangedListener.OnMonobehaviourRemoved(MonoBehaviour behaviour)
+        {
+        }
+
+        void OnLog(string message, string stackTrace, LogType type)
+        {
+            if (type == LogType.Exception)
+                exceptions += message + stackTrace;
+        }
+
+        public void Dispose()
+        {
+            Application.logMessageReceived -= OnLog;
+            ((ChatService2)GlobalEventBus.Instance().Registry()).Reset();
+            ((ChatService2)SharedServices.GetInstance().GetService()).Reset();
+            SharedState.ResetAll();
+            Frames();
+            UnityEngine.Object.Destroy(root);
+            PhotonServer.Current = previous;
+            GlobalState.FlagCounts = null;
+            Authentication.User.ClearAuthenticationStatus();
+        }
+    }
+
+    // The game's servers as the social jobs meet them: the web and social connections open as the
+    // real ones do, and each operation is answered by the answer the test gave for it, which may
+    // send events; every request is kept.
+    sealed class Server : PhotonServer
+    {
+        readonly Dictionary<string, Func<OperationRequest, Dictionary<byte, object>>> answers = new Dictionary<string, Func<OperationRequest, Dictionary<byte, object>>>();
+        readonly Dictionary<string, OperationRequest> asked = new Dictionary<string, OperationRequest>();
+        public readonly Dictionary<string, PhotonServerConnection> connections = new Dictionary<string, PhotonServerConnection>();
+
+        public void On(string server, byte code, Func<OperationRequest, Dictionary<byte, object>> answer)
+        {
+            answers[server + code] = answer;
+        }
+
+        public OperationRequest Asked(string server, byte code)
+        {
+            OperationRequest request;
+            asked.TryGetValue(server + code, out request);
+            return request;
+        }
+
+        public override OperationResponse OnOperationRequest(PhotonServerConnection connection, OperationRequest request)
+        {
+            OperationResponse response = new OperationResponse { OperationCode = request.OperationCode, Parameters = new Dictionary<byte, object>() };
+            if (connection.State == null && (request.OperationCode == 160 || request.OperationCode == 18))
+            {
+                connection.State = request.OperationCode == 160 ? "web" : "single player";
+                response.Parameters[12] = Convert.ToBase64String(new byte[] { 1, 2, 3 });
+                return response;
+            }
+            string server = connection.ApplicationName == "Chat" ? "chat" : (string)connection.State ?? "social";
+            connections[server] = connection;
+            if (request.OperationCode == ChatService2.AuthenticateCode || request.OperationCode == 161)
+                return response;
+            Func<OperationRequest, Dictionary<byte, object>> answer;
+            if (!answers.TryGetValue(server + request.OperationCode, out answer))
+                return base.OnOperationRequest(connection, request);
+            asked[server + request.OperationCode] = request;
+            response.Parameters = answer(request);
+            return response;
+        }
+
+        public void Send(string server, byte code, Dictionary<byte, object> parameters)
+        {
+            connections[server].SendEvent(new EventData { Code = code, Parameters = parameters });
+        }
+    }
+}
