@@ -69,7 +69,8 @@ internal sealed class MothershipCompositionRoot : ICompositionRoot, IUnityContex
             container.Build<BattleExperienceScreen2>(),
             container.Build<BrawlDetailsPresenter2>(),
             container.Build<BundleAwardScreen>(),
-            container.Build<MothershipTutorialController>()
+            container.Build<MothershipTutorialController>(),
+            container.Build<AvatarSelectionScreen>()
         });
 
         // The input engines poll the keys and tell the listening components; the shortcut ticker
@@ -287,6 +288,9 @@ internal sealed class MothershipCompositionRoot : ICompositionRoot, IUnityContex
         container.BindSelf<ControlsScreenPresenter>();
         container.BindSelf<InputActionsRepository>();
         container.BindSelf<PopUpScreenComponent>();
+        container.BindSelf<AvatarSelectionScreen>();
+        container.BindSelf<LocalAvatarPresenter>();
+        container.BindSelf<AvatarCatalogService>();
 
         // The start, its analytics and the hub's keys.
         container.BindSelf<GameStartup>();
