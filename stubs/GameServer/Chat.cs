@@ -1,4 +1,4 @@
-// The game's servers' stand-in: the chat server's operations (channels, messages, ignores, sanctions) by the client's ChatOperationCode numbers, the lobby's (the battle queue, where no battle is found) and the single-player server's.
+// The game's servers' stand-in: the chat server's operations (channels, messages, ignores, sanctions) by the client's ChatOperationCode numbers, and the single-player server's.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -93,14 +93,6 @@ namespace GameServer
 				return Params(27, status, 22, other == null ? call.Name(22) : other.Name);
 			});
 			On(chat, 15, call => Params(28, false));
-
-			// The lobby: joining the battle queue is accepted, leaving it too; no battle server runs
-			// here, so no battle is found. Its answers carry key 0, which the lobby's requests check.
-			Service lobby = Service.Lobby;
-			On(lobby, 0, call => Params(0, 0, 13, 0));
-			On(lobby, 2, call => None);
-			On(lobby, 3, call => Params(0, 0, 19, false, 15, 0));
-			On(lobby, 4, call => None);
 
 			// The single-player server: the robots of a practice battle, its awards and season
 			// experience.

@@ -110,6 +110,7 @@ namespace GameServer
 			RegisterSocial();
 			RegisterWebServices();
 			RegisterChat();
+			RegisterLobby();
 		}
 
 		public override bool OnConnect(PhotonServerConnection connection)

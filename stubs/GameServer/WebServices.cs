@@ -297,6 +297,8 @@ namespace GameServer
 				return Params(168, 3);
 			});
 			On(ws, 151, call => Params(168, call.Account.CustomGame == null ? 2 : 0));
+			// Where a member now is (ready, queuing, in a battle) is taken; nothing reads it back.
+			On(ws, 152, call => None);
 			On(ws, 153, call => Params(168, 0));
 		}
 
