@@ -71,12 +71,12 @@ internal abstract class ChatService2 : LoadBalancingPeer, IPhotonPeerListener, C
 		if (PeerState == PeerStateValue.Disconnected)
 		{
 			Connect(GetMasterServerAddress(), GetApplicationName());
-			StartPump();
 		}
 		else
 		{
 			Flush();
 		}
+		StartPump();
 	}
 
 	public void hpm(ServiceRegistration registration) { Subscribe(registration); }
@@ -279,7 +279,9 @@ internal abstract class ChatService2 : LoadBalancingPeer, IPhotonPeerListener, C
 		if (!pumping)
 		{
 			pumping = true;
-			TaskRunner.Instance.Run(Pump());
+			// A pump stopped with the other tasks, as a world switch stops them, starts again with
+			// the next request.
+			TaskRunner.Instance.AllocateNewTaskRoutine().SetEnumerator(Pump()).Start(null, () => pumping = false);
 		}
 	}
 

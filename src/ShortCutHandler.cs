@@ -59,15 +59,14 @@ class ShortCutHandler:
     }
 
     /// <summary>
-    /// The play screen is looked up and cast before the screen check runs, so the cast result is
-    /// used even when the current screen is not the play screen.
+    /// The play screen's availability is asked only while the play screen is current.
     /// </summary>
     public void OnResultsStatistics()
     {
         var activeGamemodeSelection = _gui.GetScreen(GuiScreens.PlayScreen) as
             EnterPlanetController;
 
-        if (activeGamemodeSelection.IsModeAvailable(GameModeType.Normal) && IsSwitchingActivated() && IsGamemodePlayScreen())
+        if (IsGamemodePlayScreen() && IsSwitchingActivated() && activeGamemodeSelection.IsModeAvailable(GameModeType.Normal))
         {
             // The three booleans after the mode type tell this key apart from the secondary normal
             // request, which sets the first one to true.
@@ -81,7 +80,7 @@ class ShortCutHandler:
         var activeGamemodeSelection = _gui.GetScreen(GuiScreens.PlayScreen) as
             EnterPlanetController;
 
-        if (activeGamemodeSelection.IsModeAvailable(GameModeType.Normal) && IsSwitchingActivated() && IsGamemodePlayScreen())
+        if (IsGamemodePlayScreen() && IsSwitchingActivated() && activeGamemodeSelection.IsModeAvailable(GameModeType.Normal))
         {
             _matchController.SetMode(new GameModeKey(GameModeType.Normal, true, false, false));
             _gui.ShowScreen(GuiScreens.BattleCountdown);
