@@ -91,6 +91,8 @@ public class BattleTests
         container.BindSelf<ConnectionIdRegistry>();
         container.Bind<ServiceRelationRegistry>().AsSingle<ServiceRelations>();
         container.Bind<NetworkSessionInfo>().AsSingle<ClanDataRequestStarter>();
+        container.Bind<ChatServiceProvider>().AsInstance(new WrappedRequestFactory(new SocialEventListener(new DependencyBindings())));
+        container.BindSelf<PhotonLobby>();
         GameServer.Battle battle = new GameServer.Battle();
         battle.Host(container.Build<NetworkSessionInfo>().GetChecksum(), new Dictionary<string, int> { { "pilot", 0 }, { "rival", 1 } });
         NetworkServer previous = NetworkServer.Current;

@@ -127,7 +127,10 @@ namespace GameServer
 
 		public override void OnDisconnect(PhotonServerConnection connection)
 		{
-			Session session = (Session)connection.State;
+			// A connection that another server opened (before this one was set) was never a session here.
+			Session session = connection.State as Session;
+			if (session == null)
+				return;
 			lock (sessions)
 				sessions.Remove(session);
 			if (session.Service == Service.Social && session.Account != null && !IsOnline(session.Account))
