@@ -70,7 +70,8 @@ internal sealed class MothershipCompositionRoot : ICompositionRoot, IUnityContex
             container.Build<BrawlDetailsPresenter2>(),
             container.Build<BundleAwardScreen>(),
             container.Build<MothershipTutorialController>(),
-            container.Build<AvatarSelectionScreen>()
+            container.Build<AvatarSelectionScreen>(),
+            container.Build<BattleCountdownScreen>()
         });
 
         // The input engines poll the keys and tell the listening components; the shortcut ticker
@@ -249,6 +250,23 @@ internal sealed class MothershipCompositionRoot : ICompositionRoot, IUnityContex
         container.BindSelf<BrawlBinder>();
         container.BindSelf<BrawlDetailsPresenter>();
         container.BindSelf<BrawlDetailsPresenter2>();
+
+        // The lobby: the battle queue, the battle countdown and the way into the battle found.
+        container.BindSelf<PhotonLobby>();
+        container.BindSelf<BattleCountdownScreen>();
+        container.BindSelf<LobbyPresenter>();
+        container.BindSelf<SignalEvents>();
+        container.BindSelf<ItemCatalogService>();
+        container.BindSelf<PopupFadeController>();
+        container.BindSelf<ElapsedTimer>();
+        container.Bind<ServiceRelationRegistry>().AsSingle<ServiceRelations>();
+        container.Bind<FactoryBase>().AsSingle<BxyFactory>();
+        container.BindSelf<LobbyEventListener>();
+        container.Bind<IEngineRegistry>().AsSingle<GameEngineBindings>();
+        container.Bind<NetworkCommandBinder>().AsSingle<NetworkClientStarter>();
+        container.Bind<INetworkCommandDispatcher>().AsSingle<NetworkCommandDispatcher>();
+        container.BindSelf<ConnectionIdRegistry>();
+        container.Bind<NetworkSessionInfo>().AsSingle<ClanDataRequestStarter>();
 
         // Rewards, crates, leagues, clans and the other screens of the start.
         container.BindSelf<CrateScreenPresenter>();
