@@ -14,7 +14,7 @@ using System.Reflection;
 using System.Threading;
 using UnityEngine;
 
-internal static class Program
+internal static partial class Program
 {
 	static readonly Assembly Game = typeof(GenericLoadingScreen).Assembly;
 

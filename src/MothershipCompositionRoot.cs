@@ -16,7 +16,7 @@ using UnityEngine;
 /// ticked, and when the context starts the framework is initialized, which runs GameStartup's
 /// sequence.
 /// </summary>
-internal sealed class MothershipCompositionRoot : ICompositionRoot, IUnityContextHierarchyChangedListener
+internal sealed partial class MothershipCompositionRoot : ICompositionRoot, IUnityContextHierarchyChangedListener
 {
     private readonly MainInstaller installer = new MainInstaller();
     private readonly Svelto.ES.Legacy.EnginesRoot enginesRoot = new Svelto.ES.Legacy.EnginesRoot();
