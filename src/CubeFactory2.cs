@@ -42,6 +42,14 @@ class CubeFactory2 : CubeFactoryBase,
         return cube;
     }
     
+    /// <summary>
+    /// The cubes that the garage and build mode create come from the pool.
+    /// </summary>
+    GameObject CubeFactory.CreateCube(CubeTypeID cubeType, Vector3 position, Quaternion rotation, TargetType targetType)
+    {
+        return Build(cubeType, position, rotation, targetType);
+    }
+
     public GameObject BuildPreview (CubeTypeID cubeType, bool isCubeTool)
     {
     	// Builds through the base class overload, not through this class's pooled overload.

@@ -81,7 +81,7 @@ sealed class CubePlacementService : CubeEventsSource
 	public bool IsBlockedPlacement(Int3 cubePos, ICubeCaster cubeCaster)
 	{
 		Int3 safeOffset;
-		// This is true when the cell is occupied and not empty, whatever the floor flag says.
+		// True when the cell lies in the grid and no cube stands in it, whatever the floor flag says.
 		return HashIntersectsCube(cubePos, cubeCaster) || GetGhostOffset(cubePos, out safeOffset, cubeCaster);
 	}
 
@@ -93,7 +93,7 @@ sealed class CubePlacementService : CubeEventsSource
 
 	public bool CanPlaceOnHit(RaycastHit hit, CubeTypeID cubeTypeID)
 	{
-		// The result is true when the voxel is occupied, not when it is free.
+		// True when the cell beside the face hit lies in the grid.
 		Int3 hashPos = CubeWorld.GetVoxelFromHit(hit, 1);
 		return CubeWorld.IsVoxelOccupied(hashPos);
 	}
@@ -389,10 +389,10 @@ sealed class CubePlacementService : CubeEventsSource
 	{
 		if (CubeWorld.IsVoxelOccupied(cubePos))
 		{
-			bool isFilled = !CubeWorld.IsVoxelEmpty(cubePos);
-			if (isFilled)
+			bool isFree = !CubeWorld.IsVoxelEmpty(cubePos);
+			if (isFree)
 			{
-				// A filled cell blocks placement only when the ghost is not touching the floor.
+				// A free cell takes the cube where it is unless the ghost touches the floor.
 				return !cubeCaster.ghostIntersectsFloor;
 			}
 		}

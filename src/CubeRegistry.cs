@@ -105,10 +105,15 @@ internal sealed class CubeRegistry : IVoxelGrid
 		}
 	}
 
-	public bool IsVoxelOccupied(Int3 position) { return IsVoxelOccupied((Byte3)position); }
-	public bool IsVoxelOccupied(Byte3 position) { return cells.ContainsKey(position); }
-	public bool IsVoxelEmpty(Int3 position) { return !IsVoxelOccupied(position); }
-	public bool IsVoxelEmpty(Byte3 position) { return !IsVoxelOccupied(position); }
+	/// <summary>
+	/// Whether the cell lies in the grid, where a cube may stand; IsVoxelEmpty tells whether a cube
+	/// stands in it. A robot's cube is spawned, and a cube placed, only where the first holds and
+	/// the second does not.
+	/// </summary>
+	public bool IsVoxelOccupied(Int3 position) { return position.x >= 0 && position.y >= 0 && position.z >= 0 && IsVoxelOccupied((Byte3)position); }
+	public bool IsVoxelOccupied(Byte3 position) { return position.x < gridSize.x && position.y < gridSize.y && position.z < gridSize.z; }
+	public bool IsVoxelEmpty(Int3 position) { return IsVoxelEmpty((Byte3)position); }
+	public bool IsVoxelEmpty(Byte3 position) { return cells.ContainsKey(position); }
 
 	/// <summary>
 	/// The cell of the cube that was hit, or, for an offset of 1, the cell next to it across the

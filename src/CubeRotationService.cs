@@ -34,7 +34,7 @@ internal sealed class CubeRotationService
 				return false;
 			}
 			Byte3 cell = (Byte3)target;
-			if (Grid.IsVoxelOccupied(cell) && !leaving.Contains(cell))
+			if (Grid.IsVoxelEmpty(cell) && !leaving.Contains(cell))
 			{
 				return false;
 			}

@@ -16,7 +16,7 @@ interface IVoxelGrid
     void RegisterVoxelObject(Byte3 position, CubeEntity cube, GameObject cubeObject);
     void UnregisterVoxelObject(Byte3 position, CubeEntity cube, GameObject cubeObject);
     /// <summary>
-    /// Occupied and empty are exposed as two separate queries for the same cell.
+    /// Occupied tells whether the cell lies in the grid, empty whether a cube stands in it.
     /// </summary>
     bool IsVoxelOccupied(Int3 position);
     bool IsVoxelOccupied(Byte3 position);

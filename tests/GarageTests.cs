@@ -261,12 +261,71 @@ public class GarageTests : IDisposable
 
         container.Build<IInputMaskService>().Mask(InputMask.UserInputCategory.BuildModeInputAxis, (int)InputMask.BuildModeInputActions.RemoveCubeAction);
         launcher.HandleEditingInput(removing);
-        Assert.True(grid.IsVoxelOccupied(cell));
+        Assert.True(grid.IsVoxelEmpty(cell));
         container.Build<IInputMaskService>().Unmask(InputMask.UserInputCategory.BuildModeInputAxis, (int)InputMask.BuildModeInputActions.RemoveCubeAction);
         launcher.HandleEditingInput(removing);
 
-        Assert.False(grid.IsVoxelOccupied(cell));
+        Assert.False(grid.IsVoxelEmpty(cell));
         Assert.False(cube.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TheGhostAimedAtAFaceOfTheRobotPlacesTheChosenCubeInTheCellBesideItWhilePlacingIsAllowed()
+    {
+        // A cube type whose prefab is one cell, a cube of the robot in the grid, the camera and the
+        // pointer on its front face.
+        GameObject prefab = new GameObject("Prefab");
+        prefab.transform.SetParent(root.transform, false);
+        CubeInstance prefabCube = prefab.AddComponent<CubeInstance>();
+        prefabCube.editorCube = New<BoxCollider>("Cube", prefab).gameObject;
+        prefabCube.editorCube.GetComponent<BoxCollider>().size = Vector3.one * 0.2f;
+        CubeTypeData cubeType = (CubeTypeData)Activator.CreateInstance(typeof(CubeTypeData), true);
+        cubeType.cubeData = new PersistentCubeData { cubeType = new CubeTypeID(0x1234) };
+        cubeType.prefab = prefab;
+        container.Bind<CubeCatalog>().AsInstance(Recorder.Of<CubeCatalog>(out Recorder catalog));
+        catalog.answers["ContainsCubeType"] = true;
+        catalog.answers["GetCubeTypeData"] = cubeType;
+        container.Bind<IInputMaskService>().AsSingle<InputMaskFilter>();
+        container.Bind<CubeEventsSource>().AsSingle<CubePlacementService>();
+        container.BindSelf<CubePlacementService>();
+        container.Bind<CubeFactory>().AsSingle<CubeFactory2>();
+        container.Bind<CubeColorUpdaterRegistry>().AsSingle<CubeTypeSelector>();
+        container.Bind<AssetCatalog>().AsSingle<CubePlacementHandler>();
+        container.BindSelf<CubeRotationNotifier>();
+        container.BindSelf<PhysicsCollisionTicker>();
+        container.BindSelf<GhostCubeService>();
+        container.BindSelf<GameObjectPool>();
+        IVoxelGrid grid = container.Build<IVoxelGrid>();
+        Byte3 cell = new Byte3(3, 0, 3);
+        BoxCollider cube = New<BoxCollider>("Cube", root);
+        cube.size = Vector3.one * 0.2f;
+        cube.transform.position = TargetGridMath.ToWorldPosition(cell, Simulation.Hardware.Weapons.TargetType.Player);
+        grid.RegisterVoxelObject(cell, new CubeEntity(new CubeGroup(), cubeType.cubeData, cell, 0), cube.gameObject);
+        Camera camera = New<Camera>("Camera", root);
+        camera.tag = "MainCamera";
+        camera.transform.position = cube.transform.position - new Vector3(0f, 0f, 5f);
+        EngineHost.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
+        // Build mode's ghost cube with its caster, and the launcher, as the scene holds them.
+        GameObject ghost = new GameObject("GhostCube");
+        ghost.transform.SetParent(root.transform, false);
+        ghost.AddComponent<GhostCube>();
+        container.Inject(ghost.AddComponent<GhostCubeCaster>());
+        MirrorCubeLauncher launcher = New<MirrorCubeLauncher>("Launcher", root);
+        container.Inject(launcher);
+        container.Build<CubeColorUpdaterRegistry>().SetCubeType(new CubeTypeID(0x1234));
+        EngineHost.RunFrame();
+        AxisValueBuffer placing = new AxisValueBuffer();
+        placing.SetAxisValue(EditingInputAxis.CUBE_MANIPULATOR, 1f);
+        Byte3 beside = new Byte3(3, 0, 2);
+
+        container.Build<IInputMaskService>().Mask(InputMask.UserInputCategory.BuildModeInputAxis, (int)InputMask.BuildModeInputActions.PlaceCubeAction);
+        launcher.HandleEditingInput(placing);
+        Assert.Null(grid.GetCellView(beside));
+        container.Build<IInputMaskService>().Unmask(InputMask.UserInputCategory.BuildModeInputAxis, (int)InputMask.BuildModeInputActions.PlaceCubeAction);
+        launcher.HandleEditingInput(placing);
+
+        Assert.Equal(new CubeTypeID(0x1234), grid.GetCellView(beside).GetTarget().GetCubeData().cubeType);
+        Assert.True(grid.GetCellView(beside).GetGameObject().GetComponent<CubeColorUpdater>() != null);
     }
 
     [Fact]

@@ -8,9 +8,9 @@ namespace Mothership
 	/// The tool that shoots the ghost cube into the robot in the garage. It holds where the cube
 	/// goes: its cell, the cell it is placed against and its rotation; a launcher decides how it
 	/// fires, and the cube it places flies from the launcher to its place. The cube manipulator
-	/// axis drives it: forward fires the ghost cube into its cell when the placement rules let it
-	/// attach there, back removes the cube under the pointer, each while build mode's input mask
-	/// allows placing or removing.
+	/// axis drives it: forward fires the ghost cube into its cell when the hub's placement rule
+	/// takes its cube there, back removes the cube under the pointer, each while build mode's input
+	/// mask allows placing or removing.
 	/// </summary>
 	internal abstract class CubeLauncher : MonoBehaviour, ComponentBase3, IInitialize
 	{
@@ -29,7 +29,7 @@ namespace Mothership
 		internal GhostCubeService GhostCubes { private get; set; }
 
 		[Inject]
-		internal PlacementObserverBinding PlacementRules { private get; set; }
+		internal AssetCatalog PlacementRules { private get; set; }
 
 		[Inject]
 		internal IVoxelGrid Grid { private get; set; }
@@ -49,7 +49,7 @@ namespace Mothership
 		public void HandleEditingInput(AxisValueBuffer input)
 		{
 			float manipulator = input[EditingInputAxis.CUBE_MANIPULATOR];
-			if (manipulator > 0f && _ghostCube != null && InputService.IsAllowed(InputMask.UserInputCategory.BuildModeInputAxis, (int)InputMask.BuildModeInputActions.PlaceCubeAction) && PlacementRules.CanAttach(_ghostCube))
+			if (manipulator > 0f && _ghostCube != null && InputService.IsAllowed(InputMask.UserInputCategory.BuildModeInputAxis, (int)InputMask.BuildModeInputActions.PlaceCubeAction) && PlacementRules.IsValidPlacement(_ghostCube.finalGridPos.ToVector3(), _ghostCube.GetFinalCubeRotation(), _ghostCube.currentCube))
 			{
 				_destinationCubeGridPos = _ghostCube.finalGridPos;
 				_destinationAdjacentGridPos = _ghostCube.finalGridPos - new Int3(_ghostCube.cubeUp);
