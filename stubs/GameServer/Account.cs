@@ -16,7 +16,8 @@ namespace GameServer
 		public string Name;
 		public byte[] Cubes;
 		public byte[] Colours;
-		public int[] WeaponOrder = new int[0];
+		// The item keys of its weapons in the order of its five weapon slots, 0 an empty one.
+		public int[] WeaponOrder = new int[5];
 		public int ControlType;
 		public bool[] ControlOptions = new bool[3];
 

@@ -11,6 +11,9 @@ namespace GameServer
 		// The return codes that the client tells apart: not enough currency, no free garage slot.
 		public const short NotEnoughCurrency = 17, TooManySlots = 18;
 
+		// The verdict of a robot's save that has more of a cube than the inventory holds.
+		public const int InsufficientCubes = 1;
+
 		public const int MaxGarageSlots = 10;
 		public const long GarageSlotPrice = 1000;
 
@@ -42,7 +45,8 @@ namespace GameServer
 		};
 
 		/// <summary>
-		/// A plate of 3 by 4 blocks on four wheels, with a laser on top.
+		/// A plate of 3 by 4 blocks on four wheels, with a laser on top, the laser in the first
+		/// weapon slot (its item key, category and size).
 		/// </summary>
 		public static Robot StartingRobot(uint id)
 		{
@@ -51,7 +55,27 @@ namespace GameServer
 				for (uint z = 0; z < 4; z++)
 					cubes.AddRange(new uint[] { Block, 10 + x, 1, 10 + z });
 			cubes.AddRange(new uint[] { Wheel, 9, 1, 10, Wheel, 13, 1, 10, Wheel, 9, 1, 13, Wheel, 13, 1, 13, Laser, 11, 2, 11 });
-			return Robot.Build(id, "Robot", cubes.ToArray());
+			Robot robot = Robot.Build(id, "Robot", cubes.ToArray());
+			robot.WeaponOrder[0] = (int)(CubeTypes[Laser].Category * 100000 + CubeTypes[Laser].Size);
+			return robot;
+		}
+
+		/// <summary>
+		/// The prebuilt robots' parts, by id: one class of three categories, a body of blocks, its
+		/// wheels and a laser, each with its cubes and their colours.
+		/// </summary>
+		public static Dictionary<string, Hashtable> PrebuiltRobots()
+		{
+			Dictionary<string, Hashtable> parts = new Dictionary<string, Hashtable>();
+			Robot[] robots =
+			{
+				Robot.Build(0, "Body", Block, 10, 1, 10, Block, 11, 1, 10, Block, 10, 1, 11, Block, 11, 1, 11),
+				Robot.Build(1, "Wheels", Wheel, 9, 1, 10, Wheel, 12, 1, 10, Wheel, 9, 1, 11, Wheel, 12, 1, 11),
+				Robot.Build(2, "Laser", Laser, 10, 2, 10)
+			};
+			foreach (Robot part in robots)
+				parts["Rover" + part.Name] = Server.Table("robotClass", "Rover", "robotName", "Rover" + part.Name, "robotDescStrKey", part.Name, "robotData1", part.Cubes, "robotData2", part.Colours);
+			return parts;
 		}
 
 		public static bool IsCubeType(uint type)
@@ -104,7 +128,7 @@ namespace GameServer
 
 		/// <summary>
 		/// The colour palette: a count, then per colour its primary, secondary and tertiary RGB and
-		/// whether it is enabled.
+		/// whether it is for premium players only (none is).
 		/// </summary>
 		public static byte[] Palette()
 		{
@@ -121,7 +145,7 @@ namespace GameServer
 				foreach (byte[] colour in colours)
 				{
 					writer.Write(colour);
-					writer.Write(true);
+					writer.Write(false);
 				}
 			}
 			return stream.ToArray();

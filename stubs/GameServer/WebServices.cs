@@ -19,7 +19,7 @@ namespace GameServer
 			On(ws, 20, call => Params(20, false, 19, string.Empty));
 			On(ws, 104, call => Params(1, new Dictionary<string, Hashtable> { { "0", Table("#1458732137", 0L, "#1458732133", 1f) } }));
 			On(ws, 105, call => Params(113, false, 114, false, 115, string.Empty, 116, string.Empty, 117, false, 118, false, 119, call.Account.TutorialStage == 0));
-			foreach (byte command in new byte[] { 9, 10, 30, 45, 56, 69, 71, 94, 96, 97, 99, 100, 101, 109, 124, 125, 129, 131, 132, 152 })
+			foreach (byte command in new byte[] { 9, 30, 45, 56, 71, 94, 96, 97, 99, 100, 101, 109, 124, 125, 129, 131, 132, 152 })
 				On(ws, command, call => none);
 
 			// The game's data.
@@ -27,7 +27,7 @@ namespace GameServer
 			On(ws, 136, call => Params(157, Catalog.CubeList()));
 			On(ws, 79, call => Params(1, Catalog.CubeRarities()));
 			On(ws, 3, call => Params(3, Catalog.LevelThresholds()));
-			On(ws, 4, call => Params(1, new Dictionary<string, Hashtable>()));
+			On(ws, 4, call => Params(1, Catalog.PrebuiltRobots()));
 			On(ws, 5, call => Params(1, new Dictionary<string, Hashtable>()));
 			On(ws, 6, call => Params(1, new Dictionary<string, Hashtable>()));
 			On(ws, 8, call => Params(2, string.Empty));
@@ -39,7 +39,8 @@ namespace GameServer
 			}));
 			On(ws, 35, call => Params(37, Catalog.AutoRegenHealth()));
 			On(ws, 139, call => Params(37, Catalog.AutoRegenHealth()));
-			On(ws, 37, call => Params(1, "[]"));
+			// The colour batches that prebuilt robots are painted with: the palette's colours.
+			On(ws, 37, call => Params(1, "[[0,1,2]]"));
 			On(ws, 47, call => Params(57, new Dictionary<string, Hashtable>()));
 			On(ws, 137, call => Params(158, new Dictionary<string, Hashtable>()));
 			On(ws, 51, call => Params(61, Table("rechargeRate", 1f, "chargePerRating", 0.1f)));
@@ -140,6 +141,36 @@ namespace GameServer
 				return none;
 			});
 			On(ws, 41, SaveRobot);
+			// A robot built from prebuilt parts, in a new slot that is then the selected one, while
+			// the garage has room and the inventory holds its cubes beside the other robots'.
+			On(ws, 10, call =>
+			{
+				Account account = call.Account;
+				byte[] cubes = call.Get<byte[]>(46);
+				if (account.Garage.Count >= Catalog.MaxGarageSlots)
+					throw new Refusal(Catalog.TooManySlots, "No free garage slot");
+				string invalid = Validate(account, cubes);
+				if (invalid != null)
+					throw new Refusal(-1, invalid);
+				uint id = FreeSlotId(account);
+				account.Garage.Add(new Robot { Id = id, Name = "Robot " + (id + 1), Cubes = cubes, Colours = call.Get<byte[]>(33) });
+				account.SelectedRobot = id;
+				return none;
+			});
+			// A copy of the robot in the slot given, in a new slot, while the garage has room and the
+			// inventory holds its cubes beside the other robots'.
+			On(ws, 69, call =>
+			{
+				Account account = call.Account;
+				Robot original = account.Robot((uint)call.Get<int>(43));
+				if (account.Garage.Count >= Catalog.MaxGarageSlots)
+					throw new Refusal(Catalog.TooManySlots, "No free garage slot");
+				string invalid = Validate(account, original.Cubes);
+				if (invalid != null)
+					throw new Refusal(-1, invalid);
+				account.Garage.Add(new Robot { Id = FreeSlotId(account), Name = original.Name, Cubes = original.Cubes, Colours = original.Colours, WeaponOrder = (int[])original.WeaponOrder.Clone(), ControlType = original.ControlType, ControlOptions = (bool[])original.ControlOptions.Clone() });
+				return none;
+			});
 			On(ws, 42, call =>
 			{
 				Robot robot = call.Account.Robot((uint)call.Get<int>(45));
@@ -371,17 +402,24 @@ namespace GameServer
 			if (account.Garage.Count >= Catalog.MaxGarageSlots)
 				throw new Refusal(Catalog.TooManySlots, "No free garage slot");
 			account.Pay(Catalog.GarageSlotPrice);
-			uint id = 0;
-			while (account.Garage.Exists(r => r.Id == id))
-				id++;
+			uint id = FreeSlotId(account);
 			Robot robot = Robot.Build(id, "Robot " + (id + 1));
 			account.Garage.Add(robot);
 			return Params(45, (int)id, 42, robot.Name, 40, id.ToString(), 41, "0", 18, 0);
 		}
 
+		static uint FreeSlotId(Account account)
+		{
+			uint id = 0;
+			while (account.Garage.Exists(r => r.Id == id))
+				id++;
+			return id;
+		}
+
 		/// <summary>
 		/// Saves a robot that passes validation: only known cube types, no more of each than the
-		/// inventory holds beside the other robots.
+		/// inventory holds beside the other robots. The verdict comes back: success, or not enough
+		/// cubes, when nothing is saved.
 		/// </summary>
 		static Dictionary<byte, object> SaveRobot(Call call)
 		{
@@ -389,6 +427,8 @@ namespace GameServer
 			Robot robot = account.Robot((uint)call.Get<int>(45));
 			byte[] cubes = call.Get<byte[]>(46);
 			string invalid = Validate(account, cubes, robot);
+			if (invalid != null && invalid.StartsWith(NotEnoughCubes))
+				return Params(47, Catalog.InsufficientCubes);
 			if (invalid != null)
 				throw new Refusal(-1, invalid);
 			robot.Cubes = cubes;
@@ -396,8 +436,10 @@ namespace GameServer
 			robot.WeaponOrder = call.Get<int[]>(52, robot.WeaponOrder);
 			if (call.Parameters.ContainsKey(54))
 				robot.Name = call.Name(54);
-			return Params(47, (int)robot.Id);
+			return Params(47, 0);
 		}
+
+		const string NotEnoughCubes = "Not enough cubes of type ";
 
 		/// <summary>
 		/// Why a robot made of these cubes can't be saved in the slot given, or null.
@@ -424,7 +466,7 @@ namespace GameServer
 				if (slot == null || !slot.CubeCounts().TryGetValue(cube.Key, out inSlot))
 					inSlot = 0;
 				if (cube.Value > account.Unused(cube.Key) + inSlot)
-					return "Not enough cubes of type " + cube.Key.ToString("x");
+					return NotEnoughCubes + cube.Key.ToString("x");
 			}
 			return null;
 		}
