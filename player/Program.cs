@@ -89,6 +89,9 @@ internal static partial class Program
 				case "click":
 					UICamera.Notify(Find(words[1]), "OnClick", null);
 					return 0;
+				case "submit":
+					Find(words[1]).GetComponent<UIInput>().Submit();
+					return 0;
 				case "type":
 					Find(words[1]).GetComponent<UIInput>().value = words.Length > 2 ? words[2] : string.Empty;
 					return 0;
@@ -104,7 +107,7 @@ internal static partial class Program
 
 	static GameObject Find(string name)
 	{
-		GameObject found = GameObject.Find(name);
+		GameObject found = name.Contains("[") ? FindNth(name) : GameObject.Find(name);
 		if (found == null)
 			throw new ArgumentException("no active object " + name);
 		return found;
@@ -288,6 +291,7 @@ internal static partial class Program
 			"dragAndDropText", Add("DragAndDrop", party),
 			"yourPartyIsWaitingIndicator", Add("Waiting", party));
 
+		BuildGarageViews(root, gui);
 		// The paint tool's palette of the build mode.
 		Add("PaintTool", gui, typeof(PaintToolView)).SetActive(false);
 		// The prefabs that the hub builds by name and looks into, which the scene's holder registers

@@ -34,6 +34,7 @@ internal sealed partial class MothershipCompositionRoot : ICompositionRoot, IUni
         container.Bind<InvalidPlacementObservable>().AsInstance(invalidPlacementObservable);
         installer.BindDependencies(invalidPlacementObservable);
         BindServices(container);
+        BindGarage(container);
         InitializeCubeCatalog(container);
         installer.BuildRoot();
         CompositionRoot3 topBar = installer.CreateCompositionRoot();
@@ -87,6 +88,7 @@ internal sealed partial class MothershipCompositionRoot : ICompositionRoot, IUni
         ticker.Add(container.Build<WeaponReorderScreen>());
         ticker.Add(container.Build<PhysicsCollisionTicker>());
         enginesRoot.AddComponent(container.Build<ShortCutHandler>());
+        AddGarageInputListeners(container);
 
         container.Build<WorldSwitchHandler>();
         container.Build<GameStartup>();

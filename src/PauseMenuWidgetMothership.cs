@@ -1,10 +1,13 @@
+using Svelto.IoC;
+using Svelto.SignalChain;
 using UnityEngine;
 
 /// <summary>
 /// The pause menu outside a battle. It shows the layout of the context it is opened in, and a
-/// dialog that confirms quitting.
+/// dialog that confirms quitting. It registers itself with the hub's pause menu, which its buttons
+/// reach.
 /// </summary>
-internal sealed class PauseMenuWidgetMothership : MonoBehaviour, IGuiWidget
+internal sealed class PauseMenuWidgetMothership : MonoBehaviour, IGuiWidget, IInitialize, IChainListener
 {
 	/// <summary>
 	/// The contexts, each the index of its layout in layouts.
@@ -18,6 +21,22 @@ internal sealed class PauseMenuWidgetMothership : MonoBehaviour, IGuiWidget
 	public GameObject[] layouts;
 
 	public GameObject confirmQuitDialog;
+
+	[Inject]
+	internal GameContextRoot PauseMenu { private get; set; }
+
+	public void OnDependenciesInjected()
+	{
+		PauseMenu.RegisterWidget(this);
+	}
+
+	public void Listen(object message)
+	{
+		if (message is ButtonType)
+		{
+			PauseMenu.HandleButton((ButtonType)message);
+		}
+	}
 
 	public void Show(MenuContext context)
 	{

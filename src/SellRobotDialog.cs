@@ -1,11 +1,13 @@
 using System;
+using Svelto.IoC;
 using UnityEngine;
 
 /// <summary>
 /// The dialog that asks whether to sell the robot of the selected garage slot: three labels and
-/// a sell button. Choosing sell raises sellSelectedGarageSlotRobot and closes the dialog.
+/// a sell button. Choosing sell raises sellSelectedGarageSlotRobot and closes the dialog. It binds
+/// itself to its controller once injected.
 /// </summary>
-internal sealed class SellRobotDialog : MonoBehaviour
+internal sealed class SellRobotDialog : MonoBehaviour, IInitialize
 {
 	public UILabel firstLabel;
 
@@ -16,6 +18,14 @@ internal sealed class SellRobotDialog : MonoBehaviour
 	public GameObject sellButton;
 
 	public event Action sellSelectedGarageSlotRobot;
+
+	[Inject]
+	internal SellDialogController Controller { private get; set; }
+
+	public void OnDependenciesInjected()
+	{
+		Controller.Bind(this);
+	}
 
 	private void Awake()
 	{

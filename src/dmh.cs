@@ -1,13 +1,17 @@
 using Svelto.Command;
-using UnityEngine;
+using Svelto.IoC;
 
 /// <summary>
-/// Quits the game; the session service runs it when the player confirms the quit.
+/// Leaves build mode for the garage: the pause menu runs it for its quit button in build mode, as
+/// its twin, PauseMenuController2, leaves with ProcessCommand.
 /// </summary>
 internal sealed class dmh : ICommand
 {
+	[Inject]
+	internal ICommandFactory CommandFactory { private get; set; }
+
 	public void Execute()
 	{
-		Application.Quit();
+		CommandFactory.Build<ProcessCommand>().Inject(new MatchOptions(StringLookup.Lookup(1458763058), false)).Execute();
 	}
 }
