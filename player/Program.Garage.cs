@@ -109,12 +109,15 @@ internal static partial class Program
 		Broadcaster("WeaponOrderDone", order, ButtonType.Confirm);
 
 		// Build mode's top bar, shown over its inventory, with the test drive; build mode's buttons
-		// to the cube inventory, the weapon order and the menu; the garage's to the inventory.
+		// to the cube inventory, the weapon order, the menu and the paint palette, and the one that
+		// centres the robot; the garage's to the inventory.
 		Broadcaster("TestButton", gui.transform.Find("TopBarBuildMode").gameObject, ButtonType.Test);
 		GameObject buildButtons = Add("BuildModeButtons", gui);
 		ScreenButton("BuildInventoryButton", buildButtons, GuiScreens.InventoryScreen);
 		ScreenButton("WeaponOrderButton", buildButtons, GuiScreens.ManageLoadoutScreen);
 		ScreenButton("MenuButton", buildButtons, GuiScreens.PauseMenu);
+		ScreenButton("PaintButton", buildButtons, GuiScreens.PaintColorSelector);
+		Add("CentreRobotButton", buildButtons, typeof(Mothership.CentreRobotButton), typeof(BoxCollider));
 		ScreenButton("GarageInventoryButton", options, GuiScreens.InventoryScreen);
 
 		// The pause menu: its layouts (in the garage, in build mode), resume, quit and the quit
