@@ -290,6 +290,7 @@ internal static partial class Program
 
 		// The paint tool's palette of the build mode.
 		Add("PaintTool", gui, typeof(PaintToolView)).SetActive(false);
+		BuildShopViews(gui);
 		// The prefabs that the hub builds by name and looks into, which the scene's holder registers
 		// with the factory: the loading screen, shown when a loading starts; the social GUI, whose
 		// first child holds its view, the chat window, which the chat's factory wires, and the friend

@@ -1,10 +1,13 @@
 /// <summary>
-/// Whether the forge can make a cube, or the cube is bought in the store instead.
+/// Whether the forge can make a cube.
 /// </summary>
 public enum CubeForgeState
 {
 	None,
 	NotObtainable,
 	Obtainable,
-	StoreCube
+	/// <summary>
+	/// The forge's screen names a cube that it sells, one the player can obtain, a store cube.
+	/// </summary>
+	StoreCube = Obtainable
 }

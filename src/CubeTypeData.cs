@@ -21,17 +21,22 @@ public class CubeTypeData
 	{
 	}
 
+	// The category of the build mode's, forge's and recycler's tabs that a cube of each item type
+	// stands in: blocks in the chassis, weapons and modules in the hardware, movement parts in the
+	// driving, cosmetics in theirs.
+	static readonly CubeCategory[] Categories = { CubeCategory.Chassis, CubeCategory.Hardware, CubeCategory.Hardware, CubeCategory.Driving, CubeCategory.Cosmetic };
+
 	/// <summary>
 	/// The types of a cube list as the cube database's Initialize takes them: each type that copies
-	/// no other, keyed by its id, with its sprite and its prefab, which is named by the id. Their
-	/// stats and the copies come from the list when the database merges it.
+	/// no other, keyed by its id, with its category, its name and sprite (the list's display name) and
+	/// its prefab, which is named by the id. Their stats and the copies come from the list when the database merges it.
 	/// </summary>
 	internal static Dictionary<uint, CubeTypeData> FromCubeList(ReadOnlyDictionary<CubeTypeID, ItemDefinition2> cubeList)
 	{
 		Dictionary<uint, CubeTypeData> types = new Dictionary<uint, CubeTypeData>();
 		foreach (KeyValuePair<CubeTypeID, ItemDefinition2> type in cubeList)
 			if (type.Value.Value() == 0u)
-				types[type.Key.ID] = new CubeTypeData { cubeData = new PersistentCubeData { cubeType = type.Key }, spriteName = type.Value.DisplayName(), prefab = Resources.Load<GameObject>(type.Key.ID.ToString()), active = true };
+				types[type.Key.ID] = new CubeTypeData { cubeData = new PersistentCubeData { cubeType = type.Key, category = Categories[(int)type.Value.ItemType()] }, nameStrKey = type.Value.DisplayName(), spriteName = type.Value.DisplayName(), prefab = Resources.Load<GameObject>(type.Key.ID.ToString()), active = true };
 		return types;
 	}
 

@@ -192,7 +192,7 @@ internal sealed class CustomGameScreenPresenter : IHudState, Svelto.IoC.IInitial
 
 	public bool IsSynced()
 	{
-		return screen.IsActive();
+		return screen != null && screen.IsActive();
 	}
 
 	public ScreenResult GetSyncState()

@@ -315,6 +315,7 @@ internal sealed partial class MothershipCompositionRoot : ICompositionRoot, IUni
         container.BindSelf<WorldSwitchHandler>();
         container.BindSelf<ShortcutInputTicker>();
         container.BindSelf<ShortCutHandler>();
+        BindShop(container);
     }
 
     void ICompositionRoot.OnContextCreated(UnityContext contextHolder)

@@ -384,12 +384,11 @@ internal sealed class MothershipTutorialController : GuiScreenComponentBase, IHu
     }
 
     /// <summary>
-    /// Throws if no tutorial screen is set or it was cleared on framework destruction;
-    /// HasTutorialScreen is the null check.
+    /// Not synced while no tutorial screen is set or once it was cleared on framework destruction.
     /// </summary>
     public override bool IsSynced()
     {
-        return TutorialBaySceneStuff.IsActive();
+        return HasTutorialScreen() && TutorialBaySceneStuff.IsActive();
     }
 
     /// <summary>

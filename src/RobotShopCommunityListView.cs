@@ -13,6 +13,7 @@ internal sealed class RobotShopCommunityListView : MonoBehaviour, IInitialize
 
     public UIButton earningButton;
     public UILabel earningsLabel;
+    public GameObject itemTemplate;
 
     public event Action<int> OnRobotPreviewEvent = delegate { };
     public event Action<ItemFilterSettings> OnSearchParametersUpdatedEvent = delegate { };
@@ -42,8 +43,29 @@ internal sealed class RobotShopCommunityListView : MonoBehaviour, IInitialize
         gameObject.SetActive(false);
     }
 
+    /// <summary>
+    /// One row a robot beside the hidden template, named Robot0, Robot1…, with the robot's name and
+    /// its maker; a click on a row shows that robot.
+    /// </summary>
     public void DisplayItems(FasterList<CommunityItemState> items, bool canShowMore)
     {
+        foreach (Transform row in itemTemplate.transform.parent)
+        {
+            if (row.gameObject != itemTemplate)
+            {
+                Destroy(row.gameObject);
+            }
+        }
+        for (int i = 0; i < items.Count; i++)
+        {
+            int index = i;
+            GameObject row = Instantiate(itemTemplate, itemTemplate.transform.parent);
+            row.name = "Robot" + i;
+            row.GetComponent<UILabel>().text = items[i].GetItem().GetName() + " / " + items[i].GetItem().GetRegion();
+            row.SetActive(true);
+            items[i].SetItemView(row.GetComponent<RobotShopCommunityItemView>());
+            UIEventListener.Get(row).onClick = delegate { OnRobotClicked(index); };
+        }
     }
 
     /// <summary>

@@ -12,6 +12,9 @@ internal sealed class RobotShopModelView : MonoBehaviour, IInitialize
     [Inject] internal RobotShopPresenter presenter { private get; set; }
     [Inject] internal RobotShopController controller { private get; set; }
 
+    public UILabel nameLabel;
+    public RobotShopRating rating;
+
     public event Action OnDevOnlySetFeaturedRequestedEvent = delegate { };
     public event Action OnDevOnlyHideFeaturedRequestedEvent = delegate { };
     public event Action OnDevOnlyRestoreFeaturedRequestedEvent = delegate { };
@@ -29,8 +32,13 @@ internal sealed class RobotShopModelView : MonoBehaviour, IInitialize
         controller.SubscribeModelView(this);
     }
 
+    /// <summary>
+    /// Shows the robot's name and its rating in stars.
+    /// </summary>
     public void ShowItem(CommunityItemState item, bool hasOtherItems)
     {
+        nameLabel.text = item.GetItem().GetName();
+        rating.Set(item.GetItem().GetRating(), false);
         gameObject.SetActive(true);
     }
 

@@ -19,6 +19,8 @@ namespace GameServer
 		public int[] WeaponOrder = new int[0];
 		public int ControlType;
 		public bool[] ControlOptions = new bool[3];
+		// The robot shop's robot that this one is a copy of, or 0 for one that the player built.
+		public int ShopId;
 
 		/// <summary>
 		/// The number of cubes of each type that the robot is made of.

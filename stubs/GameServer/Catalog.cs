@@ -66,7 +66,7 @@ namespace GameServer
 
 		/// <summary>
 		/// The cube list: each type by its id in hexadecimal, with its CPU, health, category, size,
-		/// item type and sprite.
+		/// item type, sprite and order, built everywhere.
 		/// </summary>
 		public static Dictionary<string, Hashtable> CubeList()
 		{
@@ -79,12 +79,14 @@ namespace GameServer
 					"#1458806649", (int)cube.Value.Size,
 					"#1458806646", cube.Value.ItemType,
 					"#1458806551", "cube" + cube.Key.ToString("x"),
-					"#1458806586", (int)cube.Key);
+					"#1458806586", (int)cube.Key,
+					"#1458805873", "#1458805846");
 			return list;
 		}
 
 		/// <summary>
-		/// The rarity of each cube type: all common, with no ammunition or damage of their own.
+		/// The rarity of each cube type: all common, in batches of one, recycled for half the price
+		/// and forged at the price; blocks come in crates too.
 		/// </summary>
 		public static Dictionary<string, Hashtable> CubeRarities()
 		{
@@ -92,12 +94,12 @@ namespace GameServer
 			foreach (uint type in CubeTypes.Keys)
 				rarities[type.ToString("x")] = Server.Table(
 					"#1458809045", "#1458809024",
-					"#1458808917", 0,
-					"#1458808897", 0,
-					"#1458809761", 0,
-					"#1458809743", false,
-					"#1458809843", false,
-					"#1458809829", false,
+					"#1458808917", 1,
+					"#1458808897", (int)Price(type) / 2,
+					"#1458809761", (int)Price(type),
+					"#1458809743", true,
+					"#1458809843", true,
+					"#1458809829", type == Block,
 					"#1458731675", "cube" + type.ToString("x"));
 			return rarities;
 		}

@@ -111,6 +111,7 @@ namespace GameServer
 			RegisterWebServices();
 			RegisterChat();
 			RegisterLobby();
+			RegisterShop();
 		}
 
 		public override bool OnConnect(PhotonServerConnection connection)

@@ -93,7 +93,6 @@ namespace GameServer
 			On(ws, 81, call => Params(88, new Dictionary<string, Hashtable>()));
 			On(ws, 83, call => Params(8, 0));
 			On(ws, 106, call => Params(120, string.Empty));
-			On(ws, 107, call => Params(123, true, 124, 2, 125, true, 126, 0f, 127, string.Empty, 128, string.Empty, 133, string.Empty, 155, string.Empty));
 			On(ws, 110, call => Params(130, call.Account.CustomAvatar, 129, call.Account.AvatarId));
 			On(ws, 111, call =>
 			{
@@ -145,6 +144,7 @@ namespace GameServer
 				Robot robot = call.Account.Robot((uint)call.Get<int>(45));
 				robot.Cubes = Robot.Build(robot.Id, robot.Name).Cubes;
 				robot.Colours = Robot.Build(robot.Id, robot.Name).Colours;
+				robot.ShopId = 0;
 				return none;
 			});
 			On(ws, 43, call =>
@@ -234,14 +234,9 @@ namespace GameServer
 				return none;
 			});
 
-			// The robot shop: nothing submitted, nothing earned.
-			On(ws, 86, call => Params(93, new byte[4], 76, new byte[4]));
-			On(ws, 87, call => { throw new Refusal(-1, "No robot shop item " + call.Get<int>(94)); });
-			On(ws, 55, call => { throw new Refusal(-1, "No robot shop item " + call.Get<int>(94)); });
+			// The robot shop's earnings: nothing earned.
 			On(ws, 88, call => Params(96, Table("#1458806129", 0, "#1458806126", 0)));
 			On(ws, 89, call => Params(96, Table("#1458806129", 0, "#1458806126", 0)));
-			On(ws, 91, call => Params(96, Table("#1458806129", 0, "#1458806126", 0)));
-			On(ws, 95, call => Params(100, Table("#1458811018", 0, "#1458811120", 0)));
 
 			// Custom games: one session per leader, which those invited join; the members hear of each
 			// change.
@@ -348,7 +343,7 @@ namespace GameServer
 				slots[(int)robot.Id] = Table(
 					"#1458747110", robot.Name,
 					"#1458808214", (int)robot.CubeCount(),
-					"#1458808312", 1,
+					"#1458808312", robot.ShopId,
 					"#1458808308", false,
 					"#1458808293", new Dictionary<string, int>(),
 					"#1458808277", new int[0],
