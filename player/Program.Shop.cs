@@ -103,17 +103,16 @@ internal static partial class Program
 		// The crate screen, its hidden cube hint, and the cube manager that it builds by name, which
 		// the holder registers under the hub's interface.
 		GameObject crates = Add("Crates", gui, typeof(Animation), typeof(OpenSalvageCrateDisplay));
-		GameObject hint = Add("CubeHint", crates, typeof(CubeInfoPopupHint));
-		hint.SetActive(false);
 		Fill(crates.GetComponent<OpenSalvageCrateDisplay>(),
-			"cubeInfoPopup", hint.GetComponent<CubeInfoPopupHint>(),
+			"cubeInfoPopup", Hint(crates),
 			"openAllButton", Add("OpenAll", crates),
 			"openAllDisabledButton", Add("OpenAllDisabled", crates),
 			"pauseButton", Add("Pause", crates),
 			"buyPremiumButton", Add("BuyPremium", crates),
 			"numCratesLabel", Add("Count", crates, typeof(UILabel)).GetComponent<UILabel>());
-		// The loading screens of the forge and of the recycler are built by name too.
-		List<GameObject> prefabs = new List<GameObject> { Resources.Load<GameObject>("CubeManager_Crate") };
+		// The error reporter's dialog and the loading screens of the forge and of the recycler are
+		// built by name too.
+		List<GameObject> prefabs = new List<GameObject> { Resources.Load<GameObject>("CubeManager_Crate"), ErrorDialog(Resources.Load<GameObject>(StringLookup.Lookup(1458748568))) };
 		prefabs[0].AddComponent<PlaymakerStateMachineIntegration>();
 		foreach (string name in new[] { StringLookup.Lookup(1458751991), "LoadingScreen" })
 		{
@@ -136,8 +135,16 @@ internal static partial class Program
 		code.SetActive(false);
 
 		// The screen of the cubes that a code awarded, one at a time, and its collect button.
-		GameObject award = View("CodeAward", gui, typeof(PromoCodeItemsAwardedScreen));
+		GameObject award = Add("CodeAward", gui, typeof(PromoCodeItemsAwardedScreen));
 		PromoCodeItemsAwardedScreen awardScreen = award.GetComponent<PromoCodeItemsAwardedScreen>();
+		Fill(awardScreen,
+			"showCollectButton", Add("Collect", award),
+			"cubeCountLabel", Add("Count", award, typeof(UILabel)).GetComponent<UILabel>(),
+			"cubeNameLabel", Add("Name", award, typeof(UILabel)).GetComponent<UILabel>(),
+			"cubeSprite", Add("Sprite", award, typeof(UISprite)).GetComponent<UISprite>(),
+			"cubeInfoPopup", Hint(award),
+			"cubeContainer", Add("Cube", award),
+			"animation", award.AddComponent<Animation>());
 		Add("Collect", awardScreen.showCollectButton, typeof(ButtonTypeBroadcaster), typeof(BoxCollider)).GetComponent<ButtonTypeBroadcaster>().buttonType = ButtonType.CloseOfflineCodeScreenButton;
 		awardScreen.cubeRarityBackgrounds = Children(awardScreen.cubeContainer, "Rarity", 5);
 		foreach (string clip in new[] { "screenAppearAnim", "screenDisappearAnim", "cubeAppearAnim", "cubeDisAppearAnim" })
@@ -241,6 +248,41 @@ internal static partial class Program
 			"panel", panel,
 			"slider", Add("Slider", grid, typeof(UISlider)).GetComponent<UISlider>(),
 			"cubeWidgetSize", new Vector2(100f, 100f));
+	}
+
+	/// <summary>
+	/// The error dialog on the object given: its window with title, text and the two buttons.
+	/// </summary>
+	static GameObject ErrorDialog(GameObject dialog)
+	{
+		GameObject window = Add("Window", dialog);
+		window.SetActive(false);
+		GameObject ok = Add("OkButton", window, typeof(DialogueButton), typeof(BoxCollider));
+		GameObject cancel = Add("CancelButton", window, typeof(DialogueButton), typeof(BoxCollider));
+		Fill(dialog.AddComponent<GenericErrorDialogue>(),
+			"title", Add("Title", window, typeof(UILabel)).GetComponent<UILabel>(),
+			"bodyText", Add("Body", window, typeof(UILabel)).GetComponent<UILabel>(),
+			"okButton", ok.GetComponent<DialogueButton>(),
+			"okButtonText", Add("Label", ok, typeof(UILabel)).GetComponent<UILabel>(),
+			"okButtonHighlight", Add("Highlight", ok, typeof(UIWidget)).GetComponent<UIWidget>(),
+			"cancelButton", cancel.GetComponent<DialogueButton>(),
+			"cancelButtonText", Add("Label", cancel, typeof(UILabel)).GetComponent<UILabel>(),
+			"graphicHolder", window);
+		return dialog;
+	}
+
+	/// <summary>
+	/// A cube's hint, hidden: its labels and panels, and a header and an arrow background for each
+	/// rarity.
+	/// </summary>
+	static CubeInfoPopupHint Hint(GameObject parent)
+	{
+		GameObject hint = View("CubeHint", parent, typeof(CubeInfoPopupHint));
+		CubeInfoPopupHint popup = hint.GetComponent<CubeInfoPopupHint>();
+		popup.headerBackgroundByCategory = Children(hint, "Header", 5);
+		popup.arrowBackgroundByCategory = Children(hint, "Arrow", 5);
+		hint.SetActive(false);
+		return popup;
 	}
 
 	/// <summary>

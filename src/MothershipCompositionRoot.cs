@@ -331,11 +331,13 @@ internal sealed partial class MothershipCompositionRoot : ICompositionRoot, IUni
     }
 
     /// <summary>
-    /// The social GUI is bound before the framework is initialized, so the startup finds its views.
+    /// The error reporter builds its dialog with the hub's factory; the social GUI is bound before
+    /// the framework is initialized, so the startup finds its views.
     /// </summary>
     void ICompositionRoot.OnContextInitialized()
     {
         IContainer container = installer.GetContainer();
+        ErrorReporter.pde(container.Build<IGameObjectFactory>());
         // The social GUI's root is the first child of the built object, not the object itself.
         GameObject socialGuiRoot = container.Build<IGameObjectFactory>().Build(StringLookup.Lookup(1458702074)).transform.GetChild(0).gameObject;
         container.Inject(new SocialGuiBinder()).InitializeSocialGui(socialGuiRoot);

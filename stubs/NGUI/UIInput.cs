@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIInput: a text field; setting value is typing (onChange runs), Submit() is the Return key (onSubmit runs).
+// Stand-in for NGUI's UIInput: a text field; setting value is typing (onChange runs), a click gives it the focus and Return (or Submit()) runs onSubmit.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -58,6 +58,18 @@ public class UIInput : MonoBehaviour
     {
         if (label != null)
             label.text = text;
+    }
+
+    // A click gives the field the focus, and the field with the focus hears the Return key.
+    void OnClick()
+    {
+        isSelected = true;
+    }
+
+    void Update()
+    {
+        if (isSelected && (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter)))
+            ProcessEvent(new Event { keyCode = Input.GetKeyDown(KeyCode.Return) ? KeyCode.Return : KeyCode.KeypadEnter });
     }
 
     // A key typed into the field: Return submits, Backspace erases, a character goes through onValidate and is added.
