@@ -25,11 +25,6 @@ internal static partial class Program
 		}
 		Add("PremiumButton", buttons, typeof(ButtonTypeBroadcaster), typeof(Mothership.BuyItemButton), typeof(BoxCollider)).GetComponent<ButtonTypeBroadcaster>().buttonType = ButtonType.PurchasePremium;
 
-		// The options of a new robot (hidden), from which the garage goes to the robot shop.
-		GameObject options = View("NewRobotOptions", gui, typeof(NewRobotOptionsView));
-		Add("Shop", options, typeof(ButtonTypeBroadcaster), typeof(BoxCollider)).GetComponent<ButtonTypeBroadcaster>().buttonType = ButtonType.FromGarageToShop;
-		options.SetActive(false);
-
 		// The robot shop: the showroom's rows of robots, made from a hidden template, and its
 		// earnings; one robot with its name, rating stars and buttons.
 		GameObject shop = Add("RobotShop", gui, typeof(RobotShopMainView));

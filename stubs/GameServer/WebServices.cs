@@ -39,8 +39,9 @@ namespace GameServer
 			}));
 			On(ws, 35, call => Params(37, Catalog.AutoRegenHealth()));
 			On(ws, 139, call => Params(37, Catalog.AutoRegenHealth()));
-			// The colour batches that prebuilt robots are painted with: the palette's colours.
-			On(ws, 37, call => Params(1, "[[0,1,2]]"));
+			// The colour batches that prebuilt robots are painted with: the palette's colours, in two
+			// orders, so that new colours pick the batch not picked last.
+			On(ws, 37, call => Params(1, "[[0,1,2],[1,2,0]]"));
 			On(ws, 47, call => Params(57, new Dictionary<string, Hashtable>()));
 			On(ws, 137, call => Params(158, new Dictionary<string, Hashtable>()));
 			On(ws, 51, call => Params(61, Table("rechargeRate", 1f, "chargePerRating", 0.1f)));
