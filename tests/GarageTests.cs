@@ -175,6 +175,36 @@ public class GarageTests : IDisposable
     }
 
     [Fact]
+    public void TheDismantleButtonDeletesTheSelectedRobotsSlotOnlyWhenItsDialogConfirmsIt()
+    {
+        container.BindSelf<SellDialogController>();
+        container.Bind<CubeEventsSource>().AsInstance(Recorder.Of<CubeEventsSource>(out _));
+        GarageOptionsView buttons = OptionsView();
+        GameObject sell = new GameObject("SellRobotDialog");
+        sell.SetActive(false);
+        SellRobotDialog dialog = sell.AddComponent<SellRobotDialog>();
+        dialog.firstLabel = New<UILabel>("Title", sell);
+        dialog.secondLabel = New<UILabel>("Message", sell);
+        dialog.thirdLabel = New<UILabel>("SellText", sell);
+        dialog.sellButton = New<Transform>("SellButton", sell).gameObject;
+        container.Inject(dialog);
+
+        // Dismissed, the dialog sends nothing; confirmed, the selected slot is deleted.
+        new SignalChain(buttons.transform).Send(ButtonType.Dismantle);
+        Run(() => sell.activeSelf);
+        dialog.DismissDialog();
+        Run(() => false, 5);
+        Assert.Empty(server.Asked(39));
+        new SignalChain(buttons.transform).Send(ButtonType.Dismantle);
+        Run(() => sell.activeSelf);
+        UICamera.Notify(dialog.sellButton, "OnClick", null);
+        Run(() => server.Asked(39).Count == 1);
+
+        Assert.False(sell.activeSelf);
+        Assert.Equal(2, server.Asked(39)[0].Parameters[45]);
+    }
+
+    [Fact]
     public void TheControlSettingsOfTheSelectedRobotAreShownAndSavedForIt()
     {
         GarageOptionsView buttons = OptionsView();
