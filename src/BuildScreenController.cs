@@ -79,7 +79,14 @@ sealed class BuildScreenController
         {
             // The cube chosen in the selector is the one that build mode places.
             CubeSelection.SetCubeType((CubeTypeID)input);
-            OpenBuildMode();
+            // From the garage's inventory build mode opens once confirmed, or at once when the
+            // player chose not to be asked again.
+            if (ScreenNavigator.__n033d6eb8652acce258a64560())
+                OpenBuildMode();
+            else if (PlayerPrefs.GetInt(dontShowAgainKey, 0) == 1)
+                ConfirmBuild();
+            else
+                currentSelector.ShowBuildConfirmPopUp(true);
         }
         else if (input is ButtonType)
         {

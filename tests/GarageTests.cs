@@ -267,6 +267,24 @@ public class GarageTests : IDisposable
     }
 
     [Fact]
+    public void ACubeChosenInTheGaragesInventoryAsksBeforeBuildModeOpens()
+    {
+        container.Bind<CubeColorUpdaterRegistry>().AsSingle<CubeTypeSelector>();
+        container.BindSelf<BuildScreenController>();
+        CubeSelector mainMenu = Selector(ScreenType.MainMenu);
+        Selector(ScreenType.Edit);
+        EngineHost.RunFrame();
+        container.Inject(new InventoryScreenComponent()).GetSyncState();
+        mainMenu.buildConfirmPopup.SetActive(false);
+
+        new SignalChain(mainMenu.transform).Send(new CubeTypeID(0x1234));
+        Assert.True(mainMenu.buildConfirmPopup.activeSelf);
+        Assert.Empty(screens.Calls("__n2c9b6c375fdb09fb73751a33"));
+        new SignalChain(mainMenu.transform).Send(ButtonType.Cancel);
+        Assert.False(mainMenu.buildConfirmPopup.activeSelf);
+    }
+
+    [Fact]
     public void TheCubeManipulatorRemovesTheCubeUnderThePointerOnlyWhileRemovingIsAllowed()
     {
         container.Bind<IInputMaskService>().AsSingle<InputMaskFilter>();
