@@ -246,6 +246,20 @@ public class GarageTests : IDisposable
     }
 
     [Fact]
+    public void QuitInBuildModesPauseMenuLeavesForTheGarageWithoutAsking()
+    {
+        WorldSwitchController worlds = container.Build<WorldSwitchController>();
+        SessionServiceImpl pauseMenu = container.Inject(new SessionServiceImpl());
+        new SignalChain(OptionsView().transform).Send(ButtonType.Edit);
+        screens.answers["__n033d6eb8652acce258a64560"] = true;
+
+        pauseMenu.HandleButton(ButtonType.QuitGame);
+
+        Assert.Equal(WorldSwitchMode.GarageMode, worlds.GetTargetMode());
+        Assert.Equal(WorldSwitchMode.BuildMode, worlds.GetPreviousMode());
+    }
+
+    [Fact]
     public void ACubeChosenInBuildModesInventoryIsTheCubeBuildModePlaces()
     {
         screens.answers["IsBuildModeActive"] = true;
