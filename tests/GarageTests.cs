@@ -175,6 +175,24 @@ public class GarageTests : IDisposable
     }
 
     [Fact]
+    public void TheCopyButtonCopiesTheSelectedRobotIntoANewSlotOnlyWhenItHasCubes()
+    {
+        GarageOptionsView buttons = OptionsView();
+        new SignalChain(buttons.transform).Send(ButtonType.CopyRobot);
+        Run(() => server.Asked(60).Count == 1);
+        Run(() => false, 5);
+        Assert.Empty(server.Asked(69));
+
+        IVoxelGrid grid = container.Build<IVoxelGrid>();
+        Byte3 cell = new Byte3(3, 0, 3);
+        grid.RegisterVoxelObject(cell, new CubeEntity(new CubeGroup(), new PersistentCubeData { cubeType = new CubeTypeID(0x1234) }, cell, 0), New<BoxCollider>("Cube", root).gameObject);
+        new SignalChain(buttons.transform).Send(ButtonType.CopyRobot);
+        Run(() => server.Asked(69).Count == 1);
+
+        Assert.Equal(2, server.Asked(69)[0].Parameters[43]);
+    }
+
+    [Fact]
     public void TheDismantleButtonDeletesTheSelectedRobotsSlotOnlyWhenItsDialogConfirmsIt()
     {
         container.BindSelf<SellDialogController>();
