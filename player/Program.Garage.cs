@@ -77,10 +77,12 @@ internal static partial class Program
 		Broadcaster("NewRobotClose", newRobotOptions, ButtonType.Close);
 		newRobotOptions.SetActive(false);
 
-		// The prebuilt robot screen's buttons: new colours, and the robot of the parts chosen built.
+		// The prebuilt robot screen's buttons: new colours, and the robot of the parts chosen built;
+		// the screen is hidden until it is shown.
 		GameObject prebuilt = gui.transform.Find("PrebuiltRobot").gameObject;
 		Broadcaster("RandomColourButton", prebuilt, ButtonType.NextRandomColor);
 		Broadcaster("CreateRobotButton", prebuilt, ButtonType.CreateRobot);
+		prebuilt.SetActive(false);
 
 		// The weapon order: a button for each weapon slot, the cursor, the delete confirmation and
 		// the buttons that act on the highlighted slot.
