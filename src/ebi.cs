@@ -36,7 +36,7 @@ internal sealed class ebi : ServiceCommandBase, SeasonXpRequest
         return new OperationRequest
         {
             OperationCode = GetOperationCode(),
-            Parameters = new Dictionary<byte, object> { { (byte)SocialParameterCode.PlayerXPInputsForDistribution, playerXp } }
+            Parameters = new Dictionary<byte, object> { { (byte)SocialParameterCode.PlayerXPInputsForDistribution, new Dictionary<string, int>(playerXp) } }
         };
     }
 
