@@ -19,7 +19,7 @@ internal sealed class ClanMemberDataChangedHandler : SocialEventHandlerBase<Clan
 		string playerId = (string) parameters [(byte)SocialParameterCode.UserName];
 
 		ItemState2? memberData = parameters.ContainsKey ((byte)SocialParameterCode.ClanMemberState) ? (ItemState2?) parameters [(byte)SocialParameterCode.ClanMemberState] : null;
-		ClanRole? newRank = parameters.ContainsKey ((byte)SocialParameterCode.ClanMemberRank) ? (ClanRole?) parameters [(byte)SocialParameterCode.ClanMemberRank] : null;
+		ClanRole? newRank = parameters.ContainsKey ((byte)SocialParameterCode.ClanMemberRank) ? (ClanRole?)(ClanRole) parameters [(byte)SocialParameterCode.ClanMemberRank] : null;
 		bool? newInclan = parameters.ContainsKey ((byte)SocialParameterCode.IsOnline) ? (bool?) parameters [(byte)SocialParameterCode.IsOnline] : null;
 
 		// There can be only one leader, so every current leader is demoted to officer before the

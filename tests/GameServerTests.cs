@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using ExitGames.Client.Photon;
 using Svelto.DataStructures;
@@ -68,6 +69,86 @@ public class GameServerTests
             PhotonServer.Current = previous;
             UnityEngine.Object.Destroy(root);
         }
+    }
+
+    [Fact]
+    public void AFriendsClanAndARankThatTheClansLeaderGivesReachThePlayersClient()
+    {
+        PhotonServer previous = PhotonServer.Current;
+        CloseConnections();
+        PhotonServer.Current = new GameServer.Server();
+        try
+        {
+            Authentication.User.Initialize("ann", null, "session", false, null);
+            new SocialEventListener(new DependencyBindings());
+            PhotonPeer bob = SignInElsewhere("bob");
+            SessionCache.friends = null;
+            Answered<FriendListHolder>(answer => new GetFriendsRequest().SetAnswer(answer));
+            var invite = new SendFriendInviteRequest();
+            invite.Inject("bob");
+            Answered<IList<Friend>>(answer => invite.SetAnswer(answer));
+            bob.OpCustom(1, new Dictionary<byte, object> { { 1, "ann" } }, true);
+
+            bob.OpCustom(31, new Dictionary<byte, object> { { 31, "Alpha" }, { 32, "" }, { 34, 0 } }, true);
+            RunUntil(() => SessionCache.friends[0].ClanName == "Alpha");
+            var join = new GetClanInfoRequest2();
+            join.Inject("Alpha");
+            Answered<ClanDataAnswer>(answer => join.SetAnswer(answer));
+            bob.OpCustom(38, new Dictionary<byte, object> { { 1, "ann" }, { 38, (int)ClanRole.Officer } }, true);
+            RunUntil(() => SessionCache.itemsByKey["ann"].GetRole() == ClanRole.Officer);
+        }
+        finally
+        {
+            CloseConnections();
+            PhotonServer.Current = previous;
+        }
+    }
+
+    [Fact]
+    public void APartyInviteIsCancelledWhenTheInviterLeavesThePartyThatItWasFor()
+    {
+        PhotonServer previous = PhotonServer.Current;
+        CloseConnections();
+        PhotonServer.Current = new GameServer.Server();
+        try
+        {
+            Authentication.User.Initialize("ann", null, "session", false, null);
+            new SocialEventListener(new DependencyBindings());
+            SessionCache.friends = null;
+            Answered<FriendListHolder>(answer => new GetFriendsRequest().SetAnswer(answer));
+            PhotonPeer bob = SignInElsewhere("bob");
+            bob.OpCustom(10, new Dictionary<byte, object> { { 1, "ann" } }, true);
+            RunUntil(() => SessionCache.currentSession != null);
+
+            bob.OpCustom(13, new Dictionary<byte, object>(), true);
+            RunUntil(() => SessionCache.currentSession == null);
+        }
+        finally
+        {
+            CloseConnections();
+            PhotonServer.Current = previous;
+        }
+    }
+
+    /// <summary>
+    /// Another player, signed in on the social server through a peer of its own.
+    /// </summary>
+    static PhotonPeer SignInElsewhere(string name)
+    {
+        var peer = new PhotonPeer(ConnectionProtocol.Tcp);
+        peer.Connect(StringLookup.Lookup(1458748980), StringLookup.Lookup(1458767007));
+        peer.OpCustom(230, new Dictionary<byte, object> { { 221, name + ":1" } }, true);
+        return peer;
+    }
+
+    /// <summary>
+    /// Sends a request of the client's with the answer given and waits for its success.
+    /// </summary>
+    static void Answered<T>(Func<IServiceAnswer<T>, IServiceRequest> request)
+    {
+        bool answered = false;
+        request(new ServiceAnswer<T>(value => answered = true)).Execute();
+        RunUntil(() => answered);
     }
 
     /// <summary>

@@ -102,9 +102,15 @@ namespace GameServer
 				On(service, JoinOrCreateRoom, call => None);
 			}
 			// The anti-cheat challenge: the token goes out under key 12 and the client's answer
-			// comes back (under 64 and 12), after which the client authenticates.
+			// comes back (under 64 and 12), after which the client authenticates. The answer taken,
+			// the web services give the session its id (event 2, key 3), which the client's
+			// authentication data then carries.
 			On(Service.WebServices, 160, call => Params(12, Convert.ToBase64String(Guid.NewGuid().ToByteArray())));
-			On(Service.WebServices, 161, call => None);
+			On(Service.WebServices, 161, call =>
+			{
+				call.Session.Connection.SendEvent(new EventData { Code = 2, Parameters = Params(3, Guid.NewGuid().ToString()) });
+				return None;
+			});
 			On(Service.SinglePlayer, 18, call => Params(12, Convert.ToBase64String(Guid.NewGuid().ToByteArray())));
 			On(Service.SinglePlayer, 19, call => None);
 			RegisterSocial();

@@ -190,9 +190,11 @@ namespace GameServer
 				if (!clan.Ranks.ContainsKey(member.Name))
 					throw new Refusal(28, member.Name + " isn't in the clan");
 				clan.Ranks[member.Name] = Convert.ToInt32(call.Parameters[38]);
-				// The client can't unbox the rank that the event would carry (it reads a nullable
-				// enum), so the members hear only whose data changed.
-				SendToClan(clan, 23, Params(1, member.Name));
+				// A clan has one leader: the one who hands it on becomes an officer, as the members'
+				// clients take it.
+				if (clan.Ranks[member.Name] == ClanLeader)
+					clan.Ranks[call.Account.Name] = ClanLeader - 1;
+				SendToClan(clan, 23, Params(1, member.Name, 38, clan.Ranks[member.Name]));
 				return None;
 			});
 			On(social, 40, call =>
@@ -447,7 +449,8 @@ namespace GameServer
 
 		/// <summary>
 		/// The others hear that the member left (11), of a new leader (13), or that the party is
-		/// gone when one member would be left (14).
+		/// gone when one member would be left (14); a party that is gone cancels the invites to it
+		/// (15, with the leader who invited).
 		/// </summary>
 		void LeaveParty(Account account)
 		{
@@ -455,6 +458,10 @@ namespace GameServer
 			party.Members.RemoveAll(m => m.Equals(account.Name, StringComparison.OrdinalIgnoreCase));
 			party.Status.Remove(account.Name);
 			account.Party = null;
+			if (party.Members.Count <= 1)
+				foreach (Account invited in accounts.Values)
+					if (invited.PartyInvites.Remove(party))
+						Send(invited, Service.Social, 15, Params(19, party.Leader));
 			if (party.Members.Count == 1)
 			{
 				Account last = GetAccount(party.Members[0]);
@@ -508,6 +515,15 @@ namespace GameServer
 			return Params(36, members.ToArray(), 51, 0f, 31, clan.Name, 32, clan.Description, 34, clan.Type);
 		}
 
+		/// <summary>
+		/// The friends hear of the account's clan, or of none (8).
+		/// </summary>
+		void SendClanToFriends(Account account)
+		{
+			foreach (string friend in account.Friends.Keys)
+				Send(GetAccount(friend), Service.Social, 8, Params(1, account.Name, 31, account.Clan ?? string.Empty));
+		}
+
 		void SendToClan(Clan clan, byte code, Dictionary<byte, object> parameters, Account except = null)
 		{
 			foreach (string member in clan.Ranks.Keys)
@@ -528,6 +544,7 @@ namespace GameServer
 			clan.Ranks[call.Account.Name] = ClanLeader;
 			clans.Add(name, clan);
 			call.Account.Clan = name;
+			SendClanToFriends(call.Account);
 			return None;
 		}
 
@@ -543,6 +560,7 @@ namespace GameServer
 			DropClanInvite(account, clan.Name);
 			clan.Ranks[account.Name] = 0;
 			account.Clan = clan.Name;
+			SendClanToFriends(account);
 			SendToClan(clan, 28, Params(1, ClanMemberTable(clan, account.Name)), account);
 			return ClanParams(clan);
 		}
@@ -578,6 +596,7 @@ namespace GameServer
 			bool wasLeader = clan.Ranks[account.Name] == ClanLeader;
 			clan.Ranks.Remove(account.Name);
 			account.Clan = null;
+			SendClanToFriends(account);
 			if (clan.Ranks.Count == 0)
 			{
 				clans.Remove(clan.Name);
@@ -607,7 +626,10 @@ namespace GameServer
 			clan.Name = newName;
 			clans[newName] = clan;
 			foreach (string member in clan.Ranks.Keys)
+			{
 				GetAccount(member).Clan = newName;
+				SendClanToFriends(GetAccount(member));
+			}
 			foreach (string invited in clan.Inviters.Keys)
 			{
 				List<string> invites = GetAccount(invited).ClanInvites;
