@@ -90,7 +90,7 @@ internal static partial class Program
 					UICamera.Notify(Find(words[1]), "OnClick", null);
 					return 0;
 				case "type":
-					Find(words[1]).GetComponent<UIInput>().value = words.Length > 2 ? words[2] : string.Empty;
+					Type(Find(words[1]), words.Length > 2 ? words[2] : string.Empty);
 					return 0;
 			}
 			Console.WriteLine("> unknown action: " + action);
@@ -118,6 +118,7 @@ internal static partial class Program
 		foreach (UILabel label in t.GetComponents<UILabel>())
 			if (label.enabled && label.isVisible && label.text.Length > 0)
 				line += ": \"" + label.text + "\"";
+		line += Value(t);
 		Console.WriteLine(line);
 		foreach (Transform child in t)
 			Print(child, depth + 1);
@@ -291,6 +292,7 @@ internal static partial class Program
 		// The paint tool's palette of the build mode.
 		Add("PaintTool", gui, typeof(PaintToolView)).SetActive(false);
 		BuildShopViews(gui);
+		BuildSettingsViews(gui);
 		// The prefabs that the hub builds by name and looks into, which the scene's holder registers
 		// with the factory: the loading screen, shown when a loading starts; the social GUI, whose
 		// first child holds its view, the chat window, which the chat's factory wires, and the friend

@@ -61,8 +61,9 @@ internal sealed class InputBindingsBuilder
 			string mouseJoystickString = StringTable.Instance.GetMouseJoystickString(text);
 			if (player.controllers.Mouse.ElementIdentifiers[j].elementType == ControllerElementType.Axis)
 			{
-				dictionary.Add(string.Format(StringLookup.Lookup(1458743849), mouseJoystickString), string.Format(StringLookup.Lookup(1458743849), text));
-				dictionary.Add(string.Format(StringLookup.Lookup(1458743845), mouseJoystickString), string.Format(StringLookup.Lookup(1458743845), text));
+				// A hidden format string may name no element, which gives every axis the same key.
+				dictionary[string.Format(StringLookup.Lookup(1458743849), mouseJoystickString)] = string.Format(StringLookup.Lookup(1458743849), text);
+				dictionary[string.Format(StringLookup.Lookup(1458743845), mouseJoystickString)] = string.Format(StringLookup.Lookup(1458743845), text);
 			}
 			else
 			{

@@ -316,6 +316,7 @@ internal sealed partial class MothershipCompositionRoot : ICompositionRoot, IUni
         container.BindSelf<ShortcutInputTicker>();
         container.BindSelf<ShortCutHandler>();
         BindShop(container);
+        BindSettings(container);
     }
 
     void ICompositionRoot.OnContextCreated(UnityContext contextHolder)

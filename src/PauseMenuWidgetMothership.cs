@@ -1,11 +1,28 @@
+using Svelto.IoC;
+using Svelto.SignalChain;
 using UnityEngine;
 
 /// <summary>
 /// The pause menu outside a battle. It shows the layout of the context it is opened in, and a
-/// dialog that confirms quitting.
+/// dialog that confirms quitting. It registers itself with the hub's pause screen, which takes its
+/// buttons.
 /// </summary>
-internal sealed class PauseMenuWidgetMothership : MonoBehaviour, IGuiWidget
+internal sealed class PauseMenuWidgetMothership : MonoBehaviour, IGuiWidget, IInitialize, IChainListener
 {
+	[Inject]
+	internal GameContextRoot PauseMenu { private get; set; }
+
+	public void OnDependenciesInjected()
+	{
+		PauseMenu.RegisterWidget(this);
+	}
+
+	public void Listen(object message)
+	{
+		if (message is ButtonType)
+			PauseMenu.HandleButton((ButtonType)message);
+	}
+
 	/// <summary>
 	/// The contexts, each the index of its layout in layouts.
 	/// </summary>

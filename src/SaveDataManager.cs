@@ -78,9 +78,9 @@ internal sealed class SaveDataManager : ISaveDataManager
         {
             var doc = new XmlDocument();
 
-            var root = doc.CreateElement(StringLookup.Lookup(1458758665));
+            var root = doc.CreateElement(XmlConvert.EncodeLocalName(StringLookup.Lookup(1458758665)));
 
-            var numKeyboards = doc.CreateElement(StringLookup.Lookup(1458758658));
+            var numKeyboards = doc.CreateElement(XmlConvert.EncodeLocalName(StringLookup.Lookup(1458758658)));
             // The saved keyboard count is always written as 2; on load it is compared with the
             // expected 2 through DefaultMapCheck.
             numKeyboards.InnerText = 2u.ToString();
@@ -88,16 +88,16 @@ internal sealed class SaveDataManager : ISaveDataManager
             root.AppendChild(numKeyboards);
 
             // プレイヤー数分繰り返し
-            var players = doc.CreateElement(StringLookup.Lookup(1458758768));
+            var players = doc.CreateElement(XmlConvert.EncodeLocalName(StringLookup.Lookup(1458758768)));
             IList<Rewired.Player> playersList = ReInput.players.AllPlayers;
             int length = playersList.Count; // プレイヤー数を取得
             for (int playerIndex = 0; playerIndex < length; playerIndex++)
             {
                 Rewired.Player player = playersList[playerIndex];
-                var playerElement = doc.CreateElement(StringLookup.Lookup(1458758766));
+                var playerElement = doc.CreateElement(XmlConvert.EncodeLocalName(StringLookup.Lookup(1458758766)));
                 string playerInternalName = CreatePlayerName(player);
 
-                var playerNode = doc.CreateElement(StringLookup.Lookup(1458758749));
+                var playerNode = doc.CreateElement(XmlConvert.EncodeLocalName(StringLookup.Lookup(1458758749)));
                 playerNode.InnerText = playerInternalName;
                 playerElement.AppendChild(playerNode);
 
@@ -105,11 +105,11 @@ internal sealed class SaveDataManager : ISaveDataManager
                 // layout, hardware identifier and, for joysticks, the hardware GUID, so load can
                 // rebuild the same name to find it.
                 PlayerSaveData playerSaveData = player.GetSaveData(true);
-                var controllers = doc.CreateElement(StringLookup.Lookup(1458758730));
+                var controllers = doc.CreateElement(XmlConvert.EncodeLocalName(StringLookup.Lookup(1458758730)));
 
                 foreach (ControllerMapSaveData controllerMapSaveData in playerSaveData.AllControllerMapSaveData)
                 {
-                    var name = doc.CreateElement(StringLookup.Lookup(1458759601));
+                    var name = doc.CreateElement(XmlConvert.EncodeLocalName(StringLookup.Lookup(1458759601)));
                     string mapName = CreateControllerMapName(player, controllerMapSaveData);
                     string xmlMapData = controllerMapSaveData.map.ToXmlString();
 
@@ -124,11 +124,11 @@ internal sealed class SaveDataManager : ISaveDataManager
 
             root.AppendChild(players);
 
-            var joysticks = doc.CreateElement(StringLookup.Lookup(1458759589));
+            var joysticks = doc.CreateElement(XmlConvert.EncodeLocalName(StringLookup.Lookup(1458759589)));
             // Calibration is saved for every connected joystick, not per player.
             foreach (Joystick joystick in ReInput.controllers.Joysticks)
             {
-                var name = doc.CreateElement(StringLookup.Lookup(1458759573));
+                var name = doc.CreateElement(XmlConvert.EncodeLocalName(StringLookup.Lookup(1458759573)));
                 JoystickCalibrationMapSaveData saveData = joystick.GetCalibrationMapSaveData();
                 string controllerMapName = CreateCalibrationMapName(saveData);
                 string mapData = saveData.map.ToXmlString();
@@ -156,10 +156,10 @@ internal sealed class SaveDataManager : ISaveDataManager
     /// </summary>
     private static void AppendNameAndData(XmlDocument doc, XmlNode namenode, string internalName, string datanode)
     {
-        XmlNode node = doc.CreateElement(StringLookup.Lookup(1458759554));
+        XmlNode node = doc.CreateElement(XmlConvert.EncodeLocalName(StringLookup.Lookup(1458759554)));
         node.InnerText = internalName;
         namenode.AppendChild(node);
-        node = doc.CreateElement(StringLookup.Lookup(1458759676));
+        node = doc.CreateElement(XmlConvert.EncodeLocalName(StringLookup.Lookup(1458759676)));
         node.InnerText = datanode;
         namenode.AppendChild(node);
     }
@@ -171,13 +171,13 @@ internal sealed class SaveDataManager : ISaveDataManager
         {
             IList<Rewired.Player> allPlayers = ReInput.players.AllPlayers;
 
-            XmlNode root = loadXmlDocument.SelectSingleNode(StringLookup.Lookup(1458758665));
+            XmlNode root = loadXmlDocument.SelectSingleNode(XmlConvert.EncodeLocalName(StringLookup.Lookup(1458758665)));
 
             // Reset first so a missing or unparsable count loads as 0 rather than keeping a value
             // from an earlier load.
             loadedNumKeyboards = 0;
 
-            XmlNode numKeyboards = root.SelectSingleNode(StringLookup.Lookup(1458758658));
+            XmlNode numKeyboards = root.SelectSingleNode(XmlConvert.EncodeLocalName(StringLookup.Lookup(1458758658)));
             if (numKeyboards != null)
             {
                 uint.TryParse(numKeyboards.InnerText, out loadedNumKeyboards);
@@ -186,7 +186,7 @@ internal sealed class SaveDataManager : ISaveDataManager
             // Built fresh on every load; SetDefaultControllerMaps depends on it, so it must exist
             // before the player loop.
             defaultMapCheck = new DefaultMapCheck(this, 2u, loadedNumKeyboards);
-            XmlNode players = root.SelectSingleNode(StringLookup.Lookup(1458758768));
+            XmlNode players = root.SelectSingleNode(XmlConvert.EncodeLocalName(StringLookup.Lookup(1458758768)));
             int length = allPlayers.Count; // プレイヤー数
             for (int playerIndex = 0; playerIndex < length; playerIndex++)
             {
@@ -203,7 +203,7 @@ internal sealed class SaveDataManager : ISaveDataManager
 
                 string playerInternalName = CreatePlayerName(player);
 
-                XmlNode playerNode = players.SelectSingleNode(StringLookup.Lookup(1458759653) + playerInternalName + StringLookup.Lookup(1458759481));
+                XmlNode playerNode = FindEntry(players, StringLookup.Lookup(1458758766), playerInternalName);
 
                 // Players with no saved entry keep their current maps.
                 if (playerNode == null)
@@ -211,7 +211,7 @@ internal sealed class SaveDataManager : ISaveDataManager
                     continue;
                 }
 
-                XmlNode controllers = playerNode.SelectSingleNode(StringLookup.Lookup(1458758730));
+                XmlNode controllers = playerNode.SelectSingleNode(XmlConvert.EncodeLocalName(StringLookup.Lookup(1458758730)));
                 List<string> keyboardMapNames = CreateXmlMapSources(player, true, ControllerType.Keyboard, ReInput.controllers.Keyboard, controllers);
                 List<string> mouseMapNames = CreateXmlMapSources(player, true, ControllerType.Mouse, ReInput.controllers.Mouse, controllers);
                 // Joystick map names are collected in the same order as
@@ -237,7 +237,7 @@ internal sealed class SaveDataManager : ISaveDataManager
                 SetDefaultControllerMaps(player, 0, ControllerType.Mouse, mouseMapNames);
             }
 
-            XmlNode joysticks = root.SelectSingleNode(StringLookup.Lookup(1458759589));
+            XmlNode joysticks = root.SelectSingleNode(XmlConvert.EncodeLocalName(StringLookup.Lookup(1458759589)));
 
             // A joystick with no saved calibration gets an empty string passed to the import.
             foreach (Joystick joystick in ReInput.controllers.Joysticks)
@@ -376,10 +376,7 @@ internal sealed class SaveDataManager : ISaveDataManager
 
     private static string ReadFromXml(XmlNode parentNode, string attributeName, string attributeValue)
     {
-        // Builds an XPath selecting the child whose attributeName child equals attributeValue. A
-        // value containing the quote used by the lookup strings would break the query.
-        string description = StringLookup.Lookup(1458759472) + attributeName + StringLookup.Lookup(1458759461) + attributeValue + StringLookup.Lookup(1458759481);
-        XmlNode readItem = parentNode.SelectSingleNode(description);
+        XmlNode readItem = FindEntry(parentNode, attributeName, attributeValue);
 
         // A missing entry returns the empty string, which callers treat as not saved.
         if (readItem == null)
@@ -387,9 +384,23 @@ internal sealed class SaveDataManager : ISaveDataManager
             return string.Empty;
         }
 
-        XmlNode node = readItem.SelectSingleNode(StringLookup.Lookup(1458759676));
+        XmlNode node = readItem.SelectSingleNode(XmlConvert.EncodeLocalName(StringLookup.Lookup(1458759676)));
 
         return node.InnerText;
+    }
+
+    /// <summary>
+    /// The child element named elementName whose first child, its name (AppendNameAndData, the
+    /// player's name node), holds value; element names are written encoded, as an XML name needs.
+    /// </summary>
+    private static XmlNode FindEntry(XmlNode parentNode, string elementName, string value)
+    {
+        foreach (XmlNode entry in parentNode.SelectNodes(XmlConvert.EncodeLocalName(elementName)))
+        {
+            if (entry.FirstChild != null && entry.FirstChild.InnerText == value)
+                return entry;
+        }
+        return null;
     }
 
     private string CreateControllerMapName(Rewired.Player player, ControllerMapSaveData controllerMapSaveData)

@@ -17,7 +17,7 @@ namespace Rewired
         public static event Action<ControllerStatusChangedEventArgs> ControllerDisconnectedEvent;
 
         // The input configuration, which the plug-in's input manager loads with the first scene: InputConfiguration.xml
-        // beside the program, with the action categories, the actions and player 0's default maps.
+        // beside the program, with the action categories, the actions, player 0's default maps and the other players.
         static ReInput()
         {
             string path = Path.Combine(AppContext.BaseDirectory, "InputConfiguration.xml");
@@ -33,6 +33,8 @@ namespace Rewired
                     categoryId = (int)action.Attribute("categoryId"), type = (InputActionType)Enum.Parse(typeof(InputActionType), (string)action.Attribute("type"))
                 });
             players.AllPlayers[0] = new Player(0, "Player0", configuration.Elements("map").Select(map => ControllerMap.FromXmlString(map.ToString(), 0)).ToArray());
+            foreach (XElement player in configuration.Elements("player"))
+                players.AllPlayers.Add(new Player((int)player.Attribute("id"), (string)player.Attribute("name")));
         }
 
         public sealed class PlayerHelper
