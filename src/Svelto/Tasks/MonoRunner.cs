@@ -57,9 +57,10 @@ namespace Svelto.Tasks
             _tasks.AddRange(_started);
             _started.Clear();
 
+            // A step may stop every task of the runner, which empties the list.
             for (int i = 0; i < _tasks.Count; i++)
             {
-                if (Step(_tasks[i]) == false)
+                if (Step(_tasks[i]) == false && i < _tasks.Count)
                     _tasks[i] = null;
             }
 

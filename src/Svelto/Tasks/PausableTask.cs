@@ -53,8 +53,13 @@ namespace Svelto.Tasks
                 while (_stack.Count > 0)
                 {
                     IEnumerator top = _stack.Peek();
+                    bool running = top.MoveNext();
 
-                    if (top.MoveNext() == false)
+                    // A task stopped by its own step (a stop of every task of its runner) ended there.
+                    if (_stopped)
+                        return false;
+
+                    if (running == false)
                     {
                         _stack.Pop();
                         continue;
