@@ -319,6 +319,7 @@ internal static partial class Program
 		GameObject glass = Resources.Load<GameObject>(StringLookup.Lookup(1458715647));
 		glass.AddComponent<UISprite>();
 		Add("Prefabs", gui, typeof(PrefabsHolder)).GetComponent<PrefabsHolder>().prefabs = new[] { loading, socialGui, glass };
+		BuildBattleViews(gui);
 		root.SetActive(true);
 	}
 
@@ -333,6 +334,7 @@ internal static partial class Program
 		root.AddComponent<MainSimulationContextHolderLoader>();
 		Add("Main Camera", root, typeof(Camera), typeof(Simulation.SimulationCamera)).tag = "MainCamera";
 		Add("Minimap", root, typeof(MinimapView));
+		Add("Music", root, typeof(MusicManager));
 		// The spawn points of each team's start and of the test mode's enemies: a holder of each
 		// type, with its points as children, where the battle server has them.
 		for (int type = 0; type < 3; type++)
@@ -349,7 +351,7 @@ internal static partial class Program
 		// registers with the factory: the social panel, whose view is its first child, and the
 		// loading screen.
 		GameObject social = Resources.Load<GameObject>(StringLookup.Lookup(1458702074));
-		Add("Social", social, typeof(Mothership.GUI.Social.SocialGUIView));
+		BuildBattleChat(Add("Social", social, typeof(Mothership.GUI.Social.SocialGUIView)));
 		GameObject loading = Resources.Load<GameObject>(StringLookup.Lookup(1458754814));
 		LoadingScreen(loading);
 		Add("Prefabs", Add("Interface", root), typeof(PrefabsHolder)).GetComponent<PrefabsHolder>().prefabs = new[] { social, loading };

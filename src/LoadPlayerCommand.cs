@@ -185,9 +185,14 @@ internal sealed class LoadPlayerCommand : IInjectableCommand<RoomSettings>, ICom
 		task.SetAnswer(new ServiceAnswer<GameSetupData>(OnSetupLoaded, OnServiceError));
 		WorldRequest task2 = RequestFactory.Create<WorldRequest>();
 		task2.SetAnswer(new ServiceAnswer<ValidationResult>(OnValidationLoaded, OnServiceError));
+		// The active item ids are cached before the battle, whose machines are built before a request
+		// could answer, as the practice's start caches them.
+		IdListRequest task3 = RequestFactory.Create<IdListRequest>();
+		task3.SetAnswer(new ServiceAnswer<List<int>>(null, OnServiceError));
 		ParallelTaskCollection parallelTaskCollection = new ParallelTaskCollection();
 		parallelTaskCollection.Add(task);
 		parallelTaskCollection.Add(task2);
+		parallelTaskCollection.Add(task3);
 		// Runs after both requests finish; it reads setupData and validationResult, which are only
 		// filled if both succeeded.
 		parallelTaskCollection.onComplete += delegate

@@ -266,7 +266,7 @@ internal sealed partial class MothershipCompositionRoot : ICompositionRoot, IUni
         container.Bind<NetworkCommandBinder>().AsSingle<NetworkClientStarter>();
         container.Bind<INetworkCommandDispatcher>().AsSingle<NetworkCommandDispatcher>();
         container.BindSelf<ConnectionIdRegistry>();
-        container.Bind<NetworkSessionInfo>().AsSingle<ClanDataRequestStarter>();
+        container.Bind<NetworkSessionInfo>().AsSingle<FrameEventRelay>();
 
         // Rewards, crates, leagues, clans and the other screens of the start.
         container.BindSelf<CrateScreenPresenter>();
@@ -315,6 +315,7 @@ internal sealed partial class MothershipCompositionRoot : ICompositionRoot, IUni
         container.BindSelf<WorldSwitchHandler>();
         container.BindSelf<ShortcutInputTicker>();
         container.BindSelf<ShortCutHandler>();
+        BindBattleServices(container);
     }
 
     void ICompositionRoot.OnContextCreated(UnityContext contextHolder)

@@ -14,11 +14,14 @@ internal sealed class PreloadService
 		preloaded = true;
 	}
 
+	/// <summary>
+	/// A multiplayer battle's lobby waits for the preload without starting it: waiting runs it.
+	/// </summary>
 	public IEnumerator WaitForPreload()
 	{
-		while (!preloaded)
+		if (!preloaded)
 		{
-			yield return null;
+			yield return Preload();
 		}
 	}
 }

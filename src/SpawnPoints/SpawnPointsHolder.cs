@@ -31,9 +31,13 @@ namespace SpawnPoints
 			return new SingleNodeEntityDescriptor(new object[] { this });
 		}
 
+		/// <summary>
+		/// A multiplayer battle's context binds no provider: its server hands out the spawn points.
+		/// </summary>
 		void IInitialize.OnDependenciesInjected()
 		{
-			SpawnPointProvider.SetSpawnPoints(type, GetSpawningPoints());
+			if (SpawnPointProvider != null)
+				SpawnPointProvider.SetSpawnPoints(type, GetSpawningPoints());
 		}
 	}
 }

@@ -9,15 +9,15 @@ namespace GameServer
 	/// <summary>
 	/// A match that the lobby has hosted: it checks the game's GUID that each client sends, keeps
 	/// its players (name, team, loading progress, machine), hands each one a free spawn point of its
-	/// team once it has loaded, tells it of the machines of the others, and ends the game when a
-	/// team has no player left.
+	/// team once it has loaded and starts the game for it, tells it of the machines of the others,
+	/// and ends the game when a team has no player left.
 	/// </summary>
 	public sealed class Battle : NetworkServer
 	{
 		// The game's messages, and the network events that they carry, as the client numbers them.
 		const short GameMessage = 49;
-		const ushort ConnectedToGameServer = 9, FreeSpawnPoint = 15, RegisterNewMachine = 23, EndGame = 38, GameWon = 39,
-			GameLost = 40, ValidateGameGuid = 93, GameGuidValidated = 94, ClientDisconnecting = 124,
+		const ushort ConnectedToGameServer = 9, FreeSpawnPoint = 15, RegisterNewMachine = 23, CurrentGameTime = 37, EndGame = 38,
+			GameWon = 39, GameLost = 40, TimeToGameStart = 45, ValidateGameGuid = 93, GameGuidValidated = 94, ClientDisconnecting = 124,
 			BroadcastLoadingProgress = 129, RequestLoadingProgressAllUsers = 130, LoadingComplete = 131, RegisterPlayerName = 133;
 
 		sealed class Player
@@ -105,6 +105,9 @@ namespace GameServer
 					break;
 				case LoadingComplete:
 					Spawn(player);
+					// The game starts for a player who has loaded: no time to wait, the game's clock at 0.
+					Send(player, TimeToGameStart, BitConverter.GetBytes(0f));
+					Send(player, CurrentGameTime, BitConverter.GetBytes(0f));
 					break;
 				case RegisterNewMachine:
 					player.Machine = data;

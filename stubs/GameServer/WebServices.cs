@@ -40,8 +40,10 @@ namespace GameServer
 			On(ws, 35, call => Params(37, Catalog.AutoRegenHealth()));
 			On(ws, 139, call => Params(37, Catalog.AutoRegenHealth()));
 			On(ws, 37, call => Params(1, "[]"));
-			On(ws, 47, call => Params(57, new Dictionary<string, Hashtable>()));
-			On(ws, 137, call => Params(158, new Dictionary<string, Hashtable>()));
+			// The weapon stats (of the game data, and again of the brawl's): the starting robot's laser
+			// and the cloak module, whose stats every battle reads, each with the stats' defaults.
+			On(ws, 47, call => Params(57, WeaponStats()));
+			On(ws, 137, call => Params(158, WeaponStats()));
 			On(ws, 51, call => Params(61, Table("rechargeRate", 1f, "chargePerRating", 0.1f)));
 			On(ws, 138, call => Params(159, Table("rechargeRate", 1f, "chargePerRating", 0.1f)));
 			On(ws, 52, call => Params(63, new string[0], 121, "{}", 128, "{}"));
@@ -194,7 +196,7 @@ namespace GameServer
 				robot.ControlOptions = call.Get<bool[]>(60, robot.ControlOptions);
 				return none;
 			});
-			On(ws, 102, call => Params(111, call.Account.Garage.Exists(r => r.Id == call.Account.SelectedRobot && Validate(call.Account, r.Cubes) == null)));
+			On(ws, 102, call => Params(111, IsSelectedRobotValid(call.Account)));
 
 			// Cubes and currency: the inventory, the wallet, forging (buying cubes) and recycling.
 			On(ws, 16, call =>
@@ -397,6 +399,19 @@ namespace GameServer
 			if (call.Parameters.ContainsKey(54))
 				robot.Name = call.Name(54);
 			return Params(47, (int)robot.Id);
+		}
+
+		static Dictionary<string, Hashtable> WeaponStats()
+		{
+			return new Dictionary<string, Hashtable> { { "LaserCannon", Table("Small", new Hashtable()) }, { "CloakModule", Table("Medium", new Hashtable()) } };
+		}
+
+		/// <summary>
+		/// Whether the account's selected robot passes validation, its own cubes counted as its.
+		/// </summary>
+		static bool IsSelectedRobotValid(Account account)
+		{
+			return account.Garage.Exists(r => r.Id == account.SelectedRobot && Validate(account, r.Cubes, r) == null);
 		}
 
 		/// <summary>
