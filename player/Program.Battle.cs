@@ -28,6 +28,11 @@ internal static partial class Program
 			"teamDeathMatchButton", teamDeathmatch.GetComponent<UIButton>(),
 			"customGamesButton", Add("CustomGames", playScreen, typeof(UIButton), typeof(BoxCollider)).GetComponent<UIButton>());
 
+		// The brawl details' buttons, wired to the view as the scene wires them.
+		BrawlDetailsView brawlDetails = gui.GetComponentInChildren<BrawlDetailsView>(true);
+		On(brawlDetails.playButton.GetComponent<UIButton>().onClick, brawlDetails, "OnPlayButtonClicked");
+		On(brawlDetails.backButton.GetComponent<UIButton>().onClick, brawlDetails, "OnBackButtonClicked");
+
 		Add("Character", gui, typeof(CharacterMotorEx));
 
 		GameObject container = Resources.Load<GameObject>(StringLookup.Lookup(1458771517));

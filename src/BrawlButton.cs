@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// The play screen's brawl button: the brawl's name and image, what it shows while locked (with
 /// the message for a level lock or a megabot lock) and once unlocked, and the bonus hints. Its
-/// lock controller is handed this button once injection completes.
+/// lock controller is handed this button once injection completes; a click shows the details.
 /// </summary>
 internal sealed class BrawlButton : MonoBehaviour, IInitialize
 {
@@ -31,5 +31,14 @@ internal sealed class BrawlButton : MonoBehaviour, IInitialize
 	private void Awake()
 	{
 		signalChain = new SignalChain(transform);
+	}
+
+	/// <summary>
+	/// A click, which its collider takes only while the brawl is unlocked, shows the brawl's
+	/// details.
+	/// </summary>
+	private void OnClick()
+	{
+		controller.ShowBrawlDetails();
 	}
 }

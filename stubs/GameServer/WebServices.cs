@@ -66,8 +66,13 @@ namespace GameServer
 			On(ws, 117, call => Params(137, Catalog.ScoreMultipliers()));
 			On(ws, 118, call => Params(138, new[] { 100, 200, 250, 300, 400, 500, 600, 650, 700, 750 }));
 			On(ws, 133, call => Params(133, 1f));
-			On(ws, 134, call => Params(152, Table("v216", true, "v217", 0, "v218", 0), 153, new Hashtable()));
-			On(ws, 135, call => Params(154, 1));
+			// This season's brawl, open to all: a team deathmatch with no cube excluded.
+			On(ws, 134, call => Params(152, Table("v216", false, "v217", 1, "v218", 1), 153, Table("va", string.Empty, "v9", string.Empty, "vb", string.Empty, "v165", string.Empty,
+				"v152", "TeamDeathmatch", "v138", new string[0], "v156", new string[0], "vi", 0, "v6", 10000, "v160", 1f, "v150", 0,
+				"v147", "Brawl 1", "v139", string.Empty, "v131", new string[0], "v127", new string[0][])));
+			// The brawl takes the selected robot when it passes validation (CanPlayBrawl), else its cubes
+			// aren't allowed (CubeIDNotAllowed).
+			On(ws, 135, call => Params(154, IsSelectedRobotValid(call.Account) ? 0 : 4));
 			On(ws, 140, call => Params(162, new Dictionary<string, string>()));
 			On(ws, 141, call => Params(163, false));
 			// The ranked and casual ratings of the players named, or of the player asking when none is.
