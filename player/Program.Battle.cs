@@ -22,11 +22,47 @@ internal static partial class Program
 			"unlockedGameObject", Add("Unlocked", teamDeathmatch),
 			"lockInfoLabel", Add("LockInfo", teamDeathmatch, typeof(UILabel)).GetComponent<UILabel>());
 		teamDeathmatch.transform.Find("Locked").gameObject.SetActive(false);
-		Fill(playScreen.GetComponent<Mothership.EnterPlanetDialogue>(),
+		Mothership.EnterPlanetDialogue dialogue = playScreen.GetComponent<Mothership.EnterPlanetDialogue>();
+		Fill(dialogue,
 			"normalModeButton", Add("Normal", playScreen, typeof(UIButton), typeof(BoxCollider)).GetComponent<UIButton>(),
 			"rankedModeButton", Add("Ranked", playScreen, typeof(UIButton), typeof(BoxCollider)).GetComponent<UIButton>(),
 			"teamDeathMatchButton", teamDeathmatch.GetComponent<UIButton>(),
-			"customGamesButton", Add("CustomGames", playScreen, typeof(UIButton), typeof(BoxCollider)).GetComponent<UIButton>());
+			"customGamesButton", Button("CustomGames", playScreen, dialogue, "OnCustomGamesClicked"));
+
+		// The custom game screen: its options' grid, built from the tick box and slider templates,
+		// and its buttons that start the game, leave it or close the screen. It is active when its
+		// presenter builds the options into the grid, and hidden once the hub has woken.
+		GameObject customGame = Add("CustomGame", gui, typeof(CustomGameScreen));
+		CustomGameScreen customGameScreen = customGame.GetComponent<CustomGameScreen>();
+		GameObject tickBox = Add("TickBoxTemplate", customGame, typeof(UIToggle), typeof(UIButton), typeof(Robocraft.GUI.GenericTickBoxComponentView), typeof(BoxCollider));
+		Fill(tickBox.GetComponent<Robocraft.GUI.GenericTickBoxComponentView>(), "tickBox", tickBox.GetComponent<UIToggle>(), "button", tickBox.GetComponent<UIButton>());
+		Add("Name", tickBox, typeof(UILabel), typeof(UILocalize));
+		GameObject slider = Add("SliderTemplate", customGame, typeof(UISlider), typeof(Robocraft.GUI.GenericSliderComponentView));
+		Fill(slider.GetComponent<Robocraft.GUI.GenericSliderComponentView>(), "slider", slider.GetComponent<UISlider>());
+		Add("Name", slider, typeof(UILabel), typeof(UILocalize));
+		GameObject labels = Add("Labels", slider, typeof(CustomGameOptionSliderLabels));
+		GameObject value = Add("Value", labels, typeof(UILabel), typeof(Robocraft.GUI.GenericTextLabelComponentView));
+		Fill(value.GetComponent<Robocraft.GUI.GenericTextLabelComponentView>(), "label", value.GetComponent<UILabel>());
+		labels.GetComponent<CustomGameOptionSliderLabels>().ValueLabel = value.GetComponent<UILabel>();
+		tickBox.SetActive(false);
+		slider.SetActive(false);
+		Fill(customGameScreen,
+			"OptionsListGrid", Add("Options", customGame, typeof(UIGrid)).GetComponent<UIGrid>(),
+			"ScrollView", customGame.AddComponent<UIScrollView>(),
+			"TemplateOptionsTickBox", tickBox,
+			"TemplateOptionsSlider", slider,
+			"chatDecoration", Add("ChatDecoration", customGame));
+		Button("StartCustomGame", customGame, customGameScreen, "OnStartClicked");
+		Button("LeaveCustomGame", customGame, customGameScreen, "OnLeaveClicked");
+		Button("CloseCustomGame", customGame, customGameScreen, "OnBackClicked");
+
+		// The icon of a custom game team's slot, which the team's presenter builds by name.
+		EngineHost.RegisterAsset<GameObject>("PartyIcon_PrefabV3", icon =>
+		{
+			icon.AddComponent<PartyIconView>();
+			icon.AddComponent<CustomGameReceiveDropBehaviour>();
+			icon.AddComponent<CustomGameProvideDragObjectBehaviour>();
+		});
 
 		// The brawl details' buttons, wired to the view as the scene wires them.
 		BrawlDetailsView brawlDetails = gui.GetComponentInChildren<BrawlDetailsView>(true);

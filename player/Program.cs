@@ -116,7 +116,7 @@ internal static partial class Program
 			return;
 		string line = new string(' ', depth * 2) + t.name;
 		foreach (UILabel label in t.GetComponents<UILabel>())
-			if (label.enabled && label.isVisible && label.text.Length > 0)
+			if (label.enabled && label.isVisible && !string.IsNullOrEmpty(label.text))
 				line += ": \"" + label.text + "\"";
 		Console.WriteLine(line);
 		foreach (Transform child in t)
@@ -322,6 +322,7 @@ internal static partial class Program
 		Add("Prefabs", gui, typeof(PrefabsHolder)).GetComponent<PrefabsHolder>().prefabs = new[] { loading, socialGui, glass };
 		BuildBattleViews(gui);
 		root.SetActive(true);
+		gui.transform.Find("CustomGame").gameObject.SetActive(false); // its options built, hidden till shown
 	}
 
 	/// <summary>

@@ -5,12 +5,34 @@ using UnityEngine;
 
 /// <summary>
 /// The custom game screen: the scrolling grid of game options, built from the tick box and slider
-/// templates, and the chat decoration. Its presenter's messages go down to every part of it.
+/// templates, and the chat decoration. Its presenter's messages go down to every part of it; it
+/// hands itself to the presenter once injected, and its buttons start the game, leave it, or close
+/// the screen.
 /// </summary>
-internal sealed class CustomGameScreen : MonoBehaviour, IChainRoot, IChainListener
+internal sealed class CustomGameScreen : MonoBehaviour, IChainRoot, IChainListener, IInitialize
 {
 	[Inject]
 	internal CustomGameScreenPresenter presenter { private get; set; }
+
+	void IInitialize.OnDependenciesInjected()
+	{
+		presenter.BindScreen(this);
+	}
+
+	public void OnStartClicked()
+	{
+		presenter.OpenMapsBuilder();
+	}
+
+	public void OnLeaveClicked()
+	{
+		presenter.OpenCustomGamesBuilder();
+	}
+
+	public void OnBackClicked()
+	{
+		presenter.CloseScreen();
+	}
 
 	/// <summary>
 	/// The messages that its parts send up go to its presenter.

@@ -6,7 +6,8 @@ namespace Mothership
 {
 	/// <summary>
 	/// The play screen's choice of game modes: a button a mode, usable only while its mode is
-	/// enabled. The buttons' messages go to the play screen's controller.
+	/// enabled. The buttons' messages go to the play screen's controller; the custom games button
+	/// makes the player's custom game.
 	/// </summary>
 	internal sealed class EnterPlanetDialogue : MonoBehaviour, IChainListener, IInitialize
 	{
@@ -20,6 +21,9 @@ namespace Mothership
 
 		[Inject]
 		internal EnterPlanetController Controller { private get; set; }
+
+		[Inject]
+		internal Svelto.Command.ICommandFactory CommandFactory { private get; set; }
 
 		public void OnDependenciesInjected()
 		{
@@ -59,6 +63,11 @@ namespace Mothership
 		public void SetCustomGamesAvailability(GameModeAvailabilityState state)
 		{
 			customGamesButton.isEnabled = state == GameModeAvailabilityState.Enabled;
+		}
+
+		public void OnCustomGamesClicked()
+		{
+			CommandFactory.Build<JoinCustomGameCommand2>().Execute();
 		}
 
 		public void Listen(object message)

@@ -254,6 +254,8 @@ namespace GameServer
 					return Params(168, 1);
 				call.Account.CustomGame = new CustomGame { Leader = call.Account.Name };
 				call.Account.CustomGame.Members.Add(call.Account.Name);
+				// A new session's mode, which its leader may change: the normal one.
+				call.Account.CustomGame.Properties["#1458756347"] = "Normal";
 				return Params(168, 0);
 			});
 			On(ws, 144, call => call.Account.CustomGame == null ? Params(168, 0) : Params(168, 1, 169, call.Account.CustomGame.ToTable()));
@@ -582,16 +584,18 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The battle arena's settings, with the number types that the client unboxes.
+		/// The battle arena's settings, with the number types that the client unboxes: the team base's
+		/// and the crystal's models are a block each.
 		/// </summary>
 		static Hashtable ArenaSettings()
 		{
+			string block = Convert.ToBase64String(Robot.Build(0, string.Empty, Catalog.Block, 0, 0, 0).Cubes);
 			return Table(
 				"#1458743444", 0L,
 				"#1458743546", 0L,
 				"#1458743525", new object[0],
-				"#1458743502", string.Empty,
-				"#1458743349", string.Empty,
+				"#1458743502", block,
+				"#1458743349", block,
 				"#1458743320", 0L,
 				"#1458743310", new object[0],
 				"#1458743392", 0L,
