@@ -89,6 +89,9 @@ internal static partial class Program
 				case "click":
 					UICamera.Notify(Find(words[1]), "OnClick", null);
 					return 0;
+				case "submit":
+				case "as":
+					return ActSocial(words);
 				case "type":
 					Find(words[1]).GetComponent<UIInput>().value = words.Length > 2 ? words[2] : string.Empty;
 					return 0;
@@ -316,6 +319,7 @@ internal static partial class Program
 		Add("History", chatWindow, typeof(BetterUITextList), typeof(ChatHistoryView));
 		Add("Tag", chatWindow, typeof(UILabel), typeof(ChatChannelTagView));
 		View("Friends", social, typeof(FriendScreen));
+		BuildSocialViews(gui, social, chatWindow);
 		GameObject glass = Resources.Load<GameObject>(StringLookup.Lookup(1458715647));
 		glass.AddComponent<UISprite>();
 		Add("Prefabs", gui, typeof(PrefabsHolder)).GetComponent<PrefabsHolder>().prefabs = new[] { loading, socialGui, glass };

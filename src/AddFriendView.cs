@@ -22,9 +22,13 @@ internal sealed class AddFriendView : MonoBehaviour, IChainRoot, IChainListener
 		_controller = controller;
 	}
 
+	/// <summary>
+	/// What reaches the window before its installer has given it a presenter is not for it.
+	/// </summary>
 	public void Listen(object message)
 	{
-		_controller.OnGenericMessage(message);
+		if (_controller != null)
+			_controller.OnGenericMessage(message);
 	}
 
 	public void BroadcastDownGenericMessage(GenericComponentMessage message)
@@ -34,6 +38,6 @@ internal sealed class AddFriendView : MonoBehaviour, IChainRoot, IChainListener
 
 	public void BubbleUpGenericMessage(GenericComponentMessage message)
 	{
-		new SignalChain(transform).Send(message);
+		new BubbleSignal<IChainRoot>(transform.parent).Dispatch(message);
 	}
 }

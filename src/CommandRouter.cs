@@ -32,7 +32,7 @@ sealed class CommandRouter
         if (index != -1)
         {
             first = text.Substring(0, index);
-            rest = text.Substring(index + 1);
+            rest = text.Substring(index + StringLookup.Lookup(1458735671).Length);
         }
         else
         {

@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Builds the friend screen once its object arrives: the screen goes to its mediator, the friend
 /// list's view is registered with the GUI components, and the friend list section's view goes to a
-/// new friend list presenter.
+/// new friend list presenter; the screen starts closed.
 /// </summary>
 internal sealed class FriendScreenFactory : IGameObjectReceiver
 {
@@ -22,5 +22,6 @@ internal sealed class FriendScreenFactory : IGameObjectReceiver
 		Container.Inject(new FriendListViewInitializer());
 		IFriendSectionController friendList = Container.Inject(new FriendListPresenter());
 		friendList.SetView(friendScreen.GetComponentInChildren<FriendListView>(true));
+		friendScreen.HideMainPanel();
 	}
 }

@@ -315,6 +315,7 @@ internal sealed partial class MothershipCompositionRoot : ICompositionRoot, IUni
         container.BindSelf<WorldSwitchHandler>();
         container.BindSelf<ShortcutInputTicker>();
         container.BindSelf<ShortCutHandler>();
+        BindSocialServices(container);
     }
 
     void ICompositionRoot.OnContextCreated(UnityContext contextHolder)
@@ -338,6 +339,7 @@ internal sealed partial class MothershipCompositionRoot : ICompositionRoot, IUni
         // The social GUI's root is the first child of the built object, not the object itself.
         GameObject socialGuiRoot = container.Build<IGameObjectFactory>().Build(StringLookup.Lookup(1458702074)).transform.GetChild(0).gameObject;
         container.Inject(new SocialGuiBinder()).InitializeSocialGui(socialGuiRoot);
+        BuildSocial(container);
         installer.GetContextNotifier().NotifyFrameworkInitialized();
     }
 

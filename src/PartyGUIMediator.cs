@@ -79,6 +79,8 @@ internal sealed class PartyGUIMediator : IWaitForFrameworkDestruction, IWaitForF
         // Checks for a pending invite at start-up so an invite received while offline is still
         // shown.
         GetCurrentParty();
+        // The panel takes the style of the screen shown when it starts, as it does on each change.
+        OnPlayScreenHasChanged();
     }
 
     void HandlePartyStatusChanged(ref JoinSessionEvent value)

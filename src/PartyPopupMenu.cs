@@ -50,9 +50,9 @@ sealed class PartyPopupMenu : PopupMenuPresenter
 
     internal override void InitializeView(GenericPopupMenuView view)
     {
-        // The signal is created from the view's transform before base init, then the menu starts
-        // hidden.
-        partySignal = new BubbleSignal<CustomGamePartyGUIView>(view.transform);
+        // The signal goes to the panel that holds the view; it is created before base init, then
+        // the menu starts hidden.
+        partySignal = new BubbleSignal<IChainRoot>(view.transform.parent);
         base.InitializeView(view);
         HideMenu();
     }
@@ -128,5 +128,5 @@ sealed class PartyPopupMenu : PopupMenuPresenter
 
     string selectedPlayerName;
 
-    BubbleSignal<CustomGamePartyGUIView> partySignal;
+    BubbleSignal<IChainRoot> partySignal;
 }

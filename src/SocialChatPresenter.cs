@@ -722,13 +722,13 @@ internal abstract class SocialChatPresenter : IWaitForFrameworkDestruction, ICha
     internal void HandleInput(string input)
     {
         input = input.Trim();
-        // Blank input is ignored. Input with the command prefix drops its first character and goes
-        // to the command router, which assumes a one-character prefix.
+        // Blank input is ignored. Input with the command prefix drops the prefix and goes to the
+        // command router.
         if (input != string.Empty)
         {
             if (input.StartsWith(StringLookup.Lookup(1458746763)))
             {
-                ChatCommands.RunCommand(input.Substring(1));
+                ChatCommands.RunCommand(input.Substring(StringLookup.Lookup(1458746763).Length));
             }
             else
             {

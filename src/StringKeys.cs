@@ -19,12 +19,12 @@ internal sealed class StringKeys
 	public static string LOADING_TOKEN_ADD_FRIEND = StringLookup.Lookup(1458703218);
 	public static string CANCEL_ADD_FRIEND_BUTTON = StringLookup.Lookup(1458703241);
 	public static string ADD_FRIEND_BUTTON_NAME = StringLookup.Lookup(1458703274);
-	public static string ADD_FRIEND_SCREEN_NAME = StringLookup.Lookup(1458703308);
+	public static string ADD_FRIEND_SCREEN_NAME = StringLookup.Lookup(1458703200);
 	public static string ADD_FRIEND_CONFIRM_BUTTON = StringLookup.Lookup(1458703339);
 
 	internal sealed class FriendsList
 	{
-		public static string FRIENDS_LIST_NAME = StringLookup.Lookup(1458758665);
+		public static string FRIENDS_LIST_NAME = StringLookup.Lookup(1458703308);
 	}
 
 	internal sealed class customMessageComponent

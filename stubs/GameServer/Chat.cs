@@ -49,7 +49,7 @@ namespace GameServer
 				foreach (string member in channel.Members)
 				{
 					Account other = GetAccount(member);
-					if (!other.BlockedNames.Contains(call.Account.Name))
+					if (other != call.Account && !other.BlockedNames.Contains(call.Account.Name))
 						Send(other, chat, 1, Params(3, channel.Name, 1, channel.Type, 5, call.Account.Name, 2, call.Name(2)));
 				}
 				return None;

@@ -6,7 +6,7 @@ namespace Robocraft.GUI
 {
     /// <summary>
     /// A popup menu of pooled item rows. A click on a row reaches the controller as ButtonClicked
-    /// from the row's option name; every other message that reaches the menu goes to the
+    /// from the row's button name; every other message that reaches the menu goes to the
     /// controller too.
     /// </summary>
     internal sealed class GenericPopupMenuView : MonoBehaviour, IChainRoot, IChainListener, IGenericMessageDispatcher
@@ -80,15 +80,15 @@ namespace Robocraft.GUI
         {
             item.transform.parent = itemTable != null ? itemTable.transform : transform;
             item.transform.localScale = Vector3.one;
-            item.name = optionTitle;
+            item.name = buttonText;
             UILabel label = item.GetComponentInChildren<UILabel>();
             if (label != null)
             {
-                label.text = buttonText;
+                label.text = optionTitle;
             }
             UIEventListener.Get(item).onClick = delegate
             {
-                controller.OnComponentMessage(new GenericComponentMessage(MessageType.ButtonClicked, string.Empty, optionTitle));
+                controller.OnComponentMessage(new GenericComponentMessage(MessageType.ButtonClicked, string.Empty, buttonText));
             };
             item.SetActive(true);
             items.Add(item);

@@ -23,14 +23,24 @@ namespace Robocraft.GUI
             textEntry.isSelected = focused;
         }
 
+        /// <summary>
+        /// A copy of a template keeps the template's callbacks on its input beside its own; the
+        /// template, which no controller drives, lets them pass.
+        /// </summary>
         private void OnTextChanged()
         {
-            (component as TextEntryController).NotifyTextChanged(textEntry.value);
+            if (component != null)
+            {
+                (component as TextEntryController).NotifyTextChanged(textEntry.value);
+            }
         }
 
         private void OnTextSubmitted()
         {
-            (component as TextEntryController).SubmitText(textEntry.value);
+            if (component != null)
+            {
+                (component as TextEntryController).SubmitText(textEntry.value);
+            }
         }
 
         private void OnSelect(bool selected)
