@@ -28,7 +28,7 @@ internal static partial class Program
 		Fill(history.GetComponent<BetterUITextList>(), "textLabel", Add("Text", history, typeof(UILabel)).GetComponent<UILabel>());
 
 		foreach (string title in new[] { "#SocialGUI_FriendsSectionTitle.SMALL", "#SocialGUI_ClanSectionTitle.SMALL" })
-			Binder(Add(title, social, typeof(UIButton), typeof(BoxCollider)), typeof(NamedButtonInstaller));
+			Binder(Add(title, social, typeof(UIButton), typeof(BoxCollider)), typeof(NamedComponentInstaller));
 
 		// The friend screen: the list, whose rows and headers are built from templates kept hidden,
 		// and the add friend window, whose parts the installer builds beside their templates.
@@ -145,7 +145,7 @@ internal static partial class Program
 			"popupItemTemplate", item,
 			"itemTable", Add("Items", menu, typeof(UITable)).GetComponent<UITable>());
 		foreach (string button in buttons)
-			Binder(Add(button, menu, typeof(UIButton), typeof(BoxCollider)), typeof(NamedButtonInstaller));
+			Binder(Add(button, menu, typeof(UIButton), typeof(BoxCollider)), typeof(NamedComponentInstaller));
 		if (type != Robocraft.GUI.PopupMenuType.Party)
 			Binder(menu, typeof(PopupMenuInstaller));
 	}

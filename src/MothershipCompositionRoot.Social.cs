@@ -15,13 +15,16 @@ internal sealed partial class MothershipCompositionRoot
         container.BindSelf<GroupInvitePresenter>();
         container.BindSelf<ErrorLabelPresenter>();
         container.BindSelf<fw>();
+        container.BindSelf<ViewRegistryInitializer>();
     }
 
     /// <summary>
-    /// Built once the hub is bound: the chat's channel commands register themselves.
+    /// Built once the hub is bound, before the social GUI: the chat's channel commands and the
+    /// lists that the clan screen builds by name register themselves.
     /// </summary>
     private static void BuildSocial(IContainer container)
     {
         container.Build<ConsoleCommandSetup>();
+        container.Build<ViewRegistryInitializer>();
     }
 }

@@ -341,8 +341,8 @@ internal sealed partial class MothershipCompositionRoot : ICompositionRoot, IUni
         ErrorReporter.pde(container.Build<IGameObjectFactory>());
         // The social GUI's root is the first child of the built object, not the object itself.
         GameObject socialGuiRoot = container.Build<IGameObjectFactory>().Build(StringLookup.Lookup(1458702074)).transform.GetChild(0).gameObject;
-        container.Inject(new SocialGuiBinder()).InitializeSocialGui(socialGuiRoot);
         BuildSocial(container);
+        container.Inject(new SocialGuiBinder()).InitializeSocialGui(socialGuiRoot);
         installer.GetContextNotifier().NotifyFrameworkInitialized();
     }
 

@@ -67,6 +67,13 @@ namespace GameServer
 			On(social, 11, JoinParty);
 			On(social, 12, call =>
 			{
+				// The parties that invited the player hear that the invitee is gone.
+				foreach (Party party in call.Account.PartyInvites)
+				{
+					party.Status.Remove(call.Account.Name);
+					foreach (Account member in Members(party, call.Account))
+						Send(member, social, 11, Params(1, call.Account.Name));
+				}
 				call.Account.PartyInvites.Clear();
 				return None;
 			});
@@ -426,7 +433,7 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Joins the party of the latest invite; its members hear of the new member.
+		/// Joins the party of the latest invite; its members hear of the new member, and that it is ready.
 		/// </summary>
 		Dictionary<byte, object> JoinParty(Call call)
 		{
@@ -441,7 +448,11 @@ namespace GameServer
 			party.Status[account.Name] = 1;
 			account.Party = party;
 			foreach (Account member in Members(party, account))
+			{
 				Send(member, Service.Social, 10, Params(15, PartyMember(party, account.Name)));
+				// The inviter, who holds the invitee since the invite, hears that it is ready.
+				Send(member, Service.Social, 12, Params(1, account.Name, 3, 1));
+			}
 			return PartyParams(party);
 		}
 

@@ -3,8 +3,9 @@ using UnityEngine;
 namespace Svelto.SignalChain
 {
     /// <summary>
-    /// Sends a message up from a transform to the nearest component of type T found on it or on
-    /// one of its parents, which listens to it. Nothing happens when there is none.
+    /// Sends a message up from a transform to the nearest object, it or one of its parents, that
+    /// holds a component of type T; each such component of it listens to it. Nothing happens when
+    /// there is none.
     /// </summary>
     public class BubbleSignal<T> where T : class
     {
@@ -14,8 +15,8 @@ namespace Svelto.SignalChain
         }
 
         /// <summary>
-        /// Both forms reach the nearest T alone; a T that is an IChainRoot broadcasts down again what
-        /// it wants.
+        /// Both forms reach the nearest object's Ts alone; a T that is an IChainRoot broadcasts down
+        /// again what it wants.
         /// </summary>
         public void Dispatch<M>(M message)
         {
@@ -31,13 +32,16 @@ namespace Svelto.SignalChain
         {
             for (Transform current = _from; current != null; current = current.parent)
             {
-                T target = current.GetComponent<T>();
+                T[] targets = current.GetComponents<T>();
 
-                if (target != null)
+                if (targets.Length > 0)
                 {
-                    IChainListener listener = target as IChainListener;
-                    if (listener != null)
-                        listener.Listen(message);
+                    foreach (T target in targets)
+                    {
+                        IChainListener listener = target as IChainListener;
+                        if (listener != null)
+                            listener.Listen(message);
+                    }
 
                     return;
                 }

@@ -36,7 +36,7 @@ namespace Mothership.GUI.Clan
 
 		public void BubbleUpGenericMessage(GenericComponentMessage message)
 		{
-			new SignalChain(transform).Send(message);
+			new BubbleSignal<IChainRoot>(transform.parent).Dispatch(message);
 		}
 	}
 }

@@ -4,11 +4,11 @@ using UnityEngine;
 namespace Mothership.GUI.Clan
 {
 	/// <summary>
-	/// The clan avatar's upload panel: the clan messages that reach it go to its uploader, which
-	/// lets the player pick an image; the picked image shows in the preview, and the panel tells
+	/// The clan avatar's upload panel: the clan messages that reach it, its upload button's among
+	/// them, go to its uploader, which lets the player pick an image; the picked image shows in the preview, and the panel tells
 	/// the clan screen above it that an avatar was selected.
 	/// </summary>
-	internal sealed class UploadAvatarView : MonoBehaviour, IChainListener
+	internal sealed class UploadAvatarView : MonoBehaviour, IChainRoot, IChainListener
 	{
 		public UITexture avatarPreview;
 
@@ -38,7 +38,7 @@ namespace Mothership.GUI.Clan
 		{
 			if (avatarPreview != null)
 				avatarPreview.mainTexture = avatar;
-			new BubbleSignal<IChainRoot>(transform).Dispatch(new SocialMessage(SocialMessageType.CreateClanAvatarChanged, string.Empty, avatar.EncodeToJPG()));
+			new BubbleSignal<IChainRoot>(transform.parent).Dispatch(new SocialMessage(SocialMessageType.CreateClanAvatarChanged, string.Empty, avatar.EncodeToJPG()));
 		}
 	}
 }
