@@ -179,6 +179,8 @@ internal static partial class Program
 		// The garage's row of robot slots, built from the slot template.
 		GameObject gui = Add("GUI", root);
 		GameObject garage = Add("Garage", gui, typeof(Mothership.GarageView));
+		// The garage shows when the start enters its screen, which is then the current one.
+		garage.SetActive(false);
 		GameObject slot = Add("SlotTemplate", garage, typeof(Mothership.GarageSlot));
 		slot.SetActive(false);
 		Fill(slot.GetComponent<Mothership.GarageSlot>(),
