@@ -97,6 +97,73 @@ internal static partial class Program
 		browser.panel.SetActive(false);
 		Fill(selection.GetComponent<AvatarSelectionView>(), "fileBrowser", browser);
 		selection.SetActive(false);
+		BuildClanViews(gui, social);
+	}
+
+	/// <summary>
+	/// The clan screen, whose sections its factory builds from the prefabs that a holder registers:
+	/// creation, with the name, the avatar's upload and its file browser, the create button and the
+	/// error label; the clan shown, with its buttons and the invite window; the search, with its
+	/// text entry, button and list; and the invitations.
+	/// </summary>
+	static void BuildClanViews(GameObject gui, GameObject social)
+	{
+		GameObject clan = View("Clan", social, typeof(ClanScreen));
+		ClanScreen screen = clan.GetComponent<ClanScreen>();
+		screen.ClanMainContainer = screen.mainPanel;
+		screen.tabLabels = new[] { ClanButton("Tab0", clan, Mothership.SocialMessageType.SelectTab1).AddComponent<UILabel>(), ClanButton("Tab1", clan, Mothership.SocialMessageType.SelectTab2).AddComponent<UILabel>() };
+		ClanButton("Back", screen.singleTabHeader, Mothership.SocialMessageType.SingleTabOnTopBackClicked);
+		screen.tabHighlights = new[] { Add("Highlight0", clan), Add("Highlight1", clan) };
+		screen.mainPanel.SetActive(false);
+		Binder(clan, typeof(ClanScreenFactory));
+
+		GameObject create = Resources.Load<GameObject>("ClanEditEmblemView");
+		create.AddComponent<Mothership.CreateClanView>();
+		Labels(create, "errorLabel");
+		Add("Name", create, typeof(UIInput)).AddComponent<Mothership.DispatchClanMessageOnChange>().messageType = Mothership.SocialMessageType.CreateClanNameChanged;
+		ClanButton("Create", create, Mothership.SocialMessageType.CreateClanButtonClicked);
+		GameObject avatar = View("Avatar", create, typeof(FileBrowser));
+		avatar.GetComponent<FileBrowser>().panel.SetActive(false);
+		Fill(avatar.AddComponent<Mothership.GUI.Clan.UploadAvatarView>(), "avatarPreview", Add("Preview", avatar, typeof(UITexture)).GetComponent<UITexture>());
+		ClanButton("UploadAvatar", avatar, Mothership.SocialMessageType.CreateClanUploadAvatarClicked);
+
+		GameObject yours = Resources.Load<GameObject>("ClanBackgroundEmblemEditView");
+		yours.AddComponent<Mothership.YourClanView>();
+		yours.AddComponent<YourClanEditingView>();
+		Fill(yours.GetComponent<Mothership.YourClanView>(),
+			"leaveButton", Add("LeaveClan", yours, typeof(UIButton), typeof(BoxCollider)),
+			"joinButton", Add("JoinClan", yours, typeof(UIButton), typeof(BoxCollider)),
+			"inviteButton", Add("InviteToClan", yours, typeof(UIButton), typeof(BoxCollider)));
+		GameObject invite = Add("ClanInvitation", yours, typeof(Mothership.GUI.Clan.ClanInvitationView));
+		Buttons(invite, "inviteClanButton", "closeClanInvitationButton", "dismissSuccesfulPopupButton");
+		Labels(invite, "errorLabel");
+		TextEntry(invite, "playerNameTextField");
+		Binder(invite, typeof(ClanInvitationViewInitializer));
+
+		GameObject search = Resources.Load<GameObject>("ClanLayer1EmblemEditView");
+		search.AddComponent<Mothership.SearchClansView>();
+		View("ClanList", search, typeof(Robocraft.GUI.ClanSearchListComponentView));
+		GameObject rowTemplate = Row("Clan", search, "Open");
+		rowTemplate.SetActive(false);
+		Fill(search.GetComponent<Mothership.SearchClansView>(), "clanListItemTemplate", rowTemplate);
+		GameObject searchText = Add(StringLookup.Lookup(1458713479), search, typeof(UIInput), typeof(Robocraft.GUI.GenericTextEntryComponentView));
+		Fill(searchText.GetComponent<Robocraft.GUI.GenericTextEntryComponentView>(), "textEntry", searchText.GetComponent<UIInput>());
+		Binder(searchText, typeof(NamedComponentInstaller));
+		Binder(Add(StringLookup.Lookup(1458713499), search, typeof(UIButton), typeof(BoxCollider)), typeof(NamedComponentInstaller));
+
+		GameObject invites = Resources.Load<GameObject>("ClanPreviewEmblemView");
+		invites.AddComponent<Mothership.ClanInvitesView>();
+		Add("ClanPrefabs", gui, typeof(PrefabsHolder)).GetComponent<PrefabsHolder>().prefabs = new[] { create, yours, search, invites };
+	}
+
+	/// <summary>
+	/// A button that sends the clan message of the type up to the clan screen.
+	/// </summary>
+	static GameObject ClanButton(string name, GameObject parent, Mothership.SocialMessageType message)
+	{
+		GameObject button = Add(name, parent, typeof(BoxCollider));
+		button.AddComponent<Mothership.DispatchClanMessageOnClick>().messageType = message;
+		return button;
 	}
 
 	/// <summary>
