@@ -112,6 +112,7 @@ public class SocialTests
             hub.container.BindSelf<ClanScreenPresenter>();
             hub.container.BindSelf<ErrorLabelPresenter>();
             hub.container.BindSelf<fw>();
+            hub.container.BindSelf<ViewRegistryInitializer>();
             Mothership.CreateClanView create = hub.Prefab<Mothership.CreateClanView>("ClanEditEmblemView");
             Robocraft.GUI.GenericTextLabelComponentView error = hub.New<Robocraft.GUI.GenericTextLabelComponentView>("Error", create.gameObject);
             error.label = error.gameObject.AddComponent<UILabel>();
@@ -124,7 +125,9 @@ public class SocialTests
             yours.joinButton = hub.New<UIButton>("Join", yours.gameObject).gameObject;
             yours.inviteButton = hub.New<UIButton>("Invite", yours.gameObject).gameObject;
             Mothership.SearchClansView search = hub.Prefab<Mothership.SearchClansView>("ClanLayer1EmblemEditView");
-            hub.New<Robocraft.GUI.GenericListComponentView>("List", search.gameObject);
+            Robocraft.GUI.ClanSearchListComponentView clans = hub.New<Robocraft.GUI.ClanSearchListComponentView>("List", search.gameObject);
+            clans.loadMoreButton = new GameObject("LoadMore");
+            clans.listContainer = clans.transform;
             search.clanListItemTemplate = hub.New<Row>("Row", search.gameObject).gameObject;
             hub.Prefab<Mothership.ClanInvitesView>("ClanPreviewEmblemView");
             ClanScreen screen = hub.New<ClanScreen>("ClanScreen", hub.root);
@@ -135,6 +138,7 @@ public class SocialTests
             screen.tabLabels = new[] { hub.New<UILabel>("Tab1", screen.gameObject), hub.New<UILabel>("Tab2", screen.gameObject) };
             screen.tabHighlights = new[] { screen.tabLabels[0].gameObject, screen.tabLabels[1].gameObject };
             hub.Inject();
+            hub.container.Build<ViewRegistryInitializer>();
             hub.container.Inject(new ClanScreenFactory()).ReceiveGameObject(screen.gameObject);
             create = screen.GetComponentInChildren<Mothership.CreateClanView>(true);
             yours = screen.GetComponentInChildren<Mothership.YourClanView>(true);
