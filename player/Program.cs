@@ -89,6 +89,9 @@ internal static partial class Program
 				case "click":
 					UICamera.Notify(Find(words[1]), "OnClick", null);
 					return 0;
+				case "submit":
+				case "as":
+					return ActSocial(words);
 				case "type":
 					Type(Find(words[1]), words.Length > 2 ? words[2] : string.Empty);
 					return 0;
@@ -177,6 +180,8 @@ internal static partial class Program
 		// The garage's row of robot slots, built from the slot template.
 		GameObject gui = Add("GUI", root);
 		GameObject garage = Add("Garage", gui, typeof(Mothership.GarageView));
+		// The garage shows when the start enters its screen, which is then the current one.
+		garage.SetActive(false);
 		GameObject slot = Add("SlotTemplate", garage, typeof(Mothership.GarageSlot));
 		slot.SetActive(false);
 		Fill(slot.GetComponent<Mothership.GarageSlot>(),
@@ -319,6 +324,7 @@ internal static partial class Program
 		Add("History", chatWindow, typeof(BetterUITextList), typeof(ChatHistoryView));
 		Add("Tag", chatWindow, typeof(UILabel), typeof(ChatChannelTagView));
 		View("Friends", social, typeof(FriendScreen));
+		BuildSocialViews(gui, social, chatWindow);
 		GameObject glass = Resources.Load<GameObject>(StringLookup.Lookup(1458715647));
 		glass.AddComponent<UISprite>();
 		Add("Prefabs", gui, typeof(PrefabsHolder)).GetComponent<PrefabsHolder>().prefabs = new[] { loading, socialGui, glass };
