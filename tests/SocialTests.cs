@@ -217,16 +217,23 @@ public class SocialTests
         {
             hub.server.On("social", 11, request => Params());
             hub.container.BindSelf<PartyGUIMediator>();
+            hub.container.BindSelf<GameObjectPool>();
             hub.container.BindSelf<AvatarCatalogService>();
             hub.container.Bind<Svelto.Observer.Observable<JoinSessionEvent>>().AsSingle<EventDispatcher3>();
             hub.container.BindSelf<PlayerEventObserver>();
             Mothership.GUI.Party.PartyGUIView party = new GameObject("Party").AddComponent<Mothership.GUI.Party.PartyGUIView>();
             party.transform.SetParent(hub.root.transform, false);
+            // The panel shows on the screen shown when it starts, as the hub's styles have it.
+            party.styles = new[] { new Mothership.GUI.Party.PartyGUIStyle { context = hub.screens.GetCurrentScreen() } };
+            party.panelBounds = hub.New<UIWidget>("Bounds", party.gameObject);
             PartyInvitationDialogView dialog = hub.New<PartyInvitationDialogView>("Invitation", party.gameObject);
             dialog.inviterNameLabel = hub.New<UILabel>("Name", dialog.gameObject);
             dialog.inviterAvatar = hub.New<UITexture>("Avatar", dialog.gameObject);
             hub.New<ButtonTypeBroadcaster>("Accept", dialog.gameObject).buttonType = ButtonType.AcceptPlatoonInvite;
             dialog.gameObject.SetActive(false);
+            Robocraft.GUI.GenericPopupMenuView menu = hub.New<Robocraft.GUI.GenericPopupMenuView>("Menu", party.gameObject);
+            menu.popupItemTemplate = new GameObject("Item");
+            menu.itemTable = hub.New<UITable>("Items", menu.gameObject);
             hub.container.Inject(new PartyGUIFactory()).ReceiveGameObject(party.gameObject);
             hub.Inject();
             hub.Frames();
