@@ -90,10 +90,10 @@ internal static partial class Program
 					UICamera.Notify(Find(words[1]), "OnClick", null);
 					return 0;
 				case "submit":
-					Find(words[1]).GetComponent<UIInput>().Submit();
-					return 0;
+				case "as":
+					return ActSocial(words);
 				case "type":
-					Find(words[1]).GetComponent<UIInput>().value = words.Length > 2 ? words[2] : string.Empty;
+					Type(Find(words[1]), words.Length > 2 ? words[2] : string.Empty);
 					return 0;
 			}
 			Console.WriteLine("> unknown action: " + action);
@@ -119,8 +119,9 @@ internal static partial class Program
 			return;
 		string line = new string(' ', depth * 2) + t.name;
 		foreach (UILabel label in t.GetComponents<UILabel>())
-			if (label.enabled && label.isVisible && label.text.Length > 0)
+			if (label.enabled && label.isVisible && !string.IsNullOrEmpty(label.text))
 				line += ": \"" + label.text + "\"";
+		line += Value(t);
 		Console.WriteLine(line);
 		foreach (Transform child in t)
 			Print(child, depth + 1);
@@ -179,6 +180,8 @@ internal static partial class Program
 		// The garage's row of robot slots, built from the slot template.
 		GameObject gui = Add("GUI", root);
 		GameObject garage = Add("Garage", gui, typeof(Mothership.GarageView));
+		// The garage shows when the start enters its screen, which is then the current one.
+		garage.SetActive(false);
 		GameObject slot = Add("SlotTemplate", garage, typeof(Mothership.GarageSlot));
 		slot.SetActive(false);
 		Fill(slot.GetComponent<Mothership.GarageSlot>(),
@@ -295,6 +298,7 @@ internal static partial class Program
 		// The paint tool's palette of the build mode.
 		Add("PaintTool", gui, typeof(PaintToolView)).SetActive(false);
 		BuildShopViews(gui);
+		BuildSettingsViews(gui);
 		// The prefabs that the hub builds by name and looks into, which the scene's holder registers
 		// with the factory: the loading screen, shown when a loading starts; the social GUI, whose
 		// first child holds its view, the chat window, which the chat's factory wires, and the friend
@@ -321,10 +325,13 @@ internal static partial class Program
 		Add("History", chatWindow, typeof(BetterUITextList), typeof(ChatHistoryView));
 		Add("Tag", chatWindow, typeof(UILabel), typeof(ChatChannelTagView));
 		View("Friends", social, typeof(FriendScreen));
+		BuildSocialViews(gui, social, chatWindow);
 		GameObject glass = Resources.Load<GameObject>(StringLookup.Lookup(1458715647));
 		glass.AddComponent<UISprite>();
 		Add("Prefabs", gui, typeof(PrefabsHolder)).GetComponent<PrefabsHolder>().prefabs = new[] { loading, socialGui, glass };
+		BuildBattleViews(gui);
 		root.SetActive(true);
+		gui.transform.Find("CustomGame").gameObject.SetActive(false); // its options built, hidden till shown
 	}
 
 	/// <summary>
@@ -338,6 +345,7 @@ internal static partial class Program
 		root.AddComponent<MainSimulationContextHolderLoader>();
 		Add("Main Camera", root, typeof(Camera), typeof(Simulation.SimulationCamera)).tag = "MainCamera";
 		Add("Minimap", root, typeof(MinimapView));
+		Add("Music", root, typeof(MusicManager));
 		// The spawn points of each team's start and of the test mode's enemies: a holder of each
 		// type, with its points as children, where the battle server has them.
 		for (int type = 0; type < 3; type++)
@@ -354,7 +362,7 @@ internal static partial class Program
 		// registers with the factory: the social panel, whose view is its first child, and the
 		// loading screen.
 		GameObject social = Resources.Load<GameObject>(StringLookup.Lookup(1458702074));
-		Add("Social", social, typeof(Mothership.GUI.Social.SocialGUIView));
+		BuildBattleChat(Add("Social", social, typeof(Mothership.GUI.Social.SocialGUIView)));
 		GameObject loading = Resources.Load<GameObject>(StringLookup.Lookup(1458754814));
 		LoadingScreen(loading);
 		Add("Prefabs", Add("Interface", root), typeof(PrefabsHolder)).GetComponent<PrefabsHolder>().prefabs = new[] { social, loading };

@@ -268,7 +268,7 @@ internal sealed partial class MothershipCompositionRoot : ICompositionRoot, IUni
         container.Bind<NetworkCommandBinder>().AsSingle<NetworkClientStarter>();
         container.Bind<INetworkCommandDispatcher>().AsSingle<NetworkCommandDispatcher>();
         container.BindSelf<ConnectionIdRegistry>();
-        container.Bind<NetworkSessionInfo>().AsSingle<ClanDataRequestStarter>();
+        container.Bind<NetworkSessionInfo>().AsSingle<FrameEventRelay>();
 
         // Rewards, crates, leagues, clans and the other screens of the start.
         container.BindSelf<CrateScreenPresenter>();
@@ -317,7 +317,10 @@ internal sealed partial class MothershipCompositionRoot : ICompositionRoot, IUni
         container.BindSelf<WorldSwitchHandler>();
         container.BindSelf<ShortcutInputTicker>();
         container.BindSelf<ShortCutHandler>();
+        BindBattleServices(container);
         BindShop(container);
+        BindSettings(container);
+        BindSocialServices(container);
     }
 
     void ICompositionRoot.OnContextCreated(UnityContext contextHolder)
@@ -342,6 +345,7 @@ internal sealed partial class MothershipCompositionRoot : ICompositionRoot, IUni
         ErrorReporter.pde(container.Build<IGameObjectFactory>());
         // The social GUI's root is the first child of the built object, not the object itself.
         GameObject socialGuiRoot = container.Build<IGameObjectFactory>().Build(StringLookup.Lookup(1458702074)).transform.GetChild(0).gameObject;
+        BuildSocial(container);
         container.Inject(new SocialGuiBinder()).InitializeSocialGui(socialGuiRoot);
         installer.GetContextNotifier().NotifyFrameworkInitialized();
     }

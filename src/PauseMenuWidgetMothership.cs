@@ -4,11 +4,25 @@ using UnityEngine;
 
 /// <summary>
 /// The pause menu outside a battle. It shows the layout of the context it is opened in, and a
-/// dialog that confirms quitting. It registers itself with the hub's pause menu, which its buttons
-/// reach.
+/// dialog that confirms quitting. It registers itself with the hub's pause screen, which takes its
+/// buttons.
 /// </summary>
 internal sealed class PauseMenuWidgetMothership : MonoBehaviour, IGuiWidget, IInitialize, IChainListener
 {
+	[Inject]
+	internal GameContextRoot PauseMenu { private get; set; }
+
+	public void OnDependenciesInjected()
+	{
+		PauseMenu.RegisterWidget(this);
+	}
+
+	public void Listen(object message)
+	{
+		if (message is ButtonType)
+			PauseMenu.HandleButton((ButtonType)message);
+	}
+
 	/// <summary>
 	/// The contexts, each the index of its layout in layouts.
 	/// </summary>
@@ -21,22 +35,6 @@ internal sealed class PauseMenuWidgetMothership : MonoBehaviour, IGuiWidget, IIn
 	public GameObject[] layouts;
 
 	public GameObject confirmQuitDialog;
-
-	[Inject]
-	internal GameContextRoot PauseMenu { private get; set; }
-
-	public void OnDependenciesInjected()
-	{
-		PauseMenu.RegisterWidget(this);
-	}
-
-	public void Listen(object message)
-	{
-		if (message is ButtonType)
-		{
-			PauseMenu.HandleButton((ButtonType)message);
-		}
-	}
 
 	public void Show(MenuContext context)
 	{

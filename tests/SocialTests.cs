@@ -112,6 +112,7 @@ public class SocialTests
             hub.container.BindSelf<ClanScreenPresenter>();
             hub.container.BindSelf<ErrorLabelPresenter>();
             hub.container.BindSelf<fw>();
+            hub.container.BindSelf<ViewRegistryInitializer>();
             Mothership.CreateClanView create = hub.Prefab<Mothership.CreateClanView>("ClanEditEmblemView");
             Robocraft.GUI.GenericTextLabelComponentView error = hub.New<Robocraft.GUI.GenericTextLabelComponentView>("Error", create.gameObject);
             error.label = error.gameObject.AddComponent<UILabel>();
@@ -124,7 +125,9 @@ public class SocialTests
             yours.joinButton = hub.New<UIButton>("Join", yours.gameObject).gameObject;
             yours.inviteButton = hub.New<UIButton>("Invite", yours.gameObject).gameObject;
             Mothership.SearchClansView search = hub.Prefab<Mothership.SearchClansView>("ClanLayer1EmblemEditView");
-            hub.New<Robocraft.GUI.GenericListComponentView>("List", search.gameObject);
+            Robocraft.GUI.ClanSearchListComponentView clans = hub.New<Robocraft.GUI.ClanSearchListComponentView>("List", search.gameObject);
+            clans.loadMoreButton = new GameObject("LoadMore");
+            clans.listContainer = clans.transform;
             search.clanListItemTemplate = hub.New<Row>("Row", search.gameObject).gameObject;
             hub.Prefab<Mothership.ClanInvitesView>("ClanPreviewEmblemView");
             ClanScreen screen = hub.New<ClanScreen>("ClanScreen", hub.root);
@@ -135,6 +138,7 @@ public class SocialTests
             screen.tabLabels = new[] { hub.New<UILabel>("Tab1", screen.gameObject), hub.New<UILabel>("Tab2", screen.gameObject) };
             screen.tabHighlights = new[] { screen.tabLabels[0].gameObject, screen.tabLabels[1].gameObject };
             hub.Inject();
+            hub.container.Build<ViewRegistryInitializer>();
             hub.container.Inject(new ClanScreenFactory()).ReceiveGameObject(screen.gameObject);
             create = screen.GetComponentInChildren<Mothership.CreateClanView>(true);
             yours = screen.GetComponentInChildren<Mothership.YourClanView>(true);
@@ -213,16 +217,23 @@ public class SocialTests
         {
             hub.server.On("social", 11, request => Params());
             hub.container.BindSelf<PartyGUIMediator>();
+            hub.container.BindSelf<GameObjectPool>();
             hub.container.BindSelf<AvatarCatalogService>();
             hub.container.Bind<Svelto.Observer.Observable<JoinSessionEvent>>().AsSingle<EventDispatcher3>();
             hub.container.BindSelf<PlayerEventObserver>();
             Mothership.GUI.Party.PartyGUIView party = new GameObject("Party").AddComponent<Mothership.GUI.Party.PartyGUIView>();
             party.transform.SetParent(hub.root.transform, false);
+            // The panel shows on the screen shown when it starts, as the hub's styles have it.
+            party.styles = new[] { new Mothership.GUI.Party.PartyGUIStyle { context = hub.screens.GetCurrentScreen() } };
+            party.panelBounds = hub.New<UIWidget>("Bounds", party.gameObject);
             PartyInvitationDialogView dialog = hub.New<PartyInvitationDialogView>("Invitation", party.gameObject);
             dialog.inviterNameLabel = hub.New<UILabel>("Name", dialog.gameObject);
             dialog.inviterAvatar = hub.New<UITexture>("Avatar", dialog.gameObject);
             hub.New<ButtonTypeBroadcaster>("Accept", dialog.gameObject).buttonType = ButtonType.AcceptPlatoonInvite;
             dialog.gameObject.SetActive(false);
+            Robocraft.GUI.GenericPopupMenuView menu = hub.New<Robocraft.GUI.GenericPopupMenuView>("Menu", party.gameObject);
+            menu.popupItemTemplate = new GameObject("Item");
+            menu.itemTable = hub.New<UITable>("Items", menu.gameObject);
             hub.container.Inject(new PartyGUIFactory()).ReceiveGameObject(party.gameObject);
             hub.Inject();
             hub.Frames();

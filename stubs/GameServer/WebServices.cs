@@ -42,8 +42,10 @@ namespace GameServer
 			// The colour batches that prebuilt robots are painted with: the palette's colours, in two
 			// orders, so that new colours pick the batch not picked last.
 			On(ws, 37, call => Params(1, "[[0,1,2],[1,2,0]]"));
-			On(ws, 47, call => Params(57, new Dictionary<string, Hashtable>()));
-			On(ws, 137, call => Params(158, new Dictionary<string, Hashtable>()));
+			// The weapon stats (of the game data, and again of the brawl's): the starting robot's laser
+			// and the cloak module, whose stats every battle reads, each with the stats' defaults.
+			On(ws, 47, call => Params(57, WeaponStats()));
+			On(ws, 137, call => Params(158, WeaponStats()));
 			On(ws, 51, call => Params(61, Table("rechargeRate", 1f, "chargePerRating", 0.1f)));
 			On(ws, 138, call => Params(159, Table("rechargeRate", 1f, "chargePerRating", 0.1f)));
 			On(ws, 52, call => Params(63, new string[0], 121, "{}", 128, "{}"));
@@ -66,8 +68,13 @@ namespace GameServer
 			On(ws, 117, call => Params(137, Catalog.ScoreMultipliers()));
 			On(ws, 118, call => Params(138, new[] { 100, 200, 250, 300, 400, 500, 600, 650, 700, 750 }));
 			On(ws, 133, call => Params(133, 1f));
-			On(ws, 134, call => Params(152, Table("v216", true, "v217", 0, "v218", 0), 153, new Hashtable()));
-			On(ws, 135, call => Params(154, 1));
+			// This season's brawl, open to all: a team deathmatch with no cube excluded.
+			On(ws, 134, call => Params(152, Table("v216", false, "v217", 1, "v218", 1), 153, Table("va", string.Empty, "v9", string.Empty, "vb", string.Empty, "v165", string.Empty,
+				"v152", "TeamDeathmatch", "v138", new string[0], "v156", new string[0], "vi", 0, "v6", 10000, "v160", 1f, "v150", 0,
+				"v147", "Brawl 1", "v139", string.Empty, "v131", new string[0], "v127", new string[0][])));
+			// The brawl takes the selected robot when it passes validation (CanPlayBrawl), else its cubes
+			// aren't allowed (CubeIDNotAllowed).
+			On(ws, 135, call => Params(154, IsSelectedRobotValid(call.Account) ? 0 : 4));
 			On(ws, 140, call => Params(162, new Dictionary<string, string>()));
 			On(ws, 141, call => Params(163, false));
 			// The ranked and casual ratings of the players named, or of the player asking when none is.
@@ -226,7 +233,7 @@ namespace GameServer
 				robot.ControlOptions = call.Get<bool[]>(60, robot.ControlOptions);
 				return none;
 			});
-			On(ws, 102, call => Params(111, call.Account.Garage.Exists(r => r.Id == call.Account.SelectedRobot && Validate(call.Account, r.Cubes) == null)));
+			On(ws, 102, call => Params(111, IsSelectedRobotValid(call.Account)));
 
 			// Cubes and currency: the inventory, the wallet, forging (buying cubes) and recycling.
 			On(ws, 16, call =>
@@ -279,6 +286,8 @@ namespace GameServer
 					return Params(168, 1);
 				call.Account.CustomGame = new CustomGame { Leader = call.Account.Name };
 				call.Account.CustomGame.Members.Add(call.Account.Name);
+				// A new session's mode, which its leader may change: the normal one.
+				call.Account.CustomGame.Properties["#1458756347"] = "Normal";
 				return Params(168, 0);
 			});
 			On(ws, 144, call => call.Account.CustomGame == null ? Params(168, 0) : Params(168, 1, 169, call.Account.CustomGame.ToTable()));
@@ -436,6 +445,19 @@ namespace GameServer
 		}
 
 		const string NotEnoughCubes = "Not enough cubes of type ";
+
+		static Dictionary<string, Hashtable> WeaponStats()
+		{
+			return new Dictionary<string, Hashtable> { { "LaserCannon", Table("Small", new Hashtable()) }, { "CloakModule", Table("Medium", new Hashtable()) } };
+		}
+
+		/// <summary>
+		/// Whether the account's selected robot passes validation, its own cubes counted as its.
+		/// </summary>
+		static bool IsSelectedRobotValid(Account account)
+		{
+			return account.Garage.Exists(r => r.Id == account.SelectedRobot && Validate(account, r.Cubes, r) == null);
+		}
 
 		/// <summary>
 		/// Why a robot made of these cubes can't be saved in the slot given, or null.
@@ -605,16 +627,18 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The battle arena's settings, with the number types that the client unboxes.
+		/// The battle arena's settings, with the number types that the client unboxes: the team base's
+		/// and the crystal's models are a block each.
 		/// </summary>
 		static Hashtable ArenaSettings()
 		{
+			string block = Convert.ToBase64String(Robot.Build(0, string.Empty, Catalog.Block, 0, 0, 0).Cubes);
 			return Table(
 				"#1458743444", 0L,
 				"#1458743546", 0L,
 				"#1458743525", new object[0],
-				"#1458743502", string.Empty,
-				"#1458743349", string.Empty,
+				"#1458743502", block,
+				"#1458743349", block,
 				"#1458743320", 0L,
 				"#1458743310", new object[0],
 				"#1458743392", 0L,
