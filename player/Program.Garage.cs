@@ -1,7 +1,7 @@
 // The start's part of the hub's scene for the garage and build mode: the garage's buttons, the
-// robot's settings, the new robot options, the weapon order, build mode's top bar buttons and pause
-// menu, the cube selectors with an item for each cube of the game servers' list, the build tools
-// and the camera. Each button sends its ButtonType up to the view that hears it, as the scene wires
+// robot's settings, the new robot options, the weapon order, build mode's top bar buttons, the
+// cube selectors with an item for each cube of the game servers' list, the build tools and the
+// camera. Each button sends its ButtonType up to the view that hears it, as the scene wires
 // it. Two actions serve the garage's jobs: `submit OBJECT`, the Return key in the input OBJECT
 // (UIInput.Submit, which runs onSubmit), and an OBJECT written NAME[N]/PATH, the Nth active object
 // of that name (the garage's slots share their template's name).
@@ -121,20 +121,6 @@ internal static partial class Program
 		ScreenButton("PaintButton", buildButtons, GuiScreens.PaintColorSelector);
 		Add("CentreRobotButton", buildButtons, typeof(Mothership.CentreRobotButton), typeof(BoxCollider));
 		ScreenButton("GarageInventoryButton", options, GuiScreens.InventoryScreen);
-
-		// The pause menu: its layouts (in the garage, in build mode), resume, quit and the quit
-		// confirmation.
-		GameObject pause = Add("PauseMenu", gui, typeof(PauseMenuWidgetMothership));
-		GameObject confirmQuit = Add("ConfirmQuit", pause);
-		Fill(pause.GetComponent<PauseMenuWidgetMothership>(),
-			"layouts", new[] { Add("GarageLayout", pause), null, Add("BuildModeLayout", pause) },
-			"confirmQuitDialog", confirmQuit);
-		Broadcaster("ResumeButton", pause, ButtonType.ResumeGame);
-		Broadcaster("QuitButton", pause, ButtonType.QuitGame);
-		Broadcaster("QuitConfirm", confirmQuit, ButtonType.Confirm);
-		Broadcaster("QuitCancel", confirmQuit, ButtonType.Cancel);
-		confirmQuit.SetActive(false);
-		pause.SetActive(false);
 
 		// The cube selectors of build mode and of the garage, each with an item for each cube and
 		// the confirmation that takes a chosen cube into build mode.
