@@ -1,4 +1,9 @@
+using System;
 using System.IO;
+using ExitGames.Client.Photon;
+using Mothership;
+using Svelto.IoC;
+using Svelto.ServiceLayer;
 using UnityEngine;
 using Xunit;
 
@@ -36,5 +41,81 @@ public class SettingsTests
             save.ResetToDefaultMaps();
             Authentication.User.ClearAuthenticationStatus();
         }
+    }
+
+    [Fact]
+    public void VolumesKeptWithOkAreShownWhenTheSettingsScreenOpensAgain()
+    {
+        PhotonServer previous = PhotonServer.Current;
+        CloseConnections();
+        PhotonServer.Current = new GameServer.Server();
+        Authentication.User.Initialize("settings-test", null, "session", false, null);
+        GameObject root = new GameObject("Settings");
+        try
+        {
+            // The hub's container joins the screen to its HUD state, the volumes, the privacy flags
+            // that the signed-in user's session gives and the languages.
+            Container container = new Container();
+            container.Bind<ScreenNavigator>().AsInstance(GarageTests.Recorder.Of<ScreenNavigator>(out _));
+            container.Bind<ServiceContext>().AsSingle<ServiceRelationsFactory>();
+            container.BindSelf<SettingsScreenComponent>();
+            container.BindSelf<AudioVolumeSettings>();
+            container.BindSelf<PrivacySettings>();
+            container.BindSelf<LanguageService>();
+            SettingsScreen view = root.AddComponent<SettingsScreen>();
+            view.masterVolume = New<UISlider>("MasterVolume", root);
+            view.musicVolume = New<UISlider>("MusicVolume", root);
+            view.sfxVolume = New<UISlider>("SfxVolume", root);
+            view.quality = New<UIPopupList>("Quality", root);
+            view.hidden = New<UIToggle>("Hidden", root);
+            view.muted = New<UIToggle>("Muted", root);
+            view.language = New<UILabel>("Language", root);
+            view.languageButtonTemplate = New<UILanguageButton>("LanguageTemplate", New<UIWidget>("Languages", root).gameObject);
+            view.languageButtonTemplate.label = view.languageButtonTemplate.gameObject.AddComponent<UILabel>();
+            view.languageButtonTemplate.gameObject.SetActive(false);
+            container.Inject(view);
+            SettingsScreenComponent screen = container.Build<SettingsScreenComponent>();
+            screen.GetSyncState();
+            view.masterVolume.value = 0.35f;
+            view.musicVolume.value = 0.45f;
+            view.sfxVolume.value = 0.55f;
+
+            view.Listen(ButtonType.SettingsOk);
+            screen.IsOwner();
+            view.masterVolume.value = view.musicVolume.value = view.sfxVolume.value = 0f;
+            screen.GetSyncState();
+
+            Assert.Equal(new[] { 0.35f, 0.45f, 0.55f }, new[] { view.masterVolume.value, view.musicVolume.value, view.sfxVolume.value });
+        }
+        finally
+        {
+            foreach (string volume in new[] { "HueShift", "BrightnessShift", "SaturationShift" })
+                PlayerPrefs.DeleteKey(volume);
+            UnityEngine.Object.Destroy(root);
+            CloseConnections();
+            PhotonServer.Current = previous;
+            Authentication.User.ClearAuthenticationStatus();
+        }
+    }
+
+    /// <summary>
+    /// Closes the client's connections as the login screen does, so that the test's server sees its own.
+    /// </summary>
+    static void CloseConnections()
+    {
+        SharedServices.ResetInstance();
+        SharedState.ResetAll();
+        GlobalEventBus.Shutdown();
+        ServiceSingleton.ReleaseInstance();
+        ChatSingleton.ResetAll();
+        for (int frame = 0; frame < 3; frame++)
+            EngineHost.RunFrame();
+    }
+
+    static T New<T>(string name, GameObject parent) where T : Component
+    {
+        GameObject child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child.AddComponent<T>();
     }
 }
