@@ -1,5 +1,5 @@
 // The start's part of the hub's settings side: the settings, controls and pause screens with the
-// buttons that show them, and the tutorial button, built with the hub's scene.
+// buttons that show them, and the tutorial button and dialog, built with the hub's scene.
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -58,6 +58,20 @@ internal static partial class Program
 		pause.SetActive(false);
 
 		Add("TutorialButton", gui, typeof(Mothership.TutorialButton), typeof(BoxCollider));
+		ButtonTypes(gui.transform.Find("Garage").gameObject, "NewRobotButton", ButtonType.OpenNewRobotOptions);
+		ButtonTypes(gui.transform.Find("NewRobotOptions").gameObject, "AddSlot", ButtonType.AddNewGarageSlot);
+	}
+
+	/// <summary>
+	/// The garage's dialog that offers the tutorial when a new slot is bought (hidden): confirm
+	/// takes it, cancel skips it.
+	/// </summary>
+	static GameObject TutorialDialog(GameObject garage)
+	{
+		GameObject dialog = Add("TutorialDialog", garage, typeof(Robocraft.GUI.Iteration2.GenericDialogView));
+		Fill(dialog.GetComponent<Robocraft.GUI.Iteration2.GenericDialogView>(), "confirmButton", Add("Confirm", dialog, typeof(BoxCollider)), "cancelButton", Add("Skip", dialog, typeof(BoxCollider)));
+		dialog.SetActive(false);
+		return dialog;
 	}
 
 	/// <summary>

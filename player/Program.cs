@@ -196,7 +196,7 @@ internal static partial class Program
 			"rightArrow", Add("RightArrow", garage, typeof(UIButton), typeof(BoxCollider)).GetComponent<UIButton>(),
 			"scrollBar", Add("ScrollBar", garage, typeof(UISlider)).GetComponent<UISlider>(),
 			"newRobotOptionTransform", Add("NewRobot", garage).transform,
-			"tutorialDialog", Add("TutorialDialog", garage));
+			"tutorialDialog", TutorialDialog(garage));
 
 		// The top bars: the hub's and the build mode's, with its recycler and forge buttons.
 		Add("TopBar", gui, typeof(Mothership.TopBar));
