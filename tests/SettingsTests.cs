@@ -98,6 +98,42 @@ public class SettingsTests
         }
     }
 
+    [Fact]
+    public void ThePauseMenuThatEscOpensOverTheGarageAsksBeforeItQuits()
+    {
+        // The hub's pause screen, which the navigator opens on Esc, and its menu in the scene.
+        Container container = new Container();
+        container.Bind<ScreenNavigator>().AsInstance(GarageTests.Recorder.Of<ScreenNavigator>(out _));
+        container.Bind<FlagHandlerBase>().AsSingle<NullFlagHandler>();
+        container.Bind<GameContextRoot>().AsSingle<SessionServiceImpl>();
+        GameObject pause = new GameObject("PauseMenu");
+        PauseMenuWidgetMothership menu = pause.AddComponent<PauseMenuWidgetMothership>();
+        menu.layouts = new[] { New<UIWidget>("Garage", pause).gameObject, null, New<UIWidget>("BuildMode", pause).gameObject };
+        menu.confirmQuitDialog = New<UIWidget>("ConfirmQuit", pause).gameObject;
+        menu.confirmQuitDialog.SetActive(false);
+        pause.SetActive(false);
+        try
+        {
+            container.Inject(menu);
+            IHudState screen = (IHudState)container.Build<GameContextRoot>();
+            screen.GetSyncState();
+            Assert.True(screen.IsSynced());
+            Assert.True(menu.layouts[0].activeSelf && !menu.layouts[2].activeSelf);
+
+            menu.Listen(ButtonType.QuitGame);
+            Assert.True(menu.confirmQuitDialog.activeSelf);
+            Assert.False(EngineHost.QuitRequested);
+            menu.Listen(ButtonType.Confirm);
+
+            Assert.True(EngineHost.QuitRequested);
+        }
+        finally
+        {
+            EngineHost.QuitRequested = false;
+            UnityEngine.Object.Destroy(pause);
+        }
+    }
+
     /// <summary>
     /// Closes the client's connections as the login screen does, so that the test's server sees its own.
     /// </summary>
