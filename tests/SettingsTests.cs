@@ -1,7 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using ExitGames.Client.Photon;
 using Mothership;
+using Svelto.Command;
+using Svelto.Factories;
 using Svelto.IoC;
 using Svelto.ServiceLayer;
 using UnityEngine;
@@ -131,6 +135,105 @@ public class SettingsTests
         {
             EngineHost.QuitRequested = false;
             UnityEngine.Object.Destroy(pause);
+        }
+    }
+
+    [Fact]
+    public void TheTutorialButtonSendsTheFirstTutorialStageOnceItsKeysAreBoundAndStartsTheTestMode()
+    {
+        PhotonServer previous = PhotonServer.Current;
+        CloseConnections();
+        RecordingServer server = new RecordingServer();
+        PhotonServer.Current = server;
+        Authentication.User.Initialize("tutorial-test", null, "session", false, null);
+        SaveDataManager save = new SaveDataManager();
+        GameObject root = new GameObject("Tutorial");
+        EngineHost.RegisterScene(SceneLoader.SceneName, () => { });
+        try
+        {
+            // The two keys that the tutorial asks for, bound on the controls screen.
+            foreach (int row in new[] { 69, 78 })
+            {
+                KeyCode key = row == 69 ? KeyCode.I : KeyCode.T;
+                EngineHost.KeyDown(key);
+                EngineHost.RunFrame();
+                PollingAssignment polled = new PollingAssignment(Rewired.ControllerType.Keyboard);
+                Assert.True(polled.PollInput());
+                EngineHost.KeyUp(key);
+                EngineHost.RunFrame();
+                new InputBindingsBuilder().BuildCategories()[0].Items[row].AssignPolledElement(polled);
+            }
+            save.Save();
+            save.Load();
+            // What the hub's container gives the tutorial button's command.
+            Container container = new Container();
+            ScreenNavigator navigator = GarageTests.Recorder.Of<ScreenNavigator>(out _);
+            GameObjectFactory factory = new GameObjectFactory(GarageTests.Recorder.Of<Svelto.Context.Legacy.IUnityContextHierarchyChangedListener>(out _));
+            GameObject loading = New<GenericLoadingScreen>("LoadingScreen", root).gameObject;
+            loading.GetComponent<GenericLoadingScreen>().label = loading.AddComponent<UILabel>();
+            loading.GetComponent<GenericLoadingScreen>().background = New<UIWidget>("Background", loading);
+            loading.SetActive(false);
+            factory.RegisterPrefab(loading, StringLookup.Lookup(1458754814), null);
+            factory.RegisterPrefab(loading, StringLookup.Lookup(1458771660) + StringLookup.Lookup(1458756879), null);
+            container.Bind<IServiceRequestFactory>().AsSingle<ItemRelationSetup>();
+            container.Bind<ICommandFactory>().AsSingle<CommandFactory>();
+            container.Bind<IGameObjectFactory>().AsInstance(factory);
+            container.Bind<ScreenNavigator>().AsInstance(navigator);
+            container.Bind<GuiScreenService>().AsInstance(navigator);
+            container.BindSelf<EnabledState>();
+            container.BindSelf<WorldSwitchController>();
+            container.BindSelf<LoadingScreenController>();
+            container.BindSelf<InfoDialogComponent>();
+            container.BindSelf<CommandInvoker>();
+            GameObject button = New<TutorialButton>("TutorialButton", root).gameObject;
+            container.Inject(button.GetComponent<TutorialButton>());
+
+            UICamera.Notify(button, "OnClick", null);
+            for (int frame = 0; frame < 100 && !WorldSwitchController.IsTestRun(); frame++)
+                EngineHost.RunFrame();
+
+            Assert.Equal(new object[] { 0, (short)0 }, server.stage);
+            Assert.True(WorldSwitchController.IsTestRun());
+        }
+        finally
+        {
+            // The switch loads the hub's scene again, and leaves the world's state as it found it.
+            for (int frame = 0; frame < 100 && root != null; frame++)
+                EngineHost.RunFrame();
+            FieldInfo world = typeof(WorldSwitchController).GetField("properties", BindingFlags.Static | BindingFlags.NonPublic);
+            world.SetValue(null, Activator.CreateInstance(world.FieldType, true));
+            save.DeleteSaveFile();
+            save.ResetToDefaultMaps();
+            CloseConnections();
+            PhotonServer.Current = previous;
+            Authentication.User.ClearAuthenticationStatus();
+        }
+    }
+
+    /// <summary>
+    /// The game's servers' stand-in, which keeps the tutorial stage that it was sent and its answer.
+    /// </summary>
+    sealed class RecordingServer : PhotonServer
+    {
+        readonly PhotonServer server = new GameServer.Server();
+        public object[] stage;
+
+        public override bool OnConnect(PhotonServerConnection connection)
+        {
+            return server.OnConnect(connection);
+        }
+
+        public override OperationResponse OnOperationRequest(PhotonServerConnection connection, OperationRequest request)
+        {
+            OperationResponse response = server.OnOperationRequest(connection, request);
+            if (request.OperationCode == (byte)Services.Web.Photon.WebServicesOperationCode.UpdateTutorialStage)
+                stage = new object[] { request.Parameters[120], response.ReturnCode };
+            return response;
+        }
+
+        public override void OnDisconnect(PhotonServerConnection connection)
+        {
+            server.OnDisconnect(connection);
         }
     }
 
