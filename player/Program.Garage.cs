@@ -14,8 +14,7 @@ internal static partial class Program
 	{
 		Add("Main Camera", root, typeof(Camera)).tag = "MainCamera";
 
-		// The garage's buttons, which act on the selected slot, and the new robot button at the
-		// end of the row, shown with the garage.
+		// The garage's buttons, which act on the selected slot, shown with the garage.
 		GameObject garage = gui.transform.Find("Garage").gameObject;
 		GameObject options = Add("GarageOptions", garage, typeof(Mothership.GarageOptionsView));
 		GameObject buttons = Add("Buttons", options);
@@ -33,16 +32,6 @@ internal static partial class Program
 		GameObject nameInput = garage.transform.Find("SlotTemplate/NameInput").gameObject;
 		garage.transform.Find("SlotTemplate/NameToggle").GetComponent<UIToggleButtonBroadcaster>().toggleObject = nameInput;
 		nameInput.SetActive(false);
-		GameObject newRobot = garage.transform.Find("NewRobot").gameObject;
-		newRobot.AddComponent<ButtonTypeBroadcaster>().buttonType = ButtonType.OpenNewRobotOptions;
-		newRobot.AddComponent<BoxCollider>();
-
-		// The dialog that offers the tutorial to a new slot's robot.
-		GameObject tutorial = garage.transform.Find("TutorialDialog").gameObject;
-		Fill(tutorial.AddComponent<Robocraft.GUI.Iteration2.GenericDialogView>(),
-			"confirmButton", Add("TutorialYes", tutorial, typeof(BoxCollider)),
-			"cancelButton", Add("TutorialNo", tutorial, typeof(BoxCollider)));
-		tutorial.SetActive(false);
 
 		// The dialog that confirms dismantling the selected robot.
 		GameObject sell = Add("SellRobotDialog", gui, typeof(SellRobotDialog));
@@ -66,12 +55,12 @@ internal static partial class Program
 		Broadcaster("SettingsCancel", panel, ButtonType.Cancel);
 		panel.SetActive(false);
 
-		// The new robot options: a slot bought, a prebuilt robot, the robot shop, close.
+		// The new robot options: a prebuilt robot, the robot shop, close (the settings' part adds the
+		// slot bought).
 		GameObject newRobotOptions = Add("NewRobotOptions", gui, typeof(NewRobotOptionsView));
 		Fill(newRobotOptions.GetComponent<NewRobotOptionsView>(),
 			"adjustedLayout", Add("AdjustedLayout", newRobotOptions),
 			"defaultLayout", Add("DefaultLayout", newRobotOptions));
-		Broadcaster("BuySlotButton", newRobotOptions, ButtonType.AddNewGarageSlot);
 		Broadcaster("PrebuiltButton", newRobotOptions, ButtonType.PrebuiltRobotScreen);
 		Broadcaster("RobotShopButton", newRobotOptions, ButtonType.FromGarageToShop);
 		Broadcaster("NewRobotClose", newRobotOptions, ButtonType.Close);
