@@ -93,6 +93,8 @@ internal static partial class Program
 					Find(words[1]).GetComponent<UIInput>().value = words.Length > 2 ? words[2] : string.Empty;
 					return 0;
 			}
+			if (ActInMatch(words))
+				return 0;
 			Console.WriteLine("> unknown action: " + action);
 		}
 		catch (Exception e)
@@ -336,6 +338,7 @@ internal static partial class Program
 		Add("Main Camera", root, typeof(Camera), typeof(Simulation.SimulationCamera)).tag = "MainCamera";
 		Add("Minimap", root, typeof(MinimapView));
 		Add("Music", root, typeof(MusicManager));
+		BuildMatchScene(root);
 		// The spawn points of each team's start and of the test mode's enemies: a holder of each
 		// type, with its points as children, where the battle server has them.
 		for (int type = 0; type < 3; type++)

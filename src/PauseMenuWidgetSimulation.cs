@@ -1,13 +1,31 @@
+using Svelto.IoC;
+using Svelto.SignalChain;
 using UnityEngine;
 
 /// <summary>
 /// The pause menu of a battle. It shows one of its screens: the menu of a player who is alive or
 /// dead, of a client or the server, or the surrender cooldown (normal or ranked). The classic
 /// self-destruct buttons and their confirmation dialog, and the cooldown notes of each mode, are
-/// parts of it.
+/// parts of it. It registers itself with the battle's pause menu, and its buttons go there.
 /// </summary>
-internal sealed class PauseMenuWidgetSimulation : MonoBehaviour, IGuiWidget
+internal sealed class PauseMenuWidgetSimulation : MonoBehaviour, IGuiWidget, IInitialize, IChainListener
 {
+	[Inject]
+	internal GameContextRoot Presenter { private get; set; }
+
+	public void OnDependenciesInjected()
+	{
+		Presenter.RegisterWidget(this);
+	}
+
+	public void Listen(object message)
+	{
+		if (message is ButtonType)
+		{
+			Presenter.HandleButton((ButtonType)message);
+		}
+	}
+
 	/// <summary>
 	/// The screens, each the index of its object in screens. _3 and _7 are the dead and alive
 	/// screens under their numbers.

@@ -1,0 +1,67 @@
+// The start's part of a running match: the input plug-in's actions that the match reads, as the
+// user binds and holds them, and where an object stands.
+//   bind ACTION KEY [-] | hold KEY FRAMES | pos OBJECT
+// bind gives the key to the action (by its name in src/InputConfiguration.xml, its negative pole
+// with -) through the controls' own reassignment, SaveDataManager.ReplaceElementMapWithKey; hold
+// keeps the key down for the frames given; pos prints the position of the object of that name or tag.
+using System;
+using Rewired;
+using UnityEngine;
+
+internal static partial class Program
+{
+	/// <summary>
+	/// The objects of a battle's scene that its match stands on and shows: the map's ground, a flat
+	/// box under the spawn points; the pause menu, hidden, with a screen an index of its kinds and
+	/// its buttons (quit, resume, surrender, respawn).
+	/// </summary>
+	static void BuildMatchScene(GameObject root)
+	{
+		BoxCollider ground = Add("Ground", root, typeof(BoxCollider)).GetComponent<BoxCollider>();
+		ground.size = new Vector3(4000f, 1f, 4000f);
+		ground.center = new Vector3(0f, -0.5f, 0f);
+
+		GameObject pauseMenu = View("PauseMenu", root, typeof(PauseMenuWidgetSimulation));
+		GameObject[] screens = new GameObject[8];
+		foreach (PauseMenuWidgetSimulation.PauseMenuScreen screen in Enum.GetValues(typeof(PauseMenuWidgetSimulation.PauseMenuScreen)))
+			screens[(int)screen] = screens[(int)screen] ?? Add(screen.ToString(), pauseMenu);
+		pauseMenu.GetComponent<PauseMenuWidgetSimulation>().screens = screens;
+		foreach (ButtonType button in new[] { ButtonType.Confirm, ButtonType.Cancel, ButtonType.Surrender, ButtonType.Teleport })
+			Add(button == ButtonType.Confirm ? "Quit" : button == ButtonType.Cancel ? "Resume" : button == ButtonType.Teleport ? "Respawn" : "Surrender",
+				pauseMenu, typeof(ButtonTypeBroadcaster), typeof(BoxCollider)).GetComponent<ButtonTypeBroadcaster>().buttonType = button;
+		pauseMenu.SetActive(false);
+	}
+
+	static bool ActInMatch(string[] words)
+	{
+		switch (words[0])
+		{
+			case "bind":
+				string[] args = words[2].Split(' ');
+				ControllerMap map = ReInput.players.GetPlayer(0).controllers.maps.GetFirstMapInCategory(ControllerType.Keyboard, 0, 0);
+				ActionElementMap element = new ActionElementMap
+				{
+					actionId = ReInput.mapping.GetAction(words[1]).id,
+					elementType = ControllerElementType.Button,
+					axisContribution = args.Length > 1 && args[1] == "-" ? Pole.Negative : Pole.Positive,
+					controllerMap = map,
+				};
+				new SaveDataManager().ReplaceElementMapWithKey(0, ControllerType.Keyboard, map, element, (KeyCode)Enum.Parse(typeof(KeyCode), args[0], true));
+				return true;
+			case "hold":
+				KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
+				EngineHost.KeyDown(key);
+				for (int frame = int.Parse(words[2]); frame > 0; frame--)
+					EngineHost.RunFrame();
+				EngineHost.KeyUp(key);
+				return true;
+			case "pos":
+				GameObject found = GameObject.Find(words[1]) ?? GameObject.FindWithTag(words[1]);
+				if (found == null)
+					throw new ArgumentException("no active object " + words[1]);
+				Console.WriteLine(found.name + " at " + found.transform.position);
+				return true;
+		}
+		return false;
+	}
+}
