@@ -203,7 +203,7 @@ internal sealed class SimulationTutorialComponent : GuiScreenComponentBase, ICom
 
     public override bool IsSynced()
     {
-        return this.screen.IsActive();
+        return this.screen != null && this.screen.IsActive();
     }
 
     public override void ShowScreen()
