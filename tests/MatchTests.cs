@@ -35,6 +35,7 @@ public class MatchTests
     {
         readonly object world = typeof(WorldSwitchController).GetField("properties", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
         readonly PhotonServer previous = PhotonServer.Current;
+        readonly Dictionary<FieldInfo, object> worldBefore = new Dictionary<FieldInfo, object>();
 
         // What the hub hands over to a test drive (see BattleTests), and the test mode's scene
         // loaded; the hub's scene stands empty.
@@ -56,6 +57,8 @@ public class MatchTests
             {
                 { "pilot", new PlayerRecord("pilot", "pilot", robot, 0u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]) },
             });
+            foreach (FieldInfo field in world.GetType().GetFields())
+                worldBefore[field] = field.GetValue(world);
             world.GetType().GetField("gameMode").SetValue(world, GameModeType.TestMode);
             world.GetType().GetField("isTestRun").SetValue(world, true);
             PhotonServer.Current = new GameServer.Server();
@@ -103,10 +106,10 @@ public class MatchTests
             GlobalState.EntityById.Clear();
             new FetchOperationTask().ClearCachedResponse();
             PhotonServer.Current = previous;
-            world.GetType().GetField("isTestRun").SetValue(world, false);
-            foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<GameObject>())
-                if (root.transform.parent == null)
-                    UnityEngine.Object.Destroy(root);
+            foreach (KeyValuePair<FieldInfo, object> field in worldBefore)
+                field.Key.SetValue(world, field.Value);
+            // The match's objects go with its scene; the engine's runners stay for the next test.
+            SceneManager.LoadScene(SceneLoader.SceneName);
             EngineHost.RunFrame();
         }
     }
