@@ -31,6 +31,22 @@ public class MatchTests
         }
     }
 
+    [Fact]
+    public void AHeldKeyBoundToForwardDrivesTheLocalRobotsInput()
+    {
+        using (TestDrive drive = new TestDrive())
+        {
+            drive.Bind(StringLookup.Lookup(1458744472), KeyCode.W);
+            MachineInputWrapper input = UnityEngine.Object.FindObjectOfType<MachineInputWrapper>();
+            EngineHost.KeyDown(KeyCode.W);
+            drive.Frames(2);
+            Assert.Equal(1f, input.forwardAxis);
+            EngineHost.KeyUp(KeyCode.W);
+            drive.Frames(2);
+            Assert.Equal(0f, input.forwardAxis);
+        }
+    }
+
     sealed class TestDrive : IDisposable
     {
         readonly object world = typeof(WorldSwitchController).GetField("properties", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
