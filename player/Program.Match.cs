@@ -11,16 +11,11 @@ using UnityEngine;
 internal static partial class Program
 {
 	/// <summary>
-	/// The objects of a battle's scene that its match stands on and shows: the map's ground, a flat
-	/// box under the spawn points; the pause menu, hidden, with a screen an index of its kinds and
-	/// its buttons (quit, resume, surrender, respawn).
+	/// The objects of a battle's scene that its match shows: the pause menu, hidden, with a screen
+	/// an index of its kinds and its buttons (quit, resume, surrender, respawn).
 	/// </summary>
 	static void BuildMatchScene(GameObject root)
 	{
-		BoxCollider ground = Add("Ground", root, typeof(BoxCollider)).GetComponent<BoxCollider>();
-		ground.size = new Vector3(4000f, 1f, 4000f);
-		ground.center = new Vector3(0f, -0.5f, 0f);
-
 		GameObject pauseMenu = View("PauseMenu", root, typeof(PauseMenuWidgetSimulation));
 		GameObject[] screens = new GameObject[8];
 		foreach (PauseMenuWidgetSimulation.PauseMenuScreen screen in Enum.GetValues(typeof(PauseMenuWidgetSimulation.PauseMenuScreen)))
