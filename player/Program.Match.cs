@@ -11,12 +11,15 @@ using UnityEngine;
 internal static partial class Program
 {
 	/// <summary>
-	/// The objects of a battle's scene that its match shows: the pause menu, hidden, with a screen
-	/// an index of its kinds and its buttons (quit, resume, surrender, respawn).
+	/// The objects of a battle's scene that its match shows: the pause menu, hidden, with its
+	/// self-destruct dialog and surrender cooldown notes hidden, a screen an index of its kinds and
+	/// its buttons (quit, resume, surrender, respawn).
 	/// </summary>
 	static void BuildMatchScene(GameObject root)
 	{
 		GameObject pauseMenu = View("PauseMenu", root, typeof(PauseMenuWidgetSimulation));
+		foreach (Transform part in pauseMenu.transform)
+			part.gameObject.SetActive(false);
 		GameObject[] screens = new GameObject[8];
 		foreach (PauseMenuWidgetSimulation.PauseMenuScreen screen in Enum.GetValues(typeof(PauseMenuWidgetSimulation.PauseMenuScreen)))
 			screens[(int)screen] = screens[(int)screen] ?? Add(screen.ToString(), pauseMenu);

@@ -17,13 +17,21 @@ using Xunit;
 public class MatchTests
 {
     [Fact]
-    public void EscapeOpensTheMatchsPauseMenuAndItsQuitGoesBackToTheHub()
+    public void EscapeOpensTheMatchsPauseMenuWhichResumesOrQuitsBackToTheHub()
     {
         using (TestDrive drive = new TestDrive())
         {
+            // The test drive pauses while its menu is open, and goes on when it is resumed.
             drive.Bind(StringLookup.Lookup(1458754174), KeyCode.Escape);
             drive.Key(KeyCode.Escape);
             Assert.True(GameObject.Find("PauseMenu").activeInHierarchy);
+            Assert.True(Time.timeScale < 1f);
+            UICamera.Notify(GameObject.Find("Resume"), "OnClick", null);
+            drive.Frames(2);
+            Assert.Null(GameObject.Find("PauseMenu"));
+            Assert.Equal(1f, Time.timeScale);
+
+            drive.Key(KeyCode.Escape);
 
             UICamera.Notify(GameObject.Find("Quit"), "OnClick", null);
             drive.FramesUntil(() => SceneManager.GetActiveScene().name == SceneLoader.SceneName);
