@@ -13,7 +13,7 @@ internal static partial class Program
 	/// <summary>
 	/// The objects of a battle's scene that its match shows: the pause menu, hidden, with its
 	/// self-destruct dialog and surrender cooldown notes hidden, a screen an index of its kinds and
-	/// its buttons (quit, resume, surrender, respawn).
+	/// its buttons (quit, resume, surrender, respawn); the prefabs of its results.
 	/// </summary>
 	static void BuildMatchScene(GameObject root)
 	{
@@ -28,6 +28,17 @@ internal static partial class Program
 			Add(button == ButtonType.Confirm ? "Quit" : button == ButtonType.Cancel ? "Resume" : button == ButtonType.Teleport ? "Respawn" : "Surrender",
 				pauseMenu, typeof(ButtonTypeBroadcaster), typeof(BoxCollider)).GetComponent<ButtonTypeBroadcaster>().buttonType = button;
 		pauseMenu.SetActive(false);
+
+		// The prefabs of the match's results, which the scene's holder registers: victory, defeat
+		// and draw, each with its animation.
+		GameObject[] results = new GameObject[4];
+		string[] names = { StringLookup.Lookup(1458824450), StringLookup.Lookup(1458824467), StringLookup.Lookup(1458824524), "[BattleStats]Containers/BattleResults_Draw" };
+		for (int i = 0; i < names.Length; i++)
+		{
+			(results[i] = Resources.Load<GameObject>(names[i])).AddComponent<Animation>();
+			results[i].name = names[i];
+		}
+		Add("Results", root, typeof(PrefabsHolder)).GetComponent<PrefabsHolder>().prefabs = results;
 	}
 
 	static bool ActInMatch(string[] words)

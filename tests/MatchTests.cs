@@ -5,9 +5,12 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using ExitGames.Client.Photon;
+using RCNetwork.Events;
 using Rewired;
+using Svelto.Command.Dispatcher;
 using Svelto.DataStructures;
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -55,15 +58,52 @@ public class MatchTests
         }
     }
 
+    [Fact]
+    public void AMatchWhoseOtherTeamLeavesIsWonAndShowsItsResult()
+    {
+        byte[] robot = GameServer.Catalog.StartingRobot(1u).Cubes;
+        PlayerRecord rival = new PlayerRecord("rival", "rival", robot, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
+        using (TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new[] { rival }))
+        {
+            match.FramesUntil(() => GameObject.FindWithTag(StringLookup.Lookup(1458752397)) != null);
+            Assert.NotNull(GameObject.FindWithTag(StringLookup.Lookup(1458752397)));
+            match.clients["rival"].Disconnect();
+            match.FramesUntil(() => GameObject.Find(StringLookup.Lookup(1458824450) + "(Clone)") != null);
+            Assert.NotNull(GameObject.Find(StringLookup.Lookup(1458824450) + "(Clone)"));
+        }
+    }
+
     sealed class TestDrive : IDisposable
     {
         readonly object world = typeof(WorldSwitchController).GetField("properties", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
         readonly PhotonServer previous = PhotonServer.Current;
         readonly Dictionary<FieldInfo, object> worldBefore = new Dictionary<FieldInfo, object>();
+        readonly NetworkServer previousBattle = NetworkServer.Current;
+        readonly GameServer.Battle battle = new GameServer.Battle();
+        public readonly Dictionary<string, NetworkClient> clients = new Dictionary<string, NetworkClient>();
+
+        // A player on the battle server, by name.
+        NetworkClient Join(string name)
+        {
+            NetworkClient client = new NetworkClient();
+            NetworkCommandDispatcher dispatcher = new NetworkCommandDispatcher { Serializer = new ConnectionIdRegistry() };
+            new NetworkSession(client, dispatcher);
+            client.Connect("localhost", 9000);
+            Frames(3);
+            dispatcher.DispatchCommandOne(NetworkEvent.RegisterPlayerName, new StringMessage(name));
+            Frames(2);
+            return client;
+        }
 
         // What the hub hands over to a test drive (see BattleTests), and the test mode's scene
         // loaded; the hub's scene stands empty.
-        public TestDrive()
+        public TestDrive() : this(GameModeType.TestMode, StringLookup.Lookup(1458756976), new PlayerRecord[0])
+        {
+        }
+
+        // A match of the mode given on the map given, with the other players given; one on the
+        // battle server joins before the map is loaded, as the lobby's EnterBattle does.
+        public TestDrive(GameModeType mode, string map, PlayerRecord[] others)
         {
             Authentication.User.Initialize("pilot", null, "session", false, null);
             GlobalState.CubeHandlers = CubeTypeParser.ParseCubeTypes(GameServer.Catalog.CubeList());
@@ -77,18 +117,43 @@ public class MatchTests
             GlobalState.ItemIds = new uint[] { 0u };
             byte[] robot = GameServer.Catalog.StartingRobot(1u).Cubes;
             GlobalState.EntityById[0u] = new ControlSettingsHolder { name = "Robot", model = new MachineModel(robot), controlSettings = new ControlSettings() };
-            CubeDataStore.Players = new ReadOnlyDictionary<string, PlayerRecord>(new Dictionary<string, PlayerRecord>
+            Dictionary<string, PlayerRecord> players = new Dictionary<string, PlayerRecord>
             {
                 { "pilot", new PlayerRecord("pilot", "pilot", robot, 0u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]) },
-            });
+            };
+            foreach (PlayerRecord other in others)
+                players[other.Name] = other;
+            CubeDataStore.Players = new ReadOnlyDictionary<string, PlayerRecord>(players);
             foreach (FieldInfo field in world.GetType().GetFields())
                 worldBefore[field] = field.GetValue(world);
-            world.GetType().GetField("gameMode").SetValue(world, GameModeType.TestMode);
-            world.GetType().GetField("isTestRun").SetValue(world, true);
+            world.GetType().GetField("gameMode").SetValue(world, mode);
+            world.GetType().GetField("isTestRun").SetValue(world, mode == GameModeType.TestMode);
             PhotonServer.Current = new GameServer.Server();
+            if (mode != GameModeType.TestMode)
+            {
+                CubeDataStore.ServerAddress = "localhost";
+                CubeDataStore.ServerPort = 9000;
+                CubeDataStore.MapName = map;
+                CubeDataStore.GameMode = new GameModeKey(mode, false, false, false);
+                world.GetType().GetField("isOnline").SetValue(world, true);
+                Dictionary<string, int> teams = new Dictionary<string, int>();
+                foreach (PlayerRecord player in players.Values)
+                    teams[player.Name] = (int)player.Amount;
+                battle.Host(null, teams);
+                NetworkServer.Current = battle;
+                RCNetwork.UNet.ConnectionConfigHelper.SetupConnection(new NetworkConfig(null), out ConnectionConfig config);
+                foreach (string name in players.Keys)
+                    clients[name] = Join(name);
+                // The battle's loading screen, which the hub's switch to the battle shows.
+                MultiplayerLoadingScreen loading = new GameObject("BattleLoading").AddComponent<MultiplayerLoadingScreen>();
+                loading.sceneNameLabel = loading.gameObject.AddComponent<UILabel>();
+                loading.gameModeLabel = loading.gameObject.AddComponent<UILabel>();
+                new GameObject("Players").AddComponent<Battle.LobbyPlayerListView>().transform.SetParent(loading.transform, false);
+                UnityEngine.Object.DontDestroyOnLoad(loading.gameObject);
+            }
             Program.RegisterScenes();
             EngineHost.RegisterScene(SceneLoader.SceneName, () => { });
-            SceneManager.LoadScene(StringLookup.Lookup(1458756976));
+            SceneManager.LoadScene(map);
             Frames(100);
         }
 
@@ -130,6 +195,8 @@ public class MatchTests
             GlobalState.EntityById.Clear();
             new FetchOperationTask().ClearCachedResponse();
             PhotonServer.Current = previous;
+            NetworkServer.Current = previousBattle;
+            NetworkClient.ShutdownAll();
             foreach (KeyValuePair<FieldInfo, object> field in worldBefore)
                 field.Key.SetValue(world, field.Value);
             // The match's objects go with its scene; the engine's runners stay for the next test.
