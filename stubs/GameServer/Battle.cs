@@ -16,7 +16,7 @@ namespace GameServer
 	{
 		// The game's messages, and the network events that they carry, as the client numbers them.
 		const short GameMessage = 49;
-		const ushort ConnectedToGameServer = 9, FreeSpawnPoint = 15, RegisterNewMachine = 23, CurrentGameTime = 37, EndGame = 38,
+		const ushort ConnectedToGameServer = 9, FreeSpawnPoint = 15, RegisterNewMachine = 23, CurrentGameTime = 37,
 			GameWon = 39, GameLost = 40, TimeToGameStart = 45, ValidateGameGuid = 93, GameGuidValidated = 94, ClientDisconnecting = 124,
 			BroadcastLoadingProgress = 129, RequestLoadingProgressAllUsers = 130, LoadingComplete = 131, RegisterPlayerName = 133;
 
@@ -146,7 +146,8 @@ namespace GameServer
 
 		/// <summary>
 		/// A player who leaves is gone from the match; when their team has no one left, the teams
-		/// still in it have won, the others lost, and the game ends for everyone.
+		/// still in it have won and the others lost. (EndGame, which the client reads as a draw, is
+		/// not sent.)
 		/// </summary>
 		void Leave(Player player)
 		{
@@ -154,10 +155,7 @@ namespace GameServer
 				return;
 			over = true;
 			foreach (Player other in players)
-			{
 				Send(other, other.Team != player.Team ? GameWon : GameLost, new[] { (byte)Math.Max(other.Team, 0) });
-				Send(other, EndGame, new[] { (byte)Math.Max(other.Team, 0) });
-			}
 		}
 
 		/// <summary>
