@@ -59,7 +59,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void AMatchWhoseOtherTeamLeavesIsWonAndShowsItsResult()
+    public void AMatchWhoseOtherTeamLeavesIsWonShowsItsResultAndGoesBackToTheHub()
     {
         byte[] robot = GameServer.Catalog.StartingRobot(1u).Cubes;
         PlayerRecord rival = new PlayerRecord("rival", "rival", robot, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
@@ -70,6 +70,13 @@ public class MatchTests
             match.clients["rival"].Disconnect();
             match.FramesUntil(() => GameObject.Find(StringLookup.Lookup(1458824450) + "(Clone)") != null);
             Assert.NotNull(GameObject.Find(StringLookup.Lookup(1458824450) + "(Clone)"));
+
+            // The match over, its pause menu's quit goes back to the hub.
+            match.Bind(StringLookup.Lookup(1458754174), KeyCode.Escape);
+            match.Key(KeyCode.Escape);
+            UICamera.Notify(GameObject.Find("Quit"), "OnClick", null);
+            match.FramesUntil(() => SceneManager.GetActiveScene().name == SceneLoader.SceneName);
+            Assert.Equal(SceneLoader.SceneName, SceneManager.GetActiveScene().name);
         }
     }
 
