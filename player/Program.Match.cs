@@ -24,9 +24,10 @@ internal static partial class Program
 		foreach (PauseMenuWidgetSimulation.PauseMenuScreen screen in Enum.GetValues(typeof(PauseMenuWidgetSimulation.PauseMenuScreen)))
 			screens[(int)screen] = screens[(int)screen] ?? Add(screen.ToString(), pauseMenu);
 		pauseMenu.GetComponent<PauseMenuWidgetSimulation>().screens = screens;
-		foreach (ButtonType button in new[] { ButtonType.Confirm, ButtonType.Cancel, ButtonType.Surrender, ButtonType.Teleport })
-			Add(button == ButtonType.Confirm ? "Quit" : button == ButtonType.Cancel ? "Resume" : button == ButtonType.Teleport ? "Respawn" : "Surrender",
-				pauseMenu, typeof(ButtonTypeBroadcaster), typeof(BoxCollider)).GetComponent<ButtonTypeBroadcaster>().buttonType = button;
+		string[] buttons = { "Quit", "Resume", "Surrender", "Respawn" };
+		ButtonType[] types = { ButtonType.Confirm, ButtonType.Cancel, ButtonType.Surrender, ButtonType.Teleport };
+		for (int i = 0; i < buttons.Length; i++)
+			Add(buttons[i], pauseMenu, typeof(ButtonTypeBroadcaster), typeof(BoxCollider)).GetComponent<ButtonTypeBroadcaster>().buttonType = types[i];
 		pauseMenu.SetActive(false);
 
 		// The prefabs of the match's results, which the scene's holder registers: victory, defeat
