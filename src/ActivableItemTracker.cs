@@ -111,7 +111,7 @@ internal sealed class ActivableItemTracker : IWaitForFrameworkInitialization
     }
     private void OnCubeAdded(CubeEntity cube)
     {
-        ItemDescriptor itemDescriptor = cube.GetCubeType().itemDescriptor;
+        ItemDescriptor itemDescriptor = cube.GetCubeData().itemDescriptor;
         if (itemDescriptor != null && itemDescriptor.isActivable)
         {
             this.countsByKey[ItemKeys.ToItemKey(itemDescriptor)] += 1u;
@@ -121,7 +121,7 @@ internal sealed class ActivableItemTracker : IWaitForFrameworkInitialization
     }
     private void OnCubeRemoved(Byte3 position, GridCellView cell)
     {
-        ItemDescriptor itemDescriptor = cell.GetTarget().GetCubeType().itemDescriptor;
+        ItemDescriptor itemDescriptor = cell.GetTarget().GetCubeData().itemDescriptor;
         if (itemDescriptor != null && itemDescriptor.isActivable)
         {
             // Unsigned count, so this key must have been counted on add before it is removed here.

@@ -95,15 +95,15 @@ internal sealed class AddFriendPresenter
                         // are then not taken as game shortcuts while editing. If OnFocus arrives
                         // twice without an OnUnfocus between them, the saved mode is overwritten
                         // by NoKeyboardInputAllowed.
-                        existingMode = InputFocus.GetShortcutMode();
-                        InputFocus.SetShortcutMode(ShortCutMode.NoKeyboardInputAllowed);
+                        existingMode = InputFocus.GetShortCutMode();
+                        InputFocus.SetShortCutMode(ShortCutMode.NoKeyboardInputAllowed);
                     }
                     break;
 
                 case MessageType.OnUnfocus:
                     if (comp_message.Originator == StringKeys.ADD_FRIEND_INPUT_NAME)
                     {
-                        InputFocus.SetShortcutMode(existingMode);
+                        InputFocus.SetShortCutMode(existingMode);
                     }
                     break;
             }

@@ -37,7 +37,7 @@ internal sealed class BattleEndCommand : Svelto.Command.Dispatcher.IDispatchable
 
     public void Execute()
     {
-        this.ResultPresenterProperty.SetResult(GameStateResult.Lost);
+        this.ResultPresenterProperty.Set(GameStateResult.Lost);
         this.MatchControllerProperty.SetEnabled(false);
         this.GameStateProperty.ResumeFiring();
         this.CursorControllerProperty.SetShortCutPolicy(ShortCutMode.OnlyEsc);

@@ -306,7 +306,7 @@ internal sealed class BattleExperienceScreen2 : IHudState, IWaitForFrameworkInit
     private void CloseScreen()
     {
         this.view.PlayHideAnimation();
-        this.hideRoutine.SetEnumerator(this.CreateAnimationWaitEnumerator((Action) (() => this.Navigator.__n3e813ba93c2f5ffb8619e069(true)))).Start((Action<Svelto.Tasks.PausableTaskException>) null, (Action) null);
+        this.hideRoutine.SetEnumerator(this.CreateAnimationWaitEnumerator((Action) (() => this.Navigator.HideCurrentScreen(true)))).Start((Action<Svelto.Tasks.PausableTaskException>) null, (Action) null);
     }
 
     private IEnumerator CreateAnimationWaitEnumerator(Action a)

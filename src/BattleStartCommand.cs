@@ -30,7 +30,7 @@ internal sealed class BattleStartCommand : IDispatchableCommand
 
     public void Execute()
     {
-        this.BattleFlow.mre(GameStateResult.Draw);
+        this.BattleFlow.Set(GameStateResult.Draw);
         this.UiLock.ndb(false);
 
         // Initial Battle Results

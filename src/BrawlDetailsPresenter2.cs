@@ -192,8 +192,8 @@ internal sealed class BrawlDetailsPresenter2 : IHudState, IWaitForFrameworkDestr
 	{
 		// Same navigation as ShowPlayScreen, then the entry flow runs with the game mode read from
 		// slot 11 of the provider data.
-		GuiNavigator.__n3e813ba93c2f5ffb8619e069(true);
-		GuiNavigator.__n2c9b6c375fdb09fb73751a33(GuiScreens.PlayScreen);
+		GuiNavigator.HideCurrentScreen(true);
+		GuiNavigator.ShowScreen(GuiScreens.PlayScreen);
 		BrawlEntryFlowCommand command = CommandFactory.Build<BrawlEntryFlowCommand>();
 		GameModeType gameMode = brawlDetailsProvider.GetData<GameModeType>(11, 0);
 		command.WithGameMode(gameMode);
@@ -202,8 +202,8 @@ internal sealed class BrawlDetailsPresenter2 : IHudState, IWaitForFrameworkDestr
 
 	private void ShowPlayScreen()
 	{
-		GuiNavigator.__n3e813ba93c2f5ffb8619e069(true);
-		GuiNavigator.__n2c9b6c375fdb09fb73751a33(GuiScreens.PlayScreen);
+		GuiNavigator.HideCurrentScreen(true);
+		GuiNavigator.ShowScreen(GuiScreens.PlayScreen);
 	}
 
 	private void RetryLoadDetails()

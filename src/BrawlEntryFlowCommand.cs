@@ -82,7 +82,7 @@ internal sealed class BrawlEntryFlowCommand : ICommand
 
 	private void ShowBrawlDetails()
 	{
-		this.ScreenService.PushScreen(GuiScreens.BrawlDetails);
+		this.ScreenService.ShowScreen(GuiScreens.BrawlDetails);
 	}
 
 	private void OnValidated(ValidateRobotForBrawlResult validateRobotForBrawlResult)
@@ -103,7 +103,7 @@ internal sealed class BrawlEntryFlowCommand : ICommand
 		// Only success goes straight to the countdown; every other result shows a dialog.
 		if (validateRobotForBrawlResult == ValidateRobotForBrawlResult.CanPlayBrawl)
 		{
-			this.ScreenService.PushScreen(GuiScreens.BattleCountdown);
+			this.ScreenService.ShowScreen(GuiScreens.BattleCountdown);
 			return;
 		}
 		string titleKey = StringLookup.Lookup(1458726656);

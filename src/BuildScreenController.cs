@@ -93,8 +93,8 @@ sealed class BuildScreenController
 
     public void OpenBuildMode()
     {
-        if (ScreenNavigator.__n033d6eb8652acce258a64560())
-            ScreenNavigator.__n2c9b6c375fdb09fb73751a33(GuiScreens.BuildMode);
+        if (ScreenNavigator.IsBuildModeActive())
+            ScreenNavigator.ShowScreen(GuiScreens.BuildMode);
     }
 
     public void HandleButton(ButtonType button)

@@ -7,7 +7,7 @@ internal sealed class CentreRobotInputHandler : ComponentBase3, ICharacterInputL
     /// </summary>
     public void HandleEditingInput(AxisValueBuffer a)
     {
-        if (Navigator.__n9a309a80ad8db20cc9950c6e() == GuiScreens.BuildMode && a[EditingInputAxis.CENTRE_ROBOT] != 0f)
+        if (Navigator.GetCurrentScreen() == GuiScreens.BuildMode && a[EditingInputAxis.CENTRE_ROBOT] != 0f)
         {
             CommandFactory.Build<CubeRotateCommand>().Execute();
         }

@@ -66,12 +66,12 @@ internal sealed class ClanEditPresenter
 				}
 				// Restores the shortcut mode saved on focus, so typing in the name field does not
 				// trigger shortcuts.
-				this.ShortCutService.__neb99ce5c4da13b5e464c77bd(this._currentEditingMode);
+				this.ShortCutService.SetShortCutMode(this._currentEditingMode);
 			}
 			else if (message.Message == MessageType.OnFocus)
 			{
-				this._currentEditingMode = this.ShortCutService.__na5f0389159e52db965a19381();
-				this.ShortCutService.__neb99ce5c4da13b5e464c77bd(ShortCutMode.NoKeyboardInputAllowed);
+				this._currentEditingMode = this.ShortCutService.GetShortCutMode();
+				this.ShortCutService.SetShortCutMode(ShortCutMode.NoKeyboardInputAllowed);
 			}
 		}
 		else if (message.Originator == StringLookup.Lookup(1458713432))

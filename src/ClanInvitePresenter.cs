@@ -122,13 +122,13 @@ internal sealed class ClanInvitePresenter
             this.hasFocus = focused;
             if (focused)
             {
-                this.previousShortcutMode = this.InputService.__na5f0389159e52db965a19381();
+                this.previousShortcutMode = this.InputService.GetShortCutMode();
                 // Blocks keyboard shortcuts while typing a name.
-                this.InputService.__neb99ce5c4da13b5e464c77bd(ShortCutMode.NoKeyboardInputAllowed);
+                this.InputService.SetShortCutMode(ShortCutMode.NoKeyboardInputAllowed);
             }
             else
             {
-                this.InputService.__neb99ce5c4da13b5e464c77bd(this.previousShortcutMode);
+                this.InputService.SetShortCutMode(this.previousShortcutMode);
             }
         }
     }

@@ -302,7 +302,7 @@ internal sealed class ClanScreenPresenter : IInitialize, IClanScreenController
 				this.ShowSection(this.currentSections[this.secondTabIndex], null);
 			}
 			this.mainScreen.ShowMainPanel();
-			this.Navigator.RegisterListening(this);
+			this.Navigator.AddScreenLock(this);
 		}
 		else
 		{
@@ -379,7 +379,7 @@ internal sealed class ClanScreenPresenter : IInitialize, IClanScreenController
 			SocialMessage socialMessage = new SocialMessage(SocialMessageType.ClanScreenClosed, string.Empty, null);
 			this.mainScreen.SendClanMessage(socialMessage);
 			this.mainScreen.BubbleUpSocialMessage(socialMessage);
-			this.Navigator.StopListening(this);
+			this.Navigator.RemoveScreenLock(this);
 			this.mainScreen.HideMainPanel();
 		}
 	}

@@ -79,13 +79,13 @@ internal sealed class ClanSearchSection : ClanSectionPresenter, Svelto.Context.I
 		case Robocraft.GUI.MessageType.OnFocus:
 			// Stores the current shortcut mode so unfocusing can restore it, and blocks keyboard
 			// shortcuts while the text field has focus.
-			_previousShortCutMode = ShortcutController.__na5f0389159e52db965a19381();
-			ShortcutController.__neb99ce5c4da13b5e464c77bd(ShortCutMode.NoKeyboardInputAllowed);
+			_previousShortCutMode = ShortcutController.GetShortCutMode();
+			ShortcutController.SetShortCutMode(ShortCutMode.NoKeyboardInputAllowed);
 			break;
 		case Robocraft.GUI.MessageType.OnUnfocus:
 			// Restores whatever mode was saved on the last focus; an unfocus without a prior focus
 			// restores the default value.
-			ShortcutController.__neb99ce5c4da13b5e464c77bd(_previousShortCutMode);
+			ShortcutController.SetShortCutMode(_previousShortCutMode);
 			break;
 		}
 	}

@@ -45,7 +45,7 @@ internal sealed class ColliderBoundsBuilder
         this.dirtySegments.Clear();
         for (int i = (cubes.Count - 1); i >= 0; i--)
         {
-            int key = cubes[i].llr.GetHashCode();
+            int key = cubes[i].gridPosition.GetHashCode();
             ZoneBounds zone = null;
             if (this.zonesById.TryGetValue(key, out zone))
             {
@@ -84,7 +84,7 @@ internal sealed class ColliderBoundsBuilder
     {
         for (int i = (cubes.Count - 1); i >= 0; i--)
         {
-            int key = cubes[i].llr.GetHashCode();
+            int key = cubes[i].gridPosition.GetHashCode();
             ZoneBounds zone = null;
             if (this.zonesById.TryGetValue(key, out zone))
             {
@@ -107,7 +107,7 @@ internal sealed class ColliderBoundsBuilder
 
         for (int i = (cubes.Count - 1); i >= 0; i--)
         {
-            int key = cubes[i].llr.GetHashCode();
+            int key = cubes[i].gridPosition.GetHashCode();
             // A second pass, so every chain is marked before any recalculation. This indexer
             // throws if the first loop logged a missing key.
             RecalculateChain(this.zonesById[key].Owner(), this.updateIndex);

@@ -13,7 +13,7 @@ internal sealed class ConnectionLostCommand : IDispatchableCommand, ICommand
 		{
 			if (!this.hasDisconnected)
 			{
-				this.GameSession.mre(GameStateResult.DisconnectByClient);
+				this.GameSession.Set(GameStateResult.DisconnectByClient);
 				ApplySettingCommand applySettingCommand = this.CommandFactory.Build<ApplySettingCommand>();
 				applySettingCommand.Execute();
 				this.hasDisconnected = true;

@@ -216,12 +216,12 @@ internal sealed class ControlsScreenPresenter : IHudState, ITickable, IWaitForFr
 			// Confirm saves before refreshing the actions repository so it reads the new bindings.
 			this.saveData.Save();
 			this.ActionsRepository.Refresh();
-			this.SettingsRepository.CloseCurrentScreen(true);
+			this.SettingsRepository.HideCurrentScreen(true);
 			break;
 		case ButtonType.Cancel:
 			// Cancel reloads the saved file, dropping every unsaved change made on this screen.
 			this.saveData.Load();
-			this.SettingsRepository.CloseCurrentScreen(true);
+			this.SettingsRepository.HideCurrentScreen(true);
 			break;
 		case ButtonType.Reset:
 			// Reset does not save; the defaults are kept only if Confirm follows.

@@ -501,8 +501,8 @@ internal sealed class EditingInputHandler : ComponentBase3, ICharacterInputListe
 		}
 		// The current shortcut mode is saved before keyboard input is blocked, and closing the
 		// prompt restores it.
-		_previousShortCutMode = ShortCutService.__na5f0389159e52db965a19381();
-		ShortCutService.__neb99ce5c4da13b5e464c77bd(ShortCutMode.NoKeyboardInputAllowed);
+		_previousShortCutMode = ShortCutService.GetShortCutMode();
+		ShortCutService.SetShortCutMode(ShortCutMode.NoKeyboardInputAllowed);
 		if (_paymentView == null)
 		{
 			_paymentView = OverlayFactory.CreateOverlay();
@@ -517,7 +517,7 @@ internal sealed class EditingInputHandler : ComponentBase3, ICharacterInputListe
 	{
 		if (_paymentView != null && _paymentView.IsVisible())
 		{
-			ShortCutService.__neb99ce5c4da13b5e464c77bd(_previousShortCutMode);
+			ShortCutService.SetShortCutMode(_previousShortCutMode);
 			_paymentView.ShowPanel();
 			_paymentView.Unsubscribe(new Action(ClosePurchasePrompt));
 		}

@@ -49,7 +49,7 @@ internal sealed class CopyRobotCommand : IInjectableCommand<CommunityItemState>,
 		}
 		yield return Garage.ReloadRoutineFactory();
 		Garage.RefreshGarageView();
-		ScreenNavigator.__n2c9b6c375fdb09fb73751a33(GuiScreens.Garage);
+		ScreenNavigator.ShowScreen(GuiScreens.Garage);
 		LoadingIndicator.Hide(StringLookup.Lookup(1458707160));
 	}
 }

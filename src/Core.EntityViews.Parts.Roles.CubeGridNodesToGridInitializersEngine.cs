@@ -30,14 +30,14 @@ internal sealed class CubeBoundsCache
 
 	public IntBoundsData GetBounds(CubeEntity cube)
 	{
-		CubeTypeID cubeType = cube.lmk().cubeType;
+		CubeTypeID cubeType = cube.GetCubeData().cubeType;
 		if (!this.boundsByType.ContainsKey(cubeType))
 		{
 			this.BuildBounds(cubeType, cube);
 		}
 		// Copies the cached bounds, so rotating them does not change the cache.
 		IntBoundsData bounds = new IntBoundsData(this.boundsByType[cubeType]);
-		Quaternion quaternion = CubeOrientationData.GetOrientation(cube.llv);
+		Quaternion quaternion = CubeOrientationData.GetOrientation(cube.orientation);
 		// Rotating min and max on their own can swap which corner is smaller. Callers cannot
 		// assume MinBounds is below MaxBounds on every axis.
 		bounds.MinBounds = new Int3(quaternion * bounds.MinBounds.ToVector3());
@@ -51,7 +51,7 @@ internal sealed class CubeBoundsCache
 	/// </summary>
 	private void BuildBounds(CubeTypeID cubeType, CubeEntity cube)
 	{
-		GameObject cubePrefabObject = this.PrefabFactory.__n8eabd929140b47c04aeed4d5(cube.llr);
+		GameObject cubePrefabObject = this.PrefabFactory.__n8eabd929140b47c04aeed4d5(cube.gridPosition);
 		Collider[] componentsInChildren = cubePrefabObject.GetComponentsInChildren<Collider>();
 		IntBoundsData bounds = new IntBoundsData();
 		// A prefab with no colliders leaves the bounds at their initial values.
@@ -66,9 +66,9 @@ internal sealed class CubeBoundsCache
 				bounds.MaxBounds[j] = Mathf.Max(bounds.MaxBounds[j], max[j]);
 			}
 		}
-		bounds.MinBounds -= (Int3)cube.llr;
-		bounds.MaxBounds -= (Int3)cube.llr;
-		Quaternion quaternion = Quaternion.Inverse(CubeOrientationData.GetOrientation(cube.llv));
+		bounds.MinBounds -= (Int3)cube.gridPosition;
+		bounds.MaxBounds -= (Int3)cube.gridPosition;
+		Quaternion quaternion = Quaternion.Inverse(CubeOrientationData.GetOrientation(cube.orientation));
 		bounds.MinBounds = new Int3(quaternion * bounds.MinBounds.ToVector3());
 		bounds.MaxBounds = new Int3(quaternion * bounds.MaxBounds.ToVector3());
 		this.boundsByType[cubeType] = bounds;

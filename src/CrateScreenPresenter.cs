@@ -507,7 +507,7 @@ internal sealed class CrateScreenPresenter : IHudState, INodeCommandSource, IPla
 
     public void ShowCrateScreen(int inCrateRows)
     {
-        this.ScreenService.__n2c9b6c375fdb09fb73751a33(GuiScreens.CrateScreen);
+        this.ScreenService.ShowScreen(GuiScreens.CrateScreen);
         // A display that is not yet active gets its state machine set up; an active one only has
         // its crate label updated.
         if (!IsSynced())
@@ -549,7 +549,7 @@ internal sealed class CrateScreenPresenter : IHudState, INodeCommandSource, IPla
         // Clearing the crate lets IsOwner release the screen. Any getter that runs afterward
         // dereferences null.
         this.currentCrate = null;
-        this.ScreenService.__n3e813ba93c2f5ffb8619e069(true);
+        this.ScreenService.HideCurrentScreen(true);
     }
 
     private void toggleAwardPanelNodeCommandReceived(CommandParametersBase parameters)

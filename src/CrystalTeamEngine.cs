@@ -247,7 +247,7 @@ internal sealed class CrystalTeamEngine : SingleNodeEngine<ScreenDataNode>
         {
             var cube = enumerator.Current;
 
-            cube.currentValue = cube.GetInitialValue();
+            cube.currentHealth = cube.GetMaxHealth();
         }
     }
 

@@ -93,7 +93,7 @@ internal sealed class CubeBonusRequestSender : Svelto.IoC.IInitialize, Svelto.Ti
 				dictionary = new System.Collections.Generic.Dictionary<uint, uint>();
 				this.destroyedCubes.Add(playerId, dictionary);
 			}
-			uint id = cube.lmk().cubeType.ID;
+			uint id = cube.GetCubeData().cubeType.ID;
 			if (!dictionary.ContainsKey(id))
 			{
 				dictionary.Add(id, 0u);

@@ -173,12 +173,12 @@ internal sealed class CubeBuildController
             while (enumerator.MoveNext())
             {
                 CubeEntity current = enumerator.Current;
-                GameObject cubeObject = this.voxelGrid.__n8eabd929140b47c04aeed4d5(current.llr);
-                if (!this.colorSlots.Contains((int)current.lmc))
+                GameObject cubeObject = this.voxelGrid.__n8eabd929140b47c04aeed4d5(current.gridPosition);
+                if (!this.colorSlots.Contains((int)current.PaletteIndex))
                 {
-                    this.colorSlots.Add((int)current.lmc);
+                    this.colorSlots.Add((int)current.PaletteIndex);
                 }
-                int num = this.colorSlots.IndexOf((int)current.lmc);
+                int num = this.colorSlots.IndexOf((int)current.PaletteIndex);
                 // With three schemes, a fourth distinct level gets no colour and is logged instead
                 // of indexing past the array.
                 if (num >= this.colorSchemes.Length)
@@ -188,10 +188,10 @@ internal sealed class CubeBuildController
                 else
                 {
                     ColorSchemeData colorScheme = this.colorSchemes[num];
-                    current.lmb = colorScheme;
+                    current.ColorScheme = colorScheme;
                     // The level is overwritten with the scheme's slot index, so later recolouring
                     // groups by slot rather than by the original level.
-                    current.lmc = colorScheme.GetSlotIndex();
+                    current.PaletteIndex = colorScheme.GetSlotIndex();
                     cubeObject.GetComponent<CubeColorUpdater>().SetColor(colorScheme);
                 }
             }
@@ -230,7 +230,7 @@ internal sealed class CubeBuildController
             while (enumerator.MoveNext())
             {
                 CubeEntity current = enumerator.Current;
-                GameObject cubeObject = this.voxelGrid.__n8eabd929140b47c04aeed4d5(current.llr);
+                GameObject cubeObject = this.voxelGrid.__n8eabd929140b47c04aeed4d5(current.gridPosition);
                 UnityEngine.Object.Destroy(cubeObject);
             }
         }
@@ -268,7 +268,7 @@ internal sealed class CubeBuildController
                 {
                     CubeGroup group = new CubeGroup();
                     CubeEntity cube = new CubeEntity(group, this.Catalog.GetCubeTypeData((CubeTypeID)cubeTypeId).cubeData, entry.Position, (int)entry.Orientation);
-                    cube.lmc = entry.Level;
+                    cube.PaletteIndex = entry.Level;
                     group.iox(cube);
                     // Positions are converted to world space for the player target type, and the
                     // same type is passed to the factory.

@@ -128,8 +128,8 @@ internal sealed class CubeColorManager : Svelto.IoC.IInitialize, Svelto.Context.
     }
 
     internal void ApplyCubeColor(CubeEntity cube) {
-        UnityEngine.GameObject cubeObject = oa2.__n8eabd929140b47c04aeed4d5(cube.llr);
-        cubeObject.GetComponent<Mothership.CubeColorUpdater>().SetColor(cube.lmb);
+        UnityEngine.GameObject cubeObject = oa2.__n8eabd929140b47c04aeed4d5(cube.gridPosition);
+        cubeObject.GetComponent<Mothership.CubeColorUpdater>().SetColor(cube.ColorScheme);
     }
 
     private void OnCubesInvalidated(Svelto.DataStructures.FasterList<CubeEntity> cubes) {
@@ -177,7 +177,7 @@ internal sealed class CubeColorManager : Svelto.IoC.IInitialize, Svelto.Context.
             CubeEntity cube = cubes[i];
             if ((isValid && cube.llz == 1) || (!isValid && cube.llz == 0)) {
                 if (djh2.ajcv(cube) == false) {
-                    UnityEngine.GameObject gameObject = oa2.__n8eabd929140b47c04aeed4d5(cubes[i].llr);
+                    UnityEngine.GameObject gameObject = oa2.__n8eabd929140b47c04aeed4d5(cubes[i].gridPosition);
                     gameObject.GetComponent<Mothership.CubeColorUpdater>().isValid = isValid;
                 } else {
                     cachedCubes.Add(cube);
@@ -200,7 +200,7 @@ internal sealed class CubeColorManager : Svelto.IoC.IInitialize, Svelto.Context.
         // Listeners are notified before the colour is applied.
         destroyedListeners();
         if (djh2.ajcv(cube) == false) {
-            UnityEngine.GameObject gameObject = oa2.__n8eabd929140b47c04aeed4d5(cube.llr);
+            UnityEngine.GameObject gameObject = oa2.__n8eabd929140b47c04aeed4d5(cube.gridPosition);
             gameObject.GetComponent<Mothership.CubeColorUpdater>().SetColor(color);
         } else {
             djh2.ajcz(cube);
@@ -213,8 +213,8 @@ internal sealed class CubeColorManager : Svelto.IoC.IInitialize, Svelto.Context.
         for (int i = 0; i < cubes.Count; i++) {
             CubeEntity cube = cubes[i];
             if (djh2.ajcv(cube) == false) {
-                UnityEngine.GameObject gameObject = oa2.__n8eabd929140b47c04aeed4d5(cube.llr);
-                gameObject.GetComponent<Mothership.CubeColorUpdater>().SetColor(cube.lmb);
+                UnityEngine.GameObject gameObject = oa2.__n8eabd929140b47c04aeed4d5(cube.gridPosition);
+                gameObject.GetComponent<Mothership.CubeColorUpdater>().SetColor(cube.ColorScheme);
             } else {
                 pendingColorCubes.Add(cube);
             }

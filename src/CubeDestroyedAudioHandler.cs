@@ -104,7 +104,7 @@ internal sealed class CubeDestroyedAudioHandler : IInitialize, IWaitForFramework
 
     private GameObject GetAudioObjectAtCube(Rigidbody body, CubeEntity cube)
     {
-        Vector3 position = TargetGridMath.GetWorldPosition(cube.GridLocation, body, TargetType.Player);
+        Vector3 position = TargetGridMath.GetWorldPosition(cube.gridPosition, body, TargetType.Player);
         GameObject audioObject = GetAudioObject(position);
         return audioObject;
     }

@@ -73,25 +73,10 @@ internal sealed class CubeEntity
 		return _data;
 	}
 
-	public PersistentCubeData lmk() { return _data; }
-	public PersistentCubeData GetCubeType() { return _data; }
-	public PersistentCubeData GetData() { return _data; }
-	public PersistentCubeData GetStats() { return _data; }
-	public PersistentCubeData GetStructureInfo() { return _data; }
-	public PersistentCubeData cubeData() { return _data; }
-	public PersistentCubeData GetConfig() { return _data; }
-	public PersistentCubeData GetCubeInfo() { return _data; }
-
 	public CubeGroup GetGroup()
 	{
 		return _group;
 	}
-
-	public CubeGroup lmm() { return _group; }
-	public CubeGroup group() { return _group; }
-	public CubeGroup GetNode() { return _group; }
-	public CubeGroup GetConnectionInfo() { return _group; }
-	public CubeGroup GetNeighbours() { return _group; }
 
 	public CubeInstance GetView()
 	{
@@ -103,46 +88,15 @@ internal sealed class CubeEntity
 		_view = view;
 	}
 
-	public ref Byte3 llr { get { return ref gridPosition; } }
-	public ref Byte3 GridPosition { get { return ref gridPosition; } }
-	public ref Byte3 gridLocation { get { return ref gridPosition; } }
-	public ref Byte3 GridLocation { get { return ref gridPosition; } }
-	public ref Byte3 cubeId { get { return ref gridPosition; } }
-	public int Index { get { return instanceId; } }
-
-	public int llv { get { return orientation; } set { orientation = value; } }
-	public int OrientationIndex { get { return orientation; } set { orientation = value; } }
-
-	public int lll { get { return currentHealth; } set { currentHealth = value; } }
-	public int Health { get { return currentHealth; } set { currentHealth = value; } }
-	public int currentValue { get { return currentHealth; } set { currentHealth = value; } }
-
 	public int GetMaxHealth()
 	{
 		return MaxHealth;
 	}
 
-	public int lmj() { return MaxHealth; }
-	public int GetInitialValue() { return MaxHealth; }
-
-	public int lln { get { return queuedHeal; } set { queuedHeal = value; } }
-	public int llo { get { return pendingDamage; } set { pendingDamage = value; } }
-
-	public ColorSchemeData lmb { get { return ColorScheme; } set { ColorScheme = value; } }
-	public byte lmc { get { return PaletteIndex; } set { PaletteIndex = value; } }
-	public byte paletteIndex { get { return PaletteIndex; } set { PaletteIndex = value; } }
-	public Color llx { get { return paintColor; } set { paintColor = value; } }
-	public Color color { get { return paintColor; } set { paintColor = value; } }
-
-	public float llg { get { return mass; } set { mass = value; } }
-	public float llh { get { return massScale; } set { massScale = value; } }
-
 	public bool IsDestroyed()
 	{
 		return currentHealth <= 0;
 	}
-
-	public bool IsDead() { return IsDestroyed(); }
 
 	public bool IsIntact()
 	{

@@ -217,7 +217,7 @@ sealed class CubePlacementService : CubeEventsSource
 		cubeGroup.AddCube(cubeInstance);
 		cubeGroup.IsPartOfMachine = false; //special cube
 
-		cubeInstance.MaxHealth = cubeInstance.Health = CubeTypeDatabase.GetCubeHealth(cubeid.ID);
+		cubeInstance.MaxHealth = cubeInstance.currentHealth = CubeTypeDatabase.GetCubeHealth(cubeid.ID);
 		CubeWorld.RegisterVoxelObject((Byte3)structPos, cubeInstance, newCube);
 		CubeRegistry.NotifyCubeAdded(cubeid);
 
@@ -296,7 +296,7 @@ sealed class CubePlacementService : CubeEventsSource
 		cubeGroup.AddCube(newCubeInstance);
 		cubeGroup.IsPartOfMachine = false; //special cube
 
-		newCubeInstance.MaxHealth = newCubeInstance.Health = CubeTypeDatabase.GetCubeHealth(cubeTypeId.ID);
+		newCubeInstance.MaxHealth = newCubeInstance.currentHealth = CubeTypeDatabase.GetCubeHealth(cubeTypeId.ID);
 
 		CubeWorld.RegisterVoxelObject(structPos, newCubeInstance, newCube);
 
@@ -347,9 +347,9 @@ sealed class CubePlacementService : CubeEventsSource
 
 	CubeTypeID RemoveBlueprintElementMapping(CubeEntity cube)
 	{
-		GameObject cubeGameObj = CubeWorld.GetVoxelObject(cube.GridPosition);
+		GameObject cubeGameObj = CubeWorld.GetVoxelObject(cube.gridPosition);
 		// The cell mapping is cleared before the object is pooled and disabled.
-		CubeWorld.RegisterVoxelObject(cube.GridPosition, null, null);
+		CubeWorld.RegisterVoxelObject(cube.gridPosition, null, null);
 		CubeObjectPool.Recycle(cubeGameObj, cubeGameObj.name);
 		cubeGameObj.SetActive(false);
 		CubeTypeID cubeType = cube.GetCubeData().cubeType;
@@ -373,7 +373,7 @@ sealed class CubePlacementService : CubeEventsSource
 		{
 			// The offset is turned into the cell cube's local frame so its connection points can
 			// be tested.
-			Quaternion cellRotation = CubeOrientationData.GetOrientation(cell.GetTarget().OrientationIndex);
+			Quaternion cellRotation = CubeOrientationData.GetOrientation(cell.GetTarget().orientation);
 			Vector3 localOffset = Quaternion.Inverse(cellRotation) * (cubePos - (Int3)cell.GetCellPosition()).ToVector3();
 			return CubeFaceExtensions.HasConnectionPoint(cell.GetTarget().GetCubeData(), cellTransform.rotation, aimPos, localOffset);
 		}

@@ -39,7 +39,7 @@ internal sealed class CustomGamePartyPresenter : IInitialize, IWaitForFrameworkI
 	{
 		// Each screen change re-runs RefreshForCurrentScreen without clearing request caches,
 		// while game mode and name changes force a refresh.
-		ScreenModel.AddScreenChangedListener(OnScreenChanged);
+		ScreenModel.AddScreenChanged(OnScreenChanged);
 		GameModeObserverHost.AddAction(OnGameModeChanged);
 		SubscribeToPartyMessages();
 	}
@@ -544,7 +544,7 @@ internal sealed class CustomGamePartyPresenter : IInitialize, IWaitForFrameworkI
 					// The session is gone, so the custom game screen is closed if it is open.
 					if (ScreenModel.GetCurrentScreen() == GuiScreens.CustomGameScreen)
 					{
-						ScreenModel.CloseCurrentScreen(true);
+						ScreenModel.HideCurrentScreen(true);
 					}
 					break;
 				// Unexpected results are reported and logged, not shown to the player.
@@ -589,7 +589,7 @@ internal sealed class CustomGamePartyPresenter : IInitialize, IWaitForFrameworkI
 		// The countdown screen is closed before the start request goes out.
 		if (ScreenModel.GetCurrentScreen() == GuiScreens.BattleCountdown)
 		{
-			ScreenModel.CloseCurrentScreen(true);
+			ScreenModel.HideCurrentScreen(true);
 		}
 		BusyIndicator.Show(StringLookup.Lookup(1458713332), false);
 		ICompletable sessionRequest = RequestFactory.Create<ICompletable>();

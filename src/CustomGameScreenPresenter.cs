@@ -148,9 +148,9 @@ internal sealed class CustomGameScreenPresenter : IHudState, Svelto.IoC.IInitial
 		}
 		// The screen is popped only when it is the current one, so a kick that arrives while
 		// another screen is open leaves navigation alone.
-		if (ScreenManager.__n9a309a80ad8db20cc9950c6e() == GuiScreens.CustomGameScreen)
+		if (ScreenManager.GetCurrentScreen() == GuiScreens.CustomGameScreen)
 		{
-			ScreenManager.__n3e813ba93c2f5ffb8619e069(true);
+			ScreenManager.HideCurrentScreen(true);
 		}
 		// A join event with no session is dispatched so listeners treat the player as out of any
 		// session.
@@ -502,15 +502,15 @@ internal sealed class CustomGameScreenPresenter : IHudState, Svelto.IoC.IInitial
 
 	internal void CloseScreen()
 	{
-		ScreenManager.__n3e813ba93c2f5ffb8619e069(true);
+		ScreenManager.HideCurrentScreen(true);
 	}
 
 	public void ReturnToPlayScreen()
 	{
-		if (ScreenManager.__n9a309a80ad8db20cc9950c6e() == GuiScreens.CustomGameScreen)
+		if (ScreenManager.GetCurrentScreen() == GuiScreens.CustomGameScreen)
 		{
-			ScreenManager.__n3e813ba93c2f5ffb8619e069(true);
-			ScreenManager.__n2c9b6c375fdb09fb73751a33(GuiScreens.PlayScreen);
+			ScreenManager.HideCurrentScreen(true);
+			ScreenManager.ShowScreen(GuiScreens.PlayScreen);
 		}
 	}
 

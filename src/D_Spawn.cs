@@ -180,13 +180,13 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 			// the grid, while the core gets Int32.MaxValue and is taken out of the list.
 			if (cube.GetHashCode() != coreCube.GetHashCode())
 			{
-				cube.lll = 0;
+				cube.currentHealth = 0;
 				grid.__n587c1b0c2871fdebac3779b9(cube);
-				cube.lmm().ipf();
-				cube.lmm().ior = true;
+				cube.GetGroup().ipf();
+				cube.GetGroup().ior = true;
 			} else
 			{
-				cube.lll = Int32.MaxValue;
+				cube.currentHealth = Int32.MaxValue;
 				cubes.UnorderedRemoveAt(i);
 			}
 		}
@@ -272,8 +272,8 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 		{
 			CubeEntity cube = cubes[i];
 			
-			if (cube.lmk().itemType == ItemType.Cosmetic) {
-				GameObject cubeObject = grid.__n8eabd929140b47c04aeed4d5(cube.llr);
+			if (cube.GetCubeData().itemType == ItemType.Cosmetic) {
+				GameObject cubeObject = grid.__n8eabd929140b47c04aeed4d5(cube.gridPosition);
 					
 				Component cosmetic = null;
 			
@@ -326,10 +326,10 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 		
 		for (int i = cubes.Count - 1; i >= 0; i--) {	
 			CubeEntity cube = cubes[i];
-			GameObject cubeObject = grid.__n8eabd929140b47c04aeed4d5(cube.llr);
+			GameObject cubeObject = grid.__n8eabd929140b47c04aeed4d5(cube.gridPosition);
 			Transform cubeTransform = cubeObject.transform;
 		
-			if (cube.lmk().isBatchable) 
+			if (cube.GetCubeData().isBatchable) 
 				batched.Add(new TransformEntry(cubeTransform, cube));
 			else
 				renderers.AddRange(cubeObject.GetComponentsInChildren<Renderer>(true));
@@ -344,11 +344,11 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 	{
 		// Batchable cubes keep their colour in cube data for batched drawing. Non-batchable cubes
 		// get a colour updater only on player machines; other target types get neither.
-		if (cube.lmk().isBatchable) {
-			cube.llx = _colorTable[cube.lmc].GetPrimaryColor();
+		if (cube.GetCubeData().isBatchable) {
+			cube.paintColor = _colorTable[cube.PaletteIndex].GetPrimaryColor();
 		} else if (targetType == TargetType.Player) {
 			var colorUpdater = cubeObject.AddComponent<MachinePartColorUpdater>();
-			colorUpdater.Initialize(_colorTable[cube.lmc]);
+			colorUpdater.Initialize(_colorTable[cube.PaletteIndex]);
 		}
 	}
 	
@@ -501,9 +501,9 @@ sealed internal class ModifierScheduler : Svelto.Ticker.Legacy.ITickable, Svelto
 
 				GridCellView cell = weapon.__n16539c79567abaf0af0d1668(segment.akft);
 				if (apply)
-					cell.GetTarget().lln += segment.akfu;
+					cell.GetTarget().queuedHeal += segment.akfu;
 				else
-					cell.GetTarget().lln -= segment.akfu;
+					cell.GetTarget().queuedHeal -= segment.akfu;
 			}
 		}
 	}
@@ -528,9 +528,9 @@ sealed internal class ModifierScheduler : Svelto.Ticker.Legacy.ITickable, Svelto
 				{
 					GridCellView cell = weapon.__n16539c79567abaf0af0d1668(segment.akft);
 					if (apply)
-						cell.GetTarget().llo += segment.akfu;
+						cell.GetTarget().pendingDamage += segment.akfu;
 					else
-						cell.GetTarget().llo -= segment.akfu;
+						cell.GetTarget().pendingDamage -= segment.akfu;
 				}
 			}
 		}

@@ -124,7 +124,7 @@ internal sealed class DefeatCommand2 : IDispatchableCommand, ICommand
 	{
 		// The Lost result is stored before any effect runs, so anything reading game state during
 		// the animation already sees the defeat.
-		this.GameStateService.mre(GameStateResult.Lost);
+		this.GameStateService.Set(GameStateResult.Lost);
 		this.BattleHud.ndb(false);
 		this.BattleState.ResumeFiring();
 		// Reports the player as no longer alive; the request is fired here and its result is never

@@ -149,7 +149,7 @@ class DefendBaseBonusTicker : IInitialize,
         for ( var i = 0; i < cubes.Count; i++ )
         {
             var cube = cubes[ i ];
-            cubeIndex = cube.GetCubeInfo().cubeType.ID;
+            cubeIndex = cube.GetCubeData().cubeType.ID;
 
             Dictionary<uint, uint> dictCubes = null;
 

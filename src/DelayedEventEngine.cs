@@ -85,7 +85,7 @@ internal abstract class DelayedEventEngine : MultiNodesEngine
 				dictionary = new Dictionary<uint, uint>();
 				counts.Add(entityId, dictionary);
 			}
-			uint id = cube.lmk().cubeType.ID;
+			uint id = cube.GetCubeData().cubeType.ID;
 			if (!dictionary.ContainsKey(id))
 			{
 				dictionary.Add(id, 0u);

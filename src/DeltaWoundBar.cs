@@ -296,7 +296,7 @@ internal sealed class PartyMemberIconController : PartyIconBase, IInitialize, IW
 	void IInitialize.OnDependenciesInjected()
 	{
 		this.presetAvatarMap = this.AvatarCatalog.GetPresetAvatarMap();
-		this.GuiScreenService.__n4f9711ae67c2daff5d2dc7dd(new Action(this.RefreshVisibility));
+		this.GuiScreenService.AddScreenChanged(new Action(this.RefreshVisibility));
 		this.PartyStateObserver.AddAction(new ObserverAction<AvatarLoadedEvent>(this.OnAvatarLoaded));
 	}
 
@@ -317,7 +317,7 @@ internal sealed class PartyMemberIconController : PartyIconBase, IInitialize, IW
 
 	public bool IsIconHidden()
 	{
-		GuiScreens guiScreens = this.GuiScreenService.__n9a309a80ad8db20cc9950c6e();
+		GuiScreens guiScreens = this.GuiScreenService.GetCurrentScreen();
 		// During the battle countdown every icon is hidden. Otherwise only other members' icons
 		// obey hideForOthers, so the local user's own icon is never hidden by that flag.
 		return guiScreens == GuiScreens.BattleCountdown || (!(Authentication.User.Instance().Username == this.memberName) && this.hideForOthers);

@@ -45,7 +45,7 @@ sealed class DependencyResolver
 					CubeEntity cube = this._shapeNodes[j].iow();
 					this._findShapesResult.Add(cube);
 					this._shapeNodes[j].isUsed = true;
-					num += cube.cubeData().cpuRating;
+					num += cube.GetCubeData().cpuRating;
 					// Resets isVisited for the next search. isUsed stays set so the group is never
 					// collected twice.
 					this._shapeNodes[j].isVisited = false;
@@ -94,7 +94,7 @@ sealed class DependencyResolver
 	public FasterList<CubeEntity> ResolveOrder(CubeEntity cube, FasterList<uint> rangesOutput)
 	{
 		this._findShapesResult.FastClear();
-		CubeGroup group = cube.group();
+		CubeGroup group = cube.GetGroup();
 		group.isUsed = true;
 		this.FindGroundedPartsWithRanges(group, rangesOutput);
 		return this._findShapesResult;
@@ -135,7 +135,7 @@ sealed class DependencyResolver
 					cube.isPossiblyFloating = false;
 					this._findShapesResult.Add(cube);
 					this._shapeNodes[j].isUsed = true;
-					num += cube.cubeData().cpuRating;
+					num += cube.GetCubeData().cpuRating;
 				}
 				// isVisited must be cleared even for discarded branches, otherwise the next
 				// neighbour would skip these groups.
@@ -254,7 +254,7 @@ sealed class DependencyResolver
 		this._origNodes.FastClear();
 		for (int i = allParts.Count - 1; i >= 0; i--)
 		{
-			CubeGroup group = allParts[i].group();
+			CubeGroup group = allParts[i].GetGroup();
 			// A single parentless group marks the whole machine as invalid.
 			if (group.parent() == null)
 			{

@@ -136,7 +136,7 @@ internal sealed class DisconnectByServerCommand : IDispatchableCommandWithDepend
 
 	public void Execute()
 	{
-		this.GameStateService.mre(GameStateResult.DisconnectByGameServer, this.errorPacket.ErrorCode);
+		this.GameStateService.Set(GameStateResult.DisconnectByGameServer, this.errorPacket.ErrorCode);
 		this.SessionService.ResumeFiring();
 		Utility.Console.Log("[DisconnectedByGameServerCommand] " + StringTableBase<StringTable>.Instance.GetString(this.errorPacket.ErrorCode.ToString() + ConnectionKeys.PrimaryKey));
 		string message;

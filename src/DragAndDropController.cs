@@ -45,7 +45,7 @@ internal sealed class DragAndDropController
 		this.m_CursorSelectionView = null;
 		this.m_CurrentHoverView = null;
 		((Observer<CommandEnvelope, CommandEnvelope>)this.DataObserver).AddAction(new ObserverAction<CommandEnvelope>(this.OnDragAndDropInputEvent));
-		this.HoverNotifier.RegisterRaycastListener(new Action(this.HandleInputManagerEvent));
+		this.HoverNotifier.AddScreenChanged(new Action(this.HandleInputManagerEvent));
 	}
 
 	void HandleInputManagerEvent()

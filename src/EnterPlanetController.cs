@@ -321,7 +321,7 @@ internal sealed class EnterPlanetController : IHudState, Svelto.IoC.IInitialize,
             switch (bt)
             {
                 case ButtonType.Cancel:
-                this.navigator.__n3e813ba93c2f5ffb8619e069(true);
+                this.navigator.HideCurrentScreen(true);
                 return;
             }
         }

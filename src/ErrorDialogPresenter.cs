@@ -28,13 +28,13 @@ sealed class ErrorDialogPresenter
 				// Reset first so the onClick callback can raise a new error dialog.
 				ErrorDialogPresenter.alreadyShown = false;
 				error.Close();
-				ShortcutManager.RemovePopUp();
+				ShortcutManager.ApplyCurrentShortCutMode();
 				GameObject.Destroy(error.gameObject);
 				onClick();
 			});
 
 			// Keyboard shortcuts stay blocked until the close handler removes this pop-up.
-			ShortcutManager.AddPopUp(ShortCutMode.NoKeyboardInputAllowed);
+			ShortcutManager.SetShortCutMode(ShortCutMode.NoKeyboardInputAllowed);
 
 			error.Open(model);
 		}

@@ -19,12 +19,12 @@ internal sealed class ForgeScreenComponent : IHudState, Svelto.ES.Legacy.ICompon
 
 	public TopBarStyle GetTopBarStyle()
 	{
-		return Navigator.IsInMothership() ? TopBarStyle.FullScreenInterface : TopBarStyle.Default;
+		return Navigator.IsGarageActive() ? TopBarStyle.FullScreenInterface : TopBarStyle.Default;
 	}
 
 	public ShortCutMode GetShortCutMode()
 	{
-		return Navigator.IsInMothership() ? ShortCutMode.AllShortCuts : ShortCutMode.OnlyEsc;
+		return Navigator.IsGarageActive() ? ShortCutMode.AllShortCuts : ShortCutMode.OnlyEsc;
 	}
 
 	public bool IsFirstHudVisible()
@@ -53,7 +53,7 @@ internal sealed class ForgeScreenComponent : IHudState, Svelto.ES.Legacy.ICompon
 
 	public ScreenResult GetSyncState()
 	{
-		ForgeScreens.ShowScreen(Navigator.IsInMothership() ? ScreenType.MainMenu : ScreenType.Edit);
+		ForgeScreens.ShowScreen(Navigator.IsGarageActive() ? ScreenType.MainMenu : ScreenType.Edit);
 		return ScreenResult.None;
 	}
 

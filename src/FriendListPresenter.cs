@@ -37,7 +37,7 @@ internal sealed class FriendListPresenter : FriendSectionPresenterBase, Svelto.C
             eventDispatcher.Dispose();
             eventDispatcher = null;
         }
-        AppState.UnregisterScreenChangedListener(OnScreenChanged);
+        AppState.RemoveScreenChanged(OnScreenChanged);
         SocialEvents.localizeCallback -= Refresh;
         friendListModel.Dispose();
     }
@@ -226,7 +226,7 @@ internal sealed class FriendListPresenter : FriendSectionPresenterBase, Svelto.C
             friendListModel.SetMatchmakingFlag(false);
 
             DispatchGenericMessage(new GenericComponentMessage(MessageType.UpdateView, StringLookup.Lookup(1458758665), string.Empty));
-        }, null); AppState.RegisterScreenChangedListener(OnScreenChanged); Refresh(); ContextNotifier.AddFrameworkDestructionListener(this); SocialEvents.localizeCallback += Refresh; }
+        }, null); AppState.AddScreenChanged(OnScreenChanged); Refresh(); ContextNotifier.AddFrameworkDestructionListener(this); SocialEvents.localizeCallback += Refresh; }
 
     private void Refresh(IList<Friend> friends)
     {

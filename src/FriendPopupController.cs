@@ -89,7 +89,7 @@ internal sealed class FriendPopupController : PopupMenuPresenter
 
         // Invite is offered only with no invite response, an online friend, and a screen other
         // than the battle countdown.
-        if (!_hasInviteResponse && _selectedFriend.IsOnline && ScreenModel.__n9a309a80ad8db20cc9950c6e() != GuiScreens.BattleCountdown)
+        if (!_hasInviteResponse && _selectedFriend.IsOnline && ScreenModel.GetCurrentScreen() != GuiScreens.BattleCountdown)
         {
             // Either the roster is empty, or the friend is not yet in it and the current user owns
             // it.

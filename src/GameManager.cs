@@ -53,15 +53,15 @@ internal sealed class GameManager : IInitialize, IWaitForFrameworkDestruction
                 {
                     // Floor here and ceil below can drift by one point across repeated buffs,
                     // since rounding is not reversible.
-                    cube.lll = Mathf.FloorToInt(cube.lll / cube.llk);
+                    cube.currentHealth = Mathf.FloorToInt(cube.currentHealth / cube.llk);
                 }
                 // The ratio must be stored before the next line scales by it, so the next buff can
                 // undo this one.
                 cube.llk = healthRatio;
-                cube.lll = Mathf.CeilToInt(cube.lll * healthRatio);
+                cube.currentHealth = Mathf.CeilToInt(cube.currentHealth * healthRatio);
 
-                alteredHealth += cube.lmj();
-                alteredMaxHealth += cube.lll;
+                alteredHealth += cube.GetMaxHealth();
+                alteredMaxHealth += cube.currentHealth;
             }
 
             // Sums are over all selected cubes, so a player with no cubes reports zero health and

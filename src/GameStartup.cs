@@ -207,7 +207,7 @@ internal class GameStartup : IWaitForFrameworkInitialization
         // input cannot reach screens while loading.
         Gui.SetShortCutMode(ShortCutMode.AllShortCuts);
         Hud.Activate();
-        Gui.OnStartupComplete();
+        Gui.ShowLastScreen();
         Profiles.NotifyChanged();
 
         // The prompt is shown only in this mode when no world reload has completed during this

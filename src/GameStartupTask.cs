@@ -54,7 +54,7 @@ sealed class GameStartupTask
 
         // The screen becomes interactable only after both screens finish, and the callback runs
         // after that.
-        StartupState.SetInteractable(true);
+        StartupState.SetShortCutsDisabled(false);
         Utility.Console.Log("finish level started");
         callback();
 

@@ -44,24 +44,4 @@ sealed class GameStateHolder
         _reason = reason;
         Set(gameStateResult);
     }
-
-    public void mre(GameStateResult gameStateResult)
-    {
-        Set(gameStateResult);
-    }
-
-    public void mre(GameStateResult gameStateResult, ErrorCode reason)
-    {
-        Set(gameStateResult, reason);
-    }
-
-    public void SetResult(GameStateResult gameStateResult)
-    {
-        Set(gameStateResult);
-    }
-
-    public void SetGameResult(GameStateResult gameStateResult)
-    {
-        Set(gameStateResult);
-    }
 }

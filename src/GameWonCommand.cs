@@ -29,7 +29,7 @@ internal sealed class GameWonCommand : IDispatchableCommandWithDependency
 
     public void Execute()
     {
-        GameStateController.mre(GameStateResult.Won);
+        GameStateController.Set(GameStateResult.Won);
         CameraController.ndb(true);
         UiController.ResumeFiring();
         ShortCutService.SetShortCutPolicy(ShortCutMode.OnlyEsc);

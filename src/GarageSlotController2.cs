@@ -98,11 +98,11 @@ sealed class GarageSlotController2: IInitialize, ITickable
             // Fills the field with the current name when editing starts; shortcuts stay blocked
             // until the field loses focus.
             _slots[_currentSlotIndex].robotNameInput.value = GetActiveRobotName();
-            Shortcuts.BlockShortCutsWithMode(ShortCutMode.NoKeyboardInputAllowed);
+            Shortcuts.SetShortCutMode(ShortCutMode.NoKeyboardInputAllowed);
         }
         else
         {
-            Shortcuts.BlockShortCutsWithMode(ShortCutMode.AllShortCuts);
+            Shortcuts.SetShortCutMode(ShortCutMode.AllShortCuts);
         }
     }
 

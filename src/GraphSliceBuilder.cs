@@ -19,7 +19,7 @@ sealed class GraphSliceBuilder
             first = enumerator.Current;
         }
 
-        CubeGroup group = first.lmm();
+        CubeGroup group = first.GetGroup();
         _queue.Clear();
         _visited.FastClear();
         // The ios flag marks a group as queued. _visited records every marked group so the flags
@@ -32,7 +32,7 @@ sealed class GraphSliceBuilder
         while (_queue.Count > 0 && total < maxAmount)
         {
             CubeGroup current = _queue.Dequeue();
-            int free = current.iow().lmj() - current.iow().lll;
+            int free = current.iow().GetMaxHealth() - current.iow().currentHealth;
             // Takes no more than the remaining budget; with maxAmount 10, total 7 and free 5, only
             // 3 is taken.
             free = Mathf.Min(free, maxAmount - total);
@@ -41,7 +41,7 @@ sealed class GraphSliceBuilder
                 total += free;
                 var segment = new CubeSegment();
                 segment.akfu = free;
-                segment.akft = current.iow().llr;
+                segment.akft = current.iow().gridPosition;
                 segment.akfs = owner;
                 slices.Add(segment);
             }
@@ -51,7 +51,7 @@ sealed class GraphSliceBuilder
             {
                 CubeGroup neighbour = neighbours[i];
                 // Full neighbours are never queued, so flow does not spread through them.
-                bool isFull = neighbour.iow().lmj() == neighbour.iow().lll;
+                bool isFull = neighbour.iow().GetMaxHealth() == neighbour.iow().currentHealth;
                 if (!neighbour.ios && !isFull)
                 {
                     neighbour.ios = true;
@@ -66,9 +66,9 @@ sealed class GraphSliceBuilder
             {
                 foreach (CubeEntity entity in entities)
                 {
-                    if (!entity.lmm().ios)
+                    if (!entity.GetGroup().ios)
                     {
-                        group = entity.lmm();
+                        group = entity.GetGroup();
                         group.ios = true;
                         _queue.Enqueue(group);
                         _visited.Add(group);

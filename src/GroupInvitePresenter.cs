@@ -128,7 +128,7 @@ internal sealed class GroupInvitePresenter : PopupMenuPresenter
 		this.LoadingOverlay.Hide(StringLookup.Lookup(1458706178));
 		// Invite is offered only when the check returns no response and the battle countdown is
 		// not showing.
-		if (response == null && this.ScreenState.__n9a309a80ad8db20cc9950c6e() != GuiScreens.BattleCountdown)
+		if (response == null && this.ScreenState.GetCurrentScreen() != GuiScreens.BattleCountdown)
 		{
 			this.ShowPrompt(true);
 		}

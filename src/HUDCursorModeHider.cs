@@ -12,14 +12,14 @@ internal sealed class HUDCursorModeHider : MonoBehaviour
 	/// </summary>
 	private void Start()
 	{
-		this.inputController.AddEngineScreenModeChangedDelegate(new Action(this.OnScreenChange));
+		this.inputController.AddScreenChanged(new Action(this.OnScreenChange));
 		this.OnScreenChange();
 	}
 
 	private void OnScreenChange()
 	{
 		// The object is active only while the camera is in cursor mode.
-		if (this.inputController.IsCameraModeCursor())
+		if (!this.inputController.IsCursorLocked())
 		{
 			base.gameObject.SetActive(true);
 		}
@@ -31,6 +31,6 @@ internal sealed class HUDCursorModeHider : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		this.inputController.RemoveEngineScreenModeChangedDelegate(new Action(this.OnScreenChange));
+		this.inputController.RemoveScreenChanged(new Action(this.OnScreenChange));
 	}
 }

@@ -87,7 +87,7 @@ internal sealed class HealCubesBonusRequester : ITickable, IInitialize, IWaitFor
 				dictionary = new Dictionary<uint, uint>();
 				this.healedCubes.Add(entityId, dictionary);
 			}
-			uint id = cube.lmk().cubeType.ID;
+			uint id = cube.GetCubeData().cubeType.ID;
 			if (!dictionary.ContainsKey(id))
 			{
 				dictionary.Add(id, 0u);

@@ -265,7 +265,7 @@ sealed class HealthTracker : IInitialize, IWaitForFrameworkDestruction
     HashSet<CubeEntity> cubes = grid.GetSelectedObjects();
 
     foreach (var cube in cubes)
-      totalHealth += cube.lmj();
+      totalHealth += cube.GetMaxHealth();
 
     var targetTeamsWithMaxHealth = new HealthRecord();
 

@@ -58,7 +58,7 @@ internal sealed class HudMassViewPresenter : IInitialize, IWaitForFrameworkDestr
 	private void OnBlockAdded(Byte3 tag, GridCellView cell)
 	{
 		// Cosmetic blocks are skipped on both add and remove, so they never shift the total.
-		if (cell.GetTarget().lmk().itemType != ItemType.Cosmetic)
+		if (cell.GetTarget().GetCubeData().itemType != ItemType.Cosmetic)
 		{
 			this.mMechMass += HudMassViewPresenter.GetMass(cell.GetTarget());
 		}
@@ -67,7 +67,7 @@ internal sealed class HudMassViewPresenter : IInitialize, IWaitForFrameworkDestr
 
 	private void OnBlockRemove(Byte3 tag, GridCellView cell)
 	{
-		if (cell.GetTarget().lmk().itemType != ItemType.Cosmetic)
+		if (cell.GetTarget().GetCubeData().itemType != ItemType.Cosmetic)
 		{
 			this.mMechMass -= HudMassViewPresenter.GetMass(cell.GetTarget());
 		}
@@ -78,7 +78,7 @@ internal sealed class HudMassViewPresenter : IInitialize, IWaitForFrameworkDestr
 	{
 		// Truncated to an int per block, so fractions below 1/1000 of the product are lost on each
 		// block.
-		return (int)(cube.llg * cube.llh * 1000f);
+		return (int)(cube.mass * cube.massScale * 1000f);
 	}
 
 	private float GetMassInTons()

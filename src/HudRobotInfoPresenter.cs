@@ -37,13 +37,13 @@ internal sealed class HudRobotInfoPresenter : IInitialize, IWaitForFrameworkDest
     /// </summary>
     void IInitialize.OnDependenciesInjected()
     {
-        this.GuiState.__n4f9711ae67c2daff5d2dc7dd(this.RefreshInfo);
+        this.GuiState.AddScreenChanged(this.RefreshInfo);
         this.RobotObserver.AddAction(this.OnSessionJoined);
     }
 
     void IWaitForFrameworkDestruction.OnFrameworkDestroyed()
     {
-        this.GuiState.__ne0cf6e53479316ef6040be72(this.RefreshInfo);
+        this.GuiState.RemoveScreenChanged(this.RefreshInfo);
         this.RobotObserver.RemoveAction(this.OnSessionJoined);
     }
 
@@ -99,7 +99,7 @@ internal sealed class HudRobotInfoPresenter : IInitialize, IWaitForFrameworkDest
 
         // Only Garage and BuildMode show the panel. Any screen added later is hidden unless it
         // gets its own case here.
-        switch (this.GuiState.__n9a309a80ad8db20cc9950c6e())
+        switch (this.GuiState.GetCurrentScreen())
         {
         case global::GuiScreens.Garage:
             this.infoView.Show(this.garageFlag);

@@ -169,7 +169,7 @@ internal sealed class PurchaseRobotCommand : Svelto.Command.IInjectableCommand<u
         yield return this.Inventory.ReloadRoutineFactory();
         this.Inventory.RefreshGarageView();
         yield return this.RobotRepository.LoadSlotRoutine((uint)this.robotSlot);
-        this.GarageNavigator.__n2c9b6c375fdb09fb73751a33(GuiScreens.Garage);
+        this.GarageNavigator.ShowScreen(GuiScreens.Garage);
         this.LoadingScreen.Hide(StringLookup.Lookup(1458707184));
     }
 }

@@ -98,6 +98,6 @@ sealed class InfoDialogComponent : IHudState, IComponent
 	public void Show(DialogOptions options)
 	{
 		_options = options;
-		ShortcutManager.NavigateToScreen(GuiScreens.Info);
+		ShortcutManager.ShowScreen(GuiScreens.Info);
 	}
 }

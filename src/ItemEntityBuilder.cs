@@ -105,7 +105,7 @@ internal sealed class ItemEntityBuilder : IInitialize, IWaitForFrameworkDestruct
         {
             CubeEntity cube = session.Slots[i];
 
-            itemDescriptor = cube.GetData().itemDescriptor;
+            itemDescriptor = cube.GetCubeData().itemDescriptor;
 
             if (itemDescriptor != null)
             {
@@ -159,7 +159,7 @@ internal sealed class ItemEntityBuilder : IInitialize, IWaitForFrameworkDestruct
                 {
                     // GetComponent returning null would throw here; movement cubes are expected to
                     // carry the implementor.
-                    transform.GetComponent<Simulation.Hardware.Movement.BaseMovementImplementor>().cpuRating = cube.GetData().cpuRating;
+                    transform.GetComponent<Simulation.Hardware.Movement.BaseMovementImplementor>().cpuRating = cube.GetCubeData().cpuRating;
 
                     if (itemDescriptor is ConditionalMovementDescriptor)
                     {

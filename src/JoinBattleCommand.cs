@@ -35,7 +35,7 @@ sealed class JoinBattleCommand : Svelto.Command.ICommand
         {
             case JoinResult.Success:
                 GameModes.SetMode(new GameModeKey(GameModeType.Normal, false, false, true));
-                Screens.__n39762e8efbb6aa772052d05e(GuiScreens.BattleCountdown);
+                Screens.ShowScreen(GuiScreens.BattleCountdown);
                 break;
             case JoinResult.undefinedError:
             case JoinResult.ServerError:
@@ -47,7 +47,7 @@ sealed class JoinBattleCommand : Svelto.Command.ICommand
                     StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458723261)),
                     StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458748550))), null, true);
 
-                Screens.__n3e813ba93c2f5ffb8619e069(true);
+                Screens.HideCurrentScreen(true);
                 break;
             case JoinResult.EmpityReferee:
                 ErrorReporter.pdg(new DialogOptions(

@@ -158,7 +158,7 @@ internal sealed partial class LeagueRewardsComponent : IHudState, Svelto.ES.Lega
 			return;
 		}
 		this.BuildAnimationSteps();
-		this.ScreenService.__n2c9b6c375fdb09fb73751a33(GuiScreens.LeagueRewardsScreen);
+		this.ScreenService.ShowScreen(GuiScreens.LeagueRewardsScreen);
 		// Compares new against previous league first, then stars; a gain in either counts as
 		// reached, and only reached triggers the achievement.
 		if (this.rewards.ThirdId > this.rewards.FirstId || this.rewards.FourthId > this.rewards.SecondId)
@@ -381,7 +381,7 @@ internal sealed partial class LeagueRewardsComponent : IHudState, Svelto.ES.Lega
 
 	private void OnExitFinished()
 	{
-		this.ScreenService.__n3e813ba93c2f5ffb8619e069(true);
+		this.ScreenService.HideCurrentScreen(true);
 		this.RewardsScreen.Hide();
 	}
 

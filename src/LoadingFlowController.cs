@@ -76,7 +76,7 @@ internal sealed class LoadingFlowController : IInitialize, IWaitForFrameworkDest
         WorldSwitchService.AddModeChangedListener(OnWorldSwitching);
         if (GuiScreenService != null)
         {
-            GuiScreenService.AddScreenChangedListener(OnScreenChanged);
+            GuiScreenService.AddScreenChanged(OnScreenChanged);
         }
         if (GridSelectionService != null)
         {
@@ -103,7 +103,7 @@ internal sealed class LoadingFlowController : IInitialize, IWaitForFrameworkDest
         WorldSwitchService.RemoveModeChangedListener(OnWorldSwitching);
         if (GuiScreenService != null)
         {
-            GuiScreenService.RemoveScreenChangedListener(OnScreenChanged);
+            GuiScreenService.RemoveScreenChanged(OnScreenChanged);
         }
         if (ResetSignalService != null)
         {

@@ -75,7 +75,7 @@ internal sealed class LoadingScreenController
         if (m_openScreens.Count == 0)
         {
             m_loadingScreenGO.SetActive(true);
-            InputBlocker.SetInputBlocked(true);
+            InputBlocker.SetShortCutsDisabled(true);
         }
 
         // Saves the opacity in effect before this Show so the matching Hide can restore it.
@@ -102,7 +102,7 @@ internal sealed class LoadingScreenController
 
     public void HideScreen(string name) { Hide(name); }
 
-    public void SetInputBlocked(bool blocked) { InputBlocker.SetInputBlocked(blocked); }
+    public void SetInputBlocked(bool blocked) { InputBlocker.SetShortCutsDisabled(blocked); }
 
     public void Hide(string name)
     {
@@ -136,7 +136,7 @@ internal sealed class LoadingScreenController
             if (m_openScreens.Count == 0)
             {
                 m_loadingScreenGO.SetActive(false);
-                InputBlocker.SetInputBlocked(false);
+                InputBlocker.SetShortCutsDisabled(false);
             }
         }
     }

@@ -281,12 +281,12 @@ internal sealed class LoadoutBuilder : IInitialize
         // Batchable cubes carry their colour to the batched mesh; separate parts get a colour
         // updater component instead.
         if (cube.GetCubeData().isBatchable)
-            cube.paintColor = _colorTable[cube.paletteIndex].GetPrimaryColor();
+            cube.paintColor = _colorTable[cube.PaletteIndex].GetPrimaryColor();
         else
         {
             //updater component only for NON BATCHABLE material!
             var updater = currentPart.AddComponent<MachinePartColorUpdater>();
-            updater.Initialize(_colorTable[cube.paletteIndex]);
+            updater.Initialize(_colorTable[cube.PaletteIndex]);
         }
     }
 

@@ -546,7 +546,7 @@ internal sealed partial class RobotShopController : IMachineSync, IHudState, IIn
 		}
 		foreach (CubeEntity current in spawnedCubes)
 		{
-			removedListeners(current.llr, current.lmk().cubeType.ID);
+			removedListeners(current.gridPosition, current.GetCubeData().cubeType.ID);
 		}
 		spawnedCubes.FastClear();
 		spawnedObjects.FastClear();

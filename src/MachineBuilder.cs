@@ -52,7 +52,7 @@ internal sealed class MachineBuilder
             CubeInstance view = cubeObject.GetComponent<CubeInstance>();
             CubeEntity cube = new CubeEntity(view, group, _catalog.GetCubeTypeData(cubeType).cubeData, entry.Position, entry.Orientation);
             group.iox(cube);
-            cube.lmc = entry.Level;
+            cube.PaletteIndex = entry.Level;
             cube.MaxHealth = cube.currentHealth = cube.GetCubeData().health;
             cube.mass = view != null ? view.DisplayedMass : 0f;
             cube.boundsData = GetBoundsData(cubeObject, position);
@@ -76,7 +76,7 @@ internal sealed class MachineBuilder
                 if (byCell.TryGetValue(cell, out other))
                 {
                     ConnectionLinker.ConnectBidirectional(cube.GetGroup(), other.GetGroup());
-                    hitboxGraph.AddEdge(cube.llr.GetHashCode(), cube.boundsData, other.llr.GetHashCode(), other.boundsData);
+                    hitboxGraph.AddEdge(cube.gridPosition.GetHashCode(), cube.boundsData, other.gridPosition.GetHashCode(), other.boundsData);
                 }
             }
         }

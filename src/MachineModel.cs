@@ -229,9 +229,9 @@ internal sealed class MachineModel
         foreach (CubeEntity entity in entities)
         {
             CubeOrientationData cube = new CubeOrientationData();
-            cube.Key = (uint)entity.lmk().cubeType;
-            cube.Position = entity.llr;
-            cube.Orientation = (byte)entity.llv;
+            cube.Key = (uint)entity.GetCubeData().cubeType;
+            cube.Position = entity.gridPosition;
+            cube.Orientation = (byte)entity.orientation;
             machineModel.GetCubes().TryAdd(cube);
         }
         return machineModel;

@@ -29,11 +29,11 @@ internal sealed class CustomGameNavigationCommand : ICommand {
 		// Only a failure also reports an error.
 		if (!service.succeeded) {
 			ErrorReporter.pdf(service.behaviour);
-			Navigation.__n39762e8efbb6aa772052d05e(GuiScreens.PlayScreen);
+			Navigation.ShowScreen(GuiScreens.PlayScreen);
 		} else if (service.result.sessionResponse == Services.Web.Photon.CustomGameSessionRetrieveResponse.SessionRetrieved) {
-			Navigation.__n39762e8efbb6aa772052d05e(GuiScreens.CustomGameScreen);
+			Navigation.ShowScreen(GuiScreens.CustomGameScreen);
 		} else {
-			Navigation.__n39762e8efbb6aa772052d05e(GuiScreens.PlayScreen);
+			Navigation.ShowScreen(GuiScreens.PlayScreen);
 		}
 	}
 }

@@ -57,7 +57,7 @@ internal sealed class FriendScreenMediator : IClanScreenController {
 
 	private void ToggleFriendScreenVisibility() {
 		if (!_friendScreen.IsActive()) {
-			Navigation.__n6b952578214ec0113cbe4430(this);
+			Navigation.AddScreenLock(this);
 			_friendScreen.ShowMainPanel();
 		} else {
 			CloseFriendScreen();
@@ -70,7 +70,7 @@ internal sealed class FriendScreenMediator : IClanScreenController {
 	/// </summary>
 	private void CloseFriendScreen() {
 		if (_friendScreen.IsActive()) {
-			Navigation.__n534548c16a5f3311ca840e83(this);
+			Navigation.RemoveScreenLock(this);
 			_friendScreen.HideMainPanel();
 			_friendScreen.BubbleSocialMessage(new SocialMessage(SocialMessageType.FriendScreenClosed, string.Empty, null));
 		}

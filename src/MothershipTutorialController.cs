@@ -396,7 +396,7 @@ internal sealed class MothershipTutorialController : GuiScreenComponentBase, IHu
     /// </summary>
     public override void ShowTutorialScreen()
     {
-        GuiScreenController.Push(GuiScreens.MothershipTutorialScreen);
+        GuiScreenController.ShowScreen(GuiScreens.MothershipTutorialScreen);
         TutorialNavigator.Disable();
     }
 
@@ -411,7 +411,7 @@ internal sealed class MothershipTutorialController : GuiScreenComponentBase, IHu
     public override void HideTutorialScreen()
     {
         ScreenManager.ToggleMirror(true);
-        GuiScreenController.Pop(GuiScreens.MothershipTutorialScreen);
+        GuiScreenController.HideScreen(GuiScreens.MothershipTutorialScreen);
         TutorialBaySceneStuff.HideScreen();
     }
 

@@ -93,7 +93,7 @@ internal sealed class NewRobotOptionsCommand : ICommand
 			ErrorReporter.pdg(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458736351)), StringTableBase<StringTable>.Instance.GetReplaceString(StringLookup.Lookup(1458720337), StringLookup.Lookup(1458707597), requiredSlots.ToString())), null, true);
 			yield break;
 		}
-		this.ScreenNavigator.__n2c9b6c375fdb09fb73751a33(GuiScreens.NewRobotOptionsScreen);
+		this.ScreenNavigator.ShowScreen(GuiScreens.NewRobotOptionsScreen);
 	}
 
 	private void OnRequestStarted()

@@ -47,13 +47,13 @@ internal sealed class NewRobotOptionsPresenter
                 cmdFactory.Build<PurchaseCommand2>().Execute();
                 break;
             case ButtonType.FromGarageToShop:
-                guiService.PopAndPush(GuiScreens.RobotShop);
+                guiService.ShowScreen(GuiScreens.RobotShop);
                 break;
             case ButtonType.PrebuiltRobotScreen:
-                guiService.Push(GuiScreens.PrebuiltRobotScreen);
+                guiService.ShowScreen(GuiScreens.PrebuiltRobotScreen);
                 break;
             case ButtonType.Close:
-                guiService.PopCurrentScreen();
+                guiService.HideCurrentScreen();
                 break;
         }
     }

@@ -28,13 +28,13 @@ internal sealed class PaintColorSelectorScreen : IHudState, IComponent
 
     public TopBarStyle GetTopBarStyle()
     {
-        // The top bar and shortcut mode both switch on whether the powerup goo has been collected.
-        return Navigation.IsPowerupGooCollected() ? TopBarStyle.BuildMode : TopBarStyle.Default;
+        // The top bar and shortcut mode both switch on whether build mode is active.
+        return Navigation.IsBuildModeActive() ? TopBarStyle.BuildMode : TopBarStyle.Default;
     }
 
     public ShortCutMode GetShortCutMode()
     {
-        return Navigation.IsPowerupGooCollected() ? ShortCutMode.BuildShortCuts : ShortCutMode.AllShortCuts;
+        return Navigation.IsBuildModeActive() ? ShortCutMode.BuildShortCuts : ShortCutMode.AllShortCuts;
     }
 
     public bool IsFirstHudVisible()
@@ -87,6 +87,6 @@ internal sealed class PaintColorSelectorScreen : IHudState, IComponent
 
     public void OpenBuildMode()
     {
-        Navigation.XSwitchToScreen(GuiScreens.BuildMode);
+        Navigation.ShowScreen(GuiScreens.BuildMode);
     }
 }

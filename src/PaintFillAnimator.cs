@@ -128,15 +128,15 @@ internal sealed class PaintFillAnimator
 
         // The previous scheme and palette are saved into lmd/lme so AnimateRevert can restore
         // them.
-        startCube.lmd = startCube.lmb;
-        startCube.lme = startCube.lmc;
-        startCube.lmb = colorScheme;
-        startCube.lmc = paletteIndex;
+        startCube.lmd = startCube.ColorScheme;
+        startCube.lme = startCube.PaletteIndex;
+        startCube.ColorScheme = colorScheme;
+        startCube.PaletteIndex = paletteIndex;
 
         currentWave.Add(startCube);
         CubeWriter.ApplyCubeColors(currentWave);
 
-        startCube.lmm().ios = true;
+        startCube.GetGroup().ios = true;
         visitedCubes.Add(startCube);
 
         // The whole fill lasts about 1.5 seconds whatever its size; for example 30 steps gives one
@@ -184,8 +184,8 @@ internal sealed class PaintFillAnimator
         {
             for (var i = 0; i < paintedWaves[waveIndex].Count; i++)
             {
-                paintedWaves[waveIndex][i].lmc = paintedWaves[waveIndex][i].lme;
-                paintedWaves[waveIndex][i].lmb = paintedWaves[waveIndex][i].lmd;
+                paintedWaves[waveIndex][i].PaletteIndex = paintedWaves[waveIndex][i].lme;
+                paintedWaves[waveIndex][i].ColorScheme = paintedWaves[waveIndex][i].lmd;
             }
 
             CubeWriter.ApplyCubeColors(paintedWaves[waveIndex]);
@@ -196,7 +196,7 @@ internal sealed class PaintFillAnimator
 
         foreach (var cube in visitedCubes)
         {
-            cube.lmm().ios = false;
+            cube.GetGroup().ios = false;
         }
 
         paintedWaves.FastClear();
@@ -223,7 +223,7 @@ internal sealed class PaintFillAnimator
             // per completed fill.
             onCompleted();
             foreach (var cube in visitedCubes)
-                cube.lmm().ios = false;
+                cube.GetGroup().ios = false;
             visitedCubes.Clear();
             currentWave.FastClear();
             paintedWaves.FastClear();
@@ -248,7 +248,7 @@ internal sealed class PaintFillAnimator
 
         for (var i = 0; i < nextWave.Count; i++)
         {
-            nextWave[i].lmm().ios = true;
+            nextWave[i].GetGroup().ios = true;
             visitedCubes.Add(nextWave[i]);
         }
 
@@ -264,11 +264,11 @@ internal sealed class PaintFillAnimator
         {
             // Only cubes whose palette index really changes are sent to ApplyCubeColors, but every
             // cube still saves its old colours for the revert.
-            if (nextWave[i].lmc != targetPaletteIndex) changedCubes.Add(nextWave[i]);
-            nextWave[i].lmd = nextWave[i].lmb;
-            nextWave[i].lme = nextWave[i].lmc;
-            nextWave[i].lmb = targetColorScheme;
-            nextWave[i].lmc = targetPaletteIndex;
+            if (nextWave[i].PaletteIndex != targetPaletteIndex) changedCubes.Add(nextWave[i]);
+            nextWave[i].lmd = nextWave[i].ColorScheme;
+            nextWave[i].lme = nextWave[i].PaletteIndex;
+            nextWave[i].ColorScheme = targetColorScheme;
+            nextWave[i].PaletteIndex = targetPaletteIndex;
         }
     }
 
@@ -282,12 +282,12 @@ internal sealed class PaintFillAnimator
             remainingCubes.FastClear();
             foreach (var cube in selectedCubes)
             {
-                cube.lmm().ios = true;
+                cube.GetGroup().ios = true;
                 remainingCubes.Add(cube);
-                cube.lmd = cube.lmb;
-                cube.lme = cube.lmc;
-                cube.lmb = targetColorScheme;
-                cube.lmc = targetPaletteIndex;
+                cube.lmd = cube.ColorScheme;
+                cube.lme = cube.PaletteIndex;
+                cube.ColorScheme = targetColorScheme;
+                cube.PaletteIndex = targetPaletteIndex;
             }
 
             CubeWriter.ApplyCubeColors(remainingCubes);
@@ -299,7 +299,7 @@ internal sealed class PaintFillAnimator
 
     void CollectNeighbours(CubeEntity cube, FasterList<CubeEntity> result)
     {
-        var groups = cube.lmm().ipi();
+        var groups = cube.GetGroup().ipi();
         for (var i = 0; i < groups.Count; i++)
         {
             var group = groups[i];
@@ -315,7 +315,7 @@ internal sealed class PaintFillAnimator
         nextWave.FastClear();
         currentWave.FastClear();
         currentWave.Add(startCube);
-        startCube.lmm().ios = true;
+        startCube.GetGroup().ios = true;
         visitedCubes.Add(startCube);
 
         // Starts at 1 because the start cube's own wave counts as a step.
@@ -326,7 +326,7 @@ internal sealed class PaintFillAnimator
                 CollectNeighbours(currentWave[i], nextWave);
             for (var i = 0; i < nextWave.Count; i++)
             {
-                nextWave[i].lmm().ios = true;
+                nextWave[i].GetGroup().ios = true;
                 visitedCubes.Add(nextWave[i]);
             }
 
@@ -341,7 +341,7 @@ internal sealed class PaintFillAnimator
 
         // The flags and sets are reset so the real fill starts from the start cube alone.
         foreach (var cube in visitedCubes)
-            cube.lmm().ios = false;
+            cube.GetGroup().ios = false;
         visitedCubes.Clear();
         currentWave.FastClear();
         nextWave.FastClear();

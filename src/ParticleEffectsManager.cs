@@ -300,7 +300,7 @@ class ParticleEffectsManager : Svelto.Context.IWaitForFrameworkInitialization, S
 			for (int i = 0; i < cubes.Count; i++)
 			{
 				var cubeMetaData = cubes[i];
-				if (targetType != TargetType.TeamBase && cubeMetaData.GetCubeInfo().category != CubeCategory.Chassis)
+				if (targetType != TargetType.TeamBase && cubeMetaData.GetCubeData().category != CubeCategory.Chassis)
 				{
 					createExplosionInstance(cubeMetaData, cubesRigidbody, targetType);
 				}
@@ -403,7 +403,7 @@ class ParticleEffectsManager : Svelto.Context.IWaitForFrameworkInitialization, S
 		// two thirds.
 		pTransform.localScale = Vector3.one * (getScaleValue(burstLength) * .6666f);
 		ParticleSystem.MainModule psettings = particleSystem.main;
-		psettings.startColor = cube.color;
+		psettings.startColor = cube.paintColor;
 		particleSystem.Emit(burstLength);
 	}
 

@@ -74,7 +74,7 @@ internal sealed class PartyGUIMediator : IWaitForFrameworkDestruction, IWaitForF
                                                                       }, null);
         // Paired with the unregister call in OnFrameworkDestroyed; the observer action added below
         // has no matching removal.
-        ScreenState.__n4f9711ae67c2daff5d2dc7dd(OnPlayScreenHasChanged);
+        ScreenState.AddScreenChanged(OnPlayScreenHasChanged);
         (LobbyObserver as Svelto.Observer.InterNamespace.Observer<JoinSessionEvent, JoinSessionEvent>).AddAction(new ObserverAction<JoinSessionEvent>(HandlePartyStatusChanged));
         // Checks for a pending invite at start-up so an invite received while offline is still
         // shown.
@@ -97,7 +97,7 @@ internal sealed class PartyGUIMediator : IWaitForFrameworkDestruction, IWaitForF
             _xmppClient = null;
         }
         
-        ScreenState.__ne0cf6e53479316ef6040be72(OnPlayScreenHasChanged);
+        ScreenState.RemoveScreenChanged(OnPlayScreenHasChanged);
     }
 
     void OnInviteAccepted(string playerName, InviteResult result)
@@ -224,13 +224,13 @@ internal sealed class PartyGUIMediator : IWaitForFrameworkDestruction, IWaitForF
         // when it ends up hidden.
         _view.DeepBroadcast(new EmptyHandler());
         
-        if (ScreenState.__n6820e6a4936fe509e76a863d())
+        if (ScreenState.IsBuildModeActive())
         {
             DisableAllCommandsOnHiding();
             return;
         }
 
-        GuiScreens active = ScreenState.__n9a309a80ad8db20cc9950c6e();
+        GuiScreens active = ScreenState.GetCurrentScreen();
 
         bool foundStyle = false;
 
@@ -296,7 +296,7 @@ internal sealed class PartyGUIMediator : IWaitForFrameworkDestruction, IWaitForF
         {
             if (isFirstTimeHere == false)
             {
-                GuiScreens gs = ScreenState.__n9a309a80ad8db20cc9950c6e();
+                GuiScreens gs = ScreenState.GetCurrentScreen();
 
                 // Screens that must never show the panel, checked again after the request because
                 // the screen may have changed while waiting.
@@ -516,7 +516,7 @@ internal sealed class PartyGUIMediator : IWaitForFrameworkDestruction, IWaitForF
         string message;
         // Joining is refused during the battle countdown; both the message command and the error
         // callback still run.
-        if (ScreenState.__n9a309a80ad8db20cc9950c6e() == GuiScreens.BattleCountdown)
+        if (ScreenState.GetCurrentScreen() == GuiScreens.BattleCountdown)
         {
             message = StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458716311));
             Commands.Build<ForwardStringCommand>().WithName(message).Execute();
@@ -605,9 +605,9 @@ internal sealed class PartyGUIMediator : IWaitForFrameworkDestruction, IWaitForF
         Loading.Show(StringLookup.Lookup(1458716211), false);
         // Accepting during the countdown first changes the screen state so the accept is not
         // blocked by the battle start.
-        if (ScreenState.__n9a309a80ad8db20cc9950c6e() == GuiScreens.BattleCountdown)
+        if (ScreenState.GetCurrentScreen() == GuiScreens.BattleCountdown)
         {
-            ScreenState.__n3e813ba93c2f5ffb8619e069(true);
+            ScreenState.HideCurrentScreen(true);
         }
 
         ServiceGateway.Create<AcceptInviteRequest>().SetAnswer(new ServiceAnswer(() =>

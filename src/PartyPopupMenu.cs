@@ -102,7 +102,7 @@ sealed class PartyPopupMenu : PopupMenuPresenter
     protected override void ShowMenu()
     {
         // Keyboard shortcuts are blocked while the menu is open.
-        ShortCuts.__neb99ce5c4da13b5e464c77bd(ShortCutMode.NoKeyboardInputAllowed);
+        ShortCuts.SetShortCutMode(ShortCutMode.NoKeyboardInputAllowed);
         base.ShowMenu();
     }
 
@@ -110,7 +110,7 @@ sealed class PartyPopupMenu : PopupMenuPresenter
     {
         // Restores shortcuts only if the menu was visible, so repeated hides do not restore twice.
         if (popupView.gameObject.activeSelf) {
-            ShortCuts.__n3c42c026b92e6dc2b2d4c033();
+            ShortCuts.ApplyCurrentShortCutMode();
         }
 
         base.HideMenu();

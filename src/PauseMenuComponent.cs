@@ -204,22 +204,22 @@ internal sealed class PauseMenuComponent : global::IHudState, global::GameContex
 	{
 		global::Fabric.EventManager.Instance.PostEvent(global::AudioFabricEvent.Name(global::AudioFabricGameEvents.UIButtonSelect));
 		this.CommandFactory.Build<global::ApplySettingCommand>().Inject(true).Execute();
-		this.InputController.__nbb86fdf75b05ccb7eb4c9847();
-		this.InputController.__neb99ce5c4da13b5e464c77bd(global::ShortCutMode.NoKeyboardInputAllowed);
+		this.InputController.HideCurrentScreen();
+		this.InputController.SetShortCutPolicy(global::ShortCutMode.NoKeyboardInputAllowed);
 	}
 
 	private void OnSkipTutorial()
 	{
 		global::Fabric.EventManager.Instance.PostEvent(global::AudioFabricEvent.Name(global::AudioFabricGameEvents.UIButtonSelect));
 		this.CommandFactory.Build<global::StartupCommand2>().Execute();
-		this.InputController.__nbb86fdf75b05ccb7eb4c9847();
-		this.InputController.__neb99ce5c4da13b5e464c77bd(global::ShortCutMode.NoKeyboardInputAllowed);
+		this.InputController.HideCurrentScreen();
+		this.InputController.SetShortCutPolicy(global::ShortCutMode.NoKeyboardInputAllowed);
 	}
 
 	private void OnCancel()
 	{
 		global::Fabric.EventManager.Instance.PostEvent(global::AudioFabricEvent.Name(global::AudioFabricGameEvents.UIButtonSelect));
-		this.InputController.__nbb86fdf75b05ccb7eb4c9847();
+		this.InputController.HideCurrentScreen();
 	}
 
 	private void OnTeleport()
@@ -231,7 +231,7 @@ internal sealed class PauseMenuComponent : global::IHudState, global::GameContex
 			global::ApplyCommand applyCommand = this.CommandFactory.Build<global::ApplyCommand>();
 			applyCommand.Execute();
 		}
-		this.InputController.__nbb86fdf75b05ccb7eb4c9847();
+		this.InputController.HideCurrentScreen();
 		global::TaskRunner.Instance.Run(new global::System.Func<global::System.Collections.IEnumerator>(this.DelayedClose));
 	}
 

@@ -188,7 +188,7 @@ internal sealed class PauseMenuController : IHudState, GameContextRoot, IInitial
 		EventManager.Instance.PostEvent(AudioFabricEvent.Name(AudioFabricGameEvents.UIButtonSelect));
 		// Leave is recorded and the setting applied before the screen closes and keyboard input is
 		// cut.
-		this.GameStateSetter.mre(GameStateResult.Leave);
+		this.GameStateSetter.Set(GameStateResult.Leave);
 		this.CommandFactory.Build<ApplySettingCommand>().Inject(true).Execute();
 		this.ScreenManager.HideCurrentScreen();
 		this.ScreenManager.SetShortCutPolicy(ShortCutMode.NoKeyboardInputAllowed);

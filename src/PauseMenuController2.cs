@@ -76,7 +76,7 @@ internal sealed class PauseMenuController2 : IHudState, GameContextRoot, Svelto.
     public TopBarStyle GetTopBarStyle() {
         // In battle the top bar is moved off screen so it does not cover the overlay. Elsewhere it
         // keeps its default style.
-        if (this.gameSession.IsInBattle()) {
+        if (this.gameSession.IsBuildModeActive()) {
             return TopBarStyle.OffScreen;
         }
         return TopBarStyle.Default;
@@ -152,7 +152,7 @@ internal sealed class PauseMenuController2 : IHudState, GameContextRoot, Svelto.
     /// </summary>
     public ScreenResult GetSyncState() {
         // The menu context follows the session: Mothership when in battle, InWarehouse otherwise.
-        PauseMenuWidgetMothership.MenuContext a = this.gameSession.IsInBattle() ? PauseMenuWidgetMothership.MenuContext.Mothership : PauseMenuWidgetMothership.MenuContext.InWarehouse;
+        PauseMenuWidgetMothership.MenuContext a = this.gameSession.IsBuildModeActive() ? PauseMenuWidgetMothership.MenuContext.Mothership : PauseMenuWidgetMothership.MenuContext.InWarehouse;
         this.view.Show(a);
         this.pauseService.SetPaused(true);
         this.onShown.Invoke();
@@ -198,7 +198,7 @@ internal sealed class PauseMenuController2 : IHudState, GameContextRoot, Svelto.
     /// </summary>
     public void HandleButton(ButtonType a) {
         if (a == ButtonType.QuitGame) {
-            if (!this.gameSession.IsInBattle()) {
+            if (!this.gameSession.IsBuildModeActive()) {
                 this.ShowQuitDialog();
             }
             else {

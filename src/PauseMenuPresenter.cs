@@ -237,7 +237,7 @@ internal sealed class PauseMenuPresenter : IHudState, GameContextRoot, Svelto.Io
 	private void OnLeaveConfirmed()
 	{
 		Fabric.EventManager.Instance.PostEvent(AudioFabricEvent.Name(AudioFabricGameEvents.UIButtonSelect));
-		GameStateService.mre(Simulation.GameStateResult.Leave);
+		GameStateService.Set(Simulation.GameStateResult.Leave);
 		// The settings are applied before the screen closes and the disconnect message is sent.
 		CommandFactory.Build<ApplySettingCommand>().Inject(true).Execute();
 		ScreenManager.HideCurrentScreen();

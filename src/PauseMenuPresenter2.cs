@@ -265,7 +265,7 @@ internal sealed class PauseMenuPresenter2 : IHudState, GameContextRoot, Svelto.E
 		Fabric.EventManager.Instance.PostEvent(AudioFabricEvent.Name(AudioFabricGameEvents.UIButtonSelect));
 		// The Leave result is recorded before the settings command and the screen toggle run, so
 		// both already see it.
-		this.GameStateController.SetGameResult(Simulation.GameStateResult.Leave);
+		this.GameStateController.Set(Simulation.GameStateResult.Leave);
 		this.CommandFactory.Build<ApplySettingCommand>().Inject(true).Execute();
 		this.GuiInput.ToggleCurrentScreen();
 		this.weaponObservable.Dispatch();

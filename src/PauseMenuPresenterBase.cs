@@ -91,7 +91,7 @@ internal abstract class PauseMenuPresenterBase : IHudState, GameContextRoot, Sve
 		Fabric.EventManager.Instance.PostEvent(AudioFabricEvent.Name(AudioFabricGameEvents.UIButtonSelect));
 		if (buttonType == ButtonType.Confirm)
 		{
-			GameStateController.SetGameResult(Simulation.GameStateResult.Leave);
+			GameStateController.Set(Simulation.GameStateResult.Leave);
 			CommandFactory.Build<ApplySettingCommand>().Inject(true).Execute();
 			GuiInput.ToggleCurrentScreen();
 			weaponObservable.Dispatch();

@@ -169,7 +169,7 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 				if (blocked)
 				{
 						LobbyUi.ShowIdle();
-						ShortCutController.SetShortcutsEnabled(true);
+						ShortCutController.SetShortCutsDisabled(false);
 						yield return Break.It;
 				}
 				// Cleared before any request so that a LeaveQueue call made during the requests
@@ -439,7 +439,7 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 				((IServiceRequestFactory)ServiceRequests).Create<ServiceRequestBase4>().Execute();
 				Logger.LogError(behaviour.exceptionThrown);
 				ResetQueueState();
-				ShortCutController.SetShortcutsEnabled(true);
+				ShortCutController.SetShortCutsDisabled(false);
 				ErrorReporter.ShowServiceError(behaviour);
 		}
 
@@ -478,7 +478,7 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 						else
 						{
 								yield return StatusRoutine(GroupState.InBattle);
-								ShortCutController.SetShortcutsEnabled(true);
+								ShortCutController.SetShortCutsDisabled(false);
 								ShortCutController.SetShortCutMode(ShortCutMode.NoKeyboardInputAllowed);
 						}
 						yield return null;
@@ -545,7 +545,7 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 		{
 				Logger.LogError(new Exception(StringLookup.Lookup(1458719484) + exception));
 				ResetQueueState();
-				ShortCutController.SetShortcutsEnabled(true);
+				ShortCutController.SetShortCutsDisabled(false);
 				ErrorReporter.ShowDialog(new DialogOptions(Localization.Get(StringLookup.Lookup(1458761611), true), Localization.Get(StringLookup.Lookup(1458719440), true)), null, true);
 		}
 
@@ -555,14 +555,14 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 				// idle and shortcuts are enabled again so the player can retry.
 				Logger.LogError(StringLookup.Lookup(1458719292), behaviour.exceptionThrown.ToString(), null, null);
 				LobbyUi.ShowIdle();
-				ShortCutController.SetShortcutsEnabled(true);
+				ShortCutController.SetShortCutsDisabled(false);
 		}
 
 		private void OnJoinError(BattleJoinError error)
 		{
 				_cancelRequested = true;
 				ResetQueueState();
-				ShortCutController.SetShortcutsEnabled(true);
+				ShortCutController.SetShortCutsDisabled(false);
 				string titleKey = StringLookup.Lookup(1458761611);
 				string messageKey = StringTableBase<StringTable>.Instance.GetString(error.ToString());
 				ErrorReporter.ShowDialog(new DialogOptions(Localization.Get(titleKey, true), Localization.Get(messageKey, true)), null, true);
@@ -572,7 +572,7 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 		{
 				_cancelRequested = true;
 				ResetQueueState();
-				ShortCutController.SetShortcutsEnabled(true);
+				ShortCutController.SetShortCutsDisabled(false);
 				string title = StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458719440));
 				string message = StringTableBase<StringTable>.Instance.GetString(error.ToString());
 				ErrorReporter.ShowDialog(new DialogOptions(title, message), null, true);
@@ -582,7 +582,7 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 		{
 				_cancelRequested = true;
 				ResetQueueState();
-				ShortCutController.SetShortcutsEnabled(true);
+				ShortCutController.SetShortCutsDisabled(false);
 				string message = StringTableBase<StringTable>.Instance.GetString(error.ToString());
 				string title = StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458719440));
 				ErrorReporter.ShowDialog(new DialogOptions(title, message), null, true);

@@ -33,12 +33,12 @@ internal sealed class PopupController : IInitialize
 
     void IInitialize.OnDependenciesInjected()
     {
-        this.InputManagerProperty.RegisterOnScreenChanged(new Action(this.OnScreenChanged));
+        this.InputManagerProperty.AddScreenChanged(new Action(this.OnScreenChanged));
     }
 
     private void OnScreenChanged()
     {
-        if (!this.InputManagerProperty.IsInGameScreen())
+        if (!this.InputManagerProperty.IsMainScreenCurrent())
         {
             // Leaving the in-game screen hides the popup at once, without the out animation.
             this._popupView.Hide();

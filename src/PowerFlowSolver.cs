@@ -74,7 +74,7 @@ internal sealed class PowerFlowSolver
             CubeEntity cubeData = queue.Dequeue();
             // Blocks that are already spent count as processed without being charged, but their
             // neighbours are still expanded.
-            if (cubeData.Emitting >= cubeData.Health || (potentialBreakages.ContainsKey(cubeData) && potentialBreakages[cubeData] <= 0))
+            if (cubeData.Emitting >= cubeData.currentHealth || (potentialBreakages.ContainsKey(cubeData) && potentialBreakages[cubeData] <= 0))
             {
                 processed.Add(cubeData);
             }
@@ -89,7 +89,7 @@ internal sealed class PowerFlowSolver
                 }
             }
             
-            FasterList<CubeGroup> individualCubes = cubeData.GetNeighbours().AllNeighbours();
+            FasterList<CubeGroup> individualCubes = cubeData.GetGroup().AllNeighbours();
 
             shuffledIndices.FastClear();
 	        for(int cou=0;cou<individualCubes.Count;++cou){
@@ -133,7 +133,7 @@ internal sealed class PowerFlowSolver
 
     private void BreakCube(CubeEntity cubeData, int pieceBudget, ref int pieceCount, ref Dictionary<CubeEntity, int> broken, float halveAmount)
     {
-        int cubeHealth = cubeData.Health;
+        int cubeHealth = cubeData.currentHealth;
         int allowedPieces = pieceBudget - pieceCount;
         int numberUponBreaking;
         if (!broken.TryGetValue(cubeData, out numberUponBreaking))

@@ -649,7 +649,7 @@ class TopBarScreen : IHudState, CompositionRoot3, Svelto.ES.Legacy.IComponent
 	}
 	public void Push()
 	{
-		this.ScreenService.__n6051fa0138544d56c73729c1(this);
+		this.ScreenService.RegisterScreens(new IHudState[] { this });
 	}
 	public virtual void OnEntered()
 	{

@@ -110,7 +110,7 @@ internal sealed class PromoCodeAwardPresenter : IHudState, IWaitForFrameworkDest
     public void ShowWithRewards(Dictionary<string, object> dataFields)
     {
         PopulatePromoCodeItemsAwardedList(dataFields);
-        ScreenService.TransitionTo(GuiScreens.PromoCodeItemsAwardedScreen);
+        ScreenService.ShowScreen(GuiScreens.PromoCodeItemsAwardedScreen);
     }
 
     private void PopulatePromoCodeItemsAwardedList(Dictionary<string, object> dataFields)
@@ -204,7 +204,7 @@ internal sealed class PromoCodeAwardPresenter : IHudState, IWaitForFrameworkDest
 
     public void CloseScreen()
     {
-        ScreenService.CloseCurrentScreen(true);
+        ScreenService.HideCurrentScreen(true);
     }
 
     void PlayNextAnimation()

@@ -133,7 +133,7 @@ internal sealed class RatingTracker:IInitialize,IWaitForFrameworkDestruction
 		uint num=0u;
 		for(int i=0;i<cubes.Count;i++)
 		{
-			num+=cubes[i].GetStats().cpuRating;
+			num+=cubes[i].GetCubeData().cpuRating;
 		}
 		this.currentRatings[playerId]=num;
 		this.baseRatings[playerId]=num;
@@ -186,7 +186,7 @@ internal sealed class RatingTracker:IInitialize,IWaitForFrameworkDestruction
 		uint num=0u;
 		for(int i=0;i<cubes.Count;i++)
 		{
-			num+=cubes[i].GetStats().cpuRating;
+			num+=cubes[i].GetCubeData().cpuRating;
 		}
 		this.currentRatings[playerId]+=num;
 	}
@@ -231,14 +231,14 @@ internal sealed class RatingTracker:IInitialize,IWaitForFrameworkDestruction
 		float maxHealth=cube.GetMaxHealth();
 		float health=cube.currentHealth;
 		var damage=1f-health/maxHealth;
-		return damage*(float)cube.GetStats().cpuRating;
+		return damage*(float)cube.GetCubeData().cpuRating;
 	}
 	private void SubtractRating(int playerId,FasterList<CubeEntity> cubes)
 	{
 		uint num=0u;
 		for(int i=0;i<cubes.Count;i++)
 		{
-			num+=cubes[i].GetStats().cpuRating;
+			num+=cubes[i].GetCubeData().cpuRating;
 		}
 		this.currentRatings[playerId]-=num;
 	}

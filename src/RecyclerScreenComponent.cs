@@ -22,12 +22,12 @@ internal sealed class RecyclerScreenComponent : IHudState, Svelto.ES.Legacy.ICom
 
 	public TopBarStyle GetTopBarStyle()
 	{
-		return DeviceInfo.IsInMothership() ? TopBarStyle.FullScreenInterface : TopBarStyle.Default;
+		return DeviceInfo.IsGarageActive() ? TopBarStyle.FullScreenInterface : TopBarStyle.Default;
 	}
 
 	public ShortCutMode GetShortCutMode()
 	{
-		return DeviceInfo.IsInMothership() ? ShortCutMode.AllShortCuts : ShortCutMode.OnlyEsc;
+		return DeviceInfo.IsGarageActive() ? ShortCutMode.AllShortCuts : ShortCutMode.OnlyEsc;
 	}
 
 	public bool IsFirstHudVisible()
@@ -70,7 +70,7 @@ internal sealed class RecyclerScreenComponent : IHudState, Svelto.ES.Legacy.ICom
 	/// </summary>
 	public ScreenResult GetSyncState()
 	{
-		ScreenType screenType = DeviceInfo.IsInMothership() ? ScreenType.MainMenu : ScreenType.Edit;
+		ScreenType screenType = DeviceInfo.IsGarageActive() ? ScreenType.MainMenu : ScreenType.Edit;
 		ScreenNavigator.ShowScreen(screenType);
 		_onClosed();
 		return ScreenResult.None;

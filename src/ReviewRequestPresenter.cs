@@ -122,7 +122,7 @@ internal sealed class ReviewRequestPresenter
             }
         }
         // Closes the popup for any button, confirmed or not.
-        PopupService.CloseCurrentScreen(true);
+        PopupService.HideCurrentScreen(true);
     }
 
     private void ShowReviewScreen()

@@ -241,7 +241,7 @@ internal sealed class RobotPurchaseCommand : IInjectableCommand<CommunityItemSta
 		// The garage is reloaded before it is refreshed and shown so the new robot appears.
 		yield return this.CurrencyWallet.ReloadRoutineFactory();
 		this.CurrencyWallet.RefreshGarageView();
-		this.ScreenNavigator.__n2c9b6c375fdb09fb73751a33(GuiScreens.Garage);
+		this.ScreenNavigator.ShowScreen(GuiScreens.Garage);
 		this.LoadingIndicator.Hide(StringLookup.Lookup(1458707160));
 	}
 

@@ -32,7 +32,7 @@ internal sealed partial class RobotShopController
 				cubeObject.SetActive(true);
 				CubeGroup group = new CubeGroup();
 				CubeEntity cube = new CubeEntity(group, Rotation.GetCubeTypeData(cubeType).cubeData, entry.Position, entry.Orientation);
-				cube.lmc = entry.Level;
+				cube.PaletteIndex = entry.Level;
 				group.iox(cube);
 				spawnedObjects.Add(cubeObject);
 				spawnedCubes.Add(cube);

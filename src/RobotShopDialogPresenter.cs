@@ -100,13 +100,13 @@ internal sealed class RobotShopDialogPresenter : IClanScreenController
 	private void OpenDialog()
 	{
 		// Escape is the only shortcut while a dialog is open.
-		Navigation.__neb99ce5c4da13b5e464c77bd(ShortCutMode.OnlyEsc);
-		Navigation.__n6b952578214ec0113cbe4430(this);
+		Navigation.SetShortCutMode(ShortCutMode.OnlyEsc);
+		Navigation.AddScreenLock(this);
 	}
 
 	private void CloseDialog()
 	{
-		Navigation.__n534548c16a5f3311ca840e83(this);
-		Navigation.__n3c42c026b92e6dc2b2d4c033();
+		Navigation.RemoveScreenLock(this);
+		Navigation.ApplyCurrentShortCutMode();
 	}
 }

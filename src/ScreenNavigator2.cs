@@ -10,7 +10,4 @@ public interface ScreenNavigator2
 	void SetShortCutPolicy(ShortCutMode mode);
 	ShortCutMode EffectiveShortCutPolicy();
 	void OnEscapePressed();
-
-	void __nbb86fdf75b05ccb7eb4c9847() { HideCurrentScreen(); }
-	void __neb99ce5c4da13b5e464c77bd(ShortCutMode mode) { SetShortCutPolicy(mode); }
 }

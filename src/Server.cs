@@ -260,7 +260,7 @@ internal sealed class ConnectionWatchdog : Svelto.Ticker.Legacy.ITickable
 
 		// Registers StopWatching with the ticker so the watch can be ended from outside; Succeed,
 		// Fail and StopWatching all unregister it.
-		this.Ticker.__n4f9711ae67c2daff5d2dc7dd(this.StopWatching);
+		this.Ticker.AddScreenChanged(this.StopWatching);
 		// All counters are reset before connecting so results from an earlier attempt never leak
 		// into this one.
 		this._state = ConnectionState.Connecting;
@@ -290,7 +290,7 @@ internal sealed class ConnectionWatchdog : Svelto.Ticker.Legacy.ITickable
 			this.Connection.Disconnect();
 			this._state = ConnectionState.Failed;
 
-			this.Ticker.__ne0cf6e53479316ef6040be72(this.StopWatching);
+			this.Ticker.RemoveScreenChanged(this.StopWatching);
 		}
 	}
 
@@ -308,7 +308,7 @@ internal sealed class ConnectionWatchdog : Svelto.Ticker.Legacy.ITickable
 		this._state = ConnectionState.Passed;
 
 		this.Connection.Disconnect();
-		this.Ticker.__ne0cf6e53479316ef6040be72(this.StopWatching);
+		this.Ticker.RemoveScreenChanged(this.StopWatching);
 
 		Utility.Console.Log("Warp Connected");
 	}
@@ -319,7 +319,7 @@ internal sealed class ConnectionWatchdog : Svelto.Ticker.Legacy.ITickable
 		this._state = ConnectionState.Failed;
 
 		this.Connection.Disconnect();
-		this.Ticker.__ne0cf6e53479316ef6040be72(this.StopWatching);
+		this.Ticker.RemoveScreenChanged(this.StopWatching);
 	}
 }
 

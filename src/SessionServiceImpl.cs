@@ -16,7 +16,7 @@ internal sealed class SessionServiceImpl : IHudState, GameContextRoot, Svelto.ES
     {
         // The top bar is hidden in the same navigator state that also picks widget mode 2 and
         // makes Quit go straight to the quit command.
-        if (Navigator.__n033d6eb8652acce258a64560())
+        if (Navigator.IsBuildModeActive())
         {
             return TopBarStyle.OffScreen;
         }
@@ -96,7 +96,7 @@ internal sealed class SessionServiceImpl : IHudState, GameContextRoot, Svelto.ES
     public ScreenResult GetSyncState()
     {
         int num;
-        if (Navigator.__n033d6eb8652acce258a64560())
+        if (Navigator.IsBuildModeActive())
         {
             num = 2;
         }
@@ -161,7 +161,7 @@ internal sealed class SessionServiceImpl : IHudState, GameContextRoot, Svelto.ES
         // navigator state; only Confirm closes the application.
         if (a == ButtonType.QuitGame)
         {
-            if (!Navigator.__n033d6eb8652acce258a64560())
+            if (!Navigator.IsBuildModeActive())
             {
                 ShowQuitDialog();
             }
@@ -183,7 +183,7 @@ internal sealed class SessionServiceImpl : IHudState, GameContextRoot, Svelto.ES
 
         if (a == ButtonType.ResumeGame)
         {
-            Navigator.__n3e813ba93c2f5ffb8619e069(true);
+            Navigator.HideCurrentScreen(true);
         }
     }
 

@@ -41,7 +41,7 @@ class ShortCutHandler:
     
     public void OnDebugStatistics()
     {
-        if (_gui.IsTestModeAvailable() && IsSwitchingActivated())
+        if (_gui.IsMainScreenCurrent() && IsSwitchingActivated())
         {
             _gui.ShowScreen(GuiScreens.TestMode);
         }

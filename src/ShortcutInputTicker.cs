@@ -69,14 +69,14 @@ sealed class ShortcutInputTicker : ITickable, ITickableBase
 				// check for any key if we totally close the pause screen
 				if (Input.anyKeyDown)
 				{
-					_screenNavigator.ClosePauseScreen(true);
+					_screenNavigator.HideCurrentScreen(true);
 				}
 			}
 			else if (PlayerInputService.GetInstance().IsButtonDownByName(StringLookup.Lookup(1458754174)) && shortCutMode != ShortCutMode.AllExceptEsc && _inputService.IsAllowed(InputMask.UserInputCategory.GUIShortcutInputAxis, 0))
 			{
 				// Escape is ignored in AllExceptEsc mode and when the input mask blocks shortcut
 				// index 0.
-				_screenNavigator.HandleEscape();
+				_screenNavigator.TogglePauseMenu();
 			}
 
 			// Only one of Inventory, Recycler or Forge opens per tick; the else-if chain gives

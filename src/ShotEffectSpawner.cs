@@ -58,7 +58,7 @@ internal sealed class ShotEffectSpawner : IInitialize, IWaitForFrameworkDestruct
 			GameObject effect = effectPool.Use(_effectPrefab.name, CreatePooledEffect);
 			effect.SetActive(true);
 
-			Vector3 newPos = TargetGridMath.GetWorldPosition(rigidBD.transform, cubes[index].gridLocation, targetType);
+			Vector3 newPos = TargetGridMath.GetWorldPosition(rigidBD.transform, cubes[index].gridPosition, targetType);
 
 			effect.transform.position = newPos;
 
@@ -73,7 +73,7 @@ internal sealed class ShotEffectSpawner : IInitialize, IWaitForFrameworkDestruct
 	{
 		Rigidbody rigidBD = rigidbodyProvider.Get(targetType, machineID);
 
-		Vector3 newPos = TargetGridMath.GetWorldPosition(rigidBD.transform, cube.gridLocation, targetType);
+		Vector3 newPos = TargetGridMath.GetWorldPosition(rigidBD.transform, cube.gridPosition, targetType);
 		GameObject audioObject = effectPool.Use(1, () =>
 		   {
 			   return effectPool.AddRecycleOnDisableForAudio();

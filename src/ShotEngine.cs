@@ -311,7 +311,7 @@ internal sealed class ShotEngine : SingleNodeEngine<ClientEntityNode>, IInitiali
         while (e.MoveNext())
         {
             CubeEntity cube = e.Current;
-            Vector3 cubePosition = TargetGridMath.ToWorldPosition(cube.gridLocation, targetType);
+            Vector3 cubePosition = TargetGridMath.ToWorldPosition(cube.gridPosition, targetType);
             // Grid position is local; rotate then translate by the rigidbody to get world space.
             cubePosition = b.rotation * cubePosition;
             cubePosition += b.position;

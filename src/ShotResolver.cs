@@ -179,7 +179,7 @@ internal sealed class ShotResolver {
 	private void CollectCube(IVoxelGrid grid, ref CubeSegment triggerData) {
 		if (grid != null) {
 			CubeEntity cube = grid.GetCell(triggerData.cubeId).GetTarget();
-			if (!cube.IsDead()) {
+			if (!cube.IsDestroyed()) {
 				ApplyDamage(ref triggerData, cube);
 				if (cube.damageCounter == 0) {
 					destroyedCubes.Add(cube);
@@ -318,8 +318,8 @@ internal sealed class ShotResolver {
 			cube.pendingDamage = 0;
 			grid.RemoveCube(cube);
 			// Cells whose game object is reused stay active. Any other cell is hidden.
-			if (!cube.GetConfig().isGoReused) {
-				GridCellView cell = grid.GetCell(cube.cubeId);
+			if (!cube.GetCubeData().isGoReused) {
+				GridCellView cell = grid.GetCell(cube.gridPosition);
 				cell.GetGameObject().SetActive(false);
 			}
 			cube.GetView().Refresh();

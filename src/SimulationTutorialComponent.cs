@@ -208,7 +208,7 @@ internal sealed class SimulationTutorialComponent : GuiScreenComponentBase, ICom
 
     public override void ShowScreen()
     {
-        GuiScreenController.__n2c9b6c375fdb09fb73751a33(GuiScreens.SimulationTutorialScreen);
+        GuiScreenController.ShowScreen(GuiScreens.SimulationTutorialScreen);
         return;
     }
 
@@ -226,7 +226,7 @@ internal sealed class SimulationTutorialComponent : GuiScreenComponentBase, ICom
 
     public override void CloseScreen()
     {
-        GuiScreenController.__n69a1dda628da99d38af8633e(GuiScreens.SimulationTutorialScreen);
+        GuiScreenController.HideScreen(GuiScreens.SimulationTutorialScreen);
         this.screen.HideScreen();
         return;
     }

@@ -159,7 +159,7 @@ internal sealed class SinglePlayerStartCommand : Svelto.Command.ICommand
     {
         this.StartMatch();
         this.LoadingScreenProperty.Hide(StringLookup.Lookup(1458718384));
-        this.ScreenNavigatorProperty.SetNavigationEnabled(true);
+        this.ScreenNavigatorProperty.SetShortCutsDisabled(false);
         this.GuiScreenServiceProperty.SetShortCutMode(ShortCutMode.NoKeyboardInputAllowed);
     }
 

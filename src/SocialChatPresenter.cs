@@ -195,7 +195,7 @@ internal abstract class SocialChatPresenter : IWaitForFrameworkDestruction, ICha
         m_clanEventDispatcher = ClanMessages.CreateDispatcher();
         m_clanEventDispatcher.Listen<djw, StringHolder>(onCustomGamePlayerJoined, null);
 
-        ScreenNavigator.SubscribeScreenChanged(onGuiScreenChanged);
+        ScreenNavigator.AddScreenChanged(onGuiScreenChanged);
 
         // Visibility and the startup hook wait until the view-state data has loaded. The listeners
         // above are already attached, so events that arrive during the wait are not lost.
@@ -394,7 +394,7 @@ internal abstract class SocialChatPresenter : IWaitForFrameworkDestruction, ICha
 
     void onGuiScreenChanged()
     {
-        GuiScreens currentScreen = ScreenNavigator.GetTopmostScreen();
+        GuiScreens currentScreen = ScreenNavigator.GetCurrentScreen();
         if (currentScreen == GuiScreens.Garage)
         {
             m_chatEngineState = GameMode.Default;
@@ -651,12 +651,12 @@ internal abstract class SocialChatPresenter : IWaitForFrameworkDestruction, ICha
         if (m_privateChannelIsActive)
         {
             applyOpenState();
-            ScreenNavigator.RegisterOpenChat(this);
+            ScreenNavigator.AddScreenLock(this);
         }
         else
         {
             applyClosedState();
-            ScreenNavigator.UnregisterOpenChat(this);
+            ScreenNavigator.RemoveScreenLock(this);
         }
     }
 

@@ -75,9 +75,9 @@ internal sealed class SocialPresenter : IInitialize, IWaitForFrameworkDestructio
 		// The callback runs each time the toggle is evaluated. The view is activated before the
 		// enabled broadcast and deactivated after the disabled one, so children receive both
 		// messages while active.
-		FeatureToggles.__n4f9711ae67c2daff5d2dc7dd(delegate
+		FeatureToggles.AddScreenChanged(delegate
 		{
-			if (FeatureToggles.__ncd090c344dfaf075e706e53c())
+			if (FeatureToggles.IsMainScreenCurrent())
 			{
 				((Component)view).gameObject.SetActive(true);
 				view.DeepBroadcast(new SocialMessage(SocialMessageType.SocialViewEnabled, string.Empty, null));

@@ -93,7 +93,7 @@ internal sealed class SpawnEqualizerCommand : IDispatchableCommandWithDependency
         {
             CubeEntity cube = cubes[i];
             cube.lmf = spawnData.Sequence;
-            cube.lll = spawnData.Sequence;
+            cube.currentHealth = spawnData.Sequence;
         }
     }
 

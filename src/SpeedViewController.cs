@@ -111,8 +111,8 @@ sealed class SpeedViewController : IInitialize, IWaitForFrameworkDestruction
 
         foreach (CubeEntity cube in cubes)
         {
-            GridCellView cell = Items.__n16539c79567abaf0af0d1668(cube.llr);
-            EquipmentAdded(cube.llr, cell);
+            GridCellView cell = Items.__n16539c79567abaf0af0d1668(cube.gridPosition);
+            EquipmentAdded(cube.gridPosition, cell);
         }
 
         RenewStatsOnMovementHudChange();
@@ -124,9 +124,9 @@ sealed class SpeedViewController : IInitialize, IWaitForFrameworkDestruction
 
         // combinedStats must be loaded by BuildRoutine before any add or remove, or TryGetValue
         // throws on null.
-        if (cube.lmk().itemType == ItemType.Movement)
+        if (cube.GetCubeData().itemType == ItemType.Movement)
         {
-            ItemDescriptor itemDescriptor = cube.lmk().itemDescriptor;
+            ItemDescriptor itemDescriptor = cube.GetCubeData().itemDescriptor;
 
             LayoutMetrics statsSet;
             if (combinedStats.TryGetValue(ItemKeys.ToItemKey(itemDescriptor), out statsSet))
@@ -150,9 +150,9 @@ sealed class SpeedViewController : IInitialize, IWaitForFrameworkDestruction
     {
         CubeEntity cube = cell.GetTarget();
 
-        if (cube.lmk().itemType == ItemType.Movement)
+        if (cube.GetCubeData().itemType == ItemType.Movement)
         {
-            ItemDescriptor itemDescriptor = cube.lmk().itemDescriptor;
+            ItemDescriptor itemDescriptor = cube.GetCubeData().itemDescriptor;
 
             LayoutMetrics statsSet;
             if (combinedStats.TryGetValue(ItemKeys.ToItemKey(itemDescriptor), out statsSet))
@@ -203,7 +203,7 @@ sealed class SpeedViewController : IInitialize, IWaitForFrameworkDestruction
             GridCellView cell = activeMovementList[i];
             CubeEntity cube = cell.GetTarget();
 
-            ItemDescriptor descriptor = cube.lmk().itemDescriptor;
+            ItemDescriptor descriptor = cube.GetCubeData().itemDescriptor;
 
             LayoutMetrics statSet;
             if (combinedStats.TryGetValue(ItemKeys.ToItemKey(descriptor), out statSet))
@@ -212,7 +212,7 @@ sealed class SpeedViewController : IInitialize, IWaitForFrameworkDestruction
 
                 bool isLeg = !(descriptor.itemCategory == ItemCategory.Thruster ||
                 descriptor.itemCategory == ItemCategory.Propeller);
-                int tier = (int)cube.lmk().cpuRating;
+                int tier = (int)cube.GetCubeData().cpuRating;
 
                 if (speedResult > 0.0f)
                 {

@@ -100,7 +100,7 @@ internal sealed class TargetDamageTracker : IInitialize, IWaitForFrameworkDestru
 			AllocateHeal(cube, budget, ref used, ref healAmounts);
 		}
 
-		FasterList<CubeGroup> neighbours = cube.GetNode().GetNeighbours();
+		FasterList<CubeGroup> neighbours = cube.GetGroup().GetNeighbours();
 		for (int i = 0; i < neighbours.Count; i++)
 		{
 			if (used < budget)
@@ -179,7 +179,7 @@ internal sealed class TargetDamageTracker : IInitialize, IWaitForFrameworkDestru
 		{
 			CubeSegment segment = new CubeSegment();
 			segment.amount = entry.Value;
-			segment.cubeId = entry.Key.cubeId;
+			segment.cubeId = entry.Key.gridPosition;
 			segment.playerId = playerId;
 			segments.Add(segment);
 		}
@@ -241,7 +241,7 @@ internal sealed class TargetDamageTracker : IInitialize, IWaitForFrameworkDestru
 				{
 					targets.Remove(restored);
 				}
-				FasterList<CubeGroup> neighbours = restored.GetNode().GetNeighbours();
+				FasterList<CubeGroup> neighbours = restored.GetGroup().GetNeighbours();
 				for (int j = 0; j < neighbours.Count; j++)
 				{
 					CubeEntity neighbour = neighbours[j].GetCube();
@@ -275,7 +275,7 @@ internal sealed class TargetDamageTracker : IInitialize, IWaitForFrameworkDestru
 			{
 				CubeEntity destroyed = destroyedCubes[i];
 				targets.Remove(destroyed);
-				FasterList<CubeGroup> neighbours = destroyed.GetNode().GetNeighbours();
+				FasterList<CubeGroup> neighbours = destroyed.GetGroup().GetNeighbours();
 				for (int j = 0; j < neighbours.Count; j++)
 				{
 					CubeEntity neighbour = neighbours[j].GetCube();
@@ -313,7 +313,7 @@ internal sealed class TargetDamageTracker : IInitialize, IWaitForFrameworkDestru
 
 	bool HasBrokenNeighbour(CubeEntity cube)
 	{
-		FasterList<CubeGroup> neighbours = cube.GetNode().GetNeighbours();
+		FasterList<CubeGroup> neighbours = cube.GetGroup().GetNeighbours();
 		for (int i = 0; i < neighbours.Count; i++)
 		{
 			if (!neighbours[i].GetCube().IsIntact())

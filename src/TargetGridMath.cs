@@ -123,13 +123,13 @@ internal static class TargetGridMath
 		{
 			for (int i = 0; i < 3; i++)
 			{
-				if (item.llr[i] < min[i])
+				if (item.gridPosition[i] < min[i])
 				{
-					min[i] = item.llr[i];
+					min[i] = item.gridPosition[i];
 				}
-				if (item.llr[i] > max[i])
+				if (item.gridPosition[i] > max[i])
 				{
-					max[i] = item.llr[i];
+					max[i] = item.gridPosition[i];
 				}
 			}
 		}

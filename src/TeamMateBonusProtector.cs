@@ -187,7 +187,7 @@ internal sealed class TeamMateBonusProtector : IInitialize, IWaitForFrameworkDes
 		for (int i = 0; i < data.Count; i++)
 		{
 			CubeEntity cube = data[i];
-			uint iD = cube.lmk().cubeType.ID;
+			uint iD = cube.GetCubeData().cubeType.ID;
 			Dictionary<uint, uint> dictionary = null;
 			if (!this.m_protectedHitsOtherPlayers.TryGetValue(targetPlayerID, out dictionary))
 			{

@@ -37,7 +37,7 @@ internal sealed class VictoryCommand : Svelto.Command.Dispatcher.IDispatchableCo
 	
 	public void Execute()
 	{
-		GameState.mre(Simulation.GameStateResult.Won);
+		GameState.Set(Simulation.GameStateResult.Won);
 		
 		HudController.ndb(true);
 		

@@ -41,7 +41,7 @@ internal sealed class VictoryCommand2 : IDispatchableCommand, ICommand
     /// </summary>
     public void Execute()
     {
-        GameStateController.SetResult(GameStateResult.Won);
+        GameStateController.Set(GameStateResult.Won);
         ControlLock.SetLocked(true);
         MatchLifecycle.ResumeFiring();
         IServiceRequest request = ServiceRequestFactory.Create<PlayerAliveRequest, bool>(true);

@@ -171,13 +171,13 @@ internal sealed class VisibleCubeTracker : IInitialize
         while (list.Count > 0 && this.CubeCatalog.BonusCapacity() - num > 0u)
         {
             CubeEntity cubeInfo = list.Dequeue();
-            CubeTypeID cubeType = cubeInfo.GetStructureInfo().cubeType;
+            CubeTypeID cubeType = cubeInfo.GetCubeData().cubeType;
             uint cubesSemanticUsage = this.CubeCost.GetCpuRating(cubeType);
             if (num + cubesSemanticUsage <= this.CubeCatalog.BonusCapacity())
             {
                 reachable.Add(cubeInfo);
                 num += cubesSemanticUsage;
-                CubeGroup connectionInfo = cubeInfo.GetConnectionInfo();
+                CubeGroup connectionInfo = cubeInfo.GetGroup();
                 FasterList<CubeGroup> connections = connectionInfo.GetConnections();
                 for (int i = 0; i < connections.Count; i++)
                 {
@@ -194,7 +194,7 @@ internal sealed class VisibleCubeTracker : IInitialize
         HashSet<CubeEntity> allCubes = this.SceneCubes.GetSelectedObjects();
         foreach (CubeEntity current in allCubes)
         {
-            GameObject gameObject = this.SceneCubes.GetInstanceById(current.Index);
+            GameObject gameObject = this.SceneCubes.GetInstanceById(current.instanceId);
             // Cubes with no instance are left out, so their hidden state does not change.
             if (gameObject != null)
             {

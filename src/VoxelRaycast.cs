@@ -271,7 +271,7 @@ internal sealed class VoxelRaycast
 	/// </summary>
 	private static void ConsumeCube(CubeEntity cube, int maxCubes, ref int collected, ref Dictionary<CubeEntity, int> results)
 	{
-		int available = cube.lll;
+		int available = cube.currentHealth;
 		int taken = Mathf.Min(available, maxCubes - collected);
 		collected += taken;
 		results.Add(cube, available - taken);

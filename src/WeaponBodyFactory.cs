@@ -66,7 +66,7 @@ internal static class WeaponBodyFactory {
         // Iterates in reverse. Cubes whose game object is reused are not reparented.
         for (int g = b.Count - 1; g >= 0; g--) {
             CubeEntity r = b[g];
-            UnityEngine.GameObject t = c.GetVoxelObject(r.gridLocation);
+            UnityEngine.GameObject t = c.GetVoxelObject(r.gridPosition);
             if (!IsGameObjectReused(r)) {
                 t.transform.parent = a;
             }
@@ -75,6 +75,6 @@ internal static class WeaponBodyFactory {
 
     private static bool IsGameObjectReused(CubeEntity a) {
         bool b = true;
-        return a.GetCubeInfo().isGoReused == b;
+        return a.GetCubeData().isGoReused == b;
     }
 }

@@ -74,10 +74,10 @@ sealed class WeaponDamageEffectManagementEngine : IInitialize, IWaitForFramework
             var item = damagedMachines[i];
             // Batchable parts are skipped and only non-batchable ones get a per-part colour
             // update.
-            if (item.lmk().isBatchable == false)
+            if (item.GetCubeData().isBatchable == false)
             {
-                GameObject    perfab     = outpostExtension.__n8eabd929140b47c04aeed4d5(item.llr);
-                float health     = ((float)item.lll / (float)item.lmj());
+                GameObject    perfab     = outpostExtension.__n8eabd929140b47c04aeed4d5(item.gridPosition);
+                float health     = ((float)item.currentHealth / (float)item.GetMaxHealth());
                 // Any damage caps the shown health at 0.8, so lightly hit parts still look visibly
                 // damaged; undamaged parts stay at 1. Example: 95 of 100 gives 0.8, 40 of 100
                 // gives 0.4.

@@ -84,7 +84,7 @@ internal sealed class WeaponReorderController : IWaitForFrameworkDestruction, II
 
 	private void onUserEntered(CubeEntity preferencesItemUpdateNotifier)
 	{
-		PersistentCubeData cubeData = preferencesItemUpdateNotifier.lmk();
+		PersistentCubeData cubeData = preferencesItemUpdateNotifier.GetCubeData();
 		
 		ItemDescriptor itemDescriptor = cubeData.itemDescriptor;
 		
@@ -113,7 +113,7 @@ internal sealed class WeaponReorderController : IWaitForFrameworkDestruction, II
 
 	private void onMatchStarting(CubeEntity preferencesItemUpdateNotifier)
 	{
-		PersistentCubeData cubeData = preferencesItemUpdateNotifier.lmk();
+		PersistentCubeData cubeData = preferencesItemUpdateNotifier.GetCubeData();
 		
 		ItemDescriptor itemDescriptor = cubeData.itemDescriptor;
 		

@@ -174,7 +174,7 @@ internal sealed class WeaponReorderScreen : IHudState, Svelto.Ticker.Legacy.ITic
                 _view.HideConfirmDeleteDialog();
                 break;
             case ButtonType.Confirm:
-                ScreenNavigator.CloseCurrentScreen(true);
+                ScreenNavigator.HideCurrentScreen(true);
                 break;
             case ButtonType.WeaponReorderDeleteCancel:
                 _pressedButton.CancelDelete();

@@ -149,7 +149,7 @@ internal sealed class WinGameCommand : IDispatchableCommand, ICommand
     {
         // Records the win before input, firing and the alive state are changed, and before the win
         // screen is built.
-        this.GameStateService.mre(GameStateResult.Won);
+        this.GameStateService.Set(GameStateResult.Won);
         this.PlayerInputService.ndb(true);
         this.MatchService.ResumeFiring();
         // Reports the local player as alive to the service.

@@ -192,14 +192,14 @@ internal sealed class WorldSwitchController : WorldSwitchNotifier
 
     public void SwitchToBuildMode()
     {
-        GuiManager.ShowGuiScreens(GuiScreens.BuildMode);
+        GuiManager.ShowScreen(GuiScreens.BuildMode);
         properties.currentMode = WorldSwitchMode.BuildMode;
         SafeEvent.SafeRaise<WorldSwitchMode>(OnModeChanged, properties.currentMode);
     }
 
     void SwitchToGarageMode()
     {
-        GuiManager.ShowGuiScreens(GuiScreens.Garage);
+        GuiManager.ShowScreen(GuiScreens.Garage);
         properties.currentMode = WorldSwitchMode.GarageMode;
         SafeEvent.SafeRaise<WorldSwitchMode>(OnModeChanged, properties.currentMode);
     }
@@ -352,7 +352,7 @@ internal sealed class WorldSwitchController : WorldSwitchNotifier
     /// </summary>
     void EnterGUI()
     {
-        GuiManager.EnterShortCutMode(ShortCutMode.NoKeyboardInputAllowed);
+        GuiManager.SetShortCutMode(ShortCutMode.NoKeyboardInputAllowed);
         CharacterMotorEx prevController = (CharacterMotorEx)UnityEngine.Object.FindObjectOfType(typeof(CharacterMotorEx));
         
         Transform tr = prevController.transform;

@@ -373,10 +373,10 @@ internal sealed class ChatInputPresenter
         // Restores the unsent text kept from the last EndEditing.
         this.GetView().input.value = this.savedText;
 
-        this.previousShortCutMode = this.ShortCutManager.__na5f0389159e52db965a19381();
+        this.previousShortCutMode = this.ShortCutManager.GetShortCutMode();
 
         // While typing, only Esc shortcuts stay active, so typed keys do not trigger game actions.
-        this.ShortCutManager.__neb99ce5c4da13b5e464c77bd(ShortCutMode.OnlyEsc);
+        this.ShortCutManager.SetShortCutMode(ShortCutMode.OnlyEsc);
 
         this.wasEnabled = this.ChatState.IsEnabled;
         this.ChatState.IsEnabled = false;
@@ -390,7 +390,7 @@ internal sealed class ChatInputPresenter
     /// </summary>
     private bool CanActivateInput()
     {
-        if (global::UICamera.inputHasFocus || (this.hadFocusLastFrame || this.ShortCutManager.__n2bd9ff664245206ad964a6ca()))
+        if (global::UICamera.inputHasFocus || (this.hadFocusLastFrame || this.ShortCutManager.AreShortCutsDisabled()))
             return false;
 
         return true;
@@ -431,7 +431,7 @@ internal sealed class ChatInputPresenter
 
         this.GetView().input.value = string.Empty;
 
-        this.ShortCutManager.__neb99ce5c4da13b5e464c77bd(this.previousShortCutMode);
+        this.ShortCutManager.SetShortCutMode(this.previousShortCutMode);
 
         this.ChatState.IsEnabled = this.wasEnabled;
     }

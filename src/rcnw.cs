@@ -426,7 +426,7 @@ internal sealed class JoinCustomGameCommand2 : ICommand
       yield break;
     }
 
-    this.ScreenNavigator.__n39762e8efbb6aa772052d05e(GuiScreens.CustomGameScreen);
+    this.ScreenNavigator.ShowScreen(GuiScreens.CustomGameScreen);
     GameSessionSnapshot bjs2 = (GameSessionSnapshot)sessionCreationEnumerator.Current;
     JoinSessionEvent message = new JoinSessionEvent(bjs2.session.roomName);
     this.Dispatcher.Dispatch(ref message);

@@ -122,7 +122,7 @@ public class GarageTests : IDisposable
         GarageSlot bravo = Slot("Bravo");
         UICamera.Notify(bravo.toggleButtonBroadcaster.gameObject, "OnClick", null);
         Assert.Equal("Bravo", bravo.robotNameInput.value);
-        Assert.Equal(ShortCutMode.NoKeyboardInputAllowed, screens.Last<ShortCutMode>("BlockShortCutsWithMode"));
+        Assert.Equal(ShortCutMode.NoKeyboardInputAllowed, screens.Last<ShortCutMode>("SetShortCutMode"));
 
         bravo.robotNameInput.value = "Charlie";
         bravo.robotNameInput.Submit();
@@ -143,15 +143,15 @@ public class GarageTests : IDisposable
         container.Inject(options);
 
         new SignalChain(view.transform).Send(ButtonType.OpenNewRobotOptions);
-        Run(() => screens.Calls("__n2c9b6c375fdb09fb73751a33").Count == 1);
+        Run(() => screens.Calls("ShowScreen").Count == 1);
         RobotOptionsScreenPresenter screen = container.Inject(new RobotOptionsScreenPresenter());
         screen.GetSyncState();
 
-        Assert.Equal(GuiScreens.NewRobotOptionsScreen, screens.Last<GuiScreens>("__n2c9b6c375fdb09fb73751a33"));
+        Assert.Equal(GuiScreens.NewRobotOptionsScreen, screens.Last<GuiScreens>("ShowScreen"));
         Assert.True(screen.IsSynced());
         // Its close button hands the screen back; the navigator then hides it.
         new SignalChain(options.transform).Send(ButtonType.Close);
-        Assert.Single(screens.Calls("PopCurrentScreen"));
+        Assert.Single(screens.Calls("HideCurrentScreen"));
         screen.IsOwner();
         Assert.False(screen.IsSynced());
     }
@@ -219,7 +219,6 @@ public class GarageTests : IDisposable
     public void ACubeChosenInBuildModesInventoryIsTheCubeBuildModePlaces()
     {
         screens.answers["IsBuildModeActive"] = true;
-        screens.answers["__n033d6eb8652acce258a64560"] = true;
         container.Bind<CubeColorUpdaterRegistry>().AsSingle<CubeTypeSelector>();
         container.BindSelf<BuildScreenController>();
         CubeSelector edit = Selector(ScreenType.Edit);
@@ -233,7 +232,7 @@ public class GarageTests : IDisposable
         new SignalChain(edit.transform).Send(new CubeTypeID(0x1234));
 
         Assert.Equal(new CubeTypeID(0x1234), container.Build<CubeColorUpdaterRegistry>().GetCubeType());
-        Assert.Equal(GuiScreens.BuildMode, screens.Last<GuiScreens>("__n2c9b6c375fdb09fb73751a33"));
+        Assert.Equal(GuiScreens.BuildMode, screens.Last<GuiScreens>("ShowScreen"));
     }
 
     [Fact]
