@@ -69,7 +69,7 @@ internal sealed class AchievementEngine : INodesEngine, IInitialize, IWaitForFra
         {
             PlayerNode15 player = node as PlayerNode15;
             // Only nodes passing this check add their item category.
-            if (player.PlayerId.__nda3e883583af3de2ccdbe8cd())
+            if (player.PlayerId.IsLocalPlayer())
             {
                 ItemCategory category = player.PlayerInfo.itemDescriptor.itemCategory;
                 // Rudders count as wings, so both report one achievement category.

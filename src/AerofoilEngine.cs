@@ -66,7 +66,7 @@ internal sealed class AerofoilEngine : Svelto.ECS.SingleNodeEngine<MachineNode8>
         GameObject thrustSfx;
         GameObject onSfx;
         float thrustAmount;
-        Transform aerofoilTransform = node.positionComponent.T;
+        Transform aerofoilTransform = node.positionComponent.Transform;
         onSfx = node.aerofoilGfxComponent.onSFXGameObject;
         thrustSfx = node.aerofoilGfxComponent.thrustSFXGameObject;
         Transform bodyTransform = node.movementComponent.rb.transform;
@@ -108,7 +108,7 @@ internal sealed class AerofoilEngine : Svelto.ECS.SingleNodeEngine<MachineNode8>
         body = node.movementComponent.rb;
         bodyTransform = node.movementComponent.rb.transform;
         float direction;
-        Transform aerofoilTransform = node.positionComponent.T;
+        Transform aerofoilTransform = node.positionComponent.Transform;
         Transform flapTransform = node.aerofoilGfxComponent.flapT;
         if (flapTransform == null)
             return;

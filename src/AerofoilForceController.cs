@@ -139,7 +139,7 @@ internal sealed class AerofoilForceController : INodesEngine, IQueryableNodeEngi
     {
         IMachineAerofoilComponent aerofoil = this.vehicle.Aerofoil;
         Rigidbody rb = this.vehicle.Team.rb;
-        Transform t = this.vehicle.Position.T;
+        Transform t = this.vehicle.Position.Transform;
         AnalogInputSource input = this.vehicle.Health;
         Vector4 analogInput = input.analogInput;
         // Outside camera control, the raw analog input passes through unchanged.

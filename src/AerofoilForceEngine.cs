@@ -24,7 +24,7 @@ internal sealed class AerofoilForceEngine : SingleNodeEngine<MachineNode8>
         // Only one machine is tracked; a later Add replaces the node, rigidbody and transform.
         _node = node;
         _rigid = _node.Team.rb;
-        _shipTransform = _node.Position.T;
+        _shipTransform = _node.Position.Transform;
         this._runner.Start();
     }
 

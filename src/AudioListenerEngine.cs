@@ -36,19 +36,19 @@ internal sealed class AudioListenerEngine : IQueryableNodeEngine, ICallBackOnAdd
 	{
 		if (!isBeamPlaying)
 		{
-			EventManager.Instance.PostEvent(StringLookup.Lookup(1458818176), EventAction.PlaySound, null, node.Turn.T.gameObject);
+			EventManager.Instance.PostEvent(StringLookup.Lookup(1458818176), EventAction.PlaySound, null, node.Turn.Transform.gameObject);
 			isBeamPlaying = true;
 		}
 		// Speed in units per second; the first frame after start measures from the origin, and a
 		// zero deltaTime would give infinity.
-		float num = Vector3.Distance(node.Turn.T.position, lastKnowMyPosition) / Time.deltaTime;
-		lastKnowMyPosition = node.Turn.T.position;
+		float num = Vector3.Distance(node.Turn.Transform.position, lastKnowMyPosition) / Time.deltaTime;
+		lastKnowMyPosition = node.Turn.Transform.position;
 		// Maps speed to 1 at rest, falling linearly to 0 at 10 units per second; e.g. 4 units/s
 		// gives 0.6.
 		float value = 1f - Mathf.Clamp01(num * 0.1f);
-		EventManager.Instance.SetParameter(StringLookup.Lookup(1458818176), node.Aerofoil.audioParamLevel, allSensorsLevelAvg, node.Turn.T.gameObject);
-		EventManager.Instance.SetParameter(StringLookup.Lookup(1458818176), node.Aerofoil.audioParamPower, value, node.Turn.T.gameObject);
-		EventManager.Instance.SetParameter(StringLookup.Lookup(1458818176), node.Aerofoil.audioParamLift, value, node.Turn.T.gameObject);
+		EventManager.Instance.SetParameter(StringLookup.Lookup(1458818176), node.Aerofoil.audioParamLevel, allSensorsLevelAvg, node.Turn.Transform.gameObject);
+		EventManager.Instance.SetParameter(StringLookup.Lookup(1458818176), node.Aerofoil.audioParamPower, value, node.Turn.Transform.gameObject);
+		EventManager.Instance.SetParameter(StringLookup.Lookup(1458818176), node.Aerofoil.audioParamLift, value, node.Turn.Transform.gameObject);
 	}
 
 	private void BeamOff()

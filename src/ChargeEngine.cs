@@ -128,7 +128,7 @@ internal sealed class ChargeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.Ti
             StunnableNode stunnableNode = node as StunnableNode;
             // Only subscribes to stun events when this check passes; Remove unsubscribes
             // unconditionally, which is harmless for a handler never added.
-            if (stunnableNode.ownerComponent.__nda3e883583af3de2ccdbe8cd())
+            if (stunnableNode.ownerComponent.IsLocalPlayer())
             {
                 stunnableNode.stunComponent.machineStunned.subscribers += new Action<IMachineStunComponent, int>(this.OnMachineStunned);
             }

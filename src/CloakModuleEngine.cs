@@ -71,7 +71,7 @@ internal sealed class CloakModuleEngine : INodesEngine, IQueryableNodeEngine, IN
         for (int i = 0; i < machines.Count; i++)
         {
             MachineNode4 machine = machines[i];
-            if (machine.movement.__n6ffd71016920358cb3749874() == playerId && machine.itemHolder.itemDescriptor.itemCategory == ItemCategory.CloakModule)
+            if (machine.movement.GetMachineId() == playerId && machine.itemHolder.itemDescriptor.itemCategory == ItemCategory.CloakModule)
             {
                 this.ActivateCloak(machine);
                 break;

@@ -56,10 +56,10 @@ internal sealed class CollisionEngine : INodesEngine, INodeEngine, IEngine
             shield.vwy.__nf2f9d3bfd4d540119ab2e351().Dispatch(ref nodeId);
             shield.vwy.__n75d3175f3231a004eff9fa96().Dispatch(ref nodeId);
             shield.vwy.__nbbf634cdc03ebeaae5173f18().Dispatch(ref nodeId);
-            if (shield.vwp.__nda3e883583af3de2ccdbe8cd())
+            if (shield.vwp.IsLocalPlayer())
             {
                 float num = shield.vwv.__n885b9efb63e52314dec44af4();
-                if (shield.vwo.__n785079d568de05ad89d27343() == ItemCategory.Chaingun)
+                if (shield.vwo.GetItemCategory() == ItemCategory.Chaingun)
                 {
                     // Chainguns report zero energy per shot.
                     num = 0f;

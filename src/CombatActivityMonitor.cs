@@ -111,7 +111,7 @@ internal sealed class CombatActivityMonitor : IInitialize, IWaitForFrameworkDest
 
 		// Pit mode never registers for match end, so _isEndOfMatch stays false there.
 		if (WorldSwitchController.GetGameMode() != GameModeType.Pit)
-			MatchStateSource.AddMatchEnd(new Action<int, bool>(EndOfMatch));
+			MatchStateSource.SubscribeVisibility(new Action<int, bool>(EndOfMatch));
 
 		if (WorldSwitchController.IsMultiplayerTarget())
 		{
@@ -137,7 +137,7 @@ internal sealed class CombatActivityMonitor : IInitialize, IWaitForFrameworkDest
 		if (SpawnNotifier != null)
 			SpawnNotifier.OnCountdownFinished -= new Action(IsInMatch);
 		if (MatchStateSource != null)
-			MatchStateSource.RemoveMatchEnd(new Action<int, bool>(EndOfMatch));
+			MatchStateSource.UnsubscribeVisibility(new Action<int, bool>(EndOfMatch));
 	}
 
 	void EndOfMatch(int a, bool b)

@@ -39,9 +39,9 @@ internal sealed class ComponentDeactivationEngine : Svelto.ECS.SingleNodeEngine<
         WeaponNode2 node = GetNodeDatabase().QueryNode<WeaponNode2>(nodeId);
 
         // SetActive(false) is called only on objects that are still active in the hierarchy.
-        if (node.weaponLink.T.gameObject.activeInHierarchy)
+        if (node.weaponLink.Transform.gameObject.activeInHierarchy)
         {
-            node.weaponLink.T.gameObject.SetActive(false);
+            node.weaponLink.Transform.gameObject.SetActive(false);
         }
     }
 }

@@ -51,8 +51,6 @@ internal interface CameraDataNode
 {
 	bool IsActive();
 	void SetActive(bool active);
-	bool StartsExtended() { return IsActive(); }
-	bool __n61ad6174e520059ca572cdfa() { return IsActive(); }
 }
 
 internal interface CameraData
@@ -190,23 +188,11 @@ internal interface WeaponConfig
 	bool IsInControl();
 	bool IsPlayer();
 	bool IsAI();
-	bool __nda3e883583af3de2ccdbe8cd() { return IsLocalPlayer(); }
 	bool __nce334cc92bf0cf30b76855f9();
 
-	// Whether the owner is on the other team, and the ownership queries under the names their
-	// callers use.
+	// Whether the owner is on the other team, and whether it is spectated.
 	bool IsEnemy();
-	bool __n0df1dc81dbbfc967afd86e54() => IsEnemy();
-	bool isEnemy => IsEnemy();
-	bool IsAlly() => !IsEnemy();
-	int __n6ffd71016920358cb3749874() => GetMachineId();
-	int __n9a473ef1c16fc9cb82abf491() => GetPlayerId();
-	bool OwnedByMe() => IsLocal();
-	bool isLocalPlayer => IsLocalPlayer();
-	bool IsAiBot() => IsAI();
 	bool IsSpectated();
-	bool isSpectated { get { return IsSpectated(); } }
-	int __n7ec343f546daa708b6632a3d() { return GetTeam(); }
 }
 
 internal interface IForceState
@@ -218,7 +204,6 @@ internal interface IForceState
 internal interface HealthComponent
 {
 	ItemCategory GetItemCategory();
-	ItemCategory __n785079d568de05ad89d27343() { return GetItemCategory(); }
 	// The direction a thruster pushes along and the force it pushes with.
 	Vector3 direction { get; }
 	float GetForceMagnitude();
@@ -233,7 +218,6 @@ internal interface PositionComponent
 {
 	Transform Transform { get; }
 
-	Transform T { get { return Transform; } }
 }
 
 internal interface ITickableUnit : Svelto.Ticker.Legacy.ITickable, Svelto.Ticker.Legacy.ITickableBase
@@ -247,7 +231,6 @@ internal interface PrimaryAxisInput : ICharacterInputListener, Svelto.ES.Legacy.
 {
 	void OnTDMGamemodeRequest();
 
-	void __n6d311c84f94393d05095272c() { OnTDMGamemodeRequest(); }
 }
 
 internal interface IPaymentView
@@ -439,23 +422,6 @@ internal interface AmmoContainer
 	Vector3 GetAimPoint();
 	void SetAimPoint(Vector3 aimPoint);
 	FasterList<Collider> GetColliders();
-	// A weapon's held target under its readers' names: whether one is held (aiming), its id
-	// (ammo count), its mapped id (max ammo), type, transform, point and colliders.
-	bool __n036599e64a7f1a84a5e06d5f() { return IsAiming(); }
-	void __n3787ab05cbc0b6c98478d641(bool aiming) { SetAiming(aiming); }
-	bool WantsToFire() { return IsAiming(); }
-	void SetWantsToFire(bool aiming) { SetAiming(aiming); }
-	int __n6ffd71016920358cb3749874() { return GetAmmoCount(); }
-	int GetMachineId() { return GetAmmoCount(); }
-	void __naabc9b6b3ab7f7add08d7b56(int targetId) { SetAmmoCount(targetId); }
-	void __n0d4caed1d8ebd01af6497332(int mappedId) { SetMaxAmmo(mappedId); }
-	int GetTargetTeam() { return GetMaxAmmo(); }
-	void __n9ce5b11a138705bdd77b14c4(Simulation.Hardware.Weapons.TargetType targetType) { SetTargetType(targetType); }
-	void __nc9a0202a63568facd600c883(Transform aimTransform) { SetAimTransform(aimTransform); }
-	void __n7273a73577cb5ceb89df0afa(Vector3 aimPoint) { SetAimPoint(aimPoint); }
-	Vector3 GetHitPoint() { return GetAimPoint(); }
-	FasterList<Collider> __n95e85ab65f9e596ab53414d2() { return GetColliders(); }
-	FasterList<Collider> GetHitColliders() { return GetColliders(); }
 }
 
 internal interface ChatFilterableMessage
@@ -485,10 +451,6 @@ internal interface IFrameworkLifecycle
 	void SubscribeVisibility(Action<int, bool> callback);
 	void UnsubscribeVisibility(Action<int, bool> callback);
 
-	void AddMatchEnd(Action<int, bool> callback) { SubscribeVisibility(callback); }
-	void RemoveMatchEnd(Action<int, bool> callback) { UnsubscribeVisibility(callback); }
-	void AddVisibilityListener(Action<int, bool> callback) { SubscribeVisibility(callback); }
-	void RemoveVisibilityListener(Action<int, bool> callback) { UnsubscribeVisibility(callback); }
 }
 
 internal interface AnimationComponent : ICubeInputProvider
@@ -524,13 +486,6 @@ internal interface VisibilityData
 {
 	GameObject GetPrefab();
 	string GetEventName();
-	GameObject prefab { get { return GetPrefab(); } }
-	GameObject GetRemotePrefab() { return GetPrefab(); }
-	GameObject __n86257611c29426594da054a5() { return GetPrefab(); }
-	string audioEvent { get { return GetEventName(); } }
-	string GetAudioEvent() { return GetEventName(); }
-	string GetHitAudioEvent() { return GetEventName(); }
-	string __n3f824807e73d509ce0c39dfa() { return GetEventName(); }
 }
 
 internal interface IScalable

@@ -611,9 +611,9 @@ internal sealed class ThrusterStateEngine : WeaponSpreadController, Svelto.Ticke
 		if (node is SquadMemberNode)
 		{
 			SquadMemberNode member = node as SquadMemberNode;
-			if (!member.Visibility.__nda3e883583af3de2ccdbe8cd())
+			if (!member.Visibility.IsLocalPlayer())
 			{
-				if (member.Ammo.__n785079d568de05ad89d27343() != ItemCategory.TeslaRam)
+				if (member.Ammo.GetItemCategory() != ItemCategory.TeslaRam)
 				{
 					_squadMembers.Add(member);
 				}
@@ -650,7 +650,7 @@ internal sealed class ThrusterStateEngine : WeaponSpreadController, Svelto.Ticke
 			SquadMemberNode member = _squadMembers[i];
 			// This throws if a tracked member has no thruster state under its id, so the matching
 			// EntityNode3 must be added before the first tick.
-			ThrusterStateEngine.ThrusterState state = _thrusterStates[member.Visibility.__n9a473ef1c16fc9cb82abf491()];
+			ThrusterStateEngine.ThrusterState state = _thrusterStates[member.Visibility.GetPlayerId()];
 			bool firing = state.GetInput().fire1 > 0f;
 			// The start time is read before UpdateFiring. On the first firing tick, accuracy
 			// therefore sees the previous burst's start time.

@@ -26,12 +26,6 @@ interface CubeInfoSource : WeaponConfig
     /// Whether the weapon's sweeps pass through fusion shields (HitSweep.HitState.gog).
     /// </summary>
     bool GetFusionShieldLayer();
-    bool __n483b31827a311f5743980081() { return GetFusionShieldLayer(); }
-    bool __n0c875e5c9eda156d63af8a34() { return IsLocal(); }
-    int __n7ec343f546daa708b6632a3d() { return GetMachineId(); }
-    int GetShooterId() { return GetPlayerId(); }
-    int GetTeamBaseMaskName() { return GetPlayerId(); }
-    bool IsMaxRange() { return __nda3e883583af3de2ccdbe8cd(); }
-    bool OwnedByMe() { return __nda3e883583af3de2ccdbe8cd(); }
-    bool OwnedByAi() { return IsAI(); }
+    int GetTeamBaseMaskName();
+    bool IsMaxRange();
 }

@@ -273,7 +273,7 @@ sealed class CubeMovementEngine : ITickable, IPhysicallyTickable, IQueryableNode
     {
         node.Ui.forceApplied = false;
         Vector3 force;
-        Transform t = node.Physics.T;
+        Transform t = node.Physics.Transform;
         Rigidbody rb = node.Audio.rb;
         Vector3 direction = node.Health.direction * input;
         float maxSpeed = node.Inventory.maxSpeed;
@@ -341,7 +341,7 @@ sealed class CubeMovementEngine : ITickable, IPhysicallyTickable, IQueryableNode
 
     Vector3 ComputeThrust(GameNodeComponents node, float scale)
     {
-        Transform t = node.Physics.T;
+        Transform t = node.Physics.Transform;
         Vector3 direction = node.Health.direction;
         Vector3 thrust = direction *
                          node.Health.GetForceMagnitude();
@@ -358,7 +358,7 @@ sealed class CubeMovementEngine : ITickable, IPhysicallyTickable, IQueryableNode
 
     void ApplyCombinedForce(GameNodeComponents node, Vector3 force)
     {
-        Transform transform = node.Physics.T;
+        Transform transform = node.Physics.Transform;
         Rigidbody rigidbody = node.Audio.rb;
         Vector3 direction = force.normalized;
         float maxSpeed = node.Inventory.maxSpeed;
@@ -464,7 +464,7 @@ sealed class CubeMovementEngine : ITickable, IPhysicallyTickable, IQueryableNode
                 alignment * input);
 
             Debug.DrawRay(node.Physics
-                    .T.position,
+                    .Transform.position,
                 result * 0.01f,
                 Color.green);
         }
@@ -574,7 +574,7 @@ sealed class CubeMovementEngine : ITickable, IPhysicallyTickable, IQueryableNode
                 float leverArm =
                     (rigidbody.worldCenterOfMass -
                         node.Physics
-                            .T.position)
+                            .Transform.position)
                     .magnitude;
                 // Torque divided by the distance from the thruster to the centre of mass gives the
                 // force this thruster must supply.

@@ -650,7 +650,7 @@ sealed internal class TrailFadeEngine : Svelto.Ticker.Legacy.ITickable, Svelto.E
 		{
 			// Dictionary.Add throws if a node with the same ID is added twice.
 			_nodes.Add(trailNode.ID, trailNode);
-			trailNode.ixn.__n0d12126d079d262999b14c21().subscribers += OnDeactivated;
+			trailNode.ixn.GetStateChanged().subscribers += OnDeactivated;
 			trailNode.ixm.__nf8b960a785991f84cffce757(true);
 		}
 	}
@@ -660,7 +660,7 @@ sealed internal class TrailFadeEngine : Svelto.Ticker.Legacy.ITickable, Svelto.E
 		if (node is TrailNode trailNode)
 		{
 			_nodes.Remove(trailNode.ID);
-			trailNode.ixn.__n0d12126d079d262999b14c21().subscribers -= OnDeactivated;
+			trailNode.ixn.GetStateChanged().subscribers -= OnDeactivated;
 		}
 	}
 		
@@ -707,7 +707,7 @@ sealed internal class TrailFadeEngine : Svelto.Ticker.Legacy.ITickable, Svelto.E
 		trailNode.ixm.projectileTrail.Clear();
 		// The trail length cut in OnDeactivated is set back to its stored value here.
 		trailNode.ixm.projectileTrail.time = trailNode.ixm.__n03c64815015836dc3dc049e9();
-		trailNode.ixp.T.gameObject.SetActive(false);
+		trailNode.ixp.Transform.gameObject.SetActive(false);
 		trailNode.ixm.projectileTrail.gameObject.SetActive(true);
 		trailNode.ixm.disableOnHit.SetActive(true);
 	}

@@ -98,7 +98,7 @@ sealed class DamageDistributionEngine : IInitialize, INodesEngine
             if (rigidbody != null)
             {
                 IVoxelGrid grid = ViewLookup.Get(type, targetId);
-                if (!firstTarget.akze && !firstTarget.HasHit && !firstTarget.IsLocked && cubeInfo.__n0c875e5c9eda156d63af8a34())
+                if (!firstTarget.akze && !firstTarget.HasHit && !firstTarget.IsLocked && cubeInfo.IsLocal())
                 {
                     ApplyDamage(targets, numTargets, grid, node);
                 }
@@ -110,7 +110,7 @@ sealed class DamageDistributionEngine : IInitialize, INodesEngine
     {
         List<CubeSegment>  affected    = DistributeDamage(targets, numTargets, grid, node.Owner);
         TargetTrackingData firstTarget = targets[0];
-        SendDamage(affected, firstTarget.HitPoint, firstTarget.HitNormal, firstTarget.TargetKind, node.Details.T.position, node);
+        SendDamage(affected, firstTarget.HitPoint, firstTarget.HitNormal, firstTarget.TargetKind, node.Details.Transform.position, node);
     }
 
     List<CubeSegment> DistributeDamage(TargetTrackingData[] targets, int numTargets, IVoxelGrid grid, ShotStats stats)
@@ -181,7 +181,7 @@ sealed class DamageDistributionEngine : IInitialize, INodesEngine
             Vector3     cubePosition = TargetGridMath.GetWorldPosition(first.akft, rigidbody, targetType);
             // The hit point is sent relative to the first segment's cube position.
             Vector3     localHit     = hitPoint - cubePosition;
-            _weaponCubeData.Configure(node.Visual.__n6ffd71016920358cb3749874(), localHit, hitNormal, node.Stats.itemDescriptor,
+            _weaponCubeData.Configure(node.Visual.GetMachineId(), localHit, hitNormal, node.Stats.itemDescriptor,
                 segments, PlayerStateSource.GetElapsedSeconds(), targetType, 0);
             _damageCommand.Inject(_weaponCubeData).Execute();
         }

@@ -406,7 +406,7 @@ internal sealed class VehicleAudioEngine : SingleNodeEngine<AudioNode>, Svelto.T
         for (int n = 0; n < stationCannons.Count; n++)
         {
             var stationCannon = stationCannons[n];
-            if (stationCannon.Identity.__n6ffd71016920358cb3749874() == stationId)
+            if (stationCannon.Identity.GetMachineId() == stationId)
             {
                 cannons.Add(stationCannon);
             }

@@ -67,17 +67,17 @@ internal sealed class HitEffectsEngine : Svelto.ECS.Internal.INodesEngine, Svelt
         _weaponsByItem[node.Renderer.itemDescriptor] = node;
         // Only the local player's or the spectated machine's weapons raise their own hit events;
         // others come through OnRemoteHit.
-        if (node.Shooting.isLocalPlayer || node.Shooting.isSpectated)
+        if (node.Shooting.IsLocalPlayer() || node.Shooting.IsSpectated())
         {
             Subscribe(node.Movement);
         }
-        PreallocateEffects(node, node.Shooting.isEnemy);
+        PreallocateEffects(node, node.Shooting.IsEnemy());
     }
 
     public void Remove(INode obj)
     {
         ModuleNode node = obj as ModuleNode;
-        if (node.Shooting.isLocalPlayer || node.Shooting.isSpectated)
+        if (node.Shooting.IsLocalPlayer() || node.Shooting.IsSpectated())
         {
             Unsubscribe(node.Movement);
         }
@@ -177,11 +177,11 @@ internal sealed class HitEffectsEngine : Svelto.ECS.Internal.INodesEngine, Svelt
         }
         else
         {
-            _enemyHitPrefab = node.Collider.prefab;
+            _enemyHitPrefab = node.Collider.GetPrefab();
             _fusionShieldHitPrefab = node.Timer.GetPrefab();
         }
 
-        _environmentHitPrefab = node.Owner.prefab;
+        _environmentHitPrefab = node.Owner.GetPrefab();
         _selfHitPrefab = node.Health.prefab;
 
         EffectPool.Preallocate(_enemyHitPrefab.name, 1, _enemyHitFactory);
@@ -194,13 +194,13 @@ internal sealed class HitEffectsEngine : Svelto.ECS.Internal.INodesEngine, Svelt
     {
         ModuleNode node = _weaponsByItem[hit.itemDescriptor];
         bool isEnemy = hit.isEnemy;
-        GameObject prefab = isEnemy ? node.Collider.prefab_E : node.Collider.prefab;
+        GameObject prefab = isEnemy ? node.Collider.prefab_E : node.Collider.GetPrefab();
         PlaceEffect(UseEnemyHitEffect(prefab), hit.hitPoint, hit.normal);
 
         // Default audio wins; otherwise an enemy hit on the local player uses the hit-me event.
         if (hit.useDefaultAudio)
         {
-            PlayAudio(node.Collider.audioEvent, hit.hitPoint);
+            PlayAudio(node.Collider.GetEventName(), hit.hitPoint);
         }
         else if (isEnemy && hit.hitLocalPlayer)
         {
@@ -223,9 +223,9 @@ internal sealed class HitEffectsEngine : Svelto.ECS.Internal.INodesEngine, Svelt
     private void OnHitEnvironment(HitEvents sender, SpawnDescriptor hit)
     {
         ModuleNode node = _weaponsByItem[hit.itemDescriptor];
-        GameObject prefab = node.Owner.prefab;
+        GameObject prefab = node.Owner.GetPrefab();
         PlaceEffect(UseEnvironmentHitEffect(prefab), hit.hitPoint, hit.normal);
-        PlayAudio(node.Owner.audioEvent, hit.hitPoint);
+        PlayAudio(node.Owner.GetEventName(), hit.hitPoint);
     }
 
     private void OnHitProtonium(HitEvents sender, SpawnDescriptor hit)
@@ -234,7 +234,7 @@ internal sealed class HitEffectsEngine : Svelto.ECS.Internal.INodesEngine, Svelt
         GameObject prefab = hit.isEnemy ? node.Inventory.GetEnemyPrefab() : node.Inventory.GetPrefab();
         PlaceEffect(UseProtoniumHitEffect(prefab), hit.hitPoint, hit.normal);
         // Protonium hits reuse the environment audio event.
-        PlayAudio(node.Owner.audioEvent, hit.hitPoint);
+        PlayAudio(node.Owner.GetEventName(), hit.hitPoint);
     }
 
     private void OnHitFusionShield(HitEvents sender, SpawnDescriptor hit)

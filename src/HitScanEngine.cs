@@ -64,12 +64,12 @@ internal sealed class HitScanEngine : IInitialize, IQueryableNodeEngine, IPhysic
 	/// </summary>
 	void InternalTick(EngineNode node)
 	{
-		if (!node.identity.T.gameObject.activeInHierarchy)
+		if (!node.identity.Transform.gameObject.activeInHierarchy)
 		{
 			return;
 		}
 
-		if (!node.target.IsActive())
+		if (!node.target.GetIsOn())
 		{
 			return;
 		}
@@ -115,7 +115,7 @@ internal sealed class HitScanEngine : IInitialize, IQueryableNodeEngine, IPhysic
 			}
 
 			// Snaps the shot to the first hit point before expiring it.
-			node.identity.T.position = firstHit;
+			node.identity.Transform.position = firstHit;
 			node.lifetime.SetExpired(true);
 		}
 	}
@@ -201,7 +201,7 @@ internal sealed class HitScanEngine : IInitialize, IQueryableNodeEngine, IPhysic
 			PlaySoundsForRestCases(ref primaryHitData, targetRotation, targetType, node);
 
 			// The flag after the hit normal is set when the hit was already hit, locked or inner.
-			_shotData.Set(node.shield.GetShooterId(), node.position.itemDescriptor, primaryHitData.HitPoint, primaryHitData.HitNormal, true,
+			_shotData.Set(node.shield.GetPlayerId(), node.position.itemDescriptor, primaryHitData.HitPoint, primaryHitData.HitNormal, true,
 				primaryHitData.HasHit || primaryHitData.IsLocked || primaryHitData.IsInner, HitEffects.GetElapsedSeconds(), targetType);
 			
 			_fireMissCommand.Inject(_shotData).Execute();

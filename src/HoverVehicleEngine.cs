@@ -500,8 +500,8 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
     /// </summary>
     private void UpdateRotorVelocity(float deltaSec, MachineNode rotor)
     {
-        Vector3 position = rotor.Turn.T.position;
-        Vector3 localPosition = rotor.Turn.T.localPosition;
+        Vector3 position = rotor.Turn.Transform.position;
+        Vector3 localPosition = rotor.Turn.Transform.localPosition;
         CubeFaceData rotorData = rotor.steering.rotorData;
         // deltaSec must be non-zero or the velocity becomes infinite or NaN.
         rotorData.TopRight = (localPosition - rotorData.TopLeft) / deltaSec;
@@ -522,7 +522,7 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
         {
             MachineNode rotor = this.sideRotors[i];
             CubeFaceData rotorData = rotor.steering.rotorData;
-            Vector3 up = rotor.Turn.T.up;
+            Vector3 up = rotor.Turn.Transform.up;
             float direction = 1f;
             bool hasFaceInput = this.TryGetFaceInput(machine, rotorData.Face, out direction);
             bool hasRotationInput = false;
@@ -532,7 +532,7 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
             }
             if (hasFaceInput || hasRotationInput)
             {
-                Vector3 position = rotor.Turn.T.position;
+                Vector3 position = rotor.Turn.Transform.position;
                 Vector3 force = up * direction * rotor.TargetingReticle.forceMagnitude;
                 // Force is passed through the sway controller with a ceiling-scaled height.
                 force = this.MathUtility.ComputeOffset(force, position.y * machine.Shield.GetTopSpeed());
@@ -639,7 +639,7 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
         for (int i = 0; i < count; i += 1)
         {
             MachineNode rotor = this.liftRotors[i];
-            Vector3 localPosition = rotor.Turn.T.localPosition;
+            Vector3 localPosition = rotor.Turn.Transform.localPosition;
             tuning.SetTopSpeed(tuning.GetTopSpeed() + rotor.systemUI.ceilingHeightModifier);
             tuning.SetReverseSpeed(tuning.GetReverseSpeed() + rotor.Looks.maxCarryMass);
             tuning.SetTurnSpeed(tuning.GetTurnSpeed() + rotor.Inputs.heightMaxChangeSpeed);
@@ -724,7 +724,7 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
         for (int i = 0; i < count; i += 1)
         {
             MachineNode rotor = this.liftRotors[i];
-            Vector3 localPosition = rotor.Turn.T.localPosition;
+            Vector3 localPosition = rotor.Turn.Transform.localPosition;
             Vector3 offset = localPosition - machine.Collider.GetPosition();
             offset.y = 0f;
             tuning.SetWheelFriction(tuning.GetWheelFriction() + Mathf.Max(offset.sqrMagnitude, 1f));

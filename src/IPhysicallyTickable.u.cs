@@ -129,7 +129,7 @@ internal sealed class ProjectileEngine : Svelto.IoC.IInitialize, Svelto.Ticker.L
             nodes.Add(matchNode.ID, matchNode);
             // The projectile starts hidden; UpdateProjectile skips it while inactive in the
             // hierarchy.
-            matchNode.session.T.gameObject.SetActive(false);
+            matchNode.session.Transform.gameObject.SetActive(false);
             CubeInfoSource info = matchNode.ruleset;
             hitStates.Add(matchNode.ID, new HitSweep.HitState
             {
@@ -137,9 +137,9 @@ internal sealed class ProjectileEngine : Svelto.IoC.IInitialize, Svelto.Ticker.L
                 gob = SurfaceResolver,
                 goc = Ballistics,
                 god = PhysicsProvider,
-                goe = info.__n0df1dc81dbbfc967afd86e54() ? HitSweep.gnk : HitSweep.gnj,
-                gof = info.__n9a473ef1c16fc9cb82abf491(),
-                gog = info.__n483b31827a311f5743980081()
+                goe = info.IsEnemy() ? HitSweep.gnk : HitSweep.gnj,
+                gof = info.GetPlayerId(),
+                gog = info.GetFusionShieldLayer()
             });
         }
     }
@@ -163,9 +163,9 @@ internal sealed class ProjectileEngine : Svelto.IoC.IInitialize, Svelto.Ticker.L
             // HitState is a struct copied out here, so the changes goh and the sweep make to it
             // are not written back to the dictionary.
             HitSweep.HitState state = this.hitStates[enumerator.Current.Key];
-            int layerMask = value.ruleset.__n9a473ef1c16fc9cb82abf491();
-            bool flag = value.ruleset.__n483b31827a311f5743980081();
-            string tag = value.ruleset.__n0df1dc81dbbfc967afd86e54() ? HitSweep.gnk : HitSweep.gnj;
+            int layerMask = value.ruleset.GetPlayerId();
+            bool flag = value.ruleset.GetFusionShieldLayer();
+            string tag = value.ruleset.IsEnemy() ? HitSweep.gnk : HitSweep.gnj;
             state.goh(layerMask, flag, tag);
             this.UpdateProjectile(enumerator.Current.Value, ref state);
         }
@@ -174,12 +174,12 @@ internal sealed class ProjectileEngine : Svelto.IoC.IInitialize, Svelto.Ticker.L
     private void DispatchHitEffects(MatchNode node, TargetTrackingData target, bool teamFlag, bool hitTarget, bool spawnFlag)
     {
         HitEvents events = node.eventLog;
-        bool flag = node.ruleset.__nda3e883583af3de2ccdbe8cd();
+        bool flag = node.ruleset.IsLocalPlayer();
         UnityEngine.Vector3 hitPoint = target.HitPoint;
         UnityEngine.Vector3 hitNormal = target.HitNormal;
         bool hasHit = target.HasHit;
         Simulation.Hardware.Weapons.TargetType kind = target.TargetKind;
-        SpawnDescriptor descriptor = new SpawnDescriptor(kind, node.timer.itemDescriptor, node.ruleset.__n0df1dc81dbbfc967afd86e54(), true, target.HasHit, hitPoint, UnityEngine.Quaternion.identity, hitNormal, spawnFlag, flag, false, null, 0, true, false);
+        SpawnDescriptor descriptor = new SpawnDescriptor(kind, node.timer.itemDescriptor, node.ruleset.IsEnemy(), true, target.HasHit, hitPoint, UnityEngine.Quaternion.identity, hitNormal, spawnFlag, flag, false, null, 0, true, false);
         // A hit on something with no damaged target dispatches only hitSelf and returns.
         if (hasHit && !hitTarget)
         {
@@ -219,8 +219,8 @@ internal sealed class ProjectileEngine : Svelto.IoC.IInitialize, Svelto.Ticker.L
 
     private void UpdateProjectile(MatchNode node, ref HitSweep.HitState state)
     {
-        UnityEngine.Transform t = node.session.T;
-        if (t.gameObject.activeInHierarchy && node.playerLink.__n61ad6174e520059ca572cdfa())
+        UnityEngine.Transform t = node.session.Transform;
+        if (t.gameObject.activeInHierarchy && node.playerLink.GetIsOn())
         {
             ProjectileMotion motion;
             motion = node.scoreboard;
@@ -233,13 +233,13 @@ internal sealed class ProjectileEngine : Svelto.IoC.IInitialize, Svelto.Ticker.L
             float distance = UnityEngine.Vector3.Distance(motion.__n394dc93683aa5f23cc12c51d(), t.position);
             // Re-aims once: takes the target player's position plus velocity times the time since
             // the last mark, then moves the motion origin by the difference.
-            if (activation.__n8f0a6658e24937949a3af88c())
+            if (activation.GetIsLocked())
             {
                 float sinceLast = UnityEngine.Time.timeSinceLevelLoad - range.GetRangeMax();
                 range.SetRangeMax(UnityEngine.Time.timeSinceLevelLoad);
-                activation.__n653a162b26411ee3cc40ee72(false);
-                targetPosition = this.TargetQuery.Get(Simulation.Hardware.Weapons.TargetType.Player, info.__n6ffd71016920358cb3749874()).position;
-                targetPosition += this.TargetQuery.Get(Simulation.Hardware.Weapons.TargetType.Player, info.__n6ffd71016920358cb3749874()).velocity * sinceLast;
+                activation.SetIsLocked(false);
+                targetPosition = this.TargetQuery.Get(Simulation.Hardware.Weapons.TargetType.Player, info.GetMachineId()).position;
+                targetPosition += this.TargetQuery.Get(Simulation.Hardware.Weapons.TargetType.Player, info.GetMachineId()).velocity * sinceLast;
                 UnityEngine.Vector3 id = motion.__n25f7e862c9a1ff18eba48981();
                 UnityEngine.Vector3 result = targetPosition - id;
                 motion.__n5b44d5b788bb14939291395f(motion.__n394dc93683aa5f23cc12c51d() + result);
@@ -300,11 +300,11 @@ internal sealed class ProjectileEngine : Svelto.IoC.IInitialize, Svelto.Ticker.L
         bool flag = HitSweep.gns(ref ray, ref sweepRay, ref sweepState, ref target);
         if (flag)
         {
-            if (node.ruleset.__n0c875e5c9eda156d63af8a34())
+            if (node.ruleset.IsLocal())
             {
                 this.ApplyHit(node, target, elapsed);
             }
-            node.session.T.position = target.HitPoint;
+            node.session.Transform.position = target.HitPoint;
             this.Deactivate(node);
             return true;
         }
@@ -331,10 +331,10 @@ internal sealed class ProjectileEngine : Svelto.IoC.IInitialize, Svelto.Ticker.L
         // A miss is reported only when no player, base or crystal took damage.
         if (!flag && !flag2 && !flag3)
         {
-            this.shotData.Set(info.__n6ffd71016920358cb3749874(), node.timer.itemDescriptor, target.HitPoint, target.HitNormal, true, target.HasHit, this.ShotCalculator.GetElapsedSeconds(), kind);
+            this.shotData.Set(info.GetMachineId(), node.timer.itemDescriptor, target.HitPoint, target.HitNormal, true, target.HasHit, this.ShotCalculator.GetElapsedSeconds(), kind);
             this.fireMissCommand.Inject(this.shotData).Execute();
         }
-        this.DispatchHitEffects(node, target, info.__n0df1dc81dbbfc967afd86e54(), flag || flag2 || flag3, false);
+        this.DispatchHitEffects(node, target, info.IsEnemy(), flag || flag2 || flag3, false);
     }
 
     private bool DamageTargets(MatchNode node, ref TargetTrackingData target, System.Collections.Generic.Dictionary<int, Svelto.DataStructures.FasterList<CubeEntity>> buckets, Simulation.Hardware.Weapons.TargetType kind)
@@ -361,7 +361,7 @@ internal sealed class ProjectileEngine : Svelto.IoC.IInitialize, Svelto.Ticker.L
             UnityEngine.Rigidbody body = this.TargetQuery.Get(kind, this.damagedSegments[0].akfs);
             UnityEngine.Vector3 worldPosition = TargetGridMath.GetWorldPosition(this.damagedSegments[0].akft, body, kind);
             UnityEngine.Vector3 offset = target.HitPoint - worldPosition;
-            this.weaponCubeData.Configure(node.ruleset.__n6ffd71016920358cb3749874(), offset, target.HitNormal, node.timer.itemDescriptor, this.damagedSegments, this.ShotCalculator.GetElapsedSeconds(), kind, 0);
+            this.weaponCubeData.Configure(node.ruleset.GetMachineId(), offset, target.HitNormal, node.timer.itemDescriptor, this.damagedSegments, this.ShotCalculator.GetElapsedSeconds(), kind, 0);
             this.damageCubeCommand.Inject(this.weaponCubeData).Execute();
         }
     }
@@ -372,7 +372,7 @@ internal sealed class ProjectileEngine : Svelto.IoC.IInitialize, Svelto.Ticker.L
         {
             origin = target.HitPoint,
             range = radius,
-            direction = node.session.T.forward,
+            direction = node.session.Transform.forward,
             rayCount = node.spawnPoints.additionalHits,
             spreadAngle = node.spawnPoints.coneAngle
         };
@@ -383,7 +383,7 @@ internal sealed class ProjectileEngine : Svelto.IoC.IInitialize, Svelto.Ticker.L
             shapes = PhysicsProvider,
             indexA = Ballistics,
             indexB = SurfaceResolver,
-            stateIndex = node.ruleset.__n7ec343f546daa708b6632a3d()
+            stateIndex = node.ruleset.GetMachineId()
         };
         TargetFinder.TargetBuckets result = TargetFinder.FindTargets(ref search, ref context, ref target);
         return result;
@@ -436,7 +436,7 @@ internal sealed class ProjectileEngine : Svelto.IoC.IInitialize, Svelto.Ticker.L
     {
         int item = node.ID;
         // Sends the node ID through the dispatcher before the projectile is marked inactive.
-        node.playerLink.__n0d12126d079d262999b14c21().Dispatch(ref item);
-        node.playerLink.__nbd567dfe3b3a7eed2172b721(false);
+        node.playerLink.GetStateChanged().Dispatch(ref item);
+        node.playerLink.SetIsOn(false);
     }
 }

@@ -53,7 +53,7 @@ internal sealed class ItemDispatchEngine : Svelto.ECS.Internal.INodesEngine, Sve
         Svelto.DataStructures.FasterReadOnlyListCast<Svelto.ECS.INode, VehicleNode7> nodes = GetNodesDB().QueryNodes<VehicleNode7>();
         for (i = 0; i < nodes.Count; i++) {
             node = nodes[i];
-            if (node.Health.itemDescriptor.itemCategory == category && node.Position.__nda3e883583af3de2ccdbe8cd()) {
+            if (node.Health.itemDescriptor.itemCategory == category && node.Position.IsLocalPlayer()) {
                 descriptor = node.Health.itemDescriptor;
                 itemKey = ItemKeys.ToItemKey(descriptor.itemCategory, descriptor.itemSize);
                 if (GetNodesDB().TryQueryNode<SessionNode>(itemKey, out session)) {

@@ -147,7 +147,7 @@ internal sealed class NanoTargetingEngine : ITickable, IQueryableNodeEngine
 			for (int i = 0; i < nodes.Count; i++)
 			{
 				ComponentNode2 node = nodes[i];
-				if (node.Body.__nda3e883583af3de2ccdbe8cd() && !node.Sensor.disabled && node.Renderer.IsActive() && !hasTarget)
+				if (node.Body.IsLocalPlayer() && !node.Sensor.disabled && node.Renderer.IsActive() && !hasTarget)
 				{
 					hasTarget = this.IsAimingAtTarget(node);
 					if (hasTarget)

@@ -46,24 +46,24 @@ sealed class ParticleEffectEngine : SingleNodeEngine<ParticleNode>,
 
     void UpdateEffect(ParticleNode node)
     {
-        Transform transform = node.identity.T;
+        Transform transform = node.identity.Transform;
         IDualRange timedEffectComponent = node.speed;
         ActivationStateComponent statusComponent = node.target;
 
         // Only effects that are active in the hierarchy and pass the state check are updated or
         // timed out.
-        if (transform.gameObject.activeInHierarchy && statusComponent.__n61ad6174e520059ca572cdfa()) {
+        if (transform.gameObject.activeInHierarchy && statusComponent.GetIsOn()) {
             // On a fire request, the effect is moved to the stored position and direction, the
             // spread is laid out, the node ID is dispatched, and the flag is cleared so that each
             // request fires only once.
-            if (node.target.__n8f0a6658e24937949a3af88c()) {
+            if (node.target.GetIsLocked()) {
                 transform.position = node.color.__n394dc93683aa5f23cc12c51d();
                 transform.rotation = Quaternion.LookRotation(node.color.__nad54f64d2bce051fd226e068());
 
                 ComputeProjectileDirections(node);
                 int id = node.ID;
                 node.ajzl.__nbe29f6dcc36c7be8bf3c49e1().Dispatch(ref id);
-                node.target.__n653a162b26411ee3cc40ee72(false);
+                node.target.SetIsLocked(false);
             }
 			
 			// This is the seconds elapsed since the stored time. Past 2.5 s, or when the lifetime
@@ -87,7 +87,7 @@ sealed class ParticleEffectEngine : SingleNodeEngine<ParticleNode>,
 		
 		int currentNoOfProjectiles;
 		ParticleSystem particleSystemProjectile;
-		Transform aimerDirection = node.identity.T;
+		Transform aimerDirection = node.identity.Transform;
 		// ReSharper disable once RedundantAssignment
 		float projectileLifetime=0f;
 		
@@ -171,7 +171,7 @@ sealed class ParticleEffectEngine : SingleNodeEngine<ParticleNode>,
 			for (int i = _pendingDisableNodes.Count - 1; i >= 0; --i)
 			{
 				var node = _pendingDisableNodes[i];
-				var effectGameObject = node.identity.T.gameObject;
+				var effectGameObject = node.identity.Transform.gameObject;
 
 				if (effectGameObject.activeInHierarchy)
 				{

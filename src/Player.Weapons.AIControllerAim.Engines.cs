@@ -661,7 +661,7 @@ internal sealed class ThrustVisualEngine : IQueryableNodeEngine, ICallBackOnAddE
 
     private void _updateShipRigidbodyRotation(VehicleComponentsNode vehicleNode)
     {
-        var targetForward = vehicleNode.engine.T;
+        var targetForward = vehicleNode.engine.Transform;
         var thisForward = vehicleNode.vehicleBody.rb.transform;
         var thrustSFXGameObject = vehicleNode.aerofoilGfx.thrustSFXGameObject;
         var onSFXGameObject = vehicleNode.aerofoilGfx.onSFXGameObject;
@@ -684,7 +684,7 @@ internal sealed class ThrustVisualEngine : IQueryableNodeEngine, ICallBackOnAddE
     
     private void _updateShipWingRotation(VehicleComponentsNode vehicleNode)
     {
-        var targetForward = vehicleNode.engine.T;
+        var targetForward = vehicleNode.engine.Transform;
         var thisForward = vehicleNode.vehicleBody.rb.transform;
         var lastPos = vehicleNode.aerofoilGfx.lastPos;
         var flapT = vehicleNode.aerofoilGfx.flapT;

@@ -35,14 +35,14 @@ internal sealed class PlayerHealthBarPresenter : IInitialize, IWaitForFrameworkD
 		this.HealthEvents.AddRatingListener(new Action<int, uint, bool>(this.OnHealthInitialized));
 		this.HealthEvents.AddHitListener(new Action<int, TargetType, int, float>(this.OnHit));
 		// Every visibility change toggles the bar, whatever player id it carries.
-		this.VisibilityEvents.AddVisibilityListener(new Action<int, bool>(this.OnVisibilityChanged));
+		this.VisibilityEvents.SubscribeVisibility(new Action<int, bool>(this.OnVisibilityChanged));
 	}
 
 	void IWaitForFrameworkDestruction.OnFrameworkDestroyed()
 	{
 		this.HealthEvents.RemoveRatingListener(new Action<int, uint, bool>(this.OnHealthInitialized));
 		this.HealthEvents.RemoveHitListener(new Action<int, TargetType, int, float>(this.OnHit));
-		this.VisibilityEvents.RemoveVisibilityListener(new Action<int, bool>(this.OnVisibilityChanged));
+		this.VisibilityEvents.UnsubscribeVisibility(new Action<int, bool>(this.OnVisibilityChanged));
 	}
 
 	public void SetHealthBar(LocalPlayerHealthBarView view)

@@ -68,7 +68,7 @@ internal sealed class PositionSyncEngine : INodesEngine, INodeEngine, IEngine
 			playerNode.Owner.__n75d3175f3231a004eff9fa96().Dispatch(ref id);
 			playerNode.Owner.__nbbf634cdc03ebeaae5173f18().Dispatch(ref id);
 			// Energy is dispatched only when this check on the node's AI control holds.
-			if (playerNode.AiControl.__nda3e883583af3de2ccdbe8cd())
+			if (playerNode.AiControl.IsLocalPlayer())
 			{
 				float value = playerNode.Hud.__n885b9efb63e52314dec44af4();
 				this.energyChannel.Dispatch(ref value);

@@ -207,7 +207,7 @@ internal sealed class ProjectileEffectsEngine : INodesEngine, IWaitForFrameworkD
             if (hit.useDefaultAudio)
             {
                 // Default audio wins over the hit-me and hit-other sounds when both could apply.
-                PlayHitAudio(vehicleNode.playerHit.GetAudioEvent(), hit.hitPoint);
+                PlayHitAudio(vehicleNode.playerHit.GetEventName(), hit.hitPoint);
             }
             else if (isEnemy && hit.hitLocalPlayer)
             {
@@ -241,7 +241,7 @@ internal sealed class ProjectileEffectsEngine : INodesEngine, IWaitForFrameworkD
         PlaceEffect(effect, hit.hitPoint, hit.hitRotation);
         if (hit.playAudio)
         {
-            string text = vehicleNode.environmentHit.GetAudioEvent();
+            string text = vehicleNode.environmentHit.GetEventName();
             PlayHitAudio(text, hit.hitPoint);
         }
     }

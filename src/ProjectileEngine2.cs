@@ -111,9 +111,9 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
             gob = this.Teams,
             goc = this.TeamIndices,
             god = this.Lookup,
-            goe = param.__n0df1dc81dbbfc967afd86e54() ? HitSweep.gnk : HitSweep.gnj,
-            gof = param.__n9a473ef1c16fc9cb82abf491(),
-            gog = param.__n483b31827a311f5743980081()
+            goe = param.IsEnemy() ? HitSweep.gnk : HitSweep.gnj,
+            gof = param.GetPlayerId(),
+            gog = param.GetFusionShieldLayer()
         };
 
         state = value;
@@ -180,7 +180,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
     void UpdateProjectile(PlayerEntityNode node, ref HitSweep.HitState state)
     {
         // Inactive projectiles, or ones whose view flag is off, are neither moved nor tested.
-        if (!node.afif.T.gameObject.activeInHierarchy || !node.afin.__n61ad6174e520059ca572cdfa())
+        if (!node.afif.Transform.gameObject.activeInHierarchy || !node.afin.GetIsOn())
             return;
 
         var motionContext = node.Health;
@@ -188,7 +188,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
         var typeContext = node.afik;
 
         var projectileView = node.afin;
-        if (projectileView.__n8f0a6658e24937949a3af88c())
+        if (projectileView.GetIsLocked())
         {
             // Time since the previous launch, used to lead the target by how far it has travelled
             // meanwhile.
@@ -197,10 +197,10 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
             // Resetting the start time makes position restart from the origin, so the redirected
             // shot begins at zero elapsed time.
             lifeContext.SetRangeMax(Time.timeSinceLevelLoad); //restart lifetime
-            projectileView.__n653a162b26411ee3cc40ee72(false);
+            projectileView.SetIsLocked(false);
 
             // These steps are to keep the missile on target and should only be done once per cast.
-            var targetObject = this.Rigidbodies.Get(TargetType.Player, typeContext.__n6ffd71016920358cb3749874());
+            var targetObject = this.Rigidbodies.Get(TargetType.Player, typeContext.GetMachineId());
             var targetPosition = targetObject.position;
             // Lead the target linearly: a target moving at 10 units/s seen 0.5 s late is aimed 5
             // units further along.
@@ -223,7 +223,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
 
         // Position is recomputed from origin each step rather than accumulated, so frame rate does
         // not add drift.
-        node.afif.T.position = this.ComputePosition(timeSinceCast, motionContext.__n394dc93683aa5f23cc12c51d(), motionContext.__n800aba5552dd48e9fa275166());
+        node.afif.Transform.position = this.ComputePosition(timeSinceCast, motionContext.__n394dc93683aa5f23cc12c51d(), motionContext.__n800aba5552dd48e9fa275166());
     }
 
     Vector3 ComputePosition(float time, Vector3 origin, Vector3 velocity)
@@ -299,17 +299,17 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
 
         var cachedContext = this.hitStates[cacheKey];
         var typeContext = node.afik;
-        var useType = typeContext.__n0df1dc81dbbfc967afd86e54() ? HitSweep.gnk : HitSweep.gnj;
+        var useType = typeContext.IsEnemy() ? HitSweep.gnk : HitSweep.gnj;
         // The cached state is refreshed with the current shooter data before each sweep, since
         // those values can change after Add.
-        cachedContext.goh(typeContext.__n9a473ef1c16fc9cb82abf491(), typeContext.__n483b31827a311f5743980081(), useType);
+        cachedContext.goh(typeContext.GetPlayerId(), typeContext.GetFusionShieldLayer(), useType);
         // The same ray is passed for both ray arguments.
         var hitTest = HitSweep.gns(ref rayData, ref rayData, ref cachedContext, ref hit);
 
         if (hitTest) // hit something
         {
             // Snap the projectile to the impact so effects and later trail fade start there.
-            node.afif.T.position = hit.HitPoint;
+            node.afif.Transform.position = hit.HitPoint;
             var hitTargetType = hit.TargetKind;
 
             if (TargetTypeResolver.IsDirectTarget(hitTargetType))
@@ -454,7 +454,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
             // Marked as environment here; ApplySplash then resolves the actual type from what it
             // damages.
             result.TargetKind = TargetType.Environment;
-            result.HitNormal = -node.afif.T.forward;
+            result.HitNormal = -node.afif.Transform.forward;
 
             this.ApplySplash(ref result, hitPos, playerID, targetType, node);
 
@@ -472,8 +472,8 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
         if (this.GetNodesDb().TryQueryNode<PlayerEntityNode>(this.pendingDisable[this.pendingDisable.Count - 1], out var node))
         {
             var id = node.ID;
-            node.afin.__n0d12126d079d262999b14c21().Dispatch(ref id);
-            node.afin.__nbd567dfe3b3a7eed2172b721(false);
+            node.afin.GetStateChanged().Dispatch(ref id);
+            node.afin.SetIsOn(false);
         }
     }
 
@@ -484,7 +484,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
             return false;
 
         var playerEntity = this.Teams.GetTargetGroup(targetType, targetIndex);
-        return (source.__n7ec343f546daa708b6632a3d() == playerEntity);
+        return (source.GetMachineId() == playerEntity);
     }
 
     int GetTargetIndex(Rigidbody rigidbody, TargetType targetType)
@@ -514,7 +514,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
     {
         // The same guard starts ApplyDirectHit and ApplyMiss; when it fails, no damage or effects
         // are produced.
-        if (!node.afik.__n0c875e5c9eda156d63af8a34())
+        if (!node.afik.IsLocal())
             return;
 
         // Every splash hit is marked stackable.
@@ -524,7 +524,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
 
         // The target index is compared against the shooter value to decide whether the shot is
         // flagged local.
-        var isLocalShot = targetIndex == node.afik.__n9a473ef1c16fc9cb82abf491();
+        var isLocalShot = targetIndex == node.afik.GetPlayerId();
         hit.HitPoint = hitPosition;
 
         var thisHitType = TargetType.Player;
@@ -538,7 +538,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
             //if we are hitting something else than a player say so, for now just say environment 
         {
             thisHitType = TargetType.Environment;
-            this.DispatchMiss(hitPosition, -node.afif.T.forward, true, isLocalShot, TargetType.Environment,
+            this.DispatchMiss(hitPosition, -node.afif.Transform.forward, true, isLocalShot, TargetType.Environment,
                 node);
         }
         else //otherwise it's a player
@@ -554,7 +554,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
 
         var hitEnemy = this.Teams.IsLocalTarget(thisHitType, targetIndex);
         var instance = new SpawnDescriptor(thisHitType, node.Inventory.itemDescriptor,
-            node.afik.__n0df1dc81dbbfc967afd86e54(), true, isLocalShot, hitPosition, Quaternion.identity, Vector3.up,
+            node.afik.IsEnemy(), true, isLocalShot, hitPosition, Quaternion.identity, Vector3.up,
             hitEnemy, true, false, null, multiplier, true, false);
 
         node.afig.hitEnemySplash.Dispatch(ref instance);
@@ -562,7 +562,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
 
     void ApplyDirectHit(TargetTrackingData hit, PlayerEntityNode node)
     {
-        if (!node.afik.__n0c875e5c9eda156d63af8a34())
+        if (!node.afik.IsLocal())
             return;
 
 
@@ -580,15 +580,15 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
 
 
         //damages the target
-        this.DispatchDamage(dScore, hit.HitPoint, target, node.afif.T.position, hit.HitNormal,
-            node.afik.__n6ffd71016920358cb3749874(), node.Inventory.itemDescriptor);
+        this.DispatchDamage(dScore, hit.HitPoint, target, node.afif.Transform.position, hit.HitNormal,
+            node.afik.GetMachineId(), node.Inventory.itemDescriptor);
 
 
         //information for the rendering
         var hitEnemy = this.Teams.IsLocalTarget(target, hitEntity);
-        var hitSelf = this.Teams.IsLocalTarget(target, node.afik.__n9a473ef1c16fc9cb82abf491());
+        var hitSelf = this.Teams.IsLocalTarget(target, node.afik.GetPlayerId());
         var instance = new SpawnDescriptor(target, node.Inventory.itemDescriptor,
-            node.afik.__n0df1dc81dbbfc967afd86e54(), true, false, hitPosition, Quaternion.identity,
+            node.afik.IsEnemy(), true, false, hitPosition, Quaternion.identity,
             hit.HitNormal, hitEnemy, hitSelf, false, targetPlayer, 0, true, false);
 
         // Team bases and equalizer crystals get their own effect events; every other target uses
@@ -609,7 +609,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
 
     void ApplyMiss(Vector3 hitPosition, Vector3 normal, bool hitOwnTeam, TargetType targetType, PlayerEntityNode node)
     {
-        if (!node.afik.__n0c875e5c9eda156d63af8a34())
+        if (!node.afik.IsLocal())
             return;
 
         this.DispatchMiss(hitPosition, normal, false, hitOwnTeam, targetType, node);
@@ -617,7 +617,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
         // FromToRotation from a zero vector has no defined direction.
         var rotation = Quaternion.FromToRotation(Vector3.zero, normal);
         var instance = new SpawnDescriptor(targetType, node.Inventory.itemDescriptor,
-            node.afik.__n0df1dc81dbbfc967afd86e54(), false, hitOwnTeam, hitPosition, rotation, Vector3.up,
+            node.afik.IsEnemy(), false, hitOwnTeam, hitPosition, rotation, Vector3.up,
             false, false, false, null, 0, true, false);
 
         if (hitOwnTeam)
@@ -640,7 +640,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
         var conn = new TargetFinder.SearchParams();
         conn.origin = origin;
         conn.range = range;
-        conn.direction = node.afif.T.forward;
+        conn.direction = node.afif.Transform.forward;
         // Extra rays and cone angle widen the splash search around the projectile's forward
         // direction.
         conn.rayCount = node.afiq.additionalHits;
@@ -652,7 +652,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
         sett.shapes = this.Lookup;
         sett.indexA = this.TeamIndices;
         sett.indexB = this.Teams;
-        sett.stateIndex = node.afik.__n7ec343f546daa708b6632a3d();
+        sett.stateIndex = node.afik.GetMachineId();
 
 
         var detection = TargetFinder.FindTargets(ref conn, ref sett, ref hit);
@@ -728,7 +728,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
             var stacks = node.afir.currentStackIndex;
             // Same percentage as in ApplySplash: 3 of 5 stacks gives 60.
             var multiplier = stacks * 100 / node.afir.buffMaxStacks;
-            this.weaponCubeData.Configure(node.afik.__n6ffd71016920358cb3749874(), hitImpact, hit.HitNormal, node.Inventory.itemDescriptor, this.hitSegments,
+            this.weaponCubeData.Configure(node.afik.GetMachineId(), hitImpact, hit.HitNormal, node.Inventory.itemDescriptor, this.hitSegments,
                 this.Randomizer.GetElapsedSeconds(), targetType, multiplier);
             this.damageCubeCommand.Inject(this.weaponCubeData).Execute();
         }
@@ -750,7 +750,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
 
     void DispatchMiss(Vector3 hitPosition, Vector3 normal, bool isSplash, bool isLocal, TargetType targetType, PlayerEntityNode node)
     {
-        this.shotData.Set(node.afik.__n6ffd71016920358cb3749874(), node.Inventory.itemDescriptor, hitPosition, normal, isSplash, isLocal, this.Randomizer.GetElapsedSeconds(),
+        this.shotData.Set(node.afik.GetMachineId(), node.Inventory.itemDescriptor, hitPosition, normal, isSplash, isLocal, this.Randomizer.GetElapsedSeconds(),
             targetType);
         // The shared shot data is overwritten per miss and executed at once, so it is not held
         // between shots.
@@ -780,7 +780,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
             {
                 if (this.GetNodesDb().TryQueryNode<PlayerEntityNode>(this.pendingDisable[i],
                         out var node))
-                    node.afif.T.gameObject.SetActive(false);
+                    node.afif.Transform.gameObject.SetActive(false);
             }
         }
 

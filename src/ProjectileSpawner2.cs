@@ -33,7 +33,7 @@ internal sealed class ProjectileSpawner2
     public BaseProjectileMonoBehaviour SpawnProjectile(VehicleNode3 node, ref Vector3 origin, ref Vector3 direction)
     {
         GameObject projectilePrefab;
-        if (node.AiControl.__n0df1dc81dbbfc967afd86e54())
+        if (node.AiControl.IsEnemy())
         {
             projectilePrefab = node.Fuel.__n0ef28eb20257020c4470a87c();
         }
@@ -48,7 +48,7 @@ internal sealed class ProjectileSpawner2
         BaseProjectileMonoBehaviour baseProjectileMonoBehaviour = this.ProjectilePool.Use<BaseProjectileMonoBehaviour>(this.prefab.name, this.createProjectile);
         baseProjectileMonoBehaviour.gameObject.SetActive(true);
         // The target's current position is passed to the projectile at launch.
-        Rigidbody rigidbody = this.TargetLocator.Get(TargetType.Player, node.AiControl.__n6ffd71016920358cb3749874());
+        Rigidbody rigidbody = this.TargetLocator.Get(TargetType.Player, node.AiControl.GetMachineId());
         baseProjectileMonoBehaviour.SetGenericProjectileParamaters(node, origin, direction, rigidbody.position);
         return baseProjectileMonoBehaviour;
     }

@@ -35,10 +35,10 @@ internal sealed class ProjectileTickEngine : IPhysicallyTickable, ITickableBase,
 
 	private void TickProjectile(EngineNode node)
 	{
-		Transform t = node.identity.T;
+		Transform t = node.identity.Transform;
 		ActivationStateComponent activation = node.target;
 		// Inactive objects and projectiles not flagged as active are left untouched this tick.
-		if (t.gameObject.activeInHierarchy && activation.__n61ad6174e520059ca572cdfa())
+		if (t.gameObject.activeInHierarchy && activation.GetIsOn())
 		{
 			ProjectileMotion motion = node.color;
 			IDualRange timing = node.speed;
@@ -49,16 +49,16 @@ internal sealed class ProjectileTickEngine : IPhysicallyTickable, ITickableBase,
 			float distance = Vector3.Distance(motion.__n394dc93683aa5f23cc12c51d(), t.position);
 			// When this flag is set, the start point is shifted by the gap between the predicted
 			// target and the launch position.
-			if (activation.__n8f0a6658e24937949a3af88c())
+			if (activation.GetIsLocked())
 			{
 				// Predicts where the player target is now: its position plus velocity times the
 				// time since the stored start, e.g. velocity 10 over 0.5 s adds 5 units.
 				float sinceStart = Time.timeSinceLevelLoad - timing.GetRangeMax();
 				// Restarts the timer, so elapsed below counts from this re-aim.
 				timing.SetRangeMax(Time.timeSinceLevelLoad);
-				activation.__n653a162b26411ee3cc40ee72(false);
-				Vector3 targetPosition = TargetProvider.Get(TargetType.Player, source.__n6ffd71016920358cb3749874()).position;
-				targetPosition += TargetProvider.Get(TargetType.Player, source.__n6ffd71016920358cb3749874()).velocity * sinceStart;
+				activation.SetIsLocked(false);
+				Vector3 targetPosition = TargetProvider.Get(TargetType.Player, source.GetMachineId()).position;
+				targetPosition += TargetProvider.Get(TargetType.Player, source.GetMachineId()).velocity * sinceStart;
 				Vector3 launchPosition = motion.__n25f7e862c9a1ff18eba48981();
 				Vector3 offset = targetPosition - launchPosition;
 				motion.__n5b44d5b788bb14939291395f(motion.__n394dc93683aa5f23cc12c51d() + offset);
@@ -97,8 +97,8 @@ internal sealed class ProjectileTickEngine : IPhysicallyTickable, ITickableBase,
 	{
 		// Sends the node ID through the target's dispatcher before both flags are cleared.
 		int data = node.ID;
-		node.target.__n0d12126d079d262999b14c21().Dispatch(ref data);
-		node.target.__nbd567dfe3b3a7eed2172b721(false);
+		node.target.GetStateChanged().Dispatch(ref data);
+		node.target.SetIsOn(false);
 		node.lifetime.SetExpired(false);
 	}
 

@@ -45,13 +45,13 @@ internal sealed class ProjectileTrailEngine : SingleNodeEngine<WeaponNode3>, ITi
     {
         var projectileView = weaponNode.weaponBody;
         // Subscribes to the same dispatcher that DisableProjectile fires on deactivation.
-        projectileView.__n0d12126d079d262999b14c21().subscribers += onDestroyed;
+        projectileView.GetStateChanged().subscribers += onDestroyed;
     }
 
     protected override void Remove(WeaponNode3 weaponNode)
     {
         var projectileView = weaponNode.weaponBody;
-        projectileView.__n0d12126d079d262999b14c21().subscribers -= onDestroyed;
+        projectileView.GetStateChanged().subscribers -= onDestroyed;
     }
 
     void OnProjectileDestroyed(ActivationStateComponent state, int nodeId)
@@ -76,7 +76,7 @@ internal sealed class ProjectileTrailEngine : SingleNodeEngine<WeaponNode3>, ITi
 
     void ResetProjectile(WeaponNode3 weaponNode)
     {
-        var projectileTransform = weaponNode.weaponData.T;
+        var projectileTransform = weaponNode.weaponData.Transform;
 
         // The trail is cleared before hiding so a reused projectile does not draw a streak from
         // its last position.

@@ -35,7 +35,7 @@ internal sealed class ProjectileVisualsEngine : Svelto.Ticker.Legacy.IPhysically
             // Add throws on a duplicate id, so a node must be removed before the same id is added
             // again.
             this.projectiles.Add(entity.ID, entity);
-            entity.camera.__n0d12126d079d262999b14c21().subscribers += new Action<ActivationStateComponent, int>(this.OnActivationChanged);
+            entity.camera.GetStateChanged().subscribers += new Action<ActivationStateComponent, int>(this.OnActivationChanged);
         }
         return;
     }
@@ -52,7 +52,7 @@ internal sealed class ProjectileVisualsEngine : Svelto.Ticker.Legacy.IPhysically
             }
             // Inactive projectiles are skipped, so a reset projectile stays frozen until it is
             // enabled again.
-            if (!value.identity.T.gameObject.activeInHierarchy)
+            if (!value.identity.Transform.gameObject.activeInHierarchy)
             {
                 continue;
             }
@@ -74,7 +74,7 @@ internal sealed class ProjectileVisualsEngine : Svelto.Ticker.Legacy.IPhysically
         {
             entity = node as EntityNode;
             this.projectiles.Remove(entity.ID);
-            entity.camera.__n0d12126d079d262999b14c21().subscribers -= new Action<ActivationStateComponent, int>(this.OnActivationChanged);
+            entity.camera.GetStateChanged().subscribers -= new Action<ActivationStateComponent, int>(this.OnActivationChanged);
         }
         return;
     }
@@ -84,7 +84,7 @@ internal sealed class ProjectileVisualsEngine : Svelto.Ticker.Legacy.IPhysically
         float distance;
         ProjectileVisuals visuals = node.movement;
         ProjectileMotion motion = node.health;
-        Transform projectileTransform = node.identity.T;
+        Transform projectileTransform = node.identity.Transform;
         Vector3 origin = motion.__n394dc93683aa5f23cc12c51d();
         Vector3 position = projectileTransform.position;
         distance = Vector3.Distance(origin, position);
@@ -120,7 +120,7 @@ internal sealed class ProjectileVisualsEngine : Svelto.Ticker.Legacy.IPhysically
         float distance;
         ProjectileVisuals visuals = node.movement;
         ProjectileMotion motion = node.health;
-        Transform projectileTransform = node.identity.T;
+        Transform projectileTransform = node.identity.Transform;
         Vector3 origin = motion.__n394dc93683aa5f23cc12c51d();
         Vector3 position = projectileTransform.position;
         distance = Vector3.Distance(origin, position);
@@ -152,7 +152,7 @@ internal sealed class ProjectileVisualsEngine : Svelto.Ticker.Legacy.IPhysically
             return;
         }
         ProjectileMotion motion = node.health;
-        Transform projectileTransform = node.identity.T;
+        Transform projectileTransform = node.identity.Transform;
         Vector3 origin = motion.__n394dc93683aa5f23cc12c51d();
         Vector3 position = projectileTransform.position;
         distance = Vector3.Distance(origin, position);
@@ -184,7 +184,7 @@ internal sealed class ProjectileVisualsEngine : Svelto.Ticker.Legacy.IPhysically
     private void ResetProjectile(EntityNode node)
     {
         node.movement.__n15dc60e21d08d1c2c89b8c77().Clear();
-        node.identity.T.gameObject.SetActive(false);
+        node.identity.Transform.gameObject.SetActive(false);
         node.movement.__nc2cb07fedaf7484ac86ff2e9().SetActive(true);
         node.movement.__nf39413dd2f48bf903d8a2c42().SetActive(true);
         node.movement.__nda804b866172e0aa1e93b659(0f);

@@ -360,7 +360,7 @@ sealed class TrackSimulationEngine : Svelto.Ticker.Legacy.ITickable, Svelto.Tick
 					// run against the same physics step that produced this frame's root position.
 					this.UpdateSuspension(node, suspensionItem);
 				}
-				UnityEngine.Transform rootTransform = node.ajdh.T;
+				UnityEngine.Transform rootTransform = node.ajdh.Transform;
 				UnityEngine.Vector3 position = rootTransform.position;
 				UnityEngine.Vector3 delta = position - node.ajdo.previousPos;
 				// Sign of the dot product with the machine's forward axis makes trackSpeed
@@ -422,7 +422,7 @@ sealed class TrackSimulationEngine : Svelto.Ticker.Legacy.ITickable, Svelto.Tick
 			UnityEngine.Vector3 origin = b.raycastingObj.position;
 			// The item is pushed along the root's negative right axis, not along the ray
 			// direction, by the measured distance.
-			UnityEngine.Vector3 direction = -a.ajdh.T.right;
+			UnityEngine.Vector3 direction = -a.ajdh.Transform.right;
 			UnityEngine.Vector3 target = origin + direction * distance;
 			b.transform.position = target;
 		}

@@ -8,6 +8,6 @@ internal sealed class QuitterWarningCommand : ICommand
 {
 	public void Execute()
 	{
-		ErrorReporter.ShowError(new DialogOptions(StringTableBase<StringTable>.Instance.GetString("strQuitterWarningTitle"), StringTableBase<StringTable>.Instance.GetString("strQuitterWarningBody"), StringTableBase<StringTable>.Instance.GetString("strOK")), null, false);
+		ErrorReporter.ShowError(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458716397)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458723261)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458748550))), null, false);
 	}
 }

@@ -69,7 +69,7 @@ internal sealed class RadarActivationEngine : SingleNodeEngine<TeamNode>, IQuery
     private void ActiveRadarHandle(int entityId, bool newValue)
     {
         TeamNode teamNode = this.GetNodesDB().QueryNode<TeamNode>(entityId);
-        if (teamNode.Transform.__nda3e883583af3de2ccdbe8cd() && newValue)
+        if (teamNode.Transform.IsLocalPlayer() && newValue)
         {
             Fabric.EventManager.Instance.PostEvent(StringLookup.Lookup(1458818319), Fabric.EventAction.PlaySound);
         }
@@ -86,7 +86,7 @@ internal sealed class RadarActivationEngine : SingleNodeEngine<TeamNode>, IQuery
     {
         // One of two prefabs is chosen from the transform check. When the chosen prefab is null,
         // no effect is spawned.
-        GameObject activationEffect = (!teamNode.Transform.__n0df1dc81dbbfc967afd86e54()) ? teamNode.Body.activationVfxPrefab : teamNode.Body.enemyActivationVfxPrefab;
+        GameObject activationEffect = (!teamNode.Transform.IsEnemy()) ? teamNode.Body.activationVfxPrefab : teamNode.Body.enemyActivationVfxPrefab;
         if (activationEffect != null)
         {
             GameObject newVfxCustom = this.GetActivationVfx(activationEffect);

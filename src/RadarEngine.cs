@@ -55,16 +55,16 @@ sealed class RadarEngine : SingleNodeEngine<TankNode>, IQueryableNodeEngine, ITi
     /// </summary>
     protected override void Add(TankNode node)
     {
-        if (node.rotation.__nda3e883583af3de2ccdbe8cd())
+        if (node.rotation.IsLocalPlayer())
         {
-            radarData = new ByteValueSerializer(node.rotation.__n9a473ef1c16fc9cb82abf491());
+            radarData = new ByteValueSerializer(node.rotation.GetPlayerId());
             node.position.GetActivationEvent().subscribers += ActivateRadar;
         }
     }
 
     protected override void Remove(TankNode node)
     {
-        if (node.rotation.__nda3e883583af3de2ccdbe8cd())
+        if (node.rotation.IsLocalPlayer())
         {
             node.position.GetActivationEvent().subscribers -= ActivateRadar;
         }
@@ -98,7 +98,7 @@ sealed class RadarEngine : SingleNodeEngine<TankNode>, IQueryableNodeEngine, ITi
         for (int index = 0; index < radarNodes.Count; index++)
         {
             TankNode node = radarNodes[index];
-            if (node.rotation.__n9a473ef1c16fc9cb82abf491() == senderEntityID)
+            if (node.rotation.GetPlayerId() == senderEntityID)
             {
                 ActivateRadar(node);
                 break;
@@ -115,7 +115,7 @@ sealed class RadarEngine : SingleNodeEngine<TankNode>, IQueryableNodeEngine, ITi
         node.health.isRadarActive.value = true;
         node.health.radarRemainingTime = node.weapon.radarDuration;
 
-        if (node.rotation.__n0df1dc81dbbfc967afd86e54() == false)
+        if (node.rotation.IsEnemy() == false)
         {
             bool OnOff = true;
             _RadarEvent.Dispatch(ref OnOff);
@@ -145,7 +145,7 @@ sealed class RadarEngine : SingleNodeEngine<TankNode>, IQueryableNodeEngine, ITi
         for (int index = 0; index < radarNodes.Count; index++)
         {
             TankNode node = radarNodes[index];
-            if (node.rotation.__n0df1dc81dbbfc967afd86e54() == false && node.health.isRadarActive.value)
+            if (node.rotation.IsEnemy() == false && node.health.isRadarActive.value)
                 return true;
         }
 

@@ -196,7 +196,7 @@ internal sealed class RailGraphicsEngine : INodesEngine, IInitialize, ITickable,
 		Vector3 carPosition;
 		Vector3 carDirectionVector;
 		Vector3 sourcePos;
-		if (group.primaryView.T != null && group.primaryView.T.gameObject.activeInHierarchy && FindTarget (group, out carPosition, out carDirectionVector, out sourcePos)) {
+		if (group.primaryView.Transform != null && group.primaryView.Transform.gameObject.activeInHierarchy && FindTarget (group, out carPosition, out carDirectionVector, out sourcePos)) {
 			tagtransform.gameObject.SetActive (true);
 			tagtransform.position = carPosition;
 			if (group.secondaryView.IsLocalPlayer ()) {
@@ -204,7 +204,7 @@ internal sealed class RailGraphicsEngine : INodesEngine, IInitialize, ITickable,
 				// camera.
 				tagtransform.LookAt (carPosition + carDirectionVector, camTransform.position - carPosition);
 			} else {
-				tagtransform.LookAt (group.primaryView.T, camTransform.position - carPosition);
+				tagtransform.LookAt (group.primaryView.Transform, camTransform.position - carPosition);
 				// maxRange serves as the distance below which the marker texture starts to shift.
 				UpdateTag (entry.Material, Vector3.Distance (carPosition, sourcePos), group.inputComponent.maxRange);
 			}

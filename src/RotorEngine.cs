@@ -236,8 +236,8 @@ sealed class RotorEngine : IQueryableNodeEngine, ITickable
             RaycastHit groundHit;
             RaycastHit ceilingHit;
 
-            var position = node.rotorRayComponent.rayObject.T.position;
-            var ray = -node.rotorRayComponent.rayObject.T.up;
+            var position = node.rotorRayComponent.rayObject.Transform.position;
+            var ray = -node.rotorRayComponent.rayObject.Transform.up;
 
             bool groundHappened = UnityEngine.Physics.Raycast(position, ray, out groundHit, rGraphics.effectDistance, PhysicsLayers.HoverMask);
             // Casts both up and down so the dust also shows when the rotor is upside down or under

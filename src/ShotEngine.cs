@@ -125,8 +125,8 @@ internal sealed class ShotEngine : SingleNodeEngine<ClientEntityNode>, IInitiali
         if (!b && nodesDB.TryQueryNode(a, out shotNode))
         {
             AmmoContainer targeting = shotNode.AmmoContainer;
-            targeting.SetWantsToFire(false);
-            targeting.GetHitColliders().FastClear();
+            targeting.SetAiming(false);
+            targeting.GetColliders().FastClear();
         }
     }
 
@@ -136,7 +136,7 @@ internal sealed class ShotEngine : SingleNodeEngine<ClientEntityNode>, IInitiali
         for (int x = 0; x < nodes.Count; x++)
         {
             ClientEntityNode shotNode = nodes[x];
-            var tr = shotNode.Movement.T;
+            var tr = shotNode.Movement.Transform;
             var health = shotNode.Health;
             // Transform follows the health component's pose every tick, even for inactive nodes.
             tr.localPosition = health.GetPosition();
@@ -146,19 +146,19 @@ internal sealed class ShotEngine : SingleNodeEngine<ClientEntityNode>, IInitiali
             {
                 AmmoContainer targeting = shotNode.AmmoContainer;
                 ProcessFiring(targeting);
-                if (targeting.WantsToFire())
+                if (targeting.IsAiming())
                 {
                     // Fire intent survives only while a target of that type and team still exists;
                     // otherwise intent and colliders are cleared together.
-                    if (GameState.HasTarget(targeting.GetTargetType(), targeting.GetTargetTeam()))
+                    if (GameState.HasTarget(targeting.GetTargetType(), targeting.GetMaxAmmo()))
                     {
                         int machineId = shotNode.Ammo.GetMachineId();
                         _shotObservable.Dispatch(ref machineId);
                     }
                     else
                     {
-                        targeting.SetWantsToFire(false);
-                        targeting.GetHitColliders().FastClear();
+                        targeting.SetAiming(false);
+                        targeting.GetColliders().FastClear();
                     }
                 }
             }
@@ -171,26 +171,26 @@ internal sealed class ShotEngine : SingleNodeEngine<ClientEntityNode>, IInitiali
     /// </summary>
     void ProcessFiring(AmmoContainer targeting)
     {
-        for (int x = 0; x < targeting.GetHitColliders().Count; x++)
+        for (int x = 0; x < targeting.GetColliders().Count; x++)
         {
-            GameObject hitObject = targeting.GetHitColliders()[x].gameObject;
+            GameObject hitObject = targeting.GetColliders()[x].gameObject;
             if (hitObject.layer == PhysicsLayers.LayerIndex19 || !hitObject.activeInHierarchy)
             {
-                targeting.GetHitColliders().UnorderedRemoveAt(x);
+                targeting.GetColliders().UnorderedRemoveAt(x);
                 // Back-step because UnorderedRemoveAt moves the last item into slot x.
                 x--;
             }
 
             // Checked inside the loop, so an empty list at the start leaves WantsToFire unchanged.
-            if (targeting.GetHitColliders().Count <= 0)
-                targeting.SetWantsToFire(false);
+            if (targeting.GetColliders().Count <= 0)
+                targeting.SetAiming(false);
         }
     }
 
     void OnSpawn(ref SpawnPoint a)
     {
         ClientEntityNode shotNode;
-        if (nodesDB.TryQueryNode(a.SpawnId, out shotNode) && shotNode.AmmoContainer.GetHitColliders().Count > 0)
+        if (nodesDB.TryQueryNode(a.SpawnId, out shotNode) && shotNode.AmmoContainer.GetColliders().Count > 0)
         {
             TryFire(shotNode);
         }
@@ -208,7 +208,7 @@ internal sealed class ShotEngine : SingleNodeEngine<ClientEntityNode>, IInitiali
         {
             ClientEntityNode shotNode = nodes[x];
             // Only the first local, active node wanting to fire is handled per shot event.
-            if (shotNode.Ammo.IsLocal() && shotNode.CameraData.IsActive() && shotNode.AmmoContainer.WantsToFire())
+            if (shotNode.Ammo.IsLocal() && shotNode.CameraData.IsActive() && shotNode.AmmoContainer.IsAiming())
             {
                 TryFire(shotNode);
                 return;
@@ -219,14 +219,14 @@ internal sealed class ShotEngine : SingleNodeEngine<ClientEntityNode>, IInitiali
     void TryFire(ClientEntityNode a)
     {
         AmmoContainer targeting = a.AmmoContainer;
-        if (GameState.HasTarget(targeting.GetTargetType(), targeting.GetTargetTeam()))
+        if (GameState.HasTarget(targeting.GetTargetType(), targeting.GetMaxAmmo()))
         {
             Fire(a, targeting);
         }
         else
         {
-            targeting.SetWantsToFire(false);
-            targeting.GetHitColliders().FastClear();
+            targeting.SetAiming(false);
+            targeting.GetColliders().FastClear();
         }
     }
 
@@ -237,12 +237,12 @@ internal sealed class ShotEngine : SingleNodeEngine<ClientEntityNode>, IInitiali
     /// </summary>
     void CancelApproachVelocity(ClientEntityNode a)
     {
-        FasterList<Collider> colliders = a.AmmoContainer.GetHitColliders();
-        for (int x = 0; x < a.AmmoContainer.GetHitColliders().Count; x++)
+        FasterList<Collider> colliders = a.AmmoContainer.GetColliders();
+        for (int x = 0; x < a.AmmoContainer.GetColliders().Count; x++)
         {
             if (colliders[x].name.Equals(StringLookup.Lookup(1458819749)))
             {
-                Vector3 direction = (a.Movement.T.position - colliders[x].transform.position).normalized;
+                Vector3 direction = (a.Movement.Transform.position - colliders[x].transform.position).normalized;
                 Rigidbody playerRigidbody = Factory.Get(TargetType.Player, a.Ammo.GetMachineId());
                 float approachSpeed = Vector3.Dot(playerRigidbody.velocity, direction);
                 playerRigidbody.AddForce(direction * -approachSpeed, ForceMode.VelocityChange);
@@ -253,20 +253,20 @@ internal sealed class ShotEngine : SingleNodeEngine<ClientEntityNode>, IInitiali
 
     void Fire(ClientEntityNode a, AmmoContainer b)
     {
-        Vector3 fromPosition = a.Movement.T.position;
+        Vector3 fromPosition = a.Movement.Transform.position;
         WeaponConfig weapon = a.Ammo;
-        IVoxelGrid grid = Catalog.Get(b.GetTargetType(), b.GetMachineId());
-        Rigidbody targetRigidbody = Factory.Get(b.GetTargetType(), b.GetMachineId());
+        IVoxelGrid grid = Catalog.Get(b.GetTargetType(), b.GetAmmoCount());
+        Rigidbody targetRigidbody = Factory.Get(b.GetTargetType(), b.GetAmmoCount());
         CubeEntity cube = FindClosestCube(fromPosition, targetRigidbody, grid, b.GetTargetType());
         // No highlighted cube within 10 units means no damage, effects or shake.
         if (cube == null)
             return;
 
-        DamageCubes(a, b.GetMachineId(), cube, b.GetHitPoint(), b.GetTargetType());
+        DamageCubes(a, b.GetAmmoCount(), cube, b.GetAimPoint(), b.GetTargetType());
         CancelApproachVelocity(a);
         // Effects spawn at the shooter's position, not at the cube; same-team is judged against
         // the weapon's team.
-        SpawnHitEffects(a, fromPosition, Quaternion.identity, b.GetTargetType(), b.GetTargetTeam() == weapon.GetTeam(), weapon.IsLocal(), targetRigidbody);
+        SpawnHitEffects(a, fromPosition, Quaternion.identity, b.GetTargetType(), b.GetMaxAmmo() == weapon.GetTeam(), weapon.IsLocal(), targetRigidbody);
         if (weapon.IsLocal())
         {
             ShakeCamera(a.CameraShake);
@@ -355,11 +355,11 @@ internal sealed class ShotEngine : SingleNodeEngine<ClientEntityNode>, IInitiali
             ClientEntityNode shotNode = nodes[x];
             AmmoContainer targeting = shotNode.AmmoContainer;
             // Parameter a is compared with the target team; b is unused.
-            if (targeting.WantsToFire() && targeting.GetTargetTeam() == a)
+            if (targeting.IsAiming() && targeting.GetMaxAmmo() == a)
             {
-                targeting.SetWantsToFire(false);
-                if (targeting.GetHitColliders().Count > 0)
-                    targeting.GetHitColliders().FastClear();
+                targeting.SetAiming(false);
+                if (targeting.GetColliders().Count > 0)
+                    targeting.GetColliders().FastClear();
             }
         }
     }
@@ -384,9 +384,9 @@ internal sealed class ShotEngine : SingleNodeEngine<ClientEntityNode>, IInitiali
                 {
                     events.GetDeselected().Dispatch(ref nodeId);
                     AmmoContainer targeting = shotNode.AmmoContainer;
-                    targeting.SetWantsToFire(false);
-                    if (targeting.GetHitColliders().Count > 0)
-                        targeting.GetHitColliders().FastClear();
+                    targeting.SetAiming(false);
+                    if (targeting.GetColliders().Count > 0)
+                        targeting.GetColliders().FastClear();
                 }
             }
         }

@@ -131,7 +131,7 @@ sealed class StalkSwayEngine : IQueryableNodeEngine, ICallBackOnAddEngine
         float influence;
         Vector3 acceleration;
         Vector3 lastVelocity = node.Balloon.lastVelocity;
-        transform = node.Stats.T;        
+        transform = node.Stats.Transform;        
         influence = node.Balloon.lateralInfluence;        
         if (lastPos != transform.position)
         {

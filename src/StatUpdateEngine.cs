@@ -37,7 +37,7 @@ internal sealed class StatUpdateEngine : IInitialize, IQueryableNodeEngine, IWai
         for (var i = 0; i < nodes.Count; i++)
         {
             var node = nodes[i];
-            var index = node.Stats.__n7ec343f546daa708b6632a3d();
+            var index = node.Stats.GetTeam();
             var value = state.Coordinates[index];
             // Zero or negative values are ignored, so the movement keeps its earlier value.
             if (value > 0) node.Movement.__nd2ba5715d73999f286a53490(state.Coordinates[index]);

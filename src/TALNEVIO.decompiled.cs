@@ -325,8 +325,8 @@ internal sealed class WheelAudioEngine2 : SingleNodeEngine<PlayerNode12>, IQuery
 
 	protected override void Add(PlayerNode12 wheel)
 	{
-		int num = wheel.weaponConfig.__n6ffd71016920358cb3749874();
-		if (!wheelsByMachine.ContainsKey(wheel.weaponConfig.__n6ffd71016920358cb3749874()))
+		int num = wheel.weaponConfig.GetMachineId();
+		if (!wheelsByMachine.ContainsKey(wheel.weaponConfig.GetMachineId()))
 		{
 			wheelsByMachine[num] = new FasterList<PlayerNode12>();
 		}
@@ -341,8 +341,8 @@ internal sealed class WheelAudioEngine2 : SingleNodeEngine<PlayerNode12>, IQuery
 
 	protected override void Remove(PlayerNode12 wheel)
 	{
-		int key = wheel.weaponConfig.__n6ffd71016920358cb3749874();
-		if (wheelsByMachine.ContainsKey(wheel.weaponConfig.__n6ffd71016920358cb3749874()))
+		int key = wheel.weaponConfig.GetMachineId();
+		if (wheelsByMachine.ContainsKey(wheel.weaponConfig.GetMachineId()))
 		{
 			wheelsByMachine[key].UnorderedRemove(wheel);
 			if (wheelsByMachine[key].Count == 0)
@@ -612,9 +612,9 @@ internal sealed class VehicleInputEngine : INodesEngine, ITickable, IQueryableNo
 	{
 		if (node is MachineNode obj)
 		{
-			if (!obj.Move.__nda3e883583af3de2ccdbe8cd())
+			if (!obj.Move.IsLocalPlayer())
 			{
-				AddRotor(obj.Move.__n6ffd71016920358cb3749874(), obj);
+				AddRotor(obj.Move.GetMachineId(), obj);
 				((DispatchOnSet<bool>)obj.Health.isPartDisabled).NotifyOnValueSet(OnPartDisabledChanged);
 			}
 		}
@@ -623,9 +623,9 @@ internal sealed class VehicleInputEngine : INodesEngine, ITickable, IQueryableNo
 	public void Remove(Svelto.ECS.INode node)
 	{
 		MachineNode obj = node as MachineNode;
-		if (!obj.Move.__nda3e883583af3de2ccdbe8cd())
+		if (!obj.Move.IsLocalPlayer())
 		{
-			RemoveRotor(obj.Move.__n6ffd71016920358cb3749874(), obj);
+			RemoveRotor(obj.Move.GetMachineId(), obj);
 			((DispatchOnSet<bool>)obj.Health.isPartDisabled).StopNotify(OnPartDisabledChanged);
 		}
 	}
@@ -670,13 +670,13 @@ internal sealed class VehicleInputEngine : INodesEngine, ITickable, IQueryableNo
 		}
 		if (value)
 		{
-			RemoveRotor(node.Move.__n6ffd71016920358cb3749874(), node);
+			RemoveRotor(node.Move.GetMachineId(), node);
 		}
 		else
 		{
-			AddRotor(node.Move.__n6ffd71016920358cb3749874(), node);
+			AddRotor(node.Move.GetMachineId(), node);
 		}
-		if (GetNodesDB().TryQueryNode<UnitNode>(node.Move.__n6ffd71016920358cb3749874(), out var node2))
+		if (GetNodesDB().TryQueryNode<UnitNode>(node.Move.GetMachineId(), out var node2))
 		{
 			node2.Health.SetEnabled(true);
 		}

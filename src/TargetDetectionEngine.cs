@@ -60,7 +60,7 @@ internal sealed class TargetDetectionEngine : INodesEngine, IQueryableNodeEngine
 	{
 		// The indexer throws if an event arrives for a weapon whose node was already removed.
 		CapturePointNode capturePointNode = this._nodesByCollisionEvents[sender];
-		if (capturePointNode.Movement.__n61ad6174e520059ca572cdfa())
+		if (capturePointNode.Movement.IsActive())
 		{
 			// Only the first contact point is used as the hit point; Unity always gives an enter
 			// collision at least one contact.
@@ -80,7 +80,7 @@ internal sealed class TargetDetectionEngine : INodesEngine, IQueryableNodeEngine
 	private void OnTriggerEnter(ICollisionEvents sender, Collider collider)
 	{
 		CapturePointNode capturePointNode = this._nodesByCollisionEvents[sender];
-		if (capturePointNode.Movement.__n61ad6174e520059ca572cdfa())
+		if (capturePointNode.Movement.IsActive())
 		{
 			// Triggers on this layer are ignored entirely, so they never acquire a target.
 			if (collider.gameObject.layer == PhysicsLayers.LayerIndex19)
@@ -108,7 +108,7 @@ internal sealed class TargetDetectionEngine : INodesEngine, IQueryableNodeEngine
 		LobbyPlayerNode playerNode;
 		// Bails out before any target work when all three checks on the weapon's owner hold; a
 		// failed node query simply lets detection continue.
-		if (weaponConfig.__nda3e883583af3de2ccdbe8cd() && this.GetNodesDB().TryQueryNode<LobbyPlayerNode>(weaponConfig.GetPlayerId(), out playerNode) && playerNode.linkedData.GetFlagOne())
+		if (weaponConfig.IsLocalPlayer() && this.GetNodesDB().TryQueryNode<LobbyPlayerNode>(weaponConfig.GetPlayerId(), out playerNode) && playerNode.linkedData.GetFlagOne())
 		{
 			return;
 		}
@@ -117,7 +117,7 @@ internal sealed class TargetDetectionEngine : INodesEngine, IQueryableNodeEngine
 		{
 			// Environment hits are reported at the collider bounds point closest to the node's
 			// transform, not at the contact.
-			hitPoint = collider.ClosestPointOnBounds(node.Health.T.position);
+			hitPoint = collider.ClosestPointOnBounds(node.Health.Transform.position);
 			this.DispatchEnvironmentHit(node.Spotter, node.ID, hitPoint);
 		}
 		else if (TargetTypeResolver.IsDirectTarget(targetType))
@@ -129,31 +129,31 @@ internal sealed class TargetDetectionEngine : INodesEngine, IQueryableNodeEngine
 				// The three blocks below run in order and can chain: after the first sets the
 				// target id, the third also matches and rewrites transform and hit point with the
 				// same values.
-				if (!target.__n036599e64a7f1a84a5e06d5f() || target.__n6ffd71016920358cb3749874() == targetId)
+				if (!target.IsAiming() || target.GetAmmoCount() == targetId)
 				{
-					target.__n95e85ab65f9e596ab53414d2().Add(collider);
-					target.__n3787ab05cbc0b6c98478d641(true);
-					target.__n0d4caed1d8ebd01af6497332(this.ZoneIndexer.GetTargetId(targetType, targetId));
-					target.__naabc9b6b3ab7f7add08d7b56(targetId);
-					target.__n9ce5b11a138705bdd77b14c4(targetType);
-					target.__nc9a0202a63568facd600c883(collider.transform);
-					target.__n7273a73577cb5ceb89df0afa(hitPoint);
+					target.GetColliders().Add(collider);
+					target.SetAiming(true);
+					target.SetMaxAmmo(this.ZoneIndexer.GetTargetId(targetType, targetId));
+					target.SetAmmoCount(targetId);
+					target.SetTargetType(targetType);
+					target.SetAimTransform(collider.transform);
+					target.SetAimPoint(hitPoint);
 				}
 				// A different target while one is held adds this collider and retargets the zone,
 				// id, type, transform and point without touching the flag set in the first block.
-				if (target.__n036599e64a7f1a84a5e06d5f() && target.__n6ffd71016920358cb3749874() != targetId)
+				if (target.IsAiming() && target.GetAmmoCount() != targetId)
 				{
-					target.__n95e85ab65f9e596ab53414d2().Add(collider);
-					target.__n0d4caed1d8ebd01af6497332(this.ZoneIndexer.GetTargetId(targetType, targetId));
-					target.__naabc9b6b3ab7f7add08d7b56(targetId);
-					target.__n9ce5b11a138705bdd77b14c4(targetType);
-					target.__nc9a0202a63568facd600c883(collider.transform);
-					target.__n7273a73577cb5ceb89df0afa(hitPoint);
+					target.GetColliders().Add(collider);
+					target.SetMaxAmmo(this.ZoneIndexer.GetTargetId(targetType, targetId));
+					target.SetAmmoCount(targetId);
+					target.SetTargetType(targetType);
+					target.SetAimTransform(collider.transform);
+					target.SetAimPoint(hitPoint);
 				}
-				if (target.__n036599e64a7f1a84a5e06d5f() && target.__n6ffd71016920358cb3749874() == targetId)
+				if (target.IsAiming() && target.GetAmmoCount() == targetId)
 				{
-					target.__nc9a0202a63568facd600c883(collider.transform);
-					target.__n7273a73577cb5ceb89df0afa(hitPoint);
+					target.SetAimTransform(collider.transform);
+					target.SetAimPoint(hitPoint);
 				}
 			}
 		}
@@ -170,15 +170,15 @@ internal sealed class TargetDetectionEngine : INodesEngine, IQueryableNodeEngine
 				int targetId;
 				// A collider is released only when it resolves to the currently held target id;
 				// exits from other targets leave the list untouched.
-				if (target.__n036599e64a7f1a84a5e06d5f() && this.IsValidTarget(collider, targetType, out targetId, node.aaye.__nce334cc92bf0cf30b76855f9()) && target.__n6ffd71016920358cb3749874() == targetId)
+				if (target.IsAiming() && this.IsValidTarget(collider, targetType, out targetId, node.aaye.__nce334cc92bf0cf30b76855f9()) && target.GetAmmoCount() == targetId)
 				{
-					target.__n95e85ab65f9e596ab53414d2().UnorderedRemove(collider);
+					target.GetColliders().UnorderedRemove(collider);
 					// The held flag is cleared only once the last collider of the target has left,
 					// so overlapping colliders of one target keep it held.
-					if (target.__n95e85ab65f9e596ab53414d2().Count <= 0)
+					if (target.GetColliders().Count <= 0)
 					{
-						target.__n3787ab05cbc0b6c98478d641(false);
-						target.__n95e85ab65f9e596ab53414d2().FastClear();
+						target.SetAiming(false);
+						target.GetColliders().FastClear();
 					}
 				}
 			}

@@ -134,7 +134,7 @@ internal sealed class TeleportEffectEngine : INodesEngine, IQueryableNodeEngine,
 			PreallocateEffects(entityNode);
 			// Renderers and trails are cached once per machine id; later nodes for the same
 			// machine reuse them.
-			int machineId = entityNode.stateData.__n6ffd71016920358cb3749874();
+			int machineId = entityNode.stateData.GetMachineId();
 			if (!machineRenderers.ContainsKey(machineId))
 			{
 				CacheMachineParts(machineId, entityNode.movementData.rb);
@@ -161,7 +161,7 @@ internal sealed class TeleportEffectEngine : INodesEngine, IQueryableNodeEngine,
 		GameObject endEffect;
 		GameObject trailEffect;
 		GameObject glowEffect;
-		if (!node.stateData.__n0df1dc81dbbfc967afd86e54())
+		if (!node.stateData.IsEnemy())
 		{
 			startEffect = node.machineData.teleportStartEffectAlly;
 			endEffect = node.machineData.teleportEndEffectAlly;
@@ -217,7 +217,7 @@ internal sealed class TeleportEffectEngine : INodesEngine, IQueryableNodeEngine,
 		if (GetNodesDB().TryQueryNode<EntityNode6>(entityId, out node))
 		{
 			GameObject effectPrefab;
-			if (node.stateData.__n0df1dc81dbbfc967afd86e54())
+			if (node.stateData.IsEnemy())
 			{
 				effectPrefab = node.machineData.teleportEndEffectEnemy;
 			}
@@ -227,7 +227,7 @@ internal sealed class TeleportEffectEngine : INodesEngine, IQueryableNodeEngine,
 			}
 
 			SpawnEffect(node, effectPrefab, false);
-			SetMachineVisible(node.stateData.__n6ffd71016920358cb3749874(), true);
+			SetMachineVisible(node.stateData.GetMachineId(), true);
 		}
 	}
 
@@ -238,7 +238,7 @@ internal sealed class TeleportEffectEngine : INodesEngine, IQueryableNodeEngine,
 		{
 			GameObject glowEffect;
 			GameObject trailEffect;
-			if (node.stateData.__n0df1dc81dbbfc967afd86e54())
+			if (node.stateData.IsEnemy())
 			{
 				trailEffect = node.machineData.teleportTrailEffectEnemy;
 				glowEffect = node.machineData.teleportGlowingCenterEffectEnemy;
@@ -260,7 +260,7 @@ internal sealed class TeleportEffectEngine : INodesEngine, IQueryableNodeEngine,
 		if (GetNodesDB().TryQueryNode<EntityNode6>(entityId, out node))
 		{
 			GameObject effectPrefab;
-			if (node.stateData.__n0df1dc81dbbfc967afd86e54())
+			if (node.stateData.IsEnemy())
 			{
 				effectPrefab = node.machineData.teleportStartEffectEnemy;
 			}
@@ -270,7 +270,7 @@ internal sealed class TeleportEffectEngine : INodesEngine, IQueryableNodeEngine,
 			}
 
 			SpawnEffect(node, effectPrefab, false);
-			SetMachineVisible(node.stateData.__n6ffd71016920358cb3749874(), false);
+			SetMachineVisible(node.stateData.GetMachineId(), false);
 		}
 	}
 
@@ -316,7 +316,7 @@ internal sealed class TeleportEffectEngine : INodesEngine, IQueryableNodeEngine,
 		EntityNode6 playerNode = null;
 		for (int i = 0; i < nodes.Count; i++)
 		{
-			if (nodes[i].stateData.__n9a473ef1c16fc9cb82abf491() == data.playerId)
+			if (nodes[i].stateData.GetPlayerId() == data.playerId)
 			{
 				playerNode = nodes[i];
 				break;

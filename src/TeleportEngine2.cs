@@ -99,7 +99,7 @@ internal sealed class TeleportEngine2 : INodesEngine, IQueryableNodeEngine, IWai
 			
 			Vector3 componentExtruder = node.stateData.__nd93cdeeb58a6fbb1e99a1bfe();
 			
-			int entityIdHeliumCube = node.weaponConfig.__n6ffd71016920358cb3749874();
+			int entityIdHeliumCube = node.weaponConfig.GetMachineId();
 			
 			// Radius is half the largest side; a size of (2, 3, 4) gives 2.
 			if (!extrudeDataComponentsMap.TryGetValue(entityIdHeliumCube, out thrusterSlotRadius))
@@ -197,7 +197,7 @@ internal sealed class TeleportEngine2 : INodesEngine, IQueryableNodeEngine, IWai
 				// Target fields are set before the dispatch so listeners read the new destination.
 				node.arenaSettings.teleportStarted.Dispatch(ref playerId);
 				
-				sendMessageTeleportWithProjectileEntityToRbc.SetValues(true, node.weaponConfig.__n9a473ef1c16fc9cb82abf491(), playerId);
+				sendMessageTeleportWithProjectileEntityToRbc.SetValues(true, node.weaponConfig.GetPlayerId(), playerId);
 				
 				NetworkService.DispatchCommandOne(NetworkEvent.BroadcastActivateTeleportEffect, sendMessageTeleportWithProjectileEntityToRbc);
 				

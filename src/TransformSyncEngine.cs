@@ -76,7 +76,7 @@ internal sealed class TransformSyncEngine : INodesEngine, INodeEngine, IEngine
 			node.Owner.__nf2f9d3bfd4d540119ab2e351().Dispatch(ref entityId);
 			node.Owner.__n75d3175f3231a004eff9fa96().Dispatch(ref entityId);
 			node.Owner.__nbbf634cdc03ebeaae5173f18().Dispatch(ref entityId);
-			if (node.AiControl.__nda3e883583af3de2ccdbe8cd())
+			if (node.AiControl.IsLocalPlayer())
 			{
 				// Only nodes whose AiControl check passes report a time value on the energy
 				// channel.

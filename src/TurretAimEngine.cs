@@ -182,7 +182,7 @@ internal sealed class TurretAimEngine : ITickable, INodesEngine, IQueryableNodeE
         MountTransforms turretParts = turret.Slot04;
         TurretLimits limits = turret.Slot03;
         IAimController angleData = turret.Slot06;
-        Transform mountTransform = turret.Slot01.T;
+        Transform mountTransform = turret.Slot01.Transform;
 
         var worldAngularVelocity = turret.Slot14.rb.angularVelocity;
 

@@ -234,7 +234,7 @@ internal sealed class VehiclePhysicsEngine : INodesEngine, IQueryableNodeEngine,
 
     void ReadTransforms(NodeBundle car)
     {
-        Transform carTransform = car.Slot13.T;
+        Transform carTransform = car.Slot13.Transform;
         car.Slot11.TTS = new Quad(carTransform.forward, carTransform.right, carTransform.localPosition);
 
         Rigidbody rigidbody = car.Slot14.rb;
@@ -247,7 +247,7 @@ internal sealed class VehiclePhysicsEngine : INodesEngine, IQueryableNodeEngine,
             for (int j = 0; j < leadWheels.Count; j++)
             {
                 var wheel = leadWheels[j];
-                Transform suspension = wheel.Suspension.T;
+                Transform suspension = wheel.Suspension.Transform;
                 wheel.Health.TTS = new Quad(suspension.forward, suspension.right, suspension.localPosition, suspension.position);
                 wheel.Score.forcePointComponentTS = wheel.Fuel.forcePointTransform.position;
             }

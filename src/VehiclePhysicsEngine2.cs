@@ -122,7 +122,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 	private Vector3 ComputeInput(agm machine)
 	{
 		Vector3 result = new Vector3(machine.omu.GetMass(), machine.omu.GetDrag(), machine.omu.GetAngularDrag());
-		if (this.GameConfig.IsCameraControl() && machine.omg.__nda3e883583af3de2ccdbe8cd())
+		if (this.GameConfig.IsCameraControl() && machine.omg.IsLocalPlayer())
 		{
 			// In camera control, the yaw input is replaced by a turn toward the camera angle.
 			result.y = this.ComputeTurnOnSpot(result, machine.omt.GetCameraAngle(), machine.omj.movingBackwards);
@@ -549,7 +549,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 				{
 					// Sums the torque that the forces already pending on the driving side produce
 					// about the centre of mass.
-					torque += Vector3.Cross(centerOfMass - part.Movement.T.position, part.Skills.pendingForce);
+					torque += Vector3.Cross(centerOfMass - part.Movement.Transform.position, part.Skills.pendingForce);
 					this.drivingParts.Add(part);
 				}
 				else if ((turn > 0f && machineSide == MachineSide.Right) || (turn < 0f && machineSide == MachineSide.Left))

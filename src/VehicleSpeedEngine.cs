@@ -91,15 +91,15 @@ internal sealed class VehicleSpeedEngine : Svelto.ECS.SingleNodeEngine<PlayerNod
 
     void RemovePart(PlayerNode8 part)
     {
-        int ownerId = part.Identity.__n6ffd71016920358cb3749874();
+        int ownerId = part.Identity.GetMachineId();
         // Assumes the owner was added before; an unknown owner throws KeyNotFoundException.
         this.partsByOwner[ownerId].Remove(part);
     }
 
     void AddPart(PlayerNode8 part)
     {
-        int ownerId = part.Identity.__n6ffd71016920358cb3749874();
-        if (this.partsByOwner.ContainsKey(part.Identity.__n6ffd71016920358cb3749874()) == false)
+        int ownerId = part.Identity.GetMachineId();
+        if (this.partsByOwner.ContainsKey(part.Identity.GetMachineId()) == false)
             this.partsByOwner[ownerId] = new Svelto.DataStructures.FasterList<PlayerNode8>();
         this.partsByOwner[ownerId].Add(part);
     }

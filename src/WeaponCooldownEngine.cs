@@ -251,7 +251,7 @@ internal sealed class WeaponCooldownEngine : IInitialize, IWaitForFrameworkDestr
 		ItemTracker tracker = null;
 		if (!this._trackersByPlayer.TryGetValue(weaponConfig.GetPlayerId(), out tracker))
 		{
-			ItemTracker newTracker = new ItemTracker(weaponConfig.__nda3e883583af3de2ccdbe8cd());
+			ItemTracker newTracker = new ItemTracker(weaponConfig.IsLocalPlayer());
 			this._trackersByPlayer[weaponConfig.GetPlayerId()] = newTracker;
 			tracker = newTracker;
 		}

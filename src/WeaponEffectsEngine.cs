@@ -225,7 +225,7 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
         {
             if (hitData.isNonPlayer)
             {
-                PlayAudio(node.enemyHitEffects.GetAudioEvent(), hitData.hitPoint);
+                PlayAudio(node.enemyHitEffects.GetEventName(), hitData.hitPoint);
             }
             else if (isLocal && hitData.isMyTarget)
             {
@@ -267,7 +267,7 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 
         if (hitData.playSound)
         {
-            string audioEvent = node.environmentHitEffects.GetAudioEvent();
+            string audioEvent = node.environmentHitEffects.GetEventName();
             PlayAudio(audioEvent, hitData.hitPoint);
         }
     }

@@ -60,7 +60,7 @@ sealed class WeaponFireEffectsEngine : INodesEngine
 
 		// Each weapon preallocates two instances for its team, so the pool is ready before the
 		// first shot.
-		PreallocateFireEffect( weaponNode.health.IsAlly(), weaponNode.team );
+		PreallocateFireEffect( !weaponNode.health.IsEnemy(), weaponNode.team );
 		weaponNode.events.GetFirstIntDispatcher().subscribers += OnRecoilEvent;
 		weaponNode.events.GetSecondIntDispatcher().subscribers += OnCameraShakeEvent;
 		weaponNode.events.GetThirdIntDispatcher().subscribers += OnFireEffectEvent;
@@ -145,7 +145,7 @@ sealed class WeaponFireEffectsEngine : INodesEngine
 	{
 		if( weaponNode.visibility.inRange )
 		{
-			Transform soundTrans = weaponNode.inventory.T;
+			Transform soundTrans = weaponNode.inventory.Transform;
 			string audioString = weaponNode.audio.firingAudio;
 
 			EventManager.Instance.PostEvent( audioString, EventAction.PlaySound, null, soundTrans.gameObject );
@@ -158,7 +158,7 @@ sealed class WeaponFireEffectsEngine : INodesEngine
 		// in-range check.
 		if( weaponNode.visibility.offScreen ) return;
 
-		Transform fireTransform = weaponNode.inventory.T;
+		Transform fireTransform = weaponNode.inventory.Transform;
 		CapsuleInfo effects = weaponNode.team;
 		Transform effectEmitter = weaponNode.mountTransforms.GetBarrelTransform();
 
@@ -169,7 +169,7 @@ sealed class WeaponFireEffectsEngine : INodesEngine
 
 			// An ally with no ally prefab falls through to the enemy prefab instead of showing
 			// nothing.
-			if( weaponNode.health.IsAlly() && effects.GetAllyEffectPrefab() != null )
+			if( !weaponNode.health.IsEnemy() && effects.GetAllyEffectPrefab() != null )
 			{
 				_currentPrefab = effects.GetAllyEffectPrefab();
 				effectsParent = EffectPool.Use( _currentPrefab.name, _instantiationFunction );

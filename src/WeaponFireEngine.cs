@@ -119,7 +119,7 @@ internal sealed class WeaponFireEngine : Svelto.ECS.SingleNodeEngine<WeaponNode5
         // A payload is applied only when all of these hold: the akze flag is set, the source
         // allows it, the shot did not register a hit, the target is known, and the target passes
         // the ownership check.
-        if (tracking.akze && infoSource.__n0c875e5c9eda156d63af8a34() && tracking.HasHit == false && TargetingService.HasTargets(targetKind, tracking.TargetId) && IsTargetAllowed(infoSource.__n6ffd71016920358cb3749874(), tracking.TargetId)) {
+        if (tracking.akze && infoSource.IsLocal() && tracking.HasHit == false && TargetingService.HasTargets(targetKind, tracking.TargetId) && IsTargetAllowed(infoSource.GetMachineId(), tracking.TargetId)) {
             IVoxelGrid grid = NodeDatabase.Get(targetKind, tracking.TargetId);
             CubeEntity hitCube = CubeFaceUtility.ResolveCellData(tracking.Result.rzo, grid);
             segments.Clear();
@@ -132,7 +132,7 @@ internal sealed class WeaponFireEngine : Svelto.ECS.SingleNodeEngine<WeaponNode5
                 // segments matters.
                 UnityEngine.Vector3 segmentPosition = TargetGridMath.GetWorldPosition(segments[0].akft, body, targetKind);
                 UnityEngine.Vector3 offset = tracking.HitPoint - segmentPosition;
-                shotData.Initialize(tracking.TargetId, infoSource.__n6ffd71016920358cb3749874(), infoSource.__n9a473ef1c16fc9cb82abf491(), segments, offset, tracking.HitNormal, node.akvs.itemDescriptor.itemSize, Simulation.Hardware.Weapons.TargetType.Player, ShotDataService.GetElapsedSeconds());
+                shotData.Initialize(tracking.TargetId, infoSource.GetMachineId(), infoSource.GetPlayerId(), segments, offset, tracking.HitNormal, node.akvs.itemDescriptor.itemSize, Simulation.Hardware.Weapons.TargetType.Player, ShotDataService.GetElapsedSeconds());
                 healAllyCommand.Inject(shotData);
                 healAllyCommand.Execute();
                 didApplyPayload = true;
@@ -164,7 +164,7 @@ internal sealed class WeaponFireEngine : Svelto.ECS.SingleNodeEngine<WeaponNode5
 
     private void DispatchHitEvents(WeaponNode5 node, TargetTrackingData tracking, bool didApplyPayload) {
         HitEvents hitEvents = node.akvw;
-        SpawnDescriptor hitInfo = new SpawnDescriptor(tracking.TargetKind, node.akvs.itemDescriptor, !tracking.akze, true, tracking.HasHit, tracking.HitPoint, UnityEngine.Quaternion.identity, tracking.HitNormal, tracking.HasHit, node.akvv.__nda3e883583af3de2ccdbe8cd(), tracking.akze, null, 0, true, false);
+        SpawnDescriptor hitInfo = new SpawnDescriptor(tracking.TargetKind, node.akvs.itemDescriptor, !tracking.akze, true, tracking.HasHit, tracking.HitPoint, UnityEngine.Quaternion.identity, tracking.HitNormal, tracking.HasHit, node.akvv.IsLocalPlayer(), tracking.akze, null, 0, true, false);
         // Any target kind other than Player always counts as an environment hit.
         if (hitInfo.zfr != Simulation.Hardware.Weapons.TargetType.Player) {
             hitEvents.hitEnvironment.Dispatch(ref hitInfo);

@@ -73,7 +73,7 @@ sealed class WeaponFiredEngine : INodesEngine, IWaitForFrameworkDestruction
 
             // Machines that start extended get the extend animation and audio at once, without
             // waiting for an extended event.
-            if (machineNode.movement.StartsExtended())
+            if (machineNode.movement.IsActive())
                 ExtendWeapon(machineNode.weapons, machineNode.ID);
         }
         else if (node is StunnableNode)
@@ -175,8 +175,8 @@ sealed class WeaponFiredEngine : INodesEngine, IWaitForFrameworkDestruction
         if (isLocalPlayer)
             _bulletParticles = machine.audio.prefab_E;
         else
-            _bulletParticles = machine.audio.GetRemotePrefab();
-        _environmentHitParticles = machine.render.GetRemotePrefab();
+            _bulletParticles = machine.audio.GetPrefab();
+        _environmentHitParticles = machine.render.GetPrefab();
 
         EffectPool.Preallocate(_bulletParticles.name, 1, _bulletFactory);
         EffectPool.Preallocate(_environmentHitParticles.name, 1, _environmentHitFactory);
@@ -191,14 +191,14 @@ sealed class WeaponFiredEngine : INodesEngine, IWaitForFrameworkDestruction
         if (isLocal)
             prefab = machine.audio.prefab_E;
         else
-            prefab = machine.audio.GetRemotePrefab();
+            prefab = machine.audio.GetPrefab();
 
         SetParticlesAt(UseBulletParticles(prefab), hit.impactPoint, hit.impactNormal);
 
         // Sound priority: the alternate hit event first, then the hit-me sound for local cube
         // hits, then the generic enemy sound.
-        if (machine.input.__nda3e883583af3de2ccdbe8cd())
-            PlayAudio(machine.audio.GetHitAudioEvent(), hit.impactPoint);
+        if (machine.input.IsLocalPlayer())
+            PlayAudio(machine.audio.GetEventName(), hit.impactPoint);
         else if (isLocal && hit.hitCube)
             PlayAudio(machine.audio.audioEventHitMe, hit.impactPoint);
         else
@@ -213,7 +213,7 @@ sealed class WeaponFiredEngine : INodesEngine, IWaitForFrameworkDestruction
         // later hit.
         if (_locationReseter.ContainsKey(hit.sourceID) == false)
         {
-            var prefab = machine.render.GetRemotePrefab();
+            var prefab = machine.render.GetPrefab();
             var newLocationReseter = UseEnvironmentHitParticles(prefab);
             _locationReseter[hit.sourceID] = newLocationReseter;
             _locationReseter[hit.sourceID].SetActive(true);
@@ -222,9 +222,9 @@ sealed class WeaponFiredEngine : INodesEngine, IWaitForFrameworkDestruction
         _locationReseter[hit.sourceID].transform.position = hit.impactPoint;
         // Parenting to the machine's transform makes the effect follow that machine after the
         // impact.
-        _locationReseter[hit.sourceID].transform.parent = machine.network.T;
+        _locationReseter[hit.sourceID].transform.parent = machine.network.Transform;
 
-        PlayAudio(machine.render.GetHitAudioEvent(), hit.impactPoint);
+        PlayAudio(machine.render.GetEventName(), hit.impactPoint);
     }
 
     void ShowTeamBaseHit(HitEvents sender, SpawnDescriptor hit)
@@ -239,7 +239,7 @@ sealed class WeaponFiredEngine : INodesEngine, IWaitForFrameworkDestruction
 
         SetParticlesAt(UseTeamBaseHitParticles(prefab), hit.impactPoint, hit.impactNormal);
 
-        PlayAudio(machine.render.GetHitAudioEvent(), hit.impactPoint);
+        PlayAudio(machine.render.GetEventName(), hit.impactPoint);
     }
 
     void ShowEqualizerHit(HitEvents sender, SpawnDescriptor hit)

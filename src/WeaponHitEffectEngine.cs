@@ -24,7 +24,7 @@ internal sealed class WeaponHitEffectEngine : SingleNodeEngine<EntityNode9>
     /// </summary>
     protected override void Add(EntityNode9 node)
     {
-        if (node.engineAccess.__nda3e883583af3de2ccdbe8cd() || node.engineAccess.__nce334cc92bf0cf30b76855f9())
+        if (node.engineAccess.IsLocalPlayer() || node.engineAccess.__nce334cc92bf0cf30b76855f9())
         {
             var enginesRoot = node.cameraReference;
             enginesRoot.hitAlly.subscribers += OnHitAlly;
@@ -45,7 +45,7 @@ internal sealed class WeaponHitEffectEngine : SingleNodeEngine<EntityNode9>
     /// </summary>
     protected override void Remove(EntityNode9 node)
     {
-        if (node.engineAccess.__nda3e883583af3de2ccdbe8cd() || node.engineAccess.__nce334cc92bf0cf30b76855f9())
+        if (node.engineAccess.IsLocalPlayer() || node.engineAccess.__nce334cc92bf0cf30b76855f9())
         {
             var enginesRoot = node.cameraReference;
             enginesRoot.hitAlly.subscribers -= OnHitAlly;
@@ -105,7 +105,7 @@ internal sealed class WeaponHitEffectEngine : SingleNodeEngine<EntityNode9>
     {
         // zft chooses between the two ally prefabs.
         GameObject original = !a.zft
-            ? weaponRenderInfo_component.mechRingNavigationEventEmitter.__n86257611c29426594da054a5()
+            ? weaponRenderInfo_component.mechRingNavigationEventEmitter.GetPrefab()
             : weaponRenderInfo_component.mechRingNavigationEventEmitter.prefab_E;
         GameObject gameObject = UseAllyEffectObject(original);
         PlaceEffect(gameObject, a.zfl, a.zfn);
@@ -113,7 +113,7 @@ internal sealed class WeaponHitEffectEngine : SingleNodeEngine<EntityNode9>
         // fallback.
         if (a.zfp)
         {
-            PlayAudio(weaponRenderInfo_component.mechRingNavigationEventEmitter.__n3f824807e73d509ce0c39dfa(), a.zfl);
+            PlayAudio(weaponRenderInfo_component.mechRingNavigationEventEmitter.GetEventName(), a.zfl);
         }
         else if (a.zfo)
         {
@@ -127,10 +127,10 @@ internal sealed class WeaponHitEffectEngine : SingleNodeEngine<EntityNode9>
 
     private void PlayHitEffect(EntityNode9 weaponRenderInfo_component, ref SpawnDescriptor a)
     {
-        var original = weaponRenderInfo_component.view.__n86257611c29426594da054a5();
+        var original = weaponRenderInfo_component.view.GetPrefab();
         var gameObject = UseEffectObject(original);
         PlaceEffect(gameObject, a.zfl, a.zfn);
-        PlayAudio(weaponRenderInfo_component.view.__n3f824807e73d509ce0c39dfa(), a.zfl);
+        PlayAudio(weaponRenderInfo_component.view.GetEventName(), a.zfl);
     }
 
     private void OnHitSelf(HitEvents engines, SpawnDescriptor handle)

@@ -304,7 +304,7 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 		// Expiry sound wins over the others; the hit-me sound needs both my team and visible
 		// combat data.
 		if (data.expireWeapon)
-			PlayParticleAudioPrefab(shipRelevantPrefabs.GetAudioEvent(), data.pointOfContactLocation, data.incomingDamagePercent);
+			PlayParticleAudioPrefab(shipRelevantPrefabs.GetEventName(), data.pointOfContactLocation, data.incomingDamagePercent);
 		else if (isOnMyTeam && data.combatDataIsVisible)
 			PlayParticleAudioPrefab(shipRelevantPrefabs.audioEventHitMe, data.pointOfContactLocation, data.incomingDamagePercent);
 		else
@@ -335,7 +335,7 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 			OwnershipData shipRelevantPrefabs = particleRelevant.Grid;
 
 			if (data.expireWeapon)
-				PlayParticleAudioPrefab(shipRelevantPrefabs.GetAudioEvent(), data.pointOfContactLocation, data.incomingDamagePercent);
+				PlayParticleAudioPrefab(shipRelevantPrefabs.GetEventName(), data.pointOfContactLocation, data.incomingDamagePercent);
 			else if (isOnMyTeam && data.combatDataIsVisible)
 				PlayParticleAudioPrefab(shipRelevantPrefabs.audioEventHitMe, data.pointOfContactLocation, data.incomingDamagePercent);
 			else
@@ -384,7 +384,7 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 			ShipParticlesAndAudio(UseEnviroImpactParticle(inst), pos, rot);
 		}
 
-		PlayParticleAudioPrefab(particleRelevant.Sound.GetAudioEvent(), pos, data.incomingDamagePercent);
+		PlayParticleAudioPrefab(particleRelevant.Sound.GetEventName(), pos, data.incomingDamagePercent);
 	}
 
 	void OnStartHitProtoniumBase(HitEvents ent, SpawnDescriptor data)

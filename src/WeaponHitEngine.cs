@@ -69,7 +69,7 @@ sealed class WeaponHitEngine : SingleNodeEngine<ShipNode2>, IQueryableNodeEngine
     {
         ShipNode2 node = GetNodesDB().QueryNode<ShipNode2>(nodeId);
         // Only the local owner resolves hits, and only the first target of the slot is used.
-        if (node != null && node.Owner.OwnedByMe())
+        if (node != null && node.Owner.IsLocalPlayer())
             ProcessHit(node, slots.GetTargets()[0]);
     }
 
@@ -81,7 +81,7 @@ sealed class WeaponHitEngine : SingleNodeEngine<ShipNode2>, IQueryableNodeEngine
         TargetFinder.SearchParams searchParams = new TargetFinder.SearchParams();
         searchParams.origin = hitPoint;
         searchParams.range = node.Stats.damageRadius;
-        searchParams.direction = node.TransformComponent.T.forward;
+        searchParams.direction = node.TransformComponent.Transform.forward;
         searchParams.rayCount = node.Stats.additionalHits;
         searchParams.spreadAngle = node.Stats.coneAngle;
         _searchContext.stateIndex = node.Owner.GetMachineId();
@@ -105,8 +105,8 @@ sealed class WeaponHitEngine : SingleNodeEngine<ShipNode2>, IQueryableNodeEngine
         // EqualizerCrystal, then TeamBase.
         if (hitPlayers || hitTeamBases || hitCrystals)
         {
-            bool ownedByMe = node.Owner.OwnedByMe();
-            bool ownedByAi = node.Owner.OwnedByAi();
+            bool ownedByMe = node.Owner.IsLocalPlayer();
+            bool ownedByAi = node.Owner.IsAI();
             targetType = TargetType.TeamBase;
             if (hitCrystals)
                 targetType = TargetType.EqualizerCrystal;
@@ -119,7 +119,7 @@ sealed class WeaponHitEngine : SingleNodeEngine<ShipNode2>, IQueryableNodeEngine
         }
         else
         {
-            bool ownedByMe = node.Owner.OwnedByMe();
+            bool ownedByMe = node.Owner.IsLocalPlayer();
             bool friendlyHit = target.IsFriendlyHit;
 
             SpawnDescriptor spawn = new SpawnDescriptor(target.TargetKind, node.Descriptor.itemDescriptor, false, true, target.HasHit,

@@ -62,7 +62,7 @@ internal sealed class WeaponHitEngine2 : SingleNodeEngine<ParticleNode>, IInitia
 
         // Unknown node ids and nodes whose check fails are ignored; the per-shot dedupe state is
         // reset only after a processed shot.
-        if (_nodes.TryGetValue(nodeId, out node) && node.shield.__n0c875e5c9eda156d63af8a34())
+        if (_nodes.TryGetValue(nodeId, out node) && node.shield.IsLocal())
         {
             ProcessShots(node);
 
@@ -80,7 +80,7 @@ internal sealed class WeaponHitEngine2 : SingleNodeEngine<ParticleNode>, IInitia
 
         float maxRange = node.cooldown.maxRange;
 
-        Vector3 origin = node.identity.T.position;
+        Vector3 origin = node.identity.Transform.position;
 
         HitSweep.RayData ray = new HitSweep.RayData();
 
@@ -175,7 +175,7 @@ internal sealed class WeaponHitEngine2 : SingleNodeEngine<ParticleNode>, IInitia
 
             bool isTargetLocal = TargetChecker.IsLocalTarget(targetType, resolvedId);
 
-            bool isShooterLocal = TargetChecker.IsLocalTarget(TargetType.Player, node.shield.__n9a473ef1c16fc9cb82abf491());
+            bool isShooterLocal = TargetChecker.IsLocalTarget(TargetType.Player, node.shield.GetPlayerId());
 
             // Only hits with none of the three flags set go to the target event; flagged hits fall
             // through and are recorded as self hits.
@@ -185,7 +185,7 @@ internal sealed class WeaponHitEngine2 : SingleNodeEngine<ParticleNode>, IInitia
 
                 DispatchTargetHit(hit.HitPoint, rotation, hit.HasHit, targetType, node, isTargetLocal, isShooterLocal, isNewTarget);
 
-                if (node.shield.__nda3e883583af3de2ccdbe8cd())
+                if (node.shield.IsLocalPlayer())
                 {
                     _lockedHits.Add(hit);
                 }
@@ -252,14 +252,14 @@ internal sealed class WeaponHitEngine2 : SingleNodeEngine<ParticleNode>, IInitia
 
     private void SendShot(ParticleNode node)
     {
-        _snapshot.Initialize(hitPositions.Count, node.shield.__n6ffd71016920358cb3749874(), node.position.itemDescriptor, hitPositions, hitDirections, hitIsSelf, hitSuccess, ShotStore.GetElapsedSeconds(), hitTargetTypes);
+        _snapshot.Initialize(hitPositions.Count, node.shield.GetMachineId(), node.position.itemDescriptor, hitPositions, hitDirections, hitIsSelf, hitSuccess, ShotStore.GetElapsedSeconds(), hitTargetTypes);
 
         _missesCommand.Inject(_snapshot).Execute();
     }
 
     private void DispatchTargetHit(Vector3 hitPoint, Quaternion rotation, bool hasHit, TargetType targetType, EngineNode node, bool isTargetLocal, bool isShooterLocal, bool isNewTarget)
     {
-        SpawnDescriptor hitInfo = new SpawnDescriptor(targetType, node.position.itemDescriptor, node.shield.__n0df1dc81dbbfc967afd86e54(), true, hasHit, hitPoint, rotation, Vector3.up, isTargetLocal, isShooterLocal, false, null, 0, isNewTarget, false);
+        SpawnDescriptor hitInfo = new SpawnDescriptor(targetType, node.position.itemDescriptor, node.shield.IsEnemy(), true, hasHit, hitPoint, rotation, Vector3.up, isTargetLocal, isShooterLocal, false, null, 0, isNewTarget, false);
 
         HitEvents hitEvents = node.tag;
 
@@ -284,7 +284,7 @@ internal sealed class WeaponHitEngine2 : SingleNodeEngine<ParticleNode>, IInitia
 
     private void DispatchOtherHit(ref TargetTrackingData hit, Quaternion rotation, TargetType targetType, EngineNode node, bool isFirst)
     {
-        SpawnDescriptor hitInfo = new SpawnDescriptor(targetType, node.position.itemDescriptor, node.shield.__n0df1dc81dbbfc967afd86e54(), true, false, hit.HitPoint, rotation, Vector3.up, false, false, false, null, 0, isFirst, false);
+        SpawnDescriptor hitInfo = new SpawnDescriptor(targetType, node.position.itemDescriptor, node.shield.IsEnemy(), true, false, hit.HitPoint, rotation, Vector3.up, false, false, false, null, 0, isFirst, false);
 
         HitEvents hitEvents = node.tag;
 

@@ -35,7 +35,7 @@ internal class WeaponSpreadController : Svelto.IoC.IInitialize, Svelto.Context.I
         if (node is SquadMemberNode member) {
             // Only members passing the visibility check and not carrying a TeslaRam are tracked;
             // Remove does not repeat this check, so removal tolerates untracked members.
-            if (member.Visibility.__nda3e883583af3de2ccdbe8cd() && member.Ammo.__n785079d568de05ad89d27343() != ItemCategory.TeslaRam) {
+            if (member.Visibility.IsLocalPlayer() && member.Ammo.GetItemCategory() != ItemCategory.TeslaRam) {
                 ItemDescriptor item = member.ItemHolder.itemDescriptor;
                 if (!membersByItem.TryGetValue(item, out System.Collections.Generic.Dictionary<int, SquadMemberNode> members)) {
                     members = new System.Collections.Generic.Dictionary<int, SquadMemberNode>(16);
@@ -45,7 +45,7 @@ internal class WeaponSpreadController : Svelto.IoC.IInitialize, Svelto.Context.I
                 // A member that arrives after its item was already selected must rebuild the
                 // active list, or it would not be ticked until the next item change.
                 if (item.Equals(currentItem)) {
-                    OnItemChanged(member.Visibility.__n6ffd71016920358cb3749874(), currentItem);
+                    OnItemChanged(member.Visibility.GetMachineId(), currentItem);
                 }
             }
         } else if (node is EntityNode3 entity && entity.bodyData.IsLocalPlayer()) {
@@ -71,7 +71,7 @@ internal class WeaponSpreadController : Svelto.IoC.IInitialize, Svelto.Context.I
             // The input source is read per member; it is null whenever the input entity has been
             // removed, so Tick relies on that entity being present while members are active.
             bool firing = inputSource.fire1 > 0;
-            if (member.Transform.T == null) {
+            if (member.Transform.Transform == null) {
                 continue;
             }
             UpdateAccuracy(member, firing, fireStartTime);
@@ -93,10 +93,10 @@ internal class WeaponSpreadController : Svelto.IoC.IInitialize, Svelto.Context.I
     protected void UpdateAccuracy(SquadMemberNode member, bool firing, float fireStart) {
         ClanSettings config = member.ClanSettings;
         CrosshairState component = member.Crosshair;
-        UpdateMotion(member.MotionState, member.Transform.T);
+        UpdateMotion(member.MotionState, member.Transform.Transform);
         UpdateRepeatFiring(config, component, member.Score, firing, fireStart);
         UpdateMovement(config, component, member.MotionState.GetVelocity(), member.Vitals.GetAimSpeed(), member.Vitals.IsAimEnabled());
-        float profileModifier = GetProfileModifier(member.Visibility.__n6ffd71016920358cb3749874(), config);
+        float profileModifier = GetProfileModifier(member.Visibility.GetMachineId(), config);
         // Total accuracy is the base value plus the profile modifier plus each 0..1 modifier
         // scaled by its configured weight.
         component.totalAccuracy = config.GetStiffness() + profileModifier + component.movementAccuracyModifier * config.GetMass() + component.repeatFiringModifier * config.GetTorque();

@@ -66,7 +66,7 @@ internal sealed class WeaponTargetingEngine : Svelto.IoC.IInitialize, Svelto.Con
     public void Add(Svelto.ECS.INode node) {
         if (node is ComponentNode7) {
             ComponentNode7 weapon = node as ComponentNode7;
-            int machineId = weapon.weaponConfig.__n6ffd71016920358cb3749874();
+            int machineId = weapon.weaponConfig.GetMachineId();
             WeaponTargetingEngine.TargetGroup group;
             if (!groupsByMachine.TryGetValue(machineId, out group)) {
                 group = new WeaponTargetingEngine.TargetGroup();
@@ -105,7 +105,7 @@ internal sealed class WeaponTargetingEngine : Svelto.IoC.IInitialize, Svelto.Con
     public void Remove(Svelto.ECS.INode node) {
         if (node is ComponentNode7) {
             ComponentNode7 weapon = node as ComponentNode7;
-            int machineId = weapon.weaponConfig.__n6ffd71016920358cb3749874();
+            int machineId = weapon.weaponConfig.GetMachineId();
             if (groupsByMachine.ContainsKey(machineId)) {
                 WeaponTargetingEngine.TargetGroup group = groupsByMachine[machineId];
                 ItemDescriptor item = weapon.itemHolder.itemDescriptor;
@@ -130,7 +130,7 @@ internal sealed class WeaponTargetingEngine : Svelto.IoC.IInitialize, Svelto.Con
     private void OnWeaponReady(IProgressTracker tracker, int weaponId) {
         ComponentNode7 weapon;
         if (GetNodesDB().TryQueryNode<ComponentNode7>(weaponId, out weapon)) {
-            int machineId = weapon.weaponConfig.__n6ffd71016920358cb3749874();
+            int machineId = weapon.weaponConfig.GetMachineId();
             WeaponTargetingEngine.TargetGroup group;
             if (groupsByMachine.TryGetValue(machineId, out group)) {
                 AdvanceToNextTarget(group);
@@ -144,7 +144,7 @@ internal sealed class WeaponTargetingEngine : Svelto.IoC.IInitialize, Svelto.Con
     private void OnShotGoingToBeFired(Emitter emitter, int weaponId) {
         ComponentNode7 weapon;
         if (GetNodesDB().TryQueryNode<ComponentNode7>(weaponId, out weapon)) {
-            int machineId = weapon.weaponConfig.__n6ffd71016920358cb3749874();
+            int machineId = weapon.weaponConfig.GetMachineId();
             WeaponTargetingEngine.TargetGroup group;
             if (groupsByMachine.TryGetValue(machineId, out group)) {
                 AdvanceToNextTarget(group);
@@ -158,7 +158,7 @@ internal sealed class WeaponTargetingEngine : Svelto.IoC.IInitialize, Svelto.Con
     private void OnPartEnabledChanged(int weaponId, bool isEnabled) {
         ComponentNode7 weapon;
         if (GetNodesDB().TryQueryNode<ComponentNode7>(weaponId, out weapon)) {
-            int machineId = weapon.weaponConfig.__n6ffd71016920358cb3749874();
+            int machineId = weapon.weaponConfig.GetMachineId();
             ItemDescriptor item = weapon.itemHolder.itemDescriptor;
             WeaponTargetingEngine.TargetGroup group = groupsByMachine[machineId];
             if (isEnabled) {
@@ -298,7 +298,7 @@ internal sealed class WeaponTargetingEngine : Svelto.IoC.IInitialize, Svelto.Con
     private void OnSpawned(ref SpawnPoint spawnPoint) {
         ComponentNode7 weapon;
         if (GetNodesDB().TryQueryNode<ComponentNode7>(spawnPoint.SpawnId, out weapon)) {
-            int machineId = weapon.weaponConfig.__n6ffd71016920358cb3749874();
+            int machineId = weapon.weaponConfig.GetMachineId();
             WeaponTargetingEngine.TargetGroup group;
             if (groupsByMachine.TryGetValue(machineId, out group)) {
                 AdvanceToNextTarget(group);

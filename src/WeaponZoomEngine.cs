@@ -160,9 +160,9 @@ internal sealed class WeaponZoomEngine : IInitialize, INodesEngine, IWaitForFram
 		if (node is EntityNode7)
 		{
 			EntityNode7 weaponNode = node as EntityNode7;
-			if (weaponNode.Identity.__nda3e883583af3de2ccdbe8cd())
+			if (weaponNode.Identity.IsLocalPlayer())
 			{
-				this.localPlayerId = weaponNode.Identity.__n6ffd71016920358cb3749874();
+				this.localPlayerId = weaponNode.Identity.GetMachineId();
 				// Renderers are taken once from the first local weapon node and kept for the rest
 				// of the session.
 				if (this.machineRenderers == null)
@@ -207,7 +207,7 @@ internal sealed class WeaponZoomEngine : IInitialize, INodesEngine, IWaitForFram
 		if (node is EntityNode7)
 		{
 			EntityNode7 weaponNode = node as EntityNode7;
-			if (weaponNode.Identity.__nda3e883583af3de2ccdbe8cd())
+			if (weaponNode.Identity.IsLocalPlayer())
 			{
 				this.nodesById.Remove(weaponNode.ID);
 				ItemDescriptor itemDescriptor = weaponNode.Position.itemDescriptor;

@@ -96,7 +96,7 @@ sealed class WheelEngine : SingleNodeEngine<PlayerEntityNode2>, IQueryableNodeEn
 
     void UpdateGrounding(PlayerEntityNode2 node)
     {
-        Transform wheel = node.Component02.T;
+        Transform wheel = node.Component02.Transform;
         RaycastHit hit;
         float distance = node.Component14.fullSuspensionDistance;
         // Casts along the body's down axis for the full suspension length; a miss leaves the
@@ -107,7 +107,7 @@ sealed class WheelEngine : SingleNodeEngine<PlayerEntityNode2>, IQueryableNodeEn
             distance = hit.distance;
 
         // Locally owned wheels do not take grounded from this cast.
-        if (!node.Component01.__nda3e883583af3de2ccdbe8cd())
+        if (!node.Component01.IsLocalPlayer())
             node.Component17.grounded = grounded;
         node.Component17.distanceToGround = distance;
     }
@@ -115,7 +115,7 @@ sealed class WheelEngine : SingleNodeEngine<PlayerEntityNode2>, IQueryableNodeEn
     void UpdateSteering(PlayerEntityNode2 node)
     {
         // Steering is derived from rotation only for remote, non-AI vehicles.
-        if (!node.Component01.__nce334cc92bf0cf30b76855f9() && !node.Component01.__nda3e883583af3de2ccdbe8cd())
+        if (!node.Component01.__nce334cc92bf0cf30b76855f9() && !node.Component01.IsLocalPlayer())
             ComputeSteeringAngle(node);
     }
 
@@ -143,7 +143,7 @@ sealed class WheelEngine : SingleNodeEngine<PlayerEntityNode2>, IQueryableNodeEn
 
     void UpdateWheelSpeed(PlayerEntityNode2 node, float deltaTime)
     {
-        Transform wheel = node.Component02.T;
+        Transform wheel = node.Component02.Transform;
         float speed = 0f;
         node.Component08.prevSpeed = node.Component10.wheelSpeed;
 
@@ -181,7 +181,7 @@ sealed class WheelEngine : SingleNodeEngine<PlayerEntityNode2>, IQueryableNodeEn
 
     void UpdateWheelVisuals(PlayerEntityNode2 node, float deltaTime)
     {
-        Transform wheel = node.Component02.T;
+        Transform wheel = node.Component02.Transform;
         float distanceToGround = Mathf.Clamp(node.Component17.distanceToGround, 0f, node.Component14.fullSuspensionDistance);
 
         Transform suspension = node.Component09.suspensionTransform;

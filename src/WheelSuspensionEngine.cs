@@ -111,7 +111,7 @@ internal sealed class WheelSuspensionEngine : SingleNodeEngine<CharacterNode>, I
             float frontDistance;
             float rearDistance;
             InventoryData2 suspension;
-            Transform wheelTransform = wheel.PositionComponent.T;
+            Transform wheelTransform = wheel.PositionComponent.Transform;
             up = wheelTransform.up;
             float offset = state.raycastOffset;
             Vector3 forwardOffset = wheelTransform.forward * offset;
@@ -165,7 +165,7 @@ internal sealed class WheelSuspensionEngine : SingleNodeEngine<CharacterNode>, I
 
         private void UpdateSpeed(CharacterNode wheel, float deltaTime)
         {
-            Transform wheelTransform = wheel.PositionComponent.T;
+            Transform wheelTransform = wheel.PositionComponent.Transform;
             // Speed is the position change over one fixed step, projected onto the rigidbody's
             // forward axis, so reversing gives a negative value.
             Vector3 velocity = (wheelTransform.position - wheel.EffectComponent.prevPosition) / deltaTime;

@@ -141,7 +141,7 @@ internal sealed class WorldSwitchInputComponent : ComponentBase4, Svelto.ES.Lega
 		}
 		if (a is PrimaryAxisInput)
 		{
-			AddPrimaryAxisHandler(((PrimaryAxisInput)a).__n6d311c84f94393d05095272c);
+			AddPrimaryAxisHandler(((PrimaryAxisInput)a).OnTDMGamemodeRequest);
 		}
 	}
 
@@ -185,7 +185,7 @@ internal sealed class WorldSwitchInputComponent : ComponentBase4, Svelto.ES.Lega
 		}
 		if (a is PrimaryAxisInput)
 		{
-			RemovePrimaryAxisHandler(((PrimaryAxisInput)a).__n6d311c84f94393d05095272c);
+			RemovePrimaryAxisHandler(((PrimaryAxisInput)a).OnTDMGamemodeRequest);
 		}
 	}
 

@@ -65,7 +65,7 @@ internal sealed class ParentSwitchEngine : Svelto.ECS.SingleNodeEngine<EntityNod
             for (i = 0; i < nodes.Count; i++) {
                 EntityNode2 node;
                 node = nodes[i];
-                if (((UnityEngine.Component)node.Weapon.T).gameObject.activeInHierarchy) {
+                if (((UnityEngine.Component)node.Weapon.Transform).gameObject.activeInHierarchy) {
                     if (activeCount == 0) {
                         firstActive = node;
                     }
