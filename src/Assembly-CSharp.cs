@@ -109,8 +109,8 @@ internal sealed class FriendNotificationHandler : Svelto.IoC.IInitialize, Svelto
         }
 
         this.eventDispatcher = this.SocialServiceFactory.CreateEventDispatcher();
-        this.eventDispatcher.RegisterConnectedListener(new System.Action(this.OnChatConnected));
-        this.eventDispatcher.RegisterDisconnectedListener(new System.Action(this.OnChatDisconnected));
+        this.eventDispatcher.AddLoaded(new System.Action(this.OnChatConnected));
+        this.eventDispatcher.AddUnloaded(new System.Action(this.OnChatDisconnected));
         this.eventDispatcher.Subscribe<InviteAcceptedEvent, string, InviteResult>(new System.Action<string, InviteResult>(this.OnInviteAccepted), null);
         // The status argument is ignored; every decline produces the same message with the
         // player's name.

@@ -16,11 +16,11 @@ internal sealed class ClanRewardPresenter
 
     public void BindRewardScreen(ClanSeasonRewardScreenView view, ClanSeasonData data)
     {
-        PlayerViewEntry entry = this.ComponentFactory.__n165aa7fe7646c02ca18f9d0f(GUIComponentType.Button, null, view.confirmButton, false);
+        PlayerViewEntry entry = this.ComponentFactory.BuildComponent(GUIComponentType.Button, null, view.confirmButton, false);
         entry.component.SetViewName(ClanSeasonRewardScreenComponentNames.CONFIRM_BUTTON_NAME);
         // The name is assigned before this second call, for each component.
         entry.component.Activate();
-        entry = this.ComponentFactory.__n165aa7fe7646c02ca18f9d0f(GUIComponentType.Image, data, view.clanAvatar, false);
+        entry = this.ComponentFactory.BuildComponent(GUIComponentType.Image, data, view.clanAvatar, false);
         entry.component.SetViewName(ClanSeasonRewardScreenComponentNames.CLAN_AVATAR_NAME);
         entry.component.Activate();
         (entry.component as ImageComponentPresenter).SetImageIndex(2);
@@ -36,7 +36,7 @@ internal sealed class ClanRewardPresenter
 
     private void BindTextLabel(GameObject target, ClanSeasonData data, int dataIndex, string componentName)
     {
-        PlayerViewEntry entry = this.ComponentFactory.__n165aa7fe7646c02ca18f9d0f(GUIComponentType.TextLabel, data, target, false);
+        PlayerViewEntry entry = this.ComponentFactory.BuildComponent(GUIComponentType.TextLabel, data, target, false);
         entry.component.SetViewName(componentName);
         entry.component.Activate();
         (entry.component as TextLabelComponentController).SetDataIndex(dataIndex);

@@ -59,7 +59,7 @@ internal sealed class CustomGameOptionsBuilder
     private void AddTickBoxOption(CustomGameScreen screen, BrawlInfo data, GameOptionKeys.OptionEnum option, string localizationKey)
     {
         string optionName = option.ToString();
-        PlayerViewEntry entry = Factory.__n165aa7fe7646c02ca18f9d0f(GUIComponentType.TickBox, data, screen.TemplateOptionsTickBox, true);
+        PlayerViewEntry entry = Factory.BuildComponent(GUIComponentType.TickBox, data, screen.TemplateOptionsTickBox, true);
         entry.component.SetViewName(optionName);
         entry.component.Activate();
         entry.view.ReparentOnly(screen.OptionsListGrid.transform);
@@ -71,7 +71,7 @@ internal sealed class CustomGameOptionsBuilder
     private void AddSliderOption(CustomGameScreen screen, BrawlInfo data, GameOptionKeys.OptionEnum option, string localizationKey)
     {
         string optionName = option.ToString();
-        PlayerViewEntry entry = Factory.__n165aa7fe7646c02ca18f9d0f(GUIComponentType.Slider, data, screen.TemplateOptionsSlider, true);
+        PlayerViewEntry entry = Factory.BuildComponent(GUIComponentType.Slider, data, screen.TemplateOptionsSlider, true);
         entry.component.SetViewName(optionName);
         entry.component.Activate();
         entry.view.ReparentOnly(screen.OptionsListGrid.transform);
@@ -81,7 +81,7 @@ internal sealed class CustomGameOptionsBuilder
         (entry.component as SliderComponent).jcu((int)option);
         // The slider's value label is a separate text component built on the label object inside
         // the slider row, without reparenting.
-        entry = Factory.__n165aa7fe7646c02ca18f9d0f(GUIComponentType.TextLabel, data, labels.ValueLabel.gameObject, false);
+        entry = Factory.BuildComponent(GUIComponentType.TextLabel, data, labels.ValueLabel.gameObject, false);
         // Name is the option name plus a fixed suffix, keeping it distinct from the slider's own
         // name.
         string labelName = optionName + StringLookup.Lookup(1458708828);

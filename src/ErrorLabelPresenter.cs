@@ -6,7 +6,7 @@ internal sealed class ErrorLabelPresenter {
     /// template's parent.
     /// </summary>
     public void ShowErrorLabel(Mothership.CreateClanView view) {
-        PlayerViewEntry entry = LabelFactory.__n165aa7fe7646c02ca18f9d0f(Robocraft.GUI.GUIComponentType.TextLabel, null, view.errorLabelTemplate, true);
+        PlayerViewEntry entry = LabelFactory.BuildComponent(Robocraft.GUI.GUIComponentType.TextLabel, null, view.errorLabelTemplate, true);
         entry.component.SetViewName(StringLookup.Lookup(1458708324));
         entry.component.Activate();
         entry.view.ReparentOnly(view.errorLabelTemplate.transform.parent);

@@ -44,19 +44,11 @@ internal interface EventDispatcher4 : IDisposable
 
 	void AddOnLocalProfileUpdated<TListener, TData1, TData2>(Action<TData1, TData2> onEvent, Action<Exception> onError = null) where TListener : IClanEventHandlerTyped<TData1, TData2> { Subscribe<TListener, TData1, TData2>(onEvent, onError); }
 
-	void __n0ac201025f88c9edc1e6ad3f(Action listener) { AddLoaded(listener); }
 
-	void RegisterConnectedListener(Action listener) { AddLoaded(listener); }
 
-	void SubscribeToReconnect(Action listener) { AddLoaded(listener); }
 
-	void __n9745ad6276f0c0ff12c13780(Action listener) { AddUnloaded(listener); }
 
-	void RegisterDisconnectedListener(Action listener) { AddUnloaded(listener); }
 
-	void SetOnClosed(Action listener) { AddUnloaded(listener); }
 
-	void StartListening() { RaiseLoaded(); }
 
-	void StopListening() { RaiseUnloaded(); }
 }

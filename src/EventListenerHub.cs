@@ -25,7 +25,7 @@ internal abstract class EventListenerHub
         {
             var dispatcher = enumerator.Current;
 
-            dispatcher.StopListening();
+            dispatcher.RaiseUnloaded();
         }
     }
 
@@ -37,7 +37,7 @@ internal abstract class EventListenerHub
         {
             var dispatcher = enumerator.Current;
 
-            dispatcher.StartListening();
+            dispatcher.RaiseLoaded();
         }
     }
 

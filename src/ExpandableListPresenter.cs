@@ -660,7 +660,7 @@ internal sealed class PlatoonInviteItemFactory : IListSelectionHandler
         invitablePlayerItemPresenter.BindView(invitablePlayerItemView);
         invitablePlayerItemView.SetPresenter(invitablePlayerItemPresenter);
         // The invite button is wrapped as a GUI button component, and then only its parent is set.
-        PlayerViewEntry entry = ViewFactory.__n165aa7fe7646c02ca18f9d0f(Robocraft.GUI.GUIComponentType.Button, null, invitablePlayerItemView.inviteButton, false);
+        PlayerViewEntry entry = ViewFactory.BuildComponent(Robocraft.GUI.GUIComponentType.Button, null, invitablePlayerItemView.inviteButton, false);
         entry.component.SetViewName(StringLookup.Lookup(1458715776));
         entry.component.Activate();
         entry.view.ReparentOnly(invitablePlayerItemView.inviteButton.transform.parent);

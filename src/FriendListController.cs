@@ -56,13 +56,13 @@ internal sealed class FriendListController : IGameObjectReceiver
 
     private void BuildFriendList(FriendListView view, FriendListModel model, FriendFilterState filter)
     {
-        PlayerViewEntry entry = Factory.__n165aa7fe7646c02ca18f9d0f(GUIComponentType.Button, null, view.AddFriendButton, true);
+        PlayerViewEntry entry = Factory.BuildComponent(GUIComponentType.Button, null, view.AddFriendButton, true);
         entry.component.SetViewName(StringLookup.Lookup(1458711489));
         entry.component.Activate();
         entry.view.ReparentOnly(view.gameObject.transform);
         // The list is wired to templates, header data and anchor before the final call, which runs
         // only after setup.
-        entry = Factory.__ncedecbb53f7c6d23dea436e1(FriendListViewInitializer.viewKey, model, view.FriendListTemplate, true);
+        entry = Factory.BuildCustomComponent(FriendListViewInitializer.viewKey, model, view.FriendListTemplate, true);
         entry.component.SetViewName(StringLookup.Lookup(1458711938));
         (entry.view as GenericListComponentView).SetListItemTemplate(view.FriendListItemTemplate.name, view.FriendListItemTemplate);
         (entry.view as GenericExpandeableListComponentView).SetListItemHeader(view.FriendListHeaderItemTemplate, view.FriendListHeaderItemTemplate.name);

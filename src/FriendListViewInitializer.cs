@@ -26,7 +26,7 @@ internal sealed class FriendListViewInitializer : IInitialize
 
 	void IInitialize.OnDependenciesInjected()
 	{
-		ViewRegistry.__n5029fa9f82ff56ed1e1eece2(viewKey, typeof(FriendListComponentView), typeof(ListItemClickHandler));
+		ViewRegistry.RegisterCustomComponent(viewKey, typeof(FriendListComponentView), typeof(ListItemClickHandler));
 	}
 
 	/// <summary>

@@ -15,15 +15,9 @@ internal interface GuiComponentFactory
 
     void RegisterCustomComponent(string name, Type viewType, Type presenterType);
 
-    PlayerViewEntry __n165aa7fe7646c02ca18f9d0f(GUIComponentType componentType, BrawlInfo data, GameObject prefab, bool instantiate) { return BuildComponent(componentType, data, prefab, instantiate); }
 
-    PlayerViewEntry CreateComponent(GUIComponentType componentType, BrawlInfo data, GameObject prefab, bool instantiate) { return BuildComponent(componentType, data, prefab, instantiate); }
 
-    PlayerViewEntry CreateAndInjectEntityDescriptor(GUIComponentType componentType, BrawlInfo data, GameObject prefab, bool instantiate) { return BuildComponent(componentType, data, prefab, instantiate); }
 
-    PlayerViewEntry __ncedecbb53f7c6d23dea436e1(string name, BrawlInfo data, GameObject prefab, bool instantiate) { return BuildCustomComponent(name, data, prefab, instantiate); }
 
-    void RegisterView(string name, Type viewType, Type presenterType) { RegisterCustomComponent(name, viewType, presenterType); }
 
-    void __n5029fa9f82ff56ed1e1eece2(string name, Type viewType, Type presenterType) { RegisterCustomComponent(name, viewType, presenterType); }
 }

@@ -31,14 +31,14 @@ internal sealed class ClanInvitesViewBinder {
 	}
 
 	private void BuildDeclineAllButton(ClanInvitesView view) {
-		PlayerViewEntry button = ComponentFactory.__n165aa7fe7646c02ca18f9d0f(GUIComponentType.Button, null, view.DeclineAllButtonTemplate, true);
+		PlayerViewEntry button = ComponentFactory.BuildComponent(GUIComponentType.Button, null, view.DeclineAllButtonTemplate, true);
 		button.component.SetViewName(StringLookup.Lookup(1458705475));
 		button.component.Activate();
 		button.view.ReparentOnly(view.gameObject.transform);
 	}
 
 	private void BuildInviteesList(ClanInvitesView view, BrawlInfo listData, BrawlInfo headerData) {
-		PlayerViewEntry list = ComponentFactory.__ncedecbb53f7c6d23dea436e1(StringLookup.Lookup(1458705869), listData, view.InviteesListTemplate, true);
+		PlayerViewEntry list = ComponentFactory.BuildCustomComponent(StringLookup.Lookup(1458705869), listData, view.InviteesListTemplate, true);
 		list.component.SetViewName(StringLookup.Lookup(1458706354));
 		(list.view as GenericExpandeableListComponentView).SetListItemTemplate(view.InviteesListItemTemplate.name, view.InviteesListItemTemplate);
 		(list.view as GenericExpandeableListComponentView).SetListItemHeader(view.InviteesListHeaderItemTemplate, view.InviteesListHeaderItemTemplate.name);

@@ -13,7 +13,7 @@ internal sealed class NumberLabelPresenter
 
 	public void ShowNumber(NotificationsBoxView notificationsBoxView, BrawlInfo tag, int index)
 	{
-		PlayerViewEntry guicomponent = this.GuiFactory.CreateComponent(GUIComponentType.TextLabel, tag, notificationsBoxView.numberLabelTemplate, true);
+		PlayerViewEntry guicomponent = this.GuiFactory.BuildComponent(GUIComponentType.TextLabel, tag, notificationsBoxView.numberLabelTemplate, true);
 		((TextLabelComponentController)guicomponent.controller).SetDataIndex(index);
 		guicomponent.controller.SetViewName(StringLookup.Lookup(1458716722));
 		guicomponent.controller.Activate();

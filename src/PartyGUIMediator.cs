@@ -55,8 +55,8 @@ internal sealed class PartyGUIMediator : IWaitForFrameworkDestruction, IWaitForF
         // Listeners are registered on this client and released together when it is disposed on
         // framework destruction.
         _xmppClient = PartyServices.__na1d1fe3943a90a49972f5909();
-        _xmppClient.__n0ac201025f88c9edc1e6ad3f(GetCurrentParty);
-        _xmppClient.__n9745ad6276f0c0ff12c13780(() => ShowNotInParty());
+        _xmppClient.AddLoaded(GetCurrentParty);
+        _xmppClient.AddUnloaded(() => ShowNotInParty());
         _xmppClient.__n3c0055bd5203565188957e7c<InviteReceivedEvent, InviteRequestResponse>(HandlePartyInviteReceived, null);
         _xmppClient.__n3c0055bd5203565188957e7c<RequestDeclinedEvent, string>((string inviter) => {
                                                                                   ResetInviteMessage();

@@ -289,7 +289,7 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 				// Subscribed only after the queue request succeeds, so a battle start can only be
 				// handled for a queue that was actually joined.
 				_queueListener.Subscribe<IRoomListHandler, SessionEvent>(OnBattleStarting, OnBattleStartFailed);
-				_queueListener.SetOnClosed(OnQueueClosed);
+				_queueListener.AddUnloaded(OnQueueClosed);
 				if (Ready != null)
 				{
 						Ready();

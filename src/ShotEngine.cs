@@ -378,11 +378,11 @@ internal sealed class ShotEngine : SingleNodeEngine<ClientEntityNode>, IInitiali
                 // it and cancels firing.
                 if (b.Equals(shotNode.ItemHolder.itemDescriptor))
                 {
-                    events.GetSelected().Dispatch(ref nodeId);
+                    events.GetOnStart().Dispatch(ref nodeId);
                 }
                 else
                 {
-                    events.GetDeselected().Dispatch(ref nodeId);
+                    events.GetOnStop().Dispatch(ref nodeId);
                     AmmoContainer targeting = shotNode.AmmoContainer;
                     targeting.SetAiming(false);
                     if (targeting.GetColliders().Count > 0)

@@ -74,7 +74,7 @@ internal sealed class TargetDetectionEngine : INodesEngine, IQueryableNodeEngine
 		this.ReleaseTarget(capturePointNode, collision.collider);
 		MachineEvents machineEvents = capturePointNode.Visibility;
 		int nodeId = capturePointNode.ID;
-		machineEvents.__nfe0665d793acd1f5c06b5cc6().Dispatch(ref nodeId);
+		machineEvents.GetOnStop().Dispatch(ref nodeId);
 	}
 
 	private void OnTriggerEnter(ICollisionEvents sender, Collider collider)
@@ -99,7 +99,7 @@ internal sealed class TargetDetectionEngine : INodesEngine, IQueryableNodeEngine
 		this.ReleaseTarget(capturePointNode, collider);
 		MachineEvents machineEvents = capturePointNode.Visibility;
 		int nodeId = capturePointNode.ID;
-		machineEvents.__n313e3d1dd29f6dac51c2ceb9().Dispatch(ref nodeId);
+		machineEvents.GetOnReset().Dispatch(ref nodeId);
 	}
 
 	private void TryAcquireTarget(CapturePointNode node, Collider collider, Vector3 hitPoint)

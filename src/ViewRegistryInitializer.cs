@@ -15,8 +15,8 @@ internal sealed class ViewRegistryInitializer : IInitialize
     void IInitialize.OnDependenciesInjected()
     {
         // Each key maps one view type to the adapter or controller type that drives it.
-        ViewRegistry.RegisterView(StringLookup.Lookup(1458705907), typeof(Robocraft.GUI.ClanSearchListComponentView), typeof(ClanSearchListAdapter));
-        ViewRegistry.RegisterView(StringLookup.Lookup(1458705894), typeof(Robocraft.GUI.ClanPlayersListComponentView), typeof(ClanPlayersListController));
-        ViewRegistry.RegisterView(StringLookup.Lookup(1458705869), typeof(Robocraft.GUI.GenericExpandeableListComponentView), typeof(ListItemButtonHandler));
+        ViewRegistry.RegisterCustomComponent(StringLookup.Lookup(1458705907), typeof(Robocraft.GUI.ClanSearchListComponentView), typeof(ClanSearchListAdapter));
+        ViewRegistry.RegisterCustomComponent(StringLookup.Lookup(1458705894), typeof(Robocraft.GUI.ClanPlayersListComponentView), typeof(ClanPlayersListController));
+        ViewRegistry.RegisterCustomComponent(StringLookup.Lookup(1458705869), typeof(Robocraft.GUI.GenericExpandeableListComponentView), typeof(ListItemButtonHandler));
     }
 }

@@ -66,10 +66,10 @@ sealed class WeaponFiredEngine : INodesEngine, IWaitForFrameworkDestruction
             hitEvents.hitEqualizer.subscribers += ShowEqualizerHit;
 
             var machineEvents = machineNode.weapons;
-            machineEvents.DestroyedEvent().subscribers += HideEnvironmentHit;
-            machineEvents.RemovedEvent().subscribers += HideEnvironmentHit;
-            machineEvents.ExtendedEvent().subscribers += ExtendWeapon;
-            machineEvents.RetractedEvent().subscribers += RetractWeapon;
+            machineEvents.GetOnStart().subscribers += HideEnvironmentHit;
+            machineEvents.GetOnStop().subscribers += HideEnvironmentHit;
+            machineEvents.GetOnHit().subscribers += ExtendWeapon;
+            machineEvents.GetOnReset().subscribers += RetractWeapon;
 
             // Machines that start extended get the extend animation and audio at once, without
             // waiting for an extended event.
@@ -99,10 +99,10 @@ sealed class WeaponFiredEngine : INodesEngine, IWaitForFrameworkDestruction
             hitEvents.hitEqualizer.subscribers -= ShowEqualizerHit;
 
             var machineEvents = machineNode.weapons;
-            machineEvents.DestroyedEvent().subscribers -= HideEnvironmentHit;
-            machineEvents.RemovedEvent().subscribers -= HideEnvironmentHit;
-            machineEvents.ExtendedEvent().subscribers -= ExtendWeapon;
-            machineEvents.RetractedEvent().subscribers -= RetractWeapon;
+            machineEvents.GetOnStart().subscribers -= HideEnvironmentHit;
+            machineEvents.GetOnStop().subscribers -= HideEnvironmentHit;
+            machineEvents.GetOnHit().subscribers -= ExtendWeapon;
+            machineEvents.GetOnReset().subscribers -= RetractWeapon;
         }
         else if (node is StunnableNode)
         {
@@ -262,25 +262,25 @@ sealed class WeaponFiredEngine : INodesEngine, IWaitForFrameworkDestruction
 
         Fabric.EventManager.Instance.PostEvent(machine.targeting.GetRetractedLoopEvent(), Fabric.EventAction.StopSound, null, machine.identity.GetGameObject());
         Fabric.EventManager.Instance.PostEvent(machine.damage.GetExtendedLoopEvent(), Fabric.EventAction.PlaySound, null, machine.identity.GetGameObject());
-        Fabric.EventManager.Instance.PostEvent(machineEvents.GetAudioEvent(), Fabric.EventAction.PlaySound, null, machine.identity.GetGameObject());
+        Fabric.EventManager.Instance.PostEvent(machineEvents.GetClipName(), Fabric.EventAction.PlaySound, null, machine.identity.GetGameObject());
 
-        machineEvents.SetExtended(true);
+        machineEvents.SetIsActive(true);
     }
 
     void RetractWeapon(MachineEvents machineEvents, int machineId)
     {
         // Retract does nothing unless the weapon is extended, so repeated retract events do not
         // reverse the animation or restart the loops.
-        if (machineEvents.IsExtended())
+        if (machineEvents.GetIsActive())
         {
             var machine = _cachedMachines[machineId];
             PlayWeaponAnimation(machineEvents, machineId, machineEvents.GetAnimation(), false);
 
             Fabric.EventManager.Instance.PostEvent(machine.damage.GetExtendedLoopEvent(), Fabric.EventAction.StopSound, null, machine.identity.GetGameObject());
-            Fabric.EventManager.Instance.PostEvent(machineEvents.GetAudioEvent(), Fabric.EventAction.StopSound, null, machine.identity.GetGameObject());
+            Fabric.EventManager.Instance.PostEvent(machineEvents.GetClipName(), Fabric.EventAction.StopSound, null, machine.identity.GetGameObject());
             Fabric.EventManager.Instance.PostEvent(machine.targeting.GetRetractedLoopEvent(), Fabric.EventAction.PlaySound, null, machine.identity.GetGameObject());
 
-            machineEvents.SetExtended(false);
+            machineEvents.SetIsActive(false);
         }
     }
 
