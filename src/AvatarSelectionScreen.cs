@@ -69,7 +69,7 @@ internal sealed class AvatarSelectionScreen : IHudState, Svelto.ES.Legacy.ICompo
 		TextureScale.Bilinear(image, 100, 100);
 		IUploadPayload request = RequestFactory.Create<IUploadPayload>();
 		request.Inject(image.EncodeToJPG());
-		request.SetAnswer(new ServiceAnswer(() => Save(new FlagCountMessage(true, 0)), ErrorReporter.ShowError)).Execute();
+		request.SetAnswer(new ServiceAnswer(() => Save(new FlagCountMessage(true, 0)), ErrorReporter.pdf)).Execute();
 	}
 
 	private void Save(FlagCountMessage avatar)
@@ -78,10 +78,10 @@ internal sealed class AvatarSelectionScreen : IHudState, Svelto.ES.Legacy.ICompo
 		request.Inject(avatar);
 		request.SetAnswer(new ServiceAnswer(delegate
 		{
-			((IServiceRequestFactory)SocialRequests).Create<IPurchaseOperation>().SetAnswer(new ServiceAnswer(delegate { }, ErrorReporter.ShowError)).Execute();
+			((IServiceRequestFactory)SocialRequests).Create<IPurchaseOperation>().SetAnswer(new ServiceAnswer(delegate { }, ErrorReporter.pdf)).Execute();
 			LocalAvatar.OnAnswerReceived(avatar);
 			Screens.HideCurrentScreen(true);
-		}, ErrorReporter.ShowError)).Execute();
+		}, ErrorReporter.pdf)).Execute();
 	}
 
 	public GuiScreens GetGuiScreen()

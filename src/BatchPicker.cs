@@ -34,7 +34,7 @@ internal sealed class BatchPicker
         if (loadEnvironmentTask.succeeded)
             environmentDictionary = loadEnvironmentTask.result;
         else
-            ErrorReporter.ReportTaskError(loadEnvironmentTask.behaviour);
+            ErrorReporter.pdf(loadEnvironmentTask.behaviour);
 
         var loadAllEnvironmentsTask = new TaskService<JsonByteArrayList>(this._factory.Create<ManifestService>());
         yield return loadAllEnvironmentsTask;
@@ -54,7 +54,7 @@ internal sealed class BatchPicker
             }
         }
         else
-            ErrorReporter.ReportTaskError(loadAllEnvironmentsTask.behaviour);
+            ErrorReporter.pdf(loadAllEnvironmentsTask.behaviour);
     }
 
     /// <summary>

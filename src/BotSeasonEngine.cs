@@ -239,7 +239,7 @@ internal sealed class BotSeasonEngine : INodesEngine, IWaitForFrameworkDestructi
     private void OnRequestFailed(ServiceBehaviour behaviour)
     {
         DialogOptions dialogueParams = new DialogOptions(behaviour.errorTitle, behaviour.errorBody, behaviour.mainText, behaviour.alternativeText, new Action(this.OnDialogMainAction), new Action(this.OnDialogAlternativeAction));
-        ErrorReporter.ShowErrorDialog(dialogueParams, null, true);
+        ErrorReporter.pdg(dialogueParams, null, true);
     }
 
     private void OnTasksComplete()

@@ -58,7 +58,7 @@ internal sealed class BrawlEntryCommand : ICommand
 		}
 		else
 		{
-			ErrorReporter.ShowServiceError(task.behaviour);
+			ErrorReporter.pdf(task.behaviour);
 		}
 	}
 }

@@ -66,7 +66,7 @@ internal sealed class BrawlEntryFlowCommand : ICommand
 	private void OnVersionCheckFailed(ServiceBehaviour serviceBehaviour)
 	{
 		this.LoadingScreen.Hide(StringLookup.Lookup(1458712380));
-		ErrorReporter.ShowDialog(new DialogOptions(serviceBehaviour.errorTitle, serviceBehaviour.errorBody), null, true);
+		ErrorReporter.pdg(new DialogOptions(serviceBehaviour.errorTitle, serviceBehaviour.errorBody), null, true);
 	}
 
 	/// <summary>
@@ -94,7 +94,7 @@ internal sealed class BrawlEntryFlowCommand : ICommand
 	private void OnValidationFailed(ServiceBehaviour serviceBehaviour)
 	{
 		this.LoadingScreen.Hide(StringLookup.Lookup(1458726682));
-		ErrorReporter.ShowDialog(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458726425)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458727329))), null, true);
+		ErrorReporter.pdg(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458726425)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458727329))), null, true);
 		Console.Log(StringLookup.Lookup(1458727421));
 	}
 
@@ -135,7 +135,7 @@ internal sealed class BrawlEntryFlowCommand : ICommand
 		string firstButtonText = StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458748550));
 		string secondButtonText = StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458726470));
 		// The first button only logs the dismissal; the second opens the brawl details screen.
-		ErrorReporter.ShowDialog(new DialogOptions(title, body, firstButtonText, secondButtonText, new Action(BrawlEntryFlowCommand.LogDialogDismissed), new Action(this.ShowBrawlDetails)), null, true);
+		ErrorReporter.pdg(new DialogOptions(title, body, firstButtonText, secondButtonText, new Action(BrawlEntryFlowCommand.LogDialogDismissed), new Action(this.ShowBrawlDetails)), null, true);
 	}
 
 	/// <summary>

@@ -148,7 +148,7 @@ internal sealed class BrawlLockController : IWaitForFrameworkDestruction, IIniti
 		string localisedString = Localization.Get("generic_retry", true);
 		string localisedString2 = Localization.Get("generic_cancel", true);
 		Action main = new Action(this.RetryUnlockCheck);
-		ErrorReporter.Report(new DialogOptions(errorTitle, errorBody, localisedString, localisedString2, main, new Action(BrawlLockController.OnUnlockCheckCancelled)), null, true);
+		ErrorReporter.pdg(new DialogOptions(errorTitle, errorBody, localisedString, localisedString2, main, new Action(BrawlLockController.OnUnlockCheckCancelled)), null, true);
 	}
 
 	private void UpdateLockState()

@@ -121,7 +121,7 @@ internal sealed class ClanNotificationsPresenter : NotificationsBoxPresenter, IW
 	private void OnServiceError(ServiceBehaviour behaviour)
 	{
 		DialogOptions options = new DialogOptions(behaviour.errorTitle, behaviour.errorBody, Localization.Get(StringLookup.Lookup(1458748550), true));
-		ErrorReporter.ShowError(options, null, true);
+		ErrorReporter.pdg(options, null, true);
 	}
 
 	private void LoadInvites()

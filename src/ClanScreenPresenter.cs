@@ -364,7 +364,7 @@ internal sealed class ClanScreenPresenter : IInitialize, IClanScreenController
 		// LoadClanRoutine shows, so that one is not hidden.
 		this.ProgressTracker.Hide(StringLookup.Lookup(1458702417));
 		string tryAgainText = "generic_retry";
-		ErrorReporter.Report(new DialogOptions(behaviour.errorTitle, behaviour.errorBody, tryAgainText, behaviour.alternativeText, delegate()
+		ErrorReporter.pdg(new DialogOptions(behaviour.errorTitle, behaviour.errorBody, tryAgainText, behaviour.alternativeText, delegate()
 		{
 			this.ProgressTracker.Show(StringLookup.Lookup(1458702417), false);
 			behaviour.MainBehaviour();

@@ -142,7 +142,7 @@ internal abstract class ClientStatusReporter : IWaitForFrameworkDestruction
     protected void SendRequest(Action<RosterList> answerAction)
     {
         // Errors only go to ErrorReporter, so a failed request leaves the previous file in place.
-        ServiceRequestFactory.Create<ClanDataRequest2>().SetAnswer(new ServiceAnswer<RosterList>(answerAction, (b) => ErrorReporter.Report(b))).Execute();
+        ServiceRequestFactory.Create<ClanDataRequest2>().SetAnswer(new ServiceAnswer<RosterList>(answerAction, (b) => ErrorReporter.pdf(b))).Execute();
     }
 
     void SecondChanceCrashReport()

@@ -117,7 +117,7 @@ sealed class CommandRouter
     void RequestPermissions(Action<ClanFlags> onComplete)
     {
         ServiceRequest request = RequestFactory.Create<ServiceRequest>();
-        request.SetAnswer(new ServiceAnswer<ClanFlags>(onComplete, ErrorReporter.ShowServiceError)).Execute();
+        request.SetAnswer(new ServiceAnswer<ClanFlags>(onComplete, ErrorReporter.pdf)).Execute();
     }
 
     void PrintCommandList(ClanFlags flags)

@@ -78,7 +78,7 @@ internal sealed class CubeTypeRegistry2 : CubeCatalog
     }
         private void getCubeCloneListFailure( ServiceBehaviour behaviour )
         {
-            ErrorReporter.HandleError( behaviour );
+            ErrorReporter.pdf( behaviour );
         }
         /// <summary>
         /// Known IDs get their stats from the definition; unknown IDs with a nonzero source become

@@ -256,7 +256,7 @@ internal sealed class CustomGamePartyPresenter : IInitialize, IWaitForFrameworkI
 		if (!snapshotTask.succeeded)
 		{
 			// On failure the error is shown and the panel keeps its previous state.
-			ErrorReporter.ShowError(snapshotTask.behaviour);
+			ErrorReporter.pdf(snapshotTask.behaviour);
 			yield break;
 		}
 
@@ -457,11 +457,11 @@ internal sealed class CustomGamePartyPresenter : IInitialize, IWaitForFrameworkI
 
 		if (!snapshotTask.succeeded)
 		{
-			ErrorReporter.ShowError(snapshotTask.behaviour);
+			ErrorReporter.pdf(snapshotTask.behaviour);
 		}
 		else if (snapshotTask.result.session.roomName != Authentication.User.Instance().Username)
 		{
-			ErrorReporter.ShowDialog(new DialogOptions(
+			ErrorReporter.pdg(new DialogOptions(
 				StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458714789)),
 				StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458714878)),
 				StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458748550))), null, true);
@@ -489,7 +489,7 @@ internal sealed class CustomGamePartyPresenter : IInitialize, IWaitForFrameworkI
 		// show nothing.
 		if (switchTask.result == RoomResponse.SlotOccupied)
 		{
-			ErrorReporter.ShowDialog(new DialogOptions(
+			ErrorReporter.pdg(new DialogOptions(
 				StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458714007)),
 				StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458714085)),
 				StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458748550))), null, true);
@@ -497,7 +497,7 @@ internal sealed class CustomGamePartyPresenter : IInitialize, IWaitForFrameworkI
 		if (switchTask.result == RoomResponse.SessionNotFound || switchTask.result == RoomResponse.Error
 			|| switchTask.result == RoomResponse.InvalidSlot || switchTask.result == RoomResponse.NotLeader)
 		{
-			ErrorReporter.ShowDialog(new DialogOptions(
+			ErrorReporter.pdg(new DialogOptions(
 				StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458713904)),
 				StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458713864)),
 				StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458748550))), null, true);
@@ -518,7 +518,7 @@ internal sealed class CustomGamePartyPresenter : IInitialize, IWaitForFrameworkI
 		BusyIndicator.Hide(StringLookup.Lookup(1458714347));
 		if (!kickTask.succeeded)
 		{
-			ErrorReporter.ShowError(kickTask.behaviour);
+			ErrorReporter.pdf(kickTask.behaviour);
 		}
 		else
 		{
@@ -531,13 +531,13 @@ internal sealed class CustomGamePartyPresenter : IInitialize, IWaitForFrameworkI
 					Fabric.EventManager.Instance.PostEvent(AudioFabricEvent.StringEvents[140], Fabric.EventAction.PlaySound, null, _view.gameObject);
 					break;
 				case KickResult.UserIsNotSessionLeader:
-					ErrorReporter.ShowDialog(new DialogOptions(
+					ErrorReporter.pdg(new DialogOptions(
 						StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458713288)),
 						StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458714238)),
 						StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458748550))), null, true);
 					break;
 				case KickResult.SessionNoLongerExists:
-					ErrorReporter.ShowDialog(new DialogOptions(
+					ErrorReporter.pdg(new DialogOptions(
 						StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458713288)),
 						StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458714189)),
 						StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458748550))), null, true);
@@ -602,7 +602,7 @@ internal sealed class CustomGamePartyPresenter : IInitialize, IWaitForFrameworkI
 		BusyIndicator.Hide(StringLookup.Lookup(1458713332));
 		if (!sessionTask.succeeded)
 		{
-			ErrorReporter.ShowError(sessionTask.behaviour);
+			ErrorReporter.pdf(sessionTask.behaviour);
 		}
 		else
 		{
@@ -616,16 +616,16 @@ internal sealed class CustomGamePartyPresenter : IInitialize, IWaitForFrameworkI
 				case ItemResponse.NoChange:
 					break;
 				case ItemResponse.Failed:
-					ErrorReporter.ShowError(sessionTask.behaviour);
+					ErrorReporter.pdf(sessionTask.behaviour);
 					break;
 				case ItemResponse.NotAllowed:
-					ErrorReporter.ShowDialog(new DialogOptions(
+					ErrorReporter.pdg(new DialogOptions(
 						StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458713288)),
 						StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458713130)),
 						StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458748550))), null, true);
 					break;
 				case ItemResponse.Unavailable:
-					ErrorReporter.ShowDialog(new DialogOptions(
+					ErrorReporter.pdg(new DialogOptions(
 						StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458713288)),
 						StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458713203)),
 						StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458748550))), null, true);
@@ -676,7 +676,7 @@ internal sealed class CustomGamePartyPresenter : IInitialize, IWaitForFrameworkI
 
 		if (!sessionTask.succeeded)
 		{
-			ErrorReporter.ShowError(sessionTask.behaviour);
+			ErrorReporter.pdf(sessionTask.behaviour);
 		}
 		else
 		{
@@ -689,10 +689,10 @@ internal sealed class CustomGamePartyPresenter : IInitialize, IWaitForFrameworkI
 					Utility.Console.Log(StringLookup.Lookup(1458713953));
 					break;
 				case ItemResponse.Failed:
-					ErrorReporter.ShowError(sessionTask.behaviour);
+					ErrorReporter.pdf(sessionTask.behaviour);
 					break;
 				case ItemResponse.NotAllowed:
-					ErrorReporter.ShowDialog(new DialogOptions(
+					ErrorReporter.pdg(new DialogOptions(
 						StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458713288)),
 						StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458713788)),
 						StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458748550))), null, true);
@@ -716,7 +716,7 @@ internal sealed class CustomGamePartyPresenter : IInitialize, IWaitForFrameworkI
 		BusyIndicator.Hide(StringLookup.Lookup(1458713732));
 		if (!validationTask.succeeded)
 		{
-			ErrorReporter.ShowError(validationTask.behaviour);
+			ErrorReporter.pdf(validationTask.behaviour);
 		}
 		else if (!validationTask.result)
 		{
@@ -743,7 +743,7 @@ internal sealed class CustomGamePartyPresenter : IInitialize, IWaitForFrameworkI
 		BusyIndicator.Hide(StringLookup.Lookup(1458713732));
 		if (!inviteTask.succeeded)
 		{
-			ErrorReporter.ShowError(inviteTask.behaviour);
+			ErrorReporter.pdf(inviteTask.behaviour);
 		}
 		else
 		{

@@ -213,7 +213,7 @@ internal sealed class CustomGameTeamPresenter : IInitialize
 		string retryLabel = Localization.Get(StringLookup.Lookup(1458751941), true);
 		string cancelLabel = Localization.Get(StringLookup.Lookup(1458747609), true);
 		// Retry reruns the whole load; cancel does nothing.
-		ErrorReporter.ShowError(new DialogOptions(title, body, retryLabel, cancelLabel, new Action(this.RetryLoading), delegate
+		ErrorReporter.pdg(new DialogOptions(title, body, retryLabel, cancelLabel, new Action(this.RetryLoading), delegate
 		{
 		}), null, true);
 	}

@@ -102,7 +102,7 @@ internal sealed class LocalAvatarPresenter : Svelto.IoC.IInitialize, Svelto.Cont
 
 	void OnServiceError (Svelto.ServiceLayer.ServiceBehaviour behaviour)
 	{
-		ErrorReporter.ShowError(behaviour);
+		ErrorReporter.pdf(behaviour);
 	}
 
 	void ShowPanel ()

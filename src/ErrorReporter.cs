@@ -141,36 +141,4 @@ internal static class ErrorReporter
 		}
 		ShowNext();
 	}
-
-	public static void ShowServiceError(ServiceBehaviour behaviour) { pdf(behaviour); }
-
-	public static void ShowError(ServiceBehaviour behaviour) { pdf(behaviour); }
-
-	public static void ReportError(ServiceBehaviour behaviour) { pdf(behaviour); }
-
-	public static void HandleError(ServiceBehaviour behaviour) { pdf(behaviour); }
-
-	public static void Report(ServiceBehaviour behaviour) { pdf(behaviour); }
-
-	public static void ReportTaskError(ServiceBehaviour behaviour) { pdf(behaviour); }
-
-	public static void ReportServiceError(ServiceBehaviour behaviour) { pdf(behaviour); }
-
-	public static void onServiceFail(ServiceBehaviour behaviour) { pdf(behaviour); }
-
-	public static void ReportServiceFailure(ServiceBehaviour behaviour) { pdf(behaviour); }
-
-	public static void ReportServiceFailure(ServiceBehaviour behaviour, Action onRetry) { pdf(behaviour, onRetry); }
-
-	public static void ShowDialog(DialogOptions options, string detail, bool logError) { pdg(options, detail, logError); }
-
-	public static void ShowError(DialogOptions options, string detail, bool logError) { pdg(options, detail, logError); }
-
-	public static void ShowErrorDialog(DialogOptions options, string detail, bool logError) { pdg(options, detail, logError); }
-
-	public static void ShowPrompt(DialogOptions options, string detail, bool logError) { pdg(options, detail, logError); }
-
-	public static void Report(DialogOptions options, string detail, bool logError) { pdg(options, detail, logError); }
-
-	public static void ReportError(DialogOptions options, string detail, bool logError) { pdg(options, detail, logError); }
 }

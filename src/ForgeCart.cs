@@ -162,7 +162,7 @@ internal sealed class ForgeCart
 		{
 			ClearItems();
 			onDone();
-		}, ErrorReporter.ShowServiceError)).Execute();
+		}, ErrorReporter.pdf)).Execute();
 	}
 
 	private uint GetTotalCount()

@@ -335,7 +335,7 @@ internal sealed class FriendListPresenter : FriendSectionPresenterBase, Svelto.C
         if (reason == SocialReason.STR_SOCIAL_REASON_UNEXPECTED_ERROR)
         {
             behaviour.SetAlternativeBehaviour(DoNothing, StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458747609)));
-            ErrorReporter.ShowServiceError(behaviour);
+            ErrorReporter.pdf(behaviour);
         }
         else
         {
@@ -346,7 +346,7 @@ internal sealed class FriendListPresenter : FriendSectionPresenterBase, Svelto.C
     private void ShowError(string text)
     {
         DialogOptions options = new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458711385)), text);
-        ErrorReporter.ShowDialog(options, null, true);
+        ErrorReporter.pdg(options, null, true);
     }
 
     private string GetOwnName()
@@ -420,7 +420,7 @@ internal sealed class FriendListPresenter : FriendSectionPresenterBase, Svelto.C
             System.Action onCancel = () =>
             {
             };
-            ErrorReporter.ShowDialog(new DialogOptions(title, body, confirmText, cancelText, onConfirm, onCancel), null, true);
+            ErrorReporter.pdg(new DialogOptions(title, body, confirmText, cancelText, onConfirm, onCancel), null, true);
         }
 
         this.DispatchGenericMessage(new GenericComponentMessage(MessageType.RefreshData, StringLookup.Lookup(1458758665), string.Empty));

@@ -662,7 +662,7 @@ sealed class GarageMediator : IWaitForFrameworkInitialization, IWaitForFramework
     void OnServiceError(ServiceBehaviour behaviour)
     {
         LoadingOverlay.Hide(StringLookup.Lookup(1458757081));
-        ErrorReporter.ShowErrorDialog(new DialogOptions(behaviour.errorTitle, behaviour.errorBody, behaviour.mainText, behaviour.alternativeText, () =>
+        ErrorReporter.pdg(new DialogOptions(behaviour.errorTitle, behaviour.errorBody, behaviour.mainText, behaviour.alternativeText, () =>
         {
             LoadingOverlay.Show(StringLookup.Lookup(1458757081), false);
             behaviour.MainBehaviour();

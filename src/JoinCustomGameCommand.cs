@@ -97,7 +97,7 @@ internal sealed class JoinCustomGameCommand : ICommand
 		// chat box, and the flow stops.
 		if (!sessionTask.succeeded)
 		{
-			ErrorReporter.Report(sessionTask.behaviour);
+			ErrorReporter.pdf(sessionTask.behaviour);
 			yield break;
 		}
 		GameSessionSnapshot sessionResponse = sessionTask.result;
@@ -120,7 +120,7 @@ internal sealed class JoinCustomGameCommand : ICommand
 		yield return inviteTask;
 		if (!inviteTask.succeeded)
 		{
-			ErrorReporter.Report(inviteTask.behaviour);
+			ErrorReporter.pdf(inviteTask.behaviour);
 			yield break;
 		}
 		// Only Rejected and Unavailable stop the flow here. Any other result code continues to the
@@ -140,7 +140,7 @@ internal sealed class JoinCustomGameCommand : ICommand
 		yield return joinTask;
 		if (!joinTask.succeeded)
 		{
-			ErrorReporter.Report(joinTask.behaviour);
+			ErrorReporter.pdf(joinTask.behaviour);
 			yield break;
 		}
 		InviteRequestResponse joinResult = joinTask.result;

@@ -132,7 +132,7 @@ sealed class LoadInvitationsCommand : IInjectableCommand<StringPair3>
 		// retried.
 		LoadingScreen.Hide(StringLookup.Lookup(1458702417));
 
-		ErrorReporter.ShowErrorDialog(new DialogOptions(behaviour.errorTitle, behaviour.errorBody, behaviour.mainText, behaviour.alternativeText,
+		ErrorReporter.pdg(new DialogOptions(behaviour.errorTitle, behaviour.errorBody, behaviour.mainText, behaviour.alternativeText,
 			() =>
 			{
 				LoadingScreen.Show(StringLookup.Lookup(1458702417), false);

@@ -363,22 +363,22 @@ internal sealed class LoadingFlowController : IInitialize, IWaitForFrameworkDest
             case Mothership.ValidationErrorCode.SUCCESS:
                 break;
             case Mothership.ValidationErrorCode.INSUFFICIENT_CUBES:
-                ErrorReporter.ShowErrorDialog(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458703765)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458703750))), null, true);
+                ErrorReporter.pdg(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458703765)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458703750))), null, true);
                 break;
             case Mothership.ValidationErrorCode.INSUFFICIENT_CPU:
-                ErrorReporter.ShowErrorDialog(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458703839)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458703810))), null, true);
+                ErrorReporter.pdg(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458703839)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458703810))), null, true);
                 break;
             case Mothership.ValidationErrorCode.TOO_MANY_WEAPON_TYPES:
-                ErrorReporter.ShowErrorDialog(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458703765)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458703662))), null, true);
+                ErrorReporter.pdg(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458703765)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458703662))), null, true);
                 break;
             case Mothership.ValidationErrorCode.INVALID_CUBE_POSITION:
-                ErrorReporter.ShowErrorDialog(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458703765)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458703616))), null, true);
+                ErrorReporter.pdg(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458703765)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458703616))), null, true);
                 break;
             case Mothership.ValidationErrorCode.MULTIPLE_PILOT_SEAT:
-                ErrorReporter.ShowErrorDialog(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458703765)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458703721))), null, true);
+                ErrorReporter.pdg(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458703765)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458703721))), null, true);
                 break;
             default:
-                ErrorReporter.ShowErrorDialog(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458703765)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458703710))), null, true);
+                ErrorReporter.pdg(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458703765)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458703710))), null, true);
                 break;
         }
         // A rejected build keeps the counts, so the next trigger tries the save again.
@@ -393,7 +393,7 @@ internal sealed class LoadingFlowController : IInitialize, IWaitForFrameworkDest
         // A service failure does not set the error flag, so the counts are reset and the changes
         // are not retried.
         _hasError = false;
-        ErrorReporter.ShowServiceError(behaviour);
+        ErrorReporter.pdf(behaviour);
     }
 
     private void OnSaveFailedQuietly(ServiceBehaviour behaviour)

@@ -329,6 +329,6 @@ internal sealed class LoadoutBuilder : IInitialize
     /// </summary>
     static void OnRequestFailed(ServiceBehaviour behaviour)
     {
-        ErrorReporter.ReportError(behaviour);
+        ErrorReporter.pdf(behaviour);
     }
 }

@@ -171,7 +171,7 @@ internal sealed class LobbyPlayerListPresenter2 : IInitialize, IWaitForFramework
 
 	private static void OnLoadFailed(ServiceBehaviour behaviour)
 	{
-		ErrorReporter.ShowError(behaviour);
+		ErrorReporter.pdf(behaviour);
 	}
 
 	private readonly List<LobbyPlayerListView> playerViews = new List<LobbyPlayerListView>();

@@ -55,7 +55,7 @@ internal sealed class LogBridge
 			|| message.Contains(DuplicateLoginException.CODE_ERROR)
 			|| message.Contains(PhotonConnectionException.CODE_ERROR))
 		{
-			ErrorReporter.ReportError(new DialogOptions(Localization.Get(StringLookup.Lookup(1458756960), true), message,
+			ErrorReporter.pdg(new DialogOptions(Localization.Get(StringLookup.Lookup(1458756960), true), message,
 				Localization.Get(StringLookup.Lookup(1458736218), true), Application.Quit), stackTrace, true);
 		}
 
@@ -64,7 +64,7 @@ internal sealed class LogBridge
 		bool isAntiCheatError = message.Contains(EACException.CODE_ERROR);
 		if (isAntiCheatError)
 		{
-			ErrorReporter.ReportError(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458756945)), message,
+			ErrorReporter.pdg(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458756945)), message,
 				StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458736218)), Application.Quit), null, true);
 		}
 		else

@@ -343,7 +343,7 @@ internal class MultiplayerStartup : IInitialize, ISimpleEventSource, Svelto.Cont
 		{
 			if (!a)
 			{
-				ErrorReporter.ShowDialog(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458820256)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458820246)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458748550)), ApplySetting), null, true);
+				ErrorReporter.pdg(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458820256)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458820246)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458748550)), ApplySetting), null, true);
 			}
 		}, OnTestModeCheckFailed));
 		operation.Execute();
@@ -351,7 +351,7 @@ internal class MultiplayerStartup : IInitialize, ISimpleEventSource, Svelto.Cont
 
 	private void OnTestModeCheckFailed(Svelto.ServiceLayer.ServiceBehaviour a)
 	{
-		ErrorReporter.ShowDialog(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458820256)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458820246)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458748550)), ApplySetting), null, true);
+		ErrorReporter.pdg(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458820256)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458820246)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458748550)), ApplySetting), null, true);
 	}
 
 	private void ApplySetting()

@@ -89,7 +89,7 @@ sealed class PaintToolPresenter : IInitialize, IWaitForFrameworkInitialization, 
             else
                 Debug.LogException(new Exception("Failed to retrieve Palette"));
 
-            ErrorReporter.ReportError(paletteRequestError);
+            ErrorReporter.pdf(paletteRequestError);
 
             paletteRequestError = null;
         }

@@ -180,7 +180,7 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 				yield return sessionTask;
 				if (!sessionTask.succeeded)
 				{
-						ErrorReporter.ShowServiceError(sessionTask.behaviour);
+						ErrorReporter.pdf(sessionTask.behaviour);
 						yield break;
 				}
 				GameSessionSnapshot snapshot = sessionTask.result;
@@ -406,7 +406,7 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 										title = Localization.Get(StringLookup.Lookup(1458719494), true);
 										message = Localization.Get(StringLookup.Lookup(1458719577), true);
 								}
-								LeaveQueue(() => ErrorReporter.ShowDialog(new DialogOptions(title, message), null, false));
+								LeaveQueue(() => ErrorReporter.pdg(new DialogOptions(title, message), null, false));
 						}
 				}
 				// Always stored, queued or not, so GetLevel and the next queue request use the
@@ -440,7 +440,7 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 				Logger.LogError(behaviour.exceptionThrown);
 				ResetQueueState();
 				ShortCutController.SetShortCutsDisabled(false);
-				ErrorReporter.ShowServiceError(behaviour);
+				ErrorReporter.pdf(behaviour);
 		}
 
 		private void OnBattleStarting(SessionEvent sessionEvent)
@@ -546,7 +546,7 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 				Logger.LogError(new Exception(StringLookup.Lookup(1458719484) + exception));
 				ResetQueueState();
 				ShortCutController.SetShortCutsDisabled(false);
-				ErrorReporter.ShowDialog(new DialogOptions(Localization.Get(StringLookup.Lookup(1458761611), true), Localization.Get(StringLookup.Lookup(1458719440), true)), null, true);
+				ErrorReporter.pdg(new DialogOptions(Localization.Get(StringLookup.Lookup(1458761611), true), Localization.Get(StringLookup.Lookup(1458719440), true)), null, true);
 		}
 
 		private void HandleServiceFailure(ServiceBehaviour behaviour)
@@ -565,7 +565,7 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 				ShortCutController.SetShortCutsDisabled(false);
 				string titleKey = StringLookup.Lookup(1458761611);
 				string messageKey = StringTableBase<StringTable>.Instance.GetString(error.ToString());
-				ErrorReporter.ShowDialog(new DialogOptions(Localization.Get(titleKey, true), Localization.Get(messageKey, true)), null, true);
+				ErrorReporter.pdg(new DialogOptions(Localization.Get(titleKey, true), Localization.Get(messageKey, true)), null, true);
 		}
 
 		private void OnJoinRejected(BattleJoinError error)
@@ -575,7 +575,7 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 				ShortCutController.SetShortCutsDisabled(false);
 				string title = StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458719440));
 				string message = StringTableBase<StringTable>.Instance.GetString(error.ToString());
-				ErrorReporter.ShowDialog(new DialogOptions(title, message), null, true);
+				ErrorReporter.pdg(new DialogOptions(title, message), null, true);
 		}
 
 		private void OnJoinDenied(BattleJoinError error)
@@ -585,7 +585,7 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 				ShortCutController.SetShortCutsDisabled(false);
 				string message = StringTableBase<StringTable>.Instance.GetString(error.ToString());
 				string title = StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458719440));
-				ErrorReporter.ShowDialog(new DialogOptions(title, message), null, true);
+				ErrorReporter.pdg(new DialogOptions(title, message), null, true);
 		}
 
 		private void ExitQueue(Action onExit)
@@ -604,7 +604,7 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 				// cancel flag.
 				if (!_cancelRequested)
 				{
-						ErrorReporter.ShowDialog(new DialogOptions(Localization.Get(StringLookup.Lookup(1458761611), true), Localization.Get(StringLookup.Lookup(1458719242), true)), null, true);
+						ErrorReporter.pdg(new DialogOptions(Localization.Get(StringLookup.Lookup(1458761611), true), Localization.Get(StringLookup.Lookup(1458719242), true)), null, true);
 				}
 		}
 

@@ -77,7 +77,7 @@ internal sealed class PingServerCommand : IInjectableCommand<string>, ICommand
 
         string okText = StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458748550));
         DialogOptions dialog = new DialogOptions(title, body, okText, delegate { });
-        ErrorReporter.ShowErrorDialog(dialog, null, true);
+        ErrorReporter.pdg(dialog, null, true);
     }
 
     private IEnumerator PingServer(float timeout)

@@ -118,7 +118,7 @@ sealed class PrebuiltRobotPanel
         //Failed
         else
         {
-            ErrorReporter.onServiceFail
+            ErrorReporter.pdf
                 (dependencyCheck.behaviour);
         }
 

@@ -134,7 +134,7 @@ internal sealed class PromoCodeAwardPresenter : IHudState, IWaitForFrameworkDest
                     StringTableBase<StringTable>.Instance.GetString(Utility.StringTable.Generic.ERROR_UNKNOWN_SUBTITLE),
                     StringTableBase<StringTable>.Instance.GetString(Utility.StringTable.Generic.NET_MESSAGE_UNIMPLEMENTED),
                     null, null);
-                ErrorReporter.ShowError(new DialogOptions(
+                ErrorReporter.pdg(new DialogOptions(
                         StringTableBase<StringTable>.Instance.GetString(Utility.StringTable.Generic.ERROR_UNKNOWN_SUBTITLE),
                         StringTableBase<StringTable>.Instance.GetString(Utility.StringTable.Generic.NET_MESSAGE_UNIMPLEMENTED)),
                     null, true);

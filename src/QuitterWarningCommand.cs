@@ -8,6 +8,6 @@ internal sealed class QuitterWarningCommand : ICommand
 {
 	public void Execute()
 	{
-		ErrorReporter.ShowError(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458716397)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458723261)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458748550))), null, false);
+		ErrorReporter.pdg(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458716397)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458723261)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458748550))), null, false);
 	}
 }

@@ -98,7 +98,7 @@ internal sealed class RatingTracker:IInitialize,IWaitForFrameworkDestruction
 		BalanceRequest balanceRequest=this.ServiceFactory.Create<BalanceRequest>();
 		balanceRequest.SetAnswer(new ServiceAnswer<TimingData>(new Action<TimingData>(this.OnBalanceLoaded),delegate(ServiceBehaviour serviceBehaviour)
 		{
-			ErrorReporter.ShowError(serviceBehaviour);
+			ErrorReporter.pdf(serviceBehaviour);
 		}));
 		balanceRequest.Execute();
 	}

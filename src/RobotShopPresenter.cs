@@ -225,7 +225,7 @@ internal sealed class RobotShopPresenter : IInitialize, ComponentBase3, IWaitFor
     {
         LoadingIndicator.Hide(StringLookup.Lookup(1458707160));
         behaviour.SetAlternativeBehaviour(() => { }, StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458747609)));
-        ErrorReporter.ReportServiceFailure(behaviour, () => LoadingIndicator.Show(StringLookup.Lookup(1458707160), false));
+        ErrorReporter.pdf(behaviour, () => LoadingIndicator.Show(StringLookup.Lookup(1458707160), false));
     }
 
     void GetSubmittedItems()
@@ -321,7 +321,7 @@ internal sealed class RobotShopPresenter : IInitialize, ComponentBase3, IWaitFor
         {
             IntBounds emptyEarnings = new IntBounds();
             communityListView.LoadEarnings(emptyEarnings);
-            ErrorReporter.ReportServiceFailure(behaviour);
+            ErrorReporter.pdf(behaviour);
         }));
         earningsRequest.Execute();
     }
@@ -385,7 +385,7 @@ internal sealed class RobotShopPresenter : IInitialize, ComponentBase3, IWaitFor
                 LoadingIndicator.Hide(StringLookup.Lookup(1458707160));
                 Utility.Console.LogException(e);
                 DialogOptions dialogData = new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458724175)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458724023)));
-                ErrorReporter.ShowDialog(dialogData, null, true);
+                ErrorReporter.pdg(dialogData, null, true);
             });
 
             // The error callback sets neither list, so after a failed refresh this loop keeps
@@ -703,7 +703,7 @@ internal sealed class RobotShopPresenter : IInitialize, ComponentBase3, IWaitFor
     void OnFeatureFailed(ServiceBehaviour behaviour)
     {
         LoadingIndicator.Hide(StringLookup.Lookup(1458707160));
-        ErrorReporter.ReportServiceFailure(behaviour);
+        ErrorReporter.pdf(behaviour);
     }
 
     void ShowSelectedItem(CommunityItemState itemDisplay, ItemDataResult result)

@@ -47,7 +47,7 @@ internal sealed class ServerVersionWatchdog : ITickable, ITickableBase
 
     private void OnVersionCheckFailed(ServiceBehaviour behaviour)
     {
-        ErrorReporter.ShowError(behaviour);
+        ErrorReporter.pdf(behaviour);
     }
 
     private void OnVersionCheckDone(FlaggedMessage message)
@@ -66,6 +66,6 @@ internal sealed class ServerVersionWatchdog : ITickable, ITickableBase
         DialogOptions dialog = new DialogOptions(StringTableBase<StringTable>.Instance.GetString("core.mpaupdate.dialog.title"), message.GetLabel(), StringTableBase<StringTable>.Instance.GetString("core.mpaupdate.dialog.quit"), delegReject);
 
         // The dialog's only action quits the application.
-        ErrorReporter.ShowDialog(dialog, null, true);
+        ErrorReporter.pdg(dialog, null, true);
     }
 }

@@ -177,7 +177,7 @@ internal sealed class SinglePlayerStartCommand : Svelto.Command.ICommand
     private void ShowError(string errorTitle, string errorBody)
     {
         DialogOptions options = new DialogOptions(errorTitle, errorBody, Localization.Get(StringLookup.Lookup(1458748550), true));
-        ErrorReporter.ShowPrompt(options, null, true);
+        ErrorReporter.pdg(options, null, true);
     }
 
     private void StartMatch()

@@ -54,15 +54,15 @@ internal sealed class SyncTaskCommand: IInjectableCommand<IVoxelGrid>, ICommand
 
 				if (!fallbackTask.succeeded)
 				{
-					ErrorReporter.ShowServiceError(fallbackTask.behaviour);
+					ErrorReporter.pdf(fallbackTask.behaviour);
 					yield break;
 				}
 
-				ErrorReporter.ShowDialog(new DialogOptions(StringTable.Instance.GetString(StringLookup.Lookup(1458736351)), StringTable.Instance.GetReplaceString(StringLookup.Lookup(1458708188), StringLookup.Lookup(1458707597), fallbackTask.result.ToString())), null, true);
+				ErrorReporter.pdg(new DialogOptions(StringTable.Instance.GetString(StringLookup.Lookup(1458736351)), StringTable.Instance.GetReplaceString(StringLookup.Lookup(1458708188), StringLookup.Lookup(1458707597), fallbackTask.result.ToString())), null, true);
 				yield break;
 			}
 
-			ErrorReporter.ShowServiceError(loginTask.behaviour);
+			ErrorReporter.pdf(loginTask.behaviour);
 			yield break;
 		}
 

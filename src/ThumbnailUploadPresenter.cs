@@ -180,7 +180,7 @@ internal sealed class ThumbnailUploadPresenter : IInitialize, IClanScreenControl
             string str = StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458746903));
             string str2 = StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458725170));
             string str3 = StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458748550));
-            ErrorReporter.ShowErrorDialog(
+            ErrorReporter.pdg(
                 new DialogOptions(str, str2, str3), null, true);
         }
 
@@ -191,7 +191,7 @@ internal sealed class ThumbnailUploadPresenter : IInitialize, IClanScreenControl
 
     private void OnUploadFailed(ServiceBehaviour serviceBehaviour) {
         LoadingOverlay.Hide(StringLookup.Lookup(1458707160));
-        ErrorReporter.ShowServiceError(serviceBehaviour);
+        ErrorReporter.pdf(serviceBehaviour);
     }
 
     /// <summary>

@@ -140,7 +140,7 @@ internal sealed class TutorialCompletionCommand : ICommand
     ITask UnlockTask()
     {
         var unlockRequest = ServiceRequests.Create<UnlockRequest>();
-        unlockRequest.SetAnswer(new ServiceAnswer<bool>(OnUnlockAnswered, ErrorReporter.ReportError));
+        unlockRequest.SetAnswer(new ServiceAnswer<bool>(OnUnlockAnswered, ErrorReporter.pdf));
 
         // Returned as ITask so the request itself is a step in the serial collection.
         return unlockRequest as ITask;

@@ -100,7 +100,7 @@ internal sealed class XpStatsProvider : BrawlInfo
         RunWithCallbacks(() => isFinished = true,
                          (behaviour) =>
                          {
-                             ErrorReporter.HandleError(behaviour);
+                             ErrorReporter.pdf(behaviour);
                              isFinished = true;
                          });
 

@@ -126,7 +126,7 @@ internal sealed class XsollaPaymentView : IPaymentView
 		{
 			value = StringLookup.Lookup(1458726957);
 		}
-		ErrorReporter.ReportError(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458726922)), StringTableBase<StringTable>.Instance.GetString(value)), A_0, true);
+		ErrorReporter.pdg(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458726922)), StringTableBase<StringTable>.Instance.GetString(value)), A_0, true);
 	}
 
 	void IPaymentView.ShowPanel()

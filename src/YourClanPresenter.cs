@@ -129,6 +129,6 @@ internal sealed class YourClanPresenter : ClanSectionPresenter, Svelto.Context.I
 	private void OnRequestFailed(ServiceBehaviour behaviour)
 	{
 		LoadingIndicator.Hide(StringLookup.Lookup(1458702417));
-		ErrorReporter.ShowError(behaviour);
+		ErrorReporter.pdf(behaviour);
 	}
 }

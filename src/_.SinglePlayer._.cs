@@ -45,7 +45,7 @@ internal sealed class ChatInputBinder : Svelto.IoC.IInitialize, Svelto.Context.I
         request.Inject(userName);
         request.SetAnswer(new Svelto.ServiceLayer.ServiceAnswer<ChatPermission>(new System.Action<ChatPermission>((ChatPermission permission) => {
             HandlePermissionAnswer(permission, message);
-        } ), new System.Action<Svelto.ServiceLayer.ServiceBehaviour>(ErrorReporter.ReportServiceError)));
+        } ), new System.Action<Svelto.ServiceLayer.ServiceBehaviour>(ErrorReporter.pdf)));
         request.Execute();
         return true;
     }

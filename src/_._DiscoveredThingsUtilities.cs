@@ -152,7 +152,7 @@ internal sealed class CubeForgeBasket {
         _loadingScreen = null;
     }
     private void ShowFatalError(Svelto.ServiceLayer.ServiceBehaviour behaviour) {
-        ErrorReporter.ShowErrorDialog(new DialogOptions(behaviour.errorTitle, behaviour.errorBody, StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458736218)), new System.Action(UnityEngine.Application.Quit)), null, true);
+        ErrorReporter.pdg(new DialogOptions(behaviour.errorTitle, behaviour.errorBody, StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458736218)), new System.Action(UnityEngine.Application.Quit)), null, true);
     }
     public void RaiseServerTime(long serverTime) {
         _serverTimeHandlers.Invoke(serverTime);
@@ -252,7 +252,7 @@ internal sealed class CubeForgeBasket {
         string retryText = StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458751941));
         // The retry action shows the loading screen again before re-running the request, because
         // it was hidden above.
-        ErrorReporter.ShowErrorDialog(new DialogOptions(behaviour.errorTitle, behaviour.errorBody, retryText, behaviour.alternativeText, new System.Action(() => {
+        ErrorReporter.pdg(new DialogOptions(behaviour.errorTitle, behaviour.errorBody, retryText, behaviour.alternativeText, new System.Action(() => {
             ShowLoadingScreen();
             behaviour.MainBehaviour.Invoke();
         } ), behaviour.Alternative), null, true);

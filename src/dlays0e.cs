@@ -107,7 +107,7 @@ internal sealed class LegacyAccountCheck : Svelto.IoC.IInitialize
         isLegacy = target < cutoff;
     }
     private void OnServerTimeFailed(Svelto.ServiceLayer.ServiceBehaviour error) {
-        ErrorReporter.Report(error);
+        ErrorReporter.pdf(error);
     }
 }
 internal sealed class ItemSpriteCatalog : Svelto.Context.IWaitForFrameworkInitialization
