@@ -350,7 +350,7 @@ internal sealed class SpawnPointData2 : MessageBase
             bw.Write((byte)this.Index);
             // The rotation goes out as three shorts at high precision. The reader must unpack with
             // the same precision or the orientation comes back scaled wrong.
-            var vector = Compression.PackRotation(this.Orientation, Compression.FloatPrecision.High);
+            var vector = Compression.CompressRotation(this.Orientation, Compression.FloatPrecision.High);
             bw.Write(vector.X);
             bw.Write(vector.Y);
             bw.Write(vector.Z);
@@ -366,7 +366,7 @@ internal sealed class SpawnPointData2 : MessageBase
             // rotation.
             this.Slot = (int)binaryReader.ReadByte();
             this.Index = (int)binaryReader.ReadByte();
-            this.Orientation = Compression.UnpackRotation(new Compression.PackedRotation
+            this.Orientation = Compression.DecompressRotation(new Compression.PackedRotation
             {
                 X = binaryReader.ReadInt16(),
                 Y = binaryReader.ReadInt16(),

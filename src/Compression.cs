@@ -109,14 +109,6 @@ public static class Compression
 		return new Quaternion(x, y, z, w);
 	}
 
-	public static short Compress(float value, FloatPrecision precision) { return CompressFloat(value, precision); }
-	public static float Decompress(short value, FloatPrecision precision) { return DecompressFloat(value, precision); }
-	public static PackedRotation PackRotation(Quaternion value, FloatPrecision precision) { return CompressRotation(value, precision); }
-	public static Quaternion UnpackRotation(PackedRotation value, FloatPrecision precision) { return DecompressRotation(value, precision); }
-
-	public static short kle(float value, FloatPrecision precision) { return CompressFloat(value, precision); }
-	public static float klf(short value, FloatPrecision precision) { return DecompressFloat(value, precision); }
-
 	/// <summary>
 	/// Packs into one byte: 0 is the bottom of the range, 255 its top.
 	/// </summary>
@@ -131,8 +123,4 @@ public static class Compression
 		return (float)((value / 127.5 - 1.0) * (int)precision);
 	}
 
-	public static PackedRotation klm(Quaternion value, FloatPrecision precision) { return CompressRotation(value, precision); }
-	public static Quaternion kln(PackedRotation value, FloatPrecision precision) { return DecompressRotation(value, precision); }
-	public static CubeVector klo(Vector3 value, FloatPrecision precision) { return CompressVector(value, precision); }
-	public static Vector3 klp(CubeVector value, FloatPrecision precision) { return DecompressVector(value, precision); }
 }

@@ -269,7 +269,7 @@ internal sealed class CubeBuildController
                     CubeGroup group = new CubeGroup();
                     CubeEntity cube = new CubeEntity(group, this.Catalog.GetCubeTypeData((CubeTypeID)cubeTypeId).cubeData, entry.Position, (int)entry.Orientation);
                     cube.PaletteIndex = entry.Level;
-                    group.iox(cube);
+                    group.AddCube(cube);
                     // Positions are converted to world space for the player target type, and the
                     // same type is passed to the factory.
                     GameObject cubeObject = this.Factory.CreateCube((CubeTypeID)entry.Key, TargetGridMath.ToWorldPosition(entry.Position, TargetType.Player), CubeOrientationData.GetOrientation(entry.Orientation), TargetType.Player);

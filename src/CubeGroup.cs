@@ -32,15 +32,10 @@ internal sealed class CubeGroup
 		_cube = cube;
 	}
 
-	public void iox(CubeEntity cube) { AddCube(cube); }
-
 	public CubeEntity iow()
 	{
 		return _cube;
 	}
-
-	public CubeEntity GetCube() { return _cube; }
-	public CubeEntity cube() { return _cube; }
 
 	/// <summary>
 	/// Joins the other node as a neighbour of this one only; call it on both to join them both ways.
@@ -66,12 +61,6 @@ internal sealed class CubeGroup
 	{
 		return _neighbours;
 	}
-
-	public FasterList<CubeGroup> GetNeighbours() { return _neighbours; }
-	public FasterList<CubeGroup> GetConnections() { return _neighbours; }
-	public FasterList<CubeGroup> AllNeighbours() { return _neighbours; }
-	public FasterList<CubeGroup> ipj() { return _neighbours; }
-	public FasterList<CubeGroup> ipi() { return _neighbours; }
 
 	public CubeGroup parent()
 	{
@@ -104,8 +93,6 @@ internal sealed class CubeGroup
 		}
 		_heightDirty = true;
 	}
-
-	public void SetParent(CubeGroup parent) { setParentNode(parent); }
 
 	/// <summary>
 	/// Takes the node out of the tree: it leaves its parent, and its children become roots.

@@ -46,7 +46,7 @@ sealed class GraphSliceBuilder
                 slices.Add(segment);
             }
 
-            FasterList<CubeGroup> neighbours = current.ipj();
+            FasterList<CubeGroup> neighbours = current.neighbours();
             for (int i = neighbours.Count - 1; i >= 0; i--)
             {
                 CubeGroup neighbour = neighbours[i];

@@ -51,7 +51,7 @@ internal sealed class MachineBuilder
             CubeGroup group = new CubeGroup();
             CubeInstance view = cubeObject.GetComponent<CubeInstance>();
             CubeEntity cube = new CubeEntity(view, group, _catalog.GetCubeTypeData(cubeType).cubeData, entry.Position, entry.Orientation);
-            group.iox(cube);
+            group.AddCube(cube);
             cube.PaletteIndex = entry.Level;
             cube.MaxHealth = cube.currentHealth = cube.GetCubeData().health;
             cube.mass = view != null ? view.DisplayedMass : 0f;
@@ -138,7 +138,7 @@ internal sealed class MachineBuilder
         while (queue.Count > 0)
         {
             CubeGroup group = queue.Dequeue();
-            FasterList<CubeGroup> neighbours = group.GetNeighbours();
+            FasterList<CubeGroup> neighbours = group.neighbours();
             for (int i = 0; i < neighbours.Count; i++)
             {
                 if (!neighbours[i].isVisited)

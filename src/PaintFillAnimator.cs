@@ -299,7 +299,7 @@ internal sealed class PaintFillAnimator
 
     void CollectNeighbours(CubeEntity cube, FasterList<CubeEntity> result)
     {
-        var groups = cube.GetGroup().ipi();
+        var groups = cube.GetGroup().neighbours();
         for (var i = 0; i < groups.Count; i++)
         {
             var group = groups[i];

@@ -60,15 +60,15 @@ internal sealed class PlayerSpawnMessage : MessageBase
 			// little-endian hosts.
 			memoryStream.Write(BitConverter.GetBytes(this.score), 0, 4);
 			// Velocity below is packed with the Position precision, the same as the position.
-			Compression.CubeVector cubeVector = Compression.klo(this.position, Compression.FloatPrecision.Position);
-			Compression.PackedRotation packedRotation = Compression.klm(this.rotation, Compression.FloatPrecision.Rotation);
+			Compression.CubeVector cubeVector = Compression.CompressVector(this.position, Compression.FloatPrecision.Position);
+			Compression.PackedRotation packedRotation = Compression.CompressRotation(this.rotation, Compression.FloatPrecision.Rotation);
 			memoryStream.Write(BitConverter.GetBytes(cubeVector.klq), 0, 2);
 			memoryStream.Write(BitConverter.GetBytes(cubeVector.klr), 0, 2);
 			memoryStream.Write(BitConverter.GetBytes(cubeVector.kls), 0, 2);
 			memoryStream.Write(BitConverter.GetBytes(packedRotation.klt), 0, 2);
 			memoryStream.Write(BitConverter.GetBytes(packedRotation.klu), 0, 2);
 			memoryStream.Write(BitConverter.GetBytes(packedRotation.klv), 0, 2);
-			Compression.CubeVector velocityVector = Compression.klo(this.velocity, Compression.FloatPrecision.Position);
+			Compression.CubeVector velocityVector = Compression.CompressVector(this.velocity, Compression.FloatPrecision.Position);
 			memoryStream.Write(BitConverter.GetBytes(velocityVector.klq), 0, 2);
 			memoryStream.Write(BitConverter.GetBytes(velocityVector.klr), 0, 2);
 			memoryStream.Write(BitConverter.GetBytes(velocityVector.kls), 0, 2);
@@ -103,15 +103,15 @@ internal sealed class PlayerSpawnMessage : MessageBase
 				packedRotation.klt = binaryReader.ReadInt16();
 				packedRotation.klu = binaryReader.ReadInt16();
 				packedRotation.klv = binaryReader.ReadInt16();
-				this.position = Compression.klp(cubeVector, Compression.FloatPrecision.Position);
-				this.rotation = Compression.kln(packedRotation, Compression.FloatPrecision.Rotation);
+				this.position = Compression.DecompressVector(cubeVector, Compression.FloatPrecision.Position);
+				this.rotation = Compression.DecompressRotation(packedRotation, Compression.FloatPrecision.Rotation);
 				Compression.CubeVector velocityVector = new Compression.CubeVector
 				{
 					klq = binaryReader.ReadInt16(),
 					klr = binaryReader.ReadInt16(),
 					kls = binaryReader.ReadInt16()
 				};
-				this.velocity = Compression.klp(velocityVector, Compression.FloatPrecision.Position);
+				this.velocity = Compression.DecompressVector(velocityVector, Compression.FloatPrecision.Position);
 			}
 		}
 	}

@@ -39,12 +39,12 @@ internal sealed class PlayerStateSerializable : MessageBase
 		using (var stream = new MemoryStream())
 		using (var writter = new BinaryWriter(stream))
 		{
-			writter.Write(Compression.kle(Position.x,  Precision));
-			writter.Write(Compression.kle(Position.y,  Precision));
-			writter.Write(Compression.kle(Position.z,  Precision));
-			writter.Write(Compression.kle(Velocity.x,  Precision));
-			writter.Write(Compression.kle(Velocity.y,  Precision));
-			writter.Write(Compression.kle(Velocity.z,  Precision));
+			writter.Write(Compression.CompressFloat(Position.x,  Precision));
+			writter.Write(Compression.CompressFloat(Position.y,  Precision));
+			writter.Write(Compression.CompressFloat(Position.z,  Precision));
+			writter.Write(Compression.CompressFloat(Velocity.x,  Precision));
+			writter.Write(Compression.CompressFloat(Velocity.y,  Precision));
+			writter.Write(Compression.CompressFloat(Velocity.z,  Precision));
 			// Pose and weapon indexes are cut to one byte; values above 255 wrap on the wire.
 			writter.Write((byte)(PoseIndex));
 			writter.Write((byte)(WeaponIndex2));
@@ -64,12 +64,12 @@ internal sealed class PlayerStateSerializable : MessageBase
 		using (var stream = new MemoryStream(data))
 		using (var reader = new BinaryReader(stream))
 		{
-			Position.x      = Compression.klf(reader.ReadInt16(), Precision);
-			Position.y      = Compression.klf(reader.ReadInt16(), Precision);
-			Position.z      = Compression.klf(reader.ReadInt16(), Precision);
-			Velocity.x      = Compression.klf(reader.ReadInt16(), Precision);
-			Velocity.y      = Compression.klf(reader.ReadInt16(), Precision);
-			Velocity.z      = Compression.klf(reader.ReadInt16(), Precision);
+			Position.x      = Compression.DecompressFloat(reader.ReadInt16(), Precision);
+			Position.y      = Compression.DecompressFloat(reader.ReadInt16(), Precision);
+			Position.z      = Compression.DecompressFloat(reader.ReadInt16(), Precision);
+			Velocity.x      = Compression.DecompressFloat(reader.ReadInt16(), Precision);
+			Velocity.y      = Compression.DecompressFloat(reader.ReadInt16(), Precision);
+			Velocity.z      = Compression.DecompressFloat(reader.ReadInt16(), Precision);
 			PoseIndex       = reader.ReadByte();
 			WeaponIndex2    = reader.ReadByte();
 			Tint.x          = reader.ReadByte();

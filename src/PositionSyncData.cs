@@ -44,8 +44,8 @@ sealed class PositionSyncData : MessageBase
         using (var stream = new MemoryStream())
         using (var writer = new BinaryWriter(stream))
         {
-            Compression.CubeVector     position = Compression.klo(Position, (Compression.FloatPrecision)768);
-            Compression.PackedRotation rotation = Compression.klm(Rotation, (Compression.FloatPrecision)4);
+            Compression.CubeVector     position = Compression.CompressVector(Position, (Compression.FloatPrecision)768);
+            Compression.PackedRotation rotation = Compression.CompressRotation(Rotation, (Compression.FloatPrecision)4);
 
             writer.Write(position.klq);
             writer.Write(position.klr);
@@ -78,8 +78,8 @@ sealed class PositionSyncData : MessageBase
 
             // Precision values must match those used when writing, or the decoded values come out
             // scaled wrongly.
-            Position = Compression.klp(position, (Compression.FloatPrecision)768);
-            Rotation = Compression.kln(rotation, (Compression.FloatPrecision)4);
+            Position = Compression.DecompressVector(position, (Compression.FloatPrecision)768);
+            Rotation = Compression.DecompressRotation(rotation, (Compression.FloatPrecision)4);
             Code     = reader.ReadByte();
         }
     }

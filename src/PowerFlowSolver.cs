@@ -89,7 +89,7 @@ internal sealed class PowerFlowSolver
                 }
             }
             
-            FasterList<CubeGroup> individualCubes = cubeData.GetGroup().AllNeighbours();
+            FasterList<CubeGroup> individualCubes = cubeData.GetGroup().neighbours();
 
             shuffledIndices.FastClear();
 	        for(int cou=0;cou<individualCubes.Count;++cou){
@@ -103,7 +103,7 @@ internal sealed class PowerFlowSolver
             for (int index = 0; index < shuffledIndices.Count; index++)
             {
                 // try to grab adjacent neighbour
-                adjacentCubeData = individualCubes[shuffledIndices[index]].GetCube();
+                adjacentCubeData = individualCubes[shuffledIndices[index]].iow();
                 // Blockers are marked visited so they are never queued or broken.
                 if (CubeRegistry.GetCubeIndestructibleFlag(adjacentCubeData.GetCubeData().cubeType.ID))
                 {

@@ -33,7 +33,7 @@ internal sealed partial class RobotShopController
 				CubeGroup group = new CubeGroup();
 				CubeEntity cube = new CubeEntity(group, Rotation.GetCubeTypeData(cubeType).cubeData, entry.Position, entry.Orientation);
 				cube.PaletteIndex = entry.Level;
-				group.iox(cube);
+				group.AddCube(cube);
 				spawnedObjects.Add(cubeObject);
 				spawnedCubes.Add(cube);
 				Spawner.ajcr(cube);

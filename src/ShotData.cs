@@ -37,12 +37,12 @@ internal sealed class ShotData : MessageBase
                 binaryWriter.Write((byte)this.playerId);
                 // Position is compressed at high precision and direction at low precision, since a
                 // direction needs less accuracy.
-                binaryWriter.Write(Compression.kle(this.position.x, Compression.FloatPrecision.High));
-                binaryWriter.Write(Compression.kle(this.position.y, Compression.FloatPrecision.High));
-                binaryWriter.Write(Compression.kle(this.position.z, Compression.FloatPrecision.High));
-                binaryWriter.Write(Compression.kle(this.direction.x, Compression.FloatPrecision.Low));
-                binaryWriter.Write(Compression.kle(this.direction.y, Compression.FloatPrecision.Low));
-                binaryWriter.Write(Compression.kle(this.direction.z, Compression.FloatPrecision.Low));
+                binaryWriter.Write(Compression.CompressFloat(this.position.x, Compression.FloatPrecision.High));
+                binaryWriter.Write(Compression.CompressFloat(this.position.y, Compression.FloatPrecision.High));
+                binaryWriter.Write(Compression.CompressFloat(this.position.z, Compression.FloatPrecision.High));
+                binaryWriter.Write(Compression.CompressFloat(this.direction.x, Compression.FloatPrecision.Low));
+                binaryWriter.Write(Compression.CompressFloat(this.direction.y, Compression.FloatPrecision.Low));
+                binaryWriter.Write(Compression.CompressFloat(this.direction.z, Compression.FloatPrecision.Low));
                 // Damage is sent as a full 4-byte float.
                 binaryWriter.Write(this.damage);
                 // Bit 0 is armed and bit 1 is homing; for example, armed and homing gives 3.
@@ -69,12 +69,12 @@ internal sealed class ShotData : MessageBase
             {
                 this.playerId = (int)binaryReader.ReadByte();
                 // Reading Int16 assumes the compressed values were written as 16-bit values.
-                this.position.x = Compression.klf(binaryReader.ReadInt16(), Compression.FloatPrecision.High);
-                this.position.y = Compression.klf(binaryReader.ReadInt16(), Compression.FloatPrecision.High);
-                this.position.z = Compression.klf(binaryReader.ReadInt16(), Compression.FloatPrecision.High);
-                this.direction.x = Compression.klf(binaryReader.ReadInt16(), Compression.FloatPrecision.Low);
-                this.direction.y = Compression.klf(binaryReader.ReadInt16(), Compression.FloatPrecision.Low);
-                this.direction.z = Compression.klf(binaryReader.ReadInt16(), Compression.FloatPrecision.Low);
+                this.position.x = Compression.DecompressFloat(binaryReader.ReadInt16(), Compression.FloatPrecision.High);
+                this.position.y = Compression.DecompressFloat(binaryReader.ReadInt16(), Compression.FloatPrecision.High);
+                this.position.z = Compression.DecompressFloat(binaryReader.ReadInt16(), Compression.FloatPrecision.High);
+                this.direction.x = Compression.DecompressFloat(binaryReader.ReadInt16(), Compression.FloatPrecision.Low);
+                this.direction.y = Compression.DecompressFloat(binaryReader.ReadInt16(), Compression.FloatPrecision.Low);
+                this.direction.z = Compression.DecompressFloat(binaryReader.ReadInt16(), Compression.FloatPrecision.Low);
                 this.damage = binaryReader.ReadSingle();
                 byte b = binaryReader.ReadByte();
                 this.isArmed = ((b & 1) != 0);

@@ -100,12 +100,12 @@ internal sealed class TargetDamageTracker : IInitialize, IWaitForFrameworkDestru
 			AllocateHeal(cube, budget, ref used, ref healAmounts);
 		}
 
-		FasterList<CubeGroup> neighbours = cube.GetGroup().GetNeighbours();
+		FasterList<CubeGroup> neighbours = cube.GetGroup().neighbours();
 		for (int i = 0; i < neighbours.Count; i++)
 		{
 			if (used < budget)
 			{
-				CubeEntity neighbour = neighbours[i].GetCube();
+				CubeEntity neighbour = neighbours[i].iow();
 				int health = neighbour.currentHealth;
 				int maxHealth = neighbour.GetMaxHealth();
 				// Neighbours already full, or whose queued heal would fill them, are skipped.
@@ -241,10 +241,10 @@ internal sealed class TargetDamageTracker : IInitialize, IWaitForFrameworkDestru
 				{
 					targets.Remove(restored);
 				}
-				FasterList<CubeGroup> neighbours = restored.GetGroup().GetNeighbours();
+				FasterList<CubeGroup> neighbours = restored.GetGroup().neighbours();
 				for (int j = 0; j < neighbours.Count; j++)
 				{
-					CubeEntity neighbour = neighbours[j].GetCube();
+					CubeEntity neighbour = neighbours[j].iow();
 					if (!HasBrokenNeighbour(neighbour))
 					{
 						targets.Remove(neighbour);
@@ -275,10 +275,10 @@ internal sealed class TargetDamageTracker : IInitialize, IWaitForFrameworkDestru
 			{
 				CubeEntity destroyed = destroyedCubes[i];
 				targets.Remove(destroyed);
-				FasterList<CubeGroup> neighbours = destroyed.GetGroup().GetNeighbours();
+				FasterList<CubeGroup> neighbours = destroyed.GetGroup().neighbours();
 				for (int j = 0; j < neighbours.Count; j++)
 				{
-					CubeEntity neighbour = neighbours[j].GetCube();
+					CubeEntity neighbour = neighbours[j].iow();
 					if (!targets.Contains(neighbour) && neighbour.IsIntact())
 					{
 						targets.Add(neighbour);
@@ -313,10 +313,10 @@ internal sealed class TargetDamageTracker : IInitialize, IWaitForFrameworkDestru
 
 	bool HasBrokenNeighbour(CubeEntity cube)
 	{
-		FasterList<CubeGroup> neighbours = cube.GetGroup().GetNeighbours();
+		FasterList<CubeGroup> neighbours = cube.GetGroup().neighbours();
 		for (int i = 0; i < neighbours.Count; i++)
 		{
-			if (!neighbours[i].GetCube().IsIntact())
+			if (!neighbours[i].iow().IsIntact())
 			{
 				return true;
 			}

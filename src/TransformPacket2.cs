@@ -34,11 +34,11 @@ internal sealed class TransformPacket2 : MessageBase
             // Write order must match Deserialize: three position values, three rotation values,
             // then the id. Deserialize reads each value as Int16, so these fields must stay
             // 16-bit.
-            Compression.CubeVector vector = Compression.klo(position, Compression.FloatPrecision.Gizmo);
+            Compression.CubeVector vector = Compression.CompressVector(position, Compression.FloatPrecision.Gizmo);
             writer.Write(vector.klq);
             writer.Write(vector.klr);
             writer.Write(vector.kls);
-            Compression.PackedRotation packed = Compression.klm(rotation, Compression.FloatPrecision.Byte);
+            Compression.PackedRotation packed = Compression.CompressRotation(rotation, Compression.FloatPrecision.Byte);
             writer.Write(packed.klt);
             writer.Write(packed.klu);
             writer.Write(packed.klv);
@@ -58,13 +58,13 @@ internal sealed class TransformPacket2 : MessageBase
             vector.klq = reader.ReadInt16();
             vector.klr = reader.ReadInt16();
             vector.kls = reader.ReadInt16();
-            position = Compression.klp(vector, Compression.FloatPrecision.Gizmo);
+            position = Compression.DecompressVector(vector, Compression.FloatPrecision.Gizmo);
 
             Compression.PackedRotation packed = new Compression.PackedRotation();
             packed.klt = reader.ReadInt16();
             packed.klu = reader.ReadInt16();
             packed.klv = reader.ReadInt16();
-            rotation = Compression.kln(packed, Compression.FloatPrecision.Byte);
+            rotation = Compression.DecompressRotation(packed, Compression.FloatPrecision.Byte);
             // The id is always between 0 and 255 after reading.
             id = reader.ReadByte();
         }

@@ -178,10 +178,10 @@ internal sealed class VisibleCubeTracker : IInitialize
                 reachable.Add(cubeInfo);
                 num += cubesSemanticUsage;
                 CubeGroup connectionInfo = cubeInfo.GetGroup();
-                FasterList<CubeGroup> connections = connectionInfo.GetConnections();
+                FasterList<CubeGroup> connections = connectionInfo.neighbours();
                 for (int i = 0; i < connections.Count; i++)
                 {
-                    CubeEntity cubeInfo2 = connections[i].GetCube();
+                    CubeEntity cubeInfo2 = connections[i].iow();
                     // list.Contains scans the whole queue, so this check costs more as the queue
                     // grows.
                     if (!reachable.Contains(cubeInfo2) && !list.Contains(cubeInfo2))

@@ -60,12 +60,12 @@ sealed class WeaponShotData : MessageBase
             writer.Write((byte)MachineId);
             writer.Write((byte)Slot);
             writer.Write((int)Size);
-            writer.Write(Compression.kle(Origin.x, (Compression.FloatPrecision)768));
-            writer.Write(Compression.kle(Origin.y, (Compression.FloatPrecision)768));
-            writer.Write(Compression.kle(Origin.z, (Compression.FloatPrecision)768));
-            writer.Write(Compression.kle(Direction.x, (Compression.FloatPrecision)255));
-            writer.Write(Compression.kle(Direction.y, (Compression.FloatPrecision)255));
-            writer.Write(Compression.kle(Direction.z, (Compression.FloatPrecision)255));
+            writer.Write(Compression.CompressFloat(Origin.x, (Compression.FloatPrecision)768));
+            writer.Write(Compression.CompressFloat(Origin.y, (Compression.FloatPrecision)768));
+            writer.Write(Compression.CompressFloat(Origin.z, (Compression.FloatPrecision)768));
+            writer.Write(Compression.CompressFloat(Direction.x, (Compression.FloatPrecision)255));
+            writer.Write(Compression.CompressFloat(Direction.y, (Compression.FloatPrecision)255));
+            writer.Write(Compression.CompressFloat(Direction.z, (Compression.FloatPrecision)255));
             writer.Write(Cooldown);
 
             // Entries must not be null. More than 65535 entries wrap the count, so only the low
@@ -102,12 +102,12 @@ sealed class WeaponShotData : MessageBase
             MachineId   = reader.ReadByte();
             Slot        = reader.ReadByte();
             Size        = (ItemSize)reader.ReadInt32();
-            Origin.x    = Compression.klf(reader.ReadInt16(), (Compression.FloatPrecision)768);
-            Origin.y    = Compression.klf(reader.ReadInt16(), (Compression.FloatPrecision)768);
-            Origin.z    = Compression.klf(reader.ReadInt16(), (Compression.FloatPrecision)768);
-            Direction.x = Compression.klf(reader.ReadInt16(), (Compression.FloatPrecision)255);
-            Direction.y = Compression.klf(reader.ReadInt16(), (Compression.FloatPrecision)255);
-            Direction.z = Compression.klf(reader.ReadInt16(), (Compression.FloatPrecision)255);
+            Origin.x    = Compression.DecompressFloat(reader.ReadInt16(), (Compression.FloatPrecision)768);
+            Origin.y    = Compression.DecompressFloat(reader.ReadInt16(), (Compression.FloatPrecision)768);
+            Origin.z    = Compression.DecompressFloat(reader.ReadInt16(), (Compression.FloatPrecision)768);
+            Direction.x = Compression.DecompressFloat(reader.ReadInt16(), (Compression.FloatPrecision)255);
+            Direction.y = Compression.DecompressFloat(reader.ReadInt16(), (Compression.FloatPrecision)255);
+            Direction.z = Compression.DecompressFloat(reader.ReadInt16(), (Compression.FloatPrecision)255);
             Cooldown    = reader.ReadSingle();
 
             int count = reader.ReadUInt16();

@@ -64,12 +64,12 @@ internal sealed class WeaponSnapshot : MessageBase
                 {
                     // Each list must hold at least HitCount entries or indexing throws. Positions
                     // use high precision and directions low, six values per hit.
-                    writer.Write(Compression.Compress(this.Positions[i].x, Compression.FloatPrecision.High));
-                    writer.Write(Compression.Compress(this.Positions[i].y, Compression.FloatPrecision.High));
-                    writer.Write(Compression.Compress(this.Positions[i].z, Compression.FloatPrecision.High));
-                    writer.Write(Compression.Compress(this.Directions[i].x, Compression.FloatPrecision.Low));
-                    writer.Write(Compression.Compress(this.Directions[i].y, Compression.FloatPrecision.Low));
-                    writer.Write(Compression.Compress(this.Directions[i].z, Compression.FloatPrecision.Low));
+                    writer.Write(Compression.CompressFloat(this.Positions[i].x, Compression.FloatPrecision.High));
+                    writer.Write(Compression.CompressFloat(this.Positions[i].y, Compression.FloatPrecision.High));
+                    writer.Write(Compression.CompressFloat(this.Positions[i].z, Compression.FloatPrecision.High));
+                    writer.Write(Compression.CompressFloat(this.Directions[i].x, Compression.FloatPrecision.Low));
+                    writer.Write(Compression.CompressFloat(this.Directions[i].y, Compression.FloatPrecision.Low));
+                    writer.Write(Compression.CompressFloat(this.Directions[i].z, Compression.FloatPrecision.Low));
                     // Bit 0 holds the primary flag and bit 1 the secondary flag. For example
                     // primary=true and secondary=true give 3.
                     byte flags = 0;
@@ -107,12 +107,12 @@ internal sealed class WeaponSnapshot : MessageBase
                     global::Simulation.Hardware.Weapons.TargetType targetType;
                     UnityEngine.Vector3 position = UnityEngine.Vector3.zero;
                     UnityEngine.Vector3 direction = UnityEngine.Vector3.zero;
-                    position.x = Compression.Decompress(reader.ReadInt16(), Compression.FloatPrecision.High);
-                    position.y = Compression.Decompress(reader.ReadInt16(), Compression.FloatPrecision.High);
-                    position.z = Compression.Decompress(reader.ReadInt16(), Compression.FloatPrecision.High);
-                    direction.x = Compression.Decompress(reader.ReadInt16(), Compression.FloatPrecision.Low);
-                    direction.y = Compression.Decompress(reader.ReadInt16(), Compression.FloatPrecision.Low);
-                    direction.z = Compression.Decompress(reader.ReadInt16(), Compression.FloatPrecision.Low);
+                    position.x = Compression.DecompressFloat(reader.ReadInt16(), Compression.FloatPrecision.High);
+                    position.y = Compression.DecompressFloat(reader.ReadInt16(), Compression.FloatPrecision.High);
+                    position.z = Compression.DecompressFloat(reader.ReadInt16(), Compression.FloatPrecision.High);
+                    direction.x = Compression.DecompressFloat(reader.ReadInt16(), Compression.FloatPrecision.Low);
+                    direction.y = Compression.DecompressFloat(reader.ReadInt16(), Compression.FloatPrecision.Low);
+                    direction.z = Compression.DecompressFloat(reader.ReadInt16(), Compression.FloatPrecision.Low);
                     byte flags = reader.ReadByte();
                     bool primary = (flags & 1) != 0;
                     bool secondary = (flags >> 1 & 1) != 0;

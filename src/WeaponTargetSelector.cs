@@ -125,21 +125,21 @@ internal sealed class WeaponTargetSelector : IInitialize
     /// </summary>
     private void LinkConnectedGroups(CubeGroup root)
     {
-        root.SetParent(null);
+        root.setParentNode(null);
         root.isVisited = true;
         _queue.Enqueue(root);
         _visited.Add(root);
         while (_queue.Count > 0)
         {
             CubeGroup current = _queue.Dequeue();
-            FasterList<CubeGroup> neighbours = current.GetNeighbours();
+            FasterList<CubeGroup> neighbours = current.neighbours();
             for (int i = neighbours.Count - 1; i >= 0; i--)
             {
                 CubeGroup neighbour = neighbours[i];
                 if (!neighbour.isVisited && !neighbour.isRemoved)
                 {
                     neighbour.isVisited = true;
-                    neighbour.SetParent(current);
+                    neighbour.setParentNode(current);
                     _queue.Enqueue(neighbour);
                     _visited.Add(neighbour);
                 }
