@@ -52,10 +52,10 @@ internal sealed class CollisionEngine : INodesEngine, INodeEngine, IEngine
             Vector3 vector = WeaponAimUtility.GetTransformPosition(shield.vwk);
             Vector3 vector2 = source.__n8715da054c941f9157e69829();
             this.CollisionSolver.SpawnProjectile(shield, ref vector, ref vector2);
-            shield.vwy.__ne8f355fc91423795a48cb449().Dispatch(ref nodeId);
-            shield.vwy.__nf2f9d3bfd4d540119ab2e351().Dispatch(ref nodeId);
-            shield.vwy.__n75d3175f3231a004eff9fa96().Dispatch(ref nodeId);
-            shield.vwy.__nbbf634cdc03ebeaae5173f18().Dispatch(ref nodeId);
+            shield.vwy.GetFirstIntDispatcher().Dispatch(ref nodeId);
+            shield.vwy.GetSecondIntDispatcher().Dispatch(ref nodeId);
+            shield.vwy.GetThirdIntDispatcher().Dispatch(ref nodeId);
+            shield.vwy.GetFourthIntDispatcher().Dispatch(ref nodeId);
             if (shield.vwp.IsLocalPlayer())
             {
                 float num = shield.vwv.__n885b9efb63e52314dec44af4();

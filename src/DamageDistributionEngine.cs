@@ -79,7 +79,7 @@ sealed class DamageDistributionEngine : IInitialize, INodesEngine
     {
         // Throws if the sender was never added or was already removed.
         var node = _dictionaryToMachineNode[senderID];
-        TriggerCollision(node, slots.__ncea4e929675503bfc39b57ce(), slots.GetSlotCount());
+        TriggerCollision(node, slots.GetTrackingData(), slots.GetSlotCount());
     }
 
     /// <summary>

@@ -107,7 +107,7 @@ internal sealed class HitScanEngine : IInitialize, IQueryableNodeEngine, IPhysic
 			// no effects.
 			if (distSqr < maxDistance * maxDistance)
 			{
-				node.rotation.SetHits(hitDatas);
+				node.rotation.SetTrackingData(hitDatas);
 				node.rotation.SetSlotCount(hitCount);
 
 				UpdateVFX(node);

@@ -63,10 +63,10 @@ internal sealed class PositionSyncEngine : INodesEngine, INodeEngine, IEngine
 			Vector3 direction = source.__n8715da054c941f9157e69829();
 			// Position and direction are passed by ref, so the spawner may change these locals.
 			this.MotionSolver.SpawnProjectile(playerNode, ref position, ref direction);
-			playerNode.Owner.__ne8f355fc91423795a48cb449().Dispatch(ref id);
-			playerNode.Owner.__nf2f9d3bfd4d540119ab2e351().Dispatch(ref id);
-			playerNode.Owner.__n75d3175f3231a004eff9fa96().Dispatch(ref id);
-			playerNode.Owner.__nbbf634cdc03ebeaae5173f18().Dispatch(ref id);
+			playerNode.Owner.GetFirstIntDispatcher().Dispatch(ref id);
+			playerNode.Owner.GetSecondIntDispatcher().Dispatch(ref id);
+			playerNode.Owner.GetThirdIntDispatcher().Dispatch(ref id);
+			playerNode.Owner.GetFourthIntDispatcher().Dispatch(ref id);
 			// Energy is dispatched only when this check on the node's AI control holds.
 			if (playerNode.AiControl.IsLocalPlayer())
 			{

@@ -59,8 +59,8 @@ internal sealed class ShieldImpactEngine : INodesEngine, INodeEngine, IEngine
         // The projectile is spawned before both owner dispatches, and position and velocity are
         // passed by ref so the spawner may adjust them.
         this.Settings.SpawnProjectile(slotRecord, ref position, ref velocity);
-        slotRecord.Owner.__ne8f355fc91423795a48cb449().Dispatch(ref id);
-        slotRecord.Owner.__nf2f9d3bfd4d540119ab2e351().Dispatch(ref id);
+        slotRecord.Owner.GetFirstIntDispatcher().Dispatch(ref id);
+        slotRecord.Owner.GetSecondIntDispatcher().Dispatch(ref id);
     }
 
     private ProjectileSpawner2 projectileSpawner;

@@ -72,10 +72,10 @@ internal sealed class TransformSyncEngine : INodesEngine, INodeEngine, IEngine
 			Vector3 b = unityCollision.__n8715da054c941f9157e69829();
 			// Spawns from the node's transform position toward the collision point.
 			this.NodesEngine.SpawnProjectile(node, ref a, ref b);
-			node.Owner.__ne8f355fc91423795a48cb449().Dispatch(ref entityId);
-			node.Owner.__nf2f9d3bfd4d540119ab2e351().Dispatch(ref entityId);
-			node.Owner.__n75d3175f3231a004eff9fa96().Dispatch(ref entityId);
-			node.Owner.__nbbf634cdc03ebeaae5173f18().Dispatch(ref entityId);
+			node.Owner.GetFirstIntDispatcher().Dispatch(ref entityId);
+			node.Owner.GetSecondIntDispatcher().Dispatch(ref entityId);
+			node.Owner.GetThirdIntDispatcher().Dispatch(ref entityId);
+			node.Owner.GetFourthIntDispatcher().Dispatch(ref entityId);
 			if (node.AiControl.IsLocalPlayer())
 			{
 				// Only nodes whose AiControl check passes report a time value on the energy

@@ -108,7 +108,7 @@ internal sealed class WeaponFireEngine : Svelto.ECS.SingleNodeEngine<WeaponNode5
             return;
         }
         // Only the first tracking entry from the slots is processed.
-        TargetTrackingData tracking = slots.__ncea4e929675503bfc39b57ce()[0];
+        TargetTrackingData tracking = slots.GetTrackingData()[0];
         ProcessHit(node, tracking);
     }
 

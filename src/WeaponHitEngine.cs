@@ -70,7 +70,7 @@ sealed class WeaponHitEngine : SingleNodeEngine<ShipNode2>, IQueryableNodeEngine
         ShipNode2 node = GetNodesDB().QueryNode<ShipNode2>(nodeId);
         // Only the local owner resolves hits, and only the first target of the slot is used.
         if (node != null && node.Owner.IsLocalPlayer())
-            ProcessHit(node, slots.GetTargets()[0]);
+            ProcessHit(node, slots.GetTrackingData()[0]);
     }
 
     void ProcessHit(ShipNode2 node, TargetTrackingData target)

@@ -132,7 +132,7 @@ internal sealed class WeaponHitEngine2 : SingleNodeEngine<ParticleNode>, IInitia
         {
             IItemSlots slots = node.rotation;
 
-            slots.__n038760eecc5520f1dcc35ad9(_lockedHits.ToArray());
+            slots.SetTrackingData(_lockedHits.ToArray());
 
             slots.SetSlotCount(_lockedHits.Count);
 

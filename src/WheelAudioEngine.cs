@@ -144,8 +144,8 @@ internal sealed class WheelAudioEngine : SingleNodeEngine<WeaponNode4>, IQueryab
 	{
 		// The parameter is sent only while the drive sound is playing and the value has moved by
 		// more than 0.01, which keeps audio calls down.
-		if (light.Stats.__nee56983b406b17d55ce688b5() &&
-			Mathf.Abs(light.Stats.__n58e574fe27ea54e0af292148() - avgSpeedRatio) > 0.01f)
+		if (light.Stats.GetIsLocked() &&
+			Mathf.Abs(light.Stats.GetOpacity() - avgSpeedRatio) > 0.01f)
 		{
 			Fabric.EventManager.Instance.SetParameter(
 				StringLookup.Lookup(1458819216),
@@ -153,14 +153,14 @@ internal sealed class WheelAudioEngine : SingleNodeEngine<WeaponNode4>, IQueryab
 				avgSpeedRatio,
 				light.Inventory.audioGO);
 
-			light.Stats.__n1b69fecc73d02c35fbfe5ca9(avgSpeedRatio);
+			light.Stats.SetOpacity(avgSpeedRatio);
 		}
 	}
 
 	private void UpdateDriveSound(VehicleDataNode light, int numActiveTrains)
 	{
 		// The stored flag keeps play and stop from being posted again every frame.
-		if (light.Stats.__nee56983b406b17d55ce688b5() == false && numActiveTrains > 0)
+		if (light.Stats.GetIsLocked() == false && numActiveTrains > 0)
 		{
 			Fabric.EventManager.Instance.PostEvent(
 				StringLookup.Lookup(1458819216),
@@ -168,9 +168,9 @@ internal sealed class WheelAudioEngine : SingleNodeEngine<WeaponNode4>, IQueryab
 				null,
 				light.Inventory.audioGO);
 
-			light.Stats.__naacf73a927c978ebea5bac47(true);
+			light.Stats.SetIsLocked(true);
 		}
-		else if (light.Stats.__nee56983b406b17d55ce688b5() && numActiveTrains == 0)
+		else if (light.Stats.GetIsLocked() && numActiveTrains == 0)
 		{
 			Fabric.EventManager.Instance.PostEvent(
 				StringLookup.Lookup(1458819216),
@@ -178,7 +178,7 @@ internal sealed class WheelAudioEngine : SingleNodeEngine<WeaponNode4>, IQueryab
 				null,
 				light.Inventory.audioGO);
 
-			light.Stats.__naacf73a927c978ebea5bac47(false);
+			light.Stats.SetIsLocked(false);
 		}
 	}
 
