@@ -11,10 +11,4 @@ internal interface CapsuleInfo
     List<Transform> GetTransforms();
     int GetIndex();
     void SetIndex(int index);
-    GameObject GetAllyEffectPrefab() { return GetHeadObject(); }
-    GameObject GetEnemyEffectPrefab() { return GetBodyObject(); }
-    List<Transform> GetMuzzles() { return GetTransforms(); }
-    int GetMuzzleIndex() { return GetIndex(); }
-    int GetCurrentMuzzleIndex() { return GetIndex(); }
-    void SetMuzzleIndex(int index) { SetIndex(index); }
 }

@@ -8,7 +8,4 @@ internal interface ChatServiceBase
 
 	void Register(EventListenerHub router);
 
-	void RegisterListener(EventListenerHub router) => Register(router);
-	void RegisterEventObserver(EventListenerHub router) => Register(router);
-	void __n33cf81027055f6259bd2f05b(EventListenerHub router) => Register(router);
 }

@@ -27,14 +27,14 @@ internal sealed class CollisionEngine : INodesEngine, INodeEngine, IEngine
         ShieldNode shield = node as ShieldNode;
         // Subscribing with OnFired means Remove can unsubscribe with an equal delegate. Adding the
         // same ID twice throws.
-        shield.vwz.__n626c1282ab8f32354fe4f8e5().subscribers += new Action<FireSource, int>(OnFired);
+        shield.vwz.PositionChanged().subscribers += new Action<FireSource, int>(OnFired);
         shields.Add(shield.ID, shield);
     }
 
     public void Remove(INode node)
     {
         ShieldNode shield = node as ShieldNode;
-        shield.vwz.__n626c1282ab8f32354fe4f8e5().subscribers -= new Action<FireSource, int>(OnFired);
+        shield.vwz.PositionChanged().subscribers -= new Action<FireSource, int>(OnFired);
         shields.Remove(shield.ID);
     }
 
@@ -50,7 +50,7 @@ internal sealed class CollisionEngine : INodesEngine, INodeEngine, IEngine
         if (this.shields.TryGetValue(nodeId, out shield))
         {
             Vector3 vector = WeaponAimUtility.GetTransformPosition(shield.vwk);
-            Vector3 vector2 = source.__n8715da054c941f9157e69829();
+            Vector3 vector2 = source.GetPosition();
             this.CollisionSolver.SpawnProjectile(shield, ref vector, ref vector2);
             shield.vwy.GetFirstIntDispatcher().Dispatch(ref nodeId);
             shield.vwy.GetSecondIntDispatcher().Dispatch(ref nodeId);
@@ -58,7 +58,7 @@ internal sealed class CollisionEngine : INodesEngine, INodeEngine, IEngine
             shield.vwy.GetFourthIntDispatcher().Dispatch(ref nodeId);
             if (shield.vwp.IsLocalPlayer())
             {
-                float num = shield.vwv.__n885b9efb63e52314dec44af4();
+                float num = shield.vwv.GetValue();
                 if (shield.vwo.GetItemCategory() == ItemCategory.Chaingun)
                 {
                     // Chainguns report zero energy per shot.

@@ -49,7 +49,7 @@ internal sealed class CubeEditingController : IInitialize, ComponentBase3, IChar
             {
                 HashSet<CubeEntity> selectedCubes = CubeRegistry.GetSelectedObjects();
 
-                if (Placement.aeqc(selectedCubes, nudgeOffset))
+                if (Placement.CanMoveCubes(selectedCubes, nudgeOffset))
                 {
                     // The undo moves whatever is selected when it runs, by the opposite offset.
                     Int3 reverseOffset = new Int3(-1 * nudgeOffset.x, -1 * nudgeOffset.y, -1 * nudgeOffset.z);
@@ -60,14 +60,14 @@ internal sealed class CubeEditingController : IInitialize, ComponentBase3, IChar
                     {
                         HashSet<CubeEntity> cubes = CubeRegistry.GetSelectedObjects();
 
-                        Placement.aeqa(cubes, reverseOffset);
+                        Placement.MoveCubes(cubes, reverseOffset);
                     });
 
                     Action applyRotation = delegate
                     {
                         HashSet<CubeEntity> cubes = CubeRegistry.GetSelectedObjects();
 
-                        Placement.aeqa(cubes, nudgeOffset);
+                        Placement.MoveCubes(cubes, nudgeOffset);
                     };
                     
                     applyRotation();

@@ -108,7 +108,7 @@ internal sealed class CubeRotateCommand : IInjectableCommand<string>, ICommand
         block = this.CubeGridProvider.GetSelectedObjects();
         // When the service rejects the selection at this offset, only a sound is played and the
         // grid is left as it is.
-        if (!this.CubeRotationService.aeqc(block, context.offset))
+        if (!this.CubeRotationService.CanMoveCubes(block, context.offset))
         {
             EventManager.Instance.PostEvent(AudioFabricEvent.Name(AudioFabricGameEvents.CubeRotate));
             return;
@@ -152,14 +152,14 @@ internal sealed class CubeRotateCommand : IInjectableCommand<string>, ICommand
             // The selection is fetched again at call time instead of being captured, so the
             // reverse step works on whatever is selected then.
             HashSet<CubeEntity> blocks = this.context.command.CubeGridProvider.GetSelectedObjects();
-            this.context.command.CubeRotationService.aeqa(blocks, this.reverseOffset);
+            this.context.command.CubeRotationService.MoveCubes(blocks, this.reverseOffset);
             return;
         }
 
         internal void ClearAtCubePosition()
         {
             HashSet<CubeEntity> blocks = this.context.command.CubeGridProvider.GetSelectedObjects();
-            this.context.command.CubeRotationService.aeqa(blocks, this.context.offset);
+            this.context.command.CubeRotationService.MoveCubes(blocks, this.context.offset);
             return;
         }
     }

@@ -70,8 +70,6 @@ internal sealed class CubeRotationService
 		cubesMoved(cubes);
 	}
 
-	public bool aeqc(HashSet<CubeEntity> cubes, Int3 offset) { return CanMoveCubes(cubes, offset); }
-	public void aeqa(HashSet<CubeEntity> cubes, Int3 offset) { MoveCubes(cubes, offset); }
 
 	public void AddSelectionListener(Action<Int3> listener) { gridChanged += listener; }
 	public void RemoveSelectionListener(Action<Int3> listener) { gridChanged -= listener; }

@@ -166,7 +166,7 @@ internal sealed class HitEffectsEngine : Svelto.ECS.Internal.INodesEngine, Svelt
             _protoniumHitPrefab = isEnemy ? node.Inventory.GetEnemyPrefab() : node.Inventory.GetPrefab();
             EffectPool.Preallocate(_protoniumHitPrefab.name, 1, _protoniumHitFactory);
 
-            _equalizerHitPrefab = isEnemy ? node.Stats.prefab_E : node.Stats.prefab;
+            _equalizerHitPrefab = isEnemy ? node.Stats.GetSecondaryObject() : node.Stats.GetPrimaryObject();
             EffectPool.Preallocate(_equalizerHitPrefab.name, 2, _equalizerHitFactory);
         }
 
@@ -182,7 +182,7 @@ internal sealed class HitEffectsEngine : Svelto.ECS.Internal.INodesEngine, Svelt
         }
 
         _environmentHitPrefab = node.Owner.GetPrefab();
-        _selfHitPrefab = node.Health.prefab;
+        _selfHitPrefab = node.Health.GetTargetObject();
 
         EffectPool.Preallocate(_enemyHitPrefab.name, 1, _enemyHitFactory);
         EffectPool.Preallocate(_fusionShieldHitPrefab.name, 1, _fusionShieldHitFactory);
@@ -215,9 +215,9 @@ internal sealed class HitEffectsEngine : Svelto.ECS.Internal.INodesEngine, Svelt
     private void OnHitSelf(HitEvents sender, SpawnDescriptor hit)
     {
         ModuleNode node = _weaponsByItem[hit.itemDescriptor];
-        GameObject prefab = node.Health.prefab;
+        GameObject prefab = node.Health.GetTargetObject();
         PlaceEffect(UseSelfHitEffect(prefab), hit.hitPoint, hit.normal);
-        PlayAudio(node.Health.audioEvent, hit.hitPoint);
+        PlayAudio(node.Health.GetTargetLabel(), hit.hitPoint);
     }
 
     private void OnHitEnvironment(HitEvents sender, SpawnDescriptor hit)
@@ -248,7 +248,7 @@ internal sealed class HitEffectsEngine : Svelto.ECS.Internal.INodesEngine, Svelt
     private void OnHitEqualizer(HitEvents sender, SpawnDescriptor hit)
     {
         ModuleNode node = _weaponsByItem[hit.itemDescriptor];
-        GameObject prefab = hit.isEnemy ? node.Stats.prefab_E : node.Stats.prefab;
+        GameObject prefab = hit.isEnemy ? node.Stats.GetSecondaryObject() : node.Stats.GetPrimaryObject();
         // Equalizer hits have no sound.
         PlaceEffect(UseEqualizerHitEffect(prefab), hit.hitPoint, hit.normal);
     }

@@ -101,7 +101,7 @@ internal sealed class HitScanEngine : IInitialize, IQueryableNodeEngine, IPhysic
 			firstHit = hitDatas[0].HitPoint;
 			// Compares squared distances to avoid a square root; for a max range of 100 the limit
 			// is 10000.
-			float distSqr = Vector3.SqrMagnitude(node.color.GetOrigin() - firstHit);
+			float distSqr = Vector3.SqrMagnitude(node.color.GetStartPosition() - firstHit);
 			maxDistance = node.cooldown.maxRange;
 			// Hits beyond max range still move the shot and expire it, but store no hits and play
 			// no effects.

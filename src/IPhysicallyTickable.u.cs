@@ -230,7 +230,7 @@ internal sealed class ProjectileEngine : Svelto.IoC.IInitialize, Svelto.Ticker.L
             ActivationStateComponent activation = node.playerLink;
             IRangeSetting rangeSetting = node.lobby;
             IDualRange lifetime = node.chatChannel;
-            float distance = UnityEngine.Vector3.Distance(motion.__n394dc93683aa5f23cc12c51d(), t.position);
+            float distance = UnityEngine.Vector3.Distance(motion.GetStartPosition(), t.position);
             // Re-aims once: takes the target player's position plus velocity times the time since
             // the last mark, then moves the motion origin by the difference.
             if (activation.GetIsLocked())
@@ -240,9 +240,9 @@ internal sealed class ProjectileEngine : Svelto.IoC.IInitialize, Svelto.Ticker.L
                 activation.SetIsLocked(false);
                 targetPosition = this.TargetQuery.Get(Simulation.Hardware.Weapons.TargetType.Player, info.GetMachineId()).position;
                 targetPosition += this.TargetQuery.Get(Simulation.Hardware.Weapons.TargetType.Player, info.GetMachineId()).velocity * sinceLast;
-                UnityEngine.Vector3 id = motion.__n25f7e862c9a1ff18eba48981();
+                UnityEngine.Vector3 id = motion.GetLeftPosition();
                 UnityEngine.Vector3 result = targetPosition - id;
-                motion.__n5b44d5b788bb14939291395f(motion.__n394dc93683aa5f23cc12c51d() + result);
+                motion.SetStartPosition(motion.GetStartPosition() + result);
             }
             float elapsed;
             elapsed = UnityEngine.Time.timeSinceLevelLoad - range.GetRangeMax();
@@ -258,7 +258,7 @@ internal sealed class ProjectileEngine : Svelto.IoC.IInitialize, Svelto.Ticker.L
             {
                 return;
             }
-            t.position = this.ComputePosition(elapsed, motion.__n394dc93683aa5f23cc12c51d(), motion.__n800aba5552dd48e9fa275166(), node.matchmaker.gravity);
+            t.position = this.ComputePosition(elapsed, motion.GetStartPosition(), motion.GetControlPosition(), node.matchmaker.gravity);
         }
     }
 
@@ -277,10 +277,10 @@ internal sealed class ProjectileEngine : Svelto.IoC.IInitialize, Svelto.Ticker.L
     {
         ProjectileMotion motion = node.scoreboard;
         float time = elapsed;
-        UnityEngine.Vector3 vector = this.ComputePosition(time, motion.__n394dc93683aa5f23cc12c51d(), motion.__n800aba5552dd48e9fa275166(), node.matchmaker.gravity);
+        UnityEngine.Vector3 vector = this.ComputePosition(time, motion.GetStartPosition(), motion.GetControlPosition(), node.matchmaker.gravity);
         // Sweeps from the position at this tick to the position one fixed step later, so hits
         // between ticks are still caught.
-        UnityEngine.Vector3 vector2 = this.ComputePosition(time + UnityEngine.Time.fixedDeltaTime, motion.__n394dc93683aa5f23cc12c51d(), motion.__n800aba5552dd48e9fa275166(), node.matchmaker.gravity);
+        UnityEngine.Vector3 vector2 = this.ComputePosition(time + UnityEngine.Time.fixedDeltaTime, motion.GetStartPosition(), motion.GetControlPosition(), node.matchmaker.gravity);
         return this.SweepForHit(vector, vector, vector2, node, ref state, elapsed);
     }
 

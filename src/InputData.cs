@@ -7,6 +7,4 @@ internal interface InputData
     /// </summary>
     GameObject GetFirstObject();
     GameObject GetSecondObject();
-    GameObject GetPrefab() { return GetFirstObject(); }
-    GameObject GetLocalPrefab() { return GetSecondObject(); }
 }

@@ -98,9 +98,7 @@ internal sealed class LoadingScreenController
         }
     }
 
-    public void ShowScreen(string name, bool ignoreFade) { Show(name, ignoreFade); }
 
-    public void HideScreen(string name) { Hide(name); }
 
     public void SetInputBlocked(bool blocked) { InputBlocker.SetShortCutsDisabled(blocked); }
 

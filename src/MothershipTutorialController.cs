@@ -241,12 +241,12 @@ internal sealed class MothershipTutorialController : GuiScreenComponentBase, IHu
         cmdsFromPlaymaker(_ =>
         {
             LoadingScreenManager.SetInputBlocked(true);
-            LoadingScreenManager.ShowScreen(StringLookup.Lookup(1458719750), false);
+            LoadingScreenManager.Show(StringLookup.Lookup(1458719750), false);
         }, typeof(ShowFullscreenLoadingScreenNodeCommandParameters));
         cmdsFromPlaymaker(_ =>
         {
             LoadingScreenManager.SetInputBlocked(false);
-            LoadingScreenManager.HideScreen(StringLookup.Lookup(1458719750));
+            LoadingScreenManager.Hide(StringLookup.Lookup(1458719750));
         }, typeof(HideFullscreenLoadingScreenNodeCommandParameters));
     }
     private void HandleGetCurrentCubeSelectedPlaymakerRequest(IPlayMakerDataRequest request)
@@ -370,12 +370,12 @@ internal sealed class MothershipTutorialController : GuiScreenComponentBase, IHu
 
     public override void OnEnter()
     {
-        LoadingScreenManager.ShowScreen(StringLookup.Lookup(1458719852), false);
+        LoadingScreenManager.Show(StringLookup.Lookup(1458719852), false);
     }
 
     public override void OnExit()
     {
-        LoadingScreenManager.HideScreen(StringLookup.Lookup(1458719852));
+        LoadingScreenManager.Hide(StringLookup.Lookup(1458719852));
     }
 
     void IWaitForFrameworkDestruction.OnFrameworkDestroyed()

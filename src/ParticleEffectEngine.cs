@@ -57,8 +57,8 @@ sealed class ParticleEffectEngine : SingleNodeEngine<ParticleNode>,
             // spread is laid out, the node ID is dispatched, and the flag is cleared so that each
             // request fires only once.
             if (node.target.GetIsLocked()) {
-                transform.position = node.color.__n394dc93683aa5f23cc12c51d();
-                transform.rotation = Quaternion.LookRotation(node.color.__nad54f64d2bce051fd226e068());
+                transform.position = node.color.GetStartPosition();
+                transform.rotation = Quaternion.LookRotation(node.color.GetRightPosition());
 
                 ComputeProjectileDirections(node);
                 int id = node.ID;

@@ -42,14 +42,14 @@ internal sealed class PositionSyncEngine : INodesEngine, INodeEngine, IEngine
 		PlayerNode11 playerNode = (PlayerNode11)node;
 		// Subscribing per node means Remove must drop the same handler, or the node keeps calling
 		// after removal.
-		playerNode.Spawn.__n626c1282ab8f32354fe4f8e5().subscribers += new Action<FireSource, int>(this.OnProjectileFired);
+		playerNode.Spawn.PositionChanged().subscribers += new Action<FireSource, int>(this.OnProjectileFired);
 		this.nodes.Add(playerNode.ID, playerNode);
 	}
 
 	public void Remove(INode node)
 	{
 		PlayerNode11 playerNode = (PlayerNode11)node;
-		playerNode.Spawn.__n626c1282ab8f32354fe4f8e5().subscribers -= new Action<FireSource, int>(this.OnProjectileFired);
+		playerNode.Spawn.PositionChanged().subscribers -= new Action<FireSource, int>(this.OnProjectileFired);
 		this.nodes.Remove(playerNode.ID);
 	}
 
@@ -60,7 +60,7 @@ internal sealed class PositionSyncEngine : INodesEngine, INodeEngine, IEngine
 		if (this.nodes.TryGetValue(id, out playerNode))
 		{
 			Vector3 position = WeaponAimUtility.GetTransformPosition(playerNode.Lights);
-			Vector3 direction = source.__n8715da054c941f9157e69829();
+			Vector3 direction = source.GetPosition();
 			// Position and direction are passed by ref, so the spawner may change these locals.
 			this.MotionSolver.SpawnProjectile(playerNode, ref position, ref direction);
 			playerNode.Owner.GetFirstIntDispatcher().Dispatch(ref id);
@@ -70,7 +70,7 @@ internal sealed class PositionSyncEngine : INodesEngine, INodeEngine, IEngine
 			// Energy is dispatched only when this check on the node's AI control holds.
 			if (playerNode.AiControl.IsLocalPlayer())
 			{
-				float value = playerNode.Hud.__n885b9efb63e52314dec44af4();
+				float value = playerNode.Hud.GetValue();
 				this.energyChannel.Dispatch(ref value);
 			}
 		}

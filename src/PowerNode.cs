@@ -8,7 +8,4 @@ internal interface PowerNode
     GameObject GetPrimaryObject();
     GameObject GetSecondaryObject();
     string GetLabel();
-    GameObject GetPrefab() { return GetPrimaryObject(); }
-    GameObject GetEnemyPrefab() { return GetSecondaryObject(); }
-    string GetAudioEvent() { return GetLabel(); }
 }

@@ -171,7 +171,7 @@ internal sealed class ProjectileEffectsEngine : INodesEngine, IWaitForFrameworkD
         {
             _protoniumHitPrefab = ((!isEnemy) ? vehicleNode.protoniumHit.GetPrefab() : vehicleNode.protoniumHit.GetEnemyPrefab());
             EffectPool.Preallocate(_protoniumHitPrefab.name, 2, _createProtoniumHitEffect);
-            _equalizerHitPrefab = ((!isEnemy) ? vehicleNode.equalizerHit.GetPrefab() : vehicleNode.equalizerHit.GetEnemyPrefab());
+            _equalizerHitPrefab = ((!isEnemy) ? vehicleNode.equalizerHit.GetPrimaryObject() : vehicleNode.equalizerHit.GetSecondaryObject());
             EffectPool.Preallocate(_equalizerHitPrefab.name, 2, _createEqualizerHitEffect);
         }
         if (isEnemy)
@@ -185,7 +185,7 @@ internal sealed class ProjectileEffectsEngine : INodesEngine, IWaitForFrameworkD
             _shieldHitPrefab = vehicleNode.fusionShieldHit.GetPrefab();
         }
         _environmentHitPrefab = vehicleNode.environmentHit.GetPrefab();
-        _selfHitPrefab = vehicleNode.selfHit.GetPrefab();
+        _selfHitPrefab = vehicleNode.selfHit.GetTargetObject();
         // Each pool is keyed by prefab name with two instances warmed up; the audio pool is keyed
         // by the number 1.
         EffectPool.Preallocate(_enemyHitPrefab.name, 2, _createEnemyHitEffect);
@@ -223,12 +223,12 @@ internal sealed class ProjectileEffectsEngine : INodesEngine, IWaitForFrameworkD
     private void OnHitSelf(HitEvents sender, SpawnDescriptor hit)
     {
         VehicleNode4 vehicleNode = _weaponsByItem[hit.itemDescriptor];
-        GameObject prefab = vehicleNode.selfHit.GetPrefab();
+        GameObject prefab = vehicleNode.selfHit.GetTargetObject();
         GameObject effect = UseSelfHitEffect(prefab);
         PlaceEffect(effect, hit.hitPoint, hit.hitRotation);
         if (hit.playAudio)
         {
-            string text = vehicleNode.selfHit.GetAudioEvent();
+            string text = vehicleNode.selfHit.GetTargetLabel();
             PlayHitAudio(text, hit.hitPoint);
         }
     }
@@ -259,7 +259,7 @@ internal sealed class ProjectileEffectsEngine : INodesEngine, IWaitForFrameworkD
     {
         VehicleNode4 vehicleNode = _weaponsByItem[hit.itemDescriptor];
         bool isEnemy = hit.isEnemy;
-        GameObject prefab = ((!isEnemy) ? vehicleNode.equalizerHit.GetPrefab() : vehicleNode.equalizerHit.GetEnemyPrefab());
+        GameObject prefab = ((!isEnemy) ? vehicleNode.equalizerHit.GetPrimaryObject() : vehicleNode.equalizerHit.GetSecondaryObject());
         GameObject effect = UseEqualizerHitEffect(prefab);
         PlaceEffect(effect, hit.hitPoint, hit.hitRotation);
     }

@@ -169,9 +169,9 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
     /// </summary>
     static bool IsBehind(Vector3 position, ProjectileMotion motion)
     {
-        var vecBtwn = position - motion.__n394dc93683aa5f23cc12c51d();
+        var vecBtwn = position - motion.GetStartPosition();
 
-        if (Vector3.Dot(vecBtwn, motion.__n800aba5552dd48e9fa275166()) >= 0)
+        if (Vector3.Dot(vecBtwn, motion.GetControlPosition()) >= 0)
             return false;
 
         return true;
@@ -206,12 +206,12 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
             // units further along.
             targetPosition += targetObject.velocity * elapsedTime;
 
-            var position = motionContext.__n25f7e862c9a1ff18eba48981();
+            var position = motionContext.GetLeftPosition();
             var targetDirection = targetPosition - position;
 
             // The aim point is stored as origin plus offset, so direction is relative to the
             // launch origin.
-            motionContext.__n5b44d5b788bb14939291395f(motionContext.__n394dc93683aa5f23cc12c51d() + targetDirection);
+            motionContext.SetStartPosition(motionContext.GetStartPosition() + targetDirection);
         }
 
         // Calculate position of object in motion
@@ -223,7 +223,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
 
         // Position is recomputed from origin each step rather than accumulated, so frame rate does
         // not add drift.
-        node.afif.Transform.position = this.ComputePosition(timeSinceCast, motionContext.__n394dc93683aa5f23cc12c51d(), motionContext.__n800aba5552dd48e9fa275166());
+        node.afif.Transform.position = this.ComputePosition(timeSinceCast, motionContext.GetStartPosition(), motionContext.GetControlPosition());
     }
 
     Vector3 ComputePosition(float time, Vector3 origin, Vector3 velocity)
@@ -239,14 +239,14 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
         var motionContext = node.Health;
 
         var timeSinceCast = time;
-        var currentPosition = this.ComputePosition(timeSinceCast, motionContext.__n394dc93683aa5f23cc12c51d(), motionContext.__n800aba5552dd48e9fa275166());
+        var currentPosition = this.ComputePosition(timeSinceCast, motionContext.GetStartPosition(), motionContext.GetControlPosition());
         // Sweep one fixed step ahead so anything passed between this physics tick and the next is
         // caught.
         var nextPosition =
             this.ComputePosition(
                 timeSinceCast + Time.fixedDeltaTime,
-                motionContext.__n394dc93683aa5f23cc12c51d(),
-                motionContext.__n800aba5552dd48e9fa275166());
+                motionContext.GetStartPosition(),
+                motionContext.GetControlPosition());
 
         // The current position is passed twice: once for the range check and once as the sweep
         // start.
@@ -258,7 +258,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
         var motionContext = node.Health;
 
         // Squared distances avoid a square root; maxRange 100 compares against 10000.
-        var targetDist = (position - motionContext.__n394dc93683aa5f23cc12c51d()).sqrMagnitude;
+        var targetDist = (position - motionContext.GetStartPosition()).sqrMagnitude;
         if (targetDist > node.afim.maxRange * node.afim.maxRange)
         {
             // Out of range counts as no hit, so the caller still updates the transform this step.
@@ -365,7 +365,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
 
         // Distance travelled this frame; uses the render delta even though the sweep uses the
         // fixed step.
-        var projectileSpeed = motionContext.__ncb32b96fa71f34c8ddcc3b24() * Time.deltaTime;
+        var projectileSpeed = motionContext.GetSpeed() * Time.deltaTime;
 
         this.visitedRigidbodies.Clear();
         // Overlap radius comes from the damage data, not the speed; only the given physics layer

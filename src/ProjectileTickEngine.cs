@@ -46,7 +46,7 @@ internal sealed class ProjectileTickEngine : IPhysicallyTickable, ITickableBase,
 			CubeInfoSource source = node.shield;
 			// Distance from the start point, measured before this tick's move, is tested against
 			// max range below.
-			float distance = Vector3.Distance(motion.__n394dc93683aa5f23cc12c51d(), t.position);
+			float distance = Vector3.Distance(motion.GetStartPosition(), t.position);
 			// When this flag is set, the start point is shifted by the gap between the predicted
 			// target and the launch position.
 			if (activation.GetIsLocked())
@@ -59,9 +59,9 @@ internal sealed class ProjectileTickEngine : IPhysicallyTickable, ITickableBase,
 				activation.SetIsLocked(false);
 				Vector3 targetPosition = TargetProvider.Get(TargetType.Player, source.GetMachineId()).position;
 				targetPosition += TargetProvider.Get(TargetType.Player, source.GetMachineId()).velocity * sinceStart;
-				Vector3 launchPosition = motion.__n25f7e862c9a1ff18eba48981();
+				Vector3 launchPosition = motion.GetLeftPosition();
 				Vector3 offset = targetPosition - launchPosition;
-				motion.__n5b44d5b788bb14939291395f(motion.__n394dc93683aa5f23cc12c51d() + offset);
+				motion.SetStartPosition(motion.GetStartPosition() + offset);
 			}
 			// Expires on max range, on elapsed time above the stored limit, or when the lifetime
 			// flag reports true.
@@ -73,7 +73,7 @@ internal sealed class ProjectileTickEngine : IPhysicallyTickable, ITickableBase,
 			}
 			// Owner positions are set before the transform so both use the same elapsed time.
 			UpdateOwnerPositions(elapsed, node);
-			t.position = ComputePosition(elapsed, motion.__n394dc93683aa5f23cc12c51d(), motion.__n800aba5552dd48e9fa275166());
+			t.position = ComputePosition(elapsed, motion.GetStartPosition(), motion.GetControlPosition());
 		}
 	}
 
@@ -82,9 +82,9 @@ internal sealed class ProjectileTickEngine : IPhysicallyTickable, ITickableBase,
 		ProjectileMotion motion = node.color;
 		ProjectileMotion owner = node.owner;
 		float time = elapsed;
-		owner.SetStartPosition(ComputePosition(time, motion.__n394dc93683aa5f23cc12c51d(), motion.__n800aba5552dd48e9fa275166()));
+		owner.SetStartPosition(ComputePosition(time, motion.GetStartPosition(), motion.GetControlPosition()));
 		// Second position is one fixed step ahead, giving the next tick's expected position.
-		owner.SetEndPosition(ComputePosition(time + Time.fixedDeltaTime, motion.__n394dc93683aa5f23cc12c51d(), motion.__n800aba5552dd48e9fa275166()));
+		owner.SetEndPosition(ComputePosition(time + Time.fixedDeltaTime, motion.GetStartPosition(), motion.GetControlPosition()));
 	}
 
 	private Vector3 ComputePosition(float time, Vector3 start, Vector3 velocity)

@@ -85,7 +85,7 @@ internal sealed class ProjectileVisualsEngine : Svelto.Ticker.Legacy.IPhysically
         ProjectileVisuals visuals = node.movement;
         ProjectileMotion motion = node.health;
         Transform projectileTransform = node.identity.Transform;
-        Vector3 origin = motion.__n394dc93683aa5f23cc12c51d();
+        Vector3 origin = motion.GetStartPosition();
         Vector3 position = projectileTransform.position;
         distance = Vector3.Distance(origin, position);
         Vector3 localScale = visuals.__nd09b27efa86c2b1da0adff7c().localScale;
@@ -121,7 +121,7 @@ internal sealed class ProjectileVisualsEngine : Svelto.Ticker.Legacy.IPhysically
         ProjectileVisuals visuals = node.movement;
         ProjectileMotion motion = node.health;
         Transform projectileTransform = node.identity.Transform;
-        Vector3 origin = motion.__n394dc93683aa5f23cc12c51d();
+        Vector3 origin = motion.GetStartPosition();
         Vector3 position = projectileTransform.position;
         distance = Vector3.Distance(origin, position);
         // Material length is distance times a factor, e.g. 10 units times 0.5 gives 5.
@@ -153,7 +153,7 @@ internal sealed class ProjectileVisualsEngine : Svelto.Ticker.Legacy.IPhysically
         }
         ProjectileMotion motion = node.health;
         Transform projectileTransform = node.identity.Transform;
-        Vector3 origin = motion.__n394dc93683aa5f23cc12c51d();
+        Vector3 origin = motion.GetStartPosition();
         Vector3 position = projectileTransform.position;
         distance = Vector3.Distance(origin, position);
         // Progress per tick is speed times deltaTime divided by distance, so longer beams fade

@@ -34,7 +34,7 @@ internal sealed class ShieldImpactEngine : INodesEngine, INodeEngine, IEngine
         SlotRecord2 slotRecord = node as SlotRecord2;
         // Subscribing on Add and unsubscribing on Remove keeps the handler from firing for removed
         // records.
-        slotRecord.Spawn.__n626c1282ab8f32354fe4f8e5().subscribers += this.OnFired;
+        slotRecord.Spawn.PositionChanged().subscribers += this.OnFired;
         // Dictionary.Add throws if two nodes share an ID.
         this.records.Add(slotRecord.ID, slotRecord);
     }
@@ -42,7 +42,7 @@ internal sealed class ShieldImpactEngine : INodesEngine, INodeEngine, IEngine
     public void Remove(INode node)
     {
         SlotRecord2 slotRecord = node as SlotRecord2;
-        slotRecord.Spawn.__n626c1282ab8f32354fe4f8e5().subscribers -= this.OnFired;
+        slotRecord.Spawn.PositionChanged().subscribers -= this.OnFired;
         this.records.Remove(slotRecord.ID);
     }
 
@@ -55,7 +55,7 @@ internal sealed class ShieldImpactEngine : INodesEngine, INodeEngine, IEngine
             return;
         }
         Vector3 position = WeaponAimUtility.GetTransformPosition(slotRecord.Lights);
-        Vector3 velocity = source.__n8715da054c941f9157e69829();
+        Vector3 velocity = source.GetPosition();
         // The projectile is spawned before both owner dispatches, and position and velocity are
         // passed by ref so the spawner may adjust them.
         this.Settings.SpawnProjectile(slotRecord, ref position, ref velocity);

@@ -270,7 +270,7 @@ internal sealed class ShotEngine : SingleNodeEngine<ClientEntityNode>, IInitiali
         if (weapon.IsLocal())
         {
             ShakeCamera(a.CameraShake);
-            float intensity = a.Audio.GetIntensity();
+            float intensity = a.Audio.GetValue();
             _energyChannel.Dispatch(ref intensity);
             CameraShaker.Play(0);
         }

@@ -125,7 +125,7 @@ internal sealed class ShotFiringEngine2 : SingleNodeEngine<ItemNode21>, IInitial
 				}
 				// Steps to the next muzzle so a retry comes from another barrel. With 3 muzzles
 				// the index goes 2 to 0.
-				node2.transformComponent.SetMuzzleIndex((node2.transformComponent.GetMuzzleIndex() + 1) % node2.transformComponent.GetMuzzles().Count);
+				node2.transformComponent.SetIndex((node2.transformComponent.GetIndex() + 1) % node2.transformComponent.GetTransforms().Count);
 				node2.blockedShotComponent.GetShotBlockedDispatcher().Dispatch(ref iD);
 			}
 		}

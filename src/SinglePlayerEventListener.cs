@@ -4,6 +4,6 @@
 /// </summary>
 internal sealed class SinglePlayerEventListener : PhotonEventRouter<SinglePlayerServiceLayer.Photon.SinglePlayerEventCode> {
     public SinglePlayerEventListener(IBindingsMarker a) : base(a) {
-        ServiceSingleton.Instance().GetProvider().RegisterListener(this);
+        ServiceSingleton.Instance().GetProvider().Register(this);
     }
 }

@@ -181,7 +181,7 @@ internal abstract class SocialChatPresenter : IWaitForFrameworkDestruction, ICha
         // means m_clanFlags is set either way before sending builds a message from it.
         requestClanFlags(flags => m_clanFlags = flags);
 
-        m_chatEventDispatcher = EventBus.CreateDispatcher();
+        m_chatEventDispatcher = EventBus.GetRecord();
         m_chatEventDispatcher.Listen<ChannelMemberJoinedEvent, SlotInfo>(onPlayerJoinedChannel, null);
         m_chatEventDispatcher.Listen<ChannelMemberLeftEvent, StringPair2>(onPlayerLeftChannel, null);
 

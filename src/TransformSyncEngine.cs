@@ -69,7 +69,7 @@ internal sealed class TransformSyncEngine : INodesEngine, INodeEngine, IEngine
 		if (this.nodes.TryGetValue(entityId, out node))
 		{
 			Vector3 a = WeaponAimUtility.GetTransformPosition(node.Lights);
-			Vector3 b = unityCollision.__n8715da054c941f9157e69829();
+			Vector3 b = unityCollision.GetPosition();
 			// Spawns from the node's transform position toward the collision point.
 			this.NodesEngine.SpawnProjectile(node, ref a, ref b);
 			node.Owner.GetFirstIntDispatcher().Dispatch(ref entityId);
@@ -80,7 +80,7 @@ internal sealed class TransformSyncEngine : INodesEngine, INodeEngine, IEngine
 			{
 				// Only nodes whose AiControl check passes report a time value on the energy
 				// channel.
-				float time = node.Hud.__n885b9efb63e52314dec44af4();
+				float time = node.Hud.GetValue();
 				this.energyChannel.Dispatch(ref time);
 			}
 		}

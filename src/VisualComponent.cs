@@ -7,8 +7,4 @@ internal interface VisualComponent
     /// </summary>
     GameObject GetTargetObject();
     string GetTargetLabel();
-    GameObject prefab { get { return GetTargetObject(); } }
-    GameObject GetPrefab() { return GetTargetObject(); }
-    string audioEvent { get { return GetTargetLabel(); } }
-    string GetAudioEvent() { return GetTargetLabel(); }
 }

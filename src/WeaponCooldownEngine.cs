@@ -379,7 +379,7 @@ internal sealed class WeaponCooldownEngine : IInitialize, IWaitForFrameworkDestr
 
 	private bool HasEnoughPower(VisualNode node, ItemTracker tracker)
 	{
-		float cost = node.Health.__n885b9efb63e52314dec44af4();
+		float cost = node.Health.GetValue();
 		if (tracker.IsActive())
 		{
 			if (tracker.GetSelectedItem().itemCategory == ItemCategory.Chaingun)

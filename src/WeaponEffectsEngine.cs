@@ -178,7 +178,7 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
             _protoniumHitTemplate = isLocal ? node.protoniumHitEffects.GetLocalPrefab() : node.protoniumHitEffects.GetPrefab();
             Pool.Preallocate(_protoniumHitTemplate.name, 20, _protoniumHitFactory);
 
-            _equalizerHitTemplate = isLocal ? node.equalizerHitEffects.GetLocalPrefab() : node.equalizerHitEffects.GetPrefab();
+            _equalizerHitTemplate = isLocal ? node.equalizerHitEffects.GetSecondaryObject() : node.equalizerHitEffects.GetPrimaryObject();
             Pool.Preallocate(_equalizerHitTemplate.name, 20, _equalizerHitFactory);
         }
 
@@ -186,17 +186,17 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
         {
             _enemyHitTemplate        = node.enemyHitEffects.prefab_E;
             _fusionShieldHitTemplate = node.rendering.GetLocalPrefab();
-            _secondaryHitTemplate    = node.input.GetLocalPrefab();
+            _secondaryHitTemplate    = node.input.GetSecondObject();
         }
         else
         {
             _enemyHitTemplate        = node.enemyHitEffects.GetPrefab();
             _fusionShieldHitTemplate = node.rendering.GetPrefab();
-            _secondaryHitTemplate    = node.input.GetPrefab();
+            _secondaryHitTemplate    = node.input.GetFirstObject();
         }
 
         _environmentHitTemplate = node.environmentHitEffects.GetPrefab();
-        _selfHitTemplate        = node.selfHitEffects.GetPrefab();
+        _selfHitTemplate        = node.selfHitEffects.GetTargetObject();
 
         Pool.Preallocate(_enemyHitTemplate.name,        20, _enemyHitFactory);
         Pool.Preallocate(_fusionShieldHitTemplate.name, 20, _fusionShieldHitFactory);
@@ -215,7 +215,7 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
         bool isLocal = hitData.isLocal;
 
         GameObject hitTemplate       = isLocal ? node.enemyHitEffects.prefab_E : node.enemyHitEffects.GetPrefab();
-        GameObject secondaryTemplate = isLocal ? node.input.GetLocalPrefab() : node.input.GetPrefab();
+        GameObject secondaryTemplate = isLocal ? node.input.GetSecondObject() : node.input.GetFirstObject();
 
         ActivateEffects(UseEnemyHitEffect(hitTemplate), UseSecondaryHitEffect(secondaryTemplate), hitData.hitPoint, hitData.hitRotation);
 
@@ -243,14 +243,14 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
         var node = _nodes[hitData.weaponItemDescriptor];
 
         // Self hits always use the non-local prefabs, whatever hitData.isLocal says.
-        GameObject hitTemplate       = node.selfHitEffects.GetPrefab();
-        GameObject secondaryTemplate = node.input.GetPrefab();
+        GameObject hitTemplate       = node.selfHitEffects.GetTargetObject();
+        GameObject secondaryTemplate = node.input.GetFirstObject();
 
         ActivateEffects(UseSelfHitEffect(hitTemplate), UseSecondaryHitEffect(secondaryTemplate), hitData.hitPoint, hitData.hitRotation);
 
         if (hitData.playSound)
         {
-            string audioEvent = node.selfHitEffects.GetAudioEvent();
+            string audioEvent = node.selfHitEffects.GetTargetLabel();
             PlayAudio(audioEvent, hitData.hitPoint);
         }
     }
@@ -261,7 +261,7 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
         bool isLocal = hitData.isLocal;
 
         GameObject hitTemplate       = node.environmentHitEffects.GetPrefab();
-        GameObject secondaryTemplate = isLocal ? node.input.GetLocalPrefab() : node.input.GetPrefab();
+        GameObject secondaryTemplate = isLocal ? node.input.GetSecondObject() : node.input.GetFirstObject();
 
         ActivateEffects(UseEnvironmentHitEffect(hitTemplate), UseSecondaryHitEffect(secondaryTemplate), hitData.hitPoint, hitData.hitRotation);
 
@@ -281,7 +281,7 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
         bool isLocal = hitData.isLocal;
 
         GameObject hitTemplate       = isLocal ? node.protoniumHitEffects.GetLocalPrefab() : node.protoniumHitEffects.GetPrefab();
-        GameObject secondaryTemplate = isLocal ? node.input.GetLocalPrefab() : node.input.GetPrefab();
+        GameObject secondaryTemplate = isLocal ? node.input.GetSecondObject() : node.input.GetFirstObject();
 
         ActivateEffects(UseProtoniumHitEffect(hitTemplate), UseSecondaryHitEffect(secondaryTemplate), hitData.hitPoint, hitData.hitRotation);
     }
@@ -291,8 +291,8 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
         var node = _nodes[hitData.weaponItemDescriptor];
         bool isLocal = hitData.isLocal;
 
-        GameObject hitTemplate       = isLocal ? node.equalizerHitEffects.GetLocalPrefab() : node.equalizerHitEffects.GetPrefab();
-        GameObject secondaryTemplate = isLocal ? node.input.GetLocalPrefab() : node.input.GetPrefab();
+        GameObject hitTemplate       = isLocal ? node.equalizerHitEffects.GetSecondaryObject() : node.equalizerHitEffects.GetPrimaryObject();
+        GameObject secondaryTemplate = isLocal ? node.input.GetSecondObject() : node.input.GetFirstObject();
 
         ActivateEffects(UseEqualizerHitEffect(hitTemplate), UseSecondaryHitEffect(secondaryTemplate), hitData.hitPoint, hitData.hitRotation);
     }
@@ -303,7 +303,7 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
         bool isLocal = hitData.isLocal;
 
         GameObject hitTemplate       = isLocal ? node.rendering.GetLocalPrefab() : node.rendering.GetPrefab();
-        GameObject secondaryTemplate = isLocal ? node.input.GetLocalPrefab() : node.input.GetPrefab();
+        GameObject secondaryTemplate = isLocal ? node.input.GetSecondObject() : node.input.GetFirstObject();
 
         ActivateEffects(UseFusionShieldHitEffect(hitTemplate), UseSecondaryHitEffect(secondaryTemplate), hitData.hitPoint, hitData.hitRotation);
 

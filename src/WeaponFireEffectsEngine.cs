@@ -131,11 +131,11 @@ sealed class WeaponFireEffectsEngine : INodesEngine
 		GameObject prefab;
 		if( isAlly )
 		{
-			prefab = effects.GetAllyEffectPrefab();
+			prefab = effects.GetHeadObject();
 		}
 		else
 		{
-			prefab = effects.GetEnemyEffectPrefab();
+			prefab = effects.GetBodyObject();
 		}
 		_currentPrefab = prefab;
 		EffectPool.Preallocate( _currentPrefab.name, 2, _instantiationFunction );
@@ -169,14 +169,14 @@ sealed class WeaponFireEffectsEngine : INodesEngine
 
 			// An ally with no ally prefab falls through to the enemy prefab instead of showing
 			// nothing.
-			if( !weaponNode.health.IsEnemy() && effects.GetAllyEffectPrefab() != null )
+			if( !weaponNode.health.IsEnemy() && effects.GetHeadObject() != null )
 			{
-				_currentPrefab = effects.GetAllyEffectPrefab();
+				_currentPrefab = effects.GetHeadObject();
 				effectsParent = EffectPool.Use( _currentPrefab.name, _instantiationFunction );
 			}
-			else if( effects.GetEnemyEffectPrefab() != null )
+			else if( effects.GetBodyObject() != null )
 			{
-				_currentPrefab = effects.GetEnemyEffectPrefab();
+				_currentPrefab = effects.GetBodyObject();
 				effectsParent = EffectPool.Use( _currentPrefab.name, _instantiationFunction );
 			}
 
@@ -190,7 +190,7 @@ sealed class WeaponFireEffectsEngine : INodesEngine
 
 			// The effect starts at the current muzzle's position but is parented to the weapon
 			// transform, so it then moves with the weapon.
-			ShowGunEffectInstance( effects.GetMuzzles()[ effects.GetCurrentMuzzleIndex() ],
+			ShowGunEffectInstance( effects.GetTransforms()[ effects.GetIndex() ],
 			                       effectEmitter,
 			                       effectsParent );
 		}

@@ -166,9 +166,9 @@ sealed class WeaponFiredEngine : INodesEngine, IWaitForFrameworkDestruction
             EffectPool.Preallocate(_teamBaseHitParticles.name, 1, _teamBaseHitFactory);
 
             if (isLocalPlayer)
-                _equalizerHitParticles = machine.stats.GetLocalPrefab();
+                _equalizerHitParticles = machine.stats.GetSecondaryObject();
             else
-                _equalizerHitParticles = machine.stats.GetRemotePrefab();
+                _equalizerHitParticles = machine.stats.GetPrimaryObject();
             EffectPool.Preallocate(_equalizerHitParticles.name, 2, _equalizerHitFactory);
         }
 
@@ -248,9 +248,9 @@ sealed class WeaponFiredEngine : INodesEngine, IWaitForFrameworkDestruction
 
         GameObject prefab;
         if (hit.isLocal)
-            prefab = machine.stats.GetLocalPrefab();
+            prefab = machine.stats.GetSecondaryObject();
         else
-            prefab = machine.stats.GetRemotePrefab();
+            prefab = machine.stats.GetPrimaryObject();
 
         SetParticlesAt(UseEqualizerHitParticles(prefab), hit.impactPoint, hit.impactNormal);
     }

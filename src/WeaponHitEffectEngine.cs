@@ -140,10 +140,10 @@ internal sealed class WeaponHitEffectEngine : SingleNodeEngine<EntityNode9>
 
     private void PlaySelfHitEffect(EntityNode9 weaponRenderInfo_component, ref SpawnDescriptor a)
     {
-        var original = weaponRenderInfo_component.fadeTween.__n86257611c29426594da054a5();
+        var original = weaponRenderInfo_component.fadeTween.GetPrefabObject();
         var gameObject = UseEffectObject(original);
         PlaceEffect(gameObject, a.zfl, a.zfn);
-        PlayAudio(weaponRenderInfo_component.fadeTween.__n3f824807e73d509ce0c39dfa(), a.zfl);
+        PlayAudio(weaponRenderInfo_component.fadeTween.GetPrefabName(), a.zfl);
     }
 
     private void PlaceEffect(GameObject prefab, Vector3 position, Vector3 vector)

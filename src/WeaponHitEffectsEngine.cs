@@ -255,15 +255,15 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 			_protoniumDamageParticle = redOrBlue ? ent.Inventory.GetEnemyPrefab() : ent.Inventory.GetPrefab();
 			_pool.Preallocate(_protoniumDamageParticle.name, 1, _instantiateProtoniumDamageGO);
 
-			_equalizerHitParticle = redOrBlue ? ent.Visual.GetEnemyPrefab() : ent.Visual.GetPrefab();
+			_equalizerHitParticle = redOrBlue ? ent.Visual.GetSecondaryObject() : ent.Visual.GetPrimaryObject();
 			_pool.Preallocate(_equalizerHitParticle.name, 2, _instantiateEqualizerHitGO);
 		}
 
 		_shipHitTeamParticle = redOrBlue ? ent.Grid.prefab_E : ent.Grid.GetPrefab();
-		_shipHitDamageParticle = redOrBlue ? ent.Renderer.GetEnemyPrefab() : ent.Renderer.GetPrefab();
+		_shipHitDamageParticle = redOrBlue ? ent.Renderer.GetSecondaryObject() : ent.Renderer.GetPrimaryObject();
 		_fusionShieldParticle = redOrBlue ? ent.Health.GetEnemyPrefab() : ent.Health.GetPrefab();
 		_enviroImpactParticle = ent.Sound.GetPrefab();
-		_shipHitSelfParticle = ent.Collider.GetPrefab();
+		_shipHitSelfParticle = ent.Collider.GetTargetObject();
 
 		_pool.Preallocate(_shipHitTeamParticle.name, 1, _instantiateShipHitTeamGO);
 		_particlePool.Preallocate(_shipHitDamageParticle.name, 1, _instantiateShipHitDamagePSU);
@@ -289,7 +289,7 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 
 		if (!isFiringLocalTeam)
 		{
-			inst = isOnMyTeam ? particleRelevant.Renderer.GetEnemyPrefab() : particleRelevant.Renderer.GetPrefab();
+			inst = isOnMyTeam ? particleRelevant.Renderer.GetSecondaryObject() : particleRelevant.Renderer.GetPrimaryObject();
 			var psu = UseShipHitDamageParticle(inst);
 			// Damage percent becomes a 0..1 emission fraction, e.g. 40 becomes 0.4.
 			psu.SetParticleEmissionPercent(data.incomingDamagePercent / 100f);
@@ -320,7 +320,7 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 
 		var damagePrefabs = particleRelevant.Renderer;
 
-		GameObject inst = isOnMyTeam ? damagePrefabs.GetEnemyPrefab() : damagePrefabs.GetPrefab();
+		GameObject inst = isOnMyTeam ? damagePrefabs.GetSecondaryObject() : damagePrefabs.GetPrimaryObject();
 		var psu = UseShipHitDamageParticle(inst);
 		psu.SetParticleEmissionPercent(data.incomingDamagePercent / 100f);
 		ShipParticlesAndAudio(psu.gameObject, pos, rot);
@@ -328,7 +328,7 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 		// Splash audio is chosen by target type; any other target type plays no sound.
 		if (data.targetType == TargetType.Environment)
 		{
-			PlayParticleAudioPrefab(damagePrefabs.GetAudioEvent(), pos, data.incomingDamagePercent);
+			PlayParticleAudioPrefab(damagePrefabs.GetLabel(), pos, data.incomingDamagePercent);
 		}
 		else if (data.targetType == TargetType.Player)
 		{
@@ -355,10 +355,10 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 		Vector3 pos                         = d.pointOfContactLocation;
 		Quaternion rot                      = d.pointOfContactQuaternion;
 		VisualComponent prefab              = particleRelevant.Collider;
-		var go                              = prefab.GetPrefab();
+		var go                              = prefab.GetTargetObject();
 
 		ShipParticlesAndAudio(UseShipHitSelfParticle(go), pos, rot);
-		PlayParticleAudioPrefab(prefab.GetAudioEvent(), pos, d.incomingDamagePercent);
+		PlayParticleAudioPrefab(prefab.GetTargetLabel(), pos, d.incomingDamagePercent);
 	}
 
 	void OnStartHeatEnvironment(HitEvents ent, SpawnDescriptor data)
@@ -373,7 +373,7 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 
 		if (data.targetIsSplash)
 		{
-			inst = isOnMyTeam ? particleRelevant.Renderer.GetEnemyPrefab() : particleRelevant.Renderer.GetPrefab();
+			inst = isOnMyTeam ? particleRelevant.Renderer.GetSecondaryObject() : particleRelevant.Renderer.GetPrimaryObject();
 			var psu = UseShipHitDamageParticle(inst);
 			psu.SetParticleEmissionPercent(data.incomingDamagePercent / 100f);
 			ShipParticlesAndAudio(psu.gameObject, pos, rot);
@@ -406,7 +406,7 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 	{
 		MachineNode3 particleRelevant = _relevantEntityList[data.targetItemDescriptor];
 		bool isOnMyTeam = data.isOnMyTeam;
-		GameObject inst = isOnMyTeam ? particleRelevant.Visual.GetEnemyPrefab() : particleRelevant.Visual.GetPrefab();
+		GameObject inst = isOnMyTeam ? particleRelevant.Visual.GetSecondaryObject() : particleRelevant.Visual.GetPrimaryObject();
 
 		ShipParticlesAndAudio(UseEqualizerHitParticle(inst), data.pointOfContactLocation, data.pointOfContactQuaternion);
 	}

@@ -8,6 +8,6 @@ internal sealed class WebServicesEventObserver : PhotonEventRouter<WebServicesEv
 {
     public WebServicesEventObserver(IPhotonEventDispatcher dispatcher) : base(dispatcher)
     {
-        SharedServices.GetInstance().GetService().RegisterEventObserver(this);
+        SharedServices.GetInstance().GetService().Register(this);
     }
 }

@@ -242,7 +242,7 @@ internal sealed class ChatEventObserver : PhotonEventRouter<ChatServiceLayer.Pho
 {
 	public ChatEventObserver(ChatEventSource source) : base(source)
 	{
-		SharedState.GetInstance().GetStore().__n33cf81027055f6259bd2f05b(this);
+		SharedState.GetInstance().GetStore().Register(this);
 	}
 }
 internal sealed class AIBotNode : NodeWithID
