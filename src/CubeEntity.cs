@@ -97,9 +97,4 @@ internal sealed class CubeEntity
 	{
 		return currentHealth <= 0;
 	}
-
-	public bool IsIntact()
-	{
-		return !IsDestroyed();
-	}
 }

@@ -279,7 +279,7 @@ internal sealed class TargetDamageTracker : IInitialize, IWaitForFrameworkDestru
 				for (int j = 0; j < neighbours.Count; j++)
 				{
 					CubeEntity neighbour = neighbours[j].iow();
-					if (!targets.Contains(neighbour) && neighbour.IsIntact())
+					if (!targets.Contains(neighbour) && !neighbour.IsDestroyed())
 					{
 						targets.Add(neighbour);
 					}
@@ -316,7 +316,7 @@ internal sealed class TargetDamageTracker : IInitialize, IWaitForFrameworkDestru
 		FasterList<CubeGroup> neighbours = cube.GetGroup().neighbours();
 		for (int i = 0; i < neighbours.Count; i++)
 		{
-			if (!neighbours[i].iow().IsIntact())
+			if (neighbours[i].iow().IsDestroyed())
 			{
 				return true;
 			}
