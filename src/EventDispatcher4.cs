@@ -3,8 +3,7 @@ using System;
 /// <summary>
 /// A hub through which a presenter listens to the events of a service's connection: each
 /// Subscribe reaches the router's listener of that event type, and the loaded and unloaded
-/// listeners hear the connection start and stop. Callers reach the same operations under
-/// several names.
+/// listeners hear the connection start and stop.
 /// </summary>
 internal interface EventDispatcher4 : IDisposable
 {

@@ -4,8 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Builds generic GUI components: a presenter and its view, wired to a data source, on a prefab
-/// or an instance of it. Custom components are registered under a name. Callers reach the same
-/// operations under several names.
+/// or an instance of it. Custom components are registered under a name.
 /// </summary>
 internal interface GuiComponentFactory
 {

@@ -7,5 +7,4 @@ interface MovementData
     /// </summary>
     GameObject GetPrimaryObject();
     GameObject GetSecondaryObject();
-    // The plain prefab and the enemy one (prefab_E) under their readers' names.
 }
