@@ -51,7 +51,7 @@ internal sealed class CubeBoundsCache
 	/// </summary>
 	private void BuildBounds(CubeTypeID cubeType, CubeEntity cube)
 	{
-		GameObject cubePrefabObject = this.PrefabFactory.__n8eabd929140b47c04aeed4d5(cube.gridPosition);
+		GameObject cubePrefabObject = this.PrefabFactory.GetVoxelObject(cube.gridPosition);
 		Collider[] componentsInChildren = cubePrefabObject.GetComponentsInChildren<Collider>();
 		IntBoundsData bounds = new IntBoundsData();
 		// A prefab with no colliders leaves the bounds at their initial values.

@@ -173,7 +173,7 @@ internal sealed class CubeBuildController
             while (enumerator.MoveNext())
             {
                 CubeEntity current = enumerator.Current;
-                GameObject cubeObject = this.voxelGrid.__n8eabd929140b47c04aeed4d5(current.gridPosition);
+                GameObject cubeObject = this.voxelGrid.GetVoxelObject(current.gridPosition);
                 if (!this.colorSlots.Contains((int)current.PaletteIndex))
                 {
                     this.colorSlots.Add((int)current.PaletteIndex);
@@ -230,7 +230,7 @@ internal sealed class CubeBuildController
             while (enumerator.MoveNext())
             {
                 CubeEntity current = enumerator.Current;
-                GameObject cubeObject = this.voxelGrid.__n8eabd929140b47c04aeed4d5(current.gridPosition);
+                GameObject cubeObject = this.voxelGrid.GetVoxelObject(current.gridPosition);
                 UnityEngine.Object.Destroy(cubeObject);
             }
         }

@@ -128,7 +128,7 @@ internal sealed class CubeColorManager : Svelto.IoC.IInitialize, Svelto.Context.
     }
 
     internal void ApplyCubeColor(CubeEntity cube) {
-        UnityEngine.GameObject cubeObject = oa2.__n8eabd929140b47c04aeed4d5(cube.gridPosition);
+        UnityEngine.GameObject cubeObject = oa2.GetVoxelObject(cube.gridPosition);
         cubeObject.GetComponent<Mothership.CubeColorUpdater>().SetColor(cube.ColorScheme);
     }
 
@@ -142,7 +142,7 @@ internal sealed class CubeColorManager : Svelto.IoC.IInitialize, Svelto.Context.
 
     internal void SetCubeValidity(UnityEngine.GameObject cubeObject, bool isValid) {
         Int3 coord = TargetGridMath.ToVoxelCoord(cubeObject.transform.localPosition, Simulation.Hardware.Weapons.TargetType.Player);
-        GridCellView cell = oa2.__n16539c79567abaf0af0d1668(coord);
+        GridCellView cell = oa2.GetCellView(coord);
         // Positions with no grid cell are ignored, and the counter is left unchanged.
         if (cell == null) {
             return;
@@ -177,7 +177,7 @@ internal sealed class CubeColorManager : Svelto.IoC.IInitialize, Svelto.Context.
             CubeEntity cube = cubes[i];
             if ((isValid && cube.llz == 1) || (!isValid && cube.llz == 0)) {
                 if (djh2.ajcv(cube) == false) {
-                    UnityEngine.GameObject gameObject = oa2.__n8eabd929140b47c04aeed4d5(cubes[i].gridPosition);
+                    UnityEngine.GameObject gameObject = oa2.GetVoxelObject(cubes[i].gridPosition);
                     gameObject.GetComponent<Mothership.CubeColorUpdater>().isValid = isValid;
                 } else {
                     cachedCubes.Add(cube);
@@ -200,7 +200,7 @@ internal sealed class CubeColorManager : Svelto.IoC.IInitialize, Svelto.Context.
         // Listeners are notified before the colour is applied.
         destroyedListeners();
         if (djh2.ajcv(cube) == false) {
-            UnityEngine.GameObject gameObject = oa2.__n8eabd929140b47c04aeed4d5(cube.gridPosition);
+            UnityEngine.GameObject gameObject = oa2.GetVoxelObject(cube.gridPosition);
             gameObject.GetComponent<Mothership.CubeColorUpdater>().SetColor(color);
         } else {
             djh2.ajcz(cube);
@@ -213,7 +213,7 @@ internal sealed class CubeColorManager : Svelto.IoC.IInitialize, Svelto.Context.
         for (int i = 0; i < cubes.Count; i++) {
             CubeEntity cube = cubes[i];
             if (djh2.ajcv(cube) == false) {
-                UnityEngine.GameObject gameObject = oa2.__n8eabd929140b47c04aeed4d5(cube.gridPosition);
+                UnityEngine.GameObject gameObject = oa2.GetVoxelObject(cube.gridPosition);
                 gameObject.GetComponent<Mothership.CubeColorUpdater>().SetColor(cube.ColorScheme);
             } else {
                 pendingColorCubes.Add(cube);

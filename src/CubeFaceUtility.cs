@@ -331,7 +331,7 @@ internal static class CubeFaceUtility
 
     internal static CubeEntity ResolveCellData( Byte3 pos, IVoxelGrid captured )
     {
-        return captured.__n16539c79567abaf0af0d1668( pos ).GetTarget();
+        return captured.GetCellView( pos ).GetTarget();
     }
 
     /// <summary>

@@ -35,7 +35,7 @@ sealed class CubeObjectProvider
         }
 
         IVoxelGrid grid = BoardProvider.Get(TargetType.Player, playerId);
-        GridCellView cell = grid.GetCell(gridLocation);
+        GridCellView cell = grid.GetCellView(gridLocation);
         if (cell.GetTarget().IsDestroyed())
         {
             return null;
@@ -50,7 +50,7 @@ sealed class CubeObjectProvider
     public GameObject GetCubeObject(Byte3 gridLocation, int playerId)
     {
         IVoxelGrid grid = BoardProvider.Get(TargetType.Player, playerId);
-        GridCellView cell = grid.GetCell(gridLocation);
+        GridCellView cell = grid.GetCellView(gridLocation);
         if (cell.GetTarget().IsDestroyed())
         {
             return null;

@@ -94,7 +94,7 @@ sealed class CubePlacementService : CubeEventsSource
 	public bool CanPlaceOnHit(RaycastHit hit, CubeTypeID cubeTypeID)
 	{
 		// The result is true when the voxel is occupied, not when it is free.
-		Int3 hashPos = CubeWorld.GetVoxelFromHit(hit, 1);
+		Int3 hashPos = CubeWorld.GetGridPositionFromHit(hit, 1);
 		return CubeWorld.IsVoxelOccupied(hashPos);
 	}
 
@@ -139,7 +139,7 @@ sealed class CubePlacementService : CubeEventsSource
 
 	public GameObject GetCubeAtHit(RaycastHit hit)
 	{
-		Int3 hashPos = CubeWorld.GetVoxelFromHit(hit, -1);
+		Int3 hashPos = CubeWorld.GetGridPositionFromHit(hit, -1);
 		return CubeWorld.GetVoxelObject(hashPos);
 	}
 
@@ -254,7 +254,7 @@ sealed class CubePlacementService : CubeEventsSource
 			// then sits in that cell.
 			deferredAction = ()=>
 			{
-				GridCellView cell = CubeWorld.GetCell((Byte3)cubePosition);
+				GridCellView cell = CubeWorld.GetCellView((Byte3)cubePosition);
 				if (cell != null)
 				{
 					RemoveCube(cell.GetTarget());
@@ -363,7 +363,7 @@ sealed class CubePlacementService : CubeEventsSource
 		{
 			return true;
 		}
-		GridCellView cell = CubeWorld.GetCell(cubePos);
+		GridCellView cell = CubeWorld.GetCellView(cubePos);
 		if (cell == null)
 		{
 			return false;

@@ -96,7 +96,7 @@ internal sealed class CubeRotateCommand : IInjectableCommand<string>, ICommand
         Action action;
         context = new CubeRotateCommand.ExecuteContext();
         context.command = this;
-        machineModel = this.CubeGridProvider.__n93d6efca7bb81a20dbaf372a();
+        machineModel = this.CubeGridProvider.GetMachineModel();
         vector3 = this.CubeGridProvider.GetModelCentre(machineModel);
         context.offset = new Int3((int)vector3.x, 0, (int)vector3.z);
         // An offset of zero on x and z means nothing to rotate, so the command stops before

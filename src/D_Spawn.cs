@@ -273,7 +273,7 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 			CubeEntity cube = cubes[i];
 			
 			if (cube.GetCubeData().itemType == ItemType.Cosmetic) {
-				GameObject cubeObject = grid.__n8eabd929140b47c04aeed4d5(cube.gridPosition);
+				GameObject cubeObject = grid.GetVoxelObject(cube.gridPosition);
 					
 				Component cosmetic = null;
 			
@@ -326,7 +326,7 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 		
 		for (int i = cubes.Count - 1; i >= 0; i--) {	
 			CubeEntity cube = cubes[i];
-			GameObject cubeObject = grid.__n8eabd929140b47c04aeed4d5(cube.gridPosition);
+			GameObject cubeObject = grid.GetVoxelObject(cube.gridPosition);
 			Transform cubeTransform = cubeObject.transform;
 		
 			if (cube.GetCubeData().isBatchable) 
@@ -499,7 +499,7 @@ sealed internal class ModifierScheduler : Svelto.Ticker.Legacy.ITickable, Svelto
 					weapon = ComponentLookup.Get(targetType, group);
 				}
 
-				GridCellView cell = weapon.__n16539c79567abaf0af0d1668(segment.akft);
+				GridCellView cell = weapon.GetCellView(segment.akft);
 				if (apply)
 					cell.GetTarget().queuedHeal += segment.akfu;
 				else
@@ -526,7 +526,7 @@ sealed internal class ModifierScheduler : Svelto.Ticker.Legacy.ITickable, Svelto
 
 				if (weapon != null)
 				{
-					GridCellView cell = weapon.__n16539c79567abaf0af0d1668(segment.akft);
+					GridCellView cell = weapon.GetCellView(segment.akft);
 					if (apply)
 						cell.GetTarget().pendingDamage += segment.akfu;
 					else

@@ -69,7 +69,7 @@ internal sealed class EntityGroupWriter
         for (int i = 0; i < segments.Count; i++)
         {
             CubeSegment segment = segments[i];
-            CubeEntity cube = grid.GetCell(segment.cubeId).GetTarget();
+            CubeEntity cube = grid.GetCellView(segment.cubeId).GetTarget();
             int maxHealth = cube.GetMaxHealth();
             int amount = segment.amount;
             if (cube.currentHealth == 0)

@@ -62,16 +62,6 @@ interface IVoxelGrid
     void AddVoxelChangedListener(Action<Byte3, uint> listener);
     void RemoveVoxelChangedListener(Action<Byte3, uint> listener);
 
-    GameObject __n8eabd929140b47c04aeed4d5(Byte3 position) => GetVoxelObject(position);
-    GameObject __n8eabd929140b47c04aeed4d5(Int3 position) => GetVoxelObject(position);
-    GameObject GetCubeAt(Byte3 position) => GetVoxelObject(position);
-    GridCellView __n16539c79567abaf0af0d1668(Byte3 position) => GetCellView(position);
-    GridCellView __n16539c79567abaf0af0d1668(Int3 position) => GetCellView(position);
-    GridCellView GetCell(Byte3 position) => GetCellView(position);
-    GridCellView GetCell(Int3 position) => GetCellView(position);
-    Int3 GetVoxelFromHit(RaycastHit hit, int offset) => GetGridPositionFromHit(hit, offset);
-    int __nd90477adff6e88f11069af76() => GetVoxelCount();
-    MachineModel __n93d6efca7bb81a20dbaf372a() => GetMachineModel();
     /// <summary>
     /// A destroyed cube keeps its cell but is no longer highlighted.
     /// </summary>

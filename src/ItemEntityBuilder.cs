@@ -109,7 +109,7 @@ internal sealed class ItemEntityBuilder : IInitialize, IWaitForFrameworkDestruct
 
             if (itemDescriptor != null)
             {
-                transform = session.Rig.GetCubeAt(cube.gridPosition).transform;
+                transform = session.Rig.GetVoxelObject(cube.gridPosition).transform;
 
                 // Order matters: a descriptor type matching more than one branch is handled by the
                 // first one.

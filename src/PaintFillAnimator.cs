@@ -121,7 +121,7 @@ internal sealed class PaintFillAnimator
         selectedCubes.UnionWith(GridModel.GetSelectedObjects());
         // CountSteps runs a dry pass before any colour changes, because it clears the visited
         // flags and visitedCubes it uses.
-        var startCube = GridModel.__n16539c79567abaf0af0d1668(startPosition).GetTarget();
+        var startCube = GridModel.GetCellView(startPosition).GetTarget();
         var stepCount = CountSteps(startCube);
 
         currentWave.FastClear();

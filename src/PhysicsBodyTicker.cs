@@ -32,7 +32,7 @@ internal sealed class PhysicsBodyTicker : IPhysicallyTickable, ITickableBase
 
 	public PhysicsBodyTicker(Rigidbody rigidbody, IVoxelGrid grid, ITicker ticker, bool computeFlag, TargetType targetType)
 	{
-		int capacity = grid.__nd90477adff6e88f11069af76();
+		int capacity = grid.GetVoxelCount();
 		this._rigidbody = rigidbody;
 		this._grid = grid;
 		this._computeFlag = computeFlag;

@@ -207,7 +207,7 @@ internal sealed class PhysicsCollisionTicker : IPhysicallyTickable, IInitialize,
 					HashSet<CubeEntity> hashSet = this.CubeEvents.GetSelectedObjects();
 					foreach (CubeEntity cube in hashSet)
 					{
-						GameObject gameObject = this.CubeEvents.__n8eabd929140b47c04aeed4d5(cube.gridPosition);
+						GameObject gameObject = this.CubeEvents.GetVoxelObject(cube.gridPosition);
 						if (gameObject == this.currentObject)
 						{
 							this.CollisionRegistry.RemoveCube(cube);

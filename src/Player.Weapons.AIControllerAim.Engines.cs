@@ -549,7 +549,7 @@ internal sealed class WeaponLockEngine : IInitialize, ITickable, INodesEngine, I
         int hits = RaycastBatch.Run(_raycastBuffer, results);
         if (hits > 0)
         {
-            cube = grid.GetCell(results[0].Result.cellIndex).GetTarget();
+            cube = grid.GetCellView(results[0].Result.cellIndex).GetTarget();
             return true;
         }
         cube = null;

@@ -812,7 +812,7 @@ sealed class PurchaseCommand : Svelto.Command.IInjectableCommand<int>, Svelto.Co
 		yield return new TaskWaitSequence(costTask, () => this.LoadingScreen.Show(StringLookup.Lookup(1458702995), false), () => this.LoadingScreen.Hide(StringLookup.Lookup(1458702995))).GetEnumerator();
 		// This check runs after the cost request, so the request round trip happens even when the
 		// check then stops the purchase.
-		if (this.PlayerStats.__nd90477adff6e88f11069af76() <= 0)
+		if (this.PlayerStats.GetVoxelCount() <= 0)
 		{
 			this.LoadingScreen.Hide(StringLookup.Lookup(1458702995));
 			ErrorReporter.pdg(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458707711)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458707685))), null, true);

@@ -178,7 +178,7 @@ internal sealed class ShotResolver {
 	}
 	private void CollectCube(IVoxelGrid grid, ref CubeSegment triggerData) {
 		if (grid != null) {
-			CubeEntity cube = grid.GetCell(triggerData.cubeId).GetTarget();
+			CubeEntity cube = grid.GetCellView(triggerData.cubeId).GetTarget();
 			if (!cube.IsDestroyed()) {
 				ApplyDamage(ref triggerData, cube);
 				if (cube.damageCounter == 0) {
@@ -319,7 +319,7 @@ internal sealed class ShotResolver {
 			grid.RemoveCube(cube);
 			// Cells whose game object is reused stay active. Any other cell is hidden.
 			if (!cube.GetCubeData().isGoReused) {
-				GridCellView cell = grid.GetCell(cube.gridPosition);
+				GridCellView cell = grid.GetCellView(cube.gridPosition);
 				cell.GetGameObject().SetActive(false);
 			}
 			cube.GetView().Refresh();

@@ -111,7 +111,7 @@ sealed class SpeedViewController : IInitialize, IWaitForFrameworkDestruction
 
         foreach (CubeEntity cube in cubes)
         {
-            GridCellView cell = Items.__n16539c79567abaf0af0d1668(cube.gridPosition);
+            GridCellView cell = Items.GetCellView(cube.gridPosition);
             EquipmentAdded(cube.gridPosition, cell);
         }
 

@@ -183,7 +183,7 @@ internal static class TargetFinder {
     }
     private static void AddHit(Simulation.Hardware.Weapons.TargetType targetType, int targetId, IVoxelGrid grid, Byte3 cube) {
         // Records the entity that owns the hit cube under its target's bucket.
-        CubeEntity entity = grid.__n16539c79567abaf0af0d1668(cube).GetTarget();
+        CubeEntity entity = grid.GetCellView(cube).GetTarget();
         _buckets.Add2(targetType, targetId, entity);
     }
     /// <summary>

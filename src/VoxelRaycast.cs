@@ -53,7 +53,7 @@ internal sealed class VoxelRaycast
 			// that axis, whichever comes first. The end cell itself is never checked.
 			for (int i = 0; i < absX && i < grid.GetGridSize().x; i++)
 			{
-				GridCellView view = grid.__n16539c79567abaf0af0d1668(cell);
+				GridCellView view = grid.GetCellView(cell);
 				if (view != null && view.GetTarget() != null)
 				{
 					hitCell = view.GetCellPosition();
@@ -82,7 +82,7 @@ internal sealed class VoxelRaycast
 			float errorZ = (float)doubleZ - (float)absY;
 			for (int j = 0; j < absY && j < grid.GetGridSize().y; j++)
 			{
-				GridCellView view = grid.__n16539c79567abaf0af0d1668(cell);
+				GridCellView view = grid.GetCellView(cell);
 				if (view != null && view.GetTarget() != null)
 				{
 					hitCell = view.GetCellPosition();
@@ -109,7 +109,7 @@ internal sealed class VoxelRaycast
 			float errorY = (float)doubleY - (float)absZ;
 			for (int k = 0; k < absZ && k < grid.GetGridSize().z; k++)
 			{
-				GridCellView view = grid.__n16539c79567abaf0af0d1668(cell);
+				GridCellView view = grid.GetCellView(cell);
 				if (view != null && view.GetTarget() != null)
 				{
 					hitCell = view.GetCellPosition();
@@ -166,7 +166,7 @@ internal sealed class VoxelRaycast
 			int limit = gridSize.x;
 			while (step < absX && step < limit)
 			{
-				GridCellView view = grid.__n16539c79567abaf0af0d1668(cell);
+				GridCellView view = grid.GetCellView(cell);
 				if (view != null && view.GetTarget() != null && !results.ContainsKey(view.GetTarget()))
 				{
 					VoxelRaycast.ConsumeCube(view.GetTarget(), maxCubes, ref collected, ref results);
@@ -203,7 +203,7 @@ internal sealed class VoxelRaycast
 			int limit = gridSize.y;
 			while (step < absY && step < limit)
 			{
-				GridCellView view = grid.__n16539c79567abaf0af0d1668(cell);
+				GridCellView view = grid.GetCellView(cell);
 				if (view != null && view.GetTarget() != null && !results.ContainsKey(view.GetTarget()))
 				{
 					VoxelRaycast.ConsumeCube(view.GetTarget(), maxCubes, ref collected, ref results);
@@ -237,7 +237,7 @@ internal sealed class VoxelRaycast
 			int limit = gridSize.z;
 			while (step < absZ && step < limit)
 			{
-				GridCellView view = grid.__n16539c79567abaf0af0d1668(cell);
+				GridCellView view = grid.GetCellView(cell);
 				if (view != null && view.GetTarget() != null && !results.ContainsKey(view.GetTarget()))
 				{
 					VoxelRaycast.ConsumeCube(view.GetTarget(), maxCubes, ref collected, ref results);

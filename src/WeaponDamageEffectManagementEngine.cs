@@ -76,7 +76,7 @@ sealed class WeaponDamageEffectManagementEngine : IInitialize, IWaitForFramework
             // update.
             if (item.GetCubeData().isBatchable == false)
             {
-                GameObject    perfab     = outpostExtension.__n8eabd929140b47c04aeed4d5(item.gridPosition);
+                GameObject    perfab     = outpostExtension.GetVoxelObject(item.gridPosition);
                 float health     = ((float)item.currentHealth / (float)item.GetMaxHealth());
                 // Any damage caps the shown health at 0.8, so lightly hit parts still look visibly
                 // damaged; undamaged parts stay at 1. Example: 95 of 100 gives 0.8, 40 of 100
