@@ -109,8 +109,8 @@ internal sealed class FriendNotificationHandler : Svelto.IoC.IInitialize, Svelto
         }
 
         this.eventDispatcher = this.SocialServiceFactory.CreateEventDispatcher();
-        this.eventDispatcher.RegisterConnectedListener(new System.Action(this.OnChatConnected));
-        this.eventDispatcher.RegisterDisconnectedListener(new System.Action(this.OnChatDisconnected));
+        this.eventDispatcher.AddLoaded(new System.Action(this.OnChatConnected));
+        this.eventDispatcher.AddUnloaded(new System.Action(this.OnChatDisconnected));
         this.eventDispatcher.Subscribe<InviteAcceptedEvent, string, InviteResult>(new System.Action<string, InviteResult>(this.OnInviteAccepted), null);
         // The status argument is ignored; every decline produces the same message with the
         // player's name.
@@ -350,7 +350,7 @@ internal sealed class SpawnPointData2 : MessageBase
             bw.Write((byte)this.Index);
             // The rotation goes out as three shorts at high precision. The reader must unpack with
             // the same precision or the orientation comes back scaled wrong.
-            var vector = Compression.PackRotation(this.Orientation, Compression.FloatPrecision.High);
+            var vector = Compression.CompressRotation(this.Orientation, Compression.FloatPrecision.High);
             bw.Write(vector.X);
             bw.Write(vector.Y);
             bw.Write(vector.Z);
@@ -366,7 +366,7 @@ internal sealed class SpawnPointData2 : MessageBase
             // rotation.
             this.Slot = (int)binaryReader.ReadByte();
             this.Index = (int)binaryReader.ReadByte();
-            this.Orientation = Compression.UnpackRotation(new Compression.PackedRotation
+            this.Orientation = Compression.DecompressRotation(new Compression.PackedRotation
             {
                 X = binaryReader.ReadInt16(),
                 Y = binaryReader.ReadInt16(),

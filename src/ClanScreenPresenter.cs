@@ -302,7 +302,7 @@ internal sealed class ClanScreenPresenter : IInitialize, IClanScreenController
 				this.ShowSection(this.currentSections[this.secondTabIndex], null);
 			}
 			this.mainScreen.ShowMainPanel();
-			this.Navigator.RegisterListening(this);
+			this.Navigator.AddScreenLock(this);
 		}
 		else
 		{
@@ -364,7 +364,7 @@ internal sealed class ClanScreenPresenter : IInitialize, IClanScreenController
 		// LoadClanRoutine shows, so that one is not hidden.
 		this.ProgressTracker.Hide(StringLookup.Lookup(1458702417));
 		string tryAgainText = "generic_retry";
-		ErrorReporter.Report(new DialogOptions(behaviour.errorTitle, behaviour.errorBody, tryAgainText, behaviour.alternativeText, delegate()
+		ErrorReporter.pdg(new DialogOptions(behaviour.errorTitle, behaviour.errorBody, tryAgainText, behaviour.alternativeText, delegate()
 		{
 			this.ProgressTracker.Show(StringLookup.Lookup(1458702417), false);
 			behaviour.MainBehaviour();
@@ -379,7 +379,7 @@ internal sealed class ClanScreenPresenter : IInitialize, IClanScreenController
 			SocialMessage socialMessage = new SocialMessage(SocialMessageType.ClanScreenClosed, string.Empty, null);
 			this.mainScreen.SendClanMessage(socialMessage);
 			this.mainScreen.BubbleUpSocialMessage(socialMessage);
-			this.Navigator.StopListening(this);
+			this.Navigator.RemoveScreenLock(this);
 			this.mainScreen.HideMainPanel();
 		}
 	}

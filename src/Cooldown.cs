@@ -501,8 +501,8 @@ internal sealed class EditingInputHandler : ComponentBase3, ICharacterInputListe
 		}
 		// The current shortcut mode is saved before keyboard input is blocked, and closing the
 		// prompt restores it.
-		_previousShortCutMode = ShortCutService.__na5f0389159e52db965a19381();
-		ShortCutService.__neb99ce5c4da13b5e464c77bd(ShortCutMode.NoKeyboardInputAllowed);
+		_previousShortCutMode = ShortCutService.GetShortCutMode();
+		ShortCutService.SetShortCutMode(ShortCutMode.NoKeyboardInputAllowed);
 		if (_paymentView == null)
 		{
 			_paymentView = OverlayFactory.CreateOverlay();
@@ -517,7 +517,7 @@ internal sealed class EditingInputHandler : ComponentBase3, ICharacterInputListe
 	{
 		if (_paymentView != null && _paymentView.IsVisible())
 		{
-			ShortCutService.__neb99ce5c4da13b5e464c77bd(_previousShortCutMode);
+			ShortCutService.SetShortCutMode(_previousShortCutMode);
 			_paymentView.ShowPanel();
 			_paymentView.Unsubscribe(new Action(ClosePurchasePrompt));
 		}
@@ -611,9 +611,9 @@ internal sealed class ThrusterStateEngine : WeaponSpreadController, Svelto.Ticke
 		if (node is SquadMemberNode)
 		{
 			SquadMemberNode member = node as SquadMemberNode;
-			if (!member.Visibility.__nda3e883583af3de2ccdbe8cd())
+			if (!member.Visibility.IsLocalPlayer())
 			{
-				if (member.Ammo.__n785079d568de05ad89d27343() != ItemCategory.TeslaRam)
+				if (member.Ammo.GetItemCategory() != ItemCategory.TeslaRam)
 				{
 					_squadMembers.Add(member);
 				}
@@ -650,7 +650,7 @@ internal sealed class ThrusterStateEngine : WeaponSpreadController, Svelto.Ticke
 			SquadMemberNode member = _squadMembers[i];
 			// This throws if a tracked member has no thruster state under its id, so the matching
 			// EntityNode3 must be added before the first tick.
-			ThrusterStateEngine.ThrusterState state = _thrusterStates[member.Visibility.__n9a473ef1c16fc9cb82abf491()];
+			ThrusterStateEngine.ThrusterState state = _thrusterStates[member.Visibility.GetPlayerId()];
 			bool firing = state.GetInput().fire1 > 0f;
 			// The start time is read before UpdateFiring. On the first firing tick, accuracy
 			// therefore sees the previous burst's start time.

@@ -180,13 +180,13 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 			// the grid, while the core gets Int32.MaxValue and is taken out of the list.
 			if (cube.GetHashCode() != coreCube.GetHashCode())
 			{
-				cube.lll = 0;
+				cube.currentHealth = 0;
 				grid.__n587c1b0c2871fdebac3779b9(cube);
-				cube.lmm().ipf();
-				cube.lmm().ior = true;
+				cube.GetGroup().ipf();
+				cube.GetGroup().ior = true;
 			} else
 			{
-				cube.lll = Int32.MaxValue;
+				cube.currentHealth = Int32.MaxValue;
 				cubes.UnorderedRemoveAt(i);
 			}
 		}
@@ -272,8 +272,8 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 		{
 			CubeEntity cube = cubes[i];
 			
-			if (cube.lmk().itemType == ItemType.Cosmetic) {
-				GameObject cubeObject = grid.__n8eabd929140b47c04aeed4d5(cube.llr);
+			if (cube.GetCubeData().itemType == ItemType.Cosmetic) {
+				GameObject cubeObject = grid.GetVoxelObject(cube.gridPosition);
 					
 				Component cosmetic = null;
 			
@@ -326,10 +326,10 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 		
 		for (int i = cubes.Count - 1; i >= 0; i--) {	
 			CubeEntity cube = cubes[i];
-			GameObject cubeObject = grid.__n8eabd929140b47c04aeed4d5(cube.llr);
+			GameObject cubeObject = grid.GetVoxelObject(cube.gridPosition);
 			Transform cubeTransform = cubeObject.transform;
 		
-			if (cube.lmk().isBatchable) 
+			if (cube.GetCubeData().isBatchable) 
 				batched.Add(new TransformEntry(cubeTransform, cube));
 			else
 				renderers.AddRange(cubeObject.GetComponentsInChildren<Renderer>(true));
@@ -344,11 +344,11 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 	{
 		// Batchable cubes keep their colour in cube data for batched drawing. Non-batchable cubes
 		// get a colour updater only on player machines; other target types get neither.
-		if (cube.lmk().isBatchable) {
-			cube.llx = _colorTable[cube.lmc].GetPrimaryColor();
+		if (cube.GetCubeData().isBatchable) {
+			cube.paintColor = _colorTable[cube.PaletteIndex].GetPrimaryColor();
 		} else if (targetType == TargetType.Player) {
 			var colorUpdater = cubeObject.AddComponent<MachinePartColorUpdater>();
-			colorUpdater.Initialize(_colorTable[cube.lmc]);
+			colorUpdater.Initialize(_colorTable[cube.PaletteIndex]);
 		}
 	}
 	
@@ -499,11 +499,11 @@ sealed internal class ModifierScheduler : Svelto.Ticker.Legacy.ITickable, Svelto
 					weapon = ComponentLookup.Get(targetType, group);
 				}
 
-				GridCellView cell = weapon.__n16539c79567abaf0af0d1668(segment.akft);
+				GridCellView cell = weapon.GetCellView(segment.akft);
 				if (apply)
-					cell.GetTarget().lln += segment.akfu;
+					cell.GetTarget().queuedHeal += segment.akfu;
 				else
-					cell.GetTarget().lln -= segment.akfu;
+					cell.GetTarget().queuedHeal -= segment.akfu;
 			}
 		}
 	}
@@ -526,11 +526,11 @@ sealed internal class ModifierScheduler : Svelto.Ticker.Legacy.ITickable, Svelto
 
 				if (weapon != null)
 				{
-					GridCellView cell = weapon.__n16539c79567abaf0af0d1668(segment.akft);
+					GridCellView cell = weapon.GetCellView(segment.akft);
 					if (apply)
-						cell.GetTarget().llo += segment.akfu;
+						cell.GetTarget().pendingDamage += segment.akfu;
 					else
-						cell.GetTarget().llo -= segment.akfu;
+						cell.GetTarget().pendingDamage -= segment.akfu;
 				}
 			}
 		}
@@ -650,7 +650,7 @@ sealed internal class TrailFadeEngine : Svelto.Ticker.Legacy.ITickable, Svelto.E
 		{
 			// Dictionary.Add throws if a node with the same ID is added twice.
 			_nodes.Add(trailNode.ID, trailNode);
-			trailNode.ixn.__n0d12126d079d262999b14c21().subscribers += OnDeactivated;
+			trailNode.ixn.GetStateChanged().subscribers += OnDeactivated;
 			trailNode.ixm.__nf8b960a785991f84cffce757(true);
 		}
 	}
@@ -660,7 +660,7 @@ sealed internal class TrailFadeEngine : Svelto.Ticker.Legacy.ITickable, Svelto.E
 		if (node is TrailNode trailNode)
 		{
 			_nodes.Remove(trailNode.ID);
-			trailNode.ixn.__n0d12126d079d262999b14c21().subscribers -= OnDeactivated;
+			trailNode.ixn.GetStateChanged().subscribers -= OnDeactivated;
 		}
 	}
 		
@@ -707,7 +707,7 @@ sealed internal class TrailFadeEngine : Svelto.Ticker.Legacy.ITickable, Svelto.E
 		trailNode.ixm.projectileTrail.Clear();
 		// The trail length cut in OnDeactivated is set back to its stored value here.
 		trailNode.ixm.projectileTrail.time = trailNode.ixm.__n03c64815015836dc3dc049e9();
-		trailNode.ixp.T.gameObject.SetActive(false);
+		trailNode.ixp.Transform.gameObject.SetActive(false);
 		trailNode.ixm.projectileTrail.gameObject.SetActive(true);
 		trailNode.ixm.disableOnHit.SetActive(true);
 	}

@@ -37,7 +37,7 @@ internal sealed class FriendListPresenter : FriendSectionPresenterBase, Svelto.C
             eventDispatcher.Dispose();
             eventDispatcher = null;
         }
-        AppState.UnregisterScreenChangedListener(OnScreenChanged);
+        AppState.RemoveScreenChanged(OnScreenChanged);
         SocialEvents.localizeCallback -= Refresh;
         friendListModel.Dispose();
     }
@@ -207,7 +207,7 @@ internal sealed class FriendListPresenter : FriendSectionPresenterBase, Svelto.C
     /// registered here and removed again in OnFrameworkDestroyed.
     /// </summary>
     public override void OnInitialize()
-    { friendListModel = new FriendListModel(Services, RequestFactory, NetworkService, FriendStore); filterState = new FriendFilterState(Services, RequestFactory, NetworkService, FriendStore); eventDispatcher = PromiseProvider.CreateEventDispatcher(); eventDispatcher.SubscribeToReconnect(Refresh); eventDispatcher.Subscribe<FriendListUpdatedEvent, FriendListEntry>(Refresh, null); eventDispatcher.Subscribe<FriendRequestEvent, FriendListEntry>(Refresh, null); eventDispatcher.Subscribe<FriendStatusEvent, FriendListEntry>(Refresh, null); eventDispatcher.Subscribe<FriendInviteEvent, FriendListEntry>(Refresh, null); eventDispatcher.Subscribe<FriendAddedEvent2, FriendListEntry>(OnFriendAddedWithSound, null); eventDispatcher.Subscribe<FriendAddedEvent, Friend, IList<Friend>>(Refresh, null); eventDispatcher.Subscribe<FriendListRefreshedEvent, IList<Friend>>(Refresh, null); eventDispatcher.Subscribe<BattleEndedEvent, BattleResultData>(result =>
+    { friendListModel = new FriendListModel(Services, RequestFactory, NetworkService, FriendStore); filterState = new FriendFilterState(Services, RequestFactory, NetworkService, FriendStore); eventDispatcher = PromiseProvider.CreateEventDispatcher(); eventDispatcher.AddLoaded(Refresh); eventDispatcher.Subscribe<FriendListUpdatedEvent, FriendListEntry>(Refresh, null); eventDispatcher.Subscribe<FriendRequestEvent, FriendListEntry>(Refresh, null); eventDispatcher.Subscribe<FriendStatusEvent, FriendListEntry>(Refresh, null); eventDispatcher.Subscribe<FriendInviteEvent, FriendListEntry>(Refresh, null); eventDispatcher.Subscribe<FriendAddedEvent2, FriendListEntry>(OnFriendAddedWithSound, null); eventDispatcher.Subscribe<FriendAddedEvent, Friend, IList<Friend>>(Refresh, null); eventDispatcher.Subscribe<FriendListRefreshedEvent, IList<Friend>>(Refresh, null); eventDispatcher.Subscribe<BattleEndedEvent, BattleResultData>(result =>
         {
             // The image is loaded only when the battle result asks for it, and the list is
             // refreshed either way.
@@ -226,7 +226,7 @@ internal sealed class FriendListPresenter : FriendSectionPresenterBase, Svelto.C
             friendListModel.SetMatchmakingFlag(false);
 
             DispatchGenericMessage(new GenericComponentMessage(MessageType.UpdateView, StringLookup.Lookup(1458758665), string.Empty));
-        }, null); AppState.RegisterScreenChangedListener(OnScreenChanged); Refresh(); ContextNotifier.AddFrameworkDestructionListener(this); SocialEvents.localizeCallback += Refresh; }
+        }, null); AppState.AddScreenChanged(OnScreenChanged); Refresh(); ContextNotifier.AddFrameworkDestructionListener(this); SocialEvents.localizeCallback += Refresh; }
 
     private void Refresh(IList<Friend> friends)
     {
@@ -335,7 +335,7 @@ internal sealed class FriendListPresenter : FriendSectionPresenterBase, Svelto.C
         if (reason == SocialReason.STR_SOCIAL_REASON_UNEXPECTED_ERROR)
         {
             behaviour.SetAlternativeBehaviour(DoNothing, StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458747609)));
-            ErrorReporter.ShowServiceError(behaviour);
+            ErrorReporter.pdf(behaviour);
         }
         else
         {
@@ -346,7 +346,7 @@ internal sealed class FriendListPresenter : FriendSectionPresenterBase, Svelto.C
     private void ShowError(string text)
     {
         DialogOptions options = new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458711385)), text);
-        ErrorReporter.ShowDialog(options, null, true);
+        ErrorReporter.pdg(options, null, true);
     }
 
     private string GetOwnName()
@@ -420,7 +420,7 @@ internal sealed class FriendListPresenter : FriendSectionPresenterBase, Svelto.C
             System.Action onCancel = () =>
             {
             };
-            ErrorReporter.ShowDialog(new DialogOptions(title, body, confirmText, cancelText, onConfirm, onCancel), null, true);
+            ErrorReporter.pdg(new DialogOptions(title, body, confirmText, cancelText, onConfirm, onCancel), null, true);
         }
 
         this.DispatchGenericMessage(new GenericComponentMessage(MessageType.RefreshData, StringLookup.Lookup(1458758665), string.Empty));

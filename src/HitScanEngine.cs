@@ -64,12 +64,12 @@ internal sealed class HitScanEngine : IInitialize, IQueryableNodeEngine, IPhysic
 	/// </summary>
 	void InternalTick(EngineNode node)
 	{
-		if (!node.identity.T.gameObject.activeInHierarchy)
+		if (!node.identity.Transform.gameObject.activeInHierarchy)
 		{
 			return;
 		}
 
-		if (!node.target.IsActive())
+		if (!node.target.GetIsOn())
 		{
 			return;
 		}
@@ -101,13 +101,13 @@ internal sealed class HitScanEngine : IInitialize, IQueryableNodeEngine, IPhysic
 			firstHit = hitDatas[0].HitPoint;
 			// Compares squared distances to avoid a square root; for a max range of 100 the limit
 			// is 10000.
-			float distSqr = Vector3.SqrMagnitude(node.color.GetOrigin() - firstHit);
+			float distSqr = Vector3.SqrMagnitude(node.color.GetStartPosition() - firstHit);
 			maxDistance = node.cooldown.maxRange;
 			// Hits beyond max range still move the shot and expire it, but store no hits and play
 			// no effects.
 			if (distSqr < maxDistance * maxDistance)
 			{
-				node.rotation.SetHits(hitDatas);
+				node.rotation.SetTrackingData(hitDatas);
 				node.rotation.SetSlotCount(hitCount);
 
 				UpdateVFX(node);
@@ -115,7 +115,7 @@ internal sealed class HitScanEngine : IInitialize, IQueryableNodeEngine, IPhysic
 			}
 
 			// Snaps the shot to the first hit point before expiring it.
-			node.identity.T.position = firstHit;
+			node.identity.Transform.position = firstHit;
 			node.lifetime.SetExpired(true);
 		}
 	}
@@ -201,7 +201,7 @@ internal sealed class HitScanEngine : IInitialize, IQueryableNodeEngine, IPhysic
 			PlaySoundsForRestCases(ref primaryHitData, targetRotation, targetType, node);
 
 			// The flag after the hit normal is set when the hit was already hit, locked or inner.
-			_shotData.Set(node.shield.GetShooterId(), node.position.itemDescriptor, primaryHitData.HitPoint, primaryHitData.HitNormal, true,
+			_shotData.Set(node.shield.GetPlayerId(), node.position.itemDescriptor, primaryHitData.HitPoint, primaryHitData.HitNormal, true,
 				primaryHitData.HasHit || primaryHitData.IsLocked || primaryHitData.IsInner, HitEffects.GetElapsedSeconds(), targetType);
 			
 			_fireMissCommand.Inject(_shotData).Execute();

@@ -105,11 +105,11 @@ internal sealed class ItemEntityBuilder : IInitialize, IWaitForFrameworkDestruct
         {
             CubeEntity cube = session.Slots[i];
 
-            itemDescriptor = cube.GetData().itemDescriptor;
+            itemDescriptor = cube.GetCubeData().itemDescriptor;
 
             if (itemDescriptor != null)
             {
-                transform = session.Rig.GetCubeAt(cube.gridPosition).transform;
+                transform = session.Rig.GetVoxelObject(cube.gridPosition).transform;
 
                 // Order matters: a descriptor type matching more than one branch is handled by the
                 // first one.
@@ -159,7 +159,7 @@ internal sealed class ItemEntityBuilder : IInitialize, IWaitForFrameworkDestruct
                 {
                     // GetComponent returning null would throw here; movement cubes are expected to
                     // carry the implementor.
-                    transform.GetComponent<Simulation.Hardware.Movement.BaseMovementImplementor>().cpuRating = cube.GetData().cpuRating;
+                    transform.GetComponent<Simulation.Hardware.Movement.BaseMovementImplementor>().cpuRating = cube.GetCubeData().cpuRating;
 
                     if (itemDescriptor is ConditionalMovementDescriptor)
                     {

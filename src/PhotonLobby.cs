@@ -169,7 +169,7 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 				if (blocked)
 				{
 						LobbyUi.ShowIdle();
-						ShortCutController.SetShortcutsEnabled(true);
+						ShortCutController.SetShortCutsDisabled(false);
 						yield return Break.It;
 				}
 				// Cleared before any request so that a LeaveQueue call made during the requests
@@ -180,7 +180,7 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 				yield return sessionTask;
 				if (!sessionTask.succeeded)
 				{
-						ErrorReporter.ShowServiceError(sessionTask.behaviour);
+						ErrorReporter.pdf(sessionTask.behaviour);
 						yield break;
 				}
 				GameSessionSnapshot snapshot = sessionTask.result;
@@ -289,7 +289,7 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 				// Subscribed only after the queue request succeeds, so a battle start can only be
 				// handled for a queue that was actually joined.
 				_queueListener.Subscribe<IRoomListHandler, SessionEvent>(OnBattleStarting, OnBattleStartFailed);
-				_queueListener.SetOnClosed(OnQueueClosed);
+				_queueListener.AddUnloaded(OnQueueClosed);
 				if (Ready != null)
 				{
 						Ready();
@@ -406,7 +406,7 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 										title = Localization.Get(StringLookup.Lookup(1458719494), true);
 										message = Localization.Get(StringLookup.Lookup(1458719577), true);
 								}
-								LeaveQueue(() => ErrorReporter.ShowDialog(new DialogOptions(title, message), null, false));
+								LeaveQueue(() => ErrorReporter.pdg(new DialogOptions(title, message), null, false));
 						}
 				}
 				// Always stored, queued or not, so GetLevel and the next queue request use the
@@ -439,8 +439,8 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 				((IServiceRequestFactory)ServiceRequests).Create<ServiceRequestBase4>().Execute();
 				Logger.LogError(behaviour.exceptionThrown);
 				ResetQueueState();
-				ShortCutController.SetShortcutsEnabled(true);
-				ErrorReporter.ShowServiceError(behaviour);
+				ShortCutController.SetShortCutsDisabled(false);
+				ErrorReporter.pdf(behaviour);
 		}
 
 		private void OnBattleStarting(SessionEvent sessionEvent)
@@ -478,7 +478,7 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 						else
 						{
 								yield return StatusRoutine(GroupState.InBattle);
-								ShortCutController.SetShortcutsEnabled(true);
+								ShortCutController.SetShortCutsDisabled(false);
 								ShortCutController.SetShortCutMode(ShortCutMode.NoKeyboardInputAllowed);
 						}
 						yield return null;
@@ -545,8 +545,8 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 		{
 				Logger.LogError(new Exception(StringLookup.Lookup(1458719484) + exception));
 				ResetQueueState();
-				ShortCutController.SetShortcutsEnabled(true);
-				ErrorReporter.ShowDialog(new DialogOptions(Localization.Get(StringLookup.Lookup(1458761611), true), Localization.Get(StringLookup.Lookup(1458719440), true)), null, true);
+				ShortCutController.SetShortCutsDisabled(false);
+				ErrorReporter.pdg(new DialogOptions(Localization.Get(StringLookup.Lookup(1458761611), true), Localization.Get(StringLookup.Lookup(1458719440), true)), null, true);
 		}
 
 		private void HandleServiceFailure(ServiceBehaviour behaviour)
@@ -555,37 +555,37 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 				// idle and shortcuts are enabled again so the player can retry.
 				Logger.LogError(StringLookup.Lookup(1458719292), behaviour.exceptionThrown.ToString(), null, null);
 				LobbyUi.ShowIdle();
-				ShortCutController.SetShortcutsEnabled(true);
+				ShortCutController.SetShortCutsDisabled(false);
 		}
 
 		private void OnJoinError(BattleJoinError error)
 		{
 				_cancelRequested = true;
 				ResetQueueState();
-				ShortCutController.SetShortcutsEnabled(true);
+				ShortCutController.SetShortCutsDisabled(false);
 				string titleKey = StringLookup.Lookup(1458761611);
 				string messageKey = StringTableBase<StringTable>.Instance.GetString(error.ToString());
-				ErrorReporter.ShowDialog(new DialogOptions(Localization.Get(titleKey, true), Localization.Get(messageKey, true)), null, true);
+				ErrorReporter.pdg(new DialogOptions(Localization.Get(titleKey, true), Localization.Get(messageKey, true)), null, true);
 		}
 
 		private void OnJoinRejected(BattleJoinError error)
 		{
 				_cancelRequested = true;
 				ResetQueueState();
-				ShortCutController.SetShortcutsEnabled(true);
+				ShortCutController.SetShortCutsDisabled(false);
 				string title = StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458719440));
 				string message = StringTableBase<StringTable>.Instance.GetString(error.ToString());
-				ErrorReporter.ShowDialog(new DialogOptions(title, message), null, true);
+				ErrorReporter.pdg(new DialogOptions(title, message), null, true);
 		}
 
 		private void OnJoinDenied(BattleJoinError error)
 		{
 				_cancelRequested = true;
 				ResetQueueState();
-				ShortCutController.SetShortcutsEnabled(true);
+				ShortCutController.SetShortCutsDisabled(false);
 				string message = StringTableBase<StringTable>.Instance.GetString(error.ToString());
 				string title = StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458719440));
-				ErrorReporter.ShowDialog(new DialogOptions(title, message), null, true);
+				ErrorReporter.pdg(new DialogOptions(title, message), null, true);
 		}
 
 		private void ExitQueue(Action onExit)
@@ -604,7 +604,7 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 				// cancel flag.
 				if (!_cancelRequested)
 				{
-						ErrorReporter.ShowDialog(new DialogOptions(Localization.Get(StringLookup.Lookup(1458761611), true), Localization.Get(StringLookup.Lookup(1458719242), true)), null, true);
+						ErrorReporter.pdg(new DialogOptions(Localization.Get(StringLookup.Lookup(1458761611), true), Localization.Get(StringLookup.Lookup(1458719242), true)), null, true);
 				}
 		}
 

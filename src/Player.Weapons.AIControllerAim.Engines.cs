@@ -549,7 +549,7 @@ internal sealed class WeaponLockEngine : IInitialize, ITickable, INodesEngine, I
         int hits = RaycastBatch.Run(_raycastBuffer, results);
         if (hits > 0)
         {
-            cube = grid.GetCell(results[0].Result.cellIndex).GetTarget();
+            cube = grid.GetCellView(results[0].Result.cellIndex).GetTarget();
             return true;
         }
         cube = null;
@@ -661,7 +661,7 @@ internal sealed class ThrustVisualEngine : IQueryableNodeEngine, ICallBackOnAddE
 
     private void _updateShipRigidbodyRotation(VehicleComponentsNode vehicleNode)
     {
-        var targetForward = vehicleNode.engine.T;
+        var targetForward = vehicleNode.engine.Transform;
         var thisForward = vehicleNode.vehicleBody.rb.transform;
         var thrustSFXGameObject = vehicleNode.aerofoilGfx.thrustSFXGameObject;
         var onSFXGameObject = vehicleNode.aerofoilGfx.onSFXGameObject;
@@ -684,7 +684,7 @@ internal sealed class ThrustVisualEngine : IQueryableNodeEngine, ICallBackOnAddE
     
     private void _updateShipWingRotation(VehicleComponentsNode vehicleNode)
     {
-        var targetForward = vehicleNode.engine.T;
+        var targetForward = vehicleNode.engine.Transform;
         var thisForward = vehicleNode.vehicleBody.rb.transform;
         var lastPos = vehicleNode.aerofoilGfx.lastPos;
         var flapT = vehicleNode.aerofoilGfx.flapT;

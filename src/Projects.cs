@@ -360,7 +360,7 @@ sealed class TrackSimulationEngine : Svelto.Ticker.Legacy.ITickable, Svelto.Tick
 					// run against the same physics step that produced this frame's root position.
 					this.UpdateSuspension(node, suspensionItem);
 				}
-				UnityEngine.Transform rootTransform = node.ajdh.T;
+				UnityEngine.Transform rootTransform = node.ajdh.Transform;
 				UnityEngine.Vector3 position = rootTransform.position;
 				UnityEngine.Vector3 delta = position - node.ajdo.previousPos;
 				// Sign of the dot product with the machine's forward axis makes trackSpeed
@@ -422,7 +422,7 @@ sealed class TrackSimulationEngine : Svelto.Ticker.Legacy.ITickable, Svelto.Tick
 			UnityEngine.Vector3 origin = b.raycastingObj.position;
 			// The item is pushed along the root's negative right axis, not along the ray
 			// direction, by the measured distance.
-			UnityEngine.Vector3 direction = -a.ajdh.T.right;
+			UnityEngine.Vector3 direction = -a.ajdh.Transform.right;
 			UnityEngine.Vector3 target = origin + direction * distance;
 			b.transform.position = target;
 		}
@@ -649,7 +649,7 @@ class TopBarScreen : IHudState, CompositionRoot3, Svelto.ES.Legacy.IComponent
 	}
 	public void Push()
 	{
-		this.ScreenService.__n6051fa0138544d56c73729c1(this);
+		this.ScreenService.RegisterScreens(new IHudState[] { this });
 	}
 	public virtual void OnEntered()
 	{
@@ -812,7 +812,7 @@ sealed class PurchaseCommand : Svelto.Command.IInjectableCommand<int>, Svelto.Co
 		yield return new TaskWaitSequence(costTask, () => this.LoadingScreen.Show(StringLookup.Lookup(1458702995), false), () => this.LoadingScreen.Hide(StringLookup.Lookup(1458702995))).GetEnumerator();
 		// This check runs after the cost request, so the request round trip happens even when the
 		// check then stops the purchase.
-		if (this.PlayerStats.__nd90477adff6e88f11069af76() <= 0)
+		if (this.PlayerStats.GetVoxelCount() <= 0)
 		{
 			this.LoadingScreen.Hide(StringLookup.Lookup(1458702995));
 			ErrorReporter.pdg(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458707711)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458707685))), null, true);

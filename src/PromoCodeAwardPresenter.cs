@@ -110,7 +110,7 @@ internal sealed class PromoCodeAwardPresenter : IHudState, IWaitForFrameworkDest
     public void ShowWithRewards(Dictionary<string, object> dataFields)
     {
         PopulatePromoCodeItemsAwardedList(dataFields);
-        ScreenService.TransitionTo(GuiScreens.PromoCodeItemsAwardedScreen);
+        ScreenService.ShowScreen(GuiScreens.PromoCodeItemsAwardedScreen);
     }
 
     private void PopulatePromoCodeItemsAwardedList(Dictionary<string, object> dataFields)
@@ -134,7 +134,7 @@ internal sealed class PromoCodeAwardPresenter : IHudState, IWaitForFrameworkDest
                     StringTableBase<StringTable>.Instance.GetString(Utility.StringTable.Generic.ERROR_UNKNOWN_SUBTITLE),
                     StringTableBase<StringTable>.Instance.GetString(Utility.StringTable.Generic.NET_MESSAGE_UNIMPLEMENTED),
                     null, null);
-                ErrorReporter.ShowError(new DialogOptions(
+                ErrorReporter.pdg(new DialogOptions(
                         StringTableBase<StringTable>.Instance.GetString(Utility.StringTable.Generic.ERROR_UNKNOWN_SUBTITLE),
                         StringTableBase<StringTable>.Instance.GetString(Utility.StringTable.Generic.NET_MESSAGE_UNIMPLEMENTED)),
                     null, true);
@@ -204,7 +204,7 @@ internal sealed class PromoCodeAwardPresenter : IHudState, IWaitForFrameworkDest
 
     public void CloseScreen()
     {
-        ScreenService.CloseCurrentScreen(true);
+        ScreenService.HideCurrentScreen(true);
     }
 
     void PlayNextAnimation()

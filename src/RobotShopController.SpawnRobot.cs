@@ -32,8 +32,8 @@ internal sealed partial class RobotShopController
 				cubeObject.SetActive(true);
 				CubeGroup group = new CubeGroup();
 				CubeEntity cube = new CubeEntity(group, Rotation.GetCubeTypeData(cubeType).cubeData, entry.Position, entry.Orientation);
-				cube.lmc = entry.Level;
-				group.iox(cube);
+				cube.PaletteIndex = entry.Level;
+				group.AddCube(cube);
 				spawnedObjects.Add(cubeObject);
 				spawnedCubes.Add(cube);
 				Spawner.ajcr(cube);

@@ -69,18 +69,18 @@ internal sealed class TransformSyncEngine : INodesEngine, INodeEngine, IEngine
 		if (this.nodes.TryGetValue(entityId, out node))
 		{
 			Vector3 a = WeaponAimUtility.GetTransformPosition(node.Lights);
-			Vector3 b = unityCollision.__n8715da054c941f9157e69829();
+			Vector3 b = unityCollision.GetPosition();
 			// Spawns from the node's transform position toward the collision point.
 			this.NodesEngine.SpawnProjectile(node, ref a, ref b);
-			node.Owner.__ne8f355fc91423795a48cb449().Dispatch(ref entityId);
-			node.Owner.__nf2f9d3bfd4d540119ab2e351().Dispatch(ref entityId);
-			node.Owner.__n75d3175f3231a004eff9fa96().Dispatch(ref entityId);
-			node.Owner.__nbbf634cdc03ebeaae5173f18().Dispatch(ref entityId);
-			if (node.AiControl.__nda3e883583af3de2ccdbe8cd())
+			node.Owner.GetFirstIntDispatcher().Dispatch(ref entityId);
+			node.Owner.GetSecondIntDispatcher().Dispatch(ref entityId);
+			node.Owner.GetThirdIntDispatcher().Dispatch(ref entityId);
+			node.Owner.GetFourthIntDispatcher().Dispatch(ref entityId);
+			if (node.AiControl.IsLocalPlayer())
 			{
 				// Only nodes whose AiControl check passes report a time value on the energy
 				// channel.
-				float time = node.Hud.__n885b9efb63e52314dec44af4();
+				float time = node.Hud.GetValue();
 				this.energyChannel.Dispatch(ref time);
 			}
 		}

@@ -251,7 +251,7 @@ internal sealed class WeaponCooldownEngine : IInitialize, IWaitForFrameworkDestr
 		ItemTracker tracker = null;
 		if (!this._trackersByPlayer.TryGetValue(weaponConfig.GetPlayerId(), out tracker))
 		{
-			ItemTracker newTracker = new ItemTracker(weaponConfig.__nda3e883583af3de2ccdbe8cd());
+			ItemTracker newTracker = new ItemTracker(weaponConfig.IsLocalPlayer());
 			this._trackersByPlayer[weaponConfig.GetPlayerId()] = newTracker;
 			tracker = newTracker;
 		}
@@ -379,7 +379,7 @@ internal sealed class WeaponCooldownEngine : IInitialize, IWaitForFrameworkDestr
 
 	private bool HasEnoughPower(VisualNode node, ItemTracker tracker)
 	{
-		float cost = node.Health.__n885b9efb63e52314dec44af4();
+		float cost = node.Health.GetValue();
 		if (tracker.IsActive())
 		{
 			if (tracker.GetSelectedItem().itemCategory == ItemCategory.Chaingun)

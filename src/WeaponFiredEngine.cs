@@ -66,14 +66,14 @@ sealed class WeaponFiredEngine : INodesEngine, IWaitForFrameworkDestruction
             hitEvents.hitEqualizer.subscribers += ShowEqualizerHit;
 
             var machineEvents = machineNode.weapons;
-            machineEvents.DestroyedEvent().subscribers += HideEnvironmentHit;
-            machineEvents.RemovedEvent().subscribers += HideEnvironmentHit;
-            machineEvents.ExtendedEvent().subscribers += ExtendWeapon;
-            machineEvents.RetractedEvent().subscribers += RetractWeapon;
+            machineEvents.GetOnStart().subscribers += HideEnvironmentHit;
+            machineEvents.GetOnStop().subscribers += HideEnvironmentHit;
+            machineEvents.GetOnHit().subscribers += ExtendWeapon;
+            machineEvents.GetOnReset().subscribers += RetractWeapon;
 
             // Machines that start extended get the extend animation and audio at once, without
             // waiting for an extended event.
-            if (machineNode.movement.StartsExtended())
+            if (machineNode.movement.IsActive())
                 ExtendWeapon(machineNode.weapons, machineNode.ID);
         }
         else if (node is StunnableNode)
@@ -99,10 +99,10 @@ sealed class WeaponFiredEngine : INodesEngine, IWaitForFrameworkDestruction
             hitEvents.hitEqualizer.subscribers -= ShowEqualizerHit;
 
             var machineEvents = machineNode.weapons;
-            machineEvents.DestroyedEvent().subscribers -= HideEnvironmentHit;
-            machineEvents.RemovedEvent().subscribers -= HideEnvironmentHit;
-            machineEvents.ExtendedEvent().subscribers -= ExtendWeapon;
-            machineEvents.RetractedEvent().subscribers -= RetractWeapon;
+            machineEvents.GetOnStart().subscribers -= HideEnvironmentHit;
+            machineEvents.GetOnStop().subscribers -= HideEnvironmentHit;
+            machineEvents.GetOnHit().subscribers -= ExtendWeapon;
+            machineEvents.GetOnReset().subscribers -= RetractWeapon;
         }
         else if (node is StunnableNode)
         {
@@ -166,17 +166,17 @@ sealed class WeaponFiredEngine : INodesEngine, IWaitForFrameworkDestruction
             EffectPool.Preallocate(_teamBaseHitParticles.name, 1, _teamBaseHitFactory);
 
             if (isLocalPlayer)
-                _equalizerHitParticles = machine.stats.GetLocalPrefab();
+                _equalizerHitParticles = machine.stats.GetSecondaryObject();
             else
-                _equalizerHitParticles = machine.stats.GetRemotePrefab();
+                _equalizerHitParticles = machine.stats.GetPrimaryObject();
             EffectPool.Preallocate(_equalizerHitParticles.name, 2, _equalizerHitFactory);
         }
 
         if (isLocalPlayer)
             _bulletParticles = machine.audio.prefab_E;
         else
-            _bulletParticles = machine.audio.GetRemotePrefab();
-        _environmentHitParticles = machine.render.GetRemotePrefab();
+            _bulletParticles = machine.audio.GetPrefab();
+        _environmentHitParticles = machine.render.GetPrefab();
 
         EffectPool.Preallocate(_bulletParticles.name, 1, _bulletFactory);
         EffectPool.Preallocate(_environmentHitParticles.name, 1, _environmentHitFactory);
@@ -191,14 +191,14 @@ sealed class WeaponFiredEngine : INodesEngine, IWaitForFrameworkDestruction
         if (isLocal)
             prefab = machine.audio.prefab_E;
         else
-            prefab = machine.audio.GetRemotePrefab();
+            prefab = machine.audio.GetPrefab();
 
         SetParticlesAt(UseBulletParticles(prefab), hit.impactPoint, hit.impactNormal);
 
         // Sound priority: the alternate hit event first, then the hit-me sound for local cube
         // hits, then the generic enemy sound.
-        if (machine.input.__nda3e883583af3de2ccdbe8cd())
-            PlayAudio(machine.audio.GetHitAudioEvent(), hit.impactPoint);
+        if (machine.input.IsLocalPlayer())
+            PlayAudio(machine.audio.GetEventName(), hit.impactPoint);
         else if (isLocal && hit.hitCube)
             PlayAudio(machine.audio.audioEventHitMe, hit.impactPoint);
         else
@@ -213,7 +213,7 @@ sealed class WeaponFiredEngine : INodesEngine, IWaitForFrameworkDestruction
         // later hit.
         if (_locationReseter.ContainsKey(hit.sourceID) == false)
         {
-            var prefab = machine.render.GetRemotePrefab();
+            var prefab = machine.render.GetPrefab();
             var newLocationReseter = UseEnvironmentHitParticles(prefab);
             _locationReseter[hit.sourceID] = newLocationReseter;
             _locationReseter[hit.sourceID].SetActive(true);
@@ -222,9 +222,9 @@ sealed class WeaponFiredEngine : INodesEngine, IWaitForFrameworkDestruction
         _locationReseter[hit.sourceID].transform.position = hit.impactPoint;
         // Parenting to the machine's transform makes the effect follow that machine after the
         // impact.
-        _locationReseter[hit.sourceID].transform.parent = machine.network.T;
+        _locationReseter[hit.sourceID].transform.parent = machine.network.Transform;
 
-        PlayAudio(machine.render.GetHitAudioEvent(), hit.impactPoint);
+        PlayAudio(machine.render.GetEventName(), hit.impactPoint);
     }
 
     void ShowTeamBaseHit(HitEvents sender, SpawnDescriptor hit)
@@ -239,7 +239,7 @@ sealed class WeaponFiredEngine : INodesEngine, IWaitForFrameworkDestruction
 
         SetParticlesAt(UseTeamBaseHitParticles(prefab), hit.impactPoint, hit.impactNormal);
 
-        PlayAudio(machine.render.GetHitAudioEvent(), hit.impactPoint);
+        PlayAudio(machine.render.GetEventName(), hit.impactPoint);
     }
 
     void ShowEqualizerHit(HitEvents sender, SpawnDescriptor hit)
@@ -248,9 +248,9 @@ sealed class WeaponFiredEngine : INodesEngine, IWaitForFrameworkDestruction
 
         GameObject prefab;
         if (hit.isLocal)
-            prefab = machine.stats.GetLocalPrefab();
+            prefab = machine.stats.GetSecondaryObject();
         else
-            prefab = machine.stats.GetRemotePrefab();
+            prefab = machine.stats.GetPrimaryObject();
 
         SetParticlesAt(UseEqualizerHitParticles(prefab), hit.impactPoint, hit.impactNormal);
     }
@@ -262,25 +262,25 @@ sealed class WeaponFiredEngine : INodesEngine, IWaitForFrameworkDestruction
 
         Fabric.EventManager.Instance.PostEvent(machine.targeting.GetRetractedLoopEvent(), Fabric.EventAction.StopSound, null, machine.identity.GetGameObject());
         Fabric.EventManager.Instance.PostEvent(machine.damage.GetExtendedLoopEvent(), Fabric.EventAction.PlaySound, null, machine.identity.GetGameObject());
-        Fabric.EventManager.Instance.PostEvent(machineEvents.GetAudioEvent(), Fabric.EventAction.PlaySound, null, machine.identity.GetGameObject());
+        Fabric.EventManager.Instance.PostEvent(machineEvents.GetClipName(), Fabric.EventAction.PlaySound, null, machine.identity.GetGameObject());
 
-        machineEvents.SetExtended(true);
+        machineEvents.SetIsActive(true);
     }
 
     void RetractWeapon(MachineEvents machineEvents, int machineId)
     {
         // Retract does nothing unless the weapon is extended, so repeated retract events do not
         // reverse the animation or restart the loops.
-        if (machineEvents.IsExtended())
+        if (machineEvents.GetIsActive())
         {
             var machine = _cachedMachines[machineId];
             PlayWeaponAnimation(machineEvents, machineId, machineEvents.GetAnimation(), false);
 
             Fabric.EventManager.Instance.PostEvent(machine.damage.GetExtendedLoopEvent(), Fabric.EventAction.StopSound, null, machine.identity.GetGameObject());
-            Fabric.EventManager.Instance.PostEvent(machineEvents.GetAudioEvent(), Fabric.EventAction.StopSound, null, machine.identity.GetGameObject());
+            Fabric.EventManager.Instance.PostEvent(machineEvents.GetClipName(), Fabric.EventAction.StopSound, null, machine.identity.GetGameObject());
             Fabric.EventManager.Instance.PostEvent(machine.targeting.GetRetractedLoopEvent(), Fabric.EventAction.PlaySound, null, machine.identity.GetGameObject());
 
-            machineEvents.SetExtended(false);
+            machineEvents.SetIsActive(false);
         }
     }
 
