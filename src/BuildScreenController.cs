@@ -81,7 +81,7 @@ sealed class BuildScreenController
             CubeSelection.SetCubeType((CubeTypeID)input);
             // From the garage's inventory build mode opens once confirmed, or at once when the
             // player chose not to be asked again.
-            if (ScreenNavigator.__n033d6eb8652acce258a64560())
+            if (ScreenNavigator.IsBuildModeActive())
                 OpenBuildMode();
             else if (PlayerPrefs.GetInt(dontShowAgainKey, 0) == 1)
                 ConfirmBuild();

@@ -269,7 +269,7 @@ public class GarageTests : IDisposable
         WorldSwitchController worlds = container.Build<WorldSwitchController>();
         SessionServiceImpl pauseMenu = container.Inject(new SessionServiceImpl());
         new SignalChain(OptionsView().transform).Send(ButtonType.Edit);
-        screens.answers["__n033d6eb8652acce258a64560"] = true;
+        screens.answers["IsBuildModeActive"] = true;
 
         pauseMenu.HandleButton(ButtonType.QuitGame);
 

@@ -92,10 +92,10 @@ namespace Mothership
                     QualitySettings.SetQualityLevel(quality.items.IndexOf(quality.value));
                     Privacy.SetPrivacy(hidden.value, muted.value);
                     Privacy.SavePrivacy();
-                    Navigator.CloseCurrentScreen(true);
+                    Navigator.HideCurrentScreen(true);
                     break;
                 case ButtonType.SettingsCancel:
-                    Navigator.CloseCurrentScreen(true);
+                    Navigator.HideCurrentScreen(true);
                     break;
             }
         }
