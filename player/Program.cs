@@ -2,7 +2,7 @@
 // the login screen, with the real components of src/ and the fields that the scene would fill,
 // registers the scenes that the code loads by name, runs the frame loop and feeds the user's input
 // to the engine from standard input, one action a line:
-//   type OBJECT TEXT | click OBJECT | key KEYCODE | wait FRAMES | screen
+//   type OBJECT TEXT | click OBJECT | key KEYCODE [FRAMES held] | point X Y (the pointer) | wait FRAMES | screen
 // OBJECT is an active object's name or path (Root/Child). `screen` prints the active objects and the
 // text of their visible labels: the stand-in's plain rendering. The game's server addresses point at
 // GAME_SERVER_HOST, or `--server HOST`; this machine (localhost) when neither is given. The game's
@@ -83,8 +83,12 @@ internal static partial class Program
 				case "key":
 					KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
 					EngineHost.KeyDown(key);
-					EngineHost.RunFrame();
+					for (int frames = words.Length > 2 ? int.Parse(words[2]) : 1; frames > 0; frames--, Thread.Sleep(15))
+						EngineHost.RunFrame();
 					EngineHost.KeyUp(key);
+					return 0;
+				case "point":
+					EngineHost.SetMousePosition(new Vector3(float.Parse(words[1]), float.Parse(words[2])));
 					return 0;
 				case "click":
 					UICamera.Notify(Find(words[1]), "OnClick", null);
@@ -148,6 +152,7 @@ internal static partial class Program
 			{
 				CubeInstance instance = prefab.AddComponent<CubeInstance>();
 				instance.editorCube = Add("Cube", prefab, typeof(BoxCollider));
+				instance.editorCube.GetComponent<BoxCollider>().size = Vector3.one * TargetGridMath.ScaleToWorld(1f, Simulation.Hardware.Weapons.TargetType.Player);
 				if (cube == GameServer.Catalog.Wheel)
 					instance.editorCube.AddComponent<Simulation.Hardware.Movement.BaseMovementImplementor>();
 				instance.simulationCube = instance.editorCube;
