@@ -350,7 +350,7 @@ public class GarageTests : IDisposable
     }
 
     [Fact]
-    public void TheGhostAimedAtAFaceOfTheRobotPlacesTheChosenCubeInTheCellBesideItWhilePlacingIsAllowed()
+    public void TheGhostAimedAtAFaceOfTheRobotPlacesTheChosenCubeInTheCellBesideItWhilePlacingIsAllowedAndUndoTakesItOut()
     {
         // A cube type whose prefab is one cell, a cube of the robot in the grid, the camera and the
         // pointer on its front face.
@@ -406,6 +406,12 @@ public class GarageTests : IDisposable
 
         Assert.Equal(new CubeTypeID(0x1234), grid.GetCellView(beside).GetTarget().GetCubeData().cubeType);
         Assert.True(grid.GetCellView(beside).GetGameObject().GetComponent<CubeColorUpdater>() != null);
+
+        // The undo axis takes the placed cube out again.
+        AxisValueBuffer undo = new AxisValueBuffer();
+        undo.SetAxisValue(EditingInputAxis.UNDO_LAST_ACTION, 1f);
+        container.Build<CubeRotationNotifier>().HandleEditingInput(undo);
+        Assert.Null(grid.GetCellView(beside));
     }
 
     [Fact]
