@@ -103,8 +103,9 @@ internal static partial class Program
 	/// <summary>
 	/// The clan screen, whose sections its factory builds from the prefabs that a holder registers:
 	/// creation, with the name, the avatar's upload and its file browser, the create button and the
-	/// error label; the clan shown, with its buttons and the invite window; the search, with its
-	/// text entry, button and list; and the invitations.
+	/// error label; the clan shown, with its buttons, its members' list (rows and role headers), the
+	/// name's entry and the invite window; the search, with its text entry, button and list; and
+	/// the invitations.
 	/// </summary>
 	static void BuildClanViews(GameObject gui, GameObject social)
 	{
@@ -133,7 +134,15 @@ internal static partial class Program
 		Fill(yours.GetComponent<Mothership.YourClanView>(),
 			"leaveButton", Add("LeaveClan", yours, typeof(UIButton), typeof(BoxCollider)),
 			"joinButton", Add("JoinClan", yours, typeof(UIButton), typeof(BoxCollider)),
-			"inviteButton", Add("InviteToClan", yours, typeof(UIButton), typeof(BoxCollider)));
+			"inviteButton", Add("InviteToClan", yours, typeof(UIButton), typeof(BoxCollider)),
+			"playerListItemTemplate", Row("Member", yours),
+			"playerListHeaderItemTemplate", Row("Role", yours));
+		yours.GetComponent<Mothership.YourClanView>().playerListItemTemplate.SetActive(false);
+		yours.GetComponent<Mothership.YourClanView>().playerListHeaderItemTemplate.SetActive(false);
+		View("Members", yours, typeof(Robocraft.GUI.ClanPlayersListComponentView));
+		GameObject clanName = Add(StringLookup.Lookup(1458713467), yours, typeof(UIInput), typeof(Robocraft.GUI.GenericTextEntryComponentView));
+		Fill(clanName.GetComponent<Robocraft.GUI.GenericTextEntryComponentView>(), "textEntry", clanName.GetComponent<UIInput>());
+		Binder(clanName, typeof(NamedComponentInstaller));
 		GameObject invite = Add("ClanInvitation", yours, typeof(Mothership.GUI.Clan.ClanInvitationView));
 		Buttons(invite, "inviteClanButton", "closeClanInvitationButton", "dismissSuccesfulPopupButton");
 		Labels(invite, "errorLabel");

@@ -20,6 +20,10 @@ internal sealed class YourClanPresenter : ClanSectionPresenter, Svelto.Context.I
 
 	private YourClanView _view;
 
+	private ClanMemberController _members;
+
+	private ClanMemberList2 _memberHeaders;
+
 	[Inject]
 	internal ServiceContext RequestFactory { private get; set; }
 
@@ -35,6 +39,18 @@ internal sealed class YourClanPresenter : ClanSectionPresenter, Svelto.Context.I
 	[Inject]
 	internal GuiComponentFactory ComponentFactory { private get; set; }
 
+	[Inject]
+	internal IServiceRequestFactory WebRequestFactory { private get; set; }
+
+	[Inject]
+	internal ChatServiceProvider EventProvider { private get; set; }
+
+	[Inject]
+	internal ImageLoader AvatarLoader { private get; set; }
+
+	[Inject]
+	internal AvatarObserverHub AvatarObserver { private get; set; }
+
 	public override ClanSectionType SectionType()
 	{
 		return ClanSectionType.YourClan;
@@ -45,7 +61,8 @@ internal sealed class YourClanPresenter : ClanSectionPresenter, Svelto.Context.I
 	}
 
 	/// <summary>
-	/// Its buttons become components named by the clan screens' identifiers.
+	/// Its buttons become components named by the clan screens' identifiers, and its player list
+	/// the clan's members under their role headers.
 	/// </summary>
 	public override void SetView(ClanSectionViewBase view)
 	{
@@ -54,6 +71,25 @@ internal sealed class YourClanPresenter : ClanSectionPresenter, Svelto.Context.I
 		BuildButton(_view.leaveButton, ClanGUIStrings.YourClan.LEAVE_BUTTON);
 		BuildButton(_view.joinButton, ClanGUIStrings.YourClan.JOIN_BUTTON);
 		BuildButton(_view.inviteButton, ClanGUIStrings.YourClan.INVITE_BUTTON);
+		EventDispatcher4 events = EventProvider.Create();
+		_members = new ClanMemberController(RequestFactory, WebRequestFactory, events, AvatarLoader, AvatarObserver);
+		_memberHeaders = new ClanMemberList2(RequestFactory, events);
+		ClanPlayersListComponentView listView = _view.GetComponentInChildren<ClanPlayersListComponentView>(true);
+		listView.SetListItemTemplate(_view.playerListItemTemplate.name, _view.playerListItemTemplate);
+		listView.SetListItemHeader(_view.playerListHeaderItemTemplate, _view.playerListHeaderItemTemplate.name);
+		PlayerViewEntry list = ComponentFactory.BuildCustomComponent(StringLookup.Lookup(1458705894), _members, listView.gameObject, false);
+		((ClanPlayersListController)list.component).SetHeaderData(_memberHeaders);
+		list.component.SetViewName(ClanGUIStrings.YourClan.PLAYER_LIST_INSTANCE);
+		list.component.Activate();
+	}
+
+	/// <summary>
+	/// The headers first, so that the members are listed under them.
+	/// </summary>
+	private System.Collections.IEnumerator LoadMembers()
+	{
+		yield return _memberHeaders.WaitForService();
+		yield return _members.WaitForService();
 	}
 
 	private void BuildButton(UnityEngine.GameObject button, string name)
@@ -64,7 +100,7 @@ internal sealed class YourClanPresenter : ClanSectionPresenter, Svelto.Context.I
 	}
 
 	/// <summary>
-	/// The own clan can be left, another one joined.
+	/// The own clan can be left, another one joined; the members shown are the clan's.
 	/// </summary>
 	public override void HandleSocialMessage(SocialMessage message)
 	{
@@ -73,6 +109,10 @@ internal sealed class YourClanPresenter : ClanSectionPresenter, Svelto.Context.I
 			_clanName = message.extraDetails ?? string.Empty;
 			_view.leaveButton.SetActive(_clanName == string.Empty);
 			_view.joinButton.SetActive(_clanName != string.Empty);
+			ClanViewMode mode = _clanName == string.Empty ? ClanViewMode.YourClan : ClanViewMode.AnotherClan;
+			_members.SetViewMode(mode, _clanName);
+			_memberHeaders.SetViewMode(mode, _clanName);
+			TaskRunner.Instance.Run(LoadMembers());
 		}
 	}
 

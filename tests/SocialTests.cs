@@ -101,12 +101,17 @@ public class SocialTests
     }
 
     [Fact]
-    public void AClanWithoutANameIsRefusedOneWithANameIsCreatedAndShownAndLeavingItGoesBackToCreation()
+    public void AClanWithoutANameIsRefusedOneWithANameIsCreatedAndShownWithItsMembersAndLeavingItGoesBackToCreation()
     {
         using (Hub hub = new Hub())
         {
             hub.server.On("social", 31, request => Params());
             hub.server.On("social", 40, request => Params());
+            // The clan created, with its leader, whose ranking the web server gives.
+            Hashtable ann = new Hashtable { { StringLookup.Lookup(1458828877), "ann" }, { StringLookup.Lookup(1458829754), 1 }, { StringLookup.Lookup(1458747091), false }, { StringLookup.Lookup(1458746918), 0 }, { StringLookup.Lookup(1458829740), 2 }, { StringLookup.Lookup(1458829721), true }, { StringLookup.Lookup(1458829718), 0 } };
+            hub.server.On("social", 33, request => Params(36, new[] { ann }, 51, 0f, 31, "annsclan", 32, string.Empty, 34, 0));
+            hub.server.On("social", 18, request => Params());
+            hub.server.On("web", 142, request => Params(142, new Dictionary<string, double> { { "ann", 1000.0 } }, 143, new Dictionary<string, double> { { "ann", 1000.0 } }));
             hub.BindGui();
             hub.BindChat();
             hub.container.BindSelf<ClanScreenPresenter>();
@@ -124,6 +129,9 @@ public class SocialTests
             yours.leaveButton = hub.New<UIButton>("Leave", yours.gameObject).gameObject;
             yours.joinButton = hub.New<UIButton>("Join", yours.gameObject).gameObject;
             yours.inviteButton = hub.New<UIButton>("Invite", yours.gameObject).gameObject;
+            yours.playerListItemTemplate = hub.New<Row>("Member", yours.gameObject).gameObject;
+            yours.playerListHeaderItemTemplate = hub.New<Row>("Role", yours.gameObject).gameObject;
+            hub.New<Robocraft.GUI.ClanPlayersListComponentView>("Members", yours.gameObject).lessThanTenMembersNotice = new GameObject("Notice");
             Mothership.SearchClansView search = hub.Prefab<Mothership.SearchClansView>("ClanLayer1EmblemEditView");
             Robocraft.GUI.ClanSearchListComponentView clans = hub.New<Robocraft.GUI.ClanSearchListComponentView>("List", search.gameObject);
             clans.loadMoreButton = new GameObject("LoadMore");
@@ -160,6 +168,7 @@ public class SocialTests
             Assert.Equal(StringLookup.Lookup(1458707497), hub.server.Asked("social", 31).Parameters[31]);
             Assert.True(yours.gameObject.activeSelf);
             Assert.False(create.gameObject.activeSelf);
+            Assert.Contains(yours.GetComponentsInChildren<Row>(), row => row.entry is ClanMemberSortingData && ((ClanMemberSortingData)row.entry).Member.Name == "ann");
 
             UICamera.Notify(yours.leaveButton, "OnClick", null);
             hub.Frames();
