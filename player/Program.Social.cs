@@ -105,7 +105,7 @@ internal static partial class Program
 	/// creation, with the name, the avatar's upload and its file browser, the create button and the
 	/// error label; the clan shown, with its buttons, its members' list (rows and role headers), the
 	/// name's entry and the invite window; the search, with its text entry, button and list; and
-	/// the invitations.
+	/// the invitations, with their list's templates and the decline-all button.
 	/// </summary>
 	static void BuildClanViews(GameObject gui, GameObject social)
 	{
@@ -161,7 +161,14 @@ internal static partial class Program
 		Binder(Add(StringLookup.Lookup(1458713499), search, typeof(UIButton), typeof(BoxCollider)), typeof(NamedComponentInstaller));
 
 		GameObject invites = Resources.Load<GameObject>("ClanPreviewEmblemView");
-		invites.AddComponent<Mothership.ClanInvitesView>();
+		Fill(invites.AddComponent<Mothership.ClanInvitesView>(),
+			"InviteesListTemplate", Add("Invitations", invites),
+			"InviteesListItemTemplate", Row("Invitation", invites, "Accept"),
+			"InviteesListHeaderItemTemplate", Row("Header", invites),
+			"DeclineAllButtonTemplate", Add("DeclineAll", invites, typeof(UIButton), typeof(BoxCollider)),
+			"InviteesListContainerArea", Add("Area", invites, typeof(UIWidget)));
+		foreach (string template in new[] { "Invitations", "Invitation", "Header", "DeclineAll" })
+			invites.transform.Find(template).gameObject.SetActive(false);
 		Add("ClanPrefabs", gui, typeof(PrefabsHolder)).GetComponent<PrefabsHolder>().prefabs = new[] { create, yours, search, invites };
 	}
 

@@ -112,44 +112,9 @@ public class SocialTests
             hub.server.On("social", 33, request => Params(36, new[] { ann }, 51, 0f, 31, "annsclan", 32, string.Empty, 34, 0));
             hub.server.On("social", 18, request => Params());
             hub.server.On("web", 142, request => Params(142, new Dictionary<string, double> { { "ann", 1000.0 } }, 143, new Dictionary<string, double> { { "ann", 1000.0 } }));
-            hub.BindGui();
-            hub.BindChat();
-            hub.container.BindSelf<ClanScreenPresenter>();
-            hub.container.BindSelf<ErrorLabelPresenter>();
-            hub.container.BindSelf<fw>();
-            hub.container.BindSelf<ViewRegistryInitializer>();
-            Mothership.CreateClanView create = hub.Prefab<Mothership.CreateClanView>("ClanEditEmblemView");
-            Robocraft.GUI.GenericTextLabelComponentView error = hub.New<Robocraft.GUI.GenericTextLabelComponentView>("Error", create.gameObject);
-            error.label = error.gameObject.AddComponent<UILabel>();
-            typeof(Mothership.CreateClanView).GetField("errorLabel", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(create, error.gameObject);
-            hub.New<UIInput>("Name", create.gameObject).gameObject.AddComponent<Mothership.DispatchClanMessageOnChange>().messageType = Mothership.SocialMessageType.CreateClanNameChanged;
-            hub.New<Mothership.DispatchClanMessageOnClick>("Create", create.gameObject).messageType = Mothership.SocialMessageType.CreateClanButtonClicked;
-            Mothership.YourClanView yours = hub.Prefab<Mothership.YourClanView>("ClanBackgroundEmblemEditView");
-            yours.gameObject.AddComponent<YourClanEditingView>();
-            yours.leaveButton = hub.New<UIButton>("Leave", yours.gameObject).gameObject;
-            yours.joinButton = hub.New<UIButton>("Join", yours.gameObject).gameObject;
-            yours.inviteButton = hub.New<UIButton>("Invite", yours.gameObject).gameObject;
-            yours.playerListItemTemplate = hub.New<Row>("Member", yours.gameObject).gameObject;
-            yours.playerListHeaderItemTemplate = hub.New<Row>("Role", yours.gameObject).gameObject;
-            hub.New<Robocraft.GUI.ClanPlayersListComponentView>("Members", yours.gameObject).lessThanTenMembersNotice = new GameObject("Notice");
-            Mothership.SearchClansView search = hub.Prefab<Mothership.SearchClansView>("ClanLayer1EmblemEditView");
-            Robocraft.GUI.ClanSearchListComponentView clans = hub.New<Robocraft.GUI.ClanSearchListComponentView>("List", search.gameObject);
-            clans.loadMoreButton = new GameObject("LoadMore");
-            clans.listContainer = clans.transform;
-            search.clanListItemTemplate = hub.New<Row>("Row", search.gameObject).gameObject;
-            hub.Prefab<Mothership.ClanInvitesView>("ClanPreviewEmblemView");
-            ClanScreen screen = hub.New<ClanScreen>("ClanScreen", hub.root);
-            screen.tabs = screen.singleTabHeader = screen.maximizedLayout = screen.minimizedLayout = screen.gameObject;
-            screen.ClanMainContainer = screen.mainPanel = new GameObject("Panel");
-            screen.mainPanel.transform.SetParent(screen.transform, false);
-            screen.mainPanel.SetActive(false);
-            screen.tabLabels = new[] { hub.New<UILabel>("Tab1", screen.gameObject), hub.New<UILabel>("Tab2", screen.gameObject) };
-            screen.tabHighlights = new[] { screen.tabLabels[0].gameObject, screen.tabLabels[1].gameObject };
-            hub.Inject();
-            hub.container.Build<ViewRegistryInitializer>();
-            hub.container.Inject(new ClanScreenFactory()).ReceiveGameObject(screen.gameObject);
-            create = screen.GetComponentInChildren<Mothership.CreateClanView>(true);
-            yours = screen.GetComponentInChildren<Mothership.YourClanView>(true);
+            ClanScreen screen = ClanScreenOf(hub);
+            Mothership.CreateClanView create = screen.GetComponentInChildren<Mothership.CreateClanView>(true);
+            Mothership.YourClanView yours = screen.GetComponentInChildren<Mothership.YourClanView>(true);
             hub.Frames();
 
             new Svelto.SignalChain.SignalChain(hub.root.transform).DeepBroadcast(new Mothership.SocialMessage(Mothership.SocialMessageType.MaximizeClanScreen, string.Empty, null));
@@ -175,6 +140,30 @@ public class SocialTests
             Assert.NotNull(hub.server.Asked("social", 40));
             Assert.True(create.gameObject.activeSelf);
             Assert.False(yours.gameObject.activeSelf);
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
+    }
+
+    [Fact]
+    public void AnInvitationListedAsTheClanScreenOpensIsAcceptedFromTheListAndItsClanShown()
+    {
+        using (Hub hub = new Hub())
+        {
+            hub.server.On("social", 43, request => Params());
+            hub.server.On("social", 39, request => Params(42, new[] { Params(1, "bob", 31, "bobsclan", 35, 1, 13, false, 14, 0) }));
+            hub.server.On("social", 36, request => Params(36, new Hashtable[0], 51, 0f, 31, "bobsclan", 32, string.Empty, 34, 0));
+            ClanScreen screen = ClanScreenOf(hub);
+            // The hub's startup loads the player's clan and invitations.
+            TaskRunner.Instance.Run(hub.container.Build<ClanScreenPresenter>().LoadClanRoutine());
+            hub.Frames();
+
+            new Svelto.SignalChain.SignalChain(hub.root.transform).DeepBroadcast(new Mothership.SocialMessage(Mothership.SocialMessageType.MaximizeClanScreen, string.Empty, null));
+            hub.Frames();
+            Row invite = Array.Find(screen.GetComponentsInChildren<Row>(), row => row.entry is ServerEndpoint);
+            new Svelto.SignalChain.BubbleSignal<Svelto.SignalChain.IChainRoot>(invite.transform).Dispatch(new Robocraft.GUI.GenericComponentMessage(Robocraft.GUI.MessageType.ButtonWithinListClicked, string.Empty, "Accept", new GenericComponentData(((ServerEndpoint)invite.entry).ClanName, "Accept", default(ccb), invite)));
+            hub.Frames();
+            Assert.Equal("bobsclan", hub.server.Asked("social", 36).Parameters[31]);
+            Assert.True(screen.GetComponentInChildren<Mothership.YourClanView>(true).gameObject.activeSelf);
             Assert.Equal(string.Empty, hub.exceptions);
         }
     }
@@ -258,6 +247,53 @@ public class SocialTests
             Assert.False(dialog.gameObject.activeSelf);
             Assert.Equal(string.Empty, hub.exceptions);
         }
+    }
+
+    // The clan screen, built by its factory from the prefabs of its sections as the hub's are.
+    static ClanScreen ClanScreenOf(Hub hub)
+    {
+        hub.BindGui();
+        hub.BindChat();
+        hub.container.BindSelf<ClanScreenPresenter>();
+        hub.container.BindSelf<ErrorLabelPresenter>();
+        hub.container.BindSelf<fw>();
+        hub.container.BindSelf<ViewRegistryInitializer>();
+        Mothership.CreateClanView create = hub.Prefab<Mothership.CreateClanView>("ClanEditEmblemView");
+        Robocraft.GUI.GenericTextLabelComponentView error = hub.New<Robocraft.GUI.GenericTextLabelComponentView>("Error", create.gameObject);
+        error.label = error.gameObject.AddComponent<UILabel>();
+        typeof(Mothership.CreateClanView).GetField("errorLabel", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(create, error.gameObject);
+        hub.New<UIInput>("Name", create.gameObject).gameObject.AddComponent<Mothership.DispatchClanMessageOnChange>().messageType = Mothership.SocialMessageType.CreateClanNameChanged;
+        hub.New<Mothership.DispatchClanMessageOnClick>("Create", create.gameObject).messageType = Mothership.SocialMessageType.CreateClanButtonClicked;
+        Mothership.YourClanView yours = hub.Prefab<Mothership.YourClanView>("ClanBackgroundEmblemEditView");
+        yours.gameObject.AddComponent<YourClanEditingView>();
+        yours.leaveButton = hub.New<UIButton>("Leave", yours.gameObject).gameObject;
+        yours.joinButton = hub.New<UIButton>("Join", yours.gameObject).gameObject;
+        yours.inviteButton = hub.New<UIButton>("Invite", yours.gameObject).gameObject;
+        yours.playerListItemTemplate = hub.New<Row>("Member", yours.gameObject).gameObject;
+        yours.playerListHeaderItemTemplate = hub.New<Row>("Role", yours.gameObject).gameObject;
+        hub.New<Robocraft.GUI.ClanPlayersListComponentView>("Members", yours.gameObject).lessThanTenMembersNotice = new GameObject("Notice");
+        Mothership.SearchClansView search = hub.Prefab<Mothership.SearchClansView>("ClanLayer1EmblemEditView");
+        Robocraft.GUI.ClanSearchListComponentView clans = hub.New<Robocraft.GUI.ClanSearchListComponentView>("List", search.gameObject);
+        clans.loadMoreButton = new GameObject("LoadMore");
+        clans.listContainer = clans.transform;
+        search.clanListItemTemplate = hub.New<Row>("Row", search.gameObject).gameObject;
+        Mothership.ClanInvitesView invites = hub.Prefab<Mothership.ClanInvitesView>("ClanPreviewEmblemView");
+        invites.InviteesListTemplate = invites.InviteesListContainerArea = hub.New<UIWidget>("List", invites.gameObject).gameObject;
+        invites.InviteesListItemTemplate = hub.New<Row>("Invite", invites.gameObject).gameObject;
+        invites.InviteesListHeaderItemTemplate = hub.New<Row>("Header", invites.gameObject).gameObject;
+        invites.DeclineAllButtonTemplate = hub.New<UIButton>("DeclineAll", invites.gameObject).gameObject;
+        ClanScreen screen = hub.New<ClanScreen>("ClanScreen", hub.root);
+        screen.tabs = screen.singleTabHeader = new GameObject("Tabs");
+        screen.maximizedLayout = screen.minimizedLayout = screen.gameObject;
+        screen.ClanMainContainer = screen.mainPanel = new GameObject("Panel");
+        screen.mainPanel.transform.SetParent(screen.transform, false);
+        screen.mainPanel.SetActive(false);
+        screen.tabLabels = new[] { hub.New<UILabel>("Tab1", screen.gameObject), hub.New<UILabel>("Tab2", screen.gameObject) };
+        screen.tabHighlights = new[] { screen.tabLabels[0].gameObject, screen.tabLabels[1].gameObject };
+        hub.Inject();
+        hub.container.Build<ViewRegistryInitializer>();
+        hub.container.Inject(new ClanScreenFactory()).ReceiveGameObject(screen.gameObject);
+        return screen;
     }
 
     // The friend shown in the friend list's row.
