@@ -58,16 +58,22 @@ public class SocialTests
         }
     }
 
-    [Fact]
-    public void TheFriendScreenListsTheFriendsAndAnInviteAcceptedThereGoesToTheServerAndIsListedAsAFriend()
+    // The invite's accept button (operation 1) lists the inviter as a friend; its decline button
+    // (operation 2) takes the inviter off the list.
+    [Theory]
+    [InlineData(1458711317, 1, true)]
+    [InlineData(1458711300, 2, false)]
+    public void TheFriendScreenListsTheFriendsAndAnInviteAcceptedOrDeclinedThereGoesToTheServerAndIsListedSo(int button, byte code, bool accepted)
     {
         using (Hub hub = new Hub())
         {
-            FriendInviteStatus bob = FriendInviteStatus.InvitePending;
-            hub.server.On("social", 4, request => Params(5, new[] { new Friend("bob", bob) }, 9, new Hashtable[0]));
-            hub.server.On("social", 1, request =>
+            List<Friend> friends = new List<Friend> { new Friend("bob", FriendInviteStatus.InvitePending) };
+            hub.server.On("social", 4, request => Params(5, friends.ToArray(), 9, new Hashtable[0]));
+            hub.server.On("social", code, request =>
             {
-                bob = FriendInviteStatus.Accepted;
+                friends.Clear();
+                if (accepted)
+                    friends.Add(new Friend("bob", FriendInviteStatus.Accepted));
                 return Params();
             });
             hub.BindGui();
@@ -91,11 +97,11 @@ public class SocialTests
             new Svelto.SignalChain.SignalChain(hub.root.transform).DeepBroadcast(new Mothership.SocialMessage(Mothership.SocialMessageType.MaximizeFriendScreen, string.Empty, null));
             Assert.True(screen.mainPanel.activeSelf);
             Assert.Equal(FriendInviteStatus.InvitePending, Listed(screen).InviteStatus);
-            FriendListEntryData.FriendListEntryPayload accept = new FriendListEntryData.FriendListEntryPayload { FriendInfo = SessionCache.friends[0], Text = StringLookup.Lookup(1458711317) };
+            FriendListEntryData.FriendListEntryPayload accept = new FriendListEntryData.FriendListEntryPayload { FriendInfo = SessionCache.friends[0], Text = StringLookup.Lookup(button) };
             new Svelto.SignalChain.BubbleSignal<Svelto.SignalChain.IChainRoot>(list.AddFriendButton.transform).Dispatch(new Robocraft.GUI.GenericComponentMessage(Robocraft.GUI.MessageType.ButtonWithinListClicked, string.Empty, string.Empty, new FriendListEntryData(accept)));
             hub.Frames();
-            Assert.Equal("bob", hub.server.Asked("social", 1).Parameters[1]);
-            Assert.Equal(FriendInviteStatus.Accepted, Listed(screen).InviteStatus);
+            Assert.Equal("bob", hub.server.Asked("social", code).Parameters[1]);
+            Assert.Equal(accepted ? FriendInviteStatus.Accepted : (FriendInviteStatus?)null, Listed(screen)?.InviteStatus);
             Assert.Equal(string.Empty, hub.exceptions);
         }
     }
@@ -208,12 +214,15 @@ public class SocialTests
         }
     }
 
-    [Fact]
-    public void APartyInviteThatArrivesShowsItsDialogAndAcceptingItJoinsTheParty()
+    // Accepting joins the party (operation 11), declining turns the invite down (operation 12).
+    [Theory]
+    [InlineData(ButtonType.AcceptPlatoonInvite, 11)]
+    [InlineData(ButtonType.DeclinePlatoonInvite, 12)]
+    public void APartyInviteThatArrivesShowsItsDialogAndAcceptingOrDecliningItGoesToTheServer(ButtonType button, byte code)
     {
         using (Hub hub = new Hub())
         {
-            hub.server.On("social", 11, request => Params());
+            hub.server.On("social", code, request => Params());
             hub.container.BindSelf<PartyGUIMediator>();
             hub.container.BindSelf<GameObjectPool>();
             hub.container.BindSelf<AvatarCatalogService>();
@@ -227,7 +236,7 @@ public class SocialTests
             PartyInvitationDialogView dialog = hub.New<PartyInvitationDialogView>("Invitation", party.gameObject);
             dialog.inviterNameLabel = hub.New<UILabel>("Name", dialog.gameObject);
             dialog.inviterAvatar = hub.New<UITexture>("Avatar", dialog.gameObject);
-            hub.New<ButtonTypeBroadcaster>("Accept", dialog.gameObject).buttonType = ButtonType.AcceptPlatoonInvite;
+            hub.New<ButtonTypeBroadcaster>("Answer", dialog.gameObject).buttonType = button;
             dialog.gameObject.SetActive(false);
             Robocraft.GUI.GenericPopupMenuView menu = hub.New<Robocraft.GUI.GenericPopupMenuView>("Menu", party.gameObject);
             menu.popupItemTemplate = new GameObject("Item");
@@ -241,9 +250,9 @@ public class SocialTests
             Assert.True(dialog.gameObject.activeSelf);
             Assert.Equal("bob", dialog.inviterNameLabel.text);
 
-            UICamera.Notify(dialog.transform.Find("Accept").gameObject, "OnClick", null);
+            UICamera.Notify(dialog.transform.Find("Answer").gameObject, "OnClick", null);
             hub.Frames();
-            Assert.NotNull(hub.server.Asked("social", 11));
+            Assert.NotNull(hub.server.Asked("social", code));
             Assert.False(dialog.gameObject.activeSelf);
             Assert.Equal(string.Empty, hub.exceptions);
         }
