@@ -223,27 +223,8 @@ public class SocialTests
         using (Hub hub = new Hub())
         {
             hub.server.On("social", code, request => Params());
-            hub.container.BindSelf<PartyGUIMediator>();
-            hub.container.BindSelf<GameObjectPool>();
-            hub.container.BindSelf<AvatarCatalogService>();
-            hub.container.Bind<Svelto.Observer.Observable<JoinSessionEvent>>().AsSingle<EventDispatcher3>();
-            hub.container.BindSelf<PlayerEventObserver>();
-            Mothership.GUI.Party.PartyGUIView party = new GameObject("Party").AddComponent<Mothership.GUI.Party.PartyGUIView>();
-            party.transform.SetParent(hub.root.transform, false);
-            // The panel shows on the screen shown when it starts, as the hub's styles have it.
-            party.styles = new[] { new Mothership.GUI.Party.PartyGUIStyle { context = hub.screens.GetCurrentScreen() } };
-            party.panelBounds = hub.New<UIWidget>("Bounds", party.gameObject);
-            PartyInvitationDialogView dialog = hub.New<PartyInvitationDialogView>("Invitation", party.gameObject);
-            dialog.inviterNameLabel = hub.New<UILabel>("Name", dialog.gameObject);
-            dialog.inviterAvatar = hub.New<UITexture>("Avatar", dialog.gameObject);
-            hub.New<ButtonTypeBroadcaster>("Answer", dialog.gameObject).buttonType = button;
-            dialog.gameObject.SetActive(false);
-            Robocraft.GUI.GenericPopupMenuView menu = hub.New<Robocraft.GUI.GenericPopupMenuView>("Menu", party.gameObject);
-            menu.popupItemTemplate = new GameObject("Item");
-            menu.itemTable = hub.New<UITable>("Items", menu.gameObject);
-            hub.container.Inject(new PartyGUIFactory()).ReceiveGameObject(party.gameObject);
-            hub.Inject();
-            hub.Frames();
+            Mothership.GUI.Party.PartyGUIView party = PartyOf(hub, button);
+            PartyInvitationDialogView dialog = party.GetComponentInChildren<PartyInvitationDialogView>(true);
 
             hub.server.Send("social", (byte)SocialServiceLayer.Photon.SocialEventCode.PlatoonInviteReceived, Params(19, "bob", 13, false, 14, 3));
             hub.Frames();
@@ -256,6 +237,34 @@ public class SocialTests
             Assert.False(dialog.gameObject.activeSelf);
             Assert.Equal(string.Empty, hub.exceptions);
         }
+    }
+
+    // The party panel, built by its factory as the hub's is, with the invitation dialog whose
+    // answer button is of the type given.
+    static Mothership.GUI.Party.PartyGUIView PartyOf(Hub hub, ButtonType answer)
+    {
+        hub.container.BindSelf<PartyGUIMediator>();
+        hub.container.BindSelf<GameObjectPool>();
+        hub.container.BindSelf<AvatarCatalogService>();
+        hub.container.Bind<Svelto.Observer.Observable<JoinSessionEvent>>().AsSingle<EventDispatcher3>();
+        hub.container.BindSelf<PlayerEventObserver>();
+        Mothership.GUI.Party.PartyGUIView party = new GameObject("Party").AddComponent<Mothership.GUI.Party.PartyGUIView>();
+        party.transform.SetParent(hub.root.transform, false);
+        // The panel shows on the screen shown when it starts, as the hub's styles have it.
+        party.styles = new[] { new Mothership.GUI.Party.PartyGUIStyle { context = hub.screens.GetCurrentScreen() } };
+        party.panelBounds = hub.New<UIWidget>("Bounds", party.gameObject);
+        PartyInvitationDialogView dialog = hub.New<PartyInvitationDialogView>("Invitation", party.gameObject);
+        dialog.inviterNameLabel = hub.New<UILabel>("Name", dialog.gameObject);
+        dialog.inviterAvatar = hub.New<UITexture>("Avatar", dialog.gameObject);
+        hub.New<ButtonTypeBroadcaster>("Answer", dialog.gameObject).buttonType = answer;
+        dialog.gameObject.SetActive(false);
+        Robocraft.GUI.GenericPopupMenuView menu = hub.New<Robocraft.GUI.GenericPopupMenuView>("Menu", party.gameObject);
+        menu.popupItemTemplate = new GameObject("Item");
+        menu.itemTable = hub.New<UITable>("Items", menu.gameObject);
+        hub.container.Inject(new PartyGUIFactory()).ReceiveGameObject(party.gameObject);
+        hub.Inject();
+        hub.Frames();
+        return party;
     }
 
     // The clan screen, built by its factory from the prefabs of its sections as the hub's are.
@@ -303,6 +312,22 @@ public class SocialTests
         hub.container.Build<ViewRegistryInitializer>();
         hub.container.Inject(new ClanScreenFactory()).ReceiveGameObject(screen.gameObject);
         return screen;
+    }
+
+    [Fact]
+    public void ThePartyMenuOfAMemberRemovesTheMemberFromTheParty()
+    {
+        using (Hub hub = new Hub())
+        {
+            hub.server.On("social", 14, request => Params());
+            Mothership.GUI.Party.PartyGUIView party = PartyOf(hub, ButtonType.AcceptPlatoonInvite);
+
+            new Svelto.SignalChain.SignalChain(party.transform).DeepBroadcast(new WidgetMenuBinding(party.panelBounds, "bob", PartyPopupMenuItems.RemoveFromParty));
+            UICamera.Notify(party.transform.Find("Menu/Items/" + StringLookup.Lookup(1458715299)).gameObject, "OnClick", null);
+            hub.Frames();
+            Assert.Equal("bob", hub.server.Asked("social", 14).Parameters[1]);
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
     }
 
     // The friend shown in the friend list's row.
