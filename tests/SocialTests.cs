@@ -58,16 +58,22 @@ public class SocialTests
         }
     }
 
-    [Fact]
-    public void TheFriendScreenListsTheFriendsAndAnInviteAcceptedThereGoesToTheServerAndIsListedAsAFriend()
+    // The invite's accept button (operation 1) lists the inviter as a friend; its decline button
+    // (operation 2) takes the inviter off the list.
+    [Theory]
+    [InlineData(1458711317, 1, true)]
+    [InlineData(1458711300, 2, false)]
+    public void TheFriendScreenListsTheFriendsAndAnInviteAcceptedOrDeclinedThereGoesToTheServerAndIsListedSo(int button, byte code, bool accepted)
     {
         using (Hub hub = new Hub())
         {
-            FriendInviteStatus bob = FriendInviteStatus.InvitePending;
-            hub.server.On("social", 4, request => Params(5, new[] { new Friend("bob", bob) }, 9, new Hashtable[0]));
-            hub.server.On("social", 1, request =>
+            List<Friend> friends = new List<Friend> { new Friend("bob", FriendInviteStatus.InvitePending) };
+            hub.server.On("social", 4, request => Params(5, friends.ToArray(), 9, new Hashtable[0]));
+            hub.server.On("social", code, request =>
             {
-                bob = FriendInviteStatus.Accepted;
+                friends.Clear();
+                if (accepted)
+                    friends.Add(new Friend("bob", FriendInviteStatus.Accepted));
                 return Params();
             });
             hub.BindGui();
@@ -91,57 +97,30 @@ public class SocialTests
             new Svelto.SignalChain.SignalChain(hub.root.transform).DeepBroadcast(new Mothership.SocialMessage(Mothership.SocialMessageType.MaximizeFriendScreen, string.Empty, null));
             Assert.True(screen.mainPanel.activeSelf);
             Assert.Equal(FriendInviteStatus.InvitePending, Listed(screen).InviteStatus);
-            FriendListEntryData.FriendListEntryPayload accept = new FriendListEntryData.FriendListEntryPayload { FriendInfo = SessionCache.friends[0], Text = StringLookup.Lookup(1458711317) };
+            FriendListEntryData.FriendListEntryPayload accept = new FriendListEntryData.FriendListEntryPayload { FriendInfo = SessionCache.friends[0], Text = StringLookup.Lookup(button) };
             new Svelto.SignalChain.BubbleSignal<Svelto.SignalChain.IChainRoot>(list.AddFriendButton.transform).Dispatch(new Robocraft.GUI.GenericComponentMessage(Robocraft.GUI.MessageType.ButtonWithinListClicked, string.Empty, string.Empty, new FriendListEntryData(accept)));
             hub.Frames();
-            Assert.Equal("bob", hub.server.Asked("social", 1).Parameters[1]);
-            Assert.Equal(FriendInviteStatus.Accepted, Listed(screen).InviteStatus);
+            Assert.Equal("bob", hub.server.Asked("social", code).Parameters[1]);
+            Assert.Equal(accepted ? FriendInviteStatus.Accepted : (FriendInviteStatus?)null, Listed(screen)?.InviteStatus);
             Assert.Equal(string.Empty, hub.exceptions);
         }
     }
 
     [Fact]
-    public void AClanWithoutANameIsRefusedOneWithANameIsCreatedAndShownAndLeavingItGoesBackToCreation()
+    public void AClanWithoutANameIsRefusedOneWithANameIsCreatedAndShownWithItsMembersAndLeavingItGoesBackToCreation()
     {
         using (Hub hub = new Hub())
         {
             hub.server.On("social", 31, request => Params());
             hub.server.On("social", 40, request => Params());
-            hub.BindGui();
-            hub.BindChat();
-            hub.container.BindSelf<ClanScreenPresenter>();
-            hub.container.BindSelf<ErrorLabelPresenter>();
-            hub.container.BindSelf<fw>();
-            hub.container.BindSelf<ViewRegistryInitializer>();
-            Mothership.CreateClanView create = hub.Prefab<Mothership.CreateClanView>("ClanEditEmblemView");
-            Robocraft.GUI.GenericTextLabelComponentView error = hub.New<Robocraft.GUI.GenericTextLabelComponentView>("Error", create.gameObject);
-            error.label = error.gameObject.AddComponent<UILabel>();
-            typeof(Mothership.CreateClanView).GetField("errorLabel", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(create, error.gameObject);
-            hub.New<UIInput>("Name", create.gameObject).gameObject.AddComponent<Mothership.DispatchClanMessageOnChange>().messageType = Mothership.SocialMessageType.CreateClanNameChanged;
-            hub.New<Mothership.DispatchClanMessageOnClick>("Create", create.gameObject).messageType = Mothership.SocialMessageType.CreateClanButtonClicked;
-            Mothership.YourClanView yours = hub.Prefab<Mothership.YourClanView>("ClanBackgroundEmblemEditView");
-            yours.gameObject.AddComponent<YourClanEditingView>();
-            yours.leaveButton = hub.New<UIButton>("Leave", yours.gameObject).gameObject;
-            yours.joinButton = hub.New<UIButton>("Join", yours.gameObject).gameObject;
-            yours.inviteButton = hub.New<UIButton>("Invite", yours.gameObject).gameObject;
-            Mothership.SearchClansView search = hub.Prefab<Mothership.SearchClansView>("ClanLayer1EmblemEditView");
-            Robocraft.GUI.ClanSearchListComponentView clans = hub.New<Robocraft.GUI.ClanSearchListComponentView>("List", search.gameObject);
-            clans.loadMoreButton = new GameObject("LoadMore");
-            clans.listContainer = clans.transform;
-            search.clanListItemTemplate = hub.New<Row>("Row", search.gameObject).gameObject;
-            hub.Prefab<Mothership.ClanInvitesView>("ClanPreviewEmblemView");
-            ClanScreen screen = hub.New<ClanScreen>("ClanScreen", hub.root);
-            screen.tabs = screen.singleTabHeader = screen.maximizedLayout = screen.minimizedLayout = screen.gameObject;
-            screen.ClanMainContainer = screen.mainPanel = new GameObject("Panel");
-            screen.mainPanel.transform.SetParent(screen.transform, false);
-            screen.mainPanel.SetActive(false);
-            screen.tabLabels = new[] { hub.New<UILabel>("Tab1", screen.gameObject), hub.New<UILabel>("Tab2", screen.gameObject) };
-            screen.tabHighlights = new[] { screen.tabLabels[0].gameObject, screen.tabLabels[1].gameObject };
-            hub.Inject();
-            hub.container.Build<ViewRegistryInitializer>();
-            hub.container.Inject(new ClanScreenFactory()).ReceiveGameObject(screen.gameObject);
-            create = screen.GetComponentInChildren<Mothership.CreateClanView>(true);
-            yours = screen.GetComponentInChildren<Mothership.YourClanView>(true);
+            // The clan created, with its leader, whose ranking the web server gives.
+            Hashtable ann = new Hashtable { { StringLookup.Lookup(1458828877), "ann" }, { StringLookup.Lookup(1458829754), 1 }, { StringLookup.Lookup(1458747091), false }, { StringLookup.Lookup(1458746918), 0 }, { StringLookup.Lookup(1458829740), 2 }, { StringLookup.Lookup(1458829721), true }, { StringLookup.Lookup(1458829718), 0 } };
+            hub.server.On("social", 33, request => Params(36, new[] { ann }, 51, 0f, 31, "annsclan", 32, string.Empty, 34, 0));
+            hub.server.On("social", 18, request => Params());
+            hub.server.On("web", 142, request => Params(142, new Dictionary<string, double> { { "ann", 1000.0 } }, 143, new Dictionary<string, double> { { "ann", 1000.0 } }));
+            ClanScreen screen = ClanScreenOf(hub);
+            Mothership.CreateClanView create = screen.GetComponentInChildren<Mothership.CreateClanView>(true);
+            Mothership.YourClanView yours = screen.GetComponentInChildren<Mothership.YourClanView>(true);
             hub.Frames();
 
             new Svelto.SignalChain.SignalChain(hub.root.transform).DeepBroadcast(new Mothership.SocialMessage(Mothership.SocialMessageType.MaximizeClanScreen, string.Empty, null));
@@ -160,12 +139,37 @@ public class SocialTests
             Assert.Equal(StringLookup.Lookup(1458707497), hub.server.Asked("social", 31).Parameters[31]);
             Assert.True(yours.gameObject.activeSelf);
             Assert.False(create.gameObject.activeSelf);
+            Assert.Contains(yours.GetComponentsInChildren<Row>(), row => row.entry is ClanMemberSortingData && ((ClanMemberSortingData)row.entry).Member.Name == "ann");
 
             UICamera.Notify(yours.leaveButton, "OnClick", null);
             hub.Frames();
             Assert.NotNull(hub.server.Asked("social", 40));
             Assert.True(create.gameObject.activeSelf);
             Assert.False(yours.gameObject.activeSelf);
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
+    }
+
+    [Fact]
+    public void AnInvitationListedAsTheClanScreenOpensIsAcceptedFromTheListAndItsClanShown()
+    {
+        using (Hub hub = new Hub())
+        {
+            hub.server.On("social", 43, request => Params());
+            hub.server.On("social", 39, request => Params(42, new[] { Params(1, "bob", 31, "bobsclan", 35, 1, 13, false, 14, 0) }));
+            hub.server.On("social", 36, request => Params(36, new Hashtable[0], 51, 0f, 31, "bobsclan", 32, string.Empty, 34, 0));
+            ClanScreen screen = ClanScreenOf(hub);
+            // The hub's startup loads the player's clan and invitations.
+            TaskRunner.Instance.Run(hub.container.Build<ClanScreenPresenter>().LoadClanRoutine());
+            hub.Frames();
+
+            new Svelto.SignalChain.SignalChain(hub.root.transform).DeepBroadcast(new Mothership.SocialMessage(Mothership.SocialMessageType.MaximizeClanScreen, string.Empty, null));
+            hub.Frames();
+            Row invite = Array.Find(screen.GetComponentsInChildren<Row>(), row => row.entry is ServerEndpoint);
+            new Svelto.SignalChain.BubbleSignal<Svelto.SignalChain.IChainRoot>(invite.transform).Dispatch(new Robocraft.GUI.GenericComponentMessage(Robocraft.GUI.MessageType.ButtonWithinListClicked, string.Empty, "Accept", new GenericComponentData(((ServerEndpoint)invite.entry).ClanName, "Accept", default(ccb), invite)));
+            hub.Frames();
+            Assert.Equal("bobsclan", hub.server.Asked("social", 36).Parameters[31]);
+            Assert.True(screen.GetComponentInChildren<Mothership.YourClanView>(true).gameObject.activeSelf);
             Assert.Equal(string.Empty, hub.exceptions);
         }
     }
@@ -210,43 +214,118 @@ public class SocialTests
         }
     }
 
-    [Fact]
-    public void APartyInviteThatArrivesShowsItsDialogAndAcceptingItJoinsTheParty()
+    // Accepting joins the party (operation 11), declining turns the invite down (operation 12).
+    [Theory]
+    [InlineData(ButtonType.AcceptPlatoonInvite, 11)]
+    [InlineData(ButtonType.DeclinePlatoonInvite, 12)]
+    public void APartyInviteThatArrivesShowsItsDialogAndAcceptingOrDecliningItGoesToTheServer(ButtonType button, byte code)
     {
         using (Hub hub = new Hub())
         {
-            hub.server.On("social", 11, request => Params());
-            hub.container.BindSelf<PartyGUIMediator>();
-            hub.container.BindSelf<GameObjectPool>();
-            hub.container.BindSelf<AvatarCatalogService>();
-            hub.container.Bind<Svelto.Observer.Observable<JoinSessionEvent>>().AsSingle<EventDispatcher3>();
-            hub.container.BindSelf<PlayerEventObserver>();
-            Mothership.GUI.Party.PartyGUIView party = new GameObject("Party").AddComponent<Mothership.GUI.Party.PartyGUIView>();
-            party.transform.SetParent(hub.root.transform, false);
-            // The panel shows on the screen shown when it starts, as the hub's styles have it.
-            party.styles = new[] { new Mothership.GUI.Party.PartyGUIStyle { context = hub.screens.GetCurrentScreen() } };
-            party.panelBounds = hub.New<UIWidget>("Bounds", party.gameObject);
-            PartyInvitationDialogView dialog = hub.New<PartyInvitationDialogView>("Invitation", party.gameObject);
-            dialog.inviterNameLabel = hub.New<UILabel>("Name", dialog.gameObject);
-            dialog.inviterAvatar = hub.New<UITexture>("Avatar", dialog.gameObject);
-            hub.New<ButtonTypeBroadcaster>("Accept", dialog.gameObject).buttonType = ButtonType.AcceptPlatoonInvite;
-            dialog.gameObject.SetActive(false);
-            Robocraft.GUI.GenericPopupMenuView menu = hub.New<Robocraft.GUI.GenericPopupMenuView>("Menu", party.gameObject);
-            menu.popupItemTemplate = new GameObject("Item");
-            menu.itemTable = hub.New<UITable>("Items", menu.gameObject);
-            hub.container.Inject(new PartyGUIFactory()).ReceiveGameObject(party.gameObject);
-            hub.Inject();
-            hub.Frames();
+            hub.server.On("social", code, request => Params());
+            Mothership.GUI.Party.PartyGUIView party = PartyOf(hub, button);
+            PartyInvitationDialogView dialog = party.GetComponentInChildren<PartyInvitationDialogView>(true);
 
             hub.server.Send("social", (byte)SocialServiceLayer.Photon.SocialEventCode.PlatoonInviteReceived, Params(19, "bob", 13, false, 14, 3));
             hub.Frames();
             Assert.True(dialog.gameObject.activeSelf);
             Assert.Equal("bob", dialog.inviterNameLabel.text);
 
-            UICamera.Notify(dialog.transform.Find("Accept").gameObject, "OnClick", null);
+            UICamera.Notify(dialog.transform.Find("Answer").gameObject, "OnClick", null);
             hub.Frames();
-            Assert.NotNull(hub.server.Asked("social", 11));
+            Assert.NotNull(hub.server.Asked("social", code));
             Assert.False(dialog.gameObject.activeSelf);
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
+    }
+
+    // The party panel, built by its factory as the hub's is, with the invitation dialog whose
+    // answer button is of the type given.
+    static Mothership.GUI.Party.PartyGUIView PartyOf(Hub hub, ButtonType answer)
+    {
+        hub.container.BindSelf<PartyGUIMediator>();
+        hub.container.BindSelf<GameObjectPool>();
+        hub.container.BindSelf<AvatarCatalogService>();
+        hub.container.Bind<Svelto.Observer.Observable<JoinSessionEvent>>().AsSingle<EventDispatcher3>();
+        hub.container.BindSelf<PlayerEventObserver>();
+        Mothership.GUI.Party.PartyGUIView party = new GameObject("Party").AddComponent<Mothership.GUI.Party.PartyGUIView>();
+        party.transform.SetParent(hub.root.transform, false);
+        // The panel shows on the screen shown when it starts, as the hub's styles have it.
+        party.styles = new[] { new Mothership.GUI.Party.PartyGUIStyle { context = hub.screens.GetCurrentScreen() } };
+        party.panelBounds = hub.New<UIWidget>("Bounds", party.gameObject);
+        PartyInvitationDialogView dialog = hub.New<PartyInvitationDialogView>("Invitation", party.gameObject);
+        dialog.inviterNameLabel = hub.New<UILabel>("Name", dialog.gameObject);
+        dialog.inviterAvatar = hub.New<UITexture>("Avatar", dialog.gameObject);
+        hub.New<ButtonTypeBroadcaster>("Answer", dialog.gameObject).buttonType = answer;
+        dialog.gameObject.SetActive(false);
+        Robocraft.GUI.GenericPopupMenuView menu = hub.New<Robocraft.GUI.GenericPopupMenuView>("Menu", party.gameObject);
+        menu.popupItemTemplate = new GameObject("Item");
+        menu.itemTable = hub.New<UITable>("Items", menu.gameObject);
+        hub.container.Inject(new PartyGUIFactory()).ReceiveGameObject(party.gameObject);
+        hub.Inject();
+        hub.Frames();
+        return party;
+    }
+
+    // The clan screen, built by its factory from the prefabs of its sections as the hub's are.
+    static ClanScreen ClanScreenOf(Hub hub)
+    {
+        hub.BindGui();
+        hub.BindChat();
+        hub.container.BindSelf<ClanScreenPresenter>();
+        hub.container.BindSelf<ErrorLabelPresenter>();
+        hub.container.BindSelf<fw>();
+        hub.container.BindSelf<ViewRegistryInitializer>();
+        Mothership.CreateClanView create = hub.Prefab<Mothership.CreateClanView>("ClanEditEmblemView");
+        Robocraft.GUI.GenericTextLabelComponentView error = hub.New<Robocraft.GUI.GenericTextLabelComponentView>("Error", create.gameObject);
+        error.label = error.gameObject.AddComponent<UILabel>();
+        typeof(Mothership.CreateClanView).GetField("errorLabel", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(create, error.gameObject);
+        hub.New<UIInput>("Name", create.gameObject).gameObject.AddComponent<Mothership.DispatchClanMessageOnChange>().messageType = Mothership.SocialMessageType.CreateClanNameChanged;
+        hub.New<Mothership.DispatchClanMessageOnClick>("Create", create.gameObject).messageType = Mothership.SocialMessageType.CreateClanButtonClicked;
+        Mothership.YourClanView yours = hub.Prefab<Mothership.YourClanView>("ClanBackgroundEmblemEditView");
+        yours.gameObject.AddComponent<YourClanEditingView>();
+        yours.leaveButton = hub.New<UIButton>("Leave", yours.gameObject).gameObject;
+        yours.joinButton = hub.New<UIButton>("Join", yours.gameObject).gameObject;
+        yours.inviteButton = hub.New<UIButton>("Invite", yours.gameObject).gameObject;
+        yours.playerListItemTemplate = hub.New<Row>("Member", yours.gameObject).gameObject;
+        yours.playerListHeaderItemTemplate = hub.New<Row>("Role", yours.gameObject).gameObject;
+        hub.New<Robocraft.GUI.ClanPlayersListComponentView>("Members", yours.gameObject).lessThanTenMembersNotice = new GameObject("Notice");
+        Mothership.SearchClansView search = hub.Prefab<Mothership.SearchClansView>("ClanLayer1EmblemEditView");
+        Robocraft.GUI.ClanSearchListComponentView clans = hub.New<Robocraft.GUI.ClanSearchListComponentView>("List", search.gameObject);
+        clans.loadMoreButton = new GameObject("LoadMore");
+        clans.listContainer = clans.transform;
+        search.clanListItemTemplate = hub.New<Row>("Row", search.gameObject).gameObject;
+        Mothership.ClanInvitesView invites = hub.Prefab<Mothership.ClanInvitesView>("ClanPreviewEmblemView");
+        invites.InviteesListTemplate = invites.InviteesListContainerArea = hub.New<UIWidget>("List", invites.gameObject).gameObject;
+        invites.InviteesListItemTemplate = hub.New<Row>("Invite", invites.gameObject).gameObject;
+        invites.InviteesListHeaderItemTemplate = hub.New<Row>("Header", invites.gameObject).gameObject;
+        invites.DeclineAllButtonTemplate = hub.New<UIButton>("DeclineAll", invites.gameObject).gameObject;
+        ClanScreen screen = hub.New<ClanScreen>("ClanScreen", hub.root);
+        screen.tabs = screen.singleTabHeader = new GameObject("Tabs");
+        screen.maximizedLayout = screen.minimizedLayout = screen.gameObject;
+        screen.ClanMainContainer = screen.mainPanel = new GameObject("Panel");
+        screen.mainPanel.transform.SetParent(screen.transform, false);
+        screen.mainPanel.SetActive(false);
+        screen.tabLabels = new[] { hub.New<UILabel>("Tab1", screen.gameObject), hub.New<UILabel>("Tab2", screen.gameObject) };
+        screen.tabHighlights = new[] { screen.tabLabels[0].gameObject, screen.tabLabels[1].gameObject };
+        hub.Inject();
+        hub.container.Build<ViewRegistryInitializer>();
+        hub.container.Inject(new ClanScreenFactory()).ReceiveGameObject(screen.gameObject);
+        return screen;
+    }
+
+    [Fact]
+    public void ThePartyMenuOfAMemberRemovesTheMemberFromTheParty()
+    {
+        using (Hub hub = new Hub())
+        {
+            hub.server.On("social", 14, request => Params());
+            Mothership.GUI.Party.PartyGUIView party = PartyOf(hub, ButtonType.AcceptPlatoonInvite);
+
+            new Svelto.SignalChain.SignalChain(party.transform).DeepBroadcast(new WidgetMenuBinding(party.panelBounds, "bob", PartyPopupMenuItems.RemoveFromParty));
+            UICamera.Notify(party.transform.Find("Menu/Items/" + StringLookup.Lookup(1458715299)).gameObject, "OnClick", null);
+            hub.Frames();
+            Assert.Equal("bob", hub.server.Asked("social", 14).Parameters[1]);
             Assert.Equal(string.Empty, hub.exceptions);
         }
     }
