@@ -9,5 +9,6 @@ internal sealed partial class MothershipCompositionRoot
     private static void BindBattleServices(IContainer container)
     {
         container.BindSelf<PlayerIdSource>();
+        container.Bind<SeasonRequestFactory>().AsSingle<ServiceRelationFactory>();
     }
 }

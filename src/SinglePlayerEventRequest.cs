@@ -3,9 +3,9 @@ using ExitGames.Client.Photon;
 /// <summary>
 /// Base of the single-player service's requests (SinglePlayerOperationCode): each builds its
 /// operation under BuildRequest, is queued on ServiceSingleton's connection and is answered as the
-/// other Photon operations are.
+/// other Photon operations are; a task, done once answered.
 /// </summary>
-internal abstract class SinglePlayerEventRequest<T> : RequestBase2<T>
+internal abstract class SinglePlayerEventRequest<T> : CompletableOperation<T>
 {
 	protected SinglePlayerEventRequest(string title, string message, int code) : base(title, message, code)
 	{
