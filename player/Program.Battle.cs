@@ -7,7 +7,8 @@ internal static partial class Program
 	/// <summary>
 	/// The hub's views of the ways into a battle: the button that opens the play screen, the play
 	/// screen's dialogue with a button a mode, the character whose pose the switch to a battle saves,
-	/// and the prefabs of a multiplayer battle's loading screen, which the holder registers.
+	/// the info dialog, and the prefabs of a multiplayer battle's loading screen, which the holder
+	/// registers.
 	/// </summary>
 	static void BuildBattleViews(GameObject gui)
 	{
@@ -70,6 +71,8 @@ internal static partial class Program
 		On(brawlDetails.backButton.GetComponent<UIButton>().onClick, brawlDetails, "OnBackButtonClicked");
 
 		Add("Character", gui, typeof(CharacterMotorEx));
+		// The info dialog that a refused way in shows.
+		ErrorDialog(Add("InfoDialog", gui), typeof(GenericInfoDialogue));
 
 		GameObject container = Resources.Load<GameObject>(StringLookup.Lookup(1458771517));
 		GameObject battleLoading = Resources.Load<GameObject>(StringLookup.Lookup(1458771491));

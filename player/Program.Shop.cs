@@ -246,15 +246,16 @@ internal static partial class Program
 	}
 
 	/// <summary>
-	/// The error dialog on the object given: its window with title, text and the two buttons.
+	/// The error dialog on the object given (or the info dialog, of the type given): its window with
+	/// title, text and the two buttons.
 	/// </summary>
-	static GameObject ErrorDialog(GameObject dialog)
+	static GameObject ErrorDialog(GameObject dialog, Type type = null)
 	{
 		GameObject window = Add("Window", dialog);
 		window.SetActive(false);
 		GameObject ok = Add("OkButton", window, typeof(DialogueButton), typeof(BoxCollider));
 		GameObject cancel = Add("CancelButton", window, typeof(DialogueButton), typeof(BoxCollider));
-		Fill(dialog.AddComponent<GenericErrorDialogue>(),
+		Fill(dialog.AddComponent(type ?? typeof(GenericErrorDialogue)),
 			"title", Add("Title", window, typeof(UILabel)).GetComponent<UILabel>(),
 			"bodyText", Add("Body", window, typeof(UILabel)).GetComponent<UILabel>(),
 			"okButton", ok.GetComponent<DialogueButton>(),

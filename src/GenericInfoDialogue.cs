@@ -1,10 +1,12 @@
+using Svelto.IoC;
 using UnityEngine;
 
 /// <summary>
 /// The info dialogue of a scene: its labels, buttons and the holder that shows them. Opening
-/// and closing go through an InfoDialogueController, which lays the buttons out.
+/// and closing go through an InfoDialogueController, which lays the buttons out. It hands itself to
+/// the info dialog's screen, which opens it.
 /// </summary>
-internal sealed class GenericInfoDialogue : MonoBehaviour
+internal sealed class GenericInfoDialogue : MonoBehaviour, IInitialize
 {
 	public UILabel title;
 
@@ -23,6 +25,14 @@ internal sealed class GenericInfoDialogue : MonoBehaviour
 	public GameObject graphicHolder;
 
 	private InfoDialogueController controller;
+
+	[Inject]
+	internal InfoDialogComponent Screen { private get; set; }
+
+	public void OnDependenciesInjected()
+	{
+		Screen.SetDialog(this);
+	}
 
 	public bool isOpen
 	{
