@@ -24,11 +24,14 @@ namespace GameServer
 		public const int UploadLimit = 3;
 		static readonly TimeSpan ShopTime = TimeSpan.FromDays(30);
 
-		// The promotion codes that the server knows: the cubes that each awards, once to a player.
+		// The promotion codes that the server knows: the cubes that each awards, once to a player,
+		// and those that award a crate (by category), which the client fetches after the claim.
 		static readonly Dictionary<string, Dictionary<uint, uint>> Promotions = new Dictionary<string, Dictionary<uint, uint>>(StringComparer.OrdinalIgnoreCase)
 		{
 			{ "CUBES", new Dictionary<uint, uint> { { Catalog.Block, 50 }, { Catalog.Wheel, 4 } } },
+			{ "CRATE", new Dictionary<uint, uint>() },
 		};
+		static readonly Dictionary<string, int> CratePromotions = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase) { { "CRATE", 1 } };
 
 		readonly List<ShopRobot> shop = new List<ShopRobot>();
 		// The codes that each player has claimed, as "name code".
@@ -111,6 +114,9 @@ namespace GameServer
 					return Promotion(PromotionResult.InvalidPromotionId, string.Empty);
 				if (!claimed.Add(call.Account.Name + " " + code))
 					return Promotion(PromotionResult.AlreadyAwarded, string.Empty);
+				int crate;
+				if (CratePromotions.TryGetValue(code, out crate))
+					call.Account.Crates[crate]++;
 				List<string> cubes = new List<string>();
 				foreach (KeyValuePair<uint, uint> cube in award)
 				{
