@@ -96,8 +96,9 @@ internal sealed class SpawnAiMachineCommand : ICommand
 		// numbers.
 		int machineId = _playerId * 2;
 		_machine.ShotIndex = machineId;
-		// Components must be wired and the entity built before the machine is mapped to its player
-		// and activated.
+		// The machine is shown, and its components wired and the entity built, before it is mapped
+		// to its player.
+		_machine.Root.SetActive(true);
 		WireMachine(machineId);
 		AiTargetingService.RegisterTarget(TargetType.Player, _playerId, machineId);
 		AiStunService.Register(_playerId, _playerName);
@@ -105,7 +106,6 @@ internal sealed class SpawnAiMachineCommand : ICommand
 		AiMovementService.AddEntry(_playerId, 0);
 		AiSpawnPointService.AddTarget(TargetType.Player, _playerId, _teamId);
 		AiSightService.AddTarget(TargetType.Player, _playerId);
-		_machine.Root.SetActive(true);
 		AiRemovalService.ColorizeHierarchy(!_isAlly, _machine.Root);
 		Quaternion rotation = _spawningPoint.transform.rotation;
 		Vector3 position = _spawningPoint.transform.position;
