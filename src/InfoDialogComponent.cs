@@ -21,13 +21,16 @@ sealed class InfoDialogComponent : IHudState, IComponent
 
 	/// <summary>
 	/// When options were set by Show, the dialog opens and completion is deferred; otherwise the
-	/// screen completes at once.
+	/// screen completes at once. Either button closes the screen before its action runs.
 	/// </summary>
 	public ScreenResult GetSyncState()
 	{
 		if (_options != null)
 		{
 			_dialogue.Open(_options);
+			System.Action close = () => ShortcutManager.HideCurrentScreen();
+			_dialogue.okButton.onClicked = close + _dialogue.okButton.onClicked;
+			_dialogue.cancelButton.onClicked = close + _dialogue.cancelButton.onClicked;
 			return ScreenResult.DeferCompletion;
 		}
 		return ScreenResult.Completed;
