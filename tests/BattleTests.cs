@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using ExitGames.Client.Photon;
@@ -129,6 +131,63 @@ public class BattleTests
         {
             NetworkServer.Current = previous;
             NetworkClient.ShutdownAll();
+        }
+    }
+
+    [Fact]
+    public void PracticeFromThePlayScreensShortcutWaitsForTheBotsThatTheServerAnswersBeforeItsMatchLoads()
+    {
+        string output = Play("click Play\nkey P\nwait 600\npos " + StringLookup.Lookup(1458752397) + "\n");
+
+        // The match loads the machines of the players that the single-player request answered,
+        // the bots among them, and the local robot stands in it.
+        Assert.Contains(StringLookup.Lookup(1458765383) + "Bot 1\n", output);
+        Assert.Contains(" at (", output.Substring(output.LastIndexOf("Bot 1", StringComparison.Ordinal)));
+    }
+
+    [Fact]
+    public void AnEmptyRobotThatTheStartupCheckRefusesShowsTheInfoDialogWhoseOkGoesBackToTheGarageAndNoBattleStarts()
+    {
+        string output = Play("click DismantleButton\nclick SellButton\nwait 60\n" +
+            "click Play\nkey P\nwait 100\nscreen\nclick Mothership/GUI/InfoDialog/Window/OkButton\nwait 30\nscreen\n");
+
+        string[] screens = output.Split("\nMothership\n");
+        Assert.Contains("\n    InfoDialog\n      Window\n        OkButton\n", screens[1]);
+        Assert.DoesNotContain("\n    Garage\n", screens[1]);
+        Assert.Contains("\n    InfoDialog\n    ", screens[2]);
+        Assert.Contains("\n    Garage\n", screens[2]);
+        Assert.DoesNotContain(StringLookup.Lookup(1458765383), output);
+    }
+
+    // The start run with the actions given after a new account's sign-in and the practice
+    // shortcut's key (P) bound on the controls screen; what it printed.
+    static string Play(string actions)
+    {
+        string data = Path.Combine(Path.GetTempPath(), "BattleTests" + Guid.NewGuid().ToString("N"));
+        ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "player.dll") + "\" --server 127.0.0.25")
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            UseShellExecute = false,
+            WorkingDirectory = AppContext.BaseDirectory
+        };
+        start.Environment["GAME_DATA_PATH"] = data;
+        try
+        {
+            using (Process player = Process.Start(start))
+            {
+                player.StandardInput.Write("wait 30\ntype Username pilot\ntype Password secret1\nclick LoginButton\nwait 300\nclick SkipEmail\nwait 600\n" +
+                    "click SettingsScreenButton\nclick Mothership/GUI/Settings/Controls\nclick Mothership/GUI/Controls/Rows/Assign0.66\nkey P\nclick Mothership/GUI/Controls/Confirm\nwait 5\n" + actions);
+                player.StandardInput.Close();
+                string output = player.StandardOutput.ReadToEnd();
+                player.WaitForExit();
+                return output;
+            }
+        }
+        finally
+        {
+            if (Directory.Exists(data))
+                Directory.Delete(data, true);
         }
     }
 
