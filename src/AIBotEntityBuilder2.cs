@@ -34,8 +34,8 @@ sealed class AIBotEntityBuilder2 : EntityBuildStrategy
                     AIBotNameComponent(request
                         .Label);
             var simulationVehicle =
-                new CubeLegController(request.Descriptor.machineRoot,
-                    (MachineInputData) request.Descriptor.machineRoot
+                new CubeLegController(request.Descriptor.Root,
+                    (MachineInputData) request.Descriptor.Root
                         .GetComponentInChildren<
                             AIInputWrapper>(), PhysicsLayers.BeamMask, rectifierListener);
             // Indexer assignment replaces any controller already stored for this machine id.

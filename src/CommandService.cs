@@ -87,7 +87,7 @@ internal sealed class CommandService : Svelto.IoC.IInitialize, Svelto.Context.IW
         if (!TargetFilter.IsLocalTarget(Simulation.Hardware.Weapons.TargetType.Player, request.Id))
         {
             // Any earlier instance for this id is replaced, not merged.
-            _effects[request.Id] = new AlignmentEffectInstance(request.Descriptor.root, request.Descriptor.transformPair, EffectPool);
+            _effects[request.Id] = new AlignmentEffectInstance(request.Descriptor.Root, request.Descriptor.Buffer, EffectPool);
         }
     }
 

@@ -66,11 +66,11 @@ internal sealed class SpawnEffectEngine : IInitialize, IWaitForFrameworkDestruct
 		SpawnEffectEngine.SpawnState state = new SpawnEffectEngine.SpawnState();
 		state.request = request;
 		state.owner = this;
-		UnityEngine.Rigidbody rigidbody = state.request.Descriptor.usi[0].cachedBody;
-		TransformPair transformPair = state.request.Descriptor.usp;
+		UnityEngine.Rigidbody rigidbody = state.request.Descriptor.Hits[0].cachedBody;
+		TransformPair transformPair = state.request.Descriptor.Buffer;
 		// Renderers are hidden before the effect starts. They come back only through
 		// EnableRenderers, when the controller calls back.
-		this.SetRenderersEnabled(false, state.request.Descriptor.usq);
+		this.SetRenderersEnabled(false, state.request.Descriptor.Meshes);
 		// Effects are pooled under the prefab's name. Configure must run first, or effectPrefab is
 		// null here.
 		UnityEngine.GameObject gameObject = ((ObjectPool<UnityEngine.GameObject>)this.ObjectPool).Use(this.effectPrefab.name, new Func<UnityEngine.GameObject>(state.CreateInstance));
@@ -128,7 +128,7 @@ internal sealed class SpawnEffectEngine : IInitialize, IWaitForFrameworkDestruct
 
 		internal void EnableRenderers()
 		{
-			this.owner.SetRenderersEnabled(true, this.request.Descriptor.usq);
+			this.owner.SetRenderersEnabled(true, this.request.Descriptor.Meshes);
 		}
 	}
 }

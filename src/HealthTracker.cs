@@ -184,7 +184,7 @@ sealed class HealthTracker : IInitialize, IWaitForFrameworkDestruction
       // A team base starts empty and fills up; its max is (cube count - 1) times the per-cube
       // value, so a single-cube base has max 0 and its fractions divide by zero. Other non-player
       // types keep an all-zero record.
-      var maxHealth = (targetData.aimm.usg.Count - 1) * targetData.aimp.Row;
+      var maxHealth = (targetData.aimm.Slots.Count - 1) * targetData.aimp.Row;
 
       targetTeamsWithMaxHealth.CurrentHealth = 0;
       targetTeamsWithMaxHealth.MaxHealth = maxHealth;

@@ -129,7 +129,7 @@ internal sealed class RatingTracker:IInitialize,IWaitForFrameworkDestruction
 	private void InitialisePlayer(LoadRequest request)
 	{
 		var playerId=request.Id;
-		var cubes=request.Descriptor.cubes;
+		var cubes=request.Descriptor.Slots;
 		uint num=0u;
 		for(int i=0;i<cubes.Count;i++)
 		{

@@ -204,7 +204,7 @@ internal sealed class WeaponFadeController : IInitialize, IWaitForFrameworkDestr
     private void OnEntityLoaded(LoadRequest request)
     {
         int entityId = request.Descriptor.EntityId;
-        FasterList<Renderer> renderers = request.Descriptor.Renderers;
+        FasterList<Renderer> renderers = request.Descriptor.Meshes;
         Dictionary<Renderer, Material[]> originals = new Dictionary<Renderer, Material[]>();
         Dictionary<Renderer, Material[]> clones = new Dictionary<Renderer, Material[]>();
         _originalMaterials.Add(entityId, originals);

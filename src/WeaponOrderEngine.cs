@@ -110,7 +110,7 @@ internal sealed class WeaponOrderEngine : Svelto.ECS.Internal.INodesEngine, Svel
     /// </summary>
     private void OnWeaponOrderLoaded(LoadRequest request)
     {
-        Services.Simulation.WeaponOrderSimulation weaponOrder = request.Descriptor.weaponOrder;
+        Services.Simulation.WeaponOrderSimulation weaponOrder = request.Descriptor.OrderSimulation;
         for (int i = 0; i < weaponOrder.Count(); i++)
         {
             int itemDescriptorKeyByIndex = weaponOrder.GetItemDescriptorKeyByIndex(i);

@@ -29,16 +29,6 @@ internal sealed class WeaponSessionData
     public int                                      ShotIndex = -1;
 
     // The same data under the names that its readers use.
-    public FasterList<CubeEntity> cubes { get { return Slots; } }
-    public GameObject root { get { return Root; } }
-    public GameObject machineRoot { get { return Root; } }
-    public TransformPair transformPair { get { return Buffer; } }
-    public TransformPair usp { get { return Buffer; } }
-    public FasterList<Renderer> Renderers { get { return Meshes; } }
-    public FasterList<Renderer> usq { get { return Meshes; } }
-    public List<RigidbodyStripper> usi { get { return Hits; } }
-    public Services.Simulation.WeaponOrderSimulation weaponOrder { get { return OrderSimulation; } }
-    public FasterList<CubeEntity> usg { get { return Slots; } }
     public int machineId { get { return ShotIndex; } }
     public int userIndex { get { return ShotIndex; } }
     public int EntityId { get { return ShotIndex; } }

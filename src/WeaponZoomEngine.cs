@@ -167,7 +167,7 @@ internal sealed class WeaponZoomEngine : IInitialize, INodesEngine, IWaitForFram
 				// of the session.
 				if (this.machineRenderers == null)
 				{
-					this.machineRenderers = this.ZoomSettingsInjected.GetMachine(this.localPlayerId).usq;
+					this.machineRenderers = this.ZoomSettingsInjected.GetMachine(this.localPlayerId).Meshes;
 				}
 				this.nodesById.Add(weaponNode.ID, weaponNode);
 				ItemDescriptor itemDescriptor = weaponNode.Position.itemDescriptor;

@@ -132,7 +132,7 @@ internal sealed class RespawnHealEffectPresenter : Svelto.IoC.IInitialize, Svelt
 
         rigidbody = this.RespawnService.Get(global::Simulation.Hardware.Weapons.TargetType.Player, machineId);
 
-        offsets = this.PlayerRegistry.GetMachine(machineId).usp;
+        offsets = this.PlayerRegistry.GetMachine(machineId).Buffer;
 
         // Parenting to the rigidbody makes the effect follow the vehicle. Position and rotation
         // below are therefore local to it.
