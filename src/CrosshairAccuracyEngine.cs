@@ -182,7 +182,7 @@ internal sealed class CrosshairAccuracyEngine : Svelto.IoC.IInitialize, Svelto.T
         if ((node as PlayerEntityNode) is PlayerEntityNode)
         {
             PlayerEntityNode playerEntity = node as PlayerEntityNode;
-            this.UnsubscribeHits(playerEntity.hitEvents);
+            this.UnsubscribeHits(playerEntity.HitEvents);
         }
         if ((node as EngineNode) is EngineNode)
         {

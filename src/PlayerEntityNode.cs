@@ -19,16 +19,4 @@ internal sealed class PlayerEntityNode : NodeWithID
 	public IItemHolder                                                          AuxiliaryComponent;
 	public IExplosionSettings                                           ExplosionSettings;
 	public WeaponRuntimeData                                            WeaponData;
-
-	// The names that the projectile engines read these components under.
-	public PositionComponent afif { get { return Position; } }
-	public HitEvents afig { get { return HitEvents; } }
-	public HitEvents hitEvents { get { return HitEvents; } }
-	public CubeInfoSource afik { get { return CubeInfo; } }
-	public IDualRange afil { get { return DualRange; } }
-	public IRangeSetting afim { get { return RangeSetting; } }
-	public ActivationStateComponent afin { get { return ActivationState; } }
-	public IStatsBlock afio { get { return Stats; } }
-	public IExplosionSettings afiq { get { return ExplosionSettings; } }
-	public WeaponRuntimeData afir { get { return WeaponData; } }
 }

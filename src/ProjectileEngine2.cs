@@ -102,7 +102,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
         this.pendingDisable.Add(node.ID);
 
 
-        CubeInfoSource param = node.afik;
+        CubeInfoSource param = node.CubeInfo;
         HitSweep.HitState state;
 
         HitSweep.HitState value = new HitSweep.HitState
@@ -180,14 +180,14 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
     void UpdateProjectile(PlayerEntityNode node, ref HitSweep.HitState state)
     {
         // Inactive projectiles, or ones whose view flag is off, are neither moved nor tested.
-        if (!node.afif.Transform.gameObject.activeInHierarchy || !node.afin.GetIsOn())
+        if (!node.Position.Transform.gameObject.activeInHierarchy || !node.ActivationState.GetIsOn())
             return;
 
         var motionContext = node.Health;
-        var lifeContext = node.afil;
-        var typeContext = node.afik;
+        var lifeContext = node.DualRange;
+        var typeContext = node.CubeInfo;
 
-        var projectileView = node.afin;
+        var projectileView = node.ActivationState;
         if (projectileView.GetIsLocked())
         {
             // Time since the previous launch, used to lead the target by how far it has travelled
@@ -223,7 +223,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
 
         // Position is recomputed from origin each step rather than accumulated, so frame rate does
         // not add drift.
-        node.afif.Transform.position = this.ComputePosition(timeSinceCast, motionContext.GetStartPosition(), motionContext.GetControlPosition());
+        node.Position.Transform.position = this.ComputePosition(timeSinceCast, motionContext.GetStartPosition(), motionContext.GetControlPosition());
     }
 
     Vector3 ComputePosition(float time, Vector3 origin, Vector3 velocity)
@@ -259,7 +259,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
 
         // Squared distances avoid a square root; maxRange 100 compares against 10000.
         var targetDist = (position - motionContext.GetStartPosition()).sqrMagnitude;
-        if (targetDist > node.afim.maxRange * node.afim.maxRange)
+        if (targetDist > node.RangeSetting.maxRange * node.RangeSetting.maxRange)
         {
             // Out of range counts as no hit, so the caller still updates the transform this step.
             this.DisableProjectile(node.ID); //beyond max range. hide it
@@ -298,7 +298,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
         var hit = new TargetTrackingData { HitPoint = position, HitNormal = -direction };
 
         var cachedContext = this.hitStates[cacheKey];
-        var typeContext = node.afik;
+        var typeContext = node.CubeInfo;
         var useType = typeContext.IsEnemy() ? HitSweep.gnk : HitSweep.gnj;
         // The cached state is refreshed with the current shooter data before each sweep, since
         // those values can change after Add.
@@ -309,7 +309,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
         if (hitTest) // hit something
         {
             // Snap the projectile to the impact so effects and later trail fade start there.
-            node.afif.Transform.position = hit.HitPoint;
+            node.Position.Transform.position = hit.HitPoint;
             var hitTargetType = hit.TargetKind;
 
             if (TargetTypeResolver.IsDirectTarget(hitTargetType))
@@ -318,13 +318,13 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
                 if (targetPlayer != null)
                 {
                     var targetIndex = this.GetTargetIndex(targetPlayer, hitTargetType);
-                    hitOwnTeam = this.IsOwnTeam(targetIndex, hitTargetType, node.afik);
+                    hitOwnTeam = this.IsOwnTeam(targetIndex, hitTargetType, node.CubeInfo);
                     if (!hitOwnTeam)
                     {
                         // Any hit on an enemy direct target counts as handled, so no miss event is
                         // sent for it.
                         skip = true;
-                        var isDirect = TransformUtility.IsWithinGroundClearance(targetPlayer, hitTargetType, node.afio.GetEndurance(), this.TargetIds,
+                        var isDirect = TransformUtility.IsWithinGroundClearance(targetPlayer, hitTargetType, node.Stats.GetEndurance(), this.TargetIds,
                             this.ShieldRules);
                         if (isDirect)
                         {
@@ -361,7 +361,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
     {
         // This function scans overlapping colliders and finds potential collisions.
         var motionContext = node.Health;
-        var damageContext = node.afio;
+        var damageContext = node.Stats;
 
         // Distance travelled this frame; uses the render delta even though the sweep uses the
         // fixed step.
@@ -412,7 +412,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
             return false;
 
         var targetEntity = this.TeamIndices.GetTargetId(targetType, targetId);
-        if (this.IsOwnTeam(targetEntity, targetType, node.afik))
+        if (this.IsOwnTeam(targetEntity, targetType, node.CubeInfo))
             return false;
 
         return true;
@@ -434,7 +434,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
     {
         // When this check passes the overlap path declines the target and leaves it to the ray
         // sweep.
-        if (TransformUtility.IsWithinGroundClearance(rigidbody, targetType, node.afio.GetEndurance(), this.TargetIds, this.ShieldRules))
+        if (TransformUtility.IsWithinGroundClearance(rigidbody, targetType, node.Stats.GetEndurance(), this.TargetIds, this.ShieldRules))
         {
             return false;
         }
@@ -454,7 +454,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
             // Marked as environment here; ApplySplash then resolves the actual type from what it
             // damages.
             result.TargetKind = TargetType.Environment;
-            result.HitNormal = -node.afif.Transform.forward;
+            result.HitNormal = -node.Position.Transform.forward;
 
             this.ApplySplash(ref result, hitPos, playerID, targetType, node);
 
@@ -472,8 +472,8 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
         if (this.GetNodesDb().TryQueryNode<PlayerEntityNode>(this.pendingDisable[this.pendingDisable.Count - 1], out var node))
         {
             var id = node.ID;
-            node.afin.GetStateChanged().Dispatch(ref id);
-            node.afin.SetIsOn(false);
+            node.ActivationState.GetStateChanged().Dispatch(ref id);
+            node.ActivationState.SetIsOn(false);
         }
     }
 
@@ -514,17 +514,17 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
     {
         // The same guard starts ApplyDirectHit and ApplyMiss; when it fails, no damage or effects
         // are produced.
-        if (!node.afik.IsLocal())
+        if (!node.CubeInfo.IsLocal())
             return;
 
         // Every splash hit is marked stackable.
-        node.afir.stackableHit.value = true;
+        node.WeaponData.stackableHit.value = true;
 
-        var conn = this.FindSplashTargets(ref hit, hitPosition, node.afio.GetStrength(), node);
+        var conn = this.FindSplashTargets(ref hit, hitPosition, node.Stats.GetStrength(), node);
 
         // The target index is compared against the shooter value to decide whether the shot is
         // flagged local.
-        var isLocalShot = targetIndex == node.afik.GetPlayerId();
+        var isLocalShot = targetIndex == node.CubeInfo.GetPlayerId();
         hit.HitPoint = hitPosition;
 
         var thisHitType = TargetType.Player;
@@ -538,7 +538,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
             //if we are hitting something else than a player say so, for now just say environment 
         {
             thisHitType = TargetType.Environment;
-            this.DispatchMiss(hitPosition, -node.afif.Transform.forward, true, isLocalShot, TargetType.Environment,
+            this.DispatchMiss(hitPosition, -node.Position.Transform.forward, true, isLocalShot, TargetType.Environment,
                 node);
         }
         else //otherwise it's a player
@@ -547,22 +547,22 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
         }
 
         // Determine hit particles stacks
-        var stacks = node.afir.currentStackIndex;
+        var stacks = node.WeaponData.currentStackIndex;
         // Integer percentage of stacks: 3 of 5 stacks gives 300 / 5 = 60; a buffMaxStacks of zero
         // throws.
-        var multiplier = stacks * 100 / node.afir.buffMaxStacks;
+        var multiplier = stacks * 100 / node.WeaponData.buffMaxStacks;
 
         var hitEnemy = this.Teams.IsLocalTarget(thisHitType, targetIndex);
         var instance = new SpawnDescriptor(thisHitType, node.Inventory.itemDescriptor,
-            node.afik.IsEnemy(), true, isLocalShot, hitPosition, Quaternion.identity, Vector3.up,
+            node.CubeInfo.IsEnemy(), true, isLocalShot, hitPosition, Quaternion.identity, Vector3.up,
             hitEnemy, true, false, null, multiplier, true, false);
 
-        node.afig.hitEnemySplash.Dispatch(ref instance);
+        node.HitEvents.hitEnemySplash.Dispatch(ref instance);
     }
 
     void ApplyDirectHit(TargetTrackingData hit, PlayerEntityNode node)
     {
-        if (!node.afik.IsLocal())
+        if (!node.CubeInfo.IsLocal())
             return;
 
 
@@ -580,15 +580,15 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
 
 
         //damages the target
-        this.DispatchDamage(dScore, hit.HitPoint, target, node.afif.Transform.position, hit.HitNormal,
-            node.afik.GetMachineId(), node.Inventory.itemDescriptor);
+        this.DispatchDamage(dScore, hit.HitPoint, target, node.Position.Transform.position, hit.HitNormal,
+            node.CubeInfo.GetMachineId(), node.Inventory.itemDescriptor);
 
 
         //information for the rendering
         var hitEnemy = this.Teams.IsLocalTarget(target, hitEntity);
-        var hitSelf = this.Teams.IsLocalTarget(target, node.afik.GetPlayerId());
+        var hitSelf = this.Teams.IsLocalTarget(target, node.CubeInfo.GetPlayerId());
         var instance = new SpawnDescriptor(target, node.Inventory.itemDescriptor,
-            node.afik.IsEnemy(), true, false, hitPosition, Quaternion.identity,
+            node.CubeInfo.IsEnemy(), true, false, hitPosition, Quaternion.identity,
             hit.HitNormal, hitEnemy, hitSelf, false, targetPlayer, 0, true, false);
 
         // Team bases and equalizer crystals get their own effect events; every other target uses
@@ -596,20 +596,20 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
         switch (target)
         {
             case TargetType.TeamBase:
-                node.afig.hitProtonium.Dispatch(ref instance);
+                node.HitEvents.hitProtonium.Dispatch(ref instance);
                 break;
             case TargetType.EqualizerCrystal:
-                node.afig.hitEqualizer.Dispatch(ref instance);
+                node.HitEvents.hitEqualizer.Dispatch(ref instance);
                 break;
             default:
-                node.afig.hitEnemy.Dispatch(ref instance);
+                node.HitEvents.hitEnemy.Dispatch(ref instance);
                 break;
         }
     }
 
     void ApplyMiss(Vector3 hitPosition, Vector3 normal, bool hitOwnTeam, TargetType targetType, PlayerEntityNode node)
     {
-        if (!node.afik.IsLocal())
+        if (!node.CubeInfo.IsLocal())
             return;
 
         this.DispatchMiss(hitPosition, normal, false, hitOwnTeam, targetType, node);
@@ -617,21 +617,21 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
         // FromToRotation from a zero vector has no defined direction.
         var rotation = Quaternion.FromToRotation(Vector3.zero, normal);
         var instance = new SpawnDescriptor(targetType, node.Inventory.itemDescriptor,
-            node.afik.IsEnemy(), false, hitOwnTeam, hitPosition, rotation, Vector3.up,
+            node.CubeInfo.IsEnemy(), false, hitOwnTeam, hitPosition, rotation, Vector3.up,
             false, false, false, null, 0, true, false);
 
         if (hitOwnTeam)
         {
             // Own-team hits take priority over the target type when choosing the effect event.
-            node.afig.hitSelf.Dispatch(ref instance);
+            node.HitEvents.hitSelf.Dispatch(ref instance);
         }
         else if (targetType == TargetType.FusionShield)
         {
-            node.afig.hitFusionShield.Dispatch(ref instance);
+            node.HitEvents.hitFusionShield.Dispatch(ref instance);
         }
         else
         {
-            node.afig.hitEnvironment.Dispatch(ref instance);
+            node.HitEvents.hitEnvironment.Dispatch(ref instance);
         }
     }
 
@@ -640,11 +640,11 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
         var conn = new TargetFinder.SearchParams();
         conn.origin = origin;
         conn.range = range;
-        conn.direction = node.afif.Transform.forward;
+        conn.direction = node.Position.Transform.forward;
         // Extra rays and cone angle widen the splash search around the projectile's forward
         // direction.
-        conn.rayCount = node.afiq.additionalHits;
-        conn.spreadAngle = node.afiq.coneAngle;
+        conn.rayCount = node.ExplosionSettings.additionalHits;
+        conn.spreadAngle = node.ExplosionSettings.coneAngle;
 
         var sett = new TargetFinder.SearchContext();
         sett.idLookup = this.TargetIds;
@@ -652,7 +652,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
         sett.shapes = this.Lookup;
         sett.indexA = this.TeamIndices;
         sett.indexB = this.Teams;
-        sett.stateIndex = node.afik.GetMachineId();
+        sett.stateIndex = node.CubeInfo.GetMachineId();
 
 
         var detection = TargetFinder.FindTargets(ref conn, ref sett, ref hit);
@@ -690,9 +690,9 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
 
     void CollectGroupDamage(FasterList<CubeEntity> cubes, int teamId, PlayerEntityNode node)
     {
-        var col = node.afio;
+        var col = node.Stats;
         var hitScan = node.Movement;
-        var colType = node.afir;
+        var colType = node.WeaponData;
 
         this.cubeDamage.Clear();
         // Total damage scales with the current buff stacks: level 10, 2 stacks at 5 per stack
@@ -725,10 +725,10 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
             var targetPlayer = this.Rigidbodies.Get(targetType, this.hitSegments[0].akfs);
             var aimedPos = TargetGridMath.GetWorldPosition(this.hitSegments[0].akft, targetPlayer, targetType);
             var hitImpact = hit.HitPoint - aimedPos;
-            var stacks = node.afir.currentStackIndex;
+            var stacks = node.WeaponData.currentStackIndex;
             // Same percentage as in ApplySplash: 3 of 5 stacks gives 60.
-            var multiplier = stacks * 100 / node.afir.buffMaxStacks;
-            this.weaponCubeData.Configure(node.afik.GetMachineId(), hitImpact, hit.HitNormal, node.Inventory.itemDescriptor, this.hitSegments,
+            var multiplier = stacks * 100 / node.WeaponData.buffMaxStacks;
+            this.weaponCubeData.Configure(node.CubeInfo.GetMachineId(), hitImpact, hit.HitNormal, node.Inventory.itemDescriptor, this.hitSegments,
                 this.Randomizer.GetElapsedSeconds(), targetType, multiplier);
             this.damageCubeCommand.Inject(this.weaponCubeData).Execute();
         }
@@ -750,7 +750,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
 
     void DispatchMiss(Vector3 hitPosition, Vector3 normal, bool isSplash, bool isLocal, TargetType targetType, PlayerEntityNode node)
     {
-        this.shotData.Set(node.afik.GetMachineId(), node.Inventory.itemDescriptor, hitPosition, normal, isSplash, isLocal, this.Randomizer.GetElapsedSeconds(),
+        this.shotData.Set(node.CubeInfo.GetMachineId(), node.Inventory.itemDescriptor, hitPosition, normal, isSplash, isLocal, this.Randomizer.GetElapsedSeconds(),
             targetType);
         // The shared shot data is overwritten per miss and executed at once, so it is not held
         // between shots.
@@ -780,7 +780,7 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
             {
                 if (this.GetNodesDb().TryQueryNode<PlayerEntityNode>(this.pendingDisable[i],
                         out var node))
-                    node.afif.Transform.gameObject.SetActive(false);
+                    node.Position.Transform.gameObject.SetActive(false);
             }
         }
 
