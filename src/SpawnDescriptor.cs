@@ -93,33 +93,25 @@ internal struct SpawnDescriptor
     public Vector3 hitPoint { get { return Position; } }
     public Vector3 impactPoint { get { return Position; } }
     public Vector3 pointOfContactLocation { get { return Position; } }
-    public Vector3 zfl { get { return Position; } }
     public Quaternion hitRotation { get { return Rotation; } }
     public Quaternion pointOfContactQuaternion { get { return Rotation; } }
-    public Quaternion zfm { get { return Rotation; } }
     public Vector3 normal { get { return Velocity; } }
     public Vector3 impactNormal { get { return Velocity; } }
-    public Vector3 zfn { get { return Velocity; } }
     public bool hitLocalPlayer { get { return SelfCollision; } }
     public bool isMyTarget { get { return SelfCollision; } }
     public bool hitCube { get { return SelfCollision; } }
     public bool combatDataIsVisible { get { return SelfCollision; } }
-    public bool zfo { get { return SelfCollision; } }
     public bool useDefaultAudio { get { return IsHomingMissile; } }
     public bool isNonPlayer { get { return IsHomingMissile; } }
     public bool expireWeapon { get { return IsHomingMissile; } }
-    public bool zfp { get { return IsHomingMissile; } }
     public TargetType targetType { get { return TeamType; } }
     public TargetType HitTargetType { get { return TeamType; } }
-    public TargetType zfr { get { return TeamType; } }
     public ItemDescriptor itemDescriptor { get { return descriptor; } }
     public ItemDescriptor weaponItemDescriptor { get { return descriptor; } }
     public ItemDescriptor targetItemDescriptor { get { return descriptor; } }
-    public ItemDescriptor zfs { get { return descriptor; } }
     public bool isEnemy { get { return IsLocal; } }
     public bool isLocal { get { return IsLocal; } }
     public bool isOnMyTeam { get { return IsLocal; } }
-    public bool zft { get { return IsLocal; } }
     public bool playAudio { get { return IsBlank; } }
     public bool playSound { get { return IsBlank; } }
     public bool hitSelf { get { return IsMelee; } }
@@ -134,7 +126,6 @@ internal struct SpawnDescriptor
     public bool IsSelfHit { get { return IsMelee; } }
     public bool isSilent { get { return IsMelee; } }
     public bool IsAllyHit { get { return IsLaser; } }
-    public bool zfw { get { return IsLaser; } }
     public Rigidbody hitterWorldPosition { get { return firingRigidbody; } }
     public int incomingDamagePercent { get { return TargetId; } }
     public int hitData { get { return TargetId; } }

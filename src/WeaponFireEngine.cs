@@ -166,16 +166,16 @@ internal sealed class WeaponFireEngine : Svelto.ECS.SingleNodeEngine<WeaponNode5
         HitEvents hitEvents = node.akvw;
         SpawnDescriptor hitInfo = new SpawnDescriptor(tracking.TargetKind, node.akvs.itemDescriptor, !tracking.akze, true, tracking.HasHit, tracking.HitPoint, UnityEngine.Quaternion.identity, tracking.HitNormal, tracking.HasHit, node.akvv.IsLocalPlayer(), tracking.akze, null, 0, true, false);
         // Any target kind other than Player always counts as an environment hit.
-        if (hitInfo.zfr != Simulation.Hardware.Weapons.TargetType.Player) {
+        if (hitInfo.TeamType != Simulation.Hardware.Weapons.TargetType.Player) {
             hitEvents.hitEnvironment.Dispatch(ref hitInfo);
             return;
         }
-        if (hitInfo.zfw && didApplyPayload) {
+        if (hitInfo.IsLaser && didApplyPayload) {
             hitEvents.hitAlly.Dispatch(ref hitInfo);
         } else {
             // The self-hit event fires only when no payload was applied and the shot registered no
             // hit. All remaining cases fall back to an environment hit.
-            if (hitInfo.zfw && didApplyPayload == false && !tracking.HasHit) {
+            if (hitInfo.IsLaser && didApplyPayload == false && !tracking.HasHit) {
                 hitEvents.hitSelf.Dispatch(ref hitInfo);
                 return;
             }

@@ -60,7 +60,7 @@ internal sealed class WeaponHitEffectEngine : SingleNodeEngine<EntityNode9>
 
     private void OnHitEffect(ref SpawnDescriptor a)
     {
-        var itemDescriptor = a.zfs;
+        var itemDescriptor = a.descriptor;
 
         // Hits from weapons with no registered node are ignored here, unlike the event handlers,
         // which would throw on an unknown descriptor.
@@ -69,14 +69,14 @@ internal sealed class WeaponHitEffectEngine : SingleNodeEngine<EntityNode9>
             return;
         }
 
-        var weaponRenderInfo = _nodes[a.zfs];
+        var weaponRenderInfo = _nodes[a.descriptor];
 
-        switch (a.zfr)
+        switch (a.TeamType)
         {
             case TargetType.Player:
-                // For player targets, differing zfw and zft select the ally variant; otherwise the
+                // For player targets, differing IsLaser and IsLocal select the ally variant; otherwise the
                 // normal effect plays.
-                if (a.zfw != a.zft)
+                if (a.IsLaser != a.IsLocal)
                 {
                     PlayAllyHitEffect(weaponRenderInfo, ref a);
                 }
@@ -93,35 +93,35 @@ internal sealed class WeaponHitEffectEngine : SingleNodeEngine<EntityNode9>
 
     private void OnHitAlly(HitEvents engines, SpawnDescriptor handle)
     {
-        PlayAllyHitEffect(_nodes[handle.zfs], ref handle);
+        PlayAllyHitEffect(_nodes[handle.descriptor], ref handle);
     }
 
     private void OnHitOther(HitEvents engines, SpawnDescriptor handle)
     {
-        PlayHitEffect(_nodes[handle.zfs], ref handle);
+        PlayHitEffect(_nodes[handle.descriptor], ref handle);
     }
 
     private void PlayAllyHitEffect(EntityNode9 weaponRenderInfo_component, ref SpawnDescriptor a)
     {
-        // zft chooses between the two ally prefabs.
-        GameObject original = !a.zft
+        // IsLocal chooses between the two ally prefabs.
+        GameObject original = !a.IsLocal
             ? weaponRenderInfo_component.mechRingNavigationEventEmitter.GetPrefab()
             : weaponRenderInfo_component.mechRingNavigationEventEmitter.prefab_E;
         GameObject gameObject = UseAllyEffectObject(original);
-        PlaceEffect(gameObject, a.zfl, a.zfn);
-        // zfp takes priority over zfo when choosing the sound; the enemy-hit-other sound is the
+        PlaceEffect(gameObject, a.Position, a.Velocity);
+        // IsHomingMissile takes priority over SelfCollision when choosing the sound; the enemy-hit-other sound is the
         // fallback.
-        if (a.zfp)
+        if (a.IsHomingMissile)
         {
-            PlayAudio(weaponRenderInfo_component.mechRingNavigationEventEmitter.GetEventName(), a.zfl);
+            PlayAudio(weaponRenderInfo_component.mechRingNavigationEventEmitter.GetEventName(), a.Position);
         }
-        else if (a.zfo)
+        else if (a.SelfCollision)
         {
-            PlayAudio(weaponRenderInfo_component.mechRingNavigationEventEmitter.audioEventHitMe, a.zfl);
+            PlayAudio(weaponRenderInfo_component.mechRingNavigationEventEmitter.audioEventHitMe, a.Position);
         }
         else
         {
-            PlayAudio(weaponRenderInfo_component.mechRingNavigationEventEmitter.audioEventEnemyHitOther, a.zfl);
+            PlayAudio(weaponRenderInfo_component.mechRingNavigationEventEmitter.audioEventEnemyHitOther, a.Position);
         }
     }
 
@@ -129,21 +129,21 @@ internal sealed class WeaponHitEffectEngine : SingleNodeEngine<EntityNode9>
     {
         var original = weaponRenderInfo_component.view.GetPrefab();
         var gameObject = UseEffectObject(original);
-        PlaceEffect(gameObject, a.zfl, a.zfn);
-        PlayAudio(weaponRenderInfo_component.view.GetEventName(), a.zfl);
+        PlaceEffect(gameObject, a.Position, a.Velocity);
+        PlayAudio(weaponRenderInfo_component.view.GetEventName(), a.Position);
     }
 
     private void OnHitSelf(HitEvents engines, SpawnDescriptor handle)
     {
-        PlaySelfHitEffect(_nodes[handle.zfs], ref handle);
+        PlaySelfHitEffect(_nodes[handle.descriptor], ref handle);
     }
 
     private void PlaySelfHitEffect(EntityNode9 weaponRenderInfo_component, ref SpawnDescriptor a)
     {
         var original = weaponRenderInfo_component.fadeTween.GetPrefabObject();
         var gameObject = UseEffectObject(original);
-        PlaceEffect(gameObject, a.zfl, a.zfn);
-        PlayAudio(weaponRenderInfo_component.fadeTween.GetPrefabName(), a.zfl);
+        PlaceEffect(gameObject, a.Position, a.Velocity);
+        PlayAudio(weaponRenderInfo_component.fadeTween.GetPrefabName(), a.Position);
     }
 
     private void PlaceEffect(GameObject prefab, Vector3 position, Vector3 vector)
