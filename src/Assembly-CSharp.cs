@@ -108,7 +108,7 @@ internal sealed class FriendNotificationHandler : Svelto.IoC.IInitialize, Svelto
             connection.SetDisconnectedEvent(connection.GetDisconnectedEvent() + new System.Action(this.OnChatReady));
         }
 
-        this.eventDispatcher = this.SocialServiceFactory.CreateEventDispatcher();
+        this.eventDispatcher = this.SocialServiceFactory.GetRecord();
         this.eventDispatcher.AddLoaded(new System.Action(this.OnChatConnected));
         this.eventDispatcher.AddUnloaded(new System.Action(this.OnChatDisconnected));
         this.eventDispatcher.Subscribe<InviteAcceptedEvent, string, InviteResult>(new System.Action<string, InviteResult>(this.OnInviteAccepted), null);

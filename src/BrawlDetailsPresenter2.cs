@@ -121,7 +121,7 @@ internal sealed class BrawlDetailsPresenter2 : IHudState, IWaitForFrameworkDestr
 		yield return LoadDetails();
 		// Unlock and localization listeners are added only after the first load, so a failed load
 		// still subscribes them once the dialog is dismissed.
-		unlockDispatcher = DataSource.__na1d1fe3943a90a49972f5909();
+		unlockDispatcher = DataSource.GetRecord();
 		unlockDispatcher.__n3c0055bd5203565188957e7c<UnlockCompletedSignal, bool>(OnUnlockCompleted, null);
 		FrameworkEvents.localizeCallback += OnLocalizationChanged;
 	}

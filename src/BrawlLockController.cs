@@ -79,7 +79,7 @@ internal sealed class BrawlLockController : IWaitForFrameworkDestruction, IIniti
 		this.BrawlBinder.Bind(this.selectBrawlButton, this.brawlDetails);
 		this.brawlDetails.SetPlaceholderImage(this.selectBrawlButton.fallbackBrawlImage);
 		this.brawlDetails.RequestRefresh();
-		this.eventDispatcher = this.DataService.Create();
+		this.eventDispatcher = this.DataService.GetRecord();
 		this.eventDispatcher.Subscribe<UnlockCompletedSignal, bool>(new Action<bool>(this.OnUnlockCompleted), null);
 		// Paired with the removal in OnFrameworkDestroyed; removal builds a new delegate for the
 		// same method and target, which Delegate.Remove matches by value.

@@ -4,10 +4,4 @@
 /// </summary>
 internal interface ChatServiceProvider : IFactory
 {
-	EventDispatcher4 Create() => GetRecord();
-	EventDispatcher4 CreateDispatcher() => GetRecord();
-	EventDispatcher4 CreateEventDispatcher() => GetRecord();
-	EventDispatcher4 GetEventDispatcher() => GetRecord();
-	EventDispatcher4 CreateListener() => GetRecord();
-	EventDispatcher4 __na1d1fe3943a90a49972f5909() => GetRecord();
 }

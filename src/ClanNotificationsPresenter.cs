@@ -43,7 +43,7 @@ internal sealed class ClanNotificationsPresenter : NotificationsBoxPresenter, IW
 		_dataSource = new ServiceRequestHandler(RequestFactory);
 		ViewBinder.ShowNumber(box, _dataSource, 0);
 		LoadClanInfo();
-		_eventDispatcher = DisposableFactory.CreateDispatcher();
+		_eventDispatcher = DisposableFactory.GetRecord();
 		SubscribeToEvents();
 	}
 

@@ -73,7 +73,7 @@ internal sealed class ClanScreenPresenter : IInitialize, IClanScreenController
 		this.secondTabIndex = 0;
 		this.isOnlyTabOpen = false;
 		this.currentSectionToSwitchTo = ClanSectionType.YourClan;
-		this.eventDispatcher = this.DataService.Create();
+		this.eventDispatcher = this.DataService.GetRecord();
 		this.eventDispatcher.Subscribe<InvitesLoadedSignal, ServerEndpoint, ServerEndpoint[]>(delegate(ServerEndpoint invitation, ServerEndpoint[] invitations)
 		{
 			if (invitations.GetLength(0) == 0)

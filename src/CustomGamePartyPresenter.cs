@@ -59,7 +59,7 @@ internal sealed class CustomGamePartyPresenter : IInitialize, IWaitForFrameworkI
 	{
 		// The dispatcher created here is kept in a field for the presenter's lifetime; the four
 		// subscriptions below are made once.
-		_messageDispatcher = SubscriberProvider.CreateDispatcher();
+		_messageDispatcher = SubscriberProvider.GetRecord();
 		_messageDispatcher.Subscribe<GameCreatedEvent, LobbyEntry>(entry =>
 		{
 			Utility.Console.Log(StringLookup.Lookup(1458714663));

@@ -109,7 +109,7 @@ internal sealed class CustomGameScreenPresenter : IHudState, Svelto.IoC.IInitial
 
 	private void RegisterMessageHandlers()
 	{
-		eventDispatcher = ServiceBus.__na1d1fe3943a90a49972f5909();
+		eventDispatcher = ServiceBus.GetRecord();
 		// Text pairs are routed by key. One key updates the mode display and clears status,
 		// another updates a single value, and any other key triggers a full option refresh.
 		eventDispatcher.__n3c0055bd5203565188957e7c<afa, TextPair>(delegate(TextPair pair)

@@ -58,7 +58,7 @@ internal sealed class DevMessageController : IInitialize, IWaitForFrameworkDestr
   /// </summary>
   void IInitialize.OnDependenciesInjected()
   {
-    this.eventDispatcher = this.ServiceFactory.__na1d1fe3943a90a49972f5909();
+    this.eventDispatcher = this.ServiceFactory.GetRecord();
     this.eventDispatcher.__n3c0055bd5203565188957e7c<IEventHandler5, string>(new Action<string>(this.OnMessage), (Action<Exception>) null);
     IPhotonRequest2 request = ((IServiceRequestFactory) this.RequestFactory).Create<IPhotonRequest2>();
     Action<string> action = new Action<string>(this.OnMessage);

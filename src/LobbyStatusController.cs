@@ -13,7 +13,7 @@ internal sealed class LobbyStatusController : ClientStatusReporter, IInitialize
 
 	public void OnDependenciesInjected()
 	{
-		_eventDispatcher = LobbyService.GetEventDispatcher();
+		_eventDispatcher = LobbyService.GetRecord();
 		_eventDispatcher.Register<ChatMessageEvent, RosterList>(new Action<RosterList>(OnLobbyNotified), null);
 	}
 

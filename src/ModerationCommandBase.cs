@@ -131,7 +131,7 @@ internal abstract class ModerationCommandBase : global::Svelto.IoC.IInitialize, 
 		// Both subscriptions are kept so they can be disposed when the framework is destroyed.
 		this.punishmentSubscription = this.ChatEvents.GetRecord();
 		this.punishmentSubscription.__n3c0055bd5203565188957e7c<global::ISanctionEventHandler, global::LogEntry>(new global::System.Action<global::LogEntry>(this.OnPunishmentReceived), null);
-		this.nameSubscription = this.MessageObservers.__na1d1fe3943a90a49972f5909();
+		this.nameSubscription = this.MessageObservers.GetRecord();
 		this.nameSubscription.__n3c0055bd5203565188957e7c<global::ClanRenamedEvent, global::NameTriple>(new global::System.Action<global::NameTriple>(this.OnNameNotification), null);
 	}
 

@@ -90,7 +90,7 @@ internal sealed class NotificationsBoxPresenter2 : NotificationsBoxPresenter, IW
 		this.RefreshAlert();
 		// Subscriptions start after the first refresh, so events before this point are covered by
 		// that refresh.
-		this.eventDispatcher = this.ObservableFactory.CreateEventDispatcher();
+		this.eventDispatcher = this.ObservableFactory.GetRecord();
 		this.SubscribeToFriendEvents();
 	}
 

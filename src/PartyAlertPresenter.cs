@@ -48,7 +48,7 @@ internal sealed class PartyAlertPresenter : Svelto.Context.IWaitForFrameworkInit
 		// The loop runs for the presenter's whole life. It does nothing until countdownActive or
 		// silentCountdown is set.
 		TaskRunner.Instance.Run(new System.Func<System.Collections.IEnumerator>(this.CountdownLoop));
-		this.eventDispatcher = this.PartyService.__na1d1fe3943a90a49972f5909();
+		this.eventDispatcher = this.PartyService.GetRecord();
 		this.eventDispatcher.__n3c0055bd5203565188957e7c<ChatMessageEvent, RosterList>(new System.Action<RosterList>(this.OnRosterChanged), null);
 		this.PartyEvents.localizeCallback += new System.Action(this.OnLocalize);
 	}

@@ -54,7 +54,7 @@ internal sealed class PartyGUIMediator : IWaitForFrameworkDestruction, IWaitForF
 
         // Listeners are registered on this client and released together when it is disposed on
         // framework destruction.
-        _xmppClient = PartyServices.__na1d1fe3943a90a49972f5909();
+        _xmppClient = PartyServices.GetRecord();
         _xmppClient.AddLoaded(GetCurrentParty);
         _xmppClient.AddUnloaded(() => ShowNotInParty());
         _xmppClient.__n3c0055bd5203565188957e7c<InviteReceivedEvent, InviteRequestResponse>(HandlePartyInviteReceived, null);

@@ -116,7 +116,7 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 				// The auto-join preference is written back to off every time dependencies are
 				// injected, so a value stored in an earlier run never survives into a new one.
 				SetAutoJoin(false);
-				_rosterListener = MessageBus.CreateListener();
+				_rosterListener = MessageBus.GetRecord();
 				_rosterListener.Subscribe<ChatMessageEvent, RosterList>(OnRosterChanged, null);
 		}
 

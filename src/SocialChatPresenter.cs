@@ -187,12 +187,12 @@ internal abstract class SocialChatPresenter : IWaitForFrameworkDestruction, ICha
 
         ChatNotifier.LoadDictionary(StringLookup.Lookup(1458746825));
 
-        m_socialEventDispatcher = SocialMessages.CreateDispatcher();
+        m_socialEventDispatcher = SocialMessages.GetRecord();
         m_socialEventDispatcher.Listen<ClanRenamedEvent, NameTriple>(onClanJoined, null);
         m_socialEventDispatcher.Listen<ChatMessageEvent, RosterList>(OnPlatoonUpdate, null);
         m_socialEventDispatcher.Listen<RemovedFromClanEvent>(onClanLeft, null);
 
-        m_clanEventDispatcher = ClanMessages.CreateDispatcher();
+        m_clanEventDispatcher = ClanMessages.GetRecord();
         m_clanEventDispatcher.Listen<djw, StringHolder>(onCustomGamePlayerJoined, null);
 
         ScreenNavigator.AddScreenChanged(onGuiScreenChanged);

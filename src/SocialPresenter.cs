@@ -106,7 +106,7 @@ internal sealed class SocialPresenter : IInitialize, IWaitForFrameworkDestructio
 	public void OnFrameworkInitialized()
 	{
 		signalChain = new SignalChain(view.transform);
-		eventDispatcher = ChatServiceProvider.__na1d1fe3943a90a49972f5909();
+		eventDispatcher = ChatServiceProvider.GetRecord();
 		eventDispatcher.__n3c0055bd5203565188957e7c<InviteReceivedEvent, InviteRequestResponse>(ReceivedInvites, null);
 		eventDispatcher.__n3c0055bd5203565188957e7c<RequestDeclinedEvent, string>(InviteDeclined, null);
 		// Clears the invite indicator only when the local user joined with Ready status and a zero

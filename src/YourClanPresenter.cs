@@ -71,7 +71,7 @@ internal sealed class YourClanPresenter : ClanSectionPresenter, Svelto.Context.I
 		BuildButton(_view.leaveButton, ClanGUIStrings.YourClan.LEAVE_BUTTON);
 		BuildButton(_view.joinButton, ClanGUIStrings.YourClan.JOIN_BUTTON);
 		BuildButton(_view.inviteButton, ClanGUIStrings.YourClan.INVITE_BUTTON);
-		EventDispatcher4 events = EventProvider.Create();
+		EventDispatcher4 events = EventProvider.GetRecord();
 		_members = new ClanMemberController(RequestFactory, WebRequestFactory, events, AvatarLoader, AvatarObserver);
 		_memberHeaders = new ClanMemberList2(RequestFactory, events);
 		ClanPlayersListComponentView listView = _view.GetComponentInChildren<ClanPlayersListComponentView>(true);
