@@ -13,7 +13,7 @@ internal sealed class AltimeterHud : MonoBehaviour
 	public void SetAltimeterManager(ProtocolOperationBase sampler, ConfigProvider config)
 	{
 		sampler.Subscribe(OnHeightChanged, OnVisibilityChanged);
-		config.Subscribe(Refresh);
+		config.jic(Refresh);
 	}
 
 	private void OnHeightChanged(float value)

@@ -30,9 +30,6 @@ internal sealed class CameraController
 		}
 	}
 
-	public void AddAction(Action<bool> listener) { ncz(listener); }
-	public void RemoveAction(Action<bool> listener) { nda(listener); }
-	public void RegisterCallback(Action<bool> listener) { ncz(listener); }
 	public void WhenPlayerIsDestroyed(Action<bool> listener) { ncz(listener); }
 	public void RemoveWhenPlayerIsDestroyed(Action<bool> listener) { nda(listener); }
 

@@ -123,7 +123,7 @@ sealed class CameraShake : MonoBehaviour
     {
         cpuManager.AddHitListener(HandleOnMachineCpuChanged);
         cpuManager.AddRatingListener(HandleOnMachineCpuInitialized);
-        gameEndedObserver.AddAction(HandleOnGameEnded);
+        gameEndedObserver.ncz(HandleOnGameEnded);
 
     }
 
@@ -145,7 +145,7 @@ sealed class CameraShake : MonoBehaviour
         // Unregistered so callbacks stop once this object is destroyed.
         cpuManager.RemoveHitListener(HandleOnMachineCpuChanged);
         cpuManager.RemoveRatingListener(HandleOnMachineCpuInitialized);
-        gameEndedObserver.RemoveAction(HandleOnGameEnded);
+        gameEndedObserver.nda(HandleOnGameEnded);
 
     }
 }

@@ -28,13 +28,4 @@ internal sealed class ConfigProvider
 			listeners();
 		}
 	}
-
-	public void Reload() { Apply(); }
-
-	public void AddReadyListener(Action listener) { jic(listener); }
-	public void RemoveReadyListener(Action listener) { jid(listener); }
-	public void RegisterListener(Action listener) { jic(listener); }
-	public void UnregisterListener(Action listener) { jid(listener); }
-	public void Subscribe(Action listener) { jic(listener); }
-	public void Unsubscribe(Action listener) { jid(listener); }
 }

@@ -488,7 +488,7 @@ internal sealed class ResetLevelCommand : Svelto.Command.Dispatcher.IDispatchabl
         SessionService.SetTime(_data.Value);
         SessionService.Resume();
         LevelService.FinishCountdown();
-        PlayerService.Reload();
+        PlayerService.Apply();
     }
 }
 
@@ -631,12 +631,12 @@ internal sealed class ModuleAchievementEngine : Svelto.ECS.Internal.INodesEngine
 
     public void OnDependenciesInjected()
     {
-        CameraController.RegisterCallback(new Action<bool>(ReportActivations));
+        CameraController.ncz(new Action<bool>(ReportActivations));
     }
 
     public void OnFrameworkDestroyed()
     {
-        CameraController.RegisterCallback(new Action<bool>(ReportActivations));
+        CameraController.ncz(new Action<bool>(ReportActivations));
     }
 
     private Svelto.ECS.IEngineNodeDB GetNodesDB()

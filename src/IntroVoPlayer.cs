@@ -15,14 +15,14 @@ internal sealed class IntroVoPlayer : IInitialize, IWaitForFrameworkDestruction
     /// </summary>
     void IInitialize.OnDependenciesInjected()
     {
-        Lifecycle.RegisterListener(new Action(PlayIntroVo));
+        Lifecycle.jic(new Action(PlayIntroVo));
     }
 
     void IWaitForFrameworkDestruction.OnFrameworkDestroyed()
     {
         // Unregisters with a new delegate to the same method; delegate equality matches on target
         // and method.
-        Lifecycle.UnregisterListener(new Action(PlayIntroVo));
+        Lifecycle.jid(new Action(PlayIntroVo));
     }
 
     private void PlayIntroVo()

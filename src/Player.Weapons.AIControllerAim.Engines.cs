@@ -68,7 +68,7 @@ internal sealed class WeaponLockEngine : IInitialize, ITickable, INodesEngine, I
         _lockOnNotification = CommandFactory.Build<LockOnNotificationCommand>();
         EquipEvents.SubscribeItemAdded(OnItemAdded);
         TargetEvents.AddHitConfirmed(OnHitConfirmed);
-        LockEvents.AddReadyListener(OnReady);
+        LockEvents.jic(OnReady);
     }
 
     public Type[] AcceptedNodes()
@@ -130,7 +130,7 @@ internal sealed class WeaponLockEngine : IInitialize, ITickable, INodesEngine, I
         _weaponSelectedObserver.RemoveAction(OnWeaponSelected);
         TargetEvents.RemoveHitConfirmed(OnHitConfirmed);
         _playerRemovedObserver.RemoveAction(OnPlayerRemoved);
-        LockEvents.RemoveReadyListener(OnReady);
+        LockEvents.jid(OnReady);
         _zoomObserver.RemoveAction(OnZoomChanged);
     }
 

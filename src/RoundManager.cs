@@ -16,12 +16,12 @@ sealed class RoundManager : IInitialize, IWaitForFrameworkDestruction
     void IInitialize.OnDependenciesInjected()
     {
         // Subscribes only after injection, because SceneEvents is not set before then.
-        SceneEvents.Subscribe(PlayIntroVo);
+        SceneEvents.jic(PlayIntroVo);
     }
 
     void IWaitForFrameworkDestruction.OnFrameworkDestroyed()
     {
-        SceneEvents.Unsubscribe(PlayIntroVo);
+        SceneEvents.jid(PlayIntroVo);
     }
 
     void PlayIntroVo()

@@ -13,7 +13,7 @@ internal sealed class SpeedometerHud : MonoBehaviour
 	public void SetSpeedometerManager(SpeedSampler sampler, ConfigProvider config)
 	{
 		sampler.Subscribe(OnSpeedChanged, OnVisibilityChanged);
-		config.Subscribe(Refresh);
+		config.jic(Refresh);
 	}
 
 	private void OnSpeedChanged(float value)
