@@ -115,7 +115,7 @@ internal sealed class CubeEventsBinder : Svelto.IoC.IInitialize, Svelto.Context.
 	{
 		// A grid change and a type change call different registry methods but refresh the state
 		// service the same way.
-		this.CubeRegistry.kmv();
+		this.CubeRegistry.Refresh();
 		this.CubeStateService.ajct();
 	}
 	public void OnFrameworkDestroyed()
@@ -127,7 +127,7 @@ internal sealed class CubeEventsBinder : Svelto.IoC.IInitialize, Svelto.Context.
 	}
 	private void OnCubeTypeChanged(uint cubeTypeId)
 	{
-		this.CubeRegistry.kmw();
+		this.CubeRegistry.Refresh();
 		this.CubeStateService.ajct();
 	}
 	/// <summary>

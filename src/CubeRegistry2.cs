@@ -36,9 +36,6 @@ internal sealed class CubeRegistry2
 		Refresh();
 	}
 
-	public void kmv() { Refresh(); }
-	public void kmw() { Refresh(); }
-
 	public bool IsSomeCubesImported()
 	{
 		return imported.Count > 0;
@@ -57,7 +54,7 @@ internal sealed class CubeRegistry2
 	public void knt(Action<FasterList<CubeEntity>> listener) { invalidated -= listener; }
 	public void AddBlockerUpdateListener(Action<FasterList<CubeEntity>> listener) { blockersUpdated += listener; }
 
-	private void Refresh()
+	public void Refresh()
 	{
 		Dictionary<CubeTypeID, uint> placed = new Dictionary<CubeTypeID, uint>();
 		FasterList<CubeEntity> nowImported = new FasterList<CubeEntity>();
