@@ -181,7 +181,7 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 			if (cube.GetHashCode() != coreCube.GetHashCode())
 			{
 				cube.currentHealth = 0;
-				grid.__n587c1b0c2871fdebac3779b9(cube);
+				grid.DeselectObject(cube);
 				cube.GetGroup().ipf();
 				cube.GetGroup().ior = true;
 			} else

@@ -63,12 +63,6 @@ interface IVoxelGrid
     void RemoveVoxelChangedListener(Action<Byte3, uint> listener);
 
     /// <summary>
-    /// A destroyed cube keeps its cell but is no longer highlighted.
-    /// </summary>
-    void RemoveCube(CubeEntity cube) => DeselectObject(cube);
-    void __n587c1b0c2871fdebac3779b9(CubeEntity cube) => DeselectObject(cube);
-
-    /// <summary>
     /// The object of the cube with this instance id, or null.
     /// </summary>
     GameObject GetCubeObject(int instanceId)
@@ -82,7 +76,4 @@ interface IVoxelGrid
         }
         return null;
     }
-
-    GameObject GetInstanceById(int instanceId) => GetCubeObject(instanceId);
-    int CheckEngageState() => GetVoxelCount();
 }

@@ -316,7 +316,7 @@ internal sealed class ShotResolver {
 			CubeEntity cube = killed[i];
 			cube.damageCounter = 0;
 			cube.pendingDamage = 0;
-			grid.RemoveCube(cube);
+			grid.DeselectObject(cube);
 			// Cells whose game object is reused stay active. Any other cell is hidden.
 			if (!cube.GetCubeData().isGoReused) {
 				GridCellView cell = grid.GetCellView(cube.gridPosition);

@@ -241,7 +241,7 @@ internal sealed class StartupFlow
     /// </summary>
     public bool CheckStartup()
     {
-        if (this.PlayerData.CheckEngageState() == 0)
+        if (this.PlayerData.GetVoxelCount() == 0)
         {
             this.AlertSomeImported();
             return false;
@@ -280,7 +280,7 @@ internal sealed class StartupFlow
     /// </summary>
     public StartupFlow.StartupState GetStartupState()
     {
-        if (this.PlayerData.CheckEngageState() == 0)
+        if (this.PlayerData.GetVoxelCount() == 0)
         {
             return StartupFlow.StartupState.AlertNeedMoreRacer;
         }

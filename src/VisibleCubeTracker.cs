@@ -194,7 +194,7 @@ internal sealed class VisibleCubeTracker : IInitialize
         HashSet<CubeEntity> allCubes = this.SceneCubes.GetSelectedObjects();
         foreach (CubeEntity current in allCubes)
         {
-            GameObject gameObject = this.SceneCubes.GetInstanceById(current.instanceId);
+            GameObject gameObject = this.SceneCubes.GetCubeObject(current.instanceId);
             // Cubes with no instance are left out, so their hidden state does not change.
             if (gameObject != null)
             {
