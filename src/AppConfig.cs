@@ -28,15 +28,4 @@ internal interface AppConfig
     /// Map is keyed by uint id, not CubeTypeID.
     /// </summary>
     Dictionary<uint, uint> GetChangedCounts();
-
-    // Callers reach the same operations under these names.
-    void __n11f38351fd1238795cf10bb6(Action onComplete) { Reload(onComplete); }
-    void NotifyCubeAdded(CubeTypeID cubeType) { ReserveOne(cubeType); }
-    void NotifyCubeRemoved(CubeTypeID cubeType) { Release(cubeType); }
-    Dictionary<uint, uint> GetCubeCounts() { return GetChangedCounts(); }
-    /// <summary>
-    /// The forge's answer gives the new total of each type forged, which the request has already
-    /// put in the shared counts; the total is set, so it is not added twice.
-    /// </summary>
-    void AddCubes(CubeTypeID cubeType, uint total) { SetCubeCount(cubeType, total); }
 }

@@ -465,7 +465,7 @@ internal sealed class CrateScreenPresenter : IHudState, INodeCommandSource, IPla
         this.LoadingIndicator.Show(StringLookup.Lookup(1458711012), false);
         // The result goes back to the graph through FrameRunner and does not wait for the flush
         // answer. The graph can move on before the server confirms.
-        this.FrameRunner.__n11f38351fd1238795cf10bb6(new Action(delegate()
+        this.FrameRunner.Reload(new Action(delegate()
         {
             dataType.AssignResults(new FlushLastCrateAndInventoryRequestReturn());
             dataType.Execute();

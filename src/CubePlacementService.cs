@@ -147,7 +147,7 @@ sealed class CubePlacementService : CubeEventsSource
 	{
 		CubeTypeID cubeType = RemoveBlueprintElementMapping(cube);
 		onFloatingCubeRemoved(cube);
-		CubeRegistry.NotifyCubeRemoved(cubeType);
+		CubeRegistry.Release(cubeType);
 	}
 
 	public void DespawnAllCubes()
@@ -219,7 +219,7 @@ sealed class CubePlacementService : CubeEventsSource
 
 		cubeInstance.MaxHealth = cubeInstance.currentHealth = CubeTypeDatabase.GetCubeHealth(cubeid.ID);
 		CubeWorld.RegisterVoxelObject((Byte3)structPos, cubeInstance, newCube);
-		CubeRegistry.NotifyCubeAdded(cubeid);
+		CubeRegistry.ReserveOne(cubeid);
 
 		cubeInstance.ColorScheme = colorScheme;
 		cubeInstance.PaletteIndex = paletteIndex;
@@ -300,7 +300,7 @@ sealed class CubePlacementService : CubeEventsSource
 
 		CubeWorld.RegisterVoxelObject(structPos, newCubeInstance, newCube);
 
-		CubeRegistry.NotifyCubeAdded(cubeTypeId);
+		CubeRegistry.ReserveOne(cubeTypeId);
 		
 		newCubeInstance.ColorScheme = PlacementSettings.GetCube();
 		newCubeInstance.PaletteIndex = PlacementSettings.GetLevel();

@@ -156,7 +156,7 @@ internal sealed class PurchaseRobotCommand : Svelto.Command.IInjectableCommand<u
         }
         this.Rules.RemoveTimestampCompletedListener(null);
         bool transitionDone = false;
-        this.Screens.__n11f38351fd1238795cf10bb6(delegate
+        this.Screens.Reload(delegate
         {
             transitionDone = true;
         });

@@ -229,7 +229,7 @@ internal sealed class RobotPurchaseCommand : IInjectableCommand<CommunityItemSta
 		}
 		this.SessionService.RemoveTimestampCompletedListener(null);
 		bool completed = false;
-		this.SceneTransitions.__n11f38351fd1238795cf10bb6(delegate
+		this.SceneTransitions.Reload(delegate
 		{
 			completed = true;
 		});

@@ -238,7 +238,7 @@ internal sealed class RobotShopPresenter : IInitialize, ComponentBase3, IWaitFor
         paginationData.SetMinLevel(1u);
         paginationData.SetMaxLevel(150u);
 
-        Dictionary<uint, uint> cubeCounts = CubeCounts.GetCubeCounts();
+        Dictionary<uint, uint> cubeCounts = CubeCounts.GetChangedCounts();
         FasterList<string> movementKeys = new FasterList<string>();
         FasterList<string> weaponKeys = new FasterList<string>();
 

@@ -786,7 +786,7 @@ internal sealed class CubeInventory : Svelto.IoC.IInitialize
 
 	void ValidatePurchaseList(System.Action onSuccess)
 	{
-		this.CubeStorage.__n11f38351fd1238795cf10bb6(onSuccess);
+		this.CubeStorage.Reload(onSuccess);
 	}
 
 	/// <summary>

@@ -243,8 +243,10 @@ internal sealed class CubeForgeBasket {
     }
     private void ApplyResult(PlayerSlotMapping result) {
         Sync.RemoveTimestampCompletedListener(null);
+        // The answer gives each type's new total, which the request has already put in the shared
+        // counts; the total is set, so it is not added twice.
         foreach (System.Collections.Generic.KeyValuePair<uint, uint> entry in result.slots) {
-            Items.AddCubes(new CubeTypeID(entry.Key), entry.Value);
+            Items.SetCubeCount(new CubeTypeID(entry.Key), entry.Value);
         }
     }
     private void OnForgeFailed(Svelto.ServiceLayer.ServiceBehaviour behaviour) {
