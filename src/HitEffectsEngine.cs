@@ -90,7 +90,7 @@ internal sealed class HitEffectsEngine : Svelto.ECS.Internal.INodesEngine, Svelt
 
     private void OnRemoteHit(ref SpawnDescriptor hit)
     {
-        ItemDescriptor itemDescriptor = hit.itemDescriptor;
+        ItemDescriptor itemDescriptor = hit.descriptor;
         // Hits from weapons never added here are ignored, since every handler looks the weapon up
         // by item descriptor.
         if (!_weaponsByItem.ContainsKey(itemDescriptor))
@@ -98,7 +98,7 @@ internal sealed class HitEffectsEngine : Svelto.ECS.Internal.INodesEngine, Svelt
             return;
         }
 
-        switch (hit.targetType)
+        switch (hit.TeamType)
         {
             case TargetType.TeamBase:
                 // Team base and equalizer hits also play the environment effect, even when the
@@ -192,65 +192,65 @@ internal sealed class HitEffectsEngine : Svelto.ECS.Internal.INodesEngine, Svelt
 
     private void OnHitEnemy(HitEvents sender, SpawnDescriptor hit)
     {
-        ModuleNode node = _weaponsByItem[hit.itemDescriptor];
+        ModuleNode node = _weaponsByItem[hit.descriptor];
         bool isEnemy = hit.isEnemy;
         GameObject prefab = isEnemy ? node.Collider.prefab_E : node.Collider.GetPrefab();
-        PlaceEffect(UseEnemyHitEffect(prefab), hit.hitPoint, hit.normal);
+        PlaceEffect(UseEnemyHitEffect(prefab), hit.Position, hit.Velocity);
 
         // Default audio wins; otherwise an enemy hit on the local player uses the hit-me event.
         if (hit.useDefaultAudio)
         {
-            PlayAudio(node.Collider.GetEventName(), hit.hitPoint);
+            PlayAudio(node.Collider.GetEventName(), hit.Position);
         }
         else if (isEnemy && hit.hitLocalPlayer)
         {
-            PlayAudio(node.Collider.audioEventHitMe, hit.hitPoint);
+            PlayAudio(node.Collider.audioEventHitMe, hit.Position);
         }
         else
         {
-            PlayAudio(node.Collider.audioEventEnemyHitOther, hit.hitPoint);
+            PlayAudio(node.Collider.audioEventEnemyHitOther, hit.Position);
         }
     }
 
     private void OnHitSelf(HitEvents sender, SpawnDescriptor hit)
     {
-        ModuleNode node = _weaponsByItem[hit.itemDescriptor];
+        ModuleNode node = _weaponsByItem[hit.descriptor];
         GameObject prefab = node.Health.GetTargetObject();
-        PlaceEffect(UseSelfHitEffect(prefab), hit.hitPoint, hit.normal);
-        PlayAudio(node.Health.GetTargetLabel(), hit.hitPoint);
+        PlaceEffect(UseSelfHitEffect(prefab), hit.Position, hit.Velocity);
+        PlayAudio(node.Health.GetTargetLabel(), hit.Position);
     }
 
     private void OnHitEnvironment(HitEvents sender, SpawnDescriptor hit)
     {
-        ModuleNode node = _weaponsByItem[hit.itemDescriptor];
+        ModuleNode node = _weaponsByItem[hit.descriptor];
         GameObject prefab = node.Owner.GetPrefab();
-        PlaceEffect(UseEnvironmentHitEffect(prefab), hit.hitPoint, hit.normal);
-        PlayAudio(node.Owner.GetEventName(), hit.hitPoint);
+        PlaceEffect(UseEnvironmentHitEffect(prefab), hit.Position, hit.Velocity);
+        PlayAudio(node.Owner.GetEventName(), hit.Position);
     }
 
     private void OnHitProtonium(HitEvents sender, SpawnDescriptor hit)
     {
-        ModuleNode node = _weaponsByItem[hit.itemDescriptor];
+        ModuleNode node = _weaponsByItem[hit.descriptor];
         GameObject prefab = hit.isEnemy ? node.Inventory.GetEnemyPrefab() : node.Inventory.GetPrefab();
-        PlaceEffect(UseProtoniumHitEffect(prefab), hit.hitPoint, hit.normal);
+        PlaceEffect(UseProtoniumHitEffect(prefab), hit.Position, hit.Velocity);
         // Protonium hits reuse the environment audio event.
-        PlayAudio(node.Owner.GetEventName(), hit.hitPoint);
+        PlayAudio(node.Owner.GetEventName(), hit.Position);
     }
 
     private void OnHitFusionShield(HitEvents sender, SpawnDescriptor hit)
     {
-        ModuleNode node = _weaponsByItem[hit.itemDescriptor];
+        ModuleNode node = _weaponsByItem[hit.descriptor];
         GameObject prefab = hit.isEnemy ? node.Timer.GetEnemyPrefab() : node.Timer.GetPrefab();
-        PlaceEffect(UseFusionShieldHitEffect(prefab), hit.hitPoint, hit.normal);
-        PlayAudio(node.Timer.GetAudioEvent(), hit.hitPoint);
+        PlaceEffect(UseFusionShieldHitEffect(prefab), hit.Position, hit.Velocity);
+        PlayAudio(node.Timer.GetAudioEvent(), hit.Position);
     }
 
     private void OnHitEqualizer(HitEvents sender, SpawnDescriptor hit)
     {
-        ModuleNode node = _weaponsByItem[hit.itemDescriptor];
+        ModuleNode node = _weaponsByItem[hit.descriptor];
         GameObject prefab = hit.isEnemy ? node.Stats.GetSecondaryObject() : node.Stats.GetPrimaryObject();
         // Equalizer hits have no sound.
-        PlaceEffect(UseEqualizerHitEffect(prefab), hit.hitPoint, hit.normal);
+        PlaceEffect(UseEqualizerHitEffect(prefab), hit.Position, hit.Velocity);
     }
 
     private void PlaceEffect(GameObject effect, Vector3 position, Vector3 direction)

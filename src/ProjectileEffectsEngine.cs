@@ -119,12 +119,12 @@ internal sealed class ProjectileEffectsEngine : INodesEngine, IWaitForFrameworkD
 
     private void OnRemoteHit(ref SpawnDescriptor hit)
     {
-        ItemDescriptor itemDescriptor = hit.itemDescriptor;
+        ItemDescriptor itemDescriptor = hit.descriptor;
         // Hits from weapons this engine has never seen are dropped, since each handler indexes the
         // dictionary.
         if (_weaponsByItem.ContainsKey(itemDescriptor))
         {
-            switch (hit.targetType)
+            switch (hit.TeamType)
             {
                 case TargetType.Player:
                     if (hit.hitOwnTeam)
@@ -197,84 +197,84 @@ internal sealed class ProjectileEffectsEngine : INodesEngine, IWaitForFrameworkD
 
     private void OnHitEnemy(HitEvents sender, SpawnDescriptor hit)
     {
-        VehicleNode4 vehicleNode = _weaponsByItem[hit.itemDescriptor];
+        VehicleNode4 vehicleNode = _weaponsByItem[hit.descriptor];
         bool isEnemy = hit.isEnemy;
         GameObject prefab = ((!isEnemy) ? vehicleNode.playerHit.GetPrefab() : vehicleNode.playerHit.prefab_E);
         GameObject effect = UseEnemyHitEffect(prefab);
-        PlaceEffect(effect, hit.hitPoint, hit.hitRotation);
+        PlaceEffect(effect, hit.Position, hit.Rotation);
         if (hit.playAudio)
         {
             if (hit.useDefaultAudio)
             {
                 // Default audio wins over the hit-me and hit-other sounds when both could apply.
-                PlayHitAudio(vehicleNode.playerHit.GetEventName(), hit.hitPoint);
+                PlayHitAudio(vehicleNode.playerHit.GetEventName(), hit.Position);
             }
             else if (isEnemy && hit.hitLocalPlayer)
             {
-                PlayHitAudio(vehicleNode.playerHit.audioEventHitMe, hit.hitPoint);
+                PlayHitAudio(vehicleNode.playerHit.audioEventHitMe, hit.Position);
             }
             else
             {
-                PlayHitAudio(vehicleNode.playerHit.audioEventEnemyHitOther, hit.hitPoint);
+                PlayHitAudio(vehicleNode.playerHit.audioEventEnemyHitOther, hit.Position);
             }
         }
     }
 
     private void OnHitSelf(HitEvents sender, SpawnDescriptor hit)
     {
-        VehicleNode4 vehicleNode = _weaponsByItem[hit.itemDescriptor];
+        VehicleNode4 vehicleNode = _weaponsByItem[hit.descriptor];
         GameObject prefab = vehicleNode.selfHit.GetTargetObject();
         GameObject effect = UseSelfHitEffect(prefab);
-        PlaceEffect(effect, hit.hitPoint, hit.hitRotation);
+        PlaceEffect(effect, hit.Position, hit.Rotation);
         if (hit.playAudio)
         {
             string text = vehicleNode.selfHit.GetTargetLabel();
-            PlayHitAudio(text, hit.hitPoint);
+            PlayHitAudio(text, hit.Position);
         }
     }
 
     private void OnHitEnvironment(HitEvents sender, SpawnDescriptor hit)
     {
-        VehicleNode4 vehicleNode = _weaponsByItem[hit.itemDescriptor];
+        VehicleNode4 vehicleNode = _weaponsByItem[hit.descriptor];
         GameObject prefab = vehicleNode.environmentHit.GetPrefab();
         GameObject effect = UseEnvironmentHitEffect(prefab);
-        PlaceEffect(effect, hit.hitPoint, hit.hitRotation);
+        PlaceEffect(effect, hit.Position, hit.Rotation);
         if (hit.playAudio)
         {
             string text = vehicleNode.environmentHit.GetEventName();
-            PlayHitAudio(text, hit.hitPoint);
+            PlayHitAudio(text, hit.Position);
         }
     }
 
     private void OnHitProtonium(HitEvents sender, SpawnDescriptor hit)
     {
-        VehicleNode4 vehicleNode = _weaponsByItem[hit.itemDescriptor];
+        VehicleNode4 vehicleNode = _weaponsByItem[hit.descriptor];
         bool isEnemy = hit.isEnemy;
         GameObject prefab = ((!isEnemy) ? vehicleNode.protoniumHit.GetPrefab() : vehicleNode.protoniumHit.GetEnemyPrefab());
         GameObject effect = UseProtoniumHitEffect(prefab);
-        PlaceEffect(effect, hit.hitPoint, hit.hitRotation);
+        PlaceEffect(effect, hit.Position, hit.Rotation);
     }
 
     private void OnHitEqualizer(HitEvents sender, SpawnDescriptor hit)
     {
-        VehicleNode4 vehicleNode = _weaponsByItem[hit.itemDescriptor];
+        VehicleNode4 vehicleNode = _weaponsByItem[hit.descriptor];
         bool isEnemy = hit.isEnemy;
         GameObject prefab = ((!isEnemy) ? vehicleNode.equalizerHit.GetPrimaryObject() : vehicleNode.equalizerHit.GetSecondaryObject());
         GameObject effect = UseEqualizerHitEffect(prefab);
-        PlaceEffect(effect, hit.hitPoint, hit.hitRotation);
+        PlaceEffect(effect, hit.Position, hit.Rotation);
     }
 
     private void OnHitFusionShield(HitEvents sender, SpawnDescriptor hit)
     {
-        VehicleNode4 vehicleNode = _weaponsByItem[hit.itemDescriptor];
+        VehicleNode4 vehicleNode = _weaponsByItem[hit.descriptor];
         bool isEnemy = hit.isEnemy;
         GameObject prefab = ((!isEnemy) ? vehicleNode.fusionShieldHit.GetPrefab() : vehicleNode.fusionShieldHit.GetEnemyPrefab());
         GameObject effect = UseShieldHitEffect(prefab);
-        PlaceEffect(effect, hit.hitPoint, hit.hitRotation);
+        PlaceEffect(effect, hit.Position, hit.Rotation);
         if (hit.playAudio)
         {
             string text = vehicleNode.fusionShieldHit.GetAudioEvent();
-            PlayHitAudio(text, hit.hitPoint);
+            PlayHitAudio(text, hit.Position);
         }
     }
 

@@ -90,13 +90,6 @@ internal struct SpawnDescriptor
     }
 
     // The names that the hit handlers read these fields under.
-    public Vector3 hitPoint { get { return Position; } }
-    public Vector3 impactPoint { get { return Position; } }
-    public Vector3 pointOfContactLocation { get { return Position; } }
-    public Quaternion hitRotation { get { return Rotation; } }
-    public Quaternion pointOfContactQuaternion { get { return Rotation; } }
-    public Vector3 normal { get { return Velocity; } }
-    public Vector3 impactNormal { get { return Velocity; } }
     public bool hitLocalPlayer { get { return SelfCollision; } }
     public bool isMyTarget { get { return SelfCollision; } }
     public bool hitCube { get { return SelfCollision; } }
@@ -104,13 +97,9 @@ internal struct SpawnDescriptor
     public bool useDefaultAudio { get { return IsHomingMissile; } }
     public bool isNonPlayer { get { return IsHomingMissile; } }
     public bool expireWeapon { get { return IsHomingMissile; } }
-    public TargetType targetType { get { return TeamType; } }
-    public TargetType HitTargetType { get { return TeamType; } }
-    public ItemDescriptor itemDescriptor { get { return descriptor; } }
     public ItemDescriptor weaponItemDescriptor { get { return descriptor; } }
     public ItemDescriptor targetItemDescriptor { get { return descriptor; } }
     public bool isEnemy { get { return IsLocal; } }
-    public bool isLocal { get { return IsLocal; } }
     public bool isOnMyTeam { get { return IsLocal; } }
     public bool playAudio { get { return IsBlank; } }
     public bool playSound { get { return IsBlank; } }

@@ -131,7 +131,7 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 
         if (_nodes.ContainsKey(itemDescriptor))
         {
-            switch (hitData.targetType)
+            switch (hitData.TeamType)
             {
                 // A player hit marked isHitSelf uses the self effect.
                 case TargetType.Player:
@@ -212,12 +212,12 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
     {
         // Throws KeyNotFoundException when the descriptor is not in _nodes.
         var node = _nodes[hitData.weaponItemDescriptor];
-        bool isLocal = hitData.isLocal;
+        bool isLocal = hitData.IsLocal;
 
         GameObject hitTemplate       = isLocal ? node.enemyHitEffects.prefab_E : node.enemyHitEffects.GetPrefab();
         GameObject secondaryTemplate = isLocal ? node.input.GetSecondObject() : node.input.GetFirstObject();
 
-        ActivateEffects(UseEnemyHitEffect(hitTemplate), UseSecondaryHitEffect(secondaryTemplate), hitData.hitPoint, hitData.hitRotation);
+        ActivateEffects(UseEnemyHitEffect(hitTemplate), UseSecondaryHitEffect(secondaryTemplate), hitData.Position, hitData.Rotation);
 
         // Sound choice: non-player sources get the generic event; a local hit on my target gets
         // the hit-me event; everything else gets the enemy-hit-other event.
@@ -225,15 +225,15 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
         {
             if (hitData.isNonPlayer)
             {
-                PlayAudio(node.enemyHitEffects.GetEventName(), hitData.hitPoint);
+                PlayAudio(node.enemyHitEffects.GetEventName(), hitData.Position);
             }
             else if (isLocal && hitData.isMyTarget)
             {
-                PlayAudio(node.enemyHitEffects.audioEventHitMe, hitData.hitPoint);
+                PlayAudio(node.enemyHitEffects.audioEventHitMe, hitData.Position);
             }
             else
             {
-                PlayAudio(node.enemyHitEffects.audioEventEnemyHitOther, hitData.hitPoint);
+                PlayAudio(node.enemyHitEffects.audioEventEnemyHitOther, hitData.Position);
             }
         }
     }
@@ -246,29 +246,29 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
         GameObject hitTemplate       = node.selfHitEffects.GetTargetObject();
         GameObject secondaryTemplate = node.input.GetFirstObject();
 
-        ActivateEffects(UseSelfHitEffect(hitTemplate), UseSecondaryHitEffect(secondaryTemplate), hitData.hitPoint, hitData.hitRotation);
+        ActivateEffects(UseSelfHitEffect(hitTemplate), UseSecondaryHitEffect(secondaryTemplate), hitData.Position, hitData.Rotation);
 
         if (hitData.playSound)
         {
             string audioEvent = node.selfHitEffects.GetTargetLabel();
-            PlayAudio(audioEvent, hitData.hitPoint);
+            PlayAudio(audioEvent, hitData.Position);
         }
     }
 
     void OnHitEnvironment(HitEvents events, SpawnDescriptor hitData)
     {
         var node = _nodes[hitData.weaponItemDescriptor];
-        bool isLocal = hitData.isLocal;
+        bool isLocal = hitData.IsLocal;
 
         GameObject hitTemplate       = node.environmentHitEffects.GetPrefab();
         GameObject secondaryTemplate = isLocal ? node.input.GetSecondObject() : node.input.GetFirstObject();
 
-        ActivateEffects(UseEnvironmentHitEffect(hitTemplate), UseSecondaryHitEffect(secondaryTemplate), hitData.hitPoint, hitData.hitRotation);
+        ActivateEffects(UseEnvironmentHitEffect(hitTemplate), UseSecondaryHitEffect(secondaryTemplate), hitData.Position, hitData.Rotation);
 
         if (hitData.playSound)
         {
             string audioEvent = node.environmentHitEffects.GetEventName();
-            PlayAudio(audioEvent, hitData.hitPoint);
+            PlayAudio(audioEvent, hitData.Position);
         }
     }
 
@@ -278,39 +278,39 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
     void OnHitProtonium(HitEvents events, SpawnDescriptor hitData)
     {
         var node = _nodes[hitData.weaponItemDescriptor];
-        bool isLocal = hitData.isLocal;
+        bool isLocal = hitData.IsLocal;
 
         GameObject hitTemplate       = isLocal ? node.protoniumHitEffects.GetLocalPrefab() : node.protoniumHitEffects.GetPrefab();
         GameObject secondaryTemplate = isLocal ? node.input.GetSecondObject() : node.input.GetFirstObject();
 
-        ActivateEffects(UseProtoniumHitEffect(hitTemplate), UseSecondaryHitEffect(secondaryTemplate), hitData.hitPoint, hitData.hitRotation);
+        ActivateEffects(UseProtoniumHitEffect(hitTemplate), UseSecondaryHitEffect(secondaryTemplate), hitData.Position, hitData.Rotation);
     }
 
     void OnHitEqualizer(HitEvents events, SpawnDescriptor hitData)
     {
         var node = _nodes[hitData.weaponItemDescriptor];
-        bool isLocal = hitData.isLocal;
+        bool isLocal = hitData.IsLocal;
 
         GameObject hitTemplate       = isLocal ? node.equalizerHitEffects.GetSecondaryObject() : node.equalizerHitEffects.GetPrimaryObject();
         GameObject secondaryTemplate = isLocal ? node.input.GetSecondObject() : node.input.GetFirstObject();
 
-        ActivateEffects(UseEqualizerHitEffect(hitTemplate), UseSecondaryHitEffect(secondaryTemplate), hitData.hitPoint, hitData.hitRotation);
+        ActivateEffects(UseEqualizerHitEffect(hitTemplate), UseSecondaryHitEffect(secondaryTemplate), hitData.Position, hitData.Rotation);
     }
 
     void OnHitFusionShield(HitEvents events, SpawnDescriptor hitData)
     {
         var node = _nodes[hitData.weaponItemDescriptor];
-        bool isLocal = hitData.isLocal;
+        bool isLocal = hitData.IsLocal;
 
         GameObject hitTemplate       = isLocal ? node.rendering.GetLocalPrefab() : node.rendering.GetPrefab();
         GameObject secondaryTemplate = isLocal ? node.input.GetSecondObject() : node.input.GetFirstObject();
 
-        ActivateEffects(UseFusionShieldHitEffect(hitTemplate), UseSecondaryHitEffect(secondaryTemplate), hitData.hitPoint, hitData.hitRotation);
+        ActivateEffects(UseFusionShieldHitEffect(hitTemplate), UseSecondaryHitEffect(secondaryTemplate), hitData.Position, hitData.Rotation);
 
         if (hitData.playSound)
         {
             string audioEvent = node.rendering.GetAudioEvent();
-            PlayAudio(audioEvent, hitData.hitPoint);
+            PlayAudio(audioEvent, hitData.Position);
         }
     }
 

@@ -121,13 +121,13 @@ sealed class WeaponFiredEngine : INodesEngine, IWaitForFrameworkDestruction
 
     void OnHit(ref SpawnDescriptor hit)
     {
-        ItemDescriptor itemDescriptor = hit.itemDescriptor;
+        ItemDescriptor itemDescriptor = hit.descriptor;
 
         // Hits whose item descriptor is unknown are ignored, because the Show methods index this
         // map directly.
         if (_cachedMachinesByItemId.ContainsKey(itemDescriptor))
         {
-            switch (hit.targetType)
+            switch (hit.TeamType)
             {
                 case TargetType.Player:
                     ShowEnemyHit(null, hit);
@@ -184,8 +184,8 @@ sealed class WeaponFiredEngine : INodesEngine, IWaitForFrameworkDestruction
 
     void ShowEnemyHit(HitEvents sender, SpawnDescriptor hit)
     {
-        var machine = _cachedMachinesByItemId[hit.itemDescriptor];
-        var isLocal = hit.isLocal;
+        var machine = _cachedMachinesByItemId[hit.descriptor];
+        var isLocal = hit.IsLocal;
 
         GameObject prefab;
         if (isLocal)
@@ -193,16 +193,16 @@ sealed class WeaponFiredEngine : INodesEngine, IWaitForFrameworkDestruction
         else
             prefab = machine.audio.GetPrefab();
 
-        SetParticlesAt(UseBulletParticles(prefab), hit.impactPoint, hit.impactNormal);
+        SetParticlesAt(UseBulletParticles(prefab), hit.Position, hit.Velocity);
 
         // Sound priority: the alternate hit event first, then the hit-me sound for local cube
         // hits, then the generic enemy sound.
         if (machine.input.IsLocalPlayer())
-            PlayAudio(machine.audio.GetEventName(), hit.impactPoint);
+            PlayAudio(machine.audio.GetEventName(), hit.Position);
         else if (isLocal && hit.hitCube)
-            PlayAudio(machine.audio.audioEventHitMe, hit.impactPoint);
+            PlayAudio(machine.audio.audioEventHitMe, hit.Position);
         else
-            PlayAudio(machine.audio.audioEventEnemyHitOther, hit.impactPoint);
+            PlayAudio(machine.audio.audioEventEnemyHitOther, hit.Position);
     }
 
     void ShowEnvironmentHit(HitEvents sender, SpawnDescriptor hit)
@@ -219,40 +219,40 @@ sealed class WeaponFiredEngine : INodesEngine, IWaitForFrameworkDestruction
             _locationReseter[hit.sourceID].SetActive(true);
         }
 
-        _locationReseter[hit.sourceID].transform.position = hit.impactPoint;
+        _locationReseter[hit.sourceID].transform.position = hit.Position;
         // Parenting to the machine's transform makes the effect follow that machine after the
         // impact.
         _locationReseter[hit.sourceID].transform.parent = machine.network.Transform;
 
-        PlayAudio(machine.render.GetEventName(), hit.impactPoint);
+        PlayAudio(machine.render.GetEventName(), hit.Position);
     }
 
     void ShowTeamBaseHit(HitEvents sender, SpawnDescriptor hit)
     {
-        var machine = _cachedMachinesByItemId[hit.itemDescriptor];
+        var machine = _cachedMachinesByItemId[hit.descriptor];
 
         GameObject prefab;
-        if (hit.isLocal)
+        if (hit.IsLocal)
             prefab = machine.inventory.GetLocalPrefab();
         else
             prefab = machine.inventory.GetRemotePrefab();
 
-        SetParticlesAt(UseTeamBaseHitParticles(prefab), hit.impactPoint, hit.impactNormal);
+        SetParticlesAt(UseTeamBaseHitParticles(prefab), hit.Position, hit.Velocity);
 
-        PlayAudio(machine.render.GetEventName(), hit.impactPoint);
+        PlayAudio(machine.render.GetEventName(), hit.Position);
     }
 
     void ShowEqualizerHit(HitEvents sender, SpawnDescriptor hit)
     {
-        var machine = _cachedMachinesByItemId[hit.itemDescriptor];
+        var machine = _cachedMachinesByItemId[hit.descriptor];
 
         GameObject prefab;
-        if (hit.isLocal)
+        if (hit.IsLocal)
             prefab = machine.stats.GetSecondaryObject();
         else
             prefab = machine.stats.GetPrimaryObject();
 
-        SetParticlesAt(UseEqualizerHitParticles(prefab), hit.impactPoint, hit.impactNormal);
+        SetParticlesAt(UseEqualizerHitParticles(prefab), hit.Position, hit.Velocity);
     }
 
     void ExtendWeapon(MachineEvents machineEvents, int machineId)

@@ -189,7 +189,7 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 		if (!_relevantEntityList.ContainsKey(entityID))
 			return;
 
-		switch (hitEffectData.targetType)
+		switch (hitEffectData.TeamType)
 		{
 			case TargetType.Player:
 				{
@@ -280,11 +280,11 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 		MachineNode3 particleRelevant = _relevantEntityList[data.targetItemDescriptor];
 		bool isOnMyTeam = data.isOnMyTeam;
 		GameObject inst;
-		Vector3 pos = data.pointOfContactLocation;
-		Quaternion rot = data.pointOfContactQuaternion;
+		Vector3 pos = data.Position;
+		Quaternion rot = data.Rotation;
 
 		// Team check decides between the damage effect and the friendly-team effect for this hit.
-		bool isFiringLocalTeam = TransformUtility.IsWithinGroundClearance(data.hitterWorldPosition, data.targetType, particleRelevant.Body.GetEndurance(), SecondaryPool, TertiaryPool);
+		bool isFiringLocalTeam = TransformUtility.IsWithinGroundClearance(data.hitterWorldPosition, data.TeamType, particleRelevant.Body.GetEndurance(), SecondaryPool, TertiaryPool);
 		OwnershipData shipRelevantPrefabs = particleRelevant.Grid;
 
 		if (!isFiringLocalTeam)
@@ -304,19 +304,19 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 		// Expiry sound wins over the others; the hit-me sound needs both my team and visible
 		// combat data.
 		if (data.expireWeapon)
-			PlayParticleAudioPrefab(shipRelevantPrefabs.GetEventName(), data.pointOfContactLocation, data.incomingDamagePercent);
+			PlayParticleAudioPrefab(shipRelevantPrefabs.GetEventName(), data.Position, data.incomingDamagePercent);
 		else if (isOnMyTeam && data.combatDataIsVisible)
-			PlayParticleAudioPrefab(shipRelevantPrefabs.audioEventHitMe, data.pointOfContactLocation, data.incomingDamagePercent);
+			PlayParticleAudioPrefab(shipRelevantPrefabs.audioEventHitMe, data.Position, data.incomingDamagePercent);
 		else
-			PlayParticleAudioPrefab(shipRelevantPrefabs.audioEventEnemyHitOther, data.pointOfContactLocation, data.incomingDamagePercent);
+			PlayParticleAudioPrefab(shipRelevantPrefabs.audioEventEnemyHitOther, data.Position, data.incomingDamagePercent);
 	}
 
 	void OnStartHeatEnemySplash(HitEvents ent, SpawnDescriptor data)
 	{
 		MachineNode3 particleRelevant = _relevantEntityList[data.targetItemDescriptor];
 		bool isOnMyTeam = data.isOnMyTeam;
-		Vector3 pos = data.pointOfContactLocation;
-		Quaternion rot = data.pointOfContactQuaternion;
+		Vector3 pos = data.Position;
+		Quaternion rot = data.Rotation;
 
 		var damagePrefabs = particleRelevant.Renderer;
 
@@ -326,20 +326,20 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 		ShipParticlesAndAudio(psu.gameObject, pos, rot);
 
 		// Splash audio is chosen by target type; any other target type plays no sound.
-		if (data.targetType == TargetType.Environment)
+		if (data.TeamType == TargetType.Environment)
 		{
 			PlayParticleAudioPrefab(damagePrefabs.GetLabel(), pos, data.incomingDamagePercent);
 		}
-		else if (data.targetType == TargetType.Player)
+		else if (data.TeamType == TargetType.Player)
 		{
 			OwnershipData shipRelevantPrefabs = particleRelevant.Grid;
 
 			if (data.expireWeapon)
-				PlayParticleAudioPrefab(shipRelevantPrefabs.GetEventName(), data.pointOfContactLocation, data.incomingDamagePercent);
+				PlayParticleAudioPrefab(shipRelevantPrefabs.GetEventName(), data.Position, data.incomingDamagePercent);
 			else if (isOnMyTeam && data.combatDataIsVisible)
-				PlayParticleAudioPrefab(shipRelevantPrefabs.audioEventHitMe, data.pointOfContactLocation, data.incomingDamagePercent);
+				PlayParticleAudioPrefab(shipRelevantPrefabs.audioEventHitMe, data.Position, data.incomingDamagePercent);
 			else
-				PlayParticleAudioPrefab(shipRelevantPrefabs.audioEventEnemyHitOther, data.pointOfContactLocation, data.incomingDamagePercent);
+				PlayParticleAudioPrefab(shipRelevantPrefabs.audioEventEnemyHitOther, data.Position, data.incomingDamagePercent);
 		}
 	}
 
@@ -352,8 +352,8 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 	void OnStartHitMe(HitEvents a, SpawnDescriptor d)
 	{
 		var particleRelevant                = _relevantEntityList[d.targetItemDescriptor];
-		Vector3 pos                         = d.pointOfContactLocation;
-		Quaternion rot                      = d.pointOfContactQuaternion;
+		Vector3 pos                         = d.Position;
+		Quaternion rot                      = d.Rotation;
 		VisualComponent prefab              = particleRelevant.Collider;
 		var go                              = prefab.GetTargetObject();
 
@@ -368,8 +368,8 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 		GameObject inst;
 		Quaternion rot;
 		bool isOnMyTeam = data.isOnMyTeam;
-		pos = data.pointOfContactLocation;
-		rot = data.pointOfContactQuaternion;
+		pos = data.Position;
+		rot = data.Rotation;
 
 		if (data.targetIsSplash)
 		{
@@ -393,8 +393,8 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 
 		bool isOnMyTeam = data.isOnMyTeam;
 
-		Vector3 pos = data.pointOfContactLocation;
-		Quaternion rot = data.pointOfContactQuaternion;
+		Vector3 pos = data.Position;
+		Quaternion rot = data.Rotation;
 
 		InventoryData3 basePrefabs = particleRelevant.Inventory;
 		GameObject inst = isOnMyTeam ? basePrefabs.GetEnemyPrefab() : basePrefabs.GetPrefab();
@@ -408,21 +408,21 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 		bool isOnMyTeam = data.isOnMyTeam;
 		GameObject inst = isOnMyTeam ? particleRelevant.Visual.GetSecondaryObject() : particleRelevant.Visual.GetPrimaryObject();
 
-		ShipParticlesAndAudio(UseEqualizerHitParticle(inst), data.pointOfContactLocation, data.pointOfContactQuaternion);
+		ShipParticlesAndAudio(UseEqualizerHitParticle(inst), data.Position, data.Rotation);
 	}
 
 	void OnStartHitFusionShield(HitEvents ent, SpawnDescriptor data)
 	{
 		MachineNode3 particleRelevant = _relevantEntityList[data.targetItemDescriptor];
 		bool isOnMyTeam = data.isOnMyTeam;
-		Vector3 pos = data.pointOfContactLocation;
-		Quaternion rot = data.pointOfContactQuaternion;
+		Vector3 pos = data.Position;
+		Quaternion rot = data.Rotation;
 
 		InventoryComponent shieldPrefabs = particleRelevant.Health;
 		GameObject inst = isOnMyTeam ? shieldPrefabs.GetEnemyPrefab() : shieldPrefabs.GetPrefab();
 
 		ShipParticlesAndAudio(UseFusionShieldParticle(inst), pos, rot);
-		PlayParticleAudioPrefab(shieldPrefabs.GetAudioEvent(), data.pointOfContactLocation, data.incomingDamagePercent);
+		PlayParticleAudioPrefab(shieldPrefabs.GetAudioEvent(), data.Position, data.incomingDamagePercent);
 	}
 
 	/// <summary>

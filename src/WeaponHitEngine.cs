@@ -192,7 +192,7 @@ sealed class WeaponHitEngine : SingleNodeEngine<ShipNode2>, IQueryableNodeEngine
     void DispatchHitEvent(ShipNode2 node, ref SpawnDescriptor spawn, bool isLocked)
     {
         HitEvents events = node.Events;
-        switch (spawn.HitTargetType)
+        switch (spawn.TeamType)
         {
             case TargetType.TeamBase:
                 if (!isLocked)
