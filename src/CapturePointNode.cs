@@ -22,6 +22,4 @@ internal sealed class CapturePointNode : NodeWithID
 	public HitEvents Spotter;
 
 	public PathingComponent Pathing;
-
-	public WeaponConfig aaye { get { return Config; } }
 }

@@ -11,8 +11,4 @@ internal sealed class ChaingunNode : NodeWithID
 	public IWeaponSpinStatsComponent spinSettings;
 
 	public WeaponConfig ownerComponent;
-
-	public IWeaponSpinStateComponent jfp { get { return spinStateComponent; } }
-
-	public IWeaponSpinStatsComponent jfq { get { return spinSettings; } }
 }

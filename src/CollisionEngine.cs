@@ -27,14 +27,14 @@ internal sealed class CollisionEngine : INodesEngine, INodeEngine, IEngine
         ShieldNode shield = node as ShieldNode;
         // Subscribing with OnFired means Remove can unsubscribe with an equal delegate. Adding the
         // same ID twice throws.
-        shield.vwz.PositionChanged().subscribers += new Action<FireSource, int>(OnFired);
+        shield.Spawn.PositionChanged().subscribers += new Action<FireSource, int>(OnFired);
         shields.Add(shield.ID, shield);
     }
 
     public void Remove(INode node)
     {
         ShieldNode shield = node as ShieldNode;
-        shield.vwz.PositionChanged().subscribers -= new Action<FireSource, int>(OnFired);
+        shield.Spawn.PositionChanged().subscribers -= new Action<FireSource, int>(OnFired);
         shields.Remove(shield.ID);
     }
 
@@ -49,17 +49,17 @@ internal sealed class CollisionEngine : INodesEngine, INodeEngine, IEngine
         // Fire events for IDs not currently tracked are ignored.
         if (this.shields.TryGetValue(nodeId, out shield))
         {
-            Vector3 vector = WeaponAimUtility.GetTransformPosition(shield.vwk);
+            Vector3 vector = WeaponAimUtility.GetTransformPosition(shield.Lights);
             Vector3 vector2 = source.GetPosition();
             this.CollisionSolver.SpawnProjectile(shield, ref vector, ref vector2);
-            shield.vwy.GetFirstIntDispatcher().Dispatch(ref nodeId);
-            shield.vwy.GetSecondIntDispatcher().Dispatch(ref nodeId);
-            shield.vwy.GetThirdIntDispatcher().Dispatch(ref nodeId);
-            shield.vwy.GetFourthIntDispatcher().Dispatch(ref nodeId);
-            if (shield.vwp.IsLocalPlayer())
+            shield.Owner.GetFirstIntDispatcher().Dispatch(ref nodeId);
+            shield.Owner.GetSecondIntDispatcher().Dispatch(ref nodeId);
+            shield.Owner.GetThirdIntDispatcher().Dispatch(ref nodeId);
+            shield.Owner.GetFourthIntDispatcher().Dispatch(ref nodeId);
+            if (shield.AiControl.IsLocalPlayer())
             {
-                float num = shield.vwv.GetValue();
-                if (shield.vwo.GetItemCategory() == ItemCategory.Chaingun)
+                float num = shield.Hud.GetValue();
+                if (shield.Input.GetItemCategory() == ItemCategory.Chaingun)
                 {
                     // Chainguns report zero energy per shot.
                     num = 0f;

@@ -804,7 +804,4 @@ internal sealed class NetworkConnectionInfo
 		Port = port;
 		Config = config;
 	}
-
-	public int aluk { get { return Port; } }
-	public NetworkConfig alul { get { return Config; } }
 }

@@ -42,9 +42,6 @@ internal sealed class CubeCache
 		}
 	}
 
-	public void ajcz(CubeEntity cube) { ajcw(cube); }
-	public void ajcz(FasterList<CubeEntity> cubes) { ajcw(cubes); }
-
 	public void ajct()
 	{
 		dirty.UnionWith(cached);

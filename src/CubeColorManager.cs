@@ -203,7 +203,7 @@ internal sealed class CubeColorManager : Svelto.IoC.IInitialize, Svelto.Context.
             UnityEngine.GameObject gameObject = oa2.GetVoxelObject(cube.gridPosition);
             gameObject.GetComponent<Mothership.CubeColorUpdater>().SetColor(color);
         } else {
-            djh2.ajcz(cube);
+            djh2.ajcw(cube);
         }
     }
 
@@ -220,7 +220,7 @@ internal sealed class CubeColorManager : Svelto.IoC.IInitialize, Svelto.Context.
             }
         }
         if (pendingColorCubes.Count > 0) {
-            djh2.ajcz(pendingColorCubes);
+            djh2.ajcw(pendingColorCubes);
         }
     }
 }

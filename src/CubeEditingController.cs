@@ -56,7 +56,7 @@ internal sealed class CubeEditingController : IInitialize, ComponentBase3, IChar
 
                     Fabric.EventManager.Instance.PostEvent(AudioFabricEvent.Name(AudioFabricGameEvents.SubMenuSwap));
 
-                    History.aaft(delegate
+                    History.Schedule(delegate
                     {
                         HashSet<CubeEntity> cubes = CubeRegistry.GetSelectedObjects();
 

@@ -122,7 +122,7 @@ internal sealed class CubeRotateCommand : IInjectableCommand<string>, ICommand
         action = new Action(swapContext.ClearAtReverseOffset);
         // Registered before the forward shift runs, so the reverse step is already queued by the
         // time the selection is moved.
-        this.CubeRotationNotifier.aaft(action);
+        this.CubeRotationNotifier.Schedule(action);
         action = new Action(swapContext.ClearAtCubePosition);
         action.Invoke();
         return;

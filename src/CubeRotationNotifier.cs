@@ -16,8 +16,6 @@ internal sealed class CubeRotationNotifier : ComponentBase3
 		undoActions.Add(undo);
 	}
 
-	public void aaft(Action undo) { Schedule(undo); }
-
 	public void HandleEditingInput(AxisValueBuffer input)
 	{
 		if (input[EditingInputAxis.UNDO_LAST_ACTION] == 1f && undoActions.Count > 0)

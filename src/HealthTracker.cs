@@ -133,7 +133,7 @@ sealed class HealthTracker : IInitialize, IWaitForFrameworkDestruction
   void OnBuffedPlayerDestroyableTeamHealthBarSet(WeaponTargetData targetData)
   {
     // Resets the target to its initial health, discarding any max health raised by buffs.
-    var targetsWithMaxHealth = _targetTeamsWithMaxHealth[targetData.aimn][targetData.slot];
+    var targetsWithMaxHealth = _targetTeamsWithMaxHealth[targetData.targetType][targetData.slot];
 
     targetsWithMaxHealth.CurrentHealth = targetsWithMaxHealth.InitialHealth;
     targetsWithMaxHealth.MaxHealth = targetsWithMaxHealth.InitialHealth;
@@ -171,31 +171,31 @@ sealed class HealthTracker : IInitialize, IWaitForFrameworkDestruction
   {
     // Players are registered by OnPlayerRefreshed instead; this handler only builds records for
     // bases and crystals.
-    if (targetData.aimn == TargetType.Player)
+    if (targetData.targetType == TargetType.Player)
       return;
 
-    if (_targetTeamsWithMaxHealth.ContainsKey(targetData.aimn) == false)
-      _targetTeamsWithMaxHealth.Add(targetData.aimn, new Dictionary<int, HealthRecord>());
+    if (_targetTeamsWithMaxHealth.ContainsKey(targetData.targetType) == false)
+      _targetTeamsWithMaxHealth.Add(targetData.targetType, new Dictionary<int, HealthRecord>());
 
     var targetTeamsWithMaxHealth = new HealthRecord();
 
-    if (targetData.aimn == TargetType.TeamBase)
+    if (targetData.targetType == TargetType.TeamBase)
     {
       // A team base starts empty and fills up; its max is (cube count - 1) times the per-cube
       // value, so a single-cube base has max 0 and its fractions divide by zero. Other non-player
       // types keep an all-zero record.
-      var maxHealth = (targetData.aimm.Slots.Count - 1) * targetData.aimp.Row;
+      var maxHealth = (targetData.weaponData.Slots.Count - 1) * targetData.gridCell.Row;
 
       targetTeamsWithMaxHealth.CurrentHealth = 0;
       targetTeamsWithMaxHealth.MaxHealth = maxHealth;
       targetTeamsWithMaxHealth.InitialHealth = 0;
     }
-    else if (targetData.aimn == TargetType.EqualizerCrystal)
+    else if (targetData.targetType == TargetType.EqualizerCrystal)
     {
-      targetTeamsWithMaxHealth.CurrentHealth = targetTeamsWithMaxHealth.MaxHealth = targetTeamsWithMaxHealth.InitialHealth = targetData.aimp.Column;
+      targetTeamsWithMaxHealth.CurrentHealth = targetTeamsWithMaxHealth.MaxHealth = targetTeamsWithMaxHealth.InitialHealth = targetData.gridCell.Column;
     }
 
-    _targetTeamsWithMaxHealth[targetData.aimn][targetData.slot] = targetTeamsWithMaxHealth;
+    _targetTeamsWithMaxHealth[targetData.targetType][targetData.slot] = targetTeamsWithMaxHealth;
 
     _onTeamHealthBarSet2(targetData, targetTeamsWithMaxHealth.InitialHealth);
   }

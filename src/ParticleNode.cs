@@ -6,7 +6,4 @@ internal sealed class ParticleNode : EngineNode
     public dhy PrimaryComponent;
 
     public bki SecondaryComponent;
-
-    public dhy ajzk { get { return PrimaryComponent; } }
-    public bki ajzl { get { return SecondaryComponent; } }
 }

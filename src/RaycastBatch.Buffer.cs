@@ -32,8 +32,6 @@ internal static partial class RaycastBatch
         return count;
     }
 
-    public static int ryn(RaycastBuffer buffer, TargetTrackingData[] results) { return Run(buffer, results); }
-
     /// <summary>
     /// One ray against one target's grid: it starts at the hit point, a little inside the body,
     /// and runs on for what is left of the range after the distance from the origin.

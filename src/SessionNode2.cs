@@ -12,9 +12,4 @@ sealed class SessionNode2 : NodeWithID
     public RobotDetails robotDetails;
     public IFloatAccessor transform;
     public IFloatControl physics;
-
-    public SessionDataComponent agnr { get { return sessionData; } }
-    public SessionStateComponent agns { get { return sessionState; } }
-    public FadeableView agnt { get { return fadeableView; } }
-    public RobotDetails agnv { get { return robotDetails; } }
 }

@@ -64,13 +64,13 @@ internal sealed class ShieldEngine2 : Svelto.ECS.IQueryableNodeEngine, ITickable
 			SessionNode2 current = enumerator.Current;
 			// The flag is cleared right after it is read, so each activation starts its timer only
 			// once.
-			if (current.agns.__na1fdb215038d8e9b8adb4a10())
+			if (current.sessionState.__na1fdb215038d8e9b8adb4a10())
 			{
-				current.agns.__n84f1a78848f6371fd69bdd54(false);
+				current.sessionState.__n84f1a78848f6371fd69bdd54(false);
 				current.input.SetValue(Time.time);
 				this.activeNodes.Add(current);
 				int iD = current.ID;
-				current.agnt.__n2d024161516a777f74d5279b().Dispatch(ref iD);
+				current.fadeableView.__n2d024161516a777f74d5279b().Dispatch(ref iD);
 			}
 		}
 	}
@@ -84,11 +84,11 @@ internal sealed class ShieldEngine2 : Svelto.ECS.IQueryableNodeEngine, ITickable
 			float elapsed = Time.time - startTime;
 			// Warning and expiry are exclusive within one tick, so a shield whose lifetime has
 			// already passed when it is first warned expires one tick later.
-			if (elapsed >= node.agnt.__n084271b618e10aabb64cf3b9() && !this.warnedNodes.Contains(node))
+			if (elapsed >= node.fadeableView.__n084271b618e10aabb64cf3b9() && !this.warnedNodes.Contains(node))
 			{
 				this.warnedNodes.Add(node);
 				int iD = node.ID;
-				node.agnt.__n7dee883288ae2088fa1c3f0a().Dispatch(ref iD);
+				node.fadeableView.__n7dee883288ae2088fa1c3f0a().Dispatch(ref iD);
 			}
 			else if (elapsed >= node.transform.GetFloat())
 			{
@@ -96,7 +96,7 @@ internal sealed class ShieldEngine2 : Svelto.ECS.IQueryableNodeEngine, ITickable
 				// loop, so the list is not changed while it is being indexed.
 				this.expiredNodes.Add(node);
 				int iD2 = node.ID;
-				node.agnt.__n57d00791780350d07c8a0c0d().Dispatch(ref iD2);
+				node.fadeableView.__n57d00791780350d07c8a0c0d().Dispatch(ref iD2);
 				this.closingNodes.Add(node);
 			}
 		}
@@ -119,17 +119,17 @@ internal sealed class ShieldEngine2 : Svelto.ECS.IQueryableNodeEngine, ITickable
 		{
 			SessionNode2 node = this.closingNodes[i];
 			IFloatControl floatControl = node.physics;
-			if (floatControl.GetControlValue() < node.agnt.__n9b97d0b70e97921998c9e06e())
+			if (floatControl.GetControlValue() < node.fadeableView.__n9b97d0b70e97921998c9e06e())
 			{
 				// The control value counts up in seconds until it reaches the closing duration.
 				floatControl.SetControlValue(floatControl.GetControlValue() + Time.deltaTime);
 			}
 			else
 			{
-				ShieldEntity shieldEntity = node.agnv.GetShield();
+				ShieldEntity shieldEntity = node.robotDetails.GetShield();
 				// The pool key depends on the flag, so a shield must be returned under the same
 				// key it was taken from.
-				if (node.agnr.__n82b6c9299338a2c3e5bc6b70())
+				if (node.sessionData.__n82b6c9299338a2c3e5bc6b70())
 				{
 					this.Pool.Recycle(shieldEntity, "shieldPickupDetail");
 				}
@@ -140,7 +140,7 @@ internal sealed class ShieldEngine2 : Svelto.ECS.IQueryableNodeEngine, ITickable
 				// Reset before the node goes back to closing-free state, so a later close starts
 				// its count from zero.
 				floatControl.SetControlValue(0f);
-				node.agnv.SetIsActive(false);
+				node.robotDetails.SetIsActive(false);
 				this.finishedNodes.Add(node);
 			}
 		}

@@ -29,11 +29,11 @@ internal sealed class SpinVortexEngine : SingleNodeEngine<SpinVortexNode>, IQuer
         {
             SpinVortexNode spinVortexNode = fasterReadOnlyListCast[i];
             // Vortex and heat renderers are optional per node, while barrel rotation always runs.
-            if (spinVortexNode.ndh.spinVortexRenderer != null)
+            if (spinVortexNode.spinVortexComponent.spinVortexRenderer != null)
             {
                 this.UpdateVortex(spinVortexNode);
             }
-            if (spinVortexNode.ndi.heatRenderers != null)
+            if (spinVortexNode.heatEffectComponent.heatRenderers != null)
             {
                 this.UpdateHeat(spinVortexNode, deltaTime);
             }
@@ -44,22 +44,22 @@ internal sealed class SpinVortexEngine : SingleNodeEngine<SpinVortexNode>, IQuer
     private void UpdateVortex(SpinVortexNode node)
     {
         float num = this.GetSpinSpeed(node);
-        float spinVortexThreshold = node.ndh.spinVortexThreshold;
+        float spinVortexThreshold = node.spinVortexComponent.spinVortexThreshold;
         // Vortex shows only while spin speed is strictly above the threshold; equal hides it.
-        node.ndh.spinVortexRenderer.gameObject.SetActive(num > spinVortexThreshold);
+        node.spinVortexComponent.spinVortexRenderer.gameObject.SetActive(num > spinVortexThreshold);
     }
 
     private void UpdateHeat(SpinVortexNode node, float deltaTime)
     {
-        for (int i = 0; i < node.ndi.heatRenderers.Length; i++)
+        for (int i = 0; i < node.heatEffectComponent.heatRenderers.Length; i++)
         {
             // Only the first material slot of each heat renderer is driven.
-            Material material = node.ndi.heatRenderers[i].sharedMaterials[0];
+            Material material = node.heatEffectComponent.heatRenderers[i].sharedMaterials[0];
             if (material.HasProperty(StringLookup.Lookup(1458820073)))
             {
                 float num = this.GetSpinSpeed(node);
-                float heatIncreaseSpeed = node.ndi.heatIncreaseSpeed;
-                float heatDecreaseSpeed = node.ndi.heatDecreaseSpeed;
+                float heatIncreaseSpeed = node.heatEffectComponent.heatIncreaseSpeed;
+                float heatDecreaseSpeed = node.heatEffectComponent.heatDecreaseSpeed;
                 float val = material.GetFloat(StringLookup.Lookup(1458820073));
                 // Heat rises with spin and falls at a fixed rate, clamped to 0..1. Example: spin
                 // 2, increase 0.5, decrease 0.3, dt 0.1 gives +0.07 per tick.
@@ -74,7 +74,7 @@ internal sealed class SpinVortexEngine : SingleNodeEngine<SpinVortexNode>, IQuer
         float num = this.GetBarrelSpeed(node);
         if (num > 0f)
         {
-            Transform spinBarrelTransform = node.ndj.spinBarrelTransform;
+            Transform spinBarrelTransform = node.spinTransformComponent.spinBarrelTransform;
             // Rotates about local Z by degrees per second times the frame time.
             spinBarrelTransform.Rotate(new Vector3(0f, 0f, num * deltaTime), Space.Self);
         }
@@ -88,13 +88,13 @@ internal sealed class SpinVortexEngine : SingleNodeEngine<SpinVortexNode>, IQuer
         {
             return 0f;
         }
-        return node.ndj.spinBarrelSpeedScale * num;
+        return node.spinTransformComponent.spinBarrelSpeedScale * num;
     }
 
     private float GetSpinSpeed(SpinVortexNode node)
     {
         // Requires a ChaingunNode indexed by the same ID; without one this lookup fails.
-        return (this.GetNodeDatabase().QueryIndexableNodes<ChaingunNode>()[node.ID] as ChaingunNode).jfp.__nffcc48628edd607ef262386b().spinProgress;
+        return (this.GetNodeDatabase().QueryIndexableNodes<ChaingunNode>()[node.ID] as ChaingunNode).spinStateComponent.__nffcc48628edd607ef262386b().spinProgress;
     }
 
     /// <summary>
@@ -103,16 +103,16 @@ internal sealed class SpinVortexEngine : SingleNodeEngine<SpinVortexNode>, IQuer
     /// </summary>
     protected override void Add(SpinVortexNode node)
     {
-        if (node.ndh.spinVortexRenderer != null)
+        if (node.spinVortexComponent.spinVortexRenderer != null)
         {
-            Renderer spinVortexRenderer = node.ndh.spinVortexRenderer;
+            Renderer spinVortexRenderer = node.spinVortexComponent.spinVortexRenderer;
             spinVortexRenderer.sharedMaterial = new Material(spinVortexRenderer.sharedMaterial);
         }
-        if (node.ndi.heatRenderers != null)
+        if (node.heatEffectComponent.heatRenderers != null)
         {
-            for (int i = 0; i < node.ndi.heatRenderers.Length; i++)
+            for (int i = 0; i < node.heatEffectComponent.heatRenderers.Length; i++)
             {
-                Renderer renderer = node.ndi.heatRenderers[i];
+                Renderer renderer = node.heatEffectComponent.heatRenderers[i];
                 int num = 0;
                 Material[] sharedMaterials = renderer.sharedMaterials;
                 // Only slot 0 is copied, matching the slot UpdateHeat writes.

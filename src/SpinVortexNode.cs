@@ -12,10 +12,4 @@ internal sealed class SpinVortexNode : NodeWithID
 	public IWeaponHeatEffectComponent heatEffectComponent;
 
 	public IWeaponSpinTransformComponent spinTransformComponent;
-
-	public IWeaponSpinVortexEffectComponent ndh { get { return spinVortexComponent; } }
-
-	public IWeaponHeatEffectComponent ndi { get { return heatEffectComponent; } }
-
-	public IWeaponSpinTransformComponent ndj { get { return spinTransformComponent; } }
 }

@@ -109,7 +109,7 @@ internal static class TargetFinder {
                 IVoxelGrid grid = context.shapes.Get(targetType, targetId);
                 UnityEngine.Rigidbody body = context.rigidbodies.Get(targetType, targetId);
                 _raycastBuffer.rzn(origin, body, origin, offset.normalized, search.range, grid, targetType, default(Byte3?));
-                int hitCount = RaycastBatch.ryn(_raycastBuffer, _raycastResults);
+                int hitCount = RaycastBatch.Run(_raycastBuffer, _raycastResults);
                 if (hitCount > 0) {
                     Byte3 hitCube = _raycastResults[0].Result.rzo;
                     UnityEngine.Vector3 hitPosition = TargetGridMath.GetWorldPosition(hitCube, context.rigidbodies.Get(targetType, targetId), targetType);
@@ -174,7 +174,7 @@ internal static class TargetFinder {
             }
             _raycastBuffer.rzn(origin, body, origin, rayDirection, search.range, grid, target.TargetKind, default(Byte3?));
             UnityEngine.Debug.DrawLine(origin, origin + rayDirection * search.range * 0.5f, UnityEngine.Color.black, 3f);
-            int hitCount = RaycastBatch.ryn(_raycastBuffer, _raycastResults);
+            int hitCount = RaycastBatch.Run(_raycastBuffer, _raycastResults);
             if (hitCount > 0) {
                 TargetTrackingData result = _raycastResults[0];
                 AddHit(target.TargetKind, target.TargetId, grid, result.Result.rzo);

@@ -294,25 +294,25 @@ sealed class TargetIndicatorGroup : IInitialize, IWaitForFrameworkDestruction
         // Team bases are keyed by friendly (0) or enemy (1) instead of their slot.
         int team_index = data.slot;
 
-        if (data.aimn == TargetType.TeamBase) {
-            team_index = data.aimo
+        if (data.targetType == TargetType.TeamBase) {
+            team_index = data.hasTarget
                 ? 0
                 : 1;
         }
 
-        Transform target = TargetViewLocator.GetGameObject(data.aimn, data.slot).transform;
+        Transform target = TargetViewLocator.GetGameObject(data.targetType, data.slot).transform;
         // The offset is rotated into the target's frame before it is added. For example, a local
         // offset (0,1,0) on an unrotated target at (5,0,0) gives (5,1,0).
-        Vector3 worldPosition = target.position + target.rotation*data.aimm.Buffer.aadj;
-        Vector3 center = data.aimm.Buffer.aadi;
+        Vector3 worldPosition = target.position + target.rotation*data.weaponData.Buffer.aadj;
+        Vector3 center = data.weaponData.Buffer.aadi;
 
         for (int i = 0; i < views.Count; i++) {
             TargetIndicatorView view = views[i];
-            view.RegisterItem(data.aimn, team_index, center, worldPosition);
+            view.RegisterItem(data.targetType, team_index, center, worldPosition);
 
-            if (data.aimn == TargetType.EqualizerCrystal) {
+            if (data.targetType == TargetType.EqualizerCrystal) {
                 // A registered crystal stays hidden until a BombPlanted event enables it.
-                view.SetItemEnabled(data.aimn, 0, false);
+                view.SetItemEnabled(data.targetType, 0, false);
             }
         }
     }

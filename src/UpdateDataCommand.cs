@@ -22,7 +22,7 @@ internal sealed class UpdateDataCommand : IDispatchableCommandWithDependency, ID
     {
         // Inject must receive a NetworkConnectionInfo first. Any other payload becomes null
         // through the as cast and throws here.
-        this.CommandService.Connect(this.connectionInfo.Address, this.connectionInfo.aluk, this.connectionInfo.alul);
+        this.CommandService.Connect(this.connectionInfo.Address, this.connectionInfo.Port, this.connectionInfo.Config);
     }
 
     public IDispatchableCommand Inject(object payload)

@@ -440,13 +440,13 @@ internal sealed class WeaponCooldownEngine : IInitialize, IWaitForFrameworkDestr
 		ChaingunNode chaingunNode;
 		if (tracker.GetSelectedItem() != null && tracker.GetSelectedItem().itemCategory == ItemCategory.Chaingun && this.GetNodesDB().TryQueryMetaNode<ChaingunNode>(ItemKeyEncoder.PackItemKey(playerId, tracker.GetSelectedItem()), out chaingunNode))
 		{
-			SpinState spinState = chaingunNode.jfp.__nffcc48628edd607ef262386b();
+			SpinState spinState = chaingunNode.spinStateComponent.__nffcc48628edd607ef262386b();
 			// While the spin state field is 0, durations are left unchanged.
 			if (spinState.enabledCount == 0)
 			{
 				return;
 			}
-			IWeaponSpinStatsComponent spinStats = chaingunNode.jfq;
+			IWeaponSpinStatsComponent spinStats = chaingunNode.spinSettings;
 			// Spin-up interpolates from spinInitialCooldown toward 1; e.g. 3 at half spin gives a
 			// factor of 2.
 			speedFactor = Mathf.Lerp(spinStats.spinInitialCooldown, 1f, spinState.spinProgress);

@@ -22,10 +22,4 @@ internal sealed class WeaponTargetData
         this.weaponData = r;
         this.gridCell = t;
     }
-
-    // The same fields under the names that their readers use.
-    public TargetType aimn { get { return targetType; } }
-    public bool aimo { get { return hasTarget; } }
-    public WeaponSessionData aimm { get { return weaponData; } }
-    public GridCell aimp { get { return gridCell; } }
 }
