@@ -35,28 +35,28 @@ internal sealed class AddFriendViewInstaller : IGameObjectReceiver
 		// Each component is named, set up, and then reparented under the parent of the placeholder
 		// it was built from, so it keeps its place in the layout.
 		var _cp = ViewFactory.BuildComponent(GUIComponentType.Button, null, _popupMenu.inviteFriendButton, true);
-		_cp.controller.SetViewName(StringLookup.Lookup(1458703274));
-		_cp.controller.Activate();
-		_cp.entityView.ReparentOnly(_popupMenu.inviteFriendButton.transform.parent);
+		_cp.component.SetViewName(StringLookup.Lookup(1458703274));
+		_cp.component.Activate();
+		_cp.view.ReparentOnly(_popupMenu.inviteFriendButton.transform.parent);
 		_cp = ViewFactory.BuildComponent(GUIComponentType.Button, null, _popupMenu.closeFriendInvitationButton, true);
-		_cp.controller.SetViewName(StringLookup.Lookup(1458703241));
-		_cp.controller.Activate();
-		_cp.entityView.ReparentOnly(_popupMenu.closeFriendInvitationButton.transform.parent);
+		_cp.component.SetViewName(StringLookup.Lookup(1458703241));
+		_cp.component.Activate();
+		_cp.view.ReparentOnly(_popupMenu.closeFriendInvitationButton.transform.parent);
 		_cp = ViewFactory.BuildComponent(GUIComponentType.Button, null, _popupMenu.dismissButton, true);
-		_cp.controller.SetViewName(StringLookup.Lookup(1458703339));
-		_cp.controller.Activate();
-		_cp.entityView.ReparentOnly(_popupMenu.dismissButton.transform.parent);
+		_cp.component.SetViewName(StringLookup.Lookup(1458703339));
+		_cp.component.Activate();
+		_cp.view.ReparentOnly(_popupMenu.dismissButton.transform.parent);
 		_cp = ViewFactory.BuildComponent(GUIComponentType.TextEntry, null, _popupMenu.playerNameTextField, true);
-		_cp.controller.SetViewName(StringLookup.Lookup(1458703112));
-		_cp.controller.Activate();
-		_cp.entityView.ReparentOnly(_popupMenu.playerNameTextField.transform.parent);
+		_cp.component.SetViewName(StringLookup.Lookup(1458703112));
+		_cp.component.Activate();
+		_cp.view.ReparentOnly(_popupMenu.playerNameTextField.transform.parent);
 		// Unlike the buttons, the text entry is also moved to the placeholder's world position.
 		_cp.gameObject.transform.position = _popupMenu.playerNameTextField.transform.position;
 		_cp = ViewFactory.BuildComponent(GUIComponentType.TextLabel, null, _popupMenu.errorLabel, true);
-		_cp.controller.SetViewName(StringLookup.Lookup(1458703172));
-		_cp.controller.Activate();
+		_cp.component.SetViewName(StringLookup.Lookup(1458703172));
+		_cp.component.Activate();
 		// The error label goes directly under the root object and starts hidden.
-		_cp.entityView.ReparentOnly(gameObject.transform);
+		_cp.view.ReparentOnly(gameObject.transform);
 		_cp.gameObject.SetActive(false);
 	}
 

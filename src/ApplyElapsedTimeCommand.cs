@@ -12,7 +12,7 @@ internal sealed class ApplyElapsedTimeCommand : Svelto.Command.Dispatcher.IDispa
             // 6 give 2.
             float elapsed = (UnityEngine.Time.time - _message.Timeout) * 0.5f;
             var entity = Target.GetEntity(_message.Channel);
-            entity.__n71a19f0bec8e35003ebccd8f(elapsed);
+            entity.AdvanceTime(elapsed);
         }
     }
     /// <summary>

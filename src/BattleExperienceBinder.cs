@@ -42,7 +42,7 @@ internal sealed class BattleExperienceBinder
     {
         PlayerViewEntry entry = GuiFactory.BuildComponent(GUIComponentType.TextLabel, stats, labelObject, false);
         // The cast throws if the factory returns a controller of a different type for TextLabel.
-        TextLabelComponentController controller = (TextLabelComponentController)entry.controller;
+        TextLabelComponentController controller = (TextLabelComponentController)entry.component;
         controller.Activate();
         controller.SetDataIndex((int)type);
     }

@@ -17,7 +17,4 @@ interface BrawlInfo
     /// </summary>
     void Initialize( Action onComplete, Action<ServiceBehaviour> onError );
     IEnumerator Initialize();
-
-    int __n1701fb3e1ce2b6f38f822a92( int id ) { return GetCount( id ); }
-    T __nd15c72c1e635b32e890bd039<T>( int id, int index ) { return GetData<T>( id, index ); }
 }

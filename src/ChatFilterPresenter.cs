@@ -58,8 +58,8 @@ internal sealed class ChatFilterPresenter {
         // Entry zero carries null data and stands for no channel filter; RefreshSelection
         // dispatches SELECTED for it.
         GetView().popupList.AddItem(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458745923)), null);
-        for (int i = 0; i < source.__n1701fb3e1ce2b6f38f822a92(0); i++) {
-            ChatChannel channel = source.__nd15c72c1e635b32e890bd039<ChatChannel>(i, 0);
+        for (int i = 0; i < source.GetCount(0); i++) {
+            ChatChannel channel = source.GetData<ChatChannel>(i, 0);
             GetView().popupList.AddItem(FormatChannelName(channel), channel);
         }
         // Only the label is restored; the popup data itself is not set back here.

@@ -79,10 +79,6 @@ internal abstract class ChatService2 : LoadBalancingPeer, IPhotonPeerListener, C
 		StartPump();
 	}
 
-	public void hpm(ServiceRegistration registration) { Subscribe(registration); }
-	public void Register(ServiceRegistration registration) { Subscribe(registration); }
-	public void Enqueue(ServiceRegistration registration) { Subscribe(registration); }
-
 	/// <summary>
 	/// The router of each kind that registered last takes the events: a world's router replaces
 	/// the one of the world before it.
@@ -140,8 +136,6 @@ internal abstract class ChatService2 : LoadBalancingPeer, IPhotonPeerListener, C
 		authenticated = false;
 		Disconnect();
 	}
-
-	public void hpu() { Reset(); }
 
 	protected bool SendRequest(OperationRequest request, bool encrypt)
 	{

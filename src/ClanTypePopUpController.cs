@@ -19,9 +19,9 @@ internal sealed class ClanTypePopUpController : GuiComponentBase
 	{
 		// The selection is copied from the target only for message 0 when the target has data. The
 		// base handler always runs.
-		if (message.Message == 0 && this.GetTarget() != null && this.GetTarget().__n1701fb3e1ce2b6f38f822a92(0) != 0)
+		if (message.Message == 0 && this.GetTarget() != null && this.GetTarget().GetCount(0) != 0)
 		{
-			string currentSelection = this.GetTarget().__nd15c72c1e635b32e890bd039<string>(this.componentIndex, this.elementIndex);
+			string currentSelection = this.GetTarget().GetData<string>(this.componentIndex, this.elementIndex);
 			this.view.SetCurrentSelection(currentSelection);
 		}
 		base.HandleMessage(message);

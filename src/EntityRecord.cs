@@ -5,6 +5,4 @@
 internal interface EntityRecord
 {
 	void AdvanceTime(float deltaTime);
-
-	void __n71a19f0bec8e35003ebccd8f(float deltaTime) { AdvanceTime(deltaTime); }
 }

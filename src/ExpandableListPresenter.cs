@@ -37,7 +37,7 @@ internal class ExpandableListPresenter<T0> : PagedListPresenter<T0>
     /// </summary>
     protected override void OnProgressChanged(int dataIndex, int value)
     {
-        T0 item = GetTarget().__nd15c72c1e635b32e890bd039<T0>(dataIndex, 0);
+        T0 item = GetTarget().GetData<T0>(dataIndex, 0);
         if (rowByDataIndex.ContainsKey(dataIndex))
         {
             int row = rowByDataIndex[dataIndex];
@@ -113,7 +113,7 @@ internal class ExpandableListPresenter<T0> : PagedListPresenter<T0>
     /// </summary>
     int CountRowsOnPage(int page, int pageSize)
     {
-        int itemCount = GetTarget().__n1701fb3e1ce2b6f38f822a92(0);
+        int itemCount = GetTarget().GetCount(0);
         int encounteredSoFar = 0;
         int currentPage = 0;
         int dataIndex = 0;
@@ -127,7 +127,7 @@ internal class ExpandableListPresenter<T0> : PagedListPresenter<T0>
             // never matched.
             while ((encounteredSoFar < pageSize) && (dataIndex < itemCount))
             {
-                if ((headerIndex < headerData.__n1701fb3e1ce2b6f38f822a92(0)) && (GetHeader(headerIndex).positionInData == dataIndex))
+                if ((headerIndex < headerData.GetCount(0)) && (GetHeader(headerIndex).positionInData == dataIndex))
                 {
                     isCollapsed = !GetHeader(headerIndex).expandedStatus;
                     encounteredSoFar++;
@@ -164,7 +164,7 @@ internal class ExpandableListPresenter<T0> : PagedListPresenter<T0>
     }
     ExpandeableListHeaderData GetHeader(int index)
     {
-        return headerData.__nd15c72c1e635b32e890bd039<ExpandeableListHeaderData>(index, 0);
+        return headerData.GetData<ExpandeableListHeaderData>(index, 0);
     }
     /// <summary>
     /// Maps a visible row on a page to a data index with the same walk as CountRowsOnPage; the
@@ -178,14 +178,14 @@ internal class ExpandableListPresenter<T0> : PagedListPresenter<T0>
         int currentPage = 0;
         int dataIndex = 0;
         int headerIndex = 0;
-        int itemCount = GetTarget().__n1701fb3e1ce2b6f38f822a92(0);
+        int itemCount = GetTarget().GetCount(0);
         bool searching = true;
         bool isCollapsed = false;
         while (searching)
         {
             while ((rowInPage < pageSize) && (dataIndex < itemCount))
             {
-                if ((headerData.__n1701fb3e1ce2b6f38f822a92(0) > headerIndex) && (GetHeader(headerIndex).positionInData == dataIndex))
+                if ((headerData.GetCount(0) > headerIndex) && (GetHeader(headerIndex).positionInData == dataIndex))
                 {
                     if ((row == rowInPage) && (page == currentPage))
                     {
@@ -242,13 +242,13 @@ internal class ExpandableListPresenter<T0> : PagedListPresenter<T0>
         int currentPage = 0;
         int dataIndex = 0;
         int headerIndex = 0;
-        int itemCount = GetTarget().__n1701fb3e1ce2b6f38f822a92(0);
+        int itemCount = GetTarget().GetCount(0);
         bool isCollapsed = false;
         while (true)
         {
             while ((rowInPage < pageSize) && (dataIndex < itemCount))
             {
-                if ((headerIndex < headerData.__n1701fb3e1ce2b6f38f822a92(0)) && (GetHeader(headerIndex).positionInData == dataIndex))
+                if ((headerIndex < headerData.GetCount(0)) && (GetHeader(headerIndex).positionInData == dataIndex))
                 {
                     if ((row == rowInPage) && (page == currentPage))
                     {
@@ -272,7 +272,7 @@ internal class ExpandableListPresenter<T0> : PagedListPresenter<T0>
 
             // Once every header has been passed, no later page can hold a header, so the search
             // stops early.
-            if (headerIndex == headerData.__n1701fb3e1ce2b6f38f822a92(0))
+            if (headerIndex == headerData.GetCount(0))
             {
                 return null;
             }
@@ -292,7 +292,7 @@ internal class ExpandableListPresenter<T0> : PagedListPresenter<T0>
     /// </summary>
     internal bool SetHeaderExpanded(string headerText, bool expanded)
     {
-        for (int n = 0; n < headerData.__n1701fb3e1ce2b6f38f822a92(0); n++)
+        for (int n = 0; n < headerData.GetCount(0); n++)
         {
             ExpandeableListHeaderData header = GetHeader(n);
             if (header.headerText.Equals(headerText))
@@ -367,7 +367,7 @@ internal class ExpandableListPresenter<T0> : PagedListPresenter<T0>
         {
             bool isHeader;
             int dataIndex = GetDataIndex(row, pageIndex, GetPageSize(), out isHeader);
-            T0 item = GetTarget().__nd15c72c1e635b32e890bd039<T0>(dataIndex, 0);
+            T0 item = GetTarget().GetData<T0>(dataIndex, 0);
             rowByDataIndex[dataIndex] = row;
             listView.SetListData<T0>(row, item);
         }
@@ -709,9 +709,9 @@ internal sealed class ImageComponentPresenter : GuiComponentBase
     void UpdateImage()
     {
         // No image is set while the target reports a count of zero.
-        if (GetTarget().__n1701fb3e1ce2b6f38f822a92(0) != default(int))
+        if (GetTarget().GetCount(0) != default(int))
         {
-            var clanImage = GetTarget().__nd15c72c1e635b32e890bd039<UnityEngine.Texture2D>(imageIndex, 0);
+            var clanImage = GetTarget().GetData<UnityEngine.Texture2D>(imageIndex, 0);
             view.SetImage(clanImage);
         }
     }

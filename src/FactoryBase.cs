@@ -4,6 +4,4 @@
 internal interface FactoryBase
 {
 	EventDispatcher4 Create();
-
-	EventDispatcher4 CreateListener() { return Create(); }
 }

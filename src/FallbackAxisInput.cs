@@ -6,6 +6,4 @@ using Svelto.ES.Legacy;
 internal interface FallbackAxisInput : ICharacterInputListener, IComponent
 {
     void OnInMatchDebugOutput();
-
-    void __n25cbd03b60b7fa441be39764() { OnInMatchDebugOutput(); }
 }

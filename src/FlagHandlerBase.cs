@@ -4,6 +4,4 @@
 internal interface FlagHandlerBase
 {
 	void SetPaused(bool paused);
-
-	void __nc7854b9a1bf456aeeac340e1(bool paused) { SetPaused(paused); }
 }

@@ -7,6 +7,4 @@ using Svelto.ES.Legacy;
 internal interface FourAxisInput : ICharacterInputListener, IComponent
 {
     void OnResultsStatistics();
-
-    void __n454766db34b31e31f39f999b() { OnResultsStatistics(); }
 }

@@ -29,7 +29,7 @@ class GlobalEventBus
     
     public void Dispatch(ServiceRegistration backendRequestEvent)
 	{
-		_service.Enqueue(backendRequestEvent);
+		_service.Subscribe(backendRequestEvent);
 	}
 
 	public ChatServiceBase Registry ()

@@ -6,6 +6,4 @@ internal interface INodeCommandSource
     /// Each handler receives an action taking CommandParametersBase plus a Type.
     /// </summary>
     void RegisterHandler(Action<Action<CommandParametersBase>, Type> handler);
-
-    void RegisterHandlers(Action<Action<CommandParametersBase>, Type> handler) { RegisterHandler(handler); }
 }

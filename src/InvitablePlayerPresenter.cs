@@ -112,7 +112,7 @@ internal sealed class InvitablePlayerPresenter : IIndexSetter, IPartyItemPresent
 	private void GetPlayerInfo(out string playerName, out bool canInvite)
 	{
 		// A clan member is tried first. If there is none, the row is read as a ShieldEntry.
-		ClanMemberSortingData member = this.dataProvider.__nd15c72c1e635b32e890bd039<ClanMemberSortingData>(this.playerIndex, 0);
+		ClanMemberSortingData member = this.dataProvider.GetData<ClanMemberSortingData>(this.playerIndex, 0);
 		if (member != null)
 		{
 			playerName = member.Member.Name;
@@ -120,7 +120,7 @@ internal sealed class InvitablePlayerPresenter : IIndexSetter, IPartyItemPresent
 		}
 		else
 		{
-			ShieldEntry entry = this.dataProvider.__nd15c72c1e635b32e890bd039<ShieldEntry>(this.playerIndex, 0);
+			ShieldEntry entry = this.dataProvider.GetData<ShieldEntry>(this.playerIndex, 0);
 			playerName = entry.Label;
 			canInvite = entry.IsActive;
 			// Only this branch updates avatarInfo, so a clan member row keeps the value from an

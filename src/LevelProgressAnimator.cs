@@ -87,8 +87,8 @@ internal sealed class LevelProgressAnimator
     /// </summary>
     internal void RefreshLevel()
     {
-        int _level          = _resultTable.__nd15c72c1e635b32e890bd039<int>(7, 0);
-        int  prevLevelValue = _level - _resultTable.__nd15c72c1e635b32e890bd039<int>(8, 0);
+        int _level          = _resultTable.GetData<int>(7, 0);
+        int  prevLevelValue = _level - _resultTable.GetData<int>(8, 0);
 
         // At or past the last threshold there is no next level to interpolate toward, so the bar
         // shows empty.
@@ -98,10 +98,10 @@ internal sealed class LevelProgressAnimator
         }
         else
         {
-            int experience     = _resultTable.__nd15c72c1e635b32e890bd039<int>(6, 0);
+            int experience     = _resultTable.GetData<int>(6, 0);
             // Experience before the match is the new total minus the match gain (field 5), e.g.
             // 1300 - 400 = 900.
-            int levelDeltaValue = experience - _resultTable.__nd15c72c1e635b32e890bd039<int>(5, 0);
+            int levelDeltaValue = experience - _resultTable.GetData<int>(5, 0);
             _processProgress(prevLevelValue, _interpolateValue(prevLevelValue, levelDeltaValue));
         }
 
@@ -132,11 +132,11 @@ internal sealed class LevelProgressAnimator
     /// </summary>
     internal void StartProgressAnimation(float delaySeconds)
     {
-        var m_Level     = _resultTable.__nd15c72c1e635b32e890bd039<int>(7, 0);
-        var prevLevelValue = m_Level - _resultTable.__nd15c72c1e635b32e890bd039<int>(8, 0);
+        var m_Level     = _resultTable.GetData<int>(7, 0);
+        var prevLevelValue = m_Level - _resultTable.GetData<int>(8, 0);
         if (prevLevelValue + 1 < _experienceLimit.Count)
         {
-            var experience = _resultTable.__nd15c72c1e635b32e890bd039<int>(6, 0);
+            var experience = _resultTable.GetData<int>(6, 0);
             _processFill(m_Level, _interpolateValue(m_Level, experience), delaySeconds);
         }
     }

@@ -7,6 +7,4 @@ using Svelto.ES.Legacy;
 internal interface NeutralAxisInput : ICharacterInputListener, IComponent
 {
     void OnSinglePlayerRequested();
-
-    void __nc0af4f8e6413ea063ee42bbd() { OnSinglePlayerRequested(); }
 }

@@ -14,11 +14,11 @@ internal sealed class NumberLabelPresenter
 	public void ShowNumber(NotificationsBoxView notificationsBoxView, BrawlInfo tag, int index)
 	{
 		PlayerViewEntry guicomponent = this.GuiFactory.BuildComponent(GUIComponentType.TextLabel, tag, notificationsBoxView.numberLabelTemplate, true);
-		((TextLabelComponentController)guicomponent.controller).SetDataIndex(index);
-		guicomponent.controller.SetViewName(StringLookup.Lookup(1458716722));
-		guicomponent.controller.Activate();
+		((TextLabelComponentController)guicomponent.component).SetDataIndex(index);
+		guicomponent.component.SetViewName(StringLookup.Lookup(1458716722));
+		guicomponent.component.Activate();
 		// Reparents under the template's parent so the new label sits in the same layout as the
 		// template.
-		guicomponent.entityView.ReparentOnly(notificationsBoxView.numberLabelTemplate.transform.parent);
+		guicomponent.view.ReparentOnly(notificationsBoxView.numberLabelTemplate.transform.parent);
 	}
 }

@@ -145,14 +145,14 @@ internal class PagedListPresenter<T0> : GuiComponentBase
 			this.listView.AddItemAtBottom();
 			this.RefreshItem(i);
 		}
-		for (int dataIndex = i + this.pageIndex * this.GetPageSize(); i < this.GetPageSize() && dataIndex < this.GetTarget().__n1701fb3e1ce2b6f38f822a92(0); i++, dataIndex++)
+		for (int dataIndex = i + this.pageIndex * this.GetPageSize(); i < this.GetPageSize() && dataIndex < this.GetTarget().GetCount(0); i++, dataIndex++)
 		{
 			this.listView.AddItemAtBottom();
 			this.RefreshItem(i);
 		}
 		// Rows the current page can show, clamped to 0..page size; e.g. 23 items on page 2 of size
 		// 10 gives 3.
-		int visibleCount = Mathf.Clamp(this.GetTarget().__n1701fb3e1ce2b6f38f822a92(0) - this.pageIndex * this.GetPageSize(), 0, this.GetPageSize());
+		int visibleCount = Mathf.Clamp(this.GetTarget().GetCount(0) - this.pageIndex * this.GetPageSize(), 0, this.GetPageSize());
 		int currentCount = this.listView.CurrentItemCount;
 		if (currentCount > visibleCount)
 		{
@@ -177,7 +177,7 @@ internal class PagedListPresenter<T0> : GuiComponentBase
 	protected virtual void RefreshItem(int listIndex)
 	{
 		int dataIndex = listIndex + this.pageIndex * this.GetPageSize();
-		T0 item = this.GetTarget().__nd15c72c1e635b32e890bd039<T0>(dataIndex, 0);
+		T0 item = this.GetTarget().GetData<T0>(dataIndex, 0);
 		this.listView.SetListData<T0>(listIndex, item);
 	}
 }

@@ -70,7 +70,7 @@ sealed class ParticleEffectEngine : SingleNodeEngine<ParticleNode>,
 			// check passes, the effect is queued to be hidden.
 			float currentTime = Time.timeSinceLevelLoad - timedEffectComponent.GetRangeMax();
 
-			if (currentTime > 2.5f || node.lifetime.__n9d0f903d42c3d25336da751d()) {
+			if (currentTime > 2.5f || node.lifetime.IsExpired()) {
 				QueueForDisable(node);
 			}
         }

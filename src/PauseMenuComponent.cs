@@ -121,7 +121,7 @@ internal sealed class PauseMenuComponent : global::IHudState, global::GameContex
 			this.pauseMenu.Show(global::PauseMenuWidgetSimulation.PauseMenuScreen.Server);
 		}
 		this.closeListeners();
-		this.PauseState.__nc7854b9a1bf456aeeac340e1(true);
+		this.PauseState.SetPaused(true);
 		return default(global::ScreenResult);
 	}
 
@@ -131,7 +131,7 @@ internal sealed class PauseMenuComponent : global::IHudState, global::GameContex
 	public bool IsOwner()
 	{
 		this.pauseMenu.Hide();
-		this.PauseState.__nc7854b9a1bf456aeeac340e1(false);
+		this.PauseState.SetPaused(false);
 		return true;
 	}
 

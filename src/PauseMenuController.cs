@@ -116,7 +116,7 @@ internal sealed class PauseMenuController : IHudState, GameContextRoot, IInitial
 		// Close listeners fire on every show; the initial empty delegate keeps this call from
 		// being null.
 		this._listeners();
-		this.PauseState.__nc7854b9a1bf456aeeac340e1(true);
+		this.PauseState.SetPaused(true);
 		return ScreenResult.Shown;
 	}
 
@@ -124,7 +124,7 @@ internal sealed class PauseMenuController : IHudState, GameContextRoot, IInitial
 	{
 		// Hides the widget and clears the pause flag on every call.
 		this._menuWidget.Hide();
-		this.PauseState.__nc7854b9a1bf456aeeac340e1(false);
+		this.PauseState.SetPaused(false);
 		return true;
 	}
 

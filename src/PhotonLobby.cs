@@ -246,7 +246,7 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 				// added twice.
 				if (_queueListener == null)
 				{
-						_queueListener = EventBusFactory.CreateListener();
+						_queueListener = EventBusFactory.Create();
 						_queueListener.Subscribe<IEventHandler, BattleJoinError>(OnJoinError, null);
 						_queueListener.Subscribe<ILobbyEventHandler, BattleJoinError>(OnJoinRejected, null);
 						_queueListener.Subscribe<IEventHandler4, BattleJoinError>(OnJoinDenied, null);

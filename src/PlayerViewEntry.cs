@@ -15,8 +15,4 @@ internal struct PlayerViewEntry
 		this.component = component;
 		this.view = view;
 	}
-
-	// The same parts under the names that their readers use.
-	public ComponentBase2 controller { get { return component; } }
-	public ComponentView entityView { get { return view; } }
 }

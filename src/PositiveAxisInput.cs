@@ -6,6 +6,4 @@ using Svelto.ES.Legacy;
 internal interface PositiveAxisInput : ICharacterInputListener, IComponent
 {
     void OnDebugStatistics();
-
-    void __n0ebb7cf6e4f1629c0211108e() { OnDebugStatistics(); }
 }

@@ -24,9 +24,9 @@ internal sealed class ProgressBarComponent : GuiComponentBase
 		case MessageType.RefreshData:
 			if (base.GetTarget() != null)
 			{
-				if (base.GetTarget().__n1701fb3e1ce2b6f38f822a92(0) != 0)
+				if (base.GetTarget().GetCount(0) != 0)
 				{
-					float progress = base.GetTarget().__nd15c72c1e635b32e890bd039<float>(this.sourceId, 0);
+					float progress = base.GetTarget().GetData<float>(this.sourceId, 0);
 					this.SetProgress(progress);
 				}
 				else
@@ -61,7 +61,7 @@ internal sealed class ProgressBarComponent : GuiComponentBase
 	{
 		if (whichProperty == this.sourceId)
 		{
-			this.SetProgress(base.GetTarget().__nd15c72c1e635b32e890bd039<float>(this.sourceId, 0));
+			this.SetProgress(base.GetTarget().GetData<float>(this.sourceId, 0));
 		}
 	}
 

@@ -7,6 +7,4 @@ using Svelto.ES.Legacy;
 internal interface SecondAxisInput : ICharacterInputListener, IComponent
 {
     void OnNormalGamemodeSecondaryRequest();
-
-    void __n38d40f4e92fa49c96c7500e7() { OnNormalGamemodeSecondaryRequest(); }
 }

@@ -24,7 +24,7 @@ internal sealed class ServiceSingleton {
     }
 
     public void Register(ServiceRegistration registration) {
-        service.hpm(registration);
+        service.Subscribe(registration);
     }
 
     public ChatServiceBase GetProvider() {
@@ -37,7 +37,7 @@ internal sealed class ServiceSingleton {
     /// </summary>
     internal static void ReleaseInstance() {
         if (instance != null) {
-            instance.service.hpu();
+            instance.service.Reset();
         }
     }
 }

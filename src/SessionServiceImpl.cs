@@ -109,7 +109,7 @@ internal sealed class SessionServiceImpl : IHudState, GameContextRoot, Svelto.ES
         // it.
         PauseMenuWidgetMothership.MenuContext a = (PauseMenuWidgetMothership.MenuContext)num;
         _widget.Show(a);
-        FlagHandler.__nc7854b9a1bf456aeeac340e1(true);
+        FlagHandler.SetPaused(true);
         _onShown();
         return ScreenResult.Ok;
     }
@@ -120,7 +120,7 @@ internal sealed class SessionServiceImpl : IHudState, GameContextRoot, Svelto.ES
     public bool IsOwner()
     {
         _widget.Hide();
-        FlagHandler.__nc7854b9a1bf456aeeac340e1(false);
+        FlagHandler.SetPaused(false);
         return true;
     }
 

@@ -14,7 +14,7 @@ internal sealed class SharedServices {
         return instance;
     }
     public void AddHandler(ServiceRegistration registration) {
-        chatService.hpm(registration);
+        chatService.Subscribe(registration);
     }
     public ChatServiceBase GetService() {
         return chatService;
@@ -25,7 +25,7 @@ internal sealed class SharedServices {
     /// </summary>
     internal static void ResetInstance() {
         if (instance != null) {
-            instance.chatService.hpu();
+            instance.chatService.Reset();
         }
     }
 }

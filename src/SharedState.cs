@@ -26,7 +26,7 @@ internal sealed class SharedState
 
     public void Register(ServiceRegistration a)
     {
-        _chatService.Register(a);
+        _chatService.Subscribe(a);
     }
 
     public ChatStore GetStoreAsJson()

@@ -166,6 +166,6 @@ internal sealed class ShotFiringEngine2 : SingleNodeEngine<ItemNode21>, IInitial
 
 	private void OnBalanceReceived(TimingData response)
 	{
-		autoAimCone = response.autoAimMaxAngle;
+		autoAimCone = response.maxValue;
 	}
 }

@@ -296,7 +296,7 @@ internal sealed class SimulationTutorialComponent : GuiScreenComponentBase, ICom
                 PlayerRecord player = players[i];
                 if (player.Name != Authentication.User.Instance().Username)
                 {
-                    SpawningPoint spawnPoint = this.SpawnPointProvider.__n9a2019943e6f03613abed80c(SpawnPoints.SpawnPointsType.TestModeEnemy);
+                    SpawningPoint spawnPoint = this.SpawnPointProvider.GetSpawnPoint(SpawnPoints.SpawnPointsType.TestModeEnemy);
                     WeaponSessionData machine = this.UnitRegistry.GetMachine(player.Name);
                     Vector3 centreOfMass = machine.Hits[0].cachedBody.worldCenterOfMass;
                     // The constructor arguments 100 and 0 are passed as given; only the player and

@@ -6,8 +6,6 @@ internal interface SpawnPointProvider
     void SetSpawnPoints(SpawnPoints.SpawnPointsType type, SpawningPoint[] points);
     SpawningPoint GetSpawnPoint(SpawnPoints.SpawnPointsType type);
 
-    SpawningPoint __n9a2019943e6f03613abed80c(SpawnPoints.SpawnPointsType type) => GetSpawnPoint(type);
-
     /// <summary>
     /// A point of the type taken at random: the turn moves on a random number of points first.
     /// </summary>

@@ -94,7 +94,7 @@ internal sealed class SpinVortexEngine : SingleNodeEngine<SpinVortexNode>, IQuer
     private float GetSpinSpeed(SpinVortexNode node)
     {
         // Requires a ChaingunNode indexed by the same ID; without one this lookup fails.
-        return (this.GetNodeDatabase().QueryIndexableNodes<ChaingunNode>()[node.ID] as ChaingunNode).spinStateComponent.__nffcc48628edd607ef262386b().spinProgress;
+        return (this.GetNodeDatabase().QueryIndexableNodes<ChaingunNode>()[node.ID] as ChaingunNode).spinStateComponent.GetSpinState().spinProgress;
     }
 
     /// <summary>

@@ -88,7 +88,7 @@ internal sealed class TargetDetectionEngine : INodesEngine, IQueryableNodeEngine
 				return;
 			}
 			// Triggers give no contact point, so the hit point comes from the node instead.
-			Vector3 hitPoint = capturePointNode.Pathing.__nfc459513ecc379f0ed9e03e5();
+			Vector3 hitPoint = capturePointNode.Pathing.GetWorldPosition();
 			this.TryAcquireTarget(capturePointNode, collider, hitPoint);
 		}
 	}

@@ -22,9 +22,9 @@ sealed class TextEntryController : GuiComponentBase
         {
             if (GetTarget() != null)
             {
-                if (GetTarget().__n1701fb3e1ce2b6f38f822a92(0) != 0)
+                if (GetTarget().GetCount(0) != 0)
                 {
-                    string text = GetTarget().__nd15c72c1e635b32e890bd039<string>(_EntryIndex, 0);
+                    string text = GetTarget().GetData<string>(_EntryIndex, 0);
                     _ThisTextEntryView.SetTextEntryStartValue(text);
                 }
                 else

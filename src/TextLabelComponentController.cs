@@ -13,8 +13,8 @@ internal sealed class TextLabelComponentController : GuiComponentBase {
         case Robocraft.GUI.MessageType.RefreshData:
             if (GetTarget() != null) {
                 // A _dataIndex below -1 reads the text even when the target's check returns 0.
-                if (GetTarget().__n1701fb3e1ce2b6f38f822a92(0) != 0 || _dataIndex < -1) {
-                    string text = GetTarget().__nd15c72c1e635b32e890bd039<string>(_dataIndex, 0);
+                if (GetTarget().GetCount(0) != 0 || _dataIndex < -1) {
+                    string text = GetTarget().GetData<string>(_dataIndex, 0);
                     SetText(text);
                 } else {
                     SetText(string.Empty);
@@ -42,7 +42,7 @@ internal sealed class TextLabelComponentController : GuiComponentBase {
     /// </summary>
     protected override void OnProgressChanged(int index, int progress) {
         if (index == _dataIndex) {
-            SetText(GetTarget().__nd15c72c1e635b32e890bd039<string>(_dataIndex, 0));
+            SetText(GetTarget().GetData<string>(_dataIndex, 0));
         }
     }
     protected override void OnCompleted() {

@@ -7,6 +7,4 @@ using Svelto.ES.Legacy;
 internal interface ThreeAxisInput : ICharacterInputListener, IComponent
 {
     void OnEditModeRequested();
-
-    void __n4bdc7dd6a519911d207c24de() { OnEditModeRequested(); }
 }

@@ -10,8 +10,6 @@ internal sealed class TimingData
 	public readonly uint revision;
 	public readonly DateTime expirationTime;
 
-	public float autoAimMaxAngle { get { return maxValue; } }
-
 	public TimingData(float rate, uint amount, int inputSourceID, float minValue, float maxValue, uint revision, DateTime expirationTime)
 	{
 		this.rate = rate;

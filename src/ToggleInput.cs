@@ -7,6 +7,4 @@ using Svelto.ES.Legacy;
 internal interface ToggleInput : ICharacterInputListener, IComponent
 {
     void OnConnectionChanged(bool connected);
-
-    void __n81dc82ead372a7db5802d2f5(bool connected) { OnConnectionChanged(connected); }
 }

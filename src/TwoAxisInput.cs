@@ -7,6 +7,4 @@ using Svelto.ES.Legacy;
 internal interface TwoAxisInput : ICharacterInputListener, IComponent
 {
     void OnTeamDeathmatchStarted();
-
-    void __n9b4968bf8d470190c42ac23f() { OnTeamDeathmatchStarted(); }
 }

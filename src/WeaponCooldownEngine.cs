@@ -440,7 +440,7 @@ internal sealed class WeaponCooldownEngine : IInitialize, IWaitForFrameworkDestr
 		ChaingunNode chaingunNode;
 		if (tracker.GetSelectedItem() != null && tracker.GetSelectedItem().itemCategory == ItemCategory.Chaingun && this.GetNodesDB().TryQueryMetaNode<ChaingunNode>(ItemKeyEncoder.PackItemKey(playerId, tracker.GetSelectedItem()), out chaingunNode))
 		{
-			SpinState spinState = chaingunNode.spinStateComponent.__nffcc48628edd607ef262386b();
+			SpinState spinState = chaingunNode.spinStateComponent.GetSpinState();
 			// While the spin state field is 0, durations are left unchanged.
 			if (spinState.enabledCount == 0)
 			{

@@ -29,6 +29,6 @@ internal sealed class WeaponNodeEngine : WeaponStatsLoader, INodesEngine
     void InitialiseComponent(ComponentNode node, WeaponStatsData stats)
     {
         // Every component starts at 1000; the looked-up stats are not used here.
-        node.Component.__nbded00181a4489e02fe2616c(1000);
+        node.Component.SetSourceValue(1000);
     }
 }

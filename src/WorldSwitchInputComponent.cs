@@ -109,35 +109,35 @@ internal sealed class WorldSwitchInputComponent : ComponentBase4, Svelto.ES.Lega
 	{
 		if (a is ToggleInput)
 		{
-			AddToggleHandler(((ToggleInput)a).__n81dc82ead372a7db5802d2f5);
+			AddToggleHandler(((ToggleInput)a).OnConnectionChanged);
 		}
 		if (a is NeutralAxisInput)
 		{
-			AddNeutralAxisHandler(((NeutralAxisInput)a).__nc0af4f8e6413ea063ee42bbd);
+			AddNeutralAxisHandler(((NeutralAxisInput)a).OnSinglePlayerRequested);
 		}
 		if (a is PositiveAxisInput)
 		{
-			AddPositiveAxisHandler(((PositiveAxisInput)a).__n0ebb7cf6e4f1629c0211108e);
+			AddPositiveAxisHandler(((PositiveAxisInput)a).OnDebugStatistics);
 		}
 		if (a is FourAxisInput)
 		{
-			AddFourAxisHandler(((FourAxisInput)a).__n454766db34b31e31f39f999b);
+			AddFourAxisHandler(((FourAxisInput)a).OnResultsStatistics);
 		}
 		if (a is SecondAxisInput)
 		{
-			AddSecondAxisHandler(((SecondAxisInput)a).__n38d40f4e92fa49c96c7500e7);
+			AddSecondAxisHandler(((SecondAxisInput)a).OnNormalGamemodeSecondaryRequest);
 		}
 		if (a is TwoAxisInput)
 		{
-			AddTwoAxisHandler(((TwoAxisInput)a).__n9b4968bf8d470190c42ac23f);
+			AddTwoAxisHandler(((TwoAxisInput)a).OnTeamDeathmatchStarted);
 		}
 		if (a is ThreeAxisInput)
 		{
-			AddThreeAxisHandler(((ThreeAxisInput)a).__n4bdc7dd6a519911d207c24de);
+			AddThreeAxisHandler(((ThreeAxisInput)a).OnEditModeRequested);
 		}
 		if (a is FallbackAxisInput)
 		{
-			AddFallbackAxisHandler(((FallbackAxisInput)a).__n25cbd03b60b7fa441be39764);
+			AddFallbackAxisHandler(((FallbackAxisInput)a).OnInMatchDebugOutput);
 		}
 		if (a is PrimaryAxisInput)
 		{
@@ -153,35 +153,35 @@ internal sealed class WorldSwitchInputComponent : ComponentBase4, Svelto.ES.Lega
 	{
 		if (a is ToggleInput)
 		{
-			RemoveToggleHandler(((ToggleInput)a).__n81dc82ead372a7db5802d2f5);
+			RemoveToggleHandler(((ToggleInput)a).OnConnectionChanged);
 		}
 		if (a is NeutralAxisInput)
 		{
-			RemoveNeutralAxisHandler(((NeutralAxisInput)a).__nc0af4f8e6413ea063ee42bbd);
+			RemoveNeutralAxisHandler(((NeutralAxisInput)a).OnSinglePlayerRequested);
 		}
 		if (a is PositiveAxisInput)
 		{
-			RemovePositiveAxisHandler(((PositiveAxisInput)a).__n0ebb7cf6e4f1629c0211108e);
+			RemovePositiveAxisHandler(((PositiveAxisInput)a).OnDebugStatistics);
 		}
 		if (a is FourAxisInput)
 		{
-			RemoveFourAxisHandler(((FourAxisInput)a).__n454766db34b31e31f39f999b);
+			RemoveFourAxisHandler(((FourAxisInput)a).OnResultsStatistics);
 		}
 		if (a is SecondAxisInput)
 		{
-			RemoveSecondAxisHandler(((SecondAxisInput)a).__n38d40f4e92fa49c96c7500e7);
+			RemoveSecondAxisHandler(((SecondAxisInput)a).OnNormalGamemodeSecondaryRequest);
 		}
 		if (a is TwoAxisInput)
 		{
-			RemoveTwoAxisHandler(((TwoAxisInput)a).__n9b4968bf8d470190c42ac23f);
+			RemoveTwoAxisHandler(((TwoAxisInput)a).OnTeamDeathmatchStarted);
 		}
 		if (a is ThreeAxisInput)
 		{
-			RemoveThreeAxisHandler(((ThreeAxisInput)a).__n4bdc7dd6a519911d207c24de);
+			RemoveThreeAxisHandler(((ThreeAxisInput)a).OnEditModeRequested);
 		}
 		if (a is FallbackAxisInput)
 		{
-			RemoveFallbackAxisHandler(((FallbackAxisInput)a).__n25cbd03b60b7fa441be39764);
+			RemoveFallbackAxisHandler(((FallbackAxisInput)a).OnInMatchDebugOutput);
 		}
 		if (a is PrimaryAxisInput)
 		{

@@ -5,5 +5,4 @@ internal interface ate
 {
     bool IsExpired();
     void SetExpired(bool expired);
-    bool __n9d0f903d42c3d25336da751d() { return IsExpired(); }
 }

@@ -7,6 +7,5 @@ namespace Simulation.Hardware.Weapons
     {
         SpinState GetSpinState();
 
-        SpinState __nffcc48628edd607ef262386b() => GetSpinState();
     }
 }
