@@ -4,7 +4,6 @@ internal interface CloakEquipEvent
 {
     bool IsEnabled();
     void SetEnabled(bool enabled);
-    bool GetValue() { return IsEnabled(); }
     /// <summary>
     /// Each dispatcher passes the sender and an int to its subscribers.
     /// </summary>

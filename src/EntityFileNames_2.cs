@@ -936,7 +936,7 @@ internal sealed class MechLegJumpController : IBotComponent
         {
             Simulation.CubeMechLeg leg = legs[i];
             // One leg with a zero jump factor disables the long jump for all legs.
-            jumpFactor *= leg.movement.GetJumpFactor();
+            jumpFactor *= leg.legMovement.GetJumpFactor();
             groundedRatio += leg.legData.groundedRatio;
             direction += leg.legData.moveDirection;
         }

@@ -4,6 +4,4 @@ interface IGameObjectSlot
 {
     GameObject GetSlotObject();
     void SetSlotObject(GameObject slotObject);
-
-    GameObject GetGameObject() { return GetSlotObject(); }
 }

@@ -64,8 +64,8 @@ internal sealed class TargetSelectionEngine : IInitialize, IWaitForFrameworkDest
             for (int i = 0; i < items.Count; i++)
             {
                 EquipmentNode item = items[i];
-                bool inRange = TransformUtility.IsWithinRadius(playerNode.primaryPart.rb.worldCenterOfMass, item.itemInfo.GetGameObject().transform.position, item.itemStats.GetRange());
-                if (item.itemOwner.GetUnitState() != CapturePointState.None && inRange && nodesDB.QueryNode<PlayerNode10>(_localPlayerId).Position.GetValue())
+                bool inRange = TransformUtility.IsWithinRadius(playerNode.primaryPart.rb.worldCenterOfMass, item.itemInfo.GetSlotObject().transform.position, item.itemStats.GetRange());
+                if (item.itemOwner.GetUnitState() != CapturePointState.None && inRange && nodesDB.QueryNode<PlayerNode10>(_localPlayerId).Position.IsEnabled())
                 {
                     Broadcaster.UpdateView(true, item.itemOwner.GetUnitState(), item.ID);
                     // Returning right away keeps the clearing call below from undoing the

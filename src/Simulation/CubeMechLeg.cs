@@ -21,7 +21,6 @@ namespace Simulation
 		public LegData legData = new LegData();
 		public MovementState legGraphics = new MovementState();
 		public LegMovementData legMovement;
-		public LegMovementData movement { get { return legMovement; } }
 		public LegEffects legEffects = new LegEffects();
 		public Behaviour ik;
 		public Transform actualFootTransform;
