@@ -116,7 +116,7 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 				// The auto-join preference is written back to off every time dependencies are
 				// injected, so a value stored in an earlier run never survives into a new one.
 				SetAutoJoin(false);
-				_rosterListener = MessageBus.CreateListener();
+				_rosterListener = MessageBus.GetRecord();
 				_rosterListener.Subscribe<ChatMessageEvent, RosterList>(OnRosterChanged, null);
 		}
 
@@ -246,7 +246,7 @@ internal sealed class PhotonLobby : IInitialize, IWaitForFrameworkDestruction
 				// added twice.
 				if (_queueListener == null)
 				{
-						_queueListener = EventBusFactory.CreateListener();
+						_queueListener = EventBusFactory.Create();
 						_queueListener.Subscribe<IEventHandler, BattleJoinError>(OnJoinError, null);
 						_queueListener.Subscribe<ILobbyEventHandler, BattleJoinError>(OnJoinRejected, null);
 						_queueListener.Subscribe<IEventHandler4, BattleJoinError>(OnJoinDenied, null);
