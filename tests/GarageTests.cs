@@ -414,6 +414,68 @@ public class GarageTests : IDisposable
     }
 
     [Fact]
+    public void ThePrebuiltRobotsCreateButtonSendsItsCubesAsANewRobotWhichTheGarageThenSelects()
+    {
+        container.BindSelf<PrebuiltRobotPanel>();
+        container.BindSelf<CubeBuildController>();
+        container.Bind<AppConfig>().AsInstance(Recorder.Of<AppConfig>(out Recorder config));
+        container.Build<IGameObjectFactory>().RegisterPrefab(LoadingScreen(), StringLookup.Lookup(1458771660) + StringLookup.Lookup(1458756879), null);
+        PrebuiltRobotView robots = container.Inject(New<PrebuiltRobotView>("PrebuiltRobot", root));
+        IVoxelGrid shown = container.Build<CubeBuildController>().GetCubeRegistry();
+        Byte3 cell = new Byte3(3, 0, 3);
+        shown.RegisterVoxelObject(cell, new CubeEntity(new CubeGroup(), new PersistentCubeData { cubeType = new CubeTypeID(0x1234) }, cell, 0), New<BoxCollider>("Cube", root).gameObject);
+
+        new SignalChain(robots.transform).Send(ButtonType.CreateRobot);
+        Run(() => config.Calls("Reload").Count == 1);
+        Assert.Equal(shown.GetMachineModel().ToByteArray(), server.Asked(10)[0].Parameters[46]);
+        // Once the cube configuration has reloaded, the garage reloads with the new robot selected.
+        ((Action)config.Calls("Reload")[0][0])();
+        Run(() => garage.GetCurrentSlot() == 3);
+
+        Assert.Equal(3u, garage.GetCurrentSlot());
+        Assert.NotNull(Slot("Charlie"));
+    }
+
+    [Fact]
+    public void BuildModesTestButtonTakesARobotWithCubesForATestDrive()
+    {
+        container.BindSelf<StartupFlow>();
+        container.BindSelf<CubeRegistry2>();
+        container.BindSelf<VisibleCubeTracker>();
+        container.BindSelf<ActivableItemTracker>();
+        container.BindSelf<InfoDialogComponent>();
+        container.BindSelf<EnabledState>();
+        container.Inject(container.Build<WorldSwitchController>());
+        New<CharacterMotorEx>("Character", root);
+        container.Bind<CompositionRoot3>().AsInstance(Recorder.Of<CompositionRoot3>(out _));
+        string map = StringLookup.Lookup(1458756976);
+        container.Build<IGameObjectFactory>().RegisterPrefab(LoadingScreen(), StringLookup.Lookup(1458771660) + map, null);
+        EngineHost.RegisterScene(map, () => { });
+        Mothership.TopBarBuildMode bar = container.Inject(New<Mothership.TopBarBuildMode>("TopBarBuildMode", root));
+        TestModeScreen testMode = container.Inject(new TestModeScreen());
+        FieldInfo world = typeof(WorldSwitchController).GetField("properties", BindingFlags.Static | BindingFlags.NonPublic);
+        try
+        {
+            // With no cube the robot is refused; with one it is taken for the drive.
+            new SignalChain(bar.transform).Send(ButtonType.Test);
+            Assert.Equal(GuiScreens.TestMode, screens.Last<GuiScreens>("ShowScreen"));
+            Assert.Equal(ScreenResult.NotShown, testMode.GetSyncState());
+            Assert.False(WorldSwitchController.IsTestRun());
+            Byte3 cell = new Byte3(3, 0, 3);
+            container.Build<IVoxelGrid>().RegisterVoxelObject(cell, new CubeEntity(new CubeGroup(), new PersistentCubeData { cubeType = new CubeTypeID(0x1234) }, cell, 0), New<BoxCollider>("Cube", root).gameObject);
+            Assert.Equal(ScreenResult.Shown, testMode.GetSyncState());
+
+            Assert.True(WorldSwitchController.IsTestRun());
+            Assert.Equal(GameModeType.TestMode, WorldSwitchController.GetGameMode());
+        }
+        finally
+        {
+            Run(() => false, 5);
+            world.SetValue(null, Activator.CreateInstance(world.FieldType, true));
+        }
+    }
+
+    [Fact]
     public void ASavedRobotGoesToTheServerUnderItsSlotAndNameAndTheServersVerdictComesBack()
     {
         server.verdict = ValidationErrorCode.INSUFFICIENT_CPU;
@@ -562,9 +624,14 @@ public class GarageTests : IDisposable
                 response.Parameters[68] = (int)slotLimit;
             else if (request.OperationCode == 40)
             {
-                response.Parameters[43] = 2;
-                response.Parameters[58] = new object[] { 1, 2 };
-                response.Parameters[44] = new Dictionary<int, Hashtable> { { 1, Robot("Alpha") }, { 2, Robot("Bravo") } };
+                // A robot made of prebuilt parts (op 10) takes a new slot, which is selected.
+                bool made = Asked(10).Count > 0;
+                response.Parameters[43] = made ? 3 : 2;
+                response.Parameters[58] = made ? new object[] { 1, 2, 3 } : new object[] { 1, 2 };
+                Dictionary<int, Hashtable> robots = new Dictionary<int, Hashtable> { { 1, Robot("Alpha") }, { 2, Robot("Bravo") } };
+                if (made)
+                    robots[3] = Robot("Charlie");
+                response.Parameters[44] = robots;
             }
             return response;
         }
