@@ -437,6 +437,48 @@ public class GarageTests : IDisposable
     }
 
     [Fact]
+    public void AWeaponMovedOnTheWeaponOrderScreenGoesInItsNewPlaceWithTheNextSave()
+    {
+        // The robot's weapons, two lasers, and the laser cube type that gives their sprites.
+        int tiny = ItemKeys.ToItemKey(ItemCategory.LaserCannon, ItemSize.Tiny), small = ItemKeys.ToItemKey(ItemCategory.LaserCannon, ItemSize.Small);
+        server.weaponOrder = new[] { tiny, small, 0, 0, 0 };
+        CubeTypeData laser = (CubeTypeData)Activator.CreateInstance(typeof(CubeTypeData), true);
+        laser.cubeData = new PersistentCubeData { cubeType = new CubeTypeID(0x1234), itemDescriptor = new ActivableItemDescriptor(ItemCategory.LaserCannon, ItemSize.Tiny) };
+        container.Bind<CubeCatalog>().AsInstance(Recorder.Of<CubeCatalog>(out Recorder catalog));
+        catalog.answers["GetCubeTypeIds"] = new List<CubeTypeID> { laser.cubeData.cubeType };
+        catalog.answers["GetCubeTypeData"] = laser;
+        foreach (Type part in new[] { typeof(ItemSpriteCatalog), typeof(WeaponReorderController), typeof(WeaponReorderScreen), typeof(LoadingFlowController), typeof(CubeTypeEvents), typeof(CubePlacementService), typeof(QuitNotifier) })
+            typeof(Container).GetMethod("BindSelf").MakeGenericMethod(part).Invoke(container, null);
+        container.Bind<CubeEventsSource>().AsInstance(Recorder.Of<CubeEventsSource>(out _));
+        container.Bind<IInputMaskService>().AsSingle<InputMaskFilter>();
+        container.Build<ItemSpriteCatalog>().OnFrameworkInitialized();
+        WeaponReorderView view = New<WeaponReorderView>("WeaponOrder", root);
+        view.buttons = new WeaponReorderButton[5];
+        for (int i = 0; i < view.buttons.Length; i++)
+            view.buttons[i] = container.Inject(New<WeaponReorderButton>("Weapon" + i, view.gameObject));
+        view.weaponCursor = New<WeaponReorderCursor>("Cursor", view.gameObject);
+        container.Inject(view);
+        EngineHost.RunFrame();
+        LoadingFlowController saving = container.Build<LoadingFlowController>();
+        container.Build<SlotThumbnailManager>().SetThumbnailCreator(New<ThumbnailCreator>("Thumbnails", root));
+        // The robot loaded into the garage brings its weapon order.
+        container.Bind<AppConfig>().AsInstance(Recorder.Of<AppConfig>(out Recorder config));
+        container.Inject(garage).ReloadCurrentSlot();
+        Run(() => config.Calls("SubscribeChanged").Count == 1);
+        ((Action)config.Calls("SubscribeChanged")[0][0])();
+        Run(() => container.Build<WeaponReorderController>().GetReorderList().GetFirstItemDescriptorKey() == tiny);
+
+        ((IHudState)container.Build<WeaponReorderScreen>()).GetSyncState();
+        view.Listen(ButtonType.WeaponReorderSelect);
+        view.Listen(ButtonType.WeaponReorderMoveRight);
+        Assert.Equal(tiny, view.buttons[1].itemDescriptorKey);
+        saving.StartLoadingTask(null);
+        Run(() => server.Asked(41).Count == 1);
+
+        Assert.Equal(new[] { small, tiny, 0, 0, 0 }, server.Asked(41)[0].Parameters[52]);
+    }
+
+    [Fact]
     public void BuildModesTestButtonTakesARobotWithCubesForATestDrive()
     {
         container.BindSelf<StartupFlow>();
@@ -606,6 +648,7 @@ public class GarageTests : IDisposable
         public readonly List<OperationRequest> asked = new List<OperationRequest>();
         public uint slotLimit = 3;
         public ValidationErrorCode verdict;
+        public int[] weaponOrder = new int[5];
 
         public List<OperationRequest> Asked(byte operation)
         {
@@ -620,6 +663,16 @@ public class GarageTests : IDisposable
                 response.Parameters[12] = Convert.ToBase64String(new byte[] { 1, 2, 3 });
             else if (request.OperationCode == 41)
                 response.Parameters[47] = (int)verdict;
+            else if (request.OperationCode == 33)
+                response.Parameters[33] = new byte[0];
+            else if (request.OperationCode == 43)
+            {
+                response.Parameters[45] = request.Parameters[45];
+                response.Parameters[46] = new MachineModel().ToByteArray();
+                response.Parameters[52] = weaponOrder;
+                response.Parameters[59] = 0;
+                response.Parameters[60] = new bool[3];
+            }
             else if (request.OperationCode == 60)
                 response.Parameters[68] = (int)slotLimit;
             else if (request.OperationCode == 40)
