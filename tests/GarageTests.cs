@@ -518,6 +518,57 @@ public class GarageTests : IDisposable
     }
 
     [Fact]
+    public void ARotateStepTurnsTheGhostCubeAQuarterTurnAboutTheFaceItIsAimedAt()
+    {
+        GhostCube ghost = New<GhostCube>("GhostCube", root);
+        ghost.cubeUp = Vector3.up;
+        AxisValueBuffer rotate = new AxisValueBuffer();
+        rotate.SetAxisValue(EditingInputAxis.ROTATE_CUBE, 1f);
+
+        ghost.HandleEditingInput(rotate);
+        Assert.True(Quaternion.Angle(Quaternion.AngleAxis(90f, Vector3.up), ghost.GetFinalCubeRotation()) < 0.1f);
+        for (int step = 0; step < 3; step++)
+            ghost.HandleEditingInput(rotate);
+        Assert.Equal(0, ghost.rotation);
+    }
+
+    [Fact]
+    public void ThePaintApplicatorPaintsTheCubeUnderThePointerInTheChosenColourWhileThePaintToolIsShown()
+    {
+        container.Bind<CubeColorUpdaterRegistry>().AsSingle<CubeTypeSelector>();
+        container.BindSelf<CubeColorManager>();
+        container.BindSelf<CubeCache>();
+        container.BindSelf<CubeRegistry2>();
+        container.BindSelf<PaintToolPresenter>();
+        container.BindSelf<PremiumTimer>();
+        // A cube of the robot with its renderer, the camera and the pointer on it.
+        Byte3 cell = new Byte3(3, 0, 3);
+        BoxCollider cube = New<BoxCollider>("Cube", root);
+        cube.size = Vector3.one * 0.2f;
+        cube.transform.position = TargetGridMath.ToWorldPosition(cell, Simulation.Hardware.Weapons.TargetType.Player);
+        Renderer renderer = New<MeshRenderer>("Mesh", cube.gameObject);
+        renderer.sharedMaterial = new Material((Shader)null);
+        cube.gameObject.AddComponent<CubeColorUpdater>();
+        container.Build<IVoxelGrid>().RegisterVoxelObject(cell, new CubeEntity(new CubeGroup(), new PersistentCubeData { cubeType = new CubeTypeID(0x1234) }, cell, 0), cube.gameObject);
+        Camera camera = New<Camera>("Camera", root);
+        camera.tag = "MainCamera";
+        camera.transform.position = cube.transform.position - new Vector3(0f, 0f, 5f);
+        EngineHost.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
+        DisplayCubePainter painter = container.Inject(New<DisplayCubePainter>("DisplayCube", root));
+        container.Build<CubeColorUpdaterRegistry>().SetCube(new ColorSchemeData(4, Color.green, Color.white, Color.white, true));
+        AxisValueBuffer painting = new AxisValueBuffer();
+        painting.SetAxisValue(EditingInputAxis.PAINT_APPLICATOR, 1f);
+
+        painter.gameObject.SetActive(false);
+        painter.HandleEditingInput(painting);
+        Assert.NotEqual(Color.green, renderer.material.color);
+        painter.gameObject.SetActive(true);
+        painter.HandleEditingInput(painting);
+
+        Assert.Equal(Color.green, renderer.material.color);
+    }
+
+    [Fact]
     public void ASavedRobotGoesToTheServerUnderItsSlotAndNameAndTheServersVerdictComesBack()
     {
         server.verdict = ValidationErrorCode.INSUFFICIENT_CPU;
