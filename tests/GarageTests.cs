@@ -414,6 +414,161 @@ public class GarageTests : IDisposable
     }
 
     [Fact]
+    public void ThePrebuiltRobotsCreateButtonSendsItsCubesAsANewRobotWhichTheGarageThenSelects()
+    {
+        container.BindSelf<PrebuiltRobotPanel>();
+        container.BindSelf<CubeBuildController>();
+        container.Bind<AppConfig>().AsInstance(Recorder.Of<AppConfig>(out Recorder config));
+        container.Build<IGameObjectFactory>().RegisterPrefab(LoadingScreen(), StringLookup.Lookup(1458771660) + StringLookup.Lookup(1458756879), null);
+        PrebuiltRobotView robots = container.Inject(New<PrebuiltRobotView>("PrebuiltRobot", root));
+        IVoxelGrid shown = container.Build<CubeBuildController>().GetCubeRegistry();
+        Byte3 cell = new Byte3(3, 0, 3);
+        shown.RegisterVoxelObject(cell, new CubeEntity(new CubeGroup(), new PersistentCubeData { cubeType = new CubeTypeID(0x1234) }, cell, 0), New<BoxCollider>("Cube", root).gameObject);
+
+        new SignalChain(robots.transform).Send(ButtonType.CreateRobot);
+        Run(() => config.Calls("Reload").Count == 1);
+        Assert.Equal(shown.GetMachineModel().ToByteArray(), server.Asked(10)[0].Parameters[46]);
+        // Once the cube configuration has reloaded, the garage reloads with the new robot selected.
+        ((Action)config.Calls("Reload")[0][0])();
+        Run(() => garage.GetCurrentSlot() == 3);
+
+        Assert.Equal(3u, garage.GetCurrentSlot());
+        Assert.NotNull(Slot("Charlie"));
+    }
+
+    [Fact]
+    public void AWeaponMovedOnTheWeaponOrderScreenGoesInItsNewPlaceWithTheNextSave()
+    {
+        // The robot's weapons, two lasers, and the laser cube type that gives their sprites.
+        int tiny = ItemKeys.ToItemKey(ItemCategory.LaserCannon, ItemSize.Tiny), small = ItemKeys.ToItemKey(ItemCategory.LaserCannon, ItemSize.Small);
+        server.weaponOrder = new[] { tiny, small, 0, 0, 0 };
+        CubeTypeData laser = (CubeTypeData)Activator.CreateInstance(typeof(CubeTypeData), true);
+        laser.cubeData = new PersistentCubeData { cubeType = new CubeTypeID(0x1234), itemDescriptor = new ActivableItemDescriptor(ItemCategory.LaserCannon, ItemSize.Tiny) };
+        container.Bind<CubeCatalog>().AsInstance(Recorder.Of<CubeCatalog>(out Recorder catalog));
+        catalog.answers["GetCubeTypeIds"] = new List<CubeTypeID> { laser.cubeData.cubeType };
+        catalog.answers["GetCubeTypeData"] = laser;
+        foreach (Type part in new[] { typeof(ItemSpriteCatalog), typeof(WeaponReorderController), typeof(WeaponReorderScreen), typeof(LoadingFlowController), typeof(CubeTypeEvents), typeof(CubePlacementService), typeof(QuitNotifier) })
+            typeof(Container).GetMethod("BindSelf").MakeGenericMethod(part).Invoke(container, null);
+        container.Bind<CubeEventsSource>().AsInstance(Recorder.Of<CubeEventsSource>(out _));
+        container.Bind<IInputMaskService>().AsSingle<InputMaskFilter>();
+        container.Build<ItemSpriteCatalog>().OnFrameworkInitialized();
+        WeaponReorderView view = New<WeaponReorderView>("WeaponOrder", root);
+        view.buttons = new WeaponReorderButton[5];
+        for (int i = 0; i < view.buttons.Length; i++)
+            view.buttons[i] = container.Inject(New<WeaponReorderButton>("Weapon" + i, view.gameObject));
+        view.weaponCursor = New<WeaponReorderCursor>("Cursor", view.gameObject);
+        container.Inject(view);
+        EngineHost.RunFrame();
+        LoadingFlowController saving = container.Build<LoadingFlowController>();
+        container.Build<SlotThumbnailManager>().SetThumbnailCreator(New<ThumbnailCreator>("Thumbnails", root));
+        // The robot loaded into the garage brings its weapon order.
+        container.Bind<AppConfig>().AsInstance(Recorder.Of<AppConfig>(out Recorder config));
+        container.Inject(garage).ReloadCurrentSlot();
+        Run(() => config.Calls("SubscribeChanged").Count == 1);
+        ((Action)config.Calls("SubscribeChanged")[0][0])();
+        Run(() => container.Build<WeaponReorderController>().GetReorderList().GetFirstItemDescriptorKey() == tiny);
+
+        ((IHudState)container.Build<WeaponReorderScreen>()).GetSyncState();
+        view.Listen(ButtonType.WeaponReorderSelect);
+        view.Listen(ButtonType.WeaponReorderMoveRight);
+        Assert.Equal(tiny, view.buttons[1].itemDescriptorKey);
+        saving.StartLoadingTask(null);
+        Run(() => server.Asked(41).Count == 1);
+
+        Assert.Equal(new[] { small, tiny, 0, 0, 0 }, server.Asked(41)[0].Parameters[52]);
+    }
+
+    [Fact]
+    public void BuildModesTestButtonTakesARobotWithCubesForATestDrive()
+    {
+        container.BindSelf<StartupFlow>();
+        container.BindSelf<CubeRegistry2>();
+        container.BindSelf<VisibleCubeTracker>();
+        container.BindSelf<ActivableItemTracker>();
+        container.BindSelf<InfoDialogComponent>();
+        container.BindSelf<EnabledState>();
+        container.Inject(container.Build<WorldSwitchController>());
+        New<CharacterMotorEx>("Character", root);
+        container.Bind<CompositionRoot3>().AsInstance(Recorder.Of<CompositionRoot3>(out _));
+        string map = StringLookup.Lookup(1458756976);
+        container.Build<IGameObjectFactory>().RegisterPrefab(LoadingScreen(), StringLookup.Lookup(1458771660) + map, null);
+        EngineHost.RegisterScene(map, () => { });
+        Mothership.TopBarBuildMode bar = container.Inject(New<Mothership.TopBarBuildMode>("TopBarBuildMode", root));
+        TestModeScreen testMode = container.Inject(new TestModeScreen());
+        FieldInfo world = typeof(WorldSwitchController).GetField("properties", BindingFlags.Static | BindingFlags.NonPublic);
+        try
+        {
+            // With no cube the robot is refused; with one it is taken for the drive.
+            new SignalChain(bar.transform).Send(ButtonType.Test);
+            Assert.Equal(GuiScreens.TestMode, screens.Last<GuiScreens>("ShowScreen"));
+            Assert.Equal(ScreenResult.NotShown, testMode.GetSyncState());
+            Assert.False(WorldSwitchController.IsTestRun());
+            Byte3 cell = new Byte3(3, 0, 3);
+            container.Build<IVoxelGrid>().RegisterVoxelObject(cell, new CubeEntity(new CubeGroup(), new PersistentCubeData { cubeType = new CubeTypeID(0x1234) }, cell, 0), New<BoxCollider>("Cube", root).gameObject);
+            Assert.Equal(ScreenResult.Shown, testMode.GetSyncState());
+
+            Assert.True(WorldSwitchController.IsTestRun());
+            Assert.Equal(GameModeType.TestMode, WorldSwitchController.GetGameMode());
+        }
+        finally
+        {
+            Run(() => false, 5);
+            world.SetValue(null, Activator.CreateInstance(world.FieldType, true));
+        }
+    }
+
+    [Fact]
+    public void ARotateStepTurnsTheGhostCubeAQuarterTurnAboutTheFaceItIsAimedAt()
+    {
+        GhostCube ghost = New<GhostCube>("GhostCube", root);
+        ghost.cubeUp = Vector3.up;
+        AxisValueBuffer rotate = new AxisValueBuffer();
+        rotate.SetAxisValue(EditingInputAxis.ROTATE_CUBE, 1f);
+
+        ghost.HandleEditingInput(rotate);
+        Assert.True(Quaternion.Angle(Quaternion.AngleAxis(90f, Vector3.up), ghost.GetFinalCubeRotation()) < 0.1f);
+        for (int step = 0; step < 3; step++)
+            ghost.HandleEditingInput(rotate);
+        Assert.Equal(0, ghost.rotation);
+    }
+
+    [Fact]
+    public void ThePaintApplicatorPaintsTheCubeUnderThePointerInTheChosenColourWhileThePaintToolIsShown()
+    {
+        container.Bind<CubeColorUpdaterRegistry>().AsSingle<CubeTypeSelector>();
+        container.BindSelf<CubeColorManager>();
+        container.BindSelf<CubeCache>();
+        container.BindSelf<CubeRegistry2>();
+        container.BindSelf<PaintToolPresenter>();
+        container.BindSelf<PremiumTimer>();
+        // A cube of the robot with its renderer, the camera and the pointer on it.
+        Byte3 cell = new Byte3(3, 0, 3);
+        BoxCollider cube = New<BoxCollider>("Cube", root);
+        cube.size = Vector3.one * 0.2f;
+        cube.transform.position = TargetGridMath.ToWorldPosition(cell, Simulation.Hardware.Weapons.TargetType.Player);
+        Renderer renderer = New<MeshRenderer>("Mesh", cube.gameObject);
+        renderer.sharedMaterial = new Material((Shader)null);
+        cube.gameObject.AddComponent<CubeColorUpdater>();
+        container.Build<IVoxelGrid>().RegisterVoxelObject(cell, new CubeEntity(new CubeGroup(), new PersistentCubeData { cubeType = new CubeTypeID(0x1234) }, cell, 0), cube.gameObject);
+        Camera camera = New<Camera>("Camera", root);
+        camera.tag = "MainCamera";
+        camera.transform.position = cube.transform.position - new Vector3(0f, 0f, 5f);
+        EngineHost.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
+        DisplayCubePainter painter = container.Inject(New<DisplayCubePainter>("DisplayCube", root));
+        container.Build<CubeColorUpdaterRegistry>().SetCube(new ColorSchemeData(4, Color.green, Color.white, Color.white, true));
+        AxisValueBuffer painting = new AxisValueBuffer();
+        painting.SetAxisValue(EditingInputAxis.PAINT_APPLICATOR, 1f);
+
+        painter.gameObject.SetActive(false);
+        painter.HandleEditingInput(painting);
+        Assert.NotEqual(Color.green, renderer.material.color);
+        painter.gameObject.SetActive(true);
+        painter.HandleEditingInput(painting);
+
+        Assert.Equal(Color.green, renderer.material.color);
+    }
+
+    [Fact]
     public void ASavedRobotGoesToTheServerUnderItsSlotAndNameAndTheServersVerdictComesBack()
     {
         server.verdict = ValidationErrorCode.INSUFFICIENT_CPU;
@@ -544,6 +699,7 @@ public class GarageTests : IDisposable
         public readonly List<OperationRequest> asked = new List<OperationRequest>();
         public uint slotLimit = 3;
         public ValidationErrorCode verdict;
+        public int[] weaponOrder = new int[5];
 
         public List<OperationRequest> Asked(byte operation)
         {
@@ -558,13 +714,28 @@ public class GarageTests : IDisposable
                 response.Parameters[12] = Convert.ToBase64String(new byte[] { 1, 2, 3 });
             else if (request.OperationCode == 41)
                 response.Parameters[47] = (int)verdict;
+            else if (request.OperationCode == 33)
+                response.Parameters[33] = new byte[0];
+            else if (request.OperationCode == 43)
+            {
+                response.Parameters[45] = request.Parameters[45];
+                response.Parameters[46] = new MachineModel().ToByteArray();
+                response.Parameters[52] = weaponOrder;
+                response.Parameters[59] = 0;
+                response.Parameters[60] = new bool[3];
+            }
             else if (request.OperationCode == 60)
                 response.Parameters[68] = (int)slotLimit;
             else if (request.OperationCode == 40)
             {
-                response.Parameters[43] = 2;
-                response.Parameters[58] = new object[] { 1, 2 };
-                response.Parameters[44] = new Dictionary<int, Hashtable> { { 1, Robot("Alpha") }, { 2, Robot("Bravo") } };
+                // A robot made of prebuilt parts (op 10) takes a new slot, which is selected.
+                bool made = Asked(10).Count > 0;
+                response.Parameters[43] = made ? 3 : 2;
+                response.Parameters[58] = made ? new object[] { 1, 2, 3 } : new object[] { 1, 2 };
+                Dictionary<int, Hashtable> robots = new Dictionary<int, Hashtable> { { 1, Robot("Alpha") }, { 2, Robot("Bravo") } };
+                if (made)
+                    robots[3] = Robot("Charlie");
+                response.Parameters[44] = robots;
             }
             return response;
         }
