@@ -84,10 +84,10 @@ internal static partial class Program
 	}
 
 	/// <summary>
-	/// The battle's social panel, as the hub's: the chat window, which the chat's factory wires,
-	/// with its channel filter, input, history and channel tag.
+	/// A social panel's chat (the hub's and the battle's): the chat window, which the chat's factory
+	/// wires, with its channel filter, input, history and channel tag.
 	/// </summary>
-	static void BuildBattleChat(GameObject social)
+	static GameObject BuildChat(GameObject social)
 	{
 		GameObject chat = Add("Chat", social, typeof(GuiElementFactoryBinder));
 		chat.GetComponent<GuiElementFactoryBinder>().factoryType = typeof(SceneCompositionRoot);
@@ -105,5 +105,6 @@ internal static partial class Program
 			"placeholder", placeholder.GetComponent<ChatInputView.Placeholder>());
 		Add("History", chatWindow, typeof(BetterUITextList), typeof(ChatHistoryView));
 		Add("Tag", chatWindow, typeof(UILabel), typeof(ChatChannelTagView));
+		return chatWindow;
 	}
 }

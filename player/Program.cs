@@ -315,22 +315,7 @@ internal static partial class Program
 		loading.SetActive(false);
 		GameObject socialGui = Resources.Load<GameObject>(StringLookup.Lookup(1458702074));
 		GameObject social = Add("Social", socialGui, typeof(Mothership.GUI.Social.SocialGUIView));
-		GameObject chat = Add("Chat", social, typeof(GuiElementFactoryBinder));
-		chat.GetComponent<GuiElementFactoryBinder>().factoryType = typeof(SceneCompositionRoot);
-		GameObject chatWindow = Add("ChatWindow", chat, typeof(ChatView));
-		Fill(chatWindow.GetComponent<ChatView>(), "window", chatWindow.AddComponent<UIWidget>());
-		GameObject filter = Add("Filter", chatWindow, typeof(ChatFilterView));
-		Fill(filter.GetComponent<ChatFilterView>(),
-			"popupList", Add("Channels", filter, typeof(UIPopupList)).GetComponent<UIPopupList>(),
-			"popupListLabel", Add("Channel", filter, typeof(UILabel)).GetComponent<UILabel>());
-		GameObject chatInput = Add("Input", chatWindow, typeof(ChatInputView));
-		GameObject placeholder = Add("Placeholder", chatInput, typeof(ChatInputView.Placeholder));
-		Fill(placeholder.GetComponent<ChatInputView.Placeholder>(), "placeholder", placeholder.AddComponent<UILabel>());
-		Fill(chatInput.GetComponent<ChatInputView>(),
-			"input", Add("Text", chatInput, typeof(UIInput)).GetComponent<UIInput>(),
-			"placeholder", placeholder.GetComponent<ChatInputView.Placeholder>());
-		Add("History", chatWindow, typeof(BetterUITextList), typeof(ChatHistoryView));
-		Add("Tag", chatWindow, typeof(UILabel), typeof(ChatChannelTagView));
+		GameObject chatWindow = BuildChat(social);
 		View("Friends", social, typeof(FriendScreen));
 		BuildSocialViews(gui, social, chatWindow);
 		GameObject glass = Resources.Load<GameObject>(StringLookup.Lookup(1458715647));
@@ -370,7 +355,7 @@ internal static partial class Program
 		// registers with the factory: the social panel, whose view is its first child, and the
 		// loading screen.
 		GameObject social = Resources.Load<GameObject>(StringLookup.Lookup(1458702074));
-		BuildBattleChat(Add("Social", social, typeof(Mothership.GUI.Social.SocialGUIView)));
+		BuildChat(Add("Social", social, typeof(Mothership.GUI.Social.SocialGUIView)));
 		GameObject loading = Resources.Load<GameObject>(StringLookup.Lookup(1458754814));
 		LoadingScreen(loading);
 		Add("Prefabs", Add("Interface", root), typeof(PrefabsHolder)).GetComponent<PrefabsHolder>().prefabs = new[] { social, loading };
