@@ -99,6 +99,8 @@ namespace GameServer
 		// The crates held, by category: rusty, bronze, silver, gold, diamond, protonium.
 		public readonly int[] Crates = new int[6];
 		public CustomGame CustomGame, CustomGameInvite;
+		// A battle has ended for the player whose results they have not yet seen.
+		public bool NewBattleResult;
 		public readonly HashSet<string> BlockedNames = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 		public readonly DateTime Created = DateTime.UtcNow;
 

@@ -26,21 +26,25 @@ namespace GameServer
 			public int Id, Team = -1;
 			public string Name;
 			public byte[] Progress, Machine;
+			public bool Ended;
 		}
 
 		readonly List<Player> players = new List<Player>();
 		readonly Dictionary<uint, List<byte[]>> chunks = new Dictionary<uint, List<byte[]>>();
 		Dictionary<string, int> teams = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
 		string gameGuid;
+		Action<string> ended;
 		int nextId;
 		bool over;
 
 		/// <summary>
-		/// The match that the clients join: its game GUID, and each player's team by name.
+		/// The match that the clients join: its game GUID, each player's team by name, and what
+		/// hears the name of each player for whom the match has ended.
 		/// </summary>
-		public void Host(string gameGuid, IDictionary<string, int> teams)
+		public void Host(string gameGuid, IDictionary<string, int> teams, Action<string> ended = null)
 		{
 			this.gameGuid = gameGuid;
+			this.ended = ended;
 			this.teams = new Dictionary<string, int>(teams, StringComparer.OrdinalIgnoreCase);
 			over = false;
 		}
@@ -145,17 +149,30 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// A player who leaves is gone from the match; when their team has no one left, the teams
-		/// still in it have won and the others lost. (EndGame, which the client reads as a draw, is
-		/// not sent.)
+		/// A player who leaves is gone from the match, which has ended for them; when their team has
+		/// no one left, the teams still in it have won and the others lost. (EndGame, which the
+		/// client reads as a draw, is not sent.)
 		/// </summary>
 		void Leave(Player player)
 		{
-			if (!players.Remove(player) || over || players.Exists(other => other.Team == player.Team))
+			if (!players.Remove(player))
+				return;
+			End(player);
+			if (over || players.Exists(other => other.Team == player.Team))
 				return;
 			over = true;
 			foreach (Player other in players)
+			{
 				Send(other, other.Team != player.Team ? GameWon : GameLost, new[] { (byte)Math.Max(other.Team, 0) });
+				End(other);
+			}
+		}
+
+		void End(Player player)
+		{
+			if (player.Team >= 0 && !player.Ended && ended != null)
+				ended(player.Name);
+			player.Ended = true;
 		}
 
 		/// <summary>

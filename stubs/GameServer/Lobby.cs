@@ -84,13 +84,23 @@ namespace GameServer
 			string host = Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? "localhost", map = Maps[battles++ % Maps.Length];
 			Battle battle = NetworkServer.Current as Battle;
 			if (battle != null)
-				battle.Host(GameGuid(host, BattlePort, map), teams);
+				battle.Host(GameGuid(host, BattlePort, map), teams, EndBattle);
 			Dictionary<byte, object> enter = Params(6, host, 7, BattlePort, 8, map, 1, type, 25, ranked, 26, brawl, 27, custom, 5, players.ToArray(), 23, new Hashtable());
 			foreach (KeyValuePair<Account, string> queued in queue)
 			{
 				Send(queued.Key, Service.Lobby, BattleFound, None);
 				Send(queued.Key, Service.Lobby, EnterBattle, enter);
 			}
+		}
+
+		/// <summary>
+		/// The battle has ended for a player: its results wait on the account until they are seen.
+		/// </summary>
+		void EndBattle(string name)
+		{
+			Account account = FindAccount(name);
+			if (account != null)
+				account.NewBattleResult = true;
 		}
 
 		/// <summary>

@@ -248,13 +248,20 @@ namespace GameServer
 				return Params(48, experience);
 			});
 
-			// Seasons and battle results: no season played, no battle to report.
+			// Seasons and battle results: no season played. A battle that has ended is new until its
+			// results are marked seen; a match gives no season experience, so its figures are the
+			// account's: the season's experience (none) before and after, no part of an award, the
+			// robits total, the clans' experience (none) and no brawl multiplier.
 			On(social, 50, call => Params(49, DateTime.UtcNow.Month, 63, DateTime.UtcNow.Year, 47, 0, 46, true, 54, 0, 55, 0, 31, call.Account.Clan ?? string.Empty, 57, 0));
 			On(social, 51, call => Params(50, call.Account.Currency, 47, 0, 49, DateTime.UtcNow.Month));
 			On(social, 52, call => None);
-			On(social, 53, call => Params(56, 0, 57, DateTime.UtcNow.Month, 58, 0, 59, 0, 61, 0, 52, 0, 67, 0, 50, 0, 54, 0, 55, 0, 64, 0f));
-			On(social, 54, call => Params(60, false));
-			On(social, 55, call => Params(60, false));
+			On(social, 53, call => Params(56, 0, 57, 0, 58, 0, 59, 0, 61, 0, 52, 0, 67, 0, 50, (int)call.Account.Currency, 54, 0, 55, 0, 64, 1f));
+			On(social, 54, call => Params(60, call.Account.NewBattleResult));
+			On(social, 55, call =>
+			{
+				call.Account.NewBattleResult = false;
+				return Params(60, false);
+			});
 			On(social, 56, call => None);
 		}
 
