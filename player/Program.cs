@@ -396,20 +396,7 @@ internal static partial class Program
 		loading.SetActive(false);
 		LoadingScreen(loading);
 
-		GameObject errorDialog = Add("ErrorDialog", loginObject, typeof(GenericErrorDialogue));
-		GameObject window = Add("Window", errorDialog);
-		window.SetActive(false);
-		GameObject ok = Add("OkButton", window, typeof(DialogueButton), typeof(BoxCollider));
-		GameObject cancel = Add("CancelButton", window, typeof(DialogueButton), typeof(BoxCollider));
-		Fill(errorDialog.GetComponent<GenericErrorDialogue>(),
-			"title", Add("Title", window, typeof(UILabel)).GetComponent<UILabel>(),
-			"bodyText", Add("Body", window, typeof(UILabel)).GetComponent<UILabel>(),
-			"okButton", ok.GetComponent<DialogueButton>(),
-			"okButtonText", Add("Label", ok, typeof(UILabel)).GetComponent<UILabel>(),
-			"okButtonHighlight", Add("Highlight", ok, typeof(UIWidget)).GetComponent<UIWidget>(),
-			"cancelButton", cancel.GetComponent<DialogueButton>(),
-			"cancelButtonText", Add("Label", cancel, typeof(UILabel)).GetComponent<UILabel>(),
-			"graphicHolder", window);
+		GameObject errorDialog = ErrorDialog(Add("ErrorDialog", loginObject));
 
 		GameObject emailCapture = Add("EmailCapture", loginObject, typeof(Login.EmailCapture));
 		Login.EmailCaptureDialog captureDialog = Dialog<Login.EmailCaptureDialog>("EmailCaptureDialog", emailCapture);
