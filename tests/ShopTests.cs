@@ -317,6 +317,48 @@ public class ShopTests : IDisposable
         Assert.Equal(1, rewards.GetValue<int>((int)ExperienceType.LEVELS_GAINED, 0));
     }
 
+    [Fact]
+    public void TheRewardsOfTheLastBattleShowOnItsScreenWithItsExperience()
+    {
+        // The social server tells of the last battle; the web services give the total experience
+        // and the levels' thresholds.
+        server.answers[54] = request => Params(60, true);
+        server.answers[53] = request => Params(56, 0, 57, 50, 58, 300, 59, 60, 61, 0, 52, 40, 67, 0, 50, 0, 54, 0, 55, 0, 64, 1f);
+        server.answers[83] = request => Params(8, 1200);
+        server.answers[3] = request => Params(3, new ExitGames.Client.Photon.Hashtable { { 0, 0 }, { 1, 500 }, { 2, 1000 }, { 3, 2000 } });
+        server.answers[43] = request => Params();
+        container.Bind<ServiceContext>().AsSingle<ServiceRelationsFactory>();
+        container.Bind<GuiComponentFactory>().AsSingle<GuiComponentFactory2>();
+        container.Bind<ComponentBuilder>().AsSingle<GenericListEntryFactory>();
+        container.BindSelf<PremiumTimer>();
+        container.BindSelf<BattleExperienceBinder>();
+        container.BindSelf<LevelProgressAnimator>();
+        BattleExperienceScreen2 screen = Build<BattleExperienceScreen2>();
+        GameObject screenObject = new GameObject("BattleExperience");
+        Mothership.GUI.BattleExperienceView view = screenObject.AddComponent<Mothership.GUI.BattleExperienceView>();
+        foreach (System.Reflection.FieldInfo field in typeof(Mothership.GUI.BattleExperienceView).GetFields())
+        {
+            if (field.FieldType != typeof(GameObject))
+                continue;
+            GameObject label = Child(screenObject, field.Name);
+            label.AddComponent<Robocraft.GUI.GenericTextLabelComponentView>().label = label.AddComponent<UILabel>();
+            field.SetValue(view, label);
+        }
+        container.Inject(Child(screenObject, "Level").AddComponent<Mothership.GUI.BattleExperienceLevelView>());
+        container.Inject(view);
+        navigator.RegisterScreens(new IHudState[] { screen });
+        UILabel battleExperience = view.battleExperienceLabel.GetComponent<UILabel>();
+
+        screen.OnFrameworkInitialized();
+        RunUntil(() => battleExperience.text.Length > 0);
+        navigator.ShowScreen(GuiScreens.BattleExperienceScreen);
+
+        Assert.True(screen.HasClanMembers());
+        Assert.True(screen.IsSynced());
+        Assert.Equal("300", battleExperience.text);
+        UnityEngine.Object.Destroy(screenObject);
+    }
+
     T Build<T>() where T : class
     {
         container.BindSelf<T>();

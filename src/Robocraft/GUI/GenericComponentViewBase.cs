@@ -5,7 +5,8 @@ namespace Robocraft.GUI
 {
     /// <summary>
     /// The view half of a generic GUI component. It passes on to its component every message it
-    /// hears that is addressed to that component or to nobody: those broadcast down to it and
+    /// hears that is addressed to that component or to nobody, and every one to a component that
+    /// has no name (the battle experience's and brawl details' labels): those broadcast down to it and
     /// those bubbled up from the objects below, for which it is the chain root. The component's
     /// own messages go up to the chain root above it.
     /// </summary>
@@ -60,7 +61,7 @@ namespace Robocraft.GUI
             {
                 return;
             }
-            if (string.IsNullOrEmpty(componentMessage.Target) || componentMessage.Target == component.GetName())
+            if (string.IsNullOrEmpty(componentMessage.Target) || string.IsNullOrEmpty(component.GetName()) || componentMessage.Target == component.GetName())
             {
                 component.HandleMessage(componentMessage);
             }
