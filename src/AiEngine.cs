@@ -7,7 +7,8 @@ using Svelto.IoC;
 using Svelto.Ticker.Legacy;
 
 /// <summary>
-/// Runs the AI bots: keeps each bot's friends and foes, by team, as bots come and go, and ticks
+/// Runs the AI bots: keeps each bot's friends and foes, by team, as bots come and go, gives each bot
+/// the local player's robot as its human target, and ticks
 /// every bot's behaviour tree once a frame, since the behaviour manager is set to update only when
 /// told to. A disabled tree (a stunned bot) is skipped.
 /// The game roots add it to the legacy engines root, which hands it no components: the bots' nodes
@@ -16,6 +17,7 @@ using Svelto.Ticker.Legacy;
 internal sealed class AiEngine : INodesEngine, ITickable, Svelto.ES.Legacy.IEngine, IInitialize
 {
     private readonly FasterList<AIAgentDataComponentsNode> _agents = new FasterList<AIAgentDataComponentsNode>();
+    private IPlayerTargetGameObjectComponent _humanPlayer;
 
     [Inject]
     internal IEnginesRoot EnginesRoot { private get; set; }
@@ -40,12 +42,20 @@ internal sealed class AiEngine : INodesEngine, ITickable, Svelto.ES.Legacy.IEngi
 
     public System.Type[] AcceptedNodes()
     {
-        return new[] { typeof(AIAgentDataComponentsNode) };
+        return new[] { typeof(AIAgentDataComponentsNode), typeof(PlayerTargetNode) };
     }
 
     public void Add(INode node)
     {
+        if (node is PlayerTargetNode)
+        {
+            _humanPlayer = (node as PlayerTargetNode).playerTargetGameObjectComponent;
+            for (int i = 0; i < _agents.Count; i++)
+                _agents[i].agentBehaviorTreeComponent.humanPlayerTargetComponent = _humanPlayer;
+            return;
+        }
         AIAgentDataComponentsNode agent = node as AIAgentDataComponentsNode;
+        agent.agentBehaviorTreeComponent.humanPlayerTargetComponent = _humanPlayer;
         for (int i = 0; i < _agents.Count; i++)
         {
             AIAgentDataComponentsNode other = _agents[i];
@@ -66,6 +76,8 @@ internal sealed class AiEngine : INodesEngine, ITickable, Svelto.ES.Legacy.IEngi
     public void Remove(INode node)
     {
         AIAgentDataComponentsNode agent = node as AIAgentDataComponentsNode;
+        if (agent == null)
+            return;
         _agents.UnorderedRemove(agent);
         for (int i = 0; i < _agents.Count; i++)
         {

@@ -1,14 +1,13 @@
 using Svelto.ECS;
 
 /// <summary>
-/// Lists every node type built for an AI bot's machine entity from the given implementors: the
-/// full machine node set and the AI agent's node.
+/// Lists every node type built for a machine entity from the given implementors.
 /// </summary>
-internal sealed class AIMachineEntityDescriptor : EntityDescriptor
+internal sealed class MachineEntityDescriptor : EntityDescriptor
 {
     private static readonly INodeBuilder[] NodesToBuild;
 
-    static AIMachineEntityDescriptor()
+    static MachineEntityDescriptor()
     {
         // Built once in the static constructor and shared by every instance, so all machines get
         // the same node set.
@@ -35,12 +34,11 @@ internal sealed class AIMachineEntityDescriptor : EntityDescriptor
             new NodeBuilder<ItemNode21>(),
             new NodeBuilder<PitEntityNode>(),
             new NodeBuilder<TargetNode>(),
-            new NodeBuilder<PlayerNode16>(),
-            new NodeBuilder<Simulation.SinglePlayer.AIAgentDataComponentsNode>()
+            new NodeBuilder<PlayerNode16>()
         };
     }
 
-    public AIMachineEntityDescriptor(object[] implementors) : base(NodesToBuild, implementors)
+    public MachineEntityDescriptor(object[] implementors) : base(NodesToBuild, implementors)
     {
     }
 }

@@ -140,8 +140,10 @@ public class BattleTests
         string output = Play("click Play\nkey P\nwait 600\npos " + StringLookup.Lookup(1458752397) + "\n");
 
         // The match loads the machines of the players that the single-player request answered,
-        // the bots among them, and the local robot stands in it.
+        // the bots among them, whose machines' entities are built and run, and the local robot
+        // stands in it.
         Assert.Contains(StringLookup.Lookup(1458765383) + "Bot 1\n", output);
+        Assert.DoesNotContain("Exception", output);
         Assert.Contains(" at (", output.Substring(output.LastIndexOf("Bot 1", StringComparison.Ordinal)));
     }
 
@@ -160,7 +162,7 @@ public class BattleTests
     }
 
     // The start run with the actions given after a new account's sign-in and the practice
-    // shortcut's key (P) bound on the controls screen; what it printed.
+    // shortcut's key (P) bound on the controls screen; what it printed, its errors last.
     static string Play(string actions)
     {
         string data = Path.Combine(Path.GetTempPath(), "BattleTests" + Guid.NewGuid().ToString("N"));
@@ -168,6 +170,7 @@ public class BattleTests
         {
             RedirectStandardInput = true,
             RedirectStandardOutput = true,
+            RedirectStandardError = true,
             UseShellExecute = false,
             WorkingDirectory = AppContext.BaseDirectory
         };
@@ -179,9 +182,10 @@ public class BattleTests
                 player.StandardInput.Write("wait 30\ntype Username pilot\ntype Password secret1\nclick LoginButton\nwait 300\nclick SkipEmail\nwait 600\n" +
                     "click SettingsScreenButton\nclick Mothership/GUI/Settings/Controls\nclick Mothership/GUI/Controls/Rows/Assign0.66\nkey P\nclick Mothership/GUI/Controls/Confirm\nwait 5\n" + actions);
                 player.StandardInput.Close();
+                System.Threading.Tasks.Task<string> errors = player.StandardError.ReadToEndAsync();
                 string output = player.StandardOutput.ReadToEnd();
                 player.WaitForExit();
-                return output;
+                return output + errors.Result;
             }
         }
         finally
