@@ -59,13 +59,7 @@ internal static partial class Program
 			"panelBounds", Add("Bounds", party, typeof(UIWidget)).GetComponent<UIWidget>(),
 			"inviteDropDownArea", Add("InviteArea", party, typeof(UIWidget)).GetComponent<UIWidget>());
 		Binder(party, typeof(PartyGUIFactory));
-		GameObject invitation = Add("Invitation", party, typeof(PartyInvitationDialogView));
-		Fill(invitation.GetComponent<PartyInvitationDialogView>(),
-			"inviterNameLabel", Add("Inviter", invitation, typeof(UILabel)).GetComponent<UILabel>(),
-			"inviterAvatar", Add("InviterAvatar", invitation, typeof(UITexture)).GetComponent<UITexture>());
-		Add("Accept", invitation, typeof(ButtonTypeBroadcaster), typeof(BoxCollider)).GetComponent<ButtonTypeBroadcaster>().buttonType = ButtonType.AcceptPlatoonInvite;
-		Add("Decline", invitation, typeof(ButtonTypeBroadcaster), typeof(BoxCollider)).GetComponent<ButtonTypeBroadcaster>().buttonType = ButtonType.DeclinePlatoonInvite;
-		invitation.SetActive(false);
+		InvitationDialog(party);
 		for (int i = 0; i < 4; i++)
 		{
 			GameObject icon = Add("Member" + i, party, typeof(Mothership.GUI.Party.PartyMemberIconView), typeof(UIWidget), typeof(BoxCollider));
@@ -233,6 +227,21 @@ internal static partial class Program
 			Binder(menu, typeof(PopupMenuInstaller));
 	}
 
+	/// <summary>
+	/// A party panel's invitation dialog (the platoon's or the custom game's): the inviter's name
+	/// and avatar and the buttons that answer, hidden till an invitation comes.
+	/// </summary>
+	static void InvitationDialog(GameObject party)
+	{
+		GameObject invitation = Add("Invitation", party, typeof(PartyInvitationDialogView));
+		Fill(invitation.GetComponent<PartyInvitationDialogView>(),
+			"inviterNameLabel", Add("Inviter", invitation, typeof(UILabel)).GetComponent<UILabel>(),
+			"inviterAvatar", Add("InviterAvatar", invitation, typeof(UITexture)).GetComponent<UITexture>());
+		Add("Accept", invitation, typeof(ButtonTypeBroadcaster), typeof(BoxCollider)).GetComponent<ButtonTypeBroadcaster>().buttonType = ButtonType.AcceptPlatoonInvite;
+		Add("Decline", invitation, typeof(ButtonTypeBroadcaster), typeof(BoxCollider)).GetComponent<ButtonTypeBroadcaster>().buttonType = ButtonType.DeclinePlatoonInvite;
+		invitation.SetActive(false);
+	}
+
 	static int ActSocial(string[] words)
 	{
 		if (words[0] == "submit")
@@ -242,13 +251,13 @@ internal static partial class Program
 		}
 		string name = words[1];
 		string[] parts = (words.Length > 2 ? words[2] : "social").Split(' ');
-		bool chat = parts[0] == "chat";
+		bool chat = parts[0] == "chat", ws = parts[0] == "ws";
 		string key = name + " " + parts[0];
 		PhotonPeer peer;
 		if (!others.TryGetValue(key, out peer))
 		{
 			peer = new PhotonPeer(new OtherPlayer(name), ConnectionProtocol.Udp);
-			peer.Connect(chat ? "Chat" : StringLookup.Lookup(1458748980), chat ? "Chat" : StringLookup.Lookup(1458767007));
+			peer.Connect(chat ? "Chat" : ws ? "RoboDevLobby" : StringLookup.Lookup(1458748980), chat ? "Chat" : ws ? "RoboDevAuthentication" : StringLookup.Lookup(1458767007));
 			peer.OpCustom(ChatService2.AuthenticateCode, new Dictionary<byte, object> { { 221, name + ":" } }, true);
 			others.Add(key, peer);
 		}
@@ -259,7 +268,8 @@ internal static partial class Program
 			for (int i = 2; i + 1 < parts.Length; i += 2)
 			{
 				int number;
-				parameters[byte.Parse(parts[i])] = int.TryParse(parts[i + 1], out number) ? (object)number : parts[i + 1];
+				bool flag;
+				parameters[byte.Parse(parts[i])] = int.TryParse(parts[i + 1], out number) ? number : bool.TryParse(parts[i + 1], out flag) ? flag : (object)parts[i + 1];
 			}
 			peer.OpCustom(byte.Parse(parts[1]), parameters, true);
 			peer.Service();

@@ -277,7 +277,7 @@ internal static partial class Program
 				"eloRatingValue", Add("Rating", league, typeof(UILabel)).GetComponent<UILabel>());
 		}
 
-		// The custom game's party panel: its two teams and its popup menu.
+		// The custom game's party panel: its two teams, its popup menu and its invitation dialog.
 		GameObject party = Add("CustomGameParty", gui, typeof(Mothership.GUI.CustomGames.CustomGamePartyGUIView));
 		GameObject teams = Add("Teams", party);
 		foreach (Mothership.GUI.CustomGames.CustomGameTeamChoice choice in new[] { Mothership.GUI.CustomGames.CustomGameTeamChoice.TeamA, Mothership.GUI.CustomGames.CustomGameTeamChoice.TeamB })
@@ -295,6 +295,7 @@ internal static partial class Program
 			"popupItemTemplate", Add("Item", menu),
 			"itemTable", Add("Table", menu, typeof(UITable)).GetComponent<UITable>());
 		menu.SetActive(false);
+		InvitationDialog(party);
 		Fill(party.GetComponent<Mothership.GUI.CustomGames.CustomGamePartyGUIView>(),
 			"teamsPanel", teams,
 			"secondTeamPanel", teams.transform.GetChild(1).gameObject,

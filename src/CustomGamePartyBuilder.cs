@@ -118,6 +118,11 @@ internal sealed class CustomGamePartyBuilder {
             array[i].BindTeamView(componentsInChildren[i]);
         }
         PartyPresenter.SetRosters(array[0], array[1]);
+        PartyInvitationPresenter invitation = Container.Inject(new PartyInvitationPresenter());
+        ContextNotifier.AddFrameworkDestructionListener(invitation);
+        PartyInvitationDialogView dialog = root.GetComponentInChildren<PartyInvitationDialogView>(true);
+        dialog.InjectController(invitation);
+        invitation.SetDialog(dialog);
         // The true argument also finds inactive popup views.
         Robocraft.GUI.GenericPopupMenuView componentInChildren = root.GetComponentInChildren<Robocraft.GUI.GenericPopupMenuView>(true);
         componentInChildren.SetViewName(StringLookup.Lookup(1458715547));

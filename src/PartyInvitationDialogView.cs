@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The dialog that invites the player into a party: the inviter's name and avatar, with the
-/// buttons that answer. What reaches it goes to its presenter; the answer goes up to the party.
+/// buttons that answer. What reaches it goes to its presenter; the answer goes up to the party
+/// panel that holds it, the platoon's or the custom game's.
 /// </summary>
 internal sealed class PartyInvitationDialogView : MonoBehaviour, IChainListener
 {
@@ -45,6 +46,6 @@ internal sealed class PartyInvitationDialogView : MonoBehaviour, IChainListener
 
 	public void DispatchMessage(object message)
 	{
-		new BubbleSignal<Mothership.GUI.Party.PartyGUIView>(transform).Dispatch(message);
+		new BubbleSignal<IChainRoot>(transform).Dispatch(message);
 	}
 }

@@ -148,6 +148,19 @@ public class BattleTests
     }
 
     [Fact]
+    public void ACustomGameInvitationFromAnotherPlayerIsAcceptedFromItsDialogAndTheStartedGameHoldsBoth()
+    {
+        // bob, a second player at the servers' stand-in, makes a custom game and invites the
+        // player, who accepts from the custom game panel's dialog and starts the game.
+        string output = Play("as bob#1458707497 ws 143\nas bob#1458707497 ws 147 171 pilot\nwait 60\nscreen\n" +
+            "click Mothership/GUI/CustomGameParty/Invitation/Accept\nwait 100\nclick Play\nwait 100\nclick StartCustomGame\nwait 1500\n");
+
+        Assert.Contains("Inviter: \"bob#1458707497\"", output);
+        Assert.Contains(StringLookup.Lookup(1458765383) + "bob#1458707497\n", output);
+        Assert.Contains(StringLookup.Lookup(1458765383) + "pilot\n", output);
+    }
+
+    [Fact]
     public void AnEmptyRobotThatTheStartupCheckRefusesShowsTheInfoDialogWhoseOkGoesBackToTheGarageAndNoBattleStarts()
     {
         string output = Play("click DismantleButton\nclick SellButton\nwait 60\n" +

@@ -46,8 +46,12 @@ namespace GameServer
 							FindBattle(key, type, ranked, brawl, custom);
 					});
 				}
-				queue.RemoveAll(queued => queued.Key == call.Account);
-				queue.Add(new KeyValuePair<Account, string>(call.Account, call.Name(2).Length > 0 ? call.Name(2) : call.Account.Name));
+				// A custom game's battle takes every member of its session.
+				foreach (Account player in custom ? call.Account.CustomGame.Members.ConvertAll(FindAccount) : new List<Account> { call.Account })
+				{
+					queue.RemoveAll(queued => queued.Key == player);
+					queue.Add(new KeyValuePair<Account, string>(player, call.Name(2).Length > 0 ? call.Name(2) : player.Name));
+				}
 				return Params(0, 0, 13, QueueSeconds);
 			});
 			On(lobby, 2, call => None);

@@ -77,9 +77,11 @@ namespace GameServer
 				call.Account.PartyInvites.Clear();
 				return None;
 			});
+			// Leaving with no party leaves nothing (as after a custom game invitation accepted).
 			On(social, 13, call =>
 			{
-				LeaveParty(call.Account);
+				if (call.Account.Party != null)
+					LeaveParty(call.Account);
 				return None;
 			});
 			On(social, 14, call =>

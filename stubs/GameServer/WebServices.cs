@@ -279,7 +279,8 @@ namespace GameServer
 
 			// Custom games: one session per leader, which those invited join; the members hear of each
 			// change.
-			On(ws, 0, call => Params(168, 0, 189, Table("#1458806156", 0, "#1458803455", false, "#1458806269", string.Empty, "#1458806255", string.Empty, "#1458806238", false)));
+			// A pending invitation to a custom game (its leader named), or none (1).
+			On(ws, 0, call => call.Account.CustomGameInvite == null ? Params(168, 1) : Params(168, 0, 189, Invitation(call.Account.CustomGameInvite)));
 			On(ws, 143, call =>
 			{
 				if (call.Account.CustomGame != null)
@@ -601,8 +602,14 @@ namespace GameServer
 				return Params(168, 2);
 			game.Invited.Add(invitee.Name);
 			invitee.CustomGameInvite = game;
+			Send(invitee, Service.WebServices, 9, Params(189, Invitation(game)));
 			RefreshCustomGame(game);
 			return Params(168, 4);
+		}
+
+		static Hashtable Invitation(CustomGame game)
+		{
+			return Table("#1458806156", 0, "#1458803455", false, "#1458806269", game.Leader, "#1458806255", game.Leader, "#1458806238", false);
 		}
 
 		void LeaveCustomGame(Account account)
