@@ -116,6 +116,15 @@ internal static partial class Program
 		Add("CentreRobotButton", buildButtons, typeof(Mothership.CentreRobotButton), typeof(BoxCollider));
 		ScreenButton("GarageInventoryButton", options, GuiScreens.InventoryScreen);
 
+		// The paint tool's palette of the build mode: a swatch a colour that a player without premium
+		// can pick, each picked by a click.
+		GameObject paint = Add("PaintTool", gui, typeof(PaintToolView));
+		PaintToolView palette = paint.GetComponent<PaintToolView>();
+		palette.swatches = new UIWidget[4];
+		for (int i = 0; i < palette.swatches.Length; i++)
+			palette.swatches[i] = Button("Swatch" + i, paint, palette, "OnSwatchClicked").gameObject.AddComponent<UISprite>();
+		paint.SetActive(false);
+
 		// The cube selectors of build mode and of the garage, each with an item for each cube and
 		// the confirmation that takes a chosen cube into build mode.
 		foreach (ScreenType type in new[] { ScreenType.Edit, ScreenType.MainMenu })

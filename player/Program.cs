@@ -302,8 +302,6 @@ internal static partial class Program
 			"yourPartyIsWaitingIndicator", Add("Waiting", party));
 
 		BuildGarageViews(root, gui);
-		// The paint tool's palette of the build mode.
-		Add("PaintTool", gui, typeof(PaintToolView)).SetActive(false);
 		BuildShopViews(gui);
 		BuildSettingsViews(gui);
 		// The prefabs that the hub builds by name and looks into, which the scene's holder registers

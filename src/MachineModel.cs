@@ -232,6 +232,7 @@ internal sealed class MachineModel
             cube.Key = (uint)entity.GetCubeData().cubeType;
             cube.Position = entity.gridPosition;
             cube.Orientation = (byte)entity.orientation;
+            cube.Level = entity.PaletteIndex;
             machineModel.GetCubes().TryAdd(cube);
         }
         return machineModel;

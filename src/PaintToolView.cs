@@ -19,6 +19,14 @@ internal sealed class PaintToolView : MonoBehaviour, IInitialize
 		Presenter.SetPaintToolView(this);
 	}
 
+	/// <summary>
+	/// A swatch's button picks that swatch's colour.
+	/// </summary>
+	public void OnSwatchClicked()
+	{
+		Presenter.SelectColor((byte)System.Array.IndexOf(swatches, UIButton.current.GetComponent<UIWidget>()));
+	}
+
 	public void SetCurrentPalette(ColorTable palette)
 	{
 		for (int i = 0; i < swatches.Length; i++)
