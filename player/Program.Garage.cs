@@ -149,6 +149,11 @@ internal static partial class Program
 		Add("CubeLauncher", tools, typeof(Mothership.MirrorCubeLauncher));
 		Add("CubePainter", tools, typeof(DisplayCubePainter));
 		Add("GhostCube", tools, typeof(Mothership.GhostCube), typeof(Mothership.GhostCubeCaster));
+		// Mirror mode's objects, shown while it is on: its line, and the ghost across the line with
+		// its own launcher.
+		GameObject mirror = Add("MirrorMode", tools, typeof(Mothership.MirrorModeToggler));
+		Add("MirrorLine", mirror, typeof(Mothership.MirrorLineDisplay));
+		Add("MirrorGhostCube", mirror, typeof(Mothership.GhostCube), typeof(Mothership.GhostCubeCaster), typeof(Mothership.MirrorCubeLauncher)).GetComponent<Mothership.GhostCubeCaster>().requiresMirrorMode = true;
 		Fill(props.GetComponent<Mothership.MothershipPropActivator>(), "mothershipProp", new[] { tools, buildButtons });
 		tools.SetActive(false);
 		buildButtons.SetActive(false);

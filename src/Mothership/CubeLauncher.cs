@@ -43,12 +43,15 @@ namespace Mothership
 
 		public void OnDependenciesInjected()
 		{
-			GhostCubes.RegisterToGhostCube(ghost => _ghostCube = ghost);
+			// The mirror ghost's launcher fires the ghost that it stands on.
+			_ghostCube = GetComponent<GhostCube>();
+			if (_ghostCube == null)
+				GhostCubes.RegisterToGhostCube(ghost => _ghostCube = ghost);
 		}
 
 		public void HandleEditingInput(AxisValueBuffer input)
 		{
-			float manipulator = input[EditingInputAxis.CUBE_MANIPULATOR];
+			float manipulator = isActiveAndEnabled ? input[EditingInputAxis.CUBE_MANIPULATOR] : 0f;
 			if (manipulator > 0f && _ghostCube != null && InputService.IsAllowed(InputMask.UserInputCategory.BuildModeInputAxis, (int)InputMask.BuildModeInputActions.PlaceCubeAction) && PlacementRules.IsValidPlacement(_ghostCube.finalGridPos.ToVector3(), _ghostCube.GetFinalCubeRotation(), _ghostCube.currentCube))
 			{
 				_destinationCubeGridPos = _ghostCube.finalGridPos;

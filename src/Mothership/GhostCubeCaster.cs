@@ -23,6 +23,9 @@ namespace Mothership
 		[Inject]
 		internal CubeEventsSource Placement { private get; set; }
 
+		[Inject]
+		internal MirrorModeController Mirror { private get; set; }
+
 		private GhostCube ghost;
 
 		public bool canPlace { get; private set; }
@@ -40,7 +43,8 @@ namespace Mothership
 		{
 			ghost = GetComponent<GhostCube>();
 			ghost.cubeCaster = this;
-			GhostCubes.SetGhostCube(ghost);
+			if (!requiresMirrorMode)
+				GhostCubes.SetGhostCube(ghost);
 		}
 
 		public void SetGhostIntersects(bool intersectsFloor, bool intersectsCubes, bool intersectsGhost)
@@ -62,6 +66,15 @@ namespace Mothership
 			ghost.currentCube = Selection.GetCubeType();
 			ghost.finalGridPos = Grid.GetGridPositionFromHit(hit, 1);
 			ghost.cubeUp = hit.normal;
+			if (requiresMirrorMode)
+			{
+				// The mirror ghost takes the cell across the line that MirrorLineDisplay shows: the
+				// middle cell of its 49-cell level, or the side of that cell that the line is on.
+				int line, side;
+				Mirror.GetMirrorLine(out line, out side);
+				ghost.finalGridPos.x = 2 * (49 / 2 + line) + side - ghost.finalGridPos.x;
+				ghost.cubeUp.x = -ghost.cubeUp.x;
+			}
 			outSideTheGrid = !Grid.IsVoxelOccupied(ghost.finalGridPos);
 			SetGhostIntersects(ghost.finalGridPos.y < 0, Grid.IsVoxelEmpty(ghost.finalGridPos), false);
 			canPlace = Placement.IsBlockedPlacement(ghost.finalGridPos, this);
