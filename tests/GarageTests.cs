@@ -351,47 +351,9 @@ public class GarageTests : IDisposable
     [Fact]
     public void TheGhostAimedAtAFaceOfTheRobotPlacesTheChosenCubeInTheCellBesideItWhilePlacingIsAllowedAndUndoTakesItOut()
     {
-        // A cube type whose prefab is one cell, a cube of the robot in the grid, the camera and the
-        // pointer on its front face.
-        GameObject prefab = new GameObject("Prefab");
-        prefab.transform.SetParent(root.transform, false);
-        CubeInstance prefabCube = prefab.AddComponent<CubeInstance>();
-        prefabCube.editorCube = New<BoxCollider>("Cube", prefab).gameObject;
-        prefabCube.editorCube.GetComponent<BoxCollider>().size = Vector3.one * 0.2f;
-        CubeTypeData cubeType = (CubeTypeData)Activator.CreateInstance(typeof(CubeTypeData), true);
-        cubeType.cubeData = new PersistentCubeData { cubeType = new CubeTypeID(0x1234) };
-        cubeType.prefab = prefab;
-        container.Bind<CubeCatalog>().AsInstance(Recorder.Of<CubeCatalog>(out Recorder catalog));
-        catalog.answers["ContainsCubeType"] = true;
-        catalog.answers["GetCubeTypeData"] = cubeType;
-        container.Bind<IInputMaskService>().AsSingle<InputMaskFilter>();
-        container.Bind<CubeEventsSource>().AsSingle<CubePlacementService>();
-        container.BindSelf<CubePlacementService>();
-        container.Bind<CubeFactory>().AsSingle<CubeFactory2>();
-        container.Bind<CubeColorUpdaterRegistry>().AsSingle<CubeTypeSelector>();
-        container.Bind<AssetCatalog>().AsSingle<CubePlacementHandler>();
-        container.BindSelf<CubeRotationNotifier>();
-        container.BindSelf<PhysicsCollisionTicker>();
-        container.BindSelf<GhostCubeService>();
-        container.BindSelf<GameObjectPool>();
-        IVoxelGrid grid = container.Build<IVoxelGrid>();
-        Byte3 cell = new Byte3(3, 0, 3);
-        BoxCollider cube = New<BoxCollider>("Cube", root);
-        cube.size = Vector3.one * 0.2f;
-        cube.transform.position = TargetGridMath.ToWorldPosition(cell, Simulation.Hardware.Weapons.TargetType.Player);
-        grid.RegisterVoxelObject(cell, new CubeEntity(new CubeGroup(), cubeType.cubeData, cell, 0), cube.gameObject);
-        Camera camera = New<Camera>("Camera", root);
-        camera.tag = "MainCamera";
-        camera.transform.position = cube.transform.position - new Vector3(0f, 0f, 5f);
-        EngineHost.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
-        // Build mode's ghost cube with its caster, and the launcher, as the scene holds them.
-        GameObject ghost = new GameObject("GhostCube");
-        ghost.transform.SetParent(root.transform, false);
-        ghost.AddComponent<GhostCube>();
-        container.Inject(ghost.AddComponent<GhostCubeCaster>());
+        IVoxelGrid grid = PlacementScene(new Byte3(3, 0, 3));
         MirrorCubeLauncher launcher = New<MirrorCubeLauncher>("Launcher", root);
         container.Inject(launcher);
-        container.Build<CubeColorUpdaterRegistry>().SetCubeType(new CubeTypeID(0x1234));
         EngineHost.RunFrame();
         AxisValueBuffer placing = new AxisValueBuffer();
         placing.SetAxisValue(EditingInputAxis.CUBE_MANIPULATOR, 1f);
@@ -411,6 +373,36 @@ public class GarageTests : IDisposable
         undo.SetAxisValue(EditingInputAxis.UNDO_LAST_ACTION, 1f);
         container.Build<CubeRotationNotifier>().HandleEditingInput(undo);
         Assert.Null(grid.GetCellView(beside));
+    }
+
+    [Fact]
+    public void InMirrorModeOnePlacementAlsoPlacesTheCubeAcrossTheMirrorLine()
+    {
+        // The robot's cube a cell left of the mirror level's middle cell (24), where the line is.
+        IVoxelGrid grid = PlacementScene(new Byte3(23, 0, 3));
+        container.BindSelf<MirrorModeController>();
+        container.Inject(New<MirrorCubeLauncher>("Launcher", root));
+        // The mirror ghost with its launcher, on the object that mirror mode shows.
+        GameObject mirror = New<MirrorModeToggler>("MirrorMode", root).gameObject;
+        GameObject ghost = New<GhostCube>("MirrorGhost", mirror).gameObject;
+        ghost.AddComponent<GhostCubeCaster>().requiresMirrorMode = true;
+        container.Inject(ghost.GetComponent<GhostCubeCaster>());
+        container.Inject(ghost.AddComponent<MirrorCubeLauncher>());
+        container.Inject(mirror.GetComponent<MirrorModeToggler>());
+        Assert.False(mirror.activeSelf);
+        AxisValueBuffer toggle = new AxisValueBuffer();
+        toggle.SetAxisValue(EditingInputAxis.MIRROR_MODE, 1f);
+        container.Build<MirrorModeController>().HandleEditingInput(toggle);
+        Assert.True(mirror.activeSelf);
+        EngineHost.RunFrame();
+        AxisValueBuffer placing = new AxisValueBuffer();
+        placing.SetAxisValue(EditingInputAxis.CUBE_MANIPULATOR, 1f);
+
+        foreach (MirrorCubeLauncher launcher in root.GetComponentsInChildren<MirrorCubeLauncher>())
+            launcher.HandleEditingInput(placing);
+
+        Assert.NotNull(grid.GetCellView(new Byte3(23, 0, 2)));
+        Assert.NotNull(grid.GetCellView(new Byte3(25, 0, 2)));
     }
 
     [Fact]
@@ -533,7 +525,7 @@ public class GarageTests : IDisposable
     }
 
     [Fact]
-    public void ThePaintApplicatorPaintsTheCubeUnderThePointerInTheChosenColourWhileThePaintToolIsShown()
+    public void ThePaintApplicatorPaintsTheCubeUnderThePointerInTheChosenColourWhileThePaintToolIsShownAndTheSavedColoursCarryIt()
     {
         container.Bind<CubeColorUpdaterRegistry>().AsSingle<CubeTypeSelector>();
         container.BindSelf<CubeColorManager>();
@@ -541,6 +533,7 @@ public class GarageTests : IDisposable
         container.BindSelf<CubeRegistry2>();
         container.BindSelf<PaintToolPresenter>();
         container.BindSelf<PremiumTimer>();
+        container.Build<CubeColorUpdaterRegistry>().SetLevel(2);
         // A cube of the robot with its renderer, the camera and the pointer on it.
         Byte3 cell = new Byte3(3, 0, 3);
         BoxCollider cube = New<BoxCollider>("Cube", root);
@@ -566,6 +559,54 @@ public class GarageTests : IDisposable
         painter.HandleEditingInput(painting);
 
         Assert.Equal(Color.green, renderer.material.color);
+        // The robot's colours, as the save sends them: a count, then the cube's colour and cell.
+        Assert.Equal(new byte[] { 1, 0, 0, 0, 2, 3, 0, 3 }, container.Build<IVoxelGrid>().GetMachineModel().ToStateBytes());
+    }
+
+    [Fact]
+    public void ANudgeInBuildModeMovesTheRobotsCubesACellUnlessOneWouldLeaveTheGrid()
+    {
+        container.Bind<IModeSwitcher>().AsSingle<CursorModeController>();
+        container.BindSelf<CubeRotationNotifier>();
+        container.BindSelf<CubeRotationService>();
+        container.BindSelf<CubeEditingController>();
+        IVoxelGrid grid = container.Build<IVoxelGrid>();
+        Byte3 cell = new Byte3(3, 0, 3), right = new Byte3(4, 0, 3);
+        GameObject cube = New<BoxCollider>("Cube", root).gameObject;
+        grid.RegisterVoxelObject(cell, new CubeEntity(new CubeGroup(), new PersistentCubeData { cubeType = new CubeTypeID(0x1234) }, cell, 0), cube);
+        CubeEditingController editing = container.Build<CubeEditingController>();
+        // Build mode's screens lock the cursor, as the screen manager does on the way in.
+        container.Build<IModeSwitcher>().EnterModeThree();
+        container.Build<IModeSwitcher>().EnterModeFive();
+        AxisValueBuffer nudge = new AxisValueBuffer();
+        nudge.SetAxisValue(EditingInputAxis.NUDGE_ROBOT_X, 1f);
+        editing.HandleEditingInput(nudge);
+        nudge.SetAxisValue(EditingInputAxis.NUDGE_ROBOT_X, 0f);
+        nudge.SetAxisValue(EditingInputAxis.NUDGE_ROBOT_Y, -1f);
+        editing.HandleEditingInput(nudge);
+
+        Assert.Null(grid.GetCellView(cell));
+        Assert.Equal(cube, grid.GetCellView(right).GetGameObject());
+        Assert.Equal(TargetGridMath.ToWorldPosition(right, Simulation.Hardware.Weapons.TargetType.Player), cube.transform.localPosition);
+    }
+
+    [Fact]
+    public void TheCentreOfMassKeyTurnsItsViewOnAndOffAndTheNextStartKeepsTheChoice()
+    {
+        container.BindSelf<CenterOfMassToggle>();
+        CenterOfMassToggle toggle = container.Build<CenterOfMassToggle>();
+        toggle.SetEnabled(false);
+        AxisValueBuffer key = new AxisValueBuffer();
+        key.SetAxisValue(EditingInputAxis.TOGGLE_CENTER_OF_MASS, 1f);
+
+        toggle.HandleEditingInput(key);
+        Assert.True(toggle.GetEnabled());
+        Assert.Equal(0f, key[EditingInputAxis.TOGGLE_CENTER_OF_MASS]);
+        Assert.True(container.Inject(new CenterOfMassToggle()).GetEnabled());
+        key.SetAxisValue(EditingInputAxis.TOGGLE_CENTER_OF_MASS, 1f);
+        toggle.HandleEditingInput(key);
+
+        Assert.False(container.Inject(new CenterOfMassToggle()).GetEnabled());
     }
 
     [Fact]
@@ -584,6 +625,51 @@ public class GarageTests : IDisposable
         Assert.Equal("Bravo", server.Asked(41)[0].Parameters[54]);
         Assert.Equal(ValidationErrorCode.INSUFFICIENT_CPU, (ValidationErrorCode)saved.slot);
         Assert.NotNull(GlobalState.EntityById[2].model);
+    }
+
+    /// <summary>
+    /// Build mode's placing as the hub joins it: a cube type whose prefab is one cell, a cube of the
+    /// robot in the grid at that cell, the camera and the pointer on its front face, and the ghost
+    /// cube with its caster; the chosen cube is that type.
+    /// </summary>
+    IVoxelGrid PlacementScene(Byte3 cell)
+    {
+        GameObject prefab = new GameObject("Prefab");
+        prefab.transform.SetParent(root.transform, false);
+        CubeInstance prefabCube = prefab.AddComponent<CubeInstance>();
+        prefabCube.editorCube = New<BoxCollider>("Cube", prefab).gameObject;
+        prefabCube.editorCube.GetComponent<BoxCollider>().size = Vector3.one * 0.2f;
+        CubeTypeData cubeType = (CubeTypeData)Activator.CreateInstance(typeof(CubeTypeData), true);
+        cubeType.cubeData = new PersistentCubeData { cubeType = new CubeTypeID(0x1234) };
+        cubeType.prefab = prefab;
+        container.Bind<CubeCatalog>().AsInstance(Recorder.Of<CubeCatalog>(out Recorder catalog));
+        catalog.answers["ContainsCubeType"] = true;
+        catalog.answers["GetCubeTypeData"] = cubeType;
+        container.Bind<IInputMaskService>().AsSingle<InputMaskFilter>();
+        container.Bind<CubeEventsSource>().AsSingle<CubePlacementService>();
+        container.BindSelf<CubePlacementService>();
+        container.Bind<CubeFactory>().AsSingle<CubeFactory2>();
+        container.Bind<CubeColorUpdaterRegistry>().AsSingle<CubeTypeSelector>();
+        container.Bind<AssetCatalog>().AsSingle<CubePlacementHandler>();
+        container.BindSelf<CubeRotationNotifier>();
+        container.BindSelf<PhysicsCollisionTicker>();
+        container.BindSelf<GhostCubeService>();
+        container.BindSelf<GameObjectPool>();
+        IVoxelGrid grid = container.Build<IVoxelGrid>();
+        BoxCollider cube = New<BoxCollider>("Cube", root);
+        cube.size = Vector3.one * 0.2f;
+        cube.transform.position = TargetGridMath.ToWorldPosition(cell, Simulation.Hardware.Weapons.TargetType.Player);
+        grid.RegisterVoxelObject(cell, new CubeEntity(new CubeGroup(), cubeType.cubeData, cell, 0), cube.gameObject);
+        Camera camera = New<Camera>("Camera", root);
+        camera.tag = "MainCamera";
+        camera.transform.position = cube.transform.position - new Vector3(0f, 0f, 5f);
+        EngineHost.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
+        GameObject ghost = new GameObject("GhostCube");
+        ghost.transform.SetParent(root.transform, false);
+        ghost.AddComponent<GhostCube>();
+        container.Inject(ghost.AddComponent<GhostCubeCaster>());
+        container.Build<CubeColorUpdaterRegistry>().SetCubeType(new CubeTypeID(0x1234));
+        return grid;
     }
 
     CubeSelector Selector(ScreenType type)
