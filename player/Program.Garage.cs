@@ -116,6 +116,15 @@ internal static partial class Program
 		Add("CentreRobotButton", buildButtons, typeof(Mothership.CentreRobotButton), typeof(BoxCollider));
 		ScreenButton("GarageInventoryButton", options, GuiScreens.InventoryScreen);
 
+		// The paint tool's palette of the build mode: a swatch a colour that a player without premium
+		// can pick, each picked by a click.
+		GameObject paint = Add("PaintTool", gui, typeof(PaintToolView));
+		PaintToolView palette = paint.GetComponent<PaintToolView>();
+		palette.swatches = new UIWidget[4];
+		for (int i = 0; i < palette.swatches.Length; i++)
+			palette.swatches[i] = Button("Swatch" + i, paint, palette, "OnSwatchClicked").gameObject.AddComponent<UISprite>();
+		paint.SetActive(false);
+
 		// The cube selectors of build mode and of the garage, each with an item for each cube and
 		// the confirmation that takes a chosen cube into build mode.
 		foreach (ScreenType type in new[] { ScreenType.Edit, ScreenType.MainMenu })
@@ -140,6 +149,11 @@ internal static partial class Program
 		Add("CubeLauncher", tools, typeof(Mothership.MirrorCubeLauncher));
 		Add("CubePainter", tools, typeof(DisplayCubePainter));
 		Add("GhostCube", tools, typeof(Mothership.GhostCube), typeof(Mothership.GhostCubeCaster));
+		// Mirror mode's objects, shown while it is on: its line, and the ghost across the line with
+		// its own launcher.
+		GameObject mirror = Add("MirrorMode", tools, typeof(Mothership.MirrorModeToggler));
+		Add("MirrorLine", mirror, typeof(Mothership.MirrorLineDisplay));
+		Add("MirrorGhostCube", mirror, typeof(Mothership.GhostCube), typeof(Mothership.GhostCubeCaster), typeof(Mothership.MirrorCubeLauncher)).GetComponent<Mothership.GhostCubeCaster>().requiresMirrorMode = true;
 		Fill(props.GetComponent<Mothership.MothershipPropActivator>(), "mothershipProp", new[] { tools, buildButtons });
 		tools.SetActive(false);
 		buildButtons.SetActive(false);
