@@ -28,7 +28,7 @@ sealed class AIBotEntityBuilder2 : EntityBuildStrategy
     {
         if (true == request.IsVisible)
         {
-            int groupId = request.Descriptor.machineId;
+            int groupId = request.Descriptor.ShotIndex;
             AIBotNameComponent botNameComponent =
                 new
                     AIBotNameComponent(request

@@ -122,7 +122,7 @@ internal sealed class FriendNotificationHandler : Svelto.IoC.IInitialize, Svelto
         this.eventDispatcher.Subscribe<FriendListUpdatedEvent, FriendListEntry>(new System.Action<FriendListEntry>(this.OnFriendListUpdated), null);
         this.eventDispatcher.Subscribe<FriendAddedEvent, Friend, System.Collections.Generic.IList<Friend>>(new System.Action<Friend, System.Collections.Generic.IList<Friend>>(this.OnFriendStatusChanged), null);
         this.eventDispatcher.Subscribe<FriendAddedEvent2, FriendListEntry>(new System.Action<FriendListEntry>(this.OnFriendAdded), null);
-        this.eventDispatcher.Subscribe<InvitesLoadedSignal, ServerEndpoint, ServerEndpoint[]>(new System.Action<ServerEndpoint, ServerEndpoint[]>((invite, invites) => this.ShowMessage(Localization.Get(StringLookup.Lookup(1458829156), true).Replace(StringLookup.Lookup(1458828434), invite.InviterName).Replace(StringLookup.Lookup(1458829120), invite.ClanName))), null);
+        this.eventDispatcher.Subscribe<InvitesLoadedSignal, ServerEndpoint, ServerEndpoint[]>(new System.Action<ServerEndpoint, ServerEndpoint[]>((invite, invites) => this.ShowMessage(Localization.Get(StringLookup.Lookup(1458829156), true).Replace(StringLookup.Lookup(1458828434), invite.name).Replace(StringLookup.Lookup(1458829120), invite.host))), null);
         this.eventDispatcher.Subscribe<ClanMemberListSortedEvent, ClanMemberEntry[], CubeQueryParams>(new System.Action<ClanMemberEntry[], CubeQueryParams>(this.OnClanMemberListSorted), null);
         this.eventDispatcher.Subscribe<ClanMembersLoadedEvent, ClanMemberEntry[], ClanMemberEntry>(new System.Action<ClanMemberEntry[], ClanMemberEntry>(this.OnClanMembersLoaded), null);
         // A null member is skipped, so only an actual member change is announced.
@@ -272,7 +272,7 @@ internal sealed class FriendNotificationHandler : Svelto.IoC.IInitialize, Svelto
         for (var i = 0; i < invites.Length; ++i)
         {
             var invite = invites[i];
-            this.ShowMessage(Localization.Get(StringLookup.Lookup(1458828933), true).Replace(StringLookup.Lookup(1458828434), invite.InviterName).Replace(StringLookup.Lookup(1458829120), invite.ClanName));
+            this.ShowMessage(Localization.Get(StringLookup.Lookup(1458828933), true).Replace(StringLookup.Lookup(1458828434), invite.name).Replace(StringLookup.Lookup(1458829120), invite.host));
         }
     }
 

@@ -38,7 +38,7 @@ internal sealed class BattleEndCommand : Svelto.Command.Dispatcher.IDispatchable
     public void Execute()
     {
         this.ResultPresenterProperty.Set(GameStateResult.Lost);
-        this.MatchControllerProperty.SetEnabled(false);
+        this.MatchControllerProperty.ndb(false);
         this.GameStateProperty.ResumeFiring();
         this.CursorControllerProperty.SetShortCutPolicy(ShortCutMode.OnlyEsc);
         this.FlagsStoreProperty.IsEnabled = false;

@@ -101,7 +101,7 @@ internal sealed class CameraAlignmentTracker : IInitialize, IWaitForFrameworkDes
 
    void OnCameraControlChanged(LoadRequest request)
    {
-      int myUserIndex = request.Descriptor.userIndex;
+      int myUserIndex = request.Descriptor.ShotIndex;
 
       // The body and camera transforms are only set up for the local player's target while camera
       // control is on. A missing body turns camera control off.

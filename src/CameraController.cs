@@ -1,9 +1,9 @@
 using System;
 
 /// <summary>
-/// One switch of the battle that many parts listen to: the battle's commands set it as the game
-/// starts and ends, as the controls are locked and as the player is destroyed, and every listener
-/// hears the new value. Bound once in the battle's container.
+/// One switch of the battle that many parts listen to: the result commands set it as the match
+/// ends (true on a win, false on a defeat or a draw), and every listener hears the value. Bound
+/// once in the battle's container.
 /// </summary>
 internal sealed class CameraController
 {
@@ -29,11 +29,4 @@ internal sealed class CameraController
 			listeners(value);
 		}
 	}
-
-	public void WhenPlayerIsDestroyed(Action<bool> listener) { ncz(listener); }
-	public void RemoveWhenPlayerIsDestroyed(Action<bool> listener) { nda(listener); }
-
-	public void SetEnabled(bool value) { ndb(value); }
-	public void SetInputEnabled(bool value) { ndb(value); }
-	public void SetLocked(bool value) { ndb(value); }
 }

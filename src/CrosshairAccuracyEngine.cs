@@ -216,9 +216,9 @@ internal sealed class CrosshairAccuracyEngine : Svelto.IoC.IInitialize, Svelto.T
 
     private void OnHit(HitEvents source, SpawnDescriptor hit)
     {
-        if (!hit.isSilent)
+        if (!hit.IsMelee)
         {
-            this.CrosshairState.RegisterHit(hit.hitData);
+            this.CrosshairState.RegisterHit(hit.TargetId);
         }
     }
 

@@ -98,7 +98,7 @@ sealed class DamageDistributionEngine : IInitialize, INodesEngine
             if (rigidbody != null)
             {
                 IVoxelGrid grid = ViewLookup.Get(type, targetId);
-                if (!firstTarget.akze && !firstTarget.HasHit && !firstTarget.IsLocked && cubeInfo.IsLocal())
+                if (!firstTarget.IsTracked && !firstTarget.HasHit && !firstTarget.IsLocked && cubeInfo.IsLocal())
                 {
                     ApplyDamage(targets, numTargets, grid, node);
                 }

@@ -136,7 +136,7 @@ internal sealed class DefeatCommand : IDispatchableCommandWithDependency, IDispa
 	{
 		this.GameStateController.Set(GameStateResult.Lost);
 		// Input is turned off first so the player cannot act after the result is set.
-		this.MatchControl.SetInputEnabled(false);
+		this.MatchControl.ndb(false);
 		this.BattleStatsTracker.ResumeFiring();
 		// Reports to the server that the local player is no longer alive.
 		IServiceRequest serviceRequest = this.RequestFactory.Create<PlayerAliveRequest, bool>(false);

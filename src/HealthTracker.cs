@@ -261,7 +261,7 @@ sealed class HealthTracker : IInitialize, IWaitForFrameworkDestruction
 
     // Max health is the sum of lmj() over the cubes the grid currently selects, so it reflects the
     // grid at the moment of the refresh.
-    IVoxelGrid grid = TeamProvider.Get(TargetType.Player, request.Descriptor.usr);
+    IVoxelGrid grid = TeamProvider.Get(TargetType.Player, request.Descriptor.ShotIndex);
     HashSet<CubeEntity> cubes = grid.GetSelectedObjects();
 
     foreach (var cube in cubes)

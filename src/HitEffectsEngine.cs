@@ -103,14 +103,14 @@ internal sealed class HitEffectsEngine : Svelto.ECS.Internal.INodesEngine, Svelt
             case TargetType.TeamBase:
                 // Team base and equalizer hits also play the environment effect, even when the
                 // target effect is skipped.
-                if (!hit.skipTargetEffect)
+                if (!hit.IsMelee)
                 {
                     OnHitProtonium(null, hit);
                 }
                 OnHitEnvironment(null, hit);
                 return;
             case TargetType.EqualizerCrystal:
-                if (!hit.skipTargetEffect)
+                if (!hit.IsMelee)
                 {
                     OnHitEqualizer(null, hit);
                 }
@@ -120,7 +120,7 @@ internal sealed class HitEffectsEngine : Svelto.ECS.Internal.INodesEngine, Svelt
                 OnHitFusionShield(null, hit);
                 return;
             case TargetType.Player:
-                if (hit.hitSelf)
+                if (hit.IsMelee)
                 {
                     OnHitSelf(null, hit);
                 }
@@ -193,16 +193,16 @@ internal sealed class HitEffectsEngine : Svelto.ECS.Internal.INodesEngine, Svelt
     private void OnHitEnemy(HitEvents sender, SpawnDescriptor hit)
     {
         ModuleNode node = _weaponsByItem[hit.descriptor];
-        bool isEnemy = hit.isEnemy;
+        bool isEnemy = hit.IsLocal;
         GameObject prefab = isEnemy ? node.Collider.prefab_E : node.Collider.GetPrefab();
         PlaceEffect(UseEnemyHitEffect(prefab), hit.Position, hit.Velocity);
 
         // Default audio wins; otherwise an enemy hit on the local player uses the hit-me event.
-        if (hit.useDefaultAudio)
+        if (hit.IsHomingMissile)
         {
             PlayAudio(node.Collider.GetEventName(), hit.Position);
         }
-        else if (isEnemy && hit.hitLocalPlayer)
+        else if (isEnemy && hit.SelfCollision)
         {
             PlayAudio(node.Collider.audioEventHitMe, hit.Position);
         }
@@ -231,7 +231,7 @@ internal sealed class HitEffectsEngine : Svelto.ECS.Internal.INodesEngine, Svelt
     private void OnHitProtonium(HitEvents sender, SpawnDescriptor hit)
     {
         ModuleNode node = _weaponsByItem[hit.descriptor];
-        GameObject prefab = hit.isEnemy ? node.Inventory.GetEnemyPrefab() : node.Inventory.GetPrefab();
+        GameObject prefab = hit.IsLocal ? node.Inventory.GetEnemyPrefab() : node.Inventory.GetPrefab();
         PlaceEffect(UseProtoniumHitEffect(prefab), hit.Position, hit.Velocity);
         // Protonium hits reuse the environment audio event.
         PlayAudio(node.Owner.GetEventName(), hit.Position);
@@ -240,7 +240,7 @@ internal sealed class HitEffectsEngine : Svelto.ECS.Internal.INodesEngine, Svelt
     private void OnHitFusionShield(HitEvents sender, SpawnDescriptor hit)
     {
         ModuleNode node = _weaponsByItem[hit.descriptor];
-        GameObject prefab = hit.isEnemy ? node.Timer.GetEnemyPrefab() : node.Timer.GetPrefab();
+        GameObject prefab = hit.IsLocal ? node.Timer.GetEnemyPrefab() : node.Timer.GetPrefab();
         PlaceEffect(UseFusionShieldHitEffect(prefab), hit.Position, hit.Velocity);
         PlayAudio(node.Timer.GetAudioEvent(), hit.Position);
     }
@@ -248,7 +248,7 @@ internal sealed class HitEffectsEngine : Svelto.ECS.Internal.INodesEngine, Svelt
     private void OnHitEqualizer(HitEvents sender, SpawnDescriptor hit)
     {
         ModuleNode node = _weaponsByItem[hit.descriptor];
-        GameObject prefab = hit.isEnemy ? node.Stats.GetSecondaryObject() : node.Stats.GetPrimaryObject();
+        GameObject prefab = hit.IsLocal ? node.Stats.GetSecondaryObject() : node.Stats.GetPrimaryObject();
         // Equalizer hits have no sound.
         PlaceEffect(UseEqualizerHitEffect(prefab), hit.Position, hit.Velocity);
     }

@@ -132,13 +132,13 @@ internal sealed class HitScanEngine : IInitialize, IQueryableNodeEngine, IPhysic
 		HitSweep.HitState contactLayersInfo =
 			new HitSweep.HitState
 			{
-				aiTeamService = TargetingService,
-				targetLockTracker = TeamRules,
-				targetRegistry = DamageRules,
-				weaponTargetMap = DamageSource,
-				contactLayerMaskName = node.shield.IsLocalPlayer() ? HitSweep.PlayerContactMask : HitSweep.OtherPlayersContactMask,
-				teamBaseContactLayerMaskName = node.shield.GetTeamBaseMaskName(),
-				fusionShieldHitLayerValue = node.shield.GetFusionShieldLayer()
+				goa = TargetingService,
+				gob = TeamRules,
+				goc = DamageRules,
+				god = DamageSource,
+				goe = node.shield.IsLocalPlayer() ? HitSweep.gnj : HitSweep.gnk,
+				gof = node.shield.GetTeamBaseMaskName(),
+				gog = node.shield.GetFusionShieldLayer()
 			};
 
 		// The selected slot count sizes the buffer and caps how many hits the sweep may report.
@@ -157,9 +157,9 @@ internal sealed class HitScanEngine : IInitialize, IQueryableNodeEngine, IPhysic
 		dir2 = dir2 / maxFlightDistance;
 		return new HitSweep.RayData
 		{
-			origin = shootPos,
-			direction = dir2,
-			maxDistance = maxFlightDistance,
+			gnx = shootPos,
+			gny = dir2,
+			gnz = maxFlightDistance,
 		};
 	}
 
@@ -183,7 +183,7 @@ internal sealed class HitScanEngine : IInitialize, IQueryableNodeEngine, IPhysic
 		bool isHitPlayerOrBaseOrCrystal = TargetTypeResolver.IsDirectTarget(targetType);
 		// A direct target gets the hit path only if the hit is not inner, not already hit and not
 		// locked; otherwise it goes to the rest path.
-		bool isValidSoundTargetType = !primaryHitData.IsInner && !primaryHitData.HasHit && !primaryHitData.IsLocked;
+		bool isValidSoundTargetType = !primaryHitData.IsTracked && !primaryHitData.HasHit && !primaryHitData.IsLocked;
 		
 		if (isHitPlayerOrBaseOrCrystal && isValidSoundTargetType)
 		{
@@ -202,7 +202,7 @@ internal sealed class HitScanEngine : IInitialize, IQueryableNodeEngine, IPhysic
 
 			// The flag after the hit normal is set when the hit was already hit, locked or inner.
 			_shotData.Set(node.shield.GetPlayerId(), node.position.itemDescriptor, primaryHitData.HitPoint, primaryHitData.HitNormal, true,
-				primaryHitData.HasHit || primaryHitData.IsLocked || primaryHitData.IsInner, HitEffects.GetElapsedSeconds(), targetType);
+				primaryHitData.HasHit || primaryHitData.IsLocked || primaryHitData.IsTracked, HitEffects.GetElapsedSeconds(), targetType);
 			
 			_fireMissCommand.Inject(_shotData).Execute();
 		}
@@ -264,7 +264,7 @@ internal sealed class HitScanEngine : IInitialize, IQueryableNodeEngine, IPhysic
 		switch (targetType)
 		{
 			case TargetType.Player:
-				if (primaryHitData.HasHit || primaryHitData.IsInner || primaryHitData.IsLocked)
+				if (primaryHitData.HasHit || primaryHitData.IsTracked || primaryHitData.IsLocked)
 				{
 					eventSender.hitSelf.Dispatch(ref projectilePayload);
 				}

@@ -14,11 +14,6 @@ internal static class HitSweep
 	internal static readonly string gnk = "AiSide";
 	internal static readonly string gnj = "PlayerSide";
 
-	internal static string AiLayerName { get { return gnk; } }
-	internal static string PlayerLayerName { get { return gnj; } }
-	internal static string PlayerContactMask { get { return gnj; } }
-	internal static string OtherPlayersContactMask { get { return gnk; } }
-
 	/// <summary>
 	/// Every layer that TargetTypeResolver names: machines, shields, bases, crystals and the
 	/// environment.
@@ -33,10 +28,6 @@ internal static class HitSweep
 		/// </summary>
 		public Vector3 gny;
 		public float gnz;
-
-		public Vector3 origin { get { return gnx; } set { gnx = value; } }
-		public Vector3 direction { get { return gny; } set { gny = value; } }
-		public float maxDistance { get { return gnz; } set { gnz = value; } }
 	}
 
 	internal struct HitState
@@ -55,35 +46,12 @@ internal static class HitSweep
 		public int gof;
 		public bool gog;
 
-		public AiTeamService aiTeamService { get { return goa; } set { goa = value; } }
-		public TargetLockTracker lockTracker { get { return gob; } set { gob = value; } }
-		public TargetRegistryService targetRegistry { get { return goc; } set { goc = value; } }
-		public WeaponTargetMap weaponTargets { get { return god; } set { god = value; } }
-		public string layerName { get { return goe; } set { goe = value; } }
-		public int team { get { return gof; } set { gof = value; } }
-		public bool checkOnly { get { return gog; } set { gog = value; } }
-		public TargetLockTracker targetLockTracker { get { return gob; } set { gob = value; } }
-		public WeaponTargetMap weaponTargetMap { get { return god; } set { god = value; } }
-		public string contactLayerMaskName { get { return goe; } set { goe = value; } }
-		public int teamBaseContactLayerMaskName { get { return gof; } set { gof = value; } }
-		public bool fusionShieldHitLayerValue { get { return gog; } set { gog = value; } }
-
 		public void goh(int shooter, bool onlyCheck, string passTag)
 		{
 			gof = shooter;
 			gog = onlyCheck;
 			goe = passTag;
 		}
-	}
-
-	internal static bool Sweep(ref RayData ray, ref HitState state, ref TargetTrackingData hit)
-	{
-		return gns(ref ray, ref ray, ref state, ref hit);
-	}
-
-	internal static bool gns(ref RayData ray, ref HitState state, ref TargetTrackingData hit)
-	{
-		return gns(ref ray, ref ray, ref state, ref hit);
 	}
 
 	/// <summary>

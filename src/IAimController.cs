@@ -27,5 +27,4 @@ interface IAimController
     Vector3 GetAimDirection();
     void SetAimDirection(Vector3 value);
     bool aimToPoint { get; }
-    float GetAimHeading() { return GetAimSpread(); }
 }

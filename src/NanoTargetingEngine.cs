@@ -181,6 +181,6 @@ internal sealed class NanoTargetingEngine : ITickable, IQueryableNodeEngine
 		state.gof = this.TargetRules.GetLocalTargetId();
 		state.gog = false;
 		HitSweep.gnt(ref ray, ref state, results, false);
-		return results[0].akze;
+		return results[0].IsTracked;
 	}
 }

@@ -39,13 +39,13 @@ sealed class PitModeLeaderboardPresenter : IWaitForFrameworkDestruction, IInitia
 	public void OnDependenciesInjected()
 	{
 		PlayerService.Removed += OnParticipantDespawn;
-		GameStateEvents.WhenPlayerIsDestroyed(OnPlayerDestroyed);
+		GameStateEvents.ncz(OnPlayerDestroyed);
 	}
 
 	public void OnFrameworkDestroyed()
 	{
 		PlayerService.Removed -= OnParticipantDespawn;
-		GameStateEvents.RemoveWhenPlayerIsDestroyed(OnPlayerDestroyed);
+		GameStateEvents.nda(OnPlayerDestroyed);
 	}
 
 	public void SetHudView(PitModeHudView hudView)

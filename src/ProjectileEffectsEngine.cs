@@ -127,7 +127,7 @@ internal sealed class ProjectileEffectsEngine : INodesEngine, IWaitForFrameworkD
             switch (hit.TeamType)
             {
                 case TargetType.Player:
-                    if (hit.hitOwnTeam)
+                    if (hit.IsMelee)
                     {
                         // Handlers are called with a null sender because remote hits have no local
                         // HitEvents source.
@@ -150,7 +150,7 @@ internal sealed class ProjectileEffectsEngine : INodesEngine, IWaitForFrameworkD
                 case TargetType.EqualizerCrystal:
                     // Hitting your own crystal uses the friendly-hit effect rather than the
                     // equalizer effect.
-                    if (hit.hitOwnCrystal)
+                    if (hit.IsMelee)
                     {
                         OnHitSelf(null, hit);
                     }
@@ -198,18 +198,18 @@ internal sealed class ProjectileEffectsEngine : INodesEngine, IWaitForFrameworkD
     private void OnHitEnemy(HitEvents sender, SpawnDescriptor hit)
     {
         VehicleNode4 vehicleNode = _weaponsByItem[hit.descriptor];
-        bool isEnemy = hit.isEnemy;
+        bool isEnemy = hit.IsLocal;
         GameObject prefab = ((!isEnemy) ? vehicleNode.playerHit.GetPrefab() : vehicleNode.playerHit.prefab_E);
         GameObject effect = UseEnemyHitEffect(prefab);
         PlaceEffect(effect, hit.Position, hit.Rotation);
-        if (hit.playAudio)
+        if (hit.IsBlank)
         {
-            if (hit.useDefaultAudio)
+            if (hit.IsHomingMissile)
             {
                 // Default audio wins over the hit-me and hit-other sounds when both could apply.
                 PlayHitAudio(vehicleNode.playerHit.GetEventName(), hit.Position);
             }
-            else if (isEnemy && hit.hitLocalPlayer)
+            else if (isEnemy && hit.SelfCollision)
             {
                 PlayHitAudio(vehicleNode.playerHit.audioEventHitMe, hit.Position);
             }
@@ -226,7 +226,7 @@ internal sealed class ProjectileEffectsEngine : INodesEngine, IWaitForFrameworkD
         GameObject prefab = vehicleNode.selfHit.GetTargetObject();
         GameObject effect = UseSelfHitEffect(prefab);
         PlaceEffect(effect, hit.Position, hit.Rotation);
-        if (hit.playAudio)
+        if (hit.IsBlank)
         {
             string text = vehicleNode.selfHit.GetTargetLabel();
             PlayHitAudio(text, hit.Position);
@@ -239,7 +239,7 @@ internal sealed class ProjectileEffectsEngine : INodesEngine, IWaitForFrameworkD
         GameObject prefab = vehicleNode.environmentHit.GetPrefab();
         GameObject effect = UseEnvironmentHitEffect(prefab);
         PlaceEffect(effect, hit.Position, hit.Rotation);
-        if (hit.playAudio)
+        if (hit.IsBlank)
         {
             string text = vehicleNode.environmentHit.GetEventName();
             PlayHitAudio(text, hit.Position);
@@ -249,7 +249,7 @@ internal sealed class ProjectileEffectsEngine : INodesEngine, IWaitForFrameworkD
     private void OnHitProtonium(HitEvents sender, SpawnDescriptor hit)
     {
         VehicleNode4 vehicleNode = _weaponsByItem[hit.descriptor];
-        bool isEnemy = hit.isEnemy;
+        bool isEnemy = hit.IsLocal;
         GameObject prefab = ((!isEnemy) ? vehicleNode.protoniumHit.GetPrefab() : vehicleNode.protoniumHit.GetEnemyPrefab());
         GameObject effect = UseProtoniumHitEffect(prefab);
         PlaceEffect(effect, hit.Position, hit.Rotation);
@@ -258,7 +258,7 @@ internal sealed class ProjectileEffectsEngine : INodesEngine, IWaitForFrameworkD
     private void OnHitEqualizer(HitEvents sender, SpawnDescriptor hit)
     {
         VehicleNode4 vehicleNode = _weaponsByItem[hit.descriptor];
-        bool isEnemy = hit.isEnemy;
+        bool isEnemy = hit.IsLocal;
         GameObject prefab = ((!isEnemy) ? vehicleNode.equalizerHit.GetPrimaryObject() : vehicleNode.equalizerHit.GetSecondaryObject());
         GameObject effect = UseEqualizerHitEffect(prefab);
         PlaceEffect(effect, hit.Position, hit.Rotation);
@@ -267,11 +267,11 @@ internal sealed class ProjectileEffectsEngine : INodesEngine, IWaitForFrameworkD
     private void OnHitFusionShield(HitEvents sender, SpawnDescriptor hit)
     {
         VehicleNode4 vehicleNode = _weaponsByItem[hit.descriptor];
-        bool isEnemy = hit.isEnemy;
+        bool isEnemy = hit.IsLocal;
         GameObject prefab = ((!isEnemy) ? vehicleNode.fusionShieldHit.GetPrefab() : vehicleNode.fusionShieldHit.GetEnemyPrefab());
         GameObject effect = UseShieldHitEffect(prefab);
         PlaceEffect(effect, hit.Position, hit.Rotation);
-        if (hit.playAudio)
+        if (hit.IsBlank)
         {
             string text = vehicleNode.fusionShieldHit.GetAudioEvent();
             PlayHitAudio(text, hit.Position);

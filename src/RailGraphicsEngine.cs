@@ -219,23 +219,23 @@ internal sealed class RailGraphicsEngine : INodesEngine, IInitialize, ITickable,
 		Transform sourcexf = group.dataComponent.GetTransforms ()[group.dataComponent.GetIndex ()];
 		Vector3 position = sourcexf.position;
 		sourcePos = position;
-		ray.origin = position;
+		ray.gnx = position;
 		Vector3 toAimPoint = group.networkComponent.GetAimData ().aimPoint - sourcePos;
-		ray.direction = toAimPoint.normalized;
-		ray.maxDistance = group.inputComponent.maxRange;
+		ray.gny = toAimPoint.normalized;
+		ray.gnz = group.inputComponent.maxRange;
 
 		var state = new HitSweep.HitState ();
-		state.aiTeamService = Targeting;
-		state.lockTracker = Teams;
-		state.targetRegistry = RailStates;
-		state.weaponTargets = Profile;
-		state.layerName = group.secondaryView.IsAI () ? HitSweep.AiLayerName : HitSweep.PlayerLayerName;
-		state.team = group.secondaryView.GetTeam ();
-		state.checkOnly = false;
+		state.goa = Targeting;
+		state.gob = Teams;
+		state.goc = RailStates;
+		state.god = Profile;
+		state.goe = group.secondaryView.IsAI () ? HitSweep.gnk : HitSweep.gnj;
+		state.gof = group.secondaryView.GetTeam ();
+		state.gog = false;
 
 		// The hit normal defaults to up in case the sweep leaves it unset.
 		var hit = new TargetTrackingData { HitNormal = Vector3.up };
-		bool ret = HitSweep.Sweep (ref ray, ref state, ref hit);
+		bool ret = HitSweep.gnt (ref ray, ref state, ref hit);
 		carPos = hit.HitPoint;
 		dir = hit.HitNormal;
 		return ret;

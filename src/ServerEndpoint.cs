@@ -15,8 +15,4 @@ internal sealed class ServerEndpoint
         this.port = port;
         this.credentials = credentials;
     }
-
-    // As a clan invite (see ClanInviteEventListener): the inviter's user name and the clan's name.
-    public string InviterName { get { return name; } }
-    public string ClanName { get { return host; } }
 }

@@ -72,7 +72,7 @@ internal sealed class ShotFiringEngine2 : SingleNodeEngine<ItemNode21>, IInitial
 		if (currentNode.aimController.IsAimLocked())
 		{
 			// Radians to degrees (180/pi), so the deltas compare with the cone in degrees.
-			float num = currentNode.aimController.GetAimHeading() * 57.29578f;
+			float num = currentNode.aimController.GetAimSpread() * 57.29578f;
 			float num2 = currentNode.aimController.GetAimRecoil() * 57.29578f;
 			float num3 = currentNode.aimController.GetAimSmoothing() * 57.29578f;
 			float num4 = currentNode.aimController.GetAimRange() * 57.29578f;

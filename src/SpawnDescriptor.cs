@@ -88,35 +88,4 @@ internal struct SpawnDescriptor
         this.Velocity = velocity;
         this.BulletId = ID;
     }
-
-    // The names that the hit handlers read these fields under.
-    public bool hitLocalPlayer { get { return SelfCollision; } }
-    public bool isMyTarget { get { return SelfCollision; } }
-    public bool hitCube { get { return SelfCollision; } }
-    public bool combatDataIsVisible { get { return SelfCollision; } }
-    public bool useDefaultAudio { get { return IsHomingMissile; } }
-    public bool isNonPlayer { get { return IsHomingMissile; } }
-    public bool expireWeapon { get { return IsHomingMissile; } }
-    public ItemDescriptor weaponItemDescriptor { get { return descriptor; } }
-    public ItemDescriptor targetItemDescriptor { get { return descriptor; } }
-    public bool isEnemy { get { return IsLocal; } }
-    public bool isOnMyTeam { get { return IsLocal; } }
-    public bool playAudio { get { return IsBlank; } }
-    public bool playSound { get { return IsBlank; } }
-    public bool hitSelf { get { return IsMelee; } }
-    public bool hitOwnTeam { get { return IsMelee; } }
-    public bool hitOwnCrystal { get { return IsMelee; } }
-    public bool isHitSelf { get { return IsMelee; } }
-    public bool isOwnEqualizer { get { return IsMelee; } }
-    public bool targetIsMe { get { return IsMelee; } }
-    public bool targetIsSplash { get { return IsMelee; } }
-    public bool showEffect { get { return IsMelee; } }
-    public bool skipTargetEffect { get { return IsMelee; } }
-    public bool IsSelfHit { get { return IsMelee; } }
-    public bool isSilent { get { return IsMelee; } }
-    public bool IsAllyHit { get { return IsLaser; } }
-    public Rigidbody hitterWorldPosition { get { return firingRigidbody; } }
-    public int incomingDamagePercent { get { return TargetId; } }
-    public int hitData { get { return TargetId; } }
-    public int sourceID { get { return BulletId; } }
 }

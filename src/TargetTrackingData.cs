@@ -34,9 +34,4 @@ internal struct TargetTrackingData
 		TargetKind = TargetType.Environment;
 		IsTracked = false;
 	}
-
-	// The hit is on the shooter's own side; the weapon engines read it under these names.
-	public bool akze { get { return IsTracked; } }
-	public bool IsInner { get { return IsTracked; } }
-	public bool IsFriendlyHit { get { return IsTracked; } }
 }

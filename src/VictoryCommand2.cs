@@ -42,7 +42,7 @@ internal sealed class VictoryCommand2 : IDispatchableCommand, ICommand
     public void Execute()
     {
         GameStateController.Set(GameStateResult.Won);
-        ControlLock.SetLocked(true);
+        ControlLock.ndb(true);
         MatchLifecycle.ResumeFiring();
         IServiceRequest request = ServiceRequestFactory.Create<PlayerAliveRequest, bool>(true);
         request.Execute();

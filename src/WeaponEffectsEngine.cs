@@ -127,7 +127,7 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
     /// </summary>
     void OnHitObserved(ref SpawnDescriptor hitData)
     {
-        ItemDescriptor itemDescriptor = hitData.weaponItemDescriptor;
+        ItemDescriptor itemDescriptor = hitData.descriptor;
 
         if (_nodes.ContainsKey(itemDescriptor))
         {
@@ -135,7 +135,7 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
             {
                 // A player hit marked isHitSelf uses the self effect.
                 case TargetType.Player:
-                    if (hitData.isHitSelf)
+                    if (hitData.IsMelee)
                         OnHitSelf(null, hitData);
                     else
                         OnHitEnemy(null, hitData);
@@ -152,7 +152,7 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
                 // Hitting your own equalizer crystal reuses the self-hit effect and sound instead
                 // of the equalizer effect.
                 case TargetType.EqualizerCrystal:
-                    if (hitData.isOwnEqualizer)
+                    if (hitData.IsMelee)
                         OnHitSelf(null, hitData);
                     else
                         OnHitEqualizer(null, hitData);
@@ -211,7 +211,7 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
     void OnHitEnemy(HitEvents events, SpawnDescriptor hitData)
     {
         // Throws KeyNotFoundException when the descriptor is not in _nodes.
-        var node = _nodes[hitData.weaponItemDescriptor];
+        var node = _nodes[hitData.descriptor];
         bool isLocal = hitData.IsLocal;
 
         GameObject hitTemplate       = isLocal ? node.enemyHitEffects.prefab_E : node.enemyHitEffects.GetPrefab();
@@ -221,13 +221,13 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 
         // Sound choice: non-player sources get the generic event; a local hit on my target gets
         // the hit-me event; everything else gets the enemy-hit-other event.
-        if (hitData.playSound)
+        if (hitData.IsBlank)
         {
-            if (hitData.isNonPlayer)
+            if (hitData.IsHomingMissile)
             {
                 PlayAudio(node.enemyHitEffects.GetEventName(), hitData.Position);
             }
-            else if (isLocal && hitData.isMyTarget)
+            else if (isLocal && hitData.SelfCollision)
             {
                 PlayAudio(node.enemyHitEffects.audioEventHitMe, hitData.Position);
             }
@@ -240,7 +240,7 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 
     void OnHitSelf(HitEvents events, SpawnDescriptor hitData)
     {
-        var node = _nodes[hitData.weaponItemDescriptor];
+        var node = _nodes[hitData.descriptor];
 
         // Self hits always use the non-local prefabs, whatever hitData.isLocal says.
         GameObject hitTemplate       = node.selfHitEffects.GetTargetObject();
@@ -248,7 +248,7 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 
         ActivateEffects(UseSelfHitEffect(hitTemplate), UseSecondaryHitEffect(secondaryTemplate), hitData.Position, hitData.Rotation);
 
-        if (hitData.playSound)
+        if (hitData.IsBlank)
         {
             string audioEvent = node.selfHitEffects.GetTargetLabel();
             PlayAudio(audioEvent, hitData.Position);
@@ -257,7 +257,7 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 
     void OnHitEnvironment(HitEvents events, SpawnDescriptor hitData)
     {
-        var node = _nodes[hitData.weaponItemDescriptor];
+        var node = _nodes[hitData.descriptor];
         bool isLocal = hitData.IsLocal;
 
         GameObject hitTemplate       = node.environmentHitEffects.GetPrefab();
@@ -265,7 +265,7 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 
         ActivateEffects(UseEnvironmentHitEffect(hitTemplate), UseSecondaryHitEffect(secondaryTemplate), hitData.Position, hitData.Rotation);
 
-        if (hitData.playSound)
+        if (hitData.IsBlank)
         {
             string audioEvent = node.environmentHitEffects.GetEventName();
             PlayAudio(audioEvent, hitData.Position);
@@ -277,7 +277,7 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
     /// </summary>
     void OnHitProtonium(HitEvents events, SpawnDescriptor hitData)
     {
-        var node = _nodes[hitData.weaponItemDescriptor];
+        var node = _nodes[hitData.descriptor];
         bool isLocal = hitData.IsLocal;
 
         GameObject hitTemplate       = isLocal ? node.protoniumHitEffects.GetLocalPrefab() : node.protoniumHitEffects.GetPrefab();
@@ -288,7 +288,7 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 
     void OnHitEqualizer(HitEvents events, SpawnDescriptor hitData)
     {
-        var node = _nodes[hitData.weaponItemDescriptor];
+        var node = _nodes[hitData.descriptor];
         bool isLocal = hitData.IsLocal;
 
         GameObject hitTemplate       = isLocal ? node.equalizerHitEffects.GetSecondaryObject() : node.equalizerHitEffects.GetPrimaryObject();
@@ -299,7 +299,7 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 
     void OnHitFusionShield(HitEvents events, SpawnDescriptor hitData)
     {
-        var node = _nodes[hitData.weaponItemDescriptor];
+        var node = _nodes[hitData.descriptor];
         bool isLocal = hitData.IsLocal;
 
         GameObject hitTemplate       = isLocal ? node.rendering.GetLocalPrefab() : node.rendering.GetPrefab();
@@ -307,7 +307,7 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 
         ActivateEffects(UseFusionShieldHitEffect(hitTemplate), UseSecondaryHitEffect(secondaryTemplate), hitData.Position, hitData.Rotation);
 
-        if (hitData.playSound)
+        if (hitData.IsBlank)
         {
             string audioEvent = node.rendering.GetAudioEvent();
             PlayAudio(audioEvent, hitData.Position);

@@ -203,7 +203,7 @@ internal sealed class WeaponFadeController : IInitialize, IWaitForFrameworkDestr
     /// </summary>
     private void OnEntityLoaded(LoadRequest request)
     {
-        int entityId = request.Descriptor.EntityId;
+        int entityId = request.Descriptor.ShotIndex;
         FasterList<Renderer> renderers = request.Descriptor.Meshes;
         Dictionary<Renderer, Material[]> originals = new Dictionary<Renderer, Material[]>();
         Dictionary<Renderer, Material[]> clones = new Dictionary<Renderer, Material[]>();

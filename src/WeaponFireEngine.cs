@@ -119,7 +119,7 @@ internal sealed class WeaponFireEngine : Svelto.ECS.SingleNodeEngine<WeaponNode5
         // A payload is applied only when all of these hold: the akze flag is set, the source
         // allows it, the shot did not register a hit, the target is known, and the target passes
         // the ownership check.
-        if (tracking.akze && infoSource.IsLocal() && tracking.HasHit == false && TargetingService.HasTargets(targetKind, tracking.TargetId) && IsTargetAllowed(infoSource.GetMachineId(), tracking.TargetId)) {
+        if (tracking.IsTracked && infoSource.IsLocal() && tracking.HasHit == false && TargetingService.HasTargets(targetKind, tracking.TargetId) && IsTargetAllowed(infoSource.GetMachineId(), tracking.TargetId)) {
             IVoxelGrid grid = NodeDatabase.Get(targetKind, tracking.TargetId);
             CubeEntity hitCube = CubeFaceUtility.ResolveCellData(tracking.Result.rzo, grid);
             segments.Clear();
@@ -164,7 +164,7 @@ internal sealed class WeaponFireEngine : Svelto.ECS.SingleNodeEngine<WeaponNode5
 
     private void DispatchHitEvents(WeaponNode5 node, TargetTrackingData tracking, bool didApplyPayload) {
         HitEvents hitEvents = node.akvw;
-        SpawnDescriptor hitInfo = new SpawnDescriptor(tracking.TargetKind, node.akvs.itemDescriptor, !tracking.akze, true, tracking.HasHit, tracking.HitPoint, UnityEngine.Quaternion.identity, tracking.HitNormal, tracking.HasHit, node.akvv.IsLocalPlayer(), tracking.akze, null, 0, true, false);
+        SpawnDescriptor hitInfo = new SpawnDescriptor(tracking.TargetKind, node.akvs.itemDescriptor, !tracking.IsTracked, true, tracking.HasHit, tracking.HitPoint, UnityEngine.Quaternion.identity, tracking.HitNormal, tracking.HasHit, node.akvv.IsLocalPlayer(), tracking.IsTracked, null, 0, true, false);
         // Any target kind other than Player always counts as an environment hit.
         if (hitInfo.TeamType != Simulation.Hardware.Weapons.TargetType.Player) {
             hitEvents.hitEnvironment.Dispatch(ref hitInfo);

@@ -199,7 +199,7 @@ sealed class WeaponFiredEngine : INodesEngine, IWaitForFrameworkDestruction
         // hits, then the generic enemy sound.
         if (machine.input.IsLocalPlayer())
             PlayAudio(machine.audio.GetEventName(), hit.Position);
-        else if (isLocal && hit.hitCube)
+        else if (isLocal && hit.SelfCollision)
             PlayAudio(machine.audio.audioEventHitMe, hit.Position);
         else
             PlayAudio(machine.audio.audioEventEnemyHitOther, hit.Position);
@@ -207,22 +207,22 @@ sealed class WeaponFiredEngine : INodesEngine, IWaitForFrameworkDestruction
 
     void ShowEnvironmentHit(HitEvents sender, SpawnDescriptor hit)
     {
-        var machine = _cachedMachines[hit.sourceID];
+        var machine = _cachedMachines[hit.BulletId];
 
         // Each source machine gets one environment-hit object, which is reused and moved on every
         // later hit.
-        if (_locationReseter.ContainsKey(hit.sourceID) == false)
+        if (_locationReseter.ContainsKey(hit.BulletId) == false)
         {
             var prefab = machine.render.GetPrefab();
             var newLocationReseter = UseEnvironmentHitParticles(prefab);
-            _locationReseter[hit.sourceID] = newLocationReseter;
-            _locationReseter[hit.sourceID].SetActive(true);
+            _locationReseter[hit.BulletId] = newLocationReseter;
+            _locationReseter[hit.BulletId].SetActive(true);
         }
 
-        _locationReseter[hit.sourceID].transform.position = hit.Position;
+        _locationReseter[hit.BulletId].transform.position = hit.Position;
         // Parenting to the machine's transform makes the effect follow that machine after the
         // impact.
-        _locationReseter[hit.sourceID].transform.parent = machine.network.Transform;
+        _locationReseter[hit.BulletId].transform.parent = machine.network.Transform;
 
         PlayAudio(machine.render.GetEventName(), hit.Position);
     }

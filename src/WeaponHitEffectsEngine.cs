@@ -182,7 +182,7 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 	/// </summary>
 	void OnLocalPlayerOrEnemyHit(ref SpawnDescriptor hitEffectData)
 	{
-		var entityID = hitEffectData.targetItemDescriptor;
+		var entityID = hitEffectData.descriptor;
 
 		// Hits on targets this engine never received are ignored rather than throwing in the
 		// handlers.
@@ -193,7 +193,7 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 		{
 			case TargetType.Player:
 				{
-					if (hitEffectData.targetIsMe)
+					if (hitEffectData.IsMelee)
 						OnStartHitMe(null, hitEffectData);
 					else
 						OnStartHeatEnemy(null, hitEffectData);
@@ -201,7 +201,7 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 				break;
 			case TargetType.Environment:
 				{
-					if (hitEffectData.targetIsSplash)
+					if (hitEffectData.IsMelee)
 						OnStartHeatEnemySplash(null, hitEffectData);
 					else
 						OnStartHeatEnvironment(null, hitEffectData);
@@ -221,7 +221,7 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 				{
 					// With showEffect set the crystal hit plays the self-hit effect instead of the
 					// crystal one.
-					if (!hitEffectData.showEffect)
+					if (!hitEffectData.IsMelee)
 						OnStartHitPowerCrystal(null, hitEffectData);
 					else
 						OnStartHitMe(null, hitEffectData);
@@ -277,14 +277,14 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 
 	void OnStartHeatEnemy(HitEvents ent, SpawnDescriptor data)
 	{
-		MachineNode3 particleRelevant = _relevantEntityList[data.targetItemDescriptor];
-		bool isOnMyTeam = data.isOnMyTeam;
+		MachineNode3 particleRelevant = _relevantEntityList[data.descriptor];
+		bool isOnMyTeam = data.IsLocal;
 		GameObject inst;
 		Vector3 pos = data.Position;
 		Quaternion rot = data.Rotation;
 
 		// Team check decides between the damage effect and the friendly-team effect for this hit.
-		bool isFiringLocalTeam = TransformUtility.IsWithinGroundClearance(data.hitterWorldPosition, data.TeamType, particleRelevant.Body.GetEndurance(), SecondaryPool, TertiaryPool);
+		bool isFiringLocalTeam = TransformUtility.IsWithinGroundClearance(data.firingRigidbody, data.TeamType, particleRelevant.Body.GetEndurance(), SecondaryPool, TertiaryPool);
 		OwnershipData shipRelevantPrefabs = particleRelevant.Grid;
 
 		if (!isFiringLocalTeam)
@@ -292,7 +292,7 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 			inst = isOnMyTeam ? particleRelevant.Renderer.GetSecondaryObject() : particleRelevant.Renderer.GetPrimaryObject();
 			var psu = UseShipHitDamageParticle(inst);
 			// Damage percent becomes a 0..1 emission fraction, e.g. 40 becomes 0.4.
-			psu.SetParticleEmissionPercent(data.incomingDamagePercent / 100f);
+			psu.SetParticleEmissionPercent(data.TargetId / 100f);
 			ShipParticlesAndAudio(psu.gameObject, pos, rot);
 		}
 		else
@@ -303,18 +303,18 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 
 		// Expiry sound wins over the others; the hit-me sound needs both my team and visible
 		// combat data.
-		if (data.expireWeapon)
-			PlayParticleAudioPrefab(shipRelevantPrefabs.GetEventName(), data.Position, data.incomingDamagePercent);
-		else if (isOnMyTeam && data.combatDataIsVisible)
-			PlayParticleAudioPrefab(shipRelevantPrefabs.audioEventHitMe, data.Position, data.incomingDamagePercent);
+		if (data.IsHomingMissile)
+			PlayParticleAudioPrefab(shipRelevantPrefabs.GetEventName(), data.Position, data.TargetId);
+		else if (isOnMyTeam && data.SelfCollision)
+			PlayParticleAudioPrefab(shipRelevantPrefabs.audioEventHitMe, data.Position, data.TargetId);
 		else
-			PlayParticleAudioPrefab(shipRelevantPrefabs.audioEventEnemyHitOther, data.Position, data.incomingDamagePercent);
+			PlayParticleAudioPrefab(shipRelevantPrefabs.audioEventEnemyHitOther, data.Position, data.TargetId);
 	}
 
 	void OnStartHeatEnemySplash(HitEvents ent, SpawnDescriptor data)
 	{
-		MachineNode3 particleRelevant = _relevantEntityList[data.targetItemDescriptor];
-		bool isOnMyTeam = data.isOnMyTeam;
+		MachineNode3 particleRelevant = _relevantEntityList[data.descriptor];
+		bool isOnMyTeam = data.IsLocal;
 		Vector3 pos = data.Position;
 		Quaternion rot = data.Rotation;
 
@@ -322,24 +322,24 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 
 		GameObject inst = isOnMyTeam ? damagePrefabs.GetSecondaryObject() : damagePrefabs.GetPrimaryObject();
 		var psu = UseShipHitDamageParticle(inst);
-		psu.SetParticleEmissionPercent(data.incomingDamagePercent / 100f);
+		psu.SetParticleEmissionPercent(data.TargetId / 100f);
 		ShipParticlesAndAudio(psu.gameObject, pos, rot);
 
 		// Splash audio is chosen by target type; any other target type plays no sound.
 		if (data.TeamType == TargetType.Environment)
 		{
-			PlayParticleAudioPrefab(damagePrefabs.GetLabel(), pos, data.incomingDamagePercent);
+			PlayParticleAudioPrefab(damagePrefabs.GetLabel(), pos, data.TargetId);
 		}
 		else if (data.TeamType == TargetType.Player)
 		{
 			OwnershipData shipRelevantPrefabs = particleRelevant.Grid;
 
-			if (data.expireWeapon)
-				PlayParticleAudioPrefab(shipRelevantPrefabs.GetEventName(), data.Position, data.incomingDamagePercent);
-			else if (isOnMyTeam && data.combatDataIsVisible)
-				PlayParticleAudioPrefab(shipRelevantPrefabs.audioEventHitMe, data.Position, data.incomingDamagePercent);
+			if (data.IsHomingMissile)
+				PlayParticleAudioPrefab(shipRelevantPrefabs.GetEventName(), data.Position, data.TargetId);
+			else if (isOnMyTeam && data.SelfCollision)
+				PlayParticleAudioPrefab(shipRelevantPrefabs.audioEventHitMe, data.Position, data.TargetId);
 			else
-				PlayParticleAudioPrefab(shipRelevantPrefabs.audioEventEnemyHitOther, data.Position, data.incomingDamagePercent);
+				PlayParticleAudioPrefab(shipRelevantPrefabs.audioEventEnemyHitOther, data.Position, data.TargetId);
 		}
 	}
 
@@ -351,31 +351,31 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 
 	void OnStartHitMe(HitEvents a, SpawnDescriptor d)
 	{
-		var particleRelevant                = _relevantEntityList[d.targetItemDescriptor];
+		var particleRelevant                = _relevantEntityList[d.descriptor];
 		Vector3 pos                         = d.Position;
 		Quaternion rot                      = d.Rotation;
 		VisualComponent prefab              = particleRelevant.Collider;
 		var go                              = prefab.GetTargetObject();
 
 		ShipParticlesAndAudio(UseShipHitSelfParticle(go), pos, rot);
-		PlayParticleAudioPrefab(prefab.GetTargetLabel(), pos, d.incomingDamagePercent);
+		PlayParticleAudioPrefab(prefab.GetTargetLabel(), pos, d.TargetId);
 	}
 
 	void OnStartHeatEnvironment(HitEvents ent, SpawnDescriptor data)
 	{
-		MachineNode3 particleRelevant = _relevantEntityList[data.targetItemDescriptor];
+		MachineNode3 particleRelevant = _relevantEntityList[data.descriptor];
 		Vector3 pos;
 		GameObject inst;
 		Quaternion rot;
-		bool isOnMyTeam = data.isOnMyTeam;
+		bool isOnMyTeam = data.IsLocal;
 		pos = data.Position;
 		rot = data.Rotation;
 
-		if (data.targetIsSplash)
+		if (data.IsMelee)
 		{
 			inst = isOnMyTeam ? particleRelevant.Renderer.GetSecondaryObject() : particleRelevant.Renderer.GetPrimaryObject();
 			var psu = UseShipHitDamageParticle(inst);
-			psu.SetParticleEmissionPercent(data.incomingDamagePercent / 100f);
+			psu.SetParticleEmissionPercent(data.TargetId / 100f);
 			ShipParticlesAndAudio(psu.gameObject, pos, rot);
 		}
 		else
@@ -384,14 +384,14 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 			ShipParticlesAndAudio(UseEnviroImpactParticle(inst), pos, rot);
 		}
 
-		PlayParticleAudioPrefab(particleRelevant.Sound.GetEventName(), pos, data.incomingDamagePercent);
+		PlayParticleAudioPrefab(particleRelevant.Sound.GetEventName(), pos, data.TargetId);
 	}
 
 	void OnStartHitProtoniumBase(HitEvents ent, SpawnDescriptor data)
 	{
-		MachineNode3 particleRelevant = _relevantEntityList[data.targetItemDescriptor];
+		MachineNode3 particleRelevant = _relevantEntityList[data.descriptor];
 
-		bool isOnMyTeam = data.isOnMyTeam;
+		bool isOnMyTeam = data.IsLocal;
 
 		Vector3 pos = data.Position;
 		Quaternion rot = data.Rotation;
@@ -404,8 +404,8 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 
 	void OnStartHitPowerCrystal(HitEvents ent, SpawnDescriptor data)
 	{
-		MachineNode3 particleRelevant = _relevantEntityList[data.targetItemDescriptor];
-		bool isOnMyTeam = data.isOnMyTeam;
+		MachineNode3 particleRelevant = _relevantEntityList[data.descriptor];
+		bool isOnMyTeam = data.IsLocal;
 		GameObject inst = isOnMyTeam ? particleRelevant.Visual.GetSecondaryObject() : particleRelevant.Visual.GetPrimaryObject();
 
 		ShipParticlesAndAudio(UseEqualizerHitParticle(inst), data.Position, data.Rotation);
@@ -413,8 +413,8 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 
 	void OnStartHitFusionShield(HitEvents ent, SpawnDescriptor data)
 	{
-		MachineNode3 particleRelevant = _relevantEntityList[data.targetItemDescriptor];
-		bool isOnMyTeam = data.isOnMyTeam;
+		MachineNode3 particleRelevant = _relevantEntityList[data.descriptor];
+		bool isOnMyTeam = data.IsLocal;
 		Vector3 pos = data.Position;
 		Quaternion rot = data.Rotation;
 
@@ -422,7 +422,7 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 		GameObject inst = isOnMyTeam ? shieldPrefabs.GetEnemyPrefab() : shieldPrefabs.GetPrefab();
 
 		ShipParticlesAndAudio(UseFusionShieldParticle(inst), pos, rot);
-		PlayParticleAudioPrefab(shieldPrefabs.GetAudioEvent(), data.Position, data.incomingDamagePercent);
+		PlayParticleAudioPrefab(shieldPrefabs.GetAudioEvent(), data.Position, data.TargetId);
 	}
 
 	/// <summary>

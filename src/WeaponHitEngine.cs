@@ -120,7 +120,7 @@ sealed class WeaponHitEngine : SingleNodeEngine<ShipNode2>, IQueryableNodeEngine
         else
         {
             bool ownedByMe = node.Owner.IsLocalPlayer();
-            bool friendlyHit = target.IsFriendlyHit;
+            bool friendlyHit = target.IsTracked;
 
             SpawnDescriptor spawn = new SpawnDescriptor(target.TargetKind, node.Descriptor.itemDescriptor, false, true, target.HasHit,
                 hitPoint, Quaternion.identity, hitNormal, false, ownedByMe, friendlyHit, null, 0, true, false);
@@ -208,9 +208,9 @@ sealed class WeaponHitEngine : SingleNodeEngine<ShipNode2>, IQueryableNodeEngine
                 events.hitFusionShield.Dispatch(ref spawn);
                 break;
             case TargetType.Player:
-                if (spawn.IsSelfHit)
+                if (spawn.IsMelee)
                     events.hitSelf.Dispatch(ref spawn);
-                else if (!spawn.IsAllyHit)
+                else if (!spawn.IsLaser)
                     events.hitEnemy.Dispatch(ref spawn);
                 else
                     events.hitEnvironment.Dispatch(ref spawn);

@@ -114,7 +114,7 @@ internal sealed class WeaponHitEngine2 : SingleNodeEngine<ParticleNode>, IInitia
         {
             ray.gny = directions[i];
 
-            bool hasHit = HitSweep.gns(ref ray, ref state, ref hit);
+            bool hasHit = HitSweep.gnt(ref ray, ref state, ref hit);
 
             if (hasHit)
             {
@@ -179,7 +179,7 @@ internal sealed class WeaponHitEngine2 : SingleNodeEngine<ParticleNode>, IInitia
 
             // Only hits with none of the three flags set go to the target event; flagged hits fall
             // through and are recorded as self hits.
-            if (!hit.akze && !hit.HasHit && !hit.IsLocked)
+            if (!hit.IsTracked && !hit.HasHit && !hit.IsLocked)
             {
                 reportAsOther = false;
 
@@ -230,7 +230,7 @@ internal sealed class WeaponHitEngine2 : SingleNodeEngine<ParticleNode>, IInitia
 
         hitSuccess.Add(true);
 
-        hitIsSelf.Add(hit.HasHit || hit.IsLocked || hit.akze);
+        hitIsSelf.Add(hit.HasHit || hit.IsLocked || hit.IsTracked);
 
         hitTargetTypes.Add(targetType);
     }
@@ -292,7 +292,7 @@ internal sealed class WeaponHitEngine2 : SingleNodeEngine<ParticleNode>, IInitia
         {
             case TargetType.Player:
 
-                if (hit.HasHit || hit.akze || hit.IsLocked)
+                if (hit.HasHit || hit.IsTracked || hit.IsLocked)
                 {
                     hitEvents.hitSelf.Dispatch(ref hitInfo);
                 }

@@ -27,10 +27,4 @@ internal sealed class WeaponSessionData
     /// -1 stands for no shot recorded yet.
     /// </summary>
     public int                                      ShotIndex = -1;
-
-    // The same data under the names that its readers use.
-    public int machineId { get { return ShotIndex; } }
-    public int userIndex { get { return ShotIndex; } }
-    public int EntityId { get { return ShotIndex; } }
-    public int usr { get { return ShotIndex; } }
 }

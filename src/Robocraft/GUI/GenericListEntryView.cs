@@ -95,7 +95,7 @@ namespace Robocraft.GUI
             }
             else if (entry is ServerEndpoint)
             {
-                data = new GenericComponentData(((ServerEndpoint)entry).ClanName, button, default(ccb), this);
+                data = new GenericComponentData(((ServerEndpoint)entry).host, button, default(ccb), this);
             }
             else
             {
@@ -125,7 +125,7 @@ namespace Robocraft.GUI
             }
             if (data is ServerEndpoint)
             {
-                return ((ServerEndpoint)data).ClanName + " " + ((ServerEndpoint)data).InviterName;
+                return ((ServerEndpoint)data).host + " " + ((ServerEndpoint)data).name;
             }
             return data == null ? string.Empty : data.ToString();
         }
