@@ -57,12 +57,12 @@ internal sealed class GuiScreenManager2 : ScreenNavigator, IInitialize, GuiScree
 		_onScreenChanged -= listener;
 	}
 
-	public void AddScreenOpened(Action<GuiScreens> listener)
+	public void AddScreenListener(Action<GuiScreens> listener)
 	{
 		_onScreenOpened += listener;
 	}
 
-	public void RemoveScreenOpened(Action<GuiScreens> listener)
+	public void RemoveScreenListener(Action<GuiScreens> listener)
 	{
 		_onScreenOpened -= listener;
 	}

@@ -56,8 +56,6 @@ internal static partial class RaycastBatch
             voxelRange = TargetGridMath.ScaleToVoxel(range - UnityEngine.Vector3.Distance(origin, hitPoint), targetType);
         }
 
-        public void rzn(UnityEngine.Vector3 hitPoint, UnityEngine.Rigidbody body, UnityEngine.Vector3 origin, UnityEngine.Vector3 direction, float range, IVoxelGrid grid, Simulation.Hardware.Weapons.TargetType targetType, Byte3? startCell) { Setup(hitPoint, body, origin, direction, range, grid, targetType, startCell); }
-
         internal UnityEngine.Ray GetVoxelRay()
         {
             return new UnityEngine.Ray(_start, _direction);

@@ -5,16 +5,12 @@ using System;
 /// </summary>
 internal interface ScreenNavigator : GuiScreenService
 {
-    void AddScreenOpened(Action<GuiScreens> listener);
-    void RemoveScreenOpened(Action<GuiScreens> listener);
+    void AddScreenListener(Action<GuiScreens> listener);
+    void RemoveScreenListener(Action<GuiScreens> listener);
     void ToggleScreen(GuiScreens screen);
     void TogglePauseMenu();
     void ShowLastScreen();
-    void RegisterScreens(IHudState[] screens);
     bool IsGarageActive();
-
-    void AddScreenListener(Action<GuiScreens> listener) { AddScreenOpened(listener); }
-    void RemoveScreenListener(Action<GuiScreens> listener) { RemoveScreenOpened(listener); }
     string GetCurrentScreenName();
     bool IsTransitioning();
     bool IsAnyScreenOpen();

@@ -71,8 +71,6 @@ internal sealed class ServerStatusData : WeaponConfig
     // The builder loads players' machines (TargetType.Player).
     public bool IsPlayer() { return true; }
     public bool IsAI() { return false; }
-    // Driven here by the local player (camera control, physics, the active item tracker), and
-    // driven here by the AI (physics, the first item selected).
-    public bool __nda3e883583af3de2ccdbe8cd() { return isLocal; }
+    // Driven here by the AI (physics, the first item selected).
     public bool __nce334cc92bf0cf30b76855f9() { return IsAI(); }
 }

@@ -108,7 +108,7 @@ internal static class TargetFinder {
                 _closestTargets.Consider(targetType, targetId, ref hit);
                 IVoxelGrid grid = context.shapes.Get(targetType, targetId);
                 UnityEngine.Rigidbody body = context.rigidbodies.Get(targetType, targetId);
-                _raycastBuffer.rzn(origin, body, origin, offset.normalized, search.range, grid, targetType, default(Byte3?));
+                _raycastBuffer.Setup(origin, body, origin, offset.normalized, search.range, grid, targetType, default(Byte3?));
                 int hitCount = RaycastBatch.Run(_raycastBuffer, _raycastResults);
                 if (hitCount > 0) {
                     Byte3 hitCube = _raycastResults[0].Result.rzo;
@@ -172,7 +172,7 @@ internal static class TargetFinder {
                 UnityEngine.Quaternion rollRotation = UnityEngine.Quaternion.AngleAxis(roll, search.direction);
                 rayDirection = rollRotation * rayDirection;
             }
-            _raycastBuffer.rzn(origin, body, origin, rayDirection, search.range, grid, target.TargetKind, default(Byte3?));
+            _raycastBuffer.Setup(origin, body, origin, rayDirection, search.range, grid, target.TargetKind, default(Byte3?));
             UnityEngine.Debug.DrawLine(origin, origin + rayDirection * search.range * 0.5f, UnityEngine.Color.black, 3f);
             int hitCount = RaycastBatch.Run(_raycastBuffer, _raycastResults);
             if (hitCount > 0) {
