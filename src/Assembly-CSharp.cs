@@ -351,9 +351,9 @@ internal sealed class SpawnPointData2 : MessageBase
             // The rotation goes out as three shorts at high precision. The reader must unpack with
             // the same precision or the orientation comes back scaled wrong.
             var vector = Compression.CompressRotation(this.Orientation, Compression.FloatPrecision.High);
-            bw.Write(vector.X);
-            bw.Write(vector.Y);
-            bw.Write(vector.Z);
+            bw.Write(vector.x);
+            bw.Write(vector.y);
+            bw.Write(vector.z);
             return ((System.IO.MemoryStream)bw.BaseStream).ToArray();
         }
     }
@@ -368,9 +368,9 @@ internal sealed class SpawnPointData2 : MessageBase
             this.Index = (int)binaryReader.ReadByte();
             this.Orientation = Compression.DecompressRotation(new Compression.PackedRotation
             {
-                X = binaryReader.ReadInt16(),
-                Y = binaryReader.ReadInt16(),
-                Z = binaryReader.ReadInt16()
+                x = binaryReader.ReadInt16(),
+                y = binaryReader.ReadInt16(),
+                z = binaryReader.ReadInt16()
             }, Compression.FloatPrecision.High);
         }
     }

@@ -13,6 +13,6 @@ internal sealed class AssignMachineModelRequest : ActivateSlotRequest, IServiceR
 	}
 	public void Execute() {
 		ControlSettingsHolder settingsHolder = GlobalState.EntityById[slotId];
-		settingsHolder.machineModel = new MachineModel();
+		settingsHolder.model = new MachineModel();
 	}
 }

@@ -35,13 +35,6 @@ public static class Compression
 		public short x;
 		public short y;
 		public short z;
-
-		public short X { get { return x; } set { x = value; } }
-		public short Y { get { return y; } set { y = value; } }
-		public short Z { get { return z; } set { z = value; } }
-		public short klq { get { return x; } set { x = value; } }
-		public short klr { get { return y; } set { y = value; } }
-		public short kls { get { return z; } set { z = value; } }
 	}
 
 	/// <summary>
@@ -53,13 +46,6 @@ public static class Compression
 		public short x;
 		public short y;
 		public short z;
-
-		public short X { get { return x; } set { x = value; } }
-		public short Y { get { return y; } set { y = value; } }
-		public short Z { get { return z; } set { z = value; } }
-		public short klt { get { return x; } set { x = value; } }
-		public short klu { get { return y; } set { y = value; } }
-		public short klv { get { return z; } set { z = value; } }
 	}
 
 	public static short CompressFloat(float value, FloatPrecision precision)

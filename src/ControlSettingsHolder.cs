@@ -22,10 +22,4 @@ internal sealed class ControlSettingsHolder
 	public bool activateOnCreate;
 	public int equipableType;
 	public bool spawnOnLocalPlayer;
-
-	public string machineName { get { return name; } set { name = value; } }
-	public UniqueSlotIdentifier slotId { get { return slot; } set { slot = value; } }
-	public MachineModel machineModel { get { return model; } set { model = value; } }
-	public FasterList<ItemCategory> itemCategories { get { return category; } set { category = value; } }
-	public ControlSettings spv { get { return controlSettings; } set { controlSettings = value; } }
 }

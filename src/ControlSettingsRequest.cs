@@ -15,7 +15,7 @@ internal sealed class ControlSettingsRequest : ControlSettingsRequest3, IService
 		// a non-null holder; otherwise it throws instead of reporting failure through the answer.
 		if (serviceAnswer != null && GlobalState.EntityById.TryGetValue(GlobalState.ItemIds[0], out holder) && holder != null)
 		{
-			serviceAnswer.succeed(holder.spv);
+			serviceAnswer.succeed(holder.controlSettings);
 		}
 		else
 		{

@@ -46,7 +46,7 @@ internal sealed class ControlSettingsRequest2 : ServiceRequestBase9<ControlSetti
     {
         // Stored only once the server responds; the indexer requires an entry for this key to
         // exist.
-        GlobalState.EntityById[this.profile.flags].spv = this.profile.controlSettings;
+        GlobalState.EntityById[this.profile.flags].controlSettings = this.profile.controlSettings;
 
         return this.profile.controlSettings;
     }

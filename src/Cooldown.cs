@@ -154,7 +154,7 @@ internal sealed class MachineSpawnCommand : Svelto.Command.Dispatcher.IDispatcha
 		BoostService.Register(TargetType.Player, machineId, rigidbody);
 		// The last argument is half the magnitude of the buffer's aadi vector. For example, (2, 2,
 		// 1) has magnitude 3, which gives 1.5.
-		auo machineInfo = new auo(machine.Hits[0].cachedBody, playerId, userId, machineId, machine.Buffer.aadi.magnitude * 0.5f);
+		auo machineInfo = new auo(machine.Hits[0].cachedBody, playerId, userId, machineId, machine.Buffer.fromOffset.magnitude * 0.5f);
 		Simulation.Hardware.MachineOwnerMonoBehaviour owner = root.AddComponent<Simulation.Hardware.MachineOwnerMonoBehaviour>();
 		// The machine is marked as human-controlled and local, with a neutral team.
 		owner.SetOwnedByMe(true);
@@ -235,9 +235,9 @@ internal sealed class MachineSpawnCommand : Svelto.Command.Dispatcher.IDispatcha
 		Vector3 position = _spawnMessage.position;
 		// The ray starts one bounds-height above the spawn position, so a spawn point slightly
 		// inside the ground still finds the surface beneath it.
-		Vector3 rayOrigin = position + Vector3.up * bounds.aadi.y;
+		Vector3 rayOrigin = position + Vector3.up * bounds.fromOffset.y;
 		Vector3 centerOfMass = rigidbody.centerOfMass;
-		float bottom = bounds.toOffset.y - bounds.aadi.y * 0.5f;
+		float bottom = bounds.toOffset.y - bounds.fromOffset.y * 0.5f;
 		float heightAboveBottom = centerOfMass.y - bottom;
 		// This reduces centerOfMass.y to bottom - 0.2. For example, with bottom = -1 the offset y
 		// becomes -1.2, so the rigidbody ends up 1.2 above the hit point and its bottom sits 0.2

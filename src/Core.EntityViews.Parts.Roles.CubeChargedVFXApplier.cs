@@ -80,7 +80,7 @@ internal sealed class SpawnEffectEngine : IInitialize, IWaitForFrameworkDestruct
 		gameObject.transform.position = rigidbody.worldCenterOfMass;
 		SpawnEffectController component = gameObject.GetComponent<SpawnEffectController>();
 		// The effect scale comes from the length of aadi, so a zero vector gives a size of 0.
-		float num = transformPair.aadi.magnitude;
+		float num = transformPair.fromOffset.magnitude;
 		component.StartSpawnEffect(num, new Action(state.EnableRenderers));
 		Fabric.EventManager.Instance.PostEvent(this.soundEvent, Fabric.EventAction.PlaySound, null, gameObject);
 	}

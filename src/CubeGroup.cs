@@ -25,8 +25,6 @@ internal sealed class CubeGroup
 	/// </summary>
 	public bool ios;
 
-	public bool ior { get { return isRemoved; } set { isRemoved = value; } }
-
 	public void AddCube(CubeEntity cube)
 	{
 		_cube = cube;

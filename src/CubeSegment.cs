@@ -12,22 +12,4 @@ internal sealed class CubeSegment
 	public int cubeType;
 	public int playerId;
 	public bool isLastTickTrigger;
-
-	public int MachineId { get { return machineId; } set { machineId = value; } }
-	public int group { get { return machineId; } set { machineId = value; } }
-	public int targetId { get { return machineId; } set { machineId = value; } }
-	public int akfs { get { return machineId; } set { machineId = value; } }
-
-	public ref Byte3 GridPosition { get { return ref gridPosition; } }
-	public ref Byte3 position { get { return ref gridPosition; } }
-	public ref Byte3 cell { get { return ref gridPosition; } }
-	public ref Byte3 cubeId { get { return ref gridPosition; } }
-	public ref Byte3 akft { get { return ref gridPosition; } }
-
-	public int damage { get { return value; } set { this.value = value; } }
-	public int amount { get { return value; } set { this.value = value; } }
-	public int damageRate { get { return value; } set { this.value = value; } }
-	public int akfu { get { return value; } set { this.value = value; } }
-
-	public bool akfv { get { return isDefault; } set { isDefault = value; } }
 }

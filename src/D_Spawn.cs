@@ -183,7 +183,7 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 				cube.currentHealth = 0;
 				grid.DeselectObject(cube);
 				cube.GetGroup().ipf();
-				cube.GetGroup().ior = true;
+				cube.GetGroup().isRemoved = true;
 			} else
 			{
 				cube.currentHealth = Int32.MaxValue;
@@ -228,7 +228,7 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 		marker.parent = root;	
 		// The front marker sits a sixth of aadi.z ahead of the centre along local z. For example,
 		// aadi.z 6 gives an offset of about 1.0.
-		var offset = new Vector3(0f, 0f, pair.aadi.z * 0.1666f);
+		var offset = new Vector3(0f, 0f, pair.fromOffset.z * 0.1666f);
 		
 		marker.localPosition = pair.toOffset + offset;
 		pair.toTransform = marker;			
@@ -489,21 +489,21 @@ sealed internal class ModifierScheduler : Svelto.Ticker.Legacy.ITickable, Svelto
 		{
 			CubeSegment segment = segments[i];
 
-			if (ComponentLookup.Contains(targetType, segment.akfs))
+			if (ComponentLookup.Contains(targetType, segment.machineId))
 			{
 				// The weapon lookup is cached while consecutive segments share a group. The null
 				// check forces a lookup for the first segment even when its group is 0.
-				if (weapon == null || group != segment.akfs)
+				if (weapon == null || group != segment.machineId)
 				{
-					group = segment.akfs;
+					group = segment.machineId;
 					weapon = ComponentLookup.Get(targetType, group);
 				}
 
-				GridCellView cell = weapon.GetCellView(segment.akft);
+				GridCellView cell = weapon.GetCellView(segment.gridPosition);
 				if (apply)
-					cell.GetTarget().queuedHeal += segment.akfu;
+					cell.GetTarget().queuedHeal += segment.value;
 				else
-					cell.GetTarget().queuedHeal -= segment.akfu;
+					cell.GetTarget().queuedHeal -= segment.value;
 			}
 		}
 	}
@@ -516,21 +516,21 @@ sealed internal class ModifierScheduler : Svelto.Ticker.Legacy.ITickable, Svelto
 		{
 			CubeSegment segment = segments[i];
 
-			if (ComponentLookup.Contains(targetType, segment.akfs))
+			if (ComponentLookup.Contains(targetType, segment.machineId))
 			{
-				if (weapon == null || group != segment.akfs)
+				if (weapon == null || group != segment.machineId)
 				{
-					group = segment.akfs;
+					group = segment.machineId;
 					weapon = ComponentLookup.Get(targetType, group);
 				}
 
 				if (weapon != null)
 				{
-					GridCellView cell = weapon.GetCellView(segment.akft);
+					GridCellView cell = weapon.GetCellView(segment.gridPosition);
 					if (apply)
-						cell.GetTarget().pendingDamage += segment.akfu;
+						cell.GetTarget().pendingDamage += segment.value;
 					else
-						cell.GetTarget().pendingDamage -= segment.akfu;
+						cell.GetTarget().pendingDamage -= segment.value;
 				}
 			}
 		}

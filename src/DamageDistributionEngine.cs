@@ -177,8 +177,8 @@ sealed class DamageDistributionEngine : IInitialize, INodesEngine
         if (segments.Count > 0)
         {
             CubeSegment first        = segments[0];
-            Rigidbody   rigidbody    = DamageEvents.Get(targetType, first.akfs);
-            Vector3     cubePosition = TargetGridMath.GetWorldPosition(first.akft, rigidbody, targetType);
+            Rigidbody   rigidbody    = DamageEvents.Get(targetType, first.machineId);
+            Vector3     cubePosition = TargetGridMath.GetWorldPosition(first.gridPosition, rigidbody, targetType);
             // The hit point is sent relative to the first segment's cube position.
             Vector3     localHit     = hitPoint - cubePosition;
             _weaponCubeData.Configure(node.Visual.GetMachineId(), localHit, hitNormal, node.Stats.itemDescriptor,

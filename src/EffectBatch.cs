@@ -42,13 +42,13 @@ internal sealed class EffectBatch : MessageBase
                     CubeSegment segment = Segments[i];
                     // Position components are written as whatever type akft holds, while
                     // Deserialize reads single bytes, so they must stay byte-sized.
-                    binaryWriter.Write(segment.akft.x);
-                    binaryWriter.Write(segment.akft.y);
-                    binaryWriter.Write(segment.akft.z);
-                    binaryWriter.Write(segment.akfv);
-                    if (!segment.akfv)
+                    binaryWriter.Write(segment.gridPosition.x);
+                    binaryWriter.Write(segment.gridPosition.y);
+                    binaryWriter.Write(segment.gridPosition.z);
+                    binaryWriter.Write(segment.isDefault);
+                    if (!segment.isDefault)
                     {
-                        binaryWriter.Write(segment.akfu);
+                        binaryWriter.Write(segment.value);
                     }
                 }
 
@@ -74,14 +74,14 @@ internal sealed class EffectBatch : MessageBase
                     var entry = new CubeSegment();
                     // The owner is not stored per segment; every segment takes the batch's player
                     // id.
-                    entry.akfs = PlayerId;
-                    entry.akft.x = binaryReader.ReadByte();
-                    entry.akft.y = binaryReader.ReadByte();
-                    entry.akft.z = binaryReader.ReadByte();
-                    entry.akfv = binaryReader.ReadBoolean();
-                    if (!entry.akfv)
+                    entry.machineId = PlayerId;
+                    entry.gridPosition.x = binaryReader.ReadByte();
+                    entry.gridPosition.y = binaryReader.ReadByte();
+                    entry.gridPosition.z = binaryReader.ReadByte();
+                    entry.isDefault = binaryReader.ReadBoolean();
+                    if (!entry.isDefault)
                     {
-                        entry.akfu = binaryReader.ReadInt32();
+                        entry.value = binaryReader.ReadInt32();
                     }
 
                     Segments.Add(entry);

@@ -69,9 +69,9 @@ internal sealed class EntityGroupWriter
         for (int i = 0; i < segments.Count; i++)
         {
             CubeSegment segment = segments[i];
-            CubeEntity cube = grid.GetCellView(segment.cubeId).GetTarget();
+            CubeEntity cube = grid.GetCellView(segment.gridPosition).GetTarget();
             int maxHealth = cube.GetMaxHealth();
-            int amount = segment.amount;
+            int amount = segment.value;
             if (cube.currentHealth == 0)
             {
                 cube.respawnProgress = Mathf.Min(maxHealth, cube.respawnProgress + amount);

@@ -44,11 +44,11 @@ internal sealed class GetSlotInfoRequest : ServiceRequestBase9<SlotRecord>, Rewa
 		int count = Convert.ToInt32(parameters[18]);
 		record.slot = new UniqueSlotIdentifier(Convert.ToUInt32(s), Convert.ToUInt32(s2));
 		ControlSettingsHolder settings = new ControlSettingsHolder();
-		settings.machineName = record.name;
-		settings.machineModel = new MachineModel();
-		settings.slotId = record.slot;
+		settings.name = record.name;
+		settings.model = new MachineModel();
+		settings.slot = record.slot;
 		settings.weaponOrder = new MachineWeaponOrder(new int[0]);
-		settings.itemCategories = new FasterList<ItemCategory>();
+		settings.category = new FasterList<ItemCategory>();
 		record.count = settings.count = count;
 		// Overwrites any existing settings stored under this id.
 		GlobalState.EntityById[id] = settings;

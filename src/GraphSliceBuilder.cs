@@ -40,9 +40,9 @@ sealed class GraphSliceBuilder
             {
                 total += free;
                 var segment = new CubeSegment();
-                segment.akfu = free;
-                segment.akft = current.iow().gridPosition;
-                segment.akfs = owner;
+                segment.value = free;
+                segment.gridPosition = current.iow().gridPosition;
+                segment.machineId = owner;
                 slices.Add(segment);
             }
 

@@ -55,7 +55,7 @@ internal sealed class GroundCheckEngine : SingleNodeEngine<PlayerProfileNode2>, 
 				playerNode.Data.SetToggle(true);
 				return;
 			}
-			Vector3 position = weaponSession.Buffer.aadi;
+			Vector3 position = weaponSession.Buffer.fromOffset;
 			// The ray length grows with the buffered y value, e.g. y = 1 gives 2 + 0.5 = 2.5.
 			float num = 2f + position.y * 0.5f;
 			bool flag = Physics.Raycast(rigidbody.worldCenterOfMass, Vector3.down, num, PhysicsLayers.HoverMask);

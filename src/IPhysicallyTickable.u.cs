@@ -358,8 +358,8 @@ internal sealed class ProjectileEngine : Svelto.IoC.IInitialize, Svelto.Ticker.L
         if (this.damagedSegments.Count > 0)
         {
             // Offset and body come from the first damaged segment only.
-            UnityEngine.Rigidbody body = this.TargetQuery.Get(kind, this.damagedSegments[0].akfs);
-            UnityEngine.Vector3 worldPosition = TargetGridMath.GetWorldPosition(this.damagedSegments[0].akft, body, kind);
+            UnityEngine.Rigidbody body = this.TargetQuery.Get(kind, this.damagedSegments[0].machineId);
+            UnityEngine.Vector3 worldPosition = TargetGridMath.GetWorldPosition(this.damagedSegments[0].gridPosition, body, kind);
             UnityEngine.Vector3 offset = target.HitPoint - worldPosition;
             this.weaponCubeData.Configure(node.ruleset.GetMachineId(), offset, target.HitNormal, node.timer.itemDescriptor, this.damagedSegments, this.ShotCalculator.GetElapsedSeconds(), kind, 0);
             this.damageCubeCommand.Inject(this.weaponCubeData).Execute();

@@ -308,7 +308,7 @@ internal sealed class LoadoutBuilder : IInitialize
         center.parent = parent;
         // The ray origin sits one sixth (0.1666) of the machine's z depth ahead of the centre; for
         // a depth of 6 this is about 1 unit.
-        var raycastOriginOffset = new Vector3(0, 0, pair.aadi.z * 0.1666f);
+        var raycastOriginOffset = new Vector3(0, 0, pair.fromOffset.z * 0.1666f);
         center.localPosition = pair.toOffset + raycastOriginOffset;
         pair.toTransform = center;
     }

@@ -27,12 +27,12 @@ internal sealed class PlacementMessage : MessageBase
             // or the values decode wrongly.
             Compression.CubeVector position = Compression.CompressVector(Position, Compression.FloatPrecision.High);
             Compression.PackedRotation rotation = Compression.CompressRotation(Rotation, Compression.FloatPrecision.Low);
-            writer.Write(position.X);
-            writer.Write(position.Y);
-            writer.Write(position.Z);
-            writer.Write(rotation.X);
-            writer.Write(rotation.Y);
-            writer.Write(rotation.Z);
+            writer.Write(position.x);
+            writer.Write(position.y);
+            writer.Write(position.z);
+            writer.Write(rotation.x);
+            writer.Write(rotation.y);
+            writer.Write(rotation.z);
             // Owner is sent as one byte, so enum values above 255 are truncated.
             writer.Write((byte)Owner);
             return stream.ToArray();
@@ -48,12 +48,12 @@ internal sealed class PlacementMessage : MessageBase
             Compression.PackedRotation rotation = new Compression.PackedRotation();
             // Read order must match Serialize: position XYZ, rotation XYZ as Int16, then owner.
             // That is 13 bytes in total.
-            position.X = reader.ReadInt16();
-            position.Y = reader.ReadInt16();
-            position.Z = reader.ReadInt16();
-            rotation.X = reader.ReadInt16();
-            rotation.Y = reader.ReadInt16();
-            rotation.Z = reader.ReadInt16();
+            position.x = reader.ReadInt16();
+            position.y = reader.ReadInt16();
+            position.z = reader.ReadInt16();
+            rotation.x = reader.ReadInt16();
+            rotation.y = reader.ReadInt16();
+            rotation.z = reader.ReadInt16();
             Position = Compression.DecompressVector(position, Compression.FloatPrecision.High);
             Rotation = Compression.DecompressRotation(rotation, Compression.FloatPrecision.Low);
             Owner = (CapturePointIndex)reader.ReadByte();

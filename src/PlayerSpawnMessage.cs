@@ -62,16 +62,16 @@ internal sealed class PlayerSpawnMessage : MessageBase
 			// Velocity below is packed with the Position precision, the same as the position.
 			Compression.CubeVector cubeVector = Compression.CompressVector(this.position, Compression.FloatPrecision.Position);
 			Compression.PackedRotation packedRotation = Compression.CompressRotation(this.rotation, Compression.FloatPrecision.Rotation);
-			memoryStream.Write(BitConverter.GetBytes(cubeVector.klq), 0, 2);
-			memoryStream.Write(BitConverter.GetBytes(cubeVector.klr), 0, 2);
-			memoryStream.Write(BitConverter.GetBytes(cubeVector.kls), 0, 2);
-			memoryStream.Write(BitConverter.GetBytes(packedRotation.klt), 0, 2);
-			memoryStream.Write(BitConverter.GetBytes(packedRotation.klu), 0, 2);
-			memoryStream.Write(BitConverter.GetBytes(packedRotation.klv), 0, 2);
+			memoryStream.Write(BitConverter.GetBytes(cubeVector.x), 0, 2);
+			memoryStream.Write(BitConverter.GetBytes(cubeVector.y), 0, 2);
+			memoryStream.Write(BitConverter.GetBytes(cubeVector.z), 0, 2);
+			memoryStream.Write(BitConverter.GetBytes(packedRotation.x), 0, 2);
+			memoryStream.Write(BitConverter.GetBytes(packedRotation.y), 0, 2);
+			memoryStream.Write(BitConverter.GetBytes(packedRotation.z), 0, 2);
 			Compression.CubeVector velocityVector = Compression.CompressVector(this.velocity, Compression.FloatPrecision.Position);
-			memoryStream.Write(BitConverter.GetBytes(velocityVector.klq), 0, 2);
-			memoryStream.Write(BitConverter.GetBytes(velocityVector.klr), 0, 2);
-			memoryStream.Write(BitConverter.GetBytes(velocityVector.kls), 0, 2);
+			memoryStream.Write(BitConverter.GetBytes(velocityVector.x), 0, 2);
+			memoryStream.Write(BitConverter.GetBytes(velocityVector.y), 0, 2);
+			memoryStream.Write(BitConverter.GetBytes(velocityVector.z), 0, 2);
 			// Resulting size is 2 + 4 + name length + 4 + 18 bytes; a 5-character name gives 33
 			// bytes.
 			result = memoryStream.ToArray();
@@ -97,19 +97,19 @@ internal sealed class PlayerSpawnMessage : MessageBase
 				this.score = binaryReader.ReadInt32();
 				Compression.CubeVector cubeVector = new Compression.CubeVector();
 				Compression.PackedRotation packedRotation = new Compression.PackedRotation();
-				cubeVector.klq = binaryReader.ReadInt16();
-				cubeVector.klr = binaryReader.ReadInt16();
-				cubeVector.kls = binaryReader.ReadInt16();
-				packedRotation.klt = binaryReader.ReadInt16();
-				packedRotation.klu = binaryReader.ReadInt16();
-				packedRotation.klv = binaryReader.ReadInt16();
+				cubeVector.x = binaryReader.ReadInt16();
+				cubeVector.y = binaryReader.ReadInt16();
+				cubeVector.z = binaryReader.ReadInt16();
+				packedRotation.x = binaryReader.ReadInt16();
+				packedRotation.y = binaryReader.ReadInt16();
+				packedRotation.z = binaryReader.ReadInt16();
 				this.position = Compression.DecompressVector(cubeVector, Compression.FloatPrecision.Position);
 				this.rotation = Compression.DecompressRotation(packedRotation, Compression.FloatPrecision.Rotation);
 				Compression.CubeVector velocityVector = new Compression.CubeVector
 				{
-					klq = binaryReader.ReadInt16(),
-					klr = binaryReader.ReadInt16(),
-					kls = binaryReader.ReadInt16()
+					x = binaryReader.ReadInt16(),
+					y = binaryReader.ReadInt16(),
+					z = binaryReader.ReadInt16()
 				};
 				this.velocity = Compression.DecompressVector(velocityVector, Compression.FloatPrecision.Position);
 			}

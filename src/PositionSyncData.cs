@@ -47,12 +47,12 @@ sealed class PositionSyncData : MessageBase
             Compression.CubeVector     position = Compression.CompressVector(Position, (Compression.FloatPrecision)768);
             Compression.PackedRotation rotation = Compression.CompressRotation(Rotation, (Compression.FloatPrecision)4);
 
-            writer.Write(position.klq);
-            writer.Write(position.klr);
-            writer.Write(position.kls);
-            writer.Write(rotation.klt);
-            writer.Write(rotation.klu);
-            writer.Write(rotation.klv);
+            writer.Write(position.x);
+            writer.Write(position.y);
+            writer.Write(position.z);
+            writer.Write(rotation.x);
+            writer.Write(rotation.y);
+            writer.Write(rotation.z);
             // Code is cut to one byte, so only 0 to 255 survive the round trip; 300 comes back as
             // 44.
             writer.Write((byte)Code);
@@ -69,12 +69,12 @@ sealed class PositionSyncData : MessageBase
             var position = new Compression.CubeVector();
             var rotation = new Compression.PackedRotation();
 
-            position.klq = reader.ReadInt16();
-            position.klr = reader.ReadInt16();
-            position.kls = reader.ReadInt16();
-            rotation.klt = reader.ReadInt16();
-            rotation.klu = reader.ReadInt16();
-            rotation.klv = reader.ReadInt16();
+            position.x = reader.ReadInt16();
+            position.y = reader.ReadInt16();
+            position.z = reader.ReadInt16();
+            rotation.x = reader.ReadInt16();
+            rotation.y = reader.ReadInt16();
+            rotation.z = reader.ReadInt16();
 
             // Precision values must match those used when writing, or the decoded values come out
             // scaled wrongly.

@@ -722,8 +722,8 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
         if (this.hitSegments.Count > 0)
         {
             // The first segment anchors the impact offset sent with the damage.
-            var targetPlayer = this.Rigidbodies.Get(targetType, this.hitSegments[0].akfs);
-            var aimedPos = TargetGridMath.GetWorldPosition(this.hitSegments[0].akft, targetPlayer, targetType);
+            var targetPlayer = this.Rigidbodies.Get(targetType, this.hitSegments[0].machineId);
+            var aimedPos = TargetGridMath.GetWorldPosition(this.hitSegments[0].gridPosition, targetPlayer, targetType);
             var hitImpact = hit.HitPoint - aimedPos;
             var stacks = node.WeaponData.currentStackIndex;
             // Same percentage as in ApplySplash: 3 of 5 stacks gives 60.
@@ -739,8 +739,8 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
         if (segments.Count > 0)
         {
             var conn = segments[0];
-            var targetPlayer = this.Rigidbodies.Get(targetType, conn.akfs);
-            var aimedPos = TargetGridMath.GetWorldPosition(conn.akft, targetPlayer, targetType);
+            var targetPlayer = this.Rigidbodies.Get(targetType, conn.machineId);
+            var aimedPos = TargetGridMath.GetWorldPosition(conn.gridPosition, targetPlayer, targetType);
             var hitImpact = hitPoint - aimedPos;
             // Direct hits always send a multiplier of zero.
             this.weaponCubeData.Configure(shooterId, hitImpact, normal, item, segments, this.Randomizer.GetElapsedSeconds(), targetType, 0);

@@ -288,7 +288,7 @@ internal sealed class ShotEngine : SingleNodeEngine<ClientEntityNode>, IInitiali
         {
             CubeSegment segment = _segments[0];
             Rigidbody segmentRigidbody = Factory.Get(targetType, segment.machineId);
-            Vector3 cubePosition = TargetGridMath.GetWorldPosition(segment.cell, segmentRigidbody, targetType);
+            Vector3 cubePosition = TargetGridMath.GetWorldPosition(segment.gridPosition, segmentRigidbody, targetType);
             // Offset is hit point minus the world position of the first segment's cell, relative
             // to that segment's own rigidbody.
             Vector3 offset = hitPoint - cubePosition;

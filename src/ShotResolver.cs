@@ -138,7 +138,7 @@ internal sealed class ShotResolver {
 		IVoxelGrid grid = null;
 		if (triggerEntitiesData.Count > 0) {
 			CubeSegment firstTrigger = triggerEntitiesData[0];
-			currentTargetId = firstTrigger.targetId;
+			currentTargetId = firstTrigger.machineId;
 			if (TargetingService.IsRegistered(targetType, currentTargetId)) {
 				int spawnModelId = TargetingService.GetTargetId(targetType, currentTargetId);
 				if (TargetValidator.HasTarget(targetType, spawnModelId)) {
@@ -151,13 +151,13 @@ internal sealed class ShotResolver {
 		// the previous batch is flushed and both lists are cleared before collecting again.
 		for (int i = 1; i < triggerEntitiesData.Count; i++) {
 			CubeSegment triggerData = triggerEntitiesData[i];
-			if (triggerData.targetId == currentTargetId) {
+			if (triggerData.machineId == currentTargetId) {
 				CollectCube(grid, ref triggerData);
 			} else {
 				if (ProcessTarget(teamId, currentTargetId, grid, targetType)) {
 					result = true;
 				}
-				currentTargetId = triggerData.targetId;
+				currentTargetId = triggerData.machineId;
 				grid = null;
 				destroyedCubes.FastClear();
 				damagedCubes.FastClear();
@@ -178,7 +178,7 @@ internal sealed class ShotResolver {
 	}
 	private void CollectCube(IVoxelGrid grid, ref CubeSegment triggerData) {
 		if (grid != null) {
-			CubeEntity cube = grid.GetCellView(triggerData.cubeId).GetTarget();
+			CubeEntity cube = grid.GetCellView(triggerData.gridPosition).GetTarget();
 			if (!cube.IsDestroyed()) {
 				ApplyDamage(ref triggerData, cube);
 				if (cube.damageCounter == 0) {
@@ -195,7 +195,7 @@ internal sealed class ShotResolver {
 	/// </summary>
 	private void ApplyDamage(ref CubeSegment triggerData, CubeEntity cube) {
 		int damageLeft = cube.damageCounter;
-		int damage = triggerData.damageRate;
+		int damage = triggerData.value;
 		if (triggerData.isLastTickTrigger) {
 			damage = damageLeft;
 		} else {

@@ -178,8 +178,8 @@ internal sealed class TargetDamageTracker : IInitialize, IWaitForFrameworkDestru
 		foreach (KeyValuePair<CubeEntity, int> entry in healAmounts)
 		{
 			CubeSegment segment = new CubeSegment();
-			segment.amount = entry.Value;
-			segment.cubeId = entry.Key.gridPosition;
+			segment.value = entry.Value;
+			segment.gridPosition = entry.Key.gridPosition;
 			segment.playerId = playerId;
 			segments.Add(segment);
 		}

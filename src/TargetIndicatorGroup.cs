@@ -303,8 +303,8 @@ sealed class TargetIndicatorGroup : IInitialize, IWaitForFrameworkDestruction
         Transform target = TargetViewLocator.GetGameObject(data.targetType, data.slot).transform;
         // The offset is rotated into the target's frame before it is added. For example, a local
         // offset (0,1,0) on an unrotated target at (5,0,0) gives (5,1,0).
-        Vector3 worldPosition = target.position + target.rotation*data.weaponData.Buffer.aadj;
-        Vector3 center = data.weaponData.Buffer.aadi;
+        Vector3 worldPosition = target.position + target.rotation*data.weaponData.Buffer.toOffset;
+        Vector3 center = data.weaponData.Buffer.fromOffset;
 
         for (int i = 0; i < views.Count; i++) {
             TargetIndicatorView view = views[i];

@@ -35,13 +35,13 @@ internal sealed class TransformPacket2 : MessageBase
             // then the id. Deserialize reads each value as Int16, so these fields must stay
             // 16-bit.
             Compression.CubeVector vector = Compression.CompressVector(position, Compression.FloatPrecision.Gizmo);
-            writer.Write(vector.klq);
-            writer.Write(vector.klr);
-            writer.Write(vector.kls);
+            writer.Write(vector.x);
+            writer.Write(vector.y);
+            writer.Write(vector.z);
             Compression.PackedRotation packed = Compression.CompressRotation(rotation, Compression.FloatPrecision.Byte);
-            writer.Write(packed.klt);
-            writer.Write(packed.klu);
-            writer.Write(packed.klv);
+            writer.Write(packed.x);
+            writer.Write(packed.y);
+            writer.Write(packed.z);
             // Only the low 8 bits of id are sent, e.g. 300 arrives as 44. Ids above 255 do not
             // round-trip.
             writer.Write((byte)id);
@@ -55,15 +55,15 @@ internal sealed class TransformPacket2 : MessageBase
         using (BinaryReader reader = new BinaryReader(stream))
         {
             Compression.CubeVector vector = new Compression.CubeVector();
-            vector.klq = reader.ReadInt16();
-            vector.klr = reader.ReadInt16();
-            vector.kls = reader.ReadInt16();
+            vector.x = reader.ReadInt16();
+            vector.y = reader.ReadInt16();
+            vector.z = reader.ReadInt16();
             position = Compression.DecompressVector(vector, Compression.FloatPrecision.Gizmo);
 
             Compression.PackedRotation packed = new Compression.PackedRotation();
-            packed.klt = reader.ReadInt16();
-            packed.klu = reader.ReadInt16();
-            packed.klv = reader.ReadInt16();
+            packed.x = reader.ReadInt16();
+            packed.y = reader.ReadInt16();
+            packed.z = reader.ReadInt16();
             rotation = Compression.DecompressRotation(packed, Compression.FloatPrecision.Byte);
             // The id is always between 0 and 255 after reading.
             id = reader.ReadByte();

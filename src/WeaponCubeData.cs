@@ -89,9 +89,9 @@ internal sealed class WeaponCubeData : MessageBase
 				List<int> groupStarts = new List<int>();
 				for (int i = 0; i < Segments.Count; i++)
 				{
-					if (groups.Count == 0 || currentGroup != Segments[i].group)
+					if (groups.Count == 0 || currentGroup != Segments[i].machineId)
 					{
-						currentGroup = (byte)Segments[i].group;
+						currentGroup = (byte)Segments[i].machineId;
 						groups.Add((byte)currentGroup);
 						groupStarts.Add(i);
 					}
@@ -157,7 +157,7 @@ internal sealed class WeaponCubeData : MessageBase
 					for (int j = 0; j < groupSize; j++)
 					{
 						CubeSegment item = new CubeSegment();
-						item.group = group;
+						item.machineId = group;
 						item.gridPosition.x = binaryReader.ReadByte();
 						item.gridPosition.y = binaryReader.ReadByte();
 						item.gridPosition.z = binaryReader.ReadByte();

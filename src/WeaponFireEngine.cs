@@ -130,7 +130,7 @@ internal sealed class WeaponFireEngine : Svelto.ECS.SingleNodeEngine<WeaponNode5
                 UnityEngine.Rigidbody body = SpatialService.Get(targetKind, tracking.TargetId);
                 // The offset is measured from the first segment's world position, so the order of
                 // segments matters.
-                UnityEngine.Vector3 segmentPosition = TargetGridMath.GetWorldPosition(segments[0].akft, body, targetKind);
+                UnityEngine.Vector3 segmentPosition = TargetGridMath.GetWorldPosition(segments[0].gridPosition, body, targetKind);
                 UnityEngine.Vector3 offset = tracking.HitPoint - segmentPosition;
                 shotData.Initialize(tracking.TargetId, infoSource.GetMachineId(), infoSource.GetPlayerId(), segments, offset, tracking.HitNormal, node.akvs.itemDescriptor.itemSize, Simulation.Hardware.Weapons.TargetType.Player, ShotDataService.GetElapsedSeconds());
                 healAllyCommand.Inject(shotData);

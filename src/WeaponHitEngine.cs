@@ -176,8 +176,8 @@ sealed class WeaponHitEngine : SingleNodeEngine<ShipNode2>, IQueryableNodeEngine
         {
             // The first segment anchors the hit offset, so the offset is relative to that cube's
             // world position.
-            Rigidbody rigidbody = HitScanner.Get(targetType, _hitSegments[0].MachineId);
-            Vector3 cubePosition = TargetGridMath.GetWorldPosition(_hitSegments[0].GridPosition, rigidbody, targetType);
+            Rigidbody rigidbody = HitScanner.Get(targetType, _hitSegments[0].machineId);
+            Vector3 cubePosition = TargetGridMath.GetWorldPosition(_hitSegments[0].gridPosition, rigidbody, targetType);
             Vector3 offset = target.HitPoint - cubePosition;
             _hitData.Configure(node.Owner.GetOwnerId(), offset, target.HitNormal, node.Descriptor.itemDescriptor,
                 _hitSegments, TeamProvider.GetElapsedSeconds(), targetType, 0);

@@ -77,10 +77,10 @@ sealed class WeaponShotData : MessageBase
                 CubeSegment entry = Entries[i];
                 // Each entry takes six bytes: three coordinate components, a ushort amount and the
                 // target type byte.
-                writer.Write(entry.akft.x);
-                writer.Write(entry.akft.y);
-                writer.Write(entry.akft.z);
-                writer.Write((ushort)entry.akfu);
+                writer.Write(entry.gridPosition.x);
+                writer.Write(entry.gridPosition.y);
+                writer.Write(entry.gridPosition.z);
+                writer.Write((ushort)entry.value);
                 // The same TargetType is repeated for every entry, and Convert.ToByte throws if it
                 // lies outside 0 to 255.
                 writer.Write(Convert.ToByte((int)TargetType));
@@ -115,11 +115,11 @@ sealed class WeaponShotData : MessageBase
             {
                 var entry = new CubeSegment();
                 // The owner is not on the wire per entry; every entry takes the message's owner.
-                entry.akfs   = Owner;
-                entry.akft.x = reader.ReadByte();
-                entry.akft.y = reader.ReadByte();
-                entry.akft.z = reader.ReadByte();
-                entry.akfu   = reader.ReadUInt16();
+                entry.machineId   = Owner;
+                entry.gridPosition.x = reader.ReadByte();
+                entry.gridPosition.y = reader.ReadByte();
+                entry.gridPosition.z = reader.ReadByte();
+                entry.value   = reader.ReadUInt16();
                 // Each entry overwrites TargetType, so the last entry's byte wins; with no entries
                 // the previous value stays.
                 TargetType   = (TargetType)Convert.ToInt32(reader.ReadByte());

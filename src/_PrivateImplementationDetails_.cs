@@ -117,9 +117,9 @@ internal class RemoteMachineSpawner
 	{
 		Quaternion finalRotation = rotation;
 		Vector3 finalPosition = position;
-		Vector3 rayOrigin = finalPosition + Vector3.up * bounds.aadi.y;
+		Vector3 rayOrigin = finalPosition + Vector3.up * bounds.fromOffset.y;
 		Vector3 centerOfMass = body.centerOfMass;
-		float bottom = bounds.toOffset.y - bounds.aadi.y * 0.5f;
+		float bottom = bounds.toOffset.y - bounds.fromOffset.y * 0.5f;
 		float heightAboveBottom = centerOfMass.y - bottom;
 		// After this subtraction centerOfMass.y equals bottom - 0.2, whatever its value was
 		// before.
@@ -136,7 +136,7 @@ internal class RemoteMachineSpawner
 			finalPosition = hit.point;
 		}
 		// Lifts the body so its centre of mass sits 0.2 above the ground hit, tilted to the
-		// surface. Example: bounds.toOffset.y 1, bounds.aadi.y 2 gives bottom 0 and, with centre
+		// surface. Example: bounds.toOffset.y 1, bounds.fromOffset.y 2 gives bottom 0 and, with centre
 		// of mass y 0.5, an offset y of -0.2; on flat ground hit at y 0 the body ends at y 0.2.
 		position = finalPosition - finalRotation * centerOfMass;
 		rotation = finalRotation;

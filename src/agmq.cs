@@ -87,10 +87,10 @@ sealed class TargetPayload : MessageBase
                     CubeSegment bullet = this.blocks[i];
                     // These writes use the coordinates' own type, while Deserialize reads one byte
                     // each, so both sides match only if the coordinates are bytes.
-                    binaryWriter.Write(bullet.position.x);
-                    binaryWriter.Write(bullet.position.y);
-                    binaryWriter.Write(bullet.position.z);
-                    binaryWriter.Write(bullet.damage);
+                    binaryWriter.Write(bullet.gridPosition.x);
+                    binaryWriter.Write(bullet.gridPosition.y);
+                    binaryWriter.Write(bullet.gridPosition.z);
+                    binaryWriter.Write(bullet.value);
                 }
                 return memoryStream.ToArray();
             }
@@ -117,10 +117,10 @@ sealed class TargetPayload : MessageBase
                     // The cube type is not sent per block; every block gets the message's block
                     // type.
                     segment.cubeType = this.blockType;
-                    segment.position.x = binaryReader.ReadByte();
-                    segment.position.y = binaryReader.ReadByte();
-                    segment.position.z = binaryReader.ReadByte();
-                    segment.damage = binaryReader.ReadInt32();
+                    segment.gridPosition.x = binaryReader.ReadByte();
+                    segment.gridPosition.y = binaryReader.ReadByte();
+                    segment.gridPosition.z = binaryReader.ReadByte();
+                    segment.value = binaryReader.ReadInt32();
                     this.blocks.Add(segment);
                 }
             }

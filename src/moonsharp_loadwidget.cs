@@ -143,7 +143,7 @@ internal sealed class RespawnHealEffectPresenter : Svelto.IoC.IInitialize, Svelt
         effectTransform.localPosition = offsets.toOffset;
 
         // The scale is uniform and is set from the magnitude of the offset vector.
-        effectTransform.localScale = UnityEngine.Vector3.one * offsets.aadi.magnitude;
+        effectTransform.localScale = UnityEngine.Vector3.one * offsets.fromOffset.magnitude;
 
         animator = effectInstance.GetComponent<global::UnityEngine.Animator>();
 

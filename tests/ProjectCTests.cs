@@ -161,7 +161,7 @@ public class ProjectCTests
     {
         CubeSegment segment = new CubeSegment();
         segment.gridPosition = cube.gridPosition;
-        segment.amount = amount;
+        segment.value = amount;
         return segment;
     }
 }
