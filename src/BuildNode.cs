@@ -15,12 +15,4 @@ internal sealed class BuildNode : NodeWithID
     public InventoryComponent rendering;
     public InputData          input;
     public MovementData       movement;
-
-    public WeaponConfig owner { get { return weaponConfig; } }
-    public IItemHolder descriptor { get { return itemHolder; } }
-    public OwnershipData enemyHitEffects { get { return ownership; } }
-    public VisualComponent selfHitEffects { get { return visual; } }
-    public VisibilityData environmentHitEffects { get { return visibility; } }
-    public InventoryData3 protoniumHitEffects { get { return inventory; } }
-    public MovementData equalizerHitEffects { get { return movement; } }
 }

@@ -169,23 +169,23 @@ internal sealed class ProjectileEffectsEngine : INodesEngine, IWaitForFrameworkD
         // that pool.
         if (WorldSwitchController.GetGameMode() == GameModeType.Normal)
         {
-            _protoniumHitPrefab = ((!isEnemy) ? vehicleNode.protoniumHit.GetPrefab() : vehicleNode.protoniumHit.GetEnemyPrefab());
+            _protoniumHitPrefab = ((!isEnemy) ? vehicleNode.inventoryData.GetPrefab() : vehicleNode.inventoryData.GetEnemyPrefab());
             EffectPool.Preallocate(_protoniumHitPrefab.name, 2, _createProtoniumHitEffect);
-            _equalizerHitPrefab = ((!isEnemy) ? vehicleNode.equalizerHit.GetPrimaryObject() : vehicleNode.equalizerHit.GetSecondaryObject());
+            _equalizerHitPrefab = ((!isEnemy) ? vehicleNode.movementData.GetPrimaryObject() : vehicleNode.movementData.GetSecondaryObject());
             EffectPool.Preallocate(_equalizerHitPrefab.name, 2, _createEqualizerHitEffect);
         }
         if (isEnemy)
         {
-            _enemyHitPrefab = vehicleNode.playerHit.prefab_E;
-            _shieldHitPrefab = vehicleNode.fusionShieldHit.GetEnemyPrefab();
+            _enemyHitPrefab = vehicleNode.ownershipData.prefab_E;
+            _shieldHitPrefab = vehicleNode.inventoryComponent.GetEnemyPrefab();
         }
         else
         {
-            _enemyHitPrefab = vehicleNode.playerHit.GetPrefab();
-            _shieldHitPrefab = vehicleNode.fusionShieldHit.GetPrefab();
+            _enemyHitPrefab = vehicleNode.ownershipData.GetPrefab();
+            _shieldHitPrefab = vehicleNode.inventoryComponent.GetPrefab();
         }
-        _environmentHitPrefab = vehicleNode.environmentHit.GetPrefab();
-        _selfHitPrefab = vehicleNode.selfHit.GetTargetObject();
+        _environmentHitPrefab = vehicleNode.visibilityData.GetPrefab();
+        _selfHitPrefab = vehicleNode.visualComponent.GetTargetObject();
         // Each pool is keyed by prefab name with two instances warmed up; the audio pool is keyed
         // by the number 1.
         EffectPool.Preallocate(_enemyHitPrefab.name, 2, _createEnemyHitEffect);
@@ -199,7 +199,7 @@ internal sealed class ProjectileEffectsEngine : INodesEngine, IWaitForFrameworkD
     {
         VehicleNode4 vehicleNode = _weaponsByItem[hit.descriptor];
         bool isEnemy = hit.IsLocal;
-        GameObject prefab = ((!isEnemy) ? vehicleNode.playerHit.GetPrefab() : vehicleNode.playerHit.prefab_E);
+        GameObject prefab = ((!isEnemy) ? vehicleNode.ownershipData.GetPrefab() : vehicleNode.ownershipData.prefab_E);
         GameObject effect = UseEnemyHitEffect(prefab);
         PlaceEffect(effect, hit.Position, hit.Rotation);
         if (hit.IsBlank)
@@ -207,15 +207,15 @@ internal sealed class ProjectileEffectsEngine : INodesEngine, IWaitForFrameworkD
             if (hit.IsHomingMissile)
             {
                 // Default audio wins over the hit-me and hit-other sounds when both could apply.
-                PlayHitAudio(vehicleNode.playerHit.GetEventName(), hit.Position);
+                PlayHitAudio(vehicleNode.ownershipData.GetEventName(), hit.Position);
             }
             else if (isEnemy && hit.SelfCollision)
             {
-                PlayHitAudio(vehicleNode.playerHit.audioEventHitMe, hit.Position);
+                PlayHitAudio(vehicleNode.ownershipData.audioEventHitMe, hit.Position);
             }
             else
             {
-                PlayHitAudio(vehicleNode.playerHit.audioEventEnemyHitOther, hit.Position);
+                PlayHitAudio(vehicleNode.ownershipData.audioEventEnemyHitOther, hit.Position);
             }
         }
     }
@@ -223,12 +223,12 @@ internal sealed class ProjectileEffectsEngine : INodesEngine, IWaitForFrameworkD
     private void OnHitSelf(HitEvents sender, SpawnDescriptor hit)
     {
         VehicleNode4 vehicleNode = _weaponsByItem[hit.descriptor];
-        GameObject prefab = vehicleNode.selfHit.GetTargetObject();
+        GameObject prefab = vehicleNode.visualComponent.GetTargetObject();
         GameObject effect = UseSelfHitEffect(prefab);
         PlaceEffect(effect, hit.Position, hit.Rotation);
         if (hit.IsBlank)
         {
-            string text = vehicleNode.selfHit.GetTargetLabel();
+            string text = vehicleNode.visualComponent.GetTargetLabel();
             PlayHitAudio(text, hit.Position);
         }
     }
@@ -236,12 +236,12 @@ internal sealed class ProjectileEffectsEngine : INodesEngine, IWaitForFrameworkD
     private void OnHitEnvironment(HitEvents sender, SpawnDescriptor hit)
     {
         VehicleNode4 vehicleNode = _weaponsByItem[hit.descriptor];
-        GameObject prefab = vehicleNode.environmentHit.GetPrefab();
+        GameObject prefab = vehicleNode.visibilityData.GetPrefab();
         GameObject effect = UseEnvironmentHitEffect(prefab);
         PlaceEffect(effect, hit.Position, hit.Rotation);
         if (hit.IsBlank)
         {
-            string text = vehicleNode.environmentHit.GetEventName();
+            string text = vehicleNode.visibilityData.GetEventName();
             PlayHitAudio(text, hit.Position);
         }
     }
@@ -250,7 +250,7 @@ internal sealed class ProjectileEffectsEngine : INodesEngine, IWaitForFrameworkD
     {
         VehicleNode4 vehicleNode = _weaponsByItem[hit.descriptor];
         bool isEnemy = hit.IsLocal;
-        GameObject prefab = ((!isEnemy) ? vehicleNode.protoniumHit.GetPrefab() : vehicleNode.protoniumHit.GetEnemyPrefab());
+        GameObject prefab = ((!isEnemy) ? vehicleNode.inventoryData.GetPrefab() : vehicleNode.inventoryData.GetEnemyPrefab());
         GameObject effect = UseProtoniumHitEffect(prefab);
         PlaceEffect(effect, hit.Position, hit.Rotation);
     }
@@ -259,7 +259,7 @@ internal sealed class ProjectileEffectsEngine : INodesEngine, IWaitForFrameworkD
     {
         VehicleNode4 vehicleNode = _weaponsByItem[hit.descriptor];
         bool isEnemy = hit.IsLocal;
-        GameObject prefab = ((!isEnemy) ? vehicleNode.equalizerHit.GetPrimaryObject() : vehicleNode.equalizerHit.GetSecondaryObject());
+        GameObject prefab = ((!isEnemy) ? vehicleNode.movementData.GetPrimaryObject() : vehicleNode.movementData.GetSecondaryObject());
         GameObject effect = UseEqualizerHitEffect(prefab);
         PlaceEffect(effect, hit.Position, hit.Rotation);
     }
@@ -268,12 +268,12 @@ internal sealed class ProjectileEffectsEngine : INodesEngine, IWaitForFrameworkD
     {
         VehicleNode4 vehicleNode = _weaponsByItem[hit.descriptor];
         bool isEnemy = hit.IsLocal;
-        GameObject prefab = ((!isEnemy) ? vehicleNode.fusionShieldHit.GetPrefab() : vehicleNode.fusionShieldHit.GetEnemyPrefab());
+        GameObject prefab = ((!isEnemy) ? vehicleNode.inventoryComponent.GetPrefab() : vehicleNode.inventoryComponent.GetEnemyPrefab());
         GameObject effect = UseShieldHitEffect(prefab);
         PlaceEffect(effect, hit.Position, hit.Rotation);
         if (hit.IsBlank)
         {
-            string text = vehicleNode.fusionShieldHit.GetAudioEvent();
+            string text = vehicleNode.inventoryComponent.GetAudioEvent();
             PlayHitAudio(text, hit.Position);
         }
     }

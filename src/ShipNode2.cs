@@ -13,11 +13,4 @@ class ShipNode2 : NodeWithID
     public IItemHolder itemHolder;
     public IExplosionSettings explosionSettings;
     public IItemSlots itemSlots;
-
-    public PositionComponent TransformComponent { get { return positionComponent; } }
-    public CubeInfoSource Owner { get { return cubeInfoSource; } }
-    public HitEvents Events { get { return hitEvents; } }
-    public IItemHolder Descriptor { get { return itemHolder; } }
-    public IExplosionSettings Stats { get { return explosionSettings; } }
-    public IItemSlots Slots { get { return itemSlots; } }
 }

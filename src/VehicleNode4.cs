@@ -23,13 +23,6 @@ internal sealed class VehicleNode4 : NodeWithID
 
 	public MovementData movementData;
 
-	public OwnershipData playerHit { get { return ownershipData; } }
-	public VisualComponent selfHit { get { return visualComponent; } }
-	public VisibilityData environmentHit { get { return visibilityData; } }
-	public InventoryData3 protoniumHit { get { return inventoryData; } }
-	public InventoryComponent fusionShieldHit { get { return inventoryComponent; } }
-	public MovementData equalizerHit { get { return movementData; } }
-
 	public VehicleNode4()
 	{
 	}

@@ -76,15 +76,15 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 
         // A later node with the same item descriptor replaces the earlier one, so hits are
         // rendered with the last-added node's effects.
-        _nodes[node.descriptor.itemDescriptor] = node;
+        _nodes[node.itemHolder.itemDescriptor] = node;
 
         // Preallocation runs for every node, including nodes that do not subscribe to hit events
         // below.
-        Preallocate(node, node.owner.IsLocal());
+        Preallocate(node, node.weaponConfig.IsLocal());
 
         // Only player or AI owners subscribe to hit events. Remove must use the same check so that
         // every += is matched by a -=.
-        if (node.owner.IsPlayer() || node.owner.IsAI())
+        if (node.weaponConfig.IsPlayer() || node.weaponConfig.IsAI())
         {
             HitEvents events = node.health;
             events.hitEnemy.subscribers        += OnHitEnemy;
@@ -104,7 +104,7 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
     {
         var node = obj as BuildNode;
 
-        if (node.owner.IsPlayer() || node.owner.IsAI())
+        if (node.weaponConfig.IsPlayer() || node.weaponConfig.IsAI())
         {
             HitEvents events = node.health;
             events.hitEnemy.subscribers        -= OnHitEnemy;
@@ -175,28 +175,28 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
         {
             // Local owners get the local prefab variant. The enemy effect's local variant is
             // prefab_E.
-            _protoniumHitTemplate = isLocal ? node.protoniumHitEffects.GetLocalPrefab() : node.protoniumHitEffects.GetPrefab();
+            _protoniumHitTemplate = isLocal ? node.inventory.GetLocalPrefab() : node.inventory.GetPrefab();
             Pool.Preallocate(_protoniumHitTemplate.name, 20, _protoniumHitFactory);
 
-            _equalizerHitTemplate = isLocal ? node.equalizerHitEffects.GetSecondaryObject() : node.equalizerHitEffects.GetPrimaryObject();
+            _equalizerHitTemplate = isLocal ? node.movement.GetSecondaryObject() : node.movement.GetPrimaryObject();
             Pool.Preallocate(_equalizerHitTemplate.name, 20, _equalizerHitFactory);
         }
 
         if (isLocal)
         {
-            _enemyHitTemplate        = node.enemyHitEffects.prefab_E;
+            _enemyHitTemplate        = node.ownership.prefab_E;
             _fusionShieldHitTemplate = node.rendering.GetLocalPrefab();
             _secondaryHitTemplate    = node.input.GetSecondObject();
         }
         else
         {
-            _enemyHitTemplate        = node.enemyHitEffects.GetPrefab();
+            _enemyHitTemplate        = node.ownership.GetPrefab();
             _fusionShieldHitTemplate = node.rendering.GetPrefab();
             _secondaryHitTemplate    = node.input.GetFirstObject();
         }
 
-        _environmentHitTemplate = node.environmentHitEffects.GetPrefab();
-        _selfHitTemplate        = node.selfHitEffects.GetTargetObject();
+        _environmentHitTemplate = node.visibility.GetPrefab();
+        _selfHitTemplate        = node.visual.GetTargetObject();
 
         Pool.Preallocate(_enemyHitTemplate.name,        20, _enemyHitFactory);
         Pool.Preallocate(_fusionShieldHitTemplate.name, 20, _fusionShieldHitFactory);
@@ -214,7 +214,7 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
         var node = _nodes[hitData.descriptor];
         bool isLocal = hitData.IsLocal;
 
-        GameObject hitTemplate       = isLocal ? node.enemyHitEffects.prefab_E : node.enemyHitEffects.GetPrefab();
+        GameObject hitTemplate       = isLocal ? node.ownership.prefab_E : node.ownership.GetPrefab();
         GameObject secondaryTemplate = isLocal ? node.input.GetSecondObject() : node.input.GetFirstObject();
 
         ActivateEffects(UseEnemyHitEffect(hitTemplate), UseSecondaryHitEffect(secondaryTemplate), hitData.Position, hitData.Rotation);
@@ -225,15 +225,15 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
         {
             if (hitData.IsHomingMissile)
             {
-                PlayAudio(node.enemyHitEffects.GetEventName(), hitData.Position);
+                PlayAudio(node.ownership.GetEventName(), hitData.Position);
             }
             else if (isLocal && hitData.SelfCollision)
             {
-                PlayAudio(node.enemyHitEffects.audioEventHitMe, hitData.Position);
+                PlayAudio(node.ownership.audioEventHitMe, hitData.Position);
             }
             else
             {
-                PlayAudio(node.enemyHitEffects.audioEventEnemyHitOther, hitData.Position);
+                PlayAudio(node.ownership.audioEventEnemyHitOther, hitData.Position);
             }
         }
     }
@@ -243,14 +243,14 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
         var node = _nodes[hitData.descriptor];
 
         // Self hits always use the non-local prefabs, whatever hitData.isLocal says.
-        GameObject hitTemplate       = node.selfHitEffects.GetTargetObject();
+        GameObject hitTemplate       = node.visual.GetTargetObject();
         GameObject secondaryTemplate = node.input.GetFirstObject();
 
         ActivateEffects(UseSelfHitEffect(hitTemplate), UseSecondaryHitEffect(secondaryTemplate), hitData.Position, hitData.Rotation);
 
         if (hitData.IsBlank)
         {
-            string audioEvent = node.selfHitEffects.GetTargetLabel();
+            string audioEvent = node.visual.GetTargetLabel();
             PlayAudio(audioEvent, hitData.Position);
         }
     }
@@ -260,14 +260,14 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
         var node = _nodes[hitData.descriptor];
         bool isLocal = hitData.IsLocal;
 
-        GameObject hitTemplate       = node.environmentHitEffects.GetPrefab();
+        GameObject hitTemplate       = node.visibility.GetPrefab();
         GameObject secondaryTemplate = isLocal ? node.input.GetSecondObject() : node.input.GetFirstObject();
 
         ActivateEffects(UseEnvironmentHitEffect(hitTemplate), UseSecondaryHitEffect(secondaryTemplate), hitData.Position, hitData.Rotation);
 
         if (hitData.IsBlank)
         {
-            string audioEvent = node.environmentHitEffects.GetEventName();
+            string audioEvent = node.visibility.GetEventName();
             PlayAudio(audioEvent, hitData.Position);
         }
     }
@@ -280,7 +280,7 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
         var node = _nodes[hitData.descriptor];
         bool isLocal = hitData.IsLocal;
 
-        GameObject hitTemplate       = isLocal ? node.protoniumHitEffects.GetLocalPrefab() : node.protoniumHitEffects.GetPrefab();
+        GameObject hitTemplate       = isLocal ? node.inventory.GetLocalPrefab() : node.inventory.GetPrefab();
         GameObject secondaryTemplate = isLocal ? node.input.GetSecondObject() : node.input.GetFirstObject();
 
         ActivateEffects(UseProtoniumHitEffect(hitTemplate), UseSecondaryHitEffect(secondaryTemplate), hitData.Position, hitData.Rotation);
@@ -291,7 +291,7 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
         var node = _nodes[hitData.descriptor];
         bool isLocal = hitData.IsLocal;
 
-        GameObject hitTemplate       = isLocal ? node.equalizerHitEffects.GetSecondaryObject() : node.equalizerHitEffects.GetPrimaryObject();
+        GameObject hitTemplate       = isLocal ? node.movement.GetSecondaryObject() : node.movement.GetPrimaryObject();
         GameObject secondaryTemplate = isLocal ? node.input.GetSecondObject() : node.input.GetFirstObject();
 
         ActivateEffects(UseEqualizerHitEffect(hitTemplate), UseSecondaryHitEffect(secondaryTemplate), hitData.Position, hitData.Rotation);

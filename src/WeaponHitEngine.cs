@@ -42,12 +42,12 @@ sealed class WeaponHitEngine : SingleNodeEngine<ShipNode2>, IQueryableNodeEngine
 
     protected override void Add(ShipNode2 node)
     {
-        node.Slots.GetSlotChangedDispatcher().subscribers += OnSlotChanged;
+        node.itemSlots.GetSlotChangedDispatcher().subscribers += OnSlotChanged;
     }
 
     protected override void Remove(ShipNode2 node)
     {
-        node.Slots.GetSlotChangedDispatcher().subscribers -= OnSlotChanged;
+        node.itemSlots.GetSlotChangedDispatcher().subscribers -= OnSlotChanged;
     }
 
     /// <summary>
@@ -69,7 +69,7 @@ sealed class WeaponHitEngine : SingleNodeEngine<ShipNode2>, IQueryableNodeEngine
     {
         ShipNode2 node = GetNodesDB().QueryNode<ShipNode2>(nodeId);
         // Only the local owner resolves hits, and only the first target of the slot is used.
-        if (node != null && node.Owner.IsLocalPlayer())
+        if (node != null && node.cubeInfoSource.IsLocalPlayer())
             ProcessHit(node, slots.GetTrackingData()[0]);
     }
 
@@ -80,11 +80,11 @@ sealed class WeaponHitEngine : SingleNodeEngine<ShipNode2>, IQueryableNodeEngine
 
         TargetFinder.SearchParams searchParams = new TargetFinder.SearchParams();
         searchParams.origin = hitPoint;
-        searchParams.range = node.Stats.damageRadius;
-        searchParams.direction = node.TransformComponent.Transform.forward;
-        searchParams.rayCount = node.Stats.additionalHits;
-        searchParams.spreadAngle = node.Stats.coneAngle;
-        _searchContext.stateIndex = node.Owner.GetMachineId();
+        searchParams.range = node.explosionSettings.damageRadius;
+        searchParams.direction = node.positionComponent.Transform.forward;
+        searchParams.rayCount = node.explosionSettings.additionalHits;
+        searchParams.spreadAngle = node.explosionSettings.coneAngle;
+        _searchContext.stateIndex = node.cubeInfoSource.GetMachineId();
 
         TargetType targetType = target.TargetKind;
         bool hitPlayers = false;
@@ -105,24 +105,24 @@ sealed class WeaponHitEngine : SingleNodeEngine<ShipNode2>, IQueryableNodeEngine
         // EqualizerCrystal, then TeamBase.
         if (hitPlayers || hitTeamBases || hitCrystals)
         {
-            bool ownedByMe = node.Owner.IsLocalPlayer();
-            bool ownedByAi = node.Owner.IsAI();
+            bool ownedByMe = node.cubeInfoSource.IsLocalPlayer();
+            bool ownedByAi = node.cubeInfoSource.IsAI();
             targetType = TargetType.TeamBase;
             if (hitCrystals)
                 targetType = TargetType.EqualizerCrystal;
             if (hitPlayers)
                 targetType = TargetType.Player;
 
-            SpawnDescriptor spawn = new SpawnDescriptor(targetType, node.Descriptor.itemDescriptor, ownedByAi, true, false,
+            SpawnDescriptor spawn = new SpawnDescriptor(targetType, node.itemHolder.itemDescriptor, ownedByAi, true, false,
                 target.HitPoint, Quaternion.identity, target.HitNormal, false, ownedByMe, false, null, 0, true, false);
             DispatchHitEvent(node, ref spawn, target.IsLocked);
         }
         else
         {
-            bool ownedByMe = node.Owner.IsLocalPlayer();
+            bool ownedByMe = node.cubeInfoSource.IsLocalPlayer();
             bool friendlyHit = target.IsTracked;
 
-            SpawnDescriptor spawn = new SpawnDescriptor(target.TargetKind, node.Descriptor.itemDescriptor, false, true, target.HasHit,
+            SpawnDescriptor spawn = new SpawnDescriptor(target.TargetKind, node.itemHolder.itemDescriptor, false, true, target.HasHit,
                 hitPoint, Quaternion.identity, hitNormal, false, ownedByMe, friendlyHit, null, 0, true, false);
             DispatchHitEvent(node, ref spawn, target.IsLocked);
             SendMiss(node, hitPoint, hitNormal, true, target.HasHit, target.TargetKind);
@@ -179,7 +179,7 @@ sealed class WeaponHitEngine : SingleNodeEngine<ShipNode2>, IQueryableNodeEngine
             Rigidbody rigidbody = HitScanner.Get(targetType, _hitSegments[0].machineId);
             Vector3 cubePosition = TargetGridMath.GetWorldPosition(_hitSegments[0].gridPosition, rigidbody, targetType);
             Vector3 offset = target.HitPoint - cubePosition;
-            _hitData.Configure(node.Owner.GetOwnerId(), offset, target.HitNormal, node.Descriptor.itemDescriptor,
+            _hitData.Configure(node.cubeInfoSource.GetOwnerId(), offset, target.HitNormal, node.itemHolder.itemDescriptor,
                 _hitSegments, TeamProvider.GetElapsedSeconds(), targetType, 0);
             _damageCommand.Inject(_hitData).Execute();
         }
@@ -191,7 +191,7 @@ sealed class WeaponHitEngine : SingleNodeEngine<ShipNode2>, IQueryableNodeEngine
     /// </summary>
     void DispatchHitEvent(ShipNode2 node, ref SpawnDescriptor spawn, bool isLocked)
     {
-        HitEvents events = node.Events;
+        HitEvents events = node.hitEvents;
         switch (spawn.TeamType)
         {
             case TargetType.TeamBase:
@@ -223,7 +223,7 @@ sealed class WeaponHitEngine : SingleNodeEngine<ShipNode2>, IQueryableNodeEngine
 
     void SendMiss(ShipNode2 node, Vector3 hitPoint, Vector3 hitNormal, bool wasFired, bool hasHit, TargetType targetType)
     {
-        _shotData.Set(node.Owner.GetOwnerId(), node.Descriptor.itemDescriptor, hitPoint, hitNormal, wasFired, hasHit,
+        _shotData.Set(node.cubeInfoSource.GetOwnerId(), node.itemHolder.itemDescriptor, hitPoint, hitNormal, wasFired, hasHit,
             TeamProvider.GetElapsedSeconds(), targetType);
         _missCommand.Inject(_shotData);
         _missCommand.Execute();
