@@ -64,7 +64,7 @@ internal sealed class AccountWebClient
         }
         else
         {
-            Logger.sry(StringLookup.Lookup(1458736660), StringLookup.Lookup(1458736767), null, null);
+            Logger.LogError(StringLookup.Lookup(1458736660), StringLookup.Lookup(1458736767), null, null);
         }
     }
 
@@ -100,7 +100,7 @@ internal sealed class AccountWebClient
                 data = data[StringLookup.Lookup(1458737656)] as Dictionary<string, object>;
                 if (data == null)
                 {
-                    Logger.sry(StringLookup.Lookup(1458736660), StringLookup.Lookup(1458737641) + status, null, null);
+                    Logger.LogError(StringLookup.Lookup(1458736660), StringLookup.Lookup(1458737641) + status, null, null);
                     onError(failure);
                 }
             }
@@ -124,13 +124,13 @@ internal sealed class AccountWebClient
             }
             else
             {
-                Logger.sry(StringLookup.Lookup(1458736660), StringLookup.Lookup(1458737608) + www.responseHeaders[StringLookup.Lookup(1458737562)], null, null);
+                Logger.LogError(StringLookup.Lookup(1458736660), StringLookup.Lookup(1458737608) + www.responseHeaders[StringLookup.Lookup(1458737562)], null, null);
                 onError(failure);
             }
         }
         else
         {
-            Logger.sry(StringLookup.Lookup(1458736660), StringLookup.Lookup(1458737433) + www.responseHeaders, null, null);
+            Logger.LogError(StringLookup.Lookup(1458736660), StringLookup.Lookup(1458737433) + www.responseHeaders, null, null);
             onError(failure);
         }
     }

@@ -176,7 +176,7 @@ internal sealed class AddFriendPresenter
         // Only unexpected errors are logged; known reasons go only to the user.
         if (error_code == SocialReason.STR_SOCIAL_REASON_UNEXPECTED_ERROR)
         {
-            Logger.Error(errorInfo.errorTitle, errorInfo.errorBody, null, null);
+            Logger.LogError(errorInfo.errorTitle, errorInfo.errorBody, null, null);
         }
 
         HandleValidationError(error_code.ToString());

@@ -17,7 +17,7 @@ internal sealed class BattleJoinErrorHandler : LobbyEventHandlerBase<BattleJoinE
         // either throws on the cast.
         short errorCode = (short)eventData.Parameters[21];
         string errorMessage = (string)eventData.Parameters[22];
-        Logger.sry(StringLookup.Lookup(1458761350), errorMessage, null, null);
+        Logger.LogError(StringLookup.Lookup(1458761350), errorMessage, null, null);
         Utility.Console.LogError(errorMessage);
         // The short code is cast straight to the enum, so an unknown code dispatches an unnamed
         // value.

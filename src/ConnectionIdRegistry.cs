@@ -9,7 +9,7 @@ internal sealed class ConnectionIdRegistry {
     public void Register<T>(T item) {
         // A duplicate registration is only logged and keeps its first id.
         if (_objectToId.ContainsKey(item)) {
-            Logger.sry(StringLookup.Lookup(1458728259), string.Empty, (string)null, (System.Collections.Generic.Dictionary<string, string>)null);
+            Logger.LogError(StringLookup.Lookup(1458728259), string.Empty, (string)null, (System.Collections.Generic.Dictionary<string, string>)null);
         } else {
             _objectToId.Add(item, _nextId);
             _idToObject.Add(_nextId, item);
@@ -22,7 +22,7 @@ internal sealed class ConnectionIdRegistry {
     }
     public void Unregister<T>(T item) {
         if (!_objectToId.ContainsKey(item)) {
-            Logger.sry(StringLookup.Lookup(1458728165), string.Empty, (string)null, (System.Collections.Generic.Dictionary<string, string>)null);
+            Logger.LogError(StringLookup.Lookup(1458728165), string.Empty, (string)null, (System.Collections.Generic.Dictionary<string, string>)null);
         } else {
             int id = _objectToId[item];
             _objectToId.Remove(item);

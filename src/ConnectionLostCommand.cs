@@ -41,7 +41,7 @@ internal sealed class ConnectionLostCommand : IDispatchableCommand, ICommand
 		{
 			return;
 		}
-		Logger.sry(StringLookup.Lookup(1458824684), StringLookup.Lookup(1458824648), null, null);
+		Logger.LogError(StringLookup.Lookup(1458824684), StringLookup.Lookup(1458824648), null, null);
 		// Keyboard shortcuts are blocked while the dialog is up.
 		this.ShortCutController.SetShortCutPolicy(ShortCutMode.NoKeyboardInputAllowed);
 		ErrorReporter.pdg(this.mMessageBox, null, true);

@@ -550,7 +550,7 @@ internal sealed class CustomGamePartyPresenter : IInitialize, IWaitForFrameworkI
 				// Unexpected results are reported and logged, not shown to the player.
 				case KickResult.ErrorKickingFromSession:
 				default:
-					Logger.Report(StringLookup.Lookup(1458715047),
+					Logger.srx(StringLookup.Lookup(1458715047),
 						string.Concat(StringLookup.Lookup(1458715112), playerName, StringLookup.Lookup(1458715088), kickTask.result.ToString()),
 						null, null);
 					Utility.Console.Log(string.Concat(StringLookup.Lookup(1458715076), playerName, StringLookup.Lookup(1458715088), kickTask.result.ToString()));
@@ -779,7 +779,7 @@ internal sealed class CustomGamePartyPresenter : IInitialize, IWaitForFrameworkI
 				// Not being leader and unknown results are reported and logged only, and the view
 				// gets an empty OptionalText.
 				default:
-					Logger.Report(StringLookup.Lookup(1458714490),
+					Logger.srx(StringLookup.Lookup(1458714490),
 						string.Concat(StringLookup.Lookup(1458714436), invitee, StringLookup.Lookup(1458714285), inviteTask.result.ToString()),
 						null, null);
 					Utility.Console.Log(string.Concat(StringLookup.Lookup(1458714490), invitee, StringLookup.Lookup(1458714285), inviteTask.result.ToString()));

@@ -192,11 +192,11 @@ internal sealed class DisconnectByServerCommand : IDispatchableCommandWithDepend
 					dictionary.Add("RingId" + index++, key);
 				}
 			}
-			Logger.sry("[DisconnectedByGameServerCommand] " + this.errorPacket.ErrorCode.ToString(), null, null, dictionary);
+			Logger.LogError("[DisconnectedByGameServerCommand] " + this.errorPacket.ErrorCode.ToString(), null, null, dictionary);
 		}
 		catch (Exception ex)
 		{
-			Logger.sry(ex);
+			Logger.LogError(ex);
 		}
 	}
 

@@ -187,7 +187,7 @@ internal abstract class FriendsPresenterBase : IInitialize, IWaitForFrameworkDes
 			this.friendNames = answer;
 		}, delegate(Svelto.ServiceLayer.ServiceBehaviour behaviour)
 		{
-			Logger.sry(behaviour.errorTitle, behaviour.errorBody, null, null);
+			Logger.LogError(behaviour.errorTitle, behaviour.errorBody, null, null);
 			Utility.Console.LogError(behaviour.errorTitle + " :: " + behaviour.errorBody);
 		})).Execute();
 	}

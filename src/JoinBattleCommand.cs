@@ -39,7 +39,7 @@ sealed class JoinBattleCommand : Svelto.Command.ICommand
                 break;
             case JoinResult.undefinedError:
             case JoinResult.ServerError:
-                Logger.sry(StringLookup.Lookup(1458722354), string.Concat(StringLookup.Lookup(1458722312), Authentication.User.Instance().Username),
+                Logger.LogError(StringLookup.Lookup(1458722354), string.Concat(StringLookup.Lookup(1458722312), Authentication.User.Instance().Username),
                     null, null);
 
                 ErrorReporter.pdg(new DialogOptions(

@@ -17,7 +17,7 @@ internal sealed class JoinQueueErrorHandler : LobbyEventHandlerBase<BattleJoinEr
         // Parameter 21 must be boxed as a short, or the cast throws.
         short reason = (short)eventData.Parameters[21];
         string text = (string)eventData.Parameters[22];
-        Logger.sry(StringLookup.Lookup(1458761434), text, null, null);
+        Logger.LogError(StringLookup.Lookup(1458761434), text, null, null);
         Utility.Console.LogError(text);
         this.Dispatch((BattleJoinError)reason);
         ChatSingleton.GetInstance().Flush();

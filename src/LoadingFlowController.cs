@@ -474,7 +474,7 @@ internal sealed class LoadingFlowController : IInitialize, IWaitForFrameworkDest
     private void OnQuitSaveFailed(ServiceBehaviour behaviour)
     {
         Utility.Console.LogError(StringLookup.Lookup(1458703429) + behaviour.errorBody);
-        Logger.ReportError(StringLookup.Lookup(1458703429), behaviour.errorBody, null, null);
+        Logger.LogError(StringLookup.Lookup(1458703429), behaviour.errorBody, null, null);
         // A failed request still quits, so the player is never stuck on the loading screen.
         Application.Quit();
     }

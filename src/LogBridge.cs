@@ -71,7 +71,7 @@ internal sealed class LogBridge
 		{
 			// Messages that matched the first fatal codes still reach this branch and are logged
 			// as well.
-			Logger.Error(message, string.Empty, stackTrace, null);
+			Logger.LogError(message, string.Empty, stackTrace, null);
 		}
 	}
 

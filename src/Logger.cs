@@ -25,39 +25,14 @@ public static class Logger
 		Debug.LogWarning(Format(message, details, stackTrace, data));
 	}
 
-	public static void sry(string message, string details, string stackTrace, Dictionary<string, string> data)
+	public static void LogError(string message, string details, string stackTrace, Dictionary<string, string> data)
 	{
 		Debug.LogError(Format(message, details, stackTrace, data));
 	}
 
-	public static void sry(Exception exception)
-	{
-		sry(exception.Message, exception.GetType().Name, exception.StackTrace, null);
-	}
-
-	public static void LogError(string message, string details, string stackTrace, Dictionary<string, string> data)
-	{
-		sry(message, details, stackTrace, data);
-	}
-
 	public static void LogError(Exception exception)
 	{
-		sry(exception);
-	}
-
-	public static void Error(string message, string details, string stackTrace, Dictionary<string, string> data)
-	{
-		sry(message, details, stackTrace, data);
-	}
-
-	public static void ReportError(string message, string details, string stackTrace, Dictionary<string, string> data)
-	{
-		sry(message, details, stackTrace, data);
-	}
-
-	public static void Report(string message, string details, string stackTrace, Dictionary<string, string> data)
-	{
-		srx(message, details, stackTrace, data);
+		LogError(exception.Message, exception.GetType().Name, exception.StackTrace, null);
 	}
 
 	/// <summary>
@@ -65,7 +40,7 @@ public static class Logger
 	/// </summary>
 	public static void SendLuaLog(string message, string callStack, string exception, Dictionary<string, string> customValues)
 	{
-		sry(message, exception, callStack, customValues);
+		LogError(message, exception, callStack, customValues);
 	}
 
 	static string Format(string message, string details, string stackTrace, Dictionary<string, string> data)

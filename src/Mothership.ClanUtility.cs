@@ -121,7 +121,7 @@ internal sealed class CubeCountRegistry : AppConfig, IWaitForFrameworkInitializa
 			// unsigned value wrap.
 			if (count < reserved) {
 				string message = string.Format(StringLookup.Lookup(1458751042), Authentication.User.Instance().Username, cubeType.ID.ToString(StringLookup.Lookup(1458751918)));
-				Logger.sry(StringLookup.Lookup(1458751910), message, null, null);
+				Logger.LogError(StringLookup.Lookup(1458751910), message, null, null);
 				available = 0u;
 			} else {
 				available = count - reserved;

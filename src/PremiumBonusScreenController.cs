@@ -48,7 +48,7 @@ internal sealed class PremiumBonusScreenController : IInitialize, IWaitForFramew
 		refreshRequest.SetAnswer(new ServiceAnswer<CooldownState>(new Action<CooldownState>(this.OnPromotionLoaded), delegate(ServiceBehaviour a)
 		{
 			// If the promotion request fails, this path does not hide the overlay.
-			Logger.sry(StringLookup.Lookup(1458723713), a.exceptionThrown.ToString(), null, null);
+			Logger.LogError(StringLookup.Lookup(1458723713), a.exceptionThrown.ToString(), null, null);
 		}));
 		refreshRequest.Execute();
 	}

@@ -36,7 +36,7 @@ internal sealed class PrivacySettings : IInitialize
 		// Load failures are only logged, so HasLoaded stays false and ready callbacks never fire.
 		IServiceRequest serviceRequest = this.RequestFactory.Create<GetPrivacyRequest>().SetAnswer(new ServiceAnswer<Dictionary<string, object>>(new Action<Dictionary<string, object>>(this.OnPrivacyLoaded), delegate(ServiceBehaviour behaviour)
 		{
-			Logger.sry(behaviour.errorBody, null, null, null);
+			Logger.LogError(behaviour.errorBody, null, null, null);
 			Utility.Console.LogError(behaviour.errorBody);
 		}));
 		serviceRequest.Execute();

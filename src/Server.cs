@@ -157,7 +157,7 @@ internal sealed class ConnectionWatchdog : Svelto.Ticker.Legacy.ITickable
 			var parameters = new System.Collections.Generic.Dictionary<string, string>();
 
 			parameters["MapName"] = this._serverName  + ":" + this._port;
-			Logger.sry("MapFailedToJoin", string.Empty, null, parameters);
+			Logger.LogError("MapFailedToJoin", string.Empty, null, parameters);
 	
 			this.Fail();
 		}
@@ -172,7 +172,7 @@ internal sealed class ConnectionWatchdog : Svelto.Ticker.Legacy.ITickable
 			parameters["Seconds"] = (this._elapsed - this._connectedAt).ToString();
 			parameters["MaxSeconds"] = this._elapsed.ToString();
 			parameters["Packets"] = this._packets.ToString();
-			Logger.sry("FailedPing", string.Empty, null, parameters);
+			Logger.LogError("FailedPing", string.Empty, null, parameters);
 	
 			this.Fail();
 		}
@@ -224,7 +224,7 @@ internal sealed class ConnectionWatchdog : Svelto.Ticker.Legacy.ITickable
 				parameters["Mode"] = this._state.ToString();
 				parameters[StringLookup.Lookup(1458726209)] = this._connectedAt.ToString();
 				parameters["Packets"] = this._packets.ToString();
-				Logger.sry("FailedByTimeout", string.Empty, null, parameters);
+				Logger.LogError("FailedByTimeout", string.Empty, null, parameters);
 				Utility.Console.Log("FailedByTimeout");
 
 				this.Fail();
@@ -255,7 +255,7 @@ internal sealed class ConnectionWatchdog : Svelto.Ticker.Legacy.ITickable
 					"reason",a
 				}
 			};
-			Logger.sry(text, null, null, dictionary);
+			Logger.LogError(text, null, null, dictionary);
 		}
 
 		// Registers StopWatching with the ticker so the watch can be ended from outside; Succeed,

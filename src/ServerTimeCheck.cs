@@ -27,7 +27,7 @@ internal sealed class ServerTimeCheck : TestModeScreen
     private void OnServerTimeFailed(ServiceBehaviour behaviour)
     {
         Utility.Console.Log(StringLookup.Lookup(1458710485));
-        Logger.Error(StringLookup.Lookup(1458710396), StringLookup.Lookup(1458710360), null, null);
+        Logger.LogError(StringLookup.Lookup(1458710396), StringLookup.Lookup(1458710360), null, null);
     }
 
     protected void RequestServerTime()

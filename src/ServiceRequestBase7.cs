@@ -133,7 +133,7 @@ internal abstract class ServiceRequestBase7 : PhotonRequestBase2, IAnswerOnFail,
             if (response.ReturnCode == GetServerErrorCode())
             {
                 serviceBehaviour.guidParameterCode = response.DebugMessage;
-                Logger.sry(text, string.Empty, (string)null, (Dictionary<string, string>)null);
+                Logger.LogError(text, string.Empty, (string)null, (Dictionary<string, string>)null);
             }
             else if (response.ReturnCode > 0)
             {

@@ -1142,7 +1142,7 @@ internal abstract class SocialChatPresenter : IWaitForFrameworkDestruction, ICha
 
     void onClanFlagsError(ServiceBehaviour behaviour)
     {
-        Logger.ReportError(behaviour.errorTitle, behaviour.errorBody, null, null);
+        Logger.LogError(behaviour.errorTitle, behaviour.errorBody, null, null);
         Console.LogError(behaviour.errorTitle + StringLookup.Lookup(1458735671) + behaviour.errorBody);
     }
 

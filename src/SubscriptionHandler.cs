@@ -76,7 +76,7 @@ internal sealed class SubscriptionHandler : ChatChannel
     {
         this.presenter.ShowError(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458744895)));
         Utility.Console.LogException(exception);
-        Logger.sry(exception);
+        Logger.LogError(exception);
     }
 
     /// <summary>
@@ -85,14 +85,14 @@ internal sealed class SubscriptionHandler : ChatChannel
     protected void HandleException(Exception exception)
     {
         Utility.Console.LogException(exception);
-        Logger.sry(exception);
+        Logger.LogError(exception);
     }
 
     private void OnConnectionError(Exception exception)
     {
         this.presenter.ShowError(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458744856)));
         Utility.Console.LogException(exception);
-        Logger.sry(exception);
+        Logger.LogError(exception);
     }
 
     /// <summary>

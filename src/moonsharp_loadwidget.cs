@@ -576,7 +576,7 @@ internal sealed class NetworkMessageSplitter
 
     private static void ReportOversizedReceive(int size, RCNetwork.Events.NetworkEvent networkEvent)
     {
-        global::Logger.sry(global::StringLookup.Lookup(1458799373), FastConcatUtility.FastConcat(global::Authentication.User.Instance().Username, global::StringLookup.Lookup(1458799395), size.ToString(), global::StringLookup.Lookup(1458799390), networkEvent.ToString()), null, null);
+        global::Logger.LogError(global::StringLookup.Lookup(1458799373), FastConcatUtility.FastConcat(global::Authentication.User.Instance().Username, global::StringLookup.Lookup(1458799395), size.ToString(), global::StringLookup.Lookup(1458799390), networkEvent.ToString()), null, null);
     }
 
     public static System.Byte[] ReassembleChunk(uint messageId, System.UInt16 chunkIndex, System.UInt16 chunkCount, System.Byte[] data)

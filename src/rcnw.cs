@@ -368,7 +368,7 @@ internal sealed class JoinCustomGameCommand2 : ICommand
 
     if(snapshot.sessionResponse == CustomGameSessionRetrieveResponse.SessionRetrieved)
     {
-      Logger.sry(StringLookup.Lookup(1458725717), string.Format(StringLookup.Lookup(1458725527), Authentication.User.Instance().Username), null, null);
+      Logger.LogError(StringLookup.Lookup(1458725717), string.Format(StringLookup.Lookup(1458725527), Authentication.User.Instance().Username), null, null);
     }
 
     yield return this.CreateSessionRetrieveIterator();
