@@ -31,8 +31,8 @@ internal sealed class AccountSettingsRequest : ServiceRequestBase9<FlagPair>, Se
             return;
         }
 
-        if (this.aiby() != null && this.aiby().succeed != null)
-            this.aiby().succeed(GlobalState.ActiveState.Value);
+        if (this.GetAnswer() != null && this.GetAnswer().succeed != null)
+            this.GetAnswer().succeed(GlobalState.ActiveState.Value);
     }
 
     /// <summary>

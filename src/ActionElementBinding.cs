@@ -74,7 +74,7 @@ internal sealed class ActionElementBinding
 			// Both direction markers are stripped before localisation. A '-' or '+' is then
 			// appended to show which half of the element is bound, and several maps are joined
 			// with commas.
-			builder.Append(StringTableBase<StringTable>.Instance.GetMouseJoystickString(actionElementMap.elementIdentifierName.Replace(StringLookup.Lookup(1458744023), string.Empty).Replace(StringLookup.Lookup(1458744015), string.Empty)));
+			builder.Append(StringTableBase<StringTable>.Instance.GetString(actionElementMap.elementIdentifierName.Replace(StringLookup.Lookup(1458744023), string.Empty).Replace(StringLookup.Lookup(1458744015), string.Empty)));
 			if (actionElementMap.elementIdentifierName.Contains(StringLookup.Lookup(1458744015)))
 			{
 				builder.Append('-');

@@ -50,10 +50,10 @@ internal sealed class AuthenticateRequest : RequestBase2<InviteRequestResponse>,
 		}
 		if (SessionCache.currentSession != null)
 		{
-			aiby().succeed(SessionCache.currentSession.Clone());
+			GetAnswer().succeed(SessionCache.currentSession.Clone());
 			return;
 		}
-		aiby().succeed(null);
+		GetAnswer().succeed(null);
 	}
 
 	protected override InviteRequestResponse ParseResponse(OperationResponse response)
@@ -88,6 +88,6 @@ internal sealed class AuthenticateRequest : RequestBase2<InviteRequestResponse>,
 	{
 		Utility.Console.LogError(StringLookup.Lookup(1458831118) + exception);
 		SessionCache.currentSession = null;
-		aiby().succeed(null);
+		GetAnswer().succeed(null);
 	}
 }

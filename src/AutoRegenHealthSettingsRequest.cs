@@ -19,9 +19,9 @@ internal class AutoRegenHealthSettingsRequest : CompletableOperation<AutoRegenHe
 	{
 		if (this.HasCachedSettings())
 		{
-			if (this.aiby() != null && this.aiby().succeed != null)
+			if (this.GetAnswer() != null && this.GetAnswer().succeed != null)
 			{
-				this.aiby().succeed(this.GetCachedSettings());
+				this.GetAnswer().succeed(this.GetCachedSettings());
 			}
 
 			this.Finish();

@@ -38,16 +38,6 @@ internal sealed class ChatColours : ScriptableObject
 		return Pick(s_instance.channelColours, (int)channelType);
 	}
 
-	public static Color asha(ChannelType channelType)
-	{
-		return GetColour(channelType);
-	}
-
-	public static Color GetChannelColour(ChannelType channelType)
-	{
-		return GetColour(channelType);
-	}
-
 	public static string GetChannelTag(ChannelType channelType)
 	{
 		return ColourTag(GetColour(channelType));
@@ -61,11 +51,6 @@ internal sealed class ChatColours : ScriptableObject
 	public static string GetColourTag(ColourType type)
 	{
 		return ColourTag(Pick(s_instance.typeColours, (int)type));
-	}
-
-	public static string GetColourPrefix(ColourCode code)
-	{
-		return GetColourTag(code);
 	}
 
 	/// <summary>

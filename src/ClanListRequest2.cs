@@ -132,11 +132,11 @@ internal sealed class ClanListRequest2 : RequestBase2<ClanDataAnswer>, ISaveRequ
 			if (cachedProgress != null)
 			{
 				SetDone(true);
-				if (aiby() != null && aiby().succeed != null)
+				if (GetAnswer() != null && GetAnswer().succeed != null)
 				{
 					// The cached members come from dictionary values, so their order may differ
 					// from the server's order.
-					aiby().succeed(new ClanDataAnswer(SessionCache.currentClan, EnumerableExtensions.ToArray<string, ClanMemberEntry>(SessionCache.itemsByKey.Values), SessionCache.pendingProgress.Value));
+					GetAnswer().succeed(new ClanDataAnswer(SessionCache.currentClan, EnumerableExtensions.ToArray<string, ClanMemberEntry>(SessionCache.itemsByKey.Values), SessionCache.pendingProgress.Value));
 				}
 
 				return;

@@ -47,7 +47,7 @@ internal sealed class ClanLookupRequest : RequestBase2<ClanDataAnswer>, AnotherC
 			float? num = SessionCache.pendingProgress;
 			if (num.HasValue && SessionCache.pendingClan.ClanName.Equals(requestedClanName, StringComparison.OrdinalIgnoreCase))
 			{
-				aiby().succeed(new ClanDataAnswer(SessionCache.pendingClan, SessionCache.itemArray, SessionCache.pendingProgress.Value));
+				GetAnswer().succeed(new ClanDataAnswer(SessionCache.pendingClan, SessionCache.itemArray, SessionCache.pendingProgress.Value));
 				// The cached path never reaches ParseResponse, so it has to mark the request done
 				// itself.
 				SetDone(true);

@@ -34,9 +34,9 @@ internal sealed class CubeTypeCountRequest : ServiceRequestBase9<ReadOnlyDiction
 		{
 			base.Execute();
 		}
-		else if (this.aiby() != null && this.aiby().succeed != null)
+		else if (this.GetAnswer() != null && this.GetAnswer().succeed != null)
 		{
-			this.aiby().succeed(new ReadOnlyDictionary<CubeTypeID, uint>(GlobalState.PendingCubeCounts));
+			this.GetAnswer().succeed(new ReadOnlyDictionary<CubeTypeID, uint>(GlobalState.PendingCubeCounts));
 		}
 	}
 

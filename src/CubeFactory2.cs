@@ -53,7 +53,7 @@ class CubeFactory2 : CubeFactoryBase,
     public GameObject BuildPreview (CubeTypeID cubeType, bool isCubeTool)
     {
     	// Builds through the base class overload, not through this class's pooled overload.
-    	GameObject cube = Build( cubeType, true );
+    	GameObject cube = CreateCubeObject( cubeType, true );
 
     	disableCubeDestruction(cube, isCubeTool);
         disableCubeColliderForModules( cube );

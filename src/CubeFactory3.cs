@@ -59,6 +59,6 @@ internal sealed class CubeFactory3 : CubeFactoryBase, CubeFactory
 
 	private GameObject CreateProjectile()
 	{
-		return Build(pendingCubeType, false);
+		return CreateCubeObject(pendingCubeType, false);
 	}
 }

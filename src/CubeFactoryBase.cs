@@ -29,11 +29,6 @@ internal abstract class CubeFactoryBase
 		return cube;
 	}
 
-	protected GameObject Build(CubeTypeID cubeType, bool active)
-	{
-		return CreateCubeObject(cubeType, active);
-	}
-
 	public GameObject CreateCube(CubeTypeID cubeType, Vector3 position, Quaternion rotation, TargetType targetType)
 	{
 		GameObject cube = CreateCubeObject(cubeType, true);

@@ -16,8 +16,8 @@ internal sealed class CubeTypeCountsRequest : ServiceRequestBase9<Svelto.DataStr
 		// from GlobalState.cubeCounts without a round trip.
 		if (GlobalState.cubeCounts == null) {
 			base.Execute();
-		} else if (aiby() != null && aiby().succeed != null) {
-			aiby().succeed (new Svelto.DataStructures.ReadOnlyDictionary<CubeTypeID, uint> (GlobalState.cubeCounts));
+		} else if (GetAnswer() != null && GetAnswer().succeed != null) {
+			GetAnswer().succeed (new Svelto.DataStructures.ReadOnlyDictionary<CubeTypeID, uint> (GlobalState.cubeCounts));
 		}
 	}
 

@@ -52,9 +52,9 @@ internal sealed class CubeTypesRequest2 : ServiceRequestBase9<global::Svelto.Dat
     {
       SetIsDone(true);
       SetProgress(1f);
-      if (aiby() != null && aiby().succeed != null)
+      if (GetAnswer() != null && GetAnswer().succeed != null)
       {
-        aiby().succeed(new global::Svelto.DataStructures.ReadOnlyDictionary<global::CubeTypeID, ItemDefinition2>(GlobalState.CubeHandlers));
+        GetAnswer().succeed(new global::Svelto.DataStructures.ReadOnlyDictionary<global::CubeTypeID, ItemDefinition2>(GlobalState.CubeHandlers));
       }
       if (_executionComplete != null)
       {

@@ -102,7 +102,7 @@ internal sealed class CustomGamePartyBuilder {
         PartyPresenter.RegisterFrameworkListener(ContextNotifier);
         component.InjectController(PartyPresenter);
         PartyPresenter.SetView(component);
-        component.Initialize();
+        component.BuildSignal();
         Mothership.GUI.CustomGames.CustomGameTeamView[] componentsInChildren = root.GetComponentsInChildren<Mothership.GUI.CustomGames.CustomGameTeamView>();
         // Exactly two team presenters are made. A root with more than two team views throws an
         // index error; with fewer, SetRosters gets a null.
@@ -111,7 +111,7 @@ internal sealed class CustomGamePartyBuilder {
         for (int i = 0; i < componentsInChildren.Length; i++) {
             array[i] = new CustomGameTeamPresenter();
             componentsInChildren[i].InjectController(array[i]);
-            componentsInChildren[i].Initialise();
+            componentsInChildren[i].BuildSignalAndBubble();
             // The presenter gets its dependencies injected before BindTeamView, so bound callbacks
             // can use them.
             Container.Inject<CustomGameTeamPresenter>(array[i]);

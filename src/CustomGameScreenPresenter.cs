@@ -104,7 +104,7 @@ internal sealed class CustomGameScreenPresenter : IHudState, Svelto.IoC.IInitial
 
 	private void RefreshOptions()
 	{
-		gameOptions.__nb1bb11e4ae773b41b31363f3(RefreshOptionData, LogRefreshFailed);
+		gameOptions.WaitForService(RefreshOptionData, LogRefreshFailed);
 	}
 
 	private void RegisterMessageHandlers()
@@ -450,7 +450,7 @@ internal sealed class CustomGameScreenPresenter : IHudState, Svelto.IoC.IInitial
 		{
 			// The options finish loading before the mode is dispatched, so listeners reacting to
 			// the mode see the current options.
-			yield return gameOptions.__nb1bb11e4ae773b41b31363f3();
+			yield return gameOptions.WaitForService();
 			GameSessionSnapshot snapshot = sessionTask.result;
 			if (snapshot.sessionResponse == Services.Web.Photon.CustomGameSessionRetrieveResponse.SessionRetrieved)
 			{

@@ -62,7 +62,7 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 		
 		// The player machine registers its cubes in the shared injected grid, unlike preview and
 		// target machines, which each get a new CubeRegistry.
-		linker = builder.aael(session.Model.GetCubes(), MachineRegistry, session.Buffer, session.Slots, TargetType.Player);
+		linker = builder.BuildMachine(session.Model.GetCubes(), MachineRegistry, session.Buffer, session.Slots, TargetType.Player);
 		
 		int cubeCount = session.Slots.Count;
 		session.Muzzles = new FasterList<Transform>(cubeCount);
@@ -82,14 +82,14 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 		Transform root = body.cachedBody.transform;
 		
 		linker.boundsBuilder.Rebuild(PhysicsLayers.LayerIndex02, 1.5f, root);	
-		linker.hitEffectPool.Initialise(root, PhysicsLayers.LayerIndex02, linker.boundsBuilder, session.Buffer.toOffset);
+		linker.hitEffectPool.Refresh(root, PhysicsLayers.LayerIndex02, linker.boundsBuilder, session.Buffer.toOffset);
 		CreateCenterMarkers(root, session.Buffer);
 
 		// Outside test mode the body stays as set up until the gate raises aigh, so physics starts
 		// only then.
 		ActivatePhysicsWhenReady(body.cachedBody);
 				    	
-		GameObject machine = MachineInstantiator.alnu(_colorTable, root, batched, TargetType.Player);
+		GameObject machine = MachineInstantiator.CreateBatchedParts(_colorTable, root, batched, TargetType.Player);
 		
 		session.Meshes.AddRange(machine.GetComponentsInChildren<Renderer>(true));
 		
@@ -103,7 +103,7 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 		session.Rig = new CubeRegistry();							
 		session.Slots = new FasterList<CubeEntity>();
 		
-		linker = builder.aael(session.Model.GetCubes(), session.Rig, session.Buffer, session.Slots, TargetType.Player);
+		linker = builder.BuildMachine(session.Model.GetCubes(), session.Rig, session.Buffer, session.Slots, TargetType.Player);
 		
 		int cubeCount = session.Slots.Count;
 
@@ -123,12 +123,12 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 		Transform root = body.cachedBody.transform;
 		
 		linker.boundsBuilder.Rebuild(PhysicsLayers.LayerIndex04, 4f, root);
-		linker.hitEffectPool.Initialise(root, PhysicsLayers.LayerIndex04, linker.boundsBuilder, session.Buffer.toOffset);		
+		linker.hitEffectPool.Refresh(root, PhysicsLayers.LayerIndex04, linker.boundsBuilder, session.Buffer.toOffset);		
 		CreateCenterMarkers(root, session.Buffer);
 	  
 		AttachDisplayModifiers(body.cachedBody);
 		
-		GameObject machine = MachineInstantiator.alnu(_colorTable, root, batched, TargetType.Player);
+		GameObject machine = MachineInstantiator.CreateBatchedParts(_colorTable, root, batched, TargetType.Player);
 		
 		session.Meshes.AddRange(machine.GetComponentsInChildren<Renderer>(true));		
 	}
@@ -140,7 +140,7 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 		session.Rig = new CubeRegistry();
 		session.Slots = new FasterList<CubeEntity>();
 		
-		linker = builder.aael(session.Model.GetCubes(), session.Rig, session.Buffer, session.Slots, targetType);
+		linker = builder.BuildMachine(session.Model.GetCubes(), session.Rig, session.Buffer, session.Slots, targetType);
 		
 		int cubeCount = session.Slots.Count;
 
@@ -164,7 +164,7 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 		Transform root = body.cachedBody.transform;
 		
 		linker.boundsBuilder.Rebuild(layer, 4f, root);
-		MachineInstantiator.alnu(_colorTable, root, batched, targetType);
+		MachineInstantiator.CreateBatchedParts(_colorTable, root, batched, targetType);
 		ReparentChildren(body.rootObject.transform);						
 	}
 	

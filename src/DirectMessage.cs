@@ -9,11 +9,6 @@ internal sealed class DirectMessage : ChatMessageBase
     {
     }
 
-    public string GetKey()
-    {
-        return GetIdentifier();
-    }
-
     public override bool IsValid()
     {
         return true;

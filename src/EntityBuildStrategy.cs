@@ -55,11 +55,6 @@ internal class EntityBuildStrategy : IInitialize, IWaitForFrameworkDestruction, 
         }
     }
 
-    public void sux()
-    {
-        ResetLegs();
-    }
-
     public void Tick(float deltaSec)
     {
         foreach (CubeLegController legController in legControllers.Values)

@@ -250,7 +250,7 @@ internal abstract class ChatMessageBase : ResourceEntry, ChatFilterableMessage
         }
         // The colour tag opened here goes before the label and name. The final lookup string is
         // appended after the display name.
-        builder.Append(ChatColours.ColourTag(ChatColours.GetChannelColour(Channel)));
+        builder.Append(ChatColours.ColourTag(ChatColours.GetColour(Channel)));
         builder.Append(Flags.Label);
         builder.Append(StringLookup.Lookup(1458756630));
         builder.Append(GetDisplayName());

@@ -22,7 +22,7 @@ internal sealed class ErrorChatMessage : ResourceEntry
     {
         System.Text.StringBuilder builder = new System.Text.StringBuilder();
         // Error colour prefix goes before the text so the message stands out in chat.
-        builder.Append(ChatColours.GetColourPrefix(ChatColours.ColourCode.Error));
+        builder.Append(ChatColours.GetColourTag(ChatColours.ColourCode.Error));
         builder.Append(GetDisplayName());
 
         return builder.ToString();

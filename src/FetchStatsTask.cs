@@ -75,9 +75,9 @@ internal sealed class FetchStatsTask : ServiceRequestBase9<TimingData>, BalanceR
 		else
 		{
 			// The success handler may be absent, so both it and its holder are checked before use.
-			if (aiby() != null && aiby().succeed != null)
+			if (GetAnswer() != null && GetAnswer().succeed != null)
 			{
-				aiby().succeed(GlobalState.ChatService);
+				GetAnswer().succeed(GlobalState.ChatService);
 			}
 			Finish();
 		}

@@ -27,11 +27,6 @@ internal sealed class Friend
 		flagCount = count;
 	}
 
-	public void aslh(FlagCountMessage count)
-	{
-		SetFlagCount(count);
-	}
-
 	/// <summary>
 	/// The wire form of a friend, registered with the game's client as its custom type 0: the name,
 	/// the invite status, the online flag and the clan name.

@@ -33,7 +33,7 @@ internal sealed class FriendInviteEventHandler : SocialEventCommand<FriendListEn
         // Missing keys or wrong value types in the event throw here.
         SessionCache.friends[index].IsOnline = (bool)((System.Collections.Generic.Dictionary<byte, object>)eventData.Parameters)[(byte)SocialParameterCode.IsOnline];
         ExitGames.Client.Photon.Hashtable demographics = (ExitGames.Client.Photon.Hashtable)((System.Collections.Generic.Dictionary<byte, object>)eventData.Parameters)[(byte)SocialParameterCode.AvatarInfo];
-        SessionCache.friends[index].aslh(new FlagCountMessage((bool)demographics[StringLookup.Lookup(1458747091)], (int)demographics[StringLookup.Lookup(1458746918)]));
+        SessionCache.friends[index].SetFlagCount(new FlagCountMessage((bool)demographics[StringLookup.Lookup(1458747091)], (int)demographics[StringLookup.Lookup(1458746918)]));
         // A null clan name leaves any stored clan name unchanged.
         if (clanName != null)
         {

@@ -90,16 +90,6 @@ internal sealed class GameOptionKeys : ObservableDataSource
 		TaskRunner.Instance.Run(LoadRoutine(onLoaded, onFailed));
 	}
 
-	public void __nb1bb11e4ae773b41b31363f3(Action onLoaded, Action<ServiceBehaviour> onFailed)
-	{
-		WaitForService(onLoaded, onFailed);
-	}
-
-	public IEnumerator __nb1bb11e4ae773b41b31363f3()
-	{
-		return WaitForService();
-	}
-
 	private IEnumerator LoadRoutine(Action onLoaded, Action<ServiceBehaviour> onFailed)
 	{
 		CustomGameSessionRequest sessionRequest = requestFactory.Create<CustomGameSessionRequest>();

@@ -25,9 +25,9 @@ internal sealed class GetAccountFlagsRequest : ServiceRequestBase9<ClanFlags>, S
 		ClanFlags? cached = GlobalState.PendingRegion;
 		if (cached.HasValue)
 		{
-			if (aiby() != null && aiby().succeed != null)
+			if (GetAnswer() != null && GetAnswer().succeed != null)
 			{
-				aiby().succeed(GlobalState.PendingRegion.Value);
+				GetAnswer().succeed(GlobalState.PendingRegion.Value);
 			}
 		}
 		else

@@ -19,20 +19,6 @@ internal sealed class HitEffectPool
 		return collider;
 	}
 
-	public void Initialise(Transform machine, int layer, ColliderBoundsBuilder hitboxes, Vector3 centre)
-	{
-		if (sphere == null)
-		{
-			sphere = CreateSphereCollider();
-		}
-		Refresh(machine, layer, hitboxes, centre);
-	}
-
-	public void Attach(Transform machine, int layer, ColliderBoundsBuilder hitboxes, Vector3 centre)
-	{
-		Initialise(machine, layer, hitboxes, centre);
-	}
-
 	public void Refresh(Transform machine, int layer, ColliderBoundsBuilder hitboxes, Vector3 centre)
 	{
 		if (sphere == null)

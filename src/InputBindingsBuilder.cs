@@ -14,7 +14,7 @@ internal sealed class InputBindingsBuilder
 		FasterList<string> fasterList = new FasterList<string>();
 		for (int i = 0; i < player.controllers.Mouse.AxisElementIdentifiers.Count; i++)
 		{
-			fasterList.Add(StringTable.Instance.GetMouseJoystickString(player.controllers.Mouse.AxisElementIdentifiers[i].name));
+			fasterList.Add(StringTable.Instance.GetString(player.controllers.Mouse.AxisElementIdentifiers[i].name));
 		}
 		return fasterList;
 	}
@@ -25,7 +25,7 @@ internal sealed class InputBindingsBuilder
 		FasterList<string> fasterList = new FasterList<string>();
 		for (int i = 0; i < player.controllers.Mouse.ElementIdentifiers.Count; i++)
 		{
-			string mouseJoystickString = StringTable.Instance.GetMouseJoystickString(player.controllers.Mouse.ElementIdentifiers[i].name);
+			string mouseJoystickString = StringTable.Instance.GetString(player.controllers.Mouse.ElementIdentifiers[i].name);
 			// An axis element gives two entries, one per direction, made from the two format
 			// strings; other elements give one entry each.
 			if (player.controllers.Mouse.ElementIdentifiers[i].elementType == ControllerElementType.Axis)
@@ -53,12 +53,12 @@ internal sealed class InputBindingsBuilder
 		for (int i = 0; i < player.controllers.Mouse.AxisElementIdentifiers.Count; i++)
 		{
 			text = player.controllers.Mouse.AxisElementIdentifiers[i].name;
-			dictionary.Add(StringTable.Instance.GetMouseJoystickString(text), text);
+			dictionary.Add(StringTable.Instance.GetString(text), text);
 		}
 		for (int j = 0; j < player.controllers.Mouse.ElementIdentifiers.Count; j++)
 		{
 			text = player.controllers.Mouse.ElementIdentifiers[j].name;
-			string mouseJoystickString = StringTable.Instance.GetMouseJoystickString(text);
+			string mouseJoystickString = StringTable.Instance.GetString(text);
 			if (player.controllers.Mouse.ElementIdentifiers[j].elementType == ControllerElementType.Axis)
 			{
 				// A hidden format string may name no element, which gives every axis the same key.
@@ -121,14 +121,14 @@ internal sealed class InputBindingsBuilder
 			for (int j = 0; j < player.controllers.Joysticks[i].AxisElementIdentifiers.Count; j++)
 			{
 				text = player.controllers.Joysticks[i].AxisElementIdentifiers[j].name;
-				dictionary.Add(StringTable.Instance.GetMouseJoystickString(text), text);
+				dictionary.Add(StringTable.Instance.GetString(text), text);
 			}
 			for (int k = 0; k < player.controllers.Joysticks[i].ElementIdentifiers.Count; k++)
 			{
 				// The suffix is added before the lookup for every element, buttons included, so
 				// these keys differ from the ones GetJoystickButtonNames builds.
 				text = player.controllers.Joysticks[i].ElementIdentifiers[k].name + StringLookup.Lookup(1458744007);
-				string mouseJoystickString = StringTable.Instance.GetMouseJoystickString(text);
+				string mouseJoystickString = StringTable.Instance.GetString(text);
 				if (player.controllers.Joysticks[i].ElementIdentifiers[k].elementType == ControllerElementType.Axis)
 				{
 					dictionary.Add(string.Format(StringLookup.Lookup(1458743849), mouseJoystickString), string.Format(StringLookup.Lookup(1458743849), text));

@@ -34,7 +34,7 @@ internal sealed class ItemDataRequest : ServiceRequestBase9<ItemDataResult>, IIn
         if (forceRefresh || GlobalState.SendBuffers == null || (!GlobalState.SendBuffers.ContainsKey(itemId)) || GlobalState.ReceiveBuffers == null || (!GlobalState.ReceiveBuffers.ContainsKey(itemId))) {
             base.Execute();
         } else {
-            AnswerFromCache(aiby());
+            AnswerFromCache(GetAnswer());
         }
     }
     private void AnswerFromCache(Svelto.ServiceLayer.IServiceAnswer<ItemDataResult> answer) {

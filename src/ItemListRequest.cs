@@ -50,7 +50,7 @@ internal sealed class ItemListRequest : ServiceRequestBase9<System.Collections.G
 
         // Answers synchronously from the cache without a network round trip.
         SetDone(true);
-        this.aiby().succeed.Invoke(crates);
+        this.GetAnswer().succeed.Invoke(crates);
     }
 
     protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest()

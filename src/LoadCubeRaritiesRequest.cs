@@ -38,9 +38,9 @@ internal sealed class LoadCubeRaritiesRequest : ServiceRequestBase9<ReadOnlyDict
         }
         else
         {
-            if (this.aiby() != null && this.aiby().succeed != null)
+            if (this.GetAnswer() != null && this.GetAnswer().succeed != null)
             {
-                this.aiby().succeed(new ReadOnlyDictionary<uint, CubeRarityData>(GlobalState.CubeRarities));
+                this.GetAnswer().succeed(new ReadOnlyDictionary<uint, CubeRarityData>(GlobalState.CubeRarities));
             }
 
             // Completion runs on the cached path as well, so Then callbacks fire either way.

@@ -139,7 +139,7 @@ internal sealed class LoadoutBuilder : IInitialize
         var cockpitPart = stripper.cachedBody.transform;
         // The raycast distance is 4 units from the cockpit, on the player part layer.
         linker.boundsBuilder.Rebuild(PhysicsLayers.LayerIndex06, 4f, cockpitPart);
-        linker.hitEffectPool.Initialise(cockpitPart, PhysicsLayers.LayerIndex06, linker.boundsBuilder, session.Buffer.toOffset);
+        linker.hitEffectPool.Refresh(cockpitPart, PhysicsLayers.LayerIndex06, linker.boundsBuilder, session.Buffer.toOffset);
         cockpitPart.gameObject.AddComponent<AIWeaponRaycast>();
 
         session.Hits = new List<RigidbodyStripper>();

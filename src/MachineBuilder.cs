@@ -27,11 +27,6 @@ internal sealed class MachineBuilder
         _hitboxPool = hitboxPool;
     }
 
-    public ConnectionLinker aael(ItemIndex cubes, IVoxelGrid grid, TransformPair pair, FasterList<CubeEntity> machineCubes, TargetType targetType)
-    {
-        return BuildMachine(cubes, grid, pair, machineCubes, targetType);
-    }
-
     public ConnectionLinker BuildMachine(ItemIndex cubes, IVoxelGrid grid, TransformPair pair, FasterList<CubeEntity> machineCubes, TargetType targetType)
     {
         Dictionary<Byte3, CubeEntity> byCell = new Dictionary<Byte3, CubeEntity>();

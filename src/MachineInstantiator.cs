@@ -27,9 +27,4 @@ internal static class MachineInstantiator
 		}
 		return batched;
 	}
-
-	public static GameObject alnu(ColorTable colorTable, Transform root, FasterList<TransformEntry> parts, TargetType targetType)
-	{
-		return CreateBatchedParts(colorTable, root, parts, targetType);
-	}
 }

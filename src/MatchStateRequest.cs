@@ -46,7 +46,7 @@ internal sealed class MatchStateRequest : ServiceRequestBase9<ScoreEntry>, Leagu
                     if (isSyncing.HasValue)
                     {
                         ScoreEntry result = new ScoreEntry(GlobalState.RequestedSlot.Value, GlobalState.LastPurchaseId.Value, GlobalState.IsSyncing.Value);
-                        aiby().succeed(result);
+                        GetAnswer().succeed(result);
                         return;
                     }
                 }

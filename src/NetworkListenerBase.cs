@@ -10,12 +10,4 @@ internal interface NetworkListenerBase
 	void OnConnectFailed(string error);
 
 	void OnDisconnected();
-
-	/// <summary>
-	/// The server dropped the connection: to the listener, a disconnection.
-	/// </summary>
-	void OnConnectionLost()
-	{
-		OnDisconnected();
-	}
 }

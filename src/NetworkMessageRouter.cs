@@ -22,7 +22,7 @@ sealed class NetworkMessageRouter
 
     void OnDisconnected(UnityEngine.Networking.NetworkMessage netMsg)
     {
-        _connectionsSystem.OnConnectionLost();
+        _connectionsSystem.OnDisconnected();
     }
 
     void OnConnectionError(UnityEngine.Networking.NetworkMessage netMsg)

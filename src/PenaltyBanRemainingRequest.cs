@@ -58,14 +58,14 @@ internal sealed class PenaltyBanRemainingRequest : ServiceRequestBase9<CooldownS
             return;
         }
         // With no success callback the request does nothing, and isDone stays false.
-        if (aiby() != null && aiby().succeed != null) {
+        if (GetAnswer() != null && GetAnswer().succeed != null) {
             System.TimeSpan timeSpan = System.DateTime.UtcNow - GlobalState.Network.Deadline;
             if (timeSpan > GlobalState.Network.Duration) {
                 // Once the elapsed time passes the stored duration, the ban is reported as zero
                 // instead of a negative span.
-                aiby().succeed(new CooldownState(default(System.TimeSpan), GlobalState.Network.Descending));
+                GetAnswer().succeed(new CooldownState(default(System.TimeSpan), GlobalState.Network.Descending));
             } else {
-                aiby().succeed(new CooldownState(GlobalState.Network.Duration - timeSpan, GlobalState.Network.Descending));
+                GetAnswer().succeed(new CooldownState(GlobalState.Network.Duration - timeSpan, GlobalState.Network.Descending));
             }
             SetIsDone(true);
             SetProgress(1f);

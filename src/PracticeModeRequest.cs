@@ -37,9 +37,9 @@ internal sealed class PracticeModeRequest : CompletableOperation<StatsSnapshot2>
         // without contacting the server.
         if (IsResultAvailabe())
         {
-            if (aiby() != null && aiby().succeed != null)
+            if (GetAnswer() != null && GetAnswer().succeed != null)
             {
-                aiby().succeed(GetTheResult());
+                GetAnswer().succeed(GetTheResult());
             }
             Finish();
         }

@@ -94,9 +94,9 @@ internal sealed class ProgressRequest : ServiceRequestBase9<TimedState>, GetComb
             this.SetProgress(1f);
             // Success is reported to the answer before the complete listeners run, the same order
             // as a server response.
-            if (this.aiby() != null && this.aiby().succeed != null)
+            if (this.GetAnswer() != null && this.GetAnswer().succeed != null)
             {
-                this.aiby().succeed(parameters);
+                this.GetAnswer().succeed(parameters);
             }
             if (this.onComplete != null)
             {
@@ -111,9 +111,9 @@ internal sealed class ProgressRequest : ServiceRequestBase9<TimedState>, GetComb
             parameters2.timeStamp = (float)Convert.ToDouble(GlobalState.RoomProperties[StringLookup.Lookup(1458807930)][StringLookup.Lookup(1458807915)]);
             this.SetDone(true);
             this.SetProgress(1f);
-            if (this.aiby() != null && this.aiby().succeed != null)
+            if (this.GetAnswer() != null && this.GetAnswer().succeed != null)
             {
-                this.aiby().succeed(parameters2);
+                this.GetAnswer().succeed(parameters2);
             }
             if (this.onComplete != null)
             {

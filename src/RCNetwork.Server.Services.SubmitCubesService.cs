@@ -83,9 +83,9 @@ internal sealed class AssetBytesRequest : ServiceRequestBase9<byte[]>, Authentic
 		{
 			// The cached path finishes synchronously. It marks the task done with full progress
 			// and invokes the completion callbacks with true.
-			if (this.aiby() != null && this.aiby().succeed != null)
+			if (this.GetAnswer() != null && this.GetAnswer().succeed != null)
 			{
-				this.aiby().succeed(GlobalState.EntityById[this.version].sps);
+				this.GetAnswer().succeed(GlobalState.EntityById[this.version].sps);
 			}
 			this.SetDone(true);
 			this.SetProgress(1f);

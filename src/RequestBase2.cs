@@ -12,11 +12,6 @@ internal abstract class RequestBase2<T> : PhotonOperation<T>
 	{
 	}
 
-	protected IServiceAnswer<T> aiby()
-	{
-		return GetAnswer();
-	}
-
 	public override void Execute()
 	{
 		GlobalEventBus.Instance().Dispatch(new ServiceRegistration(this));

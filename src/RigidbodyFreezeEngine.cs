@@ -118,7 +118,7 @@ internal sealed class RigidbodyFreezeEngine : IPhysicallyTickable, IEngine
                 }
             };
 
-            hitEffectPool.Attach(rigidbody.transform, layer, recoilEffect, machine.Buffer.toOffset);
+            hitEffectPool.Refresh(rigidbody.transform, layer, recoilEffect, machine.Buffer.toOffset);
             _pendingActions.Add(spawn);
         }
     }

@@ -20,10 +20,10 @@ internal sealed class RoomIdRequest : CompletableOperation<EntityKey>, IProfileR
 
 		if (value.HasValue == true)
 		{
-			if (this.aiby() != null && this.aiby().succeed != null)
+			if (this.GetAnswer() != null && this.GetAnswer().succeed != null)
 			{
 				EntityKey msg = new EntityKey(GlobalState.PendingIndex.Value);
-				this.aiby().succeed(msg);
+				this.GetAnswer().succeed(msg);
 			}
 			
 			// Finish runs even when no success handler is set, so the operation always completes

@@ -521,11 +521,11 @@ internal abstract class SocialChatPresenter : IWaitForFrameworkDestruction, ICha
         if (message is DirectMessage)
         {
             DirectMessage directMessage = message as DirectMessage;
-            if (!ChatChannels.HasPrivateChannel(directMessage.GetKey()))
+            if (!ChatChannels.HasPrivateChannel(directMessage.GetIdentifier()))
             {
-                ChatChannels.AddPrivateChannel(directMessage.GetKey());
+                ChatChannels.AddPrivateChannel(directMessage.GetIdentifier());
             }
-            ChatHistory.SetPendingText(directMessage.GetKey());
+            ChatHistory.SetPendingText(directMessage.GetIdentifier());
         }
     }
 

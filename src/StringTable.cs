@@ -61,12 +61,4 @@ internal sealed class StringTable : StringTableBase<StringTable>, IStringTable
 			return string.IsNullOrEmpty(label) ? match.Value : label;
 		});
 	}
-
-	/// <summary>
-	/// The localised name of a mouse or joystick element.
-	/// </summary>
-	public string GetMouseJoystickString(string elementName)
-	{
-		return GetString(elementName);
-	}
 }

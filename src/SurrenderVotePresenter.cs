@@ -165,6 +165,6 @@ internal sealed class SurrenderVotePresenter : IInitialize, IWaitForFrameworkDes
 
     private void OnPlayerInitiatedVote()
     {
-        voteView.PlayerInitiatedVote();
+        voteView.PlayerVoted();
     }
 }

@@ -53,12 +53,4 @@ internal sealed class SurrenderVoteView : MonoBehaviour
 		votePrompt.SetActive(false);
 		timerLabel.gameObject.SetActive(false);
 	}
-
-	/// <summary>
-	/// The player who starts the vote has voted with it.
-	/// </summary>
-	public void PlayerInitiatedVote()
-	{
-		PlayerVoted();
-	}
 }

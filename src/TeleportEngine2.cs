@@ -184,7 +184,7 @@ internal sealed class TeleportEngine2 : INodesEngine, IQueryableNodeEngine, IWai
 				// once.
 				if (enterWallBuildDown)
 				{
-					PlayerMovement.sux();
+					PlayerMovement.ResetLegs();
 					enterWallBuildDown = false;
 				}
 				

@@ -33,9 +33,9 @@ internal sealed class cza : ServiceRequestBase9<ColorTable>, ConfigService
             return;
         }
         done = true;
-        if (aiby() != null && aiby().succeed != null)
+        if (GetAnswer() != null && GetAnswer().succeed != null)
         {
-            aiby().succeed(new ColorTable(GlobalState.Profile));
+            GetAnswer().succeed(new ColorTable(GlobalState.Profile));
         }
     }
 

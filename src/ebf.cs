@@ -40,9 +40,9 @@ internal sealed class ebf : RequestBase2<ServerEndpoint[]>, ClanInvitesRequest, 
 		if (!forceRefresh && SessionCache.lookupByKey != null)
 		{
 			done = true;
-			if (aiby() != null && aiby().succeed != null)
+			if (GetAnswer() != null && GetAnswer().succeed != null)
 			{
-				aiby().succeed(EnumerableExtensions.ToArray(SessionCache.lookupByKey.Values));
+				GetAnswer().succeed(EnumerableExtensions.ToArray(SessionCache.lookupByKey.Values));
 			}
 			return;
 		}

@@ -334,7 +334,7 @@ internal sealed class ChatInputPresenter
     {
         global::ChannelType channelType = ((channel != null) ? channel.GetChannelType() : global::ChannelType.None);
 
-        UnityEngine.Color colour = global::ChatColours.asha(channelType);
+        UnityEngine.Color colour = global::ChatColours.GetColour(channelType);
 
         if (this.GetView().placeholder != null)
         {

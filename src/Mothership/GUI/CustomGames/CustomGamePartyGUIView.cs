@@ -35,11 +35,6 @@ namespace Mothership.GUI.CustomGames
 			_controller = controller;
 		}
 
-		public void Initialize()
-		{
-			BuildSignal();
-		}
-
 		public void BuildSignal()
 		{
 			_signal = new SignalChain(transform);

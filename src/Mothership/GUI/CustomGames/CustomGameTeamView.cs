@@ -26,11 +26,6 @@ namespace Mothership.GUI.CustomGames
 			_controller = controller;
 		}
 
-		public void Initialise()
-		{
-			BuildSignalAndBubble();
-		}
-
 		public void BuildSignalAndBubble()
 		{
 			_signal = new SignalChain(transform);
