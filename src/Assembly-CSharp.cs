@@ -122,7 +122,7 @@ internal sealed class FriendNotificationHandler : Svelto.IoC.IInitialize, Svelto
         this.eventDispatcher.Subscribe<FriendListUpdatedEvent, FriendListEntry>(new System.Action<FriendListEntry>(this.OnFriendListUpdated), null);
         this.eventDispatcher.Subscribe<FriendAddedEvent, Friend, System.Collections.Generic.IList<Friend>>(new System.Action<Friend, System.Collections.Generic.IList<Friend>>(this.OnFriendStatusChanged), null);
         this.eventDispatcher.Subscribe<FriendAddedEvent2, FriendListEntry>(new System.Action<FriendListEntry>(this.OnFriendAdded), null);
-        this.eventDispatcher.Subscribe<InvitesLoadedSignal, ServerEndpoint, ServerEndpoint[]>(new System.Action<ServerEndpoint, ServerEndpoint[]>((invite, invites) => this.ShowMessage(Localization.Get(StringLookup.Lookup(1458829156), true).Replace(StringLookup.Lookup(1458828434), invite.InviterName).Replace(StringLookup.Lookup(1458829120), invite.ClanName))), null);
+        this.eventDispatcher.Subscribe<InvitesLoadedSignal, ServerEndpoint, ServerEndpoint[]>(new System.Action<ServerEndpoint, ServerEndpoint[]>((invite, invites) => this.ShowMessage(Localization.Get(StringLookup.Lookup(1458829156), true).Replace(StringLookup.Lookup(1458828434), invite.name).Replace(StringLookup.Lookup(1458829120), invite.host))), null);
         this.eventDispatcher.Subscribe<ClanMemberListSortedEvent, ClanMemberEntry[], CubeQueryParams>(new System.Action<ClanMemberEntry[], CubeQueryParams>(this.OnClanMemberListSorted), null);
         this.eventDispatcher.Subscribe<ClanMembersLoadedEvent, ClanMemberEntry[], ClanMemberEntry>(new System.Action<ClanMemberEntry[], ClanMemberEntry>(this.OnClanMembersLoaded), null);
         // A null member is skipped, so only an actual member change is announced.
@@ -272,7 +272,7 @@ internal sealed class FriendNotificationHandler : Svelto.IoC.IInitialize, Svelto
         for (var i = 0; i < invites.Length; ++i)
         {
             var invite = invites[i];
-            this.ShowMessage(Localization.Get(StringLookup.Lookup(1458828933), true).Replace(StringLookup.Lookup(1458828434), invite.InviterName).Replace(StringLookup.Lookup(1458829120), invite.ClanName));
+            this.ShowMessage(Localization.Get(StringLookup.Lookup(1458828933), true).Replace(StringLookup.Lookup(1458828434), invite.name).Replace(StringLookup.Lookup(1458829120), invite.host));
         }
     }
 
@@ -351,9 +351,9 @@ internal sealed class SpawnPointData2 : MessageBase
             // The rotation goes out as three shorts at high precision. The reader must unpack with
             // the same precision or the orientation comes back scaled wrong.
             var vector = Compression.CompressRotation(this.Orientation, Compression.FloatPrecision.High);
-            bw.Write(vector.X);
-            bw.Write(vector.Y);
-            bw.Write(vector.Z);
+            bw.Write(vector.x);
+            bw.Write(vector.y);
+            bw.Write(vector.z);
             return ((System.IO.MemoryStream)bw.BaseStream).ToArray();
         }
     }
@@ -368,9 +368,9 @@ internal sealed class SpawnPointData2 : MessageBase
             this.Index = (int)binaryReader.ReadByte();
             this.Orientation = Compression.DecompressRotation(new Compression.PackedRotation
             {
-                X = binaryReader.ReadInt16(),
-                Y = binaryReader.ReadInt16(),
-                Z = binaryReader.ReadInt16()
+                x = binaryReader.ReadInt16(),
+                y = binaryReader.ReadInt16(),
+                z = binaryReader.ReadInt16()
             }, Compression.FloatPrecision.High);
         }
     }

@@ -62,7 +62,7 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 		
 		// The player machine registers its cubes in the shared injected grid, unlike preview and
 		// target machines, which each get a new CubeRegistry.
-		linker = builder.aael(session.Model.GetCubes(), MachineRegistry, session.Buffer, session.Slots, TargetType.Player);
+		linker = builder.BuildMachine(session.Model.GetCubes(), MachineRegistry, session.Buffer, session.Slots, TargetType.Player);
 		
 		int cubeCount = session.Slots.Count;
 		session.Muzzles = new FasterList<Transform>(cubeCount);
@@ -82,14 +82,14 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 		Transform root = body.cachedBody.transform;
 		
 		linker.boundsBuilder.Rebuild(PhysicsLayers.LayerIndex02, 1.5f, root);	
-		linker.hitEffectPool.Initialise(root, PhysicsLayers.LayerIndex02, linker.boundsBuilder, session.Buffer.toOffset);
+		linker.hitEffectPool.Refresh(root, PhysicsLayers.LayerIndex02, linker.boundsBuilder, session.Buffer.toOffset);
 		CreateCenterMarkers(root, session.Buffer);
 
 		// Outside test mode the body stays as set up until the gate raises aigh, so physics starts
 		// only then.
 		ActivatePhysicsWhenReady(body.cachedBody);
 				    	
-		GameObject machine = MachineInstantiator.alnu(_colorTable, root, batched, TargetType.Player);
+		GameObject machine = MachineInstantiator.CreateBatchedParts(_colorTable, root, batched, TargetType.Player);
 		
 		session.Meshes.AddRange(machine.GetComponentsInChildren<Renderer>(true));
 		
@@ -103,7 +103,7 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 		session.Rig = new CubeRegistry();							
 		session.Slots = new FasterList<CubeEntity>();
 		
-		linker = builder.aael(session.Model.GetCubes(), session.Rig, session.Buffer, session.Slots, TargetType.Player);
+		linker = builder.BuildMachine(session.Model.GetCubes(), session.Rig, session.Buffer, session.Slots, TargetType.Player);
 		
 		int cubeCount = session.Slots.Count;
 
@@ -123,12 +123,12 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 		Transform root = body.cachedBody.transform;
 		
 		linker.boundsBuilder.Rebuild(PhysicsLayers.LayerIndex04, 4f, root);
-		linker.hitEffectPool.Initialise(root, PhysicsLayers.LayerIndex04, linker.boundsBuilder, session.Buffer.toOffset);		
+		linker.hitEffectPool.Refresh(root, PhysicsLayers.LayerIndex04, linker.boundsBuilder, session.Buffer.toOffset);		
 		CreateCenterMarkers(root, session.Buffer);
 	  
 		AttachDisplayModifiers(body.cachedBody);
 		
-		GameObject machine = MachineInstantiator.alnu(_colorTable, root, batched, TargetType.Player);
+		GameObject machine = MachineInstantiator.CreateBatchedParts(_colorTable, root, batched, TargetType.Player);
 		
 		session.Meshes.AddRange(machine.GetComponentsInChildren<Renderer>(true));		
 	}
@@ -140,7 +140,7 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 		session.Rig = new CubeRegistry();
 		session.Slots = new FasterList<CubeEntity>();
 		
-		linker = builder.aael(session.Model.GetCubes(), session.Rig, session.Buffer, session.Slots, targetType);
+		linker = builder.BuildMachine(session.Model.GetCubes(), session.Rig, session.Buffer, session.Slots, targetType);
 		
 		int cubeCount = session.Slots.Count;
 
@@ -164,7 +164,7 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 		Transform root = body.cachedBody.transform;
 		
 		linker.boundsBuilder.Rebuild(layer, 4f, root);
-		MachineInstantiator.alnu(_colorTable, root, batched, targetType);
+		MachineInstantiator.CreateBatchedParts(_colorTable, root, batched, targetType);
 		ReparentChildren(body.rootObject.transform);						
 	}
 	
@@ -183,7 +183,7 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 				cube.currentHealth = 0;
 				grid.DeselectObject(cube);
 				cube.GetGroup().ipf();
-				cube.GetGroup().ior = true;
+				cube.GetGroup().isRemoved = true;
 			} else
 			{
 				cube.currentHealth = Int32.MaxValue;
@@ -228,7 +228,7 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 		marker.parent = root;	
 		// The front marker sits a sixth of aadi.z ahead of the centre along local z. For example,
 		// aadi.z 6 gives an offset of about 1.0.
-		var offset = new Vector3(0f, 0f, pair.aadi.z * 0.1666f);
+		var offset = new Vector3(0f, 0f, pair.fromOffset.z * 0.1666f);
 		
 		marker.localPosition = pair.toOffset + offset;
 		pair.toTransform = marker;			
@@ -489,21 +489,21 @@ sealed internal class ModifierScheduler : Svelto.Ticker.Legacy.ITickable, Svelto
 		{
 			CubeSegment segment = segments[i];
 
-			if (ComponentLookup.Contains(targetType, segment.akfs))
+			if (ComponentLookup.Contains(targetType, segment.machineId))
 			{
 				// The weapon lookup is cached while consecutive segments share a group. The null
 				// check forces a lookup for the first segment even when its group is 0.
-				if (weapon == null || group != segment.akfs)
+				if (weapon == null || group != segment.machineId)
 				{
-					group = segment.akfs;
+					group = segment.machineId;
 					weapon = ComponentLookup.Get(targetType, group);
 				}
 
-				GridCellView cell = weapon.GetCellView(segment.akft);
+				GridCellView cell = weapon.GetCellView(segment.gridPosition);
 				if (apply)
-					cell.GetTarget().queuedHeal += segment.akfu;
+					cell.GetTarget().queuedHeal += segment.value;
 				else
-					cell.GetTarget().queuedHeal -= segment.akfu;
+					cell.GetTarget().queuedHeal -= segment.value;
 			}
 		}
 	}
@@ -516,21 +516,21 @@ sealed internal class ModifierScheduler : Svelto.Ticker.Legacy.ITickable, Svelto
 		{
 			CubeSegment segment = segments[i];
 
-			if (ComponentLookup.Contains(targetType, segment.akfs))
+			if (ComponentLookup.Contains(targetType, segment.machineId))
 			{
-				if (weapon == null || group != segment.akfs)
+				if (weapon == null || group != segment.machineId)
 				{
-					group = segment.akfs;
+					group = segment.machineId;
 					weapon = ComponentLookup.Get(targetType, group);
 				}
 
 				if (weapon != null)
 				{
-					GridCellView cell = weapon.GetCellView(segment.akft);
+					GridCellView cell = weapon.GetCellView(segment.gridPosition);
 					if (apply)
-						cell.GetTarget().pendingDamage += segment.akfu;
+						cell.GetTarget().pendingDamage += segment.value;
 					else
-						cell.GetTarget().pendingDamage -= segment.akfu;
+						cell.GetTarget().pendingDamage -= segment.value;
 				}
 			}
 		}

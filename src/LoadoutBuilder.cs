@@ -139,7 +139,7 @@ internal sealed class LoadoutBuilder : IInitialize
         var cockpitPart = stripper.cachedBody.transform;
         // The raycast distance is 4 units from the cockpit, on the player part layer.
         linker.boundsBuilder.Rebuild(PhysicsLayers.LayerIndex06, 4f, cockpitPart);
-        linker.hitEffectPool.Initialise(cockpitPart, PhysicsLayers.LayerIndex06, linker.boundsBuilder, session.Buffer.toOffset);
+        linker.hitEffectPool.Refresh(cockpitPart, PhysicsLayers.LayerIndex06, linker.boundsBuilder, session.Buffer.toOffset);
         cockpitPart.gameObject.AddComponent<AIWeaponRaycast>();
 
         session.Hits = new List<RigidbodyStripper>();
@@ -308,7 +308,7 @@ internal sealed class LoadoutBuilder : IInitialize
         center.parent = parent;
         // The ray origin sits one sixth (0.1666) of the machine's z depth ahead of the centre; for
         // a depth of 6 this is about 1 unit.
-        var raycastOriginOffset = new Vector3(0, 0, pair.aadi.z * 0.1666f);
+        var raycastOriginOffset = new Vector3(0, 0, pair.fromOffset.z * 0.1666f);
         center.localPosition = pair.toOffset + raycastOriginOffset;
         pair.toTransform = center;
     }

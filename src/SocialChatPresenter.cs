@@ -521,11 +521,11 @@ internal abstract class SocialChatPresenter : IWaitForFrameworkDestruction, ICha
         if (message is DirectMessage)
         {
             DirectMessage directMessage = message as DirectMessage;
-            if (!ChatChannels.HasPrivateChannel(directMessage.GetKey()))
+            if (!ChatChannels.HasPrivateChannel(directMessage.GetIdentifier()))
             {
-                ChatChannels.AddPrivateChannel(directMessage.GetKey());
+                ChatChannels.AddPrivateChannel(directMessage.GetIdentifier());
             }
-            ChatHistory.SetPendingText(directMessage.GetKey());
+            ChatHistory.SetPendingText(directMessage.GetIdentifier());
         }
     }
 
@@ -1142,7 +1142,7 @@ internal abstract class SocialChatPresenter : IWaitForFrameworkDestruction, ICha
 
     void onClanFlagsError(ServiceBehaviour behaviour)
     {
-        Logger.ReportError(behaviour.errorTitle, behaviour.errorBody, null, null);
+        Logger.LogError(behaviour.errorTitle, behaviour.errorBody, null, null);
         Console.LogError(behaviour.errorTitle + StringLookup.Lookup(1458735671) + behaviour.errorBody);
     }
 

@@ -143,7 +143,7 @@ internal sealed class RespawnHealEffectPresenter : Svelto.IoC.IInitialize, Svelt
         effectTransform.localPosition = offsets.toOffset;
 
         // The scale is uniform and is set from the magnitude of the offset vector.
-        effectTransform.localScale = UnityEngine.Vector3.one * offsets.aadi.magnitude;
+        effectTransform.localScale = UnityEngine.Vector3.one * offsets.fromOffset.magnitude;
 
         animator = effectInstance.GetComponent<global::UnityEngine.Animator>();
 
@@ -334,7 +334,7 @@ internal sealed class ChatInputPresenter
     {
         global::ChannelType channelType = ((channel != null) ? channel.GetChannelType() : global::ChannelType.None);
 
-        UnityEngine.Color colour = global::ChatColours.asha(channelType);
+        UnityEngine.Color colour = global::ChatColours.GetColour(channelType);
 
         if (this.GetView().placeholder != null)
         {
@@ -576,7 +576,7 @@ internal sealed class NetworkMessageSplitter
 
     private static void ReportOversizedReceive(int size, RCNetwork.Events.NetworkEvent networkEvent)
     {
-        global::Logger.sry(global::StringLookup.Lookup(1458799373), FastConcatUtility.FastConcat(global::Authentication.User.Instance().Username, global::StringLookup.Lookup(1458799395), size.ToString(), global::StringLookup.Lookup(1458799390), networkEvent.ToString()), null, null);
+        global::Logger.LogError(global::StringLookup.Lookup(1458799373), FastConcatUtility.FastConcat(global::Authentication.User.Instance().Username, global::StringLookup.Lookup(1458799395), size.ToString(), global::StringLookup.Lookup(1458799390), networkEvent.ToString()), null, null);
     }
 
     public static System.Byte[] ReassembleChunk(uint messageId, System.UInt16 chunkIndex, System.UInt16 chunkCount, System.Byte[] data)
