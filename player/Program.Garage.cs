@@ -15,8 +15,8 @@ internal static partial class Program
 		// The camera, on its rig that looks down at the robot in its bay: build mode puts the camera
 		// back on the rig and aims the ghost cube from it.
 		GameObject rig = Add("CameraRig", root);
-		rig.transform.position = new Vector3(2.4f, 2.4f, 1.4f);
-		rig.transform.LookAt(new Vector3(2.4f, 0.4f, 2.4f));
+		rig.transform.position = new Vector3(5f, 2.4f, 4f);
+		rig.transform.LookAt(new Vector3(5f, 0.4f, 5f));
 		Add("Main Camera", rig, typeof(Camera)).tag = "MainCamera";
 
 		// The garage's buttons, which act on the selected slot, shown with the garage.

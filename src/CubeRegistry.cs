@@ -15,7 +15,7 @@ internal sealed class CubeRegistry : IVoxelGrid
 	private readonly Dictionary<Byte3, GridCellView> cells = new Dictionary<Byte3, GridCellView>();
 	private readonly HashSet<CubeEntity> selected = new HashSet<CubeEntity>();
 	private readonly HashSet<CubeEntity> highlighted = new HashSet<CubeEntity>();
-	private readonly Byte3 gridSize = new Byte3(255, 255, 255);
+	private readonly Byte3 gridSize = new Byte3(49, 49, 49);
 
 	private event Action<Byte3, GridCellView> added;
 	private event Action<Byte3, GridCellView> removed;
@@ -215,8 +215,8 @@ internal sealed class CubeRegistry : IVoxelGrid
 	}
 
 	/// <summary>
-	/// How far the machine's cubes must move to be centred on the grid; the model is this grid's,
-	/// so its cubes are the grid's own.
+	/// How far the machine's cubes must move to be centred on the grid, in cells: the middle cell
+	/// less the robot's middle. The model is this grid's, so its cubes are the grid's own.
 	/// </summary>
 	public Vector3 GetModelCentre(MachineModel model)
 	{
@@ -232,7 +232,7 @@ internal sealed class CubeRegistry : IVoxelGrid
 			min = Vector3.Min(min, position);
 			max = Vector3.Max(max, position);
 		}
-		Vector3 gridCentre = new Vector3(gridSize.x, gridSize.y, gridSize.z) * 0.5f;
+		Vector3 gridCentre = new Vector3(gridSize.x - 1, gridSize.y - 1, gridSize.z - 1) * 0.5f;
 		return gridCentre - (min + max) * 0.5f;
 	}
 

@@ -591,6 +591,24 @@ public class GarageTests : IDisposable
     }
 
     [Fact]
+    public void CentreRobotMovesTheRobotToTheMiddleCellOfTheBuildLevel()
+    {
+        container.BindSelf<CubeRotationNotifier>();
+        container.BindSelf<CubeRotationService>();
+        IVoxelGrid grid = container.Build<IVoxelGrid>();
+        Byte3 cell = new Byte3(25, 0, 3), middle = new Byte3(24, 0, 24);
+        GameObject cube = New<BoxCollider>("Cube", root).gameObject;
+        grid.RegisterVoxelObject(cell, new CubeEntity(new CubeGroup(), new PersistentCubeData { cubeType = new CubeTypeID(0x1234) }, cell, 0), cube);
+        CentreRobotButton button = New<CentreRobotButton>("CentreRobotButton", root);
+        container.Inject(button);
+
+        UICamera.Notify(button.gameObject, "OnClick", null);
+
+        Assert.Equal(cube, grid.GetCellView(middle).GetGameObject());
+        Assert.Equal(TargetGridMath.ToWorldPosition(middle, Simulation.Hardware.Weapons.TargetType.Player), cube.transform.localPosition);
+    }
+
+    [Fact]
     public void TheCentreOfMassKeyTurnsItsViewOnAndOffAndTheNextStartKeepsTheChoice()
     {
         container.BindSelf<CenterOfMassToggle>();

@@ -45,16 +45,16 @@ namespace GameServer
 		};
 
 		/// <summary>
-		/// A plate of 3 by 4 blocks on four wheels, with a laser on top, the laser in the first
-		/// weapon slot (its item key, category and size).
+		/// A plate of 3 by 4 blocks on four wheels, with a laser on top, at the middle of the 49-cell
+		/// build level; the laser in the first weapon slot (its item key, category and size).
 		/// </summary>
 		public static Robot StartingRobot(uint id)
 		{
 			List<uint> cubes = new List<uint>();
 			for (uint x = 0; x < 3; x++)
 				for (uint z = 0; z < 4; z++)
-					cubes.AddRange(new uint[] { Block, 10 + x, 1, 10 + z });
-			cubes.AddRange(new uint[] { Wheel, 9, 1, 10, Wheel, 13, 1, 10, Wheel, 9, 1, 13, Wheel, 13, 1, 13, Laser, 11, 2, 11 });
+					cubes.AddRange(new uint[] { Block, 23 + x, 1, 23 + z });
+			cubes.AddRange(new uint[] { Wheel, 22, 1, 23, Wheel, 26, 1, 23, Wheel, 22, 1, 26, Wheel, 26, 1, 26, Laser, 24, 2, 24 });
 			Robot robot = Robot.Build(id, "Robot", cubes.ToArray());
 			robot.WeaponOrder[0] = (int)(CubeTypes[Laser].Category * 100000 + CubeTypes[Laser].Size);
 			return robot;
@@ -69,9 +69,9 @@ namespace GameServer
 			Dictionary<string, Hashtable> parts = new Dictionary<string, Hashtable>();
 			Robot[] robots =
 			{
-				Robot.Build(0, "Body", Block, 10, 1, 10, Block, 11, 1, 10, Block, 10, 1, 11, Block, 11, 1, 11),
-				Robot.Build(1, "Wheels", Wheel, 9, 1, 10, Wheel, 12, 1, 10, Wheel, 9, 1, 11, Wheel, 12, 1, 11),
-				Robot.Build(2, "Laser", Laser, 10, 2, 10)
+				Robot.Build(0, "Body", Block, 24, 1, 24, Block, 25, 1, 24, Block, 24, 1, 25, Block, 25, 1, 25),
+				Robot.Build(1, "Wheels", Wheel, 23, 1, 24, Wheel, 26, 1, 24, Wheel, 23, 1, 25, Wheel, 26, 1, 25),
+				Robot.Build(2, "Laser", Laser, 24, 2, 24)
 			};
 			foreach (Robot part in robots)
 				parts["Rover" + part.Name] = Server.Table("robotClass", "Rover", "robotName", "Rover" + part.Name, "robotDescStrKey", part.Name, "robotData1", part.Cubes, "robotData2", part.Colours);
