@@ -66,7 +66,7 @@ internal static partial class Program
 				EngineHost.KeyUp(key);
 				return true;
 			case "pos":
-				GameObject found = GameObject.Find(words[1]) ?? GameObject.FindWithTag(words[1]);
+				GameObject found = (words[1].Contains("[") ? FindNth(words[1]) : GameObject.Find(words[1])) ?? GameObject.FindWithTag(words[1]);
 				if (found == null)
 					throw new ArgumentException("no active object " + words[1]);
 				Console.WriteLine(found.name + " at " + found.transform.position);
