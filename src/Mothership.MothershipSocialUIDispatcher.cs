@@ -43,6 +43,7 @@ internal sealed class FriendScreenMediator : IClanScreenController {
 			CloseFriendScreen();
 			break;
 		case SocialMessageType.ClickedOutsideSocial:
+		case SocialMessageType.SocialViewDisabled:
 			CloseFriendScreen();
 			break;
 		case SocialMessageType.CloseSocialScreens:
