@@ -174,6 +174,56 @@ public class SocialTests
         }
     }
 
+    // The chat command ignores an accepted friend after a confirm, whose one OK closes it over the
+    // open friend screen: the friend is taken off the friends (operation 3) and ignored (operation 9).
+    [Fact]
+    public void AFriendIgnoredFromTheChatIsConfirmedWithOneOkOverTheOpenFriendScreenUnfriendedAndIgnored()
+    {
+        using (Hub hub = new Hub())
+        {
+            hub.server.On("web", 14, request => Params(10, false, 11, false, 12, false));
+            hub.server.On("social", 4, request => Params(5, new[] { new Friend("bob", FriendInviteStatus.Accepted) }, 9, new Hashtable[0]));
+            hub.server.On("social", 3, request => Params());
+            hub.server.On("social", 19, request => Params());
+            hub.server.On("chat", 8, request => Params(15, new string[0]));
+            hub.server.On("chat", 9, request => Params());
+            hub.BindChat();
+            hub.container.Bind<FriendsPresenterBase>().AsSingle<ConfirmDialogPresenter>();
+            hub.container.BindSelf<InfoDialogComponent>();
+            hub.container.BindSelf<FriendScreenMediator>();
+            hub.screens.RegisterScreens(new IHudState[] { hub.container.Build<InfoDialogComponent>() });
+            GenericInfoDialogue dialog = hub.New<GenericInfoDialogue>("InfoDialog", hub.root);
+            dialog.title = dialog.bodyText = dialog.okButtonText = dialog.cancelButtonText = dialog.gameObject.AddComponent<UILabel>();
+            dialog.okButton = hub.New<DialogueButton>("Ok", dialog.gameObject);
+            dialog.cancelButton = hub.New<DialogueButton>("Cancel", dialog.gameObject);
+            dialog.okButtonHighlight = dialog.okButton.gameObject.AddComponent<UIWidget>();
+            dialog.graphicHolder = dialog.gameObject;
+            Mothership.GUI.Social.SocialGUIView social = hub.New<Mothership.GUI.Social.SocialGUIView>("Social", hub.root);
+            FriendScreen friends = hub.New<FriendScreen>("Friends", social.gameObject);
+            friends.mainPanel = new GameObject("Panel");
+            friends.mainPanel.transform.SetParent(friends.transform, false);
+            friends.HideMainPanel();
+            hub.container.Inject(new SocialGuiBinder()).InitializeSocialGui(social.gameObject);
+            hub.Inject();
+            hub.container.Build<FriendsPresenterBase>();
+            hub.Frames();
+
+            social.DeepBroadcast(new Mothership.SocialMessage(Mothership.SocialMessageType.MaximizeFriendScreen, string.Empty, null));
+            Assert.True(friends.IsActive());
+            hub.container.Build<CommandRouter>().RunCommand("FriendsList" + StringLookup.Lookup(1458735671) + "bob");
+            hub.Frames();
+            Assert.True(dialog.isOpen);
+            UICamera.Notify(dialog.okButton.gameObject, "OnClick", null);
+            hub.Frames();
+            Assert.False(dialog.isOpen);
+            Assert.False(friends.IsActive());
+            Assert.Equal("bob", hub.server.Asked("social", 3).Parameters[1]);
+            Assert.Equal("bob", hub.server.Asked("chat", 9).Parameters[7]);
+            Assert.Contains("bob", GlobalState.BlockedNames);
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
+    }
+
     [Fact]
     public void TheChatTakesUpItsChannelsSendsWhatIsTypedThereAndShowsWhatOthersSay()
     {
@@ -379,6 +429,7 @@ public class SocialTests
             ((CustomGameSessionRequest)new RetrieveCustomGameSessionRequest()).ClearCache();
             GlobalState.PendingRegion = null;
             GlobalState.FlagCounts = null;
+            GlobalState.BlockedNames = null;
             Authentication.User.Initialize("ann", null, "token", false, null);
             SessionCache.friends = null;
             container = new ContextContainer(notifier);
