@@ -150,6 +150,61 @@ public class SocialTests
         }
     }
 
+    // A past season whose reward is not yet claimed (operation 50) shows its screen after the hub's
+    // loading, with the season's figures; its confirm claims the reward (operation 51) and closes it.
+    [Fact]
+    public void AnUnclaimedClanSeasonRewardShowsItsScreenWithTheSeasonsFiguresAndItsConfirmClaimsIt()
+    {
+        using (Hub hub = new Hub())
+        {
+            hub.server.On("social", 52, request => Params());
+            hub.server.On("social", 50, request => Params(49, 11, 63, 2026, 47, 500, 46, false, 54, 40, 55, 120, 31, "annsclan", 57, 80));
+            hub.server.On("social", 51, request => Params(50, 10500L, 47, 500, 49, 11));
+            hub.BindGui();
+            hub.container.BindSelf<ClanSeasonRewardPresenter>();
+            hub.container.BindSelf<ClanRewardPresenter>();
+            hub.container.Bind<ITimestampListener>().AsSingle<ServerTimeService>();
+            ClanSeasonRewardScreenView view = hub.New<ClanSeasonRewardScreenView>("SeasonReward", hub.root);
+            view.confirmButton = hub.New<Robocraft.GUI.GenericButtonComponentView>("Confirm", view.gameObject).gameObject;
+            view.confirmButton.GetComponent<Robocraft.GUI.GenericButtonComponentView>().button = view.confirmButton.AddComponent<UIButton>();
+            view.clanAvatar = hub.New<Robocraft.GUI.GenericImageComponentView>("Avatar", view.gameObject).gameObject;
+            view.clanAvatar.GetComponent<Robocraft.GUI.GenericImageComponentView>().image = view.clanAvatar.AddComponent<UITexture>();
+            UILabel[] labels = new UILabel[6];
+            for (int i = 0; i < labels.Length; i++)
+            {
+                Robocraft.GUI.GenericTextLabelComponentView label = hub.New<Robocraft.GUI.GenericTextLabelComponentView>("Label" + i, view.gameObject);
+                labels[i] = label.label = label.gameObject.AddComponent<UILabel>();
+            }
+            view.clanSeasonLabel = labels[0].gameObject;
+            view.clanNameLabel = labels[1].gameObject;
+            view.robitsLabel = labels[2].gameObject;
+            view.personalSeasonExperienceLabel = labels[3].gameObject;
+            view.averageSeasonExperienceLabel = labels[4].gameObject;
+            view.totalSeasonExperienceLabel = labels[5].gameObject;
+            view.gameObject.SetActive(false);
+            ClanSeasonRewardPresenter presenter = hub.container.Build<ClanSeasonRewardPresenter>();
+            hub.screens.RegisterScreens(new IHudState[] { presenter });
+            hub.Inject();
+
+            // The hub's start loads the season, then shows its screen if there is a reward.
+            TaskRunner.Instance.Run(presenter.LoadDataRoutine());
+            hub.Frames();
+            Assert.True(presenter.IsRewardClaimed());
+            hub.screens.ShowScreen(GuiScreens.ClanSeasonRewardScreen);
+            hub.Frames();
+            Assert.True(view.gameObject.activeSelf);
+            Assert.Equal("annsclan", labels[1].text);
+            Assert.EndsWith("500", labels[2].text);
+            Assert.Equal("80", labels[3].text);
+
+            UICamera.Notify(view.confirmButton, "OnClick", null);
+            hub.Frames();
+            Assert.Equal("ann", hub.server.Asked("social", 51).Parameters[1]);
+            Assert.False(view.gameObject.activeSelf);
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
+    }
+
     [Fact]
     public void AnInvitationListedAsTheClanScreenOpensIsAcceptedFromTheListAndItsClanShown()
     {
