@@ -106,6 +106,53 @@ public class SocialTests
         }
     }
 
+    // A name without the code's pattern is refused with its reason; a name with it is invited
+    // (operation 0) and listed once the friends are fetched again.
+    [Fact]
+    public void TheAddFriendWindowRefusesANameThatFailsTheCheckAndInvitesOneThatPasses()
+    {
+        using (Hub hub = new Hub())
+        {
+            string bob = "bob" + StringLookup.Lookup(1458707497);
+            hub.server.On("social", 0, request => Params(1, bob, 9, new Hashtable { { StringLookup.Lookup(1458747091), false }, { StringLookup.Lookup(1458746918), 0 } }));
+            hub.server.On("social", 4, request => Params(5, new[] { new Friend(bob, FriendInviteStatus.InviteSent) }, 9, new Hashtable[0]));
+            hub.BindGui();
+            GameObject window = new GameObject("AddFriend");
+            window.SetActive(false);
+            window.transform.SetParent(hub.root.transform, false);
+            AddFriendView view = window.AddComponent<AddFriendView>();
+            view.inviteFriendButton = Part<UIButton, Robocraft.GUI.GenericButtonComponentView>(hub, view, "Invite", "button");
+            view.closeFriendInvitationButton = Part<UIButton, Robocraft.GUI.GenericButtonComponentView>(hub, view, "Close", "button");
+            view.dismissButton = Part<UIButton, Robocraft.GUI.GenericButtonComponentView>(hub, view, "Dismiss", "button");
+            view.playerNameTextField = Part<UIInput, Robocraft.GUI.GenericTextEntryComponentView>(hub, view, "Name", "textEntry");
+            view.errorLabel = Part<UILabel, Robocraft.GUI.GenericTextLabelComponentView>(hub, view, "Error", "label");
+            window.SetActive(true);
+            hub.Inject();
+            hub.container.Inject(new AddFriendViewInstaller()).ReceiveGameObject(window);
+
+            window.transform.Find("Name(Clone)").GetComponent<UIInput>().value = "bob";
+            UICamera.Notify(window.transform.Find("Invite(Clone)").gameObject, "OnClick", null);
+            hub.Frames();
+            Assert.Null(hub.server.Asked("social", 0));
+            Assert.Equal("STR_SOCIAL_REASON_INVALID_USERNAME", window.transform.Find("Error(Clone)").GetComponent<UILabel>().text);
+
+            window.transform.Find("Name(Clone)").GetComponent<UIInput>().value = bob;
+            UICamera.Notify(window.transform.Find("Invite(Clone)").gameObject, "OnClick", null);
+            hub.Frames();
+            Assert.Equal(bob, hub.server.Asked("social", 0).Parameters[1]);
+            Assert.Equal(FriendInviteStatus.InviteSent, SessionCache.friends[0].InviteStatus);
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
+    }
+
+    // A part of a view: its widget and the GUI component view that shows it.
+    static GameObject Part<TWidget, TPart>(Hub hub, Component view, string name, string widgetField) where TWidget : Component where TPart : Component
+    {
+        TPart part = hub.New<TPart>(name, view.gameObject);
+        typeof(TPart).GetField(widgetField).SetValue(part, part.gameObject.AddComponent<TWidget>());
+        return part.gameObject;
+    }
+
     [Fact]
     public void AClanWithoutANameIsRefusedOneWithANameIsCreatedAndShownWithItsMembersAndLeavingItGoesBackToCreation()
     {
@@ -165,16 +212,11 @@ public class SocialTests
             hub.container.BindSelf<ClanRewardPresenter>();
             hub.container.Bind<ITimestampListener>().AsSingle<ServerTimeService>();
             ClanSeasonRewardScreenView view = hub.New<ClanSeasonRewardScreenView>("SeasonReward", hub.root);
-            view.confirmButton = hub.New<Robocraft.GUI.GenericButtonComponentView>("Confirm", view.gameObject).gameObject;
-            view.confirmButton.GetComponent<Robocraft.GUI.GenericButtonComponentView>().button = view.confirmButton.AddComponent<UIButton>();
-            view.clanAvatar = hub.New<Robocraft.GUI.GenericImageComponentView>("Avatar", view.gameObject).gameObject;
-            view.clanAvatar.GetComponent<Robocraft.GUI.GenericImageComponentView>().image = view.clanAvatar.AddComponent<UITexture>();
+            view.confirmButton = Part<UIButton, Robocraft.GUI.GenericButtonComponentView>(hub, view, "Confirm", "button");
+            view.clanAvatar = Part<UITexture, Robocraft.GUI.GenericImageComponentView>(hub, view, "Avatar", "image");
             UILabel[] labels = new UILabel[6];
             for (int i = 0; i < labels.Length; i++)
-            {
-                Robocraft.GUI.GenericTextLabelComponentView label = hub.New<Robocraft.GUI.GenericTextLabelComponentView>("Label" + i, view.gameObject);
-                labels[i] = label.label = label.gameObject.AddComponent<UILabel>();
-            }
+                labels[i] = Part<UILabel, Robocraft.GUI.GenericTextLabelComponentView>(hub, view, "Label" + i, "label").GetComponent<UILabel>();
             view.clanSeasonLabel = labels[0].gameObject;
             view.clanNameLabel = labels[1].gameObject;
             view.robitsLabel = labels[2].gameObject;
