@@ -76,30 +76,9 @@ public class SocialTests
                     friends.Add(new Friend("bob", FriendInviteStatus.Accepted));
                 return Params();
             });
-            hub.BindGui();
-            hub.container.BindSelf<FriendScreenMediator>();
-            hub.container.BindSelf<FriendListController>();
-            hub.container.BindSelf<LocalizationListener>();
-            FriendScreen screen = hub.New<FriendScreen>("Friends", hub.root);
-            screen.mainPanel = screen.minimizedLayout = screen.maximizedLayout = new GameObject("Panel");
-            screen.mainPanel.transform.SetParent(screen.transform, false);
-            Mothership.FriendListView list = hub.New<Mothership.FriendListView>("List", screen.mainPanel);
-            list.FriendListTemplate = hub.New<Robocraft.GUI.FriendListComponentView>("Template", list.gameObject).gameObject;
-            list.FriendListItemTemplate = hub.New<Row>("Row", list.gameObject).gameObject;
-            list.FriendListHeaderItemTemplate = hub.New<Row>("Header", list.gameObject).gameObject;
-            list.FriendListContainerArea = hub.New<UIWidget>("Area", list.gameObject).gameObject;
-            list.AddFriendButton = hub.New<UIButton>("Add", list.gameObject).gameObject;
-            screen.mainPanel.SetActive(false);
-            hub.Inject();
-            hub.container.Inject(new FriendScreenFactory()).ReceiveGameObject(screen.gameObject);
-            hub.Frames();
-
-            new Svelto.SignalChain.SignalChain(hub.root.transform).DeepBroadcast(new Mothership.SocialMessage(Mothership.SocialMessageType.MaximizeFriendScreen, string.Empty, null));
-            Assert.True(screen.mainPanel.activeSelf);
+            FriendScreen screen = FriendScreenOf(hub);
             Assert.Equal(FriendInviteStatus.InvitePending, Listed(screen).InviteStatus);
-            FriendListEntryData.FriendListEntryPayload accept = new FriendListEntryData.FriendListEntryPayload { FriendInfo = SessionCache.friends[0], Text = StringLookup.Lookup(button) };
-            new Svelto.SignalChain.BubbleSignal<Svelto.SignalChain.IChainRoot>(list.AddFriendButton.transform).Dispatch(new Robocraft.GUI.GenericComponentMessage(Robocraft.GUI.MessageType.ButtonWithinListClicked, string.Empty, string.Empty, new FriendListEntryData(accept)));
-            hub.Frames();
+            ClickInFriendList(hub, screen, button);
             Assert.Equal("bob", hub.server.Asked("social", code).Parameters[1]);
             Assert.Equal(accepted ? FriendInviteStatus.Accepted : (FriendInviteStatus?)null, Listed(screen)?.InviteStatus);
             Assert.Equal(string.Empty, hub.exceptions);
@@ -151,6 +130,74 @@ public class SocialTests
         TPart part = hub.New<TPart>(name, view.gameObject);
         typeof(TPart).GetField(widgetField).SetValue(part, part.gameObject.AddComponent<TWidget>());
         return part.gameObject;
+    }
+
+    // The friend's menu, opened from its row, removes the friend (operation 3) once its confirm is
+    // answered.
+    [Fact]
+    public void AFriendsMenuOpenedFromItsRowRemovesTheFriendOnceConfirmed()
+    {
+        using (Hub hub = new Hub())
+        {
+            List<Friend> friends = new List<Friend> { new Friend("bob", FriendInviteStatus.Accepted) };
+            hub.server.On("social", 4, request => Params(5, friends.ToArray(), 9, new Hashtable[0]));
+            hub.server.On("social", 19, request => Params());
+            hub.server.On("social", 18, request => Params());
+            hub.server.On("social", 3, request => Params());
+            hub.container.BindSelf<FriendPopupController>();
+            FriendScreen screen = FriendScreenOf(hub);
+            Robocraft.GUI.GenericPopupMenuView menu = hub.New<Robocraft.GUI.GenericPopupMenuView>("Menu", hub.root);
+            menu.popupMenuType = Robocraft.GUI.PopupMenuType.Friend;
+            menu.popupItemTemplate = new GameObject("Item");
+            menu.itemTable = hub.New<UITable>("Items", menu.gameObject);
+            hub.container.Inject(new PopupMenuInstaller()).ReceiveGameObject(menu.gameObject);
+            GameObject confirm = Part<UIButton, Robocraft.GUI.GenericButtonComponentView>(hub, menu, StringLookup.Lookup(1458706014), "button");
+            hub.container.Inject(new NamedComponentInstaller()).ReceiveGameObject(confirm);
+
+            // The click on the row's menu button is the UI camera's event, at the pointer.
+            UICamera.currentCamera = hub.New<Camera>("UICamera", hub.root);
+            UICamera.currentTouch = new UICamera.MouseOrTouch();
+            ClickInFriendList(hub, screen, 1458710519);
+            UICamera.Notify(menu.transform.Find("Items/" + StringLookup.Lookup(1458712027)).gameObject, "OnClick", null);
+            UICamera.Notify(confirm, "OnClick", null);
+            hub.Frames();
+            Assert.Equal("bob", hub.server.Asked("social", 3).Parameters[1]);
+            Assert.Empty(SessionCache.friends);
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
+    }
+
+    // The friend screen, built by its factory as the hub's is, opened with its list fetched.
+    static FriendScreen FriendScreenOf(Hub hub)
+    {
+        hub.BindGui();
+        hub.container.BindSelf<FriendScreenMediator>();
+        hub.container.BindSelf<FriendListController>();
+        hub.container.BindSelf<LocalizationListener>();
+        FriendScreen screen = hub.New<FriendScreen>("Friends", hub.root);
+        screen.mainPanel = screen.minimizedLayout = screen.maximizedLayout = new GameObject("Panel");
+        screen.mainPanel.transform.SetParent(screen.transform, false);
+        Mothership.FriendListView list = hub.New<Mothership.FriendListView>("List", screen.mainPanel);
+        list.FriendListTemplate = hub.New<Robocraft.GUI.FriendListComponentView>("Template", list.gameObject).gameObject;
+        list.FriendListItemTemplate = hub.New<Row>("Row", list.gameObject).gameObject;
+        list.FriendListHeaderItemTemplate = hub.New<Row>("Header", list.gameObject).gameObject;
+        list.FriendListContainerArea = hub.New<UIWidget>("Area", list.gameObject).gameObject;
+        list.AddFriendButton = hub.New<UIButton>("Add", list.gameObject).gameObject;
+        screen.mainPanel.SetActive(false);
+        hub.Inject();
+        hub.container.Inject(new FriendScreenFactory()).ReceiveGameObject(screen.gameObject);
+        hub.Frames();
+        new Svelto.SignalChain.SignalChain(hub.root.transform).DeepBroadcast(new Mothership.SocialMessage(Mothership.SocialMessageType.MaximizeFriendScreen, string.Empty, null));
+        Assert.True(screen.mainPanel.activeSelf);
+        return screen;
+    }
+
+    // A click on the button of the first friend's row that the hidden string names.
+    static void ClickInFriendList(Hub hub, FriendScreen screen, int button)
+    {
+        FriendListEntryData.FriendListEntryPayload entry = new FriendListEntryData.FriendListEntryPayload { FriendInfo = SessionCache.friends[0], Text = StringLookup.Lookup(button) };
+        new Svelto.SignalChain.BubbleSignal<Svelto.SignalChain.IChainRoot>(screen.GetComponentInChildren<Mothership.FriendListView>().AddFriendButton.transform).Dispatch(new Robocraft.GUI.GenericComponentMessage(Robocraft.GUI.MessageType.ButtonWithinListClicked, string.Empty, string.Empty, new FriendListEntryData(entry)));
+        hub.Frames();
     }
 
     [Fact]
