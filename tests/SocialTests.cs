@@ -294,6 +294,44 @@ public class SocialTests
         }
     }
 
+    // The search tab sends the typed text (operation 32) and lists the clans found; one opened from
+    // the list is shown (operation 33) and joined with its join button (operation 34).
+    [Fact]
+    public void AClanSearchedForIsListedOpenedFromTheListAndJoined()
+    {
+        using (Hub hub = new Hub())
+        {
+            hub.server.On("social", 18, request => Params());
+            hub.server.On("social", 43, request => Params());
+            hub.server.On("social", 32, request => Params(42, new[] { new Hashtable { { (byte)31, "bobsclan" }, { (byte)32, string.Empty }, { (byte)34, 0 }, { (byte)35, 1 } } }));
+            hub.server.On("social", 33, request => Params(36, new Hashtable[0], 51, 0f, 31, "bobsclan", 32, string.Empty, 34, 0));
+            hub.server.On("social", 34, request => Params(36, new Hashtable[0], 51, 0f, 31, "bobsclan", 32, string.Empty, 34, 0));
+            ClanScreen screen = ClanScreenOf(hub);
+            hub.Frames();
+            new Svelto.SignalChain.SignalChain(hub.root.transform).DeepBroadcast(new Mothership.SocialMessage(Mothership.SocialMessageType.MaximizeClanScreen, string.Empty, null));
+            new Svelto.SignalChain.SignalChain(hub.root.transform).DeepBroadcast(new Mothership.SocialMessage(Mothership.SocialMessageType.SelectTab2, string.Empty, null));
+            hub.Frames();
+            Mothership.SearchClansView search = screen.GetComponentInChildren<Mothership.SearchClansView>();
+
+            search.transform.Find(StringLookup.Lookup(1458713479)).GetComponent<UIInput>().value = "bob";
+            UICamera.Notify(search.transform.Find(StringLookup.Lookup(1458713499)).gameObject, "OnClick", null);
+            hub.Frames();
+            Assert.Equal("bob", hub.server.Asked("social", 32).Parameters[39]);
+            Row found = Array.Find(search.GetComponentsInChildren<Row>(), row => row.entry != null);
+            Assert.NotNull(found);
+
+            ListEntryData open = new ListEntryData(found, ((ClanInfo2)found.entry).Name);
+            new Svelto.SignalChain.BubbleSignal<Svelto.SignalChain.IChainRoot>(found.transform).Dispatch(new Robocraft.GUI.GenericComponentMessage(Robocraft.GUI.MessageType.ButtonWithinListClicked, string.Empty, "Open", open));
+            hub.Frames();
+            Assert.Equal("bobsclan", hub.server.Asked("social", 33).Parameters[31]);
+            Mothership.YourClanView yours = screen.GetComponentInChildren<Mothership.YourClanView>();
+            UICamera.Notify(yours.joinButton, "OnClick", null);
+            hub.Frames();
+            Assert.Equal("bobsclan", hub.server.Asked("social", 34).Parameters[31]);
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
+    }
+
     [Fact]
     public void AnInvitationListedAsTheClanScreenOpensIsAcceptedFromTheListAndItsClanShown()
     {
@@ -489,6 +527,8 @@ public class SocialTests
         clans.loadMoreButton = new GameObject("LoadMore");
         clans.listContainer = clans.transform;
         search.clanListItemTemplate = hub.New<Row>("Row", search.gameObject).gameObject;
+        Part<UIInput, Robocraft.GUI.GenericTextEntryComponentView>(hub, search, StringLookup.Lookup(1458713479), "textEntry").AddComponent<GuiElementFactoryBinder>().factoryType = typeof(NamedComponentInstaller);
+        hub.New<UIButton>(StringLookup.Lookup(1458713499), search.gameObject).gameObject.AddComponent<GuiElementFactoryBinder>().factoryType = typeof(NamedComponentInstaller);
         Mothership.ClanInvitesView invites = hub.Prefab<Mothership.ClanInvitesView>("ClanPreviewEmblemView");
         invites.InviteesListTemplate = invites.InviteesListContainerArea = hub.New<UIWidget>("List", invites.gameObject).gameObject;
         invites.InviteesListItemTemplate = hub.New<Row>("Invite", invites.gameObject).gameObject;
