@@ -616,6 +616,8 @@ public class SocialTests
             GlobalState.BlockedNames = null;
             Authentication.User.Initialize("ann", null, "token", false, null);
             SessionCache.friends = null;
+            SessionCache.currentClan = null;
+            SessionCache.lookupByKey = null;
             container = new ContextContainer(notifier);
             prefabs = new GameObjectFactory(this);
             container.Bind<IContextNotifer>().AsInstance(notifier);
