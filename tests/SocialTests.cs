@@ -207,11 +207,7 @@ public class SocialTests
         {
             hub.server.On("social", 31, request => Params());
             hub.server.On("social", 40, request => Params());
-            // The clan created, with its leader, whose ranking the web server gives.
-            Hashtable ann = new Hashtable { { StringLookup.Lookup(1458828877), "ann" }, { StringLookup.Lookup(1458829754), 1 }, { StringLookup.Lookup(1458747091), false }, { StringLookup.Lookup(1458746918), 0 }, { StringLookup.Lookup(1458829740), 2 }, { StringLookup.Lookup(1458829721), true }, { StringLookup.Lookup(1458829718), 0 } };
-            hub.server.On("social", 33, request => Params(36, new[] { ann }, 51, 0f, 31, "annsclan", 32, string.Empty, 34, 0));
-            hub.server.On("social", 18, request => Params());
-            hub.server.On("web", 142, request => Params(142, new Dictionary<string, double> { { "ann", 1000.0 } }, 143, new Dictionary<string, double> { { "ann", 1000.0 } }));
+            AnnsClan(hub);
             ClanScreen screen = ClanScreenOf(hub);
             Mothership.CreateClanView create = screen.GetComponentInChildren<Mothership.CreateClanView>(true);
             Mothership.YourClanView yours = screen.GetComponentInChildren<Mothership.YourClanView>(true);
@@ -499,6 +495,68 @@ public class SocialTests
         return party;
     }
 
+    // The server's answers for the clan that ann leads, whose ranking the web server gives.
+    static void AnnsClan(Hub hub)
+    {
+        Hashtable ann = new Hashtable { { StringLookup.Lookup(1458828877), "ann" }, { StringLookup.Lookup(1458829754), 1 }, { StringLookup.Lookup(1458747091), false }, { StringLookup.Lookup(1458746918), 0 }, { StringLookup.Lookup(1458829740), 2 }, { StringLookup.Lookup(1458829721), true }, { StringLookup.Lookup(1458829718), 0 } };
+        hub.server.On("social", 33, request => Params(36, new[] { ann }, 51, 0f, 31, "annsclan", 32, string.Empty, 34, 0));
+        hub.server.On("social", 18, request => Params());
+        hub.server.On("web", 142, request => Params(142, new Dictionary<string, double> { { "ann", 1000.0 } }, 143, new Dictionary<string, double> { { "ann", 1000.0 } }));
+    }
+
+    // The clan screen opened on the clan that ann leads, as the hub's start loads it.
+    static Mothership.YourClanView AnnsClanScreen(Hub hub)
+    {
+        AnnsClan(hub);
+        hub.server.On("social", 43, request => Params(31, "annsclan", 32, string.Empty, 34, 0));
+        hub.server.On("social", 39, request => Params(42, new Dictionary<byte, object>[0]));
+        ClanScreen screen = ClanScreenOf(hub);
+        TaskRunner.Instance.Run(hub.container.Build<ClanScreenPresenter>().LoadClanRoutine());
+        hub.Frames();
+        new Svelto.SignalChain.SignalChain(hub.root.transform).DeepBroadcast(new Mothership.SocialMessage(Mothership.SocialMessageType.MaximizeClanScreen, string.Empty, null));
+        hub.Frames();
+        return screen.GetComponentInChildren<Mothership.YourClanView>();
+    }
+
+    // The leader renames the clan from its name's field (operation 42, the new name under 44).
+    [Fact]
+    public void TheLeaderRenamesTheClanFromItsNameField()
+    {
+        using (Hub hub = new Hub())
+        {
+            hub.server.On("social", 42, request => Params());
+            Mothership.YourClanView yours = AnnsClanScreen(hub);
+            UIInput name = yours.transform.Find(StringLookup.Lookup(1458713467)).GetComponent<UIInput>();
+            name.value = "annsnewclan";
+            name.Submit();
+            hub.Frames();
+            Assert.Equal("annsclan", hub.server.Asked("social", 42).Parameters[31]);
+            Assert.Equal("annsnewclan", hub.server.Asked("social", 42).Parameters[44]);
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
+    }
+
+    // The leader's invite button opens the invite window, which invites the player named there
+    // (operation 35).
+    [Fact]
+    public void TheLeaderInvitesAPlayerToTheClanFromItsInviteWindow()
+    {
+        using (Hub hub = new Hub())
+        {
+            string bob = "bob" + StringLookup.Lookup(1458707497);
+            hub.server.On("social", 35, request => Params());
+            Mothership.YourClanView yours = AnnsClanScreen(hub);
+            UICamera.Notify(yours.inviteButton, "OnClick", null);
+            Transform window = yours.transform.Find("ClanInvitation");
+            Assert.True(window.gameObject.activeInHierarchy);
+            window.Find("Name(Clone)").GetComponent<UIInput>().value = bob;
+            UICamera.Notify(window.Find("Invite(Clone)").gameObject, "OnClick", null);
+            hub.Frames();
+            Assert.Equal(bob, hub.server.Asked("social", 35).Parameters[1]);
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
+    }
+
     // The clan screen, built by its factory from the prefabs of its sections as the hub's are.
     static ClanScreen ClanScreenOf(Hub hub)
     {
@@ -522,6 +580,14 @@ public class SocialTests
         yours.playerListItemTemplate = hub.New<Row>("Member", yours.gameObject).gameObject;
         yours.playerListHeaderItemTemplate = hub.New<Row>("Role", yours.gameObject).gameObject;
         hub.New<Robocraft.GUI.ClanPlayersListComponentView>("Members", yours.gameObject).lessThanTenMembersNotice = new GameObject("Notice");
+        Part<UIInput, Robocraft.GUI.GenericTextEntryComponentView>(hub, yours, StringLookup.Lookup(1458713467), "textEntry").AddComponent<GuiElementFactoryBinder>().factoryType = typeof(NamedComponentInstaller);
+        Mothership.GUI.Clan.ClanInvitationView invite = hub.New<Mothership.GUI.Clan.ClanInvitationView>("ClanInvitation", yours.gameObject);
+        invite.inviteClanButton = Part<UIButton, Robocraft.GUI.GenericButtonComponentView>(hub, invite, "Invite", "button");
+        invite.closeClanInvitationButton = Part<UIButton, Robocraft.GUI.GenericButtonComponentView>(hub, invite, "Close", "button");
+        invite.dismissSuccesfulPopupButton = Part<UIButton, Robocraft.GUI.GenericButtonComponentView>(hub, invite, "Dismiss", "button");
+        invite.playerNameTextField = Part<UIInput, Robocraft.GUI.GenericTextEntryComponentView>(hub, invite, "Name", "textEntry");
+        invite.errorLabel = Part<UILabel, Robocraft.GUI.GenericTextLabelComponentView>(hub, invite, "Error", "label");
+        invite.gameObject.AddComponent<GuiElementFactoryBinder>().factoryType = typeof(ClanInvitationViewInitializer);
         Mothership.SearchClansView search = hub.Prefab<Mothership.SearchClansView>("ClanLayer1EmblemEditView");
         Robocraft.GUI.ClanSearchListComponentView clans = hub.New<Robocraft.GUI.ClanSearchListComponentView>("List", search.gameObject);
         clans.loadMoreButton = new GameObject("LoadMore");
