@@ -485,6 +485,7 @@ public class SocialTests
         dialog.inviterNameLabel = hub.New<UILabel>("Name", dialog.gameObject);
         dialog.inviterAvatar = hub.New<UITexture>("Avatar", dialog.gameObject);
         hub.New<ButtonTypeBroadcaster>("Answer", dialog.gameObject).buttonType = answer;
+        hub.New<ButtonTypeBroadcaster>("Leave", party.gameObject).buttonType = ButtonType.LeavePlatoon;
         dialog.gameObject.SetActive(false);
         Robocraft.GUI.GenericPopupMenuView menu = hub.New<Robocraft.GUI.GenericPopupMenuView>("Menu", party.gameObject);
         menu.popupItemTemplate = new GameObject("Item");
@@ -612,6 +613,43 @@ public class SocialTests
         hub.container.Build<ViewRegistryInitializer>();
         hub.container.Inject(new ClanScreenFactory()).ReceiveGameObject(screen.gameObject);
         return screen;
+    }
+
+    // A player's row of the invite list sends its name up to the party panel, which checks that the
+    // player can be invited (operation 59) and invites them (operation 10).
+    [Fact]
+    public void APlayerInvitedFromTheInviteListIsCheckedAndInvitedToTheParty()
+    {
+        using (Hub hub = new Hub())
+        {
+            string bob = "bob" + StringLookup.Lookup(1458707497);
+            hub.server.On("social", 59, request => Params(66, 0));
+            hub.server.On("social", 10, request => Params());
+            hub.BindChat();
+            Mothership.GUI.Party.PartyGUIView party = PartyOf(hub, ButtonType.AcceptPlatoonInvite);
+
+            GameObject row = hub.New<UIWidget>("Row", party.transform.Find("Bounds").gameObject).gameObject;
+            new Svelto.SignalChain.BubbleSignal<Mothership.GUI.Party.PartyGUIView>(row.transform).Dispatch(new ReferenceStringPair(bob));
+            hub.Frames();
+            Assert.Equal(bob, hub.server.Asked("social", 59).Parameters[65]);
+            Assert.Equal(bob, hub.server.Asked("social", 10).Parameters[1]);
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
+    }
+
+    // The party panel's leave button leaves the party (operation 13).
+    [Fact]
+    public void ThePartyPanelsLeaveButtonLeavesTheParty()
+    {
+        using (Hub hub = new Hub())
+        {
+            hub.server.On("social", 13, request => Params());
+            Mothership.GUI.Party.PartyGUIView party = PartyOf(hub, ButtonType.AcceptPlatoonInvite);
+            UICamera.Notify(party.transform.Find("Leave").gameObject, "OnClick", null);
+            hub.Frames();
+            Assert.NotNull(hub.server.Asked("social", 13));
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
     }
 
     [Fact]
