@@ -24,28 +24,11 @@ public class SocialTests
     {
         using (Hub hub = new Hub())
         {
-            hub.server.On("web", 110, request => Params(130, false, 129, 2));
-            hub.server.On("web", 111, request => Params());
-            hub.server.On("social", 6, request => Params());
-            hub.container.BindSelf<AvatarCatalogService>();
-            hub.container.BindSelf<LocalAvatarPresenter>();
-            hub.container.BindSelf<AvatarSelectionScreen>();
+            AvatarSelectionView screen = AvatarScreenOf(hub);
             PresetAvatarMap presets = hub.container.Build<AvatarCatalogService>().GetPresetAvatarMap();
-            foreach (PresetAvatarMap.PresetAvatar preset in presets.presetAvatarMap)
-                preset.Texture = new Texture2D(1, 1);
-            hub.screens.RegisterScreens(new IHudState[] { hub.container.Build<AvatarSelectionScreen>() });
-            AvatarSelectionView screen = hub.New<AvatarSelectionView>("AvatarSelection", hub.root);
-            hub.New<AvatarSelectionView.PresetButton>("Preset5", screen.gameObject).index = 5;
-            screen.gameObject.SetActive(false);
-            AvatarViewLocalPlayer avatar = hub.New<AvatarViewLocalPlayer>("Avatar", hub.root);
-            avatar.Texture = hub.New<UITexture>("Texture", avatar.gameObject);
-            hub.New<ButtonTypeBroadcaster>("Button", avatar.gameObject).buttonType = ButtonType.ShowAPanel;
-            hub.Inject();
-            hub.Frames();
+            AvatarViewLocalPlayer avatar = hub.root.GetComponentInChildren<AvatarViewLocalPlayer>();
             Assert.Same(presets.presetAvatarMap[2].Texture, avatar.Texture.mainTexture);
 
-            UICamera.Notify(avatar.transform.Find("Button").gameObject, "OnClick", null);
-            Assert.True(screen.gameObject.activeSelf);
             UICamera.Notify(screen.transform.Find("Preset5").gameObject, "OnClick", null);
             hub.Frames();
 
@@ -56,6 +39,61 @@ public class SocialTests
             Assert.False(screen.gameObject.activeSelf);
             Assert.Equal(string.Empty, hub.exceptions);
         }
+    }
+
+    // The upload button's file browser sends the image at the path given (operation 112), which is
+    // then saved as the player's own avatar (operation 111).
+    [Fact]
+    public void AnImageChosenInTheUploadsFileBrowserIsSentAndSavedAsThePlayersOwnAvatar()
+    {
+        using (Hub hub = new Hub())
+        {
+            hub.server.On("web", 112, request => Params());
+            AvatarSelectionView screen = AvatarScreenOf(hub);
+            string path = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllBytes(path, new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R', 0, 0, 0, 4, 0, 0, 0, 4 });
+
+            UICamera.Notify(screen.transform.Find("Upload").gameObject, "OnClick", null);
+            screen.fileBrowser.pathInput.value = path;
+            screen.fileBrowser.pathInput.Submit();
+            hub.Frames();
+            System.IO.File.Delete(path);
+            Assert.NotNull(hub.server.Asked("web", 112));
+            Assert.Equal(true, hub.server.Asked("web", 111).Parameters[130]);
+            Assert.False(screen.gameObject.activeSelf);
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
+    }
+
+    // The avatar selection screen, with its presets, upload button and file browser, opened from
+    // the player's own avatar, whose preset the web server gives.
+    static AvatarSelectionView AvatarScreenOf(Hub hub)
+    {
+        hub.server.On("web", 110, request => Params(130, false, 129, 2));
+        hub.server.On("web", 111, request => Params());
+        hub.server.On("social", 6, request => Params());
+        hub.container.BindSelf<AvatarCatalogService>();
+        hub.container.BindSelf<LocalAvatarPresenter>();
+        hub.container.BindSelf<AvatarSelectionScreen>();
+        foreach (PresetAvatarMap.PresetAvatar preset in hub.container.Build<AvatarCatalogService>().GetPresetAvatarMap().presetAvatarMap)
+            preset.Texture = new Texture2D(1, 1);
+        hub.screens.RegisterScreens(new IHudState[] { hub.container.Build<AvatarSelectionScreen>() });
+        AvatarSelectionView screen = hub.New<AvatarSelectionView>("AvatarSelection", hub.root);
+        screen.gameObject.SetActive(false);
+        hub.New<AvatarSelectionView.PresetButton>("Preset5", screen.gameObject).index = 5;
+        hub.New<ButtonTypeBroadcaster>("Upload", screen.gameObject).buttonType = ButtonType.Upload;
+        screen.fileBrowser = hub.New<FileBrowser>("FileBrowser", screen.gameObject);
+        screen.fileBrowser.panel = screen.fileBrowser.gameObject;
+        screen.fileBrowser.titleLabel = hub.New<UILabel>("Title", screen.gameObject);
+        screen.fileBrowser.pathInput = hub.New<UIInput>("Path", screen.gameObject);
+        AvatarViewLocalPlayer avatar = hub.New<AvatarViewLocalPlayer>("Avatar", hub.root);
+        avatar.Texture = hub.New<UITexture>("Texture", avatar.gameObject);
+        hub.New<ButtonTypeBroadcaster>("Button", avatar.gameObject).buttonType = ButtonType.ShowAPanel;
+        hub.Inject();
+        hub.Frames();
+        UICamera.Notify(avatar.transform.Find("Button").gameObject, "OnClick", null);
+        Assert.True(screen.gameObject.activeSelf);
+        return screen;
     }
 
     // The invite's accept button (operation 1) lists the inviter as a friend; its decline button
