@@ -24,28 +24,11 @@ public class SocialTests
     {
         using (Hub hub = new Hub())
         {
-            hub.server.On("web", 110, request => Params(130, false, 129, 2));
-            hub.server.On("web", 111, request => Params());
-            hub.server.On("social", 6, request => Params());
-            hub.container.BindSelf<AvatarCatalogService>();
-            hub.container.BindSelf<LocalAvatarPresenter>();
-            hub.container.BindSelf<AvatarSelectionScreen>();
+            AvatarSelectionView screen = AvatarScreenOf(hub);
             PresetAvatarMap presets = hub.container.Build<AvatarCatalogService>().GetPresetAvatarMap();
-            foreach (PresetAvatarMap.PresetAvatar preset in presets.presetAvatarMap)
-                preset.Texture = new Texture2D(1, 1);
-            hub.screens.RegisterScreens(new IHudState[] { hub.container.Build<AvatarSelectionScreen>() });
-            AvatarSelectionView screen = hub.New<AvatarSelectionView>("AvatarSelection", hub.root);
-            hub.New<AvatarSelectionView.PresetButton>("Preset5", screen.gameObject).index = 5;
-            screen.gameObject.SetActive(false);
-            AvatarViewLocalPlayer avatar = hub.New<AvatarViewLocalPlayer>("Avatar", hub.root);
-            avatar.Texture = hub.New<UITexture>("Texture", avatar.gameObject);
-            hub.New<ButtonTypeBroadcaster>("Button", avatar.gameObject).buttonType = ButtonType.ShowAPanel;
-            hub.Inject();
-            hub.Frames();
+            AvatarViewLocalPlayer avatar = hub.root.GetComponentInChildren<AvatarViewLocalPlayer>();
             Assert.Same(presets.presetAvatarMap[2].Texture, avatar.Texture.mainTexture);
 
-            UICamera.Notify(avatar.transform.Find("Button").gameObject, "OnClick", null);
-            Assert.True(screen.gameObject.activeSelf);
             UICamera.Notify(screen.transform.Find("Preset5").gameObject, "OnClick", null);
             hub.Frames();
 
@@ -56,6 +39,61 @@ public class SocialTests
             Assert.False(screen.gameObject.activeSelf);
             Assert.Equal(string.Empty, hub.exceptions);
         }
+    }
+
+    // The upload button's file browser sends the image at the path given (operation 112), which is
+    // then saved as the player's own avatar (operation 111).
+    [Fact]
+    public void AnImageChosenInTheUploadsFileBrowserIsSentAndSavedAsThePlayersOwnAvatar()
+    {
+        using (Hub hub = new Hub())
+        {
+            hub.server.On("web", 112, request => Params());
+            AvatarSelectionView screen = AvatarScreenOf(hub);
+            string path = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllBytes(path, new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R', 0, 0, 0, 4, 0, 0, 0, 4 });
+
+            UICamera.Notify(screen.transform.Find("Upload").gameObject, "OnClick", null);
+            screen.fileBrowser.pathInput.value = path;
+            screen.fileBrowser.pathInput.Submit();
+            hub.Frames();
+            System.IO.File.Delete(path);
+            Assert.NotNull(hub.server.Asked("web", 112));
+            Assert.Equal(true, hub.server.Asked("web", 111).Parameters[130]);
+            Assert.False(screen.gameObject.activeSelf);
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
+    }
+
+    // The avatar selection screen, with its presets, upload button and file browser, opened from
+    // the player's own avatar, whose preset the web server gives.
+    static AvatarSelectionView AvatarScreenOf(Hub hub)
+    {
+        hub.server.On("web", 110, request => Params(130, false, 129, 2));
+        hub.server.On("web", 111, request => Params());
+        hub.server.On("social", 6, request => Params());
+        hub.container.BindSelf<AvatarCatalogService>();
+        hub.container.BindSelf<LocalAvatarPresenter>();
+        hub.container.BindSelf<AvatarSelectionScreen>();
+        foreach (PresetAvatarMap.PresetAvatar preset in hub.container.Build<AvatarCatalogService>().GetPresetAvatarMap().presetAvatarMap)
+            preset.Texture = new Texture2D(1, 1);
+        hub.screens.RegisterScreens(new IHudState[] { hub.container.Build<AvatarSelectionScreen>() });
+        AvatarSelectionView screen = hub.New<AvatarSelectionView>("AvatarSelection", hub.root);
+        screen.gameObject.SetActive(false);
+        hub.New<AvatarSelectionView.PresetButton>("Preset5", screen.gameObject).index = 5;
+        hub.New<ButtonTypeBroadcaster>("Upload", screen.gameObject).buttonType = ButtonType.Upload;
+        screen.fileBrowser = hub.New<FileBrowser>("FileBrowser", screen.gameObject);
+        screen.fileBrowser.panel = screen.fileBrowser.gameObject;
+        screen.fileBrowser.titleLabel = hub.New<UILabel>("Title", screen.gameObject);
+        screen.fileBrowser.pathInput = hub.New<UIInput>("Path", screen.gameObject);
+        AvatarViewLocalPlayer avatar = hub.New<AvatarViewLocalPlayer>("Avatar", hub.root);
+        avatar.Texture = hub.New<UITexture>("Texture", avatar.gameObject);
+        hub.New<ButtonTypeBroadcaster>("Button", avatar.gameObject).buttonType = ButtonType.ShowAPanel;
+        hub.Inject();
+        hub.Frames();
+        UICamera.Notify(avatar.transform.Find("Button").gameObject, "OnClick", null);
+        Assert.True(screen.gameObject.activeSelf);
+        return screen;
     }
 
     // The invite's accept button (operation 1) lists the inviter as a friend; its decline button
@@ -76,34 +114,128 @@ public class SocialTests
                     friends.Add(new Friend("bob", FriendInviteStatus.Accepted));
                 return Params();
             });
-            hub.BindGui();
-            hub.container.BindSelf<FriendScreenMediator>();
-            hub.container.BindSelf<FriendListController>();
-            hub.container.BindSelf<LocalizationListener>();
-            FriendScreen screen = hub.New<FriendScreen>("Friends", hub.root);
-            screen.mainPanel = screen.minimizedLayout = screen.maximizedLayout = new GameObject("Panel");
-            screen.mainPanel.transform.SetParent(screen.transform, false);
-            Mothership.FriendListView list = hub.New<Mothership.FriendListView>("List", screen.mainPanel);
-            list.FriendListTemplate = hub.New<Robocraft.GUI.FriendListComponentView>("Template", list.gameObject).gameObject;
-            list.FriendListItemTemplate = hub.New<Row>("Row", list.gameObject).gameObject;
-            list.FriendListHeaderItemTemplate = hub.New<Row>("Header", list.gameObject).gameObject;
-            list.FriendListContainerArea = hub.New<UIWidget>("Area", list.gameObject).gameObject;
-            list.AddFriendButton = hub.New<UIButton>("Add", list.gameObject).gameObject;
-            screen.mainPanel.SetActive(false);
-            hub.Inject();
-            hub.container.Inject(new FriendScreenFactory()).ReceiveGameObject(screen.gameObject);
-            hub.Frames();
-
-            new Svelto.SignalChain.SignalChain(hub.root.transform).DeepBroadcast(new Mothership.SocialMessage(Mothership.SocialMessageType.MaximizeFriendScreen, string.Empty, null));
-            Assert.True(screen.mainPanel.activeSelf);
+            FriendScreen screen = FriendScreenOf(hub);
             Assert.Equal(FriendInviteStatus.InvitePending, Listed(screen).InviteStatus);
-            FriendListEntryData.FriendListEntryPayload accept = new FriendListEntryData.FriendListEntryPayload { FriendInfo = SessionCache.friends[0], Text = StringLookup.Lookup(button) };
-            new Svelto.SignalChain.BubbleSignal<Svelto.SignalChain.IChainRoot>(list.AddFriendButton.transform).Dispatch(new Robocraft.GUI.GenericComponentMessage(Robocraft.GUI.MessageType.ButtonWithinListClicked, string.Empty, string.Empty, new FriendListEntryData(accept)));
-            hub.Frames();
+            ClickInFriendList(hub, screen, button);
             Assert.Equal("bob", hub.server.Asked("social", code).Parameters[1]);
             Assert.Equal(accepted ? FriendInviteStatus.Accepted : (FriendInviteStatus?)null, Listed(screen)?.InviteStatus);
             Assert.Equal(string.Empty, hub.exceptions);
         }
+    }
+
+    // A name without the code's pattern is refused with its reason; a name with it is invited
+    // (operation 0) and listed once the friends are fetched again.
+    [Fact]
+    public void TheAddFriendWindowRefusesANameThatFailsTheCheckAndInvitesOneThatPasses()
+    {
+        using (Hub hub = new Hub())
+        {
+            string bob = "bob" + StringLookup.Lookup(1458707497);
+            hub.server.On("social", 0, request => Params(1, bob, 9, new Hashtable { { StringLookup.Lookup(1458747091), false }, { StringLookup.Lookup(1458746918), 0 } }));
+            hub.server.On("social", 4, request => Params(5, new[] { new Friend(bob, FriendInviteStatus.InviteSent) }, 9, new Hashtable[0]));
+            hub.BindGui();
+            GameObject window = new GameObject("AddFriend");
+            window.SetActive(false);
+            window.transform.SetParent(hub.root.transform, false);
+            AddFriendView view = window.AddComponent<AddFriendView>();
+            view.inviteFriendButton = Part<UIButton, Robocraft.GUI.GenericButtonComponentView>(hub, view, "Invite", "button");
+            view.closeFriendInvitationButton = Part<UIButton, Robocraft.GUI.GenericButtonComponentView>(hub, view, "Close", "button");
+            view.dismissButton = Part<UIButton, Robocraft.GUI.GenericButtonComponentView>(hub, view, "Dismiss", "button");
+            view.playerNameTextField = Part<UIInput, Robocraft.GUI.GenericTextEntryComponentView>(hub, view, "Name", "textEntry");
+            view.errorLabel = Part<UILabel, Robocraft.GUI.GenericTextLabelComponentView>(hub, view, "Error", "label");
+            window.SetActive(true);
+            hub.Inject();
+            hub.container.Inject(new AddFriendViewInstaller()).ReceiveGameObject(window);
+
+            window.transform.Find("Name(Clone)").GetComponent<UIInput>().value = "bob";
+            UICamera.Notify(window.transform.Find("Invite(Clone)").gameObject, "OnClick", null);
+            hub.Frames();
+            Assert.Null(hub.server.Asked("social", 0));
+            Assert.Equal("STR_SOCIAL_REASON_INVALID_USERNAME", window.transform.Find("Error(Clone)").GetComponent<UILabel>().text);
+
+            window.transform.Find("Name(Clone)").GetComponent<UIInput>().value = bob;
+            UICamera.Notify(window.transform.Find("Invite(Clone)").gameObject, "OnClick", null);
+            hub.Frames();
+            Assert.Equal(bob, hub.server.Asked("social", 0).Parameters[1]);
+            Assert.Equal(FriendInviteStatus.InviteSent, SessionCache.friends[0].InviteStatus);
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
+    }
+
+    // A part of a view: its widget and the GUI component view that shows it.
+    static GameObject Part<TWidget, TPart>(Hub hub, Component view, string name, string widgetField) where TWidget : Component where TPart : Component
+    {
+        TPart part = hub.New<TPart>(name, view.gameObject);
+        typeof(TPart).GetField(widgetField).SetValue(part, part.gameObject.AddComponent<TWidget>());
+        return part.gameObject;
+    }
+
+    // The friend's menu, opened from its row, removes the friend (operation 3) once its confirm is
+    // answered.
+    [Fact]
+    public void AFriendsMenuOpenedFromItsRowRemovesTheFriendOnceConfirmed()
+    {
+        using (Hub hub = new Hub())
+        {
+            List<Friend> friends = new List<Friend> { new Friend("bob", FriendInviteStatus.Accepted) };
+            hub.server.On("social", 4, request => Params(5, friends.ToArray(), 9, new Hashtable[0]));
+            hub.server.On("social", 19, request => Params());
+            hub.server.On("social", 18, request => Params());
+            hub.server.On("social", 3, request => Params());
+            hub.container.BindSelf<FriendPopupController>();
+            FriendScreen screen = FriendScreenOf(hub);
+            Robocraft.GUI.GenericPopupMenuView menu = hub.New<Robocraft.GUI.GenericPopupMenuView>("Menu", hub.root);
+            menu.popupMenuType = Robocraft.GUI.PopupMenuType.Friend;
+            menu.popupItemTemplate = new GameObject("Item");
+            menu.itemTable = hub.New<UITable>("Items", menu.gameObject);
+            hub.container.Inject(new PopupMenuInstaller()).ReceiveGameObject(menu.gameObject);
+            GameObject confirm = Part<UIButton, Robocraft.GUI.GenericButtonComponentView>(hub, menu, StringLookup.Lookup(1458706014), "button");
+            hub.container.Inject(new NamedComponentInstaller()).ReceiveGameObject(confirm);
+
+            // The click on the row's menu button is the UI camera's event, at the pointer.
+            UICamera.currentCamera = hub.New<Camera>("UICamera", hub.root);
+            UICamera.currentTouch = new UICamera.MouseOrTouch();
+            ClickInFriendList(hub, screen, 1458710519);
+            UICamera.Notify(menu.transform.Find("Items/" + StringLookup.Lookup(1458712027)).gameObject, "OnClick", null);
+            UICamera.Notify(confirm, "OnClick", null);
+            hub.Frames();
+            Assert.Equal("bob", hub.server.Asked("social", 3).Parameters[1]);
+            Assert.Empty(SessionCache.friends);
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
+    }
+
+    // The friend screen, built by its factory as the hub's is, opened with its list fetched.
+    static FriendScreen FriendScreenOf(Hub hub)
+    {
+        hub.BindGui();
+        hub.container.BindSelf<FriendScreenMediator>();
+        hub.container.BindSelf<FriendListController>();
+        hub.container.BindSelf<LocalizationListener>();
+        FriendScreen screen = hub.New<FriendScreen>("Friends", hub.root);
+        screen.mainPanel = screen.minimizedLayout = screen.maximizedLayout = new GameObject("Panel");
+        screen.mainPanel.transform.SetParent(screen.transform, false);
+        Mothership.FriendListView list = hub.New<Mothership.FriendListView>("List", screen.mainPanel);
+        list.FriendListTemplate = hub.New<Robocraft.GUI.FriendListComponentView>("Template", list.gameObject).gameObject;
+        list.FriendListItemTemplate = hub.New<Row>("Row", list.gameObject).gameObject;
+        list.FriendListHeaderItemTemplate = hub.New<Row>("Header", list.gameObject).gameObject;
+        list.FriendListContainerArea = hub.New<UIWidget>("Area", list.gameObject).gameObject;
+        list.AddFriendButton = hub.New<UIButton>("Add", list.gameObject).gameObject;
+        screen.mainPanel.SetActive(false);
+        hub.Inject();
+        hub.container.Inject(new FriendScreenFactory()).ReceiveGameObject(screen.gameObject);
+        hub.Frames();
+        new Svelto.SignalChain.SignalChain(hub.root.transform).DeepBroadcast(new Mothership.SocialMessage(Mothership.SocialMessageType.MaximizeFriendScreen, string.Empty, null));
+        Assert.True(screen.mainPanel.activeSelf);
+        return screen;
+    }
+
+    // A click on the button of the first friend's row that the hidden string names.
+    static void ClickInFriendList(Hub hub, FriendScreen screen, int button)
+    {
+        FriendListEntryData.FriendListEntryPayload entry = new FriendListEntryData.FriendListEntryPayload { FriendInfo = SessionCache.friends[0], Text = StringLookup.Lookup(button) };
+        new Svelto.SignalChain.BubbleSignal<Svelto.SignalChain.IChainRoot>(screen.GetComponentInChildren<Mothership.FriendListView>().AddFriendButton.transform).Dispatch(new Robocraft.GUI.GenericComponentMessage(Robocraft.GUI.MessageType.ButtonWithinListClicked, string.Empty, string.Empty, new FriendListEntryData(entry)));
+        hub.Frames();
     }
 
     [Fact]
@@ -113,11 +245,7 @@ public class SocialTests
         {
             hub.server.On("social", 31, request => Params());
             hub.server.On("social", 40, request => Params());
-            // The clan created, with its leader, whose ranking the web server gives.
-            Hashtable ann = new Hashtable { { StringLookup.Lookup(1458828877), "ann" }, { StringLookup.Lookup(1458829754), 1 }, { StringLookup.Lookup(1458747091), false }, { StringLookup.Lookup(1458746918), 0 }, { StringLookup.Lookup(1458829740), 2 }, { StringLookup.Lookup(1458829721), true }, { StringLookup.Lookup(1458829718), 0 } };
-            hub.server.On("social", 33, request => Params(36, new[] { ann }, 51, 0f, 31, "annsclan", 32, string.Empty, 34, 0));
-            hub.server.On("social", 18, request => Params());
-            hub.server.On("web", 142, request => Params(142, new Dictionary<string, double> { { "ann", 1000.0 } }, 143, new Dictionary<string, double> { { "ann", 1000.0 } }));
+            AnnsClan(hub);
             ClanScreen screen = ClanScreenOf(hub);
             Mothership.CreateClanView create = screen.GetComponentInChildren<Mothership.CreateClanView>(true);
             Mothership.YourClanView yours = screen.GetComponentInChildren<Mothership.YourClanView>(true);
@@ -150,6 +278,94 @@ public class SocialTests
         }
     }
 
+    // A past season whose reward is not yet claimed (operation 50) shows its screen after the hub's
+    // loading, with the season's figures; its confirm claims the reward (operation 51) and closes it.
+    [Fact]
+    public void AnUnclaimedClanSeasonRewardShowsItsScreenWithTheSeasonsFiguresAndItsConfirmClaimsIt()
+    {
+        using (Hub hub = new Hub())
+        {
+            hub.server.On("social", 52, request => Params());
+            hub.server.On("social", 50, request => Params(49, 11, 63, 2026, 47, 500, 46, false, 54, 40, 55, 120, 31, "annsclan", 57, 80));
+            hub.server.On("social", 51, request => Params(50, 10500L, 47, 500, 49, 11));
+            hub.BindGui();
+            hub.container.BindSelf<ClanSeasonRewardPresenter>();
+            hub.container.BindSelf<ClanRewardPresenter>();
+            hub.container.Bind<ITimestampListener>().AsSingle<ServerTimeService>();
+            ClanSeasonRewardScreenView view = hub.New<ClanSeasonRewardScreenView>("SeasonReward", hub.root);
+            view.confirmButton = Part<UIButton, Robocraft.GUI.GenericButtonComponentView>(hub, view, "Confirm", "button");
+            view.clanAvatar = Part<UITexture, Robocraft.GUI.GenericImageComponentView>(hub, view, "Avatar", "image");
+            UILabel[] labels = new UILabel[6];
+            for (int i = 0; i < labels.Length; i++)
+                labels[i] = Part<UILabel, Robocraft.GUI.GenericTextLabelComponentView>(hub, view, "Label" + i, "label").GetComponent<UILabel>();
+            view.clanSeasonLabel = labels[0].gameObject;
+            view.clanNameLabel = labels[1].gameObject;
+            view.robitsLabel = labels[2].gameObject;
+            view.personalSeasonExperienceLabel = labels[3].gameObject;
+            view.averageSeasonExperienceLabel = labels[4].gameObject;
+            view.totalSeasonExperienceLabel = labels[5].gameObject;
+            view.gameObject.SetActive(false);
+            ClanSeasonRewardPresenter presenter = hub.container.Build<ClanSeasonRewardPresenter>();
+            hub.screens.RegisterScreens(new IHudState[] { presenter });
+            hub.Inject();
+
+            // The hub's start loads the season, then shows its screen if there is a reward.
+            TaskRunner.Instance.Run(presenter.LoadDataRoutine());
+            hub.Frames();
+            Assert.True(presenter.IsRewardClaimed());
+            hub.screens.ShowScreen(GuiScreens.ClanSeasonRewardScreen);
+            hub.Frames();
+            Assert.True(view.gameObject.activeSelf);
+            Assert.Equal("annsclan", labels[1].text);
+            Assert.EndsWith("500", labels[2].text);
+            Assert.Equal("80", labels[3].text);
+
+            UICamera.Notify(view.confirmButton, "OnClick", null);
+            hub.Frames();
+            Assert.Equal("ann", hub.server.Asked("social", 51).Parameters[1]);
+            Assert.False(view.gameObject.activeSelf);
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
+    }
+
+    // The search tab sends the typed text (operation 32) and lists the clans found; one opened from
+    // the list is shown (operation 33) and joined with its join button (operation 34).
+    [Fact]
+    public void AClanSearchedForIsListedOpenedFromTheListAndJoined()
+    {
+        using (Hub hub = new Hub())
+        {
+            hub.server.On("social", 18, request => Params());
+            hub.server.On("social", 43, request => Params());
+            hub.server.On("social", 32, request => Params(42, new[] { new Hashtable { { (byte)31, "bobsclan" }, { (byte)32, string.Empty }, { (byte)34, 0 }, { (byte)35, 1 } } }));
+            hub.server.On("social", 33, request => Params(36, new Hashtable[0], 51, 0f, 31, "bobsclan", 32, string.Empty, 34, 0));
+            hub.server.On("social", 34, request => Params(36, new Hashtable[0], 51, 0f, 31, "bobsclan", 32, string.Empty, 34, 0));
+            ClanScreen screen = ClanScreenOf(hub);
+            hub.Frames();
+            new Svelto.SignalChain.SignalChain(hub.root.transform).DeepBroadcast(new Mothership.SocialMessage(Mothership.SocialMessageType.MaximizeClanScreen, string.Empty, null));
+            new Svelto.SignalChain.SignalChain(hub.root.transform).DeepBroadcast(new Mothership.SocialMessage(Mothership.SocialMessageType.SelectTab2, string.Empty, null));
+            hub.Frames();
+            Mothership.SearchClansView search = screen.GetComponentInChildren<Mothership.SearchClansView>();
+
+            search.transform.Find(StringLookup.Lookup(1458713479)).GetComponent<UIInput>().value = "bob";
+            UICamera.Notify(search.transform.Find(StringLookup.Lookup(1458713499)).gameObject, "OnClick", null);
+            hub.Frames();
+            Assert.Equal("bob", hub.server.Asked("social", 32).Parameters[39]);
+            Row found = Array.Find(search.GetComponentsInChildren<Row>(), row => row.entry != null);
+            Assert.NotNull(found);
+
+            ListEntryData open = new ListEntryData(found, ((ClanInfo2)found.entry).Name);
+            new Svelto.SignalChain.BubbleSignal<Svelto.SignalChain.IChainRoot>(found.transform).Dispatch(new Robocraft.GUI.GenericComponentMessage(Robocraft.GUI.MessageType.ButtonWithinListClicked, string.Empty, "Open", open));
+            hub.Frames();
+            Assert.Equal("bobsclan", hub.server.Asked("social", 33).Parameters[31]);
+            Mothership.YourClanView yours = screen.GetComponentInChildren<Mothership.YourClanView>();
+            UICamera.Notify(yours.joinButton, "OnClick", null);
+            hub.Frames();
+            Assert.Equal("bobsclan", hub.server.Asked("social", 34).Parameters[31]);
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
+    }
+
     [Fact]
     public void AnInvitationListedAsTheClanScreenOpensIsAcceptedFromTheListAndItsClanShown()
     {
@@ -170,6 +386,56 @@ public class SocialTests
             hub.Frames();
             Assert.Equal("bobsclan", hub.server.Asked("social", 36).Parameters[31]);
             Assert.True(screen.GetComponentInChildren<Mothership.YourClanView>(true).gameObject.activeSelf);
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
+    }
+
+    // The chat command ignores an accepted friend after a confirm, whose one OK closes it over the
+    // open friend screen: the friend is taken off the friends (operation 3) and ignored (operation 9).
+    [Fact]
+    public void AFriendIgnoredFromTheChatIsConfirmedWithOneOkOverTheOpenFriendScreenUnfriendedAndIgnored()
+    {
+        using (Hub hub = new Hub())
+        {
+            hub.server.On("web", 14, request => Params(10, false, 11, false, 12, false));
+            hub.server.On("social", 4, request => Params(5, new[] { new Friend("bob", FriendInviteStatus.Accepted) }, 9, new Hashtable[0]));
+            hub.server.On("social", 3, request => Params());
+            hub.server.On("social", 19, request => Params());
+            hub.server.On("chat", 8, request => Params(15, new string[0]));
+            hub.server.On("chat", 9, request => Params());
+            hub.BindChat();
+            hub.container.Bind<FriendsPresenterBase>().AsSingle<ConfirmDialogPresenter>();
+            hub.container.BindSelf<InfoDialogComponent>();
+            hub.container.BindSelf<FriendScreenMediator>();
+            hub.screens.RegisterScreens(new IHudState[] { hub.container.Build<InfoDialogComponent>() });
+            GenericInfoDialogue dialog = hub.New<GenericInfoDialogue>("InfoDialog", hub.root);
+            dialog.title = dialog.bodyText = dialog.okButtonText = dialog.cancelButtonText = dialog.gameObject.AddComponent<UILabel>();
+            dialog.okButton = hub.New<DialogueButton>("Ok", dialog.gameObject);
+            dialog.cancelButton = hub.New<DialogueButton>("Cancel", dialog.gameObject);
+            dialog.okButtonHighlight = dialog.okButton.gameObject.AddComponent<UIWidget>();
+            dialog.graphicHolder = dialog.gameObject;
+            Mothership.GUI.Social.SocialGUIView social = hub.New<Mothership.GUI.Social.SocialGUIView>("Social", hub.root);
+            FriendScreen friends = hub.New<FriendScreen>("Friends", social.gameObject);
+            friends.mainPanel = new GameObject("Panel");
+            friends.mainPanel.transform.SetParent(friends.transform, false);
+            friends.HideMainPanel();
+            hub.container.Inject(new SocialGuiBinder()).InitializeSocialGui(social.gameObject);
+            hub.Inject();
+            hub.container.Build<FriendsPresenterBase>();
+            hub.Frames();
+
+            social.DeepBroadcast(new Mothership.SocialMessage(Mothership.SocialMessageType.MaximizeFriendScreen, string.Empty, null));
+            Assert.True(friends.IsActive());
+            hub.container.Build<CommandRouter>().RunCommand("FriendsList" + StringLookup.Lookup(1458735671) + "bob");
+            hub.Frames();
+            Assert.True(dialog.isOpen);
+            UICamera.Notify(dialog.okButton.gameObject, "OnClick", null);
+            hub.Frames();
+            Assert.False(dialog.isOpen);
+            Assert.False(friends.IsActive());
+            Assert.Equal("bob", hub.server.Asked("social", 3).Parameters[1]);
+            Assert.Equal("bob", hub.server.Asked("chat", 9).Parameters[7]);
+            Assert.Contains("bob", GlobalState.BlockedNames);
             Assert.Equal(string.Empty, hub.exceptions);
         }
     }
@@ -257,6 +523,7 @@ public class SocialTests
         dialog.inviterNameLabel = hub.New<UILabel>("Name", dialog.gameObject);
         dialog.inviterAvatar = hub.New<UITexture>("Avatar", dialog.gameObject);
         hub.New<ButtonTypeBroadcaster>("Answer", dialog.gameObject).buttonType = answer;
+        hub.New<ButtonTypeBroadcaster>("Leave", party.gameObject).buttonType = ButtonType.LeavePlatoon;
         dialog.gameObject.SetActive(false);
         Robocraft.GUI.GenericPopupMenuView menu = hub.New<Robocraft.GUI.GenericPopupMenuView>("Menu", party.gameObject);
         menu.popupItemTemplate = new GameObject("Item");
@@ -265,6 +532,68 @@ public class SocialTests
         hub.Inject();
         hub.Frames();
         return party;
+    }
+
+    // The server's answers for the clan that ann leads, whose ranking the web server gives.
+    static void AnnsClan(Hub hub)
+    {
+        Hashtable ann = new Hashtable { { StringLookup.Lookup(1458828877), "ann" }, { StringLookup.Lookup(1458829754), 1 }, { StringLookup.Lookup(1458747091), false }, { StringLookup.Lookup(1458746918), 0 }, { StringLookup.Lookup(1458829740), 2 }, { StringLookup.Lookup(1458829721), true }, { StringLookup.Lookup(1458829718), 0 } };
+        hub.server.On("social", 33, request => Params(36, new[] { ann }, 51, 0f, 31, "annsclan", 32, string.Empty, 34, 0));
+        hub.server.On("social", 18, request => Params());
+        hub.server.On("web", 142, request => Params(142, new Dictionary<string, double> { { "ann", 1000.0 } }, 143, new Dictionary<string, double> { { "ann", 1000.0 } }));
+    }
+
+    // The clan screen opened on the clan that ann leads, as the hub's start loads it.
+    static Mothership.YourClanView AnnsClanScreen(Hub hub)
+    {
+        AnnsClan(hub);
+        hub.server.On("social", 43, request => Params(31, "annsclan", 32, string.Empty, 34, 0));
+        hub.server.On("social", 39, request => Params(42, new Dictionary<byte, object>[0]));
+        ClanScreen screen = ClanScreenOf(hub);
+        TaskRunner.Instance.Run(hub.container.Build<ClanScreenPresenter>().LoadClanRoutine());
+        hub.Frames();
+        new Svelto.SignalChain.SignalChain(hub.root.transform).DeepBroadcast(new Mothership.SocialMessage(Mothership.SocialMessageType.MaximizeClanScreen, string.Empty, null));
+        hub.Frames();
+        return screen.GetComponentInChildren<Mothership.YourClanView>();
+    }
+
+    // The leader renames the clan from its name's field (operation 42, the new name under 44).
+    [Fact]
+    public void TheLeaderRenamesTheClanFromItsNameField()
+    {
+        using (Hub hub = new Hub())
+        {
+            hub.server.On("social", 42, request => Params());
+            Mothership.YourClanView yours = AnnsClanScreen(hub);
+            UIInput name = yours.transform.Find(StringLookup.Lookup(1458713467)).GetComponent<UIInput>();
+            name.value = "annsnewclan";
+            name.Submit();
+            hub.Frames();
+            Assert.Equal("annsclan", hub.server.Asked("social", 42).Parameters[31]);
+            Assert.Equal("annsnewclan", hub.server.Asked("social", 42).Parameters[44]);
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
+    }
+
+    // The leader's invite button opens the invite window, which invites the player named there
+    // (operation 35).
+    [Fact]
+    public void TheLeaderInvitesAPlayerToTheClanFromItsInviteWindow()
+    {
+        using (Hub hub = new Hub())
+        {
+            string bob = "bob" + StringLookup.Lookup(1458707497);
+            hub.server.On("social", 35, request => Params());
+            Mothership.YourClanView yours = AnnsClanScreen(hub);
+            UICamera.Notify(yours.inviteButton, "OnClick", null);
+            Transform window = yours.transform.Find("ClanInvitation");
+            Assert.True(window.gameObject.activeInHierarchy);
+            window.Find("Name(Clone)").GetComponent<UIInput>().value = bob;
+            UICamera.Notify(window.Find("Invite(Clone)").gameObject, "OnClick", null);
+            hub.Frames();
+            Assert.Equal(bob, hub.server.Asked("social", 35).Parameters[1]);
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
     }
 
     // The clan screen, built by its factory from the prefabs of its sections as the hub's are.
@@ -290,11 +619,21 @@ public class SocialTests
         yours.playerListItemTemplate = hub.New<Row>("Member", yours.gameObject).gameObject;
         yours.playerListHeaderItemTemplate = hub.New<Row>("Role", yours.gameObject).gameObject;
         hub.New<Robocraft.GUI.ClanPlayersListComponentView>("Members", yours.gameObject).lessThanTenMembersNotice = new GameObject("Notice");
+        Part<UIInput, Robocraft.GUI.GenericTextEntryComponentView>(hub, yours, StringLookup.Lookup(1458713467), "textEntry").AddComponent<GuiElementFactoryBinder>().factoryType = typeof(NamedComponentInstaller);
+        Mothership.GUI.Clan.ClanInvitationView invite = hub.New<Mothership.GUI.Clan.ClanInvitationView>("ClanInvitation", yours.gameObject);
+        invite.inviteClanButton = Part<UIButton, Robocraft.GUI.GenericButtonComponentView>(hub, invite, "Invite", "button");
+        invite.closeClanInvitationButton = Part<UIButton, Robocraft.GUI.GenericButtonComponentView>(hub, invite, "Close", "button");
+        invite.dismissSuccesfulPopupButton = Part<UIButton, Robocraft.GUI.GenericButtonComponentView>(hub, invite, "Dismiss", "button");
+        invite.playerNameTextField = Part<UIInput, Robocraft.GUI.GenericTextEntryComponentView>(hub, invite, "Name", "textEntry");
+        invite.errorLabel = Part<UILabel, Robocraft.GUI.GenericTextLabelComponentView>(hub, invite, "Error", "label");
+        invite.gameObject.AddComponent<GuiElementFactoryBinder>().factoryType = typeof(ClanInvitationViewInitializer);
         Mothership.SearchClansView search = hub.Prefab<Mothership.SearchClansView>("ClanLayer1EmblemEditView");
         Robocraft.GUI.ClanSearchListComponentView clans = hub.New<Robocraft.GUI.ClanSearchListComponentView>("List", search.gameObject);
         clans.loadMoreButton = new GameObject("LoadMore");
         clans.listContainer = clans.transform;
         search.clanListItemTemplate = hub.New<Row>("Row", search.gameObject).gameObject;
+        Part<UIInput, Robocraft.GUI.GenericTextEntryComponentView>(hub, search, StringLookup.Lookup(1458713479), "textEntry").AddComponent<GuiElementFactoryBinder>().factoryType = typeof(NamedComponentInstaller);
+        hub.New<UIButton>(StringLookup.Lookup(1458713499), search.gameObject).gameObject.AddComponent<GuiElementFactoryBinder>().factoryType = typeof(NamedComponentInstaller);
         Mothership.ClanInvitesView invites = hub.Prefab<Mothership.ClanInvitesView>("ClanPreviewEmblemView");
         invites.InviteesListTemplate = invites.InviteesListContainerArea = hub.New<UIWidget>("List", invites.gameObject).gameObject;
         invites.InviteesListItemTemplate = hub.New<Row>("Invite", invites.gameObject).gameObject;
@@ -312,6 +651,43 @@ public class SocialTests
         hub.container.Build<ViewRegistryInitializer>();
         hub.container.Inject(new ClanScreenFactory()).ReceiveGameObject(screen.gameObject);
         return screen;
+    }
+
+    // A player's row of the invite list sends its name up to the party panel, which checks that the
+    // player can be invited (operation 59) and invites them (operation 10).
+    [Fact]
+    public void APlayerInvitedFromTheInviteListIsCheckedAndInvitedToTheParty()
+    {
+        using (Hub hub = new Hub())
+        {
+            string bob = "bob" + StringLookup.Lookup(1458707497);
+            hub.server.On("social", 59, request => Params(66, 0));
+            hub.server.On("social", 10, request => Params());
+            hub.BindChat();
+            Mothership.GUI.Party.PartyGUIView party = PartyOf(hub, ButtonType.AcceptPlatoonInvite);
+
+            GameObject row = hub.New<UIWidget>("Row", party.transform.Find("Bounds").gameObject).gameObject;
+            new Svelto.SignalChain.BubbleSignal<Mothership.GUI.Party.PartyGUIView>(row.transform).Dispatch(new ReferenceStringPair(bob));
+            hub.Frames();
+            Assert.Equal(bob, hub.server.Asked("social", 59).Parameters[65]);
+            Assert.Equal(bob, hub.server.Asked("social", 10).Parameters[1]);
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
+    }
+
+    // The party panel's leave button leaves the party (operation 13).
+    [Fact]
+    public void ThePartyPanelsLeaveButtonLeavesTheParty()
+    {
+        using (Hub hub = new Hub())
+        {
+            hub.server.On("social", 13, request => Params());
+            Mothership.GUI.Party.PartyGUIView party = PartyOf(hub, ButtonType.AcceptPlatoonInvite);
+            UICamera.Notify(party.transform.Find("Leave").gameObject, "OnClick", null);
+            hub.Frames();
+            Assert.NotNull(hub.server.Asked("social", 13));
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
     }
 
     [Fact]
@@ -379,8 +755,11 @@ public class SocialTests
             ((CustomGameSessionRequest)new RetrieveCustomGameSessionRequest()).ClearCache();
             GlobalState.PendingRegion = null;
             GlobalState.FlagCounts = null;
+            GlobalState.BlockedNames = null;
             Authentication.User.Initialize("ann", null, "token", false, null);
             SessionCache.friends = null;
+            SessionCache.currentClan = null;
+            SessionCache.lookupByKey = null;
             container = new ContextContainer(notifier);
             prefabs = new GameObjectFactory(this);
             container.Bind<IContextNotifer>().AsInstance(notifier);
