@@ -1,9 +1,9 @@
 // The start's part of a running match: the input plug-in's actions that the match reads, as the
 // user binds and holds them, and where an object stands.
-//   bind ACTION KEY [-] | hold KEY FRAMES | pos OBJECT
+//   bind ACTION KEY [-] | hold KEY FRAMES | pos OBJECT | battle end TEAM
 // bind gives the key to the action (by its name in src/InputConfiguration.xml, its negative pole
 // with -) through the controls' own reassignment, SaveDataManager.ReplaceElementMapWithKey; hold
-// keeps the key down for the frames given; pos prints the position of the object of that name or tag.
+// keeps the key down for the frames given; pos prints the position of the object of that name or tag; battle has the battle server's stand-in end the match with TEAM the winner.
 using System;
 using Rewired;
 using UnityEngine;
@@ -64,6 +64,11 @@ internal static partial class Program
 				for (int frame = int.Parse(words[2]); frame > 0; frame--)
 					EngineHost.RunFrame();
 				EngineHost.KeyUp(key);
+				return true;
+			case "battle":
+				// What the battle server sends as the match has it: its end with the team given as the winner.
+				if (words[1] == "end")
+					((GameServer.Battle)UnityEngine.Networking.NetworkServer.Current).End(int.Parse(words[2]));
 				return true;
 			case "pos":
 				GameObject found = GameObject.Find(words[1]) ?? GameObject.FindWithTag(words[1]);

@@ -80,13 +80,34 @@ public class MatchTests
         }
     }
 
+    [Fact]
+    public void AMatchThatTheBattleServerEndsWithTheOtherTeamAheadIsLostAndGoesBackToTheHub()
+    {
+        byte[] robot = GameServer.Catalog.StartingRobot(1u).Cubes;
+        PlayerRecord rival = new PlayerRecord("rival", "rival", robot, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
+        using (TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new[] { rival }))
+        {
+            match.FramesUntil(() => GameObject.FindWithTag(StringLookup.Lookup(1458752397)) != null);
+            match.battle.End(1);
+            match.FramesUntil(() => GameObject.Find(StringLookup.Lookup(1458824467) + "(Clone)") != null);
+            Assert.NotNull(GameObject.Find(StringLookup.Lookup(1458824467) + "(Clone)"));
+            Assert.Null(GameObject.Find(StringLookup.Lookup(1458824450) + "(Clone)"));
+
+            match.Bind(StringLookup.Lookup(1458754174), KeyCode.Escape);
+            match.Key(KeyCode.Escape);
+            UICamera.Notify(GameObject.Find("Quit"), "OnClick", null);
+            match.FramesUntil(() => SceneManager.GetActiveScene().name == SceneLoader.SceneName);
+            Assert.Equal(SceneLoader.SceneName, SceneManager.GetActiveScene().name);
+        }
+    }
+
     sealed class TestDrive : IDisposable
     {
         readonly object world = typeof(WorldSwitchController).GetField("properties", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
         readonly PhotonServer previous = PhotonServer.Current;
         readonly Dictionary<FieldInfo, object> worldBefore = new Dictionary<FieldInfo, object>();
         readonly NetworkServer previousBattle = NetworkServer.Current;
-        readonly GameServer.Battle battle = new GameServer.Battle();
+        public readonly GameServer.Battle battle = new GameServer.Battle();
         public readonly Dictionary<string, NetworkClient> clients = new Dictionary<string, NetworkClient>();
 
         // A player on the battle server, by name.

@@ -158,12 +158,24 @@ namespace GameServer
 			if (!players.Remove(player))
 				return;
 			End(player);
-			if (over || players.Exists(other => other.Team == player.Team))
+			if (!players.Exists(other => other.Team == player.Team))
+				foreach (Player other in players)
+					if (other.Team != player.Team)
+						End(other.Team);
+		}
+
+		/// <summary>
+		/// The game's end with the team given as its winner, as when its time runs out with that team
+		/// ahead: that team's players have won and the others lost, and the match has ended for all.
+		/// </summary>
+		public void End(int winner)
+		{
+			if (over)
 				return;
 			over = true;
 			foreach (Player other in players)
 			{
-				Send(other, other.Team != player.Team ? GameWon : GameLost, new[] { (byte)Math.Max(other.Team, 0) });
+				Send(other, other.Team == winner ? GameWon : GameLost, new[] { (byte)Math.Max(winner, 0) });
 				End(other);
 			}
 		}
