@@ -1,9 +1,9 @@
 // The start's part of a running match: the input plug-in's actions that the match reads, as the
 // user binds and holds them, and where an object stands.
-//   bind ACTION KEY [-] | hold KEY FRAMES | pos OBJECT | battle end TEAM
+//   bind ACTION KEY [-] | hold KEY FRAMES | pos OBJECT | battle end TEAM | battle capture INDEX TEAM
 // bind gives the key to the action (by its name in src/InputConfiguration.xml, its negative pole
 // with -) through the controls' own reassignment, SaveDataManager.ReplaceElementMapWithKey; hold
-// keeps the key down for the frames given; pos prints the position of the object of that name or tag; battle has the battle server's stand-in end the match with TEAM the winner.
+// keeps the key down for the frames given; pos prints the position of the object of that name or tag; battle has the battle server's stand-in end the match with TEAM the winner, or TEAM capture the capture point INDEX.
 using System;
 using Rewired;
 using UnityEngine;
@@ -40,6 +40,29 @@ internal static partial class Program
 			results[i].name = names[i];
 		}
 		Add("Results", root, typeof(PrefabsHolder)).GetComponent<PrefabsHolder>().prefabs = results;
+
+		// In Normal mode, whose context alone binds their presenters: the capture point, whose
+		// prefab its spawn builds by name (inactive until its entity stands), and the HUD's health
+		// bar of the capture point in reach, hidden.
+		if (WorldSwitchController.GetGameMode() != GameModeType.Normal)
+			return;
+		GameObject capturePoint = View(StringLookup.Lookup(1458815817), root, typeof(Simulation.BattleArena.CapturePoint.CapturePointMonoBehaviour));
+		capturePoint.AddComponent<Simulation.Sight.SpotterStructureImplementor>();
+		Simulation.BattleArena.CapturePoint.CapturePointMonoBehaviour point = capturePoint.GetComponent<Simulation.BattleArena.CapturePoint.CapturePointMonoBehaviour>();
+		point.captureParticles = new ParticleSystem[0];
+		point.team = Color.blue;
+		point.enemy = Color.red;
+		foreach (Renderer renderer in new[] { point.sphere, point.plateFx })
+			renderer.sharedMaterial = new Material((Shader)null);
+		capturePoint.SetActive(false);
+		Add("CapturePoints", root, typeof(PrefabsHolder)).GetComponent<PrefabsHolder>().prefabs = new[] { capturePoint };
+		View("CapturePointHealth", root, typeof(HUDBattleArenaWidget)).SetActive(false);
+		// The HUD's indicators of the match's targets, an item a target from its template: a
+		// sprite filled with the capture's progress, a label.
+		GameObject indicator = View("TargetIndicators", root, typeof(TargetIndicatorView)).GetComponent<TargetIndicatorView>().itemTemplate;
+		indicator.AddComponent<UISprite>();
+		indicator.AddComponent<UILabel>();
+		indicator.SetActive(false);
 	}
 
 	static bool ActInMatch(string[] words)
@@ -66,9 +89,14 @@ internal static partial class Program
 				EngineHost.KeyUp(key);
 				return true;
 			case "battle":
-				// What the battle server sends as the match has it: its end with the team given as the winner.
+				// What the battle server sends as the match has it: its end with the team given as the
+				// winner, a capture point's capture by a team.
+				GameServer.Battle battle = (GameServer.Battle)UnityEngine.Networking.NetworkServer.Current;
+				string[] values = words[2].Split(' ');
 				if (words[1] == "end")
-					((GameServer.Battle)UnityEngine.Networking.NetworkServer.Current).End(int.Parse(words[2]));
+					battle.End(int.Parse(values[0]));
+				else if (words[1] == "capture")
+					battle.Capture(int.Parse(values[0]), int.Parse(values[1]));
 				return true;
 			case "pos":
 				GameObject found = GameObject.Find(words[1]) ?? GameObject.FindWithTag(words[1]);

@@ -103,6 +103,8 @@ internal static partial class Program
 	{
 		if (t.GetComponent<UIProgressBar>() != null)
 			return " = " + t.GetComponent<UIProgressBar>().value.ToString(CultureInfo.InvariantCulture);
+		if (t.GetComponent<Renderer>() != null && t.GetComponent<Renderer>().sharedMaterial != null)
+			return " = " + t.GetComponent<Renderer>().sharedMaterial.color;
 		if (t.GetComponent<UIToggle>() != null)
 			return " = " + t.GetComponent<UIToggle>().value;
 		return t.GetComponent<UIPopupList>() != null ? " = " + t.GetComponent<UIPopupList>().value : string.Empty;

@@ -114,7 +114,7 @@ internal sealed class CapturePointAudioEngine : IQueryableNodeEngine, IInitializ
         // under-attack alert.
         if (TeamService.IsLocalGroup(slotData.column))
         {
-            PlayUnderAttackAlert((CapturePointVisualPosition)targetNode.locomotion.GetVisualPosition());
+            PlayUnderAttackAlert((CapturePointVisualPosition)targetNode.locomotion.GetLevel());
         }
         // The loop sound plays only when the new owner is not the local team.
         if (!TeamService.IsLocalGroup(slotData.level))
@@ -159,7 +159,7 @@ internal sealed class CapturePointAudioEngine : IQueryableNodeEngine, IInitializ
     {
         WeaponTargetNode targetNode = GetNodesDatabase().QueryNode<WeaponTargetNode>(slotData.row);
         bool isLocal = TeamService.IsLocalGroup(slotData.level);
-        PlayCapturedEvent((CapturePointVisualPosition)targetNode.locomotion.GetVisualPosition(), isLocal);
+        PlayCapturedEvent((CapturePointVisualPosition)targetNode.locomotion.GetLevel(), isLocal);
         if (isLocal)
         {
             int linkedCount = TeamService.CountLinkedTargets(TargetType.CapturePoint, slotData.level);

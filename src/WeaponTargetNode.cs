@@ -1,13 +1,13 @@
 using Svelto.ECS;
 
 /// <summary>
-/// Node pairing the aqm and TrackingComponent components of one entity.
+/// Node pairing the visual position (SpawnableBase) and TrackingComponent components of one entity.
 /// </summary>
 internal sealed class WeaponTargetNode : NodeWithID
 
 {
 
-    public aqm locomotion;
+    public SpawnableBase locomotion;
 
     public TrackingComponent aiming;
 }

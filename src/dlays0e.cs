@@ -17,7 +17,8 @@ internal sealed class OwnedUnitView
     IGameObjectSlot, 
     ITeamMember, 
     TargetingComponent, 
-    TeamComponent
+    TeamComponent,
+    ItemStats
 {
     private UnityEngine.GameObject slotObject;
     private float speed;
@@ -33,7 +34,11 @@ internal sealed class OwnedUnitView
         slotObject = value;
     }
 
-    public float GetSpeed() {
+    public float GetRange() {
+        return speed;
+    }
+
+    public float GetRadius() {
         return speed;
     }
 

@@ -101,6 +101,28 @@ public class MatchTests
         }
     }
 
+    [Fact]
+    public void ANormalMatchsCapturePointsStandWhereTheBattleServerPutsThemAndTakeTheColourOfTheTeamThatCapturesThem()
+    {
+        byte[] robot = GameServer.Catalog.StartingRobot(1u).Cubes;
+        PlayerRecord rival = new PlayerRecord("rival", "rival", robot, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
+        using (TestDrive match = new TestDrive(GameModeType.Normal, StringLookup.Lookup(1458828058), new[] { rival }))
+        {
+            match.FramesUntil(() => GameObject.Find(StringLookup.Lookup(1458815817) + "(Clone)") != null);
+            Dictionary<float, Simulation.BattleArena.CapturePoint.CapturePointMonoBehaviour> points = new Dictionary<float, Simulation.BattleArena.CapturePoint.CapturePointMonoBehaviour>();
+            foreach (Simulation.BattleArena.CapturePoint.CapturePointMonoBehaviour point in UnityEngine.Object.FindObjectsOfType<Simulation.BattleArena.CapturePoint.CapturePointMonoBehaviour>())
+                points.Add((float)Math.Round(point.transform.position.x), point);
+            Assert.Equal(new[] { -40f, 0f, 40f }, new SortedSet<float>(points.Keys));
+
+            match.battle.Capture(1, 0);
+            match.battle.Capture(0, 1);
+            match.Frames(3);
+            Assert.Equal(points[0f].team, points[0f].sphere.material.color);
+            Assert.Equal(points[-40f].enemy, points[-40f].sphere.material.color);
+            Assert.NotEqual(points[40f].team, points[40f].sphere.material.color);
+        }
+    }
+
     sealed class TestDrive : IDisposable
     {
         readonly object world = typeof(WorldSwitchController).GetField("properties", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);

@@ -16,9 +16,12 @@ namespace GameServer
 	{
 		// The game's messages, and the network events that they carry, as the client numbers them.
 		const short GameMessage = 49;
-		const ushort ConnectedToGameServer = 9, FreeSpawnPoint = 15, RegisterNewMachine = 23, CurrentGameTime = 37,
+		const ushort ConnectedToGameServer = 9, FreeSpawnPoint = 15, RequestCapturePoints = 17, RegisterCapturePoints = 20, RegisterNewMachine = 23, CurrentGameTime = 37,
 			GameWon = 39, GameLost = 40, TimeToGameStart = 45, ValidateGameGuid = 93, GameGuidValidated = 94, ClientDisconnecting = 124,
-			BroadcastLoadingProgress = 129, RequestLoadingProgressAllUsers = 130, LoadingComplete = 131, RegisterPlayerName = 133;
+			BroadcastLoadingProgress = 129, RequestLoadingProgressAllUsers = 130, LoadingComplete = 131, RegisterPlayerName = 133,
+			CapturePointProgress = 137, CapturePointNotification = 138;
+		// The capture point events that the capture sends, as the client numbers them.
+		const byte CaptureStarted = 5, Captured = 8;
 
 		sealed class Player
 		{
@@ -113,6 +116,9 @@ namespace GameServer
 					Send(player, TimeToGameStart, BitConverter.GetBytes(0f));
 					Send(player, CurrentGameTime, BitConverter.GetBytes(0f));
 					break;
+				case RequestCapturePoints:
+					Send(player, RegisterCapturePoints, CapturePoints());
+					break;
 				case RegisterNewMachine:
 					player.Machine = data;
 					foreach (Player other in players)
@@ -146,6 +152,44 @@ namespace GameServer
 			foreach (Player other in players)
 				if (other != player && other.Machine != null)
 					Send(player, RegisterNewMachine, other.Machine);
+		}
+
+		/// <summary>
+		/// The capture of a capture point by a team, as when that team's players have held it: each
+		/// player hears the capture start, its progress full, and the point captured by the team
+		/// from no one (-1).
+		/// </summary>
+		public void Capture(int index, int team)
+		{
+			foreach (Player other in players)
+			{
+				Send(other, CapturePointNotification, new byte[] { CaptureStarted, (byte)index, 0xFF, (byte)team });
+				// The progress and its scale, each 4 packed in a byte over -4 to 4.
+				Send(other, CapturePointProgress, new byte[] { (byte)index, 255, 255 });
+				Send(other, CapturePointNotification, new byte[] { Captured, (byte)index, 0xFF, (byte)team });
+			}
+		}
+
+		/// <summary>
+		/// The map's three capture points, in a row across its middle between the teams' spawn
+		/// points, 40 apart, each packed as the spawn point's position with no rotation, and held by
+		/// no team (-1).
+		/// </summary>
+		static byte[] CapturePoints()
+		{
+			MemoryStream points = new MemoryStream();
+			using (BinaryWriter writer = new BinaryWriter(points))
+			{
+				writer.Write((byte)3);
+				for (int index = 0; index < 3; index++)
+				{
+					foreach (float value in new[] { index * 40f - 40f, 1f, -50f })
+						writer.Write((short)Math.Round(value / 768.0 * short.MaxValue));
+					writer.Write(new byte[6]);
+					writer.Write(-1);
+				}
+			}
+			return points.ToArray();
 		}
 
 		/// <summary>

@@ -6,7 +6,7 @@ namespace Simulation.BattleArena.CapturePoint
 	/// Sits on the capture point prefab and hands the entity the parts set up in the prefab: its
 	/// looping audio, capture particles, team and enemy colours and the sphere and plate renderers.
 	/// </summary>
-	internal sealed class CapturePointMonoBehaviour : MonoBehaviour, TrackingComponent, IParticleHolder, WeaponComponent2, SoundComponent
+	internal sealed class CapturePointMonoBehaviour : MonoBehaviour, TrackingComponent, IParticleHolder, WeaponComponent2, SoundComponent, BodyComponent, MotorComponent
 	{
 		public string loopAudio;
 		public string loopParameter;
