@@ -30,6 +30,14 @@ internal static partial class Program
 			Add(buttons[i], pauseMenu, typeof(ButtonTypeBroadcaster), typeof(BoxCollider)).GetComponent<ButtonTypeBroadcaster>().buttonType = types[i];
 		pauseMenu.SetActive(false);
 
+		// The HUD's power bar of the local machine, with its warning hidden.
+		GameObject powerBar = View("PowerBar", root, typeof(PowerBarImplementor));
+		powerBar.AddComponent<Simulation.Hardware.RemoveEntityImplementor>();
+		powerBar.GetComponent<PowerBarImplementor>().notEnoughPower.SetActive(false);
+
+		// The HUD's wait for the respawn, hidden until it counts down.
+		View("RespawnWait", root, typeof(HUDWaitTimeView)).SetActive(false);
+
 		// The prefabs of the match's results, which the scene's holder registers: victory, defeat
 		// and draw, each with its animation.
 		GameObject[] results = new GameObject[4];

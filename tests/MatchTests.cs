@@ -123,6 +123,24 @@ public class MatchTests
         }
     }
 
+    [Fact]
+    public void ASelfDestructFromThePauseMenuIsConfirmedByTheBattleServerAndCountsDownToTheRespawn()
+    {
+        byte[] robot = GameServer.Catalog.StartingRobot(1u).Cubes;
+        PlayerRecord rival = new PlayerRecord("rival", "rival", robot, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
+        using (TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new[] { rival }))
+        {
+            match.FramesUntil(() => GameObject.FindWithTag(StringLookup.Lookup(1458752397)) != null);
+            match.Bind(StringLookup.Lookup(1458754174), KeyCode.Escape);
+            match.Key(KeyCode.Escape);
+            UICamera.Notify(GameObject.Find("Respawn"), "OnClick", null);
+            match.FramesUntil(() => GameObject.Find("RespawnWait") != null);
+            Assert.Equal(StringLookup.Lookup(1458817937), GameObject.Find("RespawnWait").GetComponent<HUDWaitTimeView>().label.text);
+            match.FramesUntil(() => GameObject.Find("RespawnWait").GetComponent<HUDWaitTimeView>().label.text != StringLookup.Lookup(1458817937));
+            Assert.Equal(StringLookup.Lookup(1458817924), GameObject.Find("RespawnWait").GetComponent<HUDWaitTimeView>().label.text);
+        }
+    }
+
     sealed class TestDrive : IDisposable
     {
         readonly object world = typeof(WorldSwitchController).GetField("properties", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);

@@ -16,8 +16,8 @@ namespace GameServer
 	{
 		// The game's messages, and the network events that they carry, as the client numbers them.
 		const short GameMessage = 49;
-		const ushort ConnectedToGameServer = 9, FreeSpawnPoint = 15, RequestCapturePoints = 17, RegisterCapturePoints = 20, RegisterNewMachine = 23, CurrentGameTime = 37,
-			GameWon = 39, GameLost = 40, TimeToGameStart = 45, ValidateGameGuid = 93, GameGuidValidated = 94, ClientDisconnecting = 124,
+		const ushort ConnectedToGameServer = 9, RequestRespawnPoint = 14, FreeSpawnPoint = 15, RequestCapturePoints = 17, RegisterCapturePoints = 20, FreeRespawnPoint = 22, RegisterNewMachine = 23, MachineDestroyed = 25, CurrentGameTime = 37,
+			GameWon = 39, GameLost = 40, TimeToGameStart = 45, SetRespawnWaitingTime = 46, MachineDestroyedConfirmed = 127, ValidateGameGuid = 93, GameGuidValidated = 94, ClientDisconnecting = 124,
 			BroadcastLoadingProgress = 129, RequestLoadingProgressAllUsers = 130, LoadingComplete = 131, RegisterPlayerName = 133,
 			CapturePointProgress = 137, CapturePointNotification = 138;
 		// The capture point events that the capture sends, as the client numbers them.
@@ -125,6 +125,17 @@ namespace GameServer
 						if (other != player)
 							Send(other, RegisterNewMachine, data);
 					break;
+				case MachineDestroyed:
+					// The player's machine destroyed, by its id: every player hears it confirmed, with
+					// no other player to credit (its own id twice), and the player waits five
+					// seconds to respawn.
+					foreach (Player other in players)
+						Send(other, MachineDestroyedConfirmed, new[] { data[0], data[0] });
+					Send(player, SetRespawnWaitingTime, new byte[] { data[0], 5, 0 });
+					break;
+				case RequestRespawnPoint:
+					Send(player, FreeRespawnPoint, Point(player));
+					break;
 				case ClientDisconnecting:
 					Leave(player);
 					break;
@@ -137,21 +148,29 @@ namespace GameServer
 		/// </summary>
 		void Spawn(Player player)
 		{
-			int taken = players.FindAll(other => other.Team == player.Team && other.Machine != null).Count;
+			Send(player, FreeSpawnPoint, Point(player));
+			foreach (Player other in players)
+				if (other != player && other.Machine != null)
+					Send(player, RegisterNewMachine, other.Machine);
+		}
+
+		/// <summary>
+		/// A free spawn point of the player's team: the position packed with a range of 768 each
+		/// side, no rotation, the player's id.
+		/// </summary>
+		byte[] Point(Player player)
+		{
+			int taken = players.FindAll(other => other.Team == player.Team && other.Machine != null && other != player).Count;
 			SpawnPoint(Math.Max(player.Team, 0), taken % 4, out float x, out float y, out float z);
 			MemoryStream point = new MemoryStream();
 			using (BinaryWriter writer = new BinaryWriter(point))
 			{
-				// The position packed with a range of 768 each side, no rotation, the player's id.
 				foreach (float value in new[] { x, y, z })
 					writer.Write((short)Math.Round(value / 768.0 * short.MaxValue));
 				writer.Write(new byte[6]);
 				writer.Write((byte)player.Id);
 			}
-			Send(player, FreeSpawnPoint, point.ToArray());
-			foreach (Player other in players)
-				if (other != player && other.Machine != null)
-					Send(player, RegisterNewMachine, other.Machine);
+			return point.ToArray();
 		}
 
 		/// <summary>
