@@ -928,6 +928,9 @@ internal abstract class CompositionRoot : ICompositionRoot, IUnityContextHierarc
     });
     this.GetEnginesRoot().AddEngine(inputEnginesHost);
     this.ticker.Add((ITickable) inputEnginesHost);
+    WeaponSlotSelectionEngine weaponSlotSelectionEngine = this.GetContainer().Inject<WeaponSlotSelectionEngine>(new WeaponSlotSelectionEngine());
+    this.contextNotifier.AddFrameworkDestructionListener((IWaitForFrameworkDestruction) weaponSlotSelectionEngine);
+    this.GetEnginesRoot().AddEngine(weaponSlotSelectionEngine);
     TooltipFadeEngine tooltipFadeEngine = this.GetContainer().Inject<TooltipFadeEngine>(new TooltipFadeEngine());
     this.GetEnginesRoot().AddEngine(tooltipFadeEngine);
     this.ticker.Add((ITickable) tooltipFadeEngine);

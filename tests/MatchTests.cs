@@ -80,6 +80,37 @@ public class MatchTests
         }
     }
 
+    [Fact]
+    public void TheLocalRobotsFirstWeaponIsSelectedAndToldToTheOtherPlayers()
+    {
+        byte[] robot = GameServer.Catalog.StartingRobot(1u).Cubes;
+        PlayerRecord rival = new PlayerRecord("rival", "rival", robot, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
+        using (TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new[] { rival }))
+        {
+            match.FramesUntil(() => match.selections["rival"].Heard != null);
+            ItemSlotData selection = match.selections["rival"].Heard;
+            // The pilot joined the battle server first: its player id is 0.
+            Assert.Equal(0, selection.SlotIndex);
+            Assert.Equal(ItemCategory.LaserCannon, selection.Item.itemCategory);
+        }
+    }
+
+    // What a player on the battle server hears of the items that the others select.
+    sealed class SelectionHeard : IDispatchableCommandWithDependency
+    {
+        public ItemSlotData Heard;
+
+        public IDispatchableCommand Inject(object dependency)
+        {
+            Heard = (ItemSlotData)dependency;
+            return this;
+        }
+
+        public void Execute()
+        {
+        }
+    }
+
     sealed class TestDrive : IDisposable
     {
         readonly object world = typeof(WorldSwitchController).GetField("properties", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
@@ -88,12 +119,14 @@ public class MatchTests
         readonly NetworkServer previousBattle = NetworkServer.Current;
         readonly GameServer.Battle battle = new GameServer.Battle();
         public readonly Dictionary<string, NetworkClient> clients = new Dictionary<string, NetworkClient>();
+        public readonly Dictionary<string, SelectionHeard> selections = new Dictionary<string, SelectionHeard>();
 
         // A player on the battle server, by name.
         NetworkClient Join(string name)
         {
             NetworkClient client = new NetworkClient();
             NetworkCommandDispatcher dispatcher = new NetworkCommandDispatcher { Serializer = new ConnectionIdRegistry() };
+            dispatcher.DispatchNetworkCommand<ItemSlotData>(NetworkEvent.BroadcastWeaponSelect, selections[name] = new SelectionHeard());
             new NetworkSession(client, dispatcher);
             client.Connect("localhost", 9000);
             Frames(3);
@@ -126,7 +159,7 @@ public class MatchTests
             GlobalState.EntityById[0u] = new ControlSettingsHolder { name = "Robot", model = new MachineModel(robot), controlSettings = new ControlSettings() };
             Dictionary<string, PlayerRecord> players = new Dictionary<string, PlayerRecord>
             {
-                { "pilot", new PlayerRecord("pilot", "pilot", robot, 0u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]) },
+                { "pilot", new PlayerRecord("pilot", "pilot", robot, 0u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, GameServer.Catalog.StartingRobot(1u).WeaponOrder) },
             };
             foreach (PlayerRecord other in others)
                 players[other.Name] = other;

@@ -9,15 +9,16 @@ namespace GameServer
 	/// <summary>
 	/// A match that the lobby has hosted: it checks the game's GUID that each client sends, keeps
 	/// its players (name, team, loading progress, machine), hands each one a free spawn point of its
-	/// team once it has loaded and starts the game for it, tells it of the machines of the others,
-	/// and ends the game when a team has no player left.
+	/// team once it has loaded and starts the game for it, tells it of the machines and the selected
+	/// items of the others, and ends the game when a team has no player left.
 	/// </summary>
 	public sealed class Battle : NetworkServer
 	{
 		// The game's messages, and the network events that they carry, as the client numbers them.
 		const short GameMessage = 49;
 		const ushort ConnectedToGameServer = 9, FreeSpawnPoint = 15, RegisterNewMachine = 23, CurrentGameTime = 37,
-			GameWon = 39, GameLost = 40, TimeToGameStart = 45, ValidateGameGuid = 93, GameGuidValidated = 94, ClientDisconnecting = 124,
+			GameWon = 39, GameLost = 40, TimeToGameStart = 45, ValidateGameGuid = 93, GameGuidValidated = 94, WeaponSelect = 116,
+			BroadcastWeaponSelect = 117, ClientDisconnecting = 124,
 			BroadcastLoadingProgress = 129, RequestLoadingProgressAllUsers = 130, LoadingComplete = 131, RegisterPlayerName = 133;
 
 		sealed class Player
@@ -118,6 +119,12 @@ namespace GameServer
 					foreach (Player other in players)
 						if (other != player)
 							Send(other, RegisterNewMachine, data);
+					break;
+				case WeaponSelect:
+					// The player's selected item (its id, category and size), told to the others.
+					foreach (Player other in players)
+						if (other != player)
+							Send(other, BroadcastWeaponSelect, data);
 					break;
 				case ClientDisconnecting:
 					Leave(player);

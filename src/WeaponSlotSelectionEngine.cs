@@ -1,0 +1,79 @@
+using Services.Simulation;
+using Simulation.Hardware.Weapons;
+using Svelto.Command;
+using Svelto.Context;
+using Svelto.ES.Legacy;
+using Svelto.IoC;
+
+/// <summary>
+/// The local player's weapon selection: the first item of the player's weapon order when its
+/// machine loads, then the slot of each loadout key held (the axes SELECT_LOADOUT_SLOT_1 to _5 that
+/// CharacterInputMapper fills). A selection is raised as the player's item on the inventory events
+/// and sent to the server with WeaponSelectCommand, as the bots' first item is with
+/// ApplyTargetCommand.
+/// </summary>
+internal sealed class WeaponSlotSelectionEngine : IEngine, IInitialize, IWaitForFrameworkDestruction
+{
+    WeaponOrderSimulation _order;
+    int _selected;
+
+    [Inject] internal PlayerEventHub LoadEvents { private get; set; }
+    [Inject] internal TargetLockTracker Players { private get; set; }
+    [Inject] internal CubeCatalog Items { private get; set; }
+    [Inject] internal InventoryEvents ItemEvents { private get; set; }
+    [Inject] internal ICommandFactory CommandFactory { private get; set; }
+
+    public System.Type[] AcceptedComponents()
+    {
+        return new System.Type[] { typeof(EntityComponentBase) };
+    }
+
+    public void Add(IComponent component)
+    {
+        ((EntityComponentBase)component).AddInputListener(OnInput);
+    }
+
+    public void Remove(IComponent component)
+    {
+        ((EntityComponentBase)component).RemoveInputListener(OnInput);
+    }
+
+    void IInitialize.OnDependenciesInjected()
+    {
+        LoadEvents.AddRefreshed(OnLoaded);
+    }
+
+    void IWaitForFrameworkDestruction.OnFrameworkDestroyed()
+    {
+        LoadEvents.RemoveRefreshed(OnLoaded);
+    }
+
+    void OnLoaded(LoadRequest request)
+    {
+        if (Players.IsLocalTarget(TargetType.Player, request.Id))
+        {
+            _order = request.Descriptor.OrderSimulation;
+            _selected = -1;
+            Select(0);
+        }
+    }
+
+    void OnInput(CharacterInputState input)
+    {
+        for (int slot = 0; slot < WeaponOrderSimulation.MAX_WEAPON_CATEGORY_PER_MACHINE; slot++)
+            if (input[CharacterInputAxis.SELECT_LOADOUT_SLOT_1 + slot] != 0f)
+                Select(slot);
+    }
+
+    void Select(int slot)
+    {
+        // An empty slot, or the one already selected, changes nothing.
+        if (_order == null || slot == _selected || slot >= _order.Count() || _order.GetItemDescriptorKeyByIndex(slot) == 0)
+            return;
+        _selected = slot;
+        ItemSlotData selection = new ItemSlotData();
+        selection.SetItem(Players.GetLocalTargetId(), Items.GetItemDescriptor(_order.GetItemDescriptorKeyByIndex(slot)));
+        ItemEvents.RaiseItemAdded(selection.SlotIndex, selection.Item);
+        CommandFactory.Build<WeaponSelectCommand>().Inject(selection).Execute();
+    }
+}
