@@ -80,20 +80,114 @@ public class MatchTests
         }
     }
 
+    [Fact]
+    public void AMatchThatTheBattleServerEndsWithTheOtherTeamAheadIsLostAndGoesBackToTheHub()
+    {
+        byte[] robot = GameServer.Catalog.StartingRobot(1u).Cubes;
+        PlayerRecord rival = new PlayerRecord("rival", "rival", robot, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
+        using (TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new[] { rival }))
+        {
+            match.FramesUntil(() => GameObject.FindWithTag(StringLookup.Lookup(1458752397)) != null);
+            match.battle.End(1);
+            match.FramesUntil(() => GameObject.Find(StringLookup.Lookup(1458824467) + "(Clone)") != null);
+            Assert.NotNull(GameObject.Find(StringLookup.Lookup(1458824467) + "(Clone)"));
+            Assert.Null(GameObject.Find(StringLookup.Lookup(1458824450) + "(Clone)"));
+
+            match.Bind(StringLookup.Lookup(1458754174), KeyCode.Escape);
+            match.Key(KeyCode.Escape);
+            UICamera.Notify(GameObject.Find("Quit"), "OnClick", null);
+            match.FramesUntil(() => SceneManager.GetActiveScene().name == SceneLoader.SceneName);
+            Assert.Equal(SceneLoader.SceneName, SceneManager.GetActiveScene().name);
+        }
+    }
+
+    [Fact]
+    public void ANormalMatchsCapturePointsStandWhereTheBattleServerPutsThemAndTakeTheColourOfTheTeamThatCapturesThem()
+    {
+        byte[] robot = GameServer.Catalog.StartingRobot(1u).Cubes;
+        PlayerRecord rival = new PlayerRecord("rival", "rival", robot, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
+        using (TestDrive match = new TestDrive(GameModeType.Normal, StringLookup.Lookup(1458828058), new[] { rival }))
+        {
+            match.FramesUntil(() => GameObject.Find(StringLookup.Lookup(1458815817) + "(Clone)") != null);
+            Dictionary<float, Simulation.BattleArena.CapturePoint.CapturePointMonoBehaviour> points = new Dictionary<float, Simulation.BattleArena.CapturePoint.CapturePointMonoBehaviour>();
+            foreach (Simulation.BattleArena.CapturePoint.CapturePointMonoBehaviour point in UnityEngine.Object.FindObjectsOfType<Simulation.BattleArena.CapturePoint.CapturePointMonoBehaviour>())
+                points.Add((float)Math.Round(point.transform.position.x), point);
+            Assert.Equal(new[] { -40f, 0f, 40f }, new SortedSet<float>(points.Keys));
+
+            match.battle.Capture(1, 0);
+            match.battle.Capture(0, 1);
+            match.Frames(3);
+            Assert.Equal(points[0f].team, points[0f].sphere.material.color);
+            Assert.Equal(points[-40f].enemy, points[-40f].sphere.material.color);
+            Assert.NotEqual(points[40f].team, points[40f].sphere.material.color);
+        }
+    }
+
+    [Fact]
+    public void ASelfDestructFromThePauseMenuIsConfirmedByTheBattleServerAndCountsDownToTheRespawn()
+    {
+        byte[] robot = GameServer.Catalog.StartingRobot(1u).Cubes;
+        PlayerRecord rival = new PlayerRecord("rival", "rival", robot, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
+        using (TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new[] { rival }))
+        {
+            match.FramesUntil(() => GameObject.FindWithTag(StringLookup.Lookup(1458752397)) != null);
+            match.Bind(StringLookup.Lookup(1458754174), KeyCode.Escape);
+            match.Key(KeyCode.Escape);
+            UICamera.Notify(GameObject.Find("Respawn"), "OnClick", null);
+            match.FramesUntil(() => GameObject.Find("RespawnWait") != null);
+            Assert.Equal(StringLookup.Lookup(1458817937), GameObject.Find("RespawnWait").GetComponent<HUDWaitTimeView>().label.text);
+            match.FramesUntil(() => GameObject.Find("RespawnWait").GetComponent<HUDWaitTimeView>().label.text != StringLookup.Lookup(1458817937));
+            Assert.Equal(StringLookup.Lookup(1458817924), GameObject.Find("RespawnWait").GetComponent<HUDWaitTimeView>().label.text);
+        }
+    }
+
+    [Fact]
+    public void TheLocalRobotsFirstWeaponIsSelectedAndToldToTheOtherPlayers()
+    {
+        byte[] robot = GameServer.Catalog.StartingRobot(1u).Cubes;
+        PlayerRecord rival = new PlayerRecord("rival", "rival", robot, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
+        using (TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new[] { rival }))
+        {
+            match.FramesUntil(() => match.selections["rival"].Heard != null);
+            ItemSlotData selection = match.selections["rival"].Heard;
+            // The pilot joined the battle server first: its player id is 0.
+            Assert.Equal(0, selection.SlotIndex);
+            Assert.Equal(ItemCategory.LaserCannon, selection.Item.itemCategory);
+        }
+    }
+
+    // What a player on the battle server hears of the items that the others select.
+    sealed class SelectionHeard : IDispatchableCommandWithDependency
+    {
+        public ItemSlotData Heard;
+
+        public IDispatchableCommand Inject(object dependency)
+        {
+            Heard = (ItemSlotData)dependency;
+            return this;
+        }
+
+        public void Execute()
+        {
+        }
+    }
+
     sealed class TestDrive : IDisposable
     {
         readonly object world = typeof(WorldSwitchController).GetField("properties", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
         readonly PhotonServer previous = PhotonServer.Current;
         readonly Dictionary<FieldInfo, object> worldBefore = new Dictionary<FieldInfo, object>();
         readonly NetworkServer previousBattle = NetworkServer.Current;
-        readonly GameServer.Battle battle = new GameServer.Battle();
+        public readonly GameServer.Battle battle = new GameServer.Battle();
         public readonly Dictionary<string, NetworkClient> clients = new Dictionary<string, NetworkClient>();
+        public readonly Dictionary<string, SelectionHeard> selections = new Dictionary<string, SelectionHeard>();
 
         // A player on the battle server, by name.
         NetworkClient Join(string name)
         {
             NetworkClient client = new NetworkClient();
             NetworkCommandDispatcher dispatcher = new NetworkCommandDispatcher { Serializer = new ConnectionIdRegistry() };
+            dispatcher.DispatchNetworkCommand<ItemSlotData>(NetworkEvent.BroadcastWeaponSelect, selections[name] = new SelectionHeard());
             new NetworkSession(client, dispatcher);
             client.Connect("localhost", 9000);
             Frames(3);
@@ -126,7 +220,7 @@ public class MatchTests
             GlobalState.EntityById[0u] = new ControlSettingsHolder { name = "Robot", model = new MachineModel(robot), controlSettings = new ControlSettings() };
             Dictionary<string, PlayerRecord> players = new Dictionary<string, PlayerRecord>
             {
-                { "pilot", new PlayerRecord("pilot", "pilot", robot, 0u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]) },
+                { "pilot", new PlayerRecord("pilot", "pilot", robot, 0u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, GameServer.Catalog.StartingRobot(1u).WeaponOrder) },
             };
             foreach (PlayerRecord other in others)
                 players[other.Name] = other;

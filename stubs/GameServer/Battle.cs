@@ -9,16 +9,20 @@ namespace GameServer
 	/// <summary>
 	/// A match that the lobby has hosted: it checks the game's GUID that each client sends, keeps
 	/// its players (name, team, loading progress, machine), hands each one a free spawn point of its
-	/// team once it has loaded and starts the game for it, tells it of the machines of the others,
-	/// and ends the game when a team has no player left.
+	/// team once it has loaded and starts the game for it, tells it of the machines and the selected
+	/// items of the others, and ends the game when a team has no player left.
 	/// </summary>
 	public sealed class Battle : NetworkServer
 	{
 		// The game's messages, and the network events that they carry, as the client numbers them.
 		const short GameMessage = 49;
-		const ushort ConnectedToGameServer = 9, FreeSpawnPoint = 15, RegisterNewMachine = 23, CurrentGameTime = 37,
-			GameWon = 39, GameLost = 40, TimeToGameStart = 45, ValidateGameGuid = 93, GameGuidValidated = 94, ClientDisconnecting = 124,
-			BroadcastLoadingProgress = 129, RequestLoadingProgressAllUsers = 130, LoadingComplete = 131, RegisterPlayerName = 133;
+		const ushort ConnectedToGameServer = 9, RequestRespawnPoint = 14, FreeSpawnPoint = 15, RequestCapturePoints = 17, RegisterCapturePoints = 20, FreeRespawnPoint = 22, RegisterNewMachine = 23, MachineDestroyed = 25, CurrentGameTime = 37,
+			GameWon = 39, GameLost = 40, TimeToGameStart = 45, SetRespawnWaitingTime = 46, MachineDestroyedConfirmed = 127, ValidateGameGuid = 93, GameGuidValidated = 94, WeaponSelect = 116,
+			BroadcastWeaponSelect = 117, ClientDisconnecting = 124,
+			BroadcastLoadingProgress = 129, RequestLoadingProgressAllUsers = 130, LoadingComplete = 131, RegisterPlayerName = 133,
+			CapturePointProgress = 137, CapturePointNotification = 138;
+		// The capture point events that the capture sends, as the client numbers them.
+		const byte CaptureStarted = 5, Captured = 8;
 
 		sealed class Player
 		{
@@ -113,11 +117,31 @@ namespace GameServer
 					Send(player, TimeToGameStart, BitConverter.GetBytes(0f));
 					Send(player, CurrentGameTime, BitConverter.GetBytes(0f));
 					break;
+				case RequestCapturePoints:
+					Send(player, RegisterCapturePoints, CapturePoints());
+					break;
 				case RegisterNewMachine:
 					player.Machine = data;
 					foreach (Player other in players)
 						if (other != player)
 							Send(other, RegisterNewMachine, data);
+					break;
+				case MachineDestroyed:
+					// The player's machine destroyed, by its id: every player hears it confirmed, with
+					// no other player to credit (its own id twice), and the player waits five
+					// seconds to respawn.
+					foreach (Player other in players)
+						Send(other, MachineDestroyedConfirmed, new[] { data[0], data[0] });
+					Send(player, SetRespawnWaitingTime, new byte[] { data[0], 5, 0 });
+					break;
+				case RequestRespawnPoint:
+					Send(player, FreeRespawnPoint, Point(player));
+					break;
+				case WeaponSelect:
+					// The player's selected item (its id, category and size), told to the others.
+					foreach (Player other in players)
+						if (other != player)
+							Send(other, BroadcastWeaponSelect, data);
 					break;
 				case ClientDisconnecting:
 					Leave(player);
@@ -131,21 +155,67 @@ namespace GameServer
 		/// </summary>
 		void Spawn(Player player)
 		{
-			int taken = players.FindAll(other => other.Team == player.Team && other.Machine != null).Count;
+			Send(player, FreeSpawnPoint, Point(player));
+			foreach (Player other in players)
+				if (other != player && other.Machine != null)
+					Send(player, RegisterNewMachine, other.Machine);
+		}
+
+		/// <summary>
+		/// A free spawn point of the player's team: the position packed with a range of 768 each
+		/// side, no rotation, the player's id.
+		/// </summary>
+		byte[] Point(Player player)
+		{
+			int taken = players.FindAll(other => other.Team == player.Team && other.Machine != null && other != player).Count;
 			SpawnPoint(Math.Max(player.Team, 0), taken % 4, out float x, out float y, out float z);
 			MemoryStream point = new MemoryStream();
 			using (BinaryWriter writer = new BinaryWriter(point))
 			{
-				// The position packed with a range of 768 each side, no rotation, the player's id.
 				foreach (float value in new[] { x, y, z })
 					writer.Write((short)Math.Round(value / 768.0 * short.MaxValue));
 				writer.Write(new byte[6]);
 				writer.Write((byte)player.Id);
 			}
-			Send(player, FreeSpawnPoint, point.ToArray());
+			return point.ToArray();
+		}
+
+		/// <summary>
+		/// The capture of a capture point by a team, as when that team's players have held it: each
+		/// player hears the capture start, its progress full, and the point captured by the team
+		/// from no one (-1).
+		/// </summary>
+		public void Capture(int index, int team)
+		{
 			foreach (Player other in players)
-				if (other != player && other.Machine != null)
-					Send(player, RegisterNewMachine, other.Machine);
+			{
+				Send(other, CapturePointNotification, new byte[] { CaptureStarted, (byte)index, 0xFF, (byte)team });
+				// The progress and its scale, each 4 packed in a byte over -4 to 4.
+				Send(other, CapturePointProgress, new byte[] { (byte)index, 255, 255 });
+				Send(other, CapturePointNotification, new byte[] { Captured, (byte)index, 0xFF, (byte)team });
+			}
+		}
+
+		/// <summary>
+		/// The map's three capture points, in a row across its middle between the teams' spawn
+		/// points, 40 apart, each packed as the spawn point's position with no rotation, and held by
+		/// no team (-1).
+		/// </summary>
+		static byte[] CapturePoints()
+		{
+			MemoryStream points = new MemoryStream();
+			using (BinaryWriter writer = new BinaryWriter(points))
+			{
+				writer.Write((byte)3);
+				for (int index = 0; index < 3; index++)
+				{
+					foreach (float value in new[] { index * 40f - 40f, 1f, -50f })
+						writer.Write((short)Math.Round(value / 768.0 * short.MaxValue));
+					writer.Write(new byte[6]);
+					writer.Write(-1);
+				}
+			}
+			return points.ToArray();
 		}
 
 		/// <summary>
@@ -158,12 +228,24 @@ namespace GameServer
 			if (!players.Remove(player))
 				return;
 			End(player);
-			if (over || players.Exists(other => other.Team == player.Team))
+			if (!players.Exists(other => other.Team == player.Team))
+				foreach (Player other in players)
+					if (other.Team != player.Team)
+						End(other.Team);
+		}
+
+		/// <summary>
+		/// The game's end with the team given as its winner, as when its time runs out with that team
+		/// ahead: that team's players have won and the others lost, and the match has ended for all.
+		/// </summary>
+		public void End(int winner)
+		{
+			if (over)
 				return;
 			over = true;
 			foreach (Player other in players)
 			{
-				Send(other, other.Team != player.Team ? GameWon : GameLost, new[] { (byte)Math.Max(other.Team, 0) });
+				Send(other, other.Team == winner ? GameWon : GameLost, new[] { (byte)Math.Max(winner, 0) });
 				End(other);
 			}
 		}
