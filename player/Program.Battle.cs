@@ -57,9 +57,15 @@ internal static partial class Program
 		Button("LeaveCustomGame", customGame, customGameScreen, "OnLeaveClicked");
 		Button("CloseCustomGame", customGame, customGameScreen, "OnBackClicked");
 
-		// The icon of a custom game team's slot, which the team's presenter builds by name.
+		// The icon of a custom game team's slot, which the team's presenter builds by name: the party's
+		// icon with its name, avatar and leader crown.
 		EngineHost.RegisterAsset<GameObject>("PartyIcon_PrefabV3", icon =>
 		{
+			Fill(icon.AddComponent<Mothership.GUI.Party.PartyMemberIconView>(),
+				"button", icon.AddComponent<UIWidget>(),
+				"nameLabel", Add("Name", icon, typeof(UILabel)).GetComponent<UILabel>(),
+				"avatar", Add("Avatar", icon, typeof(UITexture)).GetComponent<UITexture>(),
+				"leaderCrown", Add("Leader", icon));
 			icon.AddComponent<PartyIconView>();
 			icon.AddComponent<CustomGameReceiveDropBehaviour>();
 			icon.AddComponent<CustomGameProvideDragObjectBehaviour>();

@@ -288,7 +288,7 @@ internal static partial class Program
 				"DragIconToDisplay", Add("DragIcon", team),
 				"iconGrid", Add("Icons", team, typeof(UIGrid)).GetComponent<UIGrid>(),
 				"largePlayerAvatar", Add("LargeAvatar", team),
-				"partyInviteWindow", Add("Invite", team));
+				"partyInviteWindow", InviteWindow(team));
 		}
 		GameObject menu = Add("PopupMenu", party, typeof(Robocraft.GUI.GenericPopupMenuView));
 		Fill(menu.GetComponent<Robocraft.GUI.GenericPopupMenuView>(),
@@ -466,6 +466,24 @@ internal static partial class Program
 	/// <summary>
 	/// A child object with the components given, added while the scene is still asleep.
 	/// </summary>
+	/// <summary>
+	/// A custom game team's invite window, hidden till an empty slot opens it: the list of players
+	/// to invite, whose rows copy a template with the player's name, avatar and invite button.
+	/// </summary>
+	static GameObject InviteWindow(GameObject team)
+	{
+		GameObject invite = Add("Invite", team);
+		GameObject row = Add("Player", invite, typeof(Mothership.GUI.Party.InvitablePlayerItemView));
+		Buttons(row, "inviteButton");
+		Fill(row.GetComponent<Mothership.GUI.Party.InvitablePlayerItemView>(),
+			"playerName", Add("Name", row, typeof(UILabel)).GetComponent<UILabel>(),
+			"playerAvatar", Add("Avatar", row, typeof(UITexture)).GetComponent<UITexture>());
+		row.SetActive(false);
+		Fill(Add("Players", invite, typeof(Robocraft.GUI.Iteration2.GenericListView)).GetComponent<Robocraft.GUI.Iteration2.GenericListView>(), "itemTemplate", row);
+		invite.SetActive(false);
+		return invite;
+	}
+
 	static GameObject Add(string name, GameObject parent, params Type[] components)
 	{
 		GameObject go = new GameObject(name);

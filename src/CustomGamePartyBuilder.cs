@@ -22,6 +22,10 @@ internal sealed class CustomGamePartyBuilder {
     public CustomGamePartyBuilder() {
     }
     [Svelto.IoC.InjectAttribute]
+    internal ServiceContext Services { private get; set; }
+    [Svelto.IoC.InjectAttribute]
+    internal ChatServiceProvider SocialEvents { private get; set; }
+    [Svelto.IoC.InjectAttribute]
     internal Svelto.IoC.IContainer Container {
         private get {
             return container;
@@ -118,6 +122,12 @@ internal sealed class CustomGamePartyBuilder {
             array[i].BindTeamView(componentsInChildren[i]);
         }
         PartyPresenter.SetRosters(array[0], array[1]);
+        // Each team's invite window lists the clan's online players that can be invited.
+        PlayerListPresenter invitable = new PlayerListPresenter(Services, ServiceRequestFactory, SocialEvents.GetRecord());
+        foreach (Mothership.GUI.CustomGames.CustomGameTeamView team in componentsInChildren) {
+            GuiViewFactory.BindListPresenter(team.partyInviteWindow.GetComponentInChildren<Robocraft.GUI.Iteration2.GenericListView>(true).gameObject, invitable, Container.Inject(new PlatoonInviteItemFactory()));
+            team.invitablePlayers = invitable;
+        }
         PartyInvitationPresenter invitation = Container.Inject(new PartyInvitationPresenter());
         ContextNotifier.AddFrameworkDestructionListener(invitation);
         PartyInvitationDialogView dialog = root.GetComponentInChildren<PartyInvitationDialogView>(true);

@@ -140,5 +140,7 @@ sealed class PlayerListPresenter : ItemListBase
 
         // Raised even when clanData is null, so listeners see the emptied list.
         RaiseChanged();
+        // The last value yielded is what the caller reads as the outcome: none means success.
+        yield return null;
     }
 }

@@ -161,6 +161,20 @@ public class BattleTests
     }
 
     [Fact]
+    public void AnEmptySlotOfTheCustomGameListsTheOnlineClanMatesAndItsRowInvitesOneThroughTheServer()
+    {
+        // bob, at the servers' stand-in, makes an open clan, which the player finds and joins; the
+        // player's custom game's empty slot opens the invite window, whose row invites him.
+        string output = Play("as bob#1458707497 social 31 31 bobsclan#1458707497 32 x 34 0\nas bob#1458707497 ws\n" +
+            "click #SocialGUI_ClanSectionTitle.SMALL\nwait 60\nclick Tab1\nwait 60\ntype #1458713479 bobsclan\nclick #1458713499\nwait 100\n" +
+            "click Clan(Clone)[1]/Open\nwait 100\nclick JoinClan\nwait 100\nclick Play\nwait 60\nclick CustomGames\nwait 200\n" +
+            "click Mothership/GUI/CustomGameParty/Teams/TeamA/Icons/s1\nwait 100\nscreen\nclick #1458715814[1]/inviteButton\nwait 100\nas bob#1458707497 ws\n");
+
+        Assert.Contains("\n          Invite\n            Players\n              #1458715814\n                inviteButton\n                Name: \"bob#1458707497\"\n", output);
+        Assert.Contains("> bob#1458707497 hears 9 189={#1458806156=0 #1458803455=False #1458806269=pilot ", output);
+    }
+
+    [Fact]
     public void AnEmptyRobotThatTheStartupCheckRefusesShowsTheInfoDialogWhoseOkGoesBackToTheGarageAndNoBattleStarts()
     {
         string output = Play("click DismantleButton\nclick SellButton\nwait 60\n" +

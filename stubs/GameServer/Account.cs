@@ -183,8 +183,8 @@ namespace GameServer
 	}
 
 	/// <summary>
-	/// A custom game's session: its leader, members, those invited and its settings, in the
-	/// room form that the client reads.
+	/// A custom game's session: its leader, members, those invited, their avatars and its settings,
+	/// in the room form that the client reads.
 	/// </summary>
 	public sealed class CustomGame
 	{
@@ -193,10 +193,10 @@ namespace GameServer
 		public readonly List<string> Invited = new List<string>();
 		public readonly Dictionary<string, string> Properties = new Dictionary<string, string>();
 
-		public ExitGames.Client.Photon.Hashtable ToTable()
+		public ExitGames.Client.Photon.Hashtable ToTable(Func<string, Account> find)
 		{
 			ExitGames.Client.Photon.Hashtable members = new ExitGames.Client.Photon.Hashtable(), invited = new ExitGames.Client.Photon.Hashtable(),
-				properties = new ExitGames.Client.Photon.Hashtable(), states = new ExitGames.Client.Photon.Hashtable();
+				properties = new ExitGames.Client.Photon.Hashtable(), states = new ExitGames.Client.Photon.Hashtable(), avatars = new ExitGames.Client.Photon.Hashtable();
 			// Those invited stand among the members, and the invited table tells them apart.
 			List<string> all = new List<string>(Members);
 			all.AddRange(Invited);
@@ -204,13 +204,15 @@ namespace GameServer
 			{
 				members[i] = all[i];
 				states[all[i]] = 0;
+				// Each one's avatar: a custom one or the number of a preset.
+				avatars[all[i]] = Server.Table("#1458747091", find(all[i]).CustomAvatar, "#1458752202", find(all[i]).AvatarId);
 			}
 			for (int i = 0; i < Invited.Count; i++)
 				invited[i] = Invited[i];
 			foreach (KeyValuePair<string, string> property in Properties)
 				properties[property.Key] = property.Value;
 			return Server.Table("#1458752185", Leader, "#1458752450", Leader, "#1458752180", members, "#1458752162", invited,
-				"#1458752144", new ExitGames.Client.Photon.Hashtable(), "#1458752133", properties, "#1458752240", new ExitGames.Client.Photon.Hashtable(), "#1458752227", states);
+				"#1458752144", new ExitGames.Client.Photon.Hashtable(), "#1458752133", properties, "#1458752240", avatars, "#1458752227", states);
 		}
 	}
 }

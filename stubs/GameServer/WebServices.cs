@@ -291,7 +291,7 @@ namespace GameServer
 				call.Account.CustomGame.Properties["#1458756347"] = "Normal";
 				return Params(168, 0);
 			});
-			On(ws, 144, call => call.Account.CustomGame == null ? Params(168, 0) : Params(168, 1, 169, call.Account.CustomGame.ToTable()));
+			On(ws, 144, call => call.Account.CustomGame == null ? Params(168, 0) : Params(168, 1, 169, call.Account.CustomGame.ToTable(FindAccount)));
 			On(ws, 145, call =>
 			{
 				LeaveCustomGame(call.Account);

@@ -17,6 +17,10 @@ namespace Mothership.GUI.CustomGames
 		public UIGrid iconGrid;
 		public GameObject largePlayerAvatar;
 		public GameObject partyInviteWindow;
+		/// <summary>
+		/// The players that the invite window lists, loaded again each time it opens.
+		/// </summary>
+		internal BrawlInfo invitablePlayers;
 
 		private CustomGameTeamPresenter _controller;
 		private SignalChain _signal;
@@ -79,12 +83,14 @@ namespace Mothership.GUI.CustomGames
 		}
 
 		/// <summary>
-		/// Opens the window that invites a player into the party, at the empty slot clicked.
+		/// Opens the window that invites a player into the party, at the empty slot clicked, and
+		/// loads its list.
 		/// </summary>
 		public void ShowPartyInviteForCustomGame(UIWidget widget)
 		{
 			partyInviteWindow.transform.position = widget.transform.position;
 			partyInviteWindow.SetActive(true);
+			invitablePlayers.Initialize(delegate { }, ErrorReporter.pdf);
 		}
 	}
 }

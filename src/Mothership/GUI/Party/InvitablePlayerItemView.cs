@@ -6,9 +6,9 @@ namespace Mothership.GUI.Party
 	/// <summary>
 	/// A row of the list of players that can be invited to the party: the player's name and
 	/// avatar, and the invite button. Messages of its components go to its presenter; an invite
-	/// goes up to the party panel.
+	/// goes up to the panel that holds the list (the party's, or the custom game's).
 	/// </summary>
-	internal sealed class InvitablePlayerItemView : MonoBehaviour, IChainListener
+	internal sealed class InvitablePlayerItemView : MonoBehaviour, IChainRoot, IChainListener
 	{
 		public UILabel playerName;
 		public UITexture playerAvatar;
@@ -31,7 +31,7 @@ namespace Mothership.GUI.Party
 
 		public void Bubble(object message)
 		{
-			new BubbleSignal<PartyGUIView>(transform).Dispatch(message);
+			new BubbleSignal<IChainRoot>(transform.parent).Dispatch(message);
 		}
 	}
 }

@@ -4,9 +4,10 @@ using UnityEngine;
 namespace Mothership.GUI.Party
 {
 	/// <summary>
-	/// The icon of a party member's slot on the party panel: the member's name, avatar and leader
-	/// crown, shown as its state reads. The party's events go to its presenter, and a click goes up
-	/// to the panel with the slot's state and the member's name.
+	/// The icon of a party member's slot on the party panel or a custom game's team: the member's
+	/// name, avatar and leader crown, shown as its state reads. The party's events go to its
+	/// presenter, and a click goes up to the panel or team with the slot's state and the member's
+	/// name.
 	/// </summary>
 	internal sealed class PartyMemberIconView : MonoBehaviour, ISharedPartyIcon, IChainListener
 	{
@@ -32,7 +33,7 @@ namespace Mothership.GUI.Party
 
 		private void OnClick()
 		{
-			new BubbleSignal<PartyGUIView>(transform).Dispatch(new PartyIconClickArgs(state, button, index, MouseButton.LEFT, nameLabel.text));
+			new BubbleSignal<IChainListener>(transform.parent).Dispatch(new PartyIconClickArgs(state, button, index, MouseButton.LEFT, nameLabel.text));
 		}
 
 		public int GetPositionIndex()
