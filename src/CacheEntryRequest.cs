@@ -31,7 +31,7 @@ internal sealed class CacheEntryRequest : ServiceCommandBase, DisbandRequest, IS
 		return OperationRequest0;
 	}
 
-	public override void HandleResponse(OperationResponse i_rejectedData)
+	public override void HandleOperationResponse(OperationResponse i_rejectedData)
 	{
 		// The cached entry is dropped on any response before the base handling runs.
 		if (SessionCache.itemsByKey.ContainsKey(this.key))
@@ -39,7 +39,7 @@ internal sealed class CacheEntryRequest : ServiceCommandBase, DisbandRequest, IS
 			SessionCache.itemsByKey.Remove(this.key);
 		}
 
-		base.HandleResponse(i_rejectedData);
+		base.HandleOperationResponse(i_rejectedData);
 	}
 
 	/// <summary>

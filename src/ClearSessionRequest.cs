@@ -35,13 +35,13 @@ internal sealed class ClearSessionRequest : ServiceCommandBase, LobbyCreateReque
 		this.done = value;
 	}
 
-	public override void HandleResponse(OperationResponse response)
+	public override void HandleOperationResponse(OperationResponse response)
 	{
 		// The local session is cleared before base handling runs, so any completion callback
 		// already sees it empty.
 		SessionCache.currentSession = null;
 		this.SetDone(true);
-		base.HandleResponse(response);
+		base.HandleOperationResponse(response);
 	}
 
 	protected override void FailWith(Exception exception)

@@ -47,14 +47,14 @@ internal sealed class NameRequest : ServiceCommandBase, LoadClanRequest, IServic
         this.name = name;
     }
 
-    public override void HandleResponse(OperationResponse response)
+    public override void HandleOperationResponse(OperationResponse response)
     {
         // The cached entry for this name is dropped whatever the response is.
         if (SessionCache.lookupByKey.ContainsKey(this.name))
         {
             SessionCache.lookupByKey.Remove(this.name);
         }
-        base.HandleResponse(response);
+        base.HandleOperationResponse(response);
         // isDone turns true only after the base handler has run.
         this.SetDone(true);
     }

@@ -23,7 +23,7 @@ internal abstract class QuitOnErrorCommand : enm
         SharedServices.GetInstance().AddHandler(new ServiceRegistration(this));
     }
 
-    public override void HandleResponse(OperationResponse response)
+    public override void HandleOperationResponse(OperationResponse response)
     {
         // Return code 125 aborts with a maintenance exception and 12 with an anti-cheat exception;
         // any other code goes to the base handling.
@@ -35,7 +35,7 @@ internal abstract class QuitOnErrorCommand : enm
         {
             throw new EACException(response.DebugMessage);
         }
-        base.HandleResponse(response);
+        base.HandleOperationResponse(response);
     }
 
     protected override byte RetryCount()

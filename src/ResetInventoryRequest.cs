@@ -23,9 +23,9 @@ internal sealed class ResetInventoryRequest : ServiceCommandBase, IRoomAnswerHan
         return request;
     }
 
-    public override void HandleResponse(OperationResponse response)
+    public override void HandleOperationResponse(OperationResponse response)
     {
         SessionCache.lookupByKey = new System.Collections.Generic.Dictionary<string, ServerEndpoint>();
-        base.HandleResponse(response);
+        base.HandleOperationResponse(response);
     }
 }

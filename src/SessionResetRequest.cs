@@ -19,13 +19,13 @@ internal sealed class SessionResetRequest : ServiceCommandBase, rf, Svelto.Servi
         request.OperationCode = this.GetOperationCode();
         return request;
     }
-    public override void HandleResponse(OperationResponse response)
+    public override void HandleOperationResponse(OperationResponse response)
     {
         // The cache is cleared before the base handling so that completion callbacks already see
         // empty clan data. A fresh dictionary replaces the old one instead of clearing it, so
         // holders of the old instance keep their contents.
         SessionCache.currentClan = null;
         SessionCache.itemsByKey = new System.Collections.Generic.Dictionary<string, ClanMemberEntry>();
-        base.HandleResponse(response);
+        base.HandleOperationResponse(response);
     }
 }

@@ -43,12 +43,12 @@ internal sealed class SetFlagCountRequest : QuitOnErrorCommand, cvm, IServiceReq
         _message = a;
     }
 
-    public override void HandleResponse(ExitGames.Client.Photon.OperationResponse a)
+    public override void HandleOperationResponse(ExitGames.Client.Photon.OperationResponse a)
     {
         // The message is only stored globally after a response arrives, so the global value never
         // reflects an unanswered request.
         GlobalState.FlagCounts = _message;
-        base.HandleResponse(a);
+        base.HandleOperationResponse(a);
     }
 
     private FlagCountMessage _message;

@@ -40,10 +40,10 @@ internal sealed class ebi : ServiceCommandBase, SeasonXpRequest
         };
     }
 
-    public override void HandleResponse(OperationResponse response)
+    public override void HandleOperationResponse(OperationResponse response)
     {
         done = true;
-        base.HandleResponse(response);
+        base.HandleOperationResponse(response);
     }
 
     protected override void FailWith(Exception exception)

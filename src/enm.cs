@@ -43,8 +43,15 @@ internal abstract class enm : IServiceRequest, IAnswerOnComplete
     }
 
     /// <summary>
-    /// Sees every response before it is sorted; a subclass reads its result here. An exception
-    /// thrown here fails the request.
+    /// Sees every response, a refusal too, before it is sorted. An exception thrown here fails the
+    /// request.
+    /// </summary>
+    public virtual void HandleOperationResponse(OperationResponse response)
+    {
+    }
+
+    /// <summary>
+    /// Reads the result of a successful response. An exception thrown here fails the request.
     /// </summary>
     public virtual void HandleResponse(OperationResponse response)
     {
@@ -58,7 +65,9 @@ internal abstract class enm : IServiceRequest, IAnswerOnComplete
     {
         try
         {
-            HandleResponse(response);
+            HandleOperationResponse(response);
+            if (response.ReturnCode == 0)
+                HandleResponse(response);
         }
         catch (Exception exception)
         {

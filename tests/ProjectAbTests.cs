@@ -79,6 +79,22 @@ public class ProjectAbTests
     }
 
     [Fact]
+    public void APlainCommandRefusedReportsTheServersCodeAndLeavesTheRosterAsItWas()
+    {
+        Authentication.User.Initialize("ann", null, "session", false, null);
+        RosterList roster = new RosterList("party", "ann");
+        SessionCache.serviceCache = roster;
+        ServiceBehaviour failure = null;
+        PlatoonInfoRequest2 request = new PlatoonInfoRequest2();
+        request.SetAnswer(new ServiceAnswer(behaviour => failure = behaviour));
+
+        request.Receive(new OperationResponse { ReturnCode = 7, Parameters = new Dictionary<byte, object>() });
+        Assert.Equal(7, failure.errorCode);
+        Assert.Equal(ServiceReasonCode.STR_REASON_CODE_SERVER_ERROR, failure.reasonID);
+        Assert.Same(roster, SessionCache.serviceCache);
+    }
+
+    [Fact]
     public void CpuAboveTheBaseCapacityLocksAModeAndCosmeticCpuCountsOnlyUpToItsCap()
     {
         CpuFigures figures = new CpuFigures { used = 1000, baseCapacity = 1000, cosmeticCapacity = 50 };
