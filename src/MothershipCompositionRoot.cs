@@ -90,7 +90,6 @@ internal sealed partial class MothershipCompositionRoot : ICompositionRoot, IUni
         enginesRoot.AddComponent(container.Build<ShortCutHandler>());
         AddGarageInputListeners(container);
 
-        container.Build<WorldSwitchHandler>();
         container.Build<GameStartup>();
     }
 
@@ -312,9 +311,8 @@ internal sealed partial class MothershipCompositionRoot : ICompositionRoot, IUni
         container.BindSelf<LocalAvatarPresenter>();
         container.BindSelf<AvatarCatalogService>();
 
-        // The start, its analytics and the hub's keys.
+        // The start and the hub's keys.
         container.BindSelf<GameStartup>();
-        container.BindSelf<WorldSwitchHandler>();
         container.BindSelf<ShortcutInputTicker>();
         container.BindSelf<ShortCutHandler>();
         BindBattleServices(container);
