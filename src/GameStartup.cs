@@ -83,6 +83,9 @@ internal class GameStartup : IWaitForFrameworkInitialization
 
         Notifications.SetLoadingMessage(null);
         Gui.ShowScreen(GuiScreens.Garage);
+        // The switch that loaded the hub ends here: the mode that it targeted becomes current, and
+        // its listeners take their starting state from it (the last screen, the props).
+        Notifications.ApplyModeSwitch();
         Gui.SetShortCutMode(ShortCutMode.NoKeyboardInputAllowed);
         LoadingScreen.SetForceFullOpacity(true);
         ShowLoadingScreen();
