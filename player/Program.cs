@@ -147,9 +147,9 @@ internal static partial class Program
 			EngineHost.RegisterScene(StringLookup.Lookup(map), BuildBattleScene);
 		// The assets that the code loads by name: the chat's colours, and the cubes' prefabs, named
 		// by the ids of the game servers' cube list (the cube's object, a box of one cell, which a
-		// movement part marks as one).
+		// movement part or a module marks as one).
 		EngineHost.RegisterAsset<ChatColours>(StringLookup.Lookup(1458746855), colours => { });
-		foreach (uint cube in new[] { GameServer.Catalog.Block, GameServer.Catalog.Wheel, GameServer.Catalog.Laser })
+		foreach (uint cube in new[] { GameServer.Catalog.Block, GameServer.Catalog.Wheel, GameServer.Catalog.Laser, GameServer.Catalog.Cloak })
 			EngineHost.RegisterAsset<GameObject>(cube.ToString(), prefab =>
 			{
 				CubeInstance instance = prefab.AddComponent<CubeInstance>();
@@ -157,6 +157,8 @@ internal static partial class Program
 				instance.editorCube.GetComponent<BoxCollider>().size = Vector3.one * TargetGridMath.ScaleToWorld(1f, Simulation.Hardware.Weapons.TargetType.Player);
 				if (cube == GameServer.Catalog.Wheel)
 					instance.editorCube.AddComponent<Simulation.Hardware.Movement.BaseMovementImplementor>();
+				if (cube == GameServer.Catalog.Cloak)
+					instance.editorCube.AddComponent<Simulation.Hardware.BaseModuleImplementor>();
 				instance.simulationCube = instance.editorCube;
 				instance.DisplayedMass = 1f;
 			});

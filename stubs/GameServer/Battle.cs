@@ -9,14 +9,14 @@ namespace GameServer
 	/// <summary>
 	/// A match that the lobby has hosted: it checks the game's GUID that each client sends, keeps
 	/// its players (name, team, loading progress, machine), hands each one a free spawn point of its
-	/// team once it has loaded and starts the game for it, tells it of the machines and the selected
-	/// items of the others, and ends the game when a team has no player left.
+	/// team once it has loaded and starts the game for it, tells it of the machines, the selected
+	/// items and the team's pings of the others, and ends the game when a team has no player left.
 	/// </summary>
 	public sealed class Battle : NetworkServer
 	{
 		// The game's messages, and the network events that they carry, as the client numbers them.
 		const short GameMessage = 49;
-		const ushort ConnectedToGameServer = 9, RequestRespawnPoint = 14, FreeSpawnPoint = 15, RequestCapturePoints = 17, RegisterCapturePoints = 20, FreeRespawnPoint = 22, RegisterNewMachine = 23, MachineDestroyed = 25, CurrentGameTime = 37,
+		const ushort ConnectedToGameServer = 9, RequestRespawnPoint = 14, FreeSpawnPoint = 15, RequestCapturePoints = 17, RegisterCapturePoints = 20, MapPingEvent = 79, FreeRespawnPoint = 22, RegisterNewMachine = 23, MachineDestroyed = 25, CurrentGameTime = 37,
 			GameWon = 39, GameLost = 40, TimeToGameStart = 45, SetRespawnWaitingTime = 46, MachineDestroyedConfirmed = 127, ValidateGameGuid = 93, GameGuidValidated = 94, WeaponSelect = 116,
 			BroadcastWeaponSelect = 117, ClientDisconnecting = 124,
 			BroadcastLoadingProgress = 129, RequestLoadingProgressAllUsers = 130, LoadingComplete = 131, RegisterPlayerName = 133,
@@ -142,6 +142,12 @@ namespace GameServer
 					foreach (Player other in players)
 						if (other != player)
 							Send(other, BroadcastWeaponSelect, data);
+					break;
+				case MapPingEvent:
+					// A ping on the map, told to the player's team.
+					foreach (Player other in players)
+						if (other != player && other.Team == player.Team)
+							Send(other, MapPingEvent, data);
 					break;
 				case ClientDisconnecting:
 					Leave(player);

@@ -17,7 +17,7 @@ namespace GameServer
 		public const int MaxGarageSlots = 10;
 		public const long GarageSlotPrice = 1000;
 
-		public const uint Block = 0x1, Wheel = 0x2, Laser = 0x3;
+		public const uint Block = 0x1, Wheel = 0x2, Laser = 0x3, Cloak = 0x4;
 
 		/// <summary>
 		/// A cube type: its category and size as the client numbers them, its item type, CPU, health
@@ -35,6 +35,7 @@ namespace GameServer
 			{ Block, new CubeType { Cpu = 1, Health = 100, Price = 10, ItemType = "NotAFunctionalItem" } },
 			{ Wheel, new CubeType { Category = 1, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
 			{ Laser, new CubeType { Category = 100, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
+			{ Cloak, new CubeType { Category = 801, Size = 300, Cpu = 10, Health = 200, Price = 500, ItemType = "Module" } },
 		};
 
 		public static readonly Dictionary<uint, uint> StartingCubes = new Dictionary<uint, uint>
@@ -42,6 +43,7 @@ namespace GameServer
 			{ Block, 100 },
 			{ Wheel, 8 },
 			{ Laser, 2 },
+			{ Cloak, 1 },
 		};
 
 		/// <summary>
