@@ -73,6 +73,28 @@ internal static partial class Program
 		indicator.SetActive(false);
 	}
 
+	/// <summary>
+	/// The prefabs of the map's pings in the order of their types (move here, going here, danger),
+	/// each a marker with an outline and the pinger's name; their holder, the scene's last, is the
+	/// factory of the ping engines, which keep the last one added.
+	/// </summary>
+	static void BuildPings(GameObject root)
+	{
+		GameObject[] pings = new GameObject[3];
+		for (int type = 0; type < pings.Length; type++)
+		{
+			pings[type] = Resources.Load<GameObject>(((Simulation.PingType)type).ToString());
+			pings[type].SetActive(false);
+			Simulation.MapPingComponent ping = pings[type].AddComponent<Simulation.MapPingComponent>();
+			ping.pingRenderer = Add("Marker", pings[type], typeof(MeshRenderer)).GetComponent<MeshRenderer>();
+			ping.outlineRenderer = Add("Outline", pings[type], typeof(MeshRenderer)).GetComponent<MeshRenderer>();
+			ping.pingRenderer.sharedMaterial = ping.outlineRenderer.sharedMaterial = new Material((Shader)null);
+			ping.pingLabel = Add("Name", pings[type], typeof(UILabel)).GetComponent<UILabel>();
+			pings[type].SetActive(true);
+		}
+		Add("Pings", root, typeof(PrefabsHolder)).GetComponent<PrefabsHolder>().prefabs = pings;
+	}
+
 	static bool ActInMatch(string[] words)
 	{
 		switch (words[0])

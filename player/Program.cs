@@ -360,6 +360,7 @@ internal static partial class Program
 		GameObject loading = Resources.Load<GameObject>(StringLookup.Lookup(1458754814));
 		LoadingScreen(loading);
 		Add("Prefabs", Add("Interface", root), typeof(PrefabsHolder)).GetComponent<PrefabsHolder>().prefabs = new[] { social, loading };
+		BuildPings(root);
 		root.SetActive(true);
 	}
 

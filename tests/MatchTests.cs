@@ -156,6 +156,18 @@ public class MatchTests
         }
     }
 
+    [Fact]
+    public void AModuleOnTheRobotGetsTheMachinesDimensionsWhenItsTestDriveLoads()
+    {
+        byte[] robot = GameServer.Robot.Build(1u, "Robot", GameServer.Catalog.Block, 24, 1, 24, GameServer.Catalog.Block, 25, 1, 24, GameServer.Catalog.Cloak, 24, 2, 24).Cubes;
+        using (TestDrive match = new TestDrive(GameModeType.TestMode, StringLookup.Lookup(1458756976), new PlayerRecord[0], robot))
+        {
+            Simulation.Hardware.BaseModuleImplementor cloak = UnityEngine.Object.FindObjectOfType<Simulation.Hardware.BaseModuleImplementor>();
+            Assert.IsType<afz>(GlobalState.CubeHandlers[new CubeTypeID(GameServer.Catalog.Cloak)].Descriptor());
+            Assert.NotEqual(cloak.fromOffset, cloak.toOffset);
+        }
+    }
+
     // What a player on the battle server hears of the items that the others select.
     sealed class SelectionHeard : IDispatchableCommandWithDependency
     {
@@ -204,7 +216,7 @@ public class MatchTests
 
         // A match of the mode given on the map given, with the other players given; one on the
         // battle server joins before the map is loaded, as the lobby's EnterBattle does.
-        public TestDrive(GameModeType mode, string map, PlayerRecord[] others)
+        public TestDrive(GameModeType mode, string map, PlayerRecord[] others, byte[] robot = null)
         {
             Authentication.User.Initialize("pilot", null, "session", false, null);
             GlobalState.CubeHandlers = CubeTypeParser.ParseCubeTypes(GameServer.Catalog.CubeList());
@@ -216,7 +228,7 @@ public class MatchTests
             GlobalState.Profile = new ColorTable(GameServer.Catalog.Palette());
             GlobalState.WeaponStats = new Dictionary<int, WeaponStatsData> { { ItemKeys.ToItemKey(ItemCategory.CloakModule, ItemSize.Medium), (WeaponStatsData)RuntimeHelpers.GetUninitializedObject(typeof(WeaponStatsData)) } };
             GlobalState.ItemIds = new uint[] { 0u };
-            byte[] robot = GameServer.Catalog.StartingRobot(1u).Cubes;
+            robot = robot ?? GameServer.Catalog.StartingRobot(1u).Cubes;
             GlobalState.EntityById[0u] = new ControlSettingsHolder { name = "Robot", model = new MachineModel(robot), controlSettings = new ControlSettings() };
             Dictionary<string, PlayerRecord> players = new Dictionary<string, PlayerRecord>
             {
