@@ -1,9 +1,9 @@
 // The start's part of a running match: the input plug-in's actions that the match reads, as the
 // user binds and holds them, and where an object stands.
-//   bind ACTION KEY [-] | hold KEY FRAMES | pos OBJECT | battle end TEAM | battle capture INDEX TEAM
+//   bind ACTION KEY [-] | hold KEY FRAMES | pos OBJECT | battle end TEAM | battle capture INDEX TEAM | battle kill VICTIM KILLER
 // bind gives the key to the action (by its name in src/InputConfiguration.xml, its negative pole
 // with -) through the controls' own reassignment, SaveDataManager.ReplaceElementMapWithKey; hold
-// keeps the key down for the frames given; pos prints the position of the object of that name or tag; battle has the battle server's stand-in end the match with TEAM the winner, or TEAM capture the capture point INDEX.
+// keeps the key down for the frames given; pos prints the position of the object of that name or tag; battle has the battle server's stand-in end the match with TEAM the winner, TEAM capture the capture point INDEX, or the player KILLER kill the player VICTIM (by their ids in the match).
 using System;
 using Rewired;
 using UnityEngine;
@@ -37,6 +37,8 @@ internal static partial class Program
 
 		// The HUD's wait for the respawn, hidden until it counts down.
 		View("RespawnWait", root, typeof(HUDWaitTimeView)).SetActive(false);
+		// The HUD's note that the respawn is ready, hidden until it is; a click on it respawns.
+		Add("ReadyToRespawn", root, typeof(ReadyToRespawnView), typeof(BoxCollider)).SetActive(false);
 
 		// The prefabs of the match's results, which the scene's holder registers: victory, defeat
 		// and draw, each with its animation.
@@ -105,6 +107,8 @@ internal static partial class Program
 					battle.End(int.Parse(values[0]));
 				else if (words[1] == "capture")
 					battle.Capture(int.Parse(values[0]), int.Parse(values[1]));
+				else if (words[1] == "kill")
+					battle.Kill(int.Parse(values[0]), int.Parse(values[1]));
 				return true;
 			case "pos":
 				GameObject found = (words[1].Contains("[") ? FindNth(words[1]) : GameObject.Find(words[1])) ?? GameObject.FindWithTag(words[1]);

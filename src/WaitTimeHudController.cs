@@ -154,6 +154,8 @@ internal sealed class WaitTimeHudController : IInitialize, IWaitForFrameworkDest
 		}
 		this.GetHudView().UpdateLabel(StringLookup.Lookup(1458817924));
 		this.GetHudView().UpdateSprite(0f);
+		// The wait is over: the respawn is ready for the local player.
+		this.TargetEventSource.RaiseCountChanged(this.TargetRules.GetLocalTargetId());
 	}
 
 	private void OnCountChanged(int count)

@@ -124,7 +124,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void ASelfDestructFromThePauseMenuIsConfirmedByTheBattleServerAndCountsDownToTheRespawn()
+    public void ASelfDestructFromThePauseMenuIsConfirmedByTheBattleServerAndCountsDownToTheRespawnAtASpawnPointOfTheTeam()
     {
         byte[] robot = GameServer.Catalog.StartingRobot(1u).Cubes;
         PlayerRecord rival = new PlayerRecord("rival", "rival", robot, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
@@ -138,6 +138,16 @@ public class MatchTests
             Assert.Equal(StringLookup.Lookup(1458817937), GameObject.Find("RespawnWait").GetComponent<HUDWaitTimeView>().label.text);
             match.FramesUntil(() => GameObject.Find("RespawnWait").GetComponent<HUDWaitTimeView>().label.text != StringLookup.Lookup(1458817937));
             Assert.Equal(StringLookup.Lookup(1458817924), GameObject.Find("RespawnWait").GetComponent<HUDWaitTimeView>().label.text);
+
+            // The wait over, the note that the respawn is ready shows, and a click on it has the
+            // battle server's respawn point put the robot back at its team's first spawn point.
+            Transform machine = GameObject.FindWithTag(StringLookup.Lookup(1458752397)).transform;
+            match.FramesUntil(() => GameObject.Find("ReadyToRespawn") != null);
+            UICamera.Notify(GameObject.Find("ReadyToRespawn"), "OnClick", null);
+            match.FramesUntil(() => Math.Abs(machine.position.y - 1f) < 1f);
+            GameServer.Battle.SpawnPoint(0, 0, out float x, out float y, out float z);
+            Assert.InRange(Vector3.Distance(new Vector3(x, y, z), machine.position), 0f, 10f);
+            Assert.Null(GameObject.Find("ReadyToRespawn"));
         }
     }
 

@@ -30,7 +30,7 @@ namespace GameServer
 			public int Id, Team = -1;
 			public string Name;
 			public byte[] Progress, Machine;
-			public bool Ended;
+			public bool Ended, Dead;
 		}
 
 		readonly List<Player> players = new List<Player>();
@@ -127,14 +127,17 @@ namespace GameServer
 							Send(other, RegisterNewMachine, data);
 					break;
 				case MachineDestroyed:
-					// The player's machine destroyed, by its id: every player hears it confirmed, with
-					// no other player to credit (its own id twice), and the player waits five
-					// seconds to respawn.
-					foreach (Player other in players)
-						Send(other, MachineDestroyedConfirmed, new[] { data[0], data[0] });
-					Send(player, SetRespawnWaitingTime, new byte[] { data[0], 5, 0 });
+					// The player's machine destroyed, with the id of the player who destroyed it (its
+					// own for a self-destruct): every player hears it confirmed, unless the kill came
+					// from here, and the player waits five seconds to respawn.
+					if (!player.Dead)
+						foreach (Player other in players)
+							Send(other, MachineDestroyedConfirmed, new[] { data[0], (byte)player.Id });
+					player.Dead = true;
+					Send(player, SetRespawnWaitingTime, new byte[] { (byte)player.Id, 5, 0 });
 					break;
 				case RequestRespawnPoint:
+					player.Dead = false;
 					Send(player, FreeRespawnPoint, Point(player));
 					break;
 				case WeaponSelect:
@@ -193,6 +196,20 @@ namespace GameServer
 				// The progress and its scale, each 4 packed in a byte over -4 to 4.
 				Send(other, CapturePointProgress, new byte[] { (byte)index, 255, 255 });
 				Send(other, CapturePointNotification, new byte[] { Captured, (byte)index, 0xFF, (byte)team });
+			}
+		}
+
+		/// <summary>
+		/// The player of the id given killed by the one of the other id, as when the killer's shots
+		/// have destroyed the machine: every player hears it confirmed, the killer first.
+		/// </summary>
+		public void Kill(int victim, int killer)
+		{
+			foreach (Player other in players)
+			{
+				if (other.Id == victim)
+					other.Dead = true;
+				Send(other, MachineDestroyedConfirmed, new[] { (byte)killer, (byte)victim });
 			}
 		}
 
