@@ -1,6 +1,6 @@
 /// <summary>
-/// Part of the local player's machine entity that no engine reads: the component of its profile
-/// node, which the entity carries beside the machine's other states.
+/// Part of a machine's entity, the local player's or another player's, that no engine reads: the
+/// component of its profile node, which the entity carries beside the machine's other states.
 /// </summary>
 internal sealed class dqo : dms
 {

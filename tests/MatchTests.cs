@@ -152,6 +152,24 @@ public class MatchTests
     }
 
     [Fact]
+    public void AKillFromTheBattleServerDestroysTheLocalRobotWhichWaitsToRespawn()
+    {
+        byte[] robot = GameServer.Catalog.StartingRobot(1u).Cubes;
+        PlayerRecord rival = new PlayerRecord("rival", "rival", robot, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
+        using (TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new[] { rival }))
+        {
+            match.FramesUntil(() => GameObject.FindWithTag(StringLookup.Lookup(1458752397)) != null);
+            // The rival's machine, as its client registers it; then the rival (id 1) kills the
+            // pilot (id 0).
+            match.dispatchers["rival"].DispatchCommandOne(NetworkEvent.RegisterNewMachine, new PlayerSpawnMessage(1, 1, Vector3.up, Quaternion.identity, "rival", 0, Vector3.zero));
+            match.Frames(5);
+            match.battle.Kill(0, 1);
+            match.FramesUntil(() => GameObject.Find("RespawnWait") != null);
+            Assert.Equal(StringLookup.Lookup(1458817937), GameObject.Find("RespawnWait").GetComponent<HUDWaitTimeView>().label.text);
+        }
+    }
+
+    [Fact]
     public void TheLocalRobotsFirstWeaponIsSelectedAndToldToTheOtherPlayers()
     {
         byte[] robot = GameServer.Catalog.StartingRobot(1u).Cubes;
@@ -191,12 +209,13 @@ public class MatchTests
         public readonly GameServer.Battle battle = new GameServer.Battle();
         public readonly Dictionary<string, NetworkClient> clients = new Dictionary<string, NetworkClient>();
         public readonly Dictionary<string, SelectionHeard> selections = new Dictionary<string, SelectionHeard>();
+        public readonly Dictionary<string, NetworkCommandDispatcher> dispatchers = new Dictionary<string, NetworkCommandDispatcher>();
 
         // A player on the battle server, by name.
         NetworkClient Join(string name)
         {
             NetworkClient client = new NetworkClient();
-            NetworkCommandDispatcher dispatcher = new NetworkCommandDispatcher { Serializer = new ConnectionIdRegistry() };
+            NetworkCommandDispatcher dispatcher = dispatchers[name] = new NetworkCommandDispatcher { Serializer = new ConnectionIdRegistry() };
             dispatcher.DispatchNetworkCommand<ItemSlotData>(NetworkEvent.BroadcastWeaponSelect, selections[name] = new SelectionHeard());
             new NetworkSession(client, dispatcher);
             client.Connect("localhost", 9000);

@@ -132,7 +132,7 @@ namespace GameServer
 					// from here, and the player waits five seconds to respawn.
 					if (!player.Dead)
 						foreach (Player other in players)
-							Send(other, MachineDestroyedConfirmed, new[] { data[0], (byte)player.Id });
+							Send(other, MachineDestroyedConfirmed, new[] { (byte)player.Id, data[0] });
 					player.Dead = true;
 					Send(player, SetRespawnWaitingTime, new byte[] { (byte)player.Id, 5, 0 });
 					break;
@@ -201,7 +201,7 @@ namespace GameServer
 
 		/// <summary>
 		/// The player of the id given killed by the one of the other id, as when the killer's shots
-		/// have destroyed the machine: every player hears it confirmed, the killer first.
+		/// have destroyed the machine: every player hears it confirmed, the machine's player first.
 		/// </summary>
 		public void Kill(int victim, int killer)
 		{
@@ -209,7 +209,7 @@ namespace GameServer
 			{
 				if (other.Id == victim)
 					other.Dead = true;
-				Send(other, MachineDestroyedConfirmed, new[] { (byte)killer, (byte)victim });
+				Send(other, MachineDestroyedConfirmed, new[] { (byte)victim, (byte)killer });
 			}
 		}
 
