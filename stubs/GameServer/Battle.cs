@@ -10,7 +10,7 @@ namespace GameServer
 	/// A match that the lobby has hosted: it checks the game's GUID that each client sends, keeps
 	/// its players (name, team, loading progress, machine), hands each one a free spawn point of its
 	/// team once it has loaded and starts the game for it, tells it of the machines and the selected
-	/// items of the others, and ends the game when a team has no player left.
+	/// items of the others and of the bots' machines, and ends the game when a team has no player left.
 	/// </summary>
 	public sealed class Battle : NetworkServer
 	{
@@ -35,6 +35,7 @@ namespace GameServer
 
 		readonly List<Player> players = new List<Player>();
 		readonly Dictionary<uint, List<byte[]>> chunks = new Dictionary<uint, List<byte[]>>();
+		readonly List<byte[]> bots = new List<byte[]>();
 		Dictionary<string, int> teams = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
 		string gameGuid;
 		Action<string> ended;
@@ -42,15 +43,43 @@ namespace GameServer
 		bool over;
 
 		/// <summary>
-		/// The match that the clients join: its game GUID, each player's team by name, and what
-		/// hears the name of each player for whom the match has ended.
+		/// The match that the clients join: its game GUID, each player's team by name, what
+		/// hears the name of each player for whom the match has ended, and the bots among them,
+		/// which this server runs: each has its id, after those of the players who join, and its
+		/// machine at its team's last spawn point.
 		/// </summary>
-		public void Host(string gameGuid, IDictionary<string, int> teams, Action<string> ended = null)
+		public void Host(string gameGuid, IDictionary<string, int> teams, Action<string> ended = null, IEnumerable<string> bots = null)
 		{
 			this.gameGuid = gameGuid;
 			this.ended = ended;
 			this.teams = new Dictionary<string, int>(teams, StringComparer.OrdinalIgnoreCase);
 			over = false;
+			nextId = 0;
+			this.bots.Clear();
+			List<string> names = new List<string>(bots ?? new string[0]);
+			for (int bot = 0; bot < names.Count; bot++)
+				this.bots.Add(BotMachine(teams.Count - names.Count + bot, teams[names[bot]], names[bot]));
+		}
+
+		/// <summary>
+		/// A bot's machine as the client reads a new machine: its id, team and name, no score, the
+		/// position packed as a spawn point's, no rotation and no velocity.
+		/// </summary>
+		static byte[] BotMachine(int id, int team, string name)
+		{
+			SpawnPoint(team, 3, out float x, out float y, out float z);
+			MemoryStream machine = new MemoryStream();
+			using (BinaryWriter writer = new BinaryWriter(machine))
+			{
+				writer.Write(new[] { (byte)id, (byte)team });
+				writer.Write(name.Length);
+				writer.Write(System.Text.Encoding.ASCII.GetBytes(name));
+				writer.Write(0);
+				foreach (float value in new[] { x, y, z })
+					writer.Write((short)Math.Round(value / 768.0 * short.MaxValue));
+				writer.Write(new byte[12]);
+			}
+			return machine.ToArray();
 		}
 
 		/// <summary>
@@ -154,7 +183,7 @@ namespace GameServer
 
 		/// <summary>
 		/// A free spawn point of the player's team, which the client spawns its machine at, with
-		/// the player's id; then the machines of those already in the match.
+		/// the player's id; then the machines of those already in the match, and of the bots.
 		/// </summary>
 		void Spawn(Player player)
 		{
@@ -162,6 +191,8 @@ namespace GameServer
 			foreach (Player other in players)
 				if (other != player && other.Machine != null)
 					Send(player, RegisterNewMachine, other.Machine);
+			foreach (byte[] bot in bots)
+				Send(player, RegisterNewMachine, bot);
 		}
 
 		/// <summary>

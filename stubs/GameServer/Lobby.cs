@@ -71,6 +71,7 @@ namespace GameServer
 			queues.Remove(key);
 			Dictionary<string, int> teams = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase), parties = new Dictionary<string, int>();
 			List<Hashtable> players = new List<Hashtable>();
+			List<string> bots = new List<string>();
 			foreach (KeyValuePair<Account, string> queued in queue)
 			{
 				int team;
@@ -83,12 +84,13 @@ namespace GameServer
 				if (!teams.ContainsValue(team))
 				{
 					teams["Bot " + (team + 1)] = team;
+					bots.Add("Bot " + (team + 1));
 					players.Add(BattlePlayer("Bot " + (team + 1), Catalog.StartingRobot(0), team, true, null));
 				}
 			string host = Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? "localhost", map = Maps[battles++ % Maps.Length];
 			Battle battle = NetworkServer.Current as Battle;
 			if (battle != null)
-				battle.Host(GameGuid(host, BattlePort, map), teams, EndBattle);
+				battle.Host(GameGuid(host, BattlePort, map), teams, EndBattle, bots);
 			Dictionary<byte, object> enter = Params(6, host, 7, BattlePort, 8, map, 1, type, 25, ranked, 26, brawl, 27, custom, 5, players.ToArray(), 23, new Hashtable());
 			foreach (KeyValuePair<Account, string> queued in queue)
 			{
