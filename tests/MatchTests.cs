@@ -124,7 +124,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void ASelfDestructFromThePauseMenuIsConfirmedByTheBattleServerAndCountsDownToTheRespawn()
+    public void ASelfDestructFromThePauseMenuIsConfirmedByTheBattleServerAndCountsDownToTheRespawnAtASpawnPointOfTheTeam()
     {
         byte[] robot = GameServer.Catalog.StartingRobot(1u).Cubes;
         PlayerRecord rival = new PlayerRecord("rival", "rival", robot, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
@@ -138,6 +138,34 @@ public class MatchTests
             Assert.Equal(StringLookup.Lookup(1458817937), GameObject.Find("RespawnWait").GetComponent<HUDWaitTimeView>().label.text);
             match.FramesUntil(() => GameObject.Find("RespawnWait").GetComponent<HUDWaitTimeView>().label.text != StringLookup.Lookup(1458817937));
             Assert.Equal(StringLookup.Lookup(1458817924), GameObject.Find("RespawnWait").GetComponent<HUDWaitTimeView>().label.text);
+
+            // The wait over, the note that the respawn is ready shows, and a click on it has the
+            // battle server's respawn point put the robot back at its team's first spawn point.
+            Transform machine = GameObject.FindWithTag(StringLookup.Lookup(1458752397)).transform;
+            match.FramesUntil(() => GameObject.Find("ReadyToRespawn") != null);
+            UICamera.Notify(GameObject.Find("ReadyToRespawn"), "OnClick", null);
+            match.FramesUntil(() => Math.Abs(machine.position.y - 1f) < 1f);
+            GameServer.Battle.SpawnPoint(0, 0, out float x, out float y, out float z);
+            Assert.InRange(Vector3.Distance(new Vector3(x, y, z), machine.position), 0f, 10f);
+            Assert.Null(GameObject.Find("ReadyToRespawn"));
+        }
+    }
+
+    [Fact]
+    public void AKillFromTheBattleServerDestroysTheLocalRobotWhichWaitsToRespawn()
+    {
+        byte[] robot = GameServer.Catalog.StartingRobot(1u).Cubes;
+        PlayerRecord rival = new PlayerRecord("rival", "rival", robot, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
+        using (TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new[] { rival }))
+        {
+            match.FramesUntil(() => GameObject.FindWithTag(StringLookup.Lookup(1458752397)) != null);
+            // The rival's machine, as its client registers it; then the rival (id 1) kills the
+            // pilot (id 0).
+            match.dispatchers["rival"].DispatchCommandOne(NetworkEvent.RegisterNewMachine, new PlayerSpawnMessage(1, 1, Vector3.up, Quaternion.identity, "rival", 0, Vector3.zero));
+            match.Frames(5);
+            match.battle.Kill(0, 1);
+            match.FramesUntil(() => GameObject.Find("RespawnWait") != null);
+            Assert.Equal(StringLookup.Lookup(1458817937), GameObject.Find("RespawnWait").GetComponent<HUDWaitTimeView>().label.text);
         }
     }
 
@@ -193,12 +221,13 @@ public class MatchTests
         public readonly GameServer.Battle battle = new GameServer.Battle();
         public readonly Dictionary<string, NetworkClient> clients = new Dictionary<string, NetworkClient>();
         public readonly Dictionary<string, SelectionHeard> selections = new Dictionary<string, SelectionHeard>();
+        public readonly Dictionary<string, NetworkCommandDispatcher> dispatchers = new Dictionary<string, NetworkCommandDispatcher>();
 
         // A player on the battle server, by name.
         NetworkClient Join(string name)
         {
             NetworkClient client = new NetworkClient();
-            NetworkCommandDispatcher dispatcher = new NetworkCommandDispatcher { Serializer = new ConnectionIdRegistry() };
+            NetworkCommandDispatcher dispatcher = dispatchers[name] = new NetworkCommandDispatcher { Serializer = new ConnectionIdRegistry() };
             dispatcher.DispatchNetworkCommand<ItemSlotData>(NetworkEvent.BroadcastWeaponSelect, selections[name] = new SelectionHeard());
             new NetworkSession(client, dispatcher);
             client.Connect("localhost", 9000);

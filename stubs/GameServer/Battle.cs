@@ -10,7 +10,8 @@ namespace GameServer
 	/// A match that the lobby has hosted: it checks the game's GUID that each client sends, keeps
 	/// its players (name, team, loading progress, machine), hands each one a free spawn point of its
 	/// team once it has loaded and starts the game for it, tells it of the machines, the selected
-	/// items and the team's pings of the others, and ends the game when a team has no player left.
+	/// items and the team's pings of the others and of the bots' machines, and ends the game when a
+	/// team has no player left.
 	/// </summary>
 	public sealed class Battle : NetworkServer
 	{
@@ -30,11 +31,12 @@ namespace GameServer
 			public int Id, Team = -1;
 			public string Name;
 			public byte[] Progress, Machine;
-			public bool Ended;
+			public bool Ended, Dead;
 		}
 
 		readonly List<Player> players = new List<Player>();
 		readonly Dictionary<uint, List<byte[]>> chunks = new Dictionary<uint, List<byte[]>>();
+		readonly List<byte[]> bots = new List<byte[]>();
 		Dictionary<string, int> teams = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
 		string gameGuid;
 		Action<string> ended;
@@ -42,15 +44,43 @@ namespace GameServer
 		bool over;
 
 		/// <summary>
-		/// The match that the clients join: its game GUID, each player's team by name, and what
-		/// hears the name of each player for whom the match has ended.
+		/// The match that the clients join: its game GUID, each player's team by name, what
+		/// hears the name of each player for whom the match has ended, and the bots among them,
+		/// which this server runs: each has its id, after those of the players who join, and its
+		/// machine at its team's last spawn point.
 		/// </summary>
-		public void Host(string gameGuid, IDictionary<string, int> teams, Action<string> ended = null)
+		public void Host(string gameGuid, IDictionary<string, int> teams, Action<string> ended = null, IEnumerable<string> bots = null)
 		{
 			this.gameGuid = gameGuid;
 			this.ended = ended;
 			this.teams = new Dictionary<string, int>(teams, StringComparer.OrdinalIgnoreCase);
 			over = false;
+			nextId = 0;
+			this.bots.Clear();
+			List<string> names = new List<string>(bots ?? new string[0]);
+			for (int bot = 0; bot < names.Count; bot++)
+				this.bots.Add(BotMachine(teams.Count - names.Count + bot, teams[names[bot]], names[bot]));
+		}
+
+		/// <summary>
+		/// A bot's machine as the client reads a new machine: its id, team and name, no score, the
+		/// position packed as a spawn point's, no rotation and no velocity.
+		/// </summary>
+		static byte[] BotMachine(int id, int team, string name)
+		{
+			SpawnPoint(team, 3, out float x, out float y, out float z);
+			MemoryStream machine = new MemoryStream();
+			using (BinaryWriter writer = new BinaryWriter(machine))
+			{
+				writer.Write(new[] { (byte)id, (byte)team });
+				writer.Write(name.Length);
+				writer.Write(System.Text.Encoding.ASCII.GetBytes(name));
+				writer.Write(0);
+				foreach (float value in new[] { x, y, z })
+					writer.Write((short)Math.Round(value / 768.0 * short.MaxValue));
+				writer.Write(new byte[12]);
+			}
+			return machine.ToArray();
 		}
 
 		/// <summary>
@@ -127,14 +157,17 @@ namespace GameServer
 							Send(other, RegisterNewMachine, data);
 					break;
 				case MachineDestroyed:
-					// The player's machine destroyed, by its id: every player hears it confirmed, with
-					// no other player to credit (its own id twice), and the player waits five
-					// seconds to respawn.
-					foreach (Player other in players)
-						Send(other, MachineDestroyedConfirmed, new[] { data[0], data[0] });
-					Send(player, SetRespawnWaitingTime, new byte[] { data[0], 5, 0 });
+					// The player's machine destroyed, with the id of the player who destroyed it (its
+					// own for a self-destruct): every player hears it confirmed, unless the kill came
+					// from here, and the player waits five seconds to respawn.
+					if (!player.Dead)
+						foreach (Player other in players)
+							Send(other, MachineDestroyedConfirmed, new[] { (byte)player.Id, data[0] });
+					player.Dead = true;
+					Send(player, SetRespawnWaitingTime, new byte[] { (byte)player.Id, 5, 0 });
 					break;
 				case RequestRespawnPoint:
+					player.Dead = false;
 					Send(player, FreeRespawnPoint, Point(player));
 					break;
 				case WeaponSelect:
@@ -157,7 +190,7 @@ namespace GameServer
 
 		/// <summary>
 		/// A free spawn point of the player's team, which the client spawns its machine at, with
-		/// the player's id; then the machines of those already in the match.
+		/// the player's id; then the machines of those already in the match, and of the bots.
 		/// </summary>
 		void Spawn(Player player)
 		{
@@ -165,6 +198,8 @@ namespace GameServer
 			foreach (Player other in players)
 				if (other != player && other.Machine != null)
 					Send(player, RegisterNewMachine, other.Machine);
+			foreach (byte[] bot in bots)
+				Send(player, RegisterNewMachine, bot);
 		}
 
 		/// <summary>
@@ -199,6 +234,20 @@ namespace GameServer
 				// The progress and its scale, each 4 packed in a byte over -4 to 4.
 				Send(other, CapturePointProgress, new byte[] { (byte)index, 255, 255 });
 				Send(other, CapturePointNotification, new byte[] { Captured, (byte)index, 0xFF, (byte)team });
+			}
+		}
+
+		/// <summary>
+		/// The player of the id given killed by the one of the other id, as when the killer's shots
+		/// have destroyed the machine: every player hears it confirmed, the machine's player first.
+		/// </summary>
+		public void Kill(int victim, int killer)
+		{
+			foreach (Player other in players)
+			{
+				if (other.Id == victim)
+					other.Dead = true;
+				Send(other, MachineDestroyedConfirmed, new[] { (byte)victim, (byte)killer });
 			}
 		}
 
