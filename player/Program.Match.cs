@@ -11,9 +11,9 @@ using UnityEngine;
 internal static partial class Program
 {
 	/// <summary>
-	/// The objects of a battle's scene that its match shows: the pause menu, hidden, with its
-	/// self-destruct dialog and surrender cooldown notes hidden, a screen an index of its kinds and
-	/// its buttons (quit, resume, surrender, respawn); the prefabs of its results.
+	/// The objects of a battle's scene that its match shows: the ground, the pause menu, hidden,
+	/// with its self-destruct dialog and surrender cooldown notes hidden, a screen an index of its
+	/// kinds and its buttons (quit, resume, surrender, respawn); the prefabs of its results.
 	/// </summary>
 	static void BuildMatchScene(GameObject root)
 	{
@@ -29,6 +29,13 @@ internal static partial class Program
 		for (int i = 0; i < buttons.Length; i++)
 			Add(buttons[i], pauseMenu, typeof(ButtonTypeBroadcaster), typeof(BoxCollider)).GetComponent<ButtonTypeBroadcaster>().buttonType = types[i];
 		pauseMenu.SetActive(false);
+
+		// The map's ground: a flat box whose top stands at the spawn points' feet (height 0), on
+		// the layer that the machines' ground casts look for.
+		GameObject ground = Add("Ground", root, typeof(BoxCollider));
+		ground.layer = PhysicsLayers.LayerIndex13;
+		ground.GetComponent<BoxCollider>().size = new Vector3(2000f, 10f, 2000f);
+		ground.transform.position = new Vector3(0f, -5f, 0f);
 
 		// The prefabs of the match's results, which the scene's holder registers: victory, defeat
 		// and draw, each with its animation.

@@ -59,6 +59,18 @@ public class MatchTests
     }
 
     [Fact]
+    public void TheLocalRobotRestsOnTheMapsGround()
+    {
+        using (TestDrive drive = new TestDrive())
+        {
+            // Three seconds of falling would take it 44 below where it stands.
+            float start = Time.fixedTime;
+            drive.FramesUntil(() => Time.fixedTime > start + 3f);
+            Assert.InRange(GameObject.FindWithTag(StringLookup.Lookup(1458752397)).transform.position.y, -1f, 3f);
+        }
+    }
+
+    [Fact]
     public void AMatchWhoseOtherTeamLeavesIsWonShowsItsResultAndGoesBackToTheHub()
     {
         byte[] robot = GameServer.Catalog.StartingRobot(1u).Cubes;

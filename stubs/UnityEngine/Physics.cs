@@ -1,4 +1,4 @@
-// The engine's stand-in: Physics, stepping the rigidbodies once a fixed step and answering queries against the colliders' world bounds.
+// The engine's stand-in: Physics, stepping the rigidbodies once a fixed step (each resting on the colliders that have no body) and answering queries against the colliders' world bounds.
 using System;
 using System.Collections.Generic;
 
@@ -13,8 +13,59 @@ namespace UnityEngine
 
 		internal static void Step(float dt)
 		{
+			List<Bounds> statics = new List<Bounds>();
+			foreach (Object o in EngineHost.LiveObjects(typeof(Collider)))
+				if (((Collider)o).enabled && !((Collider)o).isTrigger && ((Collider)o).attachedRigidbody == null)
+					statics.Add(((Collider)o).bounds);
 			foreach (Object o in EngineHost.LiveObjects(typeof(Rigidbody)))
+			{
 				((Rigidbody)o).Integrate(dt);
+				if (!((Rigidbody)o).isKinematic && ((Rigidbody)o).detectCollisions)
+					Rest((Rigidbody)o, statics);
+			}
+		}
+
+		// The least collision response: each collider of a body that overlaps a static collider
+		// moves the body out along the axis of least overlap, and the body's velocity into it stops.
+		// A wheel collider touches the ground through its suspension's ray alone.
+		static void Rest(Rigidbody body, List<Bounds> statics)
+		{
+			foreach (Collider own in body.GetComponentsInChildren<Collider>())
+			{
+				if (own.isTrigger || !own.enabled || own is WheelCollider || own.attachedRigidbody != body)
+					continue;
+				Bounds a = own.bounds;
+				foreach (Bounds b in statics)
+				{
+					int axis = -1;
+					float push = float.MaxValue;
+					for (int i = 0; i < 3; i++)
+					{
+						float up = b.max[i] - a.min[i], down = a.max[i] - b.min[i];
+						if (up <= 0f || down <= 0f)
+						{
+							axis = -1;
+							break;
+						}
+						if (Math.Min(up, down) < Math.Abs(push))
+						{
+							push = up < down ? up : -down;
+							axis = i;
+						}
+					}
+					if (axis < 0)
+						continue;
+					Vector3 move = Vector3.zero, velocity = body.velocity;
+					move[axis] = push;
+					body.transform.position += move;
+					a.center += move;
+					if (velocity[axis] * push < 0f)
+					{
+						velocity[axis] = 0f;
+						body.velocity = velocity;
+					}
+				}
+			}
 		}
 
 		static IEnumerable<Collider> Colliders(int layerMask, QueryTriggerInteraction triggers)
