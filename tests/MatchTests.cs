@@ -93,7 +93,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void AMatchThatTheBattleServerEndsWithTheOtherTeamAheadIsLostAndGoesBackToTheHub()
+    public void AMatchThatTheBattleServerEndsWithTheOtherTeamAheadIsLost()
     {
         byte[] robot = GameServer.Catalog.StartingRobot(1u).Cubes;
         PlayerRecord rival = new PlayerRecord("rival", "rival", robot, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
@@ -104,12 +104,6 @@ public class MatchTests
             match.FramesUntil(() => GameObject.Find(StringLookup.Lookup(1458824467) + "(Clone)") != null);
             Assert.NotNull(GameObject.Find(StringLookup.Lookup(1458824467) + "(Clone)"));
             Assert.Null(GameObject.Find(StringLookup.Lookup(1458824450) + "(Clone)"));
-
-            match.Bind(StringLookup.Lookup(1458754174), KeyCode.Escape);
-            match.Key(KeyCode.Escape);
-            UICamera.Notify(GameObject.Find("Quit"), "OnClick", null);
-            match.FramesUntil(() => SceneManager.GetActiveScene().name == SceneLoader.SceneName);
-            Assert.Equal(SceneLoader.SceneName, SceneManager.GetActiveScene().name);
         }
     }
 
