@@ -45,7 +45,7 @@ internal sealed class TargetDamageTracker : IInitialize, IWaitForFrameworkDestru
 
 	void OnPlayerLoaded(LoadRequest request)
 	{
-		int playerId = request.Id;
+		int playerId = request.Descriptor.ShotIndex;
 		// Loading replaces any earlier set, so targets from a previous load are dropped.
 		_targetsByPlayer[playerId] = new HashSet<CubeEntity>();
 	}

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading;
@@ -140,7 +141,8 @@ public class MatchTests
     {
         byte[] robot = GameServer.Catalog.StartingRobot(1u).Cubes;
         PlayerRecord rival = new PlayerRecord("rival", "rival", robot, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
-        using (TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new[] { rival }))
+        // The rival joins the battle server first, so the pilot's player id is 1 and its machine id 2.
+        using (TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new[] { rival }, pilotLast: true))
         {
             match.FramesUntil(() => GameObject.FindWithTag(StringLookup.Lookup(1458752397)) != null);
             match.Bind(StringLookup.Lookup(1458754174), KeyCode.Escape);
@@ -152,14 +154,16 @@ public class MatchTests
             Assert.Equal(StringLookup.Lookup(1458817924), GameObject.Find("RespawnWait").GetComponent<HUDWaitTimeView>().label.text);
 
             // The wait over, the note that the respawn is ready shows, and a click on it has the
-            // battle server's respawn point put the robot back at its team's first spawn point.
+            // battle server's respawn point put the robot back at its team's first spawn point; the
+            // robot's respawn done, the wait's view goes.
             Transform machine = GameObject.FindWithTag(StringLookup.Lookup(1458752397)).transform;
             match.FramesUntil(() => GameObject.Find("ReadyToRespawn") != null);
             UICamera.Notify(GameObject.Find("ReadyToRespawn"), "OnClick", null);
-            match.FramesUntil(() => Math.Abs(machine.position.y - 1f) < 1f);
+            match.FramesUntil(() => GameObject.Find("RespawnWait") == null);
             GameServer.Battle.SpawnPoint(0, 0, out float x, out float y, out float z);
             Assert.InRange(Vector3.Distance(new Vector3(x, y, z), machine.position), 0f, 10f);
             Assert.Null(GameObject.Find("ReadyToRespawn"));
+            Assert.Null(GameObject.Find("RespawnWait"));
         }
     }
 
@@ -257,7 +261,7 @@ public class MatchTests
 
         // A match of the mode given on the map given, with the other players given; one on the
         // battle server joins before the map is loaded, as the lobby's EnterBattle does.
-        public TestDrive(GameModeType mode, string map, PlayerRecord[] others, byte[] robot = null)
+        public TestDrive(GameModeType mode, string map, PlayerRecord[] others, byte[] robot = null, bool pilotLast = false)
         {
             Authentication.User.Initialize("pilot", null, "session", false, null);
             GlobalState.CubeHandlers = CubeTypeParser.ParseCubeTypes(GameServer.Catalog.CubeList());
@@ -296,8 +300,11 @@ public class MatchTests
                 battle.Host(null, teams);
                 NetworkServer.Current = battle;
                 RCNetwork.UNet.ConnectionConfigHelper.SetupConnection(new NetworkConfig(null), out ConnectionConfig config);
-                foreach (string name in players.Keys)
+                foreach (string name in players.Keys.OrderBy(name => pilotLast && name == "pilot"))
                     clients[name] = Join(name);
+                // The game's own client, which it takes as the first of all, is the pilot's.
+                NetworkClient.allClients.Remove(clients["pilot"]);
+                NetworkClient.allClients.Insert(0, clients["pilot"]);
                 // The battle's loading screen, which the hub's switch to the battle shows.
                 MultiplayerLoadingScreen loading = new GameObject("BattleLoading").AddComponent<MultiplayerLoadingScreen>();
                 loading.sceneNameLabel = loading.gameObject.AddComponent<UILabel>();
