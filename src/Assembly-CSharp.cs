@@ -591,7 +591,7 @@ internal sealed class FireWeaponCommand3 : Svelto.Command.Dispatcher.IDispatchab
             var isEnemy = !this.TargetLookup.IsSameGroupAsLocal(Simulation.Hardware.Weapons.TargetType.Player, index);
             for (var n = this.snapshot.HitCount - 1; n >= 0; --n)
             {
-                var descriptor = new SpawnDescriptor(this.snapshot.TargetTypes[n], this.snapshot.Descriptor, isEnemy, this.snapshot.SecondaryFlags[n], this.snapshot.PrimaryFlags[n], this.snapshot.Positions[n], UnityEngine.Quaternion.identity, this.snapshot.Directions[n], false, false, false, null, 0, true, true);
+                var descriptor = new SpawnDescriptor(this.snapshot.TargetTypes[n], this.snapshot.Descriptor, isEnemy, this.snapshot.PrimaryFlags[n], this.snapshot.SecondaryFlags[n], this.snapshot.Positions[n], UnityEngine.Quaternion.identity, this.snapshot.Directions[n], false, false, false, null, 0, true, true);
                 this.EventDispatcher.Dispatch(ref descriptor);
             }
         }

@@ -181,6 +181,19 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// The items that battles allow, by item key (category × 100000 + size), as the client
+		/// matches a robot's weapons and modules against them: all of the catalog's.
+		/// </summary>
+		public static int[] ActiveItems()
+		{
+			List<int> keys = new List<int>();
+			foreach (CubeType type in CubeTypes.Values)
+				if (type.ItemType == "Weapon" || type.ItemType == "Module")
+					keys.Add((int)(type.Category * 100000 + type.Size));
+			return keys.ToArray();
+		}
+
+		/// <summary>
 		/// The practice mode's score multipliers: a damage amplifier, no stats of their own, then the
 		/// enemies' radius, height, speed, life time, id and personal space.
 		/// </summary>

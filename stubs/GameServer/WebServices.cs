@@ -66,7 +66,7 @@ namespace GameServer
 			On(ws, 92, call => Params(110, Table("#1458811229", new[] { 0, 1000, 10000 }, "#1458811206", 1f, "#1458811043", 1f)));
 			On(ws, 113, call => Params(1, GameModeSettings()));
 			On(ws, 117, call => Params(137, Catalog.ScoreMultipliers()));
-			On(ws, 118, call => Params(138, new[] { 100, 200, 250, 300, 400, 500, 600, 650, 700, 750 }));
+			On(ws, 118, call => Params(138, Catalog.ActiveItems()));
 			On(ws, 133, call => Params(133, 1f));
 			// This season's brawl, open to all: a team deathmatch with no cube excluded.
 			On(ws, 134, call => Params(152, Table("v216", false, "v217", 1, "v218", 1), 153, Table("va", string.Empty, "v9", string.Empty, "vb", string.Empty, "v165", string.Empty,
