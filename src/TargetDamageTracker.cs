@@ -38,7 +38,7 @@ internal sealed class TargetDamageTracker : IInitialize, IWaitForFrameworkDestru
 
 	void OnPlayerReset(ChannelInfo channel)
 	{
-		int playerId = targetRegistry.GetOwnerId(TargetType.Player, channel.Index);
+		int playerId = targetRegistry.GetTargetId(TargetType.Player, channel.Index);
 		// Throws if this player never loaded, because no set is created for it here.
 		_targetsByPlayer[playerId].Clear();
 	}
