@@ -38,14 +38,14 @@ internal sealed class TargetDamageTracker : IInitialize, IWaitForFrameworkDestru
 
 	void OnPlayerReset(ChannelInfo channel)
 	{
-		int playerId = targetRegistry.GetOwnerId(TargetType.Player, channel.Index);
+		int playerId = targetRegistry.GetTargetId(TargetType.Player, channel.Index);
 		// Throws if this player never loaded, because no set is created for it here.
 		_targetsByPlayer[playerId].Clear();
 	}
 
 	void OnPlayerLoaded(LoadRequest request)
 	{
-		int playerId = request.Id;
+		int playerId = request.Descriptor.ShotIndex;
 		// Loading replaces any earlier set, so targets from a previous load are dropped.
 		_targetsByPlayer[playerId] = new HashSet<CubeEntity>();
 	}
