@@ -5,8 +5,8 @@ namespace Simulation.Hardware.Movement
     /// <summary>
     /// Implementor on a movement cube: holds the cube's CPU rating.
     /// </summary>
-    internal class BaseMovementImplementor : MonoBehaviour
+    internal class BaseMovementImplementor : MonoBehaviour, IHardwareRating
     {
-        public uint cpuRating;
+        public uint cpuRating { get; set; }
     }
 }
