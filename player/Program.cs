@@ -156,7 +156,11 @@ internal static partial class Program
 				instance.editorCube = Add("Cube", prefab, typeof(BoxCollider));
 				instance.editorCube.GetComponent<BoxCollider>().size = Vector3.one * TargetGridMath.ScaleToWorld(1f, Simulation.Hardware.Weapons.TargetType.Player);
 				if (cube == GameServer.Catalog.Wheel)
-					instance.editorCube.AddComponent<Simulation.Hardware.Movement.BaseMovementImplementor>();
+					foreach (System.Type part in new[] { typeof(CubeGridLocation), typeof(Simulation.Hardware.Movement.BaseMovementImplementor), typeof(Simulation.Hardware.Movement.MovementSpeedImplementor),
+						typeof(Simulation.Hardware.PartStateImplementor), typeof(Simulation.Hardware.RemoveEntityImplementor), typeof(Simulation.Hardware.Movement.Wheeled.Wheels.WheelComponentImplementor),
+						typeof(Simulation.Hardware.Movement.Wheeled.Wheels.WheelSettingsImplementor), typeof(Simulation.Hardware.Movement.Wheeled.Wheels.WheelStateImplementor),
+						typeof(Simulation.Hardware.Movement.Wheeled.Wheels.WheelEntityDescriptorHolder) })
+						instance.editorCube.AddComponent(part);
 				if (cube == GameServer.Catalog.Cloak)
 					instance.editorCube.AddComponent<Simulation.Hardware.BaseModuleImplementor>();
 				instance.simulationCube = instance.editorCube;

@@ -160,6 +160,7 @@ internal sealed class ItemEntityBuilder : IInitialize, IWaitForFrameworkDestruct
                     // GetComponent returning null would throw here; movement cubes are expected to
                     // carry the implementor.
                     transform.GetComponent<Simulation.Hardware.Movement.BaseMovementImplementor>().cpuRating = cube.GetCubeData().cpuRating;
+                    transform.GetComponent<Simulation.Hardware.Movement.BaseMovementImplementor>().itemDescriptor = itemDescriptor;
 
                     if (itemDescriptor is ConditionalMovementDescriptor)
                     {

@@ -51,6 +51,9 @@ internal sealed class MachineBuilder
             cube.MaxHealth = cube.currentHealth = cube.GetCubeData().health;
             cube.mass = view != null ? view.DisplayedMass : 0f;
             cube.boundsData = GetBoundsData(cubeObject, position);
+            CubeGridLocation gridLocation = cubeObject.GetComponent<CubeGridLocation>();
+            if (gridLocation != null)
+                gridLocation.gridLocation = entry.Position;
             grid.RegisterVoxelObject(entry.Position, cube, cubeObject);
             machineCubes.Add(cube);
             byCell[entry.Position] = cube;

@@ -2,8 +2,12 @@
 /// Plain storage for vehicle input, gearing, boost and physics values behind several interfaces.
 /// There is no validation; every setter stores its value as given.
 /// </summary>
-internal sealed class VehicleMotionState : AudioComponent3, DriveState, IVehicleInput, IBoolFlags, IVehicleDamage, ComponentLayout, ComponentStyle, IVehicleCamera, IVehicleReset
+internal sealed class VehicleMotionState : AudioComponent3, DriveState, IVehicleInput, IBoolFlags, IVehicleDamage, ComponentLayout, ComponentStyle, IVehicleCamera, IVehicleReset, IAudioTrackHolder, IRigidBodyHolder
 {
+	public Quad TTS { get; set; }
+
+	public MovementKeyframe RigidBodyState { get; set; }
+
 	[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
 	private float currentSpeedValue;
 	[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
