@@ -156,7 +156,7 @@ internal static partial class Program
 				instance.editorCube = Add("Cube", prefab, typeof(BoxCollider));
 				instance.editorCube.GetComponent<BoxCollider>().size = Vector3.one * TargetGridMath.ScaleToWorld(1f, Simulation.Hardware.Weapons.TargetType.Player);
 				if (cube == GameServer.Catalog.Wheel)
-					foreach (System.Type part in new[] { typeof(CubeGridLocation), typeof(Simulation.Hardware.Movement.BaseMovementImplementor), typeof(Simulation.Hardware.Movement.MovementSpeedImplementor),
+					foreach (System.Type part in new[] { typeof(CubeGridLocation), typeof(CubeInput), typeof(Simulation.Hardware.Movement.BaseMovementImplementor), typeof(Simulation.Hardware.Movement.MovementSpeedImplementor),
 						typeof(Simulation.Hardware.PartStateImplementor), typeof(Simulation.Hardware.RemoveEntityImplementor), typeof(Simulation.Hardware.Movement.Wheeled.Wheels.WheelComponentImplementor),
 						typeof(Simulation.Hardware.Movement.Wheeled.Wheels.WheelSettingsImplementor), typeof(Simulation.Hardware.Movement.Wheeled.Wheels.WheelStateImplementor),
 						typeof(Simulation.Hardware.Movement.Wheeled.Wheels.WheelEntityDescriptorHolder) })

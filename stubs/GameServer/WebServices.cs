@@ -59,7 +59,10 @@ namespace GameServer
 			Dictionary<string, object> hover = new Dictionary<string, object>();
 			foreach (int key in new[] { 1458757316, 1458757163, 1458757137, 1458757122, 1458757226, 1458757213, 1458757198, 1458758061, 1458758034, 1458758023, 1458758120, 1458758099, 1458758086 })
 				hover["#" + key] = 1f;
-			On(ws, 62, call => Params(1, new Dictionary<string, Hashtable> { { "SeasonRewardTableComponent", new Hashtable() }, { "SeasonRewardForTierTable", Table("HoverBlade", hover) } }));
+			// The wheels' speed limits (horizontal and vertical, in the units the speed engine
+			// scales by), for their one size.
+			Dictionary<string, object> wheel = new Dictionary<string, object> { { "CreditReward", 100.0 }, { "XpReward", 100.0 }, { "NotAWeapon", new Dictionary<string, object>() } };
+			On(ws, 62, call => Params(1, new Dictionary<string, Hashtable> { { "SeasonRewardTableComponent", new Hashtable() }, { "SeasonRewardForTierTable", Table("HoverBlade", hover, "Wheel", wheel) } }));
 			On(ws, 72, call => Params(196, Table("#1458751116", 100, "#1458751201", 100, "#1458751182", 100, "#1458751011", 100)));
 			On(ws, 73, call => Params(193, Table("#1458802999", 0)));
 			On(ws, 75, call => Params(75, Table("#1458743817", 2000, "#1458743933", 2000, "#1458743905", 2000, "#1458743873", 2000, "#1458744744", 2000)));

@@ -16,7 +16,7 @@ namespace Simulation.Hardware.Movement.Wheeled.Wheels
         public Quaternion prevRotation { get; set; }
         public float prevSpeed { get; set; }
         public float wheelSpeed { get; set; }
-        public CubeInput cubeInput { get { return GetComponentInParent<CubeInput>(); } }
+        public CubeInput cubeInput { get { return GetComponent<CubeInput>(); } }
         public Vector3 pendingForce { get; set; }
         public Vector3 pendingVelocityChangeForce { get; set; }
         public float currentSlopeScalar { get; set; } = 1f;
