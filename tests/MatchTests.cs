@@ -18,7 +18,7 @@ using Xunit;
 // In a running match: a test drive of the garage's robot in the start's battle scene, as the hub
 // hands it over, and the player's input through the input plug-in's actions.
 [Collection("EngineHost")]
-public class MatchTests
+public partial class MatchTests
 {
     [Fact]
     public void EscapeOpensTheMatchsPauseMenuWhichResumesOrQuitsBackToTheHub()
