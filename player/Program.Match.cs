@@ -104,6 +104,34 @@ internal static partial class Program
 		Add("Pings", root, typeof(PrefabsHolder)).GetComponent<PrefabsHolder>().prefabs = pings;
 	}
 
+	/// <summary>
+	/// The parts of a Normal match's structures that their spawns look up on their cubes: a team
+	/// base's beams (the local team's and the enemy's) and its spotter; the equalizer crystal's
+	/// implementor (a crystal renderer, ten light rays, its animator) and its spotter; each on the
+	/// cube's object that a machine is built of.
+	/// </summary>
+	static void StructureCube(uint cube, GameObject prefab)
+	{
+		prefab = prefab.GetComponent<CubeInstance>().simulationCube;
+		if (cube == GameServer.Catalog.TeamBase)
+		{
+			BaseBeamTeamSwitcher beams = prefab.AddComponent<BaseBeamTeamSwitcher>();
+			beams.localTeamBeam = Add("LocalTeamBeam", prefab);
+			beams.enemyTeamBeam = Add("EnemyTeamBeam", prefab);
+			prefab.AddComponent<Simulation.Sight.SpotterStructureImplementor>();
+		}
+		if (cube != GameServer.Catalog.Equalizer)
+			return;
+		EqualizerImplementor crystal = prefab.AddComponent<EqualizerImplementor>();
+		crystal.crystal = Add("Crystal", prefab, typeof(MeshRenderer)).GetComponent<MeshRenderer>();
+		crystal.crystal.sharedMaterial = new Material((Shader)null);
+		crystal.rays = new GameObject[10];
+		for (int ray = 0; ray < crystal.rays.Length; ray++)
+			(crystal.rays[ray] = Add("Ray" + ray, prefab)).SetActive(false);
+		prefab.AddComponent<Animator>();
+		prefab.AddComponent<Simulation.Sight.SpotterStructureImplementor>();
+	}
+
 	static bool ActInMatch(string[] words)
 	{
 		switch (words[0])

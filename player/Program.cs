@@ -149,7 +149,7 @@ internal static partial class Program
 		// by the ids of the game servers' cube list (the cube's object, a box of one cell, which a
 		// movement part or a module marks as one).
 		EngineHost.RegisterAsset<ChatColours>(StringLookup.Lookup(1458746855), colours => { });
-		foreach (uint cube in new[] { GameServer.Catalog.Block, GameServer.Catalog.Wheel, GameServer.Catalog.Laser, GameServer.Catalog.Cloak })
+		foreach (uint cube in new[] { GameServer.Catalog.Block, GameServer.Catalog.Wheel, GameServer.Catalog.Laser, GameServer.Catalog.Cloak, GameServer.Catalog.TeamBase, GameServer.Catalog.Equalizer })
 			EngineHost.RegisterAsset<GameObject>(cube.ToString(), prefab =>
 			{
 				CubeInstance instance = prefab.AddComponent<CubeInstance>();
@@ -165,6 +165,7 @@ internal static partial class Program
 					instance.editorCube.AddComponent<Simulation.Hardware.BaseModuleImplementor>();
 				instance.simulationCube = instance.editorCube;
 				instance.DisplayedMass = 1f;
+				StructureCube(cube, prefab);
 			});
 	}
 

@@ -60,8 +60,9 @@ internal sealed class SpawnEqualizerCommand : IDispatchableCommandWithDependency
         EntityStats.CentreOn(spawnData.Position);
         PlaceMachine(mapComponent, spawnData.Position, spawnData.Rotation);
 
-        // The implementor is filled before BuildEntity so the entity starts with these values.
-        EqualizerImplementor eq = mapComponent.Root.GetComponentInChildren<EqualizerImplementor>();
+        // The implementor is filled before BuildEntity so the entity starts with these values. The
+        // root is still hidden here, so its parts are looked up among inactive objects too.
+        EqualizerImplementor eq = mapComponent.Root.GetComponentInChildren<EqualizerImplementor>(true);
         eq.machineId = 0;
         eq.playerId = 0;
         eq.team = team;
@@ -70,7 +71,7 @@ internal sealed class SpawnEqualizerCommand : IDispatchableCommandWithDependency
         eq.machineMap = mapComponent.Rig;
 
         RemoveEntityImplementor removeEntity = mapComponent.Root.AddComponent<RemoveEntityImplementor>();
-        SpotterStructureImplementor spotter = mapComponent.Root.GetComponentInChildren<SpotterStructureImplementor>();
+        SpotterStructureImplementor spotter = mapComponent.Root.GetComponentInChildren<SpotterStructureImplementor>(true);
 
         ParamsDescriptor ed = new ParamsDescriptor(new object[] { eq, removeEntity, spotter });
         

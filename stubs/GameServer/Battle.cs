@@ -21,7 +21,8 @@ namespace GameServer
 			GameWon = 39, GameLost = 40, TimeToGameStart = 45, SetRespawnWaitingTime = 46, MachineDestroyedConfirmed = 127, ValidateGameGuid = 93, GameGuidValidated = 94, WeaponSelect = 116,
 			BroadcastWeaponSelect = 117, ClientDisconnecting = 124,
 			BroadcastLoadingProgress = 129, RequestLoadingProgressAllUsers = 130, LoadingComplete = 131, RegisterPlayerName = 133,
-			CapturePointProgress = 137, CapturePointNotification = 138;
+			CapturePointProgress = 137, CapturePointNotification = 138,
+			RequestTeamBaseModel = 16, RequestEqualizerModel = 18, TeamBase = 19, RegisterEqualizer = 21, TeamBaseState = 47;
 		// The capture point events that the capture sends, as the client numbers them.
 		const byte CaptureStarted = 5, Captured = 8;
 
@@ -150,6 +151,12 @@ namespace GameServer
 				case RequestCapturePoints:
 					Send(player, RegisterCapturePoints, CapturePoints());
 					break;
+				case RequestTeamBaseModel:
+					Send(player, TeamBase, Bases());
+					break;
+				case RequestEqualizerModel:
+					Send(player, RegisterEqualizer, Equalizer());
+					break;
 				case RegisterNewMachine:
 					player.Machine = data;
 					foreach (Player other in players)
@@ -271,6 +278,41 @@ namespace GameServer
 				}
 			}
 			return points.ToArray();
+		}
+
+		/// <summary>
+		/// The teams' bases, each 30 behind its row of spawn points and facing the other, and the
+		/// health that their cubes start with (1000): the health, the team count, each team's
+		/// position and rotation.
+		/// </summary>
+		static byte[] Bases()
+		{
+			MemoryStream bases = new MemoryStream();
+			using (BinaryWriter writer = new BinaryWriter(bases))
+			{
+				writer.Write(1000);
+				writer.Write((byte)2);
+				foreach (float value in new[] { 0f, 0f, -130f, 0f, 0f, 0f, 1f, 0f, 0f, 30f, 0f, 1f, 0f, 0f })
+					writer.Write(value);
+			}
+			return bases.ToArray();
+		}
+
+		/// <summary>
+		/// The equalizer crystal, between the middle capture point and team 1's spawn points, packed
+		/// as a spawn point's position with no rotation, and its cubes' health (1000).
+		/// </summary>
+		static byte[] Equalizer()
+		{
+			MemoryStream crystal = new MemoryStream();
+			using (BinaryWriter writer = new BinaryWriter(crystal))
+			{
+				foreach (float value in new[] { 0f, 1f, -25f })
+					writer.Write((short)Math.Round(value / 768.0 * short.MaxValue));
+				writer.Write(new byte[6]);
+				writer.Write(1000);
+			}
+			return crystal.ToArray();
 		}
 
 		/// <summary>

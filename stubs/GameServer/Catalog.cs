@@ -19,6 +19,10 @@ namespace GameServer
 
 		public const uint Block = 0x1, Wheel = 0x2, Laser = 0x3, Cloak = 0x4;
 
+		// The cubes of the Normal mode's structures, which no player holds: a team base's core and
+		// the equalizer crystal.
+		public const uint TeamBase = 0x5, Equalizer = 0x6;
+
 		/// <summary>
 		/// A cube type: its category and size as the client numbers them, its item type, CPU, health
 		/// and price.
@@ -36,6 +40,8 @@ namespace GameServer
 			{ Wheel, new CubeType { Category = 1, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
 			{ Laser, new CubeType { Category = 100, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
 			{ Cloak, new CubeType { Category = 801, Size = 300, Cpu = 10, Health = 200, Price = 500, ItemType = "Module" } },
+			{ TeamBase, new CubeType { Cpu = 1, Health = 1000, ItemType = "NotAFunctionalItem" } },
+			{ Equalizer, new CubeType { Cpu = 1, Health = 1000, ItemType = "NotAFunctionalItem" } },
 		};
 
 		public static readonly Dictionary<uint, uint> StartingCubes = new Dictionary<uint, uint>

@@ -642,13 +642,15 @@ namespace GameServer
 		/// </summary>
 		static Hashtable ArenaSettings()
 		{
-			string block = Convert.ToBase64String(Robot.Build(0, string.Empty, Catalog.Block, 0, 0, 0).Cubes);
+			// A team base of its core cube, and the equalizer crystal's cube.
+			string block = Convert.ToBase64String(Robot.Build(0, string.Empty, Catalog.TeamBase, 0, 0, 0).Cubes);
+			string crystal = Convert.ToBase64String(Robot.Build(0, string.Empty, Catalog.Equalizer, 0, 0, 0).Cubes);
 			return Table(
 				"#1458743444", 0L,
 				"#1458743546", 0L,
 				"#1458743525", new object[0],
 				"#1458743502", block,
-				"#1458743349", block,
+				"#1458743349", crystal,
 				"#1458743320", 0L,
 				"#1458743310", new object[0],
 				"#1458743392", 0L,
