@@ -1,9 +1,9 @@
 // The start's part of a running match: the input plug-in's actions that the match reads, as the
 // user binds and holds them, and where an object stands.
-//   bind ACTION KEY [-] | hold KEY FRAMES | pos OBJECT | battle end TEAM | battle capture INDEX TEAM | battle kill VICTIM KILLER
+//   bind ACTION KEY [-] | hold KEY FRAMES | pos OBJECT | battle end TEAM | battle capture INDEX TEAM | battle kill VICTIM KILLER | battle destroybase TEAM | battle equalizer KIND TEAM FIGURE
 // bind gives the key to the action (by its name in src/InputConfiguration.xml, its negative pole
 // with -) through the controls' own reassignment, SaveDataManager.ReplaceElementMapWithKey; hold
-// keeps the key down for the frames given; pos prints the position of the object of that name or tag; battle has the battle server's stand-in end the match with TEAM the winner, TEAM capture the capture point INDEX, or the player KILLER kill the player VICTIM (by their ids in the match).
+// keeps the key down for the frames given; pos prints the position of the object of that name or tag; battle has the battle server's stand-in end the match with TEAM the winner, TEAM capture the capture point INDEX, or the player KILLER kill the player VICTIM (by their ids in the match), or have TEAM's base destroyed (the other team wins), or tell of the equalizer crystal's event KIND for TEAM (AudioEventKind's number; FIGURE the countdown's seconds).
 using System;
 using Rewired;
 using UnityEngine;
@@ -74,6 +74,8 @@ internal static partial class Program
 		capturePoint.SetActive(false);
 		Add("CapturePoints", root, typeof(PrefabsHolder)).GetComponent<PrefabsHolder>().prefabs = new[] { capturePoint };
 		View("CapturePointHealth", root, typeof(HUDBattleArenaWidget)).SetActive(false);
+		// The effect on a team base whose shield falls at the match's end, hidden until then.
+		Add("Supernova", root, typeof(SupernovaEffect)).SetActive(false);
 		// The HUD's indicators of the match's targets, an item a target from its template: a
 		// sprite filled with the capture's progress, a label.
 		GameObject indicator = View("TargetIndicators", root, typeof(TargetIndicatorView)).GetComponent<TargetIndicatorView>().itemTemplate;
@@ -106,7 +108,7 @@ internal static partial class Program
 
 	/// <summary>
 	/// The parts of a Normal match's structures that their spawns look up on their cubes: a team
-	/// base's beams (the local team's and the enemy's) and its spotter; the equalizer crystal's
+	/// base's beams (the local team's and the enemy's), its fusion shield and its spotter; the equalizer crystal's
 	/// implementor (a crystal renderer, ten light rays, its animator) and its spotter; each on the
 	/// cube's object that a machine is built of.
 	/// </summary>
@@ -118,6 +120,7 @@ internal static partial class Program
 			BaseBeamTeamSwitcher beams = prefab.AddComponent<BaseBeamTeamSwitcher>();
 			beams.localTeamBeam = Add("LocalTeamBeam", prefab);
 			beams.enemyTeamBeam = Add("EnemyTeamBeam", prefab);
+			Add("FusionShield", prefab, typeof(FusionShieldController));
 			prefab.AddComponent<Simulation.Sight.SpotterStructureImplementor>();
 		}
 		if (cube != GameServer.Catalog.Equalizer)
@@ -166,6 +169,10 @@ internal static partial class Program
 					battle.Capture(int.Parse(values[0]), int.Parse(values[1]));
 				else if (words[1] == "kill")
 					battle.Kill(int.Parse(values[0]), int.Parse(values[1]));
+				else if (words[1] == "destroybase")
+					battle.DestroyBase(int.Parse(values[0]));
+				else if (words[1] == "equalizer")
+					battle.Equalizer(byte.Parse(values[0]), short.Parse(values[1]), short.Parse(values[2]));
 				return true;
 			case "pos":
 				GameObject found = (words[1].Contains("[") ? FindNth(words[1]) : GameObject.Find(words[1])) ?? GameObject.FindWithTag(words[1]);

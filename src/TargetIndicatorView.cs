@@ -171,8 +171,8 @@ internal sealed class TargetIndicatorView : MonoBehaviour, IInitialize
 		public Item(GameObject root)
 		{
 			this.root = root;
-			sprite = root.GetComponentInChildren<UISprite>();
-			label = root.GetComponentInChildren<UILabel>();
+			sprite = root.GetComponentInChildren<UISprite>(true);
+			label = root.GetComponentInChildren<UILabel>(true);
 		}
 	}
 }

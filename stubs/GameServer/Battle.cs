@@ -22,7 +22,8 @@ namespace GameServer
 			BroadcastWeaponSelect = 117, ClientDisconnecting = 124,
 			BroadcastLoadingProgress = 129, RequestLoadingProgressAllUsers = 130, LoadingComplete = 131, RegisterPlayerName = 133,
 			CapturePointProgress = 137, CapturePointNotification = 138,
-			RequestTeamBaseModel = 16, RequestEqualizerModel = 18, TeamBase = 19, RegisterEqualizer = 21, TeamBaseState = 47;
+			RequestTeamBaseModel = 16, RequestEqualizerModel = 18, TeamBase = 19, RegisterEqualizer = 21, EqualizerNotification = 136,
+			GameWonBaseDestroyed = 41, GameLostBaseDestroyed = 42;
 		// The capture point events that the capture sends, as the client numbers them.
 		const byte CaptureStarted = 5, Captured = 8;
 
@@ -42,7 +43,7 @@ namespace GameServer
 		string gameGuid;
 		Action<string> ended;
 		int nextId;
-		bool over;
+		bool over, baseDestroyed;
 
 		/// <summary>
 		/// The match that the clients join: its game GUID, each player's team by name, what
@@ -55,7 +56,7 @@ namespace GameServer
 			this.gameGuid = gameGuid;
 			this.ended = ended;
 			this.teams = new Dictionary<string, int>(teams, StringComparer.OrdinalIgnoreCase);
-			over = false;
+			over = baseDestroyed = false;
 			nextId = 0;
 			this.bots.Clear();
 			List<string> names = new List<string>(bots ?? new string[0]);
@@ -245,6 +246,24 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// What happens to the equalizer crystal, as every player hears it: the event's kind (as
+		/// the client numbers them: 6 a team leads and the crystal rises for it, 23 its countdown
+		/// starts, 18 it is captured), the team and a figure (the countdown's seconds).
+		/// </summary>
+		public void Equalizer(byte kind, short team, short figure)
+		{
+			MemoryStream state = new MemoryStream();
+			using (BinaryWriter writer = new BinaryWriter(state))
+			{
+				writer.Write(kind);
+				writer.Write(team);
+				writer.Write(figure);
+			}
+			foreach (Player other in players)
+				Send(other, EqualizerNotification, state.ToArray());
+		}
+
+		/// <summary>
 		/// The player of the id given killed by the one of the other id, as when the killer's shots
 		/// have destroyed the machine: every player hears it confirmed, the machine's player first.
 		/// </summary>
@@ -342,9 +361,19 @@ namespace GameServer
 			over = true;
 			foreach (Player other in players)
 			{
-				Send(other, other.Team == winner ? GameWon : GameLost, new[] { (byte)Math.Max(winner, 0) });
+				Send(other, other.Team == winner ? (baseDestroyed ? GameWonBaseDestroyed : GameWon) : (baseDestroyed ? GameLostBaseDestroyed : GameLost), new[] { (byte)Math.Max(winner, 0) });
 				End(other);
 			}
+		}
+
+		/// <summary>
+		/// The base of the team given destroyed, as when the other team has charged theirs and
+		/// broken it: the game ends with the other team the winner.
+		/// </summary>
+		public void DestroyBase(int team)
+		{
+			baseDestroyed = true;
+			End(1 - team);
 		}
 
 		void End(Player player)
