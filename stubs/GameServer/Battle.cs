@@ -156,7 +156,7 @@ namespace GameServer
 					Send(player, TeamBase, Bases());
 					break;
 				case RequestEqualizerModel:
-					Send(player, RegisterEqualizer, Equalizer());
+					Send(player, RegisterEqualizer, Crystal());
 					break;
 				case RegisterNewMachine:
 					player.Machine = data;
@@ -248,7 +248,8 @@ namespace GameServer
 		/// <summary>
 		/// What happens to the equalizer crystal, as every player hears it: the event's kind (as
 		/// the client numbers them: 6 a team leads and the crystal rises for it, 23 its countdown
-		/// starts, 18 it is captured), the team and a figure (the countdown's seconds).
+		/// starts, 18 it is captured, 8 the match ends and it sinks), the team and a figure (the
+		/// countdown's seconds).
 		/// </summary>
 		public void Equalizer(byte kind, short team, short figure)
 		{
@@ -300,9 +301,9 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The teams' bases, each 30 behind its row of spawn points and facing the other, and the
-		/// health that their cubes start with (1000): the health, the team count, each team's
-		/// position and rotation.
+		/// The teams' bases, each 30 behind its row of spawn points and facing the other, and what
+		/// each of their cubes counts for in a base's charge (1000): that figure, the team count, each
+		/// team's position and rotation.
 		/// </summary>
 		static byte[] Bases()
 		{
@@ -321,7 +322,7 @@ namespace GameServer
 		/// The equalizer crystal, between the middle capture point and team 1's spawn points, packed
 		/// as a spawn point's position with no rotation, and its cubes' health (1000).
 		/// </summary>
-		static byte[] Equalizer()
+		static byte[] Crystal()
 		{
 			MemoryStream crystal = new MemoryStream();
 			using (BinaryWriter writer = new BinaryWriter(crystal))
