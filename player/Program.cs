@@ -149,7 +149,8 @@ internal static partial class Program
 		// by the ids of the game servers' cube list (the cube's object, a box of one cell, which a
 		// movement part or a module marks as one).
 		EngineHost.RegisterAsset<ChatColours>(StringLookup.Lookup(1458746855), colours => { });
-		foreach (uint cube in new[] { GameServer.Catalog.Block, GameServer.Catalog.Wheel, GameServer.Catalog.Laser, GameServer.Catalog.Cloak, GameServer.Catalog.TeamBase, GameServer.Catalog.Equalizer })
+		RegisterMovementAssets();
+		foreach (uint cube in new[] { GameServer.Catalog.Block, GameServer.Catalog.Wheel, GameServer.Catalog.Laser, GameServer.Catalog.Cloak, GameServer.Catalog.TeamBase, GameServer.Catalog.Equalizer, GameServer.Catalog.Hover })
 			EngineHost.RegisterAsset<GameObject>(cube.ToString(), prefab =>
 			{
 				CubeInstance instance = prefab.AddComponent<CubeInstance>();
@@ -163,6 +164,7 @@ internal static partial class Program
 						instance.editorCube.AddComponent(part);
 				if (cube == GameServer.Catalog.Cloak)
 					instance.editorCube.AddComponent<Simulation.Hardware.BaseModuleImplementor>();
+				AddMovementParts(cube, instance.editorCube);
 				instance.simulationCube = instance.editorCube;
 				instance.DisplayedMass = 1f;
 				StructureCube(cube, prefab);

@@ -1,5 +1,5 @@
 /// <summary>
-/// Descriptor of movement items whose parts act as one group, such as wings and rudders, built as one grouped entity.
+/// Descriptor of movement items whose parts act as one group, such as hover blades, each built into its machine's group.
 /// </summary>
 internal abstract class GroupedMovementDescriptor : MovementItemDescriptor
 {

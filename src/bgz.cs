@@ -1,7 +1,7 @@
 /// <summary>
 /// Descriptor of hover blades.
 /// </summary>
-internal sealed class bgz : ConditionalMovementDescriptor
+internal sealed class bgz : TrackPieceItemBase
 {
 	public bgz(ItemCategory category, ItemSize size) : base(category, size)
 	{

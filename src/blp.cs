@@ -1,7 +1,7 @@
 /// <summary>
 /// Descriptor of tank tracks.
 /// </summary>
-internal sealed class blp : TrackPieceItemBase
+internal sealed class blp : DummyBackCustomBase
 {
 	public blp(ItemCategory category, ItemSize size) : base(category, size)
 	{

@@ -281,6 +281,10 @@ public partial class MatchTests
             world.GetType().GetField("gameMode").SetValue(world, mode);
             world.GetType().GetField("isTestRun").SetValue(world, mode == GameModeType.TestMode);
             PhotonServer.Current = new GameServer.Server();
+            // The hub's loading asks for the items' config (SceneLoader), which a battle then finds.
+            ItemCatalogRequest items = new ItemCatalogRequest();
+            items.Execute();
+            FramesUntil(() => items.isDone);
             if (mode != GameModeType.TestMode)
             {
                 CubeDataStore.ServerAddress = "localhost";

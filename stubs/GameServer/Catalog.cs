@@ -23,6 +23,9 @@ namespace GameServer
 		// the equalizer crystal.
 		public const uint TeamBase = 0x5, Equalizer = 0x6;
 
+		// The movement parts other than wheels.
+		public const uint Hover = 0x7;
+
 		/// <summary>
 		/// A cube type: its category and size as the client numbers them, its item type, CPU, health
 		/// and price.
@@ -42,6 +45,7 @@ namespace GameServer
 			{ Cloak, new CubeType { Category = 801, Size = 300, Cpu = 10, Health = 200, Price = 500, ItemType = "Module" } },
 			{ TeamBase, new CubeType { Cpu = 1, Health = 1000, ItemType = "NotAFunctionalItem" } },
 			{ Equalizer, new CubeType { Cpu = 1, Health = 1000, ItemType = "NotAFunctionalItem" } },
+			{ Hover, new CubeType { Category = 2, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
 		};
 
 		public static readonly Dictionary<uint, uint> StartingCubes = new Dictionary<uint, uint>
@@ -50,6 +54,7 @@ namespace GameServer
 			{ Wheel, 8 },
 			{ Laser, 2 },
 			{ Cloak, 1 },
+			{ Hover, 8 },
 		};
 
 		/// <summary>

@@ -1,0 +1,35 @@
+// The start's part of the movement cubes other than wheels: what each cube's prefab carries, the
+// implementors that its entity is built from, and the blank parts that its effects turn.
+using UnityEngine;
+
+internal static partial class Program
+{
+	/// <summary>
+	/// The hover blades' ground effect, which the hover effects engine builds for each machine on
+	/// hovers: its left and right particles.
+	/// </summary>
+	static void RegisterMovementAssets()
+	{
+		EngineHost.RegisterAsset<GameObject>(StringLookup.Lookup(1458818245), effect =>
+		{
+			Add("Left", effect, typeof(ParticleSystem));
+			Add("Right", effect, typeof(ParticleSystem));
+		});
+	}
+
+	/// <summary>
+	/// A hover blade: its CPU rating and item, speed settings, part state, the hover's own
+	/// implementor with a thruster, pivot and blade of its own, and its descriptor holder.
+	/// </summary>
+	static void AddMovementParts(uint cube, GameObject part)
+	{
+		if (cube == GameServer.Catalog.Hover)
+		{
+			foreach (System.Type type in new[] { typeof(Simulation.Hardware.Movement.BaseMovementImplementor), typeof(Simulation.Hardware.Movement.MovementSpeedImplementor),
+				typeof(Simulation.Hardware.PartStateImplementor), typeof(Simulation.Hardware.Movement.Hovers.HoverBladeImplementor), typeof(Simulation.Hardware.Movement.Hovers.HoverBladeEntityDescriptorHolder) })
+				part.AddComponent(type);
+			GameObject pivot = Add("Pivot", part);
+			Fill(part.GetComponent<Simulation.Hardware.Movement.Hovers.HoverBladeImplementor>(), "thrust", Add("Thrust", pivot).transform, "pivot", pivot.transform, "blade", Add("Blade", pivot).transform);
+		}
+	}
+}

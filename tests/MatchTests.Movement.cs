@@ -1,0 +1,32 @@
+using RCNetwork.Events;
+using UnityEngine;
+using Xunit;
+
+// Driving the movement kinds other than wheels in a test drive, from the forward key.
+public partial class MatchTests
+{
+    // How far the robot given goes along its facing in three seconds of the forward key held.
+    static float Forward(byte[] robot)
+    {
+        using (TestDrive drive = new TestDrive(GameModeType.TestMode, StringLookup.Lookup(1458756976), new PlayerRecord[0], robot))
+        {
+            drive.Bind(StringLookup.Lookup(1458744472), KeyCode.W);
+            Transform machine = GameObject.FindWithTag(StringLookup.Lookup(1458752397)).transform;
+            Vector3 start = machine.position;
+            float began = Time.fixedTime;
+            EngineHost.KeyDown(KeyCode.W);
+            drive.FramesUntil(() => Time.fixedTime > began + 3f);
+            EngineHost.KeyUp(KeyCode.W);
+            return Vector3.Dot(machine.position - start, machine.forward);
+        }
+    }
+
+    [Fact]
+    public void ARobotOnHoverBladesMovesForwardUnderTheForwardKey()
+    {
+        uint hover = GameServer.Catalog.Hover, block = GameServer.Catalog.Block;
+        byte[] robot = GameServer.Robot.Build(1u, "Robot", block, 24, 1, 24, block, 25, 1, 24, block, 24, 1, 25, block, 25, 1, 25,
+            hover, 23, 1, 24, hover, 26, 1, 24, hover, 23, 1, 25, hover, 26, 1, 25).Cubes;
+        Assert.True(Forward(robot) > 1f);
+    }
+}
