@@ -53,11 +53,11 @@ public class BattleTests
             for (int frame = 0; frame < 100; frame++)
                 EngineHost.RunFrame();
 
-            // The local player's robot stands at one of the test mode's spawn points.
+            // The local player's robot stands with its centre of mass at one of the test mode's spawn points.
             GameObject body = GameObject.FindWithTag(StringLookup.Lookup(1458752397));
             Assert.NotNull(body);
             Transform points = GameObject.Find(SpawnPoints.SpawnPointsType.TestModeEnemy.ToString()).transform;
-            Assert.Contains(points.GetComponentsInChildren<SpawningPoint>(), point => Vector3.Distance(Vector3.Scale(point.transform.position - body.transform.position, new Vector3(1f, 0f, 1f)), Vector3.zero) < 1f);
+            Assert.Contains(points.GetComponentsInChildren<SpawningPoint>(), point => Vector3.Distance(Vector3.Scale(point.transform.position - body.GetComponent<Rigidbody>().worldCenterOfMass, new Vector3(1f, 0f, 1f)), Vector3.zero) < 1f);
         }
         finally
         {

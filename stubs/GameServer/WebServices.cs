@@ -59,6 +59,8 @@ namespace GameServer
 			Dictionary<string, object> hover = new Dictionary<string, object>();
 			foreach (int key in new[] { 1458757316, 1458757163, 1458757137, 1458757122, 1458757226, 1458757213, 1458757198, 1458758061, 1458758034, 1458758023, 1458758120, 1458758099, 1458758086 })
 				hover["#" + key] = 1f;
+			// But the spring's divisor (the value over 11.4): one, a damping that a physics step holds.
+			hover["#1458758061"] = 11.4f;
 			// Their speed limits, and the mass that one carries (their one size's least reward).
 			hover["CreditReward"] = hover["XpReward"] = 100.0;
 			hover["NotAWeapon"] = new Dictionary<string, object> { { "MinXpReward", 100.0 } };

@@ -22,7 +22,26 @@ namespace UnityEngine
 		public CollisionDetectionMode collisionDetectionMode { get; set; }
 		public Vector3 inertiaTensor { get; set; } = Vector3.one;
 		public Quaternion inertiaTensorRotation { get; set; } = Quaternion.identity;
-		public Vector3 centerOfMass { get; set; }
+		// Until it is set, the middle of the body's colliders, as the engine works it out from them.
+		Vector3? _centerOfMass;
+		public Vector3 centerOfMass
+		{
+			get
+			{
+				if (_centerOfMass != null)
+					return _centerOfMass.Value;
+				Vector3 sum = Vector3.zero;
+				int count = 0;
+				foreach (Collider collider in GetComponentsInChildren<Collider>())
+					if (!collider.isTrigger && collider.attachedRigidbody == this)
+					{
+						sum += collider.bounds.center;
+						count++;
+					}
+				return count == 0 ? Vector3.zero : transform.InverseTransformPoint(sum / count);
+			}
+			set { _centerOfMass = value; }
+		}
 		public Vector3 worldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
