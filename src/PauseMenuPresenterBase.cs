@@ -50,6 +50,9 @@ internal abstract class PauseMenuPresenterBase : IHudState, GameContextRoot, Sve
 	[Inject]
 	public LobbyCountdownTicker SurrenderSettings { set { surrenderSettings = value; } }
 
+	[Inject]
+	public ProgressTimer SurrenderTimer { private get; set; }
+
 	public abstract void ShowCooldown();
 
 	public abstract ScreenResult GetSyncState();
@@ -113,8 +116,9 @@ internal abstract class PauseMenuPresenterBase : IHudState, GameContextRoot, Sve
 		}
 		else if (buttonType == ButtonType.Surrender)
 		{
-			// While the cooldown applies the subclass's note is shown in place of the request.
-			if (surrenderSettings.IsTestMode() && cooldownTracker.HasTarget(TargetType.Player, playerInfo.GetLocalTargetId()))
+			// While the surrender's cooldown counts down the subclass's note is shown in place of the
+			// request.
+			if (SurrenderTimer.GetProgress() > 0)
 			{
 				ShowCooldown();
 				return;

@@ -91,6 +91,7 @@ internal sealed class SurrenderVotePresenter : IInitialize, IWaitForFrameworkDes
 
     public void Tick(float dt)
     {
+        VoteTicker.AdvanceTickTime(dt);
         VoteTicker.AdvanceFrameTime(dt);
     }
 

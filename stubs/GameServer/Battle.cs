@@ -21,7 +21,12 @@ namespace GameServer
 			GameWon = 39, GameLost = 40, TimeToGameStart = 45, SetRespawnWaitingTime = 46, MachineDestroyedConfirmed = 127, ValidateGameGuid = 93, GameGuidValidated = 94, WeaponSelect = 116,
 			BroadcastWeaponSelect = 117, ClientDisconnecting = 124,
 			BroadcastLoadingProgress = 129, RequestLoadingProgressAllUsers = 130, LoadingComplete = 131, RegisterPlayerName = 133,
-			CapturePointProgress = 137, CapturePointNotification = 138;
+			CapturePointProgress = 137, CapturePointNotification = 138,
+			SurrenderRequest = 80, SurrenderVoteStarted = 83, SurrenderVoteCast = 84, CurrentSurrenderVotes = 85, SurrenderDeclined = 87, SetSurrenderTimes = 88;
+		// The match's surrender times as the client takes them: the seconds that the player who asked
+		// waits after a vote that failed, that the others wait, that a vote lasts, and from the game's
+		// start (none here).
+		static readonly int[] SurrenderTimes = { 300, 30, 20, 0 };
 		// The capture point events that the capture sends, as the client numbers them.
 		const byte CaptureStarted = 5, Captured = 8;
 
@@ -37,6 +42,9 @@ namespace GameServer
 		readonly List<Player> players = new List<Player>();
 		readonly Dictionary<uint, List<byte[]>> chunks = new Dictionary<uint, List<byte[]>>();
 		readonly List<byte[]> bots = new List<byte[]>();
+		// Each team's surrender vote while it runs: who asked and when (the game's time), and the
+		// names of those who have voted with their votes.
+		readonly Dictionary<int, KeyValuePair<byte[], List<KeyValuePair<string, bool>>>> votes = new Dictionary<int, KeyValuePair<byte[], List<KeyValuePair<string, bool>>>>();
 		Dictionary<string, int> teams = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
 		string gameGuid;
 		Action<string> ended;
@@ -56,6 +64,7 @@ namespace GameServer
 			this.teams = new Dictionary<string, int>(teams, StringComparer.OrdinalIgnoreCase);
 			over = false;
 			nextId = 0;
+			votes.Clear();
 			this.bots.Clear();
 			List<string> names = new List<string>(bots ?? new string[0]);
 			for (int bot = 0; bot < names.Count; bot++)
@@ -143,6 +152,11 @@ namespace GameServer
 					break;
 				case LoadingComplete:
 					Spawn(player);
+					MemoryStream times = new MemoryStream();
+					using (BinaryWriter writer = new BinaryWriter(times))
+						foreach (int seconds in SurrenderTimes)
+							writer.Write(seconds);
+					Send(player, SetSurrenderTimes, times.ToArray());
 					// The game starts for a player who has loaded: no time to wait, the game's clock at 0.
 					Send(player, TimeToGameStart, BitConverter.GetBytes(0f));
 					Send(player, CurrentGameTime, BitConverter.GetBytes(0f));
@@ -184,6 +198,16 @@ namespace GameServer
 					break;
 				case ClientDisconnecting:
 					Leave(player);
+					break;
+				case SurrenderRequest:
+					// The player's id and the game's time: the team's vote starts with the player's yes.
+					if (player.Team < 0 || votes.ContainsKey(player.Team))
+						break;
+					votes[player.Team] = new KeyValuePair<byte[], List<KeyValuePair<string, bool>>>(data, new List<KeyValuePair<string, bool>>());
+					Vote(player.Team, player.Name, true, SurrenderVoteStarted);
+					break;
+				case SurrenderVoteCast:
+					Vote(player.Team, player.Name, data[0] != 0, CurrentSurrenderVotes);
 					break;
 			}
 		}
@@ -248,6 +272,58 @@ namespace GameServer
 				if (other.Id == victim)
 					other.Dead = true;
 				Send(other, MachineDestroyedConfirmed, new[] { (byte)victim, (byte)killer });
+			}
+		}
+
+		/// <summary>
+		/// The vote of the team's member of that name, as one whom this server doesn't hear from (a
+		/// bot, or a player who isn't connected) casts it.
+		/// </summary>
+		public void Vote(string name, bool yes)
+		{
+			if (teams.TryGetValue(name, out int team))
+				Vote(team, name, yes, CurrentSurrenderVotes);
+		}
+
+		/// <summary>
+		/// A vote in the team's surrender vote, once a member: the team's players hear the votes so
+		/// far, with the team's size (all its members, bots too). Once all have voted, a vote of more
+		/// than half of the team ends the match with the other team the winner; else the team hears
+		/// that it failed, with who asked and when.
+		/// </summary>
+		void Vote(int team, string name, bool yes, ushort type)
+		{
+			if (!votes.TryGetValue(team, out KeyValuePair<byte[], List<KeyValuePair<string, bool>>> vote) || vote.Value.Exists(cast => cast.Key == name))
+				return;
+			vote.Value.Add(new KeyValuePair<string, bool>(name, yes));
+			int size = 0;
+			foreach (int member in teams.Values)
+				if (member == team)
+					size++;
+			MemoryStream flags = new MemoryStream();
+			using (BinaryWriter writer = new BinaryWriter(flags))
+			{
+				writer.Write(size);
+				writer.Write(vote.Value.Count);
+				foreach (KeyValuePair<string, bool> cast in vote.Value)
+					writer.Write(cast.Value);
+			}
+			List<Player> members = players.FindAll(other => other.Team == team);
+			foreach (Player other in members)
+				Send(other, type, flags.ToArray());
+			if (vote.Value.Count < size)
+				return;
+			votes.Remove(team);
+			if (vote.Value.FindAll(cast => cast.Value).Count * 2 > size)
+				End(1 - team);
+			else
+			{
+				// Who asked (a byte widened to the record's int) and the game's time of the request.
+				byte[] declined = new byte[8];
+				declined[0] = vote.Key[0];
+				Array.Copy(vote.Key, 1, declined, 4, 4);
+				foreach (Player other in members)
+					Send(other, SurrenderDeclined, declined);
 			}
 		}
 
