@@ -1,9 +1,9 @@
 // The start's part of a running match: the input plug-in's actions that the match reads, as the
 // user binds and holds them, and where an object stands.
-//   bind ACTION KEY [-] | hold KEY FRAMES | pos OBJECT | battle end TEAM | battle capture INDEX TEAM | battle kill VICTIM KILLER | battle vote NAME yes|no
+//   bind ACTION KEY [-] | hold KEY FRAMES | pos OBJECT | battle end TEAM | battle capture INDEX TEAM | battle kill VICTIM KILLER | battle surrender NAME | battle vote NAME yes|no
 // bind gives the key to the action (by its name in src/InputConfiguration.xml, its negative pole
 // with -) through the controls' own reassignment, SaveDataManager.ReplaceElementMapWithKey; hold
-// keeps the key down for the frames given; pos prints the position of the object of that name or tag; battle has the battle server's stand-in end the match with TEAM the winner, TEAM capture the capture point INDEX, or the player KILLER kill the player VICTIM (by their ids in the match), or the team's member NAME vote in its surrender vote.
+// keeps the key down for the frames given; pos prints the position of the object of that name or tag; battle has the battle server's stand-in end the match with TEAM the winner, TEAM capture the capture point INDEX, or the player KILLER kill the player VICTIM (by their ids in the match), or the team's member NAME ask to surrender or vote in the team's surrender vote.
 using System;
 using Rewired;
 using UnityEngine;
@@ -144,6 +144,8 @@ internal static partial class Program
 					battle.Kill(int.Parse(values[0]), int.Parse(values[1]));
 				else if (words[1] == "vote")
 					battle.Vote(values[0], values[1] == "yes");
+				else if (words[1] == "surrender")
+					battle.Surrender(values[0]);
 				return true;
 			case "pos":
 				GameObject found = (words[1].Contains("[") ? FindNth(words[1]) : GameObject.Find(words[1])) ?? GameObject.FindWithTag(words[1]);

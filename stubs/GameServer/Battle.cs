@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine.Networking;
 
 namespace GameServer
@@ -50,6 +51,8 @@ namespace GameServer
 		Action<string> ended;
 		int nextId;
 		bool over;
+		// The game's time, from the first player's loading.
+		readonly System.Diagnostics.Stopwatch clock = new System.Diagnostics.Stopwatch();
 
 		/// <summary>
 		/// The match that the clients join: its game GUID, each player's team by name, what
@@ -65,6 +68,7 @@ namespace GameServer
 			over = false;
 			nextId = 0;
 			votes.Clear();
+			clock.Reset();
 			this.bots.Clear();
 			List<string> names = new List<string>(bots ?? new string[0]);
 			for (int bot = 0; bot < names.Count; bot++)
@@ -151,6 +155,8 @@ namespace GameServer
 							Send(player, BroadcastLoadingProgress, other.Progress);
 					break;
 				case LoadingComplete:
+					if (!clock.IsRunning)
+						clock.Start();
 					Spawn(player);
 					MemoryStream times = new MemoryStream();
 					using (BinaryWriter writer = new BinaryWriter(times))
@@ -200,11 +206,8 @@ namespace GameServer
 					Leave(player);
 					break;
 				case SurrenderRequest:
-					// The player's id and the game's time: the team's vote starts with the player's yes.
-					if (player.Team < 0 || votes.ContainsKey(player.Team))
-						break;
-					votes[player.Team] = new KeyValuePair<byte[], List<KeyValuePair<string, bool>>>(data, new List<KeyValuePair<string, bool>>());
-					Vote(player.Team, player.Name, true, SurrenderVoteStarted);
+					// The player's id and the game's time.
+					Surrender(player.Team, player.Name, data);
 					break;
 				case SurrenderVoteCast:
 					Vote(player.Team, player.Name, data[0] != 0, CurrentSurrenderVotes);
@@ -273,6 +276,28 @@ namespace GameServer
 					other.Dead = true;
 				Send(other, MachineDestroyedConfirmed, new[] { (byte)victim, (byte)killer });
 			}
+		}
+
+		/// <summary>
+		/// The team's surrender vote, asked by the member of that name (with their id and the game's
+		/// time), starts with their yes, unless one runs.
+		/// </summary>
+		void Surrender(int team, string name, byte[] request)
+		{
+			if (team < 0 || votes.ContainsKey(team))
+				return;
+			votes[team] = new KeyValuePair<byte[], List<KeyValuePair<string, bool>>>(request, new List<KeyValuePair<string, bool>>());
+			Vote(team, name, true, SurrenderVoteStarted);
+		}
+
+		/// <summary>
+		/// The surrender asked by the team's member of that name, as one whom this server doesn't hear
+		/// from asks it: no player's id, the time since the first player loaded.
+		/// </summary>
+		public void Surrender(string name)
+		{
+			if (teams.TryGetValue(name, out int team))
+				Surrender(team, name, new[] { (byte)0xFF }.Concat(BitConverter.GetBytes((float)clock.Elapsed.TotalSeconds)).ToArray());
 		}
 
 		/// <summary>
