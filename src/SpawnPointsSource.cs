@@ -29,6 +29,12 @@ internal class SpawnPointsSource : IDispatchableCommandWithDependency
 		SpawnPoints.SpawnPointsType type = GetSpawnPointsType();
 		SpawningPoint point = GetIsRandomized() ? SpawnPointProvider.GetRandomSpawnPoint(type) : SpawnPointProvider.GetSpawnPoint(type);
 		OnFreeRespawnPoint(playerId, new PositionSyncData(point.transform.position, point.transform.rotation, playerId));
+		// The local player's (0xFF) game starts as it connects, its clock at 0, as a battle server's
+		// does once the player has loaded.
+		if (playerId == 0x000000FF)
+		{
+			networkEventManager.DispatchIntEvent(NetworkEvent.CurrentGameTime, playerId, new FloatSerializable(0f));
+		}
 	}
 
 	public virtual bool GetIsRandomized()
