@@ -190,7 +190,7 @@ public class BattleTests
 
     // The start run with the actions given after a new account's sign-in and the practice
     // shortcut's key (P) bound on the controls screen; what it printed, its errors last.
-    static string Play(string actions)
+    internal static string Play(string actions)
     {
         string data = Path.Combine(Path.GetTempPath(), "BattleTests" + Guid.NewGuid().ToString("N"));
         ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "player.dll") + "\" --server 127.0.0.25")

@@ -71,4 +71,12 @@ public partial class MatchTests
             Assert.NotNull(GameObject.Find(StringLookup.Lookup(1458824467) + "(Clone)"));
         }
     }
+
+    [Fact]
+    public void EscapeOpensThePracticesPauseMenuOnceItsLocalServerHasStartedTheGame()
+    {
+        string output = BattleTests.Play("bind " + StringLookup.Lookup(1458754174) + " Escape\nclick Play\nkey P\nwait 600\nkey Escape\nwait 5\nscreen\n");
+
+        Assert.Contains("\n  PauseMenu\n    Alive\n    Quit\n", output);
+    }
 }
