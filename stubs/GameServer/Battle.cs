@@ -11,8 +11,8 @@ namespace GameServer
 	/// A match that the lobby has hosted: it checks the game's GUID that each client sends, keeps
 	/// its players (name, team, loading progress, machine), hands each one a free spawn point of its
 	/// team once it has loaded and starts the game for it, tells it of the machines, the selected
-	/// items and the team's pings of the others and of the bots' machines, and ends the game when a
-	/// team has no player left.
+	/// items and the team's pings of the others and of the bots' machines, runs each team's
+	/// surrender vote, and ends the game when a team has no player left.
 	/// </summary>
 	public sealed class Battle : NetworkServer
 	{
