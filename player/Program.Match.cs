@@ -1,9 +1,9 @@
 // The start's part of a running match: the input plug-in's actions that the match reads, as the
 // user binds and holds them, and where an object stands.
-//   bind ACTION KEY [-] | hold KEY FRAMES | pos OBJECT | battle end TEAM | battle capture INDEX TEAM | battle kill VICTIM KILLER | battle destroybase TEAM | battle equalizer KIND TEAM FIGURE
+//   bind ACTION KEY [-] | hold KEY FRAMES | pos OBJECT | battle end TEAM | battle capture INDEX TEAM | battle kill VICTIM KILLER | battle destroybase TEAM | battle equalizer KIND TEAM FIGURE | battle surrender NAME | battle vote NAME yes|no
 // bind gives the key to the action (by its name in src/InputConfiguration.xml, its negative pole
 // with -) through the controls' own reassignment, SaveDataManager.ReplaceElementMapWithKey; hold
-// keeps the key down for the frames given; pos prints the position of the object of that name or tag; battle has the battle server's stand-in end the match with TEAM the winner, TEAM capture the capture point INDEX, or the player KILLER kill the player VICTIM (by their ids in the match), or have TEAM's base destroyed (the other team wins), or tell of the equalizer crystal's event KIND for TEAM (AudioEventKind's number; FIGURE the countdown's seconds).
+// keeps the key down for the frames given; pos prints the position of the object of that name or tag; battle has the battle server's stand-in end the match with TEAM the winner, TEAM capture the capture point INDEX, or the player KILLER kill the player VICTIM (by their ids in the match), or have TEAM's base destroyed (the other team wins), or tell of the equalizer crystal's event KIND for TEAM (AudioEventKind's number; FIGURE the countdown's seconds), or the team's member NAME ask to surrender or vote in the team's surrender vote.
 using System;
 using Rewired;
 using UnityEngine;
@@ -29,6 +29,10 @@ internal static partial class Program
 		for (int i = 0; i < buttons.Length; i++)
 			Add(buttons[i], pauseMenu, typeof(ButtonTypeBroadcaster), typeof(BoxCollider)).GetComponent<ButtonTypeBroadcaster>().buttonType = types[i];
 		pauseMenu.SetActive(false);
+		// The surrender vote's panel, hidden until a vote starts, in the modes whose contexts bind
+		// its presenter.
+		if (WorldSwitchController.GetGameMode() == GameModeType.TeamDeathmatch || WorldSwitchController.GetGameMode() == GameModeType.Normal)
+			View("SurrenderVote", root, typeof(SurrenderVoteView)).SetActive(false);
 
 		// The HUD's power bar of the local machine, with its warning hidden.
 		GameObject powerBar = View("PowerBar", root, typeof(PowerBarImplementor));
@@ -173,6 +177,10 @@ internal static partial class Program
 					battle.DestroyBase(int.Parse(values[0]));
 				else if (words[1] == "equalizer")
 					battle.Equalizer(byte.Parse(values[0]), short.Parse(values[1]), short.Parse(values[2]));
+				else if (words[1] == "vote")
+					battle.Vote(values[0], values[1] == "yes");
+				else if (words[1] == "surrender")
+					battle.Surrender(values[0]);
 				return true;
 			case "pos":
 				GameObject found = (words[1].Contains("[") ? FindNth(words[1]) : GameObject.Find(words[1])) ?? GameObject.FindWithTag(words[1]);
