@@ -844,6 +844,9 @@ internal abstract class CompositionRoot : ICompositionRoot, IUnityContextHierarc
     this.enginesRoot.AddEngine((Svelto.ECS.IEngine) wheelAudioEngine2);
     WheelEngine wheelEngine = this.GetContainer().Inject<WheelEngine>(new WheelEngine());
     this.enginesRoot.AddEngine((Svelto.ECS.IEngine) wheelEngine);
+    WheelColliderEngine wheelColliderEngine = new WheelColliderEngine();
+    this.enginesRoot.AddEngine((Svelto.ECS.IEngine) wheelColliderEngine);
+    this.ticker.Add((ITickableBase) wheelColliderEngine);
     WheelAudioEngine wheelAudioEngine = this.GetContainer().Inject<WheelAudioEngine>(new WheelAudioEngine());
     this.enginesRoot.AddEngine((Svelto.ECS.IEngine) wheelAudioEngine);
     WheelSuspensionEngine wheelSuspensionEngine = this.GetContainer().Inject<WheelSuspensionEngine>(new WheelSuspensionEngine());
