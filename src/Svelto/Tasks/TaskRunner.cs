@@ -41,6 +41,7 @@ public class TaskRunner
     public void StopAndCleanupAllDefaultSchedulerTasks()
     {
         StandardSchedulers.coroutineScheduler.StopAllCoroutines();
+        StandardSchedulers.physicScheduler.StopAllCoroutines();
     }
 
     public static void StopDefaultSchedulerTasks()
