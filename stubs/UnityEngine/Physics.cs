@@ -19,9 +19,54 @@ namespace UnityEngine
 					statics.Add(((Collider)o).bounds);
 			foreach (Object o in EngineHost.LiveObjects(typeof(Rigidbody)))
 			{
+				if (!((Rigidbody)o).isKinematic)
+					Grip((Rigidbody)o, dt);
 				((Rigidbody)o).Integrate(dt);
 				if (!((Rigidbody)o).isKinematic && ((Rigidbody)o).detectCollisions)
 					Rest((Rigidbody)o, statics);
+			}
+		}
+
+		// A wheel on the ground holds its body against sliding across it: the body's speed across
+		// each grounded wheel (the wheel's side, turned by its steering angle) is taken away, a
+		// share a grounded wheel, as far as the wheel's sideways grip allows (at most what a grip of
+		// one g takes in the step: faster, the body slides); it is taken at the
+		// height of the body's centre of mass, which turns the body about the ground's normal
+		// alone (the stand-in has no suspension to hold it against rolling over).
+		static void Grip(Rigidbody body, float dt)
+		{
+			List<WheelCollider> grounded = new List<WheelCollider>();
+			List<WheelHit> hits = new List<WheelHit>();
+			WheelCollider[] wheels = body.GetComponentsInChildren<WheelCollider>();
+			foreach (WheelCollider wheel in wheels)
+				if (wheel.enabled && wheel.attachedRigidbody == body && wheel.GetGroundHit(out WheelHit hit))
+				{
+					grounded.Add(wheel);
+					hits.Add(hit);
+				}
+			for (int i = 0; i < grounded.Count; i++)
+			{
+				WheelCollider wheel = grounded[i];
+				Vector3 centre = hits[i].point + hits[i].normal * Vector3.Dot(body.worldCenterOfMass - hits[i].point, hits[i].normal);
+				Vector3 side = Quaternion.AngleAxis(wheel.steerAngle, hits[i].normal) * wheel.transform.right;
+				side = (side - hits[i].normal * Vector3.Dot(side, hits[i].normal)).normalized;
+				Vector3 pointVelocity = body.velocity + Vector3.Cross(body.angularVelocity, centre - body.worldCenterOfMass);
+				float grip = Mathf.Clamp01(wheel.sidewaysFriction.stiffness) * body.mass / grounded.Count;
+				float slip = Mathf.Clamp(Vector3.Dot(pointVelocity, side), -gravity.magnitude * dt, gravity.magnitude * dt);
+				body.AddForceAtPosition(-side * slip * grip, centre, ForceMode.Impulse);
+			}
+			// Standing on more than half its wheels, the body is held level on them, as their
+			// suspension would hold it: it turns about the ground's normal alone, its up that normal.
+			if (grounded.Count * 2 > wheels.Length)
+			{
+				Vector3 normal = Vector3.zero;
+				foreach (WheelHit hit in hits)
+					normal += hit.normal;
+				normal.Normalize();
+				body.angularVelocity = normal * Vector3.Dot(body.angularVelocity, normal);
+				Vector3 centre = body.worldCenterOfMass;
+				body.transform.rotation = Quaternion.FromToRotation(body.transform.up, normal) * body.transform.rotation;
+				body.transform.position += centre - body.worldCenterOfMass;
 			}
 		}
 

@@ -89,7 +89,12 @@ namespace UnityEngine
 			_force = _torque = Vector3.zero;
 			transform.position += v * dt;
 			if (w.sqrMagnitude > 0f)
+			{
+				// The body turns about its centre of mass, not its transform's origin.
+				Vector3 centre = worldCenterOfMass;
 				transform.rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w) * transform.rotation;
+				transform.position += centre - worldCenterOfMass;
+			}
 		}
 	}
 
@@ -137,9 +142,27 @@ namespace UnityEngine
 		public PhysicMaterial sharedMaterial { get; set; }
 		public PhysicMaterial material { get { return sharedMaterial ?? (sharedMaterial = new PhysicMaterial()); } set { sharedMaterial = value; } }
 		public Rigidbody attachedRigidbody { get { return gameObject.GetComponentInParent<Rigidbody>(); } }
-		public Bounds bounds { get { return WorldBounds(); } }
+		public Bounds bounds
+		{
+			get
+			{
+				// Measured again only when its shape or a transform from it up to the root changed.
+				long stamp = Shape();
+				for (Transform t = transform; t != null; t = t.parent)
+					stamp = stamp * 1000003L + System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(t) * 31L + t.version;
+				if (stamp != _stamp)
+				{
+					_bounds = WorldBounds();
+					_stamp = stamp;
+				}
+				return _bounds;
+			}
+		}
+		Bounds _bounds;
+		long _stamp = long.MinValue;
 
 		internal virtual Bounds WorldBounds() { return Box(Vector3.zero, Vector3.one); }
+		internal virtual int Shape() { return 0; }
 
 		internal Bounds Box(Vector3 center, Vector3 size)
 		{
@@ -158,6 +181,7 @@ namespace UnityEngine
 		public Vector3 center { get; set; }
 		public Vector3 size { get; set; } = Vector3.one;
 		internal override Bounds WorldBounds() { return Box(center, size); }
+		internal override int Shape() { return center.GetHashCode() * 31 + size.GetHashCode(); }
 	}
 
 	public class SphereCollider : Collider
@@ -170,6 +194,7 @@ namespace UnityEngine
 			float r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
 			return new Bounds(transform.TransformPoint(center), Vector3.one * r * 2f);
 		}
+		internal override int Shape() { return center.GetHashCode() * 31 + radius.GetHashCode(); }
 	}
 
 	public class CapsuleCollider : Collider
@@ -184,6 +209,7 @@ namespace UnityEngine
 			size[direction] = Math.Max(height, radius * 2f);
 			return Box(center, size);
 		}
+		internal override int Shape() { return (center.GetHashCode() * 31 + radius.GetHashCode()) * 31 + height.GetHashCode() * 3 + direction; }
 	}
 
 	public class PhysicMaterial : Object

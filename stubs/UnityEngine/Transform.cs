@@ -13,9 +13,12 @@ namespace UnityEngine
 		Vector3 _localScale = Vector3.one;
 
 		public bool hasChanged { get; set; }
-		public Vector3 localPosition { get { return _localPosition; } set { _localPosition = value; hasChanged = true; } }
-		public Quaternion localRotation { get { return _localRotation; } set { _localRotation = value; hasChanged = true; } }
-		public Vector3 localScale { get { return _localScale; } set { _localScale = value; hasChanged = true; } }
+		// Counts the changes to this transform's place in its parent, so that what is measured
+		// from its world place (a collider's bounds) is measured again only after a change.
+		internal int version;
+		public Vector3 localPosition { get { return _localPosition; } set { _localPosition = value; hasChanged = true; version++; } }
+		public Quaternion localRotation { get { return _localRotation; } set { _localRotation = value; hasChanged = true; version++; } }
+		public Vector3 localScale { get { return _localScale; } set { _localScale = value; hasChanged = true; version++; } }
 		public Vector3 localEulerAngles { get { return _localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
 		public Vector3 position
@@ -84,6 +87,7 @@ namespace UnityEngine
 			if (p != null)
 				p.children.Add(this);
 			hasChanged = true;
+			version++;
 		}
 
 		static float Div(float a, float b) { return b == 0f ? a : a / b; }

@@ -18,6 +18,7 @@ namespace UnityEngine
 		public bool isGrounded { get { return GetGroundHit(out WheelHit hit); } }
 
 		internal override Bounds WorldBounds() { return new Bounds(transform.TransformPoint(center), Vector3.one * radius * 2f); }
+		internal override int Shape() { return center.GetHashCode() * 31 + radius.GetHashCode(); }
 
 		public bool GetGroundHit(out WheelHit hit)
 		{
