@@ -255,7 +255,7 @@ public partial class MatchTests
 
         // A match of the mode given on the map given, with the other players given; one on the
         // battle server joins before the map is loaded, as the lobby's EnterBattle does.
-        public TestDrive(GameModeType mode, string map, PlayerRecord[] others, byte[] robot = null, bool pilotLast = false)
+        public TestDrive(GameModeType mode, string map, PlayerRecord[] others, byte[] robot = null, bool pilotLast = false, ControlSettings controls = null)
         {
             Authentication.User.Initialize("pilot", null, "session", false, null);
             GlobalState.CubeHandlers = CubeTypeParser.ParseCubeTypes(GameServer.Catalog.CubeList());
@@ -268,7 +268,7 @@ public partial class MatchTests
             GlobalState.WeaponStats = new Dictionary<int, WeaponStatsData> { { ItemKeys.ToItemKey(ItemCategory.CloakModule, ItemSize.Medium), (WeaponStatsData)RuntimeHelpers.GetUninitializedObject(typeof(WeaponStatsData)) } };
             GlobalState.ItemIds = new uint[] { 0u };
             robot = robot ?? GameServer.Catalog.StartingRobot(1u).Cubes;
-            GlobalState.EntityById[0u] = new ControlSettingsHolder { name = "Robot", model = new MachineModel(robot), controlSettings = new ControlSettings() };
+            GlobalState.EntityById[0u] = new ControlSettingsHolder { name = "Robot", model = new MachineModel(robot), controlSettings = controls ?? new ControlSettings() };
             Dictionary<string, PlayerRecord> players = new Dictionary<string, PlayerRecord>
             {
                 { "pilot", new PlayerRecord("pilot", "pilot", robot, 0u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, GameServer.Catalog.StartingRobot(1u).WeaponOrder) },
@@ -281,6 +281,11 @@ public partial class MatchTests
             world.GetType().GetField("gameMode").SetValue(world, mode);
             world.GetType().GetField("isTestRun").SetValue(world, mode == GameModeType.TestMode);
             PhotonServer.Current = new GameServer.Server();
+            // The movement config that the hub has by then (the battle's engines read it as the
+            // robot's cubes join).
+            Svelto.ServiceLayer.IServiceRequest movementConfig = new ItemCatalogRequest().SetAnswer(new Svelto.ServiceLayer.ServiceAnswer<ConfigAnswer>(answer => { }));
+            movementConfig.Execute();
+            FramesUntil(() => ((ItemCatalogRequest)movementConfig).isDone);
             if (mode != GameModeType.TestMode)
             {
                 CubeDataStore.ServerAddress = "localhost";

@@ -10,7 +10,7 @@ namespace Simulation.Hardware.Movement.Wheeled.Wheels
         IFrictionStiffness, IAntiRoll, IDampingSource, IDownForce, EngineComponent2, cqm, IWheelData, ComponentData16, ComponentData09, MountPoint, WheelData
     {
         public bool motorized { get; set; } = true;
-        public float acceleration { get; set; } = 20f;
+        public float acceleration { get; set; } = 5f;
         public float timeToMaxAcceleration { get; set; } = 1f;
         public float brakeForce { get; set; } = 20f;
 
