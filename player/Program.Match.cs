@@ -121,11 +121,14 @@ internal static partial class Program
 				new SaveDataManager().ReplaceElementMapWithKey(0, ControllerType.Keyboard, map, element, (KeyCode)Enum.Parse(typeof(KeyCode), args[0], true));
 				return true;
 			case "hold":
-				KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
-				EngineHost.KeyDown(key);
-				for (int frame = int.Parse(words[2]); frame > 0; frame--)
+				// The keys given (W or W+D) held together for the frames given, at the pace of `wait`.
+				string[] keys = words[1].Split('+');
+				foreach (string key in keys)
+					EngineHost.KeyDown((KeyCode)Enum.Parse(typeof(KeyCode), key, true));
+				for (int frame = int.Parse(words[2]); frame > 0; frame--, System.Threading.Thread.Sleep(15))
 					EngineHost.RunFrame();
-				EngineHost.KeyUp(key);
+				foreach (string key in keys)
+					EngineHost.KeyUp((KeyCode)Enum.Parse(typeof(KeyCode), key, true));
 				return true;
 			case "battle":
 				// What the battle server sends as the match has it: its end with the team given as the

@@ -19,9 +19,9 @@ namespace UnityEngine
 					statics.Add(((Collider)o).bounds);
 			foreach (Object o in EngineHost.LiveObjects(typeof(Rigidbody)))
 			{
+				((Rigidbody)o).Integrate(dt);
 				if (!((Rigidbody)o).isKinematic)
 					Grip((Rigidbody)o, dt);
-				((Rigidbody)o).Integrate(dt);
 				if (!((Rigidbody)o).isKinematic && ((Rigidbody)o).detectCollisions)
 					Rest((Rigidbody)o, statics);
 			}

@@ -10,7 +10,7 @@ namespace Simulation.Hardware.Movement.Wheeled.Wheels
         IFrictionStiffness, IAntiRoll, IDampingSource, IDownForce, EngineComponent2, cqm, IWheelData, ComponentData16, ComponentData09, MountPoint, WheelData
     {
         public bool motorized { get; set; } = true;
-        public float acceleration { get; set; } = 5f;
+        public float acceleration { get; set; } = 2.5f;
         public float timeToMaxAcceleration { get; set; } = 1f;
         public float brakeForce { get; set; } = 20f;
 
@@ -44,10 +44,12 @@ namespace Simulation.Hardware.Movement.Wheeled.Wheels
 
         public Vector3 GetRotationAxis() { return Vector3.right; }
 
-        public Transform suspensionTransform { get { return transform; } }
-        public Transform hingeTransform { get { return transform; } }
-        public Transform steeringNodeTransform { get { return transform; } }
-        public Transform wheelToRotateTransform { get { return transform; } }
+        // The wheel's art (its suspension, hinge, steering node and tyre), which the wheel engine
+        // moves to show the wheel: none on the blank prefab, whose cube is the wheel's collider.
+        public Transform suspensionTransform { get; set; }
+        public Transform hingeTransform { get; set; }
+        public Transform steeringNodeTransform { get; set; }
+        public Transform wheelToRotateTransform { get; set; }
 
         WheelColliderData[] _wheelData;
 
