@@ -162,7 +162,16 @@ internal static partial class Program
 						typeof(Simulation.Hardware.Movement.Wheeled.Wheels.WheelEntityDescriptorHolder) })
 						instance.editorCube.AddComponent(part);
 				if (cube == GameServer.Catalog.Cloak)
-					instance.editorCube.AddComponent<Simulation.Hardware.BaseModuleImplementor>();
+				{
+					foreach (System.Type part in new[] { typeof(Simulation.Hardware.BaseModuleImplementor), typeof(Simulation.Hardware.PartStateImplementor), typeof(Simulation.Hardware.RemoveEntityImplementor), typeof(Simulation.Hardware.Modules.CloakModuleEntityDescriptorHolder) })
+						instance.editorCube.AddComponent(part);
+					instance.editorCube.GetComponent<Simulation.Hardware.BaseModuleImplementor>().category = ItemCategory.CloakModule;
+					instance.editorCube.GetComponent<Simulation.Hardware.BaseModuleImplementor>().size = ItemSize.Medium;
+					Simulation.Hardware.Modules.CloakModuleEntityDescriptorHolder cloak = instance.editorCube.GetComponent<Simulation.Hardware.Modules.CloakModuleEntityDescriptorHolder>();
+					cloak.materialOne = cloak.materialTwo = cloak.materialThree = new Material((Shader)null);
+					cloak.cloakedObject = Add("Cloaked", instance.editorCube);
+					cloak.visibleObject = Add("Visible", instance.editorCube);
+				}
 				instance.simulationCube = instance.editorCube;
 				instance.DisplayedMass = 1f;
 			});

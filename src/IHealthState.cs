@@ -8,7 +8,6 @@ interface IHealthState
     Dispatcher<IHealthState, int> GetHealthObserver();
     Dispatcher<IHealthState, int> GetDepletedObservable();
     Dispatcher<IHealthState, ValueSnapshot> GetDrainObservable();
-    Dispatcher<IHealthState, ValueSnapshot> GetVisibilityObserver();
     float GetDrainRate();
     void SetDrainRate(float value);
     bool IsDraining();

@@ -111,7 +111,7 @@ sealed class TargetVisibilityEngine : INodesEngine, IWaitForFrameworkDestruction
             for (int i = 0; i < nodes.Count; i++)
             {
                 PlayerEntityNode3 node = nodes[i];
-                if (node.PlayerId.GetOwnerId() == playerId)
+                if (node.PlayerId.GetMachineId() == playerId)
                 {
                     // Remote players take a material picked by quality level, while the local
                     // player's swap uses its first material directly.
@@ -284,7 +284,7 @@ sealed class TargetVisibilityEngine : INodesEngine, IWaitForFrameworkDestruction
             for (i = 0; i < entities.Count; i++)
             {
                 entity = entities[i];
-                if (entity.PlayerId.GetOwnerId() == playerId)
+                if (entity.PlayerId.GetMachineId() == playerId)
                 {
                     objects = entity.aao;
                     // The two objects are opposites: the first is active while cloaked and the
@@ -320,7 +320,7 @@ sealed class TargetVisibilityEngine : INodesEngine, IWaitForFrameworkDestruction
         PlayerEntityNode3 entity;
         if (this.GetNodeDB().TryQueryNode<PlayerEntityNode3>(entityId, out entity))
         {
-            int playerId = entity.PlayerId.GetOwnerId();
+            int playerId = entity.PlayerId.GetMachineId();
             PlayerNode10 player;
             if (this.GetNodeDB().TryQueryNode<PlayerNode10>(playerId, out player))
             {
@@ -375,7 +375,7 @@ sealed class TargetVisibilityEngine : INodesEngine, IWaitForFrameworkDestruction
         for (i = 0; i < entities.Count; i++)
         {
             entity = entities[i];
-            if (entity.PlayerId.GetOwnerId() == this.localPlayerId)
+            if (entity.PlayerId.GetMachineId() == this.localPlayerId)
             {
                 objects = entity.aao;
                 objects.GetFirstObject().SetActive(!visible);
@@ -387,7 +387,7 @@ sealed class TargetVisibilityEngine : INodesEngine, IWaitForFrameworkDestruction
         }
         invisible = !visible;
         this.snapshot.Set(invisible, this.localPlayerId, value);
-        player.Inventory.GetVisibilityObserver().Dispatch(ref this.snapshot);
+        player.Inventory.GetDrainObservable().Dispatch(ref this.snapshot);
         player.Position.SetEnabled(visible);
     }
 
@@ -397,7 +397,7 @@ sealed class TargetVisibilityEngine : INodesEngine, IWaitForFrameworkDestruction
         for (int i = 0; i < entities.Count; i++)
         {
             PlayerEntityNode3 entity = entities[i];
-            if (entity.PlayerId.GetOwnerId() == playerId)
+            if (entity.PlayerId.GetMachineId() == playerId)
             {
                 Material source = entity.yj.GetMaterialOne();
                 if (material.HasProperty(StringLookup.Lookup(1458817684)))

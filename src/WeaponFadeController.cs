@@ -249,7 +249,7 @@ internal sealed class WeaponFadeController : IInitialize, IWaitForFrameworkDestr
         List<TrailRenderer> trailRenderers = _trailRenderers[entityId];
         UILabel[] labels = _labels[entityId];
         HeadLightSwitch[] headLights = _headLights[entityId];
-        int targetId = TargetResolver.GetTargetId(TargetType.Player, entityId);
+        int targetId = TargetResolver.GetOwnerId(TargetType.Player, entityId);
 
         // Effects that cannot follow the shader fade are hidden for the whole show.
         if (trailRenderers != null)
@@ -362,7 +362,7 @@ internal sealed class WeaponFadeController : IInitialize, IWaitForFrameworkDestr
         Dictionary<Renderer, Material[]> originalMaterials = _originalMaterials[entityId];
         Dictionary<Renderer, Material[]> clonedMaterials = _clonedMaterials[entityId];
         ParticleSystemRenderer[] particleRenderers = _particleRenderers[entityId];
-        int targetId = TargetResolver.GetTargetId(TargetType.Player, entityId);
+        int targetId = TargetResolver.GetOwnerId(TargetType.Player, entityId);
 
         float remainingTime = startTime;
         while (StatusChecker.HasTarget(TargetType.Player, targetId)

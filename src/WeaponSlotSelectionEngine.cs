@@ -10,18 +10,20 @@ using Svelto.IoC;
 /// machine loads, then the slot of each loadout key held (the axes SELECT_LOADOUT_SLOT_1 to _5 that
 /// CharacterInputMapper fills). A selection is raised as the player's item on the inventory events
 /// and sent to the server with WeaponSelectCommand, as the bots' first item is with
-/// ApplyTargetCommand.
+/// ApplyTargetCommand. A slot holding a module activates it instead, once a press: its category goes
+/// to the item dispatch engine, which fires the first usable module of that category.
 /// </summary>
 internal sealed class WeaponSlotSelectionEngine : IEngine, IInitialize, IWaitForFrameworkDestruction
 {
     WeaponOrderSimulation _order;
-    int _selected;
+    int _selected, _held = -1;
 
     [Inject] internal PlayerEventHub LoadEvents { private get; set; }
     [Inject] internal TargetLockTracker Players { private get; set; }
     [Inject] internal CubeCatalog Items { private get; set; }
     [Inject] internal InventoryEvents ItemEvents { private get; set; }
     [Inject] internal ICommandFactory CommandFactory { private get; set; }
+    [Inject] internal ItemCategoryObservable Activations { private get; set; }
 
     public System.Type[] AcceptedComponents()
     {
@@ -60,9 +62,15 @@ internal sealed class WeaponSlotSelectionEngine : IEngine, IInitialize, IWaitFor
 
     void OnInput(CharacterInputState input)
     {
+        int held = -1; if (input[CharacterInputAxis.SELECT_LOADOUT_SLOT_2] != 0f)
         for (int slot = 0; slot < WeaponOrderSimulation.MAX_WEAPON_CATEGORY_PER_MACHINE; slot++)
             if (input[CharacterInputAxis.SELECT_LOADOUT_SLOT_1 + slot] != 0f)
-                Select(slot);
+            {
+                if (slot != _held)
+                    Select(slot);
+                held = slot;
+            }
+        _held = held;
     }
 
     void Select(int slot)
@@ -70,9 +78,16 @@ internal sealed class WeaponSlotSelectionEngine : IEngine, IInitialize, IWaitFor
         // An empty slot, or the one already selected, changes nothing.
         if (_order == null || slot == _selected || slot >= _order.Count() || _order.GetItemDescriptorKeyByIndex(slot) == 0)
             return;
+        ItemDescriptor item = Items.GetItemDescriptor(_order.GetItemDescriptorKeyByIndex(slot));
+        if (item is ModuleItemDescriptor)
+        {
+            ItemCategory category = item.itemCategory;
+            Activations.Dispatch(ref category);
+            return;
+        }
         _selected = slot;
         ItemSlotData selection = new ItemSlotData();
-        selection.SetItem(Players.GetLocalTargetId(), Items.GetItemDescriptor(_order.GetItemDescriptorKeyByIndex(slot)));
+        selection.SetItem(Players.GetLocalTargetId(), item);
         ItemEvents.RaiseItemAdded(selection.SlotIndex, selection.Item);
         CommandFactory.Build<WeaponSelectCommand>().Inject(selection).Execute();
     }

@@ -255,7 +255,7 @@ public partial class MatchTests
 
         // A match of the mode given on the map given, with the other players given; one on the
         // battle server joins before the map is loaded, as the lobby's EnterBattle does.
-        public TestDrive(GameModeType mode, string map, PlayerRecord[] others, byte[] robot = null, bool pilotLast = false)
+        public TestDrive(GameModeType mode, string map, PlayerRecord[] others, byte[] robot = null, bool pilotLast = false, int[] order = null)
         {
             Authentication.User.Initialize("pilot", null, "session", false, null);
             GlobalState.CubeHandlers = CubeTypeParser.ParseCubeTypes(GameServer.Catalog.CubeList());
@@ -271,7 +271,7 @@ public partial class MatchTests
             GlobalState.EntityById[0u] = new ControlSettingsHolder { name = "Robot", model = new MachineModel(robot), controlSettings = new ControlSettings() };
             Dictionary<string, PlayerRecord> players = new Dictionary<string, PlayerRecord>
             {
-                { "pilot", new PlayerRecord("pilot", "pilot", robot, 0u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, GameServer.Catalog.StartingRobot(1u).WeaponOrder) },
+                { "pilot", new PlayerRecord("pilot", "pilot", robot, 0u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, order ?? GameServer.Catalog.StartingRobot(1u).WeaponOrder) },
             };
             foreach (PlayerRecord other in others)
                 players[other.Name] = other;

@@ -49,7 +49,7 @@ namespace Simulation
 
 		private Dispatcher<IHealthState, int> healthObserver, depleted;
 
-		private Dispatcher<IHealthState, ValueSnapshot> drain, visibility;
+		private Dispatcher<IHealthState, ValueSnapshot> drain;
 
 		private float drainRate, toInvisible, toVisible, lastCheckTime;
 
@@ -60,7 +60,6 @@ namespace Simulation
 		public Dispatcher<IHealthState, int> GetHealthObserver() { return healthObserver ?? (healthObserver = new Dispatcher<IHealthState, int>(this)); }
 		public Dispatcher<IHealthState, int> GetDepletedObservable() { return depleted ?? (depleted = new Dispatcher<IHealthState, int>(this)); }
 		public Dispatcher<IHealthState, ValueSnapshot> GetDrainObservable() { return drain ?? (drain = new Dispatcher<IHealthState, ValueSnapshot>(this)); }
-		public Dispatcher<IHealthState, ValueSnapshot> GetVisibilityObserver() { return visibility ?? (visibility = new Dispatcher<IHealthState, ValueSnapshot>(this)); }
 		public float GetDrainRate() { return drainRate; }
 		public void SetDrainRate(float value) { drainRate = value; }
 		public bool IsDraining() { return draining; }

@@ -22,6 +22,8 @@ namespace GameServer
 			BroadcastWeaponSelect = 117, ClientDisconnecting = 124,
 			BroadcastLoadingProgress = 129, RequestLoadingProgressAllUsers = 130, LoadingComplete = 131, RegisterPlayerName = 133,
 			CapturePointProgress = 137, CapturePointNotification = 138;
+		// A module's events that the battle server tells the others, each with what they hear.
+		static readonly Dictionary<ushort, ushort> ModuleEvents = new Dictionary<ushort, ushort> { { 104, 105 }, { 106, 107 } };
 		// The capture point events that the capture sends, as the client numbers them.
 		const byte CaptureStarted = 5, Captured = 8;
 
@@ -178,12 +180,13 @@ namespace GameServer
 					break;
 				case MapPingEvent:
 					// A ping on the map, told to the player's team.
-					foreach (Player other in players)
-						if (other != player && other.Team == player.Team)
-							Send(other, MapPingEvent, data);
+					Tell(player, MapPingEvent, data, true);
 					break;
 				case ClientDisconnecting:
 					Leave(player);
+					break;
+				case ushort module when ModuleEvents.ContainsKey(module):
+					Tell(player, ModuleEvents[module], data, false);
 					break;
 			}
 		}
@@ -341,6 +344,19 @@ namespace GameServer
 		/// A game message with the event and its data, unsplit: the event, message id 0, chunk 0 of
 		/// 1, and the data with its count first.
 		/// </summary>
+		// An event of a player told to the others (of its team only, if asked), as the output shows.
+		void Tell(Player player, ushort type, byte[] data, bool team)
+		{
+			int told = 0;
+			foreach (Player other in players)
+				if (other != player && (!team || other.Team == player.Team))
+				{
+					Send(other, type, data);
+					told++;
+				}
+			Console.WriteLine("> battle server: event " + type + " of player " + player.Id + " told to " + told + " player(s)");
+		}
+
 		static void Send(Player player, ushort type, byte[] data)
 		{
 			MemoryStream message = new MemoryStream();

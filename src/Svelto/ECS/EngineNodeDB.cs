@@ -52,9 +52,12 @@ namespace Svelto.ECS
             return node;
         }
 
+        /// <summary>
+        /// A node of a meta entity is found by its meta entity's ID too.
+        /// </summary>
         public bool TryQueryNode<T>(int ID, out T node) where T : INode
         {
-            return TryQuery(_nodesDBdic, ID, out node);
+            return TryQuery(_nodesDBdic, ID, out node) || TryQuery(_metaNodesDBdic, ID, out node);
         }
 
         public T QueryMetaNode<T>(int metaEntityID) where T : INode

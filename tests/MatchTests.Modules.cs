@@ -1,0 +1,60 @@
+using RCNetwork.Events;
+using Svelto.Command.Dispatcher;
+using UnityEngine;
+using Xunit;
+
+// Modules and pings in a running match.
+public partial class MatchTests
+{
+    // What a player on the battle server hears.
+    sealed class Heard : IDispatchableCommandWithDependency
+    {
+        public object What;
+
+        public IDispatchableCommand Inject(object dependency)
+        {
+            What = dependency;
+            return this;
+        }
+
+        public void Execute()
+        {
+        }
+    }
+
+    [Fact]
+    public void TheCloakModulesKeyCloaksTheLocalRobotWhichDrainsItsPowerAndTheOthersHearItUntilTheKeyAgainUncloaksIt()
+    {
+        byte[] robot = GameServer.Robot.Build(1u, "Robot", GameServer.Catalog.Block, 24, 1, 24, GameServer.Catalog.Block, 25, 1, 24, GameServer.Catalog.Laser, 25, 2, 24, GameServer.Catalog.Cloak, 24, 2, 24).Cubes;
+        int[] order = { ItemKeys.ToItemKey(ItemCategory.LaserCannon, ItemSize.Small), ItemKeys.ToItemKey(ItemCategory.CloakModule, ItemSize.Medium), 0, 0, 0 };
+        PlayerRecord rival = new PlayerRecord("rival", "rival", GameServer.Catalog.StartingRobot(1u).Cubes, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
+        using (TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new[] { rival }, robot, order: order))
+        {
+            Heard invisible = new Heard(), visible = new Heard();
+            match.dispatchers["rival"].DispatchNetworkCommand<CountData>(NetworkEvent.MakeInvisible, invisible);
+            match.dispatchers["rival"].DispatchNetworkCommand<CountData>(NetworkEvent.MakeVisible, visible);
+            match.FramesUntil(() => GameObject.FindWithTag(StringLookup.Lookup(1458752397)) != null);
+            match.Bind(StringLookup.Lookup(1458745269), KeyCode.Alpha2);
+            Simulation.MachineInvisibilityMonoBehaviour machine = Object.FindObjectOfType<Simulation.MachineInvisibilityMonoBehaviour>();
+            Simulation.Hardware.Modules.CloakModuleEntityDescriptorHolder cloak = Object.FindObjectOfType<Simulation.Hardware.Modules.CloakModuleEntityDescriptorHolder>();
+            // The power that the cloak drains a second, as its stats give it.
+            cloak.GetComponent<Simulation.Hardware.BaseModuleImplementor>().manaCost = 1f;
+            PowerBarImplementor power = Object.FindObjectOfType<PowerBarImplementor>();
+            float charge = power.GetCharge();
+
+            match.Key(KeyCode.Alpha2);
+            Assert.False(machine.IsEnabled());
+            Assert.True(cloak.GetFirstObject().activeSelf);
+            Assert.False(cloak.GetSecondObject().activeSelf);
+            match.FramesUntil(() => invisible.What != null && power.GetCharge() < charge - 0.1f);
+            Assert.NotNull(invisible.What);
+            Assert.True(power.GetCharge() < charge - 0.1f);
+
+            match.Key(KeyCode.Alpha2);
+            Assert.True(machine.IsEnabled());
+            Assert.True(cloak.GetSecondObject().activeSelf);
+            match.FramesUntil(() => visible.What != null);
+            Assert.NotNull(visible.What);
+        }
+    }
+}
