@@ -180,13 +180,13 @@ namespace GameServer
 					break;
 				case MapPingEvent:
 					// A ping on the map, told to the player's team.
-					Tell(player, MapPingEvent, data, true);
+					Tell(player, MapPingEvent, MapPingEvent, data, true);
 					break;
 				case ClientDisconnecting:
 					Leave(player);
 					break;
 				case ushort module when ModuleEvents.ContainsKey(module):
-					Tell(player, ModuleEvents[module], data, false);
+					Tell(player, module, ModuleEvents[module], data, false);
 					break;
 			}
 		}
@@ -345,7 +345,7 @@ namespace GameServer
 		/// 1, and the data with its count first.
 		/// </summary>
 		// An event of a player told to the others (of its team only, if asked), as the output shows.
-		void Tell(Player player, ushort type, byte[] data, bool team)
+		void Tell(Player player, ushort heard, ushort type, byte[] data, bool team)
 		{
 			int told = 0;
 			foreach (Player other in players)
@@ -354,7 +354,7 @@ namespace GameServer
 					Send(other, type, data);
 					told++;
 				}
-			Console.WriteLine("> battle server: event " + type + " of player " + player.Id + " told to " + told + " player(s)");
+			Console.WriteLine("> battle server hears event " + heard + " of player " + player.Id + ", tells " + told + " player(s) event " + type);
 		}
 
 		static void Send(Player player, ushort type, byte[] data)
