@@ -102,6 +102,20 @@ internal static partial class Program
 			pings[type].SetActive(true);
 		}
 		Add("Pings", root, typeof(PrefabsHolder)).GetComponent<PrefabsHolder>().prefabs = pings;
+		// The minimap's ping panel (a button a type, the cooldown's bar, the selector), and the map's
+		// corners, 300 apart around its middle, where the pings placed on the minimap land.
+		PingButtonPanelView panel = Add("PingPanel", root, typeof(PingButtonPanelView)).GetComponent<PingButtonPanelView>();
+		panel.buttons = new UIButton[pings.Length];
+		for (int type = 0; type < pings.Length; type++)
+			panel.buttons[type] = Add("Ping" + (Simulation.PingType)type, panel.gameObject, typeof(UIButton)).GetComponent<UIButton>();
+		panel.progressBar = Add("Cooldown", panel.gameObject, typeof(UISlider)).GetComponent<UISlider>();
+		panel.selector = Add("Selector", panel.gameObject);
+		panel.selector.SetActive(false);
+		MapBounds bounds = Add("MapBounds", root, typeof(MapBounds)).GetComponent<MapBounds>();
+		bounds.cornerA = Add("CornerA", bounds.gameObject).transform;
+		bounds.cornerA.position = new Vector3(150f, 0f, -150f);
+		bounds.cornerB = Add("CornerB", bounds.gameObject).transform;
+		bounds.cornerB.position = new Vector3(-150f, 0f, 150f);
 	}
 
 	static bool ActInMatch(string[] words)
@@ -126,6 +140,15 @@ internal static partial class Program
 				for (int frame = int.Parse(words[2]); frame > 0; frame--)
 					EngineHost.RunFrame();
 				EngineHost.KeyUp(key);
+				return true;
+			case "down":
+			case "up":
+				// A key pressed or let go, for a key held while others are pressed.
+				if (words[0] == "down")
+					EngineHost.KeyDown((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+				else
+					EngineHost.KeyUp((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+				EngineHost.RunFrame();
 				return true;
 			case "battle":
 				// What the battle server sends as the match has it: its end with the team given as the

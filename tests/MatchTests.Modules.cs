@@ -57,4 +57,32 @@ public partial class MatchTests
             Assert.NotNull(visible.What);
         }
     }
+
+    [Fact]
+    public void APingPutOnTheMinimapFromTheMapAndPingKeysStandsOnTheMapWithThePlayersNameAndTheBattleServerTellsItToTheTeam()
+    {
+        PlayerRecord mate = new PlayerRecord("mate", "mate", GameServer.Catalog.StartingRobot(1u).Cubes, 0u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
+        using (TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new[] { mate }))
+        {
+            Heard ping = new Heard();
+            match.dispatchers["mate"].DispatchNetworkCommand<PingMessage>(NetworkEvent.MapPingEvent, ping);
+            match.FramesUntil(() => GameObject.FindWithTag(StringLookup.Lookup(1458752397)) != null);
+            match.Bind(StringLookup.Lookup(1458744343), KeyCode.M);
+            match.Bind(StringLookup.Lookup(1458745115), KeyCode.G);
+
+            // The map key held opens the ping mode on the minimap; a ping key let go there puts a
+            // ping a quarter of the way across the map from its first corner (MapBounds).
+            EngineHost.SetMousePosition(new Vector3(Screen.width - 100f, 100f));
+            EngineHost.KeyDown(KeyCode.M);
+            match.Frames(5);
+            match.Key(KeyCode.G);
+            EngineHost.KeyUp(KeyCode.M);
+            match.Frames(2);
+            GameObject placed = GameObject.Find(Simulation.PingType.MOVE_HERE + "(Clone)");
+            Assert.Equal(new Vector2(75f, -75f), new Vector2(placed.transform.position.x, placed.transform.position.z));
+            Assert.Equal("pilot", placed.GetComponent<Simulation.MapPingComponent>().pingLabel.text);
+            match.FramesUntil(() => ping.What != null);
+            Assert.Equal(Simulation.PingType.MOVE_HERE, ((PingMessage)ping.What).pingType);
+        }
+    }
 }
