@@ -149,7 +149,7 @@ internal static partial class Program
 		// by the ids of the game servers' cube list (the cube's object, a box of one cell, which a
 		// movement part or a module marks as one).
 		EngineHost.RegisterAsset<ChatColours>(StringLookup.Lookup(1458746855), colours => { });
-		foreach (uint cube in new[] { GameServer.Catalog.Block, GameServer.Catalog.Wheel, GameServer.Catalog.Laser, GameServer.Catalog.Cloak })
+		foreach (uint cube in new[] { GameServer.Catalog.Block, GameServer.Catalog.Wheel, GameServer.Catalog.Laser, GameServer.Catalog.Cloak, GameServer.Catalog.Energy })
 			EngineHost.RegisterAsset<GameObject>(cube.ToString(), prefab =>
 			{
 				CubeInstance instance = prefab.AddComponent<CubeInstance>();
@@ -161,16 +161,21 @@ internal static partial class Program
 						typeof(Simulation.Hardware.Movement.Wheeled.Wheels.WheelSettingsImplementor), typeof(Simulation.Hardware.Movement.Wheeled.Wheels.WheelStateImplementor),
 						typeof(Simulation.Hardware.Movement.Wheeled.Wheels.WheelEntityDescriptorHolder) })
 						instance.editorCube.AddComponent(part);
-				if (cube == GameServer.Catalog.Cloak)
+				if (cube == GameServer.Catalog.Cloak || cube == GameServer.Catalog.Energy)
 				{
-					foreach (System.Type part in new[] { typeof(Simulation.Hardware.BaseModuleImplementor), typeof(Simulation.Hardware.PartStateImplementor), typeof(Simulation.Hardware.RemoveEntityImplementor), typeof(Simulation.Hardware.Modules.CloakModuleEntityDescriptorHolder) })
+					// A module: its implementor with its item, and its holder.
+					foreach (System.Type part in new[] { typeof(Simulation.Hardware.BaseModuleImplementor), typeof(Simulation.Hardware.PartStateImplementor), typeof(Simulation.Hardware.RemoveEntityImplementor),
+						cube == GameServer.Catalog.Cloak ? typeof(Simulation.Hardware.Modules.CloakModuleEntityDescriptorHolder) : typeof(Simulation.Hardware.Modules.PowerModuleEntityDescriptorHolder) })
 						instance.editorCube.AddComponent(part);
-					instance.editorCube.GetComponent<Simulation.Hardware.BaseModuleImplementor>().category = ItemCategory.CloakModule;
+					instance.editorCube.GetComponent<Simulation.Hardware.BaseModuleImplementor>().category = cube == GameServer.Catalog.Cloak ? ItemCategory.CloakModule : ItemCategory.EnergyModule;
 					instance.editorCube.GetComponent<Simulation.Hardware.BaseModuleImplementor>().size = ItemSize.Medium;
 					Simulation.Hardware.Modules.CloakModuleEntityDescriptorHolder cloak = instance.editorCube.GetComponent<Simulation.Hardware.Modules.CloakModuleEntityDescriptorHolder>();
-					cloak.materialOne = cloak.materialTwo = cloak.materialThree = new Material((Shader)null);
-					cloak.cloakedObject = Add("Cloaked", instance.editorCube);
-					cloak.visibleObject = Add("Visible", instance.editorCube);
+					if (cloak != null)
+					{
+						cloak.materialOne = cloak.materialTwo = cloak.materialThree = new Material((Shader)null);
+						cloak.cloakedObject = Add("Cloaked", instance.editorCube);
+						cloak.visibleObject = Add("Visible", instance.editorCube);
+					}
 				}
 				instance.simulationCube = instance.editorCube;
 				instance.DisplayedMass = 1f;

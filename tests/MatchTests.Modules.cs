@@ -85,4 +85,28 @@ public partial class MatchTests
             Assert.Equal(Simulation.PingType.MOVE_HERE, ((PingMessage)ping.What).pingType);
         }
     }
+
+    [Fact]
+    public void TheEnergyModulesKeyUsesItsPowerAndTheBattleServerTellsTheOthers()
+    {
+        byte[] robot = GameServer.Robot.Build(1u, "Robot", GameServer.Catalog.Block, 24, 1, 24, GameServer.Catalog.Block, 25, 1, 24, GameServer.Catalog.Laser, 25, 2, 24, GameServer.Catalog.Energy, 24, 2, 24).Cubes;
+        int[] order = { ItemKeys.ToItemKey(ItemCategory.LaserCannon, ItemSize.Small), ItemKeys.ToItemKey(ItemCategory.EnergyModule, ItemSize.Medium), 0, 0, 0 };
+        PlayerRecord rival = new PlayerRecord("rival", "rival", GameServer.Catalog.StartingRobot(1u).Cubes, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
+        using (TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new[] { rival }, robot, order: order))
+        {
+            Heard activated = new Heard();
+            match.dispatchers["rival"].DispatchNetworkCommand<ByteValueSerializer>(NetworkEvent.EnergyModuleActivated, activated);
+            match.FramesUntil(() => GameObject.FindWithTag(StringLookup.Lookup(1458752397)) != null);
+            match.Bind(StringLookup.Lookup(1458745269), KeyCode.Alpha2);
+            // The power that the module takes, as its stats give it.
+            Object.FindObjectOfType<Simulation.Hardware.BaseModuleImplementor>().manaCost = 1f;
+            PowerBarImplementor power = Object.FindObjectOfType<PowerBarImplementor>();
+            float charge = power.GetCharge();
+
+            match.Key(KeyCode.Alpha2);
+            Assert.InRange(power.GetCharge(), charge - 1.1f, charge - 0.9f);
+            match.FramesUntil(() => activated.What != null);
+            Assert.NotNull(activated.What);
+        }
+    }
 }

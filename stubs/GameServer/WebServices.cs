@@ -450,10 +450,12 @@ namespace GameServer
 
 		const string NotEnoughCubes = "Not enough cubes of type ";
 
-		// The cloak's cooldown, the power it drains each second while on, and its fade times.
+		// The modules' cooldown and power cost (the cloak's drained each second while it is on), and
+		// the cloak's fade times.
 		static Dictionary<string, Hashtable> WeaponStats()
 		{
-			return new Dictionary<string, Hashtable> { { "LaserCannon", Table("Small", new Hashtable()) }, { "CloakModule", Table("Medium", Table("#1458811957", 5f, "#1458811925", 0.5f, "#1458812451", 0.5f, "#1458812432", 0.5f)) } };
+			return new Dictionary<string, Hashtable> { { "LaserCannon", Table("Small", new Hashtable()) }, { "CloakModule", Table("Medium", Table("#1458811957", 5f, "#1458811925", 0.5f, "#1458812451", 0.5f, "#1458812432", 0.5f)) },
+				{ "EnergyModule", Table("Medium", Table("#1458811957", 5f, "#1458811925", 0.5f)) } };
 		}
 
 		/// <summary>
