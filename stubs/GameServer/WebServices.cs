@@ -455,7 +455,7 @@ namespace GameServer
 		static Dictionary<string, Hashtable> WeaponStats()
 		{
 			return new Dictionary<string, Hashtable> { { "LaserCannon", Table("Small", new Hashtable()) }, { "CloakModule", Table("Medium", Table("#1458811957", 5f, "#1458811925", 0.5f, "#1458812451", 0.5f, "#1458812432", 0.5f)) },
-				{ "EnergyModule", Table("Medium", Table("#1458811957", 5f, "#1458811925", 0.5f)) } };
+				{ "EnergyModule", Table("Medium", Table("#1458811957", 5f, "#1458811925", 3f)) } };
 		}
 
 		/// <summary>
