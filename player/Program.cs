@@ -149,7 +149,7 @@ internal static partial class Program
 		// by the ids of the game servers' cube list (the cube's object, a box of one cell, which a
 		// movement part or a module marks as one).
 		EngineHost.RegisterAsset<ChatColours>(StringLookup.Lookup(1458746855), colours => { });
-		foreach (uint cube in new[] { GameServer.Catalog.Block, GameServer.Catalog.Wheel, GameServer.Catalog.Laser, GameServer.Catalog.Cloak, GameServer.Catalog.Energy })
+		foreach (uint cube in new[] { GameServer.Catalog.Block, GameServer.Catalog.Wheel, GameServer.Catalog.Laser, GameServer.Catalog.Cloak, GameServer.Catalog.Energy, GameServer.Catalog.Radar })
 			EngineHost.RegisterAsset<GameObject>(cube.ToString(), prefab =>
 			{
 				CubeInstance instance = prefab.AddComponent<CubeInstance>();
@@ -161,13 +161,13 @@ internal static partial class Program
 						typeof(Simulation.Hardware.Movement.Wheeled.Wheels.WheelSettingsImplementor), typeof(Simulation.Hardware.Movement.Wheeled.Wheels.WheelStateImplementor),
 						typeof(Simulation.Hardware.Movement.Wheeled.Wheels.WheelEntityDescriptorHolder) })
 						instance.editorCube.AddComponent(part);
-				if (cube == GameServer.Catalog.Cloak || cube == GameServer.Catalog.Energy)
+				if (cube == GameServer.Catalog.Cloak || cube == GameServer.Catalog.Energy || cube == GameServer.Catalog.Radar)
 				{
 					// A module: its implementor with its item, and its holder.
 					foreach (System.Type part in new[] { typeof(Simulation.Hardware.BaseModuleImplementor), typeof(Simulation.Hardware.PartStateImplementor), typeof(Simulation.Hardware.RemoveEntityImplementor),
-						cube == GameServer.Catalog.Cloak ? typeof(Simulation.Hardware.Modules.CloakModuleEntityDescriptorHolder) : typeof(Simulation.Hardware.Modules.PowerModuleEntityDescriptorHolder) })
+						cube == GameServer.Catalog.Cloak ? typeof(Simulation.Hardware.Modules.CloakModuleEntityDescriptorHolder) : cube == GameServer.Catalog.Energy ? typeof(Simulation.Hardware.Modules.PowerModuleEntityDescriptorHolder) : typeof(Simulation.Hardware.Modules.RadarModuleEntityDescriptorHolder) })
 						instance.editorCube.AddComponent(part);
-					instance.editorCube.GetComponent<Simulation.Hardware.BaseModuleImplementor>().category = cube == GameServer.Catalog.Cloak ? ItemCategory.CloakModule : ItemCategory.EnergyModule;
+					instance.editorCube.GetComponent<Simulation.Hardware.BaseModuleImplementor>().category = cube == GameServer.Catalog.Cloak ? ItemCategory.CloakModule : cube == GameServer.Catalog.Energy ? ItemCategory.EnergyModule : ItemCategory.RadarModule;
 					instance.editorCube.GetComponent<Simulation.Hardware.BaseModuleImplementor>().size = ItemSize.Medium;
 					Simulation.Hardware.Modules.CloakModuleEntityDescriptorHolder cloak = instance.editorCube.GetComponent<Simulation.Hardware.Modules.CloakModuleEntityDescriptorHolder>();
 					if (cloak != null)
@@ -175,6 +175,15 @@ internal static partial class Program
 						cloak.materialOne = cloak.materialTwo = cloak.materialThree = new Material((Shader)null);
 						cloak.cloakedObject = Add("Cloaked", instance.editorCube);
 						cloak.visibleObject = Add("Visible", instance.editorCube);
+					}
+					if (cube == GameServer.Catalog.Radar)
+					{
+						// The radar's anchor with its animator, and its activation's effect, a blank prefab.
+						Simulation.Hardware.Modules.RadarModuleImplementor radar = instance.editorCube.AddComponent<Simulation.Hardware.Modules.RadarModuleImplementor>();
+						radar.anchor = Add("RadarAnchor", instance.editorCube, typeof(Animator)).transform;
+						radar.animator = radar.anchor.GetComponent<Animator>();
+						radar.activationVfx = radar.enemyActivationVfx = Add("RadarPulse", instance.editorCube);
+						radar.activationVfx.SetActive(false);
 					}
 				}
 				instance.simulationCube = instance.editorCube;

@@ -109,4 +109,27 @@ public partial class MatchTests
             Assert.NotNull(activated.What);
         }
     }
+
+    [Fact]
+    public void TheRadarModulesKeyTurnsItsRadarOnAndTheBattleServerTellsTheOthers()
+    {
+        byte[] robot = GameServer.Robot.Build(1u, "Robot", GameServer.Catalog.Block, 24, 1, 24, GameServer.Catalog.Block, 25, 1, 24, GameServer.Catalog.Laser, 25, 2, 24, GameServer.Catalog.Radar, 24, 2, 24).Cubes;
+        int[] order = { ItemKeys.ToItemKey(ItemCategory.LaserCannon, ItemSize.Small), ItemKeys.ToItemKey(ItemCategory.RadarModule, ItemSize.Medium), 0, 0, 0 };
+        PlayerRecord rival = new PlayerRecord("rival", "rival", GameServer.Catalog.StartingRobot(1u).Cubes, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
+        using (TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new[] { rival }, robot, order: order))
+        {
+            Heard activated = new Heard();
+            match.dispatchers["rival"].DispatchNetworkCommand<ByteValueSerializer>(NetworkEvent.RemoteRadarModuleActivated, activated);
+            match.FramesUntil(() => GameObject.FindWithTag(StringLookup.Lookup(1458752397)) != null);
+            match.Bind(StringLookup.Lookup(1458745269), KeyCode.Alpha2);
+            Simulation.Hardware.Modules.RadarModuleImplementor radar = Object.FindObjectOfType<Simulation.Hardware.Modules.RadarModuleImplementor>();
+            // How long the radar lasts, as its stats give it.
+            radar.radarDuration = 10f;
+
+            match.Key(KeyCode.Alpha2);
+            Assert.True(radar.isRadarActive.value);
+            match.FramesUntil(() => activated.What != null);
+            Assert.NotNull(activated.What);
+        }
+    }
 }

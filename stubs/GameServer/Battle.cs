@@ -23,7 +23,7 @@ namespace GameServer
 			BroadcastLoadingProgress = 129, RequestLoadingProgressAllUsers = 130, LoadingComplete = 131, RegisterPlayerName = 133,
 			CapturePointProgress = 137, CapturePointNotification = 138;
 		// A module's events that the battle server tells the others, each with what they hear.
-		static readonly Dictionary<ushort, ushort> ModuleEvents = new Dictionary<ushort, ushort> { { 104, 105 }, { 106, 107 }, { 128, 128 } };
+		static readonly Dictionary<ushort, ushort> ModuleEvents = new Dictionary<ushort, ushort> { { 104, 105 }, { 106, 107 }, { 128, 128 }, { 140, 141 } };
 		// The capture point events that the capture sends, as the client numbers them.
 		const byte CaptureStarted = 5, Captured = 8;
 

@@ -17,7 +17,7 @@ namespace GameServer
 		public const int MaxGarageSlots = 10;
 		public const long GarageSlotPrice = 1000;
 
-		public const uint Block = 0x1, Wheel = 0x2, Laser = 0x3, Cloak = 0x4, Energy = 0x5;
+		public const uint Block = 0x1, Wheel = 0x2, Laser = 0x3, Cloak = 0x4, Energy = 0x5, Radar = 0x6;
 
 		/// <summary>
 		/// A cube type: its category and size as the client numbers them, its item type, CPU, health
@@ -37,6 +37,7 @@ namespace GameServer
 			{ Laser, new CubeType { Category = 100, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
 			{ Cloak, new CubeType { Category = 801, Size = 300, Cpu = 10, Health = 200, Price = 500, ItemType = "Module" } },
 			{ Energy, new CubeType { Category = 900, Size = 300, Cpu = 10, Health = 200, Price = 500, ItemType = "Module" } },
+			{ Radar, new CubeType { Category = 804, Size = 300, Cpu = 10, Health = 200, Price = 500, ItemType = "Module" } },
 		};
 
 		public static readonly Dictionary<uint, uint> StartingCubes = new Dictionary<uint, uint>
@@ -46,6 +47,7 @@ namespace GameServer
 			{ Laser, 2 },
 			{ Cloak, 1 },
 			{ Energy, 1 },
+			{ Radar, 1 },
 		};
 
 		/// <summary>

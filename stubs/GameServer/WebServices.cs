@@ -450,12 +450,13 @@ namespace GameServer
 
 		const string NotEnoughCubes = "Not enough cubes of type ";
 
-		// The modules' cooldown and power cost (the cloak's drained each second while it is on), and
-		// the cloak's fade times.
+		// The modules' cooldown and power cost (the cloak's drained each second while it is on), the
+		// cloak's fade times and how long the radar lasts.
 		static Dictionary<string, Hashtable> WeaponStats()
 		{
 			return new Dictionary<string, Hashtable> { { "LaserCannon", Table("Small", new Hashtable()) }, { "CloakModule", Table("Medium", Table("#1458811957", 5f, "#1458811925", 0.5f, "#1458812451", 0.5f, "#1458812432", 0.5f)) },
-				{ "EnergyModule", Table("Medium", Table("#1458811957", 5f, "#1458811925", 3f)) } };
+				{ "EnergyModule", Table("Medium", Table("#1458811957", 5f, "#1458811925", 3f)) },
+				{ "RadarModule", Table("Medium", Table("#1458811957", 5f, "#1458811925", 1f, "#1458813221", 10f)) } };
 		}
 
 		/// <summary>
