@@ -21,7 +21,9 @@ namespace GameServer
 			GameWon = 39, GameLost = 40, TimeToGameStart = 45, SetRespawnWaitingTime = 46, MachineDestroyedConfirmed = 127, ValidateGameGuid = 93, GameGuidValidated = 94, WeaponSelect = 116,
 			BroadcastWeaponSelect = 117, ClientDisconnecting = 124,
 			BroadcastLoadingProgress = 129, RequestLoadingProgressAllUsers = 130, LoadingComplete = 131, RegisterPlayerName = 133,
-			CapturePointProgress = 137, CapturePointNotification = 138;
+			CapturePointProgress = 137, CapturePointNotification = 138,
+			RequestTeamBaseModel = 16, RequestEqualizerModel = 18, TeamBase = 19, RegisterEqualizer = 21, EqualizerNotification = 136,
+			GameWonBaseDestroyed = 41, GameLostBaseDestroyed = 42;
 		// A module's events that the battle server tells the others, each with what they hear.
 		static readonly Dictionary<ushort, ushort> ModuleEvents = new Dictionary<ushort, ushort> { { 104, 105 }, { 106, 107 }, { 128, 128 }, { 140, 141 } };
 		// The capture point events that the capture sends, as the client numbers them.
@@ -43,7 +45,7 @@ namespace GameServer
 		string gameGuid;
 		Action<string> ended;
 		int nextId;
-		bool over;
+		bool over, baseDestroyed;
 
 		/// <summary>
 		/// The match that the clients join: its game GUID, each player's team by name, what
@@ -56,7 +58,7 @@ namespace GameServer
 			this.gameGuid = gameGuid;
 			this.ended = ended;
 			this.teams = new Dictionary<string, int>(teams, StringComparer.OrdinalIgnoreCase);
-			over = false;
+			over = baseDestroyed = false;
 			nextId = 0;
 			this.bots.Clear();
 			List<string> names = new List<string>(bots ?? new string[0]);
@@ -152,6 +154,12 @@ namespace GameServer
 				case RequestCapturePoints:
 					Send(player, RegisterCapturePoints, CapturePoints());
 					break;
+				case RequestTeamBaseModel:
+					Send(player, TeamBase, Bases());
+					break;
+				case RequestEqualizerModel:
+					Send(player, RegisterEqualizer, Crystal());
+					break;
 				case RegisterNewMachine:
 					player.Machine = data;
 					foreach (Player other in players)
@@ -241,6 +249,25 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// What happens to the equalizer crystal, as every player hears it: the event's kind (as
+		/// the client numbers them: 6 a team leads and the crystal rises for it, 23 its countdown
+		/// starts, 18 it is captured, 8 the match ends and it sinks), the team and a figure (the
+		/// countdown's seconds).
+		/// </summary>
+		public void Equalizer(byte kind, short team, short figure)
+		{
+			MemoryStream state = new MemoryStream();
+			using (BinaryWriter writer = new BinaryWriter(state))
+			{
+				writer.Write(kind);
+				writer.Write(team);
+				writer.Write(figure);
+			}
+			foreach (Player other in players)
+				Send(other, EqualizerNotification, state.ToArray());
+		}
+
+		/// <summary>
 		/// The player of the id given killed by the one of the other id, as when the killer's shots
 		/// have destroyed the machine: every player hears it confirmed, the machine's player first.
 		/// </summary>
@@ -277,6 +304,41 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// The teams' bases, each 30 behind its row of spawn points and facing the other, and what
+		/// each of their cubes counts for in a base's charge (1000): that figure, the team count, each
+		/// team's position and rotation.
+		/// </summary>
+		static byte[] Bases()
+		{
+			MemoryStream bases = new MemoryStream();
+			using (BinaryWriter writer = new BinaryWriter(bases))
+			{
+				writer.Write(1000);
+				writer.Write((byte)2);
+				foreach (float value in new[] { 0f, 0f, -130f, 0f, 0f, 0f, 1f, 0f, 0f, 30f, 0f, 1f, 0f, 0f })
+					writer.Write(value);
+			}
+			return bases.ToArray();
+		}
+
+		/// <summary>
+		/// The equalizer crystal, between the middle capture point and team 1's spawn points, packed
+		/// as a spawn point's position with no rotation, and its cubes' health (1000).
+		/// </summary>
+		static byte[] Crystal()
+		{
+			MemoryStream crystal = new MemoryStream();
+			using (BinaryWriter writer = new BinaryWriter(crystal))
+			{
+				foreach (float value in new[] { 0f, 1f, -25f })
+					writer.Write((short)Math.Round(value / 768.0 * short.MaxValue));
+				writer.Write(new byte[6]);
+				writer.Write(1000);
+			}
+			return crystal.ToArray();
+		}
+
+		/// <summary>
 		/// A player who leaves is gone from the match, which has ended for them; when their team has
 		/// no one left, the teams still in it have won and the others lost. (EndGame, which the
 		/// client reads as a draw, is not sent.)
@@ -303,9 +365,19 @@ namespace GameServer
 			over = true;
 			foreach (Player other in players)
 			{
-				Send(other, other.Team == winner ? GameWon : GameLost, new[] { (byte)Math.Max(winner, 0) });
+				Send(other, other.Team == winner ? (baseDestroyed ? GameWonBaseDestroyed : GameWon) : (baseDestroyed ? GameLostBaseDestroyed : GameLost), new[] { (byte)Math.Max(winner, 0) });
 				End(other);
 			}
+		}
+
+		/// <summary>
+		/// The base of the team given destroyed, as when the other team has charged theirs and
+		/// broken it: the game ends with the other team the winner.
+		/// </summary>
+		public void DestroyBase(int team)
+		{
+			baseDestroyed = true;
+			End(1 - team);
 		}
 
 		void End(Player player)

@@ -17,7 +17,11 @@ namespace GameServer
 		public const int MaxGarageSlots = 10;
 		public const long GarageSlotPrice = 1000;
 
-		public const uint Block = 0x1, Wheel = 0x2, Laser = 0x3, Cloak = 0x4, Energy = 0x5, Radar = 0x6;
+		public const uint Block = 0x1, Wheel = 0x2, Laser = 0x3, Cloak = 0x4, Energy = 0x7, Radar = 0x8;
+
+		// The cubes of the Normal mode's structures, which no player holds: a team base's core and
+		// the equalizer crystal.
+		public const uint TeamBase = 0x5, Equalizer = 0x6;
 
 		/// <summary>
 		/// A cube type: its category and size as the client numbers them, its item type, CPU, health
@@ -38,6 +42,8 @@ namespace GameServer
 			{ Cloak, new CubeType { Category = 801, Size = 300, Cpu = 10, Health = 200, Price = 500, ItemType = "Module" } },
 			{ Energy, new CubeType { Category = 900, Size = 300, Cpu = 10, Health = 200, Price = 500, ItemType = "Module" } },
 			{ Radar, new CubeType { Category = 804, Size = 300, Cpu = 10, Health = 200, Price = 500, ItemType = "Module" } },
+			{ TeamBase, new CubeType { Cpu = 1, Health = 1000, ItemType = "NotAFunctionalItem" } },
+			{ Equalizer, new CubeType { Cpu = 1, Health = 1000, ItemType = "NotAFunctionalItem" } },
 		};
 
 		public static readonly Dictionary<uint, uint> StartingCubes = new Dictionary<uint, uint>
