@@ -255,7 +255,7 @@ public partial class MatchTests
 
         // A match of the mode given on the map given, with the other players given; one on the
         // battle server joins before the map is loaded, as the lobby's EnterBattle does.
-        public TestDrive(GameModeType mode, string map, PlayerRecord[] others, byte[] robot = null, bool pilotLast = false, ControlSettings controls = null)
+        public TestDrive(GameModeType mode, string map, PlayerRecord[] others, byte[] robot = null, bool pilotLast = false, ControlSettings controls = null, int[] order = null)
         {
             Authentication.User.Initialize("pilot", null, "session", false, null);
             GlobalState.CubeHandlers = CubeTypeParser.ParseCubeTypes(GameServer.Catalog.CubeList());
@@ -265,13 +265,13 @@ public partial class MatchTests
             ((ConfigRequest)new ItemCatalogRequest()).Complete();
             new FetchOperationTask().HandleResponse(new OperationResponse { OperationCode = 72, Parameters = new Dictionary<byte, object> { { 196, new Hashtable { { "#1458751116", 100 }, { "#1458751201", 100 } } } } });
             GlobalState.Profile = new ColorTable(GameServer.Catalog.Palette());
-            GlobalState.WeaponStats = new Dictionary<int, WeaponStatsData> { { ItemKeys.ToItemKey(ItemCategory.CloakModule, ItemSize.Medium), (WeaponStatsData)RuntimeHelpers.GetUninitializedObject(typeof(WeaponStatsData)) } };
+            GlobalState.WeaponStats = new Dictionary<int, WeaponStatsData> { { ItemKeys.ToItemKey(ItemCategory.CloakModule, ItemSize.Medium), (WeaponStatsData)RuntimeHelpers.GetUninitializedObject(typeof(WeaponStatsData)) }, { ItemKeys.ToItemKey(ItemCategory.EnergyModule, ItemSize.Medium), (WeaponStatsData)RuntimeHelpers.GetUninitializedObject(typeof(WeaponStatsData)) }, { ItemKeys.ToItemKey(ItemCategory.RadarModule, ItemSize.Medium), (WeaponStatsData)RuntimeHelpers.GetUninitializedObject(typeof(WeaponStatsData)) } };
             GlobalState.ItemIds = new uint[] { 0u };
             robot = robot ?? GameServer.Catalog.StartingRobot(1u).Cubes;
             GlobalState.EntityById[0u] = new ControlSettingsHolder { name = "Robot", model = new MachineModel(robot), controlSettings = controls ?? new ControlSettings() };
             Dictionary<string, PlayerRecord> players = new Dictionary<string, PlayerRecord>
             {
-                { "pilot", new PlayerRecord("pilot", "pilot", robot, 0u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, GameServer.Catalog.StartingRobot(1u).WeaponOrder) },
+                { "pilot", new PlayerRecord("pilot", "pilot", robot, 0u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, order ?? GameServer.Catalog.StartingRobot(1u).WeaponOrder) },
             };
             foreach (PlayerRecord other in others)
                 players[other.Name] = other;

@@ -30,6 +30,8 @@ namespace GameServer
 		// waits after a vote that failed, that the others wait, that a vote lasts, and from the game's
 		// start (none here).
 		static readonly int[] SurrenderTimes = { 300, 30, 20, 0 };
+		// A module's events that the battle server tells the others, each with what they hear.
+		static readonly Dictionary<ushort, ushort> ModuleEvents = new Dictionary<ushort, ushort> { { 104, 105 }, { 106, 107 }, { 128, 128 }, { 140, 141 } };
 		// The capture point events that the capture sends, as the client numbers them.
 		const byte CaptureStarted = 5, Captured = 8;
 
@@ -206,9 +208,7 @@ namespace GameServer
 					break;
 				case MapPingEvent:
 					// A ping on the map, told to the player's team.
-					foreach (Player other in players)
-						if (other != player && other.Team == player.Team)
-							Send(other, MapPingEvent, data);
+					Tell(player, MapPingEvent, MapPingEvent, data, true);
 					break;
 				case ClientDisconnecting:
 					Leave(player);
@@ -219,6 +219,9 @@ namespace GameServer
 					break;
 				case SurrenderVoteCast:
 					Vote(player.Team, player.Name, data[0] != 0, CurrentSurrenderVotes);
+					break;
+				case ushort module when ModuleEvents.ContainsKey(module):
+					Tell(player, module, ModuleEvents[module], data, false);
 					break;
 			}
 		}
@@ -514,6 +517,19 @@ namespace GameServer
 		/// A game message with the event and its data, unsplit: the event, message id 0, chunk 0 of
 		/// 1, and the data with its count first.
 		/// </summary>
+		// An event of a player told to the others (of its team only, if asked), as the output shows.
+		void Tell(Player player, ushort heard, ushort type, byte[] data, bool team)
+		{
+			int told = 0;
+			foreach (Player other in players)
+				if (other != player && (!team || other.Team == player.Team))
+				{
+					Send(other, type, data);
+					told++;
+				}
+			Console.WriteLine("> battle server hears event " + heard + " of player " + player.Id + ", tells " + told + " player(s) event " + type);
+		}
+
 		static void Send(Player player, ushort type, byte[] data)
 		{
 			MemoryStream message = new MemoryStream();

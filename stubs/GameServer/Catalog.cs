@@ -17,7 +17,7 @@ namespace GameServer
 		public const int MaxGarageSlots = 10;
 		public const long GarageSlotPrice = 1000;
 
-		public const uint Block = 0x1, Wheel = 0x2, Laser = 0x3, Cloak = 0x4;
+		public const uint Block = 0x1, Wheel = 0x2, Laser = 0x3, Cloak = 0x4, Energy = 0x8, Radar = 0x9;
 
 		// The cubes of the Normal mode's structures, which no player holds: a team base's core and
 		// the equalizer crystal.
@@ -43,6 +43,8 @@ namespace GameServer
 			{ Wheel, new CubeType { Category = 1, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
 			{ Laser, new CubeType { Category = 100, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
 			{ Cloak, new CubeType { Category = 801, Size = 300, Cpu = 10, Health = 200, Price = 500, ItemType = "Module" } },
+			{ Energy, new CubeType { Category = 900, Size = 300, Cpu = 10, Health = 200, Price = 500, ItemType = "Module" } },
+			{ Radar, new CubeType { Category = 804, Size = 300, Cpu = 10, Health = 200, Price = 500, ItemType = "Module" } },
 			{ TeamBase, new CubeType { Cpu = 1, Health = 1000, ItemType = "NotAFunctionalItem" } },
 			{ Equalizer, new CubeType { Cpu = 1, Health = 1000, ItemType = "NotAFunctionalItem" } },
 			{ Hover, new CubeType { Category = 2, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
@@ -55,6 +57,8 @@ namespace GameServer
 			{ Laser, 2 },
 			{ Cloak, 1 },
 			{ Hover, 8 },
+			{ Energy, 1 },
+			{ Radar, 1 },
 		};
 
 		/// <summary>
