@@ -146,8 +146,8 @@ internal static partial class Program
 		foreach (int map in new[] { 1458828058, 1458771827, 1458771807, 1458771640, 1458771621, 1458771587 })
 			EngineHost.RegisterScene(StringLookup.Lookup(map), BuildBattleScene);
 		// The assets that the code loads by name: the chat's colours, and the cubes' prefabs, named
-		// by the ids of the game servers' cube list (the cube's object, a box of one cell, which a
-		// movement part or a module marks as one).
+		// by the ids of the game servers' cube list (the cube's object, a box of one cell that knows
+		// its cell, which a movement part, a weapon or a module marks as one).
 		EngineHost.RegisterAsset<ChatColours>(StringLookup.Lookup(1458746855), colours => { });
 		foreach (uint cube in new[] { GameServer.Catalog.Block, GameServer.Catalog.Wheel, GameServer.Catalog.Laser, GameServer.Catalog.Cloak })
 			EngineHost.RegisterAsset<GameObject>(cube.ToString(), prefab =>
@@ -155,14 +155,31 @@ internal static partial class Program
 				CubeInstance instance = prefab.AddComponent<CubeInstance>();
 				instance.editorCube = Add("Cube", prefab, typeof(BoxCollider));
 				instance.editorCube.GetComponent<BoxCollider>().size = Vector3.one * TargetGridMath.ScaleToWorld(1f, Simulation.Hardware.Weapons.TargetType.Player);
+				instance.editorCube.AddComponent<CubeGridLocation>();
 				if (cube == GameServer.Catalog.Wheel)
-					foreach (System.Type part in new[] { typeof(CubeGridLocation), typeof(CubeInput), typeof(Simulation.Hardware.Movement.BaseMovementImplementor), typeof(Simulation.Hardware.Movement.MovementSpeedImplementor),
+					foreach (System.Type part in new[] { typeof(CubeInput), typeof(Simulation.Hardware.Movement.BaseMovementImplementor), typeof(Simulation.Hardware.Movement.MovementSpeedImplementor),
 						typeof(Simulation.Hardware.PartStateImplementor), typeof(Simulation.Hardware.RemoveEntityImplementor), typeof(Simulation.Hardware.Movement.Wheeled.Wheels.WheelComponentImplementor),
 						typeof(Simulation.Hardware.Movement.Wheeled.Wheels.WheelSettingsImplementor), typeof(Simulation.Hardware.Movement.Wheeled.Wheels.WheelStateImplementor),
 						typeof(Simulation.Hardware.Movement.Wheeled.Wheels.WheelEntityDescriptorHolder) })
 						instance.editorCube.AddComponent(part);
 				if (cube == GameServer.Catalog.Cloak)
 					instance.editorCube.AddComponent<Simulation.Hardware.BaseModuleImplementor>();
+				// The laser: its parts' implementors, its projectile, a blank placeholder that carries the
+				// projectile's own with a trail and two parts, and its hits' effect, blank.
+				if (cube == GameServer.Catalog.Laser)
+				{
+					foreach (System.Type part in new[] { typeof(Simulation.Hardware.Weapons.BaseWeaponImplementor), typeof(Simulation.Hardware.Weapons.WeaponAimingMonoBehaviour), typeof(Simulation.Hardware.Weapons.WeaponFireImplementor), typeof(Simulation.Hardware.Weapons.WeaponStatsImplementor),
+						typeof(Simulation.Hardware.PartStateImplementor), typeof(Simulation.Hardware.RemoveEntityImplementor), typeof(Animator), typeof(Simulation.Hardware.Weapons.WeaponEntityDescriptorHolder) })
+						instance.editorCube.AddComponent(part);
+					GameObject projectile = Resources.Load<GameObject>("LaserProjectile");
+					projectile.AddComponent<Simulation.Hardware.Weapons.LaserProjectileMonoBehaviour>();
+					projectile.AddComponent<Simulation.Hardware.RemoveEntityImplementor>();
+					projectile.AddComponent<TrailRenderer>();
+					Add("Beam", projectile);
+					Add("Glow", projectile);
+					instance.editorCube.GetComponent<Simulation.Hardware.Weapons.WeaponStatsImplementor>().projectile = projectile;
+					instance.editorCube.GetComponent<Simulation.Hardware.Weapons.WeaponStatsImplementor>().effect = Resources.Load<GameObject>("LaserHit");
+				}
 				instance.simulationCube = instance.editorCube;
 				instance.DisplayedMass = 1f;
 			});

@@ -25,7 +25,6 @@ internal sealed class CubeEntity
 	/// </summary>
 	public float llk = 1f;
 
-	public int damageCounter;
 	public int pendingDamage;
 	public int leftOverDmg;
 	public int damageTaken;

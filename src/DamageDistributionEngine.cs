@@ -11,7 +11,7 @@ using Svelto.Command;
 /// Splits one shot's damage over the hit cubes in up to three waves and sends the result as a
 /// damage command.
 /// </summary>
-sealed class DamageDistributionEngine : IInitialize, INodesEngine
+class DamageDistributionEngine : IInitialize, INodesEngine
 {
     #region Constructor
     public DamageDistributionEngine

@@ -65,7 +65,7 @@ internal sealed class DestroyCubeCommand2 : IDispatchableCommandWithDependency
     public void Execute()
     {
         // Does nothing when the registry check on the shooting player fails.
-        if (!Registry.IsRegistered(Simulation.Hardware.Weapons.TargetType.Player, _data.Index))
+        if (!Registry.HasOwner(Simulation.Hardware.Weapons.TargetType.Player, _data.Index))
         {
             return;
         }

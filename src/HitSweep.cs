@@ -129,6 +129,14 @@ internal static class HitSweep
 			if (targetType == TargetType.Player && state.goc.HasTarget(state.gof, targetId))
 				return false;
 		}
+		// The cell of the cube struck, as the machine builder located it; on a machine, what is not
+		// one of its cubes (its hitboxes, the trigger sphere of its area hits) lets the ray on to
+		// the cubes behind.
+		CubeGridLocation cell = collider.GetComponentInParent<CubeGridLocation>();
+		if (targetType == TargetType.Player && cell == null)
+			return false;
+		if (cell != null)
+			hit.Result.rzo = cell.gridLocation;
 		hit.TargetKind = targetType;
 		hit.TargetId = targetId;
 		hit.HitPoint = raycastHit.point;

@@ -142,6 +142,7 @@ internal sealed class ItemEntityBuilder : IInitialize, IWaitForFrameworkDestruct
                     if (weaponImplementor != null)
                     {
                         weaponImplementor.SetGridPos(cube.gridPosition);
+                        weaponImplementor.itemDescriptor = itemDescriptor;
                     }
 
                     AssignWeaponRaycast(transform);

@@ -133,14 +133,14 @@ internal sealed class ShotResolver {
 		bool result = false;
 		destroyedCubes.FastClear();
 		damagedCubes.FastClear();
-		int teamId = TargetingService.GetTargetId(TargetType.Player, attackerId);
+		int teamId = TargetingService.GetOwnerId(TargetType.Player, attackerId);
 		int currentTargetId = -1;
 		IVoxelGrid grid = null;
 		if (triggerEntitiesData.Count > 0) {
 			CubeSegment firstTrigger = triggerEntitiesData[0];
 			currentTargetId = firstTrigger.machineId;
-			if (TargetingService.IsRegistered(targetType, currentTargetId)) {
-				int spawnModelId = TargetingService.GetTargetId(targetType, currentTargetId);
+			if (TargetingService.HasOwner(targetType, currentTargetId)) {
+				int spawnModelId = TargetingService.GetOwnerId(targetType, currentTargetId);
 				if (TargetValidator.HasTarget(targetType, spawnModelId)) {
 					grid = TargetRegistry.Get(targetType, currentTargetId);
 					CollectCube(grid, ref firstTrigger);
@@ -161,8 +161,8 @@ internal sealed class ShotResolver {
 				grid = null;
 				destroyedCubes.FastClear();
 				damagedCubes.FastClear();
-				if (TargetingService.IsRegistered(targetType, currentTargetId)) {
-					int spawnModelId = TargetingService.GetTargetId(targetType, currentTargetId);
+				if (TargetingService.HasOwner(targetType, currentTargetId)) {
+					int spawnModelId = TargetingService.GetOwnerId(targetType, currentTargetId);
 					if (TargetValidator.HasTarget(targetType, spawnModelId)) {
 						grid = TargetRegistry.Get(targetType, currentTargetId);
 						CollectCube(grid, ref triggerData);
@@ -181,7 +181,7 @@ internal sealed class ShotResolver {
 			CubeEntity cube = grid.GetCellView(triggerData.gridPosition).GetTarget();
 			if (!cube.IsDestroyed()) {
 				ApplyDamage(ref triggerData, cube);
-				if (cube.damageCounter == 0) {
+				if (cube.currentHealth == 0) {
 					destroyedCubes.Add(cube);
 				} else {
 					damagedCubes.Add(cube);
@@ -194,7 +194,7 @@ internal sealed class ShotResolver {
 	/// 5 left and a rate of 10 a tick deals 4, and the last tick then deals the remaining 1.
 	/// </summary>
 	private void ApplyDamage(ref CubeSegment triggerData, CubeEntity cube) {
-		int damageLeft = cube.damageCounter;
+		int damageLeft = cube.currentHealth;
 		int damage = triggerData.value;
 		if (triggerData.isLastTickTrigger) {
 			damage = damageLeft;
@@ -203,14 +203,14 @@ internal sealed class ShotResolver {
 			damage = Mathf.Min(damage, val);
 		}
 		cube.leftOverDmg += damage;
-		cube.damageCounter -= damage;
+		cube.currentHealth -= damage;
 	}
 	private bool ProcessTarget(int attackerTeamId, int targetTestEntityId, IVoxelGrid grid, TargetType targetType) {
 		if (grid == null) {
 			return false;
 		}
 		int count = grid.GetHighlightedObjects().Count;
-		int spawnModelId = TargetingService.GetTargetId(targetType, targetTestEntityId);
+		int spawnModelId = TargetingService.GetOwnerId(targetType, targetTestEntityId);
 		Rigidbody rigidbody = TargetBodyProvider.Get(targetType, targetTestEntityId);
 		if (rigidbody == null) {
 			return false;
@@ -267,7 +267,7 @@ internal sealed class ShotResolver {
 			destroyedCubes.Add(killed[i]);
 		}
 		for (int i = damagedCubes.Count - 1; i >= 0; i--) {
-			if (damagedCubes[i].damageCounter == 0) {
+			if (damagedCubes[i].currentHealth == 0) {
 				// Removal walks backwards because UnorderedRemoveAt swaps in the last item.
 				damagedCubes.UnorderedRemoveAt(i);
 			}
@@ -314,7 +314,7 @@ internal sealed class ShotResolver {
 		int i = 0;
 		for (int count = killed.Count; i < count; i++) {
 			CubeEntity cube = killed[i];
-			cube.damageCounter = 0;
+			cube.currentHealth = 0;
 			cube.pendingDamage = 0;
 			grid.DeselectObject(cube);
 			// Cells whose game object is reused stay active. Any other cell is hidden.
@@ -326,8 +326,8 @@ internal sealed class ShotResolver {
 		}
 	}
 	private void FlushDamage(CubeEntity projectile) {
-		projectile.leftOverDmg += projectile.damageCounter;
-		projectile.damageCounter = 0;
+		projectile.leftOverDmg += projectile.currentHealth;
+		projectile.currentHealth = 0;
 	}
 	internal void ResolveHits(int receptorId, int localPlayerId) {
 		// A hit on the local player only removes it from the accumulator and applies no damage.

@@ -68,6 +68,14 @@ internal sealed class TargetRegistryService
 	}
 
 	/// <summary>
+	/// Whether the target has an owner, as a machine that its player's spawn registered.
+	/// </summary>
+	public bool HasOwner(TargetType type, int targetId)
+	{
+		return Map(_ownerByTarget, type).ContainsKey(targetId);
+	}
+
+	/// <summary>
 	/// The owner of the target; throws KeyNotFoundException for a target never registered.
 	/// </summary>
 	public int GetOwnerId(TargetType type, int targetId)

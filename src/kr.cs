@@ -1,8 +1,8 @@
 /// <summary>
-/// Engine of the battle registered by the composition root with no dependency. Its callers tell
-/// nothing more of it, so it does nothing more.
+/// Engine of the battle registered by the composition root with no dependency, among the
+/// projectile engines: the damage distribution engine, which nothing else registers, spreading a
+/// straight shot's damage over the cubes that it hits.
 /// </summary>
-internal sealed class kr : Svelto.ECS.IEngine
+internal sealed class kr : DamageDistributionEngine
 {
-
 }

@@ -265,7 +265,7 @@ public partial class MatchTests
             ((ConfigRequest)new ItemCatalogRequest()).Complete();
             new FetchOperationTask().HandleResponse(new OperationResponse { OperationCode = 72, Parameters = new Dictionary<byte, object> { { 196, new Hashtable { { "#1458751116", 100 }, { "#1458751201", 100 } } } } });
             GlobalState.Profile = new ColorTable(GameServer.Catalog.Palette());
-            GlobalState.WeaponStats = new Dictionary<int, WeaponStatsData> { { ItemKeys.ToItemKey(ItemCategory.CloakModule, ItemSize.Medium), (WeaponStatsData)RuntimeHelpers.GetUninitializedObject(typeof(WeaponStatsData)) } };
+            GlobalState.WeaponStats = WeaponStatsRequest.ParseWeaponStats(GameServer.Server.WeaponStats());
             GlobalState.ItemIds = new uint[] { 0u };
             robot = robot ?? GameServer.Catalog.StartingRobot(1u).Cubes;
             GlobalState.EntityById[0u] = new ControlSettingsHolder { name = "Robot", model = new MachineModel(robot), controlSettings = new ControlSettings() };

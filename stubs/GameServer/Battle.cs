@@ -9,7 +9,7 @@ namespace GameServer
 	/// <summary>
 	/// A match that the lobby has hosted: it checks the game's GUID that each client sends, keeps
 	/// its players (name, team, loading progress, machine), hands each one a free spawn point of its
-	/// team once it has loaded and starts the game for it, tells it of the machines, the selected
+	/// team once it has loaded and starts the game for it, tells it of the machines, the cubes that shots damage, the selected
 	/// items and the team's pings of the others and of the bots' machines, and ends the game when a
 	/// team has no player left.
 	/// </summary>
@@ -17,7 +17,7 @@ namespace GameServer
 	{
 		// The game's messages, and the network events that they carry, as the client numbers them.
 		const short GameMessage = 49;
-		const ushort ConnectedToGameServer = 9, RequestRespawnPoint = 14, FreeSpawnPoint = 15, RequestCapturePoints = 17, RegisterCapturePoints = 20, MapPingEvent = 79, FreeRespawnPoint = 22, RegisterNewMachine = 23, MachineDestroyed = 25, CurrentGameTime = 37,
+		const ushort ConnectedToGameServer = 9, RequestRespawnPoint = 14, DamageCube = 31, DestroyCube = 34, FreeSpawnPoint = 15, RequestCapturePoints = 17, RegisterCapturePoints = 20, MapPingEvent = 79, FreeRespawnPoint = 22, RegisterNewMachine = 23, MachineDestroyed = 25, CurrentGameTime = 37,
 			GameWon = 39, GameLost = 40, TimeToGameStart = 45, SetRespawnWaitingTime = 46, MachineDestroyedConfirmed = 127, ValidateGameGuid = 93, GameGuidValidated = 94, WeaponSelect = 116,
 			BroadcastWeaponSelect = 117, ClientDisconnecting = 124,
 			BroadcastLoadingProgress = 129, RequestLoadingProgressAllUsers = 130, LoadingComplete = 131, RegisterPlayerName = 133,
@@ -169,6 +169,12 @@ namespace GameServer
 				case RequestRespawnPoint:
 					player.Dead = false;
 					Send(player, FreeRespawnPoint, Point(player));
+					break;
+				case DamageCube:
+					// The cubes that the player's shot damaged (the target, each cube's damage), which
+					// every player destroys or damages as told, the shooter's own client too.
+					foreach (Player other in players)
+						Send(other, DestroyCube, data);
 					break;
 				case WeaponSelect:
 					// The player's selected item (its id, category and size), told to the others.

@@ -450,9 +450,11 @@ namespace GameServer
 
 		const string NotEnoughCubes = "Not enough cubes of type ";
 
-		static Dictionary<string, Hashtable> WeaponStats()
+		// The laser's stats: its damage, damage scale, projectile speed and range, its cooldown and the
+		// cooldown's scale for one barrel firing.
+		public static Dictionary<string, Hashtable> WeaponStats()
 		{
-			return new Dictionary<string, Hashtable> { { "LaserCannon", Table("Small", new Hashtable()) }, { "CloakModule", Table("Medium", new Hashtable()) } };
+			return new Dictionary<string, Hashtable> { { "LaserCannon", Table("Small", Table("#1458811712", 60, "#1458811574", 1, "#1458811539", 500, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f })) }, { "CloakModule", Table("Medium", new Hashtable()) } };
 		}
 
 		/// <summary>

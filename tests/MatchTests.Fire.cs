@@ -1,0 +1,56 @@
+using RCNetwork.Events;
+using Svelto.Command.Dispatcher;
+using UnityEngine;
+using Xunit;
+
+// Firing in a running match: the local robot's laser, fired from the player's input, at another
+// player's robot.
+public partial class MatchTests
+{
+    [Fact]
+    public void TheLaserFiredAtARivalsRobotDamagesItsCubesAsTheBattleServerTellsEveryPlayer()
+    {
+        byte[] robot = GameServer.Catalog.StartingRobot(1u).Cubes;
+        PlayerRecord rival = new PlayerRecord("rival", "rival", robot, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
+        using (TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new[] { rival }))
+        {
+            match.FramesUntil(() => GameObject.FindWithTag(StringLookup.Lookup(1458752397)) != null);
+            Transform pilot = GameObject.FindWithTag(StringLookup.Lookup(1458752397)).transform;
+            DamageHeard heard = new DamageHeard();
+            match.dispatchers["rival"].DispatchNetworkCommand<WeaponCubeData>(NetworkEvent.DestroyCube, heard);
+            // The rival's robot, the same as the pilot's, 50 ahead of the pilot's laser: in its line.
+            Vector3 laser = pilot.GetComponentInChildren<Simulation.Hardware.Weapons.BaseWeaponImplementor>().transform.position;
+            match.dispatchers["rival"].DispatchCommandOne(NetworkEvent.RegisterNewMachine, new PlayerSpawnMessage(1, 1, new Vector3(laser.x, pilot.position.y, laser.z + 50f), Quaternion.identity, "rival", 0, Vector3.zero));
+            match.Frames(5);
+
+            // The fire key held: the shot strikes the rival's front cube (cell 24,1,23, 100 health)
+            // and the battle server tells every player, the rival too, of the damage: from the
+            // pilot's machine (0) to the rival's (2), the cube left with 40.
+            match.Bind(StringLookup.Lookup(1458744559), KeyCode.F);
+            EngineHost.KeyDown(KeyCode.F);
+            match.FramesUntil(() => heard.Heard != null);
+            EngineHost.KeyUp(KeyCode.F);
+            Assert.Equal(0, heard.Heard.Index);
+            CubeSegment struck = Assert.Single(heard.Heard.Segments);
+            Assert.Equal(2, struck.machineId);
+            Assert.Equal(new Byte3(24, 1, 23), struck.gridPosition);
+            Assert.Equal(40, struck.value);
+        }
+    }
+
+    // What a player on the battle server hears of the cubes that a shot damaged.
+    sealed class DamageHeard : IDispatchableCommandWithDependency
+    {
+        public WeaponCubeData Heard;
+
+        public IDispatchableCommand Inject(object dependency)
+        {
+            Heard = (WeaponCubeData)dependency;
+            return this;
+        }
+
+        public void Execute()
+        {
+        }
+    }
+}
