@@ -18,8 +18,11 @@ public partial class MatchTests
             Transform pilot = GameObject.FindWithTag(StringLookup.Lookup(1458752397)).transform;
             DamageHeard heard = new DamageHeard();
             match.dispatchers["rival"].DispatchNetworkCommand<WeaponCubeData>(NetworkEvent.DestroyCube, heard);
-            // The rival's robot, the same as the pilot's, 50 ahead of the pilot's laser: in its line.
-            Vector3 laser = pilot.GetComponentInChildren<Simulation.Hardware.Weapons.BaseWeaponImplementor>().transform.position;
+            // The rival's robot, the same as the pilot's, 50 ahead of the pilot's laser once the
+            // pilot's robot stands on the ground: in the laser's line.
+            Transform muzzle = pilot.GetComponentInChildren<Simulation.Hardware.Weapons.BaseWeaponImplementor>().transform;
+            match.FramesUntil(() => muzzle.position.y < 1f);
+            Vector3 laser = muzzle.position;
             match.dispatchers["rival"].DispatchCommandOne(NetworkEvent.RegisterNewMachine, new PlayerSpawnMessage(1, 1, new Vector3(laser.x, pilot.position.y, laser.z + 50f), Quaternion.identity, "rival", 0, Vector3.zero));
             match.Frames(5);
 
