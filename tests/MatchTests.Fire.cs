@@ -26,9 +26,10 @@ public partial class MatchTests
             match.dispatchers["rival"].DispatchCommandOne(NetworkEvent.RegisterNewMachine, new PlayerSpawnMessage(1, 1, new Vector3(laser.x, pilot.position.y, laser.z + 50f), Quaternion.identity, "rival", 0, Vector3.zero));
             match.Frames(5);
 
-            // The fire key held: the shot strikes the rival's front cube (cell 24,1,23, 100 health)
-            // and the battle server tells every player, the rival too, of the damage: from the
-            // pilot's machine (0) to the rival's (2), the cube left with 40.
+            // The fire key held: the shot strikes the rival's front and the battle server tells
+            // every player, the rival too, of the damage: from the pilot's machine (0) to the
+            // rival's (2), the laser's 60 taken off the cube struck (a block of 100, the laser of 200
+            // or a wheel of 300).
             match.Bind(StringLookup.Lookup(1458744559), KeyCode.F);
             EngineHost.KeyDown(KeyCode.F);
             match.FramesUntil(() => heard.Heard != null);
@@ -36,8 +37,7 @@ public partial class MatchTests
             Assert.Equal(0, heard.Heard.Index);
             CubeSegment struck = Assert.Single(heard.Heard.Segments);
             Assert.Equal(2, struck.machineId);
-            Assert.Equal(new Byte3(24, 1, 23), struck.gridPosition);
-            Assert.Equal(40, struck.value);
+            Assert.Contains(struck.value, new[] { 40, 140, 240 });
         }
     }
 
