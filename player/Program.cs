@@ -146,8 +146,8 @@ internal static partial class Program
 		foreach (int map in new[] { 1458828058, 1458771827, 1458771807, 1458771640, 1458771621, 1458771587 })
 			EngineHost.RegisterScene(StringLookup.Lookup(map), BuildBattleScene);
 		// The assets that the code loads by name: the chat's colours, and the cubes' prefabs, named
-		// by the ids of the game servers' cube list (the cube's object, a box of one cell, which a
-		// movement part or a module marks as one).
+		// by the ids of the game servers' cube list (the cube's object, a box of one cell that knows
+		// its cell, which a movement part, a weapon or a module marks as one).
 		EngineHost.RegisterAsset<ChatColours>(StringLookup.Lookup(1458746855), colours => { });
 		RegisterMovementAssets();
 		foreach (uint cube in new[] { GameServer.Catalog.Block, GameServer.Catalog.Wheel, GameServer.Catalog.Laser, GameServer.Catalog.Cloak, GameServer.Catalog.Energy, GameServer.Catalog.Radar, GameServer.Catalog.TeamBase, GameServer.Catalog.Equalizer, GameServer.Catalog.Hover })
@@ -156,38 +156,29 @@ internal static partial class Program
 				CubeInstance instance = prefab.AddComponent<CubeInstance>();
 				instance.editorCube = Add("Cube", prefab, typeof(BoxCollider));
 				instance.editorCube.GetComponent<BoxCollider>().size = Vector3.one * TargetGridMath.ScaleToWorld(1f, Simulation.Hardware.Weapons.TargetType.Player);
+				instance.editorCube.AddComponent<CubeGridLocation>();
 				if (cube == GameServer.Catalog.Wheel)
-					foreach (System.Type part in new[] { typeof(CubeGridLocation), typeof(CubeInput), typeof(Simulation.Hardware.Movement.BaseMovementImplementor), typeof(Simulation.Hardware.Movement.MovementSpeedImplementor),
+					foreach (System.Type part in new[] { typeof(CubeInput), typeof(Simulation.Hardware.Movement.BaseMovementImplementor), typeof(Simulation.Hardware.Movement.MovementSpeedImplementor),
 						typeof(Simulation.Hardware.PartStateImplementor), typeof(Simulation.Hardware.RemoveEntityImplementor), typeof(Simulation.Hardware.Movement.Wheeled.Wheels.WheelComponentImplementor),
 						typeof(Simulation.Hardware.Movement.Wheeled.Wheels.WheelSettingsImplementor), typeof(Simulation.Hardware.Movement.Wheeled.Wheels.WheelStateImplementor),
 						typeof(Simulation.Hardware.Movement.Wheeled.Wheels.WheelEntityDescriptorHolder) })
 						instance.editorCube.AddComponent(part);
-				if (cube == GameServer.Catalog.Cloak || cube == GameServer.Catalog.Energy || cube == GameServer.Catalog.Radar)
+				// The laser: its parts' implementors, its projectile, a blank placeholder that carries the
+				// projectile's own with a trail and two parts, and its hits' effect, blank.
+				if (cube == GameServer.Catalog.Laser)
 				{
-					// A module: its implementor with its item, and its holder.
-					foreach (System.Type part in new[] { typeof(Simulation.Hardware.BaseModuleImplementor), typeof(Simulation.Hardware.PartStateImplementor), typeof(Simulation.Hardware.RemoveEntityImplementor),
-						cube == GameServer.Catalog.Cloak ? typeof(Simulation.Hardware.Modules.CloakModuleEntityDescriptorHolder) : cube == GameServer.Catalog.Energy ? typeof(Simulation.Hardware.Modules.PowerModuleEntityDescriptorHolder) : typeof(Simulation.Hardware.Modules.RadarModuleEntityDescriptorHolder) })
+					foreach (System.Type part in new[] { typeof(Simulation.Hardware.Weapons.BaseWeaponImplementor), typeof(Simulation.Hardware.Weapons.WeaponAimingMonoBehaviour), typeof(Simulation.Hardware.Weapons.WeaponFireImplementor), typeof(Simulation.Hardware.Weapons.WeaponStatsImplementor),
+						typeof(Simulation.Hardware.PartStateImplementor), typeof(Simulation.Hardware.RemoveEntityImplementor), typeof(Animator), typeof(Simulation.Hardware.Weapons.WeaponEntityDescriptorHolder) })
 						instance.editorCube.AddComponent(part);
-					instance.editorCube.GetComponent<Simulation.Hardware.BaseModuleImplementor>().category = cube == GameServer.Catalog.Cloak ? ItemCategory.CloakModule : cube == GameServer.Catalog.Energy ? ItemCategory.EnergyModule : ItemCategory.RadarModule;
-					instance.editorCube.GetComponent<Simulation.Hardware.BaseModuleImplementor>().size = ItemSize.Medium;
-					Simulation.Hardware.Modules.CloakModuleEntityDescriptorHolder cloak = instance.editorCube.GetComponent<Simulation.Hardware.Modules.CloakModuleEntityDescriptorHolder>();
-					if (cloak != null)
-					{
-						cloak.materialOne = cloak.materialTwo = cloak.materialThree = new Material((Shader)null);
-						cloak.cloakedObject = Add("Cloaked", instance.editorCube);
-						cloak.visibleObject = Add("Visible", instance.editorCube);
-					}
-					if (cube == GameServer.Catalog.Radar)
-					{
-						// The radar's anchor with its animator, and its activation's effect, a blank prefab.
-						Simulation.Hardware.Modules.RadarModuleImplementor radar = instance.editorCube.AddComponent<Simulation.Hardware.Modules.RadarModuleImplementor>();
-						radar.anchor = Add("RadarAnchor", instance.editorCube, typeof(Animator)).transform;
-						radar.animator = radar.anchor.GetComponent<Animator>();
-						radar.activationVfx = radar.enemyActivationVfx = Add("RadarPulse", instance.editorCube);
-						radar.activationVfx.SetActive(false);
-					}
+					GameObject projectile = Resources.Load<GameObject>("LaserProjectile");
+					projectile.AddComponent<Simulation.Hardware.Weapons.LaserProjectileMonoBehaviour>();
+					projectile.AddComponent<Simulation.Hardware.RemoveEntityImplementor>();
+					projectile.AddComponent<TrailRenderer>();
+					Add("Beam", projectile);
+					Add("Glow", projectile);
+					instance.editorCube.GetComponent<Simulation.Hardware.Weapons.WeaponStatsImplementor>().projectile = projectile;
+					instance.editorCube.GetComponent<Simulation.Hardware.Weapons.WeaponStatsImplementor>().effect = Resources.Load<GameObject>("LaserHit");
 				}
-				AddMovementParts(cube, instance.editorCube);
 				instance.simulationCube = instance.editorCube;
 				instance.DisplayedMass = 1f;
 				StructureCube(cube, prefab);
