@@ -6,23 +6,35 @@ using UnityEngine;
 /// <summary>
 /// The battle's stats screen: it builds its interface once its dependencies are injected, and
 /// keeps every player's in-game stats as the match reports them. Subclasses build their own
-/// interface in OnBuild and may fold stats together in UpdateStat.
+/// interface in OnBuild and may fold stats together in UpdateStat. While it shows, its view lists
+/// the players by name with their scores, and the battle stats mode is on.
 /// </summary>
 internal class ArenaBuildStateBase : IHudState, IInitialize
 {
 	readonly Dictionary<int, PlayerStatsRecord> _statsByPlayer = new Dictionary<int, PlayerStatsRecord>();
 	bool _isOwner;
-	bool _built;
+	bool _shown;
+	BattleStatsView _view;
 	protected SpriteAtlas teamAtlas;
 	protected SpriteAtlas otherTeamAtlas;
 
 	[Inject]
 	internal IGameObjectFactory Builder { get; set; }
 
+	[Inject]
+	internal BattleStatsSource StatsMode { get; set; }
+
+	[Inject]
+	internal StringTable2 PlayerNames { get; set; }
+
 	void IInitialize.OnDependenciesInjected()
 	{
 		OnBuild();
-		_built = true;
+	}
+
+	public void RegisterView(BattleStatsView view)
+	{
+		_view = view;
 	}
 
 	protected virtual void OnBuild()
@@ -49,12 +61,25 @@ internal class ArenaBuildStateBase : IHudState, IInitialize
 	/// </summary>
 	public PlayerStatsRecord GetPlayerStats(string playerName)
 	{
+		NameRecords();
 		foreach (PlayerStatsRecord record in _statsByPlayer.Values)
 		{
 			if (record.PlayerName == playerName)
 				return record;
 		}
 		return null;
+	}
+
+	/// <summary>
+	/// Each player's name, from the match's names by player id, once the match has it.
+	/// </summary>
+	void NameRecords()
+	{
+		foreach (KeyValuePair<int, PlayerStatsRecord> pair in _statsByPlayer)
+		{
+			if (pair.Value.PlayerName == null)
+				PlayerNames.TryGetString(pair.Key, out pair.Value.PlayerName);
+		}
 	}
 
 	/// <summary>
@@ -104,12 +129,21 @@ internal class ArenaBuildStateBase : IHudState, IInitialize
 
 	public ScreenResult GetSyncState()
 	{
+		_shown = true;
+		StatsMode.SetMode(BSMode.ShowBattleStats);
+		NameRecords();
+		if (_view != null)
+			_view.Show(_statsByPlayer.Values);
 		return ScreenResult.Done;
 	}
 
 	public bool IsOwner()
 	{
-		return _isOwner;
+		_shown = false;
+		StatsMode.SetMode(BSMode.HideBattleStats);
+		if (_view != null)
+			_view.Hide();
+		return true;
 	}
 
 	public void SetOwner(bool isOwner)
@@ -119,6 +153,6 @@ internal class ArenaBuildStateBase : IHudState, IInitialize
 
 	public bool IsSynced()
 	{
-		return _built;
+		return _shown;
 	}
 }

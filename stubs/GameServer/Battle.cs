@@ -23,7 +23,9 @@ namespace GameServer
 			BroadcastLoadingProgress = 129, RequestLoadingProgressAllUsers = 130, LoadingComplete = 131, RegisterPlayerName = 133,
 			CapturePointProgress = 137, CapturePointNotification = 138,
 			RequestTeamBaseModel = 16, RequestEqualizerModel = 18, TeamBase = 19, RegisterEqualizer = 21, EqualizerNotification = 136,
-			GameWonBaseDestroyed = 41, GameLostBaseDestroyed = 42;
+			GameWonBaseDestroyed = 41, GameLostBaseDestroyed = 42, InitialiseGameStats = 77, UpdateGameStats = 78;
+		// The in-game stats that the match keeps for each player, as the client numbers them.
+		const byte KillStat = 4, ScoreStat = 11;
 		// The capture point events that the capture sends, as the client numbers them.
 		const byte CaptureStarted = 5, Captured = 8;
 
@@ -44,6 +46,7 @@ namespace GameServer
 		Action<string> ended;
 		int nextId;
 		bool over, baseDestroyed;
+		readonly Dictionary<int, uint> kills = new Dictionary<int, uint>();
 
 		/// <summary>
 		/// The match that the clients join: its game GUID, each player's team by name, what
@@ -58,6 +61,7 @@ namespace GameServer
 			this.teams = new Dictionary<string, int>(teams, StringComparer.OrdinalIgnoreCase);
 			over = baseDestroyed = false;
 			nextId = 0;
+			kills.Clear();
 			this.bots.Clear();
 			List<string> names = new List<string>(bots ?? new string[0]);
 			for (int bot = 0; bot < names.Count; bot++)
@@ -148,6 +152,7 @@ namespace GameServer
 					// The game starts for a player who has loaded: no time to wait, the game's clock at 0.
 					Send(player, TimeToGameStart, BitConverter.GetBytes(0f));
 					Send(player, CurrentGameTime, BitConverter.GetBytes(0f));
+					Send(player, InitialiseGameStats, Stats());
 					break;
 				case RequestCapturePoints:
 					Send(player, RegisterCapturePoints, CapturePoints());
@@ -276,6 +281,41 @@ namespace GameServer
 					other.Dead = true;
 				Send(other, MachineDestroyedConfirmed, new[] { (byte)victim, (byte)killer });
 			}
+			kills.TryGetValue(killer, out uint count);
+			kills[killer] = ++count;
+			// The killer's kills, and its score (a point a kill), with no bonus.
+			MemoryStream stat = new MemoryStream();
+			using (BinaryWriter writer = new BinaryWriter(stat))
+			{
+				writer.Write(new[] { (byte)killer, KillStat });
+				writer.Write(count);
+				writer.Write(count);
+				writer.Write(0u);
+			}
+			foreach (Player other in players)
+				Send(other, UpdateGameStats, stat.ToArray());
+		}
+
+		/// <summary>
+		/// Every participant's stats (the players' and the bots', by id): a group each, with its
+		/// kills and its score.
+		/// </summary>
+		byte[] Stats()
+		{
+			MemoryStream stats = new MemoryStream();
+			using (BinaryWriter writer = new BinaryWriter(stats))
+			{
+				writer.Write((byte)teams.Count);
+				for (int id = 0; id < teams.Count; id++)
+				{
+					kills.TryGetValue(id, out uint count);
+					writer.Write(new byte[] { (byte)id, 2, KillStat });
+					writer.Write(count);
+					writer.Write(ScoreStat);
+					writer.Write(count);
+				}
+			}
+			return stats.ToArray();
 		}
 
 		/// <summary>
