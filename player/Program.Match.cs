@@ -39,8 +39,10 @@ internal static partial class Program
 		View("RespawnWait", root, typeof(HUDWaitTimeView)).SetActive(false);
 		// The HUD's note that the respawn is ready, hidden until it is; a click on it respawns.
 		Add("ReadyToRespawn", root, typeof(ReadyToRespawnView), typeof(BoxCollider)).SetActive(false);
-		// The battle stats screen, hidden until it shows: the players' names and scores.
-		View("BattleStats", root, typeof(BattleStatsView)).SetActive(false);
+		// The battle stats screen of a match (a test drive has none), hidden until it shows: the
+		// players' names and scores.
+		if (WorldSwitchController.GetGameMode() != GameModeType.TestMode)
+			View("BattleStats", root, typeof(BattleStatsView)).SetActive(false);
 
 		// The map's ground: a flat box whose top stands at the spawn points' feet (height 0), on
 		// the layer that the machines' ground casts look for.
