@@ -6,8 +6,8 @@ using UnityEngine;
 
 /// <summary>
 /// The HUD indicators of a match's targets (team bases, capture points, crystals): one item a
-/// target type and index, made from the template when first used. It hands itself to the target
-/// indicator group, which drives it from the match's events.
+/// target type and index, made from the template when first used and shown. It hands itself to
+/// the target indicator group, which drives it from the match's events.
 /// </summary>
 internal sealed class TargetIndicatorView : MonoBehaviour, IInitialize
 {
@@ -144,6 +144,8 @@ internal sealed class TargetIndicatorView : MonoBehaviour, IInitialize
 		{
 			GameObject root = itemTemplate != null ? Instantiate(itemTemplate) : new GameObject(type + " " + index);
 			root.transform.parent = transform;
+			// The template stays hidden; an item shows until the group switches it off.
+			root.SetActive(true);
 			item = new Item(root);
 			items.Add(key, item);
 		}

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 // The battle stats screen of a match: the players' names and scores as the battle server keeps
-// them.
+// them; and the HUD's indicators of a Normal match's targets.
 public partial class MatchTests
 {
     [Fact]
@@ -33,5 +33,25 @@ public partial class MatchTests
         Assert.Null(stats.GetPlayerStats("rival"));
         names.SetString(1, "rival");
         Assert.Equal(5u, stats.GetPlayerStats("rival").StatValues[InGameStatId.Score]);
+    }
+
+    [Fact]
+    public void ANormalMatchsHudShowsTheTeamBasesIndicatorsAndKeepsTheCrystalsHidden()
+    {
+        using (TestDrive match = NormalMatch())
+        {
+            Transform indicators = GameObject.Find("TargetIndicators").transform;
+            int shown = 0, made = 0;
+            foreach (Transform item in indicators)
+            {
+                if (item.gameObject.name.EndsWith("(Clone)"))
+                {
+                    made++;
+                    shown += item.gameObject.activeSelf ? 1 : 0;
+                }
+            }
+            Assert.Equal(3, made);
+            Assert.Equal(2, shown);
+        }
     }
 }
