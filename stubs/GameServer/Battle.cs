@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine.Networking;
 
 namespace GameServer
@@ -10,8 +11,8 @@ namespace GameServer
 	/// A match that the lobby has hosted: it checks the game's GUID that each client sends, keeps
 	/// its players (name, team, loading progress, machine), hands each one a free spawn point of its
 	/// team once it has loaded and starts the game for it, tells it of the machines, the selected
-	/// items and the team's pings of the others and of the bots' machines, and ends the game when a
-	/// team has no player left.
+	/// items and the team's pings of the others and of the bots' machines, runs each team's
+	/// surrender vote, and ends the game when a team has no player left.
 	/// </summary>
 	public sealed class Battle : NetworkServer
 	{
@@ -23,7 +24,14 @@ namespace GameServer
 			BroadcastLoadingProgress = 129, RequestLoadingProgressAllUsers = 130, LoadingComplete = 131, RegisterPlayerName = 133,
 			CapturePointProgress = 137, CapturePointNotification = 138,
 			RequestTeamBaseModel = 16, RequestEqualizerModel = 18, TeamBase = 19, RegisterEqualizer = 21, EqualizerNotification = 136,
-			GameWonBaseDestroyed = 41, GameLostBaseDestroyed = 42, InitialiseGameStats = 77, UpdateGameStats = 78;
+			GameWonBaseDestroyed = 41, GameLostBaseDestroyed = 42, InitialiseGameStats = 77, UpdateGameStats = 78,
+			SurrenderRequest = 80, SurrenderVoteStarted = 83, SurrenderVoteCast = 84, CurrentSurrenderVotes = 85, SurrenderDeclined = 87, SetSurrenderTimes = 88;
+		// The match's surrender times as the client takes them: the seconds that the player who asked
+		// waits after a vote that failed, that the others wait, that a vote lasts, and from the game's
+		// start (none here).
+		static readonly int[] SurrenderTimes = { 300, 30, 20, 0 };
+		// A module's events that the battle server tells the others, each with what they hear.
+		static readonly Dictionary<ushort, ushort> ModuleEvents = new Dictionary<ushort, ushort> { { 104, 105 }, { 106, 107 }, { 128, 128 }, { 140, 141 } };
 		// The in-game stats that the match keeps for each player, as the client numbers them.
 		const byte KillStat = 4, ScoreStat = 11;
 		// The capture point events that the capture sends, as the client numbers them.
@@ -41,11 +49,16 @@ namespace GameServer
 		readonly List<Player> players = new List<Player>();
 		readonly Dictionary<uint, List<byte[]>> chunks = new Dictionary<uint, List<byte[]>>();
 		readonly List<byte[]> bots = new List<byte[]>();
+		// Each team's surrender vote while it runs: who asked and when (the game's time), and the
+		// names of those who have voted with their votes.
+		readonly Dictionary<int, KeyValuePair<byte[], List<KeyValuePair<string, bool>>>> votes = new Dictionary<int, KeyValuePair<byte[], List<KeyValuePair<string, bool>>>>();
 		Dictionary<string, int> teams = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
 		string gameGuid;
 		Action<string> ended;
 		int nextId;
 		bool over, baseDestroyed;
+		// The game's time, from the first player's loading.
+		readonly System.Diagnostics.Stopwatch clock = new System.Diagnostics.Stopwatch();
 		readonly Dictionary<int, uint> kills = new Dictionary<int, uint>();
 
 		/// <summary>
@@ -61,6 +74,8 @@ namespace GameServer
 			this.teams = new Dictionary<string, int>(teams, StringComparer.OrdinalIgnoreCase);
 			over = baseDestroyed = false;
 			nextId = 0;
+			votes.Clear();
+			clock.Reset();
 			kills.Clear();
 			this.bots.Clear();
 			List<string> names = new List<string>(bots ?? new string[0]);
@@ -148,7 +163,14 @@ namespace GameServer
 							Send(player, BroadcastLoadingProgress, other.Progress);
 					break;
 				case LoadingComplete:
+					if (!clock.IsRunning)
+						clock.Start();
 					Spawn(player);
+					MemoryStream times = new MemoryStream();
+					using (BinaryWriter writer = new BinaryWriter(times))
+						foreach (int seconds in SurrenderTimes)
+							writer.Write(seconds);
+					Send(player, SetSurrenderTimes, times.ToArray());
 					// The game starts for a player who has loaded: no time to wait, the game's clock at 0.
 					Send(player, TimeToGameStart, BitConverter.GetBytes(0f));
 					Send(player, CurrentGameTime, BitConverter.GetBytes(0f));
@@ -191,12 +213,20 @@ namespace GameServer
 					break;
 				case MapPingEvent:
 					// A ping on the map, told to the player's team.
-					foreach (Player other in players)
-						if (other != player && other.Team == player.Team)
-							Send(other, MapPingEvent, data);
+					Tell(player, MapPingEvent, MapPingEvent, data, true);
 					break;
 				case ClientDisconnecting:
 					Leave(player);
+					break;
+				case SurrenderRequest:
+					// The player's id and the game's time.
+					Surrender(player.Team, player.Name, data);
+					break;
+				case SurrenderVoteCast:
+					Vote(player.Team, player.Name, data[0] != 0, CurrentSurrenderVotes);
+					break;
+				case ushort module when ModuleEvents.ContainsKey(module):
+					Tell(player, module, ModuleEvents[module], data, false);
 					break;
 			}
 		}
@@ -316,6 +346,80 @@ namespace GameServer
 				}
 			}
 			return stats.ToArray();
+		}
+
+		/// <summary>
+		/// The team's surrender vote, asked by the member of that name (with their id and the game's
+		/// time), starts with their yes, unless one runs.
+		/// </summary>
+		void Surrender(int team, string name, byte[] request)
+		{
+			if (team < 0 || votes.ContainsKey(team))
+				return;
+			votes[team] = new KeyValuePair<byte[], List<KeyValuePair<string, bool>>>(request, new List<KeyValuePair<string, bool>>());
+			Vote(team, name, true, SurrenderVoteStarted);
+		}
+
+		/// <summary>
+		/// The surrender asked by the team's member of that name, as one whom this server doesn't hear
+		/// from asks it: no player's id, the time since the first player loaded.
+		/// </summary>
+		public void Surrender(string name)
+		{
+			if (teams.TryGetValue(name, out int team))
+				Surrender(team, name, new[] { (byte)0xFF }.Concat(BitConverter.GetBytes((float)clock.Elapsed.TotalSeconds)).ToArray());
+		}
+
+		/// <summary>
+		/// The vote of the team's member of that name, as one whom this server doesn't hear from (a
+		/// bot, or a player who isn't connected) casts it.
+		/// </summary>
+		public void Vote(string name, bool yes)
+		{
+			if (teams.TryGetValue(name, out int team))
+				Vote(team, name, yes, CurrentSurrenderVotes);
+		}
+
+		/// <summary>
+		/// A vote in the team's surrender vote, once a member: the team's players hear the votes so
+		/// far, with the team's size (all its members, bots too). Once all have voted, a vote of more
+		/// than half of the team ends the match with the other team the winner; else the team hears
+		/// that it failed, with who asked and when.
+		/// </summary>
+		void Vote(int team, string name, bool yes, ushort type)
+		{
+			if (!votes.TryGetValue(team, out KeyValuePair<byte[], List<KeyValuePair<string, bool>>> vote) || vote.Value.Exists(cast => cast.Key == name))
+				return;
+			vote.Value.Add(new KeyValuePair<string, bool>(name, yes));
+			int size = 0;
+			foreach (int member in teams.Values)
+				if (member == team)
+					size++;
+			MemoryStream flags = new MemoryStream();
+			using (BinaryWriter writer = new BinaryWriter(flags))
+			{
+				writer.Write(size);
+				writer.Write(vote.Value.Count);
+				foreach (KeyValuePair<string, bool> cast in vote.Value)
+					writer.Write(cast.Value);
+			}
+			List<Player> members = players.FindAll(other => other.Team == team);
+			foreach (Player other in members)
+				Send(other, type, flags.ToArray());
+			if (vote.Value.Count < size)
+				return;
+			votes.Remove(team);
+			if (vote.Value.FindAll(cast => cast.Value).Count * 2 > size)
+				End(1 - team);
+			else
+			{
+				// Who asked (a byte widened to the record's int) and the game's time of the request.
+				byte[] declined = new byte[8];
+				declined[0] = vote.Key[0];
+				Array.Copy(vote.Key, 1, declined, 4, 4);
+				foreach (Player other in members)
+					Send(other, SurrenderDeclined, declined);
+			}
 		}
 
 		/// <summary>
@@ -453,6 +557,19 @@ namespace GameServer
 		/// A game message with the event and its data, unsplit: the event, message id 0, chunk 0 of
 		/// 1, and the data with its count first.
 		/// </summary>
+		// An event of a player told to the others (of its team only, if asked), as the output shows.
+		void Tell(Player player, ushort heard, ushort type, byte[] data, bool team)
+		{
+			int told = 0;
+			foreach (Player other in players)
+				if (other != player && (!team || other.Team == player.Team))
+				{
+					Send(other, type, data);
+					told++;
+				}
+			Console.WriteLine("> battle server hears event " + heard + " of player " + player.Id + ", tells " + told + " player(s) event " + type);
+		}
+
 		static void Send(Player player, ushort type, byte[] data)
 		{
 			MemoryStream message = new MemoryStream();

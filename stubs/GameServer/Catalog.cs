@@ -17,11 +17,14 @@ namespace GameServer
 		public const int MaxGarageSlots = 10;
 		public const long GarageSlotPrice = 1000;
 
-		public const uint Block = 0x1, Wheel = 0x2, Laser = 0x3, Cloak = 0x4;
+		public const uint Block = 0x1, Wheel = 0x2, Laser = 0x3, Cloak = 0x4, Energy = 0x8, Radar = 0x9;
 
 		// The cubes of the Normal mode's structures, which no player holds: a team base's core and
 		// the equalizer crystal.
 		public const uint TeamBase = 0x5, Equalizer = 0x6;
+
+		// The movement parts other than wheels.
+		public const uint Hover = 0x7;
 
 		/// <summary>
 		/// A cube type: its category and size as the client numbers them, its item type, CPU, health
@@ -40,8 +43,11 @@ namespace GameServer
 			{ Wheel, new CubeType { Category = 1, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
 			{ Laser, new CubeType { Category = 100, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
 			{ Cloak, new CubeType { Category = 801, Size = 300, Cpu = 10, Health = 200, Price = 500, ItemType = "Module" } },
+			{ Energy, new CubeType { Category = 900, Size = 300, Cpu = 10, Health = 200, Price = 500, ItemType = "Module" } },
+			{ Radar, new CubeType { Category = 804, Size = 300, Cpu = 10, Health = 200, Price = 500, ItemType = "Module" } },
 			{ TeamBase, new CubeType { Cpu = 1, Health = 1000, ItemType = "NotAFunctionalItem" } },
 			{ Equalizer, new CubeType { Cpu = 1, Health = 1000, ItemType = "NotAFunctionalItem" } },
+			{ Hover, new CubeType { Category = 2, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
 		};
 
 		public static readonly Dictionary<uint, uint> StartingCubes = new Dictionary<uint, uint>
@@ -50,6 +56,9 @@ namespace GameServer
 			{ Wheel, 8 },
 			{ Laser, 2 },
 			{ Cloak, 1 },
+			{ Hover, 8 },
+			{ Energy, 1 },
+			{ Radar, 1 },
 		};
 
 		/// <summary>

@@ -59,6 +59,11 @@ namespace GameServer
 			Dictionary<string, object> hover = new Dictionary<string, object>();
 			foreach (int key in new[] { 1458757316, 1458757163, 1458757137, 1458757122, 1458757226, 1458757213, 1458757198, 1458758061, 1458758034, 1458758023, 1458758120, 1458758099, 1458758086 })
 				hover["#" + key] = 1f;
+			// But the spring's divisor (the value over 11.4): one, a damping that a physics step holds.
+			hover["#1458758061"] = 11.4f;
+			// Their speed limits, and the mass that one carries (their one size's least reward).
+			hover["CreditReward"] = hover["XpReward"] = 100.0;
+			hover["NotAWeapon"] = new Dictionary<string, object> { { "MinXpReward", 100.0 } };
 			// The wheels' speed limits (horizontal and vertical, in the units the speed engine
 			// scales by), for their one size.
 			Dictionary<string, object> wheel = new Dictionary<string, object> { { "CreditReward", 100.0 }, { "XpReward", 100.0 }, { "NotAWeapon", new Dictionary<string, object>() } };
@@ -450,9 +455,13 @@ namespace GameServer
 
 		const string NotEnoughCubes = "Not enough cubes of type ";
 
+		// The modules' cooldown and power cost (the cloak's drained each second while it is on), the
+		// cloak's fade times and how long the radar lasts.
 		static Dictionary<string, Hashtable> WeaponStats()
 		{
-			return new Dictionary<string, Hashtable> { { "LaserCannon", Table("Small", new Hashtable()) }, { "CloakModule", Table("Medium", new Hashtable()) } };
+			return new Dictionary<string, Hashtable> { { "LaserCannon", Table("Small", new Hashtable()) }, { "CloakModule", Table("Medium", Table("#1458811957", 5f, "#1458811925", 0.5f, "#1458812451", 0.5f, "#1458812432", 0.5f)) },
+				{ "EnergyModule", Table("Medium", Table("#1458811957", 5f, "#1458811925", 3f)) },
+				{ "RadarModule", Table("Medium", Table("#1458811957", 5f, "#1458811925", 1f, "#1458813221", 10f)) } };
 		}
 
 		/// <summary>
