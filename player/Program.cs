@@ -179,6 +179,32 @@ internal static partial class Program
 					instance.editorCube.GetComponent<Simulation.Hardware.Weapons.WeaponStatsImplementor>().projectile = projectile;
 					instance.editorCube.GetComponent<Simulation.Hardware.Weapons.WeaponStatsImplementor>().effect = Resources.Load<GameObject>("LaserHit");
 				}
+				if (cube == GameServer.Catalog.Cloak || cube == GameServer.Catalog.Energy || cube == GameServer.Catalog.Radar)
+				{
+					// A module: its implementor with its item, and its holder.
+					foreach (System.Type part in new[] { typeof(Simulation.Hardware.BaseModuleImplementor), typeof(Simulation.Hardware.PartStateImplementor), typeof(Simulation.Hardware.RemoveEntityImplementor),
+						cube == GameServer.Catalog.Cloak ? typeof(Simulation.Hardware.Modules.CloakModuleEntityDescriptorHolder) : cube == GameServer.Catalog.Energy ? typeof(Simulation.Hardware.Modules.PowerModuleEntityDescriptorHolder) : typeof(Simulation.Hardware.Modules.RadarModuleEntityDescriptorHolder) })
+						instance.editorCube.AddComponent(part);
+					instance.editorCube.GetComponent<Simulation.Hardware.BaseModuleImplementor>().category = cube == GameServer.Catalog.Cloak ? ItemCategory.CloakModule : cube == GameServer.Catalog.Energy ? ItemCategory.EnergyModule : ItemCategory.RadarModule;
+					instance.editorCube.GetComponent<Simulation.Hardware.BaseModuleImplementor>().size = ItemSize.Medium;
+					Simulation.Hardware.Modules.CloakModuleEntityDescriptorHolder cloak = instance.editorCube.GetComponent<Simulation.Hardware.Modules.CloakModuleEntityDescriptorHolder>();
+					if (cloak != null)
+					{
+						cloak.materialOne = cloak.materialTwo = cloak.materialThree = new Material((Shader)null);
+						cloak.cloakedObject = Add("Cloaked", instance.editorCube);
+						cloak.visibleObject = Add("Visible", instance.editorCube);
+					}
+					if (cube == GameServer.Catalog.Radar)
+					{
+						// The radar's anchor with its animator, and its activation's effect, a blank prefab.
+						Simulation.Hardware.Modules.RadarModuleImplementor radar = instance.editorCube.AddComponent<Simulation.Hardware.Modules.RadarModuleImplementor>();
+						radar.anchor = Add("RadarAnchor", instance.editorCube, typeof(Animator)).transform;
+						radar.animator = radar.anchor.GetComponent<Animator>();
+						radar.activationVfx = radar.enemyActivationVfx = Add("RadarPulse", instance.editorCube);
+						radar.activationVfx.SetActive(false);
+					}
+				}
+				AddMovementParts(cube, instance.editorCube);
 				instance.simulationCube = instance.editorCube;
 				instance.DisplayedMass = 1f;
 				StructureCube(cube, prefab);
