@@ -122,8 +122,10 @@ namespace UnityEngine
 							c.Step(phase);
 		}
 
-		internal static void Register(GameObject go) { gameObjects.Add(go); }
-		internal static void Unregister(GameObject go) { gameObjects.Remove(go); }
+		// Counts the objects and components that came or went (Physics keeps its colliders until it changes).
+		internal static int changes;
+		internal static void Register(GameObject go) { gameObjects.Add(go); changes++; }
+		internal static void Unregister(GameObject go) { gameObjects.Remove(go); changes++; }
 		internal static void DestroyAtEndOfFrame(Object o) { if (!_destroyAtEnd.Contains(o)) _destroyAtEnd.Add(o); }
 		internal static void DestroyLater(Object o, float when) { _destroyLater.Add(new KeyValuePair<Object, float>(o, when)); }
 

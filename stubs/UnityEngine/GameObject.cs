@@ -105,6 +105,7 @@ namespace UnityEngine
 			InitSerializedFields(c, 0);
 			c.gameObject = this;
 			components.Add(c);
+			EngineHost.changes++;
 			if (c is MonoBehaviour mb)
 				EngineHost.behaviours.Add(mb);
 			return c;
@@ -113,6 +114,7 @@ namespace UnityEngine
 		internal void RemoveComponent(Component c)
 		{
 			components.Remove(c);
+			EngineHost.changes++;
 		}
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
@@ -271,6 +273,7 @@ namespace UnityEngine
 					Component copy = (Component)Activator.CreateInstance(c.GetType(), true);
 					copy.gameObject = clone;
 					clone.components.Add(copy);
+					EngineHost.changes++;
 					if (copy is MonoBehaviour mb)
 						EngineHost.behaviours.Add(mb);
 					if (c is Behaviour b)

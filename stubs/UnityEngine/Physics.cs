@@ -14,9 +14,9 @@ namespace UnityEngine
 		internal static void Step(float dt)
 		{
 			List<Bounds> statics = new List<Bounds>();
-			foreach (Object o in EngineHost.LiveObjects(typeof(Collider)))
-				if (((Collider)o).enabled && !((Collider)o).isTrigger && ((Collider)o).attachedRigidbody == null)
-					statics.Add(((Collider)o).bounds);
+			foreach (Collider c in Colliders(AllLayers, QueryTriggerInteraction.UseGlobal))
+				if (!c.isTrigger && c.attachedRigidbody == null)
+					statics.Add(c.bounds);
 			foreach (Object o in EngineHost.LiveObjects(typeof(Rigidbody)))
 			{
 				((Rigidbody)o).Integrate(dt);
@@ -39,7 +39,7 @@ namespace UnityEngine
 			List<WheelHit> hits = new List<WheelHit>();
 			WheelCollider[] wheels = body.GetComponentsInChildren<WheelCollider>();
 			foreach (WheelCollider wheel in wheels)
-				if (wheel.enabled && wheel.attachedRigidbody == body && wheel.GetGroundHit(out WheelHit hit))
+				if (wheel.enabled && wheel.attachedRigidbody == body && wheel.Ground(out WheelHit hit))
 				{
 					grounded.Add(wheel);
 					hits.Add(hit);
@@ -72,16 +72,33 @@ namespace UnityEngine
 
 		// The least collision response: each collider of a body that overlaps a static collider
 		// moves the body out along the axis of least overlap, and the body's velocity into it stops.
-		// A wheel collider touches the ground through its suspension's ray alone.
+		// A wheel collider touches the ground through its suspension's ray alone. Only the static
+		// colliders that touch the body's colliders taken together are tried, after a push those
+		// that touch them where they were pushed to.
 		static void Rest(Rigidbody body, List<Bounds> statics)
 		{
+			List<Collider> colliders = new List<Collider>();
+			Bounds whole = new Bounds();
 			foreach (Collider own in body.GetComponentsInChildren<Collider>())
-			{
-				if (own.isTrigger || !own.enabled || own is WheelCollider || own.attachedRigidbody != body)
-					continue;
-				Bounds a = own.bounds;
-				foreach (Bounds b in statics)
+				if (!own.isTrigger && own.enabled && !(own is WheelCollider) && own.attachedRigidbody == body)
 				{
+					if (colliders.Count == 0)
+						whole = own.bounds;
+					else
+						whole.Encapsulate(own.bounds);
+					colliders.Add(own);
+				}
+			List<int> near = Near(statics, whole, 0);
+			bool pushed = false;
+			foreach (Collider own in colliders)
+			{
+				if (pushed)
+					near = Near(statics, whole, 0);
+				pushed = false;
+				Bounds a = own.bounds;
+				for (int k = 0; k < near.Count; k++)
+				{
+					Bounds b = statics[near[k]];
 					int axis = -1;
 					float push = float.MaxValue;
 					for (int i = 0; i < 3; i++)
@@ -104,24 +121,54 @@ namespace UnityEngine
 					move[axis] = push;
 					body.transform.position += move;
 					a.center += move;
+					whole.center += move;
 					if (velocity[axis] * push < 0f)
 					{
 						velocity[axis] = 0f;
 						body.velocity = velocity;
 					}
+					near = Near(statics, whole, near[k] + 1);
+					k = -1;
+					pushed = true;
 				}
 			}
 		}
 
+		// The indices from the one given of the bounds that touch the bounds given (a little grown).
+		static List<int> Near(List<Bounds> statics, Bounds whole, int from)
+		{
+			List<int> near = new List<int>();
+			whole.Expand(0.01f);
+			for (int i = from; i < statics.Count; i++)
+			{
+				Vector3 min = statics[i].min, max = statics[i].max;
+				if (min.x <= whole.max.x && max.x >= whole.min.x && min.y <= whole.max.y && max.y >= whole.min.y && min.z <= whole.max.z && max.z >= whole.min.z)
+					near.Add(i);
+			}
+			return near;
+		}
+
+		static List<Collider> all = new List<Collider>();
+		static int allAt = -1;
+
+		// The live colliders in the order of EngineHost.LiveObjects; the list of all of them is
+		// taken again only once an object or a component came or went.
 		static IEnumerable<Collider> Colliders(int layerMask, QueryTriggerInteraction triggers)
 		{
-			bool withTriggers = triggers != QueryTriggerInteraction.Ignore;
-			foreach (Object o in EngineHost.LiveObjects(typeof(Collider)))
+			if (allAt != EngineHost.changes)
 			{
-				Collider c = (Collider)o;
-				if (c.enabled && (layerMask & 1 << c.gameObject.layer) != 0 && (withTriggers || !c.isTrigger))
-					yield return c;
+				List<Collider> found = new List<Collider>();
+				foreach (GameObject go in EngineHost.gameObjects)
+					foreach (Component c in go.components)
+						if (c is Collider)
+							found.Add((Collider)c);
+				all = found;
+				allAt = EngineHost.changes;
 			}
+			bool withTriggers = triggers != QueryTriggerInteraction.Ignore;
+			foreach (Collider c in all)
+				if (!c.destroyed && !c.gameObject.destroyed && c.gameObject.activeInHierarchy && c.enabled && (layerMask & 1 << c.gameObject.layer) != 0 && (withTriggers || !c.isTrigger))
+					yield return c;
 		}
 
 		internal static bool Hit(Collider c, Ray ray, float maxDistance, out RaycastHit hit)

@@ -20,7 +20,26 @@ namespace UnityEngine
 		internal override Bounds WorldBounds() { return new Bounds(transform.TransformPoint(center), Vector3.one * radius * 2f); }
 		internal override int Shape() { return center.GetHashCode() * 31 + radius.GetHashCode(); }
 
+		// As the engine's, the ground that the last physics step found (Physics.Grip finds it; the
+		// fixed updates before a step see the step before).
 		public bool GetGroundHit(out WheelHit hit)
+		{
+			hit = _hit;
+			return _hitStep >= EngineHost.fixedStep - 1 ? _grounded : Ground(out hit);
+		}
+		int _hitStep = -1;
+		bool _grounded;
+		WheelHit _hit;
+
+		internal bool Ground(out WheelHit hit)
+		{
+			_hitStep = EngineHost.fixedStep;
+			_grounded = Find(out hit);
+			_hit = hit;
+			return _grounded;
+		}
+
+		bool Find(out WheelHit hit)
 		{
 			hit = new WheelHit();
 			Vector3 down = -transform.up;
