@@ -31,5 +31,16 @@ internal static partial class Program
 			GameObject pivot = Add("Pivot", part);
 			Fill(part.GetComponent<Simulation.Hardware.Movement.Hovers.HoverBladeImplementor>(), "thrust", Add("Thrust", pivot).transform, "pivot", pivot.transform, "blade", Add("Blade", pivot).transform);
 		}
+		// A wing: the parts that its machine descriptor's nodes read, its own stun state, its point of
+		// force along the machine's axes, flap and effects, and its thrust and turning speeds.
+		if (cube == GameServer.Catalog.Wing)
+		{
+			foreach (System.Type type in new[] { typeof(Simulation.Hardware.Movement.BaseMovementImplementor), typeof(Simulation.Hardware.Movement.MovementSpeedImplementor),
+				typeof(Simulation.Hardware.PartStateImplementor), typeof(Simulation.MachineStunMonoBehaviour), typeof(Simulation.Hardware.Movement.Aerofoil.AerofoilAFXImplementor),
+				typeof(Simulation.Hardware.Movement.Aerofoil.AerofoilImplementor), typeof(Simulation.Hardware.Movement.Aerofoil.AerofoilEntityDescriptorHolder) })
+				part.AddComponent(type);
+			Fill(part.GetComponent<Simulation.Hardware.Movement.Aerofoil.AerofoilImplementor>(), "force", Add("Force", part).transform, "flap", Add("Flap", part).transform, "onSFX", Add("On", part), "thrustSFX", Add("Thrust", part),
+				"bank", 1f, "bankHeavy", 1f, "barrel", 1f, "barrelHeavy", 1f, "rudder", 1f, "forwardThrust", 10f, "forwardThrustHeavy", 10f);
+		}
 	}
 }

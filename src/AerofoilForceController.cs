@@ -16,7 +16,7 @@ using UnityEngine;
 /// Rebuilds flight parameters from the aerofoil parts whenever they change. Each frame it writes
 /// the control input those parameters act on.
 /// </summary>
-internal sealed class AerofoilForceController : INodesEngine, IQueryableNodeEngine
+internal class AerofoilForceController : INodesEngine, IQueryableNodeEngine
 {
     [Inject]
     internal CameraAlignmentTracker InputSource

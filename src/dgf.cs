@@ -1,8 +1,8 @@
 /// <summary>
-/// Engine of the battle registered by the composition root with no dependency. Its callers tell
-/// nothing more of it, so it does nothing more.
+/// Engine of the battle registered by the composition root with no dependency, after the aerofoil
+/// force engine: the aerofoil force controller, which nothing else registers, summing a machine's
+/// wings and rudders into the totals that the force engine applies.
 /// </summary>
-internal sealed class dgf : Svelto.ECS.IEngine
+internal sealed class dgf : AerofoilForceController
 {
-
 }

@@ -25,6 +25,7 @@ namespace GameServer
 
 		// The movement parts other than wheels.
 		public const uint Hover = 0x7;
+		public const uint Thruster = 0xC, Wing = 0xD;
 
 		/// <summary>
 		/// A cube type: its category and size as the client numbers them, its item type, CPU, health
@@ -48,6 +49,8 @@ namespace GameServer
 			{ TeamBase, new CubeType { Cpu = 1, Health = 1000, ItemType = "NotAFunctionalItem" } },
 			{ Equalizer, new CubeType { Cpu = 1, Health = 1000, ItemType = "NotAFunctionalItem" } },
 			{ Hover, new CubeType { Category = 2, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
+			{ Thruster, new CubeType { Category = 5, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
+			{ Wing, new CubeType { Category = 3, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
 		};
 
 		public static readonly Dictionary<uint, uint> StartingCubes = new Dictionary<uint, uint>
@@ -59,6 +62,8 @@ namespace GameServer
 			{ Hover, 8 },
 			{ Energy, 1 },
 			{ Radar, 1 },
+			{ Thruster, 8 },
+			{ Wing, 8 },
 		};
 
 		/// <summary>

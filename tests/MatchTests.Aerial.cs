@@ -1,0 +1,14 @@
+using Xunit;
+
+// Driving the aerial movement kinds in a test drive, from the forward key.
+public partial class MatchTests
+{
+    [Fact]
+    public void ARobotOnWingsMovesForwardUnderTheForwardKey()
+    {
+        uint wing = GameServer.Catalog.Wing, block = GameServer.Catalog.Block;
+        byte[] robot = GameServer.Robot.Build(1u, "Robot", block, 24, 1, 24, block, 25, 1, 24, block, 24, 1, 25, block, 25, 1, 25,
+            wing, 23, 1, 24, wing, 26, 1, 24).Cubes;
+        Assert.True(Forward(robot) > 1f);
+    }
+}
