@@ -31,6 +31,17 @@ internal static partial class Program
 			GameObject pivot = Add("Pivot", part);
 			Fill(part.GetComponent<Simulation.Hardware.Movement.Hovers.HoverBladeImplementor>(), "thrust", Add("Thrust", pivot).transform, "pivot", pivot.transform, "blade", Add("Blade", pivot).transform);
 		}
+		// A thruster: its input, part state and removal, speed settings, its own implementor pushing
+		// along the cube's forward with a force of its own, and its descriptor holder.
+		if (cube == GameServer.Catalog.Thruster)
+		{
+			foreach (System.Type type in new[] { typeof(CubeInput), typeof(Simulation.Hardware.Movement.BaseMovementImplementor), typeof(Simulation.Hardware.Movement.MovementSpeedImplementor),
+				typeof(Simulation.Hardware.PartStateImplementor), typeof(Simulation.Hardware.RemoveEntityImplementor), typeof(Simulation.Hardware.Movement.Thruster.ThrusterComponentImplementor),
+				typeof(Simulation.Hardware.Movement.Thruster.ThrusterEntityDescriptorHolder) })
+				part.AddComponent(type);
+			Fill(part.GetComponent<Simulation.Hardware.Movement.Thruster.ThrusterComponentImplementor>(), "direction", Vector3.forward, "force", 2000f, "minDamping", 1f, "maxDamping", 2f,
+				"particles", new[] { Add("Jet", part, typeof(ParticleSystem)).GetComponent<ParticleSystem>() });
+		}
 		// A wing: the parts that its machine descriptor's nodes read, its own stun state, its point of
 		// force along the machine's axes, flap and effects, and its thrust and turning speeds.
 		if (cube == GameServer.Catalog.Wing)

@@ -11,4 +11,13 @@ public partial class MatchTests
             wing, 23, 1, 24, wing, 26, 1, 24).Cubes;
         Assert.True(Forward(robot) > 1f);
     }
+
+    [Fact]
+    public void ARobotOnThrustersMovesForwardUnderTheForwardKey()
+    {
+        uint thruster = GameServer.Catalog.Thruster, block = GameServer.Catalog.Block;
+        byte[] robot = GameServer.Robot.Build(1u, "Robot", block, 24, 1, 24, block, 25, 1, 24, block, 24, 1, 25, block, 25, 1, 25,
+            thruster, 23, 1, 24, thruster, 26, 1, 24).Cubes;
+        Assert.True(Forward(robot) > 1f);
+    }
 }
