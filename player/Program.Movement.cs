@@ -39,7 +39,7 @@ internal static partial class Program
 				typeof(Simulation.Hardware.PartStateImplementor), typeof(Simulation.Hardware.RemoveEntityImplementor), typeof(Simulation.Hardware.Movement.Thruster.ThrusterComponentImplementor),
 				typeof(Simulation.Hardware.Movement.Thruster.ThrusterEntityDescriptorHolder) })
 				part.AddComponent(type);
-			Fill(part.GetComponent<Simulation.Hardware.Movement.Thruster.ThrusterComponentImplementor>(), "direction", Vector3.forward, "force", 2000f, "minDamping", 1f, "maxDamping", 2f,
+			Fill(part.GetComponent<Simulation.Hardware.Movement.Thruster.ThrusterComponentImplementor>(), "direction", Vector3.forward, "force", 500f, "minDamping", 1f, "maxDamping", 2f,
 				"particles", new[] { Add("Jet", part, typeof(ParticleSystem)).GetComponent<ParticleSystem>() });
 		}
 		// A wing: the parts that its machine descriptor's nodes read, its own stun state, its point of
