@@ -31,5 +31,27 @@ internal static partial class Program
 			GameObject pivot = Add("Pivot", part);
 			Fill(part.GetComponent<Simulation.Hardware.Movement.Hovers.HoverBladeImplementor>(), "thrust", Add("Thrust", pivot).transform, "pivot", pivot.transform, "blade", Add("Blade", pivot).transform);
 		}
+		// A thruster: its input, part state and removal, speed settings, its own implementor pushing
+		// along the cube's forward with a force of its own, and its descriptor holder.
+		if (cube == GameServer.Catalog.Thruster)
+		{
+			foreach (System.Type type in new[] { typeof(CubeInput), typeof(Simulation.Hardware.Movement.BaseMovementImplementor), typeof(Simulation.Hardware.Movement.MovementSpeedImplementor),
+				typeof(Simulation.Hardware.PartStateImplementor), typeof(Simulation.Hardware.RemoveEntityImplementor), typeof(Simulation.Hardware.Movement.Thruster.ThrusterComponentImplementor),
+				typeof(Simulation.Hardware.Movement.Thruster.ThrusterEntityDescriptorHolder) })
+				part.AddComponent(type);
+			Fill(part.GetComponent<Simulation.Hardware.Movement.Thruster.ThrusterComponentImplementor>(), "direction", Vector3.forward, "force", 500f, "minDamping", 1f, "maxDamping", 2f,
+				"particles", new[] { Add("Jet", part, typeof(ParticleSystem)).GetComponent<ParticleSystem>() });
+		}
+		// A wing: the parts that its machine descriptor's nodes read, its own stun state, its point of
+		// force along the machine's axes, flap and effects, and its thrust and turning speeds.
+		if (cube == GameServer.Catalog.Wing)
+		{
+			foreach (System.Type type in new[] { typeof(Simulation.Hardware.Movement.BaseMovementImplementor), typeof(Simulation.Hardware.Movement.MovementSpeedImplementor),
+				typeof(Simulation.Hardware.PartStateImplementor), typeof(Simulation.MachineStunMonoBehaviour), typeof(Simulation.Hardware.Movement.Aerofoil.AerofoilAFXImplementor),
+				typeof(Simulation.Hardware.Movement.Aerofoil.AerofoilImplementor), typeof(Simulation.Hardware.Movement.Aerofoil.AerofoilEntityDescriptorHolder) })
+				part.AddComponent(type);
+			Fill(part.GetComponent<Simulation.Hardware.Movement.Aerofoil.AerofoilImplementor>(), "force", Add("Force", part).transform, "flap", Add("Flap", part).transform, "onSFX", Add("On", part), "thrustSFX", Add("Thrust", part),
+				"bank", 1f, "bankHeavy", 1f, "barrel", 1f, "barrelHeavy", 1f, "rudder", 1f, "forwardThrust", 10f, "forwardThrustHeavy", 10f);
+		}
 	}
 }
