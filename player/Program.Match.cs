@@ -1,9 +1,9 @@
 // The start's part of a running match: the input plug-in's actions that the match reads, as the
 // user binds and holds them, and where an object stands.
-//   bind ACTION KEY [-] | hold KEY FRAMES | pos OBJECT | battle end TEAM | battle capture INDEX TEAM | battle kill VICTIM KILLER | battle destroybase TEAM | battle equalizer KIND TEAM FIGURE | battle surrender NAME | battle vote NAME yes|no
+//   bind ACTION KEY [-] | hold KEY FRAMES | pos OBJECT | battle end TEAM | battle capture INDEX TEAM | battle kill VICTIM KILLER | battle destroybase TEAM | battle basestate TEAM CHARGE | battle equalizer KIND TEAM FIGURE | battle surrender NAME | battle vote NAME yes|no
 // bind gives the key to the action (by its name in src/InputConfiguration.xml, its negative pole
 // with -) through the controls' own reassignment, SaveDataManager.ReplaceElementMapWithKey; hold
-// keeps the key down for the frames given; pos prints the position of the object of that name or tag; battle has the battle server's stand-in end the match with TEAM the winner, TEAM capture the capture point INDEX, or the player KILLER kill the player VICTIM (by their ids in the match), or have TEAM's base destroyed (the other team wins), or tell of the equalizer crystal's event KIND for TEAM (AudioEventKind's number; FIGURE the countdown's seconds), or the team's member NAME ask to surrender or vote in the team's surrender vote.
+// keeps the key down for the frames given; pos prints the position of the object of that name or tag; battle has the battle server's stand-in end the match with TEAM the winner, TEAM capture the capture point INDEX, or the player KILLER kill the player VICTIM (by their ids in the match), or have TEAM's base destroyed (the other team wins), or tell of TEAM's base charged to CHARGE (0 to 4), or tell of the equalizer crystal's event KIND for TEAM (AudioEventKind's number; FIGURE the countdown's seconds), or the team's member NAME ask to surrender or vote in the team's surrender vote.
 using System;
 using Rewired;
 using UnityEngine;
@@ -41,8 +41,14 @@ internal static partial class Program
 
 		// The HUD's wait for the respawn, hidden until it counts down.
 		View("RespawnWait", root, typeof(HUDWaitTimeView)).SetActive(false);
-		// The HUD's note that the respawn is ready, hidden until it is; a click on it respawns.
-		Add("ReadyToRespawn", root, typeof(ReadyToRespawnView), typeof(BoxCollider)).SetActive(false);
+		// The HUD's note that the respawn is ready, hidden until it is; a click on it respawns (in
+		// the modes whose contexts bind its controller: not Sudden Death or the Pit).
+		if (WorldSwitchController.GetGameMode() != GameModeType.SuddenDeath && WorldSwitchController.GetGameMode() != GameModeType.Pit)
+			Add("ReadyToRespawn", root, typeof(ReadyToRespawnView), typeof(BoxCollider)).SetActive(false);
+		// The HUD's charge of each team's base, in Sudden Death, whose context alone binds its
+		// presenter.
+		if (WorldSwitchController.GetGameMode() == GameModeType.SuddenDeath)
+			View("TeamBaseStats", root, typeof(TeamBaseStatsView));
 		// The battle stats screen of a match (a test drive has none), hidden until it shows: the
 		// players' names and scores.
 		if (WorldSwitchController.GetGameMode() != GameModeType.TestMode)
@@ -205,6 +211,8 @@ internal static partial class Program
 					battle.Kill(int.Parse(values[0]), int.Parse(values[1]));
 				else if (words[1] == "destroybase")
 					battle.DestroyBase(int.Parse(values[0]));
+				else if (words[1] == "basestate")
+					battle.BaseState(int.Parse(values[0]), float.Parse(values[1], System.Globalization.CultureInfo.InvariantCulture));
 				else if (words[1] == "equalizer")
 					battle.Equalizer(byte.Parse(values[0]), short.Parse(values[1]), short.Parse(values[2]));
 				else if (words[1] == "vote")

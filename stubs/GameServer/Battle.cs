@@ -25,6 +25,7 @@ namespace GameServer
 			CapturePointProgress = 137, CapturePointNotification = 138,
 			RequestTeamBaseModel = 16, RequestEqualizerModel = 18, TeamBase = 19, RegisterEqualizer = 21, EqualizerNotification = 136,
 			GameWonBaseDestroyed = 41, GameLostBaseDestroyed = 42, InitialiseGameStats = 77, UpdateGameStats = 78,
+			TeamBaseState = 47,
 			SurrenderRequest = 80, SurrenderVoteStarted = 83, SurrenderVoteCast = 84, CurrentSurrenderVotes = 85, SurrenderDeclined = 87, SetSurrenderTimes = 88;
 		// The match's surrender times as the client takes them: the seconds that the player who asked
 		// waits after a vote that failed, that the others wait, that a vote lasts, and from the game's
@@ -515,6 +516,16 @@ namespace GameServer
 				Send(other, other.Team == winner ? (baseDestroyed ? GameWonBaseDestroyed : GameWon) : (baseDestroyed ? GameLostBaseDestroyed : GameLost), new[] { (byte)Math.Max(winner, 0) });
 				End(other);
 			}
+		}
+
+		/// <summary>
+		/// The charge of the team's base (0 to 4), as every player hears it: the team, and the charge
+		/// and a second figure (none) each packed in a byte over -4 to 4.
+		/// </summary>
+		public void BaseState(int team, float charge)
+		{
+			foreach (Player other in players)
+				Send(other, TeamBaseState, new[] { (byte)team, (byte)Math.Round((charge / 4.0 + 1.0) * 127.5), (byte)128 });
 		}
 
 		/// <summary>

@@ -34,7 +34,8 @@ namespace GameServer
 			On(lobby, 0, call =>
 			{
 				bool ranked = call.Get<bool>(25), brawl = call.Get<bool>(26), custom = call.Get<bool>(27) && call.Account.CustomGame != null;
-				int type = call.Get<int>(1);
+				// A custom game's battle is of its session's mode (GameModeType's names, in its order).
+				int type = custom ? Array.IndexOf(new[] { "Normal", "SuddenDeath", "Pit", "TestMode", "PraticeMode", "TeamDeathmatch", "EditMode" }, call.Account.CustomGame.Properties["#1458756347"]) : call.Get<int>(1);
 				string key = custom ? "custom " + call.Account.CustomGame.Leader : type + " " + ranked + " " + brawl;
 				List<KeyValuePair<Account, string>> queue;
 				if (!queues.TryGetValue(key, out queue))
