@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Spectating after death, the taunt and the team bases' charge on the HUD.
+// The team bases' charge on the HUD of a Sudden Death match.
 public partial class MatchTests
 {
     [Fact]
