@@ -97,7 +97,7 @@ internal sealed class ShieldEntityFactory
 	private void PlaceShield(ShieldEntity shield)
 	{
 		GameObject gameObject = shield.gameObject;
-		gameObject.transform.position = this.snapshot.Position;
+		gameObject.transform.position = this.snapshot.Velocity;
 		gameObject.transform.rotation = this.snapshot.Rotation;
 		shield.SetOwnership(this.snapshot.Id, this.snapshot.IsActive, this.snapshot.IsGrounded);
 		shield.SetJustSpawned(true);

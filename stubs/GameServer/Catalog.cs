@@ -26,6 +26,9 @@ namespace GameServer
 		// The movement parts other than wheels.
 		public const uint Hover = 0x7;
 
+		// The shield and teleport modules.
+		public const uint Shield = 0x14, Teleport = 0x15;
+
 		/// <summary>
 		/// A cube type: its category and size as the client numbers them, its item type, CPU, health
 		/// and price.
@@ -48,6 +51,8 @@ namespace GameServer
 			{ TeamBase, new CubeType { Cpu = 1, Health = 1000, ItemType = "NotAFunctionalItem" } },
 			{ Equalizer, new CubeType { Cpu = 1, Health = 1000, ItemType = "NotAFunctionalItem" } },
 			{ Hover, new CubeType { Category = 2, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
+			{ Shield, new CubeType { Category = 800, Size = 300, Cpu = 10, Health = 200, Price = 500, ItemType = "Module" } },
+			{ Teleport, new CubeType { Category = 802, Size = 300, Cpu = 10, Health = 200, Price = 500, ItemType = "Module" } },
 		};
 
 		public static readonly Dictionary<uint, uint> StartingCubes = new Dictionary<uint, uint>
@@ -59,6 +64,8 @@ namespace GameServer
 			{ Hover, 8 },
 			{ Energy, 1 },
 			{ Radar, 1 },
+			{ Shield, 1 },
+			{ Teleport, 1 },
 		};
 
 		/// <summary>

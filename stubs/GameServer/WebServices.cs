@@ -457,12 +457,15 @@ namespace GameServer
 
 		// The laser's stats: its damage, damage scale, projectile speed and range, its cooldown and the
 		// cooldown's scale for one barrel firing; the modules' cooldown and power cost (the cloak's
-		// drained each second while it is on), the cloak's fade times and how long the radar lasts.
+		// drained each second while it is on), the cloak's fade times, how long the radar lasts, the
+		// shield's and teleport's range, how long a shield stands and the teleport's and its camera's times.
 		public static Dictionary<string, Hashtable> WeaponStats()
 		{
 			return new Dictionary<string, Hashtable> { { "LaserCannon", Table("Small", Table("#1458811712", 60, "#1458811574", 1, "#1458811539", 500, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f })) }, { "CloakModule", Table("Medium", Table("#1458811957", 5f, "#1458811925", 0.5f, "#1458812451", 0.5f, "#1458812432", 0.5f)) },
 				{ "EnergyModule", Table("Medium", Table("#1458811957", 5f, "#1458811925", 3f)) },
-				{ "RadarModule", Table("Medium", Table("#1458811957", 5f, "#1458811925", 1f, "#1458813221", 10f)) } };
+				{ "RadarModule", Table("Medium", Table("#1458811957", 5f, "#1458811925", 1f, "#1458813221", 10f)) },
+				{ "ShieldModule", Table("Medium", Table("#1458811957", 5f, "#1458811925", 1f, "#1458811907", 40f, "#1458812558", 10f)) },
+				{ "TeleportModule", Table("Medium", Table("#1458811957", 5f, "#1458811925", 1f, "#1458811907", 40f, "#1458812657", 0.5f, "#1458812642", 0.3f, "#1458812466", 0.2f)) } };
 		}
 
 		/// <summary>

@@ -8,9 +8,9 @@ namespace Simulation.Hardware
     /// Implementor on a module cube: holds the machine's dimension offsets, set before the module's
     /// entity is built, the module's item, its activation and confirmation events and its item
     /// events, its ready effect, and the stats that the stats engine gives it (the power cost, the
-    /// cooldown and the range).
+    /// cooldown and the range), and the machine's rigidbody.
     /// </summary>
-    internal class BaseModuleImplementor : MonoBehaviour, IItemHolder, ModuleEquipEvent, IActivatable, IItemEvents, InventoryComponent2, dwl, HealthData2, IFloatSetting, PlayerAudioData
+    internal class BaseModuleImplementor : MonoBehaviour, IItemHolder, ModuleEquipEvent, IActivatable, IItemEvents, InventoryComponent2, dwl, HealthData2, IFloatSetting, PlayerAudioData, MovementData2
     {
         public Vector3 fromOffset;
 
@@ -51,5 +51,6 @@ namespace Simulation.Hardware
         public void SetSettingValue(float value) { cooldown = value; }
         float PlayerAudioData.GetValue() { return range; }
         void PlayerAudioData.SetValue(float value) { range = value; }
+        public Rigidbody rb { get { return GetComponentInParent<Rigidbody>(); } }
     }
 }
