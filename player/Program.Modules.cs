@@ -1,5 +1,6 @@
-// The start's part of the shield and teleport modules: what each module cube's prefab carries, and
-// the shield's own prefabs, blank but for the implementor of the shield's entity.
+// The start's part of the shield and teleport modules: what each module cube's prefab carries, the
+// shield's own prefabs, blank but for the implementor of the shield's entity, and the battle
+// camera's parts that the teleport turns.
 using UnityEngine;
 
 internal static partial class Program
@@ -36,5 +37,24 @@ internal static partial class Program
 		Simulation.Hardware.BaseModuleImplementor module = part.GetComponent<Simulation.Hardware.BaseModuleImplementor>();
 		module.category = cube == GameServer.Catalog.Shield ? ItemCategory.ShieldModule : ItemCategory.TeleportModule;
 		module.size = ItemSize.Medium;
+		if (cube != GameServer.Catalog.Teleport)
+			return;
+		Simulation.Hardware.Modules.TeleportModuleImplementor teleport = part.AddComponent<Simulation.Hardware.Modules.TeleportModuleImplementor>();
+		foreach (string effect in new[] { "startAlly", "trailAlly", "glowAlly", "endAlly", "startEnemy", "trailEnemy", "glowEnemy", "endEnemy" })
+			Fill(teleport, effect, Resources.Load<GameObject>("Teleport" + effect));
+	}
+
+	/// <summary>
+	/// The battle camera's holder, the teleport's camera effects (a blink that a renderer draws, a
+	/// vignette) and the stun effect's settings: the camera's entity.
+	/// </summary>
+	static void AddCameraParts(GameObject camera)
+	{
+		camera.AddComponent<CameraController2>();
+		CameraEffectsData effects = camera.AddComponent<CameraEffectsData>();
+		effects.effectObject = Add("Blink", camera, typeof(MeshRenderer));
+		effects.blinkCameraEffectRenderer = effects.effectObject.GetComponent<MeshRenderer>();
+		effects.blinkCameraEffectRenderer.sharedMaterial = new Material((Shader)null);
+		effects.vignette = camera.AddComponent<CameraEffectsData.Vignette>();
 	}
 }

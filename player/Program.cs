@@ -386,6 +386,7 @@ internal static partial class Program
 		root.SetActive(false);
 		root.AddComponent<MainSimulationContextHolderLoader>();
 		Add("Main Camera", root, typeof(Camera), typeof(Simulation.SimulationCamera)).tag = "MainCamera";
+		AddCameraParts(root.transform.Find("Main Camera").gameObject);
 		Add("Minimap", root, typeof(MinimapView));
 		Add("Music", root, typeof(MusicManager));
 		BuildMatchScene(root);

@@ -2,10 +2,16 @@ using UnityEngine;
 
 /// <summary>
 /// The holder of the free-look camera. A teleport turns free look off, fades the camera out and
-/// sends the holder to a new position, where the camera returns over the fade time.
+/// sends the holder to a new position, where the camera returns over the fade time. It holds the
+/// camera's entity (ComponentEntityDescriptor), made of the components on its object.
 /// </summary>
-public sealed class CameraController2 : MonoBehaviour
+public sealed class CameraController2 : MonoBehaviour, Svelto.ECS.IEntityDescriptorHolder
 {
+	Svelto.ECS.EntityDescriptor Svelto.ECS.IEntityDescriptorHolder.BuildDescriptorType(object[] a)
+	{
+		return new ComponentEntityDescriptor(gameObject.GetComponents<MonoBehaviour>());
+	}
+
 	private bool _isFreeLookEnabled = true;
 	private bool _isCameraFadeOut;
 	private float _cameraFadeTime;

@@ -3,9 +3,10 @@ using UnityEngine;
 /// <summary>
 /// The camera effects that a teleport plays: a blink drawn by a renderer, a vignette and a
 /// chromatic aberration. Each fades from its resting value to its peak as the teleport starts and
-/// back as it ends, over the durations set here; the timers count the time spent in each fade.
+/// back as it ends, over the durations set here; the timers count the time spent in each fade. It
+/// holds the camera's stun effect settings too: whether its effects' scripts run, and its sound.
 /// </summary>
-public sealed class CameraEffectsData : MonoBehaviour
+public sealed class CameraEffectsData : MonoBehaviour, IEffectsSettings
 {
 	/// <summary>
 	/// The vignette and chromatic aberration image effect on the camera.
@@ -36,6 +37,9 @@ public sealed class CameraEffectsData : MonoBehaviour
 	public float mainCameraEffectTimer;
 	public float vignettingEffectTimer;
 	public float aberrationEffectTimer;
+	public GameObject stunSoundObject;
+	public bool enableEffectsScripts { get; set; }
+	public GameObject cameraStunSoundObject { get { return stunSoundObject; } }
 
 	public GameObject __nadf2a6044ac6d054970b330c() { return effectObject; }
 	public Vignette __n8586a804ba3009920e791dd5() { return vignette; }

@@ -1,6 +1,6 @@
 /// <summary>
 /// Component of a cube's machine dimensions that its node (CubeNode) holds: the size of the
-/// machine and its lowest point, which the teleport reads to fit the machine at its target.
+/// machine and its centre, which the teleport reads to fit the machine at its target.
 /// </summary>
 internal interface WeaponStateData
 {

@@ -28,4 +28,38 @@ public partial class MatchTests
             Assert.NotNull(spawned.What);
         }
     }
+
+    [Fact]
+    public void TheTeleportModulesKeyMovesTheRobotToWhereTheCameraAimsAndTheBattleServerTellsTheOthers()
+    {
+        byte[] robot = GameServer.Robot.Build(1u, "Robot", GameServer.Catalog.Block, 24, 1, 24, GameServer.Catalog.Block, 25, 1, 24, GameServer.Catalog.Laser, 25, 2, 24, GameServer.Catalog.Teleport, 24, 2, 24).Cubes;
+        int[] order = { ItemKeys.ToItemKey(ItemCategory.LaserCannon, ItemSize.Small), ItemKeys.ToItemKey(ItemCategory.TeleportModule, ItemSize.Medium), 0, 0, 0 };
+        PlayerRecord rival = new PlayerRecord("rival", "rival", GameServer.Catalog.StartingRobot(1u).Cubes, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
+        using (TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new[] { rival }, robot, order: order))
+        {
+            Heard teleported = new Heard();
+            match.dispatchers["rival"].DispatchNetworkCommand<SerializedCameraState>(NetworkEvent.ActivateTeleportEffect, teleported);
+            match.FramesUntil(() => GameObject.FindWithTag(StringLookup.Lookup(1458752397)) != null);
+            match.Bind(StringLookup.Lookup(1458745269), KeyCode.Alpha2);
+            Rigidbody machine = GameObject.FindWithTag(StringLookup.Lookup(1458752397)).GetComponent<Rigidbody>();
+            Simulation.Hardware.Modules.TeleportModuleImplementor teleport = Object.FindObjectOfType<Simulation.Hardware.Modules.TeleportModuleImplementor>();
+            Vector3 start = machine.position;
+
+            // The camera 3 above and 6 behind the robot, looking 10 degrees down: its aim meets the
+            // ground 16 ahead of it, within the module's range (its stats' 40).
+            Camera.main.transform.position = start + new Vector3(0f, 3f, -6f);
+            Camera.main.transform.rotation = Quaternion.Euler(10f, 0f, 0f);
+
+            match.Key(KeyCode.Alpha2);
+            Assert.True(teleport.teleportActivated);
+            Vector3 aim = teleport.destination;
+            // The robot's centre of mass goes where the aim meets the ground, ahead.
+            Assert.True(aim.z > start.z && Vector3.Distance(start, aim) > 6f);
+            match.FramesUntil(() => !teleport.teleportActivated);
+            Assert.False(teleport.teleportActivated);
+            Assert.InRange(Vector3.Distance(machine.position, aim), 0f, 0.5f);
+            match.FramesUntil(() => teleported.What != null);
+            Assert.NotNull(teleported.What);
+        }
+    }
 }

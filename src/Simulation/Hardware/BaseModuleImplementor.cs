@@ -8,9 +8,9 @@ namespace Simulation.Hardware
     /// Implementor on a module cube: holds the machine's dimension offsets, set before the module's
     /// entity is built, the module's item, its activation and confirmation events and its item
     /// events, its ready effect, and the stats that the stats engine gives it (the power cost, the
-    /// cooldown and the range), and the machine's rigidbody.
+    /// cooldown and the range), and the machine's rigidbody and dimensions (its size and centre).
     /// </summary>
-    internal class BaseModuleImplementor : MonoBehaviour, IItemHolder, ModuleEquipEvent, IActivatable, IItemEvents, InventoryComponent2, dwl, HealthData2, IFloatSetting, PlayerAudioData, MovementData2
+    internal class BaseModuleImplementor : MonoBehaviour, IItemHolder, ModuleEquipEvent, IActivatable, IItemEvents, InventoryComponent2, dwl, HealthData2, IFloatSetting, PlayerAudioData, MovementData2, WeaponStateData
     {
         public Vector3 fromOffset;
 
@@ -52,5 +52,7 @@ namespace Simulation.Hardware
         float PlayerAudioData.GetValue() { return range; }
         void PlayerAudioData.SetValue(float value) { range = value; }
         public Rigidbody rb { get { return GetComponentInParent<Rigidbody>(); } }
+        Vector3 WeaponStateData.__nd93cdeeb58a6fbb1e99a1bfe() { return fromOffset; }
+        Vector3 WeaponStateData.__n99b4633f8977e7af584961ea() { return toOffset; }
     }
 }
