@@ -45,7 +45,8 @@ public partial class MatchTests
             Simulation.Hardware.Modules.TeleportModuleImplementor teleport = Object.FindObjectOfType<Simulation.Hardware.Modules.TeleportModuleImplementor>();
             Vector3 start = machine.position;
 
-            // The camera 3 above and 6 behind the robot, looking 10 degrees down: its aim meets the
+            // The camera where a battle camera follows, 3 above and 6 behind the robot (the scene's
+            // stays at the map's middle on the ground), looking 10 degrees down: its aim meets the
             // ground 16 ahead of it, within the module's range (its stats' 40).
             Camera.main.transform.position = start + new Vector3(0f, 3f, -6f);
             Camera.main.transform.rotation = Quaternion.Euler(10f, 0f, 0f);
