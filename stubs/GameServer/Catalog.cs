@@ -27,6 +27,9 @@ namespace GameServer
 		public const uint Hover = 0x7;
 		public const uint Thruster = 0xC, Wing = 0xD;
 
+		// The shield and teleport modules.
+		public const uint Shield = 0x14, Teleport = 0x15;
+
 		/// <summary>
 		/// A cube type: its category and size as the client numbers them, its item type, CPU, health
 		/// and price.
@@ -51,6 +54,8 @@ namespace GameServer
 			{ Hover, new CubeType { Category = 2, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
 			{ Thruster, new CubeType { Category = 5, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
 			{ Wing, new CubeType { Category = 3, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
+			{ Shield, new CubeType { Category = 800, Size = 300, Cpu = 10, Health = 200, Price = 500, ItemType = "Module" } },
+			{ Teleport, new CubeType { Category = 802, Size = 300, Cpu = 10, Health = 200, Price = 500, ItemType = "Module" } },
 		};
 
 		public static readonly Dictionary<uint, uint> StartingCubes = new Dictionary<uint, uint>
@@ -64,6 +69,8 @@ namespace GameServer
 			{ Radar, 1 },
 			{ Thruster, 8 },
 			{ Wing, 8 },
+			{ Shield, 1 },
+			{ Teleport, 1 },
 		};
 
 		/// <summary>
