@@ -150,7 +150,8 @@ internal static partial class Program
 		// its cell, which a movement part, a weapon or a module marks as one).
 		EngineHost.RegisterAsset<ChatColours>(StringLookup.Lookup(1458746855), colours => { });
 		RegisterMovementAssets();
-		foreach (uint cube in new[] { GameServer.Catalog.Block, GameServer.Catalog.Wheel, GameServer.Catalog.Laser, GameServer.Catalog.Cloak, GameServer.Catalog.Energy, GameServer.Catalog.Radar, GameServer.Catalog.TeamBase, GameServer.Catalog.Equalizer, GameServer.Catalog.Hover })
+		foreach (uint cube in new[] { GameServer.Catalog.Block, GameServer.Catalog.Wheel, GameServer.Catalog.Laser, GameServer.Catalog.Cloak, GameServer.Catalog.Energy, GameServer.Catalog.Radar, GameServer.Catalog.TeamBase, GameServer.Catalog.Equalizer, GameServer.Catalog.Hover,
+			GameServer.Catalog.Chaingun })
 			EngineHost.RegisterAsset<GameObject>(cube.ToString(), prefab =>
 			{
 				CubeInstance instance = prefab.AddComponent<CubeInstance>();
@@ -178,6 +179,7 @@ internal static partial class Program
 					Add("Glow", projectile);
 					instance.editorCube.GetComponent<Simulation.Hardware.Weapons.WeaponStatsImplementor>().projectile = projectile;
 					instance.editorCube.GetComponent<Simulation.Hardware.Weapons.WeaponStatsImplementor>().effect = Resources.Load<GameObject>("LaserHit");
+					instance.editorCube.GetComponent<Simulation.Hardware.Weapons.BaseWeaponImplementor>().muzzleFlash = Resources.Load<GameObject>("LaserFlash");
 				}
 				if (cube == GameServer.Catalog.Cloak || cube == GameServer.Catalog.Energy || cube == GameServer.Catalog.Radar)
 				{
@@ -205,6 +207,7 @@ internal static partial class Program
 					}
 				}
 				AddMovementParts(cube, instance.editorCube);
+				AddWeapons2Parts(cube, instance.editorCube);
 				instance.simulationCube = instance.editorCube;
 				instance.DisplayedMass = 1f;
 				StructureCube(cube, prefab);

@@ -15,7 +15,7 @@ using Svelto.Ticker.Legacy;
 /// Each Tick recomputes the fire block from CanFire and pushes it to PauseGate. The flag set by the
 /// event handlers below holds only until the next Tick.
 /// </summary>
-internal sealed class ChaingunItemController : INodesEngine, IQueryableNodeEngine, IWaitForFrameworkDestruction, ITickable, IInitialize
+internal class ChaingunItemController : INodesEngine, IQueryableNodeEngine, IWaitForFrameworkDestruction, ITickable, IInitialize
 {
     [Inject]
     internal CrosshairContext PauseGate

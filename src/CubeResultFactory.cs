@@ -1,6 +1,6 @@
 /// <summary>
-/// Makes the result that a cube broken by a shot reports: the machine, the cube's cell and how much
-/// of it broke.
+/// Makes the result that a cube broken by a shot reports, from the health that the shot leaves it:
+/// the machine, the cube's cell and how much of it broke, or that it broke whole.
 /// </summary>
 internal static class CubeResultFactory
 {
@@ -9,7 +9,8 @@ internal static class CubeResultFactory
 		CubeSegment result = new CubeSegment();
 		result.machineId = machineId;
 		result.gridPosition = cube.gridPosition;
-		result.value = amount;
+		result.value = cube.currentHealth - amount;
+		result.isDefault = amount <= 0;
 		return result;
 	}
 }

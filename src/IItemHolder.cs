@@ -1,3 +1,4 @@
+[Svelto.ECS.SkipDoubleImplementorCheck]
 interface IItemHolder
 {
     ItemDescriptor itemDescriptor { get; }

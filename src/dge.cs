@@ -1,27 +1,10 @@
 /// <summary>
-/// Ticked engine of the battle that hears the item descriptors and their use. Its callers tell
-/// nothing more of it, so it does nothing more.
+/// Ticked engine of the battle that hears the item descriptors and their use: the chaingun item
+/// controller, which nothing else registers, blocking the fire of the selected item.
 /// </summary>
-internal sealed class dge : Svelto.ECS.IEngine, Svelto.Context.IWaitForFrameworkDestruction, Svelto.Ticker.Legacy.ITickable
+internal sealed class dge : ChaingunItemController
 {
-	private readonly IntObserver intObserver;
-	private readonly ItemDescriptorObserver3 itemObserver;
-	private readonly ItemDescriptorObserver itemDescriptorObserver;
-	private readonly ItemDescriptorObserver2 itemUsageObserver;
-
-	public dge(IntObserver intObserver, ItemDescriptorObserver3 itemObserver, ItemDescriptorObserver itemDescriptorObserver, ItemDescriptorObserver2 itemUsageObserver)
-	{
-		this.intObserver = intObserver;
-		this.itemObserver = itemObserver;
-		this.itemDescriptorObserver = itemDescriptorObserver;
-		this.itemUsageObserver = itemUsageObserver;
-	}
-
-	public void Tick(float deltaSec)
-	{
-	}
-
-	public void OnFrameworkDestroyed()
+	public dge(IntObserver intObserver, ItemDescriptorObserver3 itemObserver, ItemDescriptorObserver itemDescriptorObserver, ItemDescriptorObserver2 itemUsageObserver) : base(intObserver, itemObserver, itemDescriptorObserver, itemUsageObserver)
 	{
 	}
 }

@@ -28,8 +28,7 @@ public partial class MatchTests
 
             // The fire key held: the shot strikes the rival's front and the battle server tells
             // every player, the rival too, of the damage: from the pilot's machine (0) to the
-            // rival's (2), the laser's 60 taken off the cube struck (a block of 100, the laser of 200
-            // or a wheel of 300).
+            // rival's (2), the laser's 60 taken off the cube struck.
             match.Bind(StringLookup.Lookup(1458744559), KeyCode.F);
             EngineHost.KeyDown(KeyCode.F);
             match.FramesUntil(() => heard.Heard != null);
@@ -37,7 +36,7 @@ public partial class MatchTests
             Assert.Equal(0, heard.Heard.Index);
             CubeSegment struck = Assert.Single(heard.Heard.Segments);
             Assert.Equal(2, struck.machineId);
-            Assert.Contains(struck.value, new[] { 40, 140, 240 });
+            Assert.Equal(60, struck.value);
         }
     }
 

@@ -26,6 +26,9 @@ namespace GameServer
 		// The movement parts other than wheels.
 		public const uint Hover = 0x7;
 
+		// The weapons other than the laser.
+		public const uint Chaingun = 0x24;
+
 		/// <summary>
 		/// A cube type: its category and size as the client numbers them, its item type, CPU, health
 		/// and price.
@@ -48,6 +51,7 @@ namespace GameServer
 			{ TeamBase, new CubeType { Cpu = 1, Health = 1000, ItemType = "NotAFunctionalItem" } },
 			{ Equalizer, new CubeType { Cpu = 1, Health = 1000, ItemType = "NotAFunctionalItem" } },
 			{ Hover, new CubeType { Category = 2, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
+			{ Chaingun, new CubeType { Category = 750, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
 		};
 
 		public static readonly Dictionary<uint, uint> StartingCubes = new Dictionary<uint, uint>
@@ -59,6 +63,7 @@ namespace GameServer
 			{ Hover, 8 },
 			{ Energy, 1 },
 			{ Radar, 1 },
+			{ Chaingun, 1 },
 		};
 
 		/// <summary>

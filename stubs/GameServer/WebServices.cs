@@ -462,7 +462,8 @@ namespace GameServer
 		{
 			return new Dictionary<string, Hashtable> { { "LaserCannon", Table("Small", Table("#1458811712", 60, "#1458811574", 1, "#1458811539", 500, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f })) }, { "CloakModule", Table("Medium", Table("#1458811957", 5f, "#1458811925", 0.5f, "#1458812451", 0.5f, "#1458812432", 0.5f)) },
 				{ "EnergyModule", Table("Medium", Table("#1458811957", 5f, "#1458811925", 3f)) },
-				{ "RadarModule", Table("Medium", Table("#1458811957", 5f, "#1458811925", 1f, "#1458813221", 10f)) } };
+				{ "RadarModule", Table("Medium", Table("#1458811957", 5f, "#1458811925", 1f, "#1458813221", 10f)) },
+				{ "Chaingun", Table("Small", Table("#1458811712", 20, "#1458811574", 1, "#1458811539", 500, "#1458811641", 300, "#1458811957", 0.1, "#1458812620", new float[] { 1f }, "#1458813416", 1f, "#1458813407", 1f, "#1458813376", 3f)) } };
 		}
 
 		/// <summary>

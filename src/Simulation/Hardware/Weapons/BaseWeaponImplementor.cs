@@ -6,12 +6,14 @@ namespace Simulation.Hardware.Weapons
     /// <summary>
     /// Implementor on a weapon cube: holds the cube's place on the machine's grid and its item
     /// descriptor; the cube's own transform is its muzzle, mount and barrel, and the machine's
-    /// rigidbody its body; its aiming part holds its raycast.
+    /// rigidbody its body; its aiming part holds its raycast; its fire's effect is the muzzle flash
+    /// given.
     /// </summary>
     internal class BaseWeaponImplementor : MonoBehaviour, IItemHolder, PositionComponent, MovementData2, MountTransforms, CapsuleInfo, WeaponState, dzg,
         TurretLimits, bhs, aze, IWeaponSlot, MotionState, IPositionProvider, AnimatorData, BodyInfo, ScoreInfo, TimerInfo
     {
         public Byte3 gridPos;
+        public GameObject muzzleFlash;
 
         public void SetGridPos(Byte3 position)
         {
@@ -24,8 +26,8 @@ namespace Simulation.Hardware.Weapons
         public Transform GetRootTransform() { return transform; }
         public Transform GetBarrelTransform() { return transform; }
         public Transform GetMountTransform() { return transform; }
-        public GameObject GetHeadObject() { return gameObject; }
-        public GameObject GetBodyObject() { return gameObject; }
+        public GameObject GetHeadObject() { return muzzleFlash; }
+        public GameObject GetBodyObject() { return muzzleFlash; }
         public List<Transform> GetTransforms() { return muzzles ?? (muzzles = new List<Transform> { transform }); }
         public int GetIndex() { return muzzle; }
         public void SetIndex(int index) { muzzle = index; }

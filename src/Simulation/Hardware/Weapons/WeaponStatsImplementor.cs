@@ -9,7 +9,7 @@ namespace Simulation.Hardware.Weapons
     /// for its own and the enemies' shots, and one effect for each of its hits.
     /// </summary>
     internal sealed class WeaponStatsImplementor : MonoBehaviour, ShotStats, IWeaponTiming, IRangeSetting, IFloatSetting, HealthData2, ProjectileSpeedComponent, HealthComponent,
-        ClanSettings, ModelFactory, InventoryComponent, InventoryData3, OwnershipData, StatusComponent, VisualComponent, InputData, MovementData
+        ClanSettings, ModelFactory, InventoryComponent, InventoryData3, OwnershipData, StatusComponent, VisualComponent, InputData, MovementData, VisibilityData
     {
         public GameObject projectile, effect;
 
