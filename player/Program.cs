@@ -151,7 +151,7 @@ internal static partial class Program
 		EngineHost.RegisterAsset<ChatColours>(StringLookup.Lookup(1458746855), colours => { });
 		RegisterMovementAssets();
 		RegisterModuleAssets();
-		foreach (uint cube in new[] { GameServer.Catalog.Block, GameServer.Catalog.Wheel, GameServer.Catalog.Laser, GameServer.Catalog.Cloak, GameServer.Catalog.Energy, GameServer.Catalog.Radar, GameServer.Catalog.TeamBase, GameServer.Catalog.Equalizer, GameServer.Catalog.Hover, GameServer.Catalog.Thruster, GameServer.Catalog.Wing, GameServer.Catalog.Shield, GameServer.Catalog.Teleport })
+		foreach (uint cube in new[] { GameServer.Catalog.Block, GameServer.Catalog.Wheel, GameServer.Catalog.Laser, GameServer.Catalog.Cloak, GameServer.Catalog.Energy, GameServer.Catalog.Radar, GameServer.Catalog.TeamBase, GameServer.Catalog.Equalizer, GameServer.Catalog.Hover, GameServer.Catalog.Thruster, GameServer.Catalog.Wing, GameServer.Catalog.Shield, GameServer.Catalog.Teleport, GameServer.Catalog.Chaingun })
 			EngineHost.RegisterAsset<GameObject>(cube.ToString(), prefab =>
 			{
 				CubeInstance instance = prefab.AddComponent<CubeInstance>();
@@ -179,6 +179,7 @@ internal static partial class Program
 					Add("Glow", projectile);
 					instance.editorCube.GetComponent<Simulation.Hardware.Weapons.WeaponStatsImplementor>().projectile = projectile;
 					instance.editorCube.GetComponent<Simulation.Hardware.Weapons.WeaponStatsImplementor>().effect = Resources.Load<GameObject>("LaserHit");
+					instance.editorCube.GetComponent<Simulation.Hardware.Weapons.BaseWeaponImplementor>().muzzleFlash = Resources.Load<GameObject>("LaserFlash");
 				}
 				if (cube == GameServer.Catalog.Cloak || cube == GameServer.Catalog.Energy || cube == GameServer.Catalog.Radar)
 				{
@@ -207,6 +208,7 @@ internal static partial class Program
 				}
 				AddMovementParts(cube, instance.editorCube);
 				AddModuleParts(cube, instance.editorCube);
+				AddWeapons2Parts(cube, instance.editorCube);
 				instance.simulationCube = instance.editorCube;
 				instance.DisplayedMass = 1f;
 				StructureCube(cube, prefab);

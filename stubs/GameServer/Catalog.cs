@@ -30,6 +30,9 @@ namespace GameServer
 		// The shield and teleport modules.
 		public const uint Shield = 0x14, Teleport = 0x15;
 
+		// The weapons other than the laser.
+		public const uint Chaingun = 0x24;
+
 		/// <summary>
 		/// A cube type: its category and size as the client numbers them, its item type, CPU, health
 		/// and price.
@@ -56,6 +59,7 @@ namespace GameServer
 			{ Wing, new CubeType { Category = 3, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
 			{ Shield, new CubeType { Category = 800, Size = 300, Cpu = 10, Health = 200, Price = 500, ItemType = "Module" } },
 			{ Teleport, new CubeType { Category = 802, Size = 300, Cpu = 10, Health = 200, Price = 500, ItemType = "Module" } },
+			{ Chaingun, new CubeType { Category = 750, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
 		};
 
 		public static readonly Dictionary<uint, uint> StartingCubes = new Dictionary<uint, uint>
@@ -71,6 +75,7 @@ namespace GameServer
 			{ Wing, 8 },
 			{ Shield, 1 },
 			{ Teleport, 1 },
+			{ Chaingun, 1 },
 		};
 
 		/// <summary>
