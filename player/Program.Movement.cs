@@ -19,7 +19,8 @@ internal static partial class Program
 
 	/// <summary>
 	/// A hover blade: its CPU rating and item, speed settings, part state, the hover's own
-	/// implementor with a thruster, pivot and blade of its own, and its descriptor holder.
+	/// implementor with a thruster, pivot and blade of its own, and its descriptor holder. A rotor
+	/// blade: the same first three, its removal, the blade's implementor and its descriptor holder.
 	/// </summary>
 	static void AddMovementParts(uint cube, GameObject part)
 	{
@@ -31,5 +32,9 @@ internal static partial class Program
 			GameObject pivot = Add("Pivot", part);
 			Fill(part.GetComponent<Simulation.Hardware.Movement.Hovers.HoverBladeImplementor>(), "thrust", Add("Thrust", pivot).transform, "pivot", pivot.transform, "blade", Add("Blade", pivot).transform);
 		}
+		if (cube == GameServer.Catalog.Rotor)
+			foreach (System.Type type in new[] { typeof(Simulation.Hardware.Movement.BaseMovementImplementor), typeof(Simulation.Hardware.Movement.MovementSpeedImplementor), typeof(Simulation.Hardware.PartStateImplementor),
+				typeof(Simulation.Hardware.RemoveEntityImplementor), typeof(Simulation.Hardware.Movement.Rotors.RotorBladeComponentImplementor), typeof(Simulation.Hardware.Movement.Rotors.RotorBladeEntityDescriptorHolder) })
+				part.AddComponent(type);
 	}
 }

@@ -1,6 +1,5 @@
 /// <summary>
-/// Descriptor of the rotating movement parts, propellers and rotor blades, which a machine's
-/// entity wires as rotors.
+/// Descriptor of propellers, which a machine's entity wires as rotors.
 /// </summary>
 internal abstract class RotorItemBase : MovementItemDescriptor
 {

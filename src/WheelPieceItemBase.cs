@@ -1,5 +1,6 @@
 /// <summary>
-/// Descriptor of wheels: the entity wiring of a vehicle tells them apart by this type.
+/// Descriptor of rotor blades: the entity wiring gives their vehicle the rotor machine's nodes
+/// (MachineNode2, which the hover vehicle engine flies, and the rotor engine's input node).
 /// </summary>
 internal abstract class WheelPieceItemBase : MovementItemDescriptor
 {

@@ -26,6 +26,9 @@ namespace GameServer
 		// The movement parts other than wheels.
 		public const uint Hover = 0x7;
 
+		// Rotor blades and propellers.
+		public const uint Rotor = 0x10, Propeller = 0x11;
+
 		/// <summary>
 		/// A cube type: its category and size as the client numbers them, its item type, CPU, health
 		/// and price.
@@ -48,6 +51,8 @@ namespace GameServer
 			{ TeamBase, new CubeType { Cpu = 1, Health = 1000, ItemType = "NotAFunctionalItem" } },
 			{ Equalizer, new CubeType { Cpu = 1, Health = 1000, ItemType = "NotAFunctionalItem" } },
 			{ Hover, new CubeType { Category = 2, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
+			{ Rotor, new CubeType { Category = 10, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
+			{ Propeller, new CubeType { Category = 12, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
 		};
 
 		public static readonly Dictionary<uint, uint> StartingCubes = new Dictionary<uint, uint>
@@ -57,6 +62,8 @@ namespace GameServer
 			{ Laser, 2 },
 			{ Cloak, 1 },
 			{ Hover, 8 },
+			{ Rotor, 8 },
+			{ Propeller, 8 },
 			{ Energy, 1 },
 			{ Radar, 1 },
 		};
