@@ -21,8 +21,8 @@ internal static partial class Program
 	/// A hover blade: its CPU rating and item, speed settings, part state, the hover's own
 	/// implementor with a thruster, pivot and blade of its own, and its descriptor holder. A rotor
 	/// blade: the same first three, its removal, the blade's implementor and its descriptor holder.
-	/// A propeller: its cube's input, the same four, the thruster's implementor and the propeller's
-	/// descriptor holder.
+	/// A propeller: its cube's input, the same four, the thruster's implementor pushing forward and
+	/// the propeller's descriptor holder.
 	/// </summary>
 	static void AddMovementParts(uint cube, GameObject part)
 	{
@@ -39,8 +39,11 @@ internal static partial class Program
 				typeof(Simulation.Hardware.RemoveEntityImplementor), typeof(Simulation.Hardware.Movement.Rotors.RotorBladeComponentImplementor), typeof(Simulation.Hardware.Movement.Rotors.RotorBladeEntityDescriptorHolder) })
 				part.AddComponent(type);
 		if (cube == GameServer.Catalog.Propeller)
+		{
 			foreach (System.Type type in new[] { typeof(CubeInput), typeof(Simulation.Hardware.Movement.BaseMovementImplementor), typeof(Simulation.Hardware.Movement.MovementSpeedImplementor), typeof(Simulation.Hardware.PartStateImplementor),
 				typeof(Simulation.Hardware.RemoveEntityImplementor), typeof(Simulation.Hardware.Movement.Thruster.ThrusterComponentImplementor), typeof(Simulation.Hardware.Movement.Thruster.PropellerEntityDescriptorHolder) })
 				part.AddComponent(type);
+			part.GetComponent<Simulation.Hardware.Movement.Thruster.ThrusterComponentImplementor>().direction = Vector3.forward;
+		}
 	}
 }

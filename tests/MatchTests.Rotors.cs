@@ -17,10 +17,7 @@ public partial class MatchTests
     {
         uint propeller = GameServer.Catalog.Propeller, block = GameServer.Catalog.Block;
         byte[] robot = GameServer.Robot.Build(1u, "Robot", block, 24, 1, 24, block, 25, 1, 24, block, 24, 1, 25, block, 25, 1, 25,
-            propeller, 24, 1, 23, propeller, 25, 1, 23).Cubes;
-        // The two propellers stand on the body's back face: turned up out of it (the orientation
-        // that takes up to back), the last byte of each cube's eight.
-        robot[4 + 4 * 8 + 7] = robot[4 + 5 * 8 + 7] = 22;
+            propeller, 23, 1, 24, propeller, 26, 1, 24, propeller, 23, 1, 25, propeller, 26, 1, 25).Cubes;
         Assert.True(Forward(robot) > 1f);
     }
 }

@@ -3,18 +3,17 @@ using UnityEngine;
 namespace Simulation.Hardware.Movement.Thruster
 {
     /// <summary>
-    /// A thruster part, such as a propeller. It pushes toward the face that it stands on, against
-    /// its up, which the build turns out of that face (direction); MachineSideInitialiser gives it
-    /// the faces that it pushes along: one face, or the faces for forward, sideways and up input.
-    /// The thruster engine reads its push (along direction, with the prefab's force), the input of
-    /// the part's cube, the state of its push and its ramp, its machine's face counts, its place
-    /// and body; the spin sound reads its spin.
+    /// A thruster part, such as a propeller. direction is set on the prefab; MachineSideInitialiser
+    /// gives it the faces that it pushes along: one face, or the faces for forward, sideways and up
+    /// input. The thruster engine reads its push (along direction, turned with the part, with the
+    /// prefab's force), the input of the part's cube, the state of its push and its ramp, its
+    /// machine's face counts, its place and body; the spin sound reads its spin.
     /// </summary>
     class ThrusterComponentImplementor : MonoBehaviour, PhysicsStateComponent, HealthComponent, PositionComponent, MovementData2, AnimationComponent, IReceiver,
         AiComponent, IRangeSource, VisualsComponent, UiComponent, OwnershipComponent, TimerComponent, EngineComponent2, dpl, WeaponComponent, ShieldComponent,
         PowerComponent, LocationComponent
     {
-        public Vector3 direction { get { return -transform.up; } }
+        public Vector3 direction;
 
         public float forceMagnitude = 100f;
 
@@ -43,6 +42,7 @@ namespace Simulation.Hardware.Movement.Thruster
         public CubeFace GetPitchFace() { return verticalFacing; }
 
         public ItemCategory GetItemCategory() { return GetComponent<BaseMovementImplementor>().itemDescriptor.itemCategory; }
+        Vector3 HealthComponent.direction { get { return transform.TransformDirection(direction); } }
         public float GetForceMagnitude() { return forceMagnitude; }
         float ShieldComponent.forceMagnitude { get { return forceMagnitude; } }
 
