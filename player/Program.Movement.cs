@@ -19,7 +19,10 @@ internal static partial class Program
 
 	/// <summary>
 	/// A hover blade: its CPU rating and item, speed settings, part state, the hover's own
-	/// implementor with a thruster, pivot and blade of its own, and its descriptor holder.
+	/// implementor with a thruster, pivot and blade of its own, and its descriptor holder. A rotor
+	/// blade: the same first three, its removal, the blade's implementor and its descriptor holder.
+	/// A propeller: its cube's input, the same four, the thruster's implementor pushing forward and
+	/// the propeller's descriptor holder.
 	/// </summary>
 	static void AddMovementParts(uint cube, GameObject part)
 	{
@@ -52,6 +55,16 @@ internal static partial class Program
 				part.AddComponent(type);
 			Fill(part.GetComponent<Simulation.Hardware.Movement.Aerofoil.AerofoilImplementor>(), "force", Add("Force", part).transform, "flap", Add("Flap", part).transform, "onSFX", Add("On", part), "thrustSFX", Add("Thrust", part),
 				"bank", 1f, "bankHeavy", 1f, "barrel", 1f, "barrelHeavy", 1f, "rudder", 1f, "forwardThrust", 10f, "forwardThrustHeavy", 10f);
+		if (cube == GameServer.Catalog.Rotor)
+			foreach (System.Type type in new[] { typeof(Simulation.Hardware.Movement.BaseMovementImplementor), typeof(Simulation.Hardware.Movement.MovementSpeedImplementor), typeof(Simulation.Hardware.PartStateImplementor),
+				typeof(Simulation.Hardware.RemoveEntityImplementor), typeof(Simulation.Hardware.Movement.Rotors.RotorBladeComponentImplementor), typeof(Simulation.Hardware.Movement.Rotors.RotorBladeEntityDescriptorHolder) })
+				part.AddComponent(type);
+		if (cube == GameServer.Catalog.Propeller)
+		{
+			foreach (System.Type type in new[] { typeof(CubeInput), typeof(Simulation.Hardware.Movement.BaseMovementImplementor), typeof(Simulation.Hardware.Movement.MovementSpeedImplementor), typeof(Simulation.Hardware.PartStateImplementor),
+				typeof(Simulation.Hardware.RemoveEntityImplementor), typeof(Simulation.Hardware.Movement.Thruster.ThrusterComponentImplementor), typeof(Simulation.Hardware.Movement.Thruster.PropellerEntityDescriptorHolder) })
+				part.AddComponent(type);
+			Fill(part.GetComponent<Simulation.Hardware.Movement.Thruster.ThrusterComponentImplementor>(), "direction", Vector3.forward, "force", 100f, "accelerationDelay", 0.5f, "minDamping", 0f, "maxDamping", 1f);
 		}
 	}
 }

@@ -33,6 +33,9 @@ namespace GameServer
 		// The weapons other than the laser.
 		public const uint Chaingun = 0x24;
 
+		// Rotor blades and propellers.
+		public const uint Rotor = 0x10, Propeller = 0x11;
+
 		/// <summary>
 		/// A cube type: its category and size as the client numbers them, its item type, CPU, health
 		/// and price.
@@ -60,6 +63,8 @@ namespace GameServer
 			{ Shield, new CubeType { Category = 800, Size = 300, Cpu = 10, Health = 200, Price = 500, ItemType = "Module" } },
 			{ Teleport, new CubeType { Category = 802, Size = 300, Cpu = 10, Health = 200, Price = 500, ItemType = "Module" } },
 			{ Chaingun, new CubeType { Category = 750, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
+			{ Rotor, new CubeType { Category = 10, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
+			{ Propeller, new CubeType { Category = 12, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
 		};
 
 		public static readonly Dictionary<uint, uint> StartingCubes = new Dictionary<uint, uint>
@@ -69,6 +74,8 @@ namespace GameServer
 			{ Laser, 2 },
 			{ Cloak, 1 },
 			{ Hover, 8 },
+			{ Rotor, 8 },
+			{ Propeller, 8 },
 			{ Energy, 1 },
 			{ Radar, 1 },
 			{ Thruster, 8 },

@@ -3,13 +3,15 @@ using UnityEngine;
 namespace Simulation.Hardware.Movement.Thruster
 {
     /// <summary>
-    /// A thruster part. direction is set on the prefab; MachineSideInitialiser gives it the faces
-    /// that it pushes along: one face, or the faces for forward, sideways and up input. The cube
-    /// movement engine reads here its push (along direction turned with the cube, with force), the
-    /// input that reached it, its acceleration and pitch damping, and the particles it plays.
+    /// A thruster part, such as a propeller. direction is set on the prefab; MachineSideInitialiser
+    /// gives it the faces that it pushes along: one face, or the faces for forward, sideways and up
+    /// input. The thruster engine reads here its push (along direction turned with the part, with
+    /// force), the input of the part's cube, the state of its push and its ramp, its pitch damping,
+    /// its machine's face counts, its place and body and the particles it plays; the spin sound
+    /// reads its spin.
     /// </summary>
     class ThrusterComponentImplementor : MonoBehaviour, PhysicsStateComponent, PositionComponent, MovementData2, AnimationComponent, HealthComponent, IReceiver, AiComponent,
-        VisualsComponent, UiComponent, OwnershipComponent, TimerComponent, IRangeSource, EngineComponent2
+        VisualsComponent, UiComponent, OwnershipComponent, TimerComponent, IRangeSource, EngineComponent2, dpl, WeaponComponent, ShieldComponent, PowerComponent, LocationComponent
     {
         public Vector3 direction;
         public float force, accelerationDelay, minDamping, maxDamping;
@@ -41,14 +43,15 @@ namespace Simulation.Hardware.Movement.Thruster
 
         public Transform Transform { get { return transform; } }
         public Rigidbody rb { get { return GetComponentInParent<Rigidbody>(); } }
-        public int level { get { return 1; } }
+        public int level { get; set; } = 1;
 
         public CubeInput cubeInput { get { return GetComponent<CubeInput>(); } }
-        public float strafeAcceleration { get { return 0f; } }
+        public float strafeAcceleration { get; set; }
 
-        public ItemCategory GetItemCategory() { return ItemCategory.Thruster; }
+        public ItemCategory GetItemCategory() { return GetComponent<BaseMovementImplementor>().itemDescriptor.itemCategory; }
         Vector3 HealthComponent.direction { get { return transform.TransformDirection(direction); } }
         public float GetForceMagnitude() { return force; }
+        float ShieldComponent.forceMagnitude { get { return force; } }
 
         public float received { get; set; }
         public bool forceApplied { get; set; }
@@ -74,5 +77,8 @@ namespace Simulation.Hardware.Movement.Thruster
 
         public float GetMinRange() { return minDamping; }
         public float GetMaxRange() { return maxDamping; }
+
+        public float normalizedSpinningSpeed { get { return forceApplied ? 1f : 0f; } }
+        public string[] soundEvent { get; } = new string[0];
     }
 }
