@@ -55,6 +55,7 @@ internal static partial class Program
 				part.AddComponent(type);
 			Fill(part.GetComponent<Simulation.Hardware.Movement.Aerofoil.AerofoilImplementor>(), "force", Add("Force", part).transform, "flap", Add("Flap", part).transform, "onSFX", Add("On", part), "thrustSFX", Add("Thrust", part),
 				"bank", 1f, "bankHeavy", 1f, "barrel", 1f, "barrelHeavy", 1f, "rudder", 1f, "forwardThrust", 10f, "forwardThrustHeavy", 10f);
+		}
 		if (cube == GameServer.Catalog.Rotor)
 			foreach (System.Type type in new[] { typeof(Simulation.Hardware.Movement.BaseMovementImplementor), typeof(Simulation.Hardware.Movement.MovementSpeedImplementor), typeof(Simulation.Hardware.PartStateImplementor),
 				typeof(Simulation.Hardware.RemoveEntityImplementor), typeof(Simulation.Hardware.Movement.Rotors.RotorBladeComponentImplementor), typeof(Simulation.Hardware.Movement.Rotors.RotorBladeEntityDescriptorHolder) })
