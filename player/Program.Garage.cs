@@ -138,7 +138,7 @@ internal static partial class Program
 			Broadcaster("BuildConfirmOk", popup, ButtonType.Confirm);
 			Broadcaster("BuildConfirmCancel", popup, ButtonType.Cancel);
 			ScreenButton("InventoryClose" + type, selector, GuiScreens.InventoryScreen, GuiInputType.Toggle);
-			foreach (uint cube in new[] { GameServer.Catalog.Block, GameServer.Catalog.Wheel, GameServer.Catalog.Laser, GameServer.Catalog.Cloak, GameServer.Catalog.Energy, GameServer.Catalog.Radar, GameServer.Catalog.Hover })
+			foreach (uint cube in new[] { GameServer.Catalog.Block, GameServer.Catalog.Wheel, GameServer.Catalog.Laser, GameServer.Catalog.Cloak, GameServer.Catalog.Energy, GameServer.Catalog.Radar, GameServer.Catalog.Hover, GameServer.Catalog.Track, GameServer.Catalog.Ski })
 				Add("Cube" + cube.ToString("x"), selector, typeof(SetCurrentCubeTypeCommand), typeof(BoxCollider)).GetComponent<SetCurrentCubeTypeCommand>().cube = new CubeTypeID(cube);
 		}
 

@@ -31,5 +31,14 @@ internal static partial class Program
 			GameObject pivot = Add("Pivot", part);
 			Fill(part.GetComponent<Simulation.Hardware.Movement.Hovers.HoverBladeImplementor>(), "thrust", Add("Thrust", pivot).transform, "pivot", pivot.transform, "blade", Add("Blade", pivot).transform);
 		}
+		// A ski: the wheel's parts (Program's cube prefabs) with the ski's own implementor, and its
+		// art, a suspension that carries a hinge that carries the ski.
+		if (cube == GameServer.Catalog.Ski)
+		{
+			Simulation.Hardware.Movement.Wheeled.Wheels.WheelSettingsImplementor settings = part.GetComponent<Simulation.Hardware.Movement.Wheeled.Wheels.WheelSettingsImplementor>();
+			settings.suspensionTransform = Add("Suspension", part).transform;
+			settings.hingeTransform = Add("Hinge", settings.suspensionTransform.gameObject).transform;
+			part.AddComponent<Simulation.Hardware.Movement.Wheeled.Skis.SkiImplementor>().ski = Add("Ski", settings.hingeTransform.gameObject).transform;
+		}
 	}
 }

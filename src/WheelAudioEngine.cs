@@ -137,6 +137,9 @@ internal sealed class WheelAudioEngine : SingleNodeEngine<WeaponNode4>, IQueryab
 				// N frames.
 				yield return null;
 			}
+			// With no vehicle to process, the loop still yields once a frame.
+			if (lights.Count == 0)
+				yield return null;
 		}
 	}
 

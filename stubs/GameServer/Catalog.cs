@@ -24,7 +24,7 @@ namespace GameServer
 		public const uint TeamBase = 0x5, Equalizer = 0x6;
 
 		// The movement parts other than wheels.
-		public const uint Hover = 0x7;
+		public const uint Hover = 0x7, Track = 0x17, Ski = 0x19;
 
 		/// <summary>
 		/// A cube type: its category and size as the client numbers them, its item type, CPU, health
@@ -48,6 +48,8 @@ namespace GameServer
 			{ TeamBase, new CubeType { Cpu = 1, Health = 1000, ItemType = "NotAFunctionalItem" } },
 			{ Equalizer, new CubeType { Cpu = 1, Health = 1000, ItemType = "NotAFunctionalItem" } },
 			{ Hover, new CubeType { Category = 2, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
+			{ Track, new CubeType { Category = 9, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
+			{ Ski, new CubeType { Category = 8, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
 		};
 
 		public static readonly Dictionary<uint, uint> StartingCubes = new Dictionary<uint, uint>
@@ -57,6 +59,8 @@ namespace GameServer
 			{ Laser, 2 },
 			{ Cloak, 1 },
 			{ Hover, 8 },
+			{ Track, 8 },
+			{ Ski, 8 },
 			{ Energy, 1 },
 			{ Radar, 1 },
 		};

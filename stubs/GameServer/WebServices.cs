@@ -65,9 +65,9 @@ namespace GameServer
 			hover["CreditReward"] = hover["XpReward"] = 100.0;
 			hover["NotAWeapon"] = new Dictionary<string, object> { { "MinXpReward", 100.0 } };
 			// The wheels' speed limits (horizontal and vertical, in the units the speed engine
-			// scales by), for their one size.
+			// scales by), for their one size; the skis' and tracks' the same.
 			Dictionary<string, object> wheel = new Dictionary<string, object> { { "CreditReward", 100.0 }, { "XpReward", 100.0 }, { "NotAWeapon", new Dictionary<string, object>() } };
-			On(ws, 62, call => Params(1, new Dictionary<string, Hashtable> { { "SeasonRewardTableComponent", new Hashtable() }, { "SeasonRewardForTierTable", Table("HoverBlade", hover, "Wheel", wheel) } }));
+			On(ws, 62, call => Params(1, new Dictionary<string, Hashtable> { { "SeasonRewardTableComponent", new Hashtable() }, { "SeasonRewardForTierTable", Table("HoverBlade", hover, "Wheel", wheel, "Ski", wheel, "TankTrack", wheel) } }));
 			On(ws, 72, call => Params(196, Table("#1458751116", 100, "#1458751201", 100, "#1458751182", 100, "#1458751011", 100)));
 			On(ws, 73, call => Params(193, Table("#1458802999", 0)));
 			On(ws, 75, call => Params(75, Table("#1458743817", 2000, "#1458743933", 2000, "#1458743905", 2000, "#1458743873", 2000, "#1458744744", 2000)));

@@ -45,9 +45,10 @@ namespace Simulation.Hardware.Movement.Wheeled.Wheels
         public Vector3 GetRotationAxis() { return Vector3.right; }
 
         // The wheel's art (its suspension, hinge, steering node and tyre), which the wheel engine
-        // moves to show the wheel: none on the blank prefab, whose cube is the wheel's collider.
-        public Transform suspensionTransform { get; set; }
-        public Transform hingeTransform { get; set; }
+        // moves to show the wheel: none on the blank prefab, whose cube is the wheel's collider; a
+        // ski's suspension and hinge are set on its prefab.
+        [field: SerializeField] public Transform suspensionTransform { get; set; }
+        [field: SerializeField] public Transform hingeTransform { get; set; }
         public Transform steeringNodeTransform { get; set; }
         public Transform wheelToRotateTransform { get; set; }
 
