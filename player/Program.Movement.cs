@@ -31,6 +31,21 @@ internal static partial class Program
 			GameObject pivot = Add("Pivot", part);
 			Fill(part.GetComponent<Simulation.Hardware.Movement.Hovers.HoverBladeImplementor>(), "thrust", Add("Thrust", pivot).transform, "pivot", pivot.transform, "blade", Add("Blade", pivot).transform);
 		}
+		// A tank track: its CPU rating and item, speed settings, part state, side, look and the
+		// track's own implementor with its regular and support parents and its scrolling track,
+		// and its descriptor holder.
+		if (cube == GameServer.Catalog.Track)
+		{
+			foreach (System.Type type in new[] { typeof(Simulation.Hardware.Movement.BaseMovementImplementor), typeof(Simulation.Hardware.Movement.MovementSpeedImplementor),
+				typeof(Simulation.Hardware.PartStateImplementor), typeof(Simulation.Hardware.RemoveEntityImplementor), typeof(Simulation.Hardware.Movement.TankTracks.TankTrackComponentImplementor),
+				typeof(Simulation.Hardware.Movement.TankTracks.TankTrackGraphicsComponentImplementor), typeof(Simulation.Hardware.Movement.TankTracks.TankTrackImplementor),
+				typeof(Simulation.Hardware.Movement.TankTracks.TankTrackEntityDescriptorHolder) })
+				part.AddComponent(type);
+			MeshRenderer track = Add("Track", part, typeof(MeshRenderer)).GetComponent<MeshRenderer>();
+			track.material = new Material(Shader.Find("Track"));
+			Fill(part.GetComponent<Simulation.Hardware.Movement.TankTracks.TankTrackImplementor>(), "regular", Add("Regular", part), "support", Add("Support", part),
+				"scroll", new Simulation.TrackScrollItem { aueg = track });
+		}
 		// A ski: the wheel's parts (Program's cube prefabs) with the ski's own implementor, and its
 		// art, a suspension that carries a hinge that carries the ski.
 		if (cube == GameServer.Catalog.Ski)

@@ -111,12 +111,12 @@ static class EntityWiring
 
             if (hasBack)
             {
-                entityDescriptor.AddNodes(new NodeBuilder<TankTrackManagerNode>(), new NodeBuilder<AudioNode>());
+                entityDescriptor.AddNodes(new NodeBuilder<agm>(), new NodeBuilder<AudioNode>());
 
                 TargetVisibilityState tankTrackContactManagerEngine = new TargetVisibilityState();
                 Simulation.Hardware.Movement.TankTracks.TankTrackAudioManagerComponentImplementor tankTrackAudioManagerEngine = new Simulation.Hardware.Movement.TankTracks.TankTrackAudioManagerComponentImplementor();
 
-                entityDescriptor.AddImplementors(tankTrackContactManagerEngine, tankTrackAudioManagerEngine);
+                entityDescriptor.AddImplementors(tankTrackContactManagerEngine, tankTrackAudioManagerEngine, new Simulation.Hardware.Movement.TankTracks.TankTrackMachineImplementor());
             }
 
         }

@@ -1,16 +1,16 @@
 /// <summary>
 /// Plain on/off flag; starts off because a bool field defaults to false.
 /// </summary>
-internal sealed class ToggleState2 : IBoolToggle
+internal sealed class ToggleState2 : IToggleable
 {
     private bool _isOn;
 
-    bool IBoolToggle.GetToggle()
+    bool IToggleable.GetToggle()
     {
         return _isOn;
     }
 
-    void IBoolToggle.SetToggle(bool value)
+    void IToggleable.SetToggle(bool value)
     {
         _isOn = value;
     }

@@ -292,7 +292,7 @@ internal class PlayerTargetTooltip : IInitialize, IWaitForFrameworkDestruction, 
 
 internal sealed class PlayerProfileNode2 : NodeWithID
 {
-  public IBoolToggle Data;
+  public IToggleable Data;
   public BodyData Info;
 }
 

@@ -6,11 +6,11 @@ namespace Simulation.Hardware.Movement.TankTracks
     /// A tank track part. distanceToCentreLine is set on the prefab: how far along its up axis the
     /// track meets the machine's centre line. MachineSideInitialiser gives it its side.
     /// </summary>
-    class TankTrackComponentImplementor : MonoBehaviour
+    class TankTrackComponentImplementor : MonoBehaviour, IMachineSideHolder
     {
         public float distanceToCentreLine;
 
-        public MachineSide machineSide { get; private set; }
+        public MachineSide machineSide { get; set; }
 
         public void InitialiseMachineSide(MachineSide side)
         {

@@ -6,7 +6,7 @@ namespace Simulation.Hardware.Movement.TankTracks
     /// The look of a tank track: the wheel scroll scale is +1 or -1, so tracks on opposite sides
     /// scroll in mirror.
     /// </summary>
-    class TankTrackGraphicsComponentImplementor : MonoBehaviour
+    class TankTrackGraphicsComponentImplementor : MonoBehaviour, IWheelSettings
     {
         public float wheelScrollScale { get; private set; }
 
