@@ -66,6 +66,29 @@ internal static partial class Program
 				typeof(Simulation.Hardware.RemoveEntityImplementor), typeof(Simulation.Hardware.Movement.Thruster.ThrusterComponentImplementor), typeof(Simulation.Hardware.Movement.Thruster.PropellerEntityDescriptorHolder) })
 				part.AddComponent(type);
 			Fill(part.GetComponent<Simulation.Hardware.Movement.Thruster.ThrusterComponentImplementor>(), "direction", Vector3.forward, "force", 100f, "accelerationDelay", 0.5f, "minDamping", 0f, "maxDamping", 1f);
+		// A tank track: its CPU rating and item, speed settings, part state, side, look and the
+		// track's own implementor with its regular and support parents and its scrolling track,
+		// and its descriptor holder.
+		if (cube == GameServer.Catalog.Track)
+		{
+			foreach (System.Type type in new[] { typeof(Simulation.Hardware.Movement.BaseMovementImplementor), typeof(Simulation.Hardware.Movement.MovementSpeedImplementor),
+				typeof(Simulation.Hardware.PartStateImplementor), typeof(Simulation.Hardware.RemoveEntityImplementor), typeof(Simulation.Hardware.Movement.TankTracks.TankTrackComponentImplementor),
+				typeof(Simulation.Hardware.Movement.TankTracks.TankTrackGraphicsComponentImplementor), typeof(Simulation.Hardware.Movement.TankTracks.TankTrackImplementor),
+				typeof(Simulation.Hardware.Movement.TankTracks.TankTrackEntityDescriptorHolder) })
+				part.AddComponent(type);
+			MeshRenderer track = Add("Track", part, typeof(MeshRenderer)).GetComponent<MeshRenderer>();
+			track.material = new Material(Shader.Find("Track"));
+			Fill(part.GetComponent<Simulation.Hardware.Movement.TankTracks.TankTrackImplementor>(), "regular", Add("Regular", part), "support", Add("Support", part),
+				"scroll", new Simulation.TrackScrollItem { aueg = track });
+		}
+		// A ski: the wheel's parts (Program's cube prefabs) with the ski's own implementor, and its
+		// art, a suspension that carries a hinge that carries the ski.
+		if (cube == GameServer.Catalog.Ski)
+		{
+			Simulation.Hardware.Movement.Wheeled.Wheels.WheelSettingsImplementor settings = part.GetComponent<Simulation.Hardware.Movement.Wheeled.Wheels.WheelSettingsImplementor>();
+			settings.suspensionTransform = Add("Suspension", part).transform;
+			settings.hingeTransform = Add("Hinge", settings.suspensionTransform.gameObject).transform;
+			part.AddComponent<Simulation.Hardware.Movement.Wheeled.Skis.SkiImplementor>().ski = Add("Ski", settings.hingeTransform.gameObject).transform;
 		}
 	}
 }

@@ -35,6 +35,7 @@ namespace GameServer
 
 		// Rotor blades and propellers.
 		public const uint Rotor = 0x10, Propeller = 0x11;
+		public const uint Hover = 0x7, Track = 0x17, Ski = 0x19;
 
 		/// <summary>
 		/// A cube type: its category and size as the client numbers them, its item type, CPU, health
@@ -65,6 +66,8 @@ namespace GameServer
 			{ Chaingun, new CubeType { Category = 750, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
 			{ Rotor, new CubeType { Category = 10, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
 			{ Propeller, new CubeType { Category = 12, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
+			{ Track, new CubeType { Category = 9, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
+			{ Ski, new CubeType { Category = 8, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
 		};
 
 		public static readonly Dictionary<uint, uint> StartingCubes = new Dictionary<uint, uint>
@@ -76,6 +79,8 @@ namespace GameServer
 			{ Hover, 8 },
 			{ Rotor, 8 },
 			{ Propeller, 8 },
+			{ Track, 8 },
+			{ Ski, 8 },
 			{ Energy, 1 },
 			{ Radar, 1 },
 			{ Thruster, 8 },
