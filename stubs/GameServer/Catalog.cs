@@ -24,7 +24,7 @@ namespace GameServer
 		public const uint TeamBase = 0x5, Equalizer = 0x6;
 
 		// The movement parts other than wheels.
-		public const uint Hover = 0x7;
+		public const uint Hover = 0x7, Track = 0x17, Ski = 0x19;
 		public const uint Thruster = 0xC, Wing = 0xD;
 
 		// The shield and teleport modules.
@@ -35,7 +35,6 @@ namespace GameServer
 
 		// Rotor blades and propellers.
 		public const uint Rotor = 0x10, Propeller = 0x11;
-		public const uint Hover = 0x7, Track = 0x17, Ski = 0x19;
 
 		/// <summary>
 		/// A cube type: its category and size as the client numbers them, its item type, CPU, health
