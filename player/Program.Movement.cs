@@ -66,6 +66,7 @@ internal static partial class Program
 				typeof(Simulation.Hardware.RemoveEntityImplementor), typeof(Simulation.Hardware.Movement.Thruster.ThrusterComponentImplementor), typeof(Simulation.Hardware.Movement.Thruster.PropellerEntityDescriptorHolder) })
 				part.AddComponent(type);
 			Fill(part.GetComponent<Simulation.Hardware.Movement.Thruster.ThrusterComponentImplementor>(), "direction", Vector3.forward, "force", 100f, "accelerationDelay", 0.5f, "minDamping", 0f, "maxDamping", 1f);
+		}
 		// A tank track: its CPU rating and item, speed settings, part state, side, look and the
 		// track's own implementor with its regular and support parents and its scrolling track,
 		// and its descriptor holder.
