@@ -16,6 +16,6 @@ internal class EngineNode : NodeWithID
     public IRangeSetting cooldown;
     public ActivationStateComponent target;
     public ate lifetime;
-    public ProjectileMotion owner;
+    public IProjectileItemData owner;
     public HitEvents tag;
 }

@@ -84,7 +84,7 @@ internal sealed class HitScanEngine : IInitialize, IQueryableNodeEngine, IPhysic
 
 	void ShootInFramePosition(EngineNode node)
 	{
-		ProjectileMotion projectile = node.owner;
+		IProjectileItemData projectile = node.owner;
 		ShootInFramePosition(projectile.GetStartPosition(), projectile.GetEndPosition(), node);
 	}
 	

@@ -80,7 +80,7 @@ internal sealed class ProjectileTickEngine : IPhysicallyTickable, ITickableBase,
 	private void UpdateOwnerPositions(float elapsed, EngineNode node)
 	{
 		ProjectileMotion motion = node.color;
-		ProjectileMotion owner = node.owner;
+		IProjectileItemData owner = node.owner;
 		float time = elapsed;
 		owner.SetStartPosition(ComputePosition(time, motion.GetStartPosition(), motion.GetControlPosition()));
 		// Second position is one fixed step ahead, giving the next tick's expected position.

@@ -26,6 +26,9 @@ namespace GameServer
 		// The movement parts other than wheels.
 		public const uint Hover = 0x7;
 
+		// The weapons other than the laser: plasma, rail, mortar and the multi-ray (ion).
+		public const uint Plasma = 0x20, Rail = 0x21, Mortar = 0x22, MultiRay = 0x23;
+
 		/// <summary>
 		/// A cube type: its category and size as the client numbers them, its item type, CPU, health
 		/// and price.
@@ -48,6 +51,10 @@ namespace GameServer
 			{ TeamBase, new CubeType { Cpu = 1, Health = 1000, ItemType = "NotAFunctionalItem" } },
 			{ Equalizer, new CubeType { Cpu = 1, Health = 1000, ItemType = "NotAFunctionalItem" } },
 			{ Hover, new CubeType { Category = 2, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
+			{ Plasma, new CubeType { Category = 200, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
+			{ Rail, new CubeType { Category = 300, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
+			{ Mortar, new CubeType { Category = 250, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
+			{ MultiRay, new CubeType { Category = 650, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
 		};
 
 		public static readonly Dictionary<uint, uint> StartingCubes = new Dictionary<uint, uint>
@@ -59,6 +66,10 @@ namespace GameServer
 			{ Hover, 8 },
 			{ Energy, 1 },
 			{ Radar, 1 },
+			{ Plasma, 1 },
+			{ Rail, 1 },
+			{ Mortar, 1 },
+			{ MultiRay, 1 },
 		};
 
 		/// <summary>

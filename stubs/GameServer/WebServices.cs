@@ -455,14 +455,18 @@ namespace GameServer
 
 		const string NotEnoughCubes = "Not enough cubes of type ";
 
-		// The laser's stats: its damage, damage scale, projectile speed and range, its cooldown and the
+		// The weapons' stats (the laser's, then the other projectile weapons'): their damage, damage scale, projectile speed and range, their cooldown and the
 		// cooldown's scale for one barrel firing; the modules' cooldown and power cost (the cloak's
 		// drained each second while it is on), the cloak's fade times and how long the radar lasts.
 		public static Dictionary<string, Hashtable> WeaponStats()
 		{
 			return new Dictionary<string, Hashtable> { { "LaserCannon", Table("Small", Table("#1458811712", 60, "#1458811574", 1, "#1458811539", 500, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f })) }, { "CloakModule", Table("Medium", Table("#1458811957", 5f, "#1458811925", 0.5f, "#1458812451", 0.5f, "#1458812432", 0.5f)) },
 				{ "EnergyModule", Table("Medium", Table("#1458811957", 5f, "#1458811925", 3f)) },
-				{ "RadarModule", Table("Medium", Table("#1458811957", 5f, "#1458811925", 1f, "#1458813221", 10f)) } };
+				{ "RadarModule", Table("Medium", Table("#1458811957", 5f, "#1458811925", 1f, "#1458813221", 10f)) },
+				{ "PlasmaCannon", Table("Small", Table("#1458811712", 80, "#1458811574", 1, "#1458811539", 200, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f })) },
+				{ "RailGun", Table("Small", Table("#1458811712", 70, "#1458811574", 1, "#1458811539", 1000, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f })) },
+				{ "Mortar", Table("Small", Table("#1458811712", 90, "#1458811574", 1, "#1458811539", 150, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f })) },
+				{ "Ion", Table("Small", Table("#1458811712", 50, "#1458811574", 1, "#1458811539", 500, "#1458811641", 100, "#1458811957", 0.5, "#1458812620", new float[] { 1f })) } };
 		}
 
 		/// <summary>

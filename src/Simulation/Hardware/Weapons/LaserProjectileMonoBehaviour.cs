@@ -8,15 +8,16 @@ namespace Simulation.Hardware.Weapons
     /// A laser's pooled projectile, built as a straight shot (RobotEntityDescriptor2: moved by the
     /// projectile tick engine, swept by the hit scan, its damage spread by the damage distribution
     /// engine). At launch it takes the shooter's item, stats and owner, flies from the muzzle along
-    /// the shot at the weapon's speed up to its range, and its first sweep spans that range.
+    /// the shot at the weapon's speed up to its range, and its first sweep, held apart from its
+    /// flight, spans that range.
     /// </summary>
-    internal sealed class LaserProjectileMonoBehaviour : BaseProjectileMonoBehaviour, IEntityDescriptorHolder, PositionComponent, IItemHolder, IItemSlots, ProjectileMotion,
+    internal sealed class LaserProjectileMonoBehaviour : BaseProjectileMonoBehaviour, IEntityDescriptorHolder, PositionComponent, IItemHolder, IItemSlots, ProjectileMotion, IProjectileItemData,
         ShotStats, CubeInfoSource, IDualRange, IRangeSetting, ActivationStateComponent, ate, HitEvents, ProjectileVisuals
     {
         // The most cubes one shot's sweep reports.
         const int MaxHits = 3;
 
-        Vector3 start, end, velocity, left, right;
+        Vector3 start, end, velocity, left, right, sweepStart, sweepEnd;
         float speed, launchTime, lifetime;
         bool on, locked, expired, fading;
         float fade;
@@ -40,7 +41,8 @@ namespace Simulation.Hardware.Weapons
             start = left = origin;
             right = launchDirection;
             velocity = launchDirection * speed;
-            end = origin + launchDirection * maxRange;
+            end = sweepEnd = origin + launchDirection * maxRange;
+            sweepStart = origin;
             launchTime = UnityEngine.Time.timeSinceLevelLoad;
             lifetime = maxRange / speed;
             on = true;
@@ -59,6 +61,10 @@ namespace Simulation.Hardware.Weapons
         public void SetStartPosition(Vector3 position) { start = position; }
         public Vector3 GetEndPosition() { return end; }
         public void SetEndPosition(Vector3 position) { end = position; }
+        Vector3 IProjectileItemData.GetStartPosition() { return sweepStart; }
+        void IProjectileItemData.SetStartPosition(Vector3 position) { sweepStart = position; }
+        Vector3 IProjectileItemData.GetEndPosition() { return sweepEnd; }
+        void IProjectileItemData.SetEndPosition(Vector3 position) { sweepEnd = position; }
         public Vector3 GetControlPosition() { return velocity; }
         public void SetControlPosition(Vector3 position) { velocity = position; }
         public float GetSpeed() { return speed; }
