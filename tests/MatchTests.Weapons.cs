@@ -37,11 +37,46 @@ public partial class MatchTests
         }
     }
 
-    [Fact]
-    public void ThePlasmaFiredAtARivalsRobotDamagesItsCubesAsTheBattleServerTellsEveryPlayer()
+    // Each weapon, selected in the first slot and fired from the fire key: the battle server tells
+    // the rival of the cubes that its shot struck on the rival's robot (2), with the weapon's
+    // damage (its stats) taken off a block of 100, a weapon of 200 or a wheel of 300.
+    [Theory]
+    [InlineData(GameServer.Catalog.Plasma, ItemCategory.PlasmaCannon, 80)]
+    [InlineData(GameServer.Catalog.Rail, ItemCategory.RailGun, 70)]
+    [InlineData(GameServer.Catalog.Mortar, ItemCategory.Mortar, 90)]
+    [InlineData(GameServer.Catalog.MultiRay, ItemCategory.Ion, 50)]
+    public void EachWeaponFiredAtARivalsRobotDamagesItsCubesAsTheBattleServerTellsEveryPlayer(uint weapon, ItemCategory category, int damage)
     {
-        WeaponCubeData heard = Fire(GameServer.Catalog.Plasma, ItemCategory.PlasmaCannon);
-        Assert.Equal(ItemCategory.PlasmaCannon, heard.Descriptor.itemCategory);
-        Assert.Contains(heard.Segments, struck => struck.machineId == 2 && new[] { 20, 120, 220 }.Contains(struck.value));
+        WeaponCubeData heard = Fire(weapon, category);
+        Assert.Equal(category, heard.Descriptor.itemCategory);
+        Assert.Contains(heard.Segments, struck => struck.machineId == 2 && new[] { 100, 200, 300 }.Contains(struck.value + damage));
+    }
+
+    // A shot that strikes nothing flies on from the muzzle at its weapon's speed (the laser's 500):
+    // its sweep, which the tick sets a step ahead each tick, leaves its flight's start where it was.
+    [Fact]
+    public void AShotThatStrikesNothingFliesOnFromTheMuzzleAtItsWeaponsSpeed()
+    {
+        PlayerRecord rival = new PlayerRecord("rival", "rival", GameServer.Catalog.StartingRobot(1u).Cubes, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
+        using (TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new[] { rival }))
+        {
+            match.FramesUntil(() => GameObject.FindWithTag(StringLookup.Lookup(1458752397)) != null);
+            Transform pilot = GameObject.FindWithTag(StringLookup.Lookup(1458752397)).transform;
+            match.FramesUntil(() => pilot.position.y < 1f);
+            match.dispatchers["rival"].DispatchCommandOne(NetworkEvent.RegisterNewMachine, new PlayerSpawnMessage(1, 1, pilot.position - 50f * Vector3.forward, Quaternion.identity, "rival", 0, Vector3.zero));
+            match.Frames(5);
+            match.Bind(StringLookup.Lookup(1458744559), KeyCode.F);
+            Simulation.Hardware.Weapons.LaserProjectileMonoBehaviour shot = null;
+            EngineHost.KeyDown(KeyCode.F);
+            match.FramesUntil(() => (shot = System.Array.Find(Object.FindObjectsOfType<Simulation.Hardware.Weapons.LaserProjectileMonoBehaviour>(), flying => flying.GetIsOn())) != null);
+            EngineHost.KeyUp(KeyCode.F);
+            Vector3 muzzle = shot.GetStartPosition();
+            match.Frames(10);
+
+            Assert.True(shot.GetIsOn());
+            Assert.Equal(muzzle, shot.GetStartPosition());
+            float flown = Vector3.Distance(muzzle, shot.transform.position), elapsed = Time.timeSinceLevelLoad - shot.GetRangeMax();
+            Assert.InRange(flown / elapsed, 400f, 510f);
+        }
     }
 }
