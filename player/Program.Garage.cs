@@ -6,6 +6,7 @@
 // (UIInput.Submit, which runs onSubmit), and an OBJECT written NAME[N]/PATH, the Nth active object
 // of that name (the garage's slots share their template's name).
 using System;
+using System.Linq;
 using UnityEngine;
 
 internal static partial class Program
@@ -138,7 +139,7 @@ internal static partial class Program
 			Broadcaster("BuildConfirmOk", popup, ButtonType.Confirm);
 			Broadcaster("BuildConfirmCancel", popup, ButtonType.Cancel);
 			ScreenButton("InventoryClose" + type, selector, GuiScreens.InventoryScreen, GuiInputType.Toggle);
-			foreach (uint cube in new[] { GameServer.Catalog.Block, GameServer.Catalog.Wheel, GameServer.Catalog.Laser, GameServer.Catalog.Cloak, GameServer.Catalog.Energy, GameServer.Catalog.Radar, GameServer.Catalog.Hover })
+			foreach (uint cube in new[] { GameServer.Catalog.Block, GameServer.Catalog.Wheel, GameServer.Catalog.Laser, GameServer.Catalog.Cloak, GameServer.Catalog.Energy, GameServer.Catalog.Radar, GameServer.Catalog.Hover }.Concat(WeaponCubes.Keys))
 				Add("Cube" + cube.ToString("x"), selector, typeof(SetCurrentCubeTypeCommand), typeof(BoxCollider)).GetComponent<SetCurrentCubeTypeCommand>().cube = new CubeTypeID(cube);
 		}
 
