@@ -10,6 +10,7 @@
 // battle server's among them, in process.
 using System;
 using System.Collections.Concurrent;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
@@ -151,7 +152,7 @@ internal static partial class Program
 		EngineHost.RegisterAsset<ChatColours>(StringLookup.Lookup(1458746855), colours => { });
 		RegisterMovementAssets();
 		RegisterModuleAssets();
-		foreach (uint cube in new[] { GameServer.Catalog.Block, GameServer.Catalog.Wheel, GameServer.Catalog.Laser, GameServer.Catalog.Cloak, GameServer.Catalog.Energy, GameServer.Catalog.Radar, GameServer.Catalog.TeamBase, GameServer.Catalog.Equalizer, GameServer.Catalog.Hover, GameServer.Catalog.Thruster, GameServer.Catalog.Wing, GameServer.Catalog.Shield, GameServer.Catalog.Teleport, GameServer.Catalog.Chaingun, GameServer.Catalog.Rotor, GameServer.Catalog.Propeller, GameServer.Catalog.Track, GameServer.Catalog.Ski })
+		foreach (uint cube in new[] { GameServer.Catalog.Block, GameServer.Catalog.Wheel, GameServer.Catalog.Laser, GameServer.Catalog.Cloak, GameServer.Catalog.Energy, GameServer.Catalog.Radar, GameServer.Catalog.TeamBase, GameServer.Catalog.Equalizer, GameServer.Catalog.Hover, GameServer.Catalog.Thruster, GameServer.Catalog.Wing, GameServer.Catalog.Shield, GameServer.Catalog.Teleport, GameServer.Catalog.Chaingun, GameServer.Catalog.Rotor, GameServer.Catalog.Propeller, GameServer.Catalog.Track, GameServer.Catalog.Ski }.Concat(WeaponCubes.Keys))
 			EngineHost.RegisterAsset<GameObject>(cube.ToString(), prefab =>
 			{
 				CubeInstance instance = prefab.AddComponent<CubeInstance>();
@@ -209,6 +210,7 @@ internal static partial class Program
 				AddMovementParts(cube, instance.editorCube);
 				AddModuleParts(cube, instance.editorCube);
 				AddWeapons2Parts(cube, instance.editorCube);
+				AddWeaponParts(cube, instance.editorCube);
 				instance.simulationCube = instance.editorCube;
 				instance.DisplayedMass = 1f;
 				StructureCube(cube, prefab);

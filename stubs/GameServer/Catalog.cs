@@ -36,6 +36,9 @@ namespace GameServer
 		// Rotor blades and propellers.
 		public const uint Rotor = 0x10, Propeller = 0x11;
 
+		// The weapons other than the laser: plasma, rail, mortar and the multi-ray (ion).
+		public const uint Plasma = 0x20, Rail = 0x21, Mortar = 0x22, MultiRay = 0x23;
+
 		/// <summary>
 		/// A cube type: its category and size as the client numbers them, its item type, CPU, health
 		/// and price.
@@ -67,6 +70,10 @@ namespace GameServer
 			{ Propeller, new CubeType { Category = 12, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
 			{ Track, new CubeType { Category = 9, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
 			{ Ski, new CubeType { Category = 8, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
+			{ Plasma, new CubeType { Category = 200, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
+			{ Rail, new CubeType { Category = 300, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
+			{ Mortar, new CubeType { Category = 250, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
+			{ MultiRay, new CubeType { Category = 650, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
 		};
 
 		public static readonly Dictionary<uint, uint> StartingCubes = new Dictionary<uint, uint>
@@ -87,6 +94,10 @@ namespace GameServer
 			{ Shield, 1 },
 			{ Teleport, 1 },
 			{ Chaingun, 1 },
+			{ Plasma, 1 },
+			{ Rail, 1 },
+			{ Mortar, 1 },
+			{ MultiRay, 1 },
 		};
 
 		/// <summary>
