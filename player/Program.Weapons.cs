@@ -13,7 +13,8 @@ internal static partial class Program
 
 	/// <summary>
 	/// A weapon: its parts' implementors and holder, its projectile, a blank placeholder that
-	/// carries the projectile's own with a trail and two parts, and its hits' effect, blank.
+	/// carries the projectile's own with a trail and two parts, its hits' effect and its muzzle's flash,
+	/// blank.
 	/// </summary>
 	static void AddWeaponParts(uint cube, GameObject part)
 	{
@@ -31,5 +32,6 @@ internal static partial class Program
 		Add("Glow", projectile);
 		part.GetComponent<Simulation.Hardware.Weapons.WeaponStatsImplementor>().projectile = projectile;
 		part.GetComponent<Simulation.Hardware.Weapons.WeaponStatsImplementor>().effect = Resources.Load<GameObject>(name + "Hit");
+		part.GetComponent<Simulation.Hardware.Weapons.BaseWeaponImplementor>().muzzleFlash = Resources.Load<GameObject>(name + "Flash");
 	}
 }

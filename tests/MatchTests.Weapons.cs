@@ -49,7 +49,7 @@ public partial class MatchTests
     {
         WeaponCubeData heard = Fire(weapon, category);
         Assert.Equal(category, heard.Descriptor.itemCategory);
-        Assert.Contains(heard.Segments, struck => struck.machineId == 2 && new[] { 100, 200, 300 }.Contains(struck.value + damage));
+        Assert.Contains(heard.Segments, struck => struck.machineId == 2 && struck.value == damage);
     }
 
     // A shot that strikes nothing flies on from the muzzle at its weapon's speed (the laser's 500):
@@ -71,7 +71,7 @@ public partial class MatchTests
             match.FramesUntil(() => (shot = System.Array.Find(Object.FindObjectsOfType<Simulation.Hardware.Weapons.LaserProjectileMonoBehaviour>(), flying => flying.GetIsOn())) != null);
             EngineHost.KeyUp(KeyCode.F);
             Vector3 muzzle = shot.GetStartPosition();
-            match.Frames(10);
+            match.Frames(40);
 
             Assert.True(shot.GetIsOn());
             Assert.Equal(muzzle, shot.GetStartPosition());
