@@ -10,25 +10,11 @@ public partial class MatchTests
     // first weapon slot, its shot fired at the rival's robot; what the battle server tells the rival.
     static WeaponCubeData Fire(uint weapon, ItemCategory category)
     {
-        System.Collections.Generic.List<uint> cubes = new System.Collections.Generic.List<uint>();
-        for (uint x = 0; x < 3; x++)
-            for (uint z = 0; z < 4; z++)
-                cubes.AddRange(new uint[] { GameServer.Catalog.Block, 23 + x, 1, 23 + z });
-        cubes.AddRange(new uint[] { GameServer.Catalog.Wheel, 22, 1, 23, GameServer.Catalog.Wheel, 26, 1, 23, GameServer.Catalog.Wheel, 22, 1, 26, GameServer.Catalog.Wheel, 26, 1, 26, weapon, 24, 2, 24 });
-        byte[] robot = GameServer.Robot.Build(1u, "Robot", cubes.ToArray()).Cubes;
         int[] order = { ItemKeys.ToItemKey(category, ItemSize.Small), 0, 0, 0, 0 };
         PlayerRecord rival = new PlayerRecord("rival", "rival", GameServer.Catalog.StartingRobot(1u).Cubes, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
-        using (TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new[] { rival }, robot, order: order))
+        using (TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new[] { rival }, RobotWith(weapon), order: order))
         {
-            match.FramesUntil(() => GameObject.FindWithTag(StringLookup.Lookup(1458752397)) != null);
-            Transform pilot = GameObject.FindWithTag(StringLookup.Lookup(1458752397)).transform;
-            DamageHeard heard = new DamageHeard();
-            match.dispatchers["rival"].DispatchNetworkCommand<WeaponCubeData>(NetworkEvent.DestroyCube, heard);
-            Transform muzzle = pilot.GetComponentInChildren<Simulation.Hardware.Weapons.BaseWeaponImplementor>().transform;
-            match.FramesUntil(() => muzzle.position.y < 1f);
-            Vector3 shot = muzzle.position;
-            match.dispatchers["rival"].DispatchCommandOne(NetworkEvent.RegisterNewMachine, new PlayerSpawnMessage(1, 1, new Vector3(shot.x, pilot.position.y, shot.z + 50f), Quaternion.identity, "rival", 0, Vector3.zero));
-            match.Frames(5);
+            DamageHeard heard = RivalAhead(match);
             match.Bind(StringLookup.Lookup(1458744559), KeyCode.F);
             EngineHost.KeyDown(KeyCode.F);
             match.FramesUntil(() => heard.Heard != null);
@@ -37,14 +23,15 @@ public partial class MatchTests
         }
     }
 
-    // Each weapon, selected in the first slot and fired from the fire key: the battle server tells
-    // the rival of the cubes that its shot struck on the rival's robot (2), with the weapon's
-    // damage (its stats) taken off a block of 100, a weapon of 200 or a wheel of 300.
+    // Each weapon, selected in the first slot and fired from the fire key (the chaingun spins up
+    // first): the battle server tells the rival of the cubes that its shot struck on the rival's
+    // robot (2), with the damage dealt, the weapon's (its stats).
     [Theory]
     [InlineData(GameServer.Catalog.Plasma, ItemCategory.PlasmaCannon, 80)]
     [InlineData(GameServer.Catalog.Rail, ItemCategory.RailGun, 70)]
     [InlineData(GameServer.Catalog.Mortar, ItemCategory.Mortar, 90)]
     [InlineData(GameServer.Catalog.MultiRay, ItemCategory.Ion, 50)]
+    [InlineData(GameServer.Catalog.Chaingun, ItemCategory.Chaingun, 20)]
     public void EachWeaponFiredAtARivalsRobotDamagesItsCubesAsTheBattleServerTellsEveryPlayer(uint weapon, ItemCategory category, int damage)
     {
         WeaponCubeData heard = Fire(weapon, category);
@@ -71,7 +58,7 @@ public partial class MatchTests
             match.FramesUntil(() => (shot = System.Array.Find(Object.FindObjectsOfType<Simulation.Hardware.Weapons.LaserProjectileMonoBehaviour>(), flying => flying.GetIsOn())) != null);
             EngineHost.KeyUp(KeyCode.F);
             Vector3 muzzle = shot.GetStartPosition();
-            match.Frames(40);
+            match.FramesUntil(() => Time.timeSinceLevelLoad - shot.GetRangeMax() > 0.2f);
 
             Assert.True(shot.GetIsOn());
             Assert.Equal(muzzle, shot.GetStartPosition());

@@ -3,29 +3,10 @@ using RCNetwork.Events;
 using UnityEngine;
 using Xunit;
 
-// Firing the weapons other than the laser in a running match (the chaingun, the local robot's only
-// weapon, at another player's robot), and what a shot tells of the cubes that it breaks.
+// What a shot tells of the cubes that it breaks, and the pilot's robot with another weapon fired at
+// a rival's robot ahead.
 public partial class MatchTests
 {
-    [Fact]
-    public void TheChaingunFiredAtARivalsRobotDamagesItsCubesAsTheBattleServerTellsEveryPlayer()
-    {
-        PlayerRecord rival = new PlayerRecord("rival", "rival", GameServer.Catalog.StartingRobot(1u).Cubes, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
-        using (TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new[] { rival }, RobotWith(GameServer.Catalog.Chaingun), order: new[] { 750 * 100000 + 200, 0, 0, 0, 0 }))
-        {
-            DamageHeard heard = RivalAhead(match);
-            // The fire key held: the chaingun spins up and its shot takes its 20 off the cube struck.
-            match.Bind(StringLookup.Lookup(1458744559), KeyCode.F);
-            EngineHost.KeyDown(KeyCode.F);
-            match.FramesUntil(() => heard.Heard != null);
-            EngineHost.KeyUp(KeyCode.F);
-            Assert.Equal(0, heard.Heard.Index);
-            CubeSegment struck = Assert.Single(heard.Heard.Segments);
-            Assert.Equal(2, struck.machineId);
-            Assert.Equal(20, struck.value);
-        }
-    }
-
     [Fact]
     public void AShotTellsTheDamageItDealsAndWhetherItDestroysTheCubeSoEveryClientHidesIt()
     {
