@@ -1,5 +1,5 @@
-// The start's part of the weapon cubes other than the laser: what each cube's prefab carries, as
-// the laser's does, with a projectile and a hit effect of its own.
+// The start's part of the weapon cubes: what each cube's prefab carries, with a projectile, a hit
+// effect and a muzzle flash of its own.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,13 +8,14 @@ internal static partial class Program
 	// The weapon cubes, each by the name that its projectile and its hits' effect are loaded by.
 	static readonly Dictionary<uint, string> WeaponCubes = new Dictionary<uint, string>
 	{
-		{ GameServer.Catalog.Plasma, "Plasma" }, { GameServer.Catalog.Rail, "Rail" }, { GameServer.Catalog.Mortar, "Mortar" }, { GameServer.Catalog.MultiRay, "MultiRay" },
+		{ GameServer.Catalog.Laser, "Laser" }, { GameServer.Catalog.Plasma, "Plasma" }, { GameServer.Catalog.Rail, "Rail" }, { GameServer.Catalog.Mortar, "Mortar" }, { GameServer.Catalog.MultiRay, "MultiRay" },
+		{ GameServer.Catalog.Chaingun, "Chaingun" },
 	};
 
 	/// <summary>
-	/// A weapon: its parts' implementors and holder, its projectile, a blank placeholder that
-	/// carries the projectile's own with a trail and two parts, its hits' effect and its muzzle's flash,
-	/// blank.
+	/// A weapon: its parts' implementors (a chaingun's with its spin's) and holder (a chaingun's its
+	/// own), its projectile, a blank placeholder that carries the projectile's own (a straight shot
+	/// for each) with a trail and two parts, its hits' effect and its muzzle's flash, blank.
 	/// </summary>
 	static void AddWeaponParts(uint cube, GameObject part)
 	{
@@ -22,8 +23,11 @@ internal static partial class Program
 		if (!WeaponCubes.TryGetValue(cube, out name))
 			return;
 		foreach (System.Type type in new[] { typeof(Simulation.Hardware.Weapons.BaseWeaponImplementor), typeof(Simulation.Hardware.Weapons.WeaponAimingMonoBehaviour), typeof(Simulation.Hardware.Weapons.WeaponFireImplementor), typeof(Simulation.Hardware.Weapons.WeaponStatsImplementor),
-			typeof(Simulation.Hardware.PartStateImplementor), typeof(Simulation.Hardware.RemoveEntityImplementor), typeof(Animator), typeof(Simulation.Hardware.Weapons.WeaponEntityDescriptorHolder) })
+			typeof(Simulation.Hardware.PartStateImplementor), typeof(Simulation.Hardware.RemoveEntityImplementor), typeof(Animator) })
 			part.AddComponent(type);
+		if (cube == GameServer.Catalog.Chaingun)
+			part.AddComponent<Simulation.Hardware.Weapons.ChaingunImplementor>();
+		part.AddComponent(cube == GameServer.Catalog.Chaingun ? typeof(Simulation.Hardware.Weapons.ChaingunEntityDescriptorHolder) : typeof(Simulation.Hardware.Weapons.WeaponEntityDescriptorHolder));
 		GameObject projectile = Resources.Load<GameObject>(name + "Projectile");
 		projectile.AddComponent<Simulation.Hardware.Weapons.LaserProjectileMonoBehaviour>();
 		projectile.AddComponent<Simulation.Hardware.RemoveEntityImplementor>();

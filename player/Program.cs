@@ -152,7 +152,7 @@ internal static partial class Program
 		EngineHost.RegisterAsset<ChatColours>(StringLookup.Lookup(1458746855), colours => { });
 		RegisterMovementAssets();
 		RegisterModuleAssets();
-		foreach (uint cube in new[] { GameServer.Catalog.Block, GameServer.Catalog.Wheel, GameServer.Catalog.Laser, GameServer.Catalog.Cloak, GameServer.Catalog.Energy, GameServer.Catalog.Radar, GameServer.Catalog.TeamBase, GameServer.Catalog.Equalizer, GameServer.Catalog.Hover, GameServer.Catalog.Thruster, GameServer.Catalog.Wing, GameServer.Catalog.Shield, GameServer.Catalog.Teleport, GameServer.Catalog.Chaingun, GameServer.Catalog.Rotor, GameServer.Catalog.Propeller, GameServer.Catalog.Track, GameServer.Catalog.Ski }.Concat(WeaponCubes.Keys))
+		foreach (uint cube in new[] { GameServer.Catalog.Block, GameServer.Catalog.Wheel, GameServer.Catalog.Cloak, GameServer.Catalog.Energy, GameServer.Catalog.Radar, GameServer.Catalog.TeamBase, GameServer.Catalog.Equalizer, GameServer.Catalog.Hover, GameServer.Catalog.Thruster, GameServer.Catalog.Wing, GameServer.Catalog.Shield, GameServer.Catalog.Teleport, GameServer.Catalog.Rotor, GameServer.Catalog.Propeller, GameServer.Catalog.Track, GameServer.Catalog.Ski }.Concat(WeaponCubes.Keys))
 			EngineHost.RegisterAsset<GameObject>(cube.ToString(), prefab =>
 			{
 				CubeInstance instance = prefab.AddComponent<CubeInstance>();
@@ -165,23 +165,6 @@ internal static partial class Program
 						typeof(Simulation.Hardware.Movement.Wheeled.Wheels.WheelSettingsImplementor), typeof(Simulation.Hardware.Movement.Wheeled.Wheels.WheelStateImplementor),
 						cube == GameServer.Catalog.Ski ? typeof(Simulation.Hardware.Movement.Wheeled.Skis.SkiEntityDescriptorHolder) : typeof(Simulation.Hardware.Movement.Wheeled.Wheels.WheelEntityDescriptorHolder) })
 						instance.editorCube.AddComponent(part);
-				// The laser: its parts' implementors, its projectile, a blank placeholder that carries the
-				// projectile's own with a trail and two parts, and its hits' effect, blank.
-				if (cube == GameServer.Catalog.Laser)
-				{
-					foreach (System.Type part in new[] { typeof(Simulation.Hardware.Weapons.BaseWeaponImplementor), typeof(Simulation.Hardware.Weapons.WeaponAimingMonoBehaviour), typeof(Simulation.Hardware.Weapons.WeaponFireImplementor), typeof(Simulation.Hardware.Weapons.WeaponStatsImplementor),
-						typeof(Simulation.Hardware.PartStateImplementor), typeof(Simulation.Hardware.RemoveEntityImplementor), typeof(Animator), typeof(Simulation.Hardware.Weapons.WeaponEntityDescriptorHolder) })
-						instance.editorCube.AddComponent(part);
-					GameObject projectile = Resources.Load<GameObject>("LaserProjectile");
-					projectile.AddComponent<Simulation.Hardware.Weapons.LaserProjectileMonoBehaviour>();
-					projectile.AddComponent<Simulation.Hardware.RemoveEntityImplementor>();
-					projectile.AddComponent<TrailRenderer>();
-					Add("Beam", projectile);
-					Add("Glow", projectile);
-					instance.editorCube.GetComponent<Simulation.Hardware.Weapons.WeaponStatsImplementor>().projectile = projectile;
-					instance.editorCube.GetComponent<Simulation.Hardware.Weapons.WeaponStatsImplementor>().effect = Resources.Load<GameObject>("LaserHit");
-					instance.editorCube.GetComponent<Simulation.Hardware.Weapons.BaseWeaponImplementor>().muzzleFlash = Resources.Load<GameObject>("LaserFlash");
-				}
 				if (cube == GameServer.Catalog.Cloak || cube == GameServer.Catalog.Energy || cube == GameServer.Catalog.Radar)
 				{
 					// A module: its implementor with its item, and its holder.
@@ -209,7 +192,6 @@ internal static partial class Program
 				}
 				AddMovementParts(cube, instance.editorCube);
 				AddModuleParts(cube, instance.editorCube);
-				AddWeapons2Parts(cube, instance.editorCube);
 				AddWeaponParts(cube, instance.editorCube);
 				instance.simulationCube = instance.editorCube;
 				instance.DisplayedMass = 1f;
