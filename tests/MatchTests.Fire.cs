@@ -14,21 +14,12 @@ public partial class MatchTests
         PlayerRecord rival = new PlayerRecord("rival", "rival", robot, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
         using (TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new[] { rival }))
         {
-            match.FramesUntil(() => GameObject.FindWithTag(StringLookup.Lookup(1458752397)) != null);
-            Transform pilot = GameObject.FindWithTag(StringLookup.Lookup(1458752397)).transform;
-            DamageHeard heard = new DamageHeard();
-            match.dispatchers["rival"].DispatchNetworkCommand<WeaponCubeData>(NetworkEvent.DestroyCube, heard);
-            // The rival's robot, the same as the pilot's, 50 ahead of the pilot's laser once the
-            // pilot's robot stands on the ground: in the laser's line.
-            Transform muzzle = pilot.GetComponentInChildren<Simulation.Hardware.Weapons.BaseWeaponImplementor>().transform;
-            match.FramesUntil(() => muzzle.position.y < 1f);
-            Vector3 laser = muzzle.position;
-            match.dispatchers["rival"].DispatchCommandOne(NetworkEvent.RegisterNewMachine, new PlayerSpawnMessage(1, 1, new Vector3(laser.x, pilot.position.y, laser.z + 50f), Quaternion.identity, "rival", 0, Vector3.zero));
-            match.Frames(5);
+            // The rival's robot, the same as the pilot's, 50 ahead of the pilot's laser: in its line.
+            DamageHeard heard = RivalAhead(match);
 
             // The fire key held: the shot strikes the rival's front and the battle server tells
             // every player, the rival too, of the damage: from the pilot's machine (0) to the
-            // rival's (2), the laser's 60 taken off the cube struck.
+            // rival's (2), the laser's 60 dealt to the cube struck.
             match.Bind(StringLookup.Lookup(1458744559), KeyCode.F);
             EngineHost.KeyDown(KeyCode.F);
             match.FramesUntil(() => heard.Heard != null);

@@ -22,19 +22,28 @@ public partial class MatchTests
         }
     }
 
+    // A match of the pilot's robot with the laser and the module given, the module in the second
+    // weapon slot with its key (Alpha2) bound, and a rival on the battle server; once the pilot's
+    // robot stands in it.
+    static TestDrive ModuleMatch(uint module, ItemCategory category)
+    {
+        byte[] robot = GameServer.Robot.Build(1u, "Robot", GameServer.Catalog.Block, 24, 1, 24, GameServer.Catalog.Block, 25, 1, 24, GameServer.Catalog.Laser, 25, 2, 24, module, 24, 2, 24).Cubes;
+        int[] order = { ItemKeys.ToItemKey(ItemCategory.LaserCannon, ItemSize.Small), ItemKeys.ToItemKey(category, ItemSize.Medium), 0, 0, 0 };
+        PlayerRecord rival = new PlayerRecord("rival", "rival", GameServer.Catalog.StartingRobot(1u).Cubes, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
+        TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new[] { rival }, robot, order: order);
+        match.FramesUntil(() => GameObject.FindWithTag(StringLookup.Lookup(1458752397)) != null);
+        match.Bind(StringLookup.Lookup(1458745269), KeyCode.Alpha2);
+        return match;
+    }
+
     [Fact]
     public void TheCloakModulesKeyCloaksTheLocalRobotWhichDrainsItsPowerAndTheOthersHearItUntilTheKeyAgainUncloaksIt()
     {
-        byte[] robot = GameServer.Robot.Build(1u, "Robot", GameServer.Catalog.Block, 24, 1, 24, GameServer.Catalog.Block, 25, 1, 24, GameServer.Catalog.Laser, 25, 2, 24, GameServer.Catalog.Cloak, 24, 2, 24).Cubes;
-        int[] order = { ItemKeys.ToItemKey(ItemCategory.LaserCannon, ItemSize.Small), ItemKeys.ToItemKey(ItemCategory.CloakModule, ItemSize.Medium), 0, 0, 0 };
-        PlayerRecord rival = new PlayerRecord("rival", "rival", GameServer.Catalog.StartingRobot(1u).Cubes, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
-        using (TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new[] { rival }, robot, order: order))
+        using (TestDrive match = ModuleMatch(GameServer.Catalog.Cloak, ItemCategory.CloakModule))
         {
             Heard invisible = new Heard(), visible = new Heard();
             match.dispatchers["rival"].DispatchNetworkCommand<CountData>(NetworkEvent.MakeInvisible, invisible);
             match.dispatchers["rival"].DispatchNetworkCommand<CountData>(NetworkEvent.MakeVisible, visible);
-            match.FramesUntil(() => GameObject.FindWithTag(StringLookup.Lookup(1458752397)) != null);
-            match.Bind(StringLookup.Lookup(1458745269), KeyCode.Alpha2);
             Simulation.MachineInvisibilityMonoBehaviour machine = Object.FindObjectOfType<Simulation.MachineInvisibilityMonoBehaviour>();
             Simulation.Hardware.Modules.CloakModuleEntityDescriptorHolder cloak = Object.FindObjectOfType<Simulation.Hardware.Modules.CloakModuleEntityDescriptorHolder>();
             // The power that the cloak drains a second, as its stats give it.
@@ -89,15 +98,10 @@ public partial class MatchTests
     [Fact]
     public void TheEnergyModulesKeyUsesItsPowerAndTheBattleServerTellsTheOthers()
     {
-        byte[] robot = GameServer.Robot.Build(1u, "Robot", GameServer.Catalog.Block, 24, 1, 24, GameServer.Catalog.Block, 25, 1, 24, GameServer.Catalog.Laser, 25, 2, 24, GameServer.Catalog.Energy, 24, 2, 24).Cubes;
-        int[] order = { ItemKeys.ToItemKey(ItemCategory.LaserCannon, ItemSize.Small), ItemKeys.ToItemKey(ItemCategory.EnergyModule, ItemSize.Medium), 0, 0, 0 };
-        PlayerRecord rival = new PlayerRecord("rival", "rival", GameServer.Catalog.StartingRobot(1u).Cubes, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
-        using (TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new[] { rival }, robot, order: order))
+        using (TestDrive match = ModuleMatch(GameServer.Catalog.Energy, ItemCategory.EnergyModule))
         {
             Heard activated = new Heard();
             match.dispatchers["rival"].DispatchNetworkCommand<ByteValueSerializer>(NetworkEvent.EnergyModuleActivated, activated);
-            match.FramesUntil(() => GameObject.FindWithTag(StringLookup.Lookup(1458752397)) != null);
-            match.Bind(StringLookup.Lookup(1458745269), KeyCode.Alpha2);
             // The power that the module takes, as its stats give it.
             Object.FindObjectOfType<Simulation.Hardware.BaseModuleImplementor>().manaCost = 1f;
             PowerBarImplementor power = Object.FindObjectOfType<PowerBarImplementor>();
@@ -113,15 +117,10 @@ public partial class MatchTests
     [Fact]
     public void TheRadarModulesKeyTurnsItsRadarOnAndTheBattleServerTellsTheOthers()
     {
-        byte[] robot = GameServer.Robot.Build(1u, "Robot", GameServer.Catalog.Block, 24, 1, 24, GameServer.Catalog.Block, 25, 1, 24, GameServer.Catalog.Laser, 25, 2, 24, GameServer.Catalog.Radar, 24, 2, 24).Cubes;
-        int[] order = { ItemKeys.ToItemKey(ItemCategory.LaserCannon, ItemSize.Small), ItemKeys.ToItemKey(ItemCategory.RadarModule, ItemSize.Medium), 0, 0, 0 };
-        PlayerRecord rival = new PlayerRecord("rival", "rival", GameServer.Catalog.StartingRobot(1u).Cubes, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
-        using (TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new[] { rival }, robot, order: order))
+        using (TestDrive match = ModuleMatch(GameServer.Catalog.Radar, ItemCategory.RadarModule))
         {
             Heard activated = new Heard();
             match.dispatchers["rival"].DispatchNetworkCommand<ByteValueSerializer>(NetworkEvent.RemoteRadarModuleActivated, activated);
-            match.FramesUntil(() => GameObject.FindWithTag(StringLookup.Lookup(1458752397)) != null);
-            match.Bind(StringLookup.Lookup(1458745269), KeyCode.Alpha2);
             Simulation.Hardware.Modules.RadarModuleImplementor radar = Object.FindObjectOfType<Simulation.Hardware.Modules.RadarModuleImplementor>();
             // How long the radar lasts, as its stats give it.
             radar.radarDuration = 10f;

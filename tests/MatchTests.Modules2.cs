@@ -8,15 +8,10 @@ public partial class MatchTests
     [Fact]
     public void TheShieldModulesKeyPutsAShieldUpAheadAndTheBattleServerTellsTheOthers()
     {
-        byte[] robot = GameServer.Robot.Build(1u, "Robot", GameServer.Catalog.Block, 24, 1, 24, GameServer.Catalog.Block, 25, 1, 24, GameServer.Catalog.Laser, 25, 2, 24, GameServer.Catalog.Shield, 24, 2, 24).Cubes;
-        int[] order = { ItemKeys.ToItemKey(ItemCategory.LaserCannon, ItemSize.Small), ItemKeys.ToItemKey(ItemCategory.ShieldModule, ItemSize.Medium), 0, 0, 0 };
-        PlayerRecord rival = new PlayerRecord("rival", "rival", GameServer.Catalog.StartingRobot(1u).Cubes, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
-        using (TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new[] { rival }, robot, order: order))
+        using (TestDrive match = ModuleMatch(GameServer.Catalog.Shield, ItemCategory.ShieldModule))
         {
             Heard spawned = new Heard();
             match.dispatchers["rival"].DispatchNetworkCommand<TransformPacket2>(NetworkEvent.SpawnShield, spawned);
-            match.FramesUntil(() => GameObject.FindWithTag(StringLookup.Lookup(1458752397)) != null);
-            match.Bind(StringLookup.Lookup(1458745269), KeyCode.Alpha2);
 
             match.Key(KeyCode.Alpha2);
             Simulation.ShieldEntity shield = Object.FindObjectOfType<Simulation.ShieldEntity>();
@@ -32,15 +27,10 @@ public partial class MatchTests
     [Fact]
     public void TheTeleportModulesKeyMovesTheRobotToWhereTheCameraAimsAndTheBattleServerTellsTheOthers()
     {
-        byte[] robot = GameServer.Robot.Build(1u, "Robot", GameServer.Catalog.Block, 24, 1, 24, GameServer.Catalog.Block, 25, 1, 24, GameServer.Catalog.Laser, 25, 2, 24, GameServer.Catalog.Teleport, 24, 2, 24).Cubes;
-        int[] order = { ItemKeys.ToItemKey(ItemCategory.LaserCannon, ItemSize.Small), ItemKeys.ToItemKey(ItemCategory.TeleportModule, ItemSize.Medium), 0, 0, 0 };
-        PlayerRecord rival = new PlayerRecord("rival", "rival", GameServer.Catalog.StartingRobot(1u).Cubes, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
-        using (TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new[] { rival }, robot, order: order))
+        using (TestDrive match = ModuleMatch(GameServer.Catalog.Teleport, ItemCategory.TeleportModule))
         {
             Heard teleported = new Heard();
             match.dispatchers["rival"].DispatchNetworkCommand<SerializedCameraState>(NetworkEvent.ActivateTeleportEffect, teleported);
-            match.FramesUntil(() => GameObject.FindWithTag(StringLookup.Lookup(1458752397)) != null);
-            match.Bind(StringLookup.Lookup(1458745269), KeyCode.Alpha2);
             Rigidbody machine = GameObject.FindWithTag(StringLookup.Lookup(1458752397)).GetComponent<Rigidbody>();
             Simulation.Hardware.Modules.TeleportModuleImplementor teleport = Object.FindObjectOfType<Simulation.Hardware.Modules.TeleportModuleImplementor>();
             Vector3 start = machine.position;
