@@ -7,7 +7,8 @@ using Xunit;
 public partial class MatchTests
 {
     // The pilot's robot: the starting robot with the weapon given where its laser stands, in the
-    // first weapon slot, its shot fired at the rival's robot; what the battle server tells the rival.
+    // first weapon slot, fired at the rival's robot with the key held for two shots; what the
+    // battle server tells the rival of the second.
     static WeaponCubeData Fire(uint weapon, ItemCategory category)
     {
         int[] order = { ItemKeys.ToItemKey(category, ItemSize.Small), 0, 0, 0, 0 };
@@ -18,14 +19,18 @@ public partial class MatchTests
             match.Bind(StringLookup.Lookup(1458744559), KeyCode.F);
             EngineHost.KeyDown(KeyCode.F);
             match.FramesUntil(() => heard.Heard != null);
+            // The key held on: the next shot is told too.
+            heard.Heard = null;
+            match.FramesUntil(() => heard.Heard != null);
             EngineHost.KeyUp(KeyCode.F);
             return heard.Heard;
         }
     }
 
-    // Each weapon, selected in the first slot and fired from the fire key (the chaingun spins up
-    // first): the battle server tells the rival of the cubes that its shot struck on the rival's
-    // robot (2), with the damage dealt, the weapon's (its stats).
+    // Each weapon, selected in the first slot and fired from the fire key held (the chaingun spins
+    // up first): the battle server tells the rival of the cubes that each shot struck on the
+    // rival's robot (2), the second too (one hit leaves the robot standing), with the damage
+    // dealt, the weapon's (its stats).
     [Theory]
     [InlineData(GameServer.Catalog.Plasma, ItemCategory.PlasmaCannon, 80)]
     [InlineData(GameServer.Catalog.Rail, ItemCategory.RailGun, 70)]

@@ -33,9 +33,10 @@ namespace GameServer
 			On(ws, 8, call => Params(2, string.Empty));
 			On(ws, 14, call => Params(10, false, 11, false, 12, false));
 			On(ws, 31, call => Params(31, Catalog.Palette()));
+			// The balance settings; the first, the share of a robot's rating at which it counts as destroyed, is none.
 			On(ws, 34, call => Params(36, new Dictionary<string, Hashtable>
 			{
-				{ "#1458807563", Table("#1458807664", 1f, "#1458807644", 10, "#1458807618", 10, "#1458807464", 1f, "#1458807445", 1f, "#1458807541", 100, "#1458807518", "2015-01-01") }
+				{ "#1458807563", Table("#1458807664", 0f, "#1458807644", 10, "#1458807618", 10, "#1458807464", 1f, "#1458807445", 1f, "#1458807541", 100, "#1458807518", "2015-01-01") }
 			}));
 			On(ws, 35, call => Params(37, Catalog.AutoRegenHealth()));
 			On(ws, 139, call => Params(37, Catalog.AutoRegenHealth()));
