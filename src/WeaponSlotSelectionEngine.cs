@@ -62,7 +62,7 @@ internal sealed class WeaponSlotSelectionEngine : IEngine, IInitialize, IWaitFor
 
     void OnInput(CharacterInputState input)
     {
-        int held = -1; if (input[CharacterInputAxis.SELECT_LOADOUT_SLOT_2] != 0f)
+        int held = -1;
         for (int slot = 0; slot < WeaponOrderSimulation.MAX_WEAPON_CATEGORY_PER_MACHINE; slot++)
             if (input[CharacterInputAxis.SELECT_LOADOUT_SLOT_1 + slot] != 0f)
             {

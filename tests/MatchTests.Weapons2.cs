@@ -22,14 +22,34 @@ public partial class MatchTests
         Assert.Equal(new[] { false, true }, heard.Segments.Select(segment => segment.isLastTickTrigger));
     }
 
-    // The starting robot with the weapon given in the laser's place.
-    static byte[] RobotWith(uint weapon)
+    // The weapons in the order's first three slots: the third slot's key selects the third, which
+    // the battle server tells the rival.
+    [Fact]
+    public void TheThirdSlotsKeySelectsTheThirdWeaponOfTheOrder()
+    {
+        int[] order = { ItemKeys.ToItemKey(ItemCategory.PlasmaCannon, ItemSize.Small), ItemKeys.ToItemKey(ItemCategory.RailGun, ItemSize.Small), ItemKeys.ToItemKey(ItemCategory.Chaingun, ItemSize.Small), 0, 0 };
+        PlayerRecord rival = new PlayerRecord("rival", "rival", GameServer.Catalog.StartingRobot(1u).Cubes, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
+        using (TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new[] { rival }, RobotWith(GameServer.Catalog.Plasma, GameServer.Catalog.Rail, GameServer.Catalog.Chaingun), order: order))
+        {
+            match.FramesUntil(() => match.selections["rival"].Heard != null);
+            match.selections["rival"].Heard = null;
+            match.Bind(StringLookup.Lookup(1458745255), KeyCode.Alpha3);
+            match.Key(KeyCode.Alpha3);
+            match.FramesUntil(() => match.selections["rival"].Heard != null);
+            Assert.Equal(ItemCategory.Chaingun, match.selections["rival"].Heard.Item.itemCategory);
+        }
+    }
+
+    // The starting robot with the weapons given in the laser's place and the cells behind it.
+    static byte[] RobotWith(params uint[] weapons)
     {
         System.Collections.Generic.List<uint> cubes = new System.Collections.Generic.List<uint>();
         for (uint x = 0; x < 3; x++)
             for (uint z = 0; z < 4; z++)
                 cubes.AddRange(new uint[] { GameServer.Catalog.Block, 23 + x, 1, 23 + z });
-        cubes.AddRange(new uint[] { GameServer.Catalog.Wheel, 22, 1, 23, GameServer.Catalog.Wheel, 26, 1, 23, GameServer.Catalog.Wheel, 22, 1, 26, GameServer.Catalog.Wheel, 26, 1, 26, weapon, 24, 2, 24 });
+        cubes.AddRange(new uint[] { GameServer.Catalog.Wheel, 22, 1, 23, GameServer.Catalog.Wheel, 26, 1, 23, GameServer.Catalog.Wheel, 22, 1, 26, GameServer.Catalog.Wheel, 26, 1, 26 });
+        for (uint weapon = 0; weapon < weapons.Length; weapon++)
+            cubes.AddRange(new uint[] { weapons[weapon], 24, 2, 24 + weapon });
         return GameServer.Robot.Build(1u, "Robot", cubes.ToArray()).Cubes;
     }
 
