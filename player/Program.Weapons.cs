@@ -15,7 +15,8 @@ internal static partial class Program
 	/// <summary>
 	/// A weapon: its parts' implementors (a chaingun's with its spin's) and holder (a chaingun's its
 	/// own), its projectile, a blank placeholder that carries the projectile's own (a straight shot
-	/// for each) with a trail and two parts, its hits' effect and its muzzle's flash, blank.
+	/// for each) with a trail and two parts, its hits' effect and its muzzle's flash, blank (the flash
+	/// hides itself once shown, which gives it back to its pool).
 	/// </summary>
 	static void AddWeaponParts(uint cube, GameObject part)
 	{
@@ -37,5 +38,6 @@ internal static partial class Program
 		part.GetComponent<Simulation.Hardware.Weapons.WeaponStatsImplementor>().projectile = projectile;
 		part.GetComponent<Simulation.Hardware.Weapons.WeaponStatsImplementor>().effect = Resources.Load<GameObject>(name + "Hit");
 		part.GetComponent<Simulation.Hardware.Weapons.BaseWeaponImplementor>().muzzleFlash = Resources.Load<GameObject>(name + "Flash");
+		part.GetComponent<Simulation.Hardware.Weapons.BaseWeaponImplementor>().muzzleFlash.AddComponent<HideAfterSomeTime>();
 	}
 }

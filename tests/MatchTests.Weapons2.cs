@@ -40,6 +40,24 @@ public partial class MatchTests
         }
     }
 
+    // The laser's fire key held for three shots: the muzzle flash shown at a shot hides itself,
+    // which gives it back to its pool, so that each shot shows the same one.
+    [Fact]
+    public void AMuzzleFlashHidesAfterItsShotAndGoesBackToItsPool()
+    {
+        using (TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new PlayerRecord[0]))
+        {
+            Transform muzzle = Object.FindObjectOfType<Simulation.Hardware.Weapons.BaseWeaponImplementor>().transform;
+            match.Bind(StringLookup.Lookup(1458744559), KeyCode.F);
+            float start = Time.timeSinceLevelLoad;
+            EngineHost.KeyDown(KeyCode.F);
+            match.FramesUntil(() => Time.timeSinceLevelLoad - start > 1.2f);
+            EngineHost.KeyUp(KeyCode.F);
+            Transform flash = Assert.Single(muzzle.Cast<Transform>(), child => child.name == "LaserFlash");
+            Assert.False(flash.gameObject.activeSelf);
+        }
+    }
+
     // The starting robot with the weapons given in the laser's place and the cells behind it.
     static byte[] RobotWith(params uint[] weapons)
     {

@@ -55,8 +55,11 @@ namespace UnityEngine
 				return;
 			bool was = activeInHierarchy;
 			_activeSelf = value;
-			if (activeInHierarchy != was)
-				ActiveChanged(!was);
+			// An object turned off is told so (OnDisable), as one destroyed is.
+			if (activeInHierarchy != was && value)
+				ActiveChanged(true);
+			else if (activeInHierarchy != was)
+				ActiveChangedForDestroy();
 		}
 
 		internal void ActiveChanged(bool nowActive)
