@@ -211,6 +211,7 @@ namespace GameServer
 					// every player destroys or damages as told, the shooter's own client too.
 					foreach (Player other in players)
 						Send(other, DestroyCube, data);
+					Console.WriteLine("> battle server hears event " + DamageCube + " of player " + player.Id + ", tells " + players.Count + " player(s) event " + DestroyCube);
 					break;
 				case WeaponSelect:
 					// The player's selected item (its id, category and size), told to the others.
