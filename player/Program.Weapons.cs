@@ -10,11 +10,13 @@ internal static partial class Program
 	{
 		{ GameServer.Catalog.Laser, "Laser" }, { GameServer.Catalog.Plasma, "Plasma" }, { GameServer.Catalog.Rail, "Rail" }, { GameServer.Catalog.Mortar, "Mortar" }, { GameServer.Catalog.MultiRay, "MultiRay" },
 		{ GameServer.Catalog.Chaingun, "Chaingun" },
+		{ GameServer.Catalog.Rocket, "Rocket" },
 	};
 
 	/// <summary>
-	/// A weapon: its parts' implementors (a chaingun's with its spin's) and holder (a chaingun's its
-	/// own), its projectile, a blank placeholder that carries the projectile's own (a straight shot
+	/// A weapon: its parts' implementors (a chaingun's with its spin's, a rocket launcher's with its
+	/// rockets' and lock's) and holder (a chaingun's and a rocket launcher's their own), its projectile
+	/// (a rocket's its own), a blank placeholder that carries the projectile's own (a straight shot
 	/// for each) with a trail and two parts, its hits' effect and its muzzle's flash, blank.
 	/// </summary>
 	static void AddWeaponParts(uint cube, GameObject part)
@@ -27,9 +29,11 @@ internal static partial class Program
 			part.AddComponent(type);
 		if (cube == GameServer.Catalog.Chaingun)
 			part.AddComponent<Simulation.Hardware.Weapons.ChaingunImplementor>();
-		part.AddComponent(cube == GameServer.Catalog.Chaingun ? typeof(Simulation.Hardware.Weapons.ChaingunEntityDescriptorHolder) : typeof(Simulation.Hardware.Weapons.WeaponEntityDescriptorHolder));
+		if (cube == GameServer.Catalog.Rocket)
+			part.AddComponent<Simulation.Hardware.Weapons.RocketLauncher.RocketLauncherImplementor>();
+		part.AddComponent(cube == GameServer.Catalog.Chaingun ? typeof(Simulation.Hardware.Weapons.ChaingunEntityDescriptorHolder) : cube == GameServer.Catalog.Rocket ? typeof(Simulation.Hardware.Weapons.RocketLauncher.RocketLauncherEntityDescriptorHolder) : typeof(Simulation.Hardware.Weapons.WeaponEntityDescriptorHolder));
 		GameObject projectile = Resources.Load<GameObject>(name + "Projectile");
-		projectile.AddComponent<Simulation.Hardware.Weapons.LaserProjectileMonoBehaviour>();
+		projectile.AddComponent(cube == GameServer.Catalog.Rocket ? typeof(Simulation.Hardware.Weapons.RocketLauncher.RocketLauncherProjectileMonoBehaviour) : typeof(Simulation.Hardware.Weapons.LaserProjectileMonoBehaviour));
 		projectile.AddComponent<Simulation.Hardware.RemoveEntityImplementor>();
 		projectile.AddComponent<TrailRenderer>();
 		Add("Beam", projectile);

@@ -32,6 +32,7 @@ public partial class MatchTests
     [InlineData(GameServer.Catalog.Mortar, ItemCategory.Mortar, 90)]
     [InlineData(GameServer.Catalog.MultiRay, ItemCategory.Ion, 50)]
     [InlineData(GameServer.Catalog.Chaingun, ItemCategory.Chaingun, 20)]
+    [InlineData(GameServer.Catalog.Rocket, ItemCategory.RocketLauncher, 100)]
     public void EachWeaponFiredAtARivalsRobotDamagesItsCubesAsTheBattleServerTellsEveryPlayer(uint weapon, ItemCategory category, int damage)
     {
         WeaponCubeData heard = Fire(weapon, category);

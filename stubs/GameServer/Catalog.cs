@@ -39,6 +39,9 @@ namespace GameServer
 		// The weapons other than the laser: plasma, rail, mortar and the multi-ray (ion).
 		public const uint Plasma = 0x20, Rail = 0x21, Mortar = 0x22, MultiRay = 0x23;
 
+		// The rocket launcher.
+		public const uint Rocket = 0x26;
+
 		/// <summary>
 		/// A cube type: its category and size as the client numbers them, its item type, CPU, health
 		/// and price.
@@ -74,6 +77,7 @@ namespace GameServer
 			{ Rail, new CubeType { Category = 300, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
 			{ Mortar, new CubeType { Category = 250, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
 			{ MultiRay, new CubeType { Category = 650, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
+			{ Rocket, new CubeType { Category = 700, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
 		};
 
 		public static readonly Dictionary<uint, uint> StartingCubes = new Dictionary<uint, uint>
@@ -98,6 +102,7 @@ namespace GameServer
 			{ Rail, 1 },
 			{ Mortar, 1 },
 			{ MultiRay, 1 },
+			{ Rocket, 1 },
 		};
 
 		/// <summary>

@@ -1,13 +1,13 @@
 using Svelto.ECS;
 
 /// <summary>
-/// Lists every node type built for a machine entity from the given implementors.
+/// Lists every node type built for a rocket launcher's entity from the given implementors.
 /// </summary>
-internal sealed class MachineEntityDescriptor : EntityDescriptor
+internal sealed class RocketLauncherEntityDescriptor : EntityDescriptor
 {
     private static readonly INodeBuilder[] NodesToBuild;
 
-    static MachineEntityDescriptor()
+    static RocketLauncherEntityDescriptor()
     {
         // Built once in the static constructor and shared by every instance, so all machines get
         // the same node set.
@@ -38,7 +38,7 @@ internal sealed class MachineEntityDescriptor : EntityDescriptor
         };
     }
 
-    public MachineEntityDescriptor(object[] implementors) : base(NodesToBuild, implementors)
+    public RocketLauncherEntityDescriptor(object[] implementors) : base(NodesToBuild, implementors)
     {
     }
 }
