@@ -10,6 +10,7 @@ internal static partial class Program
 	{
 		{ GameServer.Catalog.Laser, "Laser" }, { GameServer.Catalog.Plasma, "Plasma" }, { GameServer.Catalog.Rail, "Rail" }, { GameServer.Catalog.Mortar, "Mortar" }, { GameServer.Catalog.MultiRay, "MultiRay" },
 		{ GameServer.Catalog.Chaingun, "Chaingun" },
+		{ GameServer.Catalog.Nano, "Nano" },
 	};
 
 	/// <summary>
@@ -29,7 +30,7 @@ internal static partial class Program
 			part.AddComponent<Simulation.Hardware.Weapons.ChaingunImplementor>();
 		part.AddComponent(cube == GameServer.Catalog.Chaingun ? typeof(Simulation.Hardware.Weapons.ChaingunEntityDescriptorHolder) : typeof(Simulation.Hardware.Weapons.WeaponEntityDescriptorHolder));
 		GameObject projectile = Resources.Load<GameObject>(name + "Projectile");
-		projectile.AddComponent<Simulation.Hardware.Weapons.LaserProjectileMonoBehaviour>();
+		projectile.AddComponent(cube == GameServer.Catalog.Nano ? typeof(Simulation.Hardware.Weapons.NanoBeamProjectileImplementor) : typeof(Simulation.Hardware.Weapons.LaserProjectileMonoBehaviour));
 		projectile.AddComponent<Simulation.Hardware.RemoveEntityImplementor>();
 		projectile.AddComponent<TrailRenderer>();
 		Add("Beam", projectile);

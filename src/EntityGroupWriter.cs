@@ -54,6 +54,17 @@ internal sealed class EntityGroupWriter
     }
 
     /// <summary>
+    /// Heals the cubes that a nano beam's heal names on their machine, as the battle server tells
+    /// it back (the healer and the shot's time aside); a heal pushes no machine, so false.
+    /// </summary>
+    public bool DoCheckTotalAmountDestroyed(List<CubeSegment> segments, int healerId, float time, TargetType targetType)
+    {
+        int ownerId = TargetRegistry.GetOwnerId(targetType, segments[0].machineId);
+        WriteGroup(segments, TargetRegistry.GetTargetIndex(ownerId, segments[0].machineId), targetType, ownerId);
+        return false;
+    }
+
+    /// <summary>
     /// Heals the cubes that the segments name on the owner's machine at that index: a living cube
     /// up to its maximum health, a destroyed one through its respawn progress, which brings it
     /// back at full health once it reaches the maximum.

@@ -139,6 +139,8 @@ internal static class HitSweep
 			hit.Result.rzo = cell.gridLocation;
 		hit.TargetKind = targetType;
 		hit.TargetId = targetId;
+		// A machine of the shooter's team is an ally's, which a heal takes and a shot spares.
+		hit.IsTracked = targetType == TargetType.Player && state.gob.GetTargetGroup(TargetType.Player, state.goc.GetOwnerId(TargetType.Player, targetId)) == state.gob.GetTargetGroup(TargetType.Player, state.gof);
 		hit.HitPoint = raycastHit.point;
 		hit.HitNormal = raycastHit.normal;
 		return true;

@@ -13,7 +13,7 @@ sealed class NanoBeamFireCommand : IDispatchableCommandWithDependency
     }
 
     [Inject]
-    internal ShotResolver Inventory { private get; set; }
+    internal EntityGroupWriter Inventory { private get; set; }
     [Inject]
     public ModifierScheduler WeaponState { private get; set; }
     [Inject]
@@ -41,7 +41,7 @@ sealed class NanoBeamFireCommand : IDispatchableCommandWithDependency
             // The shared descriptor's size is overwritten on each shot, so the value sent matches
             // this shot's size.
             item.itemSize = desc.Size;
-            bool total = Inventory.ResolveShots(desc.Entries, desc.Slot, desc.Cooldown, TargetType.Player);
+            bool total = Inventory.DoCheckTotalAmountDestroyed(desc.Entries, desc.Slot, desc.Cooldown, TargetType.Player);
 
             SlotService.Fire(TargetType.Player, desc.Entries[0], total, item, desc.Slot, desc.Origin, desc.Direction, 0);
 

@@ -180,7 +180,7 @@ internal sealed class TargetDamageTracker : IInitialize, IWaitForFrameworkDestru
 			CubeSegment segment = new CubeSegment();
 			segment.value = entry.Value;
 			segment.gridPosition = entry.Key.gridPosition;
-			segment.playerId = playerId;
+			segment.machineId = playerId;
 			segments.Add(segment);
 		}
 	}
@@ -224,7 +224,7 @@ internal sealed class TargetDamageTracker : IInitialize, IWaitForFrameworkDestru
 				{
 					CubeEntity damaged = damagedCubes[i];
 					// Only cubes that actually took damage are added.
-					if (!targets.Contains(damaged) && damaged.damageTaken > 0)
+					if (!targets.Contains(damaged) && damaged.leftOverDmg > 0)
 					{
 						targets.Add(damaged);
 					}

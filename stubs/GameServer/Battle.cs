@@ -20,7 +20,7 @@ namespace GameServer
 		const short GameMessage = 49;
 		const ushort ConnectedToGameServer = 9, RequestRespawnPoint = 14, DamageCube = 31, DestroyCube = 34, FreeSpawnPoint = 15, RequestCapturePoints = 17, RegisterCapturePoints = 20, MapPingEvent = 79, FreeRespawnPoint = 22, RegisterNewMachine = 23, MachineDestroyed = 25, CurrentGameTime = 37,
 			GameWon = 39, GameLost = 40, TimeToGameStart = 45, SetRespawnWaitingTime = 46, MachineDestroyedConfirmed = 127, ValidateGameGuid = 93, GameGuidValidated = 94, WeaponSelect = 116,
-			BroadcastWeaponSelect = 117, ClientDisconnecting = 124,
+			BroadcastWeaponSelect = 117, HealAlly = 119, HealAllyResponse = 120, ClientDisconnecting = 124,
 			BroadcastLoadingProgress = 129, RequestLoadingProgressAllUsers = 130, LoadingComplete = 131, RegisterPlayerName = 133,
 			CapturePointProgress = 137, CapturePointNotification = 138,
 			RequestTeamBaseModel = 16, RequestEqualizerModel = 18, TeamBase = 19, RegisterEqualizer = 21, EqualizerNotification = 136,
@@ -211,6 +211,12 @@ namespace GameServer
 					// every player destroys or damages as told, the shooter's own client too.
 					foreach (Player other in players)
 						Send(other, DestroyCube, data);
+					break;
+				case HealAlly:
+					// The cubes that the player's nano beam heals on an ally's machine, which every
+					// player heals as told, the healer's own client too.
+					foreach (Player other in players)
+						Send(other, HealAllyResponse, data);
 					break;
 				case WeaponSelect:
 					// The player's selected item (its id, category and size), told to the others.

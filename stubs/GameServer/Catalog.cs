@@ -39,6 +39,9 @@ namespace GameServer
 		// The weapons other than the laser: plasma, rail, mortar and the multi-ray (ion).
 		public const uint Plasma = 0x20, Rail = 0x21, Mortar = 0x22, MultiRay = 0x23;
 
+		// The nano beam, which heals an ally's cubes.
+		public const uint Nano = 0x2A;
+
 		/// <summary>
 		/// A cube type: its category and size as the client numbers them, its item type, CPU, health
 		/// and price.
@@ -74,6 +77,7 @@ namespace GameServer
 			{ Rail, new CubeType { Category = 300, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
 			{ Mortar, new CubeType { Category = 250, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
 			{ MultiRay, new CubeType { Category = 650, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
+			{ Nano, new CubeType { Category = 400, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
 		};
 
 		public static readonly Dictionary<uint, uint> StartingCubes = new Dictionary<uint, uint>
@@ -98,6 +102,7 @@ namespace GameServer
 			{ Rail, 1 },
 			{ Mortar, 1 },
 			{ MultiRay, 1 },
+			{ Nano, 1 },
 		};
 
 		/// <summary>
