@@ -219,6 +219,10 @@ internal static partial class Program
 					battle.Vote(values[0], values[1] == "yes");
 				else if (words[1] == "surrender")
 					battle.Surrender(values[0]);
+				else if (words[1] == "spawn")
+					battle.Spawn(values[0], int.Parse(values[1]), float.Parse(values[2], System.Globalization.CultureInfo.InvariantCulture), float.Parse(values[3], System.Globalization.CultureInfo.InvariantCulture));
+				else if (words[1] == "damage")
+					battle.Damage(int.Parse(values[0]), int.Parse(values[1]), byte.Parse(values[2]), byte.Parse(values[3]), byte.Parse(values[4]), int.Parse(values[5]));
 				return true;
 			case "pos":
 				GameObject found = (words[1].Contains("[") ? FindNth(words[1]) : GameObject.Find(words[1])) ?? GameObject.FindWithTag(words[1]);

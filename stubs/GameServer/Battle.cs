@@ -91,6 +91,14 @@ namespace GameServer
 		static byte[] BotMachine(int id, int team, string name)
 		{
 			SpawnPoint(team, 3, out float x, out float y, out float z);
+			return Machine(id, team, name, x, y, z);
+		}
+
+		/// <summary>
+		/// A machine as the client reads a new machine, at the place given.
+		/// </summary>
+		static byte[] Machine(int id, int team, string name, float x, float y, float z)
+		{
 			MemoryStream machine = new MemoryStream();
 			using (BinaryWriter writer = new BinaryWriter(machine))
 			{
@@ -213,10 +221,13 @@ namespace GameServer
 						Send(other, DestroyCube, data);
 					break;
 				case HealAlly:
-					// The cubes that the player's nano beam heals on an ally's machine, which every
-					// player heals as told, the healer's own client too.
+					// The cubes that the player's nano beam heals on an ally's machine (its id first,
+					// each cube's cell and heal after the shot's place and time), which every player
+					// heals as told, the healer's own client too.
 					foreach (Player other in players)
 						Send(other, HealAllyResponse, data);
+					for (int cube = 25; cube + 6 <= data.Length; cube += 6)
+						Console.WriteLine("> battle server hears player " + player.Id + " heal the cube (" + data[cube] + ", " + data[cube + 1] + ", " + data[cube + 2] + ") of machine " + data[0] + " by " + BitConverter.ToUInt16(data, cube + 3));
 					break;
 				case WeaponSelect:
 					// The player's selected item (its id, category and size), told to the others.
@@ -275,6 +286,43 @@ namespace GameServer
 				writer.Write((byte)player.Id);
 			}
 			return point.ToArray();
+		}
+
+		/// <summary>
+		/// The machine of a player of the match who has no client here (a custom game's member who
+		/// never joined), with the id given, at the place given on the ground, as every player hears
+		/// of a new machine.
+		/// </summary>
+		public void Spawn(string name, int id, float x, float z)
+		{
+			foreach (Player other in players)
+				Send(other, RegisterNewMachine, Machine(id, teams[name], name, x, 1f, z));
+		}
+
+		/// <summary>
+		/// A laser's shot of the player of the id given that deals the amount given to the cube of
+		/// the cell given on the machine given, as every player hears it.
+		/// </summary>
+		public void Damage(int shooter, int machine, byte x, byte y, byte z, int amount)
+		{
+			MemoryStream shot = new MemoryStream();
+			using (BinaryWriter writer = new BinaryWriter(shot))
+			{
+				// The shooter, the laser's category and size, no level, a player's machine as the
+				// target, no place or direction; one run of one cube on the machine, its amount, no
+				// charge.
+				writer.Write((byte)shooter);
+				writer.Write((short)100);
+				writer.Write((short)200);
+				writer.Write(new byte[14]);
+				writer.Write(new byte[] { 1, (byte)machine });
+				writer.Write((ushort)1);
+				writer.Write(new byte[] { x, y, z, 0 });
+				writer.Write(amount);
+				writer.Write(0f);
+			}
+			foreach (Player other in players)
+				Send(other, DestroyCube, shot.ToArray());
 		}
 
 		/// <summary>
