@@ -20,13 +20,15 @@ namespace GameServer
 		const short GameMessage = 49;
 		const ushort ConnectedToGameServer = 9, RequestRespawnPoint = 14, DamageCube = 31, DestroyCube = 34, FreeSpawnPoint = 15, RequestCapturePoints = 17, RegisterCapturePoints = 20, MapPingEvent = 79, FreeRespawnPoint = 22, RegisterNewMachine = 23, MachineDestroyed = 25, CurrentGameTime = 37,
 			GameWon = 39, GameLost = 40, TimeToGameStart = 45, SetRespawnWaitingTime = 46, MachineDestroyedConfirmed = 127, ValidateGameGuid = 93, GameGuidValidated = 94, WeaponSelect = 116,
-			BroadcastWeaponSelect = 117, HealAlly = 119, HealAllyResponse = 120, ClientDisconnecting = 124,
+			BroadcastWeaponSelect = 117, ClientDisconnecting = 124,
 			BroadcastLoadingProgress = 129, RequestLoadingProgressAllUsers = 130, LoadingComplete = 131, RegisterPlayerName = 133,
 			CapturePointProgress = 137, CapturePointNotification = 138,
 			RequestTeamBaseModel = 16, RequestEqualizerModel = 18, TeamBase = 19, RegisterEqualizer = 21, EqualizerNotification = 136,
 			GameWonBaseDestroyed = 41, GameLostBaseDestroyed = 42, InitialiseGameStats = 77, UpdateGameStats = 78,
 			TeamBaseState = 47,
 			SurrenderRequest = 80, SurrenderVoteStarted = 83, SurrenderVoteCast = 84, CurrentSurrenderVotes = 85, SurrenderDeclined = 87, SetSurrenderTimes = 88;
+		// A nano beam's heal of an ally's cubes, and what every player hears of it.
+		const ushort HealAlly = 119, HealAllyResponse = 120;
 		// The match's surrender times as the client takes them: the seconds that the player who asked
 		// waits after a vote that failed, that the others wait, that a vote lasts, and from the game's
 		// start (none here).

@@ -33,6 +33,8 @@ namespace GameServer
 			On(ws, 8, call => Params(2, string.Empty));
 			On(ws, 14, call => Params(10, false, 11, false, 12, false));
 			On(ws, 31, call => Params(31, Catalog.Palette()));
+			// The balance settings (first, the share of its rating that a damaged robot may fall to
+			// before it counts as destroyed).
 			On(ws, 34, call => Params(36, new Dictionary<string, Hashtable>
 			{
 				{ "#1458807563", Table("#1458807664", 0.25f, "#1458807644", 10, "#1458807618", 10, "#1458807464", 1f, "#1458807445", 1f, "#1458807541", 100, "#1458807518", "2015-01-01") }
@@ -460,7 +462,7 @@ namespace GameServer
 
 		const string NotEnoughCubes = "Not enough cubes of type ";
 
-		// The weapons' stats (the laser's, then the other projectile weapons'): their damage (a nano beam's heal), damage scale, projectile speed and range, their cooldown and the
+		// The weapons' stats (the laser's, then the other projectile weapons'): their damage, damage scale, projectile speed and range, their cooldown and the
 		// cooldown's scale for one barrel firing; the modules' cooldown and power cost (the cloak's
 		// drained each second while it is on), the cloak's fade times, how long the radar lasts, the
 		// shield's and teleport's range, how long a shield stands and the teleport's and its camera's times.
@@ -475,8 +477,8 @@ namespace GameServer
 				{ "PlasmaCannon", Table("Small", Table("#1458811712", 80, "#1458811574", 1, "#1458811539", 200, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f })) },
 				{ "RailGun", Table("Small", Table("#1458811712", 70, "#1458811574", 1, "#1458811539", 200, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f })) },
 				{ "Mortar", Table("Small", Table("#1458811712", 90, "#1458811574", 1, "#1458811539", 150, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f })) },
-				{ "Ion", Table("Small", Table("#1458811712", 50, "#1458811574", 1, "#1458811539", 200, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f })) },
-				{ "NanoBeam", Table("Small", Table("#1458811712", 40, "#1458811574", 1, "#1458811539", 500, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f }, "#1458813235", 2f)) } };
+				{ "NanoBeam", Table("Small", Table("#1458811712", 40, "#1458811574", 1, "#1458811539", 500, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f }, "#1458813235", 2f)) },
+				{ "Ion", Table("Small", Table("#1458811712", 50, "#1458811574", 1, "#1458811539", 200, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f })) } };
 		}
 
 		/// <summary>
