@@ -8,10 +8,10 @@ using Xunit;
 public partial class MatchTests
 {
     // The pilot's robot with the nano beam in the laser's place and an ally's robot 50 ahead of it,
-    // whose laser (the cube that the beam strikes) has lost 50 of its 200, as the battle server
-    // tells every player; the fire key held: the beam heals the nano's 40, which every player, the
-    // pilot too, writes on the ally's cube as the battle server tells it back, so that the next
-    // beam heals only the 10 left.
+    // whose laser has lost 50 of its 200, as the battle server tells every player; the fire key
+    // held: the beam strikes the ally's robot and gives its damaged cube the nano's 40, which every
+    // player, the pilot too, writes on it as the battle server tells it back, so that the next beam
+    // heals only the 10 left.
     [Fact]
     public void TheNanoBeamFiredAtAnAllysDamagedCubeHealsItAsTheBattleServerTellsEveryPlayer()
     {
