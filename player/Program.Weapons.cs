@@ -11,6 +11,7 @@ internal static partial class Program
 		{ GameServer.Catalog.Laser, "Laser" }, { GameServer.Catalog.Plasma, "Plasma" }, { GameServer.Catalog.Rail, "Rail" }, { GameServer.Catalog.Mortar, "Mortar" }, { GameServer.Catalog.MultiRay, "MultiRay" },
 		{ GameServer.Catalog.Chaingun, "Chaingun" },
 		{ GameServer.Catalog.Rocket, "Rocket" },
+		{ GameServer.Catalog.Nano, "Nano" },
 	};
 
 	/// <summary>
@@ -34,7 +35,7 @@ internal static partial class Program
 			part.AddComponent<Simulation.Hardware.Weapons.RocketLauncher.RocketLauncherImplementor>();
 		part.AddComponent(cube == GameServer.Catalog.Chaingun ? typeof(Simulation.Hardware.Weapons.ChaingunEntityDescriptorHolder) : cube == GameServer.Catalog.Rocket ? typeof(Simulation.Hardware.Weapons.RocketLauncher.RocketLauncherEntityDescriptorHolder) : typeof(Simulation.Hardware.Weapons.WeaponEntityDescriptorHolder));
 		GameObject projectile = Resources.Load<GameObject>(name + "Projectile");
-		projectile.AddComponent(cube == GameServer.Catalog.Rocket ? typeof(Simulation.Hardware.Weapons.RocketLauncher.RocketLauncherProjectileMonoBehaviour) : typeof(Simulation.Hardware.Weapons.LaserProjectileMonoBehaviour));
+		projectile.AddComponent(cube == GameServer.Catalog.Rocket ? typeof(Simulation.Hardware.Weapons.RocketLauncher.RocketLauncherProjectileMonoBehaviour) : cube == GameServer.Catalog.Nano ? typeof(Simulation.Hardware.Weapons.NanoBeamProjectileImplementor) : typeof(Simulation.Hardware.Weapons.LaserProjectileMonoBehaviour));
 		projectile.AddComponent<Simulation.Hardware.RemoveEntityImplementor>();
 		projectile.AddComponent<TrailRenderer>();
 		Add("Beam", projectile);

@@ -41,6 +41,8 @@ namespace GameServer
 
 		// The rocket launcher.
 		public const uint Rocket = 0x26;
+		// The nano beam, which heals an ally's cubes.
+		public const uint Nano = 0x2A;
 
 		/// <summary>
 		/// A cube type: its category and size as the client numbers them, its item type, CPU, health
@@ -78,6 +80,7 @@ namespace GameServer
 			{ Mortar, new CubeType { Category = 250, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
 			{ MultiRay, new CubeType { Category = 650, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
 			{ Rocket, new CubeType { Category = 700, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
+			{ Nano, new CubeType { Category = 400, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
 		};
 
 		public static readonly Dictionary<uint, uint> StartingCubes = new Dictionary<uint, uint>
@@ -103,6 +106,7 @@ namespace GameServer
 			{ Mortar, 1 },
 			{ MultiRay, 1 },
 			{ Rocket, 1 },
+			{ Nano, 1 },
 		};
 
 		/// <summary>

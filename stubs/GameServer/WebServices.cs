@@ -33,10 +33,11 @@ namespace GameServer
 			On(ws, 8, call => Params(2, string.Empty));
 			On(ws, 14, call => Params(10, false, 11, false, 12, false));
 			On(ws, 31, call => Params(31, Catalog.Palette()));
-			// The balance settings; the first, the share of a robot's rating at which it counts as destroyed, is none.
+			// The balance settings (first, the share of its rating that a damaged robot may fall to
+			// before it counts as destroyed).
 			On(ws, 34, call => Params(36, new Dictionary<string, Hashtable>
 			{
-				{ "#1458807563", Table("#1458807664", 0f, "#1458807644", 10, "#1458807618", 10, "#1458807464", 1f, "#1458807445", 1f, "#1458807541", 100, "#1458807518", "2015-01-01") }
+				{ "#1458807563", Table("#1458807664", 0.25f, "#1458807644", 10, "#1458807618", 10, "#1458807464", 1f, "#1458807445", 1f, "#1458807541", 100, "#1458807518", "2015-01-01") }
 			}));
 			On(ws, 35, call => Params(37, Catalog.AutoRegenHealth()));
 			On(ws, 139, call => Params(37, Catalog.AutoRegenHealth()));
@@ -476,6 +477,7 @@ namespace GameServer
 				{ "PlasmaCannon", Table("Small", Table("#1458811712", 80, "#1458811574", 1, "#1458811539", 200, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f })) },
 				{ "RailGun", Table("Small", Table("#1458811712", 70, "#1458811574", 1, "#1458811539", 200, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f })) },
 				{ "Mortar", Table("Small", Table("#1458811712", 90, "#1458811574", 1, "#1458811539", 150, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f })) },
+				{ "NanoBeam", Table("Small", Table("#1458811712", 40, "#1458811574", 1, "#1458811539", 500, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f }, "#1458813235", 2f)) },
 				{ "Ion", Table("Small", Table("#1458811712", 50, "#1458811574", 1, "#1458811539", 200, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f })) },
 				{ "RocketLauncher", Table("Small", Table("#1458811712", 100, "#1458811574", 1, "#1458811539", 150, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f })) } };
 		}
