@@ -53,7 +53,11 @@ internal static partial class Program
 				typeof(Simulation.Hardware.PartStateImplementor), typeof(Simulation.MachineStunMonoBehaviour), typeof(Simulation.Hardware.Movement.Aerofoil.AerofoilAFXImplementor),
 				typeof(Simulation.Hardware.Movement.Aerofoil.AerofoilImplementor), typeof(Simulation.Hardware.Movement.Aerofoil.AerofoilEntityDescriptorHolder) })
 				part.AddComponent(type);
-			Fill(part.GetComponent<Simulation.Hardware.Movement.Aerofoil.AerofoilImplementor>(), "force", Add("Force", part).transform, "flap", Add("Flap", part).transform, "onSFX", Add("On", part), "thrustSFX", Add("Thrust", part),
+			// Its point of force turned a quarter about the wing's forward: its right along the wing's
+			// normal and its up across the wing, the lifting wing that the aerofoil controller counts.
+			Transform force = Add("Force", part).transform;
+			force.localRotation = Quaternion.Euler(0f, 0f, 90f);
+			Fill(part.GetComponent<Simulation.Hardware.Movement.Aerofoil.AerofoilImplementor>(), "force", force, "flap", Add("Flap", part).transform, "onSFX", Add("On", part), "thrustSFX", Add("Thrust", part),
 				"bank", 1f, "bankHeavy", 1f, "barrel", 1f, "barrelHeavy", 1f, "rudder", 1f, "forwardThrust", 10f, "forwardThrustHeavy", 10f);
 		}
 		if (cube == GameServer.Catalog.Rotor)

@@ -8,6 +8,13 @@ public partial class MatchTests
     // How far the robot given goes along its facing in three seconds of the forward key held.
     static float Forward(byte[] robot)
     {
+        float rise;
+        return Forward(robot, out rise);
+    }
+
+    // The same, with how far the robot rose meanwhile.
+    static float Forward(byte[] robot, out float rise)
+    {
         using (TestDrive drive = new TestDrive(GameModeType.TestMode, StringLookup.Lookup(1458756976), new PlayerRecord[0], robot))
         {
             drive.Bind(StringLookup.Lookup(1458744472), KeyCode.W);
@@ -17,6 +24,7 @@ public partial class MatchTests
             EngineHost.KeyDown(KeyCode.W);
             drive.FramesUntil(() => Time.fixedTime > began + 3f);
             EngineHost.KeyUp(KeyCode.W);
+            rise = machine.position.y - start.y;
             return Vector3.Dot(machine.position - start, machine.forward);
         }
     }
