@@ -14,8 +14,10 @@ internal static partial class Program
 
 	/// <summary>
 	/// A weapon: its parts' implementors (a chaingun's with its spin's) and holder (a chaingun's its
-	/// own), its projectile, a blank placeholder that carries the projectile's own (a straight shot
-	/// for each) with a trail and two parts, its hits' effect and its muzzle's flash, blank.
+	/// own, a plasma's or mortar's that of a weapon whose shots damage an area), its projectile, a
+	/// blank placeholder that carries the projectile's own (a straight shot, the plasma's and the
+	/// mortar's a ballistic one) with a trail and two parts, its hits' effect and its muzzle's
+	/// flash, blank.
 	/// </summary>
 	static void AddWeaponParts(uint cube, GameObject part)
 	{
@@ -27,9 +29,15 @@ internal static partial class Program
 			part.AddComponent(type);
 		if (cube == GameServer.Catalog.Chaingun)
 			part.AddComponent<Simulation.Hardware.Weapons.ChaingunImplementor>();
-		part.AddComponent(cube == GameServer.Catalog.Chaingun ? typeof(Simulation.Hardware.Weapons.ChaingunEntityDescriptorHolder) : typeof(Simulation.Hardware.Weapons.WeaponEntityDescriptorHolder));
+		// The plasma's and the mortar's shots fly under the world's gravity and damage an area, which
+		// six rays spread 30 degrees about the shot's line search.
+		bool ballistic = cube == GameServer.Catalog.Plasma || cube == GameServer.Catalog.Mortar;
+		part.AddComponent(cube == GameServer.Catalog.Chaingun ? typeof(Simulation.Hardware.Weapons.ChaingunEntityDescriptorHolder) : ballistic ? typeof(Simulation.Hardware.Weapons.BallisticWeaponEntityDescriptorHolder) : typeof(Simulation.Hardware.Weapons.WeaponEntityDescriptorHolder));
 		GameObject projectile = Resources.Load<GameObject>(name + "Projectile");
-		projectile.AddComponent<Simulation.Hardware.Weapons.LaserProjectileMonoBehaviour>();
+		if (ballistic)
+			Fill(projectile.AddComponent<Simulation.Hardware.Weapons.BallisticProjectileMonoBehaviour>(), "fall", Physics.gravity, "rays", 6, "cone", 30f);
+		else
+			projectile.AddComponent<Simulation.Hardware.Weapons.LaserProjectileMonoBehaviour>();
 		projectile.AddComponent<Simulation.Hardware.RemoveEntityImplementor>();
 		projectile.AddComponent<TrailRenderer>();
 		Add("Beam", projectile);

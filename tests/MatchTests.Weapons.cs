@@ -8,13 +8,13 @@ public partial class MatchTests
 {
     // The pilot's robot: the starting robot with the weapon given where its laser stands, in the
     // first weapon slot, its shot fired at the rival's robot; what the battle server tells the rival.
-    static WeaponCubeData Fire(uint weapon, ItemCategory category)
+    static WeaponCubeData Fire(uint weapon, ItemCategory category, float ahead = 50f)
     {
         int[] order = { ItemKeys.ToItemKey(category, ItemSize.Small), 0, 0, 0, 0 };
         PlayerRecord rival = new PlayerRecord("rival", "rival", GameServer.Catalog.StartingRobot(1u).Cubes, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
         using (TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new[] { rival }, RobotWith(weapon), order: order))
         {
-            DamageHeard heard = RivalAhead(match);
+            DamageHeard heard = RivalAhead(match, ahead);
             match.Bind(StringLookup.Lookup(1458744559), KeyCode.F);
             EngineHost.KeyDown(KeyCode.F);
             match.FramesUntil(() => heard.Heard != null);
@@ -23,13 +23,11 @@ public partial class MatchTests
         }
     }
 
-    // Each weapon, selected in the first slot and fired from the fire key (the chaingun spins up
-    // first): the battle server tells the rival of the cubes that its shot struck on the rival's
-    // robot (2), with the damage dealt, the weapon's (its stats).
+    // Each weapon that strikes one cube, selected in the first slot and fired from the fire key (the
+    // chaingun spins up first): the battle server tells the rival of the cubes that its shot struck
+    // on the rival's robot (2), with the damage dealt, the weapon's (its stats).
     [Theory]
-    [InlineData(GameServer.Catalog.Plasma, ItemCategory.PlasmaCannon, 80)]
     [InlineData(GameServer.Catalog.Rail, ItemCategory.RailGun, 70)]
-    [InlineData(GameServer.Catalog.Mortar, ItemCategory.Mortar, 90)]
     [InlineData(GameServer.Catalog.MultiRay, ItemCategory.Ion, 50)]
     [InlineData(GameServer.Catalog.Chaingun, ItemCategory.Chaingun, 20)]
     public void EachWeaponFiredAtARivalsRobotDamagesItsCubesAsTheBattleServerTellsEveryPlayer(uint weapon, ItemCategory category, int damage)
@@ -37,6 +35,20 @@ public partial class MatchTests
         WeaponCubeData heard = Fire(weapon, category);
         Assert.Equal(category, heard.Descriptor.itemCategory);
         Assert.Contains(heard.Segments, struck => struck.machineId == 2 && struck.value == damage);
+    }
+
+    // The plasma and the mortar, fired at a rival's robot 20 ahead (their shots fall under gravity):
+    // where a shot strikes, its rays find the cubes within its weapon's damage radius (its stats'),
+    // which share its damage (more than one cube struck, each by its share, rounded up).
+    [Theory]
+    [InlineData(GameServer.Catalog.Plasma, ItemCategory.PlasmaCannon, 80)]
+    [InlineData(GameServer.Catalog.Mortar, ItemCategory.Mortar, 90)]
+    public void APlasmaOrMortarShotDamagesTheCubesWithinItsWeaponsDamageRadiusOfWhereItStrikes(uint weapon, ItemCategory category, int damage)
+    {
+        WeaponCubeData heard = Fire(weapon, category, 20f);
+        CubeSegment[] struck = heard.Segments.Where(cube => cube.machineId == 2).ToArray();
+        Assert.True(struck.Length > 1);
+        Assert.All(struck, cube => Assert.Equal((damage + struck.Length - 1) / struck.Length, cube.value));
     }
 
     // A shot that strikes nothing flies on from the muzzle at its weapon's speed (the laser's 500):

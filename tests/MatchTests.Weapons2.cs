@@ -33,9 +33,9 @@ public partial class MatchTests
         return GameServer.Robot.Build(1u, "Robot", cubes.ToArray()).Cubes;
     }
 
-    // The rival's robot 50 ahead of the pilot's weapon once the pilot's robot stands on the
-    // ground, and what the rival hears of the cubes damaged.
-    static DamageHeard RivalAhead(TestDrive match)
+    // The rival's robot 50 (or as given) ahead of the pilot's weapon once the pilot's robot stands
+    // on the ground, and what the rival hears of the cubes damaged.
+    static DamageHeard RivalAhead(TestDrive match, float ahead = 50f)
     {
         match.FramesUntil(() => GameObject.FindWithTag(StringLookup.Lookup(1458752397)) != null);
         Transform pilot = GameObject.FindWithTag(StringLookup.Lookup(1458752397)).transform;
@@ -44,7 +44,7 @@ public partial class MatchTests
         Transform muzzle = pilot.GetComponentInChildren<Simulation.Hardware.Weapons.BaseWeaponImplementor>().transform;
         match.FramesUntil(() => muzzle.position.y < 1f);
         Vector3 weapon = muzzle.position;
-        match.dispatchers["rival"].DispatchCommandOne(NetworkEvent.RegisterNewMachine, new PlayerSpawnMessage(1, 1, new Vector3(weapon.x, pilot.position.y, weapon.z + 50f), Quaternion.identity, "rival", 0, Vector3.zero));
+        match.dispatchers["rival"].DispatchCommandOne(NetworkEvent.RegisterNewMachine, new PlayerSpawnMessage(1, 1, new Vector3(weapon.x, pilot.position.y, weapon.z + ahead), Quaternion.identity, "rival", 0, Vector3.zero));
         match.Frames(5);
         return heard;
     }

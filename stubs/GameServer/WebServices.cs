@@ -463,7 +463,8 @@ namespace GameServer
 		// The weapons' stats (the laser's, then the other projectile weapons'): their damage, damage scale, projectile speed and range, their cooldown and the
 		// cooldown's scale for one barrel firing; the modules' cooldown and power cost (the cloak's
 		// drained each second while it is on), the cloak's fade times, how long the radar lasts, the
-		// shield's and teleport's range, how long a shield stands and the teleport's and its camera's times.
+		// shield's and teleport's range, how long a shield stands and the teleport's and its camera's times;
+		// the plasma's and the mortar's damage radius (their shots damage every cube within it).
 		public static Dictionary<string, Hashtable> WeaponStats()
 		{
 			return new Dictionary<string, Hashtable> { { "LaserCannon", Table("Small", Table("#1458811712", 60, "#1458811574", 1, "#1458811539", 500, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f })) }, { "CloakModule", Table("Medium", Table("#1458811957", 5f, "#1458811925", 0.5f, "#1458812451", 0.5f, "#1458812432", 0.5f)) },
@@ -472,9 +473,9 @@ namespace GameServer
 				{ "ShieldModule", Table("Medium", Table("#1458811957", 5f, "#1458811925", 1f, "#1458811907", 40f, "#1458812558", 10f)) },
 				{ "TeleportModule", Table("Medium", Table("#1458811957", 5f, "#1458811925", 1f, "#1458811907", 40f, "#1458812657", 0.5f, "#1458812642", 0.3f, "#1458812466", 0.2f)) } ,
 				{ "Chaingun", Table("Small", Table("#1458811712", 20, "#1458811574", 1, "#1458811539", 500, "#1458811641", 300, "#1458811957", 0.1, "#1458812620", new float[] { 1f }, "#1458813416", 1f, "#1458813407", 1f, "#1458813376", 3f)) } ,
-				{ "PlasmaCannon", Table("Small", Table("#1458811712", 80, "#1458811574", 1, "#1458811539", 200, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f })) },
+				{ "PlasmaCannon", Table("Small", Table("#1458811712", 80, "#1458811574", 1, "#1458811539", 200, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f }, "#1458812157", 2.0)) },
 				{ "RailGun", Table("Small", Table("#1458811712", 70, "#1458811574", 1, "#1458811539", 200, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f })) },
-				{ "Mortar", Table("Small", Table("#1458811712", 90, "#1458811574", 1, "#1458811539", 150, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f })) },
+				{ "Mortar", Table("Small", Table("#1458811712", 90, "#1458811574", 1, "#1458811539", 150, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f }, "#1458812157", 2.0)) },
 				{ "Ion", Table("Small", Table("#1458811712", 50, "#1458811574", 1, "#1458811539", 200, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f })) } };
 		}
 

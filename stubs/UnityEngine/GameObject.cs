@@ -56,12 +56,13 @@ namespace UnityEngine
 			bool was = activeInHierarchy;
 			_activeSelf = value;
 			if (activeInHierarchy != was)
-				ActiveChanged(!was);
+				ActiveChanged(!was, true);
 		}
 
-		internal void ActiveChanged(bool nowActive)
+		// A child that is itself inactive hears nothing; the object switched itself hears it too.
+		internal void ActiveChanged(bool nowActive, bool switched = false)
 		{
-			if (!_activeSelf)
+			if (!_activeSelf && !switched)
 				return;
 			foreach (Component c in components.ToArray())
 			{

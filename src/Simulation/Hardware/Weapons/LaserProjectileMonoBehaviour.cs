@@ -11,7 +11,7 @@ namespace Simulation.Hardware.Weapons
     /// the shot at the weapon's speed up to its range, and its first sweep, held apart from its
     /// flight, spans that range.
     /// </summary>
-    internal sealed class LaserProjectileMonoBehaviour : BaseProjectileMonoBehaviour, IEntityDescriptorHolder, PositionComponent, IItemHolder, IItemSlots, ProjectileMotion, IProjectileItemData,
+    internal class LaserProjectileMonoBehaviour : BaseProjectileMonoBehaviour, IEntityDescriptorHolder, PositionComponent, IItemHolder, IItemSlots, ProjectileMotion, IProjectileItemData,
         ShotStats, CubeInfoSource, IDualRange, IRangeSetting, ActivationStateComponent, ate, HitEvents, ProjectileVisuals
     {
         // The most cubes one shot's sweep reports.

@@ -5,11 +5,12 @@ namespace Simulation.Hardware.Weapons
 {
     /// <summary>
     /// Implementor of a weapon's stats as the stats engines load them (damage, timing, range,
-    /// speed, energy cost and inaccuracy), and of the prefabs it shoots: its projectile, the same
-    /// for its own and the enemies' shots, and one effect for each of its hits.
+    /// speed, energy cost, inaccuracy and the radius its shots damage), and of the prefabs it
+    /// shoots: its projectile, the same for its own and the enemies' shots, and one effect for each
+    /// of its hits.
     /// </summary>
     internal sealed class WeaponStatsImplementor : MonoBehaviour, ShotStats, IWeaponTiming, IRangeSetting, IFloatSetting, HealthData2, ProjectileSpeedComponent, HealthComponent,
-        ClanSettings, ModelFactory, InventoryComponent, InventoryData3, OwnershipData, StatusComponent, VisualComponent, InputData, MovementData, VisibilityData
+        ClanSettings, ModelFactory, InventoryComponent, InventoryData3, OwnershipData, StatusComponent, VisualComponent, InputData, MovementData, VisibilityData, DamageProfile
     {
         public GameObject projectile, effect;
 
@@ -89,5 +90,11 @@ namespace Simulation.Hardware.Weapons
         public GameObject GetSecondObject() { return effect; }
         public GameObject GetPrimaryObject() { return effect; }
         public GameObject GetSecondaryObject() { return effect; }
+        float radius;
+        public void infiniteDamageOverTimeMaX(float value) { }
+        public void infiniteDamageMaxRadius(float value) { radius = value; }
+        public void InfiniteDamageTimeRatio(float value) { }
+        public void infiniteDamageTimeToFullDamage(float value) { }
+        public float __n4b4c5c49ec6c069d4d48dd3d() { return radius; }
     }
 }
