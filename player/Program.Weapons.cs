@@ -16,10 +16,11 @@ internal static partial class Program
 
 	/// <summary>
 	/// A weapon: its parts' implementors (a chaingun's with its spin's, a rocket launcher's with its
-	/// rockets' and lock's) and holder (a chaingun's and a rocket launcher's their own), its projectile
-	/// (a rocket's its own), a blank placeholder that carries the projectile's own (a straight shot
-	/// for each) with a trail and two parts, its hits' effect and its muzzle's flash, blank (the flash
-	/// hides itself once shown, which gives it back to its pool).
+	/// rockets' and lock's) and holder (a chaingun's and a rocket launcher's their own, a plasma's or
+	/// mortar's that of a weapon whose shots damage an area), its projectile (a rocket's its own), a
+	/// blank placeholder that carries the projectile's own (a straight shot, the plasma's and the
+	/// mortar's a ballistic one) with a trail and two parts, its hits' effect and its muzzle's flash,
+	/// blank (the flash hides itself once shown, which gives it back to its pool).
 	/// </summary>
 	static void AddWeaponParts(uint cube, GameObject part)
 	{
@@ -33,9 +34,15 @@ internal static partial class Program
 			part.AddComponent<Simulation.Hardware.Weapons.ChaingunImplementor>();
 		if (cube == GameServer.Catalog.Rocket)
 			part.AddComponent<Simulation.Hardware.Weapons.RocketLauncher.RocketLauncherImplementor>();
-		part.AddComponent(cube == GameServer.Catalog.Chaingun ? typeof(Simulation.Hardware.Weapons.ChaingunEntityDescriptorHolder) : cube == GameServer.Catalog.Rocket ? typeof(Simulation.Hardware.Weapons.RocketLauncher.RocketLauncherEntityDescriptorHolder) : typeof(Simulation.Hardware.Weapons.WeaponEntityDescriptorHolder));
+		// The plasma's and the mortar's shots fly under the world's gravity and damage an area, which
+		// six rays spread 30 degrees about the shot's line search.
+		bool ballistic = cube == GameServer.Catalog.Plasma || cube == GameServer.Catalog.Mortar;
+		part.AddComponent(cube == GameServer.Catalog.Chaingun ? typeof(Simulation.Hardware.Weapons.ChaingunEntityDescriptorHolder) : cube == GameServer.Catalog.Rocket ? typeof(Simulation.Hardware.Weapons.RocketLauncher.RocketLauncherEntityDescriptorHolder) : ballistic ? typeof(Simulation.Hardware.Weapons.BallisticWeaponEntityDescriptorHolder) : typeof(Simulation.Hardware.Weapons.WeaponEntityDescriptorHolder));
 		GameObject projectile = Resources.Load<GameObject>(name + "Projectile");
-		projectile.AddComponent(cube == GameServer.Catalog.Rocket ? typeof(Simulation.Hardware.Weapons.RocketLauncher.RocketLauncherProjectileMonoBehaviour) : cube == GameServer.Catalog.Nano ? typeof(Simulation.Hardware.Weapons.NanoBeamProjectileImplementor) : typeof(Simulation.Hardware.Weapons.LaserProjectileMonoBehaviour));
+		if (ballistic)
+			Fill(projectile.AddComponent<Simulation.Hardware.Weapons.BallisticProjectileMonoBehaviour>(), "fall", Physics.gravity, "rays", 6, "cone", 30f);
+		else
+			projectile.AddComponent(cube == GameServer.Catalog.Rocket ? typeof(Simulation.Hardware.Weapons.RocketLauncher.RocketLauncherProjectileMonoBehaviour) : cube == GameServer.Catalog.Nano ? typeof(Simulation.Hardware.Weapons.NanoBeamProjectileImplementor) : typeof(Simulation.Hardware.Weapons.LaserProjectileMonoBehaviour));
 		projectile.AddComponent<Simulation.Hardware.RemoveEntityImplementor>();
 		projectile.AddComponent<TrailRenderer>();
 		Add("Beam", projectile);

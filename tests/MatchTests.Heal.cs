@@ -19,7 +19,7 @@ public partial class MatchTests
         PlayerRecord ally = new PlayerRecord("ally", "ally", GameServer.Catalog.StartingRobot(1u).Cubes, 0u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
         using (TestDrive match = new TestDrive(GameModeType.TeamDeathmatch, StringLookup.Lookup(1458828058), new[] { ally }, RobotWith(GameServer.Catalog.Nano), order: order))
         {
-            DamageHeard damaged = RivalAhead(match, "ally", 0);
+            DamageHeard damaged = RivalAhead(match, 50f, "ally", 0);
             WeaponCubeData shot = new WeaponCubeData { Targeting = Simulation.Hardware.Weapons.TargetType.Player };
             shot.Segments.Add(new CubeSegment { machineId = 2, gridPosition = new Byte3(24, 2, 24), value = 50 });
             match.dispatchers["ally"].DispatchCommandOne(NetworkEvent.DamageCube, shot);

@@ -71,9 +71,10 @@ public partial class MatchTests
         return GameServer.Robot.Build(1u, "Robot", cubes.ToArray()).Cubes;
     }
 
-    // The rival's robot (or another player's of the team given) 50 ahead of the pilot's weapon once
-    // the pilot's robot stands on the ground, and what that player hears of the cubes damaged.
-    static DamageHeard RivalAhead(TestDrive match, string name = "rival", int team = 1)
+    // The rival's robot (or another player's of the team given) 50 (or as given) ahead of the pilot's
+    // weapon once the pilot's robot stands on the ground, and what that player hears of the cubes
+    // damaged.
+    static DamageHeard RivalAhead(TestDrive match, float ahead = 50f, string name = "rival", int team = 1)
     {
         match.FramesUntil(() => GameObject.FindWithTag(StringLookup.Lookup(1458752397)) != null);
         Transform pilot = GameObject.FindWithTag(StringLookup.Lookup(1458752397)).transform;
@@ -82,7 +83,7 @@ public partial class MatchTests
         Transform muzzle = pilot.GetComponentInChildren<Simulation.Hardware.Weapons.BaseWeaponImplementor>().transform;
         match.FramesUntil(() => muzzle.position.y < 1f);
         Vector3 weapon = muzzle.position;
-        match.dispatchers[name].DispatchCommandOne(NetworkEvent.RegisterNewMachine, new PlayerSpawnMessage(1, team, new Vector3(weapon.x, pilot.position.y, weapon.z + 50f), Quaternion.identity, name, 0, Vector3.zero));
+        match.dispatchers[name].DispatchCommandOne(NetworkEvent.RegisterNewMachine, new PlayerSpawnMessage(1, team, new Vector3(weapon.x, pilot.position.y, weapon.z + ahead), Quaternion.identity, name, 0, Vector3.zero));
         match.Frames(5);
         return heard;
     }
