@@ -16,8 +16,8 @@ internal static partial class Program
 
 	/// <summary>
 	/// A weapon: its parts' implementors (a chaingun's with its spin's, a rocket launcher's with its
-	/// rockets' and lock's) and holder (a chaingun's and a rocket launcher's their own, a plasma's or
-	/// mortar's that of a weapon whose shots damage an area), its projectile (a rocket's its own), a
+	/// rockets' and lock's) and holder with its descriptor (a chaingun's and a rocket launcher's their
+	/// own, a plasma's or mortar's that of a weapon whose shots damage an area), its projectile (a rocket's its own), a
 	/// blank placeholder that carries the projectile's own (a straight shot, the plasma's and the
 	/// mortar's a ballistic one) with a trail and two parts, its hits' effect and its muzzle's flash,
 	/// blank (the flash hides itself once shown, which gives it back to its pool).
@@ -37,7 +37,7 @@ internal static partial class Program
 		// The plasma's and the mortar's shots fly under the world's gravity and damage an area, which
 		// six rays spread 30 degrees about the shot's line search.
 		bool ballistic = cube == GameServer.Catalog.Plasma || cube == GameServer.Catalog.Mortar;
-		part.AddComponent(cube == GameServer.Catalog.Chaingun ? typeof(Simulation.Hardware.Weapons.ChaingunEntityDescriptorHolder) : cube == GameServer.Catalog.Rocket ? typeof(Simulation.Hardware.Weapons.RocketLauncher.RocketLauncherEntityDescriptorHolder) : ballistic ? typeof(Simulation.Hardware.Weapons.BallisticWeaponEntityDescriptorHolder) : typeof(Simulation.Hardware.Weapons.WeaponEntityDescriptorHolder));
+		Fill(part.AddComponent<Simulation.Hardware.Weapons.WeaponEntityDescriptorHolder>(), "descriptor", cube == GameServer.Catalog.Chaingun ? typeof(GameEntityDescriptor3) : cube == GameServer.Catalog.Rocket ? typeof(RocketLauncherEntityDescriptor) : ballistic ? typeof(DefaultEntityDescriptor) : typeof(FullEntityDescriptor));
 		GameObject projectile = Resources.Load<GameObject>(name + "Projectile");
 		if (ballistic)
 			Fill(projectile.AddComponent<Simulation.Hardware.Weapons.BallisticProjectileMonoBehaviour>(), "fall", Physics.gravity, "rays", 6, "cone", 30f);
