@@ -89,7 +89,8 @@ namespace Simulation.Hardware.Weapons
         public bool IsLocked() { return shooter.AiControl.IsLocked(); }
         public int GetMachineId() { return shooter.AiControl.GetMachineId(); }
         public int GetOwnerId() { return shooter.AiControl.GetOwnerId(); }
-        public int GetPlayerId() { return shooter.AiControl.GetPlayerId(); }
+        // A projectile made ahead of its first shot is added to the engines with no shooter yet.
+        public int GetPlayerId() { return shooter == null ? 0 : shooter.AiControl.GetPlayerId(); }
         public int GetTeam() { return shooter.AiControl.GetTeam(); }
         public bool IsLocal() { return shooter.AiControl.IsLocal(); }
         public bool IsRemote() { return shooter.AiControl.IsRemote(); }
@@ -98,7 +99,7 @@ namespace Simulation.Hardware.Weapons
         public bool IsPlayer() { return shooter.AiControl.IsPlayer(); }
         public bool IsAI() { return shooter.AiControl.IsAI(); }
         public bool __nce334cc92bf0cf30b76855f9() { return shooter.AiControl.__nce334cc92bf0cf30b76855f9(); }
-        public bool IsEnemy() { return shooter.AiControl.IsEnemy(); }
+        public bool IsEnemy() { return shooter != null && shooter.AiControl.IsEnemy(); }
         public bool IsSpectated() { return shooter.AiControl.IsSpectated(); }
         public int GetCount() { return 0; }
         public void SetCount(int count) { }
