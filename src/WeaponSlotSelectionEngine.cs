@@ -6,8 +6,9 @@ using Svelto.ES.Legacy;
 using Svelto.IoC;
 
 /// <summary>
-/// The local player's weapon selection: the first item of the player's weapon order when its
-/// machine loads, then the slot of each loadout key held (the axes SELECT_LOADOUT_SLOT_1 to _5 that
+/// The local player's weapon selection: the first item of the player's weapon order from the frame
+/// after its machine loads (its items' entities, built at the load, are submitted at the end of
+/// that frame), then the slot of each loadout key held (the axes SELECT_LOADOUT_SLOT_1 to _5 that
 /// CharacterInputMapper fills). A selection is raised as the player's item on the inventory events
 /// and sent to the server with WeaponSelectCommand, as the bots' first item is with
 /// ApplyTargetCommand. A slot holding a module activates it instead, once a press: its category goes
@@ -17,6 +18,7 @@ internal sealed class WeaponSlotSelectionEngine : IEngine, IInitialize, IWaitFor
 {
     WeaponOrderSimulation _order;
     int _selected, _held = -1;
+    int _firstSelectionFrame;
 
     [Inject] internal PlayerEventHub LoadEvents { private get; set; }
     [Inject] internal TargetLockTracker Players { private get; set; }
@@ -56,12 +58,17 @@ internal sealed class WeaponSlotSelectionEngine : IEngine, IInitialize, IWaitFor
         {
             _order = request.Descriptor.OrderSimulation;
             _selected = -1;
-            Select(0);
+            _firstSelectionFrame = UnityEngine.Time.frameCount + 1;
         }
     }
 
     void OnInput(CharacterInputState input)
     {
+        if (_firstSelectionFrame > 0 && UnityEngine.Time.frameCount >= _firstSelectionFrame)
+        {
+            _firstSelectionFrame = 0;
+            Select(0);
+        }
         int held = -1;
         for (int slot = 0; slot < WeaponOrderSimulation.MAX_WEAPON_CATEGORY_PER_MACHINE; slot++)
             if (input[CharacterInputAxis.SELECT_LOADOUT_SLOT_1 + slot] != 0f)
