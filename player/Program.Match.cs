@@ -1,6 +1,6 @@
 // The start's part of a running match: the input plug-in's actions that the match reads, as the
 // user binds and holds them, and where an object stands.
-//   bind ACTION KEY [-] | hold KEY FRAMES | pos OBJECT | battle end TEAM | battle capture INDEX TEAM | battle kill VICTIM KILLER | battle destroybase TEAM | battle basestate TEAM CHARGE | battle equalizer KIND TEAM FIGURE | battle surrender NAME | battle vote NAME yes|no
+//   bind ACTION KEY [-] | hold KEY FRAMES | pos OBJECT | battle end TEAM | battle capture INDEX TEAM | battle kill VICTIM KILLER | battle destroybase TEAM | battle basestate TEAM CHARGE | battle equalizer KIND TEAM FIGURE | battle surrender NAME | battle vote NAME yes|no | camera X Y Z TX TY TZ
 // bind gives the key to the action (by its name in src/InputConfiguration.xml, its negative pole
 // with -) through the controls' own reassignment, SaveDataManager.ReplaceElementMapWithKey; hold
 // keeps the key down for the frames given; pos prints the position of the object of that name or tag; battle has the battle server's stand-in end the match with TEAM the winner, TEAM capture the capture point INDEX, or the player KILLER kill the player VICTIM (by their ids in the match), or have TEAM's base destroyed (the other team wins), or tell of TEAM's base charged to CHARGE (0 to 4), or tell of the equalizer crystal's event KIND for TEAM (AudioEventKind's number; FIGURE the countdown's seconds), or the team's member NAME ask to surrender or vote in the team's surrender vote.
@@ -229,6 +229,13 @@ internal static partial class Program
 				if (found == null)
 					throw new ArgumentException("no active object " + words[1]);
 				Console.WriteLine(found.name + " at " + found.transform.position);
+				return true;
+			case "camera":
+				// The scene's camera placed at X Y Z and aimed at TX TY TZ, where a battle camera that
+				// follows the robot would stand (the scene's stays at the map's middle).
+				float[] at = Array.ConvertAll((words[1] + " " + words[2]).Split(' '), value => float.Parse(value, System.Globalization.CultureInfo.InvariantCulture));
+				Camera.main.transform.position = new Vector3(at[0], at[1], at[2]);
+				Camera.main.transform.LookAt(new Vector3(at[3], at[4], at[5]));
 				return true;
 		}
 		return false;
