@@ -29,12 +29,19 @@ public partial class MatchTests
         }
     }
 
-    [Fact]
-    public void ARobotOnHoverBladesMovesForwardUnderTheForwardKey()
+    // Four of each movement part at the corners of four blocks: hover blades, skis, tank tracks,
+    // rotor blades and propellers each take the robot forward.
+    [Theory]
+    [InlineData(GameServer.Catalog.Hover)]
+    [InlineData(GameServer.Catalog.Ski)]
+    [InlineData(GameServer.Catalog.Track)]
+    [InlineData(GameServer.Catalog.Rotor)]
+    [InlineData(GameServer.Catalog.Propeller)]
+    public void ARobotOnFourOfAMovementPartMovesForwardUnderTheForwardKey(uint part)
     {
-        uint hover = GameServer.Catalog.Hover, block = GameServer.Catalog.Block;
+        uint block = GameServer.Catalog.Block;
         byte[] robot = GameServer.Robot.Build(1u, "Robot", block, 24, 1, 24, block, 25, 1, 24, block, 24, 1, 25, block, 25, 1, 25,
-            hover, 23, 1, 24, hover, 26, 1, 24, hover, 23, 1, 25, hover, 26, 1, 25).Cubes;
+            part, 23, 1, 24, part, 26, 1, 24, part, 23, 1, 25, part, 26, 1, 25).Cubes;
         Assert.True(Forward(robot) > 1f);
     }
 }
