@@ -35,12 +35,12 @@ internal static partial class Program
 		if (cube == GameServer.Catalog.Rocket)
 			part.AddComponent<Simulation.Hardware.Weapons.RocketLauncher.RocketLauncherImplementor>();
 		// The plasma's and the mortar's shots fly under the world's gravity and damage an area, which
-		// six rays spread 30 degrees about the shot's line search.
+		// twelve rays spread 30 degrees about the shot's line search.
 		bool ballistic = cube == GameServer.Catalog.Plasma || cube == GameServer.Catalog.Mortar;
 		Fill(part.AddComponent<Simulation.Hardware.Weapons.WeaponEntityDescriptorHolder>(), "descriptor", cube == GameServer.Catalog.Chaingun ? typeof(GameEntityDescriptor3) : cube == GameServer.Catalog.Rocket ? typeof(RocketLauncherEntityDescriptor) : ballistic ? typeof(DefaultEntityDescriptor) : typeof(FullEntityDescriptor));
 		GameObject projectile = Resources.Load<GameObject>(name + "Projectile");
 		if (ballistic)
-			Fill(projectile.AddComponent<Simulation.Hardware.Weapons.BallisticProjectileMonoBehaviour>(), "fall", Physics.gravity, "rays", 6, "cone", 30f);
+			Fill(projectile.AddComponent<Simulation.Hardware.Weapons.BallisticProjectileMonoBehaviour>(), "fall", Physics.gravity, "rays", 12, "cone", 30f);
 		else
 			projectile.AddComponent(cube == GameServer.Catalog.Rocket ? typeof(Simulation.Hardware.Weapons.RocketLauncher.RocketLauncherProjectileMonoBehaviour) : cube == GameServer.Catalog.Nano ? typeof(Simulation.Hardware.Weapons.NanoBeamProjectileImplementor) : typeof(Simulation.Hardware.Weapons.LaserProjectileMonoBehaviour));
 		projectile.AddComponent<Simulation.Hardware.RemoveEntityImplementor>();

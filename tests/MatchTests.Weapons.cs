@@ -8,8 +8,8 @@ public partial class MatchTests
 {
     // The pilot's robot: the starting robot with the weapon given where its laser stands, in the
     // first weapon slot, fired at the rival's robot 50 (or as given) ahead with the key held for two
-    // shots; what the battle server tells the rival of the second.
-    static WeaponCubeData Fire(uint weapon, ItemCategory category, float ahead = 50f)
+    // shots (or one); what the battle server tells the rival of the last.
+    static WeaponCubeData Fire(uint weapon, ItemCategory category, float ahead = 50f, int shots = 2)
     {
         int[] order = { ItemKeys.ToItemKey(category, ItemSize.Small), 0, 0, 0, 0 };
         PlayerRecord rival = new PlayerRecord("rival", "rival", GameServer.Catalog.StartingRobot(1u).Cubes, 1u, false, null, 0, 1, new FlagCountMessage(false, 0), null, false, 0d, 0d, new int[0]);
@@ -20,8 +20,11 @@ public partial class MatchTests
             EngineHost.KeyDown(KeyCode.F);
             match.FramesUntil(() => heard.Heard != null);
             // The key held on: the next shot is told too.
-            heard.Heard = null;
-            match.FramesUntil(() => heard.Heard != null);
+            if (shots > 1)
+            {
+                heard.Heard = null;
+                match.FramesUntil(() => heard.Heard != null);
+            }
             EngineHost.KeyUp(KeyCode.F);
             return heard.Heard;
         }
@@ -43,15 +46,15 @@ public partial class MatchTests
         Assert.Contains(heard.Segments, struck => struck.machineId == 2 && struck.value == damage);
     }
 
-    // The plasma and the mortar, fired at a rival's robot 20 ahead (their shots fall under gravity):
-    // where a shot strikes, its rays find the cubes within its weapon's damage radius (its stats'),
-    // which share its damage (more than one cube struck, each by its share, rounded up).
+    // The plasma and the mortar, fired once at a rival's robot 20 ahead (their shots fall under
+    // gravity; the first flies, its projectiles made with the weapon): where the shot strikes, its rays find the cubes within its weapon's damage radius
+    // (its stats'), which share its damage (more than one cube struck, each by its share, rounded up).
     [Theory]
     [InlineData(GameServer.Catalog.Plasma, ItemCategory.PlasmaCannon, 80)]
     [InlineData(GameServer.Catalog.Mortar, ItemCategory.Mortar, 90)]
     public void APlasmaOrMortarShotDamagesTheCubesWithinItsWeaponsDamageRadiusOfWhereItStrikes(uint weapon, ItemCategory category, int damage)
     {
-        WeaponCubeData heard = Fire(weapon, category, 20f);
+        WeaponCubeData heard = Fire(weapon, category, 20f, 1);
         CubeSegment[] struck = heard.Segments.Where(cube => cube.machineId == 2).ToArray();
         Assert.True(struck.Length > 1);
         Assert.All(struck, cube => Assert.Equal((damage + struck.Length - 1) / struck.Length, cube.value));
