@@ -47,8 +47,9 @@ public partial class MatchTests
     }
 
     // The plasma and the mortar, fired once at a rival's robot 20 ahead (their shots fall under
-    // gravity; the first flies, its projectiles made with the weapon): where the shot strikes, its rays find the cubes within its weapon's damage radius
-    // (its stats'), which share its damage (more than one cube struck, each by its share, rounded up).
+    // gravity; the first flies, its projectiles made with the weapon): where the shot strikes, its
+    // rays find the cubes within its weapon's damage radius (its stats'), which share its damage
+    // (more than one cube struck, each by its share, rounded up).
     [Theory]
     [InlineData(GameServer.Catalog.Plasma, ItemCategory.PlasmaCannon, 80)]
     [InlineData(GameServer.Catalog.Mortar, ItemCategory.Mortar, 90)]
