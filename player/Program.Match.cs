@@ -221,6 +221,8 @@ internal static partial class Program
 					battle.Surrender(values[0]);
 				else if (words[1] == "spawn")
 					battle.Spawn(values[0], int.Parse(values[1]), float.Parse(values[2], System.Globalization.CultureInfo.InvariantCulture), float.Parse(values[3], System.Globalization.CultureInfo.InvariantCulture));
+				else if (words[1] == "taunt")
+					battle.TauntOf(values[0], int.Parse(values[1]), float.Parse(values[2], System.Globalization.CultureInfo.InvariantCulture), float.Parse(values[3], System.Globalization.CultureInfo.InvariantCulture), float.Parse(values[4], System.Globalization.CultureInfo.InvariantCulture));
 				else if (words[1] == "damage")
 					battle.Damage(int.Parse(values[0]), int.Parse(values[1]), byte.Parse(values[2]), byte.Parse(values[3]), byte.Parse(values[4]), int.Parse(values[5]));
 				return true;

@@ -29,6 +29,8 @@ namespace GameServer
 			SurrenderRequest = 80, SurrenderVoteStarted = 83, SurrenderVoteCast = 84, CurrentSurrenderVotes = 85, SurrenderDeclined = 87, SetSurrenderTimes = 88;
 		// A nano beam's heal of an ally's cubes, and what every player hears of it.
 		const ushort HealAlly = 119, HealAllyResponse = 120;
+		// A player's taunt (its id, name, place and rotation), which the others hear as it is.
+		const ushort Taunt = 143;
 		// The match's surrender times as the client takes them: the seconds that the player who asked
 		// waits after a vote that failed, that the others wait, that a vote lasts, and from the game's
 		// start (none here).
@@ -252,6 +254,13 @@ namespace GameServer
 				case SurrenderVoteCast:
 					Vote(player.Team, player.Name, data[0] != 0, CurrentSurrenderVotes);
 					break;
+				case Taunt:
+					// Its place follows the player's id and name.
+					payload.ReadInt32();
+					payload.ReadString();
+					Console.WriteLine("> battle server hears player " + player.Id + " taunt at (" + string.Join(", ", new[] { payload.ReadSingle(), payload.ReadSingle(), payload.ReadSingle() }.Select(value => value.ToString("F1", System.Globalization.CultureInfo.InvariantCulture))) + ")");
+					Tell(player, Taunt, Taunt, data, false);
+					break;
 				case ushort module when ModuleEvents.ContainsKey(module):
 					Tell(player, module, ModuleEvents[module], data, false);
 					break;
@@ -300,6 +309,24 @@ namespace GameServer
 		{
 			foreach (Player other in players)
 				Send(other, RegisterNewMachine, Machine(id, teams[name], name, x, 1f, z));
+		}
+
+		/// <summary>
+		/// A taunt of the player of the name and id given at the place given, unturned, as every
+		/// player hears it from the others.
+		/// </summary>
+		public void TauntOf(string name, int id, float x, float y, float z)
+		{
+			MemoryStream taunt = new MemoryStream();
+			using (BinaryWriter writer = new BinaryWriter(taunt))
+			{
+				writer.Write(id);
+				writer.Write(name);
+				foreach (float value in new[] { x, y, z, 0f, 0f, 0f, 1f })
+					writer.Write(value);
+			}
+			foreach (Player other in players)
+				Send(other, Taunt, taunt.ToArray());
 		}
 
 		/// <summary>
