@@ -91,9 +91,9 @@ internal static partial class Program
 		// The effect on a team base whose shield falls at the match's end, hidden until then.
 		Add("Supernova", root, typeof(SupernovaEffect)).SetActive(false);
 		// The HUD's indicators of the match's targets, an item a target from its template: a
-		// sprite filled with the capture's progress, a label.
+		// sprite filled with the capture's progress or the base's charge (empty at first), a label.
 		GameObject indicator = View("TargetIndicators", root, typeof(TargetIndicatorView)).GetComponent<TargetIndicatorView>().itemTemplate;
-		indicator.AddComponent<UISprite>();
+		indicator.AddComponent<UISprite>().fillAmount = 0f;
 		indicator.AddComponent<UILabel>();
 		indicator.SetActive(false);
 	}
@@ -211,6 +211,8 @@ internal static partial class Program
 					battle.Kill(int.Parse(values[0]), int.Parse(values[1]));
 				else if (words[1] == "destroybase")
 					battle.DestroyBase(int.Parse(values[0]));
+				else if (words[1] == "chargebase")
+					battle.ChargeBase(int.Parse(values[0]));
 				else if (words[1] == "basestate")
 					battle.BaseState(int.Parse(values[0]), float.Parse(values[1], System.Globalization.CultureInfo.InvariantCulture));
 				else if (words[1] == "equalizer")

@@ -97,7 +97,8 @@ internal static partial class Program
 	}
 
 	/// <summary>
-	/// The value that a slider, a checkbox or a popup list shows, for `screen`.
+	/// The value that a slider, a checkbox, a popup list or a target indicator's fill shows, for
+	/// `screen`.
 	/// </summary>
 	static string Value(Transform t)
 	{
@@ -107,6 +108,8 @@ internal static partial class Program
 			return " = " + t.GetComponent<Renderer>().sharedMaterial.color;
 		if (t.GetComponent<UIToggle>() != null)
 			return " = " + t.GetComponent<UIToggle>().value;
+		if (t.GetComponent<UISprite>() != null && t.GetComponentInParent<TargetIndicatorView>() != null)
+			return " = " + t.GetComponent<UISprite>().fillAmount.ToString(CultureInfo.InvariantCulture);
 		return t.GetComponent<UIPopupList>() != null ? " = " + t.GetComponent<UIPopupList>().value : string.Empty;
 	}
 }

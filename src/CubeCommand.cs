@@ -20,13 +20,14 @@ internal sealed class CubeCommand : IDispatchableCommandWithDependency
     {
         // Writes only when there is something to write and the owner/target pair is registered. A
         // non-TargetPayload injection leaves payload null and throws here.
-        // The payload's first field is the id of the machine healed; its owner is registered.
+        // The payload's first field is the id of the machine healed (a player's, or a team base's);
+        // its owner is registered.
         if (payload.blocks.Count > 0)
         {
             int ownerId = SlotService.GetOwnerId(payload.victimTargetType, payload.blockType);
-            if (SlotService.HasTarget(ownerId, payload.blockType))
+            if (SlotService.HasTarget(ownerId, payload.blockType, payload.victimTargetType))
             {
-                int index = SlotService.GetTargetIndex(ownerId, payload.blockType);
+                int index = SlotService.GetTargetIndex(ownerId, payload.blockType, payload.victimTargetType);
                 InventoryService.WriteGroup(payload.blocks, index, payload.victimTargetType, ownerId);
             }
         }

@@ -1,12 +1,13 @@
 using System.Collections.Generic;
 using Simulation.Hardware.Weapons;
+using Svelto.DataStructures;
 using Svelto.IoC;
 using UnityEngine;
 
 /// <summary>
-/// Writes changes to the cubes of a machine: the heal amounts that arrive for a player's machine,
-/// and, before a machine respawns, the release of the cubes that it still tracks, one batch a
-/// call, while no heal is written to it.
+/// Writes changes to the cubes of a machine: the heal amounts that arrive for a player's machine
+/// or a team base, and, before a machine respawns, the release of the cubes that it still tracks,
+/// one batch a call, while no heal is written to it.
 /// </summary>
 internal sealed class EntityGroupWriter
 {
@@ -16,9 +17,13 @@ internal sealed class EntityGroupWriter
     internal WeaponTargetMap TargetMap { private get; set; }
     [Inject]
     internal TargetRegistryService TargetRegistry { private get; set; }
+    [Inject]
+    internal TargetEventHub TargetEvents { private get; set; }
 
     readonly HashSet<KeyValuePair<TargetType, int>> _beingRemoved = new HashSet<KeyValuePair<TargetType, int>>();
     readonly List<CubeEntity> _batch = new List<CubeEntity>(RemovalsPerCall);
+    readonly FasterList<CubeEntity> _healed = new FasterList<CubeEntity>();
+    readonly FasterList<CubeEntity> _noCubes = new FasterList<CubeEntity>();
 
     public void MarkForRemoval(TargetType targetType, int machineId)
     {
@@ -67,16 +72,18 @@ internal sealed class EntityGroupWriter
     /// <summary>
     /// Heals the cubes that the segments name on the owner's machine at that index: a living cube
     /// up to its maximum health, a destroyed one through its respawn progress, which brings it
-    /// back at full health once it reaches the maximum.
+    /// back at full health once it reaches the maximum. A team base's heal is its charge, which the
+    /// target event hub tells of with the cubes healed.
     /// </summary>
     public void WriteGroup(List<CubeSegment> segments, int index, TargetType targetType, int ownerId)
     {
-        int machineId = TargetRegistry.GetWeaponIds(TargetType.Player, ownerId)[index];
+        int machineId = TargetRegistry.GetWeaponIds(targetType, ownerId)[index];
         if (_beingRemoved.Contains(new KeyValuePair<TargetType, int>(targetType, machineId)))
         {
             return;
         }
         IVoxelGrid grid = TargetMap.Get(targetType, machineId);
+        _healed.FastClear();
         for (int i = 0; i < segments.Count; i++)
         {
             CubeSegment segment = segments[i];
@@ -98,6 +105,11 @@ internal sealed class EntityGroupWriter
             }
             cube.queuedHeal = Mathf.Max(0, cube.queuedHeal - amount);
             cube.lastHealAmount = amount;
+            _healed.Add(cube);
+        }
+        if (targetType == TargetType.TeamBase)
+        {
+            TargetEvents.Dispatch(ownerId, machineId, _healed, _noCubes, targetType, targetType);
         }
     }
 }

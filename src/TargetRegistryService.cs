@@ -101,17 +101,17 @@ internal sealed class TargetRegistryService
 		Map(_mainTargetByOwner, type).Remove(ownerId);
 	}
 
-	public bool HasTarget(int ownerId, int targetId)
+	public bool HasTarget(int ownerId, int targetId, TargetType type = TargetType.Player)
 	{
-		return GetWeaponIds(TargetType.Player, ownerId).Contains(targetId);
+		return GetWeaponIds(type, ownerId).Contains(targetId);
 	}
 
 	/// <summary>
-	/// Where the target stands among its player owner's targets, or -1.
+	/// Where the target stands among its owner's targets of the type (a player's by default), or -1.
 	/// </summary>
-	public int GetTargetIndex(int ownerId, int targetId)
+	public int GetTargetIndex(int ownerId, int targetId, TargetType type = TargetType.Player)
 	{
-		return GetWeaponIds(TargetType.Player, ownerId).IndexOf(targetId);
+		return GetWeaponIds(type, ownerId).IndexOf(targetId);
 	}
 
 	static Dictionary<int, T> Map<T>(Dictionary<TargetType, Dictionary<int, T>> maps, TargetType type)

@@ -58,6 +58,20 @@ public partial class MatchTests
     }
 
     [Fact]
+    public void TheOwnBasesFigureOnTheHudRisesFromEmptyAsTheBattleServerChargesIt()
+    {
+        using (TestDrive match = NormalMatch())
+        {
+            // The own base's indicator is the first made (team 0's base, the pilot's, spawns first).
+            UISprite own = GameObject.Find("TargetIndicators").GetComponentsInChildren<UISprite>()[0];
+            Assert.Equal(0f, own.fillAmount);
+            match.battle.ChargeBase(0);
+            match.Frames(3);
+            Assert.Equal(0.25f, own.fillAmount);
+        }
+    }
+
+    [Fact]
     public void ANormalMatchWonByDestroyingTheEnemyBaseTakesDownItsShieldAndShowsTheVictory()
     {
         using (TestDrive match = NormalMatch())

@@ -76,6 +76,7 @@ namespace GameServer
 			this.ended = ended;
 			this.teams = new Dictionary<string, int>(teams, StringComparer.OrdinalIgnoreCase);
 			over = baseDestroyed = false;
+			Array.Clear(baseCharged, 0, 2);
 			nextId = 0;
 			votes.Clear();
 			clock.Reset();
@@ -518,7 +519,7 @@ namespace GameServer
 			MemoryStream bases = new MemoryStream();
 			using (BinaryWriter writer = new BinaryWriter(bases))
 			{
-				writer.Write(1000);
+				writer.Write(BaseChargeCube);
 				writer.Write((byte)2);
 				foreach (float value in new[] { 0f, 0f, -130f, 0f, 0f, 0f, 1f, 0f, 0f, 30f, 0f, 1f, 0f, 0f })
 					writer.Write(value);
@@ -583,6 +584,34 @@ namespace GameServer
 		{
 			foreach (Player other in players)
 				Send(other, TeamBaseState, new[] { (byte)team, (byte)Math.Round((charge / 4.0 + 1.0) * 127.5), (byte)128 });
+		}
+
+		// A team base's heal (the client's HealSelfResponse), what each of its four charge cubes
+		// counts for in its charge, and how many of each base's are charged.
+		const ushort HealSelfResponse = 82;
+		const int BaseChargeCube = 1000;
+		readonly int[] baseCharged = new int[2];
+
+		/// <summary>
+		/// The team's base charged by one more of its cubes, from the ground up, as every player hears
+		/// it: the heal of that cube on the base's machine (the team's id); nothing once all four are.
+		/// </summary>
+		public void ChargeBase(int team)
+		{
+			if (baseCharged[team] == 4)
+				return;
+			MemoryStream heal = new MemoryStream();
+			using (BinaryWriter writer = new BinaryWriter(heal))
+			{
+				// The machine, the healer's and the healed one's target type (a team base's, 2), one
+				// cube: its cell and its heal.
+				writer.Write(new byte[] { (byte)team, 2, 2 });
+				writer.Write((ushort)1);
+				writer.Write(new byte[] { 0, (byte)baseCharged[team]++, 0 });
+				writer.Write(BaseChargeCube);
+			}
+			foreach (Player other in players)
+				Send(other, HealSelfResponse, heal.ToArray());
 		}
 
 		/// <summary>

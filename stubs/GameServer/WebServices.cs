@@ -670,8 +670,11 @@ namespace GameServer
 		/// </summary>
 		static Hashtable ArenaSettings()
 		{
-			// A team base of its core cube, and the equalizer crystal's cube.
-			string block = Convert.ToBase64String(Robot.Build(0, string.Empty, Catalog.TeamBase, 0, 0, 0).Cubes);
+			// A team base: a tower of four blocks on its base cube, whose first cube (the top block) the
+			// client keeps whole as the core and whose others it empties for the charge to fill, from
+			// the ground up; its last cube (the base cube) is the one that its spawn dresses. And the
+			// equalizer crystal's cube.
+			string block = Convert.ToBase64String(Robot.Build(0, string.Empty, Catalog.Block, 0, 4, 0, Catalog.Block, 0, 1, 0, Catalog.Block, 0, 2, 0, Catalog.Block, 0, 3, 0, Catalog.TeamBase, 0, 0, 0).Cubes);
 			string crystal = Convert.ToBase64String(Robot.Build(0, string.Empty, Catalog.Equalizer, 0, 0, 0).Cubes);
 			return Table(
 				"#1458743444", 0L,
