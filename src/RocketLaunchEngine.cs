@@ -27,6 +27,9 @@ sealed class RocketLaunchEngine : SingleNodeEngine<SpawnInfo>, ITickable, IQuery
     [Inject]
     internal TargetRegistry ProjectileRegistry { get; private set; }
 
+    [Inject]
+    internal RigidbodyRegistry Rigidbodies { get; private set; }
+
     public IEngineNodeDB nodesDB { private get; set; }
 
     public void Tick(float deltaSec)
@@ -82,6 +85,9 @@ sealed class RocketLaunchEngine : SingleNodeEngine<SpawnInfo>, ITickable, IQuery
 
             RocketLauncherProjectileMonoBehaviour projectile = ProjectileFactory.SpawnProjectile(node, ref source, ref destination) as RocketLauncherProjectileMonoBehaviour;
             projectile.SetProjectileParamaters(fireEvent);
+            // A rocket fired with the full lock turns toward the locked machine as it flies.
+            if (fireEvent.IsGrounded)
+                projectile.lockedBody = Rigidbodies.Get(Simulation.Hardware.Weapons.TargetType.Player, fireEvent.PositionZ);
 
             // The same id is sent to every owner dispatcher once the projectile exists.
             node.Owner.GetFirstIntDispatcher().Dispatch(ref id);

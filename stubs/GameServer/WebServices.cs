@@ -466,7 +466,8 @@ namespace GameServer
 		// cooldown's scale for one barrel firing; the modules' cooldown and power cost (the cloak's
 		// drained each second while it is on), the cloak's fade times, how long the radar lasts, the
 		// shield's and teleport's range, how long a shield stands and the teleport's and its camera's times;
-		// the plasma's and the mortar's damage radius (their shots damage every cube within it).
+		// the plasma's and the mortar's damage radius (their shots damage every cube within it); the
+		// rocket launcher's rockets' turn rates (degrees a second: the greatest, its growth a second, the first).
 		public static Dictionary<string, Hashtable> WeaponStats()
 		{
 			return new Dictionary<string, Hashtable> { { "LaserCannon", Table("Small", Table("#1458811712", 60, "#1458811574", 1, "#1458811539", 500, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f })) }, { "CloakModule", Table("Medium", Table("#1458811957", 5f, "#1458811925", 0.5f, "#1458812451", 0.5f, "#1458812432", 0.5f)) },
@@ -480,7 +481,7 @@ namespace GameServer
 				{ "Mortar", Table("Small", Table("#1458811712", 90, "#1458811574", 1, "#1458811539", 150, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f }, "#1458812157", 2.0)) },
 				{ "NanoBeam", Table("Small", Table("#1458811712", 40, "#1458811574", 1, "#1458811539", 500, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f }, "#1458813235", 2f)) },
 				{ "Ion", Table("Small", Table("#1458811712", 50, "#1458811574", 1, "#1458811539", 200, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f })) },
-				{ "RocketLauncher", Table("Small", Table("#1458811712", 100, "#1458811574", 1, "#1458811539", 150, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f })) } };
+				{ "RocketLauncher", Table("Small", Table("#1458811712", 100, "#1458811574", 1, "#1458811539", 150, "#1458811641", 300, "#1458811957", 0.5, "#1458812620", new float[] { 1f }, "#1458812422", 120f, "#1458812525", 360f, "#1458812498", 60f)) } };
 		}
 
 		/// <summary>

@@ -46,7 +46,9 @@ namespace Simulation.Hardware.Weapons
             launchTime = UnityEngine.Time.timeSinceLevelLoad;
             lifetime = maxRange / speed;
             on = true;
-            locked = expired = false;
+            // A pooled projectile used again no longer fades: the visuals engine's reset hides it and
+            // leaves its fade on, which would hide it again at once.
+            locked = expired = fading = false;
         }
 
         public Transform Transform { get { return transform; } }
