@@ -1,6 +1,6 @@
-// The start's part of the shield and teleport modules: what each module cube's prefab carries, the
-// shield's own prefabs, blank but for the implementor of the shield's entity, and the battle
-// camera's parts that the teleport turns.
+// The start's part of the shield, teleport and EMP modules: what each module cube's prefab carries,
+// the shield's own prefabs, blank but for the implementor of the shield's entity, the EMP's locator
+// with its effects, and the battle camera's parts that the teleport turns.
 using UnityEngine;
 
 internal static partial class Program
@@ -21,14 +21,38 @@ internal static partial class Program
 				entity.fadeInTime = entity.pickupFadeTime = entity.pickupReturnTime = entity.fadeOutTime = 0.5f;
 				entity.warningTime = 7f;
 			});
+		// The EMP's locator, which carries its effects, blank prefabs: its beam, the stunned and
+		// recovering machines', its crack in the ground (a decal) and its floor's glow.
+		EngineHost.RegisterAsset<GameObject>("EmpLocator", locator =>
+		{
+			Simulation.EmpTargetingLocatorMonoBehaviour emp = locator.AddComponent<Simulation.EmpTargetingLocatorMonoBehaviour>();
+			foreach (string team in new[] { "Ally", "Enemy" })
+			{
+				Fill(emp, "beam" + team, Add("EmpBeam" + team, locator, typeof(EmpMainBeamBehaviour)), "crack" + team, Add("EmpCrack" + team, locator, typeof(Simulation.CrackDecalProjectorAutoRecycleBehaviour)));
+				foreach (string effect in new[] { "stun", "recover", "glow" })
+					Fill(emp, effect + team, Add("Emp" + effect + team, locator));
+			}
+			foreach (Transform effect in locator.transform)
+				effect.gameObject.SetActive(false);
+		});
 	}
 
 	/// <summary>
 	/// A shield or teleport module: its implementor with its item, part state, removal and holder;
-	/// the teleport's own implementor with its effects, blank prefabs.
+	/// the teleport's own implementor with its effects, blank prefabs. An EMP module: the same with
+	/// its own holder and the implementor of its locators' stats.
 	/// </summary>
 	static void AddModuleParts(uint cube, GameObject part)
 	{
+		if (cube == GameServer.Catalog.Emp)
+		{
+			foreach (System.Type type in new[] { typeof(Simulation.Hardware.BaseModuleImplementor), typeof(Simulation.Hardware.PartStateImplementor), typeof(Simulation.Hardware.RemoveEntityImplementor),
+				typeof(Simulation.Hardware.Modules.EmpModuleImplementor), typeof(Simulation.Hardware.Modules.EmpModuleEntityDescriptorHolder) })
+				part.AddComponent(type);
+			part.GetComponent<Simulation.Hardware.BaseModuleImplementor>().category = ItemCategory.EmpModule;
+			part.GetComponent<Simulation.Hardware.BaseModuleImplementor>().size = ItemSize.Medium;
+			return;
+		}
 		if (cube != GameServer.Catalog.Shield && cube != GameServer.Catalog.Teleport)
 			return;
 		foreach (System.Type type in new[] { typeof(Simulation.Hardware.BaseModuleImplementor), typeof(Simulation.Hardware.PartStateImplementor), typeof(Simulation.Hardware.RemoveEntityImplementor),
@@ -46,7 +70,8 @@ internal static partial class Program
 
 	/// <summary>
 	/// The battle camera's holder, the teleport's camera effects (a blink that a renderer draws, a
-	/// vignette) and the stun effect's settings: the camera's entity.
+	/// vignette) and the stun effect's settings (its sound, shown while the robot is stunned): the
+	/// camera's entity.
 	/// </summary>
 	static void AddCameraParts(GameObject camera)
 	{
@@ -56,5 +81,7 @@ internal static partial class Program
 		effects.blinkCameraEffectRenderer = effects.effectObject.GetComponent<MeshRenderer>();
 		effects.blinkCameraEffectRenderer.sharedMaterial = new Material((Shader)null);
 		effects.vignette = camera.AddComponent<CameraEffectsData.Vignette>();
+		effects.stunSoundObject = Add("StunSound", camera);
+		effects.stunSoundObject.SetActive(false);
 	}
 }

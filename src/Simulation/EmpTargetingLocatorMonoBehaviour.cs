@@ -5,11 +5,16 @@ namespace Simulation
 {
 	/// <summary>
 	/// The warning sphere that an EMP module drops: it counts down from the time it is given each
-	/// time it is spawned, then goes off and stuns the machines in its range for its stun time.
+	/// time it is spawned, then goes off and stuns the machines in its range for its stun time. It
+	/// carries its effects, the team's and the enemies': its beam, the stunned and recovering
+	/// machines', its crack in the ground and its floor's glow.
 	/// </summary>
-	internal sealed class EmpTargetingLocatorMonoBehaviour : MonoBehaviour, IEmpLocatorCoutdownComponent, IEmpLocatorObjectComponent, IEmpLocatorOwnerComponent, IEmpLocatorRangeComponent, IEmpLocatorTransformComponent, IEmpStunActivationComponent, IEmpStunDurationComponent
+	internal sealed class EmpTargetingLocatorMonoBehaviour : MonoBehaviour, IEmpLocatorCoutdownComponent, IEmpLocatorObjectComponent, IEmpLocatorOwnerComponent, IEmpLocatorRangeComponent, IEmpLocatorTransformComponent, IEmpStunActivationComponent, IEmpStunDurationComponent, IEmpLocatorEffectsComponent
 	{
+		public GameObject beamAlly, beamEnemy, stunAlly, stunEnemy, recoverAlly, recoverEnemy, crackAlly, crackEnemy, glowAlly, glowEnemy;
+
 		private Dispatcher<IEmpStunActivationComponent, int> activation;
+		private Dispatcher<IEmpLocatorEffectsComponent, GlowFloorEffectData> glow;
 
 		public float countdown { get; private set; }
 
@@ -46,6 +51,18 @@ namespace Simulation
 				return activation;
 			}
 		}
+
+		public GameObject stunMainEffectAllyPrefab { get { return beamAlly; } }
+		public GameObject stunMainEffectEnemyPrefab { get { return beamEnemy; } }
+		public GameObject machineStunEffectAllyPrefab { get { return stunAlly; } }
+		public GameObject machineStunEffectEnemyPrefab { get { return stunEnemy; } }
+		public GameObject machineRecoverEffectAllyPrefab { get { return recoverAlly; } }
+		public GameObject machineRecoverEffectEnemyPrefab { get { return recoverEnemy; } }
+		public GameObject crackDecalAllyPrefab { get { return crackAlly; } }
+		public GameObject crackDecalEnemyPrefab { get { return crackEnemy; } }
+		public GameObject glowFloorEffectAllyPrefab { get { return glowAlly; } }
+		public GameObject glowFloorEffectEnemyPrefab { get { return glowEnemy; } }
+		public Dispatcher<IEmpLocatorEffectsComponent, GlowFloorEffectData> playGlowFloorEffect { get { return glow ?? (glow = new Dispatcher<IEmpLocatorEffectsComponent, GlowFloorEffectData>(this)); } }
 
 		public void SetOwner(int owner, int machineId, bool onMyTeam)
 		{

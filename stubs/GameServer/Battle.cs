@@ -34,7 +34,7 @@ namespace GameServer
 		// start (none here).
 		static readonly int[] SurrenderTimes = { 300, 30, 20, 0 };
 		// A module's events (and a weapon's lock-on, 98) that the battle server tells the others, each with what they hear.
-		static readonly Dictionary<ushort, ushort> ModuleEvents = new Dictionary<ushort, ushort> { { 104, 105 }, { 106, 107 }, { 128, 128 }, { 140, 141 }, { 100, 101 }, { 108, 109 }, { 98, 99 } };
+		static readonly Dictionary<ushort, ushort> ModuleEvents = new Dictionary<ushort, ushort> { { 104, 105 }, { 106, 107 }, { 128, 128 }, { 140, 141 }, { 100, 101 }, { 108, 109 }, { 98, 99 }, { 112, 113 }, { 114, 115 } };
 		// The in-game stats that the match keeps for each player, as the client numbers them.
 		const byte KillStat = 4, ScoreStat = 11;
 		// The capture point events that the capture sends, as the client numbers them.

@@ -43,6 +43,8 @@ namespace GameServer
 		public const uint Rocket = 0x26;
 		// The nano beam, which heals an ally's cubes.
 		public const uint Nano = 0x2A;
+		// The EMP module, which drops a locator that stuns the machines around it.
+		public const uint Emp = 0x16;
 
 		/// <summary>
 		/// A cube type: its category and size as the client numbers them, its item type, CPU, health
@@ -81,6 +83,7 @@ namespace GameServer
 			{ MultiRay, new CubeType { Category = 650, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
 			{ Rocket, new CubeType { Category = 700, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
 			{ Nano, new CubeType { Category = 400, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
+			{ Emp, new CubeType { Category = 803, Size = 300, Cpu = 10, Health = 200, Price = 500, ItemType = "Module" } },
 		};
 
 		public static readonly Dictionary<uint, uint> StartingCubes = new Dictionary<uint, uint>
@@ -107,6 +110,7 @@ namespace GameServer
 			{ MultiRay, 1 },
 			{ Rocket, 1 },
 			{ Nano, 1 },
+			{ Emp, 1 },
 		};
 
 		/// <summary>
