@@ -19,7 +19,7 @@ internal static partial class Program
 	/// rockets' and lock's) and holder with its descriptor (a chaingun's and a rocket launcher's their
 	/// own, a plasma's or mortar's that of a weapon whose shots damage an area), its projectile (a rocket's its own), a
 	/// blank placeholder that carries the projectile's own (a straight shot, the plasma's and the
-	/// mortar's a ballistic one) with a trail and two parts, its hits' effect and its muzzle's flash,
+	/// mortar's a ballistic one, the multi-ray's a spread of rays) with a trail and two parts, its hits' effect and its muzzle's flash,
 	/// blank (the flash hides itself once shown, which gives it back to its pool).
 	/// </summary>
 	static void AddWeaponParts(uint cube, GameObject part)
@@ -41,6 +41,14 @@ internal static partial class Program
 		GameObject projectile = Resources.Load<GameObject>(name + "Projectile");
 		if (ballistic)
 			Fill(projectile.AddComponent<Simulation.Hardware.Weapons.BallisticProjectileMonoBehaviour>(), "fall", Physics.gravity, "rays", 12, "cone", 30f);
+		else if (cube == GameServer.Catalog.MultiRay)
+		{
+			// The multi-ray's shot: thirteen rays over three layers spread 4 degrees about its line,
+			// a ray's particles a blank child's.
+			Fill(projectile.AddComponent<Simulation.Hardware.Weapons.MultiRayProjectileMonoBehaviour>(), "spray", 4f, "rays", 13, "layers", 3);
+			for (int ray = 0; ray < 13; ray++)
+				Add("Ray", projectile, typeof(ParticleSystem));
+		}
 		else
 			projectile.AddComponent(cube == GameServer.Catalog.Rocket ? typeof(Simulation.Hardware.Weapons.RocketLauncher.RocketLauncherProjectileMonoBehaviour) : cube == GameServer.Catalog.Nano ? typeof(Simulation.Hardware.Weapons.NanoBeamProjectileImplementor) : typeof(Simulation.Hardware.Weapons.LaserProjectileMonoBehaviour));
 		projectile.AddComponent<Simulation.Hardware.RemoveEntityImplementor>();

@@ -163,6 +163,7 @@ class DamageDistributionEngine : IInitialize, INodesEngine
             carriedDamage  = damage - dealt;
             appliedDamage += dealt;
             wave++;
+            index++;
         }
         // The returned list is a reused field, so it is overwritten by the next call.
         _affectedSegments.Clear();

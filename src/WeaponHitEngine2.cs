@@ -171,7 +171,7 @@ internal sealed class WeaponHitEngine2 : SingleNodeEngine<ParticleNode>, IInitia
                 _hitTargetIds.Add(targetId);
             }
 
-            int resolvedId = HitResolver.GetTargetId(targetType, hit.TargetId);
+            int resolvedId = HitResolver.GetOwnerId(targetType, hit.TargetId);
 
             bool isTargetLocal = TargetChecker.IsLocalTarget(targetType, resolvedId);
 

@@ -30,20 +30,19 @@ public partial class MatchTests
         }
     }
 
-    // Each weapon that strikes one cube, selected in the first slot and fired from the fire key held
+    // Each weapon with a straight shot, selected in the first slot and fired from the fire key held
     // (the chaingun spins up first): the battle server tells the rival of the cubes that each shot
-    // struck on the rival's robot (2), the second too (one hit leaves the robot standing), with the
-    // damage dealt, the weapon's (its stats).
+    // struck on the rival's robot (2), the second too (one hit leaves the robot standing), which
+    // share the damage dealt, the weapon's (its stats).
     [Theory]
     [InlineData(GameServer.Catalog.Rail, ItemCategory.RailGun, 70)]
-    [InlineData(GameServer.Catalog.MultiRay, ItemCategory.Ion, 50)]
     [InlineData(GameServer.Catalog.Chaingun, ItemCategory.Chaingun, 20)]
     [InlineData(GameServer.Catalog.Rocket, ItemCategory.RocketLauncher, 100)]
     public void EachWeaponFiredAtARivalsRobotDamagesItsCubesAsTheBattleServerTellsEveryPlayer(uint weapon, ItemCategory category, int damage)
     {
         WeaponCubeData heard = Fire(weapon, category);
         Assert.Equal(category, heard.Descriptor.itemCategory);
-        Assert.Contains(heard.Segments, struck => struck.machineId == 2 && struck.value == damage);
+        Assert.Equal(damage, heard.Segments.Where(struck => struck.machineId == 2).Sum(struck => struck.value));
     }
 
     // The plasma and the mortar, fired once at a rival's robot 20 ahead (their shots fall under
@@ -59,6 +58,18 @@ public partial class MatchTests
         CubeSegment[] struck = heard.Segments.Where(cube => cube.machineId == 2).ToArray();
         Assert.True(struck.Length > 1);
         Assert.All(struck, cube => Assert.Equal((damage + struck.Length - 1) / struck.Length, cube.value));
+    }
+
+    // The multi-ray, fired once at a rival's robot 5 ahead (its first shot, its projectiles made
+    // with the weapon): its shot's rays, spread about its line, strike more than one of the rival's
+    // cubes, which share its damage (its stats' 50).
+    [Fact]
+    public void AMultiRayShotStrikesMoreThanOneCubeOfARivalsRobot()
+    {
+        WeaponCubeData heard = Fire(GameServer.Catalog.MultiRay, ItemCategory.Ion, 5f, 1);
+        CubeSegment[] struck = heard.Segments.Where(cube => cube.machineId == 2).ToArray();
+        Assert.True(struck.Length > 1);
+        Assert.Equal(50, struck.Sum(cube => cube.value));
     }
 
     // A shot that strikes nothing flies on from the muzzle at its weapon's speed (the laser's 500):

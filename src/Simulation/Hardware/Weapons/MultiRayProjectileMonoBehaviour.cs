@@ -1,0 +1,44 @@
+using Svelto.DataStructures;
+using Svelto.ECS;
+using Svelto.ECS.Legacy;
+using UnityEngine;
+
+namespace Simulation.Hardware.Weapons
+{
+    /// <summary>
+    /// A multi-ray's pooled projectile: the laser's, built as a spread of rays (NodeEntityDescriptor4:
+    /// its fire request, raised at launch, has the particle effect engine lay the spread out and the
+    /// weapon hit engine cast each ray) with the node (EquipmentNode2) through which the damage
+    /// distribution engine takes its direct hits. Its spray angle, rays and layers are the prefab's,
+    /// a ray's particle system a child's.
+    /// </summary>
+    internal sealed class MultiRayProjectileMonoBehaviour : LaserProjectileMonoBehaviour, IEntityDescriptorHolder, dhy, bki
+    {
+        public float spray;
+        public int rays;
+        public int layers;
+
+        Dispatcher<bki, int> fired;
+        readonly FasterList<Vector3> directions = new FasterList<Vector3>();
+
+        EntityDescriptor IEntityDescriptorHolder.BuildDescriptorType(object[] args)
+        {
+            EntityDescriptor descriptor = new NodeEntityDescriptor4(gameObject.GetComponents<MonoBehaviour>());
+            descriptor.AddNodes(new NodeBuilder<EquipmentNode2>());
+            return descriptor;
+        }
+
+        public override void SetGenericProjectileParamaters(VehicleNode3 node, Vector3 origin, Vector3 launchDirection, Vector3 target)
+        {
+            base.SetGenericProjectileParamaters(node, origin, launchDirection, target);
+            SetIsLocked(true);
+        }
+
+        public float __n629dbc0b0037c706cee59f5c() { return spray; }
+        public int __n1bcc6cf1144a38104a7c9d6f() { return rays; }
+        public int __n41074e0a412b25394391ed39() { return layers; }
+        public ParticleSystem[] __ncbc08d15f602949e5752d5f1() { return GetComponentsInChildren<ParticleSystem>(true); }
+        public Dispatcher<bki, int> __nbe29f6dcc36c7be8bf3c49e1() { return fired ?? (fired = new Dispatcher<bki, int>(this)); }
+        public FasterList<Vector3> __ne17f3ae895145febd0dccaea() { return directions; }
+    }
+}
