@@ -19,15 +19,14 @@ public partial class MatchTests
 
             // The fire key held: the shot strikes the rival's front and the battle server tells
             // every player, the rival too, of the damage: from the pilot's machine (0) to the
-            // rival's (2), the laser's 60 dealt to the cube struck.
+            // rival's (2), the laser's 60 shared by the cubes struck (up to three along its line).
             match.Bind(StringLookup.Lookup(1458744559), KeyCode.F);
             EngineHost.KeyDown(KeyCode.F);
             match.FramesUntil(() => heard.Heard != null);
             EngineHost.KeyUp(KeyCode.F);
             Assert.Equal(0, heard.Heard.Index);
-            CubeSegment struck = Assert.Single(heard.Heard.Segments);
-            Assert.Equal(2, struck.machineId);
-            Assert.Equal(60, struck.value);
+            Assert.All(heard.Heard.Segments, struck => Assert.Equal(2, struck.machineId));
+            Assert.Equal(60, System.Linq.Enumerable.Sum(heard.Heard.Segments, struck => struck.value));
         }
     }
 

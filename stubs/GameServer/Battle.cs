@@ -222,6 +222,15 @@ namespace GameServer
 					foreach (Player other in players)
 						Send(other, DestroyCube, data);
 					Console.WriteLine("> battle server hears event " + DamageCube + " of player " + player.Id + ", tells " + players.Count + " player(s) event " + DestroyCube);
+					// The cubes damaged, a run a machine after the shot's item, place and direction: each
+					// cube's cell, then its damage unless the shot destroyed it.
+					for (int run = 0, at = 20; run < data[19]; run++)
+					{
+						int machine = data[at], count = BitConverter.ToUInt16(data, at + 1);
+						at += 3;
+						for (int cube = 0; cube < count; cube++, at += data[at + 3] != 0 ? 4 : 8)
+							Console.WriteLine("> battle server hears player " + player.Id + " damage the cube (" + data[at] + ", " + data[at + 1] + ", " + data[at + 2] + ") of machine " + machine + (data[at + 3] != 0 ? ", destroyed" : " by " + BitConverter.ToInt32(data, at + 4)));
+					}
 					break;
 				case HealAlly:
 					// The cubes that the player's nano beam heals on an ally's machine (its id first,
