@@ -251,13 +251,13 @@ internal static partial class Program
 		}
 		string name = words[1];
 		string[] parts = (words.Length > 2 ? words[2] : "social").Split(' ');
-		bool chat = parts[0] == "chat", ws = parts[0] == "ws";
+		bool chat = parts[0] == "chat", ws = parts[0] == "ws", lobby = parts[0] == "lobby";
 		string key = name + " " + parts[0];
 		PhotonPeer peer;
 		if (!others.TryGetValue(key, out peer))
 		{
 			peer = new PhotonPeer(new OtherPlayer(name), ConnectionProtocol.Udp);
-			peer.Connect(chat ? "Chat" : ws ? "RoboDevLobby" : StringLookup.Lookup(1458748980), chat ? "Chat" : ws ? "RoboDevAuthentication" : StringLookup.Lookup(1458767007));
+			peer.Connect(chat ? "Chat" : ws ? "RoboDevLobby" : lobby ? StringLookup.Lookup(1458749729) : StringLookup.Lookup(1458748980), chat ? "Chat" : ws ? "RoboDevAuthentication" : lobby ? StringLookup.Lookup(1458761259) : StringLookup.Lookup(1458767007));
 			peer.OpCustom(ChatService2.AuthenticateCode, new Dictionary<byte, object> { { 221, name + ":" } }, true);
 			others.Add(key, peer);
 		}
