@@ -139,7 +139,7 @@ internal static partial class Program
 			Broadcaster("BuildConfirmOk", popup, ButtonType.Confirm);
 			Broadcaster("BuildConfirmCancel", popup, ButtonType.Cancel);
 			ScreenButton("InventoryClose" + type, selector, GuiScreens.InventoryScreen, GuiInputType.Toggle);
-			foreach (uint cube in new[] { GameServer.Catalog.Block, GameServer.Catalog.Wheel, GameServer.Catalog.Cloak, GameServer.Catalog.Energy, GameServer.Catalog.Radar, GameServer.Catalog.Hover, GameServer.Catalog.Thruster, GameServer.Catalog.Wing, GameServer.Catalog.Shield, GameServer.Catalog.Teleport, GameServer.Catalog.Rotor, GameServer.Catalog.Propeller, GameServer.Catalog.Track, GameServer.Catalog.Ski }.Concat(WeaponCubes.Keys))
+			foreach (uint cube in new[] { GameServer.Catalog.Block, GameServer.Catalog.Wheel, GameServer.Catalog.Cloak, GameServer.Catalog.Energy, GameServer.Catalog.Radar, GameServer.Catalog.Hover, GameServer.Catalog.Thruster, GameServer.Catalog.Wing, GameServer.Catalog.Shield, GameServer.Catalog.Teleport, GameServer.Catalog.Rotor, GameServer.Catalog.Propeller, GameServer.Catalog.Track, GameServer.Catalog.Ski }.Concat(WeaponCubes.Keys).Concat(LegCubes))
 				Add("Cube" + cube.ToString("x"), selector, typeof(SetCurrentCubeTypeCommand), typeof(BoxCollider)).GetComponent<SetCurrentCubeTypeCommand>().cube = new CubeTypeID(cube);
 		}
 

@@ -4,6 +4,9 @@ using UnityEngine;
 
 internal static partial class Program
 {
+	// The leg cubes: insect legs, mech legs and sprinter legs.
+	static readonly uint[] LegCubes = { GameServer.Catalog.InsectLeg, GameServer.Catalog.MechLeg, GameServer.Catalog.SprinterLeg };
+
 	/// <summary>
 	/// The hover blades' ground effect, which the hover effects engine builds for each machine on
 	/// hovers: its left and right particles.
@@ -86,6 +89,8 @@ internal static partial class Program
 			Fill(part.GetComponent<Simulation.Hardware.Movement.TankTracks.TankTrackImplementor>(), "regular", Add("Regular", part), "support", Add("Support", part),
 				"scroll", new Simulation.TrackScrollItem { aueg = track });
 		}
+		if (System.Array.IndexOf(LegCubes, cube) >= 0)
+			AddLegParts(cube, part);
 		// A ski: the wheel's parts (Program's cube prefabs) with the ski's own implementor, and its
 		// art, a suspension that carries a hinge that carries the ski.
 		if (cube == GameServer.Catalog.Ski)
@@ -95,5 +100,35 @@ internal static partial class Program
 			settings.hingeTransform = Add("Hinge", settings.suspensionTransform.gameObject).transform;
 			part.AddComponent<Simulation.Hardware.Movement.Wheeled.Skis.SkiImplementor>().ski = Add("Ski", settings.hingeTransform.gameObject).transform;
 		}
+	}
+
+	/// <summary>
+	/// A leg: its CPU rating and item, speed settings, part state and removal, the leg itself with
+	/// its foot's art (a blank IK) and its settings of height, reach, speed and forces (an insect
+	/// leg's, or a mech leg's, whose foot, hips and retracted poses are parts of their own: a
+	/// sprinter leg is a mech leg of twice the speed), and its descriptor holder.
+	/// </summary>
+	static void AddLegParts(uint cube, GameObject part)
+	{
+		bool insect = cube == GameServer.Catalog.InsectLeg;
+		foreach (System.Type type in new[] { typeof(Simulation.Hardware.Movement.BaseMovementImplementor), typeof(Simulation.Hardware.Movement.MovementSpeedImplementor), typeof(Simulation.Hardware.PartStateImplementor),
+			typeof(Simulation.Hardware.RemoveEntityImplementor), insect ? typeof(Simulation.CubeLeg) : typeof(Simulation.CubeMechLeg),
+			insect ? typeof(Simulation.Hardware.Movement.InsectLegs.InsectLegEntityDescriptorHolder) : typeof(Simulation.Hardware.Movement.MechLegs.MechLegEntityDescriptorHolder) })
+			part.AddComponent(type);
+		Behaviour ik = Add("IK", part, typeof(Animator)).GetComponent<Animator>();
+		if (insect)
+		{
+			Simulation.LegMovementData movement = new Simulation.LegMovementData { idealHeight = 0.5f, idealCrouchingHeight = 0.4f, idealHeightRange = 0.1f, jumpHeight = 1f,
+				maxUpwardsForce = 30f, upwardsDampingForce = 5f, maxDampingForce = 30f, maxLateralForce = 4f, lateralDampForce = 4f, maxTurningForce = 4f, maxStoppedForce = 4f, maxNewStoppedForce = 4f };
+			Fill(part.GetComponent<Simulation.CubeLeg>(), "ik", ik, "lightLegMovement", movement, "heavyLegMovement", movement, "maxLegLength", 0.8f, "maxSpeed", 5f, "validLegRadius", 0.2f,
+				"animationHeight", 0.1f, "animationTimeFastStep", 0.1f, "animationTimeSlowStep", 0.3f, "footHeightCurve", new AnimationCurve(), "footMovementCurve", new AnimationCurve(), "holdDuration", 0.1f, "tier", 7);
+			return;
+		}
+		Simulation.LegMovementData mech = new Simulation.LegMovementData { idealHeight = 0.5f, idealHeightRange = 0.2f, jumpHeight = 1f,
+			maxUpwardsForce = 300f, upwardsDampingForce = 20f, maxDampingForce = 300f, maxLateralForce = 8f, lateralDampForce = 4f, maxTurningForce = 4f };
+		Fill(part.GetComponent<Simulation.CubeMechLeg>(), "ik", ik, "legMovement", mech, "actualFootTransform", Add("Foot", part).transform, "maxSpeed", cube == GameServer.Catalog.SprinterLeg ? 8f : 4f,
+			"validLegRadius", 0.2f, "percentageOfStrideLength", 0.5f, "animationHeight", 0.1f, "animationTimeFastStep", 0.1f, "animationTimeSlowStep", 0.3f,
+			"footHeightCurve", new AnimationCurve(), "footHeightCurve2", new AnimationCurve(), "footMovementCurve", new AnimationCurve(),
+			"longJumpingRetractedPositionTransform", Add("LongJump", part).transform, "longJumpingFallingRetractedPositionTransform", Add("LongJumpFall", part).transform, "tier", 13);
 	}
 }

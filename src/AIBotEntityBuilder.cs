@@ -28,9 +28,9 @@ internal sealed class AIBotEntityBuilder : AIBotEntityBuilderBase
     {
         if (botData.IsVisible)
         {
-            int id = botData.Descriptor.usr;
+            int id = botData.Descriptor.ShotIndex;
             AIBotNameComponent botName = new AIBotNameComponent(botData.Label);
-            AIBotInitializer botInitializer = new AIBotInitializer(botData.Descriptor.usk, awfd, (MachineInputData)botData.Descriptor.usk.GetComponentInChildren<AIInputWrapper>(), PhysicsLayers.BeamMask, awff);
+            AIBotInitializer botInitializer = new AIBotInitializer(botData.Descriptor.Root, awfd, (MachineInputData)botData.Descriptor.Root.GetComponentInChildren<AIInputWrapper>(), PhysicsLayers.BeamMask, awff);
             botInitializer.ajba(id);
             // The initializer is stored under the same id that the entity is built with.
             wmy[id] = (IBotComponent)botInitializer;

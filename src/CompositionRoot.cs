@@ -347,6 +347,7 @@ internal abstract class CompositionRoot : ICompositionRoot, IUnityContextHierarc
     this.GetContainer().BindSelf<PlayerHealthBarPresenter>();
     this.GetContainer().BindSelf<SwayController>();
     this.GetContainer().BindSelf<EntityBuildStrategy>();
+    this.GetContainer().BindSelf<AIBotEntityBuilderBase>();
     this.GetContainer().BindSelf<ProjectileSpawner>();
     this.GetContainer().BindSelf<MachineLoader>();
     this.GetContainer().BindSelf<chd>();
@@ -490,6 +491,8 @@ internal abstract class CompositionRoot : ICompositionRoot, IUnityContextHierarc
     this.ticker.Add(this.GetContainer().Build<GameTimeSource>());
     EntityBuildStrategy entityBuildStrategy = this.GetContainer().Build<EntityBuildStrategy>();
     this.ticker.Add((ITickable) entityBuildStrategy);
+    AIBotEntityBuilderBase botEntityBuilder = this.GetContainer().Build<AIBotEntityBuilderBase>();
+    this.ticker.Add((ITickable) botEntityBuilder);
     TargetMarkerSystem targetMarkerSystem = this.GetContainer().Build<TargetMarkerSystem>();
     this.ticker.Add((ITickable) targetMarkerSystem);
     this.ticker.Add(this.GetContainer().Build<SoundEventQueue>());

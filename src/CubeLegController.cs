@@ -30,7 +30,6 @@ internal sealed class CubeLegController : LegControllerBase, IAlignmentRectifier
     private bool ignoreCamera = true;
     private CameraAlignmentTracker alignmentTracker;
     private bool isTurningOrStrafing = false;
-    private int controllerIndex;
     private bool isJumping;
 
     /// <summary>
@@ -43,7 +42,7 @@ internal sealed class CubeLegController : LegControllerBase, IAlignmentRectifier
         machineRigidbody = gameObj.GetComponentInChildren<Rigidbody>();
         inputData = directions;
         gaitController = new LegGaitController2(machineRigidbody.gameObject);
-        controllerIndex = index;
+        groundLayerMask = index;
         alignmentTracker = machinePhysics;
         ignoreCamera = !machinePhysics.IsCameraControl();
 
@@ -60,7 +59,7 @@ internal sealed class CubeLegController : LegControllerBase, IAlignmentRectifier
         machineRigidbody = gameObj.GetComponentInChildren<Rigidbody>();
         inputData = directions;
         gaitController = new LegGaitController2(machineRigidbody.gameObject);
-        controllerIndex = index;
+        groundLayerMask = index;
         ignoreCamera = true;
 
         observeAlignmentRectifier.AddAction(OnMachineStunned);

@@ -818,7 +818,7 @@ internal sealed class BalloonNode : Svelto.ECS.NodeWithID
     public PositionComponent Stats;
 }
 
-internal sealed class MechLegJumpController : IBotComponent
+internal class MechLegJumpController : IBotComponent
 {
     private MachineInputData _input;
 

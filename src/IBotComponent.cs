@@ -15,6 +15,10 @@ internal abstract class IBotComponent
     protected float jumpDuration = 0.5f;
     protected float jumpTimer;
     protected bool jumpTriggered;
+    /// <summary>
+    /// The layers that the legs stand on.
+    /// </summary>
+    protected int groundLayerMask = PhysicsLayers.HoverMask;
 
     Vector3 machineVelocity;
     float machineMass;
@@ -28,6 +32,27 @@ internal abstract class IBotComponent
     public abstract void UpdateJumpState(float deltaTime);
 
     public abstract void UpdateLegs(float deltaTime);
+
+    public virtual void AddLeg(CubeMechLeg leg)
+    {
+        legs.Add(leg);
+    }
+
+    /// <summary>
+    /// Puts every foot back to its jumping retracted pose, in the air, as a new leg starts, so no leg
+    /// steps from where it stood before the machine was moved (a teleport).
+    /// </summary>
+    public void ResetLegs()
+    {
+        for (int i = 0; i < legs.Count; i++)
+        {
+            CubeMechLeg leg = legs[i];
+            leg.footPosition = leg.jumpingRetractedPosition;
+            leg.legData.yyp(false);
+            leg.legData.yyh(true);
+            leg.legData.yyn(false);
+        }
+    }
 
     protected void CacheMachineValues()
     {
@@ -82,7 +107,7 @@ internal abstract class IBotComponent
         LegMovementData movement = leg.legMovement;
         float reach = movement.idealHeight + movement.idealHeightRange;
         RaycastHit hit;
-        if (Physics.Raycast(leg.position, -leg.up, out hit, reach, PhysicsLayers.HoverMask))
+        if (Physics.Raycast(leg.position, -leg.up, out hit, reach, groundLayerMask))
         {
             float range = Mathf.Max(movement.idealHeightRange, 0.01f);
             data.groundedRatio = 1f - Mathf.Clamp01((hit.distance - movement.idealHeight) / range);

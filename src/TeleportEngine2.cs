@@ -23,7 +23,7 @@ internal sealed class TeleportEngine2 : INodesEngine, IQueryableNodeEngine, IWai
 	internal EntityBuildStrategy PlayerMovement { private get; set; }
 	
 	[Inject]
-	internal EntityBuildStrategy TeleportIndicator { private get; set; }
+	internal AIBotEntityBuilderBase TeleportIndicator { private get; set; }
 	
 	[Inject]
 	internal SwayController GroundHeightProvider { private get; set; }
@@ -185,6 +185,7 @@ internal sealed class TeleportEngine2 : INodesEngine, IQueryableNodeEngine, IWai
 				if (enterWallBuildDown)
 				{
 					PlayerMovement.ResetLegs();
+					TeleportIndicator.wnv();
 					enterWallBuildDown = false;
 				}
 				

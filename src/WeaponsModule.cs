@@ -296,6 +296,7 @@ sealed class WeaponsModule : CompositionRoot
 	/// </summary>
 	void BindGameModeServices()
 	{
+		GetContainer().Bind<AIBotEntityBuilderBase>().AsSingle<AIBotEntityBuilder>();
 		GetContainer().Bind<EntityBuildStrategy>().AsSingle<AIBotEntityBuilder2>();
 		GetContainer().BindSelf<LoadoutBuilder>();
 		GetContainer().Bind<IDispatcherService>().AsSingle<DispatcherBehaviour>();

@@ -148,6 +148,24 @@ public class BattleTests
     }
 
     [Fact]
+    public void ThePracticesBotsTakeTheRobotOnMechLegsThatThePlayerBuiltAndAreBuiltWithoutError()
+    {
+        // The starting robot's wheels removed (the cube manipulator's negative pole, J) and a mech leg
+        // placed on each corner block (its positive pole, K), saved; the practice's bots take it.
+        string build = "bind #1458754131 K\nbind #1458754131 J -\nclick EditButton\nwait 300\n";
+        foreach (string wheel in new[] { "719 431", "508 431", "729 280", "492 280" })
+            build += "point " + wheel + "\nwait 5\nkey J\nwait 10\n";
+        build += "click BuildInventoryButton\nclick Cube1b\nwait 10\n";
+        foreach (string corner in new[] { "666 430", "561 430", "670 280", "551 280" })
+            build += "point " + corner + "\nwait 5\nkey K\nwait 30\n";
+        string output = Play(build + "click MenuButton\nclick Mothership/GUI/PauseMenu/BuildMode/Quit\nwait 600\nclick Play\nkey P\nwait 600\nscreen\n");
+
+        string bot = output.Substring(output.LastIndexOf("\n  Bot 1\n", StringComparison.Ordinal));
+        Assert.Equal(4, bot.Substring(0, bot.IndexOf("CenterOfMass", StringComparison.Ordinal)).Split("\n    27\n").Length - 1);
+        Assert.DoesNotContain("Exception", output);
+    }
+
+    [Fact]
     public void ACustomGameInvitationFromAnotherPlayerIsAcceptedFromItsDialogAndTheStartedGameHoldsBoth()
     {
         // bob, a second player at the servers' stand-in, makes a custom game and invites the

@@ -30,13 +30,16 @@ public partial class MatchTests
     }
 
     // Four of each movement part at the corners of four blocks: hover blades, skis, tank tracks,
-    // rotor blades and propellers each take the robot forward.
+    // rotor blades, propellers and insect, mech and sprinter legs each take the robot forward.
     [Theory]
     [InlineData(GameServer.Catalog.Hover)]
     [InlineData(GameServer.Catalog.Ski)]
     [InlineData(GameServer.Catalog.Track)]
     [InlineData(GameServer.Catalog.Rotor)]
     [InlineData(GameServer.Catalog.Propeller)]
+    [InlineData(GameServer.Catalog.InsectLeg)]
+    [InlineData(GameServer.Catalog.MechLeg)]
+    [InlineData(GameServer.Catalog.SprinterLeg)]
     public void ARobotOnFourOfAMovementPartMovesForwardUnderTheForwardKey(uint part)
     {
         uint block = GameServer.Catalog.Block;

@@ -8,7 +8,7 @@ namespace Simulation
 	/// leg's position and directions are read from its transform once a frame, by
 	/// UpdateCachedValues, so the controllers can read them without asking the transform again.
 	/// </summary>
-	internal sealed class CubeLeg : MonoBehaviour
+	internal sealed class CubeLeg : MonoBehaviour, MovementData2
 	{
 		public CubeFaceTracker legData;
 		public MovementState3 legGraphics = new MovementState3();
@@ -48,6 +48,11 @@ namespace Simulation
 		/// How strongly the leg holds the body still when it stops.
 		/// </summary>
 		public float stoppedVelocityScale;
+
+		/// <summary>
+		/// The machine's body that the leg holds up.
+		/// </summary>
+		public Rigidbody rb { get { return GetComponentInParent<Rigidbody>(); } }
 
 		public Transform T { get; private set; }
 		public Vector3 position { get; private set; }

@@ -8,7 +8,7 @@ namespace Simulation
 	/// and the positions the foot draws back to while jumping and falling. The leg's position and
 	/// directions are read from its transform once a frame, by UpdateCachedValues.
 	/// </summary>
-	internal sealed class CubeMechLeg : MonoBehaviour
+	internal sealed class CubeMechLeg : MonoBehaviour, MovementData2
 	{
 		/// <summary>
 		/// The effects of the leg; atzg is set while the leg plays its fall effect.
@@ -45,6 +45,11 @@ namespace Simulation
 		public bool wasHidden;
 		public Vector3 footPosition;
 		public Vector3 hipDirection;
+
+		/// <summary>
+		/// The machine's body that the leg holds up.
+		/// </summary>
+		public Rigidbody rb { get { return GetComponentInParent<Rigidbody>(); } }
 
 		public Transform T { get; private set; }
 		public Vector3 position { get; private set; }

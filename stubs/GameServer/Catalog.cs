@@ -44,6 +44,9 @@ namespace GameServer
 		// The nano beam, which heals an ally's cubes.
 		public const uint Nano = 0x2A;
 
+		// The legs: insect legs, mech legs and sprinter legs.
+		public const uint InsectLeg = 0x1A, MechLeg = 0x1B, SprinterLeg = 0x1C;
+
 		/// <summary>
 		/// A cube type: its category and size as the client numbers them, its item type, CPU, health
 		/// and price.
@@ -81,6 +84,9 @@ namespace GameServer
 			{ MultiRay, new CubeType { Category = 650, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
 			{ Rocket, new CubeType { Category = 700, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
 			{ Nano, new CubeType { Category = 400, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
+			{ InsectLeg, new CubeType { Category = 6, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
+			{ MechLeg, new CubeType { Category = 7, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
+			{ SprinterLeg, new CubeType { Category = 11, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
 		};
 
 		public static readonly Dictionary<uint, uint> StartingCubes = new Dictionary<uint, uint>
@@ -107,6 +113,9 @@ namespace GameServer
 			{ MultiRay, 1 },
 			{ Rocket, 1 },
 			{ Nano, 1 },
+			{ InsectLeg, 4 },
+			{ MechLeg, 4 },
+			{ SprinterLeg, 4 },
 		};
 
 		/// <summary>

@@ -148,8 +148,8 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The players of a practice battle: the player and two opponents, each with the starting
-		/// robot, in the form that the client reads.
+		/// The players of a practice battle: the player and two opponents, each with the player's
+		/// selected robot, in the form that the client reads.
 		/// </summary>
 		static byte[] PracticePlayers(Account account)
 		{
@@ -160,7 +160,7 @@ namespace GameServer
 				writer.Write(names.Length);
 				foreach (string name in names)
 				{
-					Robot robot = name == account.Name ? account.Robot(account.SelectedRobot) : Catalog.StartingRobot(0);
+					Robot robot = account.Robot(account.SelectedRobot);
 					writer.Write(name);
 					writer.Write(1);
 					writer.Write(robot.Id.ToString());

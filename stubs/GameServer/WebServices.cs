@@ -67,14 +67,14 @@ namespace GameServer
 			hover["CreditReward"] = hover["XpReward"] = 100.0;
 			hover["NotAWeapon"] = new Dictionary<string, object> { { "MinXpReward", 100.0 } };
 			// The wheels' speed limits (horizontal and vertical, in the units the speed engine
-			// scales by), for their one size; the skis' and tracks' the same.
+			// scales by), for their one size; the skis', tracks' and legs' the same.
 			Dictionary<string, object> wheel = new Dictionary<string, object> { { "CreditReward", 100.0 }, { "XpReward", 100.0 }, { "NotAWeapon", new Dictionary<string, object>() } };
 			// The thrusters' speed limits, and the wings': with the mass that one wing carries.
 			Dictionary<string, object> thruster = new Dictionary<string, object>(wheel), wing = new Dictionary<string, object>(wheel);
 			wing["NotAWeapon"] = new Dictionary<string, object> { { "MinXpReward", 100.0 } };
 			// The rotor blades' and propellers' speed limits, and the mass that one carries.
 			Dictionary<string, object> rotor = new Dictionary<string, object> { { "CreditReward", 100.0 }, { "XpReward", 100.0 }, { "NotAWeapon", new Dictionary<string, object> { { "MinXpReward", 100.0 } } } };
-			On(ws, 62, call => Params(1, new Dictionary<string, Hashtable> { { "SeasonRewardTableComponent", new Hashtable() }, { "SeasonRewardForTierTable", Table("HoverBlade", hover, "Wheel", wheel, "Thruster", thruster, "Wing", wing, "RotorBlade", rotor, "Propeller", rotor, "Ski", wheel, "TankTrack", wheel) } }));
+			On(ws, 62, call => Params(1, new Dictionary<string, Hashtable> { { "SeasonRewardTableComponent", new Hashtable() }, { "SeasonRewardForTierTable", Table("HoverBlade", hover, "Wheel", wheel, "Thruster", thruster, "Wing", wing, "RotorBlade", rotor, "Propeller", rotor, "Ski", wheel, "TankTrack", wheel, "InsectLeg", wheel, "MechLeg", wheel, "SprinterLeg", wheel) } }));
 			On(ws, 72, call => Params(196, Table("#1458751116", 100, "#1458751201", 100, "#1458751182", 100, "#1458751011", 100)));
 			On(ws, 73, call => Params(193, Table("#1458802999", 0)));
 			On(ws, 75, call => Params(75, Table("#1458743817", 2000, "#1458743933", 2000, "#1458743905", 2000, "#1458743873", 2000, "#1458744744", 2000)));
