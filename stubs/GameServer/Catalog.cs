@@ -46,6 +46,9 @@ namespace GameServer
 		// The EMP module, which drops a locator that stuns the machines around it.
 		public const uint Emp = 0x16;
 
+		// The legs: insect legs, mech legs and sprinter legs.
+		public const uint InsectLeg = 0x1A, MechLeg = 0x1B, SprinterLeg = 0x1C;
+
 		/// <summary>
 		/// A cube type: its category and size as the client numbers them, its item type, CPU, health
 		/// and price.
@@ -84,6 +87,9 @@ namespace GameServer
 			{ Rocket, new CubeType { Category = 700, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
 			{ Nano, new CubeType { Category = 400, Size = 200, Cpu = 10, Health = 200, Price = 500, ItemType = "Weapon" } },
 			{ Emp, new CubeType { Category = 803, Size = 300, Cpu = 10, Health = 200, Price = 500, ItemType = "Module" } },
+			{ InsectLeg, new CubeType { Category = 6, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
+			{ MechLeg, new CubeType { Category = 7, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
+			{ SprinterLeg, new CubeType { Category = 11, Cpu = 5, Health = 300, Price = 100, ItemType = "Movement" } },
 		};
 
 		public static readonly Dictionary<uint, uint> StartingCubes = new Dictionary<uint, uint>
@@ -111,6 +117,9 @@ namespace GameServer
 			{ Rocket, 1 },
 			{ Nano, 1 },
 			{ Emp, 1 },
+			{ InsectLeg, 4 },
+			{ MechLeg, 4 },
+			{ SprinterLeg, 4 },
 		};
 
 		/// <summary>
