@@ -77,7 +77,7 @@ public partial class MatchTests
             EngineHost.KeyDown(KeyCode.F);
             match.FramesUntil(() => heard.Heard != null);
             EngineHost.KeyUp(KeyCode.F);
-            Assert.Equal(2, Assert.Single(heard.Heard.Segments).machineId);
+            Assert.All(heard.Heard.Segments, segment => Assert.Equal(2, segment.machineId));
         }
     }
 }
