@@ -166,6 +166,44 @@ public class BattleTests
     }
 
     [Fact]
+    public void AnEmpFromItsSlotsKeyStunsAPracticeBotInItsRadiusWhoseHoversStopTillItsStunIsOver()
+    {
+        // The starting robot's wheels removed, a hover blade on each corner block and the EMP on
+        // the top's middle, in the second slot, saved; the practice's bots, the other team, take it.
+        string build = "bind #1458754131 K\nbind #1458754131 J -\nbind #1458745269 Alpha2\nclick EditButton\nwait 300\n";
+        foreach (string wheel in new[] { "719 431", "508 431", "729 280", "492 280" })
+            build += "point " + wheel + "\nwait 5\nkey J\nwait 10\n";
+        build += "click BuildInventoryButton\nclick Cube7\nwait 10\n";
+        foreach (string corner in new[] { "666 430", "561 430", "670 280", "551 280" })
+            build += "point " + corner + "\nwait 5\nkey K\nwait 30\n";
+        build += "click BuildInventoryButton\nclick Cube16\nwait 10\npoint 613 430\nwait 5\nkey K\nwait 30\nclick Weapon1\nclick WeaponOrderDone\nwait 10\n";
+        // Once a bot's place is known, the camera aimed at it from 20 behind, the EMP's key, and
+        // the bot's place every 10 frames (its locator's countdown 2 seconds, its stun 3).
+        string watch = "key Alpha2\n";
+        for (int i = 0; i < 60; i++)
+            watch += "wait 10\npos CenterOfMass[1]\n";
+        string output = Play(build + "click MenuButton\nclick Mothership/GUI/PauseMenu/BuildMode/Quit\nwait 600\nclick Play\nkey P\nwait 600\npos CenterOfMass[1]\n", line =>
+        {
+            if (!line.StartsWith("CenterOfMass at (", StringComparison.Ordinal))
+                return line.StartsWith("> ", StringComparison.Ordinal) ? "" : null;
+            string[] at = line.Substring(17).TrimEnd(')').Split(", ");
+            float z = float.Parse(at[2], System.Globalization.CultureInfo.InvariantCulture);
+            return "camera " + at[0] + " 3 " + (z - 20f).ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + string.Join(" ", at) + "\n" + watch;
+        });
+
+        // The bot hovers, sinks to the ground while it is stunned, and hovers again once its stun
+        // is over.
+        List<float> heights = new List<float>();
+        foreach (string line in output.Split('\n'))
+            if (line.StartsWith("CenterOfMass at (", StringComparison.Ordinal))
+                heights.Add(float.Parse(line.Substring(17).Split(", ")[1], System.Globalization.CultureInfo.InvariantCulture));
+        Assert.Equal(61, heights.Count);
+        int sunk = heights.FindIndex(height => height < heights[0] - 0.1f);
+        Assert.InRange(sunk, 2, 50);
+        Assert.InRange(heights[heights.Count - 1], heights[0] - 0.05f, heights[0] + 0.05f);
+    }
+
+    [Fact]
     public void ACustomGameInvitationFromAnotherPlayerIsAcceptedFromItsDialogAndTheStartedGameHoldsBoth()
     {
         // bob, a second player at the servers' stand-in, makes a custom game and invites the
@@ -208,7 +246,7 @@ public class BattleTests
 
     // The start run with the actions given after a new account's sign-in and the practice
     // shortcut's key (P) bound on the controls screen; what it printed, its errors last.
-    internal static string Play(string actions)
+    internal static string Play(string actions, Func<string, string> answer = null)
     {
         string data = Path.Combine(Path.GetTempPath(), "BattleTests" + Guid.NewGuid().ToString("N"));
         ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "player.dll") + "\" --server 127.0.0.25")
@@ -226,9 +264,17 @@ public class BattleTests
             {
                 player.StandardInput.Write("wait 30\ntype Username pilot\ntype Password secret1\nclick LoginButton\nwait 300\nclick SkipEmail\nwait 600\n" +
                     "click SettingsScreenButton\nclick Mothership/GUI/Settings/Controls\nclick Mothership/GUI/Controls/Rows/Assign0.66\nkey P\nclick Mothership/GUI/Controls/Confirm\nwait 5\n" + actions);
-                player.StandardInput.Close();
                 System.Threading.Tasks.Task<string> errors = player.StandardError.ReadToEndAsync();
-                string output = player.StandardOutput.ReadToEnd();
+                // The answer to the first line printed that it answers, given as the actions' rest.
+                string output = "";
+                for (string line, more; answer != null && (line = player.StandardOutput.ReadLine()) != null; output += line + "\n")
+                    if ((more = answer(line)) != null)
+                    {
+                        player.StandardInput.Write(more);
+                        answer = null;
+                    }
+                player.StandardInput.Close();
+                output += player.StandardOutput.ReadToEnd();
                 player.WaitForExit();
                 return output + errors.Result;
             }

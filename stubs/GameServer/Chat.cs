@@ -148,8 +148,8 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The players of a practice battle: the player and two opponents, each with the player's
-		/// selected robot, in the form that the client reads.
+		/// The players of a practice battle: the player (team 0) and two opponents (team 1), each
+		/// with the player's selected robot, in the form that the client reads.
 		/// </summary>
 		static byte[] PracticePlayers(Account account)
 		{
@@ -167,7 +167,7 @@ namespace GameServer
 					writer.Write(robot.Cubes.Length);
 					writer.Write(robot.Cubes);
 					writer.Write(0);
-					writer.Write(0);
+					writer.Write(name == account.Name ? 0 : 1);
 					writer.Write(name != account.Name);
 					writer.Write(robot.Name);
 					writer.Write(1);
