@@ -152,13 +152,7 @@ public class BattleTests
     {
         // The starting robot's wheels removed (the cube manipulator's negative pole, J) and a mech leg
         // placed on each corner block (its positive pole, K), saved; the practice's bots take it.
-        string build = "bind #1458754131 K\nbind #1458754131 J -\nclick EditButton\nwait 300\n";
-        foreach (string wheel in new[] { "719 431", "508 431", "729 280", "492 280" })
-            build += "point " + wheel + "\nwait 5\nkey J\nwait 10\n";
-        build += "click BuildInventoryButton\nclick Cube1b\nwait 10\n";
-        foreach (string corner in new[] { "666 430", "561 430", "670 280", "551 280" })
-            build += "point " + corner + "\nwait 5\nkey K\nwait 30\n";
-        string output = Play(build + "click MenuButton\nclick Mothership/GUI/PauseMenu/BuildMode/Quit\nwait 600\nclick Play\nkey P\nwait 600\nscreen\n");
+        string output = Play(OnFourCorners("Cube1b") + "click MenuButton\nclick Mothership/GUI/PauseMenu/BuildMode/Quit\nwait 600\nclick Play\nkey P\nwait 600\nscreen\n");
 
         string bot = output.Substring(output.LastIndexOf("\n  Bot 1\n", StringComparison.Ordinal));
         Assert.Equal(4, bot.Substring(0, bot.IndexOf("CenterOfMass", StringComparison.Ordinal)).Split("\n    27\n").Length - 1);
@@ -170,13 +164,7 @@ public class BattleTests
     {
         // The starting robot's wheels removed, a hover blade on each corner block and the EMP on
         // the top's middle, in the second slot, saved; the practice's bots, the other team, take it.
-        string build = "bind #1458754131 K\nbind #1458754131 J -\nbind #1458745269 Alpha2\nclick EditButton\nwait 300\n";
-        foreach (string wheel in new[] { "719 431", "508 431", "729 280", "492 280" })
-            build += "point " + wheel + "\nwait 5\nkey J\nwait 10\n";
-        build += "click BuildInventoryButton\nclick Cube7\nwait 10\n";
-        foreach (string corner in new[] { "666 430", "561 430", "670 280", "551 280" })
-            build += "point " + corner + "\nwait 5\nkey K\nwait 30\n";
-        build += "click BuildInventoryButton\nclick Cube16\nwait 10\npoint 613 430\nwait 5\nkey K\nwait 30\nclick Weapon1\nclick WeaponOrderDone\nwait 10\n";
+        string build = "bind #1458745269 Alpha2\n" + OnFourCorners("Cube7") + "click BuildInventoryButton\nclick Cube16\nwait 10\npoint 613 430\nwait 5\nkey K\nwait 30\nclick Weapon1\nclick WeaponOrderDone\nwait 10\n";
         // Once a bot's place is known, the camera aimed at it from 20 behind, the EMP's key, and
         // the bot's place every 10 frames (its locator's countdown 2 seconds, its stun 3).
         string watch = "key Alpha2\n";
@@ -242,6 +230,19 @@ public class BattleTests
         Assert.Contains("\n    InfoDialog\n    ", screens[2]);
         Assert.Contains("\n    Garage\n", screens[2]);
         Assert.DoesNotContain(StringLookup.Lookup(1458765383), output);
+    }
+
+    // In build mode, the starting robot's wheels removed (the cube manipulator's negative pole, J)
+    // and the inventory's cube given placed on each corner block (its positive pole, K).
+    static string OnFourCorners(string cube)
+    {
+        string build = "bind #1458754131 K\nbind #1458754131 J -\nclick EditButton\nwait 300\n";
+        foreach (string wheel in new[] { "719 431", "508 431", "729 280", "492 280" })
+            build += "point " + wheel + "\nwait 5\nkey J\nwait 10\n";
+        build += "click BuildInventoryButton\nclick " + cube + "\nwait 10\n";
+        foreach (string corner in new[] { "666 430", "561 430", "670 280", "551 280" })
+            build += "point " + corner + "\nwait 5\nkey K\nwait 30\n";
+        return build;
     }
 
     // The start run with the actions given after a new account's sign-in and the practice
