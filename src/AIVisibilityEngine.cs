@@ -122,6 +122,7 @@ internal sealed class AIVisibilityEngine : INodesEngine, IPhysicallyTickable, II
 		for (int i = 0; i < this.agents.Count; i++)
 		{
 			this.RemoveVisibilityInfo(this.agents[i].agentBehaviorTreeComponent.aiFoesVisibilityStates, a);
+			this.agents[i].agentBehaviorTreeComponent.visibleTargets.UnorderedRemove(a);
 		}
 	}
 
