@@ -32,7 +32,10 @@ internal sealed class AeroflakCrosshair : CrosshairFeedback
             float perc = Mathf.Clamp01(timePassed / this.durationSeconds);
             float curStackVal = Mathf.Lerp(0.0f, (float)this._currentStackValue, 1f - perc);
 
+            int startStackValue = this._currentStackValue;
             this.OnHit((int)curStackVal);
+            if (perc < 1f)
+                this._currentStackValue = startStackValue;
         }
     }
 
