@@ -61,7 +61,7 @@ internal static partial class Program
 			Transform force = Add("Force", part).transform;
 			force.localRotation = Quaternion.Euler(0f, 0f, 90f);
 			Fill(part.GetComponent<Simulation.Hardware.Movement.Aerofoil.AerofoilImplementor>(), "force", force, "flap", Add("Flap", part).transform, "onSFX", Add("On", part), "thrustSFX", Add("Thrust", part),
-				"bank", 1f, "bankHeavy", 1f, "barrel", 1f, "barrelHeavy", 1f, "rudder", 1f, "forwardThrust", 10f, "forwardThrustHeavy", 10f);
+				"bank", 1f, "bankHeavy", 1f, "barrel", 1f, "barrelHeavy", 1f, "rudder", 1f, "rudderHeavy", 1f, "forwardThrust", 10f, "forwardThrustHeavy", 10f);
 		}
 		if (cube == GameServer.Catalog.Rotor)
 			foreach (System.Type type in new[] { typeof(Simulation.Hardware.Movement.BaseMovementImplementor), typeof(Simulation.Hardware.Movement.MovementSpeedImplementor), typeof(Simulation.Hardware.PartStateImplementor),

@@ -281,6 +281,7 @@ internal class AerofoilForceController : INodesEngine, IQueryableNodeEngine
                         }
                         aerofoilCount++;
                         vtolVelocity += aerofoilPart.vtolVelocity;
+                        vtolVelocityHeavy += aerofoilPart.vtolVelocityHeavy;
                     }
                     else if (Mathf.Abs(Vector3.Dot(aerofoilPart.forceT.right, t.right)) > 0.95f && Mathf.Abs(Vector3.Dot(aerofoilPart.forceT.forward, t.forward)) > 0.95f)
                     {
@@ -290,7 +291,7 @@ internal class AerofoilForceController : INodesEngine, IQueryableNodeEngine
                         bankSpeedHeavy += aerofoilPart.bankSpeedHeavy;
                         bankMass += maxCarryMass;
                         rudderSpeed += aerofoilPart.rudderSpeed;
-                        rudderSpeedHeavy += rudderSpeedHeavy;
+                        rudderSpeedHeavy += aerofoilPart.rudderSpeedHeavy;
                         barrelSpeed += aerofoilPart.barrelSpeed;
                         barrelSpeedHeavy += aerofoilPart.barrelSpeedHeavy;
                         barrelMass += maxCarryMass;

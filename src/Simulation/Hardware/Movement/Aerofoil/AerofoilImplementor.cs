@@ -11,7 +11,7 @@ namespace Simulation.Hardware.Movement.Aerofoil
     {
         public Transform force, flap;
         public GameObject onSFX, thrustSFX;
-        public float bank, bankHeavy, barrel, barrelHeavy, elevation, elevationHeavy, rudder, forwardThrust, forwardThrustHeavy, vtol;
+        public float bank, bankHeavy, barrel, barrelHeavy, elevation, elevationHeavy, rudder, rudderHeavy, forwardThrust, forwardThrustHeavy, vtol, vtolHeavy;
 
         public Transform forceT { get { return force; } }
         public float bankSpeed { get { return bank; } }
@@ -21,9 +21,11 @@ namespace Simulation.Hardware.Movement.Aerofoil
         public float elevationSpeed { get { return elevation; } }
         public float elevationSpeedHeavy { get { return elevationHeavy; } }
         public float rudderSpeed { get { return rudder; } }
+        public float rudderSpeedHeavy { get { return rudderHeavy; } }
         public float thrust { get { return forwardThrust; } }
         public float thrustHeavy { get { return forwardThrustHeavy; } }
         public float vtolVelocity { get { return vtol; } }
+        public float vtolVelocityHeavy { get { return vtolHeavy; } }
 
         public Vector3 lastPos { get; set; }
         public Transform flapT { get { return flap; } }

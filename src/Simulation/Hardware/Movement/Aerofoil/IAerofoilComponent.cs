@@ -16,8 +16,10 @@ namespace Simulation.Hardware.Movement.Aerofoil
         float elevationSpeed { get; }
         float elevationSpeedHeavy { get; }
         float rudderSpeed { get; }
+        float rudderSpeedHeavy { get; }
         float thrust { get; }
         float thrustHeavy { get; }
         float vtolVelocity { get; }
+        float vtolVelocityHeavy { get; }
     }
 }
