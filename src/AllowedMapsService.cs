@@ -122,5 +122,6 @@ internal sealed class AllowedMapsService : ObservableDataSource
 				RaiseChanged();
 			}
 		}
+		yield return null;
 	}
 }
