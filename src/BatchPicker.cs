@@ -58,12 +58,20 @@ internal sealed class BatchPicker
     }
 
     /// <summary>
-    /// Picks a random allowed batch, other than the last one picked, and returns it shuffled. The
+    /// Picks a random allowed batch, other than the last one picked when another is allowed, and
+    /// returns it shuffled, or an empty array when none is allowed. The
     /// chosen batch is remembered so it is excluded next time.
     /// </summary>
     public ColorSchemeData[] PickShuffledBatch()
     {
         var availableLevelEnvironments = this.getGetValidLevelEnvironments();
+        if (availableLevelEnvironments.Count == 0)
+        {
+            this._previousEnvironments = null;
+            availableLevelEnvironments = this.getGetValidLevelEnvironments();
+            if (availableLevelEnvironments.Count == 0)
+                return new ColorSchemeData[0];
+        }
         int randomEnvironment = UnityEngine.Random.Range(0, availableLevelEnvironments.Count);
         this._previousEnvironments = availableLevelEnvironments[randomEnvironment];
 
