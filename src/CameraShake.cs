@@ -58,7 +58,7 @@ sealed class CameraShake : MonoBehaviour
 
     void HandleOnMachineCpuChanged(int machineId, TargetType machineType, int damagingMachineId, float cpuPercent)
     {
-        if(teamsContainer.IsLocalTarget(TargetType.Player, damagingMachineId))
+        if(teamsContainer.IsLocalTarget(TargetType.Player, machineId))
         {
             if(cpuPercent < _currentPercent)
             {
