@@ -79,13 +79,13 @@ internal sealed class CameraSmoothing
 		{
 			// deltaTime must be non-zero here and in the arrival check, or the division yields
 			// infinity or NaN.
-			Vector3 v = ( angularVelocity - desiredAngularVelocity ) / deltaTime;
+			Vector3 v = ( desiredAngularVelocity - angularVelocity ) / deltaTime;
 			if (v.sqrMagnitude > this.maxAcceleration * this.maxAcceleration)
 			{
 				v.Normalize();
 				v *= this.maxAcceleration;
-				angularVelocity = desiredAngularVelocity + v * deltaTime;
 			}
+			angularVelocity = angularVelocity + v * deltaTime;
 		}
 		// Arrival needs a desired speed under 1% of maxSpeed and a small residual rate. This can
 		// fire on every frame while the condition holds.
