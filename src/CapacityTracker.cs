@@ -249,12 +249,11 @@ internal sealed class CapacityTracker : BrawlService, Svelto.Context.IWaitForFra
     }
 
     /// <summary>
-    /// Sends the current total, not total minus capped cosmetic, even though the change handlers
-    /// send the difference.
+    /// Sends total minus capped cosmetic, the same value the change handlers send.
     /// </summary>
     public void NotifyChanged()
     {
-        remainingChanged(totalUsed);
+        remainingChanged(totalUsed - cappedCosmetic);
         cosmeticChanged(cappedCosmetic);
     }
 
