@@ -42,8 +42,8 @@ internal sealed class CapsuleBounds : BoundsBase
             }
 
             size[axis] *= scale[axis];
-            // The capsule centre is scaled per axis by lossyScale, just as the size is.
-            center[axis] = (colliderTransform.position[axis] - root.position[axis] + capsule.center[axis] * scale[axis]);
+            // The capsule centre is transformed into world space, then measured from the root.
+            center[axis] = (colliderTransform.TransformPoint(capsule.center)[axis] - root.position[axis]);
         }
 
         // Rotating can make components negative, so the loop below takes absolute values to get
