@@ -280,6 +280,10 @@ internal sealed class ChargeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.Ti
     private void OnZoomChanged(ref float delta)
     {
         IHeatSource source = this.heatSource;
+        if (source == null)
+        {
+            return;
+        }
         // Zoom subtracts its delta directly, with no clamp and no ratio or sound update until the
         // next SetCharge.
         source.SetCharge(source.GetCharge() - delta);
