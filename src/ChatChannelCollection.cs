@@ -133,9 +133,17 @@ internal sealed class ChatChannelCollection : IInitialize, IEnumerable<ChatChann
 				}
 			}
 		}
-		// When the current channel is last or missing, this wraps to the first channel whose flag
-		// check is false.
-		return GetFirstActiveChannel();
+		// When the current channel is last or missing, this wraps to the first channel in the chosen
+		// direction whose flag check is false.
+		for (int i = 0; i < orderedChannels.Count; i++)
+		{
+			ChatChannel wrapCandidate = orderedChannels[forward ? i : orderedChannels.Count - (i + 1)];
+			if (!wrapCandidate.IsLoaded())
+			{
+				return wrapCandidate;
+			}
+		}
+		return null;
 	}
 
 	internal void FetchChannels(Action onCompleteCallback)
