@@ -51,6 +51,8 @@ internal sealed class ChatHistoryController
 				break;
 
 			case Payload.ChatEventType.CLEAR_MESSAGE_HISTORY:
+				chatMsgHistory.Clear();
+				RefreshChatHistoryView();
 				ResetScrollPosition();
 				break;
 
