@@ -80,10 +80,11 @@ internal sealed class ClanLookupRequest : RequestBase2<ClanDataAnswer>, AnotherC
 
 	protected override ClanDataAnswer ParseResponse(OperationResponse a)
 	{
-		// A reply without key 31 yields a null answer and leaves the request not done and the
+		// A reply without key 31 yields a null answer, marks the request done and leaves the
 		// cache unchanged.
 		if (!a.Parameters.ContainsKey(31))
 		{
+			SetDone(true);
 			return null;
 		}
 		// Keys 36, 51, 32 and 34 are cast without checks, so a reply that has 31 but lacks one of
