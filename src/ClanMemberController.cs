@@ -271,15 +271,16 @@ internal sealed class ClanMemberController : ObservableDataSource, IDisposable
     {
         IEnumerator inner = this.WaitForService();
         yield return inner;
-        object item = inner.Current;
-        // A null final value means success, so the empty callback also signals a normal finish.
-        if (item == null)
+        object item = inner.Current is IEnumerator ? ( ( IEnumerator )inner.Current ).Current : inner.Current;
+        ServiceBehaviour behaviour = item as ServiceBehaviour;
+        // A final value that is not a ServiceBehaviour means success, so the empty callback also signals a normal finish.
+        if (behaviour == null)
         {
             onEmpty();
         }
         else
         {
-            onError( item as ServiceBehaviour );
+            onError( behaviour );
         }
     }
 
