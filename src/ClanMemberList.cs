@@ -40,8 +40,8 @@ internal sealed class ClanMemberList : BrawlInfo
     }
 
     /// <summary>
-    /// Refreshes synchronously and returns null, so there is nothing to wait on. The callbacks are
-    /// never invoked.
+    /// Refreshes synchronously and returns null, so there is nothing to wait on. It passes no
+    /// callbacks.
     /// </summary>
     public IEnumerator Initialize()
     {
@@ -57,5 +57,7 @@ internal sealed class ClanMemberList : BrawlInfo
         IEnumerator<ChatChannel> enumerator = this.chatChannels.GetEnumerator();
         while (enumerator.MoveNext())
             this.channels.Add(enumerator.Current);
+        if (a != null)
+            a();
     }
 }
