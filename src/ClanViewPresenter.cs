@@ -54,6 +54,7 @@ internal sealed class ClanViewPresenter : ObservableDataSource, IDisposable
     public void Dispose()
     {
         _avatarObserver.RemoveAction(OnAvatarLoaded);
+        _eventDispatcher.Dispose();
     }
 
     private void OnAvatarLoaded(ref AvatarLoadedEvent evt)
