@@ -21,17 +21,24 @@ internal sealed class ColliderBounds : BoundsBase
         for (int i = 0; i < 3; ++i)
             rotatedSize[i] = boxCollider.size[i] * scaledSize[i];
 
-        // Abs after rotating gives the rotated box's size along each axis, e.g. size (2,0,4)
-        // rotated 90 degrees about Y becomes (4,0,2).
-        rotatedSize = colliderTransform.rotation * rotatedSize;
+        // Summing the absolute values of each rotated box axis gives the rotated box's size along
+        // each axis, e.g. size (2,0,4) rotated 90 degrees about Y becomes (4,0,2).
+        Vector3 sizedAxes = rotatedSize;
+        rotatedSize = Vector3.zero;
 
-        for (int i = 0; i < 3; ++i)
-            rotatedSize[i] = Mathf.Abs(rotatedSize[i]);
+        for (int j = 0; j < 3; ++j)
+        {
+            Vector3 axis = Vector3.zero;
+            axis[j] = sizedAxes[j];
+            axis = colliderTransform.rotation * axis;
+
+            for (int i = 0; i < 3; ++i)
+                rotatedSize[i] += Mathf.Abs(axis[i]);
+        }
 
         SetExtents(rotatedSize);
-        // Center is rotated but not scaled, so on scaled transforms the offset uses the unscaled
-        // center.
-        SetOffset(colliderTransform.position - trRoot.position + colliderTransform.rotation * boxCollider.center);
+        // Center is scaled and rotated, so the offset matches the collider's world-space center.
+        SetOffset(colliderTransform.position - trRoot.position + colliderTransform.rotation * Vector3.Scale(boxCollider.center, scaledSize));
     }
 
     public Vector3 GetSize()
