@@ -239,9 +239,9 @@ internal sealed class CombatMusicController : IInitialize, IWaitForFrameworkDest
                 this.UpdateMusicState(playerId, this.weaponCategories[playerId]);
             }
         }
-        else if (this.weaponCategories.ContainsKey(this.PlayerIdProvider.GetLocalTargetId()))
+        else
         {
-            this.UpdateMusicState(this.PlayerIdProvider.GetLocalTargetId(), this.weaponCategories[this.PlayerIdProvider.GetLocalTargetId()]);
+            this.UpdateMusicState(this.PlayerIdProvider.GetLocalTargetId(), ItemCategory.RocketLauncher);
         }
         return;
     }
