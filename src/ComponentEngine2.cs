@@ -36,9 +36,9 @@ internal sealed class ComponentEngine2 : IEngine
 	public void Add(IComponent obj)
 	{
 		WorldComponent component = obj as WorldComponent;
-		// Components with FadeIn false go to the fade-in list and the others to the fade-out list;
+		// Components with FadeIn true go to the fade-in list and the others to the fade-out list;
 		// Remove must use the same test so each component leaves the list it joined.
-		if (!component.FadeIn)
+		if (component.FadeIn)
 		{
 			this.componentsWaitingForFadeIn.Add(component);
 		}
@@ -51,7 +51,7 @@ internal sealed class ComponentEngine2 : IEngine
 	public void Remove(IComponent obj)
 	{
 		WorldComponent component = obj as WorldComponent;
-		if (!component.FadeIn)
+		if (component.FadeIn)
 		{
 			this.componentsWaitingForFadeIn.Remove(component);
 		}
