@@ -63,9 +63,9 @@ internal sealed class CrackDecalPool
 		// CreateDecal reads decalPrefab, so it must be set before Pool.Use may create an instance.
 		this.decalPrefab = decal;
 		CrackDecalProjectorAutoRecycleBehaviour crackDecalProjectorAutoRecycleBehaviour = this.Pool.Use(decal.name, this.createDecal);
-		// Adds the pooled decal's current height to the requested position; for example, a player
+		// Adds the decal prefab's height to the requested position; for example, a player
 		// y of 2 plus a decal y of 0.5 gives 2.5.
-		playerPosition.y += crackDecalProjectorAutoRecycleBehaviour.transform.position.y;
+		playerPosition.y += decal.transform.position.y;
 		crackDecalProjectorAutoRecycleBehaviour.transform.position = playerPosition;
 		crackDecalProjectorAutoRecycleBehaviour.SetBaseDuration(duration);
 		crackDecalProjectorAutoRecycleBehaviour.gameObject.SetActive(true);
