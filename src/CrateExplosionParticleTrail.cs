@@ -25,8 +25,8 @@ class CrateExplosionParticleTrail : MonoBehaviour
     {
         _numParticles = particleSystem.GetParticles(_particles);
         
-        // Trails are built once, on the first frame with live particles, one per particle counted
-        // then.
+        // Trails are built once, on the first frame with live particles, one per slot of the
+        // particle buffer.
         if (_numParticles > 0 && !_initilised)
         {
             InitTrails();
@@ -40,9 +40,9 @@ class CrateExplosionParticleTrail : MonoBehaviour
     
     private void InitTrails()
     {
-        _trailRenderers = new FasterList<TrailRenderer>(_numParticles);
+        _trailRenderers = new FasterList<TrailRenderer>(_particles.Length);
         
-        for (int i = 0; i < _numParticles; i++)
+        for (int i = 0; i < _particles.Length; i++)
         {
             var crateTrailGO = (GameObject) GameObject.Instantiate(crateTrail);
             var crateTrailGOTrail = crateTrailGO.GetComponent<TrailRenderer>();
