@@ -30,8 +30,8 @@ internal partial class CrosshairFeedback
     }
 
     /// <summary>
-    /// Sets no widgets, so SetState and SetSecondaryActive would find them null with this
-    /// constructor.
+    /// Sets no zoom crosshair, so SetState and SetSecondaryActive use only the spread and hit
+    /// widgets with this constructor.
     /// </summary>
     internal CrosshairFeedback(GameObject spreadCrosshairAsset,
                   GameObject hitCrossHairAsset,
@@ -39,8 +39,12 @@ internal partial class CrosshairFeedback
                   CrosshairWidget crosshairWidget,
                   float distanceFactor)
     {
+        hud_widgets_crosshair_ = spreadCrosshairAsset;
+        hud_widgets_crosshair_hit_ = hitCrossHairAsset;
         maxOffset = distanceFactor;
         weapon_ = weapon;
+
+        hud_crosshair_hit_duration_ = crosshairWidget.HitDuration;
     }
 
     public void SetCurrentSpread(float rel)
