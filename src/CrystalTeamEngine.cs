@@ -222,6 +222,8 @@ internal sealed class CrystalTeamEngine : SingleNodeEngine<ScreenDataNode>
         Vector3 target = destination;
         float elapsedTime = 0;
 
+        if (node == null) yield break;
+
         Vector3 currentPos = node.Header.rb.position;
 
         // Time is added before the check, so the first frame already moves; with a 1.33 s duration
@@ -233,6 +235,8 @@ internal sealed class CrystalTeamEngine : SingleNodeEngine<ScreenDataNode>
             node.Header.rb.MovePosition(pos);
 
             yield return null;
+
+            if (node == null) yield break;
         }
         
         // Snaps to the exact destination, because the loop stops before t reaches 1.
