@@ -94,7 +94,9 @@ internal sealed class CubeForgeService : Svelto.IoC.IInitialize, ICubeForgeServi
         CubeRaritiesRequest raritiesRequest = ServiceRequestFactory.Create<CubeRaritiesRequest>();
         TaskService<Svelto.DataStructures.ReadOnlyDictionary<uint, CubeRarityData>> raritiesTask = new TaskService<Svelto.DataStructures.ReadOnlyDictionary<uint, CubeRarityData>>(raritiesRequest);
         yield return new TaskWaitSequence(raritiesTask, () => CubeLoadCoordinator.Show(StringLookup.Lookup(1458710679), false), () => CubeLoadCoordinator.Hide(StringLookup.Lookup(1458710679))).GetEnumerator();
-        OnRaritiesLoaded(raritiesTask.result);
+        if (raritiesTask.succeeded && raritiesTask.result.isInitialized) {
+            OnRaritiesLoaded(raritiesTask.result);
+        }
     }
 
     private void OnRaritiesLoaded(Svelto.DataStructures.ReadOnlyDictionary<uint, CubeRarityData> rarities) {
