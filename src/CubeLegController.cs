@@ -940,7 +940,7 @@ internal sealed class CubeLegController : LegControllerBase, IAlignmentRectifier
                 machineRigidbody.AddForce(machineRigidbody.transform.up * v, ForceMode.VelocityChange);
             }
         }
-        else if (isJumping == false)
+        else if (isJumping == false && controlsEnabled)
         {
             // Legs stay locked for autoStopDuration after landing, counted only once isJumping has
             // cleared.
