@@ -91,7 +91,7 @@ internal sealed class CubeRarityCatalog : IInitialize, ICubeValueProvider
 	/// </summary>
 	public int GetServerRecycleCost(CubeTypeID cubeTypeID)
 	{
-		if (this.cubeLimits.ContainsKey(cubeTypeID))
+		if (this.limitsLoaded && this.cubeLimits.ContainsKey(cubeTypeID))
 		{
 			return (int)this.cubeLimits[cubeTypeID];
 		}
