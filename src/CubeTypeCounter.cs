@@ -58,19 +58,24 @@ internal sealed class CubeTypeCounter
                 continue;
             }
 
-            // Unlike CountCubeTypes, this throws for a cube type that was never counted.
-            counts.Counts[cube.GetCubeData().cubeType] = counts.Counts[cube.GetCubeData().cubeType] + 1;
+            // Like CountCubeTypes, a cube type that was never counted starts at zero.
+            int current;
+            counts.Counts.TryGetValue(cube.GetCubeData().cubeType, out current);
+            counts.Counts[cube.GetCubeData().cubeType] = current + 1;
         }
     }
 
     public bool IsSingleCubeType(CubeTypeCounts counts)
     {
-        // Returns false once the summed total passes 1, so this is true only for zero or one
-        // counted cube, not for many cubes of a single type.
+        // Returns false once more than one cube type has a positive count, so this is true
+        // for zero cubes or any number of cubes of a single type.
         int total = 0;
         foreach (KeyValuePair<CubeTypeID, int> entry in counts.Counts)
         {
-            total += entry.Value;
+            if (entry.Value > 0)
+            {
+                total++;
+            }
             if (total > 1)
             {
                 return false;
