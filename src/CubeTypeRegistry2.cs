@@ -62,7 +62,7 @@ internal sealed class CubeTypeRegistry2 : CubeCatalog
         }
 
         // The clone request is asynchronous, so the ID list captured next holds only the base
-        // cubes; clones added later by the merge are absent from it and from ContainsCubeType.
+        // cubes; it is rebuilt with the clones once the merge completes.
         GetCloneList();
         // A fresh list copy, so later additions to the dictionary do not change it.
         SetCubeTypeIds(new List<CubeTypeID>(m_cubeDataDictionary.Keys));
@@ -138,6 +138,7 @@ internal sealed class CubeTypeRegistry2 : CubeCatalog
                     }
                 }
             }
+            SetCubeTypeIds(new List<CubeTypeID>(m_cubeDataDictionary.Keys));
             // Set even when individual entries were skipped with warnings.
             m_mappingListDownloaded = true;
         }
