@@ -63,11 +63,11 @@ internal sealed class EmpTargetingLocatorFactory
 
         float radius = turret.Weapons.GetWarningRadius();
         empWarning.SetRange(radius);
-        // The marker mesh is assumed to have a radius of 17 at scale 1. If the current X scale
-        // moves that by more than 0.5, X and Z are scaled by radius over current size, while Y is
-        // kept.
+        // The marker mesh is assumed to have a radius of 17 at scale 1. If the current size
+        // differs from the requested radius by more than 0.5, X and Z are scaled by radius over
+        // current size, while Y is kept.
         var originalRadius = WARNING_SPHERE_RADIUS * empWarning.transform.localScale.x;
-        if (Math.Abs(WARNING_SPHERE_RADIUS - originalRadius) > 0.5f)
+        if (Math.Abs(radius - originalRadius) > 0.5f)
         {
             var ratio = radius / originalRadius;
             Vector3 localScale = empWarning.transform.localScale;
