@@ -921,7 +921,7 @@ internal class MechLegJumpController : IBotComponent
                 leg.legData.longJump = longJump && leg.legMovement.longJumpForce > 0f;
             }
         }
-        else
+        else if (!_input.moveUpwards)
         {
             jumpTriggered = false;
         }
