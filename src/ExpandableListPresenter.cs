@@ -81,6 +81,7 @@ internal class ExpandableListPresenter<T0> : PagedListPresenter<T0>
         // chosen per row from the current collapse state.
         listView.ForceRefreshContents();
         listView.Clear();
+        rowByDataIndex.Clear();
         int count = CountRowsOnPage(pageIndex, GetPageSize());
         for (n = 0; n < count; n++)
         {
