@@ -185,6 +185,8 @@ internal sealed class FriendPopupController : PopupMenuPresenter
 
     void OnFriendRequestFailed(ServiceBehaviour behaviour)
     {
+        LoadingIndicator.Hide(StringLookup.Lookup(1458703218));
+
         SocialReason reason = (SocialReason)behaviour.errorCode;
 
         // Unexpected errors go through the reporter with a no-op alternative; any other reason is
