@@ -97,6 +97,7 @@ internal sealed class GameModeMapsLoader : ObservableDataSource
 			}
 		}
 		this.RaiseChanged();
+		yield return null;
 	}
 
 	private IServiceRequestFactory requestFactory;
