@@ -30,8 +30,8 @@ internal sealed class GameTimerPresenter : IInitialize, IGameTimerPresenter, IWa
 		// Shows the timer at most once per presenter, and never in Pit mode.
 		MatchEvents.OnCountdownFinished += () =>
 		{
-			// gameTimer must already be set through SetTimer, or this throws.
-			if (WorldSwitchController.GetGameMode() != GameModeType.Pit && !timerShown && null != gameTimer.gameObject)
+			// Nothing is shown until gameTimer has been set through SetTimer.
+			if (WorldSwitchController.GetGameMode() != GameModeType.Pit && !timerShown && null != gameTimer && null != gameTimer.gameObject)
 			{
 				gameTimer.gameObject.SetActive(true);
 				timerShown = true;
