@@ -771,6 +771,10 @@ sealed class GarageMediator : IWaitForFrameworkInitialization, IWaitForFramework
 
     void OnDataFetched(PendingRequestData data)
     {
+        if (data == null)
+        {
+            return;
+        }
         ApplyGarageData(data);
         OnGarageDataLoaded();
     }
