@@ -59,8 +59,8 @@ internal sealed class HoverBladeEngine : MultiNodesEngine<HoverNode2, MachineNod
   }
 
   /// <summary>
-  /// Tuning comes in asynchronously. A machine added before UpdateItemStats has run gets a null
-  /// sheet, and the HoverBladeState constructor dereferences it.
+  /// Tuning comes in asynchronously. A machine added before UpdateItemStats has run waits for the
+  /// sheet before its HoverBladeState is built.
   /// </summary>
   public void OnDependenciesInjected()
   {
@@ -85,7 +85,7 @@ internal sealed class HoverBladeEngine : MultiNodesEngine<HoverNode2, MachineNod
       // stays fixed for the routine's life even if camera control changes later.
       bool isPlayerInputted
         = !PlayerControls.IsCameraControl() || node.Owner.ArqueEntity();
-      taskRoutine.SetEnumerator(Process(new HoverBladeState(node, _bladeSheet, isPlayerInputted)))
+      taskRoutine.SetEnumerator(WaitForSheet(node, isPlayerInputted))
         .SetScheduler(StandardSchedulers.physicScheduler);
       taskRoutine.Start();
       _runningRoutines.Add(node.ID, taskRoutine);
@@ -135,6 +135,15 @@ internal sealed class HoverBladeEngine : MultiNodesEngine<HoverNode2, MachineNod
     // The group lists are shared, so Process sees adds and removals made by Enable and Disable on
     // its next step.
     _structNodes = new StructGroupNodes<HoverNode2>(structNodesLists);
+  }
+
+  private IEnumerator WaitForSheet(MachineNode6 node, bool isPlayerInputted)
+  {
+    while (_bladeSheet == null)
+      yield return null;
+    IEnumerator process = Process(new HoverBladeState(node, _bladeSheet, isPlayerInputted));
+    while (process.MoveNext())
+      yield return process.Current;
   }
 
   [DebuggerHidden]
