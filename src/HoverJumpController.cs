@@ -245,7 +245,7 @@ internal class HoverJumpController
 		// above within 10 radii.
 		Vector3 vector2 = vector + Vector3.up * (radius * 1.05f);
 		RaycastHit raycastHit;
-		bool hitAbove = Physics.SphereCast(vector, radius, Vector3.up, out raycastHit, 10f * radius, PhysicsLayers.LayerIndex13);
+		bool hitAbove = Physics.SphereCast(vector, radius, Vector3.up, out raycastHit, 10f * radius, 1 << PhysicsLayers.LayerIndex13);
 		if (hitAbove)
 		{
 			Vector3 hitPoint = vector + Vector3.up * raycastHit.distance;
@@ -444,9 +444,13 @@ internal class HoverJumpController
 	{
 		collisionDetection.enabled = false;
 		collisionDetection.OnCollisionDetected -= OnCollisionDetected;
+		bool jumpStarted = tickAction == new Action<float>(JumpTick);
 		tickAction = new Action<float>(IdleTick);
 		// Restores the gravity setting saved in StartJump.
-		body.useGravity = previousUseGravity;
+		if (jumpStarted)
+		{
+			body.useGravity = previousUseGravity;
+		}
 		isIdle = true;
 	}
 
