@@ -462,14 +462,14 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
         }
         float ratio = 1f;
         // Up to the full-hover angle the ratio is 1. Between full-hover and min-hover it ramps
-        // from 0 to 1, and past min-hover it is the min-hover ratio. Example: angles 0.2 and 0.6
-        // at a lean of 0.3 give 0.25.
+        // from 1 down to the min-hover ratio, and past min-hover it is the min-hover ratio.
+        // Example: angles 0.2 and 0.6 at a lean of 0.3 are a quarter of the way down.
         if(angle > tuning.GetWheelRadius())
         {
             ratio = tuning.GetWheelMass();
             if(angle > tuning.GetWheelRadius() && angle < tuning.GetWheelWidth())
             {
-                ratio = (angle - tuning.GetWheelRadius()) / (tuning.GetWheelWidth() - tuning.GetWheelRadius());
+                ratio = Mathf.Lerp(1f, tuning.GetWheelMass(), (angle - tuning.GetWheelRadius()) / (tuning.GetWheelWidth() - tuning.GetWheelRadius()));
             }
         }
         // Carried mass is capped by the summed carry limit of the lift rotors, so a machine
@@ -819,6 +819,10 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
         if (targetSpeed > maxSpeed)
         {
             targetSpeed = maxSpeed;
+        }
+        else if (targetSpeed < -tuning.GetTurnSpeed())
+        {
+            targetSpeed = -tuning.GetTurnSpeed();
         }
         targetSpeed += sway;
         float speedError = targetSpeed - verticalVelocity;
