@@ -32,7 +32,11 @@ namespace HutongGames.PlayMaker.Actions
 		private void DoDynamicGI()
 		{
 			GameObject ownerDefaultTarget = base.Fsm.GetOwnerDefaultTarget(this.gameObject);
-			ownerDefaultTarget.GetComponent<Renderer>().UpdateGIMaterials();
+			Renderer renderer = (ownerDefaultTarget != null) ? ownerDefaultTarget.GetComponent<Renderer>() : null;
+			if (renderer != null)
+			{
+				renderer.UpdateGIMaterials();
+			}
 		}
 	}
 }
