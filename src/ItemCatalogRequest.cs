@@ -101,18 +101,18 @@ internal sealed class ItemCatalogRequest : CachedOperation<ConfigAnswer>, Config
 					{
 						minXpReward = (float)Convert.ToDouble(dictionary5["MinXpReward"]);
 					}
-					// A size-level reward overwrites the category value, and the variables are not
-					// reset afterwards, so an override also carries into every size handled later
-					// in the same category.
+					// A size-level reward overrides the category value for that size only.
+					float sizeCurrencyReward = currencyReward;
+					float sizeXpReward = xpReward;
 					if (dictionary5.ContainsKey("CreditReward"))
 					{
-						currencyReward = (float)Convert.ToDouble(dictionary5["CreditReward"]);
+						sizeCurrencyReward = (float)Convert.ToDouble(dictionary5["CreditReward"]);
 					}
 					if (dictionary5.ContainsKey("XpReward"))
 					{
-						xpReward = (float)Convert.ToDouble(dictionary5["XpReward"]);
+						sizeXpReward = (float)Convert.ToDouble(dictionary5["XpReward"]);
 					}
-					LayoutMetrics value = new LayoutMetrics(currencyReward, xpReward, minCurrencyReward, minXpReward, minQuantity, dupeChance);
+					LayoutMetrics value = new LayoutMetrics(sizeCurrencyReward, sizeXpReward, minCurrencyReward, minXpReward, minQuantity, dupeChance);
 					// Add throws if two entries map to the same item key.
 					dictionary2.Add((int)ItemKeys.ToItemKey(category, size), value);
 				}
