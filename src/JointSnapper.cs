@@ -11,12 +11,12 @@ internal sealed class JointSnapper
         Vector3 secondPosition = second.position;
         if (first.GetComponent<Joint>() != null)
         {
-            // The nearest child found here is discarded, so neither ref argument is changed.
-            FindNearestChild(first, secondPosition);
+            // The nearest child found here replaces the ref argument.
+            first = FindNearestChild(first, secondPosition);
         }
-        if (first.GetComponent<Joint>() != null)
+        if (second.GetComponent<Joint>() != null)
         {
-            FindNearestChild(second, firstPosition);
+            second = FindNearestChild(second, firstPosition);
         }
     }
 
