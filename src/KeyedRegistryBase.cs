@@ -40,9 +40,9 @@ abstract class KeyedRegistryBase
 
     protected virtual void LoadEntries(ReadOnlyDictionary<string, PlayerRecord> entries)
     {
-        // The new dictionary uses the default comparer, so lookups become case sensitive after
-        // loading.
-        Registry = new Dictionary<string, PlayerRecord>(entries);
+        // The new dictionary keeps the case-insensitive comparer, so lookups still ignore case
+        // after loading.
+        Registry = new Dictionary<string, PlayerRecord>(entries, StringComparer.OrdinalIgnoreCase);
     }
 
     protected PlayerRecord GetOrThrow(string key)
