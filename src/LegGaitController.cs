@@ -412,9 +412,9 @@ sealed class LegGaitController
     {
         MovementState graphics = leg.legGraphics;
         float progress = leg.footMovementCurve.Evaluate(graphics.GetNormalizedDistance());
-        Vector3 start = leg.footPosition;
-        // The foot moves from its current position each frame, so progress stacks up and it
-        // converges faster than the curve itself.
+        Vector3 start = leg.position + leg.T.rotation * graphics.aacs;
+        // The foot moves from the stored step start, rebuilt from the body's current pose, so
+        // progress follows the curve itself.
         Vector3 delta = (graphics.aact - start) * progress;
         Vector3 lift = Vector3.zero;
 
