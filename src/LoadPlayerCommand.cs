@@ -197,6 +197,10 @@ internal sealed class LoadPlayerCommand : IInjectableCommand<RoomSettings>, ICom
 		// filled if both succeeded.
 		parallelTaskCollection.onComplete += delegate
 		{
+			if (setupData == null || validationResult == null)
+			{
+				return;
+			}
 			// The payload request depends on setupData.secondaryId, so it can only start after the
 			// parallel pair.
 			AuthenticatedRequest request = RequestFactory.Create<AuthenticatedRequest, AssetVersion>(new AssetVersion(Authentication.User.Instance().Username, setupData.secondaryId));
