@@ -54,8 +54,8 @@ internal sealed class MatchResultReporter : CubeStatsBase, IInitialize, IWaitFor
 
     IEnumerator ReportMatchResult()
     {
-        // Each stat key can be added only once. If two entries in _cubeCounts map to the same
-        // local or remote key, Add throws.
+        // Entries in _cubeCounts that map to the same local or remote key are summed under
+        // that key.
         var stats = new Dictionary<string, uint>();
         string result = gameStateProvider.GetGameStateResult().ToString();
         uint score = 0u;
@@ -64,10 +64,10 @@ internal sealed class MatchResultReporter : CubeStatsBase, IInitialize, IWaitFor
         {
             foreach (KeyValuePair<int, int> pair in _cubeCounts)
             {
-                if (cubeRegistry.IsLocalGroup(pair.Key))
-                    stats.Add(StringLookup.Lookup(1458815248), (uint)pair.Value);
-                else
-                    stats.Add(StringLookup.Lookup(1458815239), (uint)pair.Value);
+                string key = cubeRegistry.IsLocalGroup(pair.Key) ? StringLookup.Lookup(1458815248) : StringLookup.Lookup(1458815239);
+                uint existing;
+                stats.TryGetValue(key, out existing);
+                stats[key] = existing + (uint)pair.Value;
             }
         }
 
