@@ -44,6 +44,7 @@ internal sealed class MechAudioController
 
     string currentLoopedSoundRunLow;
     string currentLoopedSoundBoost;
+    string currentLoopedSoundSlide;
 
     bool isMoving;
     bool isLongJumpReady;
@@ -61,8 +62,8 @@ internal sealed class MechAudioController
 
     /// <summary>
     /// Every table but idleStop and runLowStop has all seven tier keys; those two only have
-    /// MechIdle, MechRun and ChampionRun, so a T15 tier would throw KeyNotFoundException in
-    /// PlayStop or PlayFullStop.
+    /// MechIdle, MechRun and ChampionRun, so PlayStop and PlayFullStop skip their event for a
+    /// T15 tier.
     /// </summary>
     static MechAudioController()
     {
@@ -237,6 +238,7 @@ internal sealed class MechAudioController
         bool fullyStopping = false;
         bool longJumpReady = false;
         float tierSum = 0f;
+        int tierCount = 0;
 
         for (int i = 0; i < legs.Count; i++)
         {
@@ -244,8 +246,7 @@ internal sealed class MechAudioController
             LegData legData = leg.legData;
             MovementState legGraphics = leg.legGraphics;
 
-            // Legs whose T is null add nothing to the flags or the tier sum, but they still count
-            // in the divisor below.
+            // Legs whose T is null add nothing to the flags, the tier sum or the divisor below.
             if (leg.T == null)
             {
                 continue;
@@ -260,13 +261,17 @@ internal sealed class MechAudioController
             fullyStopping |= legData.yyf;
             longJumpReady |= leg.legMovement.longJumpForce > 0f && legData.yym() && legData.yxg > 0.8f;
             tierSum += leg.tier;
+            tierCount++;
         }
 
-        // With zero legs this divides 0 by 0, giving NaN. With legs it averages their tiers, for
+        // With no counted legs the previous tier is kept. With legs it averages their tiers, for
         // example tiers 5, 5 and 9 give 19/3, which is about 6.33 and rounds to 6, then snaps to
         // T15RunLow.
-        currTier = Mathf.RoundToInt(tierSum / legs.Count);
-        AssignInternalValues();
+        if (tierCount > 0)
+        {
+            currTier = Mathf.RoundToInt(tierSum / tierCount);
+            AssignInternalValues();
+        }
 
         // The reset comes after the tier is computed, so it does not guard the tier arithmetic.
         if (legs.Count == 0)
@@ -332,7 +337,11 @@ internal sealed class MechAudioController
 
     void PlayFullStop()
     {
-        Fabric.EventManager.Instance.PostEvent(idleStop[currTier], Fabric.EventAction.PlaySound, null, mCenterPiece);
+        string stopEvent;
+        if (idleStop.TryGetValue(currTier, out stopEvent))
+        {
+            Fabric.EventManager.Instance.PostEvent(stopEvent, Fabric.EventAction.PlaySound, null, mCenterPiece);
+        }
     }
 
     void PlayJump()
@@ -344,7 +353,11 @@ internal sealed class MechAudioController
     void PlayStop()
     {
         PostTierEvent(mCenterPiece.gameObject);
-        Fabric.EventManager.Instance.PostEvent(runLowStop[currTier], Fabric.EventAction.PlaySound, null, mCenterPiece);
+        string stopEvent;
+        if (runLowStop.TryGetValue(currTier, out stopEvent))
+        {
+            Fabric.EventManager.Instance.PostEvent(stopEvent, Fabric.EventAction.PlaySound, null, mCenterPiece);
+        }
     }
 
     void PlayLand()
@@ -355,11 +368,17 @@ internal sealed class MechAudioController
 
     void PlaySlideStart()
     {
-        Fabric.EventManager.Instance.PostEvent(slide[currTier], Fabric.EventAction.PlaySound, null, mCenterPiece);
+        currentLoopedSoundSlide = slide[currTier];
+        Fabric.EventManager.Instance.PostEvent(currentLoopedSoundSlide, Fabric.EventAction.PlaySound, null, mCenterPiece);
     }
 
     void PlaySlideStop()
     {
+        if (currentLoopedSoundSlide != null)
+        {
+            Fabric.EventManager.Instance.PostEvent(currentLoopedSoundSlide, Fabric.EventAction.StopSound, null, mCenterPiece);
+            currentLoopedSoundSlide = null;
+        }
         // Slide end reuses the longJump table.
         Fabric.EventManager.Instance.PostEvent(longJump[currTier], Fabric.EventAction.PlaySound, null, mCenterPiece);
     }
