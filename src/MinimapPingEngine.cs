@@ -181,6 +181,7 @@ internal sealed class MinimapPingEngine : global::Svelto.ES.Legacy.IEngine, glob
           _minimap.SetCanPing(false);
           _mapComponent.SetMode(MMode.HideMap);
           ModeSwitcher.EnterModeFive();
+          global::UnityEngine.Cursor.SetCursor(_minimap.GetDefaultMouseCursor(), global::UnityEngine.Vector2.zero, global::UnityEngine.CursorMode.Auto);
           _isPingModeActive = false;
         }
       }
