@@ -165,7 +165,8 @@ internal class MinimapPresenter : Svelto.IoC.IInitialize, IGameTimerPresenter, S
         }
         else
         {
-            this.registeredPlayerIds.Add(playerId);
+            if (!this.registeredPlayerIds.Contains(playerId))
+                this.registeredPlayerIds.Add(playerId);
         }
     }
 
