@@ -322,6 +322,7 @@ internal sealed class CubeCountRegistry : AppConfig, IWaitForFrameworkInitializa
 		/// it.
 		/// </summary>
 		internal void ShowAlternative() {
+			owner.HideLoadingScreen();
 			owner.ShowLoadingScreen();
 			error.MainBehaviour();
 		}
