@@ -21,6 +21,7 @@ namespace Mothership.Forge {
 		/// "12,345".
 		/// </summary>
 		public void UpdateLabels(uint _cartTotal, long _robitsTotal) {
+			numCubesLabel.text = _cartTotal.ToString("n0");
 			totalRobitsCostLabel.text = _robitsTotal.ToString("n0");
 		}
 	}
