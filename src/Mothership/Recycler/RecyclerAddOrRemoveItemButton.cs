@@ -99,7 +99,6 @@ namespace Mothership.Recycler
 
             if (!isPressed)
             {
-                _cubesWereAddedOrRemovedDueToHolding = false;
                 _isHoldingButton = false;
             }
         }
