@@ -74,8 +74,7 @@ internal sealed class NetworkEventRelay : INetworkCommandDispatcher
 		// The sender is turned into an id first and stored on the rebuilt message as its
 		// WeaponIndex.
 		int weaponIndex = this.IdProvider.GetId<T>(sender);
-		// Events registered without a message type are dropped here, even if a command was added
-		// for them.
+		// Events registered without a message type are dispatched without a message.
 		if (this.messageTypes.ContainsKey(networkEvent))
 		{
 			if (typeof(MessageBase).IsAssignableFrom(this.messageTypes[networkEvent]))
@@ -93,6 +92,10 @@ internal sealed class NetworkEventRelay : INetworkCommandDispatcher
 			{
 				this.dispatcher.Dispatch<NetworkEvent>(networkEvent);
 			}
+		}
+		else
+		{
+			this.dispatcher.Dispatch<NetworkEvent>(networkEvent);
 		}
 	}
 
