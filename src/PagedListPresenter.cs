@@ -39,6 +39,8 @@ internal class PagedListPresenter<T0> : GuiComponentBase
 		this.pageIndex++;
 		try
 		{
+			this.RefreshItem(0);
+			this.AdjustItemCount();
 			this.RefreshAllItems();
 		}
 		catch
@@ -56,6 +58,7 @@ internal class PagedListPresenter<T0> : GuiComponentBase
 		if (this.pageIndex > 0)
 		{
 			this.pageIndex--;
+			this.AdjustItemCount();
 			this.RefreshAllItems();
 		}
 	}
