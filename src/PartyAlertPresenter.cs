@@ -10,6 +10,7 @@ internal sealed class PartyAlertPresenter : Svelto.Context.IWaitForFrameworkInit
 	private LocalizationListener partyEvents;
 	private bool silentCountdown;
 	private bool countdownActive;
+	private bool destroyed;
 	private System.DateTime lastCountdownTime;
 	private AlertState currentState;
 	private EventDispatcher4 eventDispatcher;
@@ -54,6 +55,7 @@ internal sealed class PartyAlertPresenter : Svelto.Context.IWaitForFrameworkInit
 	}
 	public void OnFrameworkDestroyed()
 	{
+		this.destroyed = true;
 		if (this.eventDispatcher != null)
 		{
 			this.eventDispatcher.Dispose();
@@ -212,7 +214,7 @@ internal sealed class PartyAlertPresenter : Svelto.Context.IWaitForFrameworkInit
 	private System.Collections.IEnumerator CountdownLoop()
 	{
 		double elapsedSeconds = 0.0;
-		while (true)
+		while (!this.destroyed)
 		{
 			if (this.countdownActive || this.silentCountdown)
 			{
