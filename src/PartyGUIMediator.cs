@@ -327,11 +327,12 @@ internal sealed class PartyGUIMediator : IWaitForFrameworkDestruction, IWaitForF
                 if (_style.allowMouseInteraction)
                 {
                     PartyIconClickArgs argument = (PartyIconClickArgs)value;
-                    // Index -1 opens the menu for the local player's own icon; control then
-                    // continues to the checks below.
+                    // Index -1 opens the menu for the local player's own icon; nothing else is
+                    // opened for that click.
                     if (argument.Index == -1)
                     {
                         ShowPlayerMenu(argument.Widget, string.Empty);
+                        return;
                     }
                     // Only when the local player may use the menu; this is false when someone else
                     // leads the party.
@@ -563,7 +564,7 @@ internal sealed class PartyGUIMediator : IWaitForFrameworkDestruction, IWaitForF
                 },
                 behaviour => ShowJoinError(behaviour, partyCode, onError))).Execute();
         }
-        else if (result == JoinResultCode.PartyFull || result == JoinResultCode.PlayerNotFound)
+        else
         {
             // Default text for unmatched cases; each known result overwrites it.
             string message = StringLookup.Lookup(1458716397);
