@@ -97,6 +97,8 @@ internal sealed class PhysicsBodyTicker : IPhysicallyTickable, ITickableBase
 		// progress.
 		this._cubes.FastClear();
 		this._cubes.AddRange(cubes);
+		this._isComputing = true;
+		Thread.MemoryBarrier();
 		ThreadPool.QueueUserWorkItem(this._computeCallback);
 	}
 
