@@ -139,6 +139,10 @@ sealed class PitModeLeaderboardPresenter : IWaitForFrameworkDestruction, IInitia
 
 	void OnParticipantDespawn(int participantId)
 	{
+		if (playerLeaderboard == null)
+		{
+			return;
+		}
 		// Runs before any leader check, so a departed player never stays in the ranking.
 		playerLeaderboard.Remove(participantId);
 		if (leaderboardLeader < 0)
