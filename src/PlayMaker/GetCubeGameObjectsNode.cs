@@ -40,8 +40,8 @@ namespace PlayMaker
 			// Always sized to eight slots, whatever count the handler returns, so the FSM can
 			// index slots 0 to 7.
 			gameObjectArray.Resize (8);
-			// Throws if the handler leaves cubeGameObjects null, which the default results do.
-			int v = requestResult.cubeGameObjects.Length;
+			// A null cubeGameObjects, which the default results leave, counts as no objects.
+			int v = requestResult.cubeGameObjects == null ? 0 : requestResult.cubeGameObjects.Length;
 			// Slots past the returned objects are set to null, and objects past the eighth are
 			// dropped; three returned objects fill 0 to 2 and null 3 to 7.
 			for (int i = 0; i < 8; ++i) {
