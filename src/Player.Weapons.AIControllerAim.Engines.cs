@@ -285,6 +285,10 @@ internal sealed class WeaponLockEngine : IInitialize, ITickable, INodesEngine, I
                             ResetLock();
                         }
                     }
+                    else
+                    {
+                        _isChangingTarget = false;
+                    }
                 }
                 else
                 {
@@ -510,7 +514,7 @@ internal sealed class WeaponLockEngine : IInitialize, ITickable, INodesEngine, I
             if (_currentCategory == ItemCategory.RocketLauncher || _currentCategory == ItemCategory.Seeker || _currentCategory == ItemCategory.NanoBeam)
             {
                 List<ShipNodes> nodesForItem;
-                if (_nodesByItem.TryGetValue(item, out nodesForItem))
+                if (_nodesByItem.TryGetValue(item, out nodesForItem) && nodesForItem.Count > 0)
                 {
                     // Lock settings come from the first ship node registered for this item.
                     ShipNodes shipNodes = nodesForItem[0];
