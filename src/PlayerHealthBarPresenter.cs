@@ -66,8 +66,8 @@ internal sealed class PlayerHealthBarPresenter : IInitialize, IWaitForFrameworkD
 
 	private void OnHit(int shooterId, TargetType targetType, int targetId, float health)
 	{
-		// The hit is checked against the target id as a Player, whatever targetType was reported.
-		if (this.TeamRegistry.IsLocalTarget(TargetType.Player, targetId))
+		// Only hits reported on a Player target are checked against the target id.
+		if (targetType == TargetType.Player && this.TeamRegistry.IsLocalTarget(TargetType.Player, targetId))
 		{
 			this.healthBar.UpdateHealth(health);
 		}
