@@ -118,10 +118,10 @@ internal sealed class PlayerInputService
             }
         }
 
-        // Reached for plain actions and for axis names with no pole match; throws
-        // NullReferenceException when the action has no button map.
+        // Reached for plain actions and for axis names with no pole match; returns
+        // KeyboardKeyCode.None when the action has no button map.
         ActionElementMap entry = player.controllers.maps.GetFirstButtonMapWithAction(actionName, true);
-        return entry.keyboardKeyCode;
+        return entry == null ? KeyboardKeyCode.None : entry.keyboardKeyCode;
     }
 
     private String GetKeyNameFromAxis(string actionName)
