@@ -169,7 +169,10 @@ internal sealed class PlayerSpawnEngine : Svelto.ECS.Internal.INodesEngine, Svel
             }
         }
 
-        // Assumes a player target is cached; after Remove has cleared it this dereference fails.
+        // With no player target cached, only the agents are checked.
+        if (_cachedPlayerTarget == null)
+            return true;
+
         var playerPosition = _cachedPlayerTarget.playerTargetGameObjectComponent.rigidBody.worldCenterOfMass;
 
         return Vector3.SqrMagnitude(playerPosition - spPosition) >= minDist;
