@@ -99,7 +99,7 @@ internal sealed class PopupController : IInitialize
 
         // The view is still active in the same call, because HidePopup only hides after its delay,
         // so a hide-only message never shows.
-        if (!this._popupView.IsActive())
+        if (!message.justHideExistingMessages && !this._popupView.IsActive())
         {
             string text = StringTableBase<StringTable>.Instance.GetReplaceStringWithInputActionKeyMap(message.text);
             this._popupView.SetupMessage(text, PopupMessageCategory.Tutorial);
@@ -120,10 +120,12 @@ internal sealed class PopupController : IInitialize
         this._popupView.PlayAnimationOut();
         yield return new WaitForSecondsEnumerator(0.5f);
         this._popupView.Hide();
-        // The pending message is never cleared, so every later HidePopup shows it again.
+        // The pending message is cleared before it is shown, so it is shown only once.
         if (this._pendingMessage != null)
         {
-            this.OnTutorialMessage(ref this._pendingMessage);
+            TutorialMessageData pending = this._pendingMessage;
+            this._pendingMessage = null;
+            this.OnTutorialMessage(ref pending);
         }
     }
 
