@@ -38,6 +38,7 @@ internal sealed class PremiumAccountIndicator : MonoBehaviour
 
 	private Animation _animation;
 	private StringBuilder _timeLeftSB = new StringBuilder();
+	private bool _destroyed;
 
 	#endregion Local Variables
 
@@ -57,6 +58,7 @@ internal sealed class PremiumAccountIndicator : MonoBehaviour
 	{
 		premiumMembership.RemoveTimeChangedListener(ForceUpdate);
 		localiseWrapper.localizeCallback -= UpdateUI;
+		_destroyed = true;
 	}
 
 	#endregion MonoBehaviour
@@ -79,11 +81,13 @@ internal sealed class PremiumAccountIndicator : MonoBehaviour
 	{
 		// First refresh after one second, then every 29 seconds.
 		yield return new WaitForSecondsEnumerator(1.0f);
+		if (_destroyed) yield break;
 		UpdateUI();
 
 		while (true)
 		{
 			yield return new WaitForSecondsEnumerator(29f);
+			if (_destroyed) yield break;
 			UpdateUI();
 		}
 	}
