@@ -16,7 +16,7 @@ sealed class ProcessChecker
             Process[] processlist = Process.GetProcesses();
             foreach (Process theprocess in processlist)
             {
-                if (!theprocess.HasExited && theprocess.ProcessName == name)
+                if (theprocess.ProcessName == name && !theprocess.HasExited)
                 {
                     return true;
                 }
