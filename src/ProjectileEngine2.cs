@@ -614,8 +614,8 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
 
         this.DispatchMiss(hitPosition, normal, false, hitOwnTeam, targetType, node);
 
-        // FromToRotation from a zero vector has no defined direction.
-        var rotation = Quaternion.FromToRotation(Vector3.zero, normal);
+        // The effect's up axis is turned to face along the surface normal.
+        var rotation = Quaternion.FromToRotation(Vector3.up, normal);
         var instance = new SpawnDescriptor(targetType, node.Inventory.itemDescriptor,
             node.CubeInfo.IsEnemy(), false, hitOwnTeam, hitPosition, rotation, Vector3.up,
             false, false, false, null, 0, true, false);
