@@ -191,6 +191,7 @@ internal sealed class ProjectileVisualsEngine : Svelto.Ticker.Legacy.IPhysically
         node.movement.__n329b46e932fb1249c4d8e308().SetFloat(StringLookup.Lookup(1458819956), 0f);
         node.movement.__n329b46e932fb1249c4d8e308().SetFloat(StringLookup.Lookup(1458819843), 0f);
         node.movement.__nda804b866172e0aa1e93b659(0f);
+        node.movement.__n4e9660f9a80953144e6ebda6(false);
         node.movement.__nd09b27efa86c2b1da0adff7c().localScale = node.movement.__n3e02df132525b0aa36dfbc57();
         Quaternion quaternion = node.movement.__nd09b27efa86c2b1da0adff7c().localRotation;
         Vector3 vector3 = quaternion.eulerAngles;

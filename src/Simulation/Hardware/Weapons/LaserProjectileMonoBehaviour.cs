@@ -46,8 +46,7 @@ namespace Simulation.Hardware.Weapons
             launchTime = UnityEngine.Time.timeSinceLevelLoad;
             lifetime = maxRange / speed;
             on = true;
-            // A pooled projectile used again no longer fades: the visuals engine's reset hides it and
-            // leaves its fade on, which would hide it again at once.
+            // A pooled projectile used again starts without a fade.
             locked = expired = fading = false;
         }
 
