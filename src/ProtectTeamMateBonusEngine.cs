@@ -94,7 +94,8 @@ internal sealed class ProtectTeamMateBonusEngine : DelayedEventEngine, IInitiali
 		if (node is AIAgentDataComponentsNode)
 		{
 			AIAgentDataComponentsNode aIAgentDataComponentsNode = node as AIAgentDataComponentsNode;
-			// The pending table is kept on removal. Only the bonus component is dropped.
+			// The pending table and the bonus component are both dropped on removal.
+			Tables.Remove(aIAgentDataComponentsNode.aiBotIdData.playerId);
 			bonusComponents.Remove(aIAgentDataComponentsNode.aiBotIdData.playerId);
 		}
 	}
@@ -115,8 +116,8 @@ internal sealed class ProtectTeamMateBonusEngine : DelayedEventEngine, IInitiali
 			LookupTable table = Tables[results.targetId];
 			Dictionary<int, Dictionary<uint, uint>> dictionary = table.GetTable();
 			IProtectTeamMateBonusComponent protectTeamMateBonusComponent = bonusComponents[results.targetId];
-			// Only hits from someone other than the recorded attacker count, and only within 10 s
-			// of that attack.
+			// Only hits from someone other than the one this bot attacked count, and only within
+			// 10 s of that attack.
 			if (protectTeamMateBonusComponent.attackedPlayerId != results.sourceId && (DateTime.UtcNow - protectTeamMateBonusComponent.timestamp).TotalSeconds < 10.0)
 			{
 				CountCubeTypes(results.sourceId, results.hitCandidates, dictionary);
@@ -140,12 +141,12 @@ internal sealed class ProtectTeamMateBonusEngine : DelayedEventEngine, IInitiali
 
 	private void RecordAttack(int attackedPlayerId, int rogerPlayerId)
 	{
-		// The player target's own attacks are not recorded. Any other id must be in
-		// bonusComponents.
+		// The player target's own attacks are not recorded. Any other attacker must be in
+		// bonusComponents; its record keeps the id it attacked.
 		if (attackedPlayerId != playerTargetId)
 		{
 			IProtectTeamMateBonusComponent protectTeamMateBonusComponent = bonusComponents[attackedPlayerId];
-			protectTeamMateBonusComponent.attackedPlayerId = attackedPlayerId;
+			protectTeamMateBonusComponent.attackedPlayerId = rogerPlayerId;
 			protectTeamMateBonusComponent.timestamp = DateTime.UtcNow;
 		}
 	}
