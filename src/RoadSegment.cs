@@ -179,7 +179,7 @@ internal sealed class RoadSegment : HitboxOwner
 
     /// <summary>
     /// Removes later links joining the same pair of nodes in either direction, keeping the first
-    /// one found; links sharing an index are never treated as duplicates.
+    /// one found; distinct links sharing an index are never treated as duplicates.
     /// </summary>
     void ExcludeConflicting()
     {
@@ -190,7 +190,11 @@ internal sealed class RoadSegment : HitboxOwner
             for (int j = i + 1; j < GetEdges().Count; j++)
             {
                 RoadLink gd1 = GetEdges()[j];
-                if (gd.GetIndex() != gd1.GetIndex())
+                if (gd1 == gd)
+                {
+                    TransformUtility.EliminateStrict<RoadLink>(GetEdges(), j--);
+                }
+                else if (gd.GetIndex() != gd1.GetIndex())
                 {
                     if ((gd1.GetStartNode() == gd.GetStartNode() && gd1.GetEndNode() == gd.GetEndNode()) || (gd1.GetStartNode() == gd.GetEndNode() && gd1.GetEndNode() == gd.GetStartNode()))
                     {
