@@ -375,6 +375,7 @@ internal sealed class RobotShopPresenter : IInitialize, ComponentBase3, IWaitFor
         {
             List<CommunityItemState> items = null;
             List<CommunityItemState> extraItems = null;
+            bool failed = false;
 
             ShopState.Refresh(paginationData, (first, second) =>
             {
@@ -382,18 +383,23 @@ internal sealed class RobotShopPresenter : IInitialize, ComponentBase3, IWaitFor
                 extraItems = second;
             }, e =>
             {
+                failed = true;
                 LoadingIndicator.Hide(StringLookup.Lookup(1458707160));
                 Utility.Console.LogException(e);
                 DialogOptions dialogData = new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458724175)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458724023)));
                 ErrorReporter.pdg(dialogData, null, true);
             });
 
-            // The error callback sets neither list, so after a failed refresh this loop keeps
-            // yielding and the coroutine never finishes; the loading indicator is hidden by that
-            // callback instead.
-            while (items == null && extraItems == null)
+            // The error callback sets neither list, so after a failed refresh the coroutine ends
+            // here; the loading indicator is hidden by that callback instead.
+            while (items == null && extraItems == null && !failed)
             {
                 yield return null;
+            }
+
+            if (failed)
+            {
+                yield break;
             }
 
             // Reached only once the refresh callback has set both lists; ShopState.Refresh is
