@@ -55,10 +55,10 @@ sealed class RotorEngine : IQueryableNodeEngine, ITickable
                         TiltTowardsMovementDirection(injectableNode, node, deltaSec);
                         UpdateRotorParticleSystem(node);
                     }
-                    else
+                    else if (node.rotorGraphicsComponent.GetVehicleID() == injectableNode.ID)
                     {
-                        // This also covers rotors of other vehicles, so the dust is turned off
-                        // repeatedly. DisableParticleSystem's flag keeps the repeats cheap.
+                        // Disabled or off-screen rotors of this vehicle have their dust turned off
+                        // each tick. DisableParticleSystem's flag keeps the repeats cheap.
                         DisableParticleSystem(node);
                     }
                 }
