@@ -52,8 +52,13 @@ internal sealed class ServerValueSync : SyncedValueBase, IInitialize
 	/// </summary>
 	public void SetValue(uint newTeamsCount)
 	{
+		bool firstLoad = this.values == null;
 		this.values = new uint[1];
 		this.values[0] = newTeamsCount;
+		if (firstLoad)
+		{
+			this.onLoaded(this.values[0]);
+		}
 		this.onChanged(this.values[0]);
 	}
 
