@@ -67,9 +67,9 @@ internal abstract class ServiceRequestBase7 : PhotonRequestBase2, IAnswerOnFail,
             case -3:
                 throw new Exception(response.DebugMessage);
             default:
-                // A response without the subclass's parameter key throws, even when the return
-                // code is non-zero.
-                if (!response.Parameters.ContainsKey(GetParameterKey()))
+                // A successful response without the subclass's parameter key throws; a non-zero
+                // return code goes to the server error path.
+                if (response.ReturnCode == 0 && !response.Parameters.ContainsKey(GetParameterKey()))
                     throw new Exception(StringLookup.Lookup(1458805163));
 
                 if (response.ReturnCode != 0)
