@@ -244,9 +244,9 @@ internal sealed class ShotResolver {
 		context.hitCandidates = destroyedCubes;
 		context.ignoredHits = damagedCubes;
 		context.targetType = targetType;
-		// Damage is dispatched only when some highlighted cubes survive. If every cube was
-		// destroyed, only the full-damage path below can report it.
-		if (count - destroyedCubes.Count > 0) {
+		// Damage is dispatched when some highlighted cubes survive or the target's rating has not
+		// dropped to zero. Otherwise only the full-damage path below can report it.
+		if (count - destroyedCubes.Count > 0 || !result) {
 			DispatchDamage(context);
 		}
 		// Remote players in multiplayer are not finished off here. Non-player targets, local
