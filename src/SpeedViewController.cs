@@ -122,14 +122,13 @@ sealed class SpeedViewController : IInitialize, IWaitForFrameworkDestruction
     {
         CubeEntity cube = cell.GetTarget();
 
-        // combinedStats must be loaded by BuildRoutine before any add or remove, or TryGetValue
-        // throws on null.
+        // Until BuildRoutine loads combinedStats, adds and removes change no counts.
         if (cube.GetCubeData().itemType == ItemType.Movement)
         {
             ItemDescriptor itemDescriptor = cube.GetCubeData().itemDescriptor;
 
             LayoutMetrics statsSet;
-            if (combinedStats.TryGetValue(ItemKeys.ToItemKey(itemDescriptor), out statsSet))
+            if (combinedStats != null && combinedStats.TryGetValue(ItemKeys.ToItemKey(itemDescriptor), out statsSet))
             {
 
                 // Removal undoes exactly the counts that the matching add made, and only for items
@@ -155,7 +154,7 @@ sealed class SpeedViewController : IInitialize, IWaitForFrameworkDestruction
             ItemDescriptor itemDescriptor = cube.GetCubeData().itemDescriptor;
 
             LayoutMetrics statsSet;
-            if (combinedStats.TryGetValue(ItemKeys.ToItemKey(itemDescriptor), out statsSet))
+            if (combinedStats != null && combinedStats.TryGetValue(ItemKeys.ToItemKey(itemDescriptor), out statsSet))
             {
                 SetCategoryBool(cell, itemDescriptor, true);
                 activeMovementList.Add(cell);
@@ -243,8 +242,8 @@ sealed class SpeedViewController : IInitialize, IWaitForFrameworkDestruction
         // topNormalisedLimit stays 0 until stats load, so the speed fraction would be infinite or
         // NaN before that.
         speedView.SetSpeed(Mathf.RoundToInt(speedValue).ToString(), speedValue / topNormalisedLimit);
-        // The "0%" format multiplies by 100 again, so a jumpForceSum of 0.5 shows as 5000%.
-        speedView.SetBoost((jumpForceSum * 100f).ToString("0%"), jumpForceSum);
+        // The "0%" format multiplies by 100, so a jumpForceSum of 0.5 shows as 50%.
+        speedView.SetBoost(jumpForceSum.ToString("0%"), jumpForceSum);
 
     }
 
