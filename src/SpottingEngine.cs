@@ -129,9 +129,9 @@ internal sealed class SpottingEngine : INodesEngine, ITickable, IQueryableNodeEn
 			// 11.2s.
 			if (Now() - avatar.Weapon.GetLastCheckTime() < 1f)
 			{
-				// This leaves the whole loop, so avatars after it in the list are not checked this
+				// This skips only this avatar; avatars after it in the list are still checked this
 				// tick.
-				return;
+				continue;
 			}
 			avatar.Weapon.SetLastCheckTime(Now());
 			if (!avatar.Input.GetIsActive().value)
@@ -187,7 +187,7 @@ internal sealed class SpottingEngine : INodesEngine, ITickable, IQueryableNodeEn
 
 	private bool TrySpotByLocalPlayer(AvatarNode avatar)
 	{
-		if (CanLocalPlayerSpot(_localPlayer, avatar))
+		if (_localPlayer != null && CanLocalPlayerSpot(_localPlayer, avatar))
 		{
 			SpotByPlayer(avatar);
 			return true;
