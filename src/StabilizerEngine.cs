@@ -50,7 +50,6 @@ sealed class StabilizerEngine : SingleNodeEngine<ItemNode2>, IPhysicallyTickable
 				{
 					_gunnerEntities.Add(node.ID, node);
 					// Parts are dropped and re-added as their disabled flag changes.
-					// Dictionary.Add throws if an entry for the id already exists.
 					node.ammoData.isPartDisabled.NotifyOnValueSet(OnIsGunnerPartDisabledChanged);
 				}
 			}
@@ -82,7 +81,7 @@ sealed class StabilizerEngine : SingleNodeEngine<ItemNode2>, IPhysicallyTickable
 			ItemNode2 node;
 			if (GetNodesDB().TryQueryNode<ItemNode2>(nodeId, out node))
 			{
-				_gunnerEntities.Add(nodeId, node);
+				_gunnerEntities[nodeId] = node;
 			}
 		}
 	}
