@@ -296,6 +296,10 @@ internal sealed class StartupFlow
         {
             return StartupFlow.StartupState.AlertNeedMoreRacer;
         }
+        if (this.ConnectionService.HasExceededCategoryLimit())
+        {
+            return StartupFlow.StartupState.AlertNeedMoreRacer;
+        }
         return StartupFlow.StartupState.AllowToTest;
     }
 
