@@ -42,9 +42,11 @@ namespace Svelto.ES.Legacy
             {
                 if (_engines.ContainsKey(type) == true)
                 {
-                    // Drops the whole list for each accepted type, so every engine sharing that
-                    // type is unregistered with it.
-                    _engines.Remove(type);
+                    // Drops this engine from the list for each accepted type; the list itself
+                    // is dropped once no engine remains in it.
+                    _engines[type].Remove(engine);
+                    if (_engines[type].Count == 0)
+                        _engines.Remove(type);
                 }
             }
         }
