@@ -420,6 +420,10 @@ internal sealed class WheelAudioEngine2 : SingleNodeEngine<PlayerNode12>, IQuery
 				}
 				yield return null;
 			}
+			if (wheelNodes.Count == 0)
+			{
+				yield return null;
+			}
 		}
 	}
 
