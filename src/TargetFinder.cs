@@ -53,7 +53,7 @@ internal static class TargetFinder {
                 TargetFinder.TargetHit hit = entry.Value;
                 TargetTrackingData target = new TargetTrackingData();
                 target.TargetId = entry.Key;
-                target.TargetKind = Simulation.Hardware.Weapons.TargetType.Player;
+                target.TargetKind = closest == _closestTargets.crystalClosest ? Simulation.Hardware.Weapons.TargetType.EqualizerCrystal : Simulation.Hardware.Weapons.TargetType.Player;
                 UnityEngine.Vector3 origin = search.origin;
                 UnityEngine.Vector3 direction = hit.offset.normalized;
                 search.direction = direction;
