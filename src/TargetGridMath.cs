@@ -106,8 +106,8 @@ internal static class TargetGridMath
 
 	public static Vector3 GetWorldPosition(Transform transform, Byte3 coord, TargetType targetType)
 	{
-		// Adds half a cell to the rotated corner, in world space, unrotated.
-		return transform.rotation * ScaleToWorld(coord, targetType) + ScaleToWorld(Vector3.one * 0.5f, targetType) + transform.position;
+		// Adds half a cell to the corner in local space, then rotates into world space.
+		return transform.rotation * (ScaleToWorld(coord, targetType) + ScaleToWorld(Vector3.one * 0.5f, targetType)) + transform.position;
 	}
 
 	/// <summary>
