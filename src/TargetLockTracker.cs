@@ -71,6 +71,10 @@ internal sealed class TargetLockTracker
         if (!lockedTargets[targetType].ContainsKey(serverID))
         {
             lockedTargets[targetType].Add(serverID, new List<int>());
+        }
+
+        if (!originalTargets[targetType].ContainsKey(serverID))
+        {
             originalTargets[targetType].Add(serverID, new List<int>());
         }
 
