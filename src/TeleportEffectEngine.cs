@@ -279,6 +279,7 @@ internal sealed class TeleportEffectEngine : INodesEngine, IQueryableNodeEngine,
 		Rigidbody rigidbody = node.movementData.rb;
 		// Every spawn passes createEffect as the factory; the loop-particle factories only take
 		// part in preallocation.
+		currentEffectPrefab = effectPrefab;
 		GameObject effect = Pool.Use(effectPrefab.name, createEffect);
 		if (!attachToMachine)
 		{
@@ -323,10 +324,15 @@ internal sealed class TeleportEffectEngine : INodesEngine, IQueryableNodeEngine,
 			}
 		}
 
+		if (playerNode == null)
+		{
+			return;
+		}
+
 		// The blink path reuses the same effects as the network teleport events.
 		if (data.teleportStarted)
 		{
-			// playerNode stays null if no node has the id, and reading ID would then throw.
+			// playerNode is set here, since a missing node returns above.
 			PlayStartEffect(playerNode.ID);
 			PlayTravelEffects(playerNode.ID);
 		}
