@@ -46,9 +46,11 @@ internal sealed class ThumbnailUploadPresenter : IInitialize, IClanScreenControl
         // or null.
         global::TaskRunner.Instance.Run(new Func<IEnumerator>(LoadUploadData));
         TaskRunner.AddJoinedHandler(delegate {
-            // Each join handler call takes one off the uploaded count; at zero the unsigned value
-            // would wrap to its maximum and block uploads.
-            uploadedCount--;
+            // Each join handler call takes one off the uploaded count; it stops at zero so the
+            // unsigned value does not wrap to its maximum and block uploads.
+            if (uploadedCount > 0u) {
+                uploadedCount--;
+            }
         });
     }
 
