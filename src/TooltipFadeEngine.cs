@@ -26,14 +26,13 @@ internal sealed class TooltipFadeEngine : IEngine, ITickable, ITickableBase
 		if (component is TooltipAlphaComponent)
 		{
 			this.tooltipAlpha = (component as TooltipAlphaComponent);
-			// Only the alpha component sets isReady, and nothing clears it, so Tick assumes the
-			// minimap is present once the alpha component arrives and keeps running after either
-			// is removed.
-			this.isReady = true;
+			// isReady is true only while both the alpha and minimap components are present.
+			this.isReady = (this.minimap != null);
 		}
 		else if (component is MinimapComponent)
 		{
 			this.minimap = (component as MinimapComponent);
+			this.isReady = (this.tooltipAlpha != null);
 		}
 	}
 
@@ -47,6 +46,7 @@ internal sealed class TooltipFadeEngine : IEngine, ITickable, ITickableBase
 		{
 			this.minimap = null;
 		}
+		this.isReady = (this.tooltipAlpha != null && this.minimap != null);
 	}
 
 	public void Tick(float deltaSec)
