@@ -448,9 +448,9 @@ internal sealed class VehiclePhysicsEngine : INodesEngine, IQueryableNodeEngine,
                 }
 
                 // Both extremes are set only when some wheel is on the left side; a car whose
-                // wheels are all on the right reaches this with null references.
-                var sideRightMostSuspension = sideRightMostWheel.Health.TTS;
-                var sideLeftMostSuspension  = sideLeftMostWheel.Health.TTS;
+                // wheels are all on the right keeps the default multiplier.
+                var sideRightMostSuspension = sideRightMostWheel != null ? sideRightMostWheel.Health.TTS : default(Quad);
+                var sideLeftMostSuspension  = sideLeftMostWheel != null ? sideLeftMostWheel.Health.TTS : default(Quad);
 
                 float steeringMultiplierToApply = 1; //if no need to improve steering radius
                 if (sideRightMostWheel != sideLeftMostWheel && sideRightMostWheel.Lights.steerable != sideLeftMostWheel.Lights.steerable)
