@@ -167,9 +167,9 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 					activeCount += 1f;
 				}
 			}
-			// When every part is disabled, activeCount is 0 and inverseCount is infinity, so the
-			// stored stats become NaN or infinity.
-			float inverseCount = 1f / activeCount;
+			// When every part is disabled, activeCount is 0 and inverseCount is 0, so the
+			// stored stats become 0.
+			float inverseCount = (activeCount > 0f) ? (1f / activeCount) : 0f;
 			machine.oml.SetAcceleration(acceleration * inverseCount);
 			machine.omm.SetScalar(turnAcceleration * inverseCount);
 			machine.omn.SetTurnRate(maxTurnRateMoving * inverseCount);
