@@ -315,7 +315,7 @@ internal sealed class VehicleSpeedEngine : Svelto.ECS.SingleNodeEngine<PlayerNod
                             // nothing to the average.
                             positiveWeight[axis] += (float) cpuRating;
                             positiveSpeed[axis] += positive * cpuRating * part.Movement.minItemsModifier;
-                            if (positive < positiveMin[axis])
+                            if (positive * part.Movement.minItemsModifier < positiveMin[axis])
                                 positiveMin[axis] = positive * part.Movement.minItemsModifier;
                         }
 
@@ -329,7 +329,7 @@ internal sealed class VehicleSpeedEngine : Svelto.ECS.SingleNodeEngine<PlayerNod
                         {
                             negativeWeight[axis] += (float) cpuRating;
                             negativeSpeed[axis] += negative * cpuRating * part.Movement.minItemsModifier;
-                            if (negative < negativeMin[axis])
+                            if (negative * part.Movement.minItemsModifier < negativeMin[axis])
                                 negativeMin[axis] = negative * part.Movement.minItemsModifier;
                         }
 
