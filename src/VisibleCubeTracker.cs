@@ -122,6 +122,14 @@ internal sealed class VisibleCubeTracker : IInitialize
 
     private void OnBlockersUpdated(FasterList<CubeEntity> selections)
     {
+        foreach (CubeEntity current in this.hiddenCubes)
+        {
+            GameObject gameObject = this.SceneCubes.GetCubeObject(current.instanceId);
+            if (gameObject != null)
+            {
+                this.CubeRenderer.SetCubeValidity(gameObject, true);
+            }
+        }
         this.ClearHiddenCubes();
         // The rebuild runs only when the stored limit is above the catalog's current limit.
         if (this.limit > this.CubeCatalog.BonusCapacity())
