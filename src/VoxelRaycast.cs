@@ -43,15 +43,15 @@ internal sealed class VoxelRaycast
 		int stepX = (deltaX >= 0) ? 1 : -1;
 		int stepY = (deltaY >= 0) ? 1 : -1;
 		int stepZ = (deltaZ >= 0) ? 1 : -1;
-		// The axis with the largest delta drives the loop. When two deltas tie for largest, no
-		// branch runs and the method returns false without checking a cell.
-		if (absX > absY && absX > absZ)
+		// The axis with the largest delta drives the loop. When two deltas tie for largest, the
+		// earlier axis in x, y, z order drives it.
+		if (absX >= absY && absX >= absZ)
 		{
 			float errorY = (float)doubleY - (float)absX;
 			float errorZ = (float)doubleZ - (float)absX;
 			// The walk stops after the full delta or after as many steps as the grid is wide on
-			// that axis, whichever comes first. The end cell itself is never checked.
-			for (int i = 0; i < absX && i < grid.GetGridSize().x; i++)
+			// that axis, whichever comes first. The end cell is only checked when it is the start cell.
+			for (int i = 0; i < Mathf.Max(absX, 1) && i < grid.GetGridSize().x; i++)
 			{
 				GridCellView view = grid.GetCellView(cell);
 				if (view != null && view.GetTarget() != null)
@@ -76,7 +76,7 @@ internal sealed class VoxelRaycast
 				cell.x += stepX;
 			}
 		}
-		else if (absY > absX && absY > absZ)
+		else if (absY > absX && absY >= absZ)
 		{
 			float errorX = (float)doubleX - (float)absY;
 			float errorZ = (float)doubleZ - (float)absY;
@@ -156,15 +156,15 @@ internal sealed class VoxelRaycast
 		int stepY = (deltaY >= 0) ? 1 : -1;
 		int stepZ = (deltaZ >= 0) ? 1 : -1;
 		int collected = 0;
-		// The tie case behaves as in FindFirstCubeAlongRay, so nothing is collected.
-		if (absX > absY && absX > absZ)
+		// The tie case behaves as in FindFirstCubeAlongRay.
+		if (absX >= absY && absX >= absZ)
 		{
 			float errorY = (float)doubleY - (float)absX;
 			float errorZ = (float)doubleZ - (float)absX;
 			Byte3 gridSize = grid.GetGridSize();
 			int step = 0;
 			int limit = gridSize.x;
-			while (step < absX && step < limit)
+			while (step < Mathf.Max(absX, 1) && step < limit)
 			{
 				GridCellView view = grid.GetCellView(cell);
 				if (view != null && view.GetTarget() != null && !results.ContainsKey(view.GetTarget()))
@@ -194,7 +194,7 @@ internal sealed class VoxelRaycast
 				step++;
 			}
 		}
-		else if (absY > absX && absY > absZ)
+		else if (absY > absX && absY >= absZ)
 		{
 			float errorX = (float)doubleX - (float)absY;
 			float errorZ = (float)doubleZ - (float)absY;
