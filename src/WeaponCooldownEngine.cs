@@ -170,8 +170,8 @@ internal sealed class WeaponCooldownEngine : IInitialize, IWaitForFrameworkDestr
 					tracker.SelectItem(itemDescriptor);
 				}
 			}
-			// Only the first node seen for an item is kept here, and its timing drives the
-			// cooldown for every player holding that item.
+			// Only one node per item is kept here, the first seen while it remains, and its timing
+			// drives the cooldown for every player holding that item.
 			if (!this._nodesByItem.ContainsKey(itemDescriptor))
 			{
 				this._nodesByItem.Add(itemDescriptor, node);
@@ -202,13 +202,29 @@ internal sealed class WeaponCooldownEngine : IInitialize, IWaitForFrameworkDestr
 			ItemDescriptor itemDescriptor = node.ItemHolder.itemDescriptor;
 			int playerId = node.Controller.GetPlayerId();
 			this._nodesById.Remove(node.ID);
+			VisualNode itemNode;
+			if (this._nodesByItem.TryGetValue(itemDescriptor, out itemNode) && itemNode == node)
+			{
+				this._nodesByItem.Remove(itemDescriptor);
+				foreach (VisualNode other in this._nodesById.Values)
+				{
+					if (other.ItemHolder.itemDescriptor.Equals(itemDescriptor))
+					{
+						this._nodesByItem.Add(itemDescriptor, other);
+						break;
+					}
+				}
+			}
 			ItemTracker tracker = null;
 			if (this._trackersByPlayer.TryGetValue(playerId, out tracker))
 			{
 				tracker.entriesByItem[itemDescriptor].UnorderedRemove(node);
-				// The tracker is dropped only when the enabled count of this item hits zero, even
-				// if the player holds other items.
-				if (tracker.countByItem[itemDescriptor] == 0)
+				if (node.Ammo.enabled)
+				{
+					tracker.countByItem[itemDescriptor] = Mathf.Max(tracker.countByItem[itemDescriptor] - 1, 0);
+				}
+				// The tracker is dropped only once the player has no nodes left.
+				if (!this.HasNodesForPlayer(playerId))
 				{
 					tracker.countByItem.Remove(itemDescriptor);
 					this._trackersByPlayer.Remove(playerId);
@@ -224,6 +240,18 @@ internal sealed class WeaponCooldownEngine : IInitialize, IWaitForFrameworkDestr
 			ItemNode21 itemNode = obj as ItemNode21;
 			itemNode.progressTracker.GetProgressDispatcher().subscribers -= new Action<IProgressTracker, int>(this.OnProgressChanged);
 		}
+	}
+
+	private bool HasNodesForPlayer(int playerId)
+	{
+		foreach (VisualNode other in this._nodesById.Values)
+		{
+			if (other.Controller.GetPlayerId() == playerId)
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 
 	public IEngineNodeDB GetNodesDB()
@@ -274,7 +302,7 @@ internal sealed class WeaponCooldownEngine : IInitialize, IWaitForFrameworkDestr
 	{
 		ItemTracker tracker;
 		// Regular fire never starts a TeslaRam cooldown; alpha fire still can.
-		if (this._trackersByPlayer.TryGetValue(playerId, out tracker) && tracker.GetSelectedItem().itemCategory != ItemCategory.TeslaRam)
+		if (this._trackersByPlayer.TryGetValue(playerId, out tracker) && tracker.GetSelectedItem() != null && tracker.GetSelectedItem().itemCategory != ItemCategory.TeslaRam)
 		{
 			this.TryStartCooldown(playerId, tracker);
 		}
