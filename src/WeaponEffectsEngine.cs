@@ -118,7 +118,8 @@ sealed class WeaponEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 
     void IWaitForFrameworkDestruction.OnFrameworkDestroyed()
     {
-        _hitObserver.RemoveAction(OnHitObserved);
+        if (_hitObserver != null)
+            _hitObserver.RemoveAction(OnHitObserved);
     }
 
     /// <summary>
