@@ -159,7 +159,8 @@ internal sealed class WeaponEventBridge: IInitialize, IWaitForFrameworkDestructi
 	{
 		// The cube counts as buffed only when buffAmount is above 1, so an amount of exactly 1
 		// reports false.
-		_onCubeBuffChanged(playerCubesBuffedDependency.playerId, playerCubesBuffedDependency.buffAmount > 1);
+		if (!TargetService.IsLocalTarget(TargetType.Player, playerCubesBuffedDependency.playerId))
+			_onCubeBuffChanged(playerCubesBuffedDependency.playerId, playerCubesBuffedDependency.buffAmount > 1);
 	}
 
 	void IWaitForFrameworkDestruction.OnFrameworkDestroyed()
