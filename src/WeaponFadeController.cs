@@ -379,7 +379,8 @@ internal sealed class WeaponFadeController : IInitialize, IWaitForFrameworkDestr
             yield return null;
         }
 
-        if (StatusChecker.HasTarget(TargetType.Player, targetId) && _states[entityId] == FadeState.HideFirstHalf)
+        if (StatusChecker.HasTarget(TargetType.Player, targetId)
+            && (_states[entityId] == FadeState.HideFirstHalf || (startTime == 0f && _states[entityId] == FadeState.HideSecondHalf)))
         {
             foreach (KeyValuePair<Renderer, Material[]> entry in originalMaterials)
             {
@@ -503,7 +504,12 @@ internal sealed class WeaponFadeController : IInitialize, IWaitForFrameworkDestr
                 }
             }
         }
-        _trailRenderers[entityId] = activeTrails;
+        // During the first half of a hide the trails are still off from the earlier show, so the
+        // stored list is kept.
+        if (state != FadeState.HideFirstHalf)
+        {
+            _trailRenderers[entityId] = activeTrails;
+        }
         _particleRenderers[entityId] = particleRenderers;
         TaskRunner.Instance.Run(ShowRoutine(startTime, resetTime, duration * 0.5f, entityId, onFadeMaterial));
     }
