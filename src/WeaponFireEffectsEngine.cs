@@ -58,7 +58,7 @@ sealed class WeaponFireEffectsEngine : INodesEngine
 		// Add throws on a duplicate ID, so a weapon node must be removed before it is added again.
 		_weaponNodes.Add( weaponNode.ID, weaponNode );
 
-		// Each weapon preallocates two instances for its team, so the pool is ready before the
+		// Each weapon with an effect prefab preallocates two instances for its team, so the pool is ready before the
 		// first shot.
 		PreallocateFireEffect( !weaponNode.health.IsEnemy(), weaponNode.team );
 		weaponNode.events.GetFirstIntDispatcher().subscribers += OnRecoilEvent;
@@ -136,6 +136,10 @@ sealed class WeaponFireEffectsEngine : INodesEngine
 		else
 		{
 			prefab = effects.GetBodyObject();
+		}
+		if( prefab == null )
+		{
+			return;
 		}
 		_currentPrefab = prefab;
 		EffectPool.Preallocate( _currentPrefab.name, 2, _instantiationFunction );
