@@ -89,8 +89,22 @@ sealed class WeaponFiredEngine : INodesEngine, IWaitForFrameworkDestruction
         if (node is PlayerNode4)
         {
             var machineNode = node as PlayerNode4;
-            // Only the ID map is cleared; the item-descriptor map still holds this machine.
+            // The item-descriptor entry is moved to another machine with that descriptor, or
+            // cleared, only while it still points at this machine.
             _cachedMachines.Remove(machineNode.ID);
+            PlayerNode4 cachedByItem;
+            if (_cachedMachinesByItemId.TryGetValue(machineNode.effects.itemDescriptor, out cachedByItem) && cachedByItem == machineNode)
+            {
+                _cachedMachinesByItemId.Remove(machineNode.effects.itemDescriptor);
+                foreach (PlayerNode4 other in _cachedMachines.Values)
+                {
+                    if (other.effects.itemDescriptor.Equals(machineNode.effects.itemDescriptor))
+                    {
+                        _cachedMachinesByItemId[machineNode.effects.itemDescriptor] = other;
+                        break;
+                    }
+                }
+            }
 
             var hitEvents = machineNode.physics;
             hitEvents.hitEnemy.subscribers -= ShowEnemyHit;
@@ -116,7 +130,8 @@ sealed class WeaponFiredEngine : INodesEngine, IWaitForFrameworkDestruction
     {
         // A fresh delegate is removed here; this works only if the observer compares actions by
         // target and method.
-        _hitObserver.RemoveAction(new ObserverAction<SpawnDescriptor>(OnHit));
+        if (_hitObserver != null)
+            _hitObserver.RemoveAction(new ObserverAction<SpawnDescriptor>(OnHit));
     }
 
     void OnHit(ref SpawnDescriptor hit)
@@ -133,7 +148,8 @@ sealed class WeaponFiredEngine : INodesEngine, IWaitForFrameworkDestruction
                     ShowEnemyHit(null, hit);
                     break;
                 case TargetType.Environment:
-                    ShowEnvironmentHit(null, hit);
+                    if (_cachedMachines.ContainsKey(hit.BulletId))
+                        ShowEnvironmentHit(null, hit);
                     break;
                 // Equalizer and team-base hits also show the normal enemy hit effect and sound.
                 case TargetType.EqualizerCrystal:
