@@ -333,6 +333,7 @@ internal sealed class WeaponReorderScreen : IHudState, Svelto.Ticker.Legacy.ITic
         else
         {
             _onItemDeleted(_selectedItemKey);
+            _cursorEmpty = true;
         }
     }
 }
