@@ -45,7 +45,7 @@ internal sealed class WeaponShooter
 		// hit cannot break the caller.
 		try
 		{
-			Rigidbody body = TargetBodies.Get(targetType, segment.machineId);
+			Rigidbody body = TargetBodies.Get(targetType, targetMachineId);
 			// Segment grid position is turned into a local offset, rotated by the body and added
 			// to its position, then the hit offset is applied.
 			Vector3 position = body.position + body.rotation * TargetGridMath.ToWorldPosition(segment.gridPosition, targetType) + offset;
