@@ -69,8 +69,8 @@ internal class WeaponSpreadController : Svelto.IoC.IInitialize, Svelto.Context.I
         for (int i = 0; i < activeMembers.Count; i++) {
             SquadMemberNode member = activeMembers[i];
             // The input source is read per member; it is null whenever the input entity has been
-            // removed, so Tick relies on that entity being present while members are active.
-            bool firing = inputSource.fire1 > 0;
+            // removed, in which case the member is treated as not firing.
+            bool firing = inputSource != null && inputSource.fire1 > 0;
             if (member.Transform.Transform == null) {
                 continue;
             }
