@@ -211,7 +211,10 @@ internal sealed class WeaponZoomEngine : IInitialize, INodesEngine, IWaitForFram
 			{
 				this.nodesById.Remove(weaponNode.ID);
 				ItemDescriptor itemDescriptor = weaponNode.Position.itemDescriptor;
-				this.nodesByItem.Remove(itemDescriptor);
+				if (this.nodesByItem.ContainsKey(itemDescriptor) && this.nodesByItem[itemDescriptor] == weaponNode)
+				{
+					this.nodesByItem.Remove(itemDescriptor);
+				}
 			}
 		}
 		else if (node is EntityNode3)
@@ -416,7 +419,10 @@ internal sealed class WeaponZoomEngine : IInitialize, INodesEngine, IWaitForFram
 
 	private void OnPlayerReady(GameObject playerObject, TransformPair transforms, bool isLocal)
 	{
-		this.CollectHudElements(playerObject);
+		if (isLocal)
+		{
+			this.CollectHudElements(playerObject);
+		}
 	}
 
 	private void CollectHudElements(GameObject playerObject)
