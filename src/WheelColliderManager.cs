@@ -26,10 +26,8 @@ sealed class WheelColliderManager: IPhysicallyTickable
 		// wheels were added or lost.
 		if (HasWheelMassChanged())
 		{
-			if (UpdateCollidersListsSortingFromDistanceToOrigin())
-			{
-				RemoveOrCreateCollidersIfIndexChanged();
-			}
+			UpdateCollidersListsSortingFromDistanceToOrigin();
+			RemoveOrCreateCollidersIfIndexChanged();
 		}
 	}
 
