@@ -118,7 +118,7 @@ internal sealed class WheelSuspensionEngine : SingleNodeEngine<CharacterNode>, I
             backTrack = state.raycastBackTrack;
             // The ray starts behind the raycast point by backTrack, and backTrack is subtracted
             // from each hit so distances count from that point.
-            Vector3 origin = state.raycastPoint.position - (backTrack * up);
+            Vector3 origin = state.raycastPoint.position + (backTrack * up);
             maxDistance = state.raycastDist;
             bool frontGrounded;
             bool rearGrounded;
@@ -126,9 +126,9 @@ internal sealed class WheelSuspensionEngine : SingleNodeEngine<CharacterNode>, I
             float extension;
             float tiltAngle;
             RaycastHit frontHit;
-            frontGrounded = Physics.Raycast(origin + forwardOffset, up, out frontHit, maxDistance + backTrack, PhysicsLayers.HoverMask);
+            frontGrounded = Physics.Raycast(origin + forwardOffset, -up, out frontHit, maxDistance + backTrack, PhysicsLayers.HoverMask);
             RaycastHit rearHit;
-            rearGrounded = Physics.Raycast(origin - forwardOffset, up, out rearHit, maxDistance + backTrack, PhysicsLayers.HoverMask);
+            rearGrounded = Physics.Raycast(origin - forwardOffset, -up, out rearHit, maxDistance + backTrack, PhysicsLayers.HoverMask);
             frontDistance = maxDistance;
             rearDistance = maxDistance;
             if (frontGrounded)
