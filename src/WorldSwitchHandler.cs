@@ -95,7 +95,14 @@ internal sealed class WorldSwitchHandler : CubeStatsBase, IInitialize, IWaitForF
 
     private IEnumerator SendLevelEnded()
     {
-        AnalyticsEvents.SendLevelEnded(this.GetSecondLabel(), this.GetFirstLabel());
+        string secondLabel = this.GetSecondLabel();
+        string firstLabel = this.GetFirstLabel();
+        return this.SendLevelEndedWith(secondLabel, firstLabel);
+    }
+
+    private IEnumerator SendLevelEndedWith(string secondLabel, string firstLabel)
+    {
+        AnalyticsEvents.SendLevelEnded(secondLabel, firstLabel);
         yield break;
     }
 
