@@ -170,9 +170,9 @@ internal sealed class LoadCrateCountsRequest : ServiceRequestBase9<IntArrayHolde
     }
     protected override IntArrayHolder ParseResponse(ExitGames.Client.Photon.OperationResponse response) {
         System.Collections.Generic.Dictionary<string, object> countsByKey = (System.Collections.Generic.Dictionary<string, object>)response.Parameters[75];
-        // The array is sized by the server's key count but indexed by enum value. A category whose
-        // value is at or beyond that count throws, and missing categories stay 0.
-        int[] counts = new int[countsByKey.Count];
+        // The array is sized to hold every category (or the server's key count if larger) and is
+        // indexed by enum value; missing categories stay 0.
+        int[] counts = new int[System.Math.Max(countsByKey.Count, System.Enum.GetValues(typeof(Loot.CrateCategory)).Length)];
         foreach (Loot.CrateCategory category in System.Enum.GetValues(typeof(Loot.CrateCategory))) {
             object value;
             if (countsByKey.TryGetValue(GetCategoryKey(category), out value)) {
