@@ -285,6 +285,10 @@ internal sealed class ScreenEdgeIndicatorEngine : SingleNodeEngine<MachineNode7>
 	protected override void Remove(MachineNode7 node)
 	{
 		node.hqy.StunDispatcher().StopNotify(OnStunStateChanged);
+		if (_nodes.UnorderedRemove(node) && _active)
+		{
+			ScreenVisibility.iuu(node.ID);
+		}
 	}
 
 	/// <summary>
