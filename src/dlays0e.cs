@@ -285,6 +285,7 @@ internal sealed class MachineSoundPlayer
         bool anyLocked = false;
         bool anyTimerRunning = false;
         float tierSum = 0f;
+        int liveLegs = 0;
         for (int i = 0; i < legs.Count; i++) {
             CubeLeg cubeLeg = legs[i];
             CubeFaceTracker legData = cubeLeg.legData;
@@ -298,11 +299,14 @@ internal sealed class MachineSoundPlayer
             anyLocked |= legData.isLocked;
             anyTimerRunning |= legData.IsTimerRunning();
             tierSum += cubeLeg.tier;
+            liveLegs++;
         }
-        // The sum counts only legs with a non-null T, but the divisor is every leg in the list.
+        // Both the sum and the divisor count only legs with a non-null T.
         // With three live legs of tier 7, 8 and 8, the sum is 23 and 23 / 3 ≈ 7.67 rounds to tier
         // 8.
-        averageTier = Mathf.RoundToInt(tierSum / legs.Count);
+        if (liveLegs > 0) {
+            averageTier = Mathf.RoundToInt(tierSum / liveLegs);
+        }
         // Locking takes priority over everything else. Unlocking and changing the movement loop
         // both need a leg timer to be running, so a machine with no running timers keeps its
         // current sound state.
