@@ -362,8 +362,9 @@ internal sealed class JoinCustomGameCommand2 : ICommand
     if(snapshot.sessionResponse == CustomGameSessionRetrieveResponse.PlayerIsInvitedOnly)
     {
       ErrorReporter.pdg(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458716397)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458725650))), null, true);
-      // An invite-only response shows a dialog but does not stop the flow.
+      // An invite-only response shows a dialog and stops the flow.
       yield return null;
+      yield break;
     }
 
     if(snapshot.sessionResponse == CustomGameSessionRetrieveResponse.SessionRetrieved)
