@@ -46,12 +46,19 @@ internal sealed class CapsuleBounds : BoundsBase
             center[axis] = (colliderTransform.TransformPoint(capsule.center)[axis] - root.position[axis]);
         }
 
-        // Rotating can make components negative, so the loop below takes absolute values to get
-        // valid extents.
-        size = colliderTransform.rotation * size;
-        for (index = 0; index < 3; index++)
+        // Each box axis is rotated on its own and its absolute components summed, which gives the
+        // rotated box's size along each world axis.
+        Vector3 sizedAxes = size;
+        size = Vector3.zero;
+        for (axis = 0; axis < 3; axis++)
         {
-            size[index] = Mathf.Abs(size[index]);
+            Vector3 rotatedAxis = Vector3.zero;
+            rotatedAxis[axis] = sizedAxes[axis];
+            rotatedAxis = colliderTransform.rotation * rotatedAxis;
+            for (index = 0; index < 3; index++)
+            {
+                size[index] += Mathf.Abs(rotatedAxis[index]);
+            }
         }
 
         this.SetExtents(size);
