@@ -20,15 +20,23 @@ internal sealed class WheelColliderBounds : BoundsBase
         size.x = 0.01f * lossyScale.x * 0.75f;
         size.y = 2f * wheelCollider.radius * lossyScale.y * 0.95f;
         size.z = 2f * wheelCollider.radius * lossyScale.z * 0.95f;
-        // Rotating can make components negative, hence the absolute values below.
-        size = component.rotation * size;
-        for (int i = 0; i < 3; i++)
+        // Each axis is rotated on its own and its absolute components summed, which gives the
+        // rotated box's size along each world axis.
+        Vector3 sizedAxes = size;
+        size = Vector3.zero;
+        for (int j = 0; j < 3; j++)
         {
-            size[i] = Mathf.Abs(size[i]);
+            Vector3 rotatedAxis = Vector3.zero;
+            rotatedAxis[j] = sizedAxes[j];
+            rotatedAxis = component.rotation * rotatedAxis;
+            for (int i = 0; i < 3; i++)
+            {
+                size[i] += Mathf.Abs(rotatedAxis[i]);
+            }
         }
         this.SetMin(size);
-        // Centre is in world axes but relative to the root's position.
-        this.SetMax(component.position - rootPosition + component.rotation * wheelCollider.center);
+        // Centre is scaled and rotated into world axes, relative to the root's position.
+        this.SetMax(component.position - rootPosition + component.rotation * Vector3.Scale(wheelCollider.center, lossyScale));
     }
 
     [System.Runtime.CompilerServices.SpecialName]
