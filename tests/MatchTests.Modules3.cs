@@ -32,6 +32,8 @@ public partial class MatchTests
             Vector3 ours = Object.FindObjectOfType<Simulation.EmpTargetingLocatorMonoBehaviour>().transform.position;
             Assert.InRange(ours.z - pilot.position.z, 15f, 25f);
             Assert.InRange(ours.y, -0.5f, 0.5f);
+            // The locator's marker, 17 across at scale 1, is scaled to the module's radius.
+            Assert.InRange(Object.FindObjectOfType<Simulation.EmpTargetingLocatorMonoBehaviour>().transform.localScale.x * 17f, 9.5f, 10.5f);
             match.FramesUntil(() => dropped.What != null);
             SpawnPointData heard = Assert.IsType<SpawnPointData>(dropped.What);
             Assert.Equal(0, heard.Level);
