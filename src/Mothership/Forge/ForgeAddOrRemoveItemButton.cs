@@ -104,7 +104,6 @@ namespace Mothership.Forge
 
             if(isPressed == false)
             {
-                _cubesWereAddedOrRemovedDueToHolding = false;                
                 _isHoldingButton = false;  
             }
         }
