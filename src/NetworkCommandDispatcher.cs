@@ -131,9 +131,10 @@ internal sealed class NetworkCommandDispatcher : INetworkCommandDispatcher
 
     public void DispatchPayloadCommand<T>(NetworkEvent networkEvent, T sender, byte[] payload)
     {
-        // Events with no registered message type are ignored.
+        // Events with no registered message type are dispatched without a message.
         if (!messageTypes.ContainsKey(networkEvent))
         {
+            dispatcher.Dispatch<NetworkEvent>(networkEvent);
             return;
         }
 
