@@ -675,6 +675,29 @@ public class SocialTests
         }
     }
 
+    // A player whose check says they can't be invited (Rejected) isn't invited, and the loading
+    // screen shown for the invite goes.
+    [Fact]
+    public void APlayerWhoseInviteCheckIsRejectedIsNotInvitedAndTheLoadingScreenGoes()
+    {
+        using (Hub hub = new Hub())
+        {
+            string bob = "bob" + StringLookup.Lookup(1458707497);
+            hub.server.On("social", 59, request => Params(66, (int)JoinResultCode.Rejected));
+            hub.server.On("social", 10, request => Params());
+            hub.BindChat();
+            Mothership.GUI.Party.PartyGUIView party = PartyOf(hub, ButtonType.AcceptPlatoonInvite);
+
+            GameObject row = hub.New<UIWidget>("Row", party.transform.Find("Bounds").gameObject).gameObject;
+            new Svelto.SignalChain.BubbleSignal<Mothership.GUI.Party.PartyGUIView>(row.transform).Dispatch(new ReferenceStringPair(bob));
+            hub.Frames();
+            Assert.Equal(bob, hub.server.Asked("social", 59).Parameters[65]);
+            Assert.Null(hub.server.Asked("social", 10));
+            Assert.False(hub.screens.AreShortCutsDisabled());
+            Assert.Equal(string.Empty, hub.exceptions);
+        }
+    }
+
     // The party panel's leave button leaves the party (operation 13).
     [Fact]
     public void ThePartyPanelsLeaveButtonLeavesTheParty()
