@@ -222,9 +222,7 @@ sealed class SpeedViewController : IInitialize, IWaitForFrameworkDestruction
                         jumpForceMultiplierSum += (tier);
                         speedValue += speedResult * tier * categoryMultiplier;
 
-                        // Compares the raw speed but stores it already multiplied by the category
-                        // multiplier.
-                        if (speedResult < minimumSpeedValue)
+                        if (speedResult * categoryMultiplier < minimumSpeedValue)
                             minimumSpeedValue = speedResult * categoryMultiplier;
                     }
 
