@@ -53,6 +53,16 @@ public partial class MatchTests
         }
     }
 
+    // Wheels that all stand in one column are all on its right side, with none on the left.
+    [Fact]
+    public void ARobotWhoseWheelsAllStandInOneColumnDrivesForward()
+    {
+        uint wheel = GameServer.Catalog.Wheel, block = GameServer.Catalog.Block;
+        byte[] robot = GameServer.Robot.Build(1u, "Robot", block, 24, 1, 24, block, 25, 1, 24, block, 24, 1, 25, block, 25, 1, 25,
+            wheel, 26, 1, 23, wheel, 26, 1, 24, wheel, 26, 1, 25, wheel, 26, 1, 26).Cubes;
+        Assert.True(Forward(robot) > 1f);
+    }
+
     [Fact]
     public void LeavingATestDriveByItsPauseMenuStopsTheVehicleLoopsWithNoException()
     {
