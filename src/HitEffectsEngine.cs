@@ -46,8 +46,7 @@ internal sealed class HitEffectsEngine : Svelto.ECS.Internal.INodesEngine, Svelt
     public HitEffectsEngine(EventObserver observer) : this()
     {
         _observer = observer;
-        // The same action is removed in OnFrameworkDestroyed; this constructor must be the one
-        // used, otherwise _observer stays null there.
+        // The same action is removed in OnFrameworkDestroyed.
         _observer.AddAction(new ObserverAction<SpawnDescriptor>(OnRemoteHit));
     }
 
@@ -85,7 +84,8 @@ internal sealed class HitEffectsEngine : Svelto.ECS.Internal.INodesEngine, Svelt
 
     void Svelto.Context.IWaitForFrameworkDestruction.OnFrameworkDestroyed()
     {
-        _observer.RemoveAction(new ObserverAction<SpawnDescriptor>(OnRemoteHit));
+        if (_observer != null)
+            _observer.RemoveAction(new ObserverAction<SpawnDescriptor>(OnRemoteHit));
     }
 
     private void OnRemoteHit(ref SpawnDescriptor hit)
