@@ -69,8 +69,7 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 
 	/// <summary>
 	/// Only this constructor subscribes to the observer; OnFrameworkDestroyed then removes that
-	/// action, and would dereference a null _hitObserver if the parameterless constructor was used
-	/// alone.
+	/// action.
 	/// </summary>
 	public WeaponHitEffectsEngine(EventObserver enemyHitObserver) : this()
 	{
@@ -173,7 +172,8 @@ sealed class WeaponHitEffectsEngine : INodesEngine, IWaitForFrameworkDestruction
 
 	void IWaitForFrameworkDestruction.OnFrameworkDestroyed()
 	{
-		_hitObserver.RemoveAction(OnLocalPlayerOrEnemyHit);
+		if (_hitObserver != null)
+			_hitObserver.RemoveAction(OnLocalPlayerOrEnemyHit);
 	}
 
 	/// <summary>
