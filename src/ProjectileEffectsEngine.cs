@@ -114,7 +114,8 @@ internal sealed class ProjectileEffectsEngine : INodesEngine, IWaitForFrameworkD
 
     void IWaitForFrameworkDestruction.OnFrameworkDestroyed()
     {
-        _spawnObserver.RemoveAction(OnRemoteHit);
+        if (_spawnObserver != null)
+            _spawnObserver.RemoveAction(OnRemoteHit);
     }
 
     private void OnRemoteHit(ref SpawnDescriptor hit)
