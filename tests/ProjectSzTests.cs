@@ -97,6 +97,16 @@ public class ProjectSzTests
         Assert.Equal(900f, driven.wheelCollider.suspensionSpring.spring);
         Assert.NotNull(support.wheelCollider);
         Assert.Equal(1, listener.activations);
+
+        // A wheel added later gets its collider once the mass changes, though the ranking of the
+        // wheels stays as it was.
+        WheelColliderData added = Wheel(body, "added", false);
+        manager.AddWheels(new[] { added });
+        body.mass = 110f;
+        manager.PhysicsTick(0.02f);
+        manager.PhysicsTick(0.02f);
+
+        Assert.NotNull(added.wheelCollider);
     }
 
     private static WheelColliderData Wheel(Rigidbody body, string name, bool support)
