@@ -49,7 +49,7 @@ internal sealed class ServiceRelationsFactory : ServiceRequestFactory, ServiceCo
 		AddRelation<CreateClanRequest, mv, ClanInputModel>();
 		AddRelation<IPhotonOperation2, ProfileUpdateRequest2, NameTriple>();
 		AddRelation<ClanDataRequest, FetchProfileRequest, StringKey>();
-		AddRelation<ICollectSeasonRewardRequest, dcl, string>();
+		AddRelation<ICollectSeasonRewardRequest, CollectSeasonRewardRequest, string>();
 		AddRelation<IGetPlayerScoreRequest, ServerSessionRequest, string>();
 		AddRelation<PreviousBattleRequest, NewPreviousBattleRequest, string>();
 		AddRelation<AuthenticateRequest2, cnc, string>();

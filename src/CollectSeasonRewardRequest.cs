@@ -9,11 +9,11 @@ using Svelto.ServiceLayer;
 /// reward under Id, the season month under Slot and the player's new currency total under
 /// Timestamp.
 /// </summary>
-internal sealed class dcl : RequestBase2<TimestampedEntry>, ICollectSeasonRewardRequest, IServiceRequest<string>, IAnswerOnComplete<TimestampedEntry>, IServiceRequest
+internal sealed class CollectSeasonRewardRequest : RequestBase2<TimestampedEntry>, ICollectSeasonRewardRequest, IServiceRequest<string>, IAnswerOnComplete<TimestampedEntry>, IServiceRequest
 {
 	private string userName;
 
-	public dcl() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458766780), 0)
+	public CollectSeasonRewardRequest() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458766780), 0)
 	{
 	}
 
