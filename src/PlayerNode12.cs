@@ -14,7 +14,7 @@ sealed class PlayerNode12 : NodeWithID
     public AmmoData          ammoData;
     public AerofoilComponent aerofoilComponent;
     public IWheelSpeed               Shield;
-    public ddd               auxiliaryComponent;
+    public IWheelLoadHolder               auxiliaryComponent;
     public EngineComponent2  engineComponent;
     public WheelSlipData     wheelSlipData;
     public RecoilComponent   recoilComponent;

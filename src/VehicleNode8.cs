@@ -23,7 +23,7 @@ internal sealed class VehicleNode8 : Svelto.ECS.NodeWithID
     public IDistanceFactorHolder Audio;
     public IBrakeSettings Effects;
     public IAntiRoll Damage;
-    public ddd Radar;
+    public IWheelLoadHolder Radar;
     public WheelSlipData Inventory;
     public RecoilComponent Animation;
     public IDampingSource Physics;

@@ -7,7 +7,7 @@ namespace Simulation.Hardware.Movement.Wheeled.Wheels
     /// pending on it, with its transform and the machine's rigidbody.
     /// </summary>
     class WheelStateImplementor : MonoBehaviour, AnimationData, EffectData, IWheelSpeed, ICubeInputProvider, IPendingForces, ISlopeState, IForcePoint,
-        IDistanceFactorHolder, ddd, WheelSlipData, IAudioTrackHolder, IForcePointComponent, PositionComponent, MovementData2
+        IDistanceFactorHolder, IWheelLoadHolder, WheelSlipData, IAudioTrackHolder, IForcePointComponent, PositionComponent, MovementData2
     {
         public bool grounded { get; set; }
         public Vector3 hitNormal { get; set; }

@@ -1,7 +1,7 @@
 /// <summary>
 /// Share of the drive force that a wheel carries.
 /// </summary>
-internal interface ddd
+internal interface IWheelLoadHolder
 {
     float wheelLoad { get; set; }
 }
