@@ -8,7 +8,7 @@ internal sealed class CubePlacementHandler : CubePlacementRule
 	}
 
 	[Inject]
-	internal dfq Rules
+	internal IPlacementValidator Rules
 	{
 		private get
 		{
@@ -25,5 +25,5 @@ internal sealed class CubePlacementHandler : CubePlacementRule
 		return base.IsValidPlacement(position, rotation, cubeType);
 	}
 
-	private dfq rules;
+	private IPlacementValidator rules;
 }

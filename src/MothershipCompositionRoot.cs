@@ -224,7 +224,7 @@ internal sealed partial class MothershipCompositionRoot : ICompositionRoot, IUni
         container.BindSelf<GuiScreenContext>();
         container.BindSelf<BuildModeShortcutHintsObserveable>();
         container.BindSelf<TutorialPlacementValidator>();
-        container.Bind<dfq>().AsSingle<TutorialPlacementValidator>();
+        container.Bind<IPlacementValidator>().AsSingle<TutorialPlacementValidator>();
         container.BindSelf<GhostCubeService>();
         container.BindSelf<CubeCategoryFilter>();
         container.BindSelf<Mothership.GUI.Inventory.CubeSelector>();

@@ -9,7 +9,7 @@ using UnityEngine;
 internal sealed class PlacementValidationRule : csa
 {
 	[Inject]
-	internal dfq Validator { private get; set; }
+	internal IPlacementValidator Validator { private get; set; }
 
 	public PlacementValidationRule(InvalidPlacementObservable observable) : base(observable)
 	{

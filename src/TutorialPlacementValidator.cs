@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using UnityEngine;
 
-internal sealed class TutorialPlacementValidator : dfq
+internal sealed class TutorialPlacementValidator : IPlacementValidator
 {
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
     private IVoxelGrid cubeRegistry;
