@@ -5,7 +5,7 @@ using UnityEngine;
 /// its body, root and cube grid; and, from its prefab, the crystal's renderer and the names of its
 /// shader's health and crack values, its light rays, its loop sound, its animator.
 /// </summary>
-internal sealed class EqualizerImplementor : MonoBehaviour, IPlayerMachineInfo, IRigidbodyPositions, IMachineMapHolder, dg, CrosshairComponent, IGodRayHolder, TrackingComponent, SensorComponent, TeamComponent
+internal sealed class EqualizerImplementor : MonoBehaviour, IPlayerMachineInfo, IRigidbodyPositions, IMachineMapHolder, ICrystalAnimatorHolder, CrosshairComponent, IGodRayHolder, TrackingComponent, SensorComponent, TeamComponent
 {
 	public int machineId { get; set; }
 

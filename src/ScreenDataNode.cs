@@ -11,5 +11,5 @@ internal sealed class ScreenDataNode : NodeWithID
 
 	public IPlayerMachineInfo Footer;
 
-	public dg Icon;
+	public ICrystalAnimatorHolder Icon;
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Animator of a crystal, driven by triggers.
 /// </summary>
-internal interface dg
+internal interface ICrystalAnimatorHolder
 {
     Animator animator { get; }
 }
