@@ -723,7 +723,7 @@ internal sealed class ThrusterStateEngine : WeaponSpreadController, Svelto.Ticke
 		}
 	}
 }
-internal abstract class ServerActionCommand : enm
+internal abstract class ServerActionCommand : PhotonCommandBase
 {
 	public ServerActionCommand(string serviceName, string operationName, int retries) : base(serviceName, operationName, retries)
 	{

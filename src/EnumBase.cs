@@ -6,7 +6,7 @@ using ExitGames.Client.Photon;
 /// the command's priority, the flags its retry count, and the request it builds is the operation
 /// it sends.
 /// </summary>
-internal abstract class EnumBase : enm
+internal abstract class EnumBase : PhotonCommandBase
 {
 	protected EnumBase(string title, string message, int code) : base(title, message, code)
 	{

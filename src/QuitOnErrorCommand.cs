@@ -4,7 +4,7 @@ using Svelto.ServiceLayer;
 using UnityEngine;
 using WebServices;
 
-internal abstract class QuitOnErrorCommand : enm
+internal abstract class QuitOnErrorCommand : PhotonCommandBase
 {
     public QuitOnErrorCommand(string name, string message, int id) : base(name, message, id)
     {

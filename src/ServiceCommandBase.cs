@@ -2,7 +2,7 @@
 /// Service command with priority 1 and no retries. Its alternative behaviour does nothing, and
 /// executing it only publishes it on the global event bus.
 /// </summary>
-internal abstract class ServiceCommandBase : global::enm
+internal abstract class ServiceCommandBase : global::PhotonCommandBase
 {
 	public ServiceCommandBase(string title, string message, int code) : base(title, message, code)
 	{

@@ -18,7 +18,7 @@ internal sealed class ServiceRegistration
 		fail = request.OnConnectionFailed;
 	}
 
-	public ServiceRegistration(enm request)
+	public ServiceRegistration(PhotonCommandBase request)
 	{
 		build = request.BuildRequest;
 		respond = request.Receive;

@@ -1,6 +1,6 @@
 using ExitGames.Client.Photon;
 
-internal abstract class PhotonRequestBase : enm {
+internal abstract class PhotonRequestBase : PhotonCommandBase {
 	public PhotonRequestBase(string a, string b, int c) : base(a, b, c) {
 		// Registers a no-op alternative, so choosing it only dismisses the error.
 		ServerErrorState.SetAlternativeBehaviour(() => { }, StringLookup.Lookup(1458747609));

@@ -7,7 +7,7 @@ using Svelto.ServiceLayer;
 /// the typed answer, which also gets the failures. OnRequestFinished runs once the request has
 /// ended either way.
 /// </summary>
-internal abstract class dgd<T> : enm, IAnswerOnComplete<T>
+internal abstract class dgd<T> : PhotonCommandBase, IAnswerOnComplete<T>
 {
     private IServiceAnswer<T> typedAnswer;
     private T result;
@@ -25,7 +25,7 @@ internal abstract class dgd<T> : enm, IAnswerOnComplete<T>
     }
 
     /// <summary>
-    /// Only a successful response is parsed; enm reports the others as server errors.
+    /// Only a successful response is parsed; PhotonCommandBase reports the others as server errors.
     /// </summary>
     public override void HandleResponse(OperationResponse response)
     {

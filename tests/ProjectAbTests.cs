@@ -191,7 +191,7 @@ public class ProjectAbTests
         public uint CosmeticCapacity() => cosmeticCapacity;
     }
 
-    sealed class ProbeCommand : enm
+    sealed class ProbeCommand : PhotonCommandBase
     {
         public int executions;
 

@@ -8,7 +8,7 @@ using Svelto.ServiceLayer;
 /// operation, sorts the response into success or server error, retries a failed send up to
 /// RetryCount times, and routes failures to the answer.
 /// </summary>
-internal abstract class enm : IServiceRequest, IAnswerOnComplete
+internal abstract class PhotonCommandBase : IServiceRequest, IAnswerOnComplete
 {
     protected IServiceAnswer answer;
     protected ServiceBehaviour ServerErrorState;
@@ -20,7 +20,7 @@ internal abstract class enm : IServiceRequest, IAnswerOnComplete
     protected abstract OperationRequest CreateOperationRequest();
     public abstract void Execute();
 
-    protected enm(string title, string message, int code)
+    protected PhotonCommandBase(string title, string message, int code)
     {
         // The main behaviour re-runs Execute, so a retry from the error dialog sends the same
         // request again.
