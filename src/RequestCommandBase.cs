@@ -1,4 +1,4 @@
-internal abstract class RequestCommandBase<T0> : dgd<T0>
+internal abstract class RequestCommandBase<T0> : PhotonResultCommandBase<T0>
 {
     public RequestCommandBase(string name, string message, int id) : base(name, message, id)
     {

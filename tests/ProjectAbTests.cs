@@ -225,7 +225,7 @@ public class ProjectAbTests
         }
     }
 
-    sealed class ProbeQuery : dgd<int>
+    sealed class ProbeQuery : PhotonResultCommandBase<int>
     {
         public int finished;
 

@@ -7,12 +7,12 @@ using Svelto.ServiceLayer;
 /// the typed answer, which also gets the failures. OnRequestFinished runs once the request has
 /// ended either way.
 /// </summary>
-internal abstract class dgd<T> : PhotonCommandBase, IAnswerOnComplete<T>
+internal abstract class PhotonResultCommandBase<T> : PhotonCommandBase, IAnswerOnComplete<T>
 {
     private IServiceAnswer<T> typedAnswer;
     private T result;
 
-    protected dgd(string title, string message, int code) : base(title, message, code)
+    protected PhotonResultCommandBase(string title, string message, int code) : base(title, message, code)
     {
     }
 
