@@ -783,7 +783,7 @@ internal abstract class CompositionRoot : ICompositionRoot, IUnityContextHierarc
     this.ticker.Add((ITickable) teleportCameraEffectEngine);
     WeaponCameraNodeEngine weaponCameraNodeEngine = this.GetContainer().Inject<WeaponCameraNodeEngine>(new WeaponCameraNodeEngine());
     this.enginesRoot.AddEngine((Svelto.ECS.IEngine) weaponCameraNodeEngine);
-    dge dge = this.GetContainer().Inject<dge>(new dge(new IntObserver(intObservable6), itemDescriptorObserver3, itemDescriptorObserver, new ItemDescriptorObserver2(itemUsageDispatcher)));
+    BattleChaingunItemController dge = this.GetContainer().Inject<BattleChaingunItemController>(new BattleChaingunItemController(new IntObserver(intObservable6), itemDescriptorObserver3, itemDescriptorObserver, new ItemDescriptorObserver2(itemUsageDispatcher)));
     this.enginesRoot.AddEngine((Svelto.ECS.IEngine) dge);
     this.contextNotifier.AddFrameworkDestructionListener((IWaitForFrameworkDestruction) dge);
     this.ticker.Add((ITickable) dge);
