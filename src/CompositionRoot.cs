@@ -900,7 +900,7 @@ internal abstract class CompositionRoot : ICompositionRoot, IUnityContextHierarc
   {
     AerofoilForceEngine aerofoilForceEngine = this.GetContainer().Inject<AerofoilForceEngine>(new AerofoilForceEngine());
     this.enginesRoot.AddEngine((Svelto.ECS.IEngine) aerofoilForceEngine);
-    dgf dgf = this.GetContainer().Inject<dgf>(new dgf());
+    BattleAerofoilForceController dgf = this.GetContainer().Inject<BattleAerofoilForceController>(new BattleAerofoilForceController());
     this.enginesRoot.AddEngine((Svelto.ECS.IEngine) dgf);
     ThrustVisualEngine thrustVisualEngine = this.GetContainer().Inject<ThrustVisualEngine>(new ThrustVisualEngine());
     this.enginesRoot.AddEngine((Svelto.ECS.IEngine) thrustVisualEngine);

@@ -3,6 +3,6 @@
 /// force engine: the aerofoil force controller, which nothing else registers, summing a machine's
 /// wings and rudders into the totals that the force engine applies.
 /// </summary>
-internal sealed class dgf : AerofoilForceController
+internal sealed class BattleAerofoilForceController : AerofoilForceController
 {
 }
