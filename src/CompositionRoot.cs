@@ -684,7 +684,7 @@ internal abstract class CompositionRoot : ICompositionRoot, IUnityContextHierarc
     ProjectileEngine2 projectileEngine2 = this.GetContainer().Inject<ProjectileEngine2>(new ProjectileEngine2());
     this.enginesRoot.AddEngine((Svelto.ECS.IEngine) projectileEngine2);
     this.ticker.Add((ITickableBase) projectileEngine2);
-    kr kr = this.GetContainer().Inject<kr>(new kr());
+    BattleDamageDistributionEngine kr = this.GetContainer().Inject<BattleDamageDistributionEngine>(new BattleDamageDistributionEngine());
     this.enginesRoot.AddEngine((Svelto.ECS.IEngine) kr);
     chf chf = this.GetContainer().Inject<chf>(new chf());
     this.enginesRoot.AddEngine((Svelto.ECS.IEngine) chf);

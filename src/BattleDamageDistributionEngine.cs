@@ -3,6 +3,6 @@
 /// projectile engines: the damage distribution engine, which nothing else registers, spreading a
 /// straight shot's damage over the cubes that it hits.
 /// </summary>
-internal sealed class kr : DamageDistributionEngine
+internal sealed class BattleDamageDistributionEngine : DamageDistributionEngine
 {
 }
