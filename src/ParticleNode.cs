@@ -3,7 +3,7 @@
 /// </summary>
 internal sealed class ParticleNode : EngineNode
 {
-    public dhy PrimaryComponent;
+    public IMultiRaySprayHolder PrimaryComponent;
 
     public bki SecondaryComponent;
 }

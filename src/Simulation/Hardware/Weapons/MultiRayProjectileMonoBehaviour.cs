@@ -12,7 +12,7 @@ namespace Simulation.Hardware.Weapons
     /// distribution engine takes its direct hits. Its spray angle, rays and layers are the prefab's,
     /// a ray's particle system a child's.
     /// </summary>
-    internal sealed class MultiRayProjectileMonoBehaviour : LaserProjectileMonoBehaviour, IEntityDescriptorHolder, dhy, bki
+    internal sealed class MultiRayProjectileMonoBehaviour : LaserProjectileMonoBehaviour, IEntityDescriptorHolder, IMultiRaySprayHolder, bki
     {
         public float spray;
         public int rays;

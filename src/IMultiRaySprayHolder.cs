@@ -4,7 +4,7 @@ using UnityEngine;
 /// First component of a particle node: the spray of a multi-projectile effect, its angle, how
 /// many projectiles over how many layers, and their particle systems.
 /// </summary>
-internal interface dhy
+internal interface IMultiRaySprayHolder
 {
     float __n629dbc0b0037c706cee59f5c();
     int __n1bcc6cf1144a38104a7c9d6f();
