@@ -343,10 +343,10 @@ sealed class TrackSimulationEngine : Svelto.Ticker.Legacy.ITickable, Svelto.Tick
 
 	public void PhysicsTick(float a)
 	{
-		Svelto.DataStructures.FasterReadOnlyListCast<Svelto.ECS.INode, djk> nodes = this.GetNodesDB().QueryNodes<djk>();
+		Svelto.DataStructures.FasterReadOnlyListCast<Svelto.ECS.INode, TrackSimulationNode> nodes = this.GetNodesDB().QueryNodes<TrackSimulationNode>();
 		for (int i = 0; i < nodes.Count; i++)
 		{
-			djk node = nodes[i];
+			TrackSimulationNode node = nodes[i];
 			// Off-screen machines skip all animation work, and previousPos is not updated while
 			// off screen, so the first step back on screen measures the whole distance travelled
 			// since it was hidden.
@@ -382,10 +382,10 @@ sealed class TrackSimulationEngine : Svelto.Ticker.Legacy.ITickable, Svelto.Tick
 	}
 	public void Tick(float a)
 	{
-		Svelto.DataStructures.FasterReadOnlyListCast<Svelto.ECS.INode, djk> nodes = this.GetNodesDB().QueryNodes<djk>();
+		Svelto.DataStructures.FasterReadOnlyListCast<Svelto.ECS.INode, TrackSimulationNode> nodes = this.GetNodesDB().QueryNodes<TrackSimulationNode>();
 		for (int i = 0; i < nodes.Count; i++)
 		{
-			djk node = nodes[i];
+			TrackSimulationNode node = nodes[i];
 			if (!node.ajds.offScreen)
 			{
 				Simulation.WheelSpinItem[] spinningItems = node.ajdi.spinningItems;
@@ -407,7 +407,7 @@ sealed class TrackSimulationEngine : Svelto.Ticker.Legacy.ITickable, Svelto.Tick
 			}
 		}
 	}
-	private void UpdateSuspension(djk a, Simulation.TrackSuspensionItem b)
+	private void UpdateSuspension(TrackSimulationNode a, Simulation.TrackSuspensionItem b)
 	{
 		float distance = b.raycastDist;
 		// A ray that misses leaves distance at the full raycastDist, so the item sits at its
@@ -427,7 +427,7 @@ sealed class TrackSimulationEngine : Svelto.Ticker.Legacy.ITickable, Svelto.Tick
 			b.transform.position = target;
 		}
 	}
-	private void UpdateTrackScroll(djk a)
+	private void UpdateTrackScroll(TrackSimulationNode a)
 	{
 		Simulation.TrackScrollItem trackScroll = a.ajdk.trackScroll;
 		this.UpdateTrackRpm(a);
@@ -462,7 +462,7 @@ sealed class TrackSimulationEngine : Svelto.Ticker.Legacy.ITickable, Svelto.Tick
 		UnityEngine.Vector2 offset = new UnityEngine.Vector2(0f, trackScroll.auef);
 		renderer.material.mainTextureOffset = offset;
 	}
-	private void UpdateWheelSpin(djk a, Simulation.WheelSpinItem b)
+	private void UpdateWheelSpin(TrackSimulationNode a, Simulation.WheelSpinItem b)
 	{
 		float angle = this.GetWheelRpm(b, a.ajdm.trackSpeed);
 		// Converts rpm into degrees for this frame: 60 rpm at deltaTime 1 with both scales at 1
@@ -471,7 +471,7 @@ sealed class TrackSimulationEngine : Svelto.Ticker.Legacy.ITickable, Svelto.Tick
 		angle *= b.auer * b.spinScale;
 		b.spinningTransform.Rotate(b.axis, angle, UnityEngine.Space.Self);
 	}
-	private void UpdateTrackRpm(djk a)
+	private void UpdateTrackRpm(TrackSimulationNode a)
 	{
 		float trackSpeed = a.ajdm.trackSpeed;
 		// The track radius times 2π gives the circumference, e.g. radius 0.5 gives about 3.14

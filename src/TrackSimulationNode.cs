@@ -4,7 +4,7 @@ using Svelto.ECS;
 /// Node of a tank track's moving look: its root, wheels, suspension and scrolling track, matched
 /// by type; TrackSimulationEngine spins, lifts and scrolls them from the distance travelled.
 /// </summary>
-internal sealed class djk : NodeWithID
+internal sealed class TrackSimulationNode : NodeWithID
 {
     public PositionComponent ajdh;
     public ISpinningItemsHolder ajdi;
