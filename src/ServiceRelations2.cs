@@ -133,7 +133,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<EloRequest, dmy, string[]>();
         AddRelation<LoadLayoutRequest, ProfileFetchRequest>();
         AddRelation<IOperationMarker, FlagRequest>();
-        AddRelation<ProfileRequest2, djo>();
+        AddRelation<ProfileRequest2, LoadMachineLoadoutRequest>();
         AddRelation<ConnectRequest, PlayerItemRequest>();
         AddRelation<CreateCustomSessionRequest, SessionCreationRequest>();
         AddRelation<CustomGameSessionRequest, RetrieveCustomGameSessionRequest>();

@@ -9,9 +9,9 @@ using Svelto.ServiceLayer;
 /// keys that MachineSaveRequest and ControlSettingsRequest2 send. Cost, capacity and slot count
 /// are not in the answer and stay 0.
 /// </summary>
-internal sealed class djo : ServiceRequestBase9<LoadoutSettings>, ProfileRequest2
+internal sealed class LoadMachineLoadoutRequest : ServiceRequestBase9<LoadoutSettings>, ProfileRequest2
 {
-    public djo() : base(StringLookup.Lookup(1458746903), WebServicesOperationCode.LoadMachineRequest.ToString(), 3)
+    public LoadMachineLoadoutRequest() : base(StringLookup.Lookup(1458746903), WebServicesOperationCode.LoadMachineRequest.ToString(), 3)
     {
     }
 
