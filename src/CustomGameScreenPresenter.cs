@@ -376,7 +376,7 @@ internal sealed class CustomGameScreenPresenter : IHudState, Svelto.IoC.IInitial
 	{
 		LoadingScreen.Show(StringLookup.Lookup(1458709325), false);
 		Utility.Console.Log(StringLookup.Lookup(1458709170) + optionName + StringLookup.Lookup(1458709144) + value);
-		dke adjustRequest = ServiceRequests.Create<dke>();
+		IAdjustCustomGameConfigRequest adjustRequest = ServiceRequests.Create<IAdjustCustomGameConfigRequest>();
 		adjustRequest.Inject(new Services.Web.AdjustCustomGameConfigRequestDependancy(optionName, value));
 		TaskService<brs> adjustTask = new TaskService<brs>(adjustRequest);
 		yield return new TaskWaitSequence(adjustTask, delegate

@@ -8,7 +8,7 @@ using Svelto.ServiceLayer;
 /// Sends one custom game setting, by name and value as text; the server answers with a brs
 /// result under the custom games' result key, 168.
 /// </summary>
-internal sealed class dqr : ServiceRequestBase9<brs>, dke
+internal sealed class dqr : ServiceRequestBase9<brs>, IAdjustCustomGameConfigRequest
 {
     AdjustCustomGameConfigRequestDependancy change;
 
