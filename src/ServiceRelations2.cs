@@ -141,7 +141,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         // The third type argument can be a nested dependency type, not only a plain data type.
         AddRelation<DispatchInviteRequest, DispatchCustomGameInviteRequest, Services.Web.Photon.DispatchCustomGameInviteDependancy>();
         AddRelation<ICompletable, ItemSyncRequest, ToggleFlag>();
-        AddRelation<IAdjustCustomGameConfigRequest, dqr, Services.Web.AdjustCustomGameConfigRequestDependancy>();
+        AddRelation<IAdjustCustomGameConfigRequest, AdjustCustomGameConfigRequest, Services.Web.AdjustCustomGameConfigRequestDependancy>();
         AddRelation<KickRequest, PlayerDataRequest3, TextHolder>();
         AddRelation<IRequestSource, RoomOperationRequest, LookupEntry>();
         AddRelation<SetGroupStateRequest, dmu, GroupState>();

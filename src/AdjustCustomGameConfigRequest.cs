@@ -8,11 +8,11 @@ using Svelto.ServiceLayer;
 /// Sends one custom game setting, by name and value as text; the server answers with a brs
 /// result under the custom games' result key, 168.
 /// </summary>
-internal sealed class dqr : ServiceRequestBase9<brs>, IAdjustCustomGameConfigRequest
+internal sealed class AdjustCustomGameConfigRequest : ServiceRequestBase9<brs>, IAdjustCustomGameConfigRequest
 {
     AdjustCustomGameConfigRequestDependancy change;
 
-    public dqr() : base(StringLookup.Lookup(1458716397), WebServicesOperationCode.AdjustCustomGameConfig.ToString(), 0)
+    public AdjustCustomGameConfigRequest() : base(StringLookup.Lookup(1458716397), WebServicesOperationCode.AdjustCustomGameConfig.ToString(), 0)
     {
     }
 
