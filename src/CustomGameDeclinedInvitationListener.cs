@@ -4,7 +4,7 @@ using Services.Web.Photon;
 /// <summary>
 /// Turns a declined custom-game invitation event into a StringHolder and dispatches it.
 /// </summary>
-internal sealed class CustomGameDeclinedInvitationListener : EventRequestBase<StringHolder>, djw, IAnswerHandler<StringHolder>, IDataReceiver<StringHolder>, IEventSource
+internal sealed class CustomGameDeclinedInvitationListener : EventRequestBase<StringHolder>, CustomGameInvitationDeclinedEvent, IAnswerHandler<StringHolder>, IDataReceiver<StringHolder>, IEventSource
 {
 	public CustomGameDeclinedInvitationListener()
 	{

@@ -193,7 +193,7 @@ internal abstract class SocialChatPresenter : IWaitForFrameworkDestruction, ICha
         m_socialEventDispatcher.Listen<RemovedFromClanEvent>(onClanLeft, null);
 
         m_clanEventDispatcher = ClanMessages.GetRecord();
-        m_clanEventDispatcher.Listen<djw, StringHolder>(onCustomGamePlayerJoined, null);
+        m_clanEventDispatcher.Listen<CustomGameInvitationDeclinedEvent, StringHolder>(onCustomGamePlayerJoined, null);
 
         ScreenNavigator.AddScreenChanged(onGuiScreenChanged);
 

@@ -11,7 +11,7 @@ internal sealed class axi : BindingsBase, IPhotonEventDispatcher
 		Bind<GameNameChangedEvent, CustomGameRefreshHandler>();
 		Bind<afa, CustomGameConfigChangedListener>();
 		Bind<IEventHandler2, KickedFromSessionEvent>();
-		Bind<djw, CustomGameDeclinedInvitationListener>();
+		Bind<CustomGameInvitationDeclinedEvent, CustomGameDeclinedInvitationListener>();
 		Bind<LeaderChangedEvent, CustomGameLeaderChangedListener>();
 		Bind<GameCreatedEvent, CustomGameInvitationListener>();
 		Bind<UnlockCompletedSignal, BrawlUnlockCompletedListener>();

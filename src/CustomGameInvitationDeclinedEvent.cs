@@ -1,6 +1,6 @@
 /// <summary>
 /// Event of a custom game invitation that was declined; its handler receives who declined.
 /// </summary>
-internal interface djw : IDataReceiver<StringHolder>, IEventSource
+internal interface CustomGameInvitationDeclinedEvent : IDataReceiver<StringHolder>, IEventSource
 {
 }
