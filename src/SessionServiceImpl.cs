@@ -147,7 +147,7 @@ internal sealed class SessionServiceImpl : IHudState, GameContextRoot, Svelto.ES
 
     private void ExecuteQuitCommand()
     {
-        CommandFactory.Build<dmh>().Execute();
+        CommandFactory.Build<QuitBuildModeCommand>().Execute();
     }
 
     private void HideQuitDialog()

@@ -5,7 +5,7 @@ using Svelto.IoC;
 /// Leaves build mode for the garage: the pause menu runs it for its quit button in build mode, as
 /// its twin, PauseMenuController2, leaves with ProcessCommand.
 /// </summary>
-internal sealed class dmh : ICommand
+internal sealed class QuitBuildModeCommand : ICommand
 {
 	[Inject]
 	internal ICommandFactory CommandFactory { private get; set; }
