@@ -115,7 +115,7 @@ internal sealed class ItemDefinition2
 			}
 			else if (Category() == ItemCategory.Thruster)
 			{
-				SetDescriptor(new dmr(Category(), Size()));
+				SetDescriptor(new ThrusterItemDescriptor(Category(), Size()));
 			}
 			else
 			{
