@@ -87,7 +87,7 @@ internal sealed class ItemDefinition2
 			// Wings and rudders share one descriptor type.
 			if (Category() == ItemCategory.Wing || Category() == ItemCategory.Rudder)
 			{
-				SetDescriptor(new dna(Category(), Size()));
+				SetDescriptor(new AerofoilItemDescriptor(Category(), Size()));
 			}
 			else if (Category() == ItemCategory.Wheel)
 			{
