@@ -91,7 +91,7 @@ internal sealed class ItemDefinition2
 			}
 			else if (Category() == ItemCategory.Wheel)
 			{
-				SetDescriptor(new dyn(Category(), Size()));
+				SetDescriptor(new WheelItemDescriptor(Category(), Size()));
 			}
 			else if (Category() == ItemCategory.Ski)
 			{
