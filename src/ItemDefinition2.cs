@@ -95,7 +95,7 @@ internal sealed class ItemDefinition2
 			}
 			else if (Category() == ItemCategory.Ski)
 			{
-				SetDescriptor(new eej(Category(), Size()));
+				SetDescriptor(new SkiItemDescriptor(Category(), Size()));
 			}
 			else if (Category() == ItemCategory.HoverBlade)
 			{
