@@ -76,7 +76,7 @@ internal sealed class ItemDefinition2
 			// default one.
 			if (Category() == ItemCategory.Chaingun)
 			{
-				SetDescriptor(new ebv(Category(), Size()));
+				SetDescriptor(new ChaingunItemDescriptor(Category(), Size()));
 			}
 			else
 			{

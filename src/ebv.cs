@@ -1,9 +1,0 @@
-/// <summary>
-/// Descriptor of the chaingun, the one weapon built as a shared weapon entity.
-/// </summary>
-internal sealed class ebv : SharedWeaponDescriptor
-{
-	public ebv(ItemCategory category, ItemSize size) : base(category, size)
-	{
-	}
-}
