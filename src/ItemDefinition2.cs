@@ -123,7 +123,7 @@ internal sealed class ItemDefinition2
 			}
 			break;
 		case global::ItemType.Cosmetic:
-			SetDescriptor(new ely(Category(), Size()));
+			SetDescriptor(new CosmeticItemDescriptor(Category(), Size()));
 			break;
 		}
 	}
