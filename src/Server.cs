@@ -972,7 +972,7 @@ internal sealed class ParticleSoundEngine : Svelto.ECS.SingleNodeEngine<MountNod
 
 internal sealed class ProfileNode : Svelto.ECS.NodeWithID
 {
-	public dms profile;
+	public IProfileComponent profile;
 
 	public BodyData settings;
 }

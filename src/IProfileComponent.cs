@@ -1,6 +1,6 @@
 /// <summary>
 /// Profile component of a profile node; its engines read nothing from it.
 /// </summary>
-internal interface dms
+internal interface IProfileComponent
 {
 }
