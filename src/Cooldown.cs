@@ -178,7 +178,7 @@ internal sealed class MachineSpawnCommand : Svelto.Command.Dispatcher.IDispatcha
 		ProgressInfo progress = new ProgressInfo();
 		Simulation.MachineInvisibilityMonoBehaviour invisibility = root.AddComponent<Simulation.MachineInvisibilityMonoBehaviour>();
 		ToggleState2 toggleState = new ToggleState2();
-		dqo extraState = new dqo();
+		ProfileComponent extraState = new ProfileComponent();
 		MovementState2 movementState = new MovementState2();
 		MachineFunctionalState functionalState = new MachineFunctionalState();
 		WeaponRaycast weaponRaycast = machineObject.GetComponentInChildren<WeaponRaycast>();

@@ -245,7 +245,7 @@ internal class RemoteMachineSpawner
 		implementors.Add(new MovementState2());
 		implementors.Add(new ProgressInfo());
 		implementors.Add(new MachineFunctionalState());
-		implementors.Add(new dqo());
+		implementors.Add(new ProfileComponent());
 		EnergyNodeDescriptor descriptor = new EnergyNodeDescriptor(implementors.ToArray());
 		EntityWiring.WireReducedEntity(machine, descriptor);
 		EntityFactory.BuildEntity(machineId, descriptor);
