@@ -144,7 +144,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<IAdjustCustomGameConfigRequest, AdjustCustomGameConfigRequest, Services.Web.AdjustCustomGameConfigRequestDependancy>();
         AddRelation<KickRequest, PlayerDataRequest3, TextHolder>();
         AddRelation<IRequestSource, RoomOperationRequest, LookupEntry>();
-        AddRelation<SetGroupStateRequest, dmu, GroupState>();
+        AddRelation<SetGroupStateRequest, CustomGamePlayerStateRequest, GroupState>();
         AddRelation<GameModeRequest2, PhotonOperationRequest>();
         AddRelation<BattleRequest, PlatoonRequest>();
         AddRelation<MaxPlayerCountRequest, GameModeRequest3, GameModeType>();

@@ -6,11 +6,11 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Tells the server where the player now is: ready, queuing or in a battle.
 /// </summary>
-internal sealed class dmu : QuitOnErrorCommand, SetGroupStateRequest
+internal sealed class CustomGamePlayerStateRequest : QuitOnErrorCommand, SetGroupStateRequest
 {
     GroupState state;
 
-    public dmu() : base(StringLookup.Lookup(1458716397), WebServicesOperationCode.CustomGamePlayerStateChanged.ToString(), 0)
+    public CustomGamePlayerStateRequest() : base(StringLookup.Lookup(1458716397), WebServicesOperationCode.CustomGamePlayerStateChanged.ToString(), 0)
     {
     }
 
