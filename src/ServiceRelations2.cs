@@ -130,7 +130,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<cjz, TextureLoadRequest2>();
         AddRelation<IBrawlLanguageRequest, BrawlLanguageStringsRequest>();
         AddRelation<IRequestFinisher, SetFlagRequest, int>();
-        AddRelation<EloRequest, dmy, string[]>();
+        AddRelation<EloRequest, PlayersEloRequest, string[]>();
         AddRelation<LoadLayoutRequest, ProfileFetchRequest>();
         AddRelation<IOperationMarker, FlagRequest>();
         AddRelation<ProfileRequest2, LoadMachineLoadoutRequest>();

@@ -7,11 +7,11 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Asks for the ranked and casual elo of the named players.
 /// </summary>
-internal sealed class dmy : ServiceRequestBase9<PlayersElo>, EloRequest
+internal sealed class PlayersEloRequest : ServiceRequestBase9<PlayersElo>, EloRequest
 {
     string[] playerNames;
 
-    public dmy() : base(StringLookup.Lookup(1458746903), WebServicesOperationCode.GetPlayersElo.ToString(), 3)
+    public PlayersEloRequest() : base(StringLookup.Lookup(1458746903), WebServicesOperationCode.GetPlayersElo.ToString(), 3)
     {
     }
 
