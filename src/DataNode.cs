@@ -9,5 +9,5 @@ internal sealed class DataNode : NodeWithID
 
 	public EngineComponent2 Payload;
 
-	public dpl Extras;
+	public ISpinningSpeedHolder Extras;
 }

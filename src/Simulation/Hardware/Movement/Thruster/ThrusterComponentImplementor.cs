@@ -11,7 +11,7 @@ namespace Simulation.Hardware.Movement.Thruster
     /// reads its spin.
     /// </summary>
     class ThrusterComponentImplementor : MonoBehaviour, PhysicsStateComponent, PositionComponent, MovementData2, AnimationComponent, HealthComponent, IReceiver, AiComponent,
-        VisualsComponent, UiComponent, OwnershipComponent, TimerComponent, IRangeSource, EngineComponent2, dpl, WeaponComponent, ShieldComponent, PowerComponent, LocationComponent
+        VisualsComponent, UiComponent, OwnershipComponent, TimerComponent, IRangeSource, EngineComponent2, ISpinningSpeedHolder, WeaponComponent, ShieldComponent, PowerComponent, LocationComponent
     {
         public Vector3 direction;
         public float force, accelerationDelay, minDamping, maxDamping;
