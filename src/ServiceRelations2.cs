@@ -160,6 +160,6 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<ManifestService, FetchRoomListRequest>();
         // Keep each request key consistent with how the service layer resolves it; adding a
         // duplicate key here also affects every derived factory.
-        AddRelation<ISyncMachineRequest, dqn, EncryptionKeys>();
+        AddRelation<ISyncMachineRequest, CreatePrebuiltRobotRequest, EncryptionKeys>();
     }
 }

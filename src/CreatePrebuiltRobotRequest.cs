@@ -7,11 +7,11 @@ using Svelto.ServiceLayer;
 /// Creates a robot in a new garage slot from the cells and colours given, under the keys that
 /// MachineSaveRequest sends them. A full garage comes back as a server error.
 /// </summary>
-internal sealed class dqn : QuitOnErrorCommand, ISyncMachineRequest
+internal sealed class CreatePrebuiltRobotRequest : QuitOnErrorCommand, ISyncMachineRequest
 {
     EncryptionKeys machineData;
 
-    public dqn() : base(StringLookup.Lookup(1458746903), WebServicesOperationCode.CreatePrebuiltRobot.ToString(), 0)
+    public CreatePrebuiltRobotRequest() : base(StringLookup.Lookup(1458746903), WebServicesOperationCode.CreatePrebuiltRobot.ToString(), 0)
     {
     }
 
