@@ -23,7 +23,7 @@ internal sealed class ServiceRelationsFactory : ServiceRequestFactory, ServiceCo
 		AddRelation<InviteRequest, FetchUserDataRequest, string>();
 		AddRelation<JoinPartyRequest, FetchPlatoonRequest, string>();
 		AddRelation<RemoveMemberRequest, RequestProfileRequest, string>();
-		AddRelation<LeavePartyRequest, dvb>();
+		AddRelation<LeavePartyRequest, LeavePartyCommand>();
 		AddRelation<SetPlayerStatusRequest, SyncOperationRequest, NamedValue>();
 		AddRelation<CheckMembershipRequest, AuthenticateRequest>();
 		AddRelation<zt, bvc>();

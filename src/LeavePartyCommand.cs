@@ -4,9 +4,9 @@ using ExitGames.Client.Photon;
 /// Leaves the player's party with operation code 13; once the answer arrives the cached party is
 /// emptied and the empty roster is published.
 /// </summary>
-internal sealed class dvb : ServiceCommandBase, LeavePartyRequest, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete
+internal sealed class LeavePartyCommand : ServiceCommandBase, LeavePartyRequest, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete
 {
-    public dvb() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458830295), 0)
+    public LeavePartyCommand() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458830295), 0)
     {
     }
 
