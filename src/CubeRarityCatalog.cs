@@ -124,7 +124,7 @@ internal sealed class CubeRarityCatalog : IInitialize, ICubeValueProvider
 
 	private void OnRaritiesLoaded(ReadOnlyDictionary<uint, CubeRarityData> cubeRarityTypeData, Action episodeDataInitialised)
 	{
-		this.RequestFactory.Create<dzn>().SetAnswer(new ServiceAnswer<float>(delegate(float recycleRate)
+		this.RequestFactory.Create<IPremiumMultiplierRequest>().SetAnswer(new ServiceAnswer<float>(delegate(float recycleRate)
 		{
 			this.OnPremiumRateLoaded(cubeRarityTypeData, recycleRate, episodeDataInitialised);
 		}, new Action<ServiceBehaviour>(this.OnServiceError))).Execute();

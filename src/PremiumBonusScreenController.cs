@@ -34,7 +34,7 @@ internal sealed class PremiumBonusScreenController : IInitialize, IWaitForFramew
 		// RegisterScreen are non-null.
 		this.activeScreen = this.screens[(int)screenType];
 		this.LoadingOverlay.Show("PremiumBonusHud:DisplayHud", false);
-		this.RequestFactory.Create<dzn>().SetAnswer(new ServiceAnswer<float>(new Action<float>(this.OnPremiumRateLoaded), new Action<ServiceBehaviour>(this.OnPremiumRateFailed))).Execute();
+		this.RequestFactory.Create<IPremiumMultiplierRequest>().SetAnswer(new ServiceAnswer<float>(new Action<float>(this.OnPremiumRateLoaded), new Action<ServiceBehaviour>(this.OnPremiumRateFailed))).Execute();
 		// The screen is shown at once. The overlay stays up until the promotion answer or the rate
 		// failure arrives.
 		this.activeScreen.Show();

@@ -3,6 +3,6 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Loads the premium multiplier of the recycler and of premium bonuses.
 /// </summary>
-interface dzn : IServiceRequest, IAnswerOnComplete<float>
+interface IPremiumMultiplierRequest : IServiceRequest, IAnswerOnComplete<float>
 {
 }
