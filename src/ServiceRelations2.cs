@@ -126,7 +126,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<RequestBase, KnownIdsReplacer>();
         AddRelation<BrawlParametersRequest, GetBrawlRequest>();
         AddRelation<IRobotValidator, ValidateRobotRequest>();
-        AddRelation<IPremiumMultiplierRequest, dvf>();
+        AddRelation<IPremiumMultiplierRequest, PremiumMultiplierRequest>();
         AddRelation<cjz, TextureLoadRequest2>();
         AddRelation<IBrawlLanguageRequest, BrawlLanguageStringsRequest>();
         AddRelation<IRequestFinisher, SetFlagRequest, int>();

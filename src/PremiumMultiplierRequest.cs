@@ -7,9 +7,9 @@ using Svelto.ServiceLayer;
 /// Loads the premium multiplier; callers apply it to recycle values and show it as the premium
 /// bonus rate.
 /// </summary>
-internal sealed class dvf : ServiceRequestBase9<float>, IPremiumMultiplierRequest
+internal sealed class PremiumMultiplierRequest : ServiceRequestBase9<float>, IPremiumMultiplierRequest
 {
-    public dvf() : base(StringLookup.Lookup(1458746903), Services.Web.Photon.WebServicesOperationCode.LoadRecyclerPremiumMultiplier.ToString(), 3)
+    public PremiumMultiplierRequest() : base(StringLookup.Lookup(1458746903), Services.Web.Photon.WebServicesOperationCode.LoadRecyclerPremiumMultiplier.ToString(), 3)
     {
     }
 
