@@ -14,5 +14,5 @@ sealed class VehicleNode7 : NodeWithID
     public IFloatSetting Hull;
     public IItemEvents Pilot;
     public InventoryComponent2 Inventory;
-    public dwl Loadout;
+    public IItemBlockedState Loadout;
 }

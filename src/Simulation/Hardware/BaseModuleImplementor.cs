@@ -10,7 +10,7 @@ namespace Simulation.Hardware
     /// events, its ready effect, and the stats that the stats engine gives it (the power cost, the
     /// cooldown and the range), and the machine's rigidbody and dimensions (its size and centre).
     /// </summary>
-    internal class BaseModuleImplementor : MonoBehaviour, IItemHolder, ModuleEquipEvent, IActivatable, IItemEvents, InventoryComponent2, dwl, HealthData2, IFloatSetting, PlayerAudioData, MovementData2, WeaponStateData
+    internal class BaseModuleImplementor : MonoBehaviour, IItemHolder, ModuleEquipEvent, IActivatable, IItemEvents, InventoryComponent2, IItemBlockedState, HealthData2, IFloatSetting, PlayerAudioData, MovementData2, WeaponStateData
     {
         public Vector3 fromOffset;
 

@@ -1,7 +1,7 @@
 /// <summary>
 /// Whether an item is kept from firing.
 /// </summary>
-internal interface dwl
+internal interface IItemBlockedState
 {
     bool IsBlocked();
 }
