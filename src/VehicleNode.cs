@@ -9,7 +9,7 @@ internal sealed class VehicleNode : Svelto.ECS.NodeWithID
 
 	public PlayerAudioData Movement;
 
-	public dyi Weapons;
+	public IWarningRadiusHolder Weapons;
 
 	public eld Sensors;
 

@@ -9,5 +9,5 @@ internal sealed class cwb : NodeWithID
 	public IItemHolder itemHolder;
 	public IFloatParam countdown;
 	public eld stunTime;
-	public dyi stunRadius;
+	public IWarningRadiusHolder stunRadius;
 }

@@ -1,7 +1,7 @@
 /// <summary>
 /// Radius around a locator inside which players are warned and stunned; the EMP stats set it.
 /// </summary>
-internal interface dyi
+internal interface IWarningRadiusHolder
 {
     float GetWarningRadius();
     void SetWarningRadius(float radius);
