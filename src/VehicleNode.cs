@@ -11,7 +11,7 @@ internal sealed class VehicleNode : Svelto.ECS.NodeWithID
 
 	public IWarningRadiusHolder Weapons;
 
-	public eld Sensors;
+	public IPlayerHitTimeHolder Sensors;
 
 	public IFloatParam Power;
 

@@ -8,6 +8,6 @@ internal sealed class cwb : NodeWithID
 {
 	public IItemHolder itemHolder;
 	public IFloatParam countdown;
-	public eld stunTime;
+	public IPlayerHitTimeHolder stunTime;
 	public IWarningRadiusHolder stunRadius;
 }

@@ -6,7 +6,7 @@ namespace Simulation.Hardware.Modules
     /// Implementor on an EMP module cube: the stats that its locators read when they are spawned
     /// (from its stats): how long a locator counts down, how long it stuns and how far it reaches.
     /// </summary>
-    internal sealed class EmpModuleImplementor : MonoBehaviour, IFloatParam, eld, IWarningRadiusHolder
+    internal sealed class EmpModuleImplementor : MonoBehaviour, IFloatParam, IPlayerHitTimeHolder, IWarningRadiusHolder
     {
         public float countdown, stunTime, stunRadius;
 
