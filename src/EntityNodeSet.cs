@@ -11,7 +11,7 @@ internal sealed class EntityNodeSet : NodeWithID
 
 	public PositionComponent Slot01;
 
-	public dzg Slot02;
+	public ITurretMountHolder Slot02;
 
 	public TurretLimits Slot03;
 

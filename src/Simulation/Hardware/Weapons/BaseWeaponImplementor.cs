@@ -9,7 +9,7 @@ namespace Simulation.Hardware.Weapons
     /// rigidbody its body; its aiming part holds its raycast; its fire's effect is the muzzle flash
     /// given.
     /// </summary>
-    internal class BaseWeaponImplementor : MonoBehaviour, IItemHolder, PositionComponent, MovementData2, MountTransforms, CapsuleInfo, WeaponState, dzg,
+    internal class BaseWeaponImplementor : MonoBehaviour, IItemHolder, PositionComponent, MovementData2, MountTransforms, CapsuleInfo, WeaponState, ITurretMountHolder,
         TurretLimits, bhs, aze, IWeaponSlot, MotionState, IPositionProvider, AnimatorData, BodyInfo, ScoreInfo, TimerInfo
     {
         public Byte3 gridPos;

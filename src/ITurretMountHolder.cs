@@ -2,6 +2,6 @@
 /// Component of the entity node set in slot 2: how the turret is mounted, which the turret aim
 /// engine reads.
 /// </summary>
-internal interface dzg : IMountModeProvider
+internal interface ITurretMountHolder : IMountModeProvider
 {
 }
