@@ -4,7 +4,7 @@ using System.IO;
 /// <summary>
 /// Writes the injected bytes to a file and keeps them in the client cache.
 /// </summary>
-internal sealed class FileWriteRequest : ead, IServiceRequest<byte[]>, IAnswerOnComplete<byte[]>, IServiceRequest
+internal sealed class FileWriteRequest : IFileWriteRequest, IServiceRequest<byte[]>, IAnswerOnComplete<byte[]>, IServiceRequest
 {
 	public FileWriteRequest()
 	{

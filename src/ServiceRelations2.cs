@@ -74,7 +74,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<FallbackImageDefinitionsRequest, GetLastTimestampTask, bool>();
         AddRelation<qt, ItemLookupRequest>();
         AddRelation<amv, axg>();
-        AddRelation<ead, FileWriteRequest, byte[]>();
+        AddRelation<IFileWriteRequest, FileWriteRequest, byte[]>();
         AddRelation<PlayerAliveRequest, ebj, bool>();
         AddRelation<ServiceRequestBase10, ClientCacheFlagsRequest>();
         AddRelation<SetConfigRequest, AnswerableRequest, PlaceholderComponent>();

@@ -3,6 +3,6 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Writes the injected bytes and answers with them.
 /// </summary>
-internal interface ead : IServiceRequest<byte[]>, IAnswerOnComplete<byte[]>, IServiceRequest
+internal interface IFileWriteRequest : IServiceRequest<byte[]>, IAnswerOnComplete<byte[]>, IServiceRequest
 {
 }
