@@ -40,7 +40,7 @@ internal sealed class ServiceRelationsFactory : ServiceRequestFactory, ServiceCo
 		AddRelation<ClanDataRequest3, ClanListRequest3, string>();
 		AddRelation<LoadClanRequest, NameRequest, string>();
 		AddRelation<ChangeRoleRequest, mx, NamedRequest>();
-		AddRelation<ClanInvitesRequest, ebf>();
+		AddRelation<ClanInvitesRequest, ClanInvitesFetchRequest>();
 		AddRelation<rf, SessionResetRequest>();
 		AddRelation<KickRequest2, FetchPlayerListRequest, string>();
 		AddRelation<ClanInfoRequest, FetchClanInfoRequest>();

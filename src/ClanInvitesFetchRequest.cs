@@ -9,13 +9,13 @@ using Svelto.Tasks;
 /// session cache; unless a refresh is forced, invitations already cached are answered at once.
 /// Each invitation in the response carries the same parameters as a clan invite event.
 /// </summary>
-internal sealed class ebf : RequestBase2<ServerEndpoint[]>, ClanInvitesRequest, IServiceRequest, IAnswerOnComplete<ServerEndpoint[]>, ITask, IAbstractTask
+internal sealed class ClanInvitesFetchRequest : RequestBase2<ServerEndpoint[]>, ClanInvitesRequest, IServiceRequest, IAnswerOnComplete<ServerEndpoint[]>, ITask, IAbstractTask
 {
 	private bool forceRefresh;
 	private bool saveComplete;
 	private bool done;
 
-	public ebf() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458766418), 0)
+	public ClanInvitesFetchRequest() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458766418), 0)
 	{
 	}
 
