@@ -54,7 +54,7 @@ internal sealed class ServiceRelationsFactory : ServiceRequestFactory, ServiceCo
 		AddRelation<PreviousBattleRequest, NewPreviousBattleRequest, string>();
 		AddRelation<AuthenticateRequest2, cnc, string>();
 		AddRelation<IRequestTag, NameAvailabilityRequest, string>();
-		AddRelation<SeasonXpRequest, ebi, StringIntMap>();
+		AddRelation<SeasonXpRequest, DistributeSeasonXpRequest, StringIntMap>();
 		AddRelation<ILoadClanSeasonRewardRequest, NameOperationRequest>();
 		AddRelation<ServiceRequestBase, TextureLoadRequest, LabeledValue>();
 		AddRelation<IPurchaseOperation, InventorySyncOperation>();

@@ -7,12 +7,12 @@ using SocialServiceLayer.Photon;
 /// Sends the season experience that each player earned in the battle, for the server to share
 /// out to their clans.
 /// </summary>
-internal sealed class ebi : ServiceCommandBase, SeasonXpRequest
+internal sealed class DistributeSeasonXpRequest : ServiceCommandBase, SeasonXpRequest
 {
     private StringIntMap playerXp;
     private bool done;
 
-    public ebi() : base(StringLookup.Lookup(1458746903), SocialOperationCode.DistributePostBattleXPUpdatesRequest.ToString(), 0)
+    public DistributeSeasonXpRequest() : base(StringLookup.Lookup(1458746903), SocialOperationCode.DistributePostBattleXPUpdatesRequest.ToString(), 0)
     {
     }
 
