@@ -75,7 +75,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<qt, ItemLookupRequest>();
         AddRelation<amv, axg>();
         AddRelation<IFileWriteRequest, FileWriteRequest, byte[]>();
-        AddRelation<PlayerAliveRequest, ebj, bool>();
+        AddRelation<PlayerAliveRequest, BattleOutcomeCacheRequest, bool>();
         AddRelation<ServiceRequestBase10, ClientCacheFlagsRequest>();
         AddRelation<SetConfigRequest, AnswerableRequest, PlaceholderComponent>();
         AddRelation<GetConfigRequest, ol>();

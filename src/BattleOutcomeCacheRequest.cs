@@ -4,7 +4,7 @@ using Svelto.ServiceLayer;
 /// Keeps the battle outcome in the client cache (true for a win, false for a defeat) and marks
 /// it pending, so ClientCacheFlagsRequest reports it once.
 /// </summary>
-internal sealed class ebj : PlayerAliveRequest
+internal sealed class BattleOutcomeCacheRequest : PlayerAliveRequest
 {
     bool won;
 
