@@ -216,7 +216,7 @@ internal sealed partial class LeagueRewardsComponent : IHudState, Svelto.ES.Lega
 		{
 			this.steps.Add(new LeagueRewardsComponent.AnimationStep
 			{
-				kind = LeagueRewardsComponent.eec.LeagueReveal,
+				kind = LeagueRewardsComponent.AnimationStepKind.LeagueReveal,
 				index = 0
 			});
 		}
@@ -224,7 +224,7 @@ internal sealed partial class LeagueRewardsComponent : IHudState, Svelto.ES.Lega
 		{
 			this.steps.Add(new LeagueRewardsComponent.AnimationStep
 			{
-				kind = LeagueRewardsComponent.eec.LeagueReveal,
+				kind = LeagueRewardsComponent.AnimationStepKind.LeagueReveal,
 				index = 1
 			});
 		}
@@ -232,25 +232,25 @@ internal sealed partial class LeagueRewardsComponent : IHudState, Svelto.ES.Lega
 		{
 			this.steps.Add(new LeagueRewardsComponent.AnimationStep
 			{
-				kind = LeagueRewardsComponent.eec.LeagueReveal,
+				kind = LeagueRewardsComponent.AnimationStepKind.LeagueReveal,
 				index = 2
 			});
 		}
 		this.steps.Add(new LeagueRewardsComponent.AnimationStep
 		{
-			kind = LeagueRewardsComponent.eec.PreviousLeagueIn,
+			kind = LeagueRewardsComponent.AnimationStepKind.PreviousLeagueIn,
 			index = (int)this.rewards.FirstId
 		});
 		if (this.rewards.ThirdId > this.rewards.FirstId)
 		{
 			this.steps.Add(new LeagueRewardsComponent.AnimationStep
 			{
-				kind = LeagueRewardsComponent.eec.PreviousLeagueGood,
+				kind = LeagueRewardsComponent.AnimationStepKind.PreviousLeagueGood,
 				index = (int)this.rewards.FirstId
 			});
 			this.steps.Add(new LeagueRewardsComponent.AnimationStep
 			{
-				kind = LeagueRewardsComponent.eec.LeagueUpInGood,
+				kind = LeagueRewardsComponent.AnimationStepKind.LeagueUpInGood,
 				index = (int)this.rewards.ThirdId
 			});
 		}
@@ -258,12 +258,12 @@ internal sealed partial class LeagueRewardsComponent : IHudState, Svelto.ES.Lega
 		{
 			this.steps.Add(new LeagueRewardsComponent.AnimationStep
 			{
-				kind = LeagueRewardsComponent.eec.PreviousLeagueBad,
+				kind = LeagueRewardsComponent.AnimationStepKind.PreviousLeagueBad,
 				index = (int)this.rewards.FirstId
 			});
 			this.steps.Add(new LeagueRewardsComponent.AnimationStep
 			{
-				kind = LeagueRewardsComponent.eec.LeagueUpInBad,
+				kind = LeagueRewardsComponent.AnimationStepKind.LeagueUpInBad,
 				index = (int)this.rewards.ThirdId
 			});
 		}
@@ -293,7 +293,7 @@ internal sealed partial class LeagueRewardsComponent : IHudState, Svelto.ES.Lega
 		{
 			this.steps.Add(new LeagueRewardsComponent.AnimationStep
 			{
-				kind = LeagueRewardsComponent.eec.CurrentStarsIn,
+				kind = LeagueRewardsComponent.AnimationStepKind.CurrentStarsIn,
 				index = i
 			});
 		}
@@ -301,7 +301,7 @@ internal sealed partial class LeagueRewardsComponent : IHudState, Svelto.ES.Lega
 		{
 			this.steps.Add(new LeagueRewardsComponent.AnimationStep
 			{
-				kind = LeagueRewardsComponent.eec.CurrentStarsOut,
+				kind = LeagueRewardsComponent.AnimationStepKind.CurrentStarsOut,
 				index = j
 			});
 		}
@@ -309,7 +309,7 @@ internal sealed partial class LeagueRewardsComponent : IHudState, Svelto.ES.Lega
 		{
 			this.steps.Add(new LeagueRewardsComponent.AnimationStep
 			{
-				kind = LeagueRewardsComponent.eec.HighestStarsIn,
+				kind = LeagueRewardsComponent.AnimationStepKind.HighestStarsIn,
 				index = k
 			});
 		}
@@ -335,31 +335,31 @@ internal sealed partial class LeagueRewardsComponent : IHudState, Svelto.ES.Lega
 	{
 		switch (a.kind)
 		{
-		case LeagueRewardsComponent.eec.LeagueReveal:
+		case LeagueRewardsComponent.AnimationStepKind.LeagueReveal:
 			this.RewardsScreen.PlayEntryAnimation((LeagueRewardsScreen.ScreenAnimationType)a.index, new Action(this.OnStepFinished));
 			break;
-		case LeagueRewardsComponent.eec.PreviousLeagueIn:
+		case LeagueRewardsComponent.AnimationStepKind.PreviousLeagueIn:
 			this.RewardsScreen.PlayAnimationPreviousLeagueIn(a.index, new Action(this.OnStepFinished));
 			break;
-		case LeagueRewardsComponent.eec.PreviousLeagueGood:
+		case LeagueRewardsComponent.AnimationStepKind.PreviousLeagueGood:
 			this.RewardsScreen.PlayAnimationPreviousLeagueOutGood(a.index, new Action(this.OnStepFinished));
 			break;
-		case LeagueRewardsComponent.eec.PreviousLeagueBad:
+		case LeagueRewardsComponent.AnimationStepKind.PreviousLeagueBad:
 			this.RewardsScreen.PlayAnimationPreviousLeagueOutBad(a.index, new Action(this.OnStepFinished));
 			break;
-		case LeagueRewardsComponent.eec.LeagueUpInGood:
+		case LeagueRewardsComponent.AnimationStepKind.LeagueUpInGood:
 			this.RewardsScreen.PlayAnimationNextLeagueInGood(a.index, new Action(this.OnStepFinished));
 			break;
-		case LeagueRewardsComponent.eec.LeagueUpInBad:
+		case LeagueRewardsComponent.AnimationStepKind.LeagueUpInBad:
 			this.RewardsScreen.PlayAnimationNextLeagueInBad(a.index, new Action(this.OnStepFinished));
 			break;
-		case LeagueRewardsComponent.eec.CurrentStarsIn:
+		case LeagueRewardsComponent.AnimationStepKind.CurrentStarsIn:
 			this.RewardsScreen.PlayStarAnimation(a.index, new Action(this.OnStepFinished), LeagueRewardStar.StarAnimationType.Enter);
 			break;
-		case LeagueRewardsComponent.eec.CurrentStarsOut:
+		case LeagueRewardsComponent.AnimationStepKind.CurrentStarsOut:
 			this.RewardsScreen.PlayStarAnimation(a.index, new Action(this.OnStepFinished), LeagueRewardStar.StarAnimationType.Awarded);
 			break;
-		case LeagueRewardsComponent.eec.HighestStarsIn:
+		case LeagueRewardsComponent.AnimationStepKind.HighestStarsIn:
 			this.RewardsScreen.PlayStarAnimation(a.index, new Action(this.OnStepFinished), LeagueRewardStar.StarAnimationType.Lost);
 			break;
 		}
@@ -403,7 +403,7 @@ internal sealed partial class LeagueRewardsComponent : IHudState, Svelto.ES.Lega
 
 	internal struct AnimationStep
 	{
-		public LeagueRewardsComponent.eec kind;
+		public LeagueRewardsComponent.AnimationStepKind kind;
 
 		public int index;
 	}

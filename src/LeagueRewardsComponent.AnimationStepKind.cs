@@ -3,7 +3,7 @@ internal sealed partial class LeagueRewardsComponent
 	/// <summary>
 	/// The kinds of step in the league rewards animation, in the order they can play.
 	/// </summary>
-	internal enum eec
+	internal enum AnimationStepKind
 	{
 		LeagueReveal,
 		PreviousLeagueIn,
