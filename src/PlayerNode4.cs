@@ -26,7 +26,7 @@ internal sealed class PlayerNode4 : Svelto.ECS.NodeWithID
 
 	public MovementData stats;
 
-	public eff damage;
+	public IExtendedLoopAudioHolder damage;
 
 	public ari targeting;
 

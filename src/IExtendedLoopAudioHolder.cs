@@ -1,7 +1,7 @@
 /// <summary>
 /// Audio event looped while a part is extended.
 /// </summary>
-internal interface eff
+internal interface IExtendedLoopAudioHolder
 {
     string GetExtendedLoopEvent();
 }
