@@ -10,14 +10,14 @@ using UnityEngine;
 /// its position and rotation. The taunt's art isn't here, so it stands as a blank object, one a
 /// player that moves to each of its taunts.
 /// </summary>
-internal sealed class ele : Svelto.ECS.IEngine, Svelto.Context.IWaitForFrameworkInitialization, Svelto.Context.IWaitForFrameworkDestruction
+internal sealed class TauntEngine : Svelto.ECS.IEngine, Svelto.Context.IWaitForFrameworkInitialization, Svelto.Context.IWaitForFrameworkDestruction
 {
 	private readonly ObservableWatcher watcher;
 	private readonly jf snapshotObserver;
 	private readonly TransformSnapshot snapshot = new TransformSnapshot();
 	private readonly Dictionary<int, GameObject> taunts = new Dictionary<int, GameObject>();
 
-	public ele(ObservableWatcher watcher, jf snapshotObserver)
+	public TauntEngine(ObservableWatcher watcher, jf snapshotObserver)
 	{
 		this.watcher = watcher;
 		this.snapshotObserver = snapshotObserver;
