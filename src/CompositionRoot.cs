@@ -586,7 +586,7 @@ internal abstract class CompositionRoot : ICompositionRoot, IUnityContextHierarc
     this.enginesRoot.AddEngine((Svelto.ECS.IEngine) radarEngine);
     this.ticker.Add((ITickable) radarEngine);
     this.enginesRoot.AddEngine((Svelto.ECS.IEngine) this.GetContainer().Inject<RadarActivationEngine>(new RadarActivationEngine()));
-    TauntEngine ele = this.GetContainer().Inject<TauntEngine>(new TauntEngine(new ObservableWatcher(observerHub), new jf(this.stateObservable)));
+    TauntEngine ele = this.GetContainer().Inject<TauntEngine>(new TauntEngine(new ObservableWatcher(observerHub), new TransformSnapshotObserver(this.stateObservable)));
     this.enginesRoot.AddEngine((Svelto.ECS.IEngine) ele);
     this.contextNotifier.AddFrameworkInitializationListener((IWaitForFrameworkInitialization) ele);
     this.contextNotifier.AddFrameworkDestructionListener((IWaitForFrameworkDestruction) ele);

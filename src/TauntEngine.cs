@@ -13,11 +13,11 @@ using UnityEngine;
 internal sealed class TauntEngine : Svelto.ECS.IEngine, Svelto.Context.IWaitForFrameworkInitialization, Svelto.Context.IWaitForFrameworkDestruction
 {
 	private readonly ObservableWatcher watcher;
-	private readonly jf snapshotObserver;
+	private readonly TransformSnapshotObserver snapshotObserver;
 	private readonly TransformSnapshot snapshot = new TransformSnapshot();
 	private readonly Dictionary<int, GameObject> taunts = new Dictionary<int, GameObject>();
 
-	public TauntEngine(ObservableWatcher watcher, jf snapshotObserver)
+	public TauntEngine(ObservableWatcher watcher, TransformSnapshotObserver snapshotObserver)
 	{
 		this.watcher = watcher;
 		this.snapshotObserver = snapshotObserver;
