@@ -173,7 +173,7 @@ internal sealed class MachineSpawnCommand : Svelto.Command.Dispatcher.IDispatcha
 		flagNotifier.GetFlagDispatcher().value = true;
 		SpotInfo spotInfo = new SpotInfo();
 		Simulation.Hardware.RemoveEntityImplementor removeEntity = root.AddComponent<Simulation.Hardware.RemoveEntityImplementor>();
-		eli scoreState = new eli(score);
+		LocalPlayerScoreComponent scoreState = new LocalPlayerScoreComponent(score);
 		ThreeFlagsComponent threeFlags = new ThreeFlagsComponent();
 		ProgressInfo progress = new ProgressInfo();
 		Simulation.MachineInvisibilityMonoBehaviour invisibility = root.AddComponent<Simulation.MachineInvisibilityMonoBehaviour>();

@@ -4,9 +4,9 @@ using Simulation.SinglePlayer.Rewards;
 /// The score of the local player's machine, starting from the score given, the level of the
 /// player's robot, which is its mastery level.
 /// </summary>
-internal sealed class eli : IAIScoreComponent, IPlayerRobotMasteryComponent
+internal sealed class LocalPlayerScoreComponent : IAIScoreComponent, IPlayerRobotMasteryComponent
 {
-	public eli(int score)
+	public LocalPlayerScoreComponent(int score)
 	{
 		this.score = score;
 	}
