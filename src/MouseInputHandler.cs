@@ -21,8 +21,8 @@ sealed class MouseInputHandler : ComponentBase4, Svelto.ES.Legacy.IComponent
         if (listener is IEventComponent)
             UI_MouseClick_Signal += (listener as IEventComponent).HandleEvent;
 
-        if (listener is esq)
-            UI_Scroll_Signal += (listener as esq).HandleScroll;
+        if (listener is IScrollInputListener)
+            UI_Scroll_Signal += (listener as IScrollInputListener).HandleScroll;
     }
 
     /// <summary>
@@ -33,8 +33,8 @@ sealed class MouseInputHandler : ComponentBase4, Svelto.ES.Legacy.IComponent
         if (listener is IEventComponent)
             UI_MouseClick_Signal -= (listener as IEventComponent).HandleEvent;
 
-        if (listener is esq)
-            UI_Scroll_Signal -= (listener as esq).HandleScroll;
+        if (listener is IScrollInputListener)
+            UI_Scroll_Signal -= (listener as IScrollInputListener).HandleScroll;
     }
 
     public void PollKeys()

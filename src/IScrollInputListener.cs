@@ -2,7 +2,7 @@
 /// A character input listener that takes the mouse wheel: MouseInputHandler passes each frame's
 /// scroll amount.
 /// </summary>
-internal interface esq : ICharacterInputListener
+internal interface IScrollInputListener : ICharacterInputListener
 {
     void HandleScroll(float delta);
 }
