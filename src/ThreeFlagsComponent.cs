@@ -1,7 +1,7 @@
 /// <summary>
 /// All three flags start out false.
 /// </summary>
-internal sealed class ThreeFlagsComponent : etm
+internal sealed class ThreeFlagsComponent : IThreeFlagsComponent
 {
 	public ThreeFlagsComponent()
 	{

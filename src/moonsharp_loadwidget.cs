@@ -204,7 +204,7 @@ internal sealed class LobbyPlayerNode : global::Svelto.ECS.NodeWithID
 {
     public global::BodyData body;
 
-    public global::etm linkedData;
+    public global::IThreeFlagsComponent linkedData;
 
     public global::MovementData2 movement;
 }

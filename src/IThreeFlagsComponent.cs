@@ -1,7 +1,7 @@
 /// <summary>
 /// Flag component of a lobby player node, served by ThreeFlagsComponent.
 /// </summary>
-internal interface etm
+internal interface IThreeFlagsComponent
 {
     bool GetFlagOne();
     bool GetFlagTwo();
