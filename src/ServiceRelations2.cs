@@ -15,7 +15,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
     {
         AddRelation<CubeTypesRequest, CubeTypesRequest2>();
         AddRelation<LevelThresholdsRequest, bmy>();
-        AddRelation<LoadPremiumRequest, fv>();
+        AddRelation<LoadPremiumRequest, PremiumFactorsRequest>();
         AddRelation<GetCombatGainsRequest, ProgressRequest>();
         AddRelation<LoadPagesRequest, FetchPlayerListTask>();
         AddRelation<RefreshRequest, PenaltyBanRemainingRequest>();

@@ -6,11 +6,11 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Loads the premium offer: bonus amount, multiplier and duration, in that order.
 /// </summary>
-internal sealed class fv : ServiceRequestBase9<TallyCounts>, LoadPremiumRequest, Svelto.Tasks.ITask
+internal sealed class PremiumFactorsRequest : ServiceRequestBase9<TallyCounts>, LoadPremiumRequest, Svelto.Tasks.ITask
 {
     bool done;
 
-    public fv() : base(StringLookup.Lookup(1458746903), Services.Web.Photon.WebServicesOperationCode.GetPremiumFactors.ToString(), 3)
+    public PremiumFactorsRequest() : base(StringLookup.Lookup(1458746903), Services.Web.Photon.WebServicesOperationCode.GetPremiumFactors.ToString(), 3)
     {
     }
 
