@@ -15,7 +15,7 @@ internal sealed class ClanSearchSection : ClanSectionPresenter, Svelto.Context.I
 	private ShortCutMode _previousShortCutMode;
 
 	[Svelto.IoC.Inject]
-	internal fw ViewBinder { private get; set; }
+	internal ClanSearchViewBinder ViewBinder { private get; set; }
 
 	[Svelto.IoC.Inject]
 	internal ServiceContext DataSource { private get; set; }

@@ -14,7 +14,7 @@ internal sealed partial class MothershipCompositionRoot
         container.BindSelf<FriendPopupController>();
         container.BindSelf<GroupInvitePresenter>();
         container.BindSelf<ErrorLabelPresenter>();
-        container.BindSelf<fw>();
+        container.BindSelf<ClanSearchViewBinder>();
         container.BindSelf<ViewRegistryInitializer>();
     }
 

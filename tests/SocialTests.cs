@@ -603,7 +603,7 @@ public class SocialTests
         hub.BindChat();
         hub.container.BindSelf<ClanScreenPresenter>();
         hub.container.BindSelf<ErrorLabelPresenter>();
-        hub.container.BindSelf<fw>();
+        hub.container.BindSelf<ClanSearchViewBinder>();
         hub.container.BindSelf<ViewRegistryInitializer>();
         Mothership.CreateClanView create = hub.Prefab<Mothership.CreateClanView>("ClanEditEmblemView");
         Robocraft.GUI.GenericTextLabelComponentView error = hub.New<Robocraft.GUI.GenericTextLabelComponentView>("Error", create.gameObject);

@@ -6,7 +6,7 @@ using Svelto.IoC;
 /// clan search list component (its registered adapter) fed by the clan data, with the section's
 /// row template, under the name that the section's messages address.
 /// </summary>
-internal sealed class fw
+internal sealed class ClanSearchViewBinder
 {
 	[Inject]
 	internal GuiComponentFactory ComponentFactory { private get; set; }
