@@ -60,6 +60,6 @@ internal sealed class ServiceRelationsFactory : ServiceRequestFactory, ServiceCo
 		AddRelation<IPurchaseOperation, InventorySyncOperation>();
 		AddRelation<aas, dai, ImageCatalog>();
 		AddRelation<bzp, axu, TextureLookup>();
-		AddRelation<ImageLoadRequest, gg>();
+		AddRelation<ImageLoadRequest, AvatarCacheClearRequest>();
 	}
 }

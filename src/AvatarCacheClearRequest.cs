@@ -5,7 +5,7 @@ using Svelto.ServiceLayer;
 /// Drops the named avatars from the session's texture cache, players' from the first list and
 /// the others' from the second, so the next load fetches them afresh.
 /// </summary>
-internal sealed class gg : ImageLoadRequest
+internal sealed class AvatarCacheClearRequest : ImageLoadRequest
 {
     List<string> playerNames;
     List<string> otherNames;
