@@ -67,7 +67,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<IOperationRequest4, CounterSyncRequest, int>();
         AddRelation<ServiceRequestBase6, SlotFileLoadRequest, SlotRequest>();
         AddRelation<ServiceRequestBase2, ClearCacheRequest>();
-        AddRelation<SlotUpdateService, hd, SlotReference>();
+        AddRelation<SlotUpdateService, SaveSlotGenerationRequest, SlotReference>();
         AddRelation<PhotonRequestBase3, TextureDownloadRequest, string>();
         AddRelation<ServiceRequestBase5, LoadCachedTextureRequest, TextureRequestData>();
         AddRelation<SaveThumbnailRequest, SaveScreenshotRequest, ThumbnailData>();

@@ -7,7 +7,7 @@ using Svelto.ServiceLayer;
 /// Stores a slot's timestamp in the shared slot cache and rewrites the user file in the
 /// "hash_index:timestamp" lines that SlotFileLoadRequest reads; answers with the stored value.
 /// </summary>
-internal sealed class hd : SlotUpdateService, IServiceRequest<SlotReference>, IAnswerOnComplete<uint>
+internal sealed class SaveSlotGenerationRequest : SlotUpdateService, IServiceRequest<SlotReference>, IAnswerOnComplete<uint>
 {
     SlotReference _reference;
     IServiceAnswer<uint> _answer;
