@@ -258,7 +258,7 @@ internal abstract class CompositionRoot : ICompositionRoot, IUnityContextHierarc
     this.GetContainer().Bind<ChatPreferences>().AsSingle<GameServiceRequestFactory>();
     this.GetContainer().Bind<ComponentBase>().AsSingle<ModeChangeNotifier>();
     this.GetContainer().Bind<PingOverlayComponent>().AsSingle<hh>();
-    this.GetContainer().Bind<BattleStatsSource>().AsSingle<hg>();
+    this.GetContainer().Bind<BattleStatsSource>().AsSingle<BattleStatsModeState>();
     this.GetContainer().Bind<IBlkObserver>().AsSingle<bzs>();
     axi webServicesSource = new axi();
     WebServicesEventObserver webServicesEventObserver = new WebServicesEventObserver(webServicesSource);

@@ -3,7 +3,7 @@ using System;
 /// <summary>
 /// Whether the battle stats are shown; listeners hear each change of mode.
 /// </summary>
-internal sealed class hg : BattleStatsSource
+internal sealed class BattleStatsModeState : BattleStatsSource
 {
 	Action<BSMode> _listeners;
 	BSMode _mode = BSMode.undefined;
