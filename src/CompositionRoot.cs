@@ -257,7 +257,7 @@ internal abstract class CompositionRoot : ICompositionRoot, IUnityContextHierarc
     this.GetContainer().Bind<ChatEventBus>().AsInstance<CimStrategyProvider>(new CimStrategyProvider(chatEventObserver));
     this.GetContainer().Bind<ChatPreferences>().AsSingle<GameServiceRequestFactory>();
     this.GetContainer().Bind<ComponentBase>().AsSingle<ModeChangeNotifier>();
-    this.GetContainer().Bind<PingOverlayComponent>().AsSingle<hh>();
+    this.GetContainer().Bind<PingOverlayComponent>().AsSingle<LocalPlayerBattleRecord>();
     this.GetContainer().Bind<BattleStatsSource>().AsSingle<BattleStatsModeState>();
     this.GetContainer().Bind<IBlkObserver>().AsSingle<bzs>();
     axi webServicesSource = new axi();

@@ -6,7 +6,7 @@ using UnityEngine;
 /// and for each target marked the damage, hits, distance and time; and the map pings and markers
 /// with the ping cooldown.
 /// </summary>
-internal sealed class hh : PingOverlayComponent
+internal sealed class LocalPlayerBattleRecord : PingOverlayComponent
 {
 	int _killCount;
 	int _deathCount;
