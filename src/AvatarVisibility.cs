@@ -17,7 +17,7 @@ internal sealed class AvatarVisibility : IInitialize
     }
 
     [Inject]
-    public jd Events { private get; set; }
+    public AvatarVisibilityEvents Events { private get; set; }
 
     public List<AvatarHider> GetAvatarHiders()
 

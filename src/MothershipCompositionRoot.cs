@@ -200,7 +200,7 @@ internal sealed partial class MothershipCompositionRoot : ICompositionRoot, IUni
         container.BindSelf<MothershipController>();
         container.BindSelf<ItemChangeObserver>();
         container.BindSelf<AvatarVisibility>();
-        container.BindSelf<jd>();
+        container.BindSelf<AvatarVisibilityEvents>();
         container.BindSelf<CubeInventory>();
         container.BindSelf<ForgeCart>();
         container.BindSelf<PhysicsCollisionTicker>();

@@ -5,7 +5,7 @@ using UnityEngine;
 /// Hands on the two scene objects that the avatar visibility toggles: the one restored to its
 /// earlier state and the one always shown again.
 /// </summary>
-internal sealed class jd
+internal sealed class AvatarVisibilityEvents
 {
     private Action<GameObject, GameObject> objectsRegistered = delegate { };
 
