@@ -34,7 +34,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<HealthSettingsRequest, AutoRegenHealthSettingsRequest>();
         AddRelation<eee, cnq, EntryDictionaryHolder>();
         AddRelation<IUpdateRequest, FetchHfRequest>();
-        AddRelation<GetRemapInputResourcesRequest, lg>();
+        AddRelation<GetRemapInputResourcesRequest, ApplySavedInputRemapRequest>();
         AddRelation<ICompletable2, TauntsDownloadRequest>();
         AddRelation<IProfileRequestUint, bzl, uint?>();
         AddRelation<IPhotonRequest7, ClanCreationRequest, ConnectionId>();

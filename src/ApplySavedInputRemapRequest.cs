@@ -4,7 +4,7 @@ using Svelto.Tasks;
 /// Applies the player's saved control remapping before the menu scene; with no saved file the
 /// default maps stay.
 /// </summary>
-internal sealed class lg : GetRemapInputResourcesRequest, ITask
+internal sealed class ApplySavedInputRemapRequest : GetRemapInputResourcesRequest, ITask
 {
     bool done;
 
