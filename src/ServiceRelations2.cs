@@ -120,7 +120,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<IPhotonOperation, CustomOperationRequest>();
         AddRelation<wt, di, EntityId>();
         AddRelation<IPhotonRequest5, FlagStatusRequest>();
-        AddRelation<UnlockRequest, ms>();
+        AddRelation<UnlockRequest, ApplyTutorialRewardsRequest>();
         AddRelation<WorldRequest, SessionRequest3>();
         AddRelation<cuj, UintSetRequest>();
         AddRelation<RequestBase, KnownIdsReplacer>();

@@ -6,11 +6,11 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Applies the rewards of the finished tutorial; answers whether the server took it.
 /// </summary>
-internal sealed class ms : ServiceRequestBase9<bool>, UnlockRequest, Svelto.Tasks.ITask
+internal sealed class ApplyTutorialRewardsRequest : ServiceRequestBase9<bool>, UnlockRequest, Svelto.Tasks.ITask
 {
     bool done;
 
-    public ms() : base(StringLookup.Lookup(1458746903), Services.Web.Photon.WebServicesOperationCode.ApplyTutorialRewards.ToString(), 3)
+    public ApplyTutorialRewardsRequest() : base(StringLookup.Lookup(1458746903), Services.Web.Photon.WebServicesOperationCode.ApplyTutorialRewards.ToString(), 3)
     {
     }
 
