@@ -46,7 +46,7 @@ internal sealed class ServiceRelationsFactory : ServiceRequestFactory, ServiceCo
 		AddRelation<ClanInfoRequest, FetchClanInfoRequest>();
 		AddRelation<IRoomAnswerHandler, ResetInventoryRequest>();
 		AddRelation<DisbandRequest, CacheEntryRequest, string>();
-		AddRelation<CreateClanRequest, mv, ClanInputModel>();
+		AddRelation<CreateClanRequest, ChangeClanDataRequest, ClanInputModel>();
 		AddRelation<IPhotonOperation2, ProfileUpdateRequest2, NameTriple>();
 		AddRelation<ClanDataRequest, FetchProfileRequest, StringKey>();
 		AddRelation<ICollectSeasonRewardRequest, CollectSeasonRewardRequest, string>();

@@ -6,11 +6,11 @@ using SocialServiceLayer.Photon;
 /// Changes the named clan's data. Only the fields set in the injected model are sent, so the
 /// server updates just those.
 /// </summary>
-internal sealed class mv : ServiceCommandBase, CreateClanRequest
+internal sealed class ChangeClanDataRequest : ServiceCommandBase, CreateClanRequest
 {
     private ClanInputModel model;
 
-    public mv() : base(StringLookup.Lookup(1458746903), SocialOperationCode.ChangeClanData.ToString(), 0)
+    public ChangeClanDataRequest() : base(StringLookup.Lookup(1458746903), SocialOperationCode.ChangeClanData.ToString(), 0)
     {
     }
 
