@@ -39,7 +39,7 @@ internal sealed class ServiceRelationsFactory : ServiceRequestFactory, ServiceCo
 		AddRelation<IOperationRequest, RoomListRequest, string>();
 		AddRelation<ClanDataRequest3, ClanListRequest3, string>();
 		AddRelation<LoadClanRequest, NameRequest, string>();
-		AddRelation<ChangeRoleRequest, mx, NamedRequest>();
+		AddRelation<ChangeRoleRequest, ChangeClanMemberRoleRequest, NamedRequest>();
 		AddRelation<ClanInvitesRequest, ClanInvitesFetchRequest>();
 		AddRelation<rf, SessionResetRequest>();
 		AddRelation<KickRequest2, FetchPlayerListRequest, string>();

@@ -7,11 +7,11 @@ using Svelto.ServiceLayer;
 /// Gives the named clan member the injected rank, with operation code 38, and answers with the
 /// cached members, that member's rank changed.
 /// </summary>
-internal sealed class mx : RequestBase2<ClanMemberEntry[]>, ChangeRoleRequest, IServiceRequest<NamedRequest>, IAnswerOnComplete<ClanMemberEntry[]>, IServiceRequest
+internal sealed class ChangeClanMemberRoleRequest : RequestBase2<ClanMemberEntry[]>, ChangeRoleRequest, IServiceRequest<NamedRequest>, IAnswerOnComplete<ClanMemberEntry[]>, IServiceRequest
 {
 	private NamedRequest change;
 
-	public mx() : base(StringLookup.Lookup(1458766448), StringLookup.Lookup(1458766418), 0)
+	public ChangeClanMemberRoleRequest() : base(StringLookup.Lookup(1458766448), StringLookup.Lookup(1458766418), 0)
 	{
 	}
 
