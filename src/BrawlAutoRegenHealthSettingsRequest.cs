@@ -2,7 +2,7 @@
 /// The brawl's auto-regen health settings: the standard request, sent with the brawl's operation
 /// code.
 /// </summary>
-internal sealed class nk : AutoRegenHealthSettingsRequest
+internal sealed class BrawlAutoRegenHealthSettingsRequest : AutoRegenHealthSettingsRequest
 {
     protected override byte GetOperationCode()
     {
