@@ -556,7 +556,7 @@ internal abstract class CompositionRoot : ICompositionRoot, IUnityContextHierarc
     // This listener is only added to the legacy engines root, not to the ECS root.
     this.GetEnginesRoot().AddComponent(new StunnedMachineListener(new MachineStunnedObserver(this.machineStunnedObservable)));
     RemoteLocatorObserver remoteLocatorObserver = new RemoteLocatorObserver(this.remoteLocatorObservable);
-    nn nn = this.GetContainer().Inject<nn>(new nn(remoteLocatorObserver));
+    EmpLocatorEngine nn = this.GetContainer().Inject<EmpLocatorEngine>(new EmpLocatorEngine(remoteLocatorObserver));
     this.enginesRoot.AddEngine((Svelto.ECS.IEngine) nn);
     this.contextNotifier.AddFrameworkDestructionListener((IWaitForFrameworkDestruction) nn);
     this.contextNotifier.AddFrameworkInitializationListener((IWaitForFrameworkInitialization) nn);

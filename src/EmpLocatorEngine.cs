@@ -13,7 +13,7 @@ using UnityEngine;
 /// player's EMP. The composition root tells it of the framework's start (the camera) and
 /// destruction.
 /// </summary>
-internal sealed class nn : Svelto.ECS.IEngine, INodesEngine, IQueryableNodeEngine, Svelto.Context.IWaitForFrameworkDestruction, Svelto.Context.IWaitForFrameworkInitialization
+internal sealed class EmpLocatorEngine : Svelto.ECS.IEngine, INodesEngine, IQueryableNodeEngine, Svelto.Context.IWaitForFrameworkDestruction, Svelto.Context.IWaitForFrameworkInitialization
 {
 	private readonly RemoteLocatorObserver observer;
 	private Vector3 screenCenter;
@@ -23,7 +23,7 @@ internal sealed class nn : Svelto.ECS.IEngine, INodesEngine, IQueryableNodeEngin
 	// The prefab and pool of the locators.
 	private const string LocatorName = "EmpLocator";
 
-	public nn(RemoteLocatorObserver observer)
+	public EmpLocatorEngine(RemoteLocatorObserver observer)
 	{
 		this.observer = observer;
 	}
