@@ -263,7 +263,7 @@ internal abstract class CompositionRoot : ICompositionRoot, IUnityContextHierarc
     axi webServicesSource = new axi();
     WebServicesEventObserver webServicesEventObserver = new WebServicesEventObserver(webServicesSource);
     this.GetContainer().Bind<ClanMessageSource>().AsInstance<MatchRulesFactory>(new MatchRulesFactory(webServicesEventObserver));
-    this.GetContainer().Bind<RequestFactoryHost>().AsSingle<oh>();
+    this.GetContainer().Bind<RequestFactoryHost>().AsSingle<BattleRequestFactory>();
     this.chatObservable = new ChatObservable();
     this.GetContainer().Bind<ChatObservable>().AsInstance<ChatObservable>(this.chatObservable);
     this.sharedIntObservable = new IntObservable2();

@@ -3,9 +3,9 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Request factory of the battle's server checks: the server version and the developer message.
 /// </summary>
-internal sealed class oh : ServiceRequestFactory, RequestFactoryHost
+internal sealed class BattleRequestFactory : ServiceRequestFactory, RequestFactoryHost
 {
-	public oh()
+	public BattleRequestFactory()
 	{
 		AddRelation<VersionCheckRequest, AccountStatusRequest>();
 		AddRelation<IPhotonRequest2, FetchTokenRequest>();
