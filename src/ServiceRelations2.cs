@@ -78,7 +78,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<PlayerAliveRequest, BattleOutcomeCacheRequest, bool>();
         AddRelation<ServiceRequestBase10, ClientCacheFlagsRequest>();
         AddRelation<SetConfigRequest, AnswerableRequest, PlaceholderComponent>();
-        AddRelation<GetConfigRequest, ol>();
+        AddRelation<GetConfigRequest, PlaceholderConfigRequest>();
         AddRelation<CubeUpdateRequest, UnlockedItemsRequest, Dictionary<uint, uint>>();
         AddRelation<CubeSyncRequest, SyncDictionaryRequest, Dictionary<uint, uint>>();
         AddRelation<IStatsRequest2, LoadCrateCountsRequest>();

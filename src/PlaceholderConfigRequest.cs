@@ -4,7 +4,7 @@ using Svelto.ServiceLayer;
 /// Answers at once with the client's configuration; it holds no values, so a new one is as good
 /// as a stored one.
 /// </summary>
-internal sealed class ol : GetConfigRequest
+internal sealed class PlaceholderConfigRequest : GetConfigRequest
 {
     IServiceAnswer<PlaceholderComponent> answer;
 
