@@ -1,6 +1,6 @@
 using Svelto.ServiceLayer;
 
-internal sealed class ItemLookupRequest : qt, IServiceRequest, IAnswerOnComplete<ControlSettingsHolder>
+internal sealed class ItemLookupRequest : IControlSettingsRequest, IServiceRequest, IAnswerOnComplete<ControlSettingsHolder>
 {
 	private IServiceAnswer<ControlSettingsHolder> answer;
 

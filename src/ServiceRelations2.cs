@@ -72,7 +72,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<ServiceRequestBase5, LoadCachedTextureRequest, TextureRequestData>();
         AddRelation<SaveThumbnailRequest, SaveScreenshotRequest, ThumbnailData>();
         AddRelation<FallbackImageDefinitionsRequest, GetLastTimestampTask, bool>();
-        AddRelation<qt, ItemLookupRequest>();
+        AddRelation<IControlSettingsRequest, ItemLookupRequest>();
         AddRelation<amv, axg>();
         AddRelation<IFileWriteRequest, FileWriteRequest, byte[]>();
         AddRelation<PlayerAliveRequest, BattleOutcomeCacheRequest, bool>();

@@ -3,6 +3,6 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Answers with the control settings of the current slot.
 /// </summary>
-internal interface qt : IServiceRequest, IAnswerOnComplete<ControlSettingsHolder>
+internal interface IControlSettingsRequest : IServiceRequest, IAnswerOnComplete<ControlSettingsHolder>
 {
 }
