@@ -41,7 +41,7 @@ internal sealed class ServiceRelationsFactory : ServiceRequestFactory, ServiceCo
 		AddRelation<LoadClanRequest, NameRequest, string>();
 		AddRelation<ChangeRoleRequest, ChangeClanMemberRoleRequest, NamedRequest>();
 		AddRelation<ClanInvitesRequest, ClanInvitesFetchRequest>();
-		AddRelation<rf, SessionResetRequest>();
+		AddRelation<ISessionResetRequest, SessionResetRequest>();
 		AddRelation<KickRequest2, FetchPlayerListRequest, string>();
 		AddRelation<ClanInfoRequest, FetchClanInfoRequest>();
 		AddRelation<IRoomAnswerHandler, ResetInventoryRequest>();

@@ -4,7 +4,7 @@ using ExitGames.Client.Photon;
 /// Asks the server, through operation code 40, to reset the session, and clears the cached clan
 /// data once the answer arrives.
 /// </summary>
-internal sealed class SessionResetRequest : ServiceCommandBase, rf, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete
+internal sealed class SessionResetRequest : ServiceCommandBase, ISessionResetRequest, Svelto.ServiceLayer.IServiceRequest, Svelto.ServiceLayer.IAnswerOnComplete
 {
     public SessionResetRequest() : base(StringLookup.Lookup(1458766071), StringLookup.Lookup(1458766034), 0)
     {

@@ -140,7 +140,7 @@ internal sealed class YourClanPresenter : ClanSectionPresenter, Svelto.Context.I
 	private void Leave()
 	{
 		LoadingIndicator.Show(StringLookup.Lookup(1458702417), false);
-		((IServiceRequestFactory)RequestFactory).Create<rf>().SetAnswer(new ServiceAnswer(delegate
+		((IServiceRequestFactory)RequestFactory).Create<ISessionResetRequest>().SetAnswer(new ServiceAnswer(delegate
 		{
 			LoadingIndicator.Hide(StringLookup.Lookup(1458702417));
 			// Without a clan the first tab creates one.

@@ -3,6 +3,6 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Resets the player's session on the server.
 /// </summary>
-internal interface rf : IServiceRequest, IAnswerOnComplete
+internal interface ISessionResetRequest : IServiceRequest, IAnswerOnComplete
 {
 }
