@@ -149,7 +149,7 @@ internal sealed class BattleExperienceScreen2 : IHudState, IWaitForFrameworkInit
     {
         this.view.gameObject.SetActive(true);
         this.view.PlayShowAnimation();
-        this.view.BroadcastDownMessage(default (zr));
+        this.view.BroadcastDownMessage(default (BattleExperienceShownMessage));
         this.anyKeyRoutine.SetEnumerator(this.CreateAnyKeyWaitEnumerator()).Start((Action<Svelto.Tasks.PausableTaskException>) null, (Action) null);
         return default (ScreenResult);
     }

@@ -65,7 +65,7 @@ internal sealed class LevelProgressAnimator
     public void OnLevelUpEvent(object progressData)
     {
         // Only this payload type triggers a refresh; anything else is ignored.
-        if (progressData is zr)
+        if (progressData is BattleExperienceShownMessage)
         {
             RefreshLevel();
             StartProgressAnimation(_ExperienceLevelView.animationDelay);
