@@ -154,7 +154,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<IPhotonRequest8, IntOperationRequest2, int>();
         AddRelation<GarageSlotLimitRequest, RoomDataRequest>();
         AddRelation<RobotRequest, PromotionRequest>();
-        AddRelation<LoadStatsRequest, abx>();
+        AddRelation<LoadStatsRequest, LoadCpuSettingsRequest>();
         AddRelation<LoginRequest3, FetchOperationTask>();
         AddRelation<IRefreshable, PrebuiltRobotsRequest>();
         AddRelation<ManifestService, FetchRoomListRequest>();

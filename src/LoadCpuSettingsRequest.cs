@@ -8,11 +8,11 @@ using Svelto.ServiceLayer;
 /// Loads the CPU settings: base and bonus capacity and the cosmetic limits, read by CounterSet
 /// from the table under parameter 75.
 /// </summary>
-internal sealed class abx : ServiceRequestBase9<CounterSet>, LoadStatsRequest, Svelto.Tasks.ITask
+internal sealed class LoadCpuSettingsRequest : ServiceRequestBase9<CounterSet>, LoadStatsRequest, Svelto.Tasks.ITask
 {
     bool done;
 
-    public abx() : base(StringLookup.Lookup(1458746903), WebServicesOperationCode.LoadCpuSettings.ToString(), 3)
+    public LoadCpuSettingsRequest() : base(StringLookup.Lookup(1458746903), WebServicesOperationCode.LoadCpuSettings.ToString(), 3)
     {
     }
 
