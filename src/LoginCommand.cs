@@ -78,7 +78,7 @@ sealed class LoginCommand : ICommand
 
     ITask CreateIndexRequest()
     {
-        var indexRequest = ServiceRequestFactory.Create<ayc>();
+        var indexRequest = ServiceRequestFactory.Create<IUpdateTutorialStageRequest>();
         indexRequest.SetAnswer(new ServiceAnswer<bool>(OnIndexRequestAnswered, ErrorReporter.pdf));
         indexRequest.Inject(new ItemIndex2(0));
         return indexRequest as ITask;

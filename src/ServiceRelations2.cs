@@ -115,7 +115,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<ConfirmRequest, GameFlagsRequest>();
         AddRelation<ICommandRequest, ProfileUpdateRequest>();
         AddRelation<IProfileRequest, RoomIdRequest>();
-        AddRelation<ayc, acb>();
+        AddRelation<IUpdateTutorialStageRequest, UpdateTutorialStageRequest>();
         AddRelation<aya, BinaryOperationRequest>();
         AddRelation<IPhotonOperation, CustomOperationRequest>();
         AddRelation<wt, di, EntityId>();

@@ -3,6 +3,6 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Sets the player's tutorial stage; answers whether the server took it.
 /// </summary>
-interface ayc : IServiceRequest<ItemIndex2>, IAnswerOnComplete<bool>
+interface IUpdateTutorialStageRequest : IServiceRequest<ItemIndex2>, IAnswerOnComplete<bool>
 {
 }

@@ -7,12 +7,12 @@ using Svelto.ServiceLayer;
 /// Sends the injected tutorial stage; the login sequence sends stage 0 before switching to the
 /// tutorial robot.
 /// </summary>
-internal sealed class acb : ServiceRequestBase9<bool>, ayc, Svelto.Tasks.ITask
+internal sealed class UpdateTutorialStageRequest : ServiceRequestBase9<bool>, IUpdateTutorialStageRequest, Svelto.Tasks.ITask
 {
     int stage;
     bool done;
 
-    public acb() : base(StringLookup.Lookup(1458746903), Services.Web.Photon.WebServicesOperationCode.UpdateTutorialStage.ToString(), 3)
+    public UpdateTutorialStageRequest() : base(StringLookup.Lookup(1458746903), Services.Web.Photon.WebServicesOperationCode.UpdateTutorialStage.ToString(), 3)
     {
     }
 
