@@ -38,7 +38,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<ICompletable2, TauntsDownloadRequest>();
         AddRelation<IProfileRequestUint, bzl, uint?>();
         AddRelation<IPhotonRequest7, ClanCreationRequest, ConnectionId>();
-        AddRelation<RefreshRobotRequest, ajm, uint>();
+        AddRelation<RefreshRobotRequest, DeleteGarageSlotRequest, uint>();
         AddRelation<DismantleRobotRequest, csc, uint>();
         AddRelation<ITaskRequest, MachineSaveRequest, ItemData>();
         AddRelation<RenameRobotRequest, SetPlayerNameRequest, NamedId>();

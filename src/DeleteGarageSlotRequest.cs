@@ -6,11 +6,11 @@ using Svelto.ServiceLayer;
 /// Deletes the garage slot of the injected robot; used when more than one slot is unlocked, so
 /// the garage keeps a robot.
 /// </summary>
-internal sealed class ajm : QuitOnErrorCommand, RefreshRobotRequest
+internal sealed class DeleteGarageSlotRequest : QuitOnErrorCommand, RefreshRobotRequest
 {
     uint slotId;
 
-    public ajm() : base(StringLookup.Lookup(1458746903), Services.Web.Photon.WebServicesOperationCode.DeleteGarageSlotRequest.ToString(), 0)
+    public DeleteGarageSlotRequest() : base(StringLookup.Lookup(1458746903), Services.Web.Photon.WebServicesOperationCode.DeleteGarageSlotRequest.ToString(), 0)
     {
     }
 
