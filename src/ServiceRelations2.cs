@@ -39,7 +39,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<IProfileRequestUint, bzl, uint?>();
         AddRelation<IPhotonRequest7, ClanCreationRequest, ConnectionId>();
         AddRelation<RefreshRobotRequest, DeleteGarageSlotRequest, uint>();
-        AddRelation<DismantleRobotRequest, csc, uint>();
+        AddRelation<DismantleRobotRequest, DismantleGarageRobotRequest, uint>();
         AddRelation<ITaskRequest, MachineSaveRequest, ItemData>();
         AddRelation<RenameRobotRequest, SetPlayerNameRequest, NamedId>();
         AddRelation<ActivateSlotRequest, AssignMachineModelRequest, uint>();

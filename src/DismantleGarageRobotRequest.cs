@@ -6,11 +6,11 @@ using Svelto.ServiceLayer;
 /// Dismantles the robot of the injected garage slot; used when it is the only unlocked slot, so
 /// the slot stays and only its robot goes.
 /// </summary>
-internal sealed class csc : QuitOnErrorCommand, DismantleRobotRequest
+internal sealed class DismantleGarageRobotRequest : QuitOnErrorCommand, DismantleRobotRequest
 {
     uint slotId;
 
-    public csc() : base(StringLookup.Lookup(1458746903), Services.Web.Photon.WebServicesOperationCode.DismantleRobotRequest.ToString(), 0)
+    public DismantleGarageRobotRequest() : base(StringLookup.Lookup(1458746903), Services.Web.Photon.WebServicesOperationCode.DismantleRobotRequest.ToString(), 0)
     {
     }
 
