@@ -305,7 +305,7 @@ internal sealed partial class CountdownDialog : Svelto.Ticker.Legacy.ITickable, 
 	private InfoDialogComponent _popupFunctions;
 	int _panelType = 0;
 	System.Action<bool> _powerDownPopupCallback;
-	aec _processState = aec.Idle;
+	CountdownDialogState _processState = CountdownDialogState.Idle;
 	bool _enablePopup = false;
 
 	public CountdownDialog (){
@@ -328,7 +328,7 @@ internal sealed partial class CountdownDialog : Svelto.Ticker.Legacy.ITickable, 
 	internal void Configure (int panelType, System.Action<bool> powerDownPopupInteractionCallback) {
 		this._panelType = panelType;
 		this._powerDownPopupCallback = powerDownPopupInteractionCallback;
-		_processState = aec.ExecuteMethod;
+		_processState = CountdownDialogState.ExecuteMethod;
 	}
 
 	/// <summary>
@@ -340,9 +340,9 @@ internal sealed partial class CountdownDialog : Svelto.Ticker.Legacy.ITickable, 
 			return;
 		}
 
-		if (_processState == aec.ExecuteMethod) {
+		if (_processState == CountdownDialogState.ExecuteMethod) {
 			_ShowConfirmPopupWindow ();
-			_processState = aec.WaitingForCallback;
+			_processState = CountdownDialogState.WaitingForCallback;
 		}
 	}
 
@@ -366,7 +366,7 @@ internal sealed partial class CountdownDialog : Svelto.Ticker.Legacy.ITickable, 
 	void _OnPopupResponse (bool userResponse) { 
 		// The state is reset before calling back so that the callback may call Configure again to
 		// show another popup.
-		_processState = aec.Idle;
+		_processState = CountdownDialogState.Idle;
 		_powerDownPopupCallback (userResponse);
 	}
 }
