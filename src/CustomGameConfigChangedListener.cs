@@ -4,7 +4,7 @@ using Services.Web.Photon;
 /// <summary>
 /// Turns the server's custom-game-config-changed event into a TextPair and dispatches it.
 /// </summary>
-internal sealed class CustomGameConfigChangedListener : EventRequestBase<TextPair>, afa, IAnswerHandler<TextPair>, IDataReceiver<TextPair>, IEventSource
+internal sealed class CustomGameConfigChangedListener : EventRequestBase<TextPair>, CustomGameConfigChangedEvent, IAnswerHandler<TextPair>, IDataReceiver<TextPair>, IEventSource
 {
 	public CustomGameConfigChangedListener()
 	{

@@ -112,7 +112,7 @@ internal sealed class CustomGameScreenPresenter : IHudState, Svelto.IoC.IInitial
 		eventDispatcher = ServiceBus.GetRecord();
 		// Text pairs are routed by key. One key updates the mode display and clears status,
 		// another updates a single value, and any other key triggers a full option refresh.
-		eventDispatcher.__n3c0055bd5203565188957e7c<afa, TextPair>(delegate(TextPair pair)
+		eventDispatcher.__n3c0055bd5203565188957e7c<CustomGameConfigChangedEvent, TextPair>(delegate(TextPair pair)
 		{
 			Utility.Console.Log(StringLookup.Lookup(1458709956) + pair.Key + StringLookup.Lookup(1458709787) + pair.Value);
 			if (pair.Key.CompareTo(StringLookup.Lookup(1458756347)) == 0)

@@ -9,7 +9,7 @@ internal sealed class axi : BindingsBase, IPhotonEventDispatcher
 	{
 		Bind<IEventHandler5, DevMessageEventListener>();
 		Bind<GameNameChangedEvent, CustomGameRefreshHandler>();
-		Bind<afa, CustomGameConfigChangedListener>();
+		Bind<CustomGameConfigChangedEvent, CustomGameConfigChangedListener>();
 		Bind<IEventHandler2, KickedFromSessionEvent>();
 		Bind<djw, CustomGameDeclinedInvitationListener>();
 		Bind<LeaderChangedEvent, CustomGameLeaderChangedListener>();

@@ -2,6 +2,6 @@
 /// Event of a custom game whose configuration changed; its handler receives the option and its
 /// value.
 /// </summary>
-internal interface afa : IDataReceiver<TextPair>, IEventSource
+internal interface CustomGameConfigChangedEvent : IDataReceiver<TextPair>, IEventSource
 {
 }
