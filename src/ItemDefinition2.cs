@@ -69,7 +69,7 @@ internal sealed class ItemDefinition2
 		switch (ItemType())
 		{
 		case global::ItemType.Module:
-			SetDescriptor(new afz(Category(), Size()));
+			SetDescriptor(new DefaultModuleItemDescriptor(Category(), Size()));
 			break;
 		case global::ItemType.Weapon:
 			// Only the chaingun weapon gets its own descriptor; every other weapon shares the
@@ -99,11 +99,11 @@ internal sealed class ItemDefinition2
 			}
 			else if (Category() == ItemCategory.HoverBlade)
 			{
-				SetDescriptor(new bgz(Category(), Size()));
+				SetDescriptor(new HoverBladeItemDescriptor(Category(), Size()));
 			}
 			else if (Category() == ItemCategory.TankTrack)
 			{
-				SetDescriptor(new blp(Category(), Size()));
+				SetDescriptor(new TankTrackItemDescriptor(Category(), Size()));
 			}
 			else if (Category() == ItemCategory.RotorBlade)
 			{
@@ -111,7 +111,7 @@ internal sealed class ItemDefinition2
 			}
 			else if (Category() == ItemCategory.Propeller)
 			{
-				SetDescriptor(new cht(Category(), Size()));
+				SetDescriptor(new PropellerItemDescriptor(Category(), Size()));
 			}
 			else if (Category() == ItemCategory.Thruster)
 			{
@@ -119,7 +119,7 @@ internal sealed class ItemDefinition2
 			}
 			else
 			{
-				SetDescriptor(new awz(Category(), Size()));
+				SetDescriptor(new DefaultMovementItemDescriptor(Category(), Size()));
 			}
 			break;
 		case global::ItemType.Cosmetic:

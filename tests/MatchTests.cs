@@ -201,7 +201,7 @@ public partial class MatchTests
         using (TestDrive match = new TestDrive(GameModeType.TestMode, StringLookup.Lookup(1458756976), new PlayerRecord[0], robot))
         {
             Simulation.Hardware.BaseModuleImplementor cloak = UnityEngine.Object.FindObjectOfType<Simulation.Hardware.BaseModuleImplementor>();
-            Assert.IsType<afz>(GlobalState.CubeHandlers[new CubeTypeID(GameServer.Catalog.Cloak)].Descriptor());
+            Assert.IsType<DefaultModuleItemDescriptor>(GlobalState.CubeHandlers[new CubeTypeID(GameServer.Catalog.Cloak)].Descriptor());
             Assert.NotEqual(cloak.fromOffset, cloak.toOffset);
         }
     }

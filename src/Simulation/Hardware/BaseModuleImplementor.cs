@@ -26,7 +26,7 @@ namespace Simulation.Hardware
 
         public ItemSize size;
 
-        public ItemDescriptor itemDescriptor { get { return new afz(category, size); } }
+        public ItemDescriptor itemDescriptor { get { return new DefaultModuleItemDescriptor(category, size); } }
 
         public float manaCost, cooldown, range;
 

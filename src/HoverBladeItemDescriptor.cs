@@ -1,0 +1,9 @@
+/// <summary>
+/// Descriptor of hover blades.
+/// </summary>
+internal sealed class HoverBladeItemDescriptor : TrackPieceItemBase
+{
+	public HoverBladeItemDescriptor(ItemCategory category, ItemSize size) : base(category, size)
+	{
+	}
+}
