@@ -111,7 +111,7 @@ static class EntityWiring
 
             if (hasBack)
             {
-                entityDescriptor.AddNodes(new NodeBuilder<agm>(), new NodeBuilder<AudioNode>());
+                entityDescriptor.AddNodes(new NodeBuilder<TankTrackMachineNode>(), new NodeBuilder<AudioNode>());
 
                 TargetVisibilityState tankTrackContactManagerEngine = new TargetVisibilityState();
                 Simulation.Hardware.Movement.TankTracks.TankTrackAudioManagerComponentImplementor tankTrackAudioManagerEngine = new Simulation.Hardware.Movement.TankTracks.TankTrackAudioManagerComponentImplementor();

@@ -645,7 +645,7 @@ internal sealed class PlayerMovementEngine : IPhysicallyTickable, IQueryableNode
 			componentNode.Layout.__n97a984c65eaa3629ad99d352(0f);
 			if (componentNode.Header.IsLocalPlayer() || componentNode.Header.IsAiBot())
 			{
-				agm limitNode = null;
+				TankTrackMachineNode limitNode = null;
 				GetNodesDB().TryQueryNode(componentNode.ID, out limitNode);
 				// A node counts as limited only when it has the extra node and that value is above
 				// zero. A missing node means not limited.

@@ -96,10 +96,10 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 	{
 		// Grounded state is refreshed before the stats so that the input step sees the current
 		// grounded count.
-		FasterReadOnlyListCast<INode, agm> machines = this.GetNodesDB().QueryNodes<agm>();
+		FasterReadOnlyListCast<INode, TankTrackMachineNode> machines = this.GetNodesDB().QueryNodes<TankTrackMachineNode>();
 		for (int i = 0; i < machines.Count; i++)
 		{
-			agm machine = machines[i];
+			TankTrackMachineNode machine = machines[i];
 			this.UpdateGroundedState(machine);
 			if (machine.omp.GetFirstFlag())
 			{
@@ -119,7 +119,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 	}
 
 
-	private Vector3 ComputeInput(agm machine)
+	private Vector3 ComputeInput(TankTrackMachineNode machine)
 	{
 		Vector3 result = new Vector3(machine.omu.GetMass(), machine.omu.GetDrag(), machine.omu.GetAngularDrag());
 		if (this.GameConfig.IsCameraControl() && machine.omg.IsLocalPlayer())
@@ -133,8 +133,8 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 
 	private void MarkDirty(int machineId)
 	{
-		agm machine;
-		if (this.GetNodesDB().TryQueryNode<agm>(machineId, out machine))
+		TankTrackMachineNode machine;
+		if (this.GetNodesDB().TryQueryNode<TankTrackMachineNode>(machineId, out machine))
 		{
 			machine.omp.SetFirstFlag(true);
 		}
@@ -145,7 +145,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 	/// Averages part stats over enabled parts only; for example two enabled parts with acceleration
 	/// 4 and 6 give 5.
 	/// </summary>
-	private void RecalculateStats(agm machine)
+	private void RecalculateStats(TankTrackMachineNode machine)
 	{
 		FasterList<EntityNode4> parts;
 		if (this.partsByMachine.TryGetValue(machine.ID, out parts) && parts.Count > 0)
@@ -179,7 +179,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 	}
 
 
-	private void UpdateStoppedState(agm machine, Vector3 input)
+	private void UpdateStoppedState(TankTrackMachineNode machine, Vector3 input)
 	{
 		Rigidbody rb = machine.omh.rb;
 		Quaternion inverseRotation = Quaternion.Inverse(rb.rotation);
@@ -219,7 +219,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 	}
 
 
-	private void UpdateTurningState(agm machine, ref Vector3 input)
+	private void UpdateTurningState(TankTrackMachineNode machine, ref Vector3 input)
 	{
 		bool turning = false;
 		// Beyond 75 degrees off the camera, throttle and strafe are zeroed so the machine only
@@ -267,14 +267,14 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 	}
 
 
-	private void ApplyMovement(agm machine, Vector3 input)
+	private void ApplyMovement(TankTrackMachineNode machine, Vector3 input)
 	{
 		this.ApplyThrottle(machine, input);
 		this.ApplySteering(machine, input.y);
 	}
 
 
-	private void UpdateGroundedState(agm machine)
+	private void UpdateGroundedState(TankTrackMachineNode machine)
 	{
 		int groundedCount = 0;
 		float maxSpeed = 0f;
@@ -296,7 +296,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 	}
 
 
-	private void ApplyThrottle(agm machine, Vector3 input)
+	private void ApplyThrottle(TankTrackMachineNode machine, Vector3 input)
 	{
 		if (Mathf.Abs(input.x) > 0.01f)
 		{
@@ -313,7 +313,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 	}
 
 
-	private void ApplySteering(agm machine, float turn)
+	private void ApplySteering(TankTrackMachineNode machine, float turn)
 	{
 		if (Mathf.Abs(turn) > 0.01f)
 		{
@@ -326,7 +326,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 	}
 
 
-	private void ApplyDriveForce(agm machine, float throttle)
+	private void ApplyDriveForce(TankTrackMachineNode machine, float throttle)
 	{
 		FasterList<EntityNode4> parts;
 		if (this.partsByMachine.TryGetValue(machine.ID, out parts))
@@ -345,7 +345,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 	}
 
 
-	private void ApplyStoppingVelocity(agm machine)
+	private void ApplyStoppingVelocity(TankTrackMachineNode machine)
 	{
 		FasterList<EntityNode4> parts;
 		if (this.partsByMachine.TryGetValue(machine.ID, out parts))
@@ -366,7 +366,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 	}
 
 
-	private void ApplyBrakeForce(agm machine, float turn)
+	private void ApplyBrakeForce(TankTrackMachineNode machine, float turn)
 	{
 		FasterList<EntityNode4> parts;
 		if (this.partsByMachine.TryGetValue(machine.ID, out parts))
@@ -403,7 +403,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 	}
 
 
-	private void ApplyTurn(agm machine, float turn)
+	private void ApplyTurn(TankTrackMachineNode machine, float turn)
 	{
 		if (Mathf.Abs(turn) > 0.01f)
 		{
@@ -439,7 +439,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 	}
 
 
-	private void ApplyGroundAlignment(agm machine)
+	private void ApplyGroundAlignment(TankTrackMachineNode machine)
 	{
 		Rigidbody rb = machine.omh.rb;
 		RaycastHit hit;
@@ -461,7 +461,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 	}
 
 
-	private void ApplyBalancingForces(agm machine)
+	private void ApplyBalancingForces(TankTrackMachineNode machine)
 	{
 		Rigidbody rb = machine.omh.rb;
 		Transform transform = rb.transform;
@@ -476,7 +476,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 	}
 
 
-	private void ApplySideForces(agm machine, FasterList<EntityNode4> parts, float share, bool forward)
+	private void ApplySideForces(TankTrackMachineNode machine, FasterList<EntityNode4> parts, float share, bool forward)
 	{
 		for (int i = 0; i < parts.Count; i++)
 		{
@@ -502,14 +502,14 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 	}
 
 
-	private void ApplyTurnAcceleration(agm machine, float turn)
+	private void ApplyTurnAcceleration(TankTrackMachineNode machine, float turn)
 	{
 		float angularAcceleration = -turn * machine.omm.GetScalar() * 0.017453292f;
 		this.SetTargetTorque(machine, angularAcceleration);
 	}
 
 
-	private void ApplyCounterRotation(agm machine, float yawSpeed)
+	private void ApplyCounterRotation(TankTrackMachineNode machine, float yawSpeed)
 	{
 		float angularAcceleration = -yawSpeed;
 		this.SetTargetTorque(machine, angularAcceleration);
@@ -520,7 +520,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 	/// Turns a wanted yaw acceleration into torque through the world-space inertia tensor, so heavy
 	/// and light machines turn alike.
 	/// </summary>
-	private void SetTargetTorque(agm machine, float angularAcceleration)
+	private void SetTargetTorque(TankTrackMachineNode machine, float angularAcceleration)
 	{
 		Rigidbody rb = machine.omh.rb;
 		Transform transform = rb.transform;
@@ -531,7 +531,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 	}
 
 
-	private void SplitPartsBySide(float turn, FasterList<EntityNode4> parts, agm machine)
+	private void SplitPartsBySide(float turn, FasterList<EntityNode4> parts, TankTrackMachineNode machine)
 	{
 		Vector3 centerOfMass = machine.omh.rb.worldCenterOfMass;
 		Vector3 torque = Vector3.zero;
@@ -562,7 +562,7 @@ internal sealed class VehiclePhysicsEngine2 : SingleNodeEngine<EntityNode4>, IPh
 	}
 
 
-	private void DampRotation(agm machine)
+	private void DampRotation(TankTrackMachineNode machine)
 	{
 		Rigidbody rb = machine.omh.rb;
 		Transform transform = rb.transform;

@@ -4,7 +4,7 @@ using Svelto.ECS;
 /// Node of a tracked machine as a whole, matched by type: its owner, body, input, camera angle
 /// and the stats and states that VehiclePhysicsEngine2 averages over its tracks and drives with.
 /// </summary>
-internal sealed class agm : NodeWithID
+internal sealed class TankTrackMachineNode : NodeWithID
 {
     public WeaponConfig omg;
     public MovementData2 omh;
