@@ -28,7 +28,7 @@ internal sealed class PlayerNode4 : Svelto.ECS.NodeWithID
 
 	public eff damage;
 
-	public ari targeting;
+	public IRetractedLoopAudio targeting;
 
 	public IItemHolder effects;
 

@@ -1,7 +1,7 @@
 /// <summary>
 /// Audio event looped while a part is retracted.
 /// </summary>
-internal interface ari
+internal interface IRetractedLoopAudio
 {
     string GetRetractedLoopEvent();
 }
