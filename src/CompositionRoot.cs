@@ -441,7 +441,7 @@ internal abstract class CompositionRoot : ICompositionRoot, IUnityContextHierarc
     this.GetContainer().BindSelf<PartRegistryService>();
     this.GetContainer().BindSelf<LocalAvatarPresenter>();
     this.GetContainer().BindSelf<TextureAtlas>();
-    this.GetContainer().Bind<IStateSink>().AsSingle<aui>();
+    this.GetContainer().Bind<IStateSink>().AsSingle<ScreenLayerBroadcaster>();
     this.GetContainer().Bind<ScoreTrackerBase>().AsSingle<SceneBuildStarter>();
     this.GetContainer().Bind<Achievements.IAchievementManager>().AsSingle<Simulation.Achievements.SteamAchievementManager>();
     this.GetContainer().BindSelf<MatchPrefsStore>();

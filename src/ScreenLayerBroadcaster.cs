@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// Passes the screen layer that the screens now show to every listener, so their interface takes
 /// the layer's style; a listener added later gets the current layer at once.
 /// </summary>
-internal sealed class aui : IStateSink
+internal sealed class ScreenLayerBroadcaster : IStateSink
 {
 	readonly List<IGameTimerPresenter> _listeners = new List<IGameTimerPresenter>();
 	ScreenLayer _layer;
