@@ -154,7 +154,7 @@ internal sealed class MachineSpawnCommand : Svelto.Command.Dispatcher.IDispatcha
 		BoostService.Register(TargetType.Player, machineId, rigidbody);
 		// The last argument is half the magnitude of the buffer's aadi vector. For example, (2, 2,
 		// 1) has magnitude 3, which gives 1.5.
-		auo machineInfo = new auo(machine.Hits[0].cachedBody, playerId, userId, machineId, machine.Buffer.fromOffset.magnitude * 0.5f);
+		PlayerTargetGameObjectComponent machineInfo = new PlayerTargetGameObjectComponent(machine.Hits[0].cachedBody, playerId, userId, machineId, machine.Buffer.fromOffset.magnitude * 0.5f);
 		Simulation.Hardware.MachineOwnerMonoBehaviour owner = root.AddComponent<Simulation.Hardware.MachineOwnerMonoBehaviour>();
 		// The machine is marked as human-controlled and local, with a neutral team.
 		owner.SetOwnedByMe(true);

@@ -4,7 +4,7 @@ using UnityEngine;
 /// The local player's machine as the AI bots see it: its rigidbody, ids and the radius of its
 /// footprint.
 /// </summary>
-internal sealed class auo : IPlayerTargetGameObjectComponent
+internal sealed class PlayerTargetGameObjectComponent : IPlayerTargetGameObjectComponent
 {
 	readonly Rigidbody _rigidBody;
 	readonly int _playerId;
@@ -12,7 +12,7 @@ internal sealed class auo : IPlayerTargetGameObjectComponent
 	readonly int _machineId;
 	readonly float _horizontalRadius;
 
-	public auo(Rigidbody rigidBody, int playerId, int teamId, int machineId, float horizontalRadius)
+	public PlayerTargetGameObjectComponent(Rigidbody rigidBody, int playerId, int teamId, int machineId, float horizontalRadius)
 	{
 		_rigidBody = rigidBody;
 		_playerId = playerId;
