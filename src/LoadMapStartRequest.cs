@@ -2,7 +2,7 @@ using System;
 using Simulation;
 using Svelto.ServiceLayer;
 
-internal sealed class LoadMapStartRequest : auw, IServiceRequest, IAnswerOnComplete<string>
+internal sealed class LoadMapStartRequest : ILoadMapStartRequest, IServiceRequest, IAnswerOnComplete<string>
 {
     private IServiceAnswer<string> _answer;
 

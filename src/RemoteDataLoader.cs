@@ -40,7 +40,7 @@ internal sealed class RemoteDataLoader : IWaitForFrameworkInitialization, IWaitF
     private void RequestData()
     {
         // Each event sends a new request. Overlapping requests each post their own answer.
-        this.RequestFactory.Create<auw>().SetAnswer(new ServiceAnswer<string>(this.OnDataReceived)).Execute();
+        this.RequestFactory.Create<ILoadMapStartRequest>().SetAnswer(new ServiceAnswer<string>(this.OnDataReceived)).Execute();
     }
 
     private void OnDataReceived(string data)

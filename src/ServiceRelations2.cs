@@ -89,7 +89,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<SettingsLoader, UpdateSettingsRequest, FlagPair>();
         AddRelation<ISocialRequest, SocialOperationRequest>();
         AddRelation<IRequest, PlayerProfileRequest, string>();
-        AddRelation<auw, LoadMapStartRequest>();
+        AddRelation<ILoadMapStartRequest, LoadMapStartRequest>();
         AddRelation<IServerRequest, ServerTimeRequest>();
         AddRelation<env, PhotonStringRequest>();
         AddRelation<djg, bnh>();

@@ -3,6 +3,6 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Answers with the map's start value.
 /// </summary>
-internal interface auw : IServiceRequest, IAnswerOnComplete<string>
+internal interface ILoadMapStartRequest : IServiceRequest, IAnswerOnComplete<string>
 {
 }
