@@ -260,7 +260,7 @@ internal abstract class CompositionRoot : ICompositionRoot, IUnityContextHierarc
     this.GetContainer().Bind<PingOverlayComponent>().AsSingle<hh>();
     this.GetContainer().Bind<BattleStatsSource>().AsSingle<hg>();
     this.GetContainer().Bind<IBlkObserver>().AsSingle<bzs>();
-    axi webServicesSource = new axi();
+    WebServicesEventBindings webServicesSource = new WebServicesEventBindings();
     WebServicesEventObserver webServicesEventObserver = new WebServicesEventObserver(webServicesSource);
     this.GetContainer().Bind<ClanMessageSource>().AsInstance<MatchRulesFactory>(new MatchRulesFactory(webServicesEventObserver));
     this.GetContainer().Bind<RequestFactoryHost>().AsSingle<oh>();

@@ -132,7 +132,7 @@ internal sealed partial class MothershipCompositionRoot : ICompositionRoot, IUni
         container.Bind<ChatPreferences>().AsSingle<GameServiceRequestFactory>();
         container.Bind<ClanMessageSource>().AsSingle<MatchRulesFactory>();
         container.BindSelf<WebServicesEventObserver>();
-        container.Bind<IPhotonEventDispatcher>().AsSingle<axi>();
+        container.Bind<IPhotonEventDispatcher>().AsSingle<WebServicesEventBindings>();
         container.Bind<ITimestampListener>().AsSingle<ServerTimeService>();
         container.Bind<AppConfig>().AsSingle<CubeCountRegistry>();
         container.Bind<BrawlService>().AsSingle<CapacityTracker>();

@@ -803,7 +803,7 @@ public class SocialTests
             container.BindSelf<CommandRouter>();
             container.Bind<FriendsPresenterBase>().AsSingle<MessageHandler>();
             container.Bind<ChatEventBus>().AsInstance(new CimStrategyProvider(new ChatEventObserver(new GameBindings())));
-            container.Bind<ClanMessageSource>().AsInstance(new MatchRulesFactory(new WebServicesEventObserver(new axi())));
+            container.Bind<ClanMessageSource>().AsInstance(new MatchRulesFactory(new WebServicesEventObserver(new WebServicesEventBindings())));
             container.BindSelf<TrieTextFilter>();
             container.BindSelf<GameDataLoader>();
             container.BindSelf<EnabledState>();

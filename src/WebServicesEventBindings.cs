@@ -3,9 +3,9 @@
 /// game's refresh, configuration, kick, declined invitation, leader and invitation, the
 /// brawl's unlock, and maintenance.
 /// </summary>
-internal sealed class axi : BindingsBase, IPhotonEventDispatcher
+internal sealed class WebServicesEventBindings : BindingsBase, IPhotonEventDispatcher
 {
-	public axi()
+	public WebServicesEventBindings()
 	{
 		Bind<IEventHandler5, DevMessageEventListener>();
 		Bind<GameNameChangedEvent, CustomGameRefreshHandler>();
