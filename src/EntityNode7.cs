@@ -11,7 +11,7 @@ internal sealed class EntityNode7 : NodeWithID
 
     public IItemHolder Position;
 
-    public aze Link;
+    public IWeaponZoom Link;
 
     public EntityNode7()
     {

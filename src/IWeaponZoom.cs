@@ -1,7 +1,7 @@
 /// <summary>
 /// Zoom of a weapon: whether it can zoom, the field of view when zoomed, and the zoom state.
 /// </summary>
-internal interface aze
+internal interface IWeaponZoom
 {
     bool CanZoom();
     float GetZoomFieldOfView();
