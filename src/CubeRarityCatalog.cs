@@ -54,7 +54,7 @@ internal sealed class CubeRarityCatalog : IInitialize, ICubeValueProvider
 	/// This getter and the cost getters below throw KeyNotFoundException for a cube id that has not
 	/// been loaded.
 	/// </summary>
-	public bhq GetCubeInfo(CubeTypeID cubeTypeID)
+	public CubeRecycleAvailability GetCubeInfo(CubeTypeID cubeTypeID)
 	{
 		return this.cubeInfos[cubeTypeID].availability;
 	}
@@ -191,10 +191,10 @@ internal sealed class CubeRarityCatalog : IInitialize, ICubeValueProvider
 			{
 				num = 0;
 			}
-			cubeInfo.availability = (bhq)num;
+			cubeInfo.availability = (CubeRecycleAvailability)num;
 			if (cubeInfo.cannotForge)
 			{
-				cubeInfo.availability = bhq.pid;
+				cubeInfo.availability = CubeRecycleAvailability.pid;
 			}
 		}
 		if (episodeDataInitialised != null)
@@ -246,7 +246,7 @@ internal sealed class CubeRarityCatalog : IInitialize, ICubeValueProvider
 
 	internal sealed class CubeInfo
 	{
-		public bhq availability = bhq.pid;
+		public CubeRecycleAvailability availability = CubeRecycleAvailability.pid;
 
 		public long scaledRecycleCost = -1L;
 

@@ -2,7 +2,7 @@ using System;
 
 internal interface ICubeValueProvider
 {
-    bhq GetCubeInfo(CubeTypeID cubeType);
+    CubeRecycleAvailability GetCubeInfo(CubeTypeID cubeType);
     long GetCubeCost(CubeTypeID cubeType);
     long GetRecycleCost(CubeTypeID cubeType);
     bool CannotForge(CubeTypeID cubeType);

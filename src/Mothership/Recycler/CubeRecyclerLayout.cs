@@ -173,13 +173,13 @@ namespace Mothership.Recycler
                 {
                     if (cubeRecyclerData.GetCubeRarity(id) != Loot.CubeRarity.Undefined)
                     {
-                        bhq crs = cubeRecyclerData.GetCubeInfo(id);
+                        CubeRecycleAvailability crs = cubeRecyclerData.GetCubeInfo(id);
                         uint inventoryCount = 0;
                         if (cubeInventory.HasCube(id))
                         {
                             inventoryCount = cubeInventory.GetCubeCapacity(id);
                         }
-                        if (crs == bhq.Recyclable && inventoryCount > 0)
+                        if (crs == CubeRecycleAvailability.Recyclable && inventoryCount > 0)
                         {
                             j++;
                             if (j == buttonsInWidth)
