@@ -17,7 +17,7 @@ internal sealed class EntityNodeSet : NodeWithID
 
 	public MountTransforms Slot04;
 
-	public bhs Slot05;
+	public ITurretMotorSpeed Slot05;
 
 	public IAimController Slot06;
 

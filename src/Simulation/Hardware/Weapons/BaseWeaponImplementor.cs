@@ -10,7 +10,7 @@ namespace Simulation.Hardware.Weapons
     /// given.
     /// </summary>
     internal class BaseWeaponImplementor : MonoBehaviour, IItemHolder, PositionComponent, MovementData2, MountTransforms, CapsuleInfo, WeaponState, dzg,
-        TurretLimits, bhs, IWeaponZoom, IWeaponSlot, MotionState, IPositionProvider, AnimatorData, BodyInfo, ScoreInfo, TimerInfo
+        TurretLimits, ITurretMotorSpeed, IWeaponZoom, IWeaponSlot, MotionState, IPositionProvider, AnimatorData, BodyInfo, ScoreInfo, TimerInfo
     {
         public Byte3 gridPos;
         public GameObject muzzleFlash;

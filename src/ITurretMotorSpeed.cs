@@ -2,7 +2,7 @@
 /// Component of the entity node set in slot 5: the speed of the turret's motor, which the turret
 /// aim engine turns it by.
 /// </summary>
-internal interface bhs
+internal interface ITurretMotorSpeed
 {
 	float GetMotorSpeed();
 }
