@@ -5,5 +5,5 @@ internal sealed class ParticleNode : EngineNode
 {
     public dhy PrimaryComponent;
 
-    public bki SecondaryComponent;
+    public IMultiRayShotComponent SecondaryComponent;
 }

@@ -55,7 +55,7 @@ internal sealed class WeaponHitEngine2 : SingleNodeEngine<ParticleNode>, IInitia
         node.SecondaryComponent.__nbe29f6dcc36c7be8bf3c49e1().subscribers -= OnFired;
     }
 
-    private void OnFired(bki sender, int nodeId)
+    private void OnFired(IMultiRayShotComponent sender, int nodeId)
 
     {
         ParticleNode node;

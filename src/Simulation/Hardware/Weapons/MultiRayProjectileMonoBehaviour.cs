@@ -12,13 +12,13 @@ namespace Simulation.Hardware.Weapons
     /// distribution engine takes its direct hits. Its spray angle, rays and layers are the prefab's,
     /// a ray's particle system a child's.
     /// </summary>
-    internal sealed class MultiRayProjectileMonoBehaviour : LaserProjectileMonoBehaviour, IEntityDescriptorHolder, dhy, bki
+    internal sealed class MultiRayProjectileMonoBehaviour : LaserProjectileMonoBehaviour, IEntityDescriptorHolder, dhy, IMultiRayShotComponent
     {
         public float spray;
         public int rays;
         public int layers;
 
-        Dispatcher<bki, int> fired;
+        Dispatcher<IMultiRayShotComponent, int> fired;
         readonly FasterList<Vector3> directions = new FasterList<Vector3>();
 
         EntityDescriptor IEntityDescriptorHolder.BuildDescriptorType(object[] args)
@@ -38,7 +38,7 @@ namespace Simulation.Hardware.Weapons
         public int __n1bcc6cf1144a38104a7c9d6f() { return rays; }
         public int __n41074e0a412b25394391ed39() { return layers; }
         public ParticleSystem[] __ncbc08d15f602949e5752d5f1() { return GetComponentsInChildren<ParticleSystem>(true); }
-        public Dispatcher<bki, int> __nbe29f6dcc36c7be8bf3c49e1() { return fired ?? (fired = new Dispatcher<bki, int>(this)); }
+        public Dispatcher<IMultiRayShotComponent, int> __nbe29f6dcc36c7be8bf3c49e1() { return fired ?? (fired = new Dispatcher<IMultiRayShotComponent, int>(this)); }
         public FasterList<Vector3> __ne17f3ae895145febd0dccaea() { return directions; }
     }
 }

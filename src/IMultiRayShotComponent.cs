@@ -6,8 +6,8 @@ using UnityEngine;
 /// Part that raises the fired event of a weapon node (the node's id) and holds the directions of
 /// the shot's projectiles.
 /// </summary>
-internal interface bki
+internal interface IMultiRayShotComponent
 {
-    Dispatcher<bki, int> __nbe29f6dcc36c7be8bf3c49e1();
+    Dispatcher<IMultiRayShotComponent, int> __nbe29f6dcc36c7be8bf3c49e1();
     FasterList<Vector3> __ne17f3ae895145febd0dccaea();
 }
