@@ -14,14 +14,14 @@ abstract class ServiceRelations2 : ServiceRequestFactory
     public ServiceRelations2()
     {
         AddRelation<CubeTypesRequest, CubeTypesRequest2>();
-        AddRelation<LevelThresholdsRequest, bmy>();
+        AddRelation<LevelThresholdsRequest, GetPlayerLevelDataRequest>();
         AddRelation<LoadPremiumRequest, fv>();
         AddRelation<GetCombatGainsRequest, ProgressRequest>();
         AddRelation<LoadPagesRequest, FetchPlayerListTask>();
         AddRelation<RefreshRequest, PenaltyBanRemainingRequest>();
         AddRelation<GetCriticalAssetsRequest, ModerationRestrictionsRequest>();
         AddRelation<SettingsRequest, AccountSettingsRequest>();
-        AddRelation<ConfigService, cza>();
+        AddRelation<ConfigService, GetDefaultColorPaletteRequest>();
         // The three-argument form also names a third type alongside the request pair; the
         // two-argument form names only the interface and the concrete class.
         AddRelation<AuthenticatedRequest, AssetBytesRequest, AssetVersion>();
@@ -36,7 +36,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<IUpdateRequest, FetchHfRequest>();
         AddRelation<GetRemapInputResourcesRequest, lg>();
         AddRelation<ICompletable2, TauntsDownloadRequest>();
-        AddRelation<IProfileRequestUint, bzl, uint?>();
+        AddRelation<IProfileRequestUint, LoadRobotInSlotRequest, uint?>();
         AddRelation<IPhotonRequest7, ClanCreationRequest, ConnectionId>();
         AddRelation<RefreshRobotRequest, DeleteGarageSlotRequest, uint>();
         AddRelation<DismantleRobotRequest, DismantleGarageRobotRequest, uint>();
@@ -55,7 +55,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<IIntRequest, ItemDataRequest, int>();
         AddRelation<IJoinRequestPayload, PlayerDataRequest2, PlayerStatsSnapshot>();
         AddRelation<IScreenshotRequest, UploadScreenshotRequest, ItemInfo2>();
-        AddRelation<LoadEarningsRequest, bmm>();
+        AddRelation<LoadEarningsRequest, RetrieveCrfEarningsRequest>();
         AddRelation<CollectEarningsRequest, GetStatsRequest>();
         AddRelation<dgb, bzn, acd>();
         AddRelation<IPhotonRequest3, ServerRequestTask>();

@@ -8,12 +8,12 @@ using Svelto.ServiceLayer;
 /// the keys that MachineSaveRequest and ControlSettingsRequest2 send: slot id, cells, weapon order
 /// and control settings.
 /// </summary>
-internal sealed class bzl : ServiceRequestBase9<GameSetupData>, IProfileRequestUint
+internal sealed class LoadRobotInSlotRequest : ServiceRequestBase9<GameSetupData>, IProfileRequestUint
 {
     uint? slotId;
     bool done;
 
-    public bzl() : base(StringLookup.Lookup(1458746903), Services.Web.Photon.WebServicesOperationCode.LoadMachineRequest.ToString(), 3)
+    public LoadRobotInSlotRequest() : base(StringLookup.Lookup(1458746903), Services.Web.Photon.WebServicesOperationCode.LoadMachineRequest.ToString(), 3)
     {
     }
 

@@ -7,11 +7,11 @@ using Svelto.ServiceLayer;
 /// Loads the default paint palette once and keeps it in GlobalState.Profile; later runs answer
 /// with a copy of it, so a caller that edits its table leaves the cache as it was.
 /// </summary>
-internal sealed class cza : ServiceRequestBase9<ColorTable>, ConfigService
+internal sealed class GetDefaultColorPaletteRequest : ServiceRequestBase9<ColorTable>, ConfigService
 {
     bool done;
 
-    public cza() : base(StringLookup.Lookup(1458746903), Services.Web.Photon.WebServicesOperationCode.GetDefaultColorPalette.ToString(), 3)
+    public GetDefaultColorPaletteRequest() : base(StringLookup.Lookup(1458746903), Services.Web.Photon.WebServicesOperationCode.GetDefaultColorPalette.ToString(), 3)
     {
     }
 

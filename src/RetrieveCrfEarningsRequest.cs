@@ -5,9 +5,9 @@ using Svelto.ServiceLayer;
 /// Loads the robot shop earnings waiting to be collected, as the range that GetStatsRequest reads
 /// when they are claimed.
 /// </summary>
-internal sealed class bmm : ServiceRequestBase9<IntBounds>, LoadEarningsRequest
+internal sealed class RetrieveCrfEarningsRequest : ServiceRequestBase9<IntBounds>, LoadEarningsRequest
 {
-    public bmm() : base(StringLookup.Lookup(1458724175), Services.Web.Photon.WebServicesOperationCode.RetrieveCrfEarnings.ToString(), 0)
+    public RetrieveCrfEarningsRequest() : base(StringLookup.Lookup(1458724175), Services.Web.Photon.WebServicesOperationCode.RetrieveCrfEarnings.ToString(), 0)
     {
     }
 

@@ -6,11 +6,11 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Loads the experience at which each player level starts, keyed by level.
 /// </summary>
-internal sealed class bmy : ServiceRequestBase9<IDictionary<uint, uint>>, LevelThresholdsRequest, Svelto.Tasks.ITask
+internal sealed class GetPlayerLevelDataRequest : ServiceRequestBase9<IDictionary<uint, uint>>, LevelThresholdsRequest, Svelto.Tasks.ITask
 {
     bool done;
 
-    public bmy() : base(StringLookup.Lookup(1458746903), Services.Web.Photon.WebServicesOperationCode.GetPlayerLevelData.ToString(), 3)
+    public GetPlayerLevelDataRequest() : base(StringLookup.Lookup(1458746903), Services.Web.Photon.WebServicesOperationCode.GetPlayerLevelData.ToString(), 3)
     {
     }
 
