@@ -13,13 +13,13 @@ internal sealed class ServiceRelationsFactory : ServiceRequestFactory, ServiceCo
 		AddRelation<FriendListRequest2, GetFriendsRequest>();
 		AddRelation<FriendLookupRequest, SendFriendInviteRequest, string>();
 		AddRelation<AcceptFriendInviteRequest, FriendListRequest, string>();
-		AddRelation<RejectFriendInviteRequest, bni, string>();
+		AddRelation<RejectFriendInviteRequest, DeclineFriendInviteRequest, string>();
 		AddRelation<CancelFriendInviteRequest, RemoveFriendRequest, string>();
 		AddRelation<FriendsByNameRequest, GetFriendsRequest2, string>();
 		AddRelation<AcceptInviteRequest, PlatoonInfoRequest2>();
 		AddRelation<LobbyCreateRequest, ClearSessionRequest>();
 		AddRelation<ClanDataRequest2, PlatoonInfoRequest>();
-		AddRelation<ValidateInviteeRequest, bnj, string>();
+		AddRelation<ValidateInviteeRequest, PlayerCanBeInvitedRequest, string>();
 		AddRelation<InviteRequest, FetchUserDataRequest, string>();
 		AddRelation<JoinPartyRequest, FetchPlatoonRequest, string>();
 		AddRelation<RemoveMemberRequest, RequestProfileRequest, string>();
@@ -52,7 +52,7 @@ internal sealed class ServiceRelationsFactory : ServiceRequestFactory, ServiceCo
 		AddRelation<ICollectSeasonRewardRequest, dcl, string>();
 		AddRelation<IGetPlayerScoreRequest, ServerSessionRequest, string>();
 		AddRelation<PreviousBattleRequest, NewPreviousBattleRequest, string>();
-		AddRelation<AuthenticateRequest2, cnc, string>();
+		AddRelation<AuthenticateRequest2, HasNewPreviousBattleResultsRequest, string>();
 		AddRelation<IRequestTag, NameAvailabilityRequest, string>();
 		AddRelation<SeasonXpRequest, ebi, StringIntMap>();
 		AddRelation<ILoadClanSeasonRewardRequest, NameOperationRequest>();

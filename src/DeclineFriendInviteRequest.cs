@@ -6,11 +6,11 @@ using Svelto.ServiceLayer;
 /// Declines the friend invite of the injected player, with operation code 2 and the name under
 /// parameter 1, and drops that player from the cached friend list.
 /// </summary>
-internal sealed class bni : RequestBase2<IList<Friend>>, RejectFriendInviteRequest, IServiceRequest<string>, IAnswerOnComplete<IList<Friend>>, IServiceRequest
+internal sealed class DeclineFriendInviteRequest : RequestBase2<IList<Friend>>, RejectFriendInviteRequest, IServiceRequest<string>, IAnswerOnComplete<IList<Friend>>, IServiceRequest
 {
 	private string friendName;
 
-	public bni() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458830189), 0)
+	public DeclineFriendInviteRequest() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458830189), 0)
 	{
 	}
 

@@ -6,11 +6,11 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Asks whether the injected player can be invited to a custom game, with operation code 58.
 /// </summary>
-internal sealed class bnj : RequestBase2<bool>, ValidateInviteeRequest, IServiceRequest<string>, IAnswerOnComplete<bool>, IServiceRequest
+internal sealed class PlayerCanBeInvitedRequest : RequestBase2<bool>, ValidateInviteeRequest, IServiceRequest<string>, IAnswerOnComplete<bool>, IServiceRequest
 {
 	private string userName;
 
-	public bnj() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458830189), 0)
+	public PlayerCanBeInvitedRequest() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458830189), 0)
 	{
 	}
 

@@ -7,11 +7,11 @@ using Svelto.ServiceLayer;
 /// Asks whether the injected player has previous-battle results not yet seen, with operation
 /// code 54.
 /// </summary>
-internal sealed class cnc : RequestBase2<bool>, AuthenticateRequest2, IServiceRequest<string>, IAnswerOnComplete<bool>, IServiceRequest
+internal sealed class HasNewPreviousBattleResultsRequest : RequestBase2<bool>, AuthenticateRequest2, IServiceRequest<string>, IAnswerOnComplete<bool>, IServiceRequest
 {
 	private string userName;
 
-	public cnc() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458766780), 0)
+	public HasNewPreviousBattleResultsRequest() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458766780), 0)
 	{
 	}
 
