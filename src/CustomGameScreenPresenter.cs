@@ -378,7 +378,7 @@ internal sealed class CustomGameScreenPresenter : IHudState, Svelto.IoC.IInitial
 		Utility.Console.Log(StringLookup.Lookup(1458709170) + optionName + StringLookup.Lookup(1458709144) + value);
 		dke adjustRequest = ServiceRequests.Create<dke>();
 		adjustRequest.Inject(new Services.Web.AdjustCustomGameConfigRequestDependancy(optionName, value));
-		TaskService<brs> adjustTask = new TaskService<brs>(adjustRequest);
+		TaskService<AdjustCustomGameConfigResult> adjustTask = new TaskService<AdjustCustomGameConfigResult>(adjustRequest);
 		yield return new TaskWaitSequence(adjustTask, delegate
 		{
 			LoadingScreen.Show(StringLookup.Lookup(1458709325), false);
@@ -389,18 +389,18 @@ internal sealed class CustomGameScreenPresenter : IHudState, Svelto.IoC.IInitial
 		// The overlay is hidden again after the wait, because the wait's callbacks may have shown
 		// it again.
 		LoadingScreen.Hide(StringLookup.Lookup(1458709325));
-		brs adjustResult = adjustTask.result;
+		AdjustCustomGameConfigResult adjustResult = adjustTask.result;
 		// Only the listed rejection reasons produce a dialog; any other result, success included,
 		// just refreshes the options.
 		switch (adjustResult)
 		{
-			case brs.AdjustFailDueToMapHasNotYetBeenApproved:
+			case AdjustCustomGameConfigResult.AdjustFailDueToMapHasNotYetBeenApproved:
 				ErrorReporter.pdg(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458709140)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458709216)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458748550))), null, true);
 				break;
-			case brs.AdjustFailDueToMapHasNotBeenSet:
-			case brs.AdjustFailDueToModeHasNotBeenSet:
-			case brs.AdjustFailDueToPvEDifficultHasNotBeenSet:
-			case brs.AdjustFailDueToPvEMonsterSetHasNotBeenSet:
+			case AdjustCustomGameConfigResult.AdjustFailDueToMapHasNotBeenSet:
+			case AdjustCustomGameConfigResult.AdjustFailDueToModeHasNotBeenSet:
+			case AdjustCustomGameConfigResult.AdjustFailDueToPvEDifficultHasNotBeenSet:
+			case AdjustCustomGameConfigResult.AdjustFailDueToPvEMonsterSetHasNotBeenSet:
 				ErrorReporter.pdg(new DialogOptions(StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458709140)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458709042)), StringTableBase<StringTable>.Instance.GetString(StringLookup.Lookup(1458748550))), null, true);
 				break;
 		}

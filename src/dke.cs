@@ -3,6 +3,6 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Changes one setting of the custom game; answers whether it was applied or why not.
 /// </summary>
-interface dke : IServiceRequest<Services.Web.AdjustCustomGameConfigRequestDependancy>, IAnswerOnComplete<brs>
+interface dke : IServiceRequest<Services.Web.AdjustCustomGameConfigRequestDependancy>, IAnswerOnComplete<AdjustCustomGameConfigResult>
 {
 }

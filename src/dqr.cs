@@ -5,10 +5,10 @@ using Services.Web.Photon;
 using Svelto.ServiceLayer;
 
 /// <summary>
-/// Sends one custom game setting, by name and value as text; the server answers with a brs
+/// Sends one custom game setting, by name and value as text; the server answers with a AdjustCustomGameConfigResult
 /// result under the custom games' result key, 168.
 /// </summary>
-internal sealed class dqr : ServiceRequestBase9<brs>, dke
+internal sealed class dqr : ServiceRequestBase9<AdjustCustomGameConfigResult>, dke
 {
     AdjustCustomGameConfigRequestDependancy change;
 
@@ -35,8 +35,8 @@ internal sealed class dqr : ServiceRequestBase9<brs>, dke
         };
     }
 
-    protected override brs ParseResponse(OperationResponse response)
+    protected override AdjustCustomGameConfigResult ParseResponse(OperationResponse response)
     {
-        return (brs)response[168];
+        return (AdjustCustomGameConfigResult)response[168];
     }
 }

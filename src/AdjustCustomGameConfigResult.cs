@@ -1,7 +1,7 @@
 /// <summary>
 /// How the server answered a change of a custom game's settings: applied, or refused and why.
 /// </summary>
-internal enum brs
+internal enum AdjustCustomGameConfigResult
 {
 	AdjustSuccess,
 	AdjustFailDueToMapHasNotYetBeenApproved,
