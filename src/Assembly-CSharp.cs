@@ -898,7 +898,7 @@ internal sealed partial class CreateClanPresenter : ClanSectionPresenter
         // The loading screen uses the same key that OnClanCreated and OnClanCreationFailed hide,
         // so it is closed on both paths.
         this.ClanService.Show(StringLookup.Lookup(1458702417), false);
-        var request = ((Svelto.ServiceLayer.IServiceRequestFactory)this.PanelFactory).Create<bva>();
+        var request = ((Svelto.ServiceLayer.IServiceRequestFactory)this.PanelFactory).Create<ICreateNewClanRequest>();
         request.Inject(data);
         request.SetAnswer(new Svelto.ServiceLayer.ServiceAnswer(new System.Action(this.OnClanCreated), new System.Action<Svelto.ServiceLayer.ServiceBehaviour>(this.OnClanCreationFailed)));
         request.Execute();

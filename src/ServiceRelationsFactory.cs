@@ -29,7 +29,7 @@ internal sealed class ServiceRelationsFactory : ServiceRequestFactory, ServiceCo
 		AddRelation<zt, bvc>();
 		AddRelation<GetPrivacyRequest, PlayerProfileRequest2>();
 		AddRelation<SetPrivacyRequest, SetPlayerDataRequest, System.Collections.Generic.Dictionary<string, object>>();
-		AddRelation<bva, csn, ClanData>();
+		AddRelation<ICreateNewClanRequest, CreateNewClanRequest, ClanData>();
 		AddRelation<IRequestPayload2, GetClanInfoRequest, ClanData2>();
 		// Clan lookups by name go to ClanLookupRequest, which receives the clan name as a string
 		// and may answer from the session cache.

@@ -5,11 +5,11 @@ using SocialServiceLayer.Photon;
 /// <summary>
 /// Creates a clan with operation code 31, sending the injected clan's name, tag, type and emblem.
 /// </summary>
-internal sealed class csn : ServiceCommandBase, bva, Svelto.ServiceLayer.IServiceRequest<ClanData>, Svelto.ServiceLayer.IAnswerOnComplete
+internal sealed class CreateNewClanRequest : ServiceCommandBase, ICreateNewClanRequest, Svelto.ServiceLayer.IServiceRequest<ClanData>, Svelto.ServiceLayer.IAnswerOnComplete
 {
     private ClanData clan;
 
-    public csn() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458813484), 0)
+    public CreateNewClanRequest() : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458813484), 0)
     {
     }
 

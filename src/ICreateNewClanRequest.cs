@@ -3,6 +3,6 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Creates a clan from the injected name, tag, type and emblem.
 /// </summary>
-internal interface bva : IServiceRequest<ClanData>, IAnswerOnComplete, IServiceRequest
+internal interface ICreateNewClanRequest : IServiceRequest<ClanData>, IAnswerOnComplete, IServiceRequest
 {
 }
