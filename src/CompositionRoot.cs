@@ -259,7 +259,7 @@ internal abstract class CompositionRoot : ICompositionRoot, IUnityContextHierarc
     this.GetContainer().Bind<ComponentBase>().AsSingle<ModeChangeNotifier>();
     this.GetContainer().Bind<PingOverlayComponent>().AsSingle<hh>();
     this.GetContainer().Bind<BattleStatsSource>().AsSingle<hg>();
-    this.GetContainer().Bind<IBlkObserver>().AsSingle<bzs>();
+    this.GetContainer().Bind<IBlkObserver>().AsSingle<CharacterInputBroadcaster>();
     WebServicesEventBindings webServicesSource = new WebServicesEventBindings();
     WebServicesEventObserver webServicesEventObserver = new WebServicesEventObserver(webServicesSource);
     this.GetContainer().Bind<ClanMessageSource>().AsInstance<MatchRulesFactory>(new MatchRulesFactory(webServicesEventObserver));

@@ -3,7 +3,7 @@ using System;
 /// <summary>
 /// Passes each character input it receives on to its listeners.
 /// </summary>
-internal sealed class bzs : IBlkObserver
+internal sealed class CharacterInputBroadcaster : IBlkObserver
 {
 	Action<CharacterInputState> _listeners;
 
