@@ -5,7 +5,7 @@ internal sealed partial class GenericComponentData : IGenericComponentDataContai
 {
 	private DataPayload data;
 
-	public GenericComponentData(string title, string description, ccb category, IGenericListEntryView view)
+	public GenericComponentData(string title, string description, GenericListEntryCategory category, IGenericListEntryView view)
 	{
 		DataPayload payload = default(DataPayload);
 		payload.Title = title;
@@ -45,7 +45,7 @@ internal sealed partial class GenericComponentData : IGenericComponentDataContai
 
 		internal string Description;
 
-		internal ccb Category;
+		internal GenericListEntryCategory Category;
 
 		internal IGenericListEntryView View;
 	}

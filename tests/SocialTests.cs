@@ -382,7 +382,7 @@ public class SocialTests
             new Svelto.SignalChain.SignalChain(hub.root.transform).DeepBroadcast(new Mothership.SocialMessage(Mothership.SocialMessageType.MaximizeClanScreen, string.Empty, null));
             hub.Frames();
             Row invite = Array.Find(screen.GetComponentsInChildren<Row>(), row => row.entry is ServerEndpoint);
-            new Svelto.SignalChain.BubbleSignal<Svelto.SignalChain.IChainRoot>(invite.transform).Dispatch(new Robocraft.GUI.GenericComponentMessage(Robocraft.GUI.MessageType.ButtonWithinListClicked, string.Empty, "Accept", new GenericComponentData(((ServerEndpoint)invite.entry).host, "Accept", default(ccb), invite)));
+            new Svelto.SignalChain.BubbleSignal<Svelto.SignalChain.IChainRoot>(invite.transform).Dispatch(new Robocraft.GUI.GenericComponentMessage(Robocraft.GUI.MessageType.ButtonWithinListClicked, string.Empty, "Accept", new GenericComponentData(((ServerEndpoint)invite.entry).host, "Accept", default(GenericListEntryCategory), invite)));
             hub.Frames();
             Assert.Equal("bobsclan", hub.server.Asked("social", 36).Parameters[31]);
             Assert.True(screen.GetComponentInChildren<Mothership.YourClanView>(true).gameObject.activeSelf);

@@ -95,7 +95,7 @@ namespace Robocraft.GUI
             }
             else if (entry is ServerEndpoint)
             {
-                data = new GenericComponentData(((ServerEndpoint)entry).host, button, default(ccb), this);
+                data = new GenericComponentData(((ServerEndpoint)entry).host, button, default(GenericListEntryCategory), this);
             }
             else
             {
