@@ -321,7 +321,7 @@ internal sealed class BrawlDetailsProvider : ObservableDataSource
 
 	private IEnumerator LoadImage(string imageName)
 	{
-		cjz imageRequest = this.serviceFactory.Create<cjz>();
+		ITextureLoadRequest imageRequest = this.serviceFactory.Create<ITextureLoadRequest>();
 		((IServiceRequest<string>)imageRequest).Inject(imageName);
 		TaskService<Texture2D> load = new TaskService<Texture2D>(imageRequest);
 		yield return load;

@@ -127,7 +127,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<BrawlParametersRequest, GetBrawlRequest>();
         AddRelation<IRobotValidator, ValidateRobotRequest>();
         AddRelation<dzn, dvf>();
-        AddRelation<cjz, TextureLoadRequest2>();
+        AddRelation<ITextureLoadRequest, TextureLoadRequest2>();
         AddRelation<IBrawlLanguageRequest, BrawlLanguageStringsRequest>();
         AddRelation<IRequestFinisher, SetFlagRequest, int>();
         AddRelation<EloRequest, dmy, string[]>();

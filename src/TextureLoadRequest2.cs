@@ -40,7 +40,7 @@ internal sealed partial class TextureLoadRequest2
 	}
 }
 
-internal sealed partial class TextureLoadRequest2 : cjz, IServiceRequest<string>, IAnswerOnComplete<UnityEngine.Texture2D>, ITask, IServiceRequest, IAbstractTask
+internal sealed partial class TextureLoadRequest2 : ITextureLoadRequest, IServiceRequest<string>, IAnswerOnComplete<UnityEngine.Texture2D>, ITask, IServiceRequest, IAbstractTask
 {
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	private bool done;
