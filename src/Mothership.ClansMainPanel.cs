@@ -4,11 +4,11 @@ using Svelto.IoC;
 /// Each tick pumps the dispatcher. The handler must be built in BuildStartup before InjectStartup
 /// uses it.
 /// </summary>
-internal sealed class DispatcherBehaviour : cns, IDispatcherService {
+internal sealed class DispatcherBehaviour : DispatcherServiceBase, IDispatcherService {
 	private FreeRespawnPointHandler _handler;
 
 	[Inject]
-	public cnd Dispatcher { private get; set; }
+	public DispatcherTickObservable Dispatcher { private get; set; }
 
 	public override void Tick() {
 		Dispatcher.Dispatch();

@@ -1,6 +1,6 @@
 /// <summary>
 /// Raised once a frame by the dispatcher service, for whatever observes its tick.
 /// </summary>
-internal sealed class cnd : Svelto.Observer.Observable
+internal sealed class DispatcherTickObservable : Svelto.Observer.Observable
 {
 }

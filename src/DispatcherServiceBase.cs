@@ -5,7 +5,7 @@ using Svelto.IoC;
 /// Base of the dispatcher service: ticked once a frame, and handed the startup message, for which
 /// the subclass builds its command once and then injects the message into it.
 /// </summary>
-internal abstract class cns : IDispatcherService
+internal abstract class DispatcherServiceBase : IDispatcherService
 {
 	private bool startupBuilt;
 
