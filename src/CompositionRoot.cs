@@ -366,7 +366,7 @@ internal abstract class CompositionRoot : ICompositionRoot, IUnityContextHierarc
     this.GetContainer().BindSelf<PlayerTargetingInitializer>();
     this.GetContainer().BindSelf<SoundEventQueue>();
     this.GetContainer().BindSelf<ChunkDamageTicker>();
-    this.GetContainer().BindSelf<cnl>();
+    this.GetContainer().BindSelf<MapBoundsProvider>();
     this.GetContainer().BindSelf<QuitNotifier>();
     this.GetContainer().BindSelf<RemoteMachineRegistry>();
     this.GetContainer().BindSelf<CameraController>();

@@ -12,7 +12,7 @@ internal sealed class LifeCycleEngine : Svelto.ES.Legacy.IEngine, Svelto.IoC.IIn
     [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
     private StringTable2 strings;
     [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
-    private cnl mapBoundsSource;
+    private MapBoundsProvider mapBoundsSource;
     [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
     private GameObjectPool pool;
     [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -63,7 +63,7 @@ internal sealed class LifeCycleEngine : Svelto.ES.Legacy.IEngine, Svelto.IoC.IIn
         }
     }
     [Svelto.IoC.InjectAttribute]
-    private cnl MapBoundsSource {
+    private MapBoundsProvider MapBoundsSource {
         get {
             return mapBoundsSource;
         }

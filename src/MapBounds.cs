@@ -10,7 +10,7 @@ internal sealed class MapBounds : MonoBehaviour, Svelto.IoC.IInitialize
 	public Transform cornerA, cornerB;
 
 	[Svelto.IoC.Inject]
-	internal cnl Bounds { private get; set; }
+	internal MapBoundsProvider Bounds { private get; set; }
 
 	void Svelto.IoC.IInitialize.OnDependenciesInjected() { Bounds.SetMapBounds(cornerA, cornerB); }
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 /// Hands the two corners that bound the map to its listeners; a listener added after the corners
 /// are known gets them at once.
 /// </summary>
-internal sealed class cnl
+internal sealed class MapBoundsProvider
 {
 	Action<Transform, Transform> _listeners;
 	Transform _cornerA;
