@@ -6,7 +6,7 @@ using UnityEngine;
 /// Placement rule that rejects a ghost cube the validator refuses at its final grid position and
 /// rotation.
 /// </summary>
-internal sealed class PlacementValidationRule : csa
+internal sealed class PlacementValidationRule : PlacementRuleBase
 {
 	[Inject]
 	internal dfq Validator { private get; set; }

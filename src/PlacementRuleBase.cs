@@ -6,13 +6,13 @@ using Mothership;
 /// refuses one tells the invalid-placement observable why. It keeps the enter and exit listeners
 /// of its observers; nothing raises them yet.
 /// </summary>
-internal abstract class csa : PlacementObserverBinding
+internal abstract class PlacementRuleBase : PlacementObserverBinding
 {
 	protected readonly InvalidPlacementObservable invalidPlacementObservable;
 	private Action enterListeners = delegate { };
 	private Action exitListeners = delegate { };
 
-	protected csa(InvalidPlacementObservable observable)
+	protected PlacementRuleBase(InvalidPlacementObservable observable)
 	{
 		invalidPlacementObservable = observable;
 	}
