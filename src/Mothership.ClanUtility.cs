@@ -237,7 +237,7 @@ internal sealed class CubeCountRegistry : AppConfig, IWaitForFrameworkInitializa
 	}
 
 	private void LoadDirtyTypes() {
-		IServiceRequest request = ServiceRequestFactory.Create<cuj>().SetAnswer(new ServiceAnswer<HashSet<uint>>(OnDirtyTypesLoaded, _onServiceError));
+		IServiceRequest request = ServiceRequestFactory.Create<ILoadDirtyCubeTypesRequest>().SetAnswer(new ServiceAnswer<HashSet<uint>>(OnDirtyTypesLoaded, _onServiceError));
 		request.Execute();
 	}
 

@@ -122,7 +122,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<IPhotonRequest5, FlagStatusRequest>();
         AddRelation<UnlockRequest, ms>();
         AddRelation<WorldRequest, SessionRequest3>();
-        AddRelation<cuj, UintSetRequest>();
+        AddRelation<ILoadDirtyCubeTypesRequest, UintSetRequest>();
         AddRelation<RequestBase, KnownIdsReplacer>();
         AddRelation<BrawlParametersRequest, GetBrawlRequest>();
         AddRelation<IRobotValidator, ValidateRobotRequest>();

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Svelto.ServiceLayer;
 
-internal sealed class UintSetRequest : cuj, IServiceRequest, IAnswerOnComplete<HashSet<uint>>
+internal sealed class UintSetRequest : ILoadDirtyCubeTypesRequest, IServiceRequest, IAnswerOnComplete<HashSet<uint>>
 {
     private IServiceAnswer<HashSet<uint>> answer;
 

@@ -4,6 +4,6 @@ using Svelto.ServiceLayer;
 /// <summary>
 /// Answers with the set of cube types changed since the last save.
 /// </summary>
-internal interface cuj : IServiceRequest, IAnswerOnComplete<HashSet<uint>>
+internal interface ILoadDirtyCubeTypesRequest : IServiceRequest, IAnswerOnComplete<HashSet<uint>>
 {
 }
