@@ -74,7 +74,7 @@ internal sealed class AvatarSelectionScreen : IHudState, Svelto.ES.Legacy.ICompo
 
 	private void Save(FlagCountMessage avatar)
 	{
-		cvm request = RequestFactory.Create<cvm>();
+		ISaveAvatarRequest request = RequestFactory.Create<ISaveAvatarRequest>();
 		request.Inject(avatar);
 		request.SetAnswer(new ServiceAnswer(delegate
 		{

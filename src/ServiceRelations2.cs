@@ -105,7 +105,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<IPurchaseRequestOperation, ShopPurchaseOperation>();
         AddRelation<ICubeCountRequest, CubeTypeCountsRequest>();
         AddRelation<AvatarRequest, CustomOperationRequest2>();
-        AddRelation<cvm, SetFlagCountRequest, FlagCountMessage>();
+        AddRelation<ISaveAvatarRequest, SetFlagCountRequest, FlagCountMessage>();
         AddRelation<IUploadPayload, UploadImageRequest, byte[]>();
         AddRelation<IDeckRequest, LoadDeckRequest, IdListHolder>();
         AddRelation<IOperationRequest3, ControlSettingsRequest2, ControlProfile>();

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Svelto.ServiceLayer;
 
-internal sealed class SetFlagCountRequest : QuitOnErrorCommand, cvm, IServiceRequest<FlagCountMessage>, IAnswerOnComplete
+internal sealed class SetFlagCountRequest : QuitOnErrorCommand, ISaveAvatarRequest, IServiceRequest<FlagCountMessage>, IAnswerOnComplete
 {
     public SetFlagCountRequest()
         : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458813587), 0)

@@ -1,8 +1,0 @@
-using Svelto.ServiceLayer;
-
-/// <summary>
-/// Saves the injected avatar settings.
-/// </summary>
-internal interface cvm : IServiceRequest<FlagCountMessage>, IAnswerOnComplete, IServiceRequest
-{
-}
