@@ -18,7 +18,7 @@ internal sealed class ModuleEntityDescriptor : Svelto.ECS.EntityDescriptor
         array[4] = new Svelto.ECS.NodeBuilder<ComponentNode5>();
         array[5] = new Svelto.ECS.NodeBuilder<PlayerNode7>();
         array[6] = new Svelto.ECS.NodeBuilder<SpawnNode2>();
-        array[7] = new Svelto.ECS.NodeBuilder<cwb>();
+        array[7] = new Svelto.ECS.NodeBuilder<EmpModuleNode>();
         array[8] = new Svelto.ECS.NodeBuilder<EntityRemovalNode>();
         array[9] = new Svelto.ECS.NodeBuilder<MachineNode4>();
         array[10] = new Svelto.ECS.NodeBuilder<WeaponNode>();

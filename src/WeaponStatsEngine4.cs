@@ -3,7 +3,7 @@ using Svelto.ECS;
 using Svelto.ECS.Internal;
 
 /// <summary>
-/// Applies countdown, stun time and stun radius from the loaded stats to each added cwb node.
+/// Applies countdown, stun time and stun radius from the loaded stats to each added EmpModuleNode node.
 /// </summary>
 internal sealed class WeaponStatsEngine4 : WeaponStatsLoader, INodesEngine, INodeEngine, IEngine
 {
@@ -11,13 +11,13 @@ internal sealed class WeaponStatsEngine4 : WeaponStatsLoader, INodesEngine, INod
 	{
 		return new Type[]
 		{
-			typeof(cwb)
+			typeof(EmpModuleNode)
 		};
 	}
 
 	public void Add(INode nodes)
 	{
-		cwb node = nodes as cwb;
+		EmpModuleNode node = nodes as EmpModuleNode;
 		// Throws when the item has no entry in weaponStats.
 		WeaponStatsData stats = weaponStats[ItemKeys.ToItemKey(node.itemHolder.itemDescriptor)];
 		this.ApplyStats(node, stats);
@@ -27,7 +27,7 @@ internal sealed class WeaponStatsEngine4 : WeaponStatsLoader, INodesEngine, INod
 	{
 	}
 
-	private void ApplyStats(cwb node, WeaponStatsData stats)
+	private void ApplyStats(EmpModuleNode node, WeaponStatsData stats)
 	{
 		node.countdown.SetParam(stats.countdownTime);
 		node.stunTime.SetPlayerHitTime(stats.stunTime);
