@@ -5,7 +5,7 @@ using Services.Web.Photon;
 using Svelto.ServiceLayer;
 
 /// <summary>
-/// Sends one custom game setting, by name and value as text; the server answers with a AdjustCustomGameConfigResult
+/// Sends one custom game setting, by name and value as text; the server answers with an AdjustCustomGameConfigResult
 /// result under the custom games' result key, 168.
 /// </summary>
 internal sealed class dqr : ServiceRequestBase9<AdjustCustomGameConfigResult>, dke
