@@ -259,8 +259,8 @@ internal abstract class CompositionRoot : ICompositionRoot, IUnityContextHierarc
     this.GetContainer().Bind<ComponentBase>().AsSingle<ModeChangeNotifier>();
     this.GetContainer().Bind<PingOverlayComponent>().AsSingle<LocalPlayerBattleRecord>();
     this.GetContainer().Bind<BattleStatsSource>().AsSingle<BattleStatsModeState>();
-    this.GetContainer().Bind<IBlkObserver>().AsSingle<bzs>();
-    axi webServicesSource = new axi();
+    this.GetContainer().Bind<IBlkObserver>().AsSingle<CharacterInputBroadcaster>();
+    WebServicesEventBindings webServicesSource = new WebServicesEventBindings();
     WebServicesEventObserver webServicesEventObserver = new WebServicesEventObserver(webServicesSource);
     this.GetContainer().Bind<ClanMessageSource>().AsInstance<MatchRulesFactory>(new MatchRulesFactory(webServicesEventObserver));
     this.GetContainer().Bind<RequestFactoryHost>().AsSingle<BattleRequestFactory>();
@@ -366,7 +366,7 @@ internal abstract class CompositionRoot : ICompositionRoot, IUnityContextHierarc
     this.GetContainer().BindSelf<PlayerTargetingInitializer>();
     this.GetContainer().BindSelf<SoundEventQueue>();
     this.GetContainer().BindSelf<ChunkDamageTicker>();
-    this.GetContainer().BindSelf<cnl>();
+    this.GetContainer().BindSelf<MapBoundsProvider>();
     this.GetContainer().BindSelf<QuitNotifier>();
     this.GetContainer().BindSelf<RemoteMachineRegistry>();
     this.GetContainer().BindSelf<CameraController>();
@@ -441,7 +441,7 @@ internal abstract class CompositionRoot : ICompositionRoot, IUnityContextHierarc
     this.GetContainer().BindSelf<PartRegistryService>();
     this.GetContainer().BindSelf<LocalAvatarPresenter>();
     this.GetContainer().BindSelf<TextureAtlas>();
-    this.GetContainer().Bind<IStateSink>().AsSingle<aui>();
+    this.GetContainer().Bind<IStateSink>().AsSingle<ScreenLayerBroadcaster>();
     this.GetContainer().Bind<ScoreTrackerBase>().AsSingle<SceneBuildStarter>();
     this.GetContainer().Bind<Achievements.IAchievementManager>().AsSingle<Simulation.Achievements.SteamAchievementManager>();
     this.GetContainer().BindSelf<MatchPrefsStore>();

@@ -28,7 +28,7 @@ internal sealed class PlayerNode4 : Svelto.ECS.NodeWithID
 
 	public IExtendedLoopAudioHolder damage;
 
-	public ari targeting;
+	public IRetractedLoopAudio targeting;
 
 	public IItemHolder effects;
 

@@ -14,14 +14,14 @@ abstract class ServiceRelations2 : ServiceRequestFactory
     public ServiceRelations2()
     {
         AddRelation<CubeTypesRequest, CubeTypesRequest2>();
-        AddRelation<LevelThresholdsRequest, bmy>();
+        AddRelation<LevelThresholdsRequest, GetPlayerLevelDataRequest>();
         AddRelation<LoadPremiumRequest, PremiumFactorsRequest>();
         AddRelation<GetCombatGainsRequest, ProgressRequest>();
         AddRelation<LoadPagesRequest, FetchPlayerListTask>();
         AddRelation<RefreshRequest, PenaltyBanRemainingRequest>();
         AddRelation<GetCriticalAssetsRequest, ModerationRestrictionsRequest>();
         AddRelation<SettingsRequest, AccountSettingsRequest>();
-        AddRelation<ConfigService, cza>();
+        AddRelation<ConfigService, GetDefaultColorPaletteRequest>();
         // The three-argument form also names a third type alongside the request pair; the
         // two-argument form names only the interface and the concrete class.
         AddRelation<AuthenticatedRequest, AssetBytesRequest, AssetVersion>();
@@ -36,10 +36,10 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<IUpdateRequest, FetchHfRequest>();
         AddRelation<GetRemapInputResourcesRequest, ApplySavedInputRemapRequest>();
         AddRelation<ICompletable2, TauntsDownloadRequest>();
-        AddRelation<IProfileRequestUint, bzl, uint?>();
+        AddRelation<IProfileRequestUint, LoadRobotInSlotRequest, uint?>();
         AddRelation<IPhotonRequest7, ClanCreationRequest, ConnectionId>();
-        AddRelation<RefreshRobotRequest, ajm, uint>();
-        AddRelation<DismantleRobotRequest, csc, uint>();
+        AddRelation<RefreshRobotRequest, DeleteGarageSlotRequest, uint>();
+        AddRelation<DismantleRobotRequest, DismantleGarageRobotRequest, uint>();
         AddRelation<ITaskRequest, MachineSaveRequest, ItemData>();
         AddRelation<RenameRobotRequest, SetPlayerNameRequest, NamedId>();
         AddRelation<ActivateSlotRequest, AssignMachineModelRequest, uint>();
@@ -55,7 +55,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<IIntRequest, ItemDataRequest, int>();
         AddRelation<IJoinRequestPayload, PlayerDataRequest2, PlayerStatsSnapshot>();
         AddRelation<IScreenshotRequest, UploadScreenshotRequest, ItemInfo2>();
-        AddRelation<LoadEarningsRequest, bmm>();
+        AddRelation<LoadEarningsRequest, RetrieveCrfEarningsRequest>();
         AddRelation<CollectEarningsRequest, GetStatsRequest>();
         AddRelation<dgb, bzn, acd>();
         AddRelation<IPhotonRequest3, ServerRequestTask>();
@@ -89,7 +89,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<SettingsLoader, UpdateSettingsRequest, FlagPair>();
         AddRelation<ISocialRequest, SocialOperationRequest>();
         AddRelation<IRequest, PlayerProfileRequest, string>();
-        AddRelation<auw, LoadMapStartRequest>();
+        AddRelation<ILoadMapStartRequest, LoadMapStartRequest>();
         AddRelation<IServerRequest, ServerTimeRequest>();
         AddRelation<env, PhotonStringRequest>();
         AddRelation<djg, bnh>();
@@ -105,7 +105,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<IPurchaseRequestOperation, ShopPurchaseOperation>();
         AddRelation<ICubeCountRequest, CubeTypeCountsRequest>();
         AddRelation<AvatarRequest, CustomOperationRequest2>();
-        AddRelation<cvm, SetFlagCountRequest, FlagCountMessage>();
+        AddRelation<ISaveAvatarRequest, SetFlagCountRequest, FlagCountMessage>();
         AddRelation<IUploadPayload, UploadImageRequest, byte[]>();
         AddRelation<IDeckRequest, LoadDeckRequest, IdListHolder>();
         AddRelation<IOperationRequest3, ControlSettingsRequest2, ControlProfile>();
@@ -115,19 +115,19 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<ConfirmRequest, GameFlagsRequest>();
         AddRelation<ICommandRequest, ProfileUpdateRequest>();
         AddRelation<IProfileRequest, RoomIdRequest>();
-        AddRelation<ayc, acb>();
+        AddRelation<IUpdateTutorialStageRequest, UpdateTutorialStageRequest>();
         AddRelation<aya, BinaryOperationRequest>();
         AddRelation<IPhotonOperation, CustomOperationRequest>();
         AddRelation<wt, di, EntityId>();
         AddRelation<IPhotonRequest5, FlagStatusRequest>();
         AddRelation<UnlockRequest, ApplyTutorialRewardsRequest>();
         AddRelation<WorldRequest, SessionRequest3>();
-        AddRelation<cuj, UintSetRequest>();
+        AddRelation<ILoadDirtyCubeTypesRequest, UintSetRequest>();
         AddRelation<RequestBase, KnownIdsReplacer>();
         AddRelation<BrawlParametersRequest, GetBrawlRequest>();
         AddRelation<IRobotValidator, ValidateRobotRequest>();
         AddRelation<IPremiumMultiplierRequest, PremiumMultiplierRequest>();
-        AddRelation<cjz, TextureLoadRequest2>();
+        AddRelation<ITextureLoadRequest, TextureLoadRequest2>();
         AddRelation<IBrawlLanguageRequest, BrawlLanguageStringsRequest>();
         AddRelation<IRequestFinisher, SetFlagRequest, int>();
         AddRelation<EloRequest, PlayersEloRequest, string[]>();
@@ -154,7 +154,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<IPhotonRequest8, IntOperationRequest2, int>();
         AddRelation<GarageSlotLimitRequest, RoomDataRequest>();
         AddRelation<RobotRequest, PromotionRequest>();
-        AddRelation<LoadStatsRequest, abx>();
+        AddRelation<LoadStatsRequest, LoadCpuSettingsRequest>();
         AddRelation<LoginRequest3, FetchOperationTask>();
         AddRelation<IRefreshable, PrebuiltRobotsRequest>();
         AddRelation<ManifestService, FetchRoomListRequest>();

@@ -13,13 +13,13 @@ internal sealed class ServiceRelationsFactory : ServiceRequestFactory, ServiceCo
 		AddRelation<FriendListRequest2, GetFriendsRequest>();
 		AddRelation<FriendLookupRequest, SendFriendInviteRequest, string>();
 		AddRelation<AcceptFriendInviteRequest, FriendListRequest, string>();
-		AddRelation<RejectFriendInviteRequest, bni, string>();
+		AddRelation<RejectFriendInviteRequest, DeclineFriendInviteRequest, string>();
 		AddRelation<CancelFriendInviteRequest, RemoveFriendRequest, string>();
 		AddRelation<FriendsByNameRequest, GetFriendsRequest2, string>();
 		AddRelation<AcceptInviteRequest, PlatoonInfoRequest2>();
 		AddRelation<LobbyCreateRequest, ClearSessionRequest>();
 		AddRelation<ClanDataRequest2, PlatoonInfoRequest>();
-		AddRelation<ValidateInviteeRequest, bnj, string>();
+		AddRelation<ValidateInviteeRequest, PlayerCanBeInvitedRequest, string>();
 		AddRelation<InviteRequest, FetchUserDataRequest, string>();
 		AddRelation<JoinPartyRequest, FetchPlatoonRequest, string>();
 		AddRelation<RemoveMemberRequest, RequestProfileRequest, string>();
@@ -29,7 +29,7 @@ internal sealed class ServiceRelationsFactory : ServiceRequestFactory, ServiceCo
 		AddRelation<zt, bvc>();
 		AddRelation<GetPrivacyRequest, PlayerProfileRequest2>();
 		AddRelation<SetPrivacyRequest, SetPlayerDataRequest, System.Collections.Generic.Dictionary<string, object>>();
-		AddRelation<bva, csn, ClanData>();
+		AddRelation<ICreateNewClanRequest, CreateNewClanRequest, ClanData>();
 		AddRelation<IRequestPayload2, GetClanInfoRequest, ClanData2>();
 		// Clan lookups by name go to ClanLookupRequest, which receives the clan name as a string
 		// and may answer from the session cache.
@@ -52,7 +52,7 @@ internal sealed class ServiceRelationsFactory : ServiceRequestFactory, ServiceCo
 		AddRelation<ICollectSeasonRewardRequest, CollectSeasonRewardRequest, string>();
 		AddRelation<IGetPlayerScoreRequest, ServerSessionRequest, string>();
 		AddRelation<PreviousBattleRequest, NewPreviousBattleRequest, string>();
-		AddRelation<AuthenticateRequest2, cnc, string>();
+		AddRelation<AuthenticateRequest2, HasNewPreviousBattleResultsRequest, string>();
 		AddRelation<IRequestTag, NameAvailabilityRequest, string>();
 		AddRelation<SeasonXpRequest, DistributeSeasonXpRequest, StringIntMap>();
 		AddRelation<ILoadClanSeasonRewardRequest, NameOperationRequest>();
