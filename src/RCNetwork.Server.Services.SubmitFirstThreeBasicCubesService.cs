@@ -1,3 +1,0 @@
-using System.Collections.Generic;
-using ExitGames.Client.Photon;
-using Svelto.ServiceLayer;
