@@ -45,7 +45,7 @@ internal sealed class FetchHfRequest : CachedOperation<ProfileData2>, IUpdateReq
 
 	protected override byte GetOperationCode()
 	{
-		return 51;
+		return (byte)Services.Web.Photon.WebServicesOperationCode.GetPowerBarSettingsData;
 	}
 
 	protected override ProfileData2 ParseResponse(OperationResponse response)

@@ -15,7 +15,7 @@ internal sealed class GetSlotInfoRequest : ServiceRequestBase9<SlotRecord>, Rewa
 
 	protected override byte GetOperationCode()
 	{
-		return 38;
+		return (byte)Services.Web.Photon.WebServicesOperationCode.AddNewGarageSlotRequest;
 	}
 
 	/// <summary>

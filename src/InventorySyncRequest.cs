@@ -34,7 +34,7 @@ internal class InventorySyncRequest : ServiceRequestBase9<PendingRequestData>, I
 
 	protected override byte GetOperationCode()
 	{
-		return 40;
+		return (byte)Services.Web.Photon.WebServicesOperationCode.GetGarageSlotsRequest;
 	}
 
 	protected override OperationRequest CreateOperationRequest()

@@ -11,7 +11,7 @@ internal sealed class SessionResetRequest : ServiceCommandBase, rf, Svelto.Servi
     }
     protected override byte GetOperationCode()
     {
-        return (byte)40;
+        return (byte)SocialServiceLayer.Photon.SocialOperationCode.LeaveClan;
     }
     protected override OperationRequest CreateOperationRequest()
     {

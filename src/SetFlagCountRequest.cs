@@ -13,7 +13,7 @@ internal sealed class SetFlagCountRequest : QuitOnErrorCommand, cvm, IServiceReq
     /// </summary>
     protected override byte GetOperationCode()
     {
-        return 111;
+        return (byte)Services.Web.Photon.WebServicesOperationCode.SetAvatarInfo;
     }
 
     protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest()

@@ -24,7 +24,7 @@ internal sealed class StringTableRequest : ChatRequestBase<string[]>, IRequestMa
 
     protected override byte GetOperationCode()
     {
-        return 13;
+        return (byte)ChatServiceLayer.Photon.ChatOperationCode.GetPublicChannelNames;
     }
 
     protected override ExitGames.Client.Photon.OperationRequest BuildOperationRequest()
@@ -36,7 +36,7 @@ internal sealed class StringTableRequest : ChatRequestBase<string[]>, IRequestMa
     {
         // The cache is filled as a side effect of parsing, so a later Execute goes through the
         // early return.
-        GlobalState.CachedNames = (string[])operationResponse.Parameters[(byte)20];
+        GlobalState.CachedNames = (string[])operationResponse.Parameters[(byte)ChatServiceLayer.Photon.ChatParameterCode.ChannelNames];
 
         return GlobalState.CachedNames;
     }
