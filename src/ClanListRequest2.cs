@@ -50,7 +50,7 @@ internal sealed class ClanListRequest2 : RequestBase2<ClanDataAnswer>, ISaveRequ
 
 	protected override byte GetOperationCode()
 	{
-		return (byte)33;
+		return (byte)SocialServiceLayer.Photon.SocialOperationCode.GetClanInfo;
 	}
 
 	override protected global::ExitGames.Client.Photon.OperationRequest CreateOperationRequest()
@@ -68,14 +68,14 @@ internal sealed class ClanListRequest2 : RequestBase2<ClanDataAnswer>, ISaveRequ
 		SetDone(true);
 		// A missing clan name parameter means the player has no clan; the result is null and the
 		// cache is left unchanged.
-		if (!response.Parameters.ContainsKey((byte)31))
+		if (!response.Parameters.ContainsKey((byte)SocialServiceLayer.Photon.SocialParameterCode.ClanName))
 		{
 			return null;
 		}
 		ClanMemberEntry[] members;
 		int i;
 		int j;
-		global::ExitGames.Client.Photon.Hashtable[] memberTables = (global::ExitGames.Client.Photon.Hashtable[])response.Parameters[(byte)36];
+		global::ExitGames.Client.Photon.Hashtable[] memberTables = (global::ExitGames.Client.Photon.Hashtable[])response.Parameters[(byte)SocialServiceLayer.Photon.SocialParameterCode.ClanMembers];
 		members = new ClanMemberEntry[memberTables.Length];
 		for (i = 0; i < memberTables.Length; i++)
 		{
@@ -86,9 +86,9 @@ internal sealed class ClanListRequest2 : RequestBase2<ClanDataAnswer>, ISaveRequ
 		// Parsed values are written to SessionCache so that Execute can answer later requests
 		// without a round trip.
 		float progress = (float)response.Parameters[(byte)51];
-		string clanName = (string)response.Parameters[(byte)31];
-		string clanDescription = (string)response.Parameters[(byte)32];
-		SocialServiceLayer.ClanType clanType = (SocialServiceLayer.ClanType)response.Parameters[(byte)34];
+		string clanName = (string)response.Parameters[(byte)SocialServiceLayer.Photon.SocialParameterCode.ClanName];
+		string clanDescription = (string)response.Parameters[(byte)SocialServiceLayer.Photon.SocialParameterCode.ClanDescription];
+		SocialServiceLayer.ClanType clanType = (SocialServiceLayer.ClanType)response.Parameters[(byte)SocialServiceLayer.Photon.SocialParameterCode.ClanType];
 		SocialServiceLayer.ClanInfo clanInfo = new SocialServiceLayer.ClanInfo(clanName, clanDescription, clanType, members.Length);
 		SessionCache.pendingProgress = progress;
 		SessionCache.currentClan = clanInfo;

@@ -19,7 +19,7 @@ sealed class ClanListRequest3 : RequestBase2<ClanDataAnswer>, ClanDataRequest3, 
     {
         // Each member arrives as a Hashtable under key 36. A missing key or a different type
         // throws here.
-        Hashtable[] rawMembers = (Hashtable[])response.Parameters[(byte)36];
+        Hashtable[] rawMembers = (Hashtable[])response.Parameters[(byte)SocialServiceLayer.Photon.SocialParameterCode.ClanMembers];
         ClanMemberEntry[] members = new ClanMemberEntry[rawMembers.Length];
         for (int i = 0; i < rawMembers.Length; i++)
         {
@@ -27,9 +27,9 @@ sealed class ClanListRequest3 : RequestBase2<ClanDataAnswer>, ClanDataRequest3, 
             members[i] = ClanMemberEntry.FromHashtable(rawMember);
         }
         float progress = (float)response.Parameters[(byte)51];
-        string name = (string)response.Parameters[(byte)31];
-        string description = (string)response.Parameters[(byte)32];
-        ClanType type = (ClanType)response.Parameters[(byte)34];
+        string name = (string)response.Parameters[(byte)SocialServiceLayer.Photon.SocialParameterCode.ClanName];
+        string description = (string)response.Parameters[(byte)SocialServiceLayer.Photon.SocialParameterCode.ClanDescription];
+        ClanType type = (ClanType)response.Parameters[(byte)SocialServiceLayer.Photon.SocialParameterCode.ClanType];
         ClanInfo clan = new ClanInfo(name, description, type, members.Length);
         // The member map is rebuilt on every answer. Add throws if two members share the same
         // name.
@@ -48,7 +48,7 @@ sealed class ClanListRequest3 : RequestBase2<ClanDataAnswer>, ClanDataRequest3, 
 
     protected override byte GetOperationCode()
     {
-        return 36;
+        return (byte)SocialServiceLayer.Photon.SocialOperationCode.AcceptClanInvite;
     }
 
     protected override OperationRequest CreateOperationRequest()
@@ -56,7 +56,7 @@ sealed class ClanListRequest3 : RequestBase2<ClanDataAnswer>, ClanDataRequest3, 
         Dictionary<byte, object> parameters = new Dictionary<byte, object>
         {
             {
-                (byte)31,
+                (byte)SocialServiceLayer.Photon.SocialParameterCode.ClanName,
                 this.clanName
             }
         };
