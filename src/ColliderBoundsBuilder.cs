@@ -53,7 +53,7 @@ internal sealed class ColliderBoundsBuilder
                 zone.SetRoot(false);
                 // Walks partners until it reaches a segment whose end nodes are no longer valid.
                 // That segment is the point to recalculate from.
-                for (; segment != null && segment.__na7fbbe759f3ab4da757b7672() && !segment.GetStartNode().__na7fbbe759f3ab4da757b7672() && !segment.GetEndNode().__na7fbbe759f3ab4da757b7672(); segment = segment.GetPartner())
+                for (; segment != null && segment.IsMarked() && !segment.GetStartNode().IsMarked() && !segment.GetEndNode().IsMarked(); segment = segment.GetPartner())
                 {
                     segment.SetMarked(false);
                 }
@@ -164,17 +164,17 @@ internal sealed class ColliderBoundsBuilder
     {
         // Stops at null, at an invalid segment, or at one already stamped with this index, which
         // also ends cycles among partners.
-        for (RoadSegment segment = start; segment != null && segment.__na7fbbe759f3ab4da757b7672() && segment.index != index; segment = segment.GetPartner())
+        for (RoadSegment segment = start; segment != null && segment.IsMarked() && segment.index != index; segment = segment.GetPartner())
         {
-            if (segment.GetStartNode().__na7fbbe759f3ab4da757b7672() || segment.GetEndNode().__na7fbbe759f3ab4da757b7672())
+            if (segment.GetStartNode().IsMarked() || segment.GetEndNode().IsMarked())
             {
                 segment.SetWeight(0f);
-                if (segment.GetStartNode().__na7fbbe759f3ab4da757b7672())
+                if (segment.GetStartNode().IsMarked())
                 {
                     segment.SetWeight(segment.GetWeight() + segment.GetStartNode().GetWeight());
                 }
 
-                if (segment.GetEndNode().__na7fbbe759f3ab4da757b7672())
+                if (segment.GetEndNode().IsMarked())
                 {
                     segment.SetWeight(segment.GetWeight() + segment.GetEndNode().GetWeight());
                 }
@@ -227,36 +227,36 @@ internal sealed class ColliderBoundsBuilder
         HitboxOwner previous = null;
         bool descending = true;
         int count = 0;
-        while (node != null && node.__na7fbbe759f3ab4da757b7672())
+        while (node != null && node.IsMarked())
         {
             if (descending)
             {
-                HitboxOwner first = node.__ne50eec8efe246ddbabbc2c26();
-                if (first != null && first.__na7fbbe759f3ab4da757b7672() && node.__n11ba636e05ea9e336d956f6a() > threshold && !node.__n89688bd94cdea6d3572cb732())
+                HitboxOwner first = node.GetStartNode();
+                if (first != null && first.IsMarked() && node.GetLength() > threshold && !node.IsWarpPath())
                 {
-                    node = node.__ne50eec8efe246ddbabbc2c26();
+                    node = node.GetStartNode();
                     continue;
                 }
             }
 
-            HitboxOwner second = node.__n6a5b42837bf5464f7b40f53a();
-            if (second != null && second.__na7fbbe759f3ab4da757b7672() && node.__n6a5b42837bf5464f7b40f53a() != previous && node.__n11ba636e05ea9e336d956f6a() > threshold && !node.__n89688bd94cdea6d3572cb732())
+            HitboxOwner second = node.GetEndNode();
+            if (second != null && second.IsMarked() && node.GetEndNode() != previous && node.GetLength() > threshold && !node.IsWarpPath())
             {
-                node = node.__n6a5b42837bf5464f7b40f53a();
+                node = node.GetEndNode();
                 descending = true;
             }
             else
             {
                 // Leaves get colliders: nodes at or below the threshold, or nodes that must not be
                 // split further.
-                if (node.__n11ba636e05ea9e336d956f6a() <= threshold || node.__n89688bd94cdea6d3572cb732())
+                if (node.GetLength() <= threshold || node.IsWarpPath())
                 {
                     count++;
                     this.EnsureCollider(node);
                 }
 
                 previous = node;
-                node = node.__n920360e1d78751efd48cae30();
+                node = node.GetPartner();
                 descending = false;
             }
         }
@@ -266,7 +266,7 @@ internal sealed class ColliderBoundsBuilder
 
     private void EnsureCollider(HitboxOwner owner)
     {
-        Vector3 size = owner.__n7fb7a9fd42c0fdc2b6ffe63c().size;
+        Vector3 size = owner.GetArea().size;
         float volume = size.x * size.y * size.z;
         // Flat or empty bounds get no collider.
         if (volume > 0f)
@@ -274,7 +274,7 @@ internal sealed class ColliderBoundsBuilder
             BoxCollider collider;
             if (!this.collidersByOwner.TryGetValue(owner, out collider))
             {
-                collider = this.SpawnCollider(owner.__n7fb7a9fd42c0fdc2b6ffe63c());
+                collider = this.SpawnCollider(owner.GetArea());
                 this.activeColliders.Add(new HitboxBinding(owner, collider));
                 this.collidersByOwner[owner] = collider;
             }

@@ -6,20 +6,20 @@ using UnityEngine;
 /// </summary>
 interface HitboxOwner
 {
-    Bounds __n7fb7a9fd42c0fdc2b6ffe63c();
+    Bounds GetArea();
     List<RoadLink> GetEdges();
     /// <summary>
     /// Length is a double, while weight is a float.
     /// </summary>
-    double __n11ba636e05ea9e336d956f6a();
-    bool __na7fbbe759f3ab4da757b7672();
+    double GetLength();
+    bool IsMarked();
     void SetMarked( bool visible );
-    bool __n89688bd94cdea6d3572cb732();
+    bool IsWarpPath();
     bool IsReversed();
-    HitboxOwner __ne50eec8efe246ddbabbc2c26();
+    HitboxOwner GetStartNode();
     float GetWeight();
-    RoadSegment __n920360e1d78751efd48cae30();
+    RoadSegment GetPartner();
     void SetPartner( RoadSegment style );
-    HitboxOwner __n6a5b42837bf5464f7b40f53a();
+    HitboxOwner GetEndNode();
     void ClearEdges();
 }

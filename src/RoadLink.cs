@@ -55,8 +55,8 @@ internal sealed class RoadLink : IComparable<RoadLink>
     {
         _startNode = startNode;
         _endNode = endNode;
-        _area = startNode.__n7fb7a9fd42c0fdc2b6ffe63c();
-        _area.Encapsulate(endNode.__n7fb7a9fd42c0fdc2b6ffe63c());
+        _area = startNode.GetArea();
+        _area.Encapsulate(endNode.GetArea());
         _boxVolume = _area.size.x * _area.size.y * _area.size.z;
         _diagonalSqr = (_area.max - _area.min).sqrMagnitude;
         Bounds whole = _profile.bounds;

@@ -169,14 +169,6 @@ internal sealed class RoadSegment : HitboxOwner
         SetEdges(null);
     }
 
-    public Bounds __n7fb7a9fd42c0fdc2b6ffe63c() { return GetArea(); }
-    public double __n11ba636e05ea9e336d956f6a() { return GetLength(); }
-    public bool __na7fbbe759f3ab4da757b7672() { return IsMarked(); }
-    public bool __n89688bd94cdea6d3572cb732() { return IsWarpPath(); }
-    public HitboxOwner __ne50eec8efe246ddbabbc2c26() { return GetStartNode(); }
-    public RoadSegment __n920360e1d78751efd48cae30() { return GetPartner(); }
-    public HitboxOwner __n6a5b42837bf5464f7b40f53a() { return GetEndNode(); }
-
     /// <summary>
     /// Removes later links joining the same pair of nodes in either direction, keeping the first
     /// one found; links sharing an index are never treated as duplicates.

@@ -88,7 +88,7 @@ internal sealed class ZoneBounds : HitboxOwner
 		_entries = entries;
 	}
 
-	public double __n11ba636e05ea9e336d956f6a()
+	public double GetLength()
 	{
 		return 1.0;
 	}
@@ -98,12 +98,12 @@ internal sealed class ZoneBounds : HitboxOwner
 		_root = root;
 	}
 
-	public bool __na7fbbe759f3ab4da757b7672()
+	public bool IsMarked()
 	{
 		return _root;
 	}
 
-	public bool __n89688bd94cdea6d3572cb732()
+	public bool IsWarpPath()
 	{
 		return true;
 	}
@@ -118,7 +118,7 @@ internal sealed class ZoneBounds : HitboxOwner
 		return _terminal;
 	}
 
-	public HitboxOwner __ne50eec8efe246ddbabbc2c26()
+	public HitboxOwner GetStartNode()
 	{
 		return null;
 	}
@@ -138,9 +138,9 @@ internal sealed class ZoneBounds : HitboxOwner
 		return _owner;
 	}
 
-	public RoadSegment __n920360e1d78751efd48cae30() { return Owner(); }
+	public RoadSegment GetPartner() { return Owner(); }
 
-	public Bounds __n7fb7a9fd42c0fdc2b6ffe63c() { return Bounds(); }
+	public Bounds GetArea() { return Bounds(); }
 
 	public List<RoadLink> GetEdges() { return Entries(); }
 
@@ -151,7 +151,7 @@ internal sealed class ZoneBounds : HitboxOwner
 		_owner = owner;
 	}
 
-	public HitboxOwner __n6a5b42837bf5464f7b40f53a()
+	public HitboxOwner GetEndNode()
 	{
 		return null;
 	}
