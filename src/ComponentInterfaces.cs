@@ -188,7 +188,7 @@ internal interface WeaponConfig
 	bool IsInControl();
 	bool IsPlayer();
 	bool IsAI();
-	bool __nce334cc92bf0cf30b76855f9();
+	bool IsAiDriven();
 
 	// Whether the owner is on the other team, and whether it is spectated.
 	bool IsEnemy();

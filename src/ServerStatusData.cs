@@ -72,5 +72,5 @@ internal sealed class ServerStatusData : WeaponConfig
     public bool IsPlayer() { return true; }
     public bool IsAI() { return false; }
     // Driven here by the AI (physics, the first item selected).
-    public bool __nce334cc92bf0cf30b76855f9() { return IsAI(); }
+    public bool IsAiDriven() { return IsAI(); }
 }

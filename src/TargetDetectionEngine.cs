@@ -123,7 +123,7 @@ internal sealed class TargetDetectionEngine : INodesEngine, IQueryableNodeEngine
 		else if (TargetTypeResolver.IsDirectTarget(targetType))
 		{
 			int targetId;
-			if (this.IsValidTarget(collider, targetType, out targetId, node.Config.__nce334cc92bf0cf30b76855f9()))
+			if (this.IsValidTarget(collider, targetType, out targetId, node.Config.IsAiDriven()))
 			{
 				AmmoContainer target = node.Target;
 				// The three blocks below run in order and can chain: after the first sets the
@@ -170,7 +170,7 @@ internal sealed class TargetDetectionEngine : INodesEngine, IQueryableNodeEngine
 				int targetId;
 				// A collider is released only when it resolves to the currently held target id;
 				// exits from other targets leave the list untouched.
-				if (target.IsAiming() && this.IsValidTarget(collider, targetType, out targetId, node.Config.__nce334cc92bf0cf30b76855f9()) && target.GetAmmoCount() == targetId)
+				if (target.IsAiming() && this.IsValidTarget(collider, targetType, out targetId, node.Config.IsAiDriven()) && target.GetAmmoCount() == targetId)
 				{
 					target.GetColliders().UnorderedRemove(collider);
 					// The held flag is cleared only once the last collider of the target has left,

@@ -165,7 +165,7 @@ internal sealed class WeaponCooldownEngine : IInitialize, IWaitForFrameworkDestr
 			{
 				tracker.AddItem(itemDescriptor);
 				tracker.entriesByItem[itemDescriptor].Add(node);
-				if (node.Controller.__nce334cc92bf0cf30b76855f9())
+				if (node.Controller.IsAiDriven())
 				{
 					tracker.SelectItem(itemDescriptor);
 				}

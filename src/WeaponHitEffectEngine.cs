@@ -24,7 +24,7 @@ internal sealed class WeaponHitEffectEngine : SingleNodeEngine<EntityNode9>
     /// </summary>
     protected override void Add(EntityNode9 node)
     {
-        if (node.engineAccess.IsLocalPlayer() || node.engineAccess.__nce334cc92bf0cf30b76855f9())
+        if (node.engineAccess.IsLocalPlayer() || node.engineAccess.IsAiDriven())
         {
             var enginesRoot = node.cameraReference;
             enginesRoot.hitAlly.subscribers += OnHitAlly;
@@ -45,7 +45,7 @@ internal sealed class WeaponHitEffectEngine : SingleNodeEngine<EntityNode9>
     /// </summary>
     protected override void Remove(EntityNode9 node)
     {
-        if (node.engineAccess.IsLocalPlayer() || node.engineAccess.__nce334cc92bf0cf30b76855f9())
+        if (node.engineAccess.IsLocalPlayer() || node.engineAccess.IsAiDriven())
         {
             var enginesRoot = node.cameraReference;
             enginesRoot.hitAlly.subscribers -= OnHitAlly;

@@ -115,7 +115,7 @@ sealed class WheelEngine : SingleNodeEngine<PlayerEntityNode2>, IQueryableNodeEn
     void UpdateSteering(PlayerEntityNode2 node)
     {
         // Steering is derived from rotation only for remote, non-AI vehicles.
-        if (!node.Component01.__nce334cc92bf0cf30b76855f9() && !node.Component01.IsLocalPlayer())
+        if (!node.Component01.IsAiDriven() && !node.Component01.IsLocalPlayer())
             ComputeSteeringAngle(node);
     }
 

@@ -53,7 +53,7 @@ internal sealed class WheelPhysicsEngine : IPhysicallyTickable, IQueryableNodeEn
         for (int i = 0; i < nodesOfType.Count; i++)
         {
             EntityNode4 node = nodesOfType[i];
-            if (node.weaponConfig.IsLocalPlayer() || node.weaponConfig.__nce334cc92bf0cf30b76855f9())
+            if (node.weaponConfig.IsLocalPlayer() || node.weaponConfig.IsAiDriven())
             {
                 UpdateCenterOfMassData(node);
                 if (!node.ammoData.disabled)

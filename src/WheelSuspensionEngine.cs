@@ -157,7 +157,7 @@ internal sealed class WheelSuspensionEngine : SingleNodeEngine<CharacterNode>, I
 
         private void UpdateRemoteSteering(CharacterNode wheel)
         {
-            if (!wheel.HealthComponent.__nce334cc92bf0cf30b76855f9() && !wheel.HealthComponent.IsLocal())
+            if (!wheel.HealthComponent.IsAiDriven() && !wheel.HealthComponent.IsLocal())
             {
                 UpdateSteering(wheel);
             }

@@ -52,7 +52,7 @@ namespace Simulation.Hardware
 		public bool IsInControl() { return ownedByMe; }
 		public bool IsPlayer() { return true; }
 		public bool IsAI() { return ownedByAi; }
-		public bool __nce334cc92bf0cf30b76855f9() { return ownedByAi; }
+		public bool IsAiDriven() { return ownedByAi; }
 		public bool IsEnemy() { return ownerTeam == TeamId.EnemyTeam; }
 		public bool IsSpectated() { return false; }
 		public int GetHitCount() { return 0; }

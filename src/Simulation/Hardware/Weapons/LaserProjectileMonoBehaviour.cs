@@ -100,7 +100,7 @@ namespace Simulation.Hardware.Weapons
         public bool IsInControl() { return shooter.AiControl.IsInControl(); }
         public bool IsPlayer() { return shooter.AiControl.IsPlayer(); }
         public bool IsAI() { return shooter.AiControl.IsAI(); }
-        public bool __nce334cc92bf0cf30b76855f9() { return shooter.AiControl.__nce334cc92bf0cf30b76855f9(); }
+        public bool IsAiDriven() { return shooter.AiControl.IsAiDriven(); }
         public bool IsEnemy() { return shooter != null && shooter.AiControl.IsEnemy(); }
         public bool IsSpectated() { return shooter.AiControl.IsSpectated(); }
         public int GetCount() { return 0; }
