@@ -88,18 +88,18 @@ internal sealed class ProjectileVisualsEngine : Svelto.Ticker.Legacy.IPhysically
         Vector3 origin = motion.GetStartPosition();
         Vector3 position = projectileTransform.position;
         distance = Vector3.Distance(origin, position);
-        Vector3 localScale = visuals.__nd09b27efa86c2b1da0adff7c().localScale;
+        Vector3 localScale = visuals.GetBeamTransform().localScale;
         localScale.z = distance;
-        visuals.__nd09b27efa86c2b1da0adff7c().localScale = localScale;
+        visuals.GetBeamTransform().localScale = localScale;
         return;
     }
 
     private void SpinBeam(EntityNode node, float deltaTime)
     {
-        Transform transforms = node.movement.__nd09b27efa86c2b1da0adff7c();
+        Transform transforms = node.movement.GetBeamTransform();
         Quaternion quaternion = transforms.localRotation;
         Vector3 vector3 = quaternion.eulerAngles;
-        vector3.z = vector3.z + node.movement.__nf9908f03d8e8b21d155eb263() * deltaTime;
+        vector3.z = vector3.z + node.movement.GetSpinSpeed() * deltaTime;
         quaternion.eulerAngles = vector3;
         transforms.localRotation = quaternion;
         return;
@@ -108,10 +108,10 @@ internal sealed class ProjectileVisualsEngine : Svelto.Ticker.Legacy.IPhysically
     private void WidenBeam(EntityNode node, float deltaTime)
     {
         ProjectileVisuals visuals = node.movement;
-        Vector3 localScale = visuals.__nd09b27efa86c2b1da0adff7c().localScale;
-        localScale.x = localScale.x + node.movement.__n674428e38c2346f7b0e81bde() * deltaTime;
-        localScale.y = localScale.y + node.movement.__n674428e38c2346f7b0e81bde() * deltaTime;
-        visuals.__nd09b27efa86c2b1da0adff7c().localScale = localScale;
+        Vector3 localScale = visuals.GetBeamTransform().localScale;
+        localScale.x = localScale.x + node.movement.GetWidenSpeed() * deltaTime;
+        localScale.y = localScale.y + node.movement.GetWidenSpeed() * deltaTime;
+        visuals.GetBeamTransform().localScale = localScale;
         return;
     }
 
@@ -125,7 +125,7 @@ internal sealed class ProjectileVisualsEngine : Svelto.Ticker.Legacy.IPhysically
         Vector3 position = projectileTransform.position;
         distance = Vector3.Distance(origin, position);
         // Material length is distance times a factor, e.g. 10 units times 0.5 gives 5.
-        visuals.__n329b46e932fb1249c4d8e308().SetFloat(StringLookup.Lookup(1458819843), distance * visuals.__n6412a72fab791d44a0e0bbbf());
+        visuals.GetBeamMaterial().SetFloat(StringLookup.Lookup(1458819843), distance * visuals.GetMaterialLengthFactor());
         return;
     }
 
@@ -138,15 +138,15 @@ internal sealed class ProjectileVisualsEngine : Svelto.Ticker.Legacy.IPhysically
         // The fade starts only after the activation flag is set and the elapsed time passes a
         // delay. Once progress reaches 1, the next tick resets the projectile.
         elapsed = Time.timeSinceLevelLoad - node.network.GetRangeMax();
-        if (!visuals.__na3f564b8ce2870dc5a9429fa())
+        if (!visuals.IsDissipating())
         {
             return;
         }
-        if (elapsed <= visuals.__n90a84027cce59727fb68a311())
+        if (elapsed <= visuals.GetDissipationDelay())
         {
             return;
         }
-        if (visuals.__n39141328c4dfecc961ce6848() >= 1f)
+        if (visuals.GetDissipationProgress() >= 1f)
         {
             this.ResetProjectile(node);
             return;
@@ -158,13 +158,13 @@ internal sealed class ProjectileVisualsEngine : Svelto.Ticker.Legacy.IPhysically
         distance = Vector3.Distance(origin, position);
         // Progress per tick is speed times deltaTime divided by distance, so longer beams fade
         // more slowly; e.g. 2 × 0.02 / 4 gives 0.01. A distance of 0 would divide by zero.
-        step = visuals.__naf8ba3f44c854d4c0c5ad0a7() * deltaTime / distance;
-        visuals.__nda804b866172e0aa1e93b659(visuals.__n39141328c4dfecc961ce6848() + step);
-        if (visuals.__n39141328c4dfecc961ce6848() > 1f)
+        step = visuals.GetDissipationSpeed() * deltaTime / distance;
+        visuals.SetDissipationProgress(visuals.GetDissipationProgress() + step);
+        if (visuals.GetDissipationProgress() > 1f)
         {
-            visuals.__nda804b866172e0aa1e93b659(1f);
+            visuals.SetDissipationProgress(1f);
         }
-        visuals.__n329b46e932fb1249c4d8e308().SetFloat(StringLookup.Lookup(1458819956), visuals.__n39141328c4dfecc961ce6848());
+        visuals.GetBeamMaterial().SetFloat(StringLookup.Lookup(1458819956), visuals.GetDissipationProgress());
         return;
     }
 
@@ -183,31 +183,31 @@ internal sealed class ProjectileVisualsEngine : Svelto.Ticker.Legacy.IPhysically
     /// </summary>
     private void ResetProjectile(EntityNode node)
     {
-        node.movement.__n15dc60e21d08d1c2c89b8c77().Clear();
+        node.movement.GetTrail().Clear();
         node.identity.Transform.gameObject.SetActive(false);
-        node.movement.__nc2cb07fedaf7484ac86ff2e9().SetActive(true);
-        node.movement.__nf39413dd2f48bf903d8a2c42().SetActive(true);
-        node.movement.__nda804b866172e0aa1e93b659(0f);
-        node.movement.__n329b46e932fb1249c4d8e308().SetFloat(StringLookup.Lookup(1458819956), 0f);
-        node.movement.__n329b46e932fb1249c4d8e308().SetFloat(StringLookup.Lookup(1458819843), 0f);
-        node.movement.__nda804b866172e0aa1e93b659(0f);
-        node.movement.__nd09b27efa86c2b1da0adff7c().localScale = node.movement.__n3e02df132525b0aa36dfbc57();
-        Quaternion quaternion = node.movement.__nd09b27efa86c2b1da0adff7c().localRotation;
+        node.movement.GetFirstHiddenPart().SetActive(true);
+        node.movement.GetSecondHiddenPart().SetActive(true);
+        node.movement.SetDissipationProgress(0f);
+        node.movement.GetBeamMaterial().SetFloat(StringLookup.Lookup(1458819956), 0f);
+        node.movement.GetBeamMaterial().SetFloat(StringLookup.Lookup(1458819843), 0f);
+        node.movement.SetDissipationProgress(0f);
+        node.movement.GetBeamTransform().localScale = node.movement.GetResetScale();
+        Quaternion quaternion = node.movement.GetBeamTransform().localRotation;
         Vector3 vector3 = quaternion.eulerAngles;
         vector3.z = 0f;
         quaternion.eulerAngles = vector3;
-        node.movement.__nd09b27efa86c2b1da0adff7c().localRotation = quaternion;
-        node.movement.__n15dc60e21d08d1c2c89b8c77().time = node.movement.__n0c9c950ef33b9d7cdbff5990();
+        node.movement.GetBeamTransform().localRotation = quaternion;
+        node.movement.GetTrail().time = node.movement.GetTrailTime();
         return;
     }
 
     private void StartDissipation(EntityNode node)
     {
         ProjectileVisuals visuals = node.movement;
-        visuals.__nc2cb07fedaf7484ac86ff2e9().SetActive(false);
-        visuals.__nf39413dd2f48bf903d8a2c42().SetActive(false);
-        visuals.__n4e9660f9a80953144e6ebda6(true);
-        visuals.__n15dc60e21d08d1c2c89b8c77().time = visuals.__n0c9c950ef33b9d7cdbff5990() * visuals.__nca5f8f27f97c2a98ed90975f();
+        visuals.GetFirstHiddenPart().SetActive(false);
+        visuals.GetSecondHiddenPart().SetActive(false);
+        visuals.SetDissipating(true);
+        visuals.GetTrail().time = visuals.GetTrailTime() * visuals.GetDissipatingTrailFactor();
         return;
     }
 }

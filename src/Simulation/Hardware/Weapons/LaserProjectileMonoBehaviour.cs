@@ -145,22 +145,22 @@ namespace Simulation.Hardware.Weapons
         // The beam's look: its own transform, a blank material, a trail and two parts (the prefab's
         // children) that hide when it starts to fade, which it does at once, with no spin or
         // widening.
-        public Transform __nd09b27efa86c2b1da0adff7c() { return transform; }
-        public Material __n329b46e932fb1249c4d8e308() { return material ?? (material = new Material((Shader)null)); }
-        public TrailRenderer __n15dc60e21d08d1c2c89b8c77() { return GetComponent<TrailRenderer>(); }
-        public GameObject __nc2cb07fedaf7484ac86ff2e9() { return transform.GetChild(0).gameObject; }
-        public GameObject __nf39413dd2f48bf903d8a2c42() { return transform.GetChild(1).gameObject; }
-        public Vector3 __n3e02df132525b0aa36dfbc57() { return Vector3.one; }
-        public float __nf9908f03d8e8b21d155eb263() { return 0f; }
-        public float __n674428e38c2346f7b0e81bde() { return 0f; }
-        public float __n6412a72fab791d44a0e0bbbf() { return 1f; }
-        public float __n90a84027cce59727fb68a311() { return 0f; }
-        public float __naf8ba3f44c854d4c0c5ad0a7() { return float.MaxValue; }
-        public float __n0c9c950ef33b9d7cdbff5990() { return 0f; }
-        public float __nca5f8f27f97c2a98ed90975f() { return 0f; }
-        public bool __na3f564b8ce2870dc5a9429fa() { return fading; }
-        public void __n4e9660f9a80953144e6ebda6(bool value) { fading = value; }
-        public float __n39141328c4dfecc961ce6848() { return fade; }
-        public void __nda804b866172e0aa1e93b659(float value) { fade = value; }
+        public Transform GetBeamTransform() { return transform; }
+        public Material GetBeamMaterial() { return material ?? (material = new Material((Shader)null)); }
+        public TrailRenderer GetTrail() { return GetComponent<TrailRenderer>(); }
+        public GameObject GetFirstHiddenPart() { return transform.GetChild(0).gameObject; }
+        public GameObject GetSecondHiddenPart() { return transform.GetChild(1).gameObject; }
+        public Vector3 GetResetScale() { return Vector3.one; }
+        public float GetSpinSpeed() { return 0f; }
+        public float GetWidenSpeed() { return 0f; }
+        public float GetMaterialLengthFactor() { return 1f; }
+        public float GetDissipationDelay() { return 0f; }
+        public float GetDissipationSpeed() { return float.MaxValue; }
+        public float GetTrailTime() { return 0f; }
+        public float GetDissipatingTrailFactor() { return 0f; }
+        public bool IsDissipating() { return fading; }
+        public void SetDissipating(bool value) { fading = value; }
+        public float GetDissipationProgress() { return fade; }
+        public void SetDissipationProgress(float value) { fade = value; }
     }
 }
