@@ -131,7 +131,7 @@ internal sealed class VehicleSpeedEngine : Svelto.ECS.SingleNodeEngine<PlayerNod
                         maxSpeed = this.ComputeDirectionalMaxSpeed(node);
                         // Records the current time; ApplyBoostedSpeedLimit measures its
                         // five-second window from a stored time.
-                        node.statusData.__n9664973879bfc0253fb6a6c8(Time.timeSinceLevelLoad);
+                        node.statusData.SetBoostStartTime(Time.timeSinceLevelLoad);
                     }
                     else
                     {
@@ -157,7 +157,7 @@ internal sealed class VehicleSpeedEngine : Svelto.ECS.SingleNodeEngine<PlayerNod
     {
         const float boostDuration = 5f;
         // 0 at the stored time, reaching 1 after five seconds.
-        float boostProgress = Mathf.Clamp01((Time.timeSinceLevelLoad - node.statusData.__n152272e66c8a9559e712418a()) / boostDuration);
+        float boostProgress = Mathf.Clamp01((Time.timeSinceLevelLoad - node.statusData.GetBoostStartTime()) / boostDuration);
         Rigidbody rigidbody = node.roomData.rb;
         Vector3 velocity = rigidbody.velocity;
         // Downward velocity is ignored so falling is not braked.
@@ -173,7 +173,7 @@ internal sealed class VehicleSpeedEngine : Svelto.ECS.SingleNodeEngine<PlayerNod
     void InitializeAxisSpeeds(Svelto.DataStructures.FasterList<PlayerNode8> parts, StatusNode2 node)
     {
         // One-time setup guarded by a flag that is cleared at the end.
-        if (node.statusData.__nb323e2cf0eacf9d2a28aa875() == true && parts.Count > 0)
+        if (node.statusData.AreAxisSpeedsPending() == true && parts.Count > 0)
         {
             for (int i = 0; i < parts.Count; i++)
             {
@@ -196,7 +196,7 @@ internal sealed class VehicleSpeedEngine : Svelto.ECS.SingleNodeEngine<PlayerNod
             float maxSpeed = this.GetHighestAxisSpeed(node);
             // forceAll writes the result to every part, limiting or not.
             this.SetMaxSpeed(parts, maxSpeed, true);
-            node.statusData.__n767a07c4a22384ccdf72efe0(false);
+            node.statusData.SetAxisSpeedsPending(false);
         }
     }
 
@@ -219,33 +219,33 @@ internal sealed class VehicleSpeedEngine : Svelto.ECS.SingleNodeEngine<PlayerNod
             // t runs 0..1 from sideways to straight back, blending between the two stored axis
             // limits.
             float t = (angle - 90) / 90f;
-            maxSpeed = Mathf.Lerp(context.__nceafc605d1acab0e2c8a540d().x, context.__n8bb2f780568beaf6035c9ec8().z, t);
+            maxSpeed = Mathf.Lerp(context.GetPositiveMaxSpeeds().x, context.GetNegativeMaxSpeeds().z, t);
         }
         else if (angle >= 0f && flatDirection.x >= 0f)
         {
             float t = angle / 90f;
-            maxSpeed = Mathf.Lerp(context.__nceafc605d1acab0e2c8a540d().z, context.__nceafc605d1acab0e2c8a540d().x, t);
+            maxSpeed = Mathf.Lerp(context.GetPositiveMaxSpeeds().z, context.GetPositiveMaxSpeeds().x, t);
         }
         else if (angle >= 90f)
         {
             float t = (angle - 90f) / 90f;
-            maxSpeed = Mathf.Lerp(context.__n8bb2f780568beaf6035c9ec8().x, context.__n8bb2f780568beaf6035c9ec8().z, t);
+            maxSpeed = Mathf.Lerp(context.GetNegativeMaxSpeeds().x, context.GetNegativeMaxSpeeds().z, t);
         }
         else if (angle >= 0f)
         {
             float t = angle / 90f;
-            maxSpeed = Mathf.Lerp(context.__nceafc605d1acab0e2c8a540d().z, context.__n8bb2f780568beaf6035c9ec8().x, t);
+            maxSpeed = Mathf.Lerp(context.GetPositiveMaxSpeeds().z, context.GetNegativeMaxSpeeds().x, t);
         }
 
         if (direction.y > 0f)
         {
             // Vertical component blends toward the up or down limit in proportion to its share of
             // the direction.
-            maxSpeed = Mathf.Lerp(maxSpeed, context.__nceafc605d1acab0e2c8a540d().y, direction.y);
+            maxSpeed = Mathf.Lerp(maxSpeed, context.GetPositiveMaxSpeeds().y, direction.y);
         }
         else if (direction.y < 0f)
         {
-            maxSpeed = Mathf.Lerp(maxSpeed, context.__n8bb2f780568beaf6035c9ec8().y, -direction.y);
+            maxSpeed = Mathf.Lerp(maxSpeed, context.GetNegativeMaxSpeeds().y, -direction.y);
         }
 
         this.ApplySpeedLimit(node, speed, direction, maxSpeed);
@@ -259,7 +259,7 @@ internal sealed class VehicleSpeedEngine : Svelto.ECS.SingleNodeEngine<PlayerNod
 
         SyncedStateBase ctx = a.statusData;
         // A stored offset lowers the limit, never below zero.
-        d = Mathf.Max(d - ctx.__n598706dff6220f8da7904f61(), 0f);
+        d = Mathf.Max(d - ctx.GetOverspeed(), 0f);
         float excess = b - d;
         if (excess > 0f) {
             // Pushes against the direction of travel by the overspeed; acceleration mode ignores
@@ -269,7 +269,7 @@ internal sealed class VehicleSpeedEngine : Svelto.ECS.SingleNodeEngine<PlayerNod
             rb.AddForce(worldForce, ForceMode.Acceleration);
         }
         // Stores the overspeed clamped to 0..20% of the limit, e.g. limit 10 and excess 5 gives 2.
-        ctx.__nfb4f28ec921c39e1b7835644(Mathf.Clamp(excess, 0f, d * 0.2f));
+        ctx.SetOverspeed(Mathf.Clamp(excess, 0f, d * 0.2f));
     }
 
     void SetMaxSpeed(Svelto.DataStructures.FasterList<PlayerNode8> parts, float maxSpeed, bool forceAll)
@@ -366,14 +366,14 @@ internal sealed class VehicleSpeedEngine : Svelto.ECS.SingleNodeEngine<PlayerNod
             }
         }
 
-        context.__n4f417036e4959d16c812dac4(positiveSpeed);
-        context.__nfa5bdd7e45ee91f739bba1f5(negativeSpeed);
+        context.SetPositiveMaxSpeeds(positiveSpeed);
+        context.SetNegativeMaxSpeeds(negativeSpeed);
     }
 
     float GetHighestAxisSpeed(StatusNode2 node)
     {
-        Vector3 positive = node.statusData.__nceafc605d1acab0e2c8a540d();
-        Vector3 negative = node.statusData.__n8bb2f780568beaf6035c9ec8();
+        Vector3 positive = node.statusData.GetPositiveMaxSpeeds();
+        Vector3 negative = node.statusData.GetNegativeMaxSpeeds();
         float highest = 0f;
         for (int axis = 0; axis < 3; axis++)
         {
