@@ -41,19 +41,19 @@ public sealed class CameraEffectsData : MonoBehaviour, IEffectsSettings
 	public bool enableEffectsScripts { get; set; }
 	public GameObject cameraStunSoundObject { get { return stunSoundObject; } }
 
-	public GameObject __nadf2a6044ac6d054970b330c() { return effectObject; }
-	public Vignette __n8586a804ba3009920e791dd5() { return vignette; }
+	public GameObject GetEffectObject() { return effectObject; }
+	public Vignette GetVignette() { return vignette; }
 
-	public float __n5de6a45a7b5ba5e89009c600() { return blinkFadeInDuration; }
-	public float __n9b97d0b70e97921998c9e06e() { return blinkFadeOutDuration; }
+	public float GetFadeInTime() { return blinkFadeInDuration; }
+	public float GetFadeOutTime() { return blinkFadeOutDuration; }
 
-	public float __n946abb2a05957eeb0a2a9758() { return vignetteRestingIntensity; }
-	public float __n5bc6e18d35732dd6840d1910() { return vignettePeakIntensity; }
-	public float __n2f5194b63ff3af9399f60fba() { return vignetteFadeInDuration; }
-	public float __n729d8addb54ada13e0d6d96c() { return vignetteFadeOutDuration; }
+	public float GetVignetteRestingIntensity() { return vignetteRestingIntensity; }
+	public float GetVignettePeakIntensity() { return vignettePeakIntensity; }
+	public float GetVignetteFadeInDuration() { return vignetteFadeInDuration; }
+	public float GetVignetteFadeOutDuration() { return vignetteFadeOutDuration; }
 
-	public float __n9f068b975ef19956ecf27a32() { return aberrationResting; }
-	public float __n77618d83a58777cfea08645e() { return aberrationPeak; }
-	public float __nb93c0454c467767a601b34c0() { return aberrationFadeInDuration; }
-	public float __na99cab7e059989b9f11787ee() { return aberrationFadeOutDuration; }
+	public float GetAberrationResting() { return aberrationResting; }
+	public float GetAberrationPeak() { return aberrationPeak; }
+	public float GetAberrationFadeInDuration() { return aberrationFadeInDuration; }
+	public float GetAberrationFadeOutDuration() { return aberrationFadeOutDuration; }
 }

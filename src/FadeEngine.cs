@@ -52,9 +52,9 @@ internal sealed class FadeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.ECS.
 			ShotNode shotNode = obj as ShotNode;
 			// Subscribe and unsubscribe must stay paired in Add and Remove, or a removed node
 			// keeps calling into this engine.
-			shotNode.shotData.__n2d024161516a777f74d5279b().subscribers += this.OnFadeInRequested;
-			shotNode.shotData.__n7dee883288ae2088fa1c3f0a().subscribers += this.OnWarningRequested;
-			shotNode.shotData.__n57d00791780350d07c8a0c0d().subscribers += this.OnFadeOutRequested;
+			shotNode.shotData.GetFadeInRequest().subscribers += this.OnFadeInRequested;
+			shotNode.shotData.GetWarningRequest().subscribers += this.OnWarningRequested;
+			shotNode.shotData.GetFadeOutRequest().subscribers += this.OnFadeOutRequested;
 		}
 	}
 
@@ -63,9 +63,9 @@ internal sealed class FadeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.ECS.
 		if (obj is ShotNode)
 		{
 			ShotNode shotNode = obj as ShotNode;
-			shotNode.shotData.__n2d024161516a777f74d5279b().subscribers -= this.OnFadeInRequested;
-			shotNode.shotData.__n7dee883288ae2088fa1c3f0a().subscribers -= this.OnWarningRequested;
-			shotNode.shotData.__n57d00791780350d07c8a0c0d().subscribers -= this.OnFadeOutRequested;
+			shotNode.shotData.GetFadeInRequest().subscribers -= this.OnFadeInRequested;
+			shotNode.shotData.GetWarningRequest().subscribers -= this.OnWarningRequested;
+			shotNode.shotData.GetFadeOutRequest().subscribers -= this.OnFadeOutRequested;
 		}
 	}
 
@@ -105,9 +105,9 @@ internal sealed class FadeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.ECS.
 			if (this.nodesDb.TryQueryNode<ShotNode>(id, out shotNode) && this.nodesDb.TryQueryNode<RobotDataNode>(id, out robotNode))
 			{
 				FadeableView view = shotNode.shotData;
-				float elapsed = view.__n09680723b530a80cf3d57123();
-				float duration = view.__n5de6a45a7b5ba5e89009c600();
-				Renderer renderer = view.__n407a584ad3bfadda5189530f();
+				float elapsed = view.GetFadeInElapsed();
+				float duration = view.GetFadeInTime();
+				Renderer renderer = view.GetShieldRenderer();
 				float blend = renderer.material.GetFloat("_BlendForwards");
 				if (blend < 1f)
 				{
@@ -121,7 +121,7 @@ internal sealed class FadeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.ECS.
 					// an infinite or NaN ratio.
 					blend = Mathf.Lerp(0f, 1f, elapsed / duration);
 					renderer.material.SetFloat("_BlendForwards", blend);
-					view.__n8eaba80053157070770efdd3(view.__n09680723b530a80cf3d57123() + Time.deltaTime);
+					view.SetFadeInElapsed(view.GetFadeInElapsed() + Time.deltaTime);
 				}
 				else
 				{
@@ -138,10 +138,10 @@ internal sealed class FadeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.ECS.
 	/// </summary>
 	private void UpdateBackwardsBlend(ref int gridPos, RobotDataNode engineData, FadeableView pickupComponent)
 	{
-		float elapsed = pickupComponent.__n24c93e9e89e15ffcc09e48be();
-		Renderer renderer = pickupComponent.__ndbbe6fcedb8150b71753ea54();
+		float elapsed = pickupComponent.GetPickupElapsed();
+		Renderer renderer = pickupComponent.GetPickupRenderer();
 		float blend = renderer.material.GetFloat("_BlendBackwards");
-		float duration = pickupComponent.__n4eb1bf2fc2bb89d39a678c2a();
+		float duration = pickupComponent.GetPickupFadeTime();
 		if (blend > 0f && elapsed <= duration)
 		{
 			if (elapsed == 0f)
@@ -150,24 +150,24 @@ internal sealed class FadeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.ECS.
 			}
 			blend = Mathf.Lerp(1f, 0f, elapsed / duration);
 			renderer.material.SetFloat("_BlendBackwards", blend);
-			pickupComponent.__n8961deeebba912d663b9e0e5(pickupComponent.__n24c93e9e89e15ffcc09e48be() + Time.deltaTime);
+			pickupComponent.SetPickupElapsed(pickupComponent.GetPickupElapsed() + Time.deltaTime);
 		}
 		else
 		{
-			elapsed = pickupComponent.__n57919a3c02e5abafa2e66116();
-			float returnDuration = pickupComponent.__n218e0f1a75b31b8c2bf300b0();
+			elapsed = pickupComponent.GetReturnElapsed();
+			float returnDuration = pickupComponent.GetPickupReturnTime();
 			// Runs once the drop phase ends, either because blend hit 0 or its time ran out.
 			if (blend < 1f && elapsed <= returnDuration)
 			{
 				blend = Mathf.Lerp(0f, 1f, elapsed / returnDuration);
-				pickupComponent.__ndbbe6fcedb8150b71753ea54().material.SetFloat("_BlendBackwards", blend);
-				pickupComponent.__n26afcc2891376b4e80debd19(pickupComponent.__n57919a3c02e5abafa2e66116() + Time.deltaTime);
+				pickupComponent.GetPickupRenderer().material.SetFloat("_BlendBackwards", blend);
+				pickupComponent.SetReturnElapsed(pickupComponent.GetReturnElapsed() + Time.deltaTime);
 			}
 			else
 			{
-				pickupComponent.__n8eaba80053157070770efdd3(0f);
-				pickupComponent.__n8961deeebba912d663b9e0e5(0f);
-				pickupComponent.__n26afcc2891376b4e80debd19(0f);
+				pickupComponent.SetFadeInElapsed(0f);
+				pickupComponent.SetPickupElapsed(0f);
+				pickupComponent.SetReturnElapsed(0f);
 				// Removal is deferred to after the loop so the list being indexed is not changed.
 				this.finishedFadeInIds.Add(gridPos);
 			}
@@ -198,10 +198,10 @@ internal sealed class FadeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.ECS.
 				// first tick.
 				robotNode.Robot.__nba19492f03185cc401e2f932().Dispatch(ref id);
 				float lifetime = configNode.adkData.GetFloat();
-				float warningTime = view.__n084271b618e10aabb64cf3b9();
+				float warningTime = view.GetWarningTime();
 				Svelto.ECS.Legacy.Dispatcher<FadePayload, FadeRequest> dispatcher = robotNode.Robot.__nc661f88bb8d838c4e668caf7();
-				Material material = view.__n407a584ad3bfadda5189530f().material;
-				float elapsed = view.__neee17bf2457469f694738012();
+				Material material = view.GetShieldRenderer().material;
+				float elapsed = view.GetWarningElapsed();
 				float blend = material.GetFloat("_BlendForwards");
 				if (blend < 1f)
 				{
@@ -217,7 +217,7 @@ internal sealed class FadeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.ECS.
 					this.fadeRequest.Assign(id, blend);
 					dispatcher.Dispatch(ref this.fadeRequest);
 					material.SetFloat("_BlendForwards", blend);
-					view.__n08b83967caf37cd06c69d709(view.__neee17bf2457469f694738012() + Time.deltaTime);
+					view.SetWarningElapsed(view.GetWarningElapsed() + Time.deltaTime);
 				}
 				else
 				{
@@ -225,7 +225,7 @@ internal sealed class FadeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.ECS.
 					// Resets forward blend to 0 at the end of the warning, before any fade out
 					// runs.
 					material.SetFloat("_BlendForwards", 0f);
-					view.__n08b83967caf37cd06c69d709(0f);
+					view.SetWarningElapsed(0f);
 					this.finishedWarningIds.Add(id);
 				}
 			}
@@ -255,9 +255,9 @@ internal sealed class FadeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.ECS.
 				// These two events are dispatched every tick while the fade out runs.
 				robotNode.Robot.__n84d7dbdcd26c3b3c5cc84a30().Dispatch(ref id);
 				robotNode.Robot.__ne31bc8db5a0916f222896aff().Dispatch(ref id);
-				float elapsed = view.__n4ddeeade7becd237cb63e5ac();
-				float duration = view.__n9b97d0b70e97921998c9e06e();
-				Renderer renderer = view.__n407a584ad3bfadda5189530f();
+				float elapsed = view.GetFadeOutElapsed();
+				float duration = view.GetFadeOutTime();
+				Renderer renderer = view.GetShieldRenderer();
 				float blend = renderer.material.GetFloat("_BlendForwards");
 				// Fade out ends only when the forward blend reaches 0, not when elapsed passes
 				// duration.
@@ -271,12 +271,12 @@ internal sealed class FadeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.ECS.
 					// Lerp clamps its ratio, so past the duration the blend is 0 and the fade ends
 					// next tick.
 					blend = Mathf.Lerp(1f, 0f, elapsed / duration);
-					view.__n407a584ad3bfadda5189530f().material.SetFloat("_BlendForwards", blend);
-					view.__n45d76f199bd6f5b88438d02a(view.__n4ddeeade7becd237cb63e5ac() + Time.deltaTime);
+					view.GetShieldRenderer().material.SetFloat("_BlendForwards", blend);
+					view.SetFadeOutElapsed(view.GetFadeOutElapsed() + Time.deltaTime);
 				}
 				else
 				{
-					view.__n45d76f199bd6f5b88438d02a(0f);
+					view.SetFadeOutElapsed(0f);
 					this.finishedFadeOutIds.Add(id);
 				}
 			}

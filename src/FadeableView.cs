@@ -7,43 +7,43 @@ using UnityEngine;
 /// </summary>
 internal interface FadeableView
 {
-	Dispatcher<FadeableView, int> __n2d024161516a777f74d5279b();
+	Dispatcher<FadeableView, int> GetFadeInRequest();
 
-	Dispatcher<FadeableView, int> __n7dee883288ae2088fa1c3f0a();
+	Dispatcher<FadeableView, int> GetWarningRequest();
 
-	Dispatcher<FadeableView, int> __n57d00791780350d07c8a0c0d();
+	Dispatcher<FadeableView, int> GetFadeOutRequest();
 
-	Renderer __n407a584ad3bfadda5189530f();
+	Renderer GetShieldRenderer();
 
-	Renderer __ndbbe6fcedb8150b71753ea54();
+	Renderer GetPickupRenderer();
 
-	float __n09680723b530a80cf3d57123();
+	float GetFadeInElapsed();
 
-	void __n8eaba80053157070770efdd3(float elapsed);
+	void SetFadeInElapsed(float elapsed);
 
-	float __n5de6a45a7b5ba5e89009c600();
+	float GetFadeInTime();
 
-	float __n24c93e9e89e15ffcc09e48be();
+	float GetPickupElapsed();
 
-	void __n8961deeebba912d663b9e0e5(float elapsed);
+	void SetPickupElapsed(float elapsed);
 
-	float __n4eb1bf2fc2bb89d39a678c2a();
+	float GetPickupFadeTime();
 
-	float __n57919a3c02e5abafa2e66116();
+	float GetReturnElapsed();
 
-	void __n26afcc2891376b4e80debd19(float elapsed);
+	void SetReturnElapsed(float elapsed);
 
-	float __n218e0f1a75b31b8c2bf300b0();
+	float GetPickupReturnTime();
 
-	float __n084271b618e10aabb64cf3b9();
+	float GetWarningTime();
 
-	float __neee17bf2457469f694738012();
+	float GetWarningElapsed();
 
-	void __n08b83967caf37cd06c69d709(float elapsed);
+	void SetWarningElapsed(float elapsed);
 
-	float __n4ddeeade7becd237cb63e5ac();
+	float GetFadeOutElapsed();
 
-	void __n45d76f199bd6f5b88438d02a(float elapsed);
+	void SetFadeOutElapsed(float elapsed);
 
-	float __n9b97d0b70e97921998c9e06e();
+	float GetFadeOutTime();
 }

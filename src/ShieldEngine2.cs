@@ -70,7 +70,7 @@ internal sealed class ShieldEngine2 : Svelto.ECS.IQueryableNodeEngine, ITickable
 				current.input.SetValue(Time.time);
 				this.activeNodes.Add(current);
 				int iD = current.ID;
-				current.fadeableView.__n2d024161516a777f74d5279b().Dispatch(ref iD);
+				current.fadeableView.GetFadeInRequest().Dispatch(ref iD);
 			}
 		}
 	}
@@ -84,11 +84,11 @@ internal sealed class ShieldEngine2 : Svelto.ECS.IQueryableNodeEngine, ITickable
 			float elapsed = Time.time - startTime;
 			// Warning and expiry are exclusive within one tick, so a shield whose lifetime has
 			// already passed when it is first warned expires one tick later.
-			if (elapsed >= node.fadeableView.__n084271b618e10aabb64cf3b9() && !this.warnedNodes.Contains(node))
+			if (elapsed >= node.fadeableView.GetWarningTime() && !this.warnedNodes.Contains(node))
 			{
 				this.warnedNodes.Add(node);
 				int iD = node.ID;
-				node.fadeableView.__n7dee883288ae2088fa1c3f0a().Dispatch(ref iD);
+				node.fadeableView.GetWarningRequest().Dispatch(ref iD);
 			}
 			else if (elapsed >= node.transform.GetFloat())
 			{
@@ -96,7 +96,7 @@ internal sealed class ShieldEngine2 : Svelto.ECS.IQueryableNodeEngine, ITickable
 				// loop, so the list is not changed while it is being indexed.
 				this.expiredNodes.Add(node);
 				int iD2 = node.ID;
-				node.fadeableView.__n57d00791780350d07c8a0c0d().Dispatch(ref iD2);
+				node.fadeableView.GetFadeOutRequest().Dispatch(ref iD2);
 				this.closingNodes.Add(node);
 			}
 		}
@@ -119,7 +119,7 @@ internal sealed class ShieldEngine2 : Svelto.ECS.IQueryableNodeEngine, ITickable
 		{
 			SessionNode2 node = this.closingNodes[i];
 			IFloatControl floatControl = node.physics;
-			if (floatControl.GetControlValue() < node.fadeableView.__n9b97d0b70e97921998c9e06e())
+			if (floatControl.GetControlValue() < node.fadeableView.GetFadeOutTime())
 			{
 				// The control value counts up in seconds until it reaches the closing duration.
 				floatControl.SetControlValue(floatControl.GetControlValue() + Time.deltaTime);

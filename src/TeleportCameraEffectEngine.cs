@@ -76,8 +76,8 @@ internal sealed class TeleportCameraEffectEngine : INodesEngine, ITickable, INod
 			// Assumes an ExtraDataNode has been added; if it was removed this read throws.
 			CameraEffectsData effects = extraDataNode.CameraEffects;
 			float blinkAmount = effects.blinkCameraEffectRenderer.material.GetFloat(StringLookup.Lookup(1458816982));
-			float vignetteIntensity = effects.__n8586a804ba3009920e791dd5().intensity;
-			float aberration = effects.__n8586a804ba3009920e791dd5().chromaticAberration;
+			float vignetteIntensity = effects.GetVignette().intensity;
+			float aberration = effects.GetVignette().chromaticAberration;
 			if (teleportActive)
 			{
 				FadeIn(effects, blinkAmount, vignetteIntensity, aberration);
@@ -95,31 +95,31 @@ internal sealed class TeleportCameraEffectEngine : INodesEngine, ITickable, INod
 		{
 			// The timer grows by the frame time, so the value goes from 1 to 0 over the configured
 			// duration, e.g. 0.25 s elapsed of a 0.5 s duration gives 0.5.
-			float value = Mathf.Lerp(1f, 0f, effects.mainCameraEffectTimer / effects.__n9b97d0b70e97921998c9e06e());
+			float value = Mathf.Lerp(1f, 0f, effects.mainCameraEffectTimer / effects.GetFadeOutTime());
 			effects.blinkCameraEffectRenderer.material.SetFloat(StringLookup.Lookup(1458816982), value);
 			effects.mainCameraEffectTimer += Time.deltaTime;
 		}
 
-		if (vignetteIntensity > effects.__n946abb2a05957eeb0a2a9758())
+		if (vignetteIntensity > effects.GetVignetteRestingIntensity())
 		{
-			float value = Mathf.Lerp(effects.__n5bc6e18d35732dd6840d1910(), effects.__n946abb2a05957eeb0a2a9758(), effects.vignettingEffectTimer / effects.__n729d8addb54ada13e0d6d96c());
-			effects.__n8586a804ba3009920e791dd5().intensity = value;
+			float value = Mathf.Lerp(effects.GetVignettePeakIntensity(), effects.GetVignetteRestingIntensity(), effects.vignettingEffectTimer / effects.GetVignetteFadeOutDuration());
+			effects.GetVignette().intensity = value;
 			effects.vignettingEffectTimer += Time.deltaTime;
 		}
 
-		if (aberration > effects.__n9f068b975ef19956ecf27a32())
+		if (aberration > effects.GetAberrationResting())
 		{
-			float value = Mathf.Lerp(effects.__n77618d83a58777cfea08645e(), effects.__n9f068b975ef19956ecf27a32(), effects.aberrationEffectTimer / effects.__na99cab7e059989b9f11787ee());
-			effects.__n8586a804ba3009920e791dd5().chromaticAberration = value;
+			float value = Mathf.Lerp(effects.GetAberrationPeak(), effects.GetAberrationResting(), effects.aberrationEffectTimer / effects.GetAberrationFadeOutDuration());
+			effects.GetVignette().chromaticAberration = value;
 			effects.aberrationEffectTimer += Time.deltaTime;
 		}
 
 		// Once all three values are back at their resting level the effect object is hidden and
 		// ticking stops.
-		if (blinkAmount <= 0f && vignetteIntensity <= effects.__n946abb2a05957eeb0a2a9758() && aberration <= effects.__n9f068b975ef19956ecf27a32())
+		if (blinkAmount <= 0f && vignetteIntensity <= effects.GetVignetteRestingIntensity() && aberration <= effects.GetAberrationResting())
 		{
 			effectActive = false;
-			effects.__nadf2a6044ac6d054970b330c().SetActive(false);
+			effects.GetEffectObject().SetActive(false);
 		}
 	}
 
@@ -130,22 +130,22 @@ internal sealed class TeleportCameraEffectEngine : INodesEngine, ITickable, INod
 	{
 		if (blinkAmount < 1f)
 		{
-			float value = Mathf.Lerp(0f, 1f, effects.mainCameraEffectTimer / effects.__n5de6a45a7b5ba5e89009c600());
+			float value = Mathf.Lerp(0f, 1f, effects.mainCameraEffectTimer / effects.GetFadeInTime());
 			effects.blinkCameraEffectRenderer.material.SetFloat(StringLookup.Lookup(1458816982), value);
 			effects.mainCameraEffectTimer += Time.deltaTime;
 		}
 
-		if (vignetteIntensity < effects.__n5bc6e18d35732dd6840d1910())
+		if (vignetteIntensity < effects.GetVignettePeakIntensity())
 		{
-			float value = Mathf.Lerp(effects.__n946abb2a05957eeb0a2a9758(), effects.__n5bc6e18d35732dd6840d1910(), effects.vignettingEffectTimer / effects.__n2f5194b63ff3af9399f60fba());
-			effects.__n8586a804ba3009920e791dd5().intensity = value;
+			float value = Mathf.Lerp(effects.GetVignetteRestingIntensity(), effects.GetVignettePeakIntensity(), effects.vignettingEffectTimer / effects.GetVignetteFadeInDuration());
+			effects.GetVignette().intensity = value;
 			effects.vignettingEffectTimer += Time.deltaTime;
 		}
 
-		if (aberration < effects.__n77618d83a58777cfea08645e())
+		if (aberration < effects.GetAberrationPeak())
 		{
-			float value = Mathf.Lerp(effects.__n9f068b975ef19956ecf27a32(), effects.__n77618d83a58777cfea08645e(), effects.aberrationEffectTimer / effects.__nb93c0454c467767a601b34c0());
-			effects.__n8586a804ba3009920e791dd5().chromaticAberration = value;
+			float value = Mathf.Lerp(effects.GetAberrationResting(), effects.GetAberrationPeak(), effects.aberrationEffectTimer / effects.GetAberrationFadeInDuration());
+			effects.GetVignette().chromaticAberration = value;
 			effects.aberrationEffectTimer += Time.deltaTime;
 		}
 	}
@@ -159,7 +159,7 @@ internal sealed class TeleportCameraEffectEngine : INodesEngine, ITickable, INod
 			effectActive = true;
 			// The effect object is only switched on here; switching off waits until FadeOut
 			// completes.
-			effects.__nadf2a6044ac6d054970b330c().SetActive(settings.teleportActivated);
+			effects.GetEffectObject().SetActive(settings.teleportActivated);
 		}
 
 		// All timers restart, so a fade begins from zero even if the previous fade had not

@@ -68,26 +68,26 @@ namespace Simulation
 		bool SessionStateComponent.__na1fdb215038d8e9b8adb4a10() { return justSpawned; }
 		void SessionStateComponent.__n84f1a78848f6371fd69bdd54(bool activated) { justSpawned = activated; }
 
-		Dispatcher<FadeableView, int> FadeableView.__n2d024161516a777f74d5279b() { return Request(0); }
-		Dispatcher<FadeableView, int> FadeableView.__n7dee883288ae2088fa1c3f0a() { return Request(1); }
-		Dispatcher<FadeableView, int> FadeableView.__n57d00791780350d07c8a0c0d() { return Request(2); }
-		Renderer FadeableView.__n407a584ad3bfadda5189530f() { return shieldRenderer; }
-		Renderer FadeableView.__ndbbe6fcedb8150b71753ea54() { return pickupRenderer; }
-		float FadeableView.__n09680723b530a80cf3d57123() { return fadeInElapsed; }
-		void FadeableView.__n8eaba80053157070770efdd3(float elapsed) { fadeInElapsed = elapsed; }
-		float FadeableView.__n5de6a45a7b5ba5e89009c600() { return fadeInTime; }
-		float FadeableView.__n24c93e9e89e15ffcc09e48be() { return pickupElapsed; }
-		void FadeableView.__n8961deeebba912d663b9e0e5(float elapsed) { pickupElapsed = elapsed; }
-		float FadeableView.__n4eb1bf2fc2bb89d39a678c2a() { return pickupFadeTime; }
-		float FadeableView.__n57919a3c02e5abafa2e66116() { return returnElapsed; }
-		void FadeableView.__n26afcc2891376b4e80debd19(float elapsed) { returnElapsed = elapsed; }
-		float FadeableView.__n218e0f1a75b31b8c2bf300b0() { return pickupReturnTime; }
-		float FadeableView.__n084271b618e10aabb64cf3b9() { return warningTime; }
-		float FadeableView.__neee17bf2457469f694738012() { return warningElapsed; }
-		void FadeableView.__n08b83967caf37cd06c69d709(float elapsed) { warningElapsed = elapsed; }
-		float FadeableView.__n4ddeeade7becd237cb63e5ac() { return fadeOutElapsed; }
-		void FadeableView.__n45d76f199bd6f5b88438d02a(float elapsed) { fadeOutElapsed = elapsed; }
-		float FadeableView.__n9b97d0b70e97921998c9e06e() { return fadeOutTime; }
+		Dispatcher<FadeableView, int> FadeableView.GetFadeInRequest() { return Request(0); }
+		Dispatcher<FadeableView, int> FadeableView.GetWarningRequest() { return Request(1); }
+		Dispatcher<FadeableView, int> FadeableView.GetFadeOutRequest() { return Request(2); }
+		Renderer FadeableView.GetShieldRenderer() { return shieldRenderer; }
+		Renderer FadeableView.GetPickupRenderer() { return pickupRenderer; }
+		float FadeableView.GetFadeInElapsed() { return fadeInElapsed; }
+		void FadeableView.SetFadeInElapsed(float elapsed) { fadeInElapsed = elapsed; }
+		float FadeableView.GetFadeInTime() { return fadeInTime; }
+		float FadeableView.GetPickupElapsed() { return pickupElapsed; }
+		void FadeableView.SetPickupElapsed(float elapsed) { pickupElapsed = elapsed; }
+		float FadeableView.GetPickupFadeTime() { return pickupFadeTime; }
+		float FadeableView.GetReturnElapsed() { return returnElapsed; }
+		void FadeableView.SetReturnElapsed(float elapsed) { returnElapsed = elapsed; }
+		float FadeableView.GetPickupReturnTime() { return pickupReturnTime; }
+		float FadeableView.GetWarningTime() { return warningTime; }
+		float FadeableView.GetWarningElapsed() { return warningElapsed; }
+		void FadeableView.SetWarningElapsed(float elapsed) { warningElapsed = elapsed; }
+		float FadeableView.GetFadeOutElapsed() { return fadeOutElapsed; }
+		void FadeableView.SetFadeOutElapsed(float elapsed) { fadeOutElapsed = elapsed; }
+		float FadeableView.GetFadeOutTime() { return fadeOutTime; }
 
 		float IFloatValue.GetValue() { return startTime; }
 		void IFloatValue.SetValue(float value) { startTime = value; }
