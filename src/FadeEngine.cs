@@ -115,7 +115,7 @@ internal sealed class FadeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.ECS.
 					// fires once.
 					if (elapsed == 0f)
 					{
-						robotNode.Robot.__n427a95aee8a1a8d60af38899().Dispatch(ref id);
+						robotNode.Robot.GetFadeInStartObservable().Dispatch(ref id);
 					}
 					// With duration 0.5 and elapsed 0.25 the blend is 0.5; a zero duration gives
 					// an infinite or NaN ratio.
@@ -146,7 +146,7 @@ internal sealed class FadeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.ECS.
 		{
 			if (elapsed == 0f)
 			{
-				engineData.Robot.__n129b2827cff4c8bfab0efe90().Dispatch(ref gridPos);
+				engineData.Robot.GetPickupBlendStartObservable().Dispatch(ref gridPos);
 			}
 			blend = Mathf.Lerp(1f, 0f, elapsed / duration);
 			renderer.material.SetFloat("_BlendBackwards", blend);
@@ -196,10 +196,10 @@ internal sealed class FadeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.ECS.
 				FadeableView view = shotNode.shotData;
 				// This event is dispatched every tick while the warning runs, not only on its
 				// first tick.
-				robotNode.Robot.__nba19492f03185cc401e2f932().Dispatch(ref id);
+				robotNode.Robot.GetWarningObservable().Dispatch(ref id);
 				float lifetime = configNode.adkData.GetFloat();
 				float warningTime = view.GetWarningTime();
-				Svelto.ECS.Legacy.Dispatcher<FadePayload, FadeRequest> dispatcher = robotNode.Robot.__nc661f88bb8d838c4e668caf7();
+				Svelto.ECS.Legacy.Dispatcher<FadePayload, FadeRequest> dispatcher = robotNode.Robot.GetWarningParameterObservable();
 				Material material = view.GetShieldRenderer().material;
 				float elapsed = view.GetWarningElapsed();
 				float blend = material.GetFloat("_BlendForwards");
@@ -207,7 +207,7 @@ internal sealed class FadeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.ECS.
 				{
 					if (elapsed == 0f)
 					{
-						robotNode.Robot.__nba19492f03185cc401e2f932().Dispatch(ref id);
+						robotNode.Robot.GetWarningObservable().Dispatch(ref id);
 					}
 					// The warning pulse spans the time left after the warning, e.g. lifetime 10
 					// and warning time 7 give 3 seconds; equal values divide by zero.
@@ -221,7 +221,7 @@ internal sealed class FadeEngine : Svelto.ECS.Internal.INodesEngine, Svelto.ECS.
 				}
 				else
 				{
-					robotNode.Robot.__n22ce903ba82bd925ddcf5caa().Dispatch(ref id);
+					robotNode.Robot.GetWarningEndObservable().Dispatch(ref id);
 					// Resets forward blend to 0 at the end of the warning, before any fade out
 					// runs.
 					material.SetFloat("_BlendForwards", 0f);

@@ -20,15 +20,15 @@ internal interface FadePayload
 
 	Dispatcher<FadePayload, FadeRequest> GetParameterObservable();
 
-	Dispatcher<FadePayload, int> __n427a95aee8a1a8d60af38899();
+	Dispatcher<FadePayload, int> GetFadeInStartObservable();
 
-	Dispatcher<FadePayload, int> __n129b2827cff4c8bfab0efe90();
+	Dispatcher<FadePayload, int> GetPickupBlendStartObservable();
 
-	Dispatcher<FadePayload, int> __nba19492f03185cc401e2f932();
+	Dispatcher<FadePayload, int> GetWarningObservable();
 
-	Dispatcher<FadePayload, FadeRequest> __nc661f88bb8d838c4e668caf7();
+	Dispatcher<FadePayload, FadeRequest> GetWarningParameterObservable();
 
-	Dispatcher<FadePayload, int> __n22ce903ba82bd925ddcf5caa();
+	Dispatcher<FadePayload, int> GetWarningEndObservable();
 
 	Dispatcher<FadePayload, int> __n84d7dbdcd26c3b3c5cc84a30();
 

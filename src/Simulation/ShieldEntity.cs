@@ -107,11 +107,11 @@ namespace Simulation
 		public Dispatcher<FadePayload, int> GetSecondaryStopObservable() { return Sound(4); }
 		public Dispatcher<FadePayload, int> GetLoopStopObservable() { return Sound(5); }
 		public Dispatcher<FadePayload, FadeRequest> GetParameterObservable() { return Parameter(0); }
-		Dispatcher<FadePayload, int> FadePayload.__n427a95aee8a1a8d60af38899() { return Sound(6); }
-		Dispatcher<FadePayload, int> FadePayload.__n129b2827cff4c8bfab0efe90() { return Sound(7); }
-		Dispatcher<FadePayload, int> FadePayload.__nba19492f03185cc401e2f932() { return Sound(8); }
-		Dispatcher<FadePayload, FadeRequest> FadePayload.__nc661f88bb8d838c4e668caf7() { return Parameter(1); }
-		Dispatcher<FadePayload, int> FadePayload.__n22ce903ba82bd925ddcf5caa() { return Sound(9); }
+		Dispatcher<FadePayload, int> FadePayload.GetFadeInStartObservable() { return Sound(6); }
+		Dispatcher<FadePayload, int> FadePayload.GetPickupBlendStartObservable() { return Sound(7); }
+		Dispatcher<FadePayload, int> FadePayload.GetWarningObservable() { return Sound(8); }
+		Dispatcher<FadePayload, FadeRequest> FadePayload.GetWarningParameterObservable() { return Parameter(1); }
+		Dispatcher<FadePayload, int> FadePayload.GetWarningEndObservable() { return Sound(9); }
 		Dispatcher<FadePayload, int> FadePayload.__n84d7dbdcd26c3b3c5cc84a30() { return Sound(10); }
 		Dispatcher<FadePayload, int> FadePayload.__ne31bc8db5a0916f222896aff() { return Sound(11); }
 		public string GetStartEvent() { return startEvent; }
