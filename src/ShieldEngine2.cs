@@ -64,9 +64,9 @@ internal sealed class ShieldEngine2 : Svelto.ECS.IQueryableNodeEngine, ITickable
 			SessionNode2 current = enumerator.Current;
 			// The flag is cleared right after it is read, so each activation starts its timer only
 			// once.
-			if (current.sessionState.__na1fdb215038d8e9b8adb4a10())
+			if (current.sessionState.IsJustSpawned())
 			{
-				current.sessionState.__n84f1a78848f6371fd69bdd54(false);
+				current.sessionState.SetJustSpawned(false);
 				current.input.SetValue(Time.time);
 				this.activeNodes.Add(current);
 				int iD = current.ID;
@@ -129,7 +129,7 @@ internal sealed class ShieldEngine2 : Svelto.ECS.IQueryableNodeEngine, ITickable
 				ShieldEntity shieldEntity = node.robotDetails.GetShield();
 				// The pool key depends on the flag, so a shield must be returned under the same
 				// key it was taken from.
-				if (node.sessionData.__n82b6c9299338a2c3e5bc6b70())
+				if (node.sessionData.IsPickup())
 				{
 					this.Pool.Recycle(shieldEntity, "shieldPickupDetail");
 				}

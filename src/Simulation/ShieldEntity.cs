@@ -64,9 +64,9 @@ namespace Simulation
 			return parameters[index] ?? (parameters[index] = new Dispatcher<FadePayload, FadeRequest>(this));
 		}
 
-		bool SessionDataComponent.__n82b6c9299338a2c3e5bc6b70() { return isPickup; }
-		bool SessionStateComponent.__na1fdb215038d8e9b8adb4a10() { return justSpawned; }
-		void SessionStateComponent.__n84f1a78848f6371fd69bdd54(bool activated) { justSpawned = activated; }
+		bool SessionDataComponent.IsPickup() { return isPickup; }
+		bool SessionStateComponent.IsJustSpawned() { return justSpawned; }
+		void SessionStateComponent.SetJustSpawned(bool activated) { justSpawned = activated; }
 
 		Dispatcher<FadeableView, int> FadeableView.GetFadeInRequest() { return Request(0); }
 		Dispatcher<FadeableView, int> FadeableView.GetWarningRequest() { return Request(1); }
