@@ -6,7 +6,7 @@ internal interface ComponentLayout
 {
 	float GetCameraAngle();
 
-	void __n97a984c65eaa3629ad99d352(float cameraAngle);
+	void SetCameraAngle(float cameraAngle);
 
-	void __n89dbbe7f9b6361c6063c0f3e(bool reversed);
+	void SetReversed(bool reversed);
 }

@@ -641,8 +641,8 @@ internal sealed class PlayerMovementEngine : IPhysicallyTickable, IQueryableNode
 		for (int i = 0; i < nodes.Count; i++)
 		{
 			ComponentNode3 componentNode = nodes[i];
-			componentNode.Layout.__n89dbbe7f9b6361c6063c0f3e(false);
-			componentNode.Layout.__n97a984c65eaa3629ad99d352(0f);
+			componentNode.Layout.SetReversed(false);
+			componentNode.Layout.SetCameraAngle(0f);
 			if (componentNode.Header.IsLocalPlayer() || componentNode.Header.IsAiBot())
 			{
 				agm limitNode = null;
@@ -782,8 +782,8 @@ internal sealed class PlayerMovementEngine : IPhysicallyTickable, IQueryableNode
 			// sideways shift, so the shifted angle is what gets clamped.
 			num = ReverseIfBeyond(num, ref steering, ref flag, maxAngle);
 		}
-		node.Layout.__n89dbbe7f9b6361c6063c0f3e(flag);
-		node.Layout.__n97a984c65eaa3629ad99d352(num);
+		node.Layout.SetReversed(flag);
+		node.Layout.SetCameraAngle(num);
 		return steering;
 	}
 

@@ -240,12 +240,12 @@ sealed class TargetVisibilityState : IBlinkState, IBoolToggle, IDurationState, I
         return _cameraAngle;
     }
 
-    public void __n97a984c65eaa3629ad99d352(float cameraAngle)
+    public void SetCameraAngle(float cameraAngle)
     {
         _cameraAngle = cameraAngle;
     }
 
-    public void __n89dbbe7f9b6361c6063c0f3e(bool reversed)
+    public void SetReversed(bool reversed)
     {
         _reversed = reversed;
     }

@@ -311,11 +311,11 @@ internal sealed class VehicleMotionState : AudioComponent3, DriveState, IVehicle
 	{
 		return this.cameraAngle;
 	}
-	public void __n97a984c65eaa3629ad99d352(float cameraAngle)
+	public void SetCameraAngle(float cameraAngle)
 	{
 		this.cameraAngle = cameraAngle;
 	}
-	public void __n89dbbe7f9b6361c6063c0f3e(bool reversed)
+	public void SetReversed(bool reversed)
 	{
 		this.reversed = reversed;
 	}
