@@ -44,7 +44,7 @@ internal sealed class PositionSyncEngine : INodesEngine, INodeEngine, IEngine
 		// after removal.
 		playerNode.Spawn.PositionChanged().subscribers += new Action<FireSource, int>(this.OnProjectileFired);
 		this.nodes.Add(playerNode.ID, playerNode);
-		this.MotionSolver.PreallocateProjectiles(playerNode.AiControl.IsEnemy() ? playerNode.Fuel.__n0ef28eb20257020c4470a87c() : playerNode.Fuel.__n1bf6349fddf2b2ebea965fa2(), playerNode.Physics.itemDescriptor.itemCategory);
+		this.MotionSolver.PreallocateProjectiles(playerNode.AiControl.IsEnemy() ? playerNode.Fuel.GetEnemyProjectilePrefab() : playerNode.Fuel.GetFriendlyProjectilePrefab(), playerNode.Physics.itemDescriptor.itemCategory);
 	}
 
 	public void Remove(INode node)

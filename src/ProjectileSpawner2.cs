@@ -35,11 +35,11 @@ internal sealed class ProjectileSpawner2
         GameObject projectilePrefab;
         if (node.AiControl.IsEnemy())
         {
-            projectilePrefab = node.Fuel.__n0ef28eb20257020c4470a87c();
+            projectilePrefab = node.Fuel.GetEnemyProjectilePrefab();
         }
         else
         {
-            projectilePrefab = node.Fuel.__n1bf6349fddf2b2ebea965fa2();
+            projectilePrefab = node.Fuel.GetFriendlyProjectilePrefab();
         }
 
         // CreateProjectile reads this field, so it must be set before the pool may call the

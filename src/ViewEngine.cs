@@ -40,7 +40,7 @@ internal sealed class ViewEngine : INodesEngine
         // undo it.
         canonNode.Spawn.PositionChanged().subscribers += ReactOnLOSRefresh;
         nodes.Add(canonNode.ID, canonNode);
-        PositionSolver.PreallocateProjectiles(canonNode.AiControl.IsEnemy() ? canonNode.Fuel.__n0ef28eb20257020c4470a87c() : canonNode.Fuel.__n1bf6349fddf2b2ebea965fa2(), canonNode.Physics.itemDescriptor.itemCategory);
+        PositionSolver.PreallocateProjectiles(canonNode.AiControl.IsEnemy() ? canonNode.Fuel.GetEnemyProjectilePrefab() : canonNode.Fuel.GetFriendlyProjectilePrefab(), canonNode.Physics.itemDescriptor.itemCategory);
     }
 
     public void Remove(INode node)

@@ -71,8 +71,8 @@ namespace Simulation.Hardware.Weapons
         public void SetRange(float value) { inaccuracy[14] = value; }
         public float GetWeight() { return inaccuracy[15]; }
         public void SetWeight(float value) { inaccuracy[15] = value; }
-        public GameObject __n0ef28eb20257020c4470a87c() { return projectile; }
-        public GameObject __n1bf6349fddf2b2ebea965fa2() { return projectile; }
+        public GameObject GetEnemyProjectilePrefab() { return projectile; }
+        public GameObject GetFriendlyProjectilePrefab() { return projectile; }
         public GameObject GetPrefab() { return effect; }
         public GameObject GetEnemyPrefab() { return effect; }
         public GameObject GetLocalPrefab() { return effect; }
