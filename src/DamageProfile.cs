@@ -12,5 +12,5 @@ internal interface DamageProfile
 
 	void infiniteDamageTimeToFullDamage(float seconds);
 
-	float __n4b4c5c49ec6c069d4d48dd3d();
+	float GetDamageRadius();
 }

@@ -315,7 +315,7 @@ internal sealed class ProjectileEngine : Svelto.IoC.IInitialize, Svelto.Ticker.L
     {
         DamageProfile damage = node.rewards;
         CubeInfoSource info = node.ruleset;
-        float radius = damage.__n4b4c5c49ec6c069d4d48dd3d();
+        float radius = damage.GetDamageRadius();
         Simulation.Hardware.Weapons.TargetType kind = target.TargetKind;
         bool flag = false;
         bool flag2 = false;

@@ -11,7 +11,7 @@ internal interface ShotStats
 	float DamageBoost();
 	float DamageSpread();
 
-	void __nbc68e066d518b75d846224ff(int baseDamage);
-	void __n5d224cf14fce3019240f8bf6(float multiplier);
-	void __nd2ba5715d73999f286a53490(float boost);
+	void SetBaseDamage(int baseDamage);
+	void SetDamageMultiplier(float multiplier);
+	void SetDamageBoost(float boost);
 }

@@ -40,7 +40,7 @@ internal sealed class StatUpdateEngine : IInitialize, IQueryableNodeEngine, IWai
             var index = node.Stats.GetTeam();
             var value = state.Coordinates[index];
             // Zero or negative values are ignored, so the movement keeps its earlier value.
-            if (value > 0) node.Movement.__nd2ba5715d73999f286a53490(state.Coordinates[index]);
+            if (value > 0) node.Movement.SetDamageBoost(state.Coordinates[index]);
         }
     }
 

@@ -102,10 +102,10 @@ internal sealed class WeaponStatsEngine2 : WeaponStatsLoader, INodesEngine, IQue
 
     private void LoadDamageProfileData(ShotStats damageProfileData, WeaponStatsData weaponData)
     {
-        damageProfileData.__nbc68e066d518b75d846224ff(weaponData.damageInflicted);
-        damageProfileData.__n5d224cf14fce3019240f8bf6(weaponData.protoniumDamageScale);
+        damageProfileData.SetBaseDamage(weaponData.damageInflicted);
+        damageProfileData.SetDamageMultiplier(weaponData.protoniumDamageScale);
         // A fixed 1 is passed here; it does not come from the stats data.
-        damageProfileData.__nd2ba5715d73999f286a53490(1f);
+        damageProfileData.SetDamageBoost(1f);
     }
 
     private void InitializeManaData(HealthData2 manaData, WeaponStatsData weaponData)

@@ -21,7 +21,7 @@ namespace Simulation.Hardware.Weapons
         }
 
         public Vector3 gravity { get { return fall; } }
-        public float damageRadius { get { return __n4b4c5c49ec6c069d4d48dd3d(); } set { } }
+        public float damageRadius { get { return GetDamageRadius(); } set { } }
         public float coneAngle { get { return cone; } }
         public int additionalHits { get { return rays; } }
         public void infiniteDamageOverTimeMaX(float value) { }
@@ -29,7 +29,7 @@ namespace Simulation.Hardware.Weapons
         public void InfiniteDamageTimeRatio(float value) { }
         public void infiniteDamageTimeToFullDamage(float value) { }
         // The radius of the weapon that fired it, as its stats set it.
-        public float __n4b4c5c49ec6c069d4d48dd3d() { return ((PlayerNode11)shooter).Profile.__n4b4c5c49ec6c069d4d48dd3d(); }
+        public float GetDamageRadius() { return ((PlayerNode11)shooter).Profile.GetDamageRadius(); }
         public TrailRenderer projectileTrail { get { return GetComponent<TrailRenderer>(); } }
         public GameObject trailRendererObject { get { return transform.GetChild(0).gameObject; } }
         public GameObject disableOnHit { get { return transform.GetChild(1).gameObject; } }

@@ -80,9 +80,9 @@ namespace Simulation.Hardware.Weapons
         public float DamageMultiplier() { return shooter.Skin.DamageMultiplier(); }
         public float DamageBoost() { return shooter.Skin.DamageBoost(); }
         public float DamageSpread() { return shooter.Skin.DamageSpread(); }
-        public void __nbc68e066d518b75d846224ff(int baseDamage) { }
-        public void __n5d224cf14fce3019240f8bf6(float multiplier) { }
-        public void __nd2ba5715d73999f286a53490(float boost) { }
+        public void SetBaseDamage(int baseDamage) { }
+        public void SetDamageMultiplier(float multiplier) { }
+        public void SetDamageBoost(float boost) { }
         public int GetHitCount() { return shooter.AiControl.GetHitCount(); }
         public int GetShotCount() { return shooter.AiControl.GetShotCount(); }
         public int GetMaxCount() { return shooter.AiControl.GetMaxCount(); }

@@ -24,9 +24,9 @@ namespace Simulation.Hardware.Weapons
         public float DamageMultiplier() { return multiplier; }
         public float DamageBoost() { return boost; }
         public float DamageSpread() { return 0f; }
-        public void __nbc68e066d518b75d846224ff(int value) { baseDamage = value; }
-        public void __n5d224cf14fce3019240f8bf6(float value) { multiplier = value; }
-        public void __nd2ba5715d73999f286a53490(float value) { boost = value; }
+        public void SetBaseDamage(int value) { baseDamage = value; }
+        public void SetDamageMultiplier(float value) { multiplier = value; }
+        public void SetDamageBoost(float value) { boost = value; }
         public float delayBetweenShots { get; set; }
         public float[] groupFirePeriod { get; set; }
         public Dispatcher<IWeaponTiming, ItemDescriptor> timingsLoaded { get { return loaded ?? (loaded = new Dispatcher<IWeaponTiming, ItemDescriptor>(this)); } }
@@ -95,6 +95,6 @@ namespace Simulation.Hardware.Weapons
         public void infiniteDamageMaxRadius(float value) { radius = value; }
         public void InfiniteDamageTimeRatio(float value) { }
         public void infiniteDamageTimeToFullDamage(float value) { }
-        public float __n4b4c5c49ec6c069d4d48dd3d() { return radius; }
+        public float GetDamageRadius() { return radius; }
     }
 }
