@@ -62,7 +62,7 @@ sealed class ParticleEffectEngine : SingleNodeEngine<ParticleNode>,
 
                 ComputeProjectileDirections(node);
                 int id = node.ID;
-                node.SecondaryComponent.__nbe29f6dcc36c7be8bf3c49e1().Dispatch(ref id);
+                node.SecondaryComponent.GetFiredDispatcher().Dispatch(ref id);
                 node.target.SetIsLocked(false);
             }
 			
@@ -83,7 +83,7 @@ sealed class ParticleEffectEngine : SingleNodeEngine<ParticleNode>,
     /// </summary>
     void ComputeProjectileDirections(ParticleNode node)
 	{
-		node.SecondaryComponent.__ne17f3ae895145febd0dccaea().FastClear();
+		node.SecondaryComponent.GetShotDirections().FastClear();
 		
 		int currentNoOfProjectiles;
 		ParticleSystem particleSystemProjectile;
@@ -91,13 +91,13 @@ sealed class ParticleEffectEngine : SingleNodeEngine<ParticleNode>,
 		// ReSharper disable once RedundantAssignment
 		float projectileLifetime=0f;
 		
-		float aimerSprayAngle = node.PrimaryComponent.__n629dbc0b0037c706cee59f5c();
+		float aimerSprayAngle = node.PrimaryComponent.GetSprayAngle();
 		projectileLifetime = node.cooldown.maxRange;
 		
 		// Worked example: 13 projectiles over 3 layers gives layersSum 6 and per-layer ceil(12/6)
 		// = 2. Layers then take 2, 4 and 6 projectiles, at indices 1–2, 3–6 and 7–12.
-		int totalNoOfProjectiles = node.PrimaryComponent.__n1bcc6cf1144a38104a7c9d6f();
-		int noOfLayers = node.PrimaryComponent.__n41074e0a412b25394391ed39();
+		int totalNoOfProjectiles = node.PrimaryComponent.GetRayCount();
+		int noOfLayers = node.PrimaryComponent.GetLayerCount();
 		int layersSum = 0; //Used to devide according to no of projectile in tunnel
 
 		for (int i=1; i<=noOfLayers; i++)
@@ -108,12 +108,12 @@ sealed class ParticleEffectEngine : SingleNodeEngine<ParticleNode>,
 		currentNoOfProjectiles = noOfProjectilePerLayer;
 	
 		//First Shot set to center
-		particleSystemProjectile = node.PrimaryComponent.__ncbc08d15f602949e5752d5f1()[0];
+		particleSystemProjectile = node.PrimaryComponent.GetParticleSystems()[0];
 		particleSystemProjectile.transform.forward = aimerDirection.forward;
 		// Dividing the range by the speed gives the travel time. For example, a range of 100 at
 		// speed 50 gives a 2 s lifetime, so particles die at maximum range.
 		particleSystemProjectile.startLifetime = projectileLifetime / particleSystemProjectile.startSpeed;
-		node.SecondaryComponent.__ne17f3ae895145febd0dccaea().Add(aimerDirection.forward);
+		node.SecondaryComponent.GetShotDirections().Add(aimerDirection.forward);
 
 		// This counts the projectiles not yet placed. Index = total − offset + j continues
 		// straight on from the previous layer.
@@ -134,10 +134,10 @@ sealed class ParticleEffectEngine : SingleNodeEngine<ParticleNode>,
 
 				int projectileIndex = totalNoOfProjectiles - projectileLayoutOffset + j;
 
-				particleSystemProjectile = node.PrimaryComponent.__ncbc08d15f602949e5752d5f1()[projectileIndex];
+				particleSystemProjectile = node.PrimaryComponent.GetParticleSystems()[projectileIndex];
 				particleSystemProjectile.transform.forward = shotDirection;
 				particleSystemProjectile.startLifetime = projectileLifetime / particleSystemProjectile.startSpeed;
-				node.SecondaryComponent.__ne17f3ae895145febd0dccaea().Add(shotDirection);
+				node.SecondaryComponent.GetShotDirections().Add(shotDirection);
 			}
 			projectileLayoutOffset -= currentNoOfProjectiles;
 			

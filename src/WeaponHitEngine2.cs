@@ -44,7 +44,7 @@ internal sealed class WeaponHitEngine2 : SingleNodeEngine<ParticleNode>, IInitia
 
         // Add subscribes and Remove unsubscribes, so the two must stay paired or OnFired keeps the
         // engine alive.
-        node.SecondaryComponent.__nbe29f6dcc36c7be8bf3c49e1().subscribers += OnFired;
+        node.SecondaryComponent.GetFiredDispatcher().subscribers += OnFired;
     }
 
     protected override void Remove(ParticleNode node)
@@ -52,7 +52,7 @@ internal sealed class WeaponHitEngine2 : SingleNodeEngine<ParticleNode>, IInitia
     {
         _nodes.Remove(node.ID);
 
-        node.SecondaryComponent.__nbe29f6dcc36c7be8bf3c49e1().subscribers -= OnFired;
+        node.SecondaryComponent.GetFiredDispatcher().subscribers -= OnFired;
     }
 
     private void OnFired(bki sender, int nodeId)
@@ -106,7 +106,7 @@ internal sealed class WeaponHitEngine2 : SingleNodeEngine<ParticleNode>, IInitia
 
         state.goe = StringLookup.Lookup(1458820053);
 
-        FasterList<Vector3> directions = node.SecondaryComponent.__ne17f3ae895145febd0dccaea();
+        FasterList<Vector3> directions = node.SecondaryComponent.GetShotDirections();
 
         int hitCount = 0;
 

@@ -8,6 +8,6 @@ using UnityEngine;
 /// </summary>
 internal interface bki
 {
-    Dispatcher<bki, int> __nbe29f6dcc36c7be8bf3c49e1();
-    FasterList<Vector3> __ne17f3ae895145febd0dccaea();
+    Dispatcher<bki, int> GetFiredDispatcher();
+    FasterList<Vector3> GetShotDirections();
 }

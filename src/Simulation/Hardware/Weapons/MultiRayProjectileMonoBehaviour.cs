@@ -34,11 +34,11 @@ namespace Simulation.Hardware.Weapons
             SetIsLocked(true);
         }
 
-        public float __n629dbc0b0037c706cee59f5c() { return spray; }
-        public int __n1bcc6cf1144a38104a7c9d6f() { return rays; }
-        public int __n41074e0a412b25394391ed39() { return layers; }
-        public ParticleSystem[] __ncbc08d15f602949e5752d5f1() { return GetComponentsInChildren<ParticleSystem>(true); }
-        public Dispatcher<bki, int> __nbe29f6dcc36c7be8bf3c49e1() { return fired ?? (fired = new Dispatcher<bki, int>(this)); }
-        public FasterList<Vector3> __ne17f3ae895145febd0dccaea() { return directions; }
+        public float GetSprayAngle() { return spray; }
+        public int GetRayCount() { return rays; }
+        public int GetLayerCount() { return layers; }
+        public ParticleSystem[] GetParticleSystems() { return GetComponentsInChildren<ParticleSystem>(true); }
+        public Dispatcher<bki, int> GetFiredDispatcher() { return fired ?? (fired = new Dispatcher<bki, int>(this)); }
+        public FasterList<Vector3> GetShotDirections() { return directions; }
     }
 }
