@@ -690,7 +690,7 @@ sealed internal class TrailFadeEngine : Svelto.Ticker.Legacy.ITickable, Svelto.E
 		// 0.3, and restoring happens 0.3 s from now.
 		var elapsed = UnityEngine.Time.timeSinceLevelLoad - trailNode.ixo.GetRangeMax();
 		
-		if (elapsed < trailNode.ixm.__n03c64815015836dc3dc049e9())
+		if (elapsed < trailNode.ixm.GetFullTrailTime())
 		{
 			trail.time = elapsed;
 		}
@@ -706,7 +706,7 @@ sealed internal class TrailFadeEngine : Svelto.Ticker.Legacy.ITickable, Svelto.E
 	{
 		trailNode.ixm.projectileTrail.Clear();
 		// The trail length cut in OnDeactivated is set back to its stored value here.
-		trailNode.ixm.projectileTrail.time = trailNode.ixm.__n03c64815015836dc3dc049e9();
+		trailNode.ixm.projectileTrail.time = trailNode.ixm.GetFullTrailTime();
 		trailNode.ixp.Transform.gameObject.SetActive(false);
 		trailNode.ixm.projectileTrail.gameObject.SetActive(true);
 		trailNode.ixm.disableOnHit.SetActive(true);

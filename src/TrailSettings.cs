@@ -11,7 +11,7 @@ internal interface TrailSettings
     GameObject disableOnHit { get; }
     float disableCountdown { get; set; }
     // The trail's full time, which a trail cut short when its part is switched off is set back to.
-    float __n03c64815015836dc3dc049e9();
+    float GetFullTrailTime();
     // Set when the trail fade engine takes the trail in.
     void __nf8b960a785991f84cffce757(bool value);
 }

@@ -34,7 +34,7 @@ namespace Simulation.Hardware.Weapons
         public GameObject trailRendererObject { get { return transform.GetChild(0).gameObject; } }
         public GameObject disableOnHit { get { return transform.GetChild(1).gameObject; } }
         public float disableCountdown { get; set; }
-        public float __n03c64815015836dc3dc049e9() { return projectileTrail.time; }
+        public float GetFullTrailTime() { return projectileTrail.time; }
         public void __nf8b960a785991f84cffce757(bool value) { }
     }
 }

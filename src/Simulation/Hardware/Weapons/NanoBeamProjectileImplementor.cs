@@ -25,7 +25,7 @@ namespace Simulation.Hardware.Weapons
         public GameObject trailRendererObject { get { return gameObject; } }
         public GameObject disableOnHit { get { return transform.GetChild(0).gameObject; } }
         public float disableCountdown { get; set; }
-        public float __n03c64815015836dc3dc049e9() { return trailTime < 0f ? trailTime = projectileTrail.time : trailTime; }
+        public float GetFullTrailTime() { return trailTime < 0f ? trailTime = projectileTrail.time : trailTime; }
         public void __nf8b960a785991f84cffce757(bool value) { }
         public Vector3 angularVelocity { get; set; }
         public float maxRotationAccelerationRad { get; set; }
