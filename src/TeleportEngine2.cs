@@ -97,7 +97,7 @@ internal sealed class TeleportEngine2 : INodesEngine, IQueryableNodeEngine, IWai
 			
 			Ray ray = cameraMain.ScreenPointToRay(simulationBasedBoundaryPosition);
 			
-			Vector3 componentExtruder = node.stateData.__nd93cdeeb58a6fbb1e99a1bfe();
+			Vector3 componentExtruder = node.stateData.GetMachineSize();
 			
 			int entityIdHeliumCube = node.weaponConfig.GetMachineId();
 			
@@ -294,7 +294,7 @@ internal sealed class TeleportEngine2 : INodesEngine, IQueryableNodeEngine, IWai
 		
 		massCenterComponent = avatarRigidbody.centerOfMass;
 		
-		float robotPartHeight = node.stateData.__n99b4633f8977e7af584961ea().y;
+		float robotPartHeight = node.stateData.GetMachineCenter().y;
 		
 		float robotMassCenterHeightFromBase = massCenterComponent.y - (robotPartHeight - componentExtruder.y * 0.5f);
 		

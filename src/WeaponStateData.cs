@@ -4,6 +4,6 @@
 /// </summary>
 internal interface WeaponStateData
 {
-	UnityEngine.Vector3 __nd93cdeeb58a6fbb1e99a1bfe();
-	UnityEngine.Vector3 __n99b4633f8977e7af584961ea();
+	UnityEngine.Vector3 GetMachineSize();
+	UnityEngine.Vector3 GetMachineCenter();
 }

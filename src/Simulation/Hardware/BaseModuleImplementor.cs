@@ -52,7 +52,7 @@ namespace Simulation.Hardware
         float PlayerAudioData.GetValue() { return range; }
         void PlayerAudioData.SetValue(float value) { range = value; }
         public Rigidbody rb { get { return GetComponentInParent<Rigidbody>(); } }
-        Vector3 WeaponStateData.__nd93cdeeb58a6fbb1e99a1bfe() { return fromOffset; }
-        Vector3 WeaponStateData.__n99b4633f8977e7af584961ea() { return toOffset; }
+        Vector3 WeaponStateData.GetMachineSize() { return fromOffset; }
+        Vector3 WeaponStateData.GetMachineCenter() { return toOffset; }
     }
 }
