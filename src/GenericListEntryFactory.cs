@@ -34,14 +34,14 @@ internal sealed class GenericListEntryFactory : ComponentBuilder
 		}
 	}
 
-	ComponentBase2 ComponentBuilder.__n165aa7fe7646c02ca18f9d0f(Type key)
+	ComponentBase2 ComponentBuilder.BuildPresenter(Type key)
 	{
 		ComponentBase2 element = Activator.CreateInstance(key) as ComponentBase2;
 		this.Container.Inject<ComponentBase2>(element);
 		return element;
 	}
 
-	ComponentView ComponentBuilder.__n08e72fd80ce67b6a04d3d592(Type key, GameObject go)
+	ComponentView ComponentBuilder.BuildView(Type key, GameObject go)
 	{
 		// Adds the component only when missing, so reused objects are not given duplicates.
 		if (go.GetComponent(key) == null)
@@ -53,7 +53,7 @@ internal sealed class GenericListEntryFactory : ComponentBuilder
 		return component;
 	}
 
-	GameObject ComponentBuilder.__n98eaae5024a131cf3d3556a3(string prefabName, GameObject template)
+	GameObject ComponentBuilder.BuildInjectedListEntry(string prefabName, GameObject template)
 	{
 		// The pool calls the factory only when no free object exists for this prefab name; the new
 		// object is injected on creation.
@@ -64,7 +64,7 @@ internal sealed class GenericListEntryFactory : ComponentBuilder
 		return gameObject;
 	}
 
-	GameObject ComponentBuilder.__n8687b85b44e5926bb05339bf(string prefabName, GameObject template)
+	GameObject ComponentBuilder.BuildUninjectedListEntry(string prefabName, GameObject template)
 	{
 		// Same as the injected variant, but the created object is neither injected nor recycled.
 		GameObject gameObject = this.GameObjectPool.Use(prefabName, () => this.GameObjectPool.AddGameObjectWithoutRecycle(template, true, true));

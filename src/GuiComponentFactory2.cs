@@ -131,8 +131,8 @@ internal sealed class GuiComponentFactory2 : GuiComponentFactory, IInitialize
         // With instantiate false the prefab itself is wired and returned, so it must be a scene
         // object rather than an asset.
         GameObject instance = (!instantiate) ? prefab : UnityEngine.Object.Instantiate<GameObject>(prefab);
-        ComponentView view = this.Builder.__n08e72fd80ce67b6a04d3d592(viewType, instance);
-        ComponentBase2 component = this.Builder.__n165aa7fe7646c02ca18f9d0f(presenterType);
+        ComponentView view = this.Builder.BuildView(viewType, instance);
+        ComponentBase2 component = this.Builder.BuildPresenter(presenterType);
         // The view is fetched back from the instance, replacing the builder's return, so a view
         // not attached as a component on it leaves this null.
         view = ((instance.GetComponent(viewType) as ComponentView));
