@@ -62,7 +62,7 @@ internal abstract class GuiScreenComponentBase : INodeCommandSource, IPlayMakerR
 
 	public virtual void OnExit() { }
 
-	protected virtual void __n59b83d17f4ef793afea17b7f(Action<Action<CommandParametersBase>, Type> register) { RegisterCommandsFromPlaymaker(register); }
+	protected virtual void RegisterCommands(Action<Action<CommandParametersBase>, Type> register) { RegisterCommandsFromPlaymaker(register); }
 
 	protected virtual void RegisterCommandsFromPlaymaker(Action<Action<CommandParametersBase>, Type> register) { }
 
@@ -72,7 +72,7 @@ internal abstract class GuiScreenComponentBase : INodeCommandSource, IPlayMakerR
 
 	public void RegisterHandler(Action<Action<CommandParametersBase>, Type> register)
 	{
-		__n59b83d17f4ef793afea17b7f(register);
+		RegisterCommands(register);
 	}
 
 	public void RegisterPlayMakerData(Action<Type, Action<IPlayMakerDataRequest>> register)

@@ -274,7 +274,7 @@ internal sealed class SimulationTutorialComponent : GuiScreenComponentBase, ICom
         return;
     }
 
-    protected override void __n59b83d17f4ef793afea17b7f(Action<Action<CommandParametersBase>, Type> register)
+    protected override void RegisterCommands(Action<Action<CommandParametersBase>, Type> register)
     {
         register.Invoke(new Action<CommandParametersBase>(this.LogLaunchTestMode), typeof(PlayMaker.Tutorial.LaunchIntoTestModeNodeInputParameters));
         register.Invoke(new Action<CommandParametersBase>(parameters =>
