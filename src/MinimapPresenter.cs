@@ -33,7 +33,7 @@ internal class MinimapPresenter : Svelto.IoC.IInitialize, IGameTimerPresenter, S
     /// Undoes the event subscriptions made in OnDependenciesInjected. The spotted-status observer
     /// is not removed here.
     /// </summary>
-    public void __ndaf73c3ec73628ae20afc699()
+    public void UnsubscribeFromEvents()
     {
         GameEvents.RemoveRefreshed((System.Action<LoadRequest>)OnPlayerRefreshed);
         PlayerIdEvents.RemoveTargetRegistered((System.Action<int>)OnPlayerDespawned);
@@ -217,7 +217,7 @@ internal class MinimapPresenter : Svelto.IoC.IInitialize, IGameTimerPresenter, S
         this.SetVisible(false);
         // Removing the local player also drops every event subscription, so no later players are
         // tracked after this.
-        __ndaf73c3ec73628ae20afc699();
+        UnsubscribeFromEvents();
     }
 
     private void SetVisible(bool isVisible)
