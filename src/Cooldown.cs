@@ -765,7 +765,7 @@ internal sealed class AltimeterSpawner : ProtocolOperationBase
 		{
 			return;
 		}
-		__nf9f3bcbbd9878f3cea69246f(rigidbody, height, ticker);
+		StartSampling(rigidbody, height, ticker);
 		CreateHud(factory, config);
 	}
 

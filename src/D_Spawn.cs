@@ -367,7 +367,7 @@ sealed internal class MachineFactory : IInitialize, IWaitForFrameworkInitializat
 		rateModifier.Initialize(body, Ticker);
 			
 		var operation = new ProtocolOperation();
-		operation.__nf9f3bcbbd9878f3cea69246f(body, JointFactory.ajvz(), Ticker);									
+		operation.StartSampling(body, JointFactory.ajvz(), Ticker);									
 	}
 	
 	void OnColorTableLoaded(ColorTable colorTable)

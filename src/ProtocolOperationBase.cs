@@ -22,7 +22,7 @@ internal class ProtocolOperationBase : ITickable
 	/// <summary>
 	/// Starts sampling: heights are measured from groundHeight, on every tick of the ticker.
 	/// </summary>
-	public void __nf9f3bcbbd9878f3cea69246f(Rigidbody rigidbody, float groundHeight, ITicker ticker)
+	public void StartSampling(Rigidbody rigidbody, float groundHeight, ITicker ticker)
 	{
 		this.heights = new float[this.GetOperationCode()];
 		this.cachedRb = rigidbody;

@@ -133,7 +133,7 @@ public class ProjectAbTests
         Rigidbody rigidbody = body.AddComponent<Rigidbody>();
         ListTicker ticker = new ListTicker();
         ProtocolOperation sampler = new ProtocolOperation();
-        sampler.__nf9f3bcbbd9878f3cea69246f(rigidbody, 2f, ticker);
+        sampler.StartSampling(rigidbody, 2f, ticker);
         float height = float.NaN;
         sampler.Subscribe(value => height = value, visible => { });
         Assert.Same(sampler, ticker.added[0]);
