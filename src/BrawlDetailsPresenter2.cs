@@ -122,7 +122,7 @@ internal sealed class BrawlDetailsPresenter2 : IHudState, IWaitForFrameworkDestr
 		// Unlock and localization listeners are added only after the first load, so a failed load
 		// still subscribes them once the dialog is dismissed.
 		unlockDispatcher = DataSource.GetRecord();
-		unlockDispatcher.__n3c0055bd5203565188957e7c<UnlockCompletedSignal, bool>(OnUnlockCompleted, null);
+		unlockDispatcher.Subscribe<UnlockCompletedSignal, bool>(OnUnlockCompleted, null);
 		FrameworkEvents.localizeCallback += OnLocalizationChanged;
 	}
 

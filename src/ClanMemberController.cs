@@ -49,9 +49,9 @@ internal sealed class ClanMemberController : ObservableDataSource, IDisposable
     }
     private void RegisterListeners()
     {
-        this.eventDispatcher.__n3c0055bd5203565188957e7c<ClanInfoEvent, SocialServiceLayer.ClanInfo>( new Action<SocialServiceLayer.ClanInfo>( this.OnClanInfo ), null );
-        this.eventDispatcher.__n3c0055bd5203565188957e7c<IEventHandler3, NameIndexPair>( new Action<NameIndexPair>( this.OnMemberXpChanged ), null );
-        this.eventDispatcher.__n3c0055bd5203565188957e7c<ClanMemberListSortedEvent, ClanMemberEntry[], CubeQueryParams>( delegate ( ClanMemberEntry[] entries, CubeQueryParams query )
+        this.eventDispatcher.Subscribe<ClanInfoEvent, SocialServiceLayer.ClanInfo>( new Action<SocialServiceLayer.ClanInfo>( this.OnClanInfo ), null );
+        this.eventDispatcher.Subscribe<IEventHandler3, NameIndexPair>( new Action<NameIndexPair>( this.OnMemberXpChanged ), null );
+        this.eventDispatcher.Subscribe<ClanMemberListSortedEvent, ClanMemberEntry[], CubeQueryParams>( delegate ( ClanMemberEntry[] entries, CubeQueryParams query )
         {
             for (int i = 0; i < this.members.Length; i++)
             {
@@ -78,8 +78,8 @@ internal sealed class ClanMemberController : ObservableDataSource, IDisposable
             this.SortMembers();
             this.RaiseChanged();
         }, null );
-        this.eventDispatcher.__n3c0055bd5203565188957e7c<ClanMembersLoadedEvent, ClanMemberEntry[], ClanMemberEntry>( new Action<ClanMemberEntry[], ClanMemberEntry>( this.OnMembersChanged ), null );
-        this.eventDispatcher.__n3c0055bd5203565188957e7c<ClanMemberChangedEvent, ClanMemberEntry[], ClanMemberEntry>( new Action<ClanMemberEntry[], ClanMemberEntry>( this.OnMembersChanged ), null );
+        this.eventDispatcher.Subscribe<ClanMembersLoadedEvent, ClanMemberEntry[], ClanMemberEntry>( new Action<ClanMemberEntry[], ClanMemberEntry>( this.OnMembersChanged ), null );
+        this.eventDispatcher.Subscribe<ClanMemberChangedEvent, ClanMemberEntry[], ClanMemberEntry>( new Action<ClanMemberEntry[], ClanMemberEntry>( this.OnMembersChanged ), null );
         this.avatarObserver.AddAction( new ObserverAction<AvatarLoadedEvent>( this.OnAvatarLoaded ) );
     }
     private void OnAvatarLoaded( ref AvatarLoadedEvent avatarLoaded )

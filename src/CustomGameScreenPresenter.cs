@@ -112,7 +112,7 @@ internal sealed class CustomGameScreenPresenter : IHudState, Svelto.IoC.IInitial
 		eventDispatcher = ServiceBus.GetRecord();
 		// Text pairs are routed by key. One key updates the mode display and clears status,
 		// another updates a single value, and any other key triggers a full option refresh.
-		eventDispatcher.__n3c0055bd5203565188957e7c<afa, TextPair>(delegate(TextPair pair)
+		eventDispatcher.Subscribe<afa, TextPair>(delegate(TextPair pair)
 		{
 			Utility.Console.Log(StringLookup.Lookup(1458709956) + pair.Key + StringLookup.Lookup(1458709787) + pair.Value);
 			if (pair.Key.CompareTo(StringLookup.Lookup(1458756347)) == 0)
@@ -129,8 +129,8 @@ internal sealed class CustomGameScreenPresenter : IHudState, Svelto.IoC.IInitial
 				RefreshOptions();
 			}
 		}, null);
-		eventDispatcher.__n3c0055bd5203565188957e7c<LeaderChangedEvent, string>(OnLeaderChanged, null);
-		eventDispatcher.__n3c0055bd5203565188957e7c<IEventHandler2, KickedFromSessionData>(OnKickedFromSession, null);
+		eventDispatcher.Subscribe<LeaderChangedEvent, string>(OnLeaderChanged, null);
+		eventDispatcher.Subscribe<IEventHandler2, KickedFromSessionData>(OnKickedFromSession, null);
 	}
 
 	private void OnLeaderChanged(string leader)

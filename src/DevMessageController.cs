@@ -59,7 +59,7 @@ internal sealed class DevMessageController : IInitialize, IWaitForFrameworkDestr
   void IInitialize.OnDependenciesInjected()
   {
     this.eventDispatcher = this.ServiceFactory.GetRecord();
-    this.eventDispatcher.__n3c0055bd5203565188957e7c<IEventHandler5, string>(new Action<string>(this.OnMessage), (Action<Exception>) null);
+    this.eventDispatcher.Subscribe<IEventHandler5, string>(new Action<string>(this.OnMessage), (Action<Exception>) null);
     IPhotonRequest2 request = ((IServiceRequestFactory) this.RequestFactory).Create<IPhotonRequest2>();
     Action<string> action = new Action<string>(this.OnMessage);
     // The failure handler is static and built once, then shared by every controller.

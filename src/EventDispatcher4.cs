@@ -27,12 +27,6 @@ internal interface EventDispatcher4 : IDisposable
 
 	void RaiseUnloaded();
 
-	void __n3c0055bd5203565188957e7c<TListener>(Action onEvent, Action<Exception> onError = null) where TListener : IEventCodeProvider { Subscribe<TListener>(onEvent, onError); }
-
-	void __n3c0055bd5203565188957e7c<TListener, TData>(Action<TData> onEvent, Action<Exception> onError = null) where TListener : IDataReceiver<TData> { Subscribe<TListener, TData>(onEvent, onError); }
-
-	void __n3c0055bd5203565188957e7c<TListener, TData1, TData2>(Action<TData1, TData2> onEvent, Action<Exception> onError = null) where TListener : IClanEventHandlerTyped<TData1, TData2> { Subscribe<TListener, TData1, TData2>(onEvent, onError); }
-
 	void Listen<TListener>(Action onEvent, Action<Exception> onError = null) where TListener : IEventCodeProvider { Subscribe<TListener>(onEvent, onError); }
 
 	void Listen<TListener, TData>(Action<TData> onEvent, Action<Exception> onError = null) where TListener : IDataReceiver<TData> { Subscribe<TListener, TData>(onEvent, onError); }

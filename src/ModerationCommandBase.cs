@@ -130,9 +130,9 @@ internal abstract class ModerationCommandBase : global::Svelto.IoC.IInitialize, 
 		}, 2, 2);
 		// Both subscriptions are kept so they can be disposed when the framework is destroyed.
 		this.punishmentSubscription = this.ChatEvents.GetRecord();
-		this.punishmentSubscription.__n3c0055bd5203565188957e7c<global::ISanctionEventHandler, global::LogEntry>(new global::System.Action<global::LogEntry>(this.OnPunishmentReceived), null);
+		this.punishmentSubscription.Subscribe<global::ISanctionEventHandler, global::LogEntry>(new global::System.Action<global::LogEntry>(this.OnPunishmentReceived), null);
 		this.nameSubscription = this.MessageObservers.GetRecord();
-		this.nameSubscription.__n3c0055bd5203565188957e7c<global::ClanRenamedEvent, global::NameTriple>(new global::System.Action<global::NameTriple>(this.OnNameNotification), null);
+		this.nameSubscription.Subscribe<global::ClanRenamedEvent, global::NameTriple>(new global::System.Action<global::NameTriple>(this.OnNameNotification), null);
 	}
 
 	public global::System.Collections.IEnumerator CheckConnection()

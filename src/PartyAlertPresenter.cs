@@ -49,7 +49,7 @@ internal sealed class PartyAlertPresenter : Svelto.Context.IWaitForFrameworkInit
 		// silentCountdown is set.
 		TaskRunner.Instance.Run(new System.Func<System.Collections.IEnumerator>(this.CountdownLoop));
 		this.eventDispatcher = this.PartyService.GetRecord();
-		this.eventDispatcher.__n3c0055bd5203565188957e7c<ChatMessageEvent, RosterList>(new System.Action<RosterList>(this.OnRosterChanged), null);
+		this.eventDispatcher.Subscribe<ChatMessageEvent, RosterList>(new System.Action<RosterList>(this.OnRosterChanged), null);
 		this.PartyEvents.localizeCallback += new System.Action(this.OnLocalize);
 	}
 	public void OnFrameworkDestroyed()

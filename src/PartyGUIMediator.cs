@@ -57,17 +57,17 @@ internal sealed class PartyGUIMediator : IWaitForFrameworkDestruction, IWaitForF
         _xmppClient = PartyServices.GetRecord();
         _xmppClient.AddLoaded(GetCurrentParty);
         _xmppClient.AddUnloaded(() => ShowNotInParty());
-        _xmppClient.__n3c0055bd5203565188957e7c<InviteReceivedEvent, InviteRequestResponse>(HandlePartyInviteReceived, null);
-        _xmppClient.__n3c0055bd5203565188957e7c<RequestDeclinedEvent, string>((string inviter) => {
+        _xmppClient.Subscribe<InviteReceivedEvent, InviteRequestResponse>(HandlePartyInviteReceived, null);
+        _xmppClient.Subscribe<RequestDeclinedEvent, string>((string inviter) => {
                                                                                   ResetInviteMessage();
                                                                                   Fabric.EventManager.Instance.PostEvent(AudioFabricEvent.Name(AudioFabricGameEvents.GUI_Party_Request_Declined));
                                                                                   }, null);
-        _xmppClient.__n3c0055bd5203565188957e7c<ChatMessageEvent, RosterList>(UpdatePartyFromXmpp, null);
-        _xmppClient.__n3c0055bd5203565188957e7c<InviteAcceptedEvent, string, InviteResult>(OnInviteAccepted, null);
-        _xmppClient.__n3c0055bd5203565188957e7c<InviteDeclinedEvent, string, PlayerQueueEntry.PlayerStatus>(HandlePartySlotStateChanged, null);
+        _xmppClient.Subscribe<ChatMessageEvent, RosterList>(UpdatePartyFromXmpp, null);
+        _xmppClient.Subscribe<InviteAcceptedEvent, string, InviteResult>(OnInviteAccepted, null);
+        _xmppClient.Subscribe<InviteDeclinedEvent, string, PlayerQueueEntry.PlayerStatus>(HandlePartySlotStateChanged, null);
         // Resets the panel to "not leader" state: the menu may be shown again and the local player
         // is no longer flagged.
-        _xmppClient.__n3c0055bd5203565188957e7c<IPlatoonListener>(() => {
+        _xmppClient.Subscribe<IPlatoonListener>(() => {
                                                                       Fabric.EventManager.Instance.PostEvent(AudioFabricEvent.Name(AudioFabricGameEvents.GUI_Party_Request_Declined));
                                                                       _canShowMenu = true;
                                                                       _view.Broadcast(new LocalPlayerChanged(false));

@@ -20,7 +20,7 @@ sealed class PlayerListPresenter : ItemListBase
 
     void RegisterListeners()
     {
-        eventDispatcher.__n3c0055bd5203565188957e7c<ClanMemberListSortedEvent, ClanMemberEntry[], CubeQueryParams>((ClanMemberEntry[] members, CubeQueryParams query) =>
+        eventDispatcher.Subscribe<ClanMemberListSortedEvent, ClanMemberEntry[], CubeQueryParams>((ClanMemberEntry[] members, CubeQueryParams query) =>
         {
             bool removed = false;
             // A member is removed only when useLeftHand holds a value and that value is false; null or
@@ -38,7 +38,7 @@ sealed class PlayerListPresenter : ItemListBase
             }
         }, null);
 
-        eventDispatcher.__n3c0055bd5203565188957e7c<ClanMembersLoadedEvent, ClanMemberEntry[], ClanMemberEntry>((ClanMemberEntry[] members, ClanMemberEntry member) =>
+        eventDispatcher.Subscribe<ClanMembersLoadedEvent, ClanMemberEntry[], ClanMemberEntry>((ClanMemberEntry[] members, ClanMemberEntry member) =>
         {
             if (member.IsOnline())
             {
@@ -50,7 +50,7 @@ sealed class PlayerListPresenter : ItemListBase
             }
         }, null);
 
-        eventDispatcher.__n3c0055bd5203565188957e7c<ClanMemberChangedEvent, ClanMemberEntry[], ClanMemberEntry>(OnMemberChanged, null);
+        eventDispatcher.Subscribe<ClanMemberChangedEvent, ClanMemberEntry[], ClanMemberEntry>(OnMemberChanged, null);
     }
 
     void OnMemberChanged(ClanMemberEntry[] members, ClanMemberEntry member)

@@ -107,11 +107,11 @@ internal sealed class SocialPresenter : IInitialize, IWaitForFrameworkDestructio
 	{
 		signalChain = new SignalChain(view.transform);
 		eventDispatcher = ChatServiceProvider.GetRecord();
-		eventDispatcher.__n3c0055bd5203565188957e7c<InviteReceivedEvent, InviteRequestResponse>(ReceivedInvites, null);
-		eventDispatcher.__n3c0055bd5203565188957e7c<RequestDeclinedEvent, string>(InviteDeclined, null);
+		eventDispatcher.Subscribe<InviteReceivedEvent, InviteRequestResponse>(ReceivedInvites, null);
+		eventDispatcher.Subscribe<RequestDeclinedEvent, string>(InviteDeclined, null);
 		// Clears the invite indicator only when the local user joined with Ready status and a zero
 		// second field.
-		eventDispatcher.__n3c0055bd5203565188957e7c<InviteAcceptedEvent, string, InviteResult>(delegate(string userWhoJoinedPlatoon, InviteResult inviteResult)
+		eventDispatcher.Subscribe<InviteAcceptedEvent, string, InviteResult>(delegate(string userWhoJoinedPlatoon, InviteResult inviteResult)
 		{
 			if (userWhoJoinedPlatoon.Equals(Authentication.User.Instance().Username, StringComparison.InvariantCultureIgnoreCase) && inviteResult.Status == PlayerQueueEntry.PlayerStatus.Ready && (int)inviteResult.ResultCode == 0)
 			{
