@@ -175,7 +175,7 @@ internal sealed class EnterPlanetController : IHudState, Svelto.IoC.IInitialize,
 
     public ScreenLayer GetScreenLayer()
     {
-        return ScreenLayer.__n10a8e1f8d176c4453a0d5f22;
+        return ScreenLayer.FullScreen;
     }
 
     public bool IsThirdHudVisible()
@@ -241,7 +241,7 @@ internal sealed class EnterPlanetController : IHudState, Svelto.IoC.IInitialize,
         // Dismiss handlers run before the refresh, so they see the dialogue already shown.
         this.dismissHandlers();
         this.RefreshModeAvailability();
-        return ScreenResult.__n65f02ecd43e00f5c82a28371;
+        return ScreenResult.Done;
     }
 
     public System.Collections.IEnumerator LoadGameModesRoutine()

@@ -19,7 +19,6 @@ public enum ScreenLayer
 	Default = FullScreen,
 	Square = FullScreen,
 	axjs = FullScreen,
-	__n10a8e1f8d176c4453a0d5f22 = FullScreen,
 
 	None = Overlay,
 	Normal = Overlay,

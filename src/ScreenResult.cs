@@ -26,7 +26,6 @@ public enum ScreenResult
 	DeferCompletion = Done,
 	Wait = Done,
 	atwn = Done,
-	__n65f02ecd43e00f5c82a28371 = Done,
 	// The surrender step shows its cooldown screen in place of the menu.
 	Failed = Done,
 
