@@ -257,13 +257,13 @@ internal abstract class CompositionRoot : ICompositionRoot, IUnityContextHierarc
     this.GetContainer().Bind<ChatEventBus>().AsInstance<CimStrategyProvider>(new CimStrategyProvider(chatEventObserver));
     this.GetContainer().Bind<ChatPreferences>().AsSingle<GameServiceRequestFactory>();
     this.GetContainer().Bind<ComponentBase>().AsSingle<ModeChangeNotifier>();
-    this.GetContainer().Bind<PingOverlayComponent>().AsSingle<hh>();
-    this.GetContainer().Bind<BattleStatsSource>().AsSingle<hg>();
-    this.GetContainer().Bind<IBlkObserver>().AsSingle<bzs>();
-    axi webServicesSource = new axi();
+    this.GetContainer().Bind<PingOverlayComponent>().AsSingle<LocalPlayerBattleRecord>();
+    this.GetContainer().Bind<BattleStatsSource>().AsSingle<BattleStatsModeState>();
+    this.GetContainer().Bind<IBlkObserver>().AsSingle<CharacterInputBroadcaster>();
+    WebServicesEventBindings webServicesSource = new WebServicesEventBindings();
     WebServicesEventObserver webServicesEventObserver = new WebServicesEventObserver(webServicesSource);
     this.GetContainer().Bind<ClanMessageSource>().AsInstance<MatchRulesFactory>(new MatchRulesFactory(webServicesEventObserver));
-    this.GetContainer().Bind<RequestFactoryHost>().AsSingle<oh>();
+    this.GetContainer().Bind<RequestFactoryHost>().AsSingle<BattleRequestFactory>();
     this.chatObservable = new ChatObservable();
     this.GetContainer().Bind<ChatObservable>().AsInstance<ChatObservable>(this.chatObservable);
     this.sharedIntObservable = new IntObservable2();
@@ -366,7 +366,7 @@ internal abstract class CompositionRoot : ICompositionRoot, IUnityContextHierarc
     this.GetContainer().BindSelf<PlayerTargetingInitializer>();
     this.GetContainer().BindSelf<SoundEventQueue>();
     this.GetContainer().BindSelf<ChunkDamageTicker>();
-    this.GetContainer().BindSelf<cnl>();
+    this.GetContainer().BindSelf<MapBoundsProvider>();
     this.GetContainer().BindSelf<QuitNotifier>();
     this.GetContainer().BindSelf<RemoteMachineRegistry>();
     this.GetContainer().BindSelf<CameraController>();
@@ -441,7 +441,7 @@ internal abstract class CompositionRoot : ICompositionRoot, IUnityContextHierarc
     this.GetContainer().BindSelf<PartRegistryService>();
     this.GetContainer().BindSelf<LocalAvatarPresenter>();
     this.GetContainer().BindSelf<TextureAtlas>();
-    this.GetContainer().Bind<IStateSink>().AsSingle<aui>();
+    this.GetContainer().Bind<IStateSink>().AsSingle<ScreenLayerBroadcaster>();
     this.GetContainer().Bind<ScoreTrackerBase>().AsSingle<SceneBuildStarter>();
     this.GetContainer().Bind<Achievements.IAchievementManager>().AsSingle<Simulation.Achievements.SteamAchievementManager>();
     this.GetContainer().BindSelf<MatchPrefsStore>();
@@ -556,7 +556,7 @@ internal abstract class CompositionRoot : ICompositionRoot, IUnityContextHierarc
     // This listener is only added to the legacy engines root, not to the ECS root.
     this.GetEnginesRoot().AddComponent(new StunnedMachineListener(new MachineStunnedObserver(this.machineStunnedObservable)));
     RemoteLocatorObserver remoteLocatorObserver = new RemoteLocatorObserver(this.remoteLocatorObservable);
-    nn nn = this.GetContainer().Inject<nn>(new nn(remoteLocatorObserver));
+    EmpLocatorEngine nn = this.GetContainer().Inject<EmpLocatorEngine>(new EmpLocatorEngine(remoteLocatorObserver));
     this.enginesRoot.AddEngine((Svelto.ECS.IEngine) nn);
     this.contextNotifier.AddFrameworkDestructionListener((IWaitForFrameworkDestruction) nn);
     this.contextNotifier.AddFrameworkInitializationListener((IWaitForFrameworkInitialization) nn);
@@ -586,7 +586,7 @@ internal abstract class CompositionRoot : ICompositionRoot, IUnityContextHierarc
     this.enginesRoot.AddEngine((Svelto.ECS.IEngine) radarEngine);
     this.ticker.Add((ITickable) radarEngine);
     this.enginesRoot.AddEngine((Svelto.ECS.IEngine) this.GetContainer().Inject<RadarActivationEngine>(new RadarActivationEngine()));
-    ele ele = this.GetContainer().Inject<ele>(new ele(new ObservableWatcher(observerHub), new jf(this.stateObservable)));
+    TauntEngine ele = this.GetContainer().Inject<TauntEngine>(new TauntEngine(new ObservableWatcher(observerHub), new TransformSnapshotObserver(this.stateObservable)));
     this.enginesRoot.AddEngine((Svelto.ECS.IEngine) ele);
     this.contextNotifier.AddFrameworkInitializationListener((IWaitForFrameworkInitialization) ele);
     this.contextNotifier.AddFrameworkDestructionListener((IWaitForFrameworkDestruction) ele);
@@ -684,7 +684,7 @@ internal abstract class CompositionRoot : ICompositionRoot, IUnityContextHierarc
     ProjectileEngine2 projectileEngine2 = this.GetContainer().Inject<ProjectileEngine2>(new ProjectileEngine2());
     this.enginesRoot.AddEngine((Svelto.ECS.IEngine) projectileEngine2);
     this.ticker.Add((ITickableBase) projectileEngine2);
-    kr kr = this.GetContainer().Inject<kr>(new kr());
+    BattleDamageDistributionEngine kr = this.GetContainer().Inject<BattleDamageDistributionEngine>(new BattleDamageDistributionEngine());
     this.enginesRoot.AddEngine((Svelto.ECS.IEngine) kr);
     chf chf = this.GetContainer().Inject<chf>(new chf());
     this.enginesRoot.AddEngine((Svelto.ECS.IEngine) chf);
@@ -783,7 +783,7 @@ internal abstract class CompositionRoot : ICompositionRoot, IUnityContextHierarc
     this.ticker.Add((ITickable) teleportCameraEffectEngine);
     WeaponCameraNodeEngine weaponCameraNodeEngine = this.GetContainer().Inject<WeaponCameraNodeEngine>(new WeaponCameraNodeEngine());
     this.enginesRoot.AddEngine((Svelto.ECS.IEngine) weaponCameraNodeEngine);
-    dge dge = this.GetContainer().Inject<dge>(new dge(new IntObserver(intObservable6), itemDescriptorObserver3, itemDescriptorObserver, new ItemDescriptorObserver2(itemUsageDispatcher)));
+    BattleChaingunItemController dge = this.GetContainer().Inject<BattleChaingunItemController>(new BattleChaingunItemController(new IntObserver(intObservable6), itemDescriptorObserver3, itemDescriptorObserver, new ItemDescriptorObserver2(itemUsageDispatcher)));
     this.enginesRoot.AddEngine((Svelto.ECS.IEngine) dge);
     this.contextNotifier.AddFrameworkDestructionListener((IWaitForFrameworkDestruction) dge);
     this.ticker.Add((ITickable) dge);
@@ -900,7 +900,7 @@ internal abstract class CompositionRoot : ICompositionRoot, IUnityContextHierarc
   {
     AerofoilForceEngine aerofoilForceEngine = this.GetContainer().Inject<AerofoilForceEngine>(new AerofoilForceEngine());
     this.enginesRoot.AddEngine((Svelto.ECS.IEngine) aerofoilForceEngine);
-    dgf dgf = this.GetContainer().Inject<dgf>(new dgf());
+    BattleAerofoilForceController dgf = this.GetContainer().Inject<BattleAerofoilForceController>(new BattleAerofoilForceController());
     this.enginesRoot.AddEngine((Svelto.ECS.IEngine) dgf);
     ThrustVisualEngine thrustVisualEngine = this.GetContainer().Inject<ThrustVisualEngine>(new ThrustVisualEngine());
     this.enginesRoot.AddEngine((Svelto.ECS.IEngine) thrustVisualEngine);

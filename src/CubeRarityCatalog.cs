@@ -54,7 +54,7 @@ internal sealed class CubeRarityCatalog : IInitialize, ICubeValueProvider
 	/// This getter and the cost getters below throw KeyNotFoundException for a cube id that has not
 	/// been loaded.
 	/// </summary>
-	public bhq GetCubeInfo(CubeTypeID cubeTypeID)
+	public CubeRecycleAvailability GetCubeInfo(CubeTypeID cubeTypeID)
 	{
 		return this.cubeInfos[cubeTypeID].availability;
 	}
@@ -124,7 +124,7 @@ internal sealed class CubeRarityCatalog : IInitialize, ICubeValueProvider
 
 	private void OnRaritiesLoaded(ReadOnlyDictionary<uint, CubeRarityData> cubeRarityTypeData, Action episodeDataInitialised)
 	{
-		this.RequestFactory.Create<dzn>().SetAnswer(new ServiceAnswer<float>(delegate(float recycleRate)
+		this.RequestFactory.Create<IPremiumMultiplierRequest>().SetAnswer(new ServiceAnswer<float>(delegate(float recycleRate)
 		{
 			this.OnPremiumRateLoaded(cubeRarityTypeData, recycleRate, episodeDataInitialised);
 		}, new Action<ServiceBehaviour>(this.OnServiceError))).Execute();
@@ -191,10 +191,10 @@ internal sealed class CubeRarityCatalog : IInitialize, ICubeValueProvider
 			{
 				num = 0;
 			}
-			cubeInfo.availability = (bhq)num;
+			cubeInfo.availability = (CubeRecycleAvailability)num;
 			if (cubeInfo.cannotForge)
 			{
-				cubeInfo.availability = bhq.pid;
+				cubeInfo.availability = CubeRecycleAvailability.pid;
 			}
 		}
 		if (episodeDataInitialised != null)
@@ -246,7 +246,7 @@ internal sealed class CubeRarityCatalog : IInitialize, ICubeValueProvider
 
 	internal sealed class CubeInfo
 	{
-		public bhq availability = bhq.pid;
+		public CubeRecycleAvailability availability = CubeRecycleAvailability.pid;
 
 		public long scaledRecycleCost = -1L;
 

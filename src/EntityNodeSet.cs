@@ -11,13 +11,13 @@ internal sealed class EntityNodeSet : NodeWithID
 
 	public PositionComponent Slot01;
 
-	public dzg Slot02;
+	public ITurretMountHolder Slot02;
 
 	public TurretLimits Slot03;
 
 	public MountTransforms Slot04;
 
-	public bhs Slot05;
+	public ITurretMotorSpeed Slot05;
 
 	public IAimController Slot06;
 

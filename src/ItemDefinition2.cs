@@ -69,14 +69,14 @@ internal sealed class ItemDefinition2
 		switch (ItemType())
 		{
 		case global::ItemType.Module:
-			SetDescriptor(new afz(Category(), Size()));
+			SetDescriptor(new DefaultModuleItemDescriptor(Category(), Size()));
 			break;
 		case global::ItemType.Weapon:
 			// Only the chaingun weapon gets its own descriptor; every other weapon shares the
 			// default one.
 			if (Category() == ItemCategory.Chaingun)
 			{
-				SetDescriptor(new ebv(Category(), Size()));
+				SetDescriptor(new ChaingunItemDescriptor(Category(), Size()));
 			}
 			else
 			{
@@ -87,23 +87,23 @@ internal sealed class ItemDefinition2
 			// Wings and rudders share one descriptor type.
 			if (Category() == ItemCategory.Wing || Category() == ItemCategory.Rudder)
 			{
-				SetDescriptor(new dna(Category(), Size()));
+				SetDescriptor(new AerofoilItemDescriptor(Category(), Size()));
 			}
 			else if (Category() == ItemCategory.Wheel)
 			{
-				SetDescriptor(new dyn(Category(), Size()));
+				SetDescriptor(new WheelItemDescriptor(Category(), Size()));
 			}
 			else if (Category() == ItemCategory.Ski)
 			{
-				SetDescriptor(new eej(Category(), Size()));
+				SetDescriptor(new SkiItemDescriptor(Category(), Size()));
 			}
 			else if (Category() == ItemCategory.HoverBlade)
 			{
-				SetDescriptor(new bgz(Category(), Size()));
+				SetDescriptor(new HoverBladeItemDescriptor(Category(), Size()));
 			}
 			else if (Category() == ItemCategory.TankTrack)
 			{
-				SetDescriptor(new blp(Category(), Size()));
+				SetDescriptor(new TankTrackItemDescriptor(Category(), Size()));
 			}
 			else if (Category() == ItemCategory.RotorBlade)
 			{
@@ -111,19 +111,19 @@ internal sealed class ItemDefinition2
 			}
 			else if (Category() == ItemCategory.Propeller)
 			{
-				SetDescriptor(new cht(Category(), Size()));
+				SetDescriptor(new PropellerItemDescriptor(Category(), Size()));
 			}
 			else if (Category() == ItemCategory.Thruster)
 			{
-				SetDescriptor(new dmr(Category(), Size()));
+				SetDescriptor(new ThrusterItemDescriptor(Category(), Size()));
 			}
 			else
 			{
-				SetDescriptor(new awz(Category(), Size()));
+				SetDescriptor(new DefaultMovementItemDescriptor(Category(), Size()));
 			}
 			break;
 		case global::ItemType.Cosmetic:
-			SetDescriptor(new ely(Category(), Size()));
+			SetDescriptor(new CosmeticItemDescriptor(Category(), Size()));
 			break;
 		}
 	}

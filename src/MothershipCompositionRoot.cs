@@ -132,7 +132,7 @@ internal sealed partial class MothershipCompositionRoot : ICompositionRoot, IUni
         container.Bind<ChatPreferences>().AsSingle<GameServiceRequestFactory>();
         container.Bind<ClanMessageSource>().AsSingle<MatchRulesFactory>();
         container.BindSelf<WebServicesEventObserver>();
-        container.Bind<IPhotonEventDispatcher>().AsSingle<axi>();
+        container.Bind<IPhotonEventDispatcher>().AsSingle<WebServicesEventBindings>();
         container.Bind<ITimestampListener>().AsSingle<ServerTimeService>();
         container.Bind<AppConfig>().AsSingle<CubeCountRegistry>();
         container.Bind<BrawlService>().AsSingle<CapacityTracker>();
@@ -200,7 +200,7 @@ internal sealed partial class MothershipCompositionRoot : ICompositionRoot, IUni
         container.BindSelf<MothershipController>();
         container.BindSelf<ItemChangeObserver>();
         container.BindSelf<AvatarVisibility>();
-        container.BindSelf<jd>();
+        container.BindSelf<AvatarVisibilityEvents>();
         container.BindSelf<CubeInventory>();
         container.BindSelf<ForgeCart>();
         container.BindSelf<PhysicsCollisionTicker>();
@@ -224,7 +224,7 @@ internal sealed partial class MothershipCompositionRoot : ICompositionRoot, IUni
         container.BindSelf<GuiScreenContext>();
         container.BindSelf<BuildModeShortcutHintsObserveable>();
         container.BindSelf<TutorialPlacementValidator>();
-        container.Bind<dfq>().AsSingle<TutorialPlacementValidator>();
+        container.Bind<IPlacementValidator>().AsSingle<TutorialPlacementValidator>();
         container.BindSelf<GhostCubeService>();
         container.BindSelf<CubeCategoryFilter>();
         container.BindSelf<Mothership.GUI.Inventory.CubeSelector>();

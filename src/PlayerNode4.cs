@@ -26,9 +26,9 @@ internal sealed class PlayerNode4 : Svelto.ECS.NodeWithID
 
 	public MovementData stats;
 
-	public eff damage;
+	public IExtendedLoopAudioHolder damage;
 
-	public ari targeting;
+	public IRetractedLoopAudio targeting;
 
 	public IItemHolder effects;
 

@@ -14,14 +14,14 @@ abstract class ServiceRelations2 : ServiceRequestFactory
     public ServiceRelations2()
     {
         AddRelation<CubeTypesRequest, CubeTypesRequest2>();
-        AddRelation<LevelThresholdsRequest, bmy>();
-        AddRelation<LoadPremiumRequest, fv>();
+        AddRelation<LevelThresholdsRequest, GetPlayerLevelDataRequest>();
+        AddRelation<LoadPremiumRequest, PremiumFactorsRequest>();
         AddRelation<GetCombatGainsRequest, ProgressRequest>();
         AddRelation<LoadPagesRequest, FetchPlayerListTask>();
         AddRelation<RefreshRequest, PenaltyBanRemainingRequest>();
         AddRelation<GetCriticalAssetsRequest, ModerationRestrictionsRequest>();
         AddRelation<SettingsRequest, AccountSettingsRequest>();
-        AddRelation<ConfigService, cza>();
+        AddRelation<ConfigService, GetDefaultColorPaletteRequest>();
         // The three-argument form also names a third type alongside the request pair; the
         // two-argument form names only the interface and the concrete class.
         AddRelation<AuthenticatedRequest, AssetBytesRequest, AssetVersion>();
@@ -34,12 +34,12 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<HealthSettingsRequest, AutoRegenHealthSettingsRequest>();
         AddRelation<eee, cnq, EntryDictionaryHolder>();
         AddRelation<IUpdateRequest, FetchHfRequest>();
-        AddRelation<GetRemapInputResourcesRequest, lg>();
+        AddRelation<GetRemapInputResourcesRequest, ApplySavedInputRemapRequest>();
         AddRelation<ICompletable2, TauntsDownloadRequest>();
-        AddRelation<IProfileRequestUint, bzl, uint?>();
+        AddRelation<IProfileRequestUint, LoadRobotInSlotRequest, uint?>();
         AddRelation<IPhotonRequest7, ClanCreationRequest, ConnectionId>();
-        AddRelation<RefreshRobotRequest, ajm, uint>();
-        AddRelation<DismantleRobotRequest, csc, uint>();
+        AddRelation<RefreshRobotRequest, DeleteGarageSlotRequest, uint>();
+        AddRelation<DismantleRobotRequest, DismantleGarageRobotRequest, uint>();
         AddRelation<ITaskRequest, MachineSaveRequest, ItemData>();
         AddRelation<RenameRobotRequest, SetPlayerNameRequest, NamedId>();
         AddRelation<ActivateSlotRequest, AssignMachineModelRequest, uint>();
@@ -55,7 +55,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<IIntRequest, ItemDataRequest, int>();
         AddRelation<IJoinRequestPayload, PlayerDataRequest2, PlayerStatsSnapshot>();
         AddRelation<IScreenshotRequest, UploadScreenshotRequest, ItemInfo2>();
-        AddRelation<LoadEarningsRequest, bmm>();
+        AddRelation<LoadEarningsRequest, RetrieveCrfEarningsRequest>();
         AddRelation<CollectEarningsRequest, GetStatsRequest>();
         AddRelation<dgb, bzn, acd>();
         AddRelation<IPhotonRequest3, ServerRequestTask>();
@@ -67,18 +67,18 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<IOperationRequest4, CounterSyncRequest, int>();
         AddRelation<ServiceRequestBase6, SlotFileLoadRequest, SlotRequest>();
         AddRelation<ServiceRequestBase2, ClearCacheRequest>();
-        AddRelation<SlotUpdateService, hd, SlotReference>();
+        AddRelation<SlotUpdateService, SaveSlotGenerationRequest, SlotReference>();
         AddRelation<PhotonRequestBase3, TextureDownloadRequest, string>();
         AddRelation<ServiceRequestBase5, LoadCachedTextureRequest, TextureRequestData>();
         AddRelation<SaveThumbnailRequest, SaveScreenshotRequest, ThumbnailData>();
         AddRelation<FallbackImageDefinitionsRequest, GetLastTimestampTask, bool>();
-        AddRelation<qt, ItemLookupRequest>();
+        AddRelation<IControlSettingsRequest, ItemLookupRequest>();
         AddRelation<amv, axg>();
-        AddRelation<ead, FileWriteRequest, byte[]>();
-        AddRelation<PlayerAliveRequest, ebj, bool>();
+        AddRelation<IFileWriteRequest, FileWriteRequest, byte[]>();
+        AddRelation<PlayerAliveRequest, BattleOutcomeCacheRequest, bool>();
         AddRelation<ServiceRequestBase10, ClientCacheFlagsRequest>();
         AddRelation<SetConfigRequest, AnswerableRequest, PlaceholderComponent>();
-        AddRelation<GetConfigRequest, ol>();
+        AddRelation<GetConfigRequest, PlaceholderConfigRequest>();
         AddRelation<CubeUpdateRequest, UnlockedItemsRequest, Dictionary<uint, uint>>();
         AddRelation<CubeSyncRequest, SyncDictionaryRequest, Dictionary<uint, uint>>();
         AddRelation<IStatsRequest2, LoadCrateCountsRequest>();
@@ -89,7 +89,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<SettingsLoader, UpdateSettingsRequest, FlagPair>();
         AddRelation<ISocialRequest, SocialOperationRequest>();
         AddRelation<IRequest, PlayerProfileRequest, string>();
-        AddRelation<auw, LoadMapStartRequest>();
+        AddRelation<ILoadMapStartRequest, LoadMapStartRequest>();
         AddRelation<IServerRequest, ServerTimeRequest>();
         AddRelation<env, PhotonStringRequest>();
         AddRelation<djg, bnh>();
@@ -105,7 +105,7 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<IPurchaseRequestOperation, ShopPurchaseOperation>();
         AddRelation<ICubeCountRequest, CubeTypeCountsRequest>();
         AddRelation<AvatarRequest, CustomOperationRequest2>();
-        AddRelation<cvm, SetFlagCountRequest, FlagCountMessage>();
+        AddRelation<ISaveAvatarRequest, SetFlagCountRequest, FlagCountMessage>();
         AddRelation<IUploadPayload, UploadImageRequest, byte[]>();
         AddRelation<IDeckRequest, LoadDeckRequest, IdListHolder>();
         AddRelation<IOperationRequest3, ControlSettingsRequest2, ControlProfile>();
@@ -115,25 +115,25 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<ConfirmRequest, GameFlagsRequest>();
         AddRelation<ICommandRequest, ProfileUpdateRequest>();
         AddRelation<IProfileRequest, RoomIdRequest>();
-        AddRelation<ayc, acb>();
+        AddRelation<IUpdateTutorialStageRequest, UpdateTutorialStageRequest>();
         AddRelation<aya, BinaryOperationRequest>();
         AddRelation<IPhotonOperation, CustomOperationRequest>();
         AddRelation<wt, di, EntityId>();
         AddRelation<IPhotonRequest5, FlagStatusRequest>();
-        AddRelation<UnlockRequest, ms>();
+        AddRelation<UnlockRequest, ApplyTutorialRewardsRequest>();
         AddRelation<WorldRequest, SessionRequest3>();
-        AddRelation<cuj, UintSetRequest>();
+        AddRelation<ILoadDirtyCubeTypesRequest, UintSetRequest>();
         AddRelation<RequestBase, KnownIdsReplacer>();
         AddRelation<BrawlParametersRequest, GetBrawlRequest>();
         AddRelation<IRobotValidator, ValidateRobotRequest>();
-        AddRelation<dzn, dvf>();
-        AddRelation<cjz, TextureLoadRequest2>();
+        AddRelation<IPremiumMultiplierRequest, PremiumMultiplierRequest>();
+        AddRelation<ITextureLoadRequest, TextureLoadRequest2>();
         AddRelation<IBrawlLanguageRequest, BrawlLanguageStringsRequest>();
         AddRelation<IRequestFinisher, SetFlagRequest, int>();
-        AddRelation<EloRequest, dmy, string[]>();
+        AddRelation<EloRequest, PlayersEloRequest, string[]>();
         AddRelation<LoadLayoutRequest, ProfileFetchRequest>();
         AddRelation<IOperationMarker, FlagRequest>();
-        AddRelation<ProfileRequest2, djo>();
+        AddRelation<ProfileRequest2, LoadMachineLoadoutRequest>();
         AddRelation<ConnectRequest, PlayerItemRequest>();
         AddRelation<CreateCustomSessionRequest, SessionCreationRequest>();
         AddRelation<CustomGameSessionRequest, RetrieveCustomGameSessionRequest>();
@@ -141,10 +141,10 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         // The third type argument can be a nested dependency type, not only a plain data type.
         AddRelation<DispatchInviteRequest, DispatchCustomGameInviteRequest, Services.Web.Photon.DispatchCustomGameInviteDependancy>();
         AddRelation<ICompletable, ItemSyncRequest, ToggleFlag>();
-        AddRelation<dke, dqr, Services.Web.AdjustCustomGameConfigRequestDependancy>();
+        AddRelation<IAdjustCustomGameConfigRequest, AdjustCustomGameConfigRequest, Services.Web.AdjustCustomGameConfigRequestDependancy>();
         AddRelation<KickRequest, PlayerDataRequest3, TextHolder>();
         AddRelation<IRequestSource, RoomOperationRequest, LookupEntry>();
-        AddRelation<SetGroupStateRequest, dmu, GroupState>();
+        AddRelation<SetGroupStateRequest, CustomGamePlayerStateRequest, GroupState>();
         AddRelation<GameModeRequest2, PhotonOperationRequest>();
         AddRelation<BattleRequest, PlatoonRequest>();
         AddRelation<MaxPlayerCountRequest, GameModeRequest3, GameModeType>();
@@ -154,12 +154,12 @@ abstract class ServiceRelations2 : ServiceRequestFactory
         AddRelation<IPhotonRequest8, IntOperationRequest2, int>();
         AddRelation<GarageSlotLimitRequest, RoomDataRequest>();
         AddRelation<RobotRequest, PromotionRequest>();
-        AddRelation<LoadStatsRequest, abx>();
+        AddRelation<LoadStatsRequest, LoadCpuSettingsRequest>();
         AddRelation<LoginRequest3, FetchOperationTask>();
         AddRelation<IRefreshable, PrebuiltRobotsRequest>();
         AddRelation<ManifestService, FetchRoomListRequest>();
         // Keep each request key consistent with how the service layer resolves it; adding a
         // duplicate key here also affects every derived factory.
-        AddRelation<ISyncMachineRequest, dqn, EncryptionKeys>();
+        AddRelation<ISyncMachineRequest, CreatePrebuiltRobotRequest, EncryptionKeys>();
     }
 }

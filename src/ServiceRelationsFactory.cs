@@ -13,23 +13,23 @@ internal sealed class ServiceRelationsFactory : ServiceRequestFactory, ServiceCo
 		AddRelation<FriendListRequest2, GetFriendsRequest>();
 		AddRelation<FriendLookupRequest, SendFriendInviteRequest, string>();
 		AddRelation<AcceptFriendInviteRequest, FriendListRequest, string>();
-		AddRelation<RejectFriendInviteRequest, bni, string>();
+		AddRelation<RejectFriendInviteRequest, DeclineFriendInviteRequest, string>();
 		AddRelation<CancelFriendInviteRequest, RemoveFriendRequest, string>();
 		AddRelation<FriendsByNameRequest, GetFriendsRequest2, string>();
 		AddRelation<AcceptInviteRequest, PlatoonInfoRequest2>();
 		AddRelation<LobbyCreateRequest, ClearSessionRequest>();
 		AddRelation<ClanDataRequest2, PlatoonInfoRequest>();
-		AddRelation<ValidateInviteeRequest, bnj, string>();
+		AddRelation<ValidateInviteeRequest, PlayerCanBeInvitedRequest, string>();
 		AddRelation<InviteRequest, FetchUserDataRequest, string>();
 		AddRelation<JoinPartyRequest, FetchPlatoonRequest, string>();
 		AddRelation<RemoveMemberRequest, RequestProfileRequest, string>();
-		AddRelation<LeavePartyRequest, dvb>();
+		AddRelation<LeavePartyRequest, LeavePartyCommand>();
 		AddRelation<SetPlayerStatusRequest, SyncOperationRequest, NamedValue>();
 		AddRelation<CheckMembershipRequest, AuthenticateRequest>();
 		AddRelation<zt, bvc>();
 		AddRelation<GetPrivacyRequest, PlayerProfileRequest2>();
 		AddRelation<SetPrivacyRequest, SetPlayerDataRequest, System.Collections.Generic.Dictionary<string, object>>();
-		AddRelation<bva, csn, ClanData>();
+		AddRelation<ICreateNewClanRequest, CreateNewClanRequest, ClanData>();
 		AddRelation<IRequestPayload2, GetClanInfoRequest, ClanData2>();
 		// Clan lookups by name go to ClanLookupRequest, which receives the clan name as a string
 		// and may answer from the session cache.
@@ -39,27 +39,27 @@ internal sealed class ServiceRelationsFactory : ServiceRequestFactory, ServiceCo
 		AddRelation<IOperationRequest, RoomListRequest, string>();
 		AddRelation<ClanDataRequest3, ClanListRequest3, string>();
 		AddRelation<LoadClanRequest, NameRequest, string>();
-		AddRelation<ChangeRoleRequest, mx, NamedRequest>();
-		AddRelation<ClanInvitesRequest, ebf>();
-		AddRelation<rf, SessionResetRequest>();
+		AddRelation<ChangeRoleRequest, ChangeClanMemberRoleRequest, NamedRequest>();
+		AddRelation<ClanInvitesRequest, ClanInvitesFetchRequest>();
+		AddRelation<ISessionResetRequest, SessionResetRequest>();
 		AddRelation<KickRequest2, FetchPlayerListRequest, string>();
 		AddRelation<ClanInfoRequest, FetchClanInfoRequest>();
 		AddRelation<IRoomAnswerHandler, ResetInventoryRequest>();
 		AddRelation<DisbandRequest, CacheEntryRequest, string>();
-		AddRelation<CreateClanRequest, mv, ClanInputModel>();
+		AddRelation<CreateClanRequest, ChangeClanDataRequest, ClanInputModel>();
 		AddRelation<IPhotonOperation2, ProfileUpdateRequest2, NameTriple>();
 		AddRelation<ClanDataRequest, FetchProfileRequest, StringKey>();
-		AddRelation<ICollectSeasonRewardRequest, dcl, string>();
+		AddRelation<ICollectSeasonRewardRequest, CollectSeasonRewardRequest, string>();
 		AddRelation<IGetPlayerScoreRequest, ServerSessionRequest, string>();
 		AddRelation<PreviousBattleRequest, NewPreviousBattleRequest, string>();
-		AddRelation<AuthenticateRequest2, cnc, string>();
+		AddRelation<AuthenticateRequest2, HasNewPreviousBattleResultsRequest, string>();
 		AddRelation<IRequestTag, NameAvailabilityRequest, string>();
-		AddRelation<SeasonXpRequest, ebi, StringIntMap>();
+		AddRelation<SeasonXpRequest, DistributeSeasonXpRequest, StringIntMap>();
 		AddRelation<ILoadClanSeasonRewardRequest, NameOperationRequest>();
 		AddRelation<ServiceRequestBase, TextureLoadRequest, LabeledValue>();
 		AddRelation<IPurchaseOperation, InventorySyncOperation>();
 		AddRelation<aas, dai, ImageCatalog>();
 		AddRelation<bzp, axu, TextureLookup>();
-		AddRelation<ImageLoadRequest, gg>();
+		AddRelation<ImageLoadRequest, AvatarCacheClearRequest>();
 	}
 }

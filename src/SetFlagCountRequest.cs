@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Svelto.ServiceLayer;
 
-internal sealed class SetFlagCountRequest : QuitOnErrorCommand, cvm, IServiceRequest<FlagCountMessage>, IAnswerOnComplete
+internal sealed class SetFlagCountRequest : QuitOnErrorCommand, ISaveAvatarRequest, IServiceRequest<FlagCountMessage>, IAnswerOnComplete
 {
     public SetFlagCountRequest()
         : base(StringLookup.Lookup(1458746903), StringLookup.Lookup(1458813587), 0)
@@ -13,7 +13,7 @@ internal sealed class SetFlagCountRequest : QuitOnErrorCommand, cvm, IServiceReq
     /// </summary>
     protected override byte GetOperationCode()
     {
-        return 111;
+        return (byte)Services.Web.Photon.WebServicesOperationCode.SetAvatarInfo;
     }
 
     protected override ExitGames.Client.Photon.OperationRequest CreateOperationRequest()

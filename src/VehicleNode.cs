@@ -9,9 +9,9 @@ internal sealed class VehicleNode : Svelto.ECS.NodeWithID
 
 	public PlayerAudioData Movement;
 
-	public dyi Weapons;
+	public IWarningRadiusHolder Weapons;
 
-	public eld Sensors;
+	public IPlayerHitTimeHolder Sensors;
 
 	public IFloatParam Power;
 

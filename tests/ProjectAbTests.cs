@@ -133,7 +133,7 @@ public class ProjectAbTests
         Rigidbody rigidbody = body.AddComponent<Rigidbody>();
         ListTicker ticker = new ListTicker();
         ProtocolOperation sampler = new ProtocolOperation();
-        sampler.__nf9f3bcbbd9878f3cea69246f(rigidbody, 2f, ticker);
+        sampler.StartSampling(rigidbody, 2f, ticker);
         float height = float.NaN;
         sampler.Subscribe(value => height = value, visible => { });
         Assert.Same(sampler, ticker.added[0]);
@@ -191,7 +191,7 @@ public class ProjectAbTests
         public uint CosmeticCapacity() => cosmeticCapacity;
     }
 
-    sealed class ProbeCommand : enm
+    sealed class ProbeCommand : PhotonCommandBase
     {
         public int executions;
 
@@ -225,7 +225,7 @@ public class ProjectAbTests
         }
     }
 
-    sealed class ProbeQuery : dgd<int>
+    sealed class ProbeQuery : PhotonResultCommandBase<int>
     {
         public int finished;
 

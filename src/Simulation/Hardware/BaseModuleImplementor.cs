@@ -10,7 +10,7 @@ namespace Simulation.Hardware
     /// events, its ready effect, and the stats that the stats engine gives it (the power cost, the
     /// cooldown and the range), and the machine's rigidbody and dimensions (its size and centre).
     /// </summary>
-    internal class BaseModuleImplementor : MonoBehaviour, IItemHolder, ModuleEquipEvent, IActivatable, IItemEvents, InventoryComponent2, dwl, HealthData2, IFloatSetting, PlayerAudioData, MovementData2, WeaponStateData
+    internal class BaseModuleImplementor : MonoBehaviour, IItemHolder, ModuleEquipEvent, IActivatable, IItemEvents, InventoryComponent2, IItemBlockedState, HealthData2, IFloatSetting, PlayerAudioData, MovementData2, WeaponStateData
     {
         public Vector3 fromOffset;
 
@@ -26,7 +26,7 @@ namespace Simulation.Hardware
 
         public ItemSize size;
 
-        public ItemDescriptor itemDescriptor { get { return new afz(category, size); } }
+        public ItemDescriptor itemDescriptor { get { return new DefaultModuleItemDescriptor(category, size); } }
 
         public float manaCost, cooldown, range;
 
@@ -52,7 +52,7 @@ namespace Simulation.Hardware
         float PlayerAudioData.GetValue() { return range; }
         void PlayerAudioData.SetValue(float value) { range = value; }
         public Rigidbody rb { get { return GetComponentInParent<Rigidbody>(); } }
-        Vector3 WeaponStateData.__nd93cdeeb58a6fbb1e99a1bfe() { return fromOffset; }
-        Vector3 WeaponStateData.__n99b4633f8977e7af584961ea() { return toOffset; }
+        Vector3 WeaponStateData.GetMachineSize() { return fromOffset; }
+        Vector3 WeaponStateData.GetMachineCenter() { return toOffset; }
     }
 }

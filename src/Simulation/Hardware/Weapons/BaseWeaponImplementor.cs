@@ -9,8 +9,8 @@ namespace Simulation.Hardware.Weapons
     /// rigidbody its body; its aiming part holds its raycast; its fire's effect is the muzzle flash
     /// given.
     /// </summary>
-    internal class BaseWeaponImplementor : MonoBehaviour, IItemHolder, PositionComponent, MovementData2, MountTransforms, CapsuleInfo, WeaponState, dzg,
-        TurretLimits, bhs, aze, IWeaponSlot, MotionState, IPositionProvider, AnimatorData, BodyInfo, ScoreInfo, TimerInfo
+    internal class BaseWeaponImplementor : MonoBehaviour, IItemHolder, PositionComponent, MovementData2, MountTransforms, CapsuleInfo, WeaponState, ITurretMountHolder,
+        TurretLimits, ITurretMotorSpeed, IWeaponZoom, IWeaponSlot, MotionState, IPositionProvider, AnimatorData, BodyInfo, ScoreInfo, TimerInfo
     {
         public Byte3 gridPos;
         public GameObject muzzleFlash;

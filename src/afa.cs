@@ -1,7 +1,0 @@
-/// <summary>
-/// Event of a custom game whose configuration changed; its handler receives the option and its
-/// value.
-/// </summary>
-internal interface afa : IDataReceiver<TextPair>, IEventSource
-{
-}

@@ -1,7 +1,0 @@
-/// <summary>
-/// Audio event looped while a part is retracted.
-/// </summary>
-internal interface ari
-{
-    string GetRetractedLoopEvent();
-}

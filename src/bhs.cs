@@ -1,8 +1,0 @@
-/// <summary>
-/// Component of the entity node set in slot 5: the speed of the turret's motor, which the turret
-/// aim engine turns it by.
-/// </summary>
-internal interface bhs
-{
-	float GetMotorSpeed();
-}

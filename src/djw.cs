@@ -1,6 +1,0 @@
-/// <summary>
-/// Event of a custom game invitation that was declined; its handler receives who declined.
-/// </summary>
-internal interface djw : IDataReceiver<StringHolder>, IEventSource
-{
-}

@@ -1,8 +1,0 @@
-using Svelto.ServiceLayer;
-
-/// <summary>
-/// Changes one setting of the custom game; answers whether it was applied or why not.
-/// </summary>
-interface dke : IServiceRequest<Services.Web.AdjustCustomGameConfigRequestDependancy>, IAnswerOnComplete<brs>
-{
-}

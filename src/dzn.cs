@@ -1,8 +1,0 @@
-using Svelto.ServiceLayer;
-
-/// <summary>
-/// Loads the premium multiplier of the recycler and of premium bonuses.
-/// </summary>
-interface dzn : IServiceRequest, IAnswerOnComplete<float>
-{
-}

@@ -1,8 +1,0 @@
-using Svelto.ServiceLayer;
-
-/// <summary>
-/// Writes the injected bytes and answers with them.
-/// </summary>
-internal interface ead : IServiceRequest<byte[]>, IAnswerOnComplete<byte[]>, IServiceRequest
-{
-}

@@ -1,7 +1,0 @@
-/// <summary>
-/// Audio event looped while a part is extended.
-/// </summary>
-internal interface eff
-{
-    string GetExtendedLoopEvent();
-}

@@ -1,9 +1,0 @@
-/// <summary>
-/// Flag component of a lobby player node, served by ThreeFlagsComponent.
-/// </summary>
-internal interface etm
-{
-    bool GetFlagOne();
-    bool GetFlagTwo();
-    bool GetFlagThree();
-}

@@ -1,8 +1,0 @@
-using Svelto.ServiceLayer;
-
-/// <summary>
-/// Answers with the control settings of the current slot.
-/// </summary>
-internal interface qt : IServiceRequest, IAnswerOnComplete<ControlSettingsHolder>
-{
-}

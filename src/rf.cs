@@ -1,8 +1,0 @@
-using Svelto.ServiceLayer;
-
-/// <summary>
-/// Resets the player's session on the server.
-/// </summary>
-internal interface rf : IServiceRequest, IAnswerOnComplete
-{
-}
