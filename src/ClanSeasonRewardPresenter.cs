@@ -251,7 +251,7 @@ internal sealed class ClanSeasonRewardPresenter : IHudState, IWaitForFrameworkDe
 				// The screen closes only once the close animation reports it has finished, not as
 				// soon as the server answers.
 				this._taskRoutine.SetEnumerator(this.WaitForAnimation(new Action(this.OnCloseAnimationFinished))).Start(null, null);
-				this.Navigator.RemoveTimestampCompletedListener(null);
+				this.Navigator.RefreshTimestamp(null);
 				AnalyticsEvents.SendCollectedSeasonReward(entry.Id);
 			}, delegate(ServiceBehaviour behaviour)
 			{

@@ -137,7 +137,7 @@ internal sealed class CrateScreenPresenter : IHudState, INodeCommandSource, IPla
         }
         this.destroyCubeGameObjects();
         // Null is passed as the listener here, so the call does not name a particular listener.
-        this.SidePanelService.RemoveTimestampCompletedListener(null);
+        this.SidePanelService.RefreshTimestamp(null);
         this.openSalvageCrateDisplay.HideScreen();
         return true;
     }

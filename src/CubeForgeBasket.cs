@@ -105,7 +105,7 @@ internal sealed class CubeForgeBasket {
     /// time the timestamp listener completes, not once.
     /// </summary>
     public void CompareWithServer(System.Action<bool> resultCallback) {
-        Sync.AddTimestampCompletedListener(new System.Action<long>((long serverTime) => {
+        Sync.RequestTimestamp(new System.Action<long>((long serverTime) => {
             if (serverTime < _totalValue) {
                 resultCallback.Invoke(true);
             } else {
@@ -191,7 +191,7 @@ internal sealed class CubeForgeBasket {
     public void Synchronize(System.Action onSynchronized) {
         _onSynchronized = onSynchronized;
         ShowLoadingScreen();
-        Sync.RemoveTimestampCompletedListener(new System.Action<long>((long serverValue) => {
+        Sync.RefreshTimestamp(new System.Action<long>((long serverValue) => {
             RecalculateTotal();
             // When the basket total exceeds the server value, the loading screen is hidden and no
             // request is sent; the stored callback is not invoked on this path.
@@ -242,7 +242,7 @@ internal sealed class CubeForgeBasket {
         AnalyticsEvents.SendCubesForged(_totalValue, count);
     }
     private void ApplyResult(PlayerSlotMapping result) {
-        Sync.RemoveTimestampCompletedListener(null);
+        Sync.RefreshTimestamp(null);
         // The answer gives each type's new total, which the request has already put in the shared
         // counts; the total is set, so it is not added twice.
         foreach (System.Collections.Generic.KeyValuePair<uint, uint> entry in result.slots) {

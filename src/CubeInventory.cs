@@ -850,7 +850,7 @@ internal sealed class CubeInventory : Svelto.IoC.IInitialize
 
 	void UpdateLocalCache(PlayerSlotMapping result)
 	{
-		this.CubeSlots.RemoveTimestampCompletedListener(null);
+		this.CubeSlots.RefreshTimestamp(null);
 
 		foreach(KeyValuePair<uint, uint> keyValuePair in result.slots)
 		{

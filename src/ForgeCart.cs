@@ -140,7 +140,7 @@ internal sealed class ForgeCart
 	/// </summary>
 	public void CompareWithServer(Action<bool> onCompared)
 	{
-		Robits.AddTimestampCompletedListener(robits => onCompared(GetTotalValue() > robits));
+		Robits.RequestTimestamp(robits => onCompared(GetTotalValue() > robits));
 	}
 
 	/// <summary>

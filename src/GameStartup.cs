@@ -356,7 +356,7 @@ internal class GameStartup : IWaitForFrameworkInitialization
         // The lambdas set these locals when their callbacks run; if a callback never runs, the
         // matching loop waits forever.
         bool loaded = false;
-        ServerTime.RemoveTimestampCompletedListener(timestamp => loaded = true);
+        ServerTime.RefreshTimestamp(timestamp => loaded = true);
 
         while (!loaded)
         {

@@ -4,6 +4,6 @@ interface ITimestampListener
 {
     void AddTimestampListener(Action<long> listener);
     void RemoveTimestampListener(Action<long> listener);
-    void AddTimestampCompletedListener(Action<long> listener);
-    void RemoveTimestampCompletedListener(Action<long> listener);
+    void RequestTimestamp(Action<long> listener);
+    void RefreshTimestamp(Action<long> listener);
 }

@@ -125,7 +125,7 @@ internal sealed class PromotionClaimer
 	{
 		// Steps run in order: refresh premium status, switch mode, load, then call onSuccess only
 		// once the queued loader action runs.
-		this.Profile.RemoveTimestampCompletedListener(null);
+		this.Profile.RefreshTimestamp(null);
 		TaskRunner.Instance.Run(this.ServerTasks.RefreshPremiumStatus(true));
 		this.ScreenNavigator.Reload(delegate
 		{

@@ -95,7 +95,7 @@ internal sealed class PurchaseRobotCommand : Svelto.Command.IInjectableCommand<u
     {
         // All the checks run inside this callback, which receives the balance, so nothing is shown
         // or bought until it fires.
-        Rules.RemoveTimestampCompletedListener(
+        Rules.RefreshTimestamp(
             (long balance) => {
                 System.Collections.Generic.Dictionary<uint, uint> cubeCounts = Inventory.GetCubeCounts();
                 System.Collections.Generic.List<LootCubeData> illegalCubes = CostCalculator.GetMissingCubes(cubeCounts);
@@ -154,7 +154,7 @@ internal sealed class PurchaseRobotCommand : Svelto.Command.IInjectableCommand<u
             this.LoadingScreen.Hide(StringLookup.Lookup(1458707160));
             yield break;
         }
-        this.Rules.RemoveTimestampCompletedListener(null);
+        this.Rules.RefreshTimestamp(null);
         bool transitionDone = false;
         this.Screens.Reload(delegate
         {

@@ -126,7 +126,7 @@ internal sealed class RobotPurchaseCommand : IInjectableCommand<CommunityItemSta
 	{
 		// The callback receives the currency available to the player and starts the purchase check
 		// as a task.
-		SessionService.RemoveTimestampCompletedListener(delegate(long availableCurrency)
+		SessionService.RefreshTimestamp(delegate(long availableCurrency)
 		{
 			TaskRunner.Instance.Run(() => this.CheckPurchase(availableCurrency));
 		});
@@ -227,7 +227,7 @@ internal sealed class RobotPurchaseCommand : IInjectableCommand<CommunityItemSta
 			}
 			yield break;
 		}
-		this.SessionService.RemoveTimestampCompletedListener(null);
+		this.SessionService.RefreshTimestamp(null);
 		bool completed = false;
 		this.SceneTransitions.Reload(delegate
 		{

@@ -347,7 +347,7 @@ internal sealed class RobotShopPresenter : IInitialize, ComponentBase3, IWaitFor
         UpdateEarningsBox();
         // Passes null to the wallet listener removal after earnings change; the same call follows
         // an unsubmit.
-        Wallet.RemoveTimestampCompletedListener(null);
+        Wallet.RefreshTimestamp(null);
         AnalyticsEvents.SendCrfCollectedEarnings(earnings.MinValue, earnings.MaxValue);
         AchievementManager.EarnRobitsFromCRF(earnings.MinValue);
     }
@@ -857,7 +857,7 @@ internal sealed class RobotShopPresenter : IInitialize, ComponentBase3, IWaitFor
                                               ScreenState.RaiseJoined();
                                               communityListView.ShowCollectedEarningsPopup(result.MinValue, result.MaxValue);
                                               UpdateEarningsBox();
-                                              Wallet.RemoveTimestampCompletedListener(null);
+                                              Wallet.RefreshTimestamp(null);
                                               UpdateInventory();
                                           },
                                           OnServiceFailed));

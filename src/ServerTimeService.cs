@@ -69,7 +69,7 @@ internal sealed class ServerTimeService : ITimestampListener, IWaitForFrameworkI
     /// </summary>
     void IWaitForFrameworkInitialization.OnFrameworkInitialized()
     {
-        this.RemoveTimestampCompletedListener(null);
+        this.RefreshTimestamp(null);
     }
 
     /// <summary>
@@ -79,7 +79,7 @@ internal sealed class ServerTimeService : ITimestampListener, IWaitForFrameworkI
     public void AddTimestampListener(Action<long> listener)
     {
         this.timeListeners += listener;
-        this.AddTimestampCompletedListener(listener);
+        this.RequestTimestamp(listener);
     }
 
     public void RemoveTimestampListener(Action<long> listener)
@@ -90,7 +90,7 @@ internal sealed class ServerTimeService : ITimestampListener, IWaitForFrameworkI
     /// <summary>
     /// Request built with false: only the given callback gets the answer, not the shared listeners.
     /// </summary>
-    public void AddTimestampCompletedListener(Action<long> callback)
+    public void RequestTimestamp(Action<long> callback)
     {
         this.LoadingOverlay.Show(StringLookup.Lookup(1458723651), false);
         IServiceRequest serviceRequest = this.ServiceRequestFactory.Create<FallbackImageDefinitionsRequest, bool>(false).SetAnswer(new ServiceAnswer<long>(delegate (long time)
@@ -107,7 +107,7 @@ internal sealed class ServerTimeService : ITimestampListener, IWaitForFrameworkI
     /// Request built with true: the answer goes to all shared listeners first, then to the optional
     /// callback. Null is allowed.
     /// </summary>
-    public void RemoveTimestampCompletedListener(Action<long> callback = null)
+    public void RefreshTimestamp(Action<long> callback = null)
     {
         this.LoadingOverlay.Show(StringLookup.Lookup(1458723651), false);
         IServiceRequest serviceRequest = this.ServiceRequestFactory.Create<FallbackImageDefinitionsRequest, bool>(true).SetAnswer(new ServiceAnswer<long>(delegate (long time)

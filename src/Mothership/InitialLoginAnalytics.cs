@@ -85,7 +85,7 @@ namespace Mothership
             }
 
             // The listener sets Timestamp when server time arrives; until then it keeps -1.
-            ServerTimeService.AddTimestampCompletedListener(time => Timestamp = time);
+            ServerTimeService.RequestTimestamp(time => Timestamp = time);
             if (Timestamp == -1L)
                 yield return null;
 

@@ -117,7 +117,7 @@ namespace Mothership.Forge
             {
                 long playerRobits = forgeCart.CalculateValue(a.CubeType, a.Index);
 
-                robitsTracker.AddTimestampCompletedListener((long totalRobits) => {
+                robitsTracker.RequestTimestamp((long totalRobits) => {
                     // The shortfall is what the cart would cost minus the current funds. For
                     // example, 500 against 320 raises 180, which the layout shows in the
                     // not-enough dialog.
