@@ -3,7 +3,7 @@ using Svelto.Tasks;
 using UnityEngine;
 
 /// <summary>
-/// Switches music as the alive count changes: the main loop once, then the end game loop once, with
+/// Switches music as the killer's cash changes: the main loop once, then the end game loop once, with
 /// no way back.
 /// </summary>
 internal class WorldMusicController : IChatHandler2
@@ -30,21 +30,20 @@ internal class WorldMusicController : IChatHandler2
             _musicManager.StartMusic();
     }
 
-	internal void switchToGameMusic(int aliveCount)
+	internal void switchToGameMusic(int killerCash)
 	{
-		// Once the end game loop is on, further counts are ignored.
+		// Once the end game loop is on, further calls are ignored.
 		if (_engageCountdown)
 			return;
 
-		if (aliveCount >= 1 && !_engageMatch)
+		if (killerCash >= 1 && !_engageMatch)
 		{
 			_engageMatch = true;
 			_musicManager.SwitchToMainLoop();
 		}
 
-		// With 16 taken as the full count, 15 or more alive triggers the end game loop, e.g. 16 -
-		// 15 = 1.
-		if (16 - aliveCount <= 1)
+		// A cash of 15 or more triggers the end game loop, e.g. 16 - 15 = 1.
+		if (16 - killerCash <= 1)
 		{
 			_engageCountdown = true;
 			_musicManager.SwitchToEndGameLoop();
