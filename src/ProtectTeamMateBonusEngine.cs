@@ -139,14 +139,14 @@ internal sealed class ProtectTeamMateBonusEngine : DelayedEventEngine, IInitiali
 		RecordAttack(results.sourceId, results.targetId);
 	}
 
-	private void RecordAttack(int attackedPlayerId, int rogerPlayerId)
+	private void RecordAttack(int attackerId, int targetId)
 	{
 		// The player target's own attacks are not recorded. Any other attacker must be in
 		// bonusComponents; its record keeps the id it attacked.
-		if (attackedPlayerId != playerTargetId)
+		if (attackerId != playerTargetId)
 		{
-			IProtectTeamMateBonusComponent protectTeamMateBonusComponent = bonusComponents[attackedPlayerId];
-			protectTeamMateBonusComponent.attackedPlayerId = rogerPlayerId;
+			IProtectTeamMateBonusComponent protectTeamMateBonusComponent = bonusComponents[attackerId];
+			protectTeamMateBonusComponent.attackedPlayerId = targetId;
 			protectTeamMateBonusComponent.timestamp = DateTime.UtcNow;
 		}
 	}
