@@ -3,7 +3,7 @@ using UnityEngine;
 internal sealed class CubeFaceData
 {
   public bool IsHighlighted;
-  public bool IsDestroyed;
+  public bool IsVertical;
   public CubeFace Face;
   public bool IsFlipped;
   public Vector3 TopLeft = Vector3.zero;

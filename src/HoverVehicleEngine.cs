@@ -75,11 +75,11 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
             if (rotor.Move.IsLocalPlayer())
             {
                 CubeFaceData rotorData = rotor.steering.rotorData;
-                // Despite its name, this flag marks rotors that face Down or have no face; they go
+                // This flag marks rotors that face Up or Down; they go
                 // to the lift list, all other faces are side rotors. AddRotor repeats the same
                 // rule and must stay in step with it.
-                rotorData.IsDestroyed = (rotorData.Face == 0 || rotorData.Face == CubeFace.Down);
-                if (rotorData.IsDestroyed)
+                rotorData.IsVertical = (rotorData.Face == 0 || rotorData.Face == CubeFace.Down);
+                if (rotorData.IsVertical)
                 {
                     this.liftRotors.Add(rotor);
                 }
@@ -570,8 +570,8 @@ internal sealed class HoverVehicleEngine : INodesEngine, ITickable, IPhysicallyT
     private void AddRotor(MachineNode rotor)
     {
         CubeFaceData rotorData = rotor.steering.rotorData;
-        rotorData.IsDestroyed = (rotorData.Face == 0 || rotorData.Face == CubeFace.Down );
-        if (rotorData.IsDestroyed)
+        rotorData.IsVertical = (rotorData.Face == 0 || rotorData.Face == CubeFace.Down );
+        if (rotorData.IsVertical)
         {
             this.liftRotors.Add(rotor);
         }

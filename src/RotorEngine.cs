@@ -94,7 +94,7 @@ sealed class RotorEngine : IQueryableNodeEngine, ITickable
         var rGraphics = rotorNode.rotorClampGraphicsComponent.rotorGraphics;
         var tilt = rotorNode.rotorTiltPivotComponent.tiltPivot;
 
-        if (tilt != null && rotorData.IsDestroyed)
+        if (tilt != null && rotorData.IsVertical)
         {
             var camDir = Vector3.zero;
             var input = vehicleMotionNode.playerInputMovementComponent;

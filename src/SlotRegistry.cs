@@ -689,10 +689,10 @@ internal sealed class VehicleInputEngine : INodesEngine, ITickable, IQueryableNo
 	private void AddRotor(int machineId, MachineNode rotor)
 	{
 		CubeFaceData c = rotor.steering.rotorData;
-		// Up and down faces go to the vertical list. The result is also written into IsDestroyed
+		// Up and down faces go to the vertical list. The result is also written into IsVertical
 		// on the face data.
-		c.IsDestroyed = c.Face == CubeFace.Up || c.Face == CubeFace.Down;
-		if (c.IsDestroyed)
+		c.IsVertical = c.Face == CubeFace.Up || c.Face == CubeFace.Down;
+		if (c.IsVertical)
 		{
 			if (!verticalRotors.ContainsKey(machineId))
 			{
