@@ -9,7 +9,7 @@ using Svelto.ServiceLayer;
 using UnityEngine;
 
 /// <summary>
-/// Drives the brawl button's locked and unlocked visuals from player level, the played flag and
+/// Drives the brawl button's locked and unlocked visuals from the robot's CPU, the locked flag and
 /// loaded brawl details, and starts the mode from those details.
 /// </summary>
 internal sealed class BrawlLockController : IWaitForFrameworkDestruction, IInitialize
@@ -20,7 +20,7 @@ internal sealed class BrawlLockController : IWaitForFrameworkDestruction, IIniti
 
 	private EventDispatcher4 eventDispatcher;
 
-	private bool hasPlayed;
+	private bool isLocked;
 
 	/// <summary>
 	/// Shared by setup, retry and a failed unlock; the progress label shown here must match the one
@@ -113,11 +113,11 @@ internal sealed class BrawlLockController : IWaitForFrameworkDestruction, IIniti
 	private void OnUnlockCompleted(bool result)
 	{
 		this.brawlDetails.RequestRefresh();
-		// A successful unlock counts as played and unlocks at once; a failure reruns the whole
+		// True marks the brawl locked at once; false reruns the whole
 		// check and load instead.
 		if (result)
 		{
-			this.hasPlayed = true;
+			this.isLocked = true;
 			this.UpdateLockState();
 		}
 		else
@@ -129,11 +129,11 @@ internal sealed class BrawlLockController : IWaitForFrameworkDestruction, IIniti
 	private void OnDetailsLoaded()
 	{
 		this.ProgressTracker.Hide(StringLookup.Lookup(1458712380));
-		// Slot 0 of the details holds the played flag and slot 12 the bonus advice flag; the
-		// advice is left untouched once the player has played.
-		this.hasPlayed = this.brawlDetails.GetData<bool>(0, 0);
+		// Slot 0 of the details holds the locked flag and slot 12 the bonus advice flag; the
+		// advice is left untouched while the brawl is locked.
+		this.isLocked = this.brawlDetails.GetData<bool>(0, 0);
 		this.UpdateLockState();
-		if (!this.hasPlayed)
+		if (!this.isLocked)
 		{
 			bool showBonusAdvice = this.brawlDetails.GetData<bool>(12, 0);
 			this.ShowBonusAdvice(showBonusAdvice);
@@ -153,19 +153,19 @@ internal sealed class BrawlLockController : IWaitForFrameworkDestruction, IIniti
 
 	private void UpdateLockState()
 	{
-		// Strictly greater: a player exactly at the unlock level does not pass the level test.
-		bool flag = this.BrawlService.RemainingCapacity() > this.BrawlService.BaseCapacity();
-		// Either a prior play or enough level passes true as state; isFromXpLevel only chooses
-		// which lock message shows.
-		this.UpdateLockState(this.hasPlayed || flag, flag);
+		// Strictly greater: a robot exactly at the base CPU limit is not over it.
+		bool isOverCpuLimit = this.BrawlService.RemainingCapacity() > this.BrawlService.BaseCapacity();
+		// Either the locked flag or a CPU over the limit passes true as state; isOverCpuLimit only
+		// chooses which lock message shows.
+		this.UpdateLockState(this.isLocked || isOverCpuLimit, isOverCpuLimit);
 	}
 
-	private void UpdateLockState(bool state, bool isFromXpLevel)
+	private void UpdateLockState(bool state, bool isOverCpuLimit)
 	{
 		this.selectBrawlButton.lockedGameObject.SetActive(state);
 		this.selectBrawlButton.unlockedGameObject.SetActive(!state);
-		this.selectBrawlButton.lockMessage.SetActive(!isFromXpLevel);
-		this.selectBrawlButton.lockMessageMegabot.SetActive(isFromXpLevel);
+		this.selectBrawlButton.lockMessage.SetActive(!isOverCpuLimit);
+		this.selectBrawlButton.lockMessageMegabot.SetActive(isOverCpuLimit);
 		// The collider follows the unlocked visual, so clicks are taken only while
 		// unlockedGameObject is shown.
 		this.AnchorScreenIfNeeded(!state);
