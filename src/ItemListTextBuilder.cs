@@ -13,10 +13,10 @@ sealed class ItemListTextBuilder
     public static readonly CultureInfo Culture = CultureInfo.InvariantCulture;
 
     /// <summary>
-    /// Export and display lists share the per-item format and differ only in the first and last
-    /// lines.
+    /// Weapon and movement filter lists share the per-item format and differ only in the first and
+    /// last lines.
     /// </summary>
-    public FasterList<string> DescribeItemsForExport(List<ItemDescriptor> items)
+    public FasterList<string> FormatWeaponFilterLines(List<ItemDescriptor> items)
     {
         var lines = new FasterList<string>();
         lines.Add(StringLookup.Lookup(1458723440));
@@ -29,7 +29,7 @@ sealed class ItemListTextBuilder
         return lines;
     }
 
-    public FasterList<string> DescribeItemsForDisplay(List<ItemDescriptor> items)
+    public FasterList<string> FormatMovementFilterLines(List<ItemDescriptor> items)
     {
         var lines = new FasterList<string>();
         lines.Add(StringLookup.Lookup(1458724285));

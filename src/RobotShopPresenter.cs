@@ -187,9 +187,9 @@ internal sealed class RobotShopPresenter : IInitialize, ComponentBase3, IWaitFor
 
     void InitialiseFilterStrings()
     {
-        FasterList<string> weaponList = filterAndSortSchema.DescribeItemsForExport(weaponFilters);
+        FasterList<string> weaponList = filterAndSortSchema.FormatWeaponFilterLines(weaponFilters);
         communityListView.InitialiseFilterString(FilterType.Weapons, weaponList);
-        FasterList<string> movementList = filterAndSortSchema.DescribeItemsForDisplay(movementFilters);
+        FasterList<string> movementList = filterAndSortSchema.FormatMovementFilterLines(movementFilters);
         communityListView.InitialiseFilterString(FilterType.Movements, movementList);
         FasterList<string> cpuList = filterAndSortSchema.FormatValueLines(cpuFilters);
         communityListView.InitialiseFilterString(FilterType.CPU, cpuList);
