@@ -110,7 +110,7 @@ internal sealed class WeaponTargetSelector : IInitialize
     {
         for (int i = 0; i < cubes.Count; i++)
         {
-            // Unsigned arithmetic: subtraction below zero wraps to a large value.
+            // The rating still counts both lists' cubes, so this does not go below zero.
             remainingCpu = remainingCpu - cubes[i].GetCubeData().cpuRating;
         }
         for (int i = 0; i < ordered.Count; i++)
