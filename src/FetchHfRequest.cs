@@ -19,7 +19,7 @@ internal sealed class FetchHfRequest : CachedOperation<ProfileData2>, IUpdateReq
 	protected override OperationRequest CreateOperationRequest()
 	{
 		OperationRequest request = new OperationRequest();
-		// The request carries only flag 191 set to true, and no operation code is assigned here.
+		// The request carries only flag 191 set to true; BuildRequest sets the operation code.
 		request.Parameters = new Dictionary<byte, object>
 		{
 			{
