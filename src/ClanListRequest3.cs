@@ -4,7 +4,7 @@ using SocialServiceLayer;
 using Svelto.ServiceLayer;
 
 /// <summary>
-/// Asks the chat server for one clan by name and caches its members, progress and info in
+/// Asks the social server for one clan by name and caches its members, progress and info in
 /// SessionCache.
 /// </summary>
 sealed class ClanListRequest3 : RequestBase2<ClanDataAnswer>, ClanDataRequest3, IServiceRequest<string>
