@@ -1,6 +1,6 @@
 /// <summary>
 /// The activation request of a shield entity: IsJustSpawned reads whether the
-/// shield was just activated, and SetJustSpawned sets or clears that flag.
+/// shield was just placed, and SetJustSpawned sets or clears that flag.
 /// </summary>
 internal interface SessionStateComponent
 {
