@@ -33,6 +33,41 @@ public class LoginFlowTests
         UnityEngine.Object.Destroy(root);
     }
 
+    // An address that the server refuses for another cause than a duplicate, or for too many codes
+    // once that dialog closes, lets the sign-in go on as the reminder's skip does.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void TheResendDialogGoesOnWithTheSignInWhenTheServerRefusesTheAddress(bool tooMany)
+    {
+        GameObject root = new GameObject("EmailCapture");
+        Login.EmailReminderDialog reminder = New<Login.EmailReminderDialog>("EmailReminderDialog", root);
+        reminder.Panel = reminder.gameObject.AddComponent<UIPanel>();
+        reminder.Submit = New<UIButton>("Submit", reminder.gameObject);
+        reminder.Skip = New<UIButton>("Skip", reminder.gameObject);
+        reminder.Cancel = New<UIButton>("Cancel", reminder.gameObject);
+        Login.EmailResendDialog resend = reminder.EmailResendDialog = New<Login.EmailResendDialog>("EmailResendDialog", root);
+        resend.Panel = resend.gameObject.AddComponent<UIPanel>();
+        resend.EmailAddress = New<UIInput>("EmailAddress", resend.gameObject);
+        resend.EmailAddressMessage = New<UILabel>("Message", resend.gameObject);
+        resend.Submit = New<UIButton>("Submit", resend.gameObject);
+        resend.loadingScreen = New<GenericLoadingScreen>("LoadingScreen", root);
+        resend.tooManyEmailConfirmationDialog = New<Login.TooManyEmailConfirmationDialog>("TooManyEmailConfirmationDialog", root);
+        Authentication.User.Initialize("alice", null, "session", false, null);
+        int skipped = 0;
+        reminder.Show((address, done, failed) => failed(tooMany ? new Assets.Scripts.Services.Users.TooManyConfirmationCodesException() : new Exception("down")), () => skipped++, () => { });
+
+        UICamera.Notify(reminder.Submit.gameObject, "OnClick", null);
+        resend.EmailAddress.value = "alice@example.com";
+        resend.OnClickSubmitButton();
+        if (tooMany)
+            resend.tooManyEmailConfirmationDialog.OnCancelClick();
+
+        Assert.Equal(1, skipped);
+        Assert.False(resend.gameObject.activeSelf);
+        UnityEngine.Object.Destroy(root);
+    }
+
     [Fact]
     public void ThePreloadRunsBothBatchesThenTheHubsCubeCatalogLoadsOnceTheLoginScreenHasClosedItsConnections()
     {

@@ -20,7 +20,7 @@ namespace Login
             this.Submit.onClick.Add(new EventDelegate(() =>
 			{
 				Hide();
-				EmailResendDialog.Show(onSubmitAction);
+				EmailResendDialog.Show(onSubmitAction, onSkipAction);
 
 			}));
 

@@ -14,11 +14,12 @@ namespace Login
 		public GenericLoadingScreen		loadingScreen;
 		public TooManyEmailConfirmationDialog		tooManyEmailConfirmationDialog;
 
-		private readonly Regex EmailAddressRFC5322 = new Regex(@"^(?((?>(?>(?>((?>(?>(?>\x0D\x0A)?[\t ])+|(?>[\t ]*\x0D\x0A)?[\t ]+)?)(\((?>(?2)(?>[\x01-\x08\x0B\x0C\x0E-'*-\[\]-\x7F]|\\[\x00-\x7F]|(?3)))*(?2)\)))+(?>(?>(?>((?>(?>(?>\x0D\x0A)?[\t ])+|(?>[\t ]*\x0D\x0A)?[\t ]+)?)(\((?>(?2)(?>[\x01-\x08\x0B\x0C\x0E-'*-\[\]-\x7F]|\\[\x00-\x7F]|(?3)))*(?2)\)))|(?<!\\)""(?>[!#-\[\]-\x7F]|\\[\x00-\x7F])*(?<!\\)""))?(?>(?2)\cM\cJ)?[\t ])*)"")(?>(?1)\.(?1)))*|(?!(?>(?1)""|(?>([*-+A-Z^-~-]|(?<!\\)(?>[[-\]-`]|\.)))+(?>(?1).(?1))*(?1)@)(?>(?1)\[(?>(?>(?2)(?>[!-Z^-\x7F]|\\[\x00-\x7F]))*(?2)\])))(?>(?>(?>((?>(?>(?>\x0D\x0A)?[\t ])+|(?>[\t ]*\x0D\x0A)?[\t ]+)?)(\((?>(?2)(?>[\x01-\x08\x0B\x0C\x0E-'*-\[\]-\x7F]|\\[\x00-\x7F]|(?3)))*(?2)\)))+(?>(?>(?>((?>(?>(?>\x0D\x0A)?[\t ])+|(?>[\t ]*\x0D\x0A)?[\t ]+)?)(\((?>(?2)(?>[\x01-\x08\x0B\x0C\x0E-'*-\[\]-\x7F]|\\[\x00-\x7F]|(?3)))*(?2)\)))|(?<!\\)""(?>[!#-\[\]-\x7F]|\\[\x00-\x7F])*(?<!\\)""))?(?>(?2)\cM\cJ)?[\t ])*)@(?>(?1)((?>(?![$-'+A-Z^-~-]))(([*-+A-Z^-~-]|(?<!\\)(?>\[|\]|\.))+|\[([]-Z^-~-]|\\[\x00-\x7F])*\])(?>(?1).(?1))*)(?2)))$", RegexOptions.IgnoreCase);
+		private readonly Regex EmailAddressRFC5322 = new Regex(@"^(?:[-A-Z0-9!#-'*+/=?^-~]+(?:\.[-A-Z0-9!#-'*+/=?^-~]+)*|""(?:[\x01-\x08\x0B\x0C\x0E-!#-\[\]-\x7F]|\\[\x00-\x7F])*"")@(?:[-A-Z0-9!#-'*+/=?^-~]+(?:\.[-A-Z0-9!#-'*+/=?^-~]+)*|\[(?:[!-Z^-~]|\\[\x00-\x7F])*\])$", RegexOptions.IgnoreCase);
 
 		private Action<string, Action, Action<Exception>> _onSubmitAction;
+		private Action _onSkipAction;
 
-		public void Show(Action<string, Action, Action<Exception>> onSubmitAction)
+		public void Show(Action<string, Action, Action<Exception>> onSubmitAction, Action onSkipAction)
 		{
 			Show();
 
@@ -29,6 +30,7 @@ namespace Login
 			EmailAddress.value = Authentication.User.Instance().EmailAddress;
 
 			_onSubmitAction = onSubmitAction;
+			_onSkipAction = onSkipAction;
 		}
 
 		public void OnClickSubmitButton()
@@ -66,13 +68,14 @@ namespace Login
                     this.gameObject.SetActive(false);
                     this.tooManyEmailConfirmationDialog.Show(() => {
                         Hide();
+                        _onSkipAction();
                     });
 					return;
 				}
                 else
                 {
                     Hide();
-                    throw a;
+                    _onSkipAction();
 				}
 			});
         }
