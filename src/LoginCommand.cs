@@ -108,9 +108,6 @@ sealed class LoginCommand : ICommand
     ITask CreateProfileUintRequest()
     {
         var profileRequest = ServiceRequestFactory.Create<IProfileRequestUint>();
-        // Execute is called before SetAnswer, so an answer that arrives synchronously would not
-        // reach the callback setting profileUintReceived.
-        profileRequest.Execute();
         profileRequest.SetAnswer(new ServiceAnswer<GameSetupData>(delegate
         {
             profileUintReceived = true;

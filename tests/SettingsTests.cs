@@ -193,6 +193,7 @@ public class SettingsTests
                 EngineHost.RunFrame();
 
             Assert.Equal(new object[] { 0, (short)0 }, server.stage);
+            Assert.Equal(new[] { true }, server.robotLoads);
             Assert.True(WorldSwitchController.IsTestRun());
         }
         finally
@@ -217,6 +218,8 @@ public class SettingsTests
     {
         readonly PhotonServer server = new GameServer.Server();
         public object[] stage;
+        // For each robot load that the server was asked for, whether the stage had been sent first.
+        public readonly List<bool> robotLoads = new List<bool>();
 
         public override bool OnConnect(PhotonServerConnection connection)
         {
@@ -228,6 +231,8 @@ public class SettingsTests
             OperationResponse response = server.OnOperationRequest(connection, request);
             if (request.OperationCode == (byte)Services.Web.Photon.WebServicesOperationCode.UpdateTutorialStage)
                 stage = new object[] { request.Parameters[120], response.ReturnCode };
+            if (request.OperationCode == (byte)Services.Web.Photon.WebServicesOperationCode.LoadMachineRequest)
+                robotLoads.Add(stage != null);
             return response;
         }
 
