@@ -117,14 +117,13 @@ internal sealed class InvitablePlayerPresenter : IIndexSetter, IPartyItemPresent
 		{
 			playerName = member.Member.Name;
 			canInvite = member.GetHighlighted();
+			this.avatarInfo = member.Member.GetRankInfo();
 		}
 		else
 		{
 			ShieldEntry entry = this.dataProvider.GetData<ShieldEntry>(this.playerIndex, 0);
 			playerName = entry.Label;
 			canInvite = entry.IsActive;
-			// Only this branch updates avatarInfo, so a clan member row keeps the value from an
-			// earlier entry.
 			this.avatarInfo = entry.Owner;
 		}
 	}

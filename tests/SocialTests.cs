@@ -698,6 +698,48 @@ public class SocialTests
         }
     }
 
+    // A row of the invite list whose entry is a clan member shows that member's own avatar, here
+    // its preset from the catalogue.
+    [Fact]
+    public void AnInviteRowOfAClanMemberShowsThatMembersPresetAvatar()
+    {
+        using (Hub hub = new Hub())
+        {
+            hub.container.BindSelf<AvatarCatalogService>();
+            PresetAvatarMap presets = hub.container.Build<AvatarCatalogService>().GetPresetAvatarMap();
+            foreach (PresetAvatarMap.PresetAvatar preset in presets.presetAvatarMap)
+                preset.Texture = new Texture2D(1, 1);
+            Mothership.GUI.Party.InvitablePlayerItemView row = hub.New<Mothership.GUI.Party.InvitablePlayerItemView>("Player", hub.root);
+            row.playerName = hub.New<UILabel>("Name", row.gameObject);
+            row.playerAvatar = hub.New<UITexture>("Avatar", row.gameObject);
+            row.inviteButton = hub.New<UIWidget>("Invite", row.gameObject).gameObject;
+            InvitablePlayerPresenter presenter = hub.container.Inject(new InvitablePlayerPresenter());
+            presenter.BindView(row);
+            ClanMemberEntry bob = new ClanMemberEntry("bob", ItemState2.Accepted, new FlagCountMessage(false, 5), ClanRole.Member, true, 0);
+            presenter.SetDataSource(new Entries(new ClanMemberSortingData(bob, ClanRole.Member, false, 0)));
+
+            presenter.Refresh();
+            Assert.Equal("bob", row.playerName.text);
+            Assert.Same(presets.presetAvatarMap[5].Texture, row.playerAvatar.mainTexture);
+        }
+    }
+
+    // A list of one entry, as a data source gives its rows.
+    sealed class Entries : BrawlInfo
+    {
+        readonly object entry;
+
+        public Entries(object entry) { this.entry = entry; }
+
+        public int GetCount(int id) { return 1; }
+
+        public T GetData<T>(int id, int index) { return entry is T ? (T)entry : default(T); }
+
+        public void Initialize(Action onComplete, Action<ServiceBehaviour> onError) { onComplete(); }
+
+        public System.Collections.IEnumerator Initialize() { yield break; }
+    }
+
     // The party panel's leave button leaves the party (operation 13).
     [Fact]
     public void ThePartyPanelsLeaveButtonLeavesTheParty()
