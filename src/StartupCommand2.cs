@@ -91,13 +91,12 @@ internal sealed class StartupCommand2 : ICommand
     }
 
     /// <summary>
-    /// The answer is set after Execute; a failed answer throws a ServiceException so the
-    /// collection's failure callback can read its behaviour.
+    /// Returned unexecuted: the serial collection executes it in its turn. A failed answer throws
+    /// a ServiceException so the collection's failure callback can read its behaviour.
     /// </summary>
     private ITask LoadGameSetupTask()
     {
         IProfileRequestUint request = RequestFactory.Create<IProfileRequestUint>();
-        request.Execute();
         ((IAnswerOnComplete<GameSetupData>)request).SetAnswer(new ServiceAnswer<GameSetupData>(data => { }, ThrowServiceException));
         return request;
     }

@@ -210,6 +210,57 @@ public class SettingsTests
         }
     }
 
+    [Fact]
+    public void SkippingTheTutorialLoadsTheRobotOnceAfterThePreloadAndThePermissionsThenReturnsToTheGarage()
+    {
+        PhotonServer previous = PhotonServer.Current;
+        CloseConnections();
+        RecordingServer server = new RecordingServer();
+        PhotonServer.Current = server;
+        Authentication.User.Initialize("skip-test", null, "session", false, null);
+        GameObject root = new GameObject("Skip");
+        EngineHost.RegisterScene(SceneLoader.SceneName, () => { });
+        try
+        {
+            // What the hub's container gives the pause menu's command.
+            Container container = new Container();
+            ScreenNavigator navigator = GarageTests.Recorder.Of<ScreenNavigator>(out _);
+            GameObjectFactory factory = new GameObjectFactory(GarageTests.Recorder.Of<Svelto.Context.Legacy.IUnityContextHierarchyChangedListener>(out _));
+            GameObject loading = New<GenericLoadingScreen>("LoadingScreen", root).gameObject;
+            loading.GetComponent<GenericLoadingScreen>().label = loading.AddComponent<UILabel>();
+            loading.GetComponent<GenericLoadingScreen>().background = New<UIWidget>("Background", loading);
+            loading.SetActive(false);
+            factory.RegisterPrefab(loading, StringLookup.Lookup(1458754814), null);
+            factory.RegisterPrefab(loading, StringLookup.Lookup(1458771660) + StringLookup.Lookup(1458756879), null);
+            container.Bind<IServiceRequestFactory>().AsSingle<ItemRelationSetup>();
+            container.Bind<ICommandFactory>().AsSingle<CommandFactory>();
+            container.Bind<IGameObjectFactory>().AsInstance(factory);
+            container.Bind<ScreenNavigator>().AsInstance(navigator);
+            container.Bind<GuiScreenService>().AsInstance(navigator);
+            container.BindSelf<EnabledState>();
+            container.BindSelf<WorldSwitchController>();
+            container.BindSelf<LoadingScreenController>();
+
+            container.Build<ICommandFactory>().Build<StartupCommand2>().Execute();
+            for (int frame = 0; frame < 100 && root != null; frame++)
+                EngineHost.RunFrame();
+
+            // The robot (43) is loaded once, in its turn, and the hub's scene loaded again after it.
+            Assert.Equal(new byte[] { 125, 121, 43 }, server.asked.FindAll(op => op == 125 || op == 121 || op == 43));
+            Assert.True(root == null);
+        }
+        finally
+        {
+            for (int frame = 0; frame < 100 && root != null; frame++)
+                EngineHost.RunFrame();
+            FieldInfo world = typeof(WorldSwitchController).GetField("properties", BindingFlags.Static | BindingFlags.NonPublic);
+            world.SetValue(null, Activator.CreateInstance(world.FieldType, true));
+            CloseConnections();
+            PhotonServer.Current = previous;
+            Authentication.User.ClearAuthenticationStatus();
+        }
+    }
+
     /// <summary>
     /// The game's servers' stand-in, which keeps the tutorial stage that it was sent and its answer.
     /// </summary>
@@ -217,6 +268,7 @@ public class SettingsTests
     {
         readonly PhotonServer server = new GameServer.Server();
         public object[] stage;
+        public readonly List<byte> asked = new List<byte>();
 
         public override bool OnConnect(PhotonServerConnection connection)
         {
@@ -226,6 +278,7 @@ public class SettingsTests
         public override OperationResponse OnOperationRequest(PhotonServerConnection connection, OperationRequest request)
         {
             OperationResponse response = server.OnOperationRequest(connection, request);
+            asked.Add(request.OperationCode);
             if (request.OperationCode == (byte)Services.Web.Photon.WebServicesOperationCode.UpdateTutorialStage)
                 stage = new object[] { request.Parameters[120], response.ReturnCode };
             return response;
