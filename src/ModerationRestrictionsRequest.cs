@@ -33,16 +33,15 @@ internal sealed class ModerationRestrictionsRequest : ServiceRequestBase9<System
             // itself a dictionary.
             dictionary.Add((uint)pair.Key, (uint)pair.Value);
         }
-        // Completion is signalled before IdRemap is set, so a completion handler that reads
-        // IdRemap sees the old value.
+        // The global copy is a separate dictionary; the returned one is that same global instance,
+        // so changes to it reach the shared state. It is set before completion is signalled, so a
+        // completion handler that reads IdRemap sees the new value.
+        GlobalState.IdRemap = new System.Collections.Generic.Dictionary<uint, uint>(dictionary);
         SetIsDone(true);
         SetProgress(1f);
         if (onComplete != null) {
             onComplete(true);
         }
-        // The global copy is a separate dictionary; the returned one is that same global instance,
-        // so changes to it reach the shared state.
-        GlobalState.IdRemap = new System.Collections.Generic.Dictionary<uint, uint>(dictionary);
         return GlobalState.IdRemap;
     }
     public Svelto.Tasks.IAbstractTask OnComplete(System.Action<bool> action) {

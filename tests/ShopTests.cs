@@ -156,6 +156,20 @@ public class ShopTests : IDisposable
     }
 
     [Fact]
+    public void TheCubeCountsAreSharedBeforeTheCompletionHandlersOfTheirRequestRun()
+    {
+        server.answers[16] = request => Params(16, new Dictionary<int, int> { { 0x2B, 7 } });
+        ModerationRestrictionsRequest counts = new ModerationRestrictionsRequest();
+        uint seen = 0;
+        counts.OnComplete(done => seen = GlobalState.IdRemap[0x2B]);
+
+        counts.Execute();
+        RunUntil(() => counts.isDone);
+
+        Assert.Equal(7u, seen);
+    }
+
+    [Fact]
     public void TheRecyclerScreenOpensWithThePremiumBonusOfferedToAPlayerWithoutPremium()
     {
         server.answers[133] = request => Params(133, 1.5f);
