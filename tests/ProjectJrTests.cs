@@ -62,6 +62,25 @@ public class ProjectJrTests
     }
 
     [Fact]
+    public void AStateEnteredBecauseMoreCratesAreLeftReadsTheirNewCount()
+    {
+        var remaining = new HutongGames.PlayMaker.FsmInt { Value = 3 };
+        var node = new HasMoreCratesToUnlockNode { trueEvent = new HutongGames.PlayMaker.FsmEvent("more"), falseEvent = new HutongGames.PlayMaker.FsmEvent("none"), numCratesRemaining = remaining };
+        var reader = new CountReader { count = remaining };
+        var fsm = new HutongGames.PlayMaker.Fsm { Owner = new UnityEngine.GameObject("Crates"), StartState = "Ask" };
+        fsm.Owner.AddComponent<PlaymakerStateMachineIntegration>();
+        fsm.States.Add(new HutongGames.PlayMaker.FsmState("Ask") { Actions = new HutongGames.PlayMaker.FsmStateAction[] { node }, Transitions = new[] { new HutongGames.PlayMaker.FsmTransition { EventName = "more", ToState = "Open" } } });
+        fsm.States.Add(new HutongGames.PlayMaker.FsmState("Open") { Actions = new HutongGames.PlayMaker.FsmStateAction[] { reader } });
+        fsm.Start();
+
+        // The crate screen answers that two crates are left.
+        node.OnRequestResultReturned(new HasMoreCratesLeftRequestReturn(true, 2));
+
+        Assert.Equal("Open", fsm.ActiveState.Name);
+        Assert.Equal(2, reader.seen);
+    }
+
+    [Fact]
     public void ARequestThatGotNoResultOrOneOfAnotherTypeAnswersWithTheDefaults()
     {
         GetCrateTypeRequestResult crate = null;
@@ -100,6 +119,18 @@ public class ProjectJrTests
         Assert.False(received.Input.asby);
         Assert.True(received.Input.asca);
         Assert.Equal(7, ((InputMessage)atPlayer.Heard).PlayerId);
+    }
+
+    // A state's action that reads the count when its state is entered.
+    private sealed class CountReader : HutongGames.PlayMaker.FsmStateAction
+    {
+        public HutongGames.PlayMaker.FsmInt count;
+        public int seen = -1;
+
+        public override void OnEnter()
+        {
+            seen = count.Value;
+        }
     }
 
     private sealed class RecordingCommand : Svelto.Command.Dispatcher.IDispatchableCommandWithDependency

@@ -29,15 +29,14 @@ namespace PlayMaker
 		{
 			//Store the returned value in the FSM
 			var areMoreCratesLeft = requestResult.HasMoreCrates;
+			// Written before the event fires, so a state entered through the event sees the new count.
+			numCratesRemaining.Value = requestResult.NumCratesLeft;
 			if (areMoreCratesLeft) {
-				// The event fires before numCratesRemaining is written, so a state entered through
-				// the event may still see the old count.
 				Fsm.Event (trueEvent);
 			} else {
 				Fsm.Event (falseEvent);
 			}
 			
-			numCratesRemaining.Value = requestResult.NumCratesLeft;
 			Finish ();
 		}
 	}
