@@ -15,7 +15,7 @@ internal sealed class BoneTextureEngine : SingleNodeEngine<ItemNode>, IQueryable
     /// </summary>
     public BoneTextureEngine()
     {
-        this._bufferSupported = Shader.IsKeywordEnabled(StringLookup.Lookup(1458819080)) && SystemInfo.SupportsTextureFormat(TextureFormat.ARGB32);
+        this._bufferSupported = Shader.IsKeywordEnabled(StringLookup.Lookup(1458819080)) && SystemInfo.SupportsTextureFormat(TextureFormat.RGBAFloat);
         this._vfxPropertyBlock = new MaterialPropertyBlock();
         if (this._bufferSupported)
         {
