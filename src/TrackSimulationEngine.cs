@@ -420,9 +420,9 @@ sealed class TrackSimulationEngine : Svelto.Ticker.Legacy.ITickable, Svelto.Tick
 		if (b.transform != null)
 		{
 			UnityEngine.Vector3 origin = b.raycastingObj.position;
-			// The item is pushed along the root's negative right axis, not along the ray
-			// direction, by the measured distance.
-			UnityEngine.Vector3 direction = -a.ajdh.Transform.right;
+			// The item is moved along the ray direction by the measured distance, onto the
+			// ground contact when the ray hits.
+			UnityEngine.Vector3 direction = -b.raycastingObj.up;
 			UnityEngine.Vector3 target = origin + direction * distance;
 			b.transform.position = target;
 		}

@@ -117,6 +117,27 @@ public class ProjectSzTests
     }
 
     [Fact]
+    public void ATrackSuspensionItemSitsWhereItsRayMeetsTheGround()
+    {
+        // A ground box whose top is at y = 0 on a layer of its own, and an item whose ray starts
+        // half a unit above it and points down.
+        GameObject ground = new GameObject("ground") { layer = 30 };
+        ground.AddComponent<BoxCollider>();
+        ground.transform.position = new Vector3(500f, -0.5f, 500f);
+        Transform ray = new GameObject("ray").transform;
+        ray.position = new Vector3(500f, 0.5f, 500f);
+        var item = new TrackSuspensionItem { raycastingObj = ray, raycastDist = 2f, transform = new GameObject("item").transform };
+        var node = new TrackSimulationNode { ajdh = GarageTests.Recorder.Of<PositionComponent>(out var root), ajdl = GarageTests.Recorder.Of<IRaycastConfig>(out var raycast) };
+        root.answers["get_Transform"] = new GameObject("track").transform;
+        raycast.answers["get_raycastLayer"] = 1 << 30;
+
+        typeof(TrackSimulationEngine).GetMethod("UpdateSuspension", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(new TrackSimulationEngine(), new object[] { node, item });
+        Object.DestroyImmediate(ground);
+
+        Assert.Equal(new Vector3(500f, 0f, 500f), item.transform.position);
+    }
+
+    [Fact]
     public void AMessageSerializedThroughItsBaseCarriesItsOwnFields()
     {
         // The dispatcher serializes every message through MessageBase; only the prefix that the
