@@ -199,6 +199,7 @@ internal sealed class PaintFillAnimator
             cube.GetGroup().ios = false;
         }
 
+        visitedCubes.Clear();
         paintedWaves.FastClear();
         progressView.ClearProgressBar();
 

@@ -564,6 +564,46 @@ public class GarageTests : IDisposable
     }
 
     [Fact]
+    public void APaintFillStoppedEarlyLeavesTheNextFillItsFullCountOfSteps()
+    {
+        container.Bind<CubeColorUpdaterRegistry>().AsSingle<CubeTypeSelector>();
+        container.BindSelf<CubeColorManager>();
+        container.BindSelf<CubeCache>();
+        container.BindSelf<CubeRegistry2>();
+        container.Bind<IHudController>().AsInstance(Recorder.Of<IHudController>(out _));
+        container.BindSelf<PaintFillAnimator>();
+        // Three blocks in a row: a fill from either end takes three waves, a step of its bar each.
+        IVoxelGrid grid = container.Build<IVoxelGrid>();
+        CubeGroup previous = null;
+        for (byte x = 3; x < 6; x++)
+        {
+            CubeGroup group = new CubeGroup();
+            CubeEntity cube = new CubeEntity(group, new PersistentCubeData { cubeType = new CubeTypeID(0x1234) }, new Byte3(x, 0, 3), 0);
+            group.AddCube(cube);
+            if (previous != null)
+            {
+                previous.ipe(group);
+                group.ipe(previous);
+            }
+            previous = group;
+            grid.RegisterVoxelObject(new Byte3(x, 0, 3), cube, New<CubeColorUpdater>("Cube", root).gameObject);
+        }
+        PaintFillAnimator fill = container.Build<PaintFillAnimator>();
+        fill.progressView = New<PaintFillProgressView>("FillProgress", root);
+        fill.progressView.progressBar = New<UIProgressBar>("Bar", root);
+        ColorSchemeData green = new ColorSchemeData(4, Color.green, Color.white, Color.white, true);
+
+        // A fill from one end, stopped at once and reverted; then a fill from the other end.
+        fill.StartFill(new Byte3(3, 0, 3), 4, green);
+        fill.CompleteFill();
+        Run(() => { System.Threading.Thread.Sleep(20); return !fill.IsFinishing(); });
+        fill.StartFill(new Byte3(5, 0, 3), 4, green);
+        Run(() => { System.Threading.Thread.Sleep(50); fill.Tick(); return fill.progressView.progressBar.value > 0f; });
+
+        Assert.Equal(1f / 3f, fill.progressView.progressBar.value, 3);
+    }
+
+    [Fact]
     public void ANudgeInBuildModeMovesTheRobotsCubesACellUnlessOneWouldLeaveTheGrid()
     {
         container.Bind<IModeSwitcher>().AsSingle<CursorModeController>();
