@@ -11,6 +11,8 @@ internal sealed class CarrySpeedEngine : SingleNodeEngine<PlayerNode6>, IInitial
 {
 	protected IDictionary<int, LayoutMetrics> carryConfigs;
 
+	private List<PlayerNode6> pendingNodes = new List<PlayerNode6>();
+
 	[Inject]
 	internal IServiceRequestFactory ServiceRequestFactory { private get; set; }
 
@@ -24,13 +26,19 @@ internal sealed class CarrySpeedEngine : SingleNodeEngine<PlayerNode6>, IInitial
 	{
 		int itemKey = ItemKeys.ToItemKey(node.ItemHolder.itemDescriptor);
 		// carryConfigs is set only when the config answer arrives, so a node added before then
-		// throws NullReferenceException.
+		// waits for it.
+		if (carryConfigs == null)
+		{
+			pendingNodes.Add(node);
+			return;
+		}
 		LayoutMetrics config = carryConfigs[itemKey];
 		ApplyConfig(node, config);
 	}
 
 	protected override void Remove(PlayerNode6 node)
 	{
+		pendingNodes.Remove(node);
 	}
 
 	private void ApplyConfig(PlayerNode6 node, LayoutMetrics config)
@@ -48,5 +56,10 @@ internal sealed class CarrySpeedEngine : SingleNodeEngine<PlayerNode6>, IInitial
 	private void OnConfigLoaded(ConfigAnswer answer)
 	{
 		carryConfigs = answer.GetItems();
+		for (int i = 0; i < pendingNodes.Count; i++)
+		{
+			Add(pendingNodes[i]);
+		}
+		pendingNodes.Clear();
 	}
 }

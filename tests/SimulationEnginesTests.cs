@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using Simulation.Hardware.Movement;
+using Svelto.ServiceLayer;
 using UnityEngine;
 using Xunit;
 
@@ -20,6 +22,36 @@ public class SimulationEnginesTests
         Assert.Equal(new[] { first }, broken.Keys);
         Assert.Equal(0, broken[first]);
         Assert.Equal(0, solver.Propagate(middle, 100, 0f, ref broken));
+    }
+
+    [Fact]
+    public void AMovementPartAddedBeforeTheCarryConfigArrivesGetsItsSpeedLimitsFromIt()
+    {
+        HeldConfig config = new HeldConfig();
+        CarrySpeedEngine engine = new CarrySpeedEngine { ServiceRequestFactory = config };
+        engine.OnDependenciesInjected();
+        GameObject wheel = new GameObject("Wheel");
+        BaseMovementImplementor holder = wheel.AddComponent<BaseMovementImplementor>();
+        holder.itemDescriptor = new NonActivableItemDescriptor(ItemCategory.Wheel, ItemSize.NotAWeapon);
+        MovementSpeedImplementor speed = wheel.AddComponent<MovementSpeedImplementor>();
+
+        engine.Add(new PlayerNode6 { ItemHolder = holder, CameraData = speed, Visual = speed });
+        config.answer.succeed(new ConfigAnswer(1f, new Dictionary<int, LayoutMetrics> { { holder.itemDescriptor.ToItemKey(), new LayoutMetrics(7f, 8f, 0f, 50f, 1, 1f) } }, null));
+
+        Assert.Equal(7f, speed.horizontalMaxSpeed);
+        Assert.Equal(8f, speed.verticalMaxSpeed);
+        Assert.Equal(50f, speed.maxCarryMass);
+    }
+
+    // The carry config's request, whose answer the test gives when it likes.
+    sealed class HeldConfig : IServiceRequestFactory, ConfigRequest
+    {
+        public IServiceAnswer<ConfigAnswer> answer;
+        public T Create<T>() where T : class, IServiceRequest { return this as T; }
+        public T Create<T, D>(D dependency) where T : class, IServiceRequest<D> { throw new NotSupportedException(); }
+        public IServiceRequest SetAnswer(IServiceAnswer<ConfigAnswer> answer) { this.answer = answer; return this; }
+        public void Execute() { }
+        public void Complete() { }
     }
 
     static CubeEntity Block(uint type)
