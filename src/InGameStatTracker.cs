@@ -116,8 +116,8 @@ internal sealed class InGameStatTracker : global::Svelto.IoC.IInitialize, global
         config = _playerScores[playerID];
         config.Finished = true;
         uint score = CalcScore(config.Points, config.Bonus, config.Finished);
-        // Stores the difference from the old score, not the final score, unlike RecordStat.
-        _playerStats[playerID][InGameStatId.Score] = (int)score - oldScore;
+        // Stores the final score, as RecordStat does.
+        _playerStats[playerID][InGameStatId.Score] = (int)score;
         
         uint deltaScore = score - (uint)oldScore;
         
@@ -125,7 +125,7 @@ internal sealed class InGameStatTracker : global::Svelto.IoC.IInitialize, global
         
         NetworkSender.DispatchEvent(RCNetwork.Events.NetworkEvent.UpdateGameStats, _updateEventInfo);
         
-        _weaponUpdatedDispatch.Amount = oldScore;
+        _weaponUpdatedDispatch.Amount = (int)score - oldScore;
         _weaponUpdatedDispatch.Stat = InGameStatId.Score;
         _weaponUpdatedDispatch.Count = playerID;
         StatDispatcher.Dispatch(ref _weaponUpdatedDispatch);

@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Svelto.ServiceLayer;
 using UnityEngine;
 using Xunit;
 
@@ -33,6 +37,54 @@ public partial class MatchTests
         Assert.Null(stats.GetPlayerStats("rival"));
         names.SetString(1, "rival");
         Assert.Equal(5u, stats.GetPlayerStats("rival").StatValues[InGameStatId.Score]);
+    }
+
+    [Fact]
+    public void WhenTheScoringEndsThePlayersScoreIsSentAndToldAsTheFinishedTotal()
+    {
+        // A kill is worth the whole base score: 100 while the match runs, 300 once it is finished.
+        StatsSnapshot2 scoring = new StatsSnapshot2(0f, new Dictionary<InGameStatId, float> { { InGameStatId.Kill, 1f } }, new Dictionary<InGameStatId, float>(), 300u, 100u, 0f, 0f, 0f, 1f);
+        PlayerEventHub players = new PlayerEventHub();
+        INetworkEventDispatcher sender = DispatchProxy.Create<INetworkEventDispatcher, SentStats>();
+        ItemObservable2 told = new ItemObservable2();
+        IntObservable5 end = new IntObservable5();
+        InGameStatTracker tracker = new InGameStatTracker { PlayerEvents = players, NetworkSender = sender, RequestFactory = new Scoring(scoring), StatDispatcher = told, BatchDispatcher = new DataObservable(), StatObservable = end };
+        ((Svelto.IoC.IInitialize)tracker).OnDependenciesInjected();
+        int score = 0, filter = 3;
+        new MatchStatsObserver(told).AddAction((ref InGameStatsData data) => score += data.Stat == InGameStatId.Score ? data.Amount : 0);
+        players.RaiseRefreshed(new LoadRequest(0, "pilot", filter, true, null, false));
+
+        tracker.RecordStat(0, InGameStatId.Kill, 1);
+        Assert.Equal(100, score);
+        end.Dispatch(ref filter);
+        Assert.Equal(300u, ((SentStats)sender).score);
+        Assert.Equal(300, score);
+    }
+
+    // The stats that the tracker sends: the last score's current value.
+    public class SentStats : DispatchProxy
+    {
+        public uint score;
+        protected override object Invoke(MethodInfo method, object[] args)
+        {
+            InGameStatRecord record = (InGameStatRecord)args[1];
+            if (record.GetStatId() == InGameStatId.Score)
+                score = record.GetCurrent();
+            return null;
+        }
+    }
+
+    // The scoring config's request, answered at once.
+    sealed class Scoring : IServiceRequestFactory, GetScoringConfigRequest
+    {
+        readonly StatsSnapshot2 _config;
+        IServiceAnswer<StatsSnapshot2> _answer;
+        public Scoring(StatsSnapshot2 config) { _config = config; }
+        public T Create<T>() where T : class, IServiceRequest { return this as T; }
+        public T Create<T, D>(D dependency) where T : class, IServiceRequest<D> { throw new NotSupportedException(); }
+        public IServiceRequest SetAnswer(IServiceAnswer<StatsSnapshot2> answer) { _answer = answer; return this; }
+        public void Execute() { _answer.succeed(_config); }
+        public bool isDone { get { return true; } }
     }
 
     [Fact]
