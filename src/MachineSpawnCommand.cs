@@ -107,10 +107,10 @@ internal sealed class MachineSpawnCommand : Svelto.Command.Dispatcher.IDispatcha
 			// sharing the same player id and score.
 			machineId = TargetRegistryService.SecondaryMachineId(playerId);
 			GameObject secondaryObject = secondaryMachine.Hits[0].cachedBody.gameObject;
-			BuildMachineEntity(playerId, machineId, secondaryMachine, secondaryObject, userId, score);
 			// The secondary root is active only while it is built, grounded and announced, and is
 			// then left inactive.
 			secondaryMachine.Root.SetActive(true);
+			BuildMachineEntity(playerId, machineId, secondaryMachine, secondaryObject, userId, score);
 			PlaceMachine(playerId, userId, secondaryMachine);
 			secondaryMachine.Root.SetActive(false);
 		}
