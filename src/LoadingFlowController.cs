@@ -390,9 +390,9 @@ internal sealed class LoadingFlowController : IInitialize, IWaitForFrameworkDest
 
     private void OnSaveFailed(ServiceBehaviour behaviour)
     {
-        // A service failure does not set the error flag, so the counts are reset and the changes
-        // are not retried.
-        _hasError = false;
+        // A service failure sets the error flag, so the counts are kept and the changes are
+        // retried.
+        _hasError = true;
         ErrorReporter.pdf(behaviour);
     }
 

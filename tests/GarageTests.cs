@@ -471,6 +471,36 @@ public class GarageTests : IDisposable
     }
 
     [Fact]
+    public void ASaveThatTheServerFailsKeepsTheEditsForTheNextSaveAndRunsNoCallback()
+    {
+        foreach (Type part in new[] { typeof(ItemSpriteCatalog), typeof(WeaponReorderController), typeof(WeaponReorderScreen), typeof(LoadingFlowController), typeof(CubeTypeEvents), typeof(CubePlacementService), typeof(QuitNotifier) })
+            typeof(Container).GetMethod("BindSelf").MakeGenericMethod(part).Invoke(container, null);
+        container.Bind<CubeEventsSource>().AsInstance(Recorder.Of<CubeEventsSource>(out _));
+        container.Bind<IInputMaskService>().AsSingle<InputMaskFilter>();
+        LoadingFlowController saving = container.Build<LoadingFlowController>();
+        container.Build<SlotThumbnailManager>().SetThumbnailCreator(New<ThumbnailCreator>("Thumbnails", root));
+        // The selected robot loaded into the garage, as the save sends it.
+        bool loaded = false;
+        garage.AddSlotListener(slot => loaded = true);
+        container.Bind<AppConfig>().AsInstance(Recorder.Of<AppConfig>(out Recorder config));
+        container.Inject(garage).ReloadCurrentSlot();
+        Run(() => config.Calls("SubscribeChanged").Count == 1);
+        ((Action)config.Calls("SubscribeChanged")[0][0])();
+        Run(() => loaded);
+        bool saved = false;
+        server.failing = 41;
+
+        saving.ReloadWithCallback(() => saved = true);
+        Run(() => server.Asked(41).Count == 1 && !saving.IsLoading());
+        Assert.False(saved);
+        server.failing = null;
+        saving.StartLoadingTask(() => saved = true);
+        Run(() => saved);
+
+        Assert.Equal(2, server.Asked(41).Count);
+    }
+
+    [Fact]
     public void BuildModesTestButtonTakesARobotWithCubesForATestDrive()
     {
         container.BindSelf<StartupFlow>();
@@ -804,6 +834,7 @@ public class GarageTests : IDisposable
         public uint slotLimit = 3;
         public ValidationErrorCode verdict;
         public int[] weaponOrder = new int[5];
+        public byte? failing;
 
         public List<OperationRequest> Asked(byte operation)
         {
@@ -814,7 +845,9 @@ public class GarageTests : IDisposable
         {
             OperationResponse response = new OperationResponse { OperationCode = request.OperationCode, Parameters = new Dictionary<byte, object>() };
             asked.Add(request);
-            if (request.OperationCode == 160 || request.OperationCode == 18)
+            if (request.OperationCode == failing)
+                response.ReturnCode = -1;
+            else if (request.OperationCode == 160 || request.OperationCode == 18)
                 response.Parameters[12] = Convert.ToBase64String(new byte[] { 1, 2, 3 });
             else if (request.OperationCode == 41)
                 response.Parameters[47] = (int)verdict;
