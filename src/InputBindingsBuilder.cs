@@ -121,7 +121,7 @@ internal sealed class InputBindingsBuilder
 			for (int j = 0; j < player.controllers.Joysticks[i].AxisElementIdentifiers.Count; j++)
 			{
 				text = player.controllers.Joysticks[i].AxisElementIdentifiers[j].name;
-				dictionary.Add(StringTable.Instance.GetString(text), text);
+				dictionary[StringTable.Instance.GetString(text)] = text;
 			}
 			for (int k = 0; k < player.controllers.Joysticks[i].ElementIdentifiers.Count; k++)
 			{
@@ -131,12 +131,12 @@ internal sealed class InputBindingsBuilder
 				string mouseJoystickString = StringTable.Instance.GetString(text);
 				if (player.controllers.Joysticks[i].ElementIdentifiers[k].elementType == ControllerElementType.Axis)
 				{
-					dictionary.Add(string.Format(StringLookup.Lookup(1458743849), mouseJoystickString), string.Format(StringLookup.Lookup(1458743849), text));
-					dictionary.Add(string.Format(StringLookup.Lookup(1458743845), mouseJoystickString), string.Format(StringLookup.Lookup(1458743845), text));
+					dictionary[string.Format(StringLookup.Lookup(1458743849), mouseJoystickString)] = string.Format(StringLookup.Lookup(1458743849), text);
+					dictionary[string.Format(StringLookup.Lookup(1458743845), mouseJoystickString)] = string.Format(StringLookup.Lookup(1458743845), text);
 				}
 				else
 				{
-					dictionary.Add(mouseJoystickString, text);
+					dictionary[mouseJoystickString] = text;
 				}
 			}
 		}

@@ -48,6 +48,33 @@ public class SettingsTests
     }
 
     [Fact]
+    public void TwoJoysticksOfOneKindGiveTheControlsScreenOneNameForEachOfTheirElements()
+    {
+        IList<Rewired.Joystick> joysticks = Rewired.ReInput.controllers.Joysticks;
+        try
+        {
+            for (int pad = 0; pad < 2; pad++)
+            {
+                Rewired.Joystick joystick = new Rewired.Joystick { id = pad };
+                Rewired.ControllerElementIdentifier stick = new Rewired.ControllerElementIdentifier { id = 0, name = "Left Stick X", elementType = Rewired.ControllerElementType.Axis };
+                joystick.AxisElementIdentifiers.Add(stick);
+                joystick.ElementIdentifiers.Add(stick);
+                joystick.ElementIdentifiers.Add(new Rewired.ControllerElementIdentifier { id = 1, name = "Button A", elementType = Rewired.ControllerElementType.Button });
+                joysticks.Add(joystick);
+            }
+
+            Dictionary<string, string> names = new InputBindingsBuilder().GetJoystickNameMap();
+
+            Assert.Equal("Left Stick X", names["Left Stick X"]);
+            Assert.Single(names.Values, name => name == "Button A" + StringLookup.Lookup(1458744007));
+        }
+        finally
+        {
+            joysticks.Clear();
+        }
+    }
+
+    [Fact]
     public void VolumesKeptWithOkAreShownWhenTheSettingsScreenOpensAgain()
     {
         PhotonServer previous = PhotonServer.Current;
