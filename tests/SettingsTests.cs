@@ -193,23 +193,7 @@ public class SettingsTests
             save.Save();
             save.Load();
             // What the hub's container gives the tutorial button's command.
-            Container container = new Container();
-            ScreenNavigator navigator = GarageTests.Recorder.Of<ScreenNavigator>(out _);
-            GameObjectFactory factory = new GameObjectFactory(GarageTests.Recorder.Of<Svelto.Context.Legacy.IUnityContextHierarchyChangedListener>(out _));
-            GameObject loading = New<GenericLoadingScreen>("LoadingScreen", root).gameObject;
-            loading.GetComponent<GenericLoadingScreen>().label = loading.AddComponent<UILabel>();
-            loading.GetComponent<GenericLoadingScreen>().background = New<UIWidget>("Background", loading);
-            loading.SetActive(false);
-            factory.RegisterPrefab(loading, StringLookup.Lookup(1458754814), null);
-            factory.RegisterPrefab(loading, StringLookup.Lookup(1458771660) + StringLookup.Lookup(1458756879), null);
-            container.Bind<IServiceRequestFactory>().AsSingle<ItemRelationSetup>();
-            container.Bind<ICommandFactory>().AsSingle<CommandFactory>();
-            container.Bind<IGameObjectFactory>().AsInstance(factory);
-            container.Bind<ScreenNavigator>().AsInstance(navigator);
-            container.Bind<GuiScreenService>().AsInstance(navigator);
-            container.BindSelf<EnabledState>();
-            container.BindSelf<WorldSwitchController>();
-            container.BindSelf<LoadingScreenController>();
+            Container container = HubContainer(root);
             container.BindSelf<InfoDialogComponent>();
             container.BindSelf<CommandInvoker>();
             GameObject button = New<TutorialButton>("TutorialButton", root).gameObject;
@@ -220,7 +204,8 @@ public class SettingsTests
                 EngineHost.RunFrame();
 
             Assert.Equal(new object[] { 0, (short)0 }, server.stage);
-            Assert.Equal(new[] { true }, server.robotLoads);
+            // The robot (43) is loaded once, after the stage (120) was sent.
+            Assert.Equal(new byte[] { 120, 43 }, server.asked.FindAll(op => op == 120 || op == 43));
             Assert.True(WorldSwitchController.IsTestRun());
         }
         finally
@@ -251,23 +236,7 @@ public class SettingsTests
         try
         {
             // What the hub's container gives the pause menu's command.
-            Container container = new Container();
-            ScreenNavigator navigator = GarageTests.Recorder.Of<ScreenNavigator>(out _);
-            GameObjectFactory factory = new GameObjectFactory(GarageTests.Recorder.Of<Svelto.Context.Legacy.IUnityContextHierarchyChangedListener>(out _));
-            GameObject loading = New<GenericLoadingScreen>("LoadingScreen", root).gameObject;
-            loading.GetComponent<GenericLoadingScreen>().label = loading.AddComponent<UILabel>();
-            loading.GetComponent<GenericLoadingScreen>().background = New<UIWidget>("Background", loading);
-            loading.SetActive(false);
-            factory.RegisterPrefab(loading, StringLookup.Lookup(1458754814), null);
-            factory.RegisterPrefab(loading, StringLookup.Lookup(1458771660) + StringLookup.Lookup(1458756879), null);
-            container.Bind<IServiceRequestFactory>().AsSingle<ItemRelationSetup>();
-            container.Bind<ICommandFactory>().AsSingle<CommandFactory>();
-            container.Bind<IGameObjectFactory>().AsInstance(factory);
-            container.Bind<ScreenNavigator>().AsInstance(navigator);
-            container.Bind<GuiScreenService>().AsInstance(navigator);
-            container.BindSelf<EnabledState>();
-            container.BindSelf<WorldSwitchController>();
-            container.BindSelf<LoadingScreenController>();
+            Container container = HubContainer(root);
 
             container.Build<ICommandFactory>().Build<StartupCommand2>().Execute();
             for (int frame = 0; frame < 100 && root != null; frame++)
@@ -290,14 +259,38 @@ public class SettingsTests
     }
 
     /// <summary>
+    /// What the hub's container gives the commands that switch worlds: requests, commands, the
+    /// loading screen's prefab and the screens.
+    /// </summary>
+    static Container HubContainer(GameObject root)
+    {
+        Container container = new Container();
+        ScreenNavigator navigator = GarageTests.Recorder.Of<ScreenNavigator>(out _);
+        GameObjectFactory factory = new GameObjectFactory(GarageTests.Recorder.Of<Svelto.Context.Legacy.IUnityContextHierarchyChangedListener>(out _));
+        GameObject loading = New<GenericLoadingScreen>("LoadingScreen", root).gameObject;
+        loading.GetComponent<GenericLoadingScreen>().label = loading.AddComponent<UILabel>();
+        loading.GetComponent<GenericLoadingScreen>().background = New<UIWidget>("Background", loading);
+        loading.SetActive(false);
+        factory.RegisterPrefab(loading, StringLookup.Lookup(1458754814), null);
+        factory.RegisterPrefab(loading, StringLookup.Lookup(1458771660) + StringLookup.Lookup(1458756879), null);
+        container.Bind<IServiceRequestFactory>().AsSingle<ItemRelationSetup>();
+        container.Bind<ICommandFactory>().AsSingle<CommandFactory>();
+        container.Bind<IGameObjectFactory>().AsInstance(factory);
+        container.Bind<ScreenNavigator>().AsInstance(navigator);
+        container.Bind<GuiScreenService>().AsInstance(navigator);
+        container.BindSelf<EnabledState>();
+        container.BindSelf<WorldSwitchController>();
+        container.BindSelf<LoadingScreenController>();
+        return container;
+    }
+
+    /// <summary>
     /// The game's servers' stand-in, which keeps the tutorial stage that it was sent and its answer.
     /// </summary>
     sealed class RecordingServer : PhotonServer
     {
         readonly PhotonServer server = new GameServer.Server();
         public object[] stage;
-        // For each robot load that the server was asked for, whether the stage had been sent first.
-        public readonly List<bool> robotLoads = new List<bool>();
         public readonly List<byte> asked = new List<byte>();
 
         public override bool OnConnect(PhotonServerConnection connection)
@@ -311,8 +304,6 @@ public class SettingsTests
             asked.Add(request.OperationCode);
             if (request.OperationCode == (byte)Services.Web.Photon.WebServicesOperationCode.UpdateTutorialStage)
                 stage = new object[] { request.Parameters[120], response.ReturnCode };
-            if (request.OperationCode == (byte)Services.Web.Photon.WebServicesOperationCode.LoadMachineRequest)
-                robotLoads.Add(stage != null);
             return response;
         }
 
