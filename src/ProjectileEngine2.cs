@@ -145,6 +145,8 @@ internal sealed class ProjectileEngine2 : IInitialize, IPhysicallyTickable, INod
 
     public void PhysicsTick(float seconds)
     {
+        this.DisablePending();
+
         // Only nodes that also have a hit state are advanced; others are ignored for this step.
         var targetNodes = this.GetNodesDb().QueryNodes<PlayerEntityNode>();
 

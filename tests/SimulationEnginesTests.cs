@@ -43,6 +43,24 @@ public class SimulationEnginesTests
         Assert.Equal(50f, speed.maxCarryMass);
     }
 
+    [Fact]
+    public void AProjectileGivenToItsEngineIsDeactivatedAtTheNextPhysicsStep()
+    {
+        GameObject shot = new GameObject("Projectile");
+        PlayerEntityNode node = new PlayerEntityNode { _ID = 5, Position = shot.AddComponent<Simulation.Hardware.Weapons.BaseWeaponImplementor>(),
+            CubeInfo = GarageTests.Recorder.Of<CubeInfoSource>(out _), ActivationState = GarageTests.Recorder.Of<ActivationStateComponent>(out _) };
+        Dictionary<Type, Svelto.DataStructures.FasterList<Svelto.ECS.INode>> nodes = new Dictionary<Type, Svelto.DataStructures.FasterList<Svelto.ECS.INode>>();
+        nodes.Add(typeof(PlayerEntityNode), new Svelto.DataStructures.FasterList<Svelto.ECS.INode>());
+        nodes[typeof(PlayerEntityNode)].Add(node);
+        Dictionary<Type, Dictionary<int, Svelto.ECS.INode>> byId = new Dictionary<Type, Dictionary<int, Svelto.ECS.INode>> { { typeof(PlayerEntityNode), new Dictionary<int, Svelto.ECS.INode> { { 5, node } } } };
+        ProjectileEngine2 engine = new ProjectileEngine2 { nodesDB = new Svelto.ECS.EngineNodeDB(nodes, byId, new Dictionary<Type, Svelto.DataStructures.FasterList<Svelto.ECS.INode>>(), new Dictionary<Type, Dictionary<int, Svelto.ECS.INode>>()) };
+
+        engine.Add(node);
+        engine.PhysicsTick(0.02f);
+
+        Assert.False(shot.activeSelf);
+    }
+
     // The carry config's request, whose answer the test gives when it likes.
     sealed class HeldConfig : IServiceRequestFactory, ConfigRequest
     {
