@@ -139,10 +139,12 @@ internal sealed class TargetDetectionEngine : INodesEngine, IQueryableNodeEngine
 					target.SetAimTransform(collider.transform);
 					target.SetAimPoint(hitPoint);
 				}
-				// A different target while one is held adds this collider and retargets the zone,
-				// id, type, transform and point without touching the flag set in the first block.
+				// A different target while one is held drops the old target's colliders, adds this
+				// one and retargets the zone, id, type, transform and point without touching the
+				// flag set in the first block.
 				if (target.IsAiming() && target.GetAmmoCount() != targetId)
 				{
+					target.GetColliders().FastClear();
 					target.GetColliders().Add(collider);
 					target.SetMaxAmmo(this.ZoneIndexer.GetTargetId(targetType, targetId));
 					target.SetAmmoCount(targetId);

@@ -61,6 +61,42 @@ public class SimulationEnginesTests
         Assert.False(shot.activeSelf);
     }
 
+    [Fact]
+    public void AWeaponThatSwitchedTargetsLetsGoWhenTheNewTargetLeaves()
+    {
+        Svelto.IoC.Container container = new Svelto.IoC.Container();
+        container.BindSelf<AiTeamService>();
+        container.BindSelf<TargetRegistryService>();
+        container.BindSelf<TargetLockTracker>();
+        TargetDetectionEngine engine = container.Inject(new TargetDetectionEngine());
+        ICollisionEvents weapon = GarageTests.Recorder.Of<ICollisionEvents>(out GarageTests.Recorder events);
+        Svelto.ECS.Legacy.Dispatcher<ICollisionEvents, Collider> enter = new Svelto.ECS.Legacy.Dispatcher<ICollisionEvents, Collider>(weapon), exit = new Svelto.ECS.Legacy.Dispatcher<ICollisionEvents, Collider>(weapon);
+        events.answers["TriggerEnterDispatcher"] = enter;
+        events.answers["TriggerExitDispatcher"] = exit;
+        events.answers["CollisionEnterDispatcher"] = events.answers["CollisionExitDispatcher"] = new Svelto.ECS.Legacy.Dispatcher<ICollisionEvents, Collision>(weapon);
+        CameraDataNode active = GarageTests.Recorder.Of<CameraDataNode>(out GarageTests.Recorder movement);
+        movement.answers["IsActive"] = true;
+        MachineEvents visibility = GarageTests.Recorder.Of<MachineEvents>(out GarageTests.Recorder reset);
+        reset.answers["GetOnReset"] = new Svelto.ECS.Legacy.Dispatcher<MachineEvents, int>(visibility);
+        Simulation.MachineInputMonoBehaviour target = new GameObject("Weapon").AddComponent<Simulation.MachineInputMonoBehaviour>();
+        engine.Add(new CapturePointNode { Weapon = weapon, Movement = active, Visibility = visibility, Target = target, Config = GarageTests.Recorder.Of<WeaponConfig>(out _), Pathing = GarageTests.Recorder.Of<PathingComponent>(out _) });
+        Collider first = Machine(container, 1), second = Machine(container, 2);
+
+        enter.Dispatch(ref first);
+        enter.Dispatch(ref second);
+        exit.Dispatch(ref second);
+
+        Assert.False(target.IsAiming());
+    }
+
+    static Collider Machine(Svelto.IoC.Container container, int id)
+    {
+        GameObject machine = new GameObject("Machine") { layer = PhysicsLayers.LayerIndex06 };
+        container.Build<AiTeamService>().RegisterGameObject(Simulation.Hardware.Weapons.TargetType.Player, id, machine);
+        container.Build<TargetRegistryService>().RegisterTarget(Simulation.Hardware.Weapons.TargetType.Player, id, id);
+        return machine.AddComponent<BoxCollider>();
+    }
+
     // The carry config's request, whose answer the test gives when it likes.
     sealed class HeldConfig : IServiceRequestFactory, ConfigRequest
     {
