@@ -636,7 +636,7 @@ internal sealed class ModuleAchievementEngine : Svelto.ECS.Internal.INodesEngine
 
     public void OnFrameworkDestroyed()
     {
-        CameraController.ncz(new Action<bool>(ReportActivations));
+        CameraController.nda(new Action<bool>(ReportActivations));
     }
 
     private Svelto.ECS.IEngineNodeDB GetNodesDB()

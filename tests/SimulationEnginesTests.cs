@@ -97,6 +97,26 @@ public class SimulationEnginesTests
         return machine.AddComponent<BoxCollider>();
     }
 
+    [Fact]
+    public void AModuleAchievementEngineReportsNoMoreOnceTheBattleIsTornDown()
+    {
+        Svelto.IoC.Container container = new Svelto.IoC.Container();
+        CameraController end = new CameraController();
+        container.Bind<CameraController>().AsInstance(end);
+        container.Bind<Achievements.IAchievementManager>().AsInstance(GarageTests.Recorder.Of<Achievements.IAchievementManager>(out GarageTests.Recorder achievements));
+        ModuleAchievementEngine engine = container.Inject(new ModuleAchievementEngine());
+        BodyData body = GarageTests.Recorder.Of<BodyData>(out GarageTests.Recorder local);
+        local.answers["IsLocalPlayer"] = true;
+        CloakEquipEvent cloak = GarageTests.Recorder.Of<CloakEquipEvent>(out GarageTests.Recorder link);
+        link.answers["Activated"] = new Svelto.ECS.Legacy.Dispatcher<CloakEquipEvent, int>(cloak);
+        engine.Add(new OwnerNode { Body = body, Link = cloak });
+
+        engine.OnFrameworkDestroyed();
+        end.ndb(true);
+
+        Assert.Empty(achievements.Calls("ActivatedModule"));
+    }
+
     // The carry config's request, whose answer the test gives when it likes.
     sealed class HeldConfig : IServiceRequestFactory, ConfigRequest
     {
