@@ -101,10 +101,11 @@ internal sealed class TurretAimEngine : ITickable, INodesEngine, IQueryableNodeE
         Vector3 point;
         Vector3 aimPoint = weaponRaycast.aimPoint;
         // Machines not under local control always aim at the aim point, because the free-forward
-        // direction applies only to the controlling player.
+        // direction applies only to the controlling player. A turret without a barrel aims from
+        // its mount.
         if (turret.Slot06.aimToPoint || !turret.Slot11.IsInControl())
         {
-            point = aimPoint - turret.Slot04.GetBarrelTransform().position;
+            point = aimPoint - (turret.Slot04.GetBarrelTransform() != null ? turret.Slot04.GetBarrelTransform() : turret.Slot04.GetMountTransform()).position;
         }
         else
         {

@@ -47,13 +47,9 @@ public class SimulationEnginesTests
     public void AProjectileGivenToItsEngineIsDeactivatedAtTheNextPhysicsStep()
     {
         GameObject shot = new GameObject("Projectile");
-        PlayerEntityNode node = new PlayerEntityNode { _ID = 5, Position = shot.AddComponent<Simulation.Hardware.Weapons.BaseWeaponImplementor>(),
+        PlayerEntityNode node = new PlayerEntityNode { Position = shot.AddComponent<Simulation.Hardware.Weapons.BaseWeaponImplementor>(),
             CubeInfo = GarageTests.Recorder.Of<CubeInfoSource>(out _), ActivationState = GarageTests.Recorder.Of<ActivationStateComponent>(out _) };
-        Dictionary<Type, Svelto.DataStructures.FasterList<Svelto.ECS.INode>> nodes = new Dictionary<Type, Svelto.DataStructures.FasterList<Svelto.ECS.INode>>();
-        nodes.Add(typeof(PlayerEntityNode), new Svelto.DataStructures.FasterList<Svelto.ECS.INode>());
-        nodes[typeof(PlayerEntityNode)].Add(node);
-        Dictionary<Type, Dictionary<int, Svelto.ECS.INode>> byId = new Dictionary<Type, Dictionary<int, Svelto.ECS.INode>> { { typeof(PlayerEntityNode), new Dictionary<int, Svelto.ECS.INode> { { 5, node } } } };
-        ProjectileEngine2 engine = new ProjectileEngine2 { nodesDB = new Svelto.ECS.EngineNodeDB(nodes, byId, new Dictionary<Type, Svelto.DataStructures.FasterList<Svelto.ECS.INode>>(), new Dictionary<Type, Dictionary<int, Svelto.ECS.INode>>()) };
+        ProjectileEngine2 engine = new ProjectileEngine2 { nodesDB = Nodes(node) };
 
         engine.Add(node);
         engine.PhysicsTick(0.02f);
@@ -115,6 +111,39 @@ public class SimulationEnginesTests
         end.ndb(true);
 
         Assert.Empty(achievements.Calls("ActivatedModule"));
+    }
+
+    [Fact]
+    public void ATurretWithoutABarrelAimsFromItsMountAtThePoint()
+    {
+        GameObject turret = new GameObject("Turret");
+        turret.AddComponent<Rigidbody>();
+        Simulation.Hardware.Weapons.BaseWeaponImplementor weapon = turret.AddComponent<Simulation.Hardware.Weapons.BaseWeaponImplementor>();
+        MountTransforms parts = GarageTests.Recorder.Of<MountTransforms>(out GarageTests.Recorder mount);
+        mount.answers["GetMountTransform"] = turret.transform;
+        IAimController angles = GarageTests.Recorder.Of<IAimController>(out GarageTests.Recorder aim);
+        aim.answers["get_aimToPoint"] = true;
+        IWeaponSlot slot = GarageTests.Recorder.Of<IWeaponSlot>(out GarageTests.Recorder raycast);
+        raycast.answers["GetRaycast"] = turret.AddComponent<WeaponRaycast>();
+        CameraDataNode active = GarageTests.Recorder.Of<CameraDataNode>(out GarageTests.Recorder activity);
+        activity.answers["IsActive"] = true;
+        TurretAimEngine engine = new TurretAimEngine { nodesDB = Nodes(new StunnableNode { stunComponent = GarageTests.Recorder.Of<Simulation.IMachineStunComponent>(out _) }) };
+        engine.Add(new EntityNodeSet { Slot01 = weapon, Slot02 = weapon, Slot03 = weapon, Slot04 = parts, Slot05 = weapon, Slot06 = angles, Slot07 = slot, Slot08 = active,
+            Slot09 = GarageTests.Recorder.Of<IRangeSetting>(out _), Slot11 = GarageTests.Recorder.Of<WeaponConfig>(out _), Slot12 = GarageTests.Recorder.Of<AerofoilComponent>(out _), Slot13 = GarageTests.Recorder.Of<AmmoData>(out _), Slot14 = weapon });
+
+        engine.Tick(0.02f);
+
+        Assert.Single(aim.Calls("SetAimSmoothing"));
+    }
+
+    // The engines' view of the one node given, as entity 0.
+    static Svelto.ECS.EngineNodeDB Nodes(Svelto.ECS.INode node)
+    {
+        Svelto.DataStructures.FasterList<Svelto.ECS.INode> list = new Svelto.DataStructures.FasterList<Svelto.ECS.INode>();
+        list.Add(node);
+        return new Svelto.ECS.EngineNodeDB(new Dictionary<Type, Svelto.DataStructures.FasterList<Svelto.ECS.INode>> { { node.GetType(), list } },
+            new Dictionary<Type, Dictionary<int, Svelto.ECS.INode>> { { node.GetType(), new Dictionary<int, Svelto.ECS.INode> { { 0, node } } } },
+            new Dictionary<Type, Svelto.DataStructures.FasterList<Svelto.ECS.INode>>(), new Dictionary<Type, Dictionary<int, Svelto.ECS.INode>>());
     }
 
     // The carry config's request, whose answer the test gives when it likes.
