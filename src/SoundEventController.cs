@@ -24,9 +24,7 @@ sealed class SoundEventController : IInitialize, IWaitForFrameworkDestruction
     {
         SubscribeHandlers();
 
-        // The same ncz call appears both here and on framework destruction, so what it does on
-        // each call is not shown here and should not be taken as a matching subscribe and
-        // unsubscribe.
+        // Subscribes here and unsubscribes on framework destruction.
         Dispatcher.ncz(OnResetRequested);
     }
 
@@ -34,7 +32,7 @@ sealed class SoundEventController : IInitialize, IWaitForFrameworkDestruction
     {
         UnsubscribeHandlers();
 
-        Dispatcher.ncz(OnResetRequested);
+        Dispatcher.nda(OnResetRequested);
     }
 
     void OnResetRequested(bool value)
