@@ -92,8 +92,6 @@ internal sealed class PlatoonInfoRequest : RequestBase2<RosterList>, ClanDataReq
     {
         SetDone(true);
         Utility.Console.LogError(StringLookup.Lookup(1458831339) + exceptionType);
-        // An error is reported as success with an empty roster, which is also cached.
-        SessionCache.serviceCache = new RosterList();
-        GetAnswer().succeed((RosterList)SessionCache.serviceCache.Clone());
+        base.FailWith(exceptionType);
     }
 }

@@ -771,6 +771,22 @@ public class SocialTests
         }
     }
 
+    // A party roster that the server fails to give is reported as failed, and the roster kept
+    // stays as it was.
+    [Fact]
+    public void APartyRosterThatTheServerFailsIsReportedAsFailedAndTheKeptOneStays()
+    {
+        Authentication.User.Initialize("ann", null, "session", false, null);
+        RosterList kept = SessionCache.serviceCache = new RosterList();
+        ServiceBehaviour failure = null;
+        PlatoonInfoRequest request = new PlatoonInfoRequest();
+        ((IAnswerOnComplete<RosterList>)request).SetAnswer(new ServiceAnswer<RosterList>(roster => { }, behaviour => failure = behaviour));
+
+        request.HandleResponse(new OperationResponse { ReturnCode = -1, Parameters = new Dictionary<byte, object>() });
+        Assert.NotNull(failure);
+        Assert.Same(kept, SessionCache.serviceCache);
+    }
+
     // The friend shown in the friend list's row.
     static Friend Listed(FriendScreen screen)
     {
