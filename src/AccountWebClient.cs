@@ -102,6 +102,7 @@ internal sealed class AccountWebClient
                 {
                     Logger.LogError(StringLookup.Lookup(1458736660), StringLookup.Lookup(1458737641) + status, null, null);
                     onError(failure);
+                    return;
                 }
             }
             // Only four codes are mapped: 200 succeeds, 409 means duplicate address, 400 an

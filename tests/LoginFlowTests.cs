@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
+using System.Reflection;
 using ExitGames.Client.Photon;
 using UnityEngine;
 using Xunit;
@@ -66,6 +68,43 @@ public class LoginFlowTests
         Assert.Equal(1, skipped);
         Assert.False(resend.gameObject.activeSelf);
         UnityEngine.Object.Destroy(root);
+    }
+
+    // The account service's envelope of code 200 whose data is no object is a failure alone: the
+    // e-mail step hears no success after it.
+    [Fact]
+    public void AnAccountAnswerOfCode200WithoutItsDataIsReportedAsAFailureOnly()
+    {
+        System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+        free.Start();
+        string url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+        free.Stop();
+        HttpListener listener = new HttpListener();
+        listener.Prefixes.Add(url);
+        listener.Start();
+        listener.GetContextAsync().ContinueWith(context =>
+        {
+            HttpListenerResponse response = context.Result.Response;
+            response.Headers.Add(StringLookup.Lookup(1458737562), "200");
+            byte[] body = System.Text.Encoding.UTF8.GetBytes("{\"" + StringLookup.Lookup(1458737545) + "\": 200, \"" + StringLookup.Lookup(1458737656) + "\": \"\"}");
+            response.OutputStream.Write(body, 0, body.Length);
+            response.Close();
+        });
+        FieldInfo urls = typeof(ValueRegistry).GetField("URLs", BindingFlags.Static | BindingFlags.NonPublic);
+        urls.SetValue(null, new Dictionary<string, object> { { StringLookup.Lookup(1458736884), url } });
+        Authentication.User.Initialize("alice", null, "session", false, null);
+        int failed = 0, succeeded = 0;
+
+        new AccountWebClient().StartAccountRequest("alice@example.com", data => succeeded++, error => failed++);
+        for (int frame = 0; frame < 500 && failed + succeeded == 0; frame++)
+        {
+            EngineHost.RunFrame();
+            System.Threading.Thread.Sleep(2);
+        }
+        urls.SetValue(null, null);
+        listener.Close();
+        Assert.Equal(1, failed);
+        Assert.Equal(0, succeeded);
     }
 
     [Fact]
