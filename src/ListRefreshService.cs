@@ -102,8 +102,9 @@ internal sealed class ListRefreshService
 		}
 		catch (Exception e)
 		{
-			// A failed run still reaches the version check and may report empty lists as success.
 			onError(e);
+			SetLoading(false);
+			yield break;
 		}
 		SetLoading(false);
 		// Cancel or a newer Refresh changes the version, so this result is ignored.

@@ -112,6 +112,27 @@ public class ShopTests : IDisposable
         UnityEngine.Object.Destroy(shop);
     }
 
+    // A page of the robot shop's list that the server refuses, its error dialog answered with its
+    // other button (quit), is reported as failed, and no lists follow it as a success.
+    [Fact]
+    public void ARobotShopListThatTheServerRefusesIsReportedAsFailedOnly()
+    {
+        GenericErrorDialogue dialog = ErrorDialog();
+        container.BindSelf<ListRefreshService>();
+        ListRefreshService list = container.Build<ListRefreshService>();
+        int failed = 0, listed = 0;
+
+        // The shop shows its loading indicator before it asks for the list.
+        container.Build<LoadingScreenController>().Show(StringLookup.Lookup(1458707160), false);
+        list.Refresh(new ItemSearchFilter(), (added, removed) => listed++, error => failed++);
+        RunUntil(() => dialog.isOpen);
+        UICamera.Notify(dialog.cancelButton.gameObject, "OnClick", null);
+        RunUntil(() => failed == 1);
+        EngineHost.QuitRequested = false;
+        Assert.Equal(0, listed);
+        Assert.False(list.IsLoading());
+    }
+
     [Fact]
     public void TheForgeScreenOpensAndForgesACartOnlyWhenTheWalletCoversIt()
     {
