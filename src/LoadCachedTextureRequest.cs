@@ -42,8 +42,7 @@ internal sealed class LoadCachedTextureRequest : ServiceRequestBase5, IServiceRe
   }
 
   /// <summary>
-  /// A texture is cached even when LoadImage fails, so later requests hit the cache and get success
-  /// with that texture.
+  /// A file that doesn't decode fails as a missing one does, and only a decoded texture is cached.
   /// </summary>
   private void LoadFromDisk()
   {
@@ -53,8 +52,12 @@ internal sealed class LoadCachedTextureRequest : ServiceRequestBase5, IServiceRe
       byte[] data = File.ReadAllBytes(path);
       Texture2D type = TransformUtility.pfe();
       bool flag = type.LoadImage(data);
+      if (!flag)
+      {
+        this.answer.failed(this.failBehaviour);
+        return;
+      }
       ClientCache.textureCache.Add(this.requestData.path, type);
-      // A failed decode calls neither succeed nor failed, so the caller gets no answer.
       if (!flag || this.answer == null || this.answer.succeed == null)
         return;
       this.answer.succeed(type);

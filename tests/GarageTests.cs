@@ -101,6 +101,24 @@ public class GarageTests : IDisposable
         Authentication.User.ClearAuthenticationStatus();
     }
 
+    // A thumbnail cached on disk whose file doesn't decode fails, as a missing one does, so that
+    // it is loaded again, and isn't kept as a texture.
+    [Fact]
+    public void AThumbnailCachedOnDiskThatDoesNotDecodeFailsAndIsNotKept()
+    {
+        string name = "thumbnail" + Guid.NewGuid().ToString("N");
+        string file = UserFileNaming.GetDataPath(StringLookup.Lookup(1458746763) + name);
+        System.IO.Directory.CreateDirectory(UserFileNaming.GetDataDirectory());
+        System.IO.File.WriteAllBytes(file, new byte[0]);
+        bool failed = false;
+
+        ServiceRequestBase5 request = container.Build<IServiceRequestFactory>().Create<ServiceRequestBase5, TextureRequestData>(new TextureRequestData { path = name });
+        request.SetAnswer(new ServiceAnswer<Texture2D>(texture => { }, behaviour => failed = true)).Execute();
+        System.IO.File.Delete(file);
+        Assert.True(failed);
+        Assert.False(ClientCache.textureCache.ContainsKey(name));
+    }
+
     [Fact]
     public void AClickedSlotSelectsItsRobotOnTheServerAndInTheRow()
     {
