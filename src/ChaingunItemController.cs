@@ -107,12 +107,12 @@ internal class ChaingunItemController : INodesEngine, IQueryableNodeEngine, IWai
 
     private void OnItemUnblocked(ref ItemDescriptor item)
     {
-        // Only events for the currently selected item change the block state; events for other
-        // items are ignored.
+        // The item's key leaves the blocked set whichever item is selected; only events for the
+        // currently selected item change the fire block.
+        this.blockedItems.Remove(ItemKeys.ToItemKey(item));
         if (this.selectedItem != null && item is DefaultItemDescriptor && this.selectedItem.Equals(item))
         {
             this.PauseGate.SetFireBlocked(false);
-            this.blockedItems.Remove(ItemKeys.ToItemKey(item));
         }
     }
 

@@ -87,4 +87,27 @@ public partial class MatchTests
         match.Frames(5);
         return heard;
     }
+
+    // The chaingun blocked in hand (its parts all disabled), the laser selected, then the chaingun
+    // unblocked: selected again, its fire is no longer blocked at the next tick.
+    [Fact]
+    public void AWeaponUnblockedWhileAnotherIsInHandFiresWhenSelectedAgain()
+    {
+        ItemObservable blocked = new ItemObservable();
+        ItemDescriptorObservable unblocked = new ItemDescriptorObservable();
+        InventoryEvents selector = new InventoryEvents();
+        CrosshairContext gate = new CrosshairContext();
+        BattleChaingunItemController controller = new BattleChaingunItemController(new IntObserver(new IntObservable6()), new ItemDescriptorObserver3(blocked), new ItemDescriptorObserver(unblocked), new ItemDescriptorObserver2(new ItemUsageDispatcher())) { PauseGate = gate, ItemSelector = selector };
+        ((Svelto.IoC.IInitialize)controller).OnDependenciesInjected();
+        new Svelto.ECS.EnginesRoot(new Svelto.ECS.NodeSchedulers.UnitySumbmissionNodeScheduler()).AddEngine(controller);
+        controller.Add(new EngineNode2());
+        ItemDescriptor chaingun = new DefaultItemDescriptor(ItemCategory.Chaingun, ItemSize.Small);
+        selector.RaiseItemAdded(1, chaingun);
+        blocked.Dispatch(ref chaingun);
+        selector.RaiseItemAdded(0, new DefaultItemDescriptor(ItemCategory.LaserCannon, ItemSize.Small));
+        unblocked.Dispatch(ref chaingun);
+        selector.RaiseItemAdded(1, chaingun);
+        controller.Tick(0f);
+        Assert.False((bool)typeof(CrosshairContext).GetField("fireBlocked", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(gate));
+    }
 }
