@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using Svelto.Context;
 using Svelto.DataStructures;
@@ -67,17 +68,25 @@ internal sealed class BoneTextureEngine : SingleNodeEngine<ItemNode>, IQueryable
         {
             Renderer vfxRenderer = viewNode.Info.GetVfxRenderer();
             vfxRenderer.GetPropertyBlock(this._vfxPropertyBlock);
-            // Each item gets the next base slot in steps of 64, and the shader receives that base
-            // through the property block.
-            this._vfxPropertyBlock.SetFloat(this._propertyID, (float)this._freeBufferIndex);
+            // Each item gets a slot that a removed item gave back, else the next base slot in steps
+            // of 64, and the shader receives that base through the property block.
+            int slot = this._freeSlots.Count > 0 ? this._freeSlots.Pop() : this._freeBufferIndex;
+            this._vfxPropertyBlock.SetFloat(this._propertyID, (float)slot);
             vfxRenderer.SetPropertyBlock(this._vfxPropertyBlock);
-            viewNode.State.textureId = this._freeBufferIndex;
-            this._freeBufferIndex += 64;
+            viewNode.State.textureId = slot;
+            if (slot == this._freeBufferIndex)
+            {
+                this._freeBufferIndex += 64;
+            }
         }
     }
 
     protected override void Remove(ItemNode viewNode)
     {
+        if (this._bufferSupported)
+        {
+            this._freeSlots.Push(viewNode.State.textureId);
+        }
     }
 
     /// <summary>
@@ -194,6 +203,7 @@ internal sealed class BoneTextureEngine : SingleNodeEngine<ItemNode>, IQueryable
     private MaterialPropertyBlock _vfxPropertyBlock;
     
     private int _freeBufferIndex;
+    private Stack<int> _freeSlots = new Stack<int>();
     private int _propertyID;
     private Texture2D _buffer;
     private float[] _tmp;

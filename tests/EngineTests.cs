@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -36,5 +37,40 @@ public class EngineTests
         Assert.Equal(WrapMode.Loop, animation.wrapMode);
         Assert.True(animation.IsPlaying("spin"));
         Object.Destroy(go);
+    }
+
+    // The bone texture holds 1024 items' slots of 64: an item added and removed 1100 times over
+    // gives its slot back each time, so the last one takes the first slot, inside the texture.
+    [Fact]
+    public void AnItemAddedAndRemovedOverAndOverKeepsItsBonesInsideTheBoneTexture()
+    {
+        Shader.EnableKeyword(StringLookup.Lookup(1458819080));
+        Svelto.ECS.EnginesRoot root = new Svelto.ECS.EnginesRoot(new Svelto.ECS.NodeSchedulers.UnitySumbmissionNodeScheduler());
+        root.AddEngine(new BoneTextureEngine());
+        Shader.DisableKeyword(StringLookup.Lookup(1458819080));
+        BonedItem item = null;
+        for (int i = 0; i < 1100; i++)
+        {
+            item?.removeEntity();
+            item = new BonedItem(1);
+            root.BuildEntity(i, new NodeEntityDescriptor2(new object[] { item }));
+            EngineHost.RunFrame();
+        }
+        Assert.Equal(0, item.textureId);
+    }
+
+    sealed class BonedItem : IVfxRenderer, ItemState, Svelto.ECS.IRemoveEntityComponent
+    {
+        readonly Renderer renderer = new GameObject("vfx").AddComponent<MeshRenderer>();
+        public List<Transform> bones { get; } = new List<Transform>();
+        public int textureId { get; set; }
+        public System.Action removeEntity { get; set; }
+        public Renderer GetVfxRenderer() { return renderer; }
+
+        public BonedItem(int count)
+        {
+            for (int i = 0; i < count; i++)
+                bones.Add(new GameObject("bone") { transform = { localPosition = new Vector3(i, 0f, 0f) } }.transform);
+        }
     }
 }
