@@ -143,9 +143,9 @@ internal sealed class BoneTextureEngine : SingleNodeEngine<ItemNode>, IQueryable
             while (i < boneTransforms.Count)
             {
                 var boneTransform = boneTransforms[i];
-                // Only changed bones are written. Unchanged bones keep their previous values in
-                // the buffer or array.
-                if (boneTransform.hasChanged)
+                // Only changed bones are written to the buffer, where unchanged bones keep their
+                // previous values; the shared fallback array is written whole for each renderer.
+                if (boneTransform.hasChanged || !this._bufferSupported)
                 {
                     if (this._bufferSupported)
                     {

@@ -52,11 +52,33 @@ public class EngineTests
         for (int i = 0; i < 1100; i++)
         {
             item?.removeEntity();
-            item = new BonedItem(1);
+            item = new BonedItem(0f);
             root.BuildEntity(i, new NodeEntityDescriptor2(new object[] { item }));
             EngineHost.RunFrame();
         }
         Assert.Equal(0, item.textureId);
+    }
+
+    // Without the float texture each renderer is given the shared array of its bones' matrices: a
+    // bone that did not move this frame is given its own matrix, not the one of the item before.
+    [Fact]
+    public void EachRendererIsGivenItsOwnBonesMatricesWhereSomeDidNotMove()
+    {
+        Svelto.ECS.EnginesRoot root = new Svelto.ECS.EnginesRoot(new Svelto.ECS.NodeSchedulers.UnitySumbmissionNodeScheduler());
+        root.AddEngine(new BoneTextureEngine());
+        BonedItem first = new BonedItem(1f, 2f), second = new BonedItem(3f, 4f);
+        second.bones[1].hasChanged = false;
+        root.BuildEntity(1, new NodeEntityDescriptor2(new object[] { first }));
+        root.BuildEntity(2, new NodeEntityDescriptor2(new object[] { second }));
+        EngineHost.RunFrame();
+        EngineHost.RunFrame();
+        MaterialPropertyBlock block = new MaterialPropertyBlock();
+        second.GetVfxRenderer().GetPropertyBlock(block);
+        object values = typeof(MaterialPropertyBlock).GetField("values", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(block);
+        Matrix4x4[] sent = (Matrix4x4[])((Dictionary<int, object>)values)[Shader.PropertyToID(StringLookup.Lookup(1458820028))];
+        Assert.Equal(second.bones[1].localToWorldMatrix, sent[1]);
+        first.removeEntity();
+        second.removeEntity();
     }
 
     sealed class BonedItem : IVfxRenderer, ItemState, Svelto.ECS.IRemoveEntityComponent
@@ -67,10 +89,10 @@ public class EngineTests
         public System.Action removeEntity { get; set; }
         public Renderer GetVfxRenderer() { return renderer; }
 
-        public BonedItem(int count)
+        public BonedItem(params float[] xs)
         {
-            for (int i = 0; i < count; i++)
-                bones.Add(new GameObject("bone") { transform = { localPosition = new Vector3(i, 0f, 0f) } }.transform);
+            foreach (float x in xs)
+                bones.Add(new GameObject("bone") { transform = { localPosition = new Vector3(x, 0f, 0f) } }.transform);
         }
     }
 }
