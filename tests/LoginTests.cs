@@ -37,6 +37,28 @@ public class LoginTests
         Object.Destroy(root);
     }
 
+    [Fact]
+    public void AnUnverifiedAccountsResendAsksForTheNameThatSignedIn()
+    {
+        var root = new GameObject("UIRoot");
+        root.SetActive(false);
+        var login = root.AddComponent<Login.Login>();
+        login.loadingScreen = New<GenericLoadingScreen>("LoadingScreen", root);
+        var dialog = login.accountUnverifiedDialog = New<Login.AccountUnverifiedDialog>("AccountUnverifiedDialog", root);
+        dialog.panel = dialog.gameObject.AddComponent<UIPanel>();
+        typeof(Login.Login).GetField("_username", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(login, "alice");
+        login.OnLoginError(new System.Exception("EMAIL_NOT_VERIFIED"));
+        typeof(Login.Login).GetMethod("Update", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(login, null);
+        var output = new System.IO.StringWriter();
+        var previous = System.Console.Out;
+        System.Console.SetOut(output);
+        try { dialog.OnResendEmailClick(); }
+        finally { System.Console.SetOut(previous); }
+
+        Assert.Contains("/1/resend-email/alice" + System.Environment.NewLine, output.ToString());
+        Object.Destroy(root);
+    }
+
     static T New<T>(string name, GameObject parent) where T : Component
     {
         var go = new GameObject(name);

@@ -8,9 +8,11 @@ namespace Login
 		public UIPanel panel;
 
 		private Action _onClose;
+		private string _username;
 		
-		public void Show(Action onClose)
+		public void Show(string username, Action onClose)
 		{
+			_username = username;
 			_onClose = onClose;
 			panel.gameObject.SetActive(value: true);
 			gameObject.SetActive(value: true);
@@ -18,7 +20,7 @@ namespace Login
 		
 		public void OnResendEmailClick()
 		{
-			Application.OpenURL(string.Format(Settings.APIUrl + "/1/resend-email/{0}", StringTable.Instance.GetString("login_username")));
+			Application.OpenURL(string.Format(Settings.APIUrl + "/1/resend-email/{0}", _username));
 
 			Hide();
 		}

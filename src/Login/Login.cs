@@ -593,7 +593,7 @@ namespace Login
 					//Special case to detect if account login failed due to not having their email verified
 					if (_errorMessage.Contains("EMAIL_NOT_VERIFIED"))
 					{
-						accountUnverifiedDialog.Show(
+						accountUnverifiedDialog.Show(_username,
 							() =>
 							{
 								enabled = true;
