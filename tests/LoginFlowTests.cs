@@ -69,6 +69,27 @@ public class LoginFlowTests
     }
 
     [Fact]
+    public void TheResendDialogTakesItsLoadingScreenDownOnceTheAddressIsSent()
+    {
+        GameObject root = new GameObject("EmailCapture");
+        Login.EmailResendDialog resend = New<Login.EmailResendDialog>("EmailResendDialog", root);
+        resend.Panel = resend.gameObject.AddComponent<UIPanel>();
+        resend.EmailAddress = New<UIInput>("EmailAddress", resend.gameObject);
+        resend.EmailAddressMessage = New<UILabel>("Message", resend.gameObject);
+        resend.Submit = New<UIButton>("Submit", resend.gameObject);
+        resend.loadingScreen = New<GenericLoadingScreen>("LoadingScreen", root);
+        Authentication.User.Initialize("alice", null, "session", false, null);
+        resend.Show((address, done, failed) => done(), () => { });
+
+        resend.EmailAddress.value = "alice@example.com";
+        resend.OnClickSubmitButton();
+
+        Assert.False(resend.loadingScreen.gameObject.activeSelf);
+        Assert.False(resend.gameObject.activeSelf);
+        UnityEngine.Object.Destroy(root);
+    }
+
+    [Fact]
     public void ThePreloadRunsBothBatchesThenTheHubsCubeCatalogLoadsOnceTheLoginScreenHasClosedItsConnections()
     {
         CubeRarityCatalog catalog = null;

@@ -53,7 +53,7 @@ namespace Login
         private void UpdateEmail()
         {
             this.loadingScreen.gameObject.SetActive(true);
-            _onSubmitAction(EmailAddress.value, () => { Hide(); }, (a) =>
+            _onSubmitAction(EmailAddress.value, () => { this.loadingScreen.gameObject.SetActive(false); Hide(); }, (a) =>
 			{
                 this.loadingScreen.gameObject.SetActive(false);
                 Submit.enabled = true;
