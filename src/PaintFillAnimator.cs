@@ -220,9 +220,6 @@ internal sealed class PaintFillAnimator
         // by the fallback in PaintUnreachedCubes.
         if (visitedCubes.Count >= selectedCubes.Count)
         {
-            // onCompleted is invoked both before and after the reset, so every callback runs twice
-            // per completed fill.
-            onCompleted();
             foreach (var cube in visitedCubes)
                 cube.GetGroup().ios = false;
             visitedCubes.Clear();
