@@ -125,9 +125,7 @@ internal sealed class InputBindingsBuilder
 			}
 			for (int k = 0; k < player.controllers.Joysticks[i].ElementIdentifiers.Count; k++)
 			{
-				// The suffix is added before the lookup for every element, buttons included, so
-				// these keys differ from the ones GetJoystickButtonNames builds.
-				text = player.controllers.Joysticks[i].ElementIdentifiers[k].name + StringLookup.Lookup(1458744007);
+				text = player.controllers.Joysticks[i].ElementIdentifiers[k].name;
 				string mouseJoystickString = StringTable.Instance.GetString(text);
 				if (player.controllers.Joysticks[i].ElementIdentifiers[k].elementType == ControllerElementType.Axis)
 				{

@@ -66,7 +66,26 @@ public class SettingsTests
             Dictionary<string, string> names = new InputBindingsBuilder().GetJoystickNameMap();
 
             Assert.Equal("Left Stick X", names["Left Stick X"]);
-            Assert.Single(names.Values, name => name == "Button A" + StringLookup.Lookup(1458744007));
+            Assert.Single(names.Values, name => name == "Button A");
+        }
+        finally
+        {
+            joysticks.Clear();
+        }
+    }
+
+    [Fact]
+    public void AJoystickButtonNameOfTheControlsScreenResolvesToItsElement()
+    {
+        IList<Rewired.Joystick> joysticks = Rewired.ReInput.controllers.Joysticks;
+        try
+        {
+            Rewired.Joystick joystick = new Rewired.Joystick();
+            joystick.ElementIdentifiers.Add(new Rewired.ControllerElementIdentifier { id = 1, name = "Button A", elementType = Rewired.ControllerElementType.Button });
+            joysticks.Add(joystick);
+            InputBindingsBuilder builder = new InputBindingsBuilder();
+
+            Assert.Equal("Button A", builder.GetJoystickNameMap()[builder.GetJoystickButtonNames()[0]]);
         }
         finally
         {
