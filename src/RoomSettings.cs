@@ -18,15 +18,15 @@ internal sealed class RoomSettings
 	private bool isSpectatable;
 
 	/// <summary>
-	/// The last argument is stored as the spectatable flag as given; isRanked stays false because
-	/// its setter is never called here.
+	/// The last argument suppresses spectating, so the room is spectatable when it is false;
+	/// isRanked stays false because its setter is never called here.
 	/// </summary>
 	public RoomSettings(string name, bool isPrivate, GameModeType gameModeType, bool supressSpectating)
 	{
 		this.SetRoomName(name);
 		this.SetIsPrivate(isPrivate);
 		this.SetGameMode(gameModeType);
-		this.SetIsSpectatable(supressSpectating);
+		this.SetIsSpectatable(!supressSpectating);
 	}
 
 	public string GetRoomName()
