@@ -101,6 +101,24 @@ public class GarageTests : IDisposable
         Authentication.User.ClearAuthenticationStatus();
     }
 
+    // A thumbnail cached on disk whose file doesn't decode fails, as a missing one does, so that
+    // it is loaded again, and isn't kept as a texture.
+    [Fact]
+    public void AThumbnailCachedOnDiskThatDoesNotDecodeFailsAndIsNotKept()
+    {
+        string name = "thumbnail" + Guid.NewGuid().ToString("N");
+        string file = UserFileNaming.GetDataPath(StringLookup.Lookup(1458746763) + name);
+        System.IO.Directory.CreateDirectory(UserFileNaming.GetDataDirectory());
+        System.IO.File.WriteAllBytes(file, new byte[0]);
+        bool failed = false;
+
+        ServiceRequestBase5 request = container.Build<IServiceRequestFactory>().Create<ServiceRequestBase5, TextureRequestData>(new TextureRequestData { path = name });
+        request.SetAnswer(new ServiceAnswer<Texture2D>(texture => { }, behaviour => failed = true)).Execute();
+        System.IO.File.Delete(file);
+        Assert.True(failed);
+        Assert.False(ClientCache.textureCache.ContainsKey(name));
+    }
+
     [Fact]
     public void AClickedSlotSelectsItsRobotOnTheServerAndInTheRow()
     {
@@ -631,6 +649,37 @@ public class GarageTests : IDisposable
         Run(() => { System.Threading.Thread.Sleep(50); fill.Tick(); return fill.progressView.progressBar.value > 0f; });
 
         Assert.Equal(1f / 3f, fill.progressView.progressBar.value, 3);
+    }
+
+    [Fact]
+    public void APaintFillRunToItsEndTellsItsListenersOnce()
+    {
+        container.Bind<CubeColorUpdaterRegistry>().AsSingle<CubeTypeSelector>();
+        container.BindSelf<CubeColorManager>();
+        container.BindSelf<CubeCache>();
+        container.BindSelf<CubeRegistry2>();
+        container.Bind<IHudController>().AsInstance(Recorder.Of<IHudController>(out _));
+        container.BindSelf<PaintFillAnimator>();
+        // Two blocks side by side: the fill paints the second on its first step and ends there.
+        IVoxelGrid grid = container.Build<IVoxelGrid>();
+        CubeGroup[] groups = { new CubeGroup(), new CubeGroup() };
+        for (byte x = 0; x < 2; x++)
+        {
+            groups[x].AddCube(new CubeEntity(groups[x], new PersistentCubeData { cubeType = new CubeTypeID(0x1234) }, new Byte3((byte)(3 + x), 0, 3), 0));
+            groups[x].ipe(groups[1 - x]);
+            grid.RegisterVoxelObject(new Byte3((byte)(3 + x), 0, 3), groups[x].iow(), New<CubeColorUpdater>("Cube", root).gameObject);
+        }
+        PaintFillAnimator fill = container.Build<PaintFillAnimator>();
+        fill.progressView = New<PaintFillProgressView>("FillProgress", root);
+        fill.progressView.progressBar = New<UIProgressBar>("Bar", root);
+        int completed = 0;
+        fill.AddCompletedCallback(() => completed++);
+
+        fill.StartFill(new Byte3(3, 0, 3), 4, new ColorSchemeData(4, Color.green, Color.white, Color.white, true));
+        Run(() => { System.Threading.Thread.Sleep(50); fill.Tick(); return !fill.IsRunning(); });
+
+        Assert.False(fill.IsRunning());
+        Assert.Equal(1, completed);
     }
 
     [Fact]
