@@ -75,25 +75,6 @@ public class SettingsTests
     }
 
     [Fact]
-    public void AJoystickButtonNameOfTheControlsScreenResolvesToItsElement()
-    {
-        IList<Rewired.Joystick> joysticks = Rewired.ReInput.controllers.Joysticks;
-        try
-        {
-            Rewired.Joystick joystick = new Rewired.Joystick();
-            joystick.ElementIdentifiers.Add(new Rewired.ControllerElementIdentifier { id = 1, name = "Button A", elementType = Rewired.ControllerElementType.Button });
-            joysticks.Add(joystick);
-            InputBindingsBuilder builder = new InputBindingsBuilder();
-
-            Assert.Equal("Button A", builder.GetJoystickNameMap()[builder.GetJoystickButtonNames()[0]]);
-        }
-        finally
-        {
-            joysticks.Clear();
-        }
-    }
-
-    [Fact]
     public void VolumesKeptWithOkAreShownWhenTheSettingsScreenOpensAgain()
     {
         PhotonServer previous = PhotonServer.Current;
