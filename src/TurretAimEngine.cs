@@ -89,8 +89,8 @@ internal sealed class TurretAimEngine : ITickable, INodesEngine, IQueryableNodeE
     }
 
     /// <summary>
-    /// Returns a direction, not a position: either from barrel to aim point, or the raycast's free
-    /// forward. angleLimitFlag reports whether any vertical clamp was applied.
+    /// Returns a direction, not a position: either from barrel (or mount, without a barrel) to aim
+    /// point, or the raycast's free forward. angleLimitFlag reports whether any vertical clamp was applied.
     /// </summary>
     Vector3 GetCrosshairWorldPoint(EntityNodeSet turret, out bool angleLimitFlag)
     {

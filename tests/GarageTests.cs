@@ -612,7 +612,7 @@ public class GarageTests : IDisposable
     }
 
     [Fact]
-    public void APaintFillStoppedEarlyLeavesTheNextFillItsFullCountOfSteps()
+    public void APaintFillStoppedEarlyLeavesTheNextFillItsFullCountOfStepsAndOnlyAFinishedFillTellsItsListenersOnce()
     {
         container.Bind<CubeColorUpdaterRegistry>().AsSingle<CubeTypeSelector>();
         container.BindSelf<CubeColorManager>();
@@ -640,6 +640,8 @@ public class GarageTests : IDisposable
         fill.progressView = New<PaintFillProgressView>("FillProgress", root);
         fill.progressView.progressBar = New<UIProgressBar>("Bar", root);
         ColorSchemeData green = new ColorSchemeData(4, Color.green, Color.white, Color.white, true);
+        int completed = 0;
+        fill.AddCompletedCallback(() => completed++);
 
         // A fill from one end, stopped at once and reverted; then a fill from the other end.
         fill.StartFill(new Byte3(3, 0, 3), 4, green);
@@ -649,36 +651,8 @@ public class GarageTests : IDisposable
         Run(() => { System.Threading.Thread.Sleep(50); fill.Tick(); return fill.progressView.progressBar.value > 0f; });
 
         Assert.Equal(1f / 3f, fill.progressView.progressBar.value, 3);
-    }
-
-    [Fact]
-    public void APaintFillRunToItsEndTellsItsListenersOnce()
-    {
-        container.Bind<CubeColorUpdaterRegistry>().AsSingle<CubeTypeSelector>();
-        container.BindSelf<CubeColorManager>();
-        container.BindSelf<CubeCache>();
-        container.BindSelf<CubeRegistry2>();
-        container.Bind<IHudController>().AsInstance(Recorder.Of<IHudController>(out _));
-        container.BindSelf<PaintFillAnimator>();
-        // Two blocks side by side: the fill paints the second on its first step and ends there.
-        IVoxelGrid grid = container.Build<IVoxelGrid>();
-        CubeGroup[] groups = { new CubeGroup(), new CubeGroup() };
-        for (byte x = 0; x < 2; x++)
-        {
-            groups[x].AddCube(new CubeEntity(groups[x], new PersistentCubeData { cubeType = new CubeTypeID(0x1234) }, new Byte3((byte)(3 + x), 0, 3), 0));
-            groups[x].ipe(groups[1 - x]);
-            grid.RegisterVoxelObject(new Byte3((byte)(3 + x), 0, 3), groups[x].iow(), New<CubeColorUpdater>("Cube", root).gameObject);
-        }
-        PaintFillAnimator fill = container.Build<PaintFillAnimator>();
-        fill.progressView = New<PaintFillProgressView>("FillProgress", root);
-        fill.progressView.progressBar = New<UIProgressBar>("Bar", root);
-        int completed = 0;
-        fill.AddCompletedCallback(() => completed++);
-
-        fill.StartFill(new Byte3(3, 0, 3), 4, new ColorSchemeData(4, Color.green, Color.white, Color.white, true));
+        // Only the fill run to its end tells its listeners, and once.
         Run(() => { System.Threading.Thread.Sleep(50); fill.Tick(); return !fill.IsRunning(); });
-
-        Assert.False(fill.IsRunning());
         Assert.Equal(1, completed);
     }
 

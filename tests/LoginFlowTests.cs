@@ -48,12 +48,7 @@ public class LoginFlowTests
         reminder.Submit = New<UIButton>("Submit", reminder.gameObject);
         reminder.Skip = New<UIButton>("Skip", reminder.gameObject);
         reminder.Cancel = New<UIButton>("Cancel", reminder.gameObject);
-        Login.EmailResendDialog resend = reminder.EmailResendDialog = New<Login.EmailResendDialog>("EmailResendDialog", root);
-        resend.Panel = resend.gameObject.AddComponent<UIPanel>();
-        resend.EmailAddress = New<UIInput>("EmailAddress", resend.gameObject);
-        resend.EmailAddressMessage = New<UILabel>("Message", resend.gameObject);
-        resend.Submit = New<UIButton>("Submit", resend.gameObject);
-        resend.loadingScreen = New<GenericLoadingScreen>("LoadingScreen", root);
+        Login.EmailResendDialog resend = reminder.EmailResendDialog = Resend(root);
         resend.tooManyEmailConfirmationDialog = New<Login.TooManyEmailConfirmationDialog>("TooManyEmailConfirmationDialog", root);
         Authentication.User.Initialize("alice", null, "session", false, null);
         int skipped = 0;
@@ -111,12 +106,7 @@ public class LoginFlowTests
     public void TheResendDialogTakesItsLoadingScreenDownOnceTheAddressIsSent()
     {
         GameObject root = new GameObject("EmailCapture");
-        Login.EmailResendDialog resend = New<Login.EmailResendDialog>("EmailResendDialog", root);
-        resend.Panel = resend.gameObject.AddComponent<UIPanel>();
-        resend.EmailAddress = New<UIInput>("EmailAddress", resend.gameObject);
-        resend.EmailAddressMessage = New<UILabel>("Message", resend.gameObject);
-        resend.Submit = New<UIButton>("Submit", resend.gameObject);
-        resend.loadingScreen = New<GenericLoadingScreen>("LoadingScreen", root);
+        Login.EmailResendDialog resend = Resend(root);
         Authentication.User.Initialize("alice", null, "session", false, null);
         resend.Show((address, done, failed) => done(), () => { });
 
@@ -126,6 +116,17 @@ public class LoginFlowTests
         Assert.False(resend.loadingScreen.gameObject.activeSelf);
         Assert.False(resend.gameObject.activeSelf);
         UnityEngine.Object.Destroy(root);
+    }
+
+    static Login.EmailResendDialog Resend(GameObject root)
+    {
+        Login.EmailResendDialog resend = New<Login.EmailResendDialog>("EmailResendDialog", root);
+        resend.Panel = resend.gameObject.AddComponent<UIPanel>();
+        resend.EmailAddress = New<UIInput>("EmailAddress", resend.gameObject);
+        resend.EmailAddressMessage = New<UILabel>("Message", resend.gameObject);
+        resend.Submit = New<UIButton>("Submit", resend.gameObject);
+        resend.loadingScreen = New<GenericLoadingScreen>("LoadingScreen", root);
+        return resend;
     }
 
     [Fact]
